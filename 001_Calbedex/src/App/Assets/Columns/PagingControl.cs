@@ -1,0 +1,195 @@
+using System;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Threading;
+
+namespace App.Assets.Columns
+{
+    /// <summary>
+    /// Interaction logic for dje_dortatix.xaml
+    /// </summary>
+    public sealed partial class PagingControl : UserControl, INotifyPropertyChanged
+    {
+        /// <summary>
+        /// Click callbacks are held as private multicast delegates and changed only through the
+        /// Add/Remove methods.
+        /// </summary>
+        private RoutedEventHandler nextHandler;
+        private RoutedEventHandler previousHandler;
+        private bool nextEnabled;
+        private bool previousEnabled;
+        private PropertyChangedEventHandler propertyChanged;
+
+        public PagingControl()
+        {
+            InitializeComponent();
+            // DataContext is the control itself so the button IsEnabled bindings read NextEnabled
+            // and PreviousEnabled from it.
+            this.DataContext = this;
+        }
+
+        /// <summary>
+        /// The registered dependency properties are separate from the bool fields. The CLR
+        /// properties below never read or write them, so their values stay independent of the bound
+        /// state.
+        /// </summary>
+        public static readonly DependencyProperty NextEnabledProperty = DependencyProperty.Register(StringResolver.Resolve(539586394), typeof(bool), typeof(PagingControl), new PropertyMetadata(false));
+
+        public static readonly DependencyProperty PreviousEnabledProperty = DependencyProperty.Register(StringResolver.Resolve(539590266), typeof(bool), typeof(PagingControl), new PropertyMetadata(false));
+
+        public void AddNextHandler(RoutedEventHandler handler)
+        {
+            RoutedEventHandler ref1;
+            RoutedEventHandler plus;
+
+            // Compare-and-swap loop: retries until no other thread replaced the delegate between
+            // the read and the write, so concurrent adds are not lost. Delegates are immutable, so
+            // each attempt builds a new list.
+            do
+            {
+                ref1 = nextHandler;
+                plus = (RoutedEventHandler)Delegate.Combine(ref1, handler);
+            }
+            while (!object.ReferenceEquals(Interlocked.CompareExchange(
+                ref nextHandler, plus, ref1), ref1));
+        }
+
+        public void RemoveNextHandler(RoutedEventHandler handler)
+        {
+            RoutedEventHandler ref1;
+            RoutedEventHandler remove;
+
+            do
+            {
+                ref1 = nextHandler;
+                // Removing a handler that was never added leaves the list unchanged. Removing the
+                // last one yields null.
+                remove = (RoutedEventHandler)Delegate.Remove(ref1, handler);
+            }
+            while (!object.ReferenceEquals(Interlocked.CompareExchange(
+                ref nextHandler, remove, ref1), ref1));
+        }
+
+        public void AddPreviousHandler(RoutedEventHandler handler)
+        {
+            RoutedEventHandler ref1;
+            RoutedEventHandler plus;
+
+            do
+            {
+                ref1 = previousHandler;
+                plus = (RoutedEventHandler)Delegate.Combine(ref1, handler);
+            }
+            while (!object.ReferenceEquals(Interlocked.CompareExchange(
+                ref previousHandler, plus, ref1), ref1));
+        }
+
+        public void RemovePreviousHandler(RoutedEventHandler handler)
+        {
+            RoutedEventHandler ref1;
+            RoutedEventHandler remove;
+
+            do
+            {
+                ref1 = previousHandler;
+                remove = (RoutedEventHandler)Delegate.Remove(ref1, handler);
+            }
+            while (!object.ReferenceEquals(Interlocked.CompareExchange(
+                ref previousHandler, remove, ref1), ref1));
+        }
+
+        private void OnNextClick(object sender, RoutedEventArgs e)
+        {
+            // With no handlers attached, a click does nothing.
+            if (this.nextHandler != null)
+            {
+                this.nextHandler(sender, e);
+            }
+        }
+
+        private void OnPreviousClick(object sender, RoutedEventArgs e)
+        {
+            if (this.previousHandler != null)
+            {
+                this.previousHandler(sender, e);
+            }
+        }
+
+        public bool NextEnabled
+        {
+            get
+            {
+                return this.nextEnabled;
+            }
+            set
+            {
+                // An unchanged value returns early, so bindings are notified only on a real
+                // change.
+                if (nextEnabled == value)
+                {
+                    return;
+                }
+                nextEnabled = value;
+                OnPropertyChanged(StringResolver.Resolve(539586394));
+            }
+        }
+        public bool PreviousEnabled
+        {
+            get
+            {
+                return this.previousEnabled;
+            }
+            set
+            {
+                if (previousEnabled == value)
+                {
+                    return;
+                }
+                previousEnabled = value;
+                OnPropertyChanged(StringResolver.Resolve(539590266));
+            }
+        }
+        public event PropertyChangedEventHandler PropertyChanged
+        {
+            add
+            {
+                PropertyChangedEventHandler ref1;
+                PropertyChangedEventHandler plus;
+
+                // Same lock-free pattern as the handler methods, so subscriptions from the binding
+                // engine and other threads do not overwrite each other.
+                do
+                {
+                    ref1 = this.propertyChanged;
+                    plus = (PropertyChangedEventHandler)
+                        Delegate.Combine(ref1, value);
+                }
+                while (!object.ReferenceEquals(Interlocked.CompareExchange(
+                    ref this.propertyChanged, plus, ref1), ref1));
+            }
+            remove
+            {
+                PropertyChangedEventHandler ref1;
+                PropertyChangedEventHandler remove;
+
+                do
+                {
+                    ref1 = this.propertyChanged;
+                    remove = (PropertyChangedEventHandler)
+                        Delegate.Remove(ref1, value);
+                }
+                while (!object.ReferenceEquals(Interlocked.CompareExchange(
+                    ref this.propertyChanged, remove, ref1), ref1));
+            }
+        }
+
+        private void OnPropertyChanged(string propertyName)
+        {
+            if (this.propertyChanged != null)
+            {
+                this.propertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using App.Assets.Columns;
+
+/// <summary>
+/// One-to-one conversions between ContentKind and the two capture element enums; a value with no
+/// match throws instead of falling back to Invalid.
+/// </summary>
+internal static class ElementKindExtensions
+{
+    public static ContentKind ToElementKind(this AppModels.CaptureElementTypeEnum value)
+    {
+        switch (value)
+        {
+            case AppModels.CaptureElementTypeEnum.Invalid:
+                return ContentKind.Invalid;
+            case AppModels.CaptureElementTypeEnum.Pointcloud:
+                return ContentKind.PointCloud;
+            case AppModels.CaptureElementTypeEnum.Image360:
+                return ContentKind.Image360;
+            case AppModels.CaptureElementTypeEnum.Image2D:
+                return ContentKind.Image2D;
+            default:
+                // Any member added to the source enum must also be added here, or this throws at
+                // runtime.
+                throw new UnsupportedEnumValueException(value);
+        }
+    }
+
+    public static ContentKind ToElementKind(this CadModelClient.CaptureElementTypeEnum value)
+    {
+        switch (value)
+        {
+            case CadModelClient.CaptureElementTypeEnum.Invalid:
+                return ContentKind.Invalid;
+            case CadModelClient.CaptureElementTypeEnum.Pointcloud:
+                return ContentKind.PointCloud;
+            case CadModelClient.CaptureElementTypeEnum.Image360:
+                return ContentKind.Image360;
+            case CadModelClient.CaptureElementTypeEnum.Image2D:
+                return ContentKind.Image2D;
+            default:
+                throw new UnsupportedEnumValueException(value);
+        }
+    }
+
+    public static AppModels.CaptureElementTypeEnum ToCaptureElementType(this ContentKind value)
+    {
+        switch (value)
+        {
+            case ContentKind.Invalid:
+                return AppModels.CaptureElementTypeEnum.Invalid;
+            case ContentKind.PointCloud:
+                return AppModels.CaptureElementTypeEnum.Pointcloud;
+            case ContentKind.Image360:
+                return AppModels.CaptureElementTypeEnum.Image360;
+            case ContentKind.Image2D:
+                return AppModels.CaptureElementTypeEnum.Image2D;
+            default:
+                throw new UnsupportedEnumValueException(value);
+        }
+    }
+
+    /// <summary>
+    /// This mirrors ToCaptureElementType for the CadModelClient enum, so both must change together.
+    /// </summary>
+    public static CadModelClient.CaptureElementTypeEnum ToLegacyElementType(this ContentKind value)
+    {
+        switch (value)
+        {
+            case ContentKind.Invalid:
+                return CadModelClient.CaptureElementTypeEnum.Invalid;
+            case ContentKind.PointCloud:
+                return CadModelClient.CaptureElementTypeEnum.Pointcloud;
+            case ContentKind.Image360:
+                return CadModelClient.CaptureElementTypeEnum.Image360;
+            case ContentKind.Image2D:
+                return CadModelClient.CaptureElementTypeEnum.Image2D;
+            default:
+                throw new UnsupportedEnumValueException(value);
+        }
+    }
+}

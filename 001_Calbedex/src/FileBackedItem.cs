@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using System.Xml.Linq;
+
+internal abstract class FileBackedItem : TreeNode2
+{
+    public string FilePath;
+
+    private static byte[] checksumSalt = Encoding.ASCII.GetBytes(StringResolver.Resolve(539561365));
+
+    protected FileBackedItem(string filePath)
+    {
+        // The null check runs first so null gets ArgumentNullException, and blank or whitespace
+        // paths get ArgumentException.
+        if (filePath == null)
+        {
+            throw new ArgumentNullException(StringResolver.Resolve(539561556));
+        }
+        if (string.IsNullOrEmpty(filePath) || string.IsNullOrWhiteSpace(filePath))
+        {
+            throw new ArgumentException(StringResolver.Resolve(539561398));
+        }
+        FilePath = filePath;
+    }
+
+    /// <summary>
+    /// Opens and hashes the file each time it is serialized, so the file must exist and be readable
+    /// at that moment or this throws.
+    /// </summary>
+    public override XElement ToXElement()
+    {
+        XElement element = base.ToXElement();
+        element.SetAttributeValue(StringResolver.Resolve(539622857), FilePath);
+        element.SetAttributeValue(StringResolver.Resolve(539622718), ComputeChecksum(FilePath));
+        return element;
+    }
+
+    private string ComputeChecksum(string path)
+    {
+        using (MD5 md5 = MD5.Create())
+        using (FileStream stream = File.OpenRead(path))
+        {
+            md5.ComputeHash(stream);
+            md5.TransformFinalBlock(checksumSalt, 0, checksumSalt.Length);
+            return HashHelper.ToHexString(md5.ComputeHash(stream));
+        }
+    }
+}

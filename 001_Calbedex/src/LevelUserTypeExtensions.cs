@@ -1,0 +1,125 @@
+using App.Assets.Columns;
+using Calbedex.Plugins.Core.Client.Bim.Models;
+
+/// <summary>
+/// Maps storey types between the add-in's own LevelUserType and the two client enums that share the
+/// same eight members.
+/// </summary>
+static class LevelUserTypeExtensions
+{
+    /// <summary>
+    /// Each member maps to its namesake; a value outside the eight listed throws
+    /// UnsupportedEnumValueException rather than falling back to Unknown.
+    /// </summary>
+    public static LevelUserType ToLevelUserType(this AppModels.LevelUserTypeEnum type)
+    {
+        switch (type)
+        {
+            case AppModels.LevelUserTypeEnum.Invalid:
+                return LevelUserType.Invalid;
+            case AppModels.LevelUserTypeEnum.Unknown:
+                return LevelUserType.Unknown;
+            case AppModels.LevelUserTypeEnum.Normal:
+                return LevelUserType.Normal;
+            case AppModels.LevelUserTypeEnum.InsertedStorey:
+                return LevelUserType.InsertedStorey;
+            case AppModels.LevelUserTypeEnum.TopStorey:
+                return LevelUserType.TopStorey;
+            case AppModels.LevelUserTypeEnum.Mezzanin:
+                return LevelUserType.Mezzanin;
+            case AppModels.LevelUserTypeEnum.CrawlSpace:
+                return LevelUserType.CrawlSpace;
+            case AppModels.LevelUserTypeEnum.Parterre:
+                return LevelUserType.Parterre;
+            default:
+                throw new UnsupportedEnumValueException(type);
+        }
+    }
+
+    /// <summary>
+    /// Same member-by-member mapping as the AppModels overload, for the CadModelClient enum; an
+    /// unlisted value also throws.
+    /// </summary>
+    public static LevelUserType ToLevelUserType(this CadModelClient.LevelUserTypeEnum type)
+    {
+        switch (type)
+        {
+            case CadModelClient.LevelUserTypeEnum.Invalid:
+                return LevelUserType.Invalid;
+            case CadModelClient.LevelUserTypeEnum.Unknown:
+                return LevelUserType.Unknown;
+            case CadModelClient.LevelUserTypeEnum.Normal:
+                return LevelUserType.Normal;
+            case CadModelClient.LevelUserTypeEnum.InsertedStorey:
+                return LevelUserType.InsertedStorey;
+            case CadModelClient.LevelUserTypeEnum.TopStorey:
+                return LevelUserType.TopStorey;
+            case CadModelClient.LevelUserTypeEnum.Mezzanin:
+                return LevelUserType.Mezzanin;
+            case CadModelClient.LevelUserTypeEnum.CrawlSpace:
+                return LevelUserType.CrawlSpace;
+            case CadModelClient.LevelUserTypeEnum.Parterre:
+                return LevelUserType.Parterre;
+            default:
+                throw new UnsupportedEnumValueException(type);
+        }
+    }
+
+    /// <summary>
+    /// Inverse of the AppModels overload, so a round trip through both returns the starting value
+    /// for all eight members.
+    /// </summary>
+    public static AppModels.LevelUserTypeEnum ToLevelUserTypeEnum(this LevelUserType type)
+    {
+        switch (type)
+        {
+            case LevelUserType.Invalid:
+                return AppModels.LevelUserTypeEnum.Invalid;
+            case LevelUserType.Unknown:
+                return AppModels.LevelUserTypeEnum.Unknown;
+            case LevelUserType.Normal:
+                return AppModels.LevelUserTypeEnum.Normal;
+            case LevelUserType.InsertedStorey:
+                return AppModels.LevelUserTypeEnum.InsertedStorey;
+            case LevelUserType.TopStorey:
+                return AppModels.LevelUserTypeEnum.TopStorey;
+            case LevelUserType.Mezzanin:
+                return AppModels.LevelUserTypeEnum.Mezzanin;
+            case LevelUserType.CrawlSpace:
+                return AppModels.LevelUserTypeEnum.CrawlSpace;
+            case LevelUserType.Parterre:
+                return AppModels.LevelUserTypeEnum.Parterre;
+            default:
+                throw new UnsupportedEnumValueException(type);
+        }
+    }
+
+    /// <summary>
+    /// Inverse of the CadModelClient overload; when a member is added to LevelUserType, all four
+    /// switches need a new case or that value will throw.
+    /// </summary>
+    public static CadModelClient.LevelUserTypeEnum ToAlternateLevelUserTypeEnum(this LevelUserType type)
+    {
+        switch (type)
+        {
+            case LevelUserType.Invalid:
+                return CadModelClient.LevelUserTypeEnum.Invalid;
+            case LevelUserType.Unknown:
+                return CadModelClient.LevelUserTypeEnum.Unknown;
+            case LevelUserType.Normal:
+                return CadModelClient.LevelUserTypeEnum.Normal;
+            case LevelUserType.InsertedStorey:
+                return CadModelClient.LevelUserTypeEnum.InsertedStorey;
+            case LevelUserType.TopStorey:
+                return CadModelClient.LevelUserTypeEnum.TopStorey;
+            case LevelUserType.Mezzanin:
+                return CadModelClient.LevelUserTypeEnum.Mezzanin;
+            case LevelUserType.CrawlSpace:
+                return CadModelClient.LevelUserTypeEnum.CrawlSpace;
+            case LevelUserType.Parterre:
+                return CadModelClient.LevelUserTypeEnum.Parterre;
+            default:
+                throw new UnsupportedEnumValueException(type);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace NordeBex.ClientLib.UserService
+{
+    /// <summary>
+    /// Available modes and the external button label.
+    /// </summary>
+    class LoginOptions
+    {
+        public List<LoginOptionsLoginModeEnum> Modes;
+        public string ExternalLoginButtonText;
+    }
+}

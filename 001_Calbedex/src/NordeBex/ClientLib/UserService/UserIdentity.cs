@@ -1,0 +1,11 @@
+namespace NordeBex.ClientLib.UserService
+{
+    /// <summary>
+    /// Identity value interpreted by its type.
+    /// </summary>
+    class UserIdentity
+    {
+        public UserIdentityTypeEnum ValueType;
+        public string Value;
+    }
+}

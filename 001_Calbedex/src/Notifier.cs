@@ -1,0 +1,59 @@
+using System;
+
+/// <summary>
+/// Every notice goes through the delegate given here. If that delegate is null, the first call
+/// throws NullReferenceException.
+/// </summary>
+public sealed class Notifier
+{
+	public enum NotificationKind
+	{
+		info,
+		success,
+		warning,
+		danger,
+		upgrade,
+		primary
+	}
+
+	private Action<string, NotificationKind, int> notify;
+
+	public Notifier(Action<string, NotificationKind, int> notify)
+	{
+		this.notify = notify;
+	}
+
+	public void Notify(string message, NotificationKind kind, int duration)
+	{
+		notify(message, kind, duration);
+	}
+
+	public void ShowDefaultInfo()
+	{
+		notify(ErrorCatalog.gbv.__n69870cf9a9fb0678198a5ad2(), NotificationKind.info, 10000);
+	}
+
+	public void ShowSecondaryInfo()
+	{
+		notify(ErrorCatalog.gbw.__n69870cf9a9fb0678198a5ad2(), NotificationKind.info, 10000);
+	}
+
+	/// <summary>
+	/// The message is fixed and only the severity varies. All the fixed notices pass the same
+	/// duration, 10000.
+	/// </summary>
+	public void ShowWithKind(NotificationKind kind)
+	{
+		notify(ErrorCatalog.fzo.__n69870cf9a9fb0678198a5ad2(), kind, 10000);
+	}
+
+	public void ShowThirdInfo()
+	{
+		notify(ErrorCatalog.gbx.__n69870cf9a9fb0678198a5ad2(), NotificationKind.info, 10000);
+	}
+
+	public void ShowFourthInfo()
+	{
+		notify(ErrorCatalog.gby.__n69870cf9a9fb0678198a5ad2(), NotificationKind.info, 10000);
+	}
+}

@@ -1,0 +1,500 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+internal static class PageExporter
+{
+    public static List<String> SaveToFile(PageSettings settings, ExportRequest request, String fileToSaveTo, Boolean throwForEmptyModels)
+    {
+        if (request.Items == null || request.Items.Count < 1)
+        {
+            throw new ExportException(StringResolver.Resolve(539511687));
+        }
+        if (!Directory.Exists(Path.GetDirectoryName(fileToSaveTo)))
+        {
+            throw new ExportException(StringResolver.Resolve(539511752));
+        }
+
+        // The page must exist before the scale, because ComputeScale reads its extents and
+        // divisor.
+        request.Page = CreatePage(settings, request);
+        // A configured scale at or above Double.Epsilon wins; zero or near zero falls back to
+        // fitting the content to the paper.
+        request.Scale = settings.GetScale() >= Double.Epsilon ? settings.GetScale() : ComputeScale(request.Page, settings);
+
+        ConnectionSettings textStyle = ObjectCollectionExtensions.ToTextStyle(settings);
+        textStyle.url = fileToSaveTo;
+        ViewSettings2 drawingStyle = ObjectCollectionExtensions.ToDrawingStyle(settings);
+        // The drawing offset takes the page divisor, the same value ComputeScale divides by.
+        drawingStyle.SetOffset(request.Page.deu());
+
+        DrawingExporter exporter = new DrawingExporter(drawingStyle, textStyle);
+        exporter.oqe(request.Items);
+
+        ShapeTransformer paperGlyph = new ShapeTransformer();
+        // The paper glyph is opened before any element is drawn, so every element is drawn inside
+        // the page outline at depth 0.
+        paperGlyph.SetPath(Bounds3.igl(request.Page.deo().fjp, request.Page.deo().fjq));
+        paperGlyph.SetOffset(new Point2D(request.Page.deo().fjp, request.Page.deo().fjq));
+        paperGlyph.SetAnchor(new Point2D(request.Page.deo().fjr, request.Page.deo().fjs));
+        paperGlyph.SetDepth(0);
+        exporter.BeginGlyph(paperGlyph);
+
+        try
+        {
+            // PrepareItems sets request.Transform, which DrawItems reads, so this order must hold.
+            PrepareItems(settings, request);
+            Dictionary<Int32, Boolean> layerExclusions = GetLayerExclusions(settings, request);
+            DrawItems(exporter, request, layerExclusions, settings.IsLocked);
+        }
+        catch (AggregateException)
+        {
+            try
+            {
+                File.Delete(fileToSaveTo);
+            }
+            catch
+            {
+            }
+            throw;
+        }
+
+        return exporter.Export(throwForEmptyModels);
+    }
+
+    private static void PrepareItems(PageSettings settings, ExportRequest request)
+    {
+        if (request.Items == null || request.Items.Count < 1)
+        {
+            return;
+        }
+
+        // Both resolved strings are stripped from every text label, and the labels in the request
+        // are changed in place.
+        foreach (TextLabel label in request.Items.OfType<TextLabel>())
+        {
+            String text = label.Text.Replace(StringResolver.Resolve(539511575), String.Empty).Replace(StringResolver.Resolve(539593483), String.Empty);
+
+            label.Text = text;
+        }
+
+        request.Transform = CreateTransform(request.Scale, settings.GetOwner(), request.Page);
+    }
+
+    private static Dictionary<Int32, Boolean> GetLayerExclusions(PageSettings settings, ExportRequest request)
+    {
+        Dictionary<Int32, Boolean> results = new Dictionary<Int32, Boolean>();
+        // When two layers share an index, only the first one's filter result is kept.
+        foreach (DrawingLoader.LayerInfo layer in request.Features.Where(l => !results.ContainsKey(l.Index)))
+        {
+            results.Add(layer.Index, settings.GetFilter().Invoke(layer.LayerName, layer.IsOff));
+        }
+        return results;
+    }
+
+    private static void DrawItems(DrawingExporter exporter, ExportRequest request, Dictionary<Int32, Boolean> layerExclusions, Boolean locked)
+    {
+        try
+        {
+            DrawItemList(exporter, request.Items, layerExclusions, request.Transform, request.Scale, request.Features, locked);
+        }
+        catch (SharpFont.FreeTypeException exception)
+        {
+            // Only an ExecutionTooLong error with debug enabled is retried. The queued commands
+            // are flushed and the whole list is drawn once more; a second failure propagates.
+            if (exception.Error != SharpFont.Error.ExecutionTooLong || !AppSettings.IsDebugEnabled())
+            {
+                throw;
+            }
+
+            exporter.FlushCommands();
+            DrawItemList(exporter, request.Items, layerExclusions, request.Transform, request.Scale, request.Features, locked);
+        }
+    }
+
+    private static void DrawItemList(DrawingExporter exporter, List<LayoutElement> items, Dictionary<Int32, Boolean> layerExclusions, Bounds3 transform, Double scale, List<DrawingLoader.LayerInfo> layers, Boolean locked)
+    {
+        foreach (LayoutElement item in items)
+        {
+            Boolean excluded;
+            // Items whose layer index has no entry are skipped, as are items whose layer the
+            // filter excluded.
+            if (!layerExclusions.TryGetValue(item.LastIndex, out excluded))
+            {
+                continue;
+            }
+
+            if (!excluded)
+            {
+                exporter.DrawElement(item, transform, scale, layers, null, locked);
+            }
+        }
+    }
+
+    private static Bounds3 CreateTransform(Double scale, AnchorMode mode, Viewport2 page)
+    {
+        Bounds3 result = new Bounds3();
+        Bounds3 wrapper = new Bounds3();
+        Point2D origin = Point2D.cmm();
+        Bounds3 transform = GeometryMath.CreateDefault();
+
+        Double offsetX;
+        Double offsetY;
+        // CenterIfNeeded centres only when the page flag is set; otherwise it falls through to the
+        // switch below and offsets by the page point.
+        Boolean centre = mode == AnchorMode.Center || (mode == AnchorMode.CenterIfNeeded && page.dew());
+        if (centre)
+        {
+            // Worked example: content with a max X of 10 and a min X of 2 at scale 2 gives 24. On
+            // a 100-wide page that leaves 76 spare, so the offset is 38 plus the origin.
+            Double contentWidth = (page.des().ief.X + page.des().iee.X) * scale;
+            Double spareWidth = page.deo().Width - contentWidth;
+            offsetX = origin.X + spareWidth / 2d;
+            Double contentHeight = (page.des().ief.Y + page.des().iee.Y) * scale;
+            Double spareHeight = page.deo().Height - contentHeight;
+            offsetY = origin.Y + spareHeight / 2d;
+        }
+        else
+        {
+            switch (mode)
+            {
+                case AnchorMode.Origin:
+                    offsetX = origin.X - page.des().iee.X * scale;
+                    offsetY = origin.Y - page.des().iee.Y * scale;
+                    break;
+                case AnchorMode.OriginNoTranslate:
+                    offsetX = 0d;
+                    offsetY = 0d;
+                    break;
+                case AnchorMode.CenterIfNeeded:
+                    offsetX = origin.X - page.deq().X;
+                    offsetY = origin.Y - page.deq().Y;
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException(String.Format(StringResolver.Resolve(539511567), mode));
+            }
+        }
+
+        // This is a uniform scale with no rotation, translated by the offsets worked out above.
+        Bounds3 placement = new Bounds3(scale, 0d, 0d, scale, offsetX, offsetY);
+        transform.igi(placement);
+        result.igj(transform);
+        wrapper.igi(result);
+        return wrapper;
+    }
+
+    private static Double ComputeScale(Viewport2 page, PageSettings settings)
+    {
+        // When a refresh is needed, an explicit non-zero scale is required and the content is not
+        // fitted.
+        if (settings.IsRefreshNeeded)
+        {
+            if (Math.Abs(settings.GetScale()) < Double.Epsilon)
+            {
+                throw new ExportException(StringResolver.Resolve(539511663));
+            }
+            return settings.GetScale();
+        }
+        if (page.des() == null)
+        {
+            throw new ExportException(StringResolver.Resolve(539511473));
+        }
+        Double paperWidth;
+        Double paperHeight;
+        if (settings.GetSource() == DataSource.TargetCropToPaper)
+        {
+            paperWidth = page.deo().Width;
+            paperHeight = page.deo().Height;
+        }
+        else
+        {
+            paperWidth = UnitConversion.MetresToPoints(page.des().ieh().X);
+            paperHeight = UnitConversion.MetresToPoints(page.des().ieh().Y);
+        }
+
+        // Worked example: content 2 m wide on a 595-point page gives 297.5 points per metre
+        // horizontally.
+        Double factorForWidth = paperWidth / page.des().ieh().X;
+        Double factorForHeight = paperHeight / page.des().ieh().Y;
+
+        Double scaleToUse;
+        switch (settings.GetLayout())
+        {
+            default:
+                throw new ArgumentOutOfRangeException(String.Format(StringResolver.Resolve(539511549), settings.GetLayout()));
+            case ImageFitMode.Letterbox:
+                // Letterbox takes the smaller factor so that both axes fit, while Fill takes the
+                // larger factor and crops the other axis.
+                scaleToUse = Math.Min(factorForWidth, factorForHeight);
+                break;
+            case ImageFitMode.Fill:
+                scaleToUse = Math.Max(factorForWidth, factorForHeight);
+                break;
+            case ImageFitMode.Fixed:
+                // Fixed mode ignores the paper and uses one millimetre in points divided by the
+                // configured value.
+                scaleToUse = 1.0d / settings.GetDelay() * UnitConversion.MillimetresToPoints(1f);
+                break;
+        }
+        // Divided by the page divisor so the result agrees with the divided page rectangle.
+        scaleToUse /= page.deu();
+        return scaleToUse;
+    }
+
+    private static Viewport2 CreatePage(PageSettings settings, ExportRequest request)
+    {
+        Viewport2 tileSizeOutputSettings = new Viewport2();
+        tileSizeOutputSettings.det(DrawingLoader.CollectEntities(request.Items, false, false, new BinaryMessageHandler()));
+
+        Viewport2 referenceOutputSettings = tileSizeOutputSettings;
+
+        if (settings.IsDocumentDirty)
+        {
+            referenceOutputSettings = PageExporter.ApplyPageSettings(settings, referenceOutputSettings);
+        }
+
+        Double paperWidth = UnitConversion.PointsToMetres(referenceOutputSettings.deo().Width * referenceOutputSettings.deu());
+        Double paperHeight = UnitConversion.PointsToMetres(referenceOutputSettings.deo().Height * referenceOutputSettings.deu());
+        // Areas under 0.01 square metres, for example 0.1 m by 0.1 m, skip paper-size detection.
+        if (paperWidth * paperHeight < 0.01)
+        {
+            return referenceOutputSettings;
+        }
+
+        if (!referenceOutputSettings.dem().HasValue)
+        {
+            // The sizes are converted from metres to millimetres for the thresholds in
+            // DetectPaperSize.
+            referenceOutputSettings.den(new Nullable<DeadlineValue>(PageExporter.DetectPaperSize(paperWidth * 1000, paperHeight * 1000)));
+
+            if (referenceOutputSettings.dem().GetValueOrDefault() != DeadlineValue.Custom)
+            {
+                return referenceOutputSettings;
+            }
+
+            // Content larger than A0 falls back to A4 and switches the source to crop-to-paper so
+            // that the fitting uses the page.
+            referenceOutputSettings.den(new Nullable<DeadlineValue>(DeadlineValue.A4));
+            settings.SetSource(DataSource.TargetCropToPaper);
+        }
+        else if (referenceOutputSettings.deo() == null)
+        {
+            // Paper size is standard - set paper size
+            referenceOutputSettings.dep(PageExporter.GetPaperRect(referenceOutputSettings.dem().GetValueOrDefault()));
+            // The standard rectangle is swapped whenever the content is not narrower than it is
+            // tall, so square content is swapped as well.
+            if (!(paperWidth < paperHeight))
+            {
+                referenceOutputSettings.dep(referenceOutputSettings.deo().fjx());
+            }
+        }
+
+        return referenceOutputSettings;
+    }
+
+    private static Viewport2 ApplyPageSettings(PageSettings settings, Viewport2 page)
+    {
+        if (settings.GetDocument() != null)
+        {
+            page = PageExporter.ApplyCropBox(settings, page);
+            page = PageExporter.ApplyResolution(settings, page);
+        }
+        else if (settings.GetDeadline().HasValue)
+        {
+            page.den(settings.GetDeadline());
+
+            if (settings.GetSource() != DataSource.TargetCropToPaper)
+            {
+                // A deadline without a document is only allowed with the crop-to-paper source.
+                throw new ExportException(StringResolver.Resolve(539511515));
+            }
+        }
+        return page;
+    }
+
+    private static Viewport2 ApplyResolution(PageSettings settings, Viewport2 page)
+    {
+        Single paperHeight = page.deo().Height;
+        Single paperWidth = page.deo().Width;
+        page.dev(settings.GetRetryCount());
+
+        Single unitsPerIfcUnit = Math.Max(paperWidth, paperHeight);
+        const Single readabilityValue = 14400f;
+        // Worked example: with a largest side of 30000 and a divisor of 1, the ratio exceeds
+        // 14400, so the divisor becomes 1 × ceil(30000/14400) = 3.
+        if (unitsPerIfcUnit / page.deu() > readabilityValue)
+        {
+            page.dev(page.deu() * (Int32)Math.Ceiling(unitsPerIfcUnit / readabilityValue));
+        }
+        // The page rectangle and the document size are divided by the final divisor so that they
+        // agree with it.
+        page.dep(new PageRect((page.deo().fjp / page.deu()), (page.deo().fjq / page.deu()), (page.deo().fjr / page.deu()), (page.deo().fjs / page.deu())));
+        page.der(new Point2D((UnitConversion.MetresToPoints(settings.GetDocument().ieh().X / page.deu())), (UnitConversion.MetresToPoints(settings.GetDocument().ieh().Y / page.deu()))));
+        return page;
+    }
+
+    private static Viewport2 ApplyCropBox(PageSettings settings, Viewport2 page)
+    {
+        if (settings.GetSource() == DataSource.TargetCropBox)
+        {
+            return ClampCropBox(page, settings);
+        }
+
+        page.dep(new PageRect((Single)UnitConversion.MetresToPoints(settings.GetDocument().iee.X), (Single)UnitConversion.MetresToPoints(settings.GetDocument().iee.Y), (Single)UnitConversion.MetresToPoints(settings.GetDocument().ief.X), (Single)UnitConversion.MetresToPoints(settings.GetDocument().ief.Y)));
+        Bounds contentBounds = new Bounds();
+        contentBounds.iee = new Point2D { X = settings.GetDocument().iee.X, Y = settings.GetDocument().iee.Y };
+        contentBounds.ief = new Point2D { X = settings.GetDocument().ief.X, Y = settings.GetDocument().ief.Y };
+        page.det(contentBounds);
+        return page;
+    }
+
+    private static Viewport2 ClampCropBox(Viewport2 page, PageSettings settings)
+    {
+        // The work is done on a clone, so the page passed in is left unchanged on this path.
+        Viewport2 outputPage = (Viewport2)page.Clone();
+
+        Double cropBoxMinX;
+        Double cropBoxMaxX;
+        // On each axis, the document box is used only when it is at least as large as the content;
+        // otherwise the content extents are used and the page flag is set.
+        if (settings.GetDocument().ieh().X >= page.des().ieh().X)
+        {
+            cropBoxMinX = settings.GetDocument().iee.X;
+            cropBoxMaxX = settings.GetDocument().ief.X;
+        }
+        else
+        {
+            cropBoxMinX = page.des().iee.X;
+            cropBoxMaxX = page.des().ief.X;
+            outputPage.dex(true);
+        }
+
+        Double cropBoxMinY;
+        Double cropBoxMaxY;
+        if (settings.GetDocument().ieh().Y >= page.des().ieh().Y)
+        {
+            cropBoxMinY = settings.GetDocument().iee.Y;
+            cropBoxMaxY = settings.GetDocument().ief.Y;
+        }
+        else
+        {
+            cropBoxMinY = page.des().iee.Y;
+            cropBoxMaxY = page.des().ief.Y;
+            outputPage.dex(true);
+        }
+
+        outputPage.dep(new PageRect((Single)UnitConversion.MetresToPoints(cropBoxMinX), (Single)UnitConversion.MetresToPoints(cropBoxMinY), (Single)UnitConversion.MetresToPoints(cropBoxMaxX), (Single)UnitConversion.MetresToPoints(cropBoxMaxY)));
+
+        return outputPage;
+    }
+
+    private static DeadlineValue DetectPaperSize(Double a, Double b)
+    {
+        Double sheetWidth = a;
+        Double sheetHeight = b;
+
+        // The two sides are ordered so that orientation does not matter; each test is strict, so a
+        // side exactly on a threshold falls to the next larger size.
+        if (sheetWidth > sheetHeight)
+        {
+            Double temp = sheetHeight;
+            sheetHeight = sheetWidth;
+            sheetWidth = temp;
+        }
+
+        if (sheetWidth < 27d && sheetHeight < 38d)
+        {
+            return DeadlineValue.A10;
+        }
+
+        if (sheetWidth < 38d && sheetHeight < 53d)
+        {
+            return DeadlineValue.A9;
+        }
+
+        if (sheetWidth < 53d && sheetHeight < 75d)
+        {
+            return DeadlineValue.A8;
+        }
+
+        if (sheetWidth < 75d && sheetHeight < 106d)
+        {
+            return DeadlineValue.A7;
+        }
+
+        if (sheetWidth < 106d && sheetHeight < 149d)
+        {
+            return DeadlineValue.A6;
+        }
+
+        if (sheetWidth < 149d && sheetHeight < 211d)
+        {
+            return DeadlineValue.A5;
+        }
+
+        if (sheetWidth < 211d && sheetHeight < 298d)
+        {
+            return DeadlineValue.A4;
+        }
+
+        if (sheetWidth < 298d && sheetHeight < 421d)
+        {
+            return DeadlineValue.A3;
+        }
+
+        if (sheetWidth < 421d && sheetHeight < 595d)
+        {
+            return DeadlineValue.A2;
+        }
+
+        if (sheetWidth < 595d && sheetHeight < 842d)
+        {
+            return DeadlineValue.A1;
+        }
+
+        if (sheetWidth < 842d && sheetHeight < 1190d)
+        {
+            return DeadlineValue.A0;
+        }
+
+        // Too large
+        return DeadlineValue.Custom;
+    }
+
+    /// <summary>
+    /// Gets the page rectangle for a standard paper size
+    /// </summary>
+    public static PageRect GetPaperRect(DeadlineValue a)
+    {
+        switch (a)
+        {
+            // Unknown values fall back to the same rectangle as Custom, which is the A4 rectangle.
+            default:
+            case DeadlineValue.Custom:
+                return PageRect.fji;
+            case DeadlineValue.A0:
+                return PageRect.fje;
+            case DeadlineValue.A1:
+                return PageRect.fjf;
+            case DeadlineValue.A2:
+                return PageRect.fjg;
+            case DeadlineValue.A3:
+                return PageRect.fjh;
+            case DeadlineValue.A4:
+                return PageRect.fji;
+            case DeadlineValue.A5:
+                return PageRect.fjj;
+            case DeadlineValue.A6:
+                return PageRect.fjk;
+            case DeadlineValue.A7:
+                return PageRect.fjl;
+            case DeadlineValue.A8:
+                return PageRect.fjm;
+            case DeadlineValue.A9:
+                return PageRect.fjn;
+            case DeadlineValue.A10:
+                return PageRect.fjo;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// Text validator that checks for control characters and normalizes messages through the error
+/// catalog.
+/// </summary>
+internal sealed class StringPresenceValidator : ValidatorBase<string>
+{
+    private bool HasNoControlChar(string value)
+    {
+        return !PathUtils.ContainsControlChar(value);
+    }
+
+    private static string Normalize(string message)
+    {
+        return ErrorCatalog.gda(message).__n69870cf9a9fb0678198a5ad2();
+    }
+}

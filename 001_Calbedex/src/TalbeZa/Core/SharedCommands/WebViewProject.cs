@@ -1,0 +1,15 @@
+namespace TalbeZa.Core.SharedCommands
+{
+    /// <summary>
+    /// Project entry shown in the web view.
+    /// </summary>
+    class WebViewProject
+    {
+        public string Name;
+        public bool HasFreeBIM;
+        public bool IsFavorited;
+        public LongKey ID;
+        public string PhotoURL;
+        public bool IsBuild;
+    }
+}

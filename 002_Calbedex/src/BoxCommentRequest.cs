@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Calbedex.Plugins.Core.RPC;
+
+/// <summary>
+/// Data contract for a box comment with its location, entries and status.
+/// </summary>
+internal sealed class BoxCommentRequest
+{
+    public string Id;
+    public string Title;
+    public string Text;
+    public string Reference;
+    public BoxCommentLocationModel Location;
+    public List<xk> Entries;
+    public string Status;
+}

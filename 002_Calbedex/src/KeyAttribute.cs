@@ -1,0 +1,15 @@
+[System.AttributeUsage(System.AttributeTargets.Method | System.AttributeTargets.Property | System.AttributeTargets.Field | System.AttributeTargets.Parameter)]
+public sealed class KeyAttribute : System.Attribute
+{
+    private readonly string value;
+
+    public KeyAttribute([Annotation] string value)
+    {
+        this.value = value;
+    }
+
+    /// <summary>
+    /// Exposes the string passed at construction unchanged.
+    /// </summary>
+    [PublicApi] public string Value => value;
+}

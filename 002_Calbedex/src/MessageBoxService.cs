@@ -1,0 +1,195 @@
+using System;
+
+using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+
+#nullable enable
+
+/// <summary>
+/// Static wrapper that sends message-box requests to the web-view host. Nothing is shown until a
+/// host is set through SetService and Initialize has run.
+/// </summary>
+internal sealed class MessageBoxService
+{
+    /// <summary>
+    /// Both a host and a completed Initialize are required. Otherwise the call is logged and
+    /// dropped.
+    /// </summary>
+    private static bool CheckForClient()
+    {
+        if (resetCoordinator && client != null)
+        {
+            return true;
+        }
+
+        Logger.ibh(StringResolver.ResolveString(-1736841607), null);
+        return false;
+    }
+    #region Internal Methods
+
+    public static void Initialize(PluginSession session)
+    {
+        // Runs once per session; the flag is cleared again only when the session stops.
+        if (MessageBoxService.resetCoordinator)
+            return;
+        // The flag is set before the host check. If Initialize runs before SetService, later calls
+        // return early and the event hooks are never attached.
+        MessageBoxService.resetCoordinator = true;
+
+        if (MessageBoxService.client == null)
+        {
+            Logger.ibh(StringResolver.ResolveString(-1736841592), null);
+            return;
+        }
+
+        // Seeds the host with the current data path before it subscribes to later updates.
+        MessageBoxService.UpdateMessageBoxCoordinator(session.GetDataPath());
+        session.AddDataReady(new EventHandler<StatusChangedArgs>(MessageBoxService.ViewController_AfterRenderMessageBox));
+        // When the session stops, the flag is cleared so the next Initialize subscribes again.
+        session.AddStopped(new EventHandler<EventArgs>(MessageBoxService.OnTreeSelectionChanged));
+    }
+
+    public static void SetService(MessageHost client)
+    {
+        // A null host is only logged, not rejected, so it still replaces any earlier one.
+        Assertions.LogIfNull(client, StringResolver.ResolveString(-1736841671));
+        MessageBoxService.client = client;
+    }
+
+
+    #endregion
+
+    #region Private Methods
+
+    private static void ViewController_AfterRenderMessageBox(object? sender, StatusChangedArgs e)
+    {
+        if (client != null)
+        {
+            MessageBoxService.UpdateMessageBoxCoordinator(e.igg());
+        }
+    }
+
+    private static void OnTreeSelectionChanged(object? sender, EventArgs e)
+    {
+        MessageBoxService.OnTreeSelectionCleared();
+    }
+
+    private static void OnTreeSelectionCleared()
+    {
+        MessageBoxService.resetCoordinator = false;
+    }
+
+    /// <summary>
+    /// Passes the host the path, the localizer and a dispatcher, so host callbacks run through
+    /// Dispatch.
+    /// </summary>
+    private static void UpdateMessageBoxCoordinator(string? jsEvaluate)
+    {
+        if (client == null)
+        {
+            return;
+        }
+
+        string? _jsEvaluate = jsEvaluate;
+        Func<string, object[], string> _rootRemapping = Localizer.fqo;
+        Action<Action> _dispatch = MessageBoxService.Dispatch;
+        client.__n371f7b9399e23051325128a2(_jsEvaluate, _rootRemapping, _dispatch);
+    }
+
+    public static void ShowMessage(string text, string title_text, MessageBoxIcon icon_type, Action onMessageBoxShown, MessageBoxButtonBinding[] buttons)
+    {
+        if (!MessageBoxService.CheckForClient())
+        {
+            return;
+        }
+
+        client.__nc8998506d8927e8869dc578d(text, title_text, icon_type, onMessageBoxShown, buttons);
+    }
+
+    public static void ShowMessage(ErrorCodes messageBox)
+    {
+        if (!MessageBoxService.CheckForClient())
+        {
+            return;
+        }
+
+        client.__nc8998506d8927e8869dc578d(messageBox);
+    }
+
+
+    /// <summary>
+    /// Shows a message with an empty body and a single localized OK button. The button click and
+    /// the shown callback do nothing.
+    /// </summary>
+    public static void ShowNotice()
+    {
+        if (!MessageBoxService.CheckForClient())
+        {
+            return;
+        }
+
+        MessageBoxButtonBinding _btl = new MessageBoxButtonBinding();
+
+        _btl.Kind = MessageBoxButtonType.Ok;
+        _btl.Label = Localizer.fqo(StringResolver.ResolveString(-1736841632));
+
+        _btl.ClickHandler = () => { };
+        client.__nc8998506d8927e8869dc578d(string.Empty, Messages.hnd.__n444b2af4c9212d9a9a7cabf4(), MessageBoxIcon.Information, () => { }, new MessageBoxButtonBinding[] { _btl });
+    }
+
+
+    public static void ShowConfirmation(string text, string title_text, MessageBoxIcon icon_type, Action onMessageBoxShown, MessageBoxButtonBinding[] buttons)
+    {
+        if (!MessageBoxService.CheckForClient())
+        {
+            return;
+        }
+
+        client.__n72b4502480e081ad6d571570(text, title_text, icon_type, onMessageBoxShown, buttons);
+    }
+
+    public static btk? PromptChoice(string text, string title_text, string contactEmailInViewModel)
+    {
+        if (!MessageBoxService.CheckForClient())
+        {
+            // Null here means the host was not ready, not that the user chose nothing.
+            return null;
+        }
+
+        var _messageBoxClicked = client.__n28ca9ec6af1196d15b43f021(text, title_text, contactEmailInViewModel);
+
+        return _messageBoxClicked;
+    }
+
+    public static ExportResult? PromptResult(string text, string titleText, DialogButtons buttons, FilterSet messageBoxOptions)
+    {
+        if (!MessageBoxService.CheckForClient())
+        {
+            return null;
+        }
+
+        var _messageBoxClicked = client.__nb1b8a0d8f2f48b46ccb86d71(text, titleText, buttons, messageBoxOptions);
+
+        return _messageBoxClicked;
+    }
+
+    public static IConnectionService GetSession()
+    {
+        // No readiness check; throws if no host has been set.
+        return client!.__n9e2866d417627b93b22e0406();
+    }
+
+
+    private static void Dispatch(Action action)
+    {
+        Dispatcher2.gbp(action, null);
+    }
+    #endregion
+
+    #region Private Fields
+
+    private static MessageHost? client;
+
+
+    private static bool resetCoordinator = false;
+    #endregion
+}

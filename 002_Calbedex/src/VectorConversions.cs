@@ -1,0 +1,12 @@
+using SharpFont;
+
+internal static class VectorConversions
+{
+    /// <summary>
+    /// Turns each coordinate of a SharpFont vector into a double to build the point.
+    /// </summary>
+    public static Point2D2 ToPoint(this FTVector vector)
+    {
+        return new Point2D2(vector.X.ToDouble(), vector.Y.ToDouble());
+    }
+}

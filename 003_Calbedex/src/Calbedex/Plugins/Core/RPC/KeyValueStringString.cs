@@ -1,0 +1,11 @@
+namespace Calbedex.Plugins.Core.RPC
+{
+    /// <summary>
+    /// String pair that ValidationResult uses to map a file GUID to a message.
+    /// </summary>
+    public class KeyValueStringString
+    {
+        public string Key { get; set; }
+        public string Value { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Item set over IDeliveryDetails with no members of its own.
+/// </summary>
+internal sealed class AdminSetup : ItemSetBase<IDeliveryDetails>
+{
+}

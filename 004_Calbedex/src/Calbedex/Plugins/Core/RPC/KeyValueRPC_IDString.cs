@@ -1,0 +1,41 @@
+namespace Calbedex.Plugins.Core.RPC
+{
+    /// <summary>
+    /// A key value pair - a standard dictionary object, but writeable to xml
+    /// This pair is used for a key with an Calbedex ID and a string value
+    /// </summary>
+    public class KeyValueRPC_IDString
+    {
+        /// <summary>
+        /// Key and value are typed apart: Key is bln and Value is text.
+        /// </summary>
+        private bln key;
+        private string value;
+
+        public bln Key
+        {
+            get
+            {
+                return key;
+            }
+
+            set
+            {
+                key = value;
+            }
+        }
+
+        public string Value
+        {
+            get
+            {
+                return value;
+            }
+
+            set
+            {
+                this.value = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace Calbedex.Plugins.Core.Upload.RPC.Models
+{
+    internal class PluginWeb_UploadLayout
+    {
+        /// <summary>
+        /// Both lists start empty rather than null, so a layout with no custom columns or buttons
+        /// can be enumerated directly.
+        /// </summary>
+        public List<PluginWeb_CustomColumn> CustomColumns { get; set; } = new List<PluginWeb_CustomColumn>();
+        public List<PluginWeb_CustomButton> CustomButtons { get; set; } = new List<PluginWeb_CustomButton>();
+        public bool ShowSplashScreen { get; set; }
+        public bool DisplayViews { get; set; }
+        public bool DisplayViewSlider { get; set; }
+    }
+}

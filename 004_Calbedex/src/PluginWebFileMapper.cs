@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+using Calbedex.Plugins.Core.Client.Shared.Models;
+using Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+
+internal sealed class PluginWebFileMapper : FileUploadMapper<SourceFile, BimModel>
+{
+	public override PluginWeb_File CreateFile(SourceFile newFileRevision)
+	{
+		PluginWeb_File pluginWeb_File = new PluginWeb_File();
+		pluginWeb_File.NativeCadName = newFileRevision.uuy;
+		pluginWeb_File.Title = newFileRevision.Name;
+		pluginWeb_File.FileName = GetCheckedFileName(newFileRevision.uuy);
+		pluginWeb_File.NativeFileGuid = newFileRevision.Guid;
+		pluginWeb_File.FileAssetType = ViewKind.Model;
+		bool roomsExport;
+		// With the flag on, rooms export is always enabled even when the file has no entries from
+		// qpt; the count is still reported.
+		if (!FeatureFlags.psw())
+		{
+			roomsExport = newFileRevision.qpt().Count > 0;
+		}
+		else
+		{
+			roomsExport = true;
+		}
+
+		pluginWeb_File.RoomsExport = new KeyValueBooleanNumber(roomsExport, newFileRevision.qpt().Count);
+		pluginWeb_File.PreviewSelections = CreatePreviewSelections(newFileRevision);
+		return pluginWeb_File;
+	}
+
+	public override void SetFileContext(PluginWeb_File pluginWebFile, IFileGroupItem fileGroupItem, IProjectCatalog projectCatalog, EntityId? userId = default(EntityId?))
+	{
+		ApplyFileData(pluginWebFile, fileGroupItem, projectCatalog);
+	}
+
+	public override void ApplyInput(PluginWeb_File dto, BimModel model)
+	{
+		dto.FileMappingState = FileMappingState.MappedToExisting;
+		dto.BuildingModelExternalId = model.szf();
+		dto.BuildingModelId = (EntityId)model.szh();
+		PluginWeb_File pluginWeb_File = dto;
+		// The model time is converted to local time before formatting, so the shown date follows
+		// the user's machine zone.
+		DateTime dateTime = model.szl().ToLocalTime();
+		pluginWeb_File.LastUpload = dateTime.ToString(StringTable.qlt(-1170391065));
+		dto.ExistingBimTitle = model.szj();
+	}
+
+	private static string GetCheckedFileName(string temporaryFilePath)
+	{
+		string name = AppPaths.ozl(temporaryFilePath);
+		return AppendExtension(name, temporaryFilePath);
+	}
+
+	/// <summary>
+	/// Adds the source file's extension unless the cleaned name already ends with it; a null name
+	/// stays null.
+	/// </summary>
+	private static string AppendExtension(string name, string fileName)
+	{
+		string extension = Path.GetExtension(fileName);
+		name = AppPaths.ozk(name);
+		if (name != null)
+		{
+			// EndsWith here is culture-sensitive and case-sensitive, so a differently cased
+			// extension gets appended again.
+			if (!name.EndsWith(extension))
+			{
+				name += extension;
+			}
+		}
+
+		return name;
+	}
+
+	private List<PluginWeb_PreviewSelection> CreatePreviewSelections(SourceFile fileRevision)
+	{
+		List<PluginWeb_PreviewSelection> list = new List<PluginWeb_PreviewSelection>();
+		// Same condition as rooms export in CreateFile, so a preview selection appears exactly
+		// when rooms export is on.
+		if (FeatureFlags.psw() || fileRevision.qpt().Any())
+		{
+			PluginWeb_PreviewSelection previewSelection = new PluginWeb_PreviewSelection();
+			previewSelection.Id = (PreviewSelectionId)1;
+			previewSelection.IsEnabled = true;
+			previewSelection.DisplayText = ErrorFactory.ErrorMessage147.__nc6e1f44e66d5915b4e839d66();
+			previewSelection.Selected = true;
+			list.Add(previewSelection);
+		}
+
+		return list;
+	}
+}

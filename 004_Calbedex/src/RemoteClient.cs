@@ -1,0 +1,14 @@
+using System.Net.Http;
+
+internal sealed class RemoteClient : amr
+{
+    private readonly RequestFactory requestFactory;
+
+    public RemoteClient(HttpClient httpClient, ClientOptions options)
+        : base(options.huu(), httpClient)
+    {
+        // The base client receives the URL or identifier from options.huu() along with the shared
+        // HttpClient, so the HttpClient's lifetime stays with the caller.
+        requestFactory = new RequestFactory(options);
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Threading;
+
+/// <summary>
+/// Hosts a native window that shows a collaboration page for the active view, and marshals window
+/// work onto the dispatcher.
+/// </summary>
+public sealed class WindowPresenter : CollabLinkService
+{
+	private NativeWindow? window;
+
+	private readonly Func<IDeliveryConfig, IViewerPanel, IAccountService> clientFactory;
+
+	private readonly IDeliveryConfig config;
+
+	public WindowPresenter(IDeliveryConfig uiApp, Func<IDeliveryConfig, IViewerPanel, IAccountService> handlerFactory)
+	{
+		config = uiApp;
+		clientFactory = handlerFactory;
+	}
+
+	protected override IClientSession GetCollabState()
+	{
+		// The client is created before the window handle is taken, so it is already set on
+		// linkedFileClient when the window is shown.
+		linkedFileClient = clientFactory(config, iyv());
+		nint hWnd = iyl().__nbc1b47b1e34a9bb964742bc6();
+		window = new NativeWindow(hWnd);
+		window.Closing += new CancelEventHandler(OnWindowClosing);
+		return window;
+	}
+
+	private void OnWindowClosing(object? uvt, CancelEventArgs duz)
+	{
+		if (window != null)
+		{
+			// The handler unsubscribes itself, so it runs at most once for each window instance.
+			window.Closing -= new CancelEventHandler(OnWindowClosing);
+		}
+		iyr();
+	}
+
+	protected override void __n31cbac88ffa8e3e72a20bbb4()
+	{
+		// A missing view or a missing id throws here, before anything is queued on the dispatcher.
+		long? value = izb()?.umu;
+		if (!value.HasValue)
+		{
+			throw new ArgumentNullException(StringTable.qlt(-1170438508));
+		}
+		long viewId = value.Value;
+		Dispatcher2.sqq(delegate
+		{
+			// The window may already have been closed before the queued callback runs.
+			if (window != null)
+			{
+				string url = __n7b8f85d2a19b15ff456020e9() + StringTable.qlt(-1170370032);
+				window.__n4be4c04cc4625af4e91addd2(url, StringTable.qlt(-1170438476), viewId.ToString());
+				iyl().__nbc0109a1bf9f3eed5ee38d52(window);
+			}
+		}, null);
+	}
+
+	protected override void ReleaseWindow()
+	{
+		// Close happens on the dispatcher. That keeps it in order with any pending show callback.
+		Dispatcher2.sqq(CloseWindow, null);
+	}
+
+	private void CloseWindow()
+	{
+		window?.Close();
+		window = null;
+	}
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace Calbedex.Plugins.Core.Collab.Delivery.Frontend;
+
+public class PluginWeb_DeliveryInitData
+{
+    public string ModelName { get; set; }
+    public string ModelPath { get; set; }
+    /// <summary>
+    /// Starts as an empty list, so it is not null unless it is set to null.
+    /// </summary>
+    public List<string> Disciplines { get; set; } = new List<string>();
+    public string UserDiscipline { get; set; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Entity that carries one response kind.
+/// </summary>
+internal sealed class EnumResponse : BaseEntity
+{
+    public ResponseKind ResponseEnum;
+}

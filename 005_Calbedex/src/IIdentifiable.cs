@@ -1,0 +1,9 @@
+/// <summary>
+/// Key, name and description of an item.
+/// </summary>
+internal interface IIdentifiable
+{
+    RecordKey GetKey();
+    string GetName();
+    string GetDescription();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives the host target.
+/// </summary>
+internal interface IProviderHost
+{
+    HostTarget GetHost();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Reloads the data.
+/// </summary>
+internal interface IRefreshable
+{
+    void Reload();
+}

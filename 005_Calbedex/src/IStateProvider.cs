@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives access to the state holder.
+/// </summary>
+internal interface IStateProvider
+{
+    IStateHolder GetStateHolder();
+}

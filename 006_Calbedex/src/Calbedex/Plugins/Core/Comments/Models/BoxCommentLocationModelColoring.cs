@@ -1,0 +1,14 @@
+namespace Calbedex.Plugins.Core.Comments.Models
+{
+    /// <summary>
+    /// Assigns a color to one component, matched by authoring tool ID or IFC GUID.
+    /// </summary>
+    internal class BoxCommentLocationModelColoring
+    {
+        public string AuthoringToolID { get; set; }
+
+        public string IfcGuid { get; set; }
+
+        public string Color { get; set; }
+    }
+}

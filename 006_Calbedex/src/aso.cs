@@ -1,0 +1,749 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Architecture;
+using Autodesk.Revit.UI;
+using Calbedex.Plugins.Core.Client.Shared.Models;
+using Calbedex.Plugins.Core.Config;
+using Calbedex.Plugins.Core.Upload.Models;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+
+internal sealed partial class asd
+{
+	public sealed partial class aso : blt<bam>
+	{
+		/// <summary>
+		/// Binds the instance to the constructing thread. From then on, mcw returns the document
+		/// only on that thread.
+		/// </summary>
+		public aso(Document document)
+			: base(asb.lzo(), asb.lzm())
+		{
+			er.dsa(fo.dwr);
+			mcv(document);
+		}
+
+		public void mcv(Document document)
+		{
+			mcs = Thread.CurrentThread;
+			mcr = document;
+		}
+
+		/// <summary>
+		/// Guards document access so that it only happens on the thread that last called mcv, which
+		/// throws on any other thread.
+		/// </summary>
+		public Document mcw()
+		{
+			if (Thread.CurrentThread != mcs)
+			{
+				throw new InvalidOperationException(ajn.jse(1955648730));
+			}
+			return mcr;
+		}
+
+		public override void __n550eb2df8aa86205e4a9c96b(bam options)
+		{
+			mcw().Regenerate();
+		}
+
+		public override void __n9952bfbdfa4bb5231aa5493c(cdo job, bam options, arv model)
+		{
+			if (!job.dje_zYGMQ9WLV_dortatix.Exists(asset => asset is acm))
+			{
+				return;
+			}
+			if (!options.nzs().HasValue)
+			{
+				return;
+			}
+			View3D view = mcw().GetElement(bvg.skl(options.nzs().Value)) as View3D;
+			if (view == null)
+			{
+				return;
+			}
+			bty value = asd.mal(mcw(), job.vvo, mct, view, mcu);
+			job.dje_zYGMQ9WLV_dortatix.Add(value);
+		}
+
+		public override void __n7c70fabc8088c106045de090(cdo job, bam options, cdn viewItem)
+		{
+			// If parsing fails, result stays 0. GetElement then resolves whatever element id 0
+			// maps to, and the cast yields null for a non-view.
+			int.TryParse(viewItem?.tya(), out var result);
+			View view = mcw().GetElement(bvg.skl(result)) as View;
+			ViewSheet viewSheet = view as ViewSheet;
+			aiy pdf = job.dje_zYGMQ9WLV_dortatix.FirstOrDefault(asset => asset is aiy) as aiy;
+			if (pdf == null)
+			{
+				return;
+			}
+			if (viewSheet == null)
+			{
+				bty value = asd.mac(mcw(), view, pdf, job.vvo, null);
+				if (value != null)
+				{
+					job.dje_zYGMQ9WLV_dortatix.Add(value);
+				}
+			}
+			else
+			{
+				// A sheet item without a viewport id adds nothing. Otherwise the asset is built
+				// for the view placed in that viewport, with the sheet passed for context.
+				if (viewItem?.lwv() == null)
+				{
+					return;
+				}
+				Viewport viewport = (Viewport)mcw().GetElement(bvg.skl(viewItem.lwv().Value));
+				View placedView = (View)mcw().GetElement(viewport.ViewId);
+				oz placedAsset = asd.mac(mcw(), placedView, pdf, job.vvo, viewSheet);
+				if (placedAsset != null)
+				{
+					job.dje_zYGMQ9WLV_dortatix.Add((bty)placedAsset);
+				}
+			}
+		}
+
+		public override void __n104ce66ecaaa8c2f4b6c4eac(cdo job, bam options, arv model, tu transform)
+		{
+			try
+			{
+				if (!options.nzs().HasValue)
+				{
+					return;
+				}
+				View3D view = mcw().GetElement(bvg.skl(options.nzs().Value)) as View3D;
+				if (view == null)
+				{
+					return;
+				}
+				if (!job.dje_zYGMQ9WLV_dortatix.Exists(asset => asset is acm))
+				{
+					return;
+				}
+				byte[] data = Encoding.UTF8.GetBytes(model.vqk);
+				cbp asset2 = asd.mai(mcw(), job.vvo, data, transform.vnl);
+				if (asset2 != null)
+				{
+					job.dje_zYGMQ9WLV_dortatix.Add((bty)asset2);
+				}
+			}
+			catch (Exception ex)
+			{
+				fo.dwp(ajn.jse(1955649308), ex);
+			}
+		}
+
+		public override void __n652e2f50f63868dc1267e51b(cdo job, bam options, arv model, tu transform)
+		{
+			if (!job.dje_zYGMQ9WLV_dortatix.Exists(asset => asset is acm))
+			{
+				return;
+			}
+			if (!options.nzs().HasValue)
+			{
+				return;
+			}
+			View3D view = mcw().GetElement(bvg.skl(options.nzs().Value)) as View3D;
+			if (view == null)
+			{
+				return;
+			}
+			bty value = asd.maf(mcw(), job.vvo, mct, view, transform.vnl, out int skipped);
+			if (skipped > 0)
+			{
+				fo.dwp(string.Format(ajn.jse(1955649324), skipped), null);
+			}
+			if (value != null)
+			{
+				job.dje_zYGMQ9WLV_dortatix.Add(value);
+			}
+		}
+
+		public override void __n97b135ec4795e0bcee1ae797(cdo job, bam options, arv model, tu transform)
+		{
+			XYZ offset = new XYZ(transform.vnl.X, transform.vnl.Y, transform.vnl.Z);
+			zd value = asd.man(mcw(), job.vvo, options.nzy(), options.scd, options.oaa(), out double _, out string log, out int first, out int second, offset);
+			job.dje_zYGMQ9WLV_dortatix.Add((bty)value);
+			qft.cnc += log;
+			job.tyo = first;
+			job.typ = second;
+		}
+
+		public override List<all> __nb276bc1a414b8855c4111b4f()
+		{
+			try
+			{
+				List<all> list = new List<all>();
+				FilteredElementCollector collector = new FilteredElementCollector(mcr);
+				collector.OfCategory(BuiltInCategory.OST_Rooms);
+				if (!collector.Any())
+				{
+					return list;
+				}
+				// Rooms without a level are dropped, so every entry has a level UniqueId.
+				IEnumerable<Room> rooms = collector
+					.Where(el => (el as Room)?.Level != null)
+					.Select(el => el as Room);
+				list.AddRange(rooms.Select(room =>
+				{
+					all entry = new all();
+					entry.kee(room?.UniqueId);
+					entry.keg(room != null ? room.Level.UniqueId : null);
+					return entry;
+				}));
+				return list;
+			}
+			catch (Exception ex)
+			{
+				fo.dwp(ajn.jse(1955649379), ex);
+				return new List<all>();
+			}
+		}
+
+		public override alc __n6595edf011379fb79d3b5d23(cdo job, bam options, cdn viewItem, tu transform)
+		{
+			string text = string.Empty;
+			mdb(viewItem, job, options, ref text, transform);
+			// Items that mdf recorded in qft.cna as empty or outside the sheet leave the job
+			// fields untouched.
+			if (qft.cna.ContainsKey(viewItem.lwn()))
+			{
+				return null;
+			}
+			job.dje_zTV5GKXREVNXSSWZ_dortatix = viewItem.lwn();
+			job.tyy = transform.Guid;
+			job.tyu = null;
+			job.tyx = text;
+			return null;
+		}
+
+		/// <summary>
+		/// Always reports failure, so mcy returns FAILED whenever a view is present.
+		/// </summary>
+		public bool mcx(string folder, string fileName, string destination, int? viewId, string viewKey, out bool flag)
+		{
+			flag = false;
+			return false;
+		}
+
+		public alc mcy(cdo job, btc settings, string destination)
+		{
+			bam options = (bam)settings;
+			if (!options.nzs().HasValue)
+			{
+				return null;
+			}
+			View3D view = mcw().GetElement(bvg.skl(options.nzs().Value)) as View3D;
+			if (view == null)
+			{
+				return null;
+			}
+			fo.dwm(ajn.jse(1955649493) + view.Name + ajn.jse(1955699244), null);
+			string fileName = ajn.jse(1955649486);
+			if (!mcx(job.vvo, fileName, destination, options.nzs(), options.nzu(), out job.tys))
+			{
+				return alc.kda(ExportStatus.FAILED, em.dpf, false, string.Empty);
+			}
+			bhv asset = new bhv(fileName)
+			{
+				sfy = true
+			};
+			if (job.dje_zYGMQ9WLV_dortatix.Any(msg => msg.sfy))
+			{
+				throw new Exception(ajn.jse(1955649534) + job.dje_zTV5GKXREVNXSSWZ_dortatix + ajn.jse(1955649044) + job.dje_zYGMQ9WLV_dortatix.First(pdf => pdf.sfy).sfx + ajn.jse(1955649082) + asset.sfx);
+			}
+			job.dje_zYGMQ9WLV_dortatix.Add(asset);
+			job.dje_zJAPZXEZJ_dortatix = asset.sfx;
+			XElement element = new XElement(ajn.jse(1955649105));
+			element.SetAttributeValue(ajn.jse(1955649105), view.Name);
+			element.SetAttributeValue(ajn.jse(1955649114), view.DetailLevel);
+			job.tyj.Add(element);
+			job.tyu = view.UniqueId;
+			return null;
+		}
+
+		public override alc mcy(cdo job, bam options, string destination, arv model, tu transform)
+		{
+			return mcy(job, options, destination);
+		}
+
+		public override alc __n781a0fbbf3cba11f2754da0d(cdo job, bam options, arv model, tu transform)
+		{
+			job.tzs(CadProgram.Revit);
+			string worldOutline = null;
+			XYZ offset = new XYZ(transform.vnl.X, transform.vnl.Y, transform.vnl.Z);
+			View3D view = options.nzs().HasValue ? mcw().GetElement(bvg.skl(options.nzs().Value)) as View3D : null;
+			int count;
+			if (view == null)
+			{
+				count = 0;
+				fo.dwo(ajn.jse(1955645886), null);
+			}
+			else
+			{
+				mct = new ts();
+				fo.dwm(ajn.jse(1955649493) + view.Name + ajn.jse(1955699244), null);
+				string fileName = ajn.jse(1955649140);
+				mcu = new cap(offset);
+				acn exporter = new acn
+				{
+					ili = mct
+				};
+				List<XYZ> outlinePoints = new List<XYZ>();
+				count = exporter.ils(mcw(), Path.Combine(job.vvo, fileName), false, true, view, out double theta, outlinePoints, 1f, offset, mcu);
+				// mcu.tll is reported only when it is positive, and the message is a warning
+				// rather than a failure.
+				if (mcu.tll > 0)
+				{
+					fo.dwp(ajn.jse(1955649124) + mcu.tll.ToString() + ajn.jse(1955649129), null);
+				}
+				fo.dwm(ajn.jse(1955649203), null);
+				// The outline is built with -vnl as the offset, so the world outline cancels out
+				// the same shift that was passed to the exporter.
+				mda(outlinePoints, -transform.vnl, 0.5, transform.vnj, transform.vnk, out string outlineParameters, out worldOutline);
+				// This model's bounds are padded by 20 on each side, while the other models use
+				// pad 0. Near-misses within that margin therefore still count as overlapping.
+				bzx bounds = mcz(worldOutline, 20.0);
+				fo.dwm(ajn.jse(1955649192), null);
+				int overlapping = 0;
+				int separate = 0;
+				foreach (apn other in ok.fwg().siz().__ncbb98efc3d3d63d82e79b8be(options.vus))
+				{
+					// Skips this model's own entry, and also entries with no stored outline.
+					if (model.lwp() == other.lcg())
+					{
+						continue;
+					}
+					if (string.IsNullOrEmpty(other?.lci()))
+					{
+						continue;
+					}
+					try
+					{
+						bzx otherBounds = mcz(other.lci(), 0.0);
+						if (bounds.tjl(otherBounds))
+						{
+							overlapping++;
+						}
+						else
+						{
+							separate++;
+						}
+					}
+					catch (Exception)
+					{
+					}
+				}
+				// The user is asked only when at least one other model was comparable and none of
+				// them overlapped. A default answer returns REFILL_OPTIONS and nothing is written
+				// to the job.
+				if (separate > 0 && overlapping == 0)
+				{
+					chs? answer = bic.pln(asz.mga(ajn.jse(1955649269)), string.Empty, asz.mga(ajn.jse(1955649249)) + ajn.jse(1955699095) + asz.mga(ajn.jse(1955645728)), asz.mga(ajn.jse(1955645768)), asz.mga(ajn.jse(1955645796)));
+					if (answer == default(chs))
+					{
+						return alc.kda(ExportStatus.REFILL_OPTIONS, new em.eo(ajn.jse(1955645842)), false, string.Empty);
+					}
+				}
+				int size = mct.__nb328bacc06a63e51e98a28d9();
+				// 16777216 is 2^24. At or above this size the user only gets a dialog, and the
+				// export continues.
+				if (size >= 16777216)
+				{
+					TaskDialog.Show(ajn.jse(1955645833), ajn.jse(1955719916));
+				}
+				acm asset = new acm(fileName, size, count, theta, outlineParameters)
+				{
+					sfy = true
+				};
+				// A job may hold only one asset with sfy set. A second one is treated as a hard
+				// error that names both files.
+				if (job.dje_zYGMQ9WLV_dortatix.Any(msg => msg.sfy))
+				{
+					throw new Exception(ajn.jse(1955649534) + job.dje_zTV5GKXREVNXSSWZ_dortatix + ajn.jse(1955649044) + job.dje_zYGMQ9WLV_dortatix.First(pdf => pdf.sfy).sfx + ajn.jse(1955649082) + asset.sfx);
+				}
+				job.dje_zYGMQ9WLV_dortatix.Add(asset);
+				job.dje_zJAPZXEZJ_dortatix = asset.sfx;
+				XElement xElement = new XElement(ajn.jse(1955649105));
+				xElement.SetAttributeValue(ajn.jse(1955649105), view.Name);
+				xElement.SetAttributeValue(ajn.jse(1955649114), view.DetailLevel);
+				job.tyj.Add(xElement);
+			}
+			job.dje_zTV5GKXREVNXSSWZ_dortatix = model.lwn();
+			job.tyu = view?.UniqueId ?? string.Empty;
+			job.tyr = worldOutline;
+			job.tyq = count;
+			return null;
+		}
+
+		/// <summary>
+		/// Parses a serialized outline element into an axis-aligned box. pad is added to each side,
+		/// so the size grows by 2*pad on every axis; for example a size of 10 with pad 20 becomes
+		/// 50. A missing attribute or a wrong root name throws.
+		/// </summary>
+		private static bzx mcz(string outlineXml, double pad)
+		{
+			XElement xElement = XElement.Parse(outlineXml);
+			if (xElement.Name.LocalName.ToLower() != ajn.jse(1955645907))
+			{
+				throw new Exception(ajn.jse(1955645901) + outlineXml);
+			}
+			akr position = akr.kaz(xElement.Attribute(ajn.jse(1955673469)).Value);
+			akr size = akr.kaz(xElement.Attribute(ajn.jse(1955673440)).Value) + new akr(pad * 2.0, pad * 2.0, pad * 2.0);
+			bkc rotation = bkc.pxg(double.Parse(xElement.Attribute(ajn.jse(1955674511)).Value, CultureInfo.InvariantCulture));
+			// Only four half-size corners are fed to the box. Together they reach the minimum and
+			// maximum on X and Z and span -Y to +Y once rotated, so the resulting box holds the
+			// rotated footprint without needing all eight corners.
+			akr[] array = new akr[4]
+			{
+				new akr(0.0 - size.X, 0.0 - size.Y, 0.0 - size.Z),
+				new akr(0.0 - size.X, size.Y, size.Z),
+				new akr(size.X, 0.0, 0.0 - size.Z),
+				new akr(size.X, 0.0, size.Z)
+			};
+			bzx result = new bzx();
+			foreach (akr corner in array)
+			{
+				result.tji(position + rotation.pxl(corner * 0.5));
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Looks for the rotation in 0 to pi/2 that gives the smallest XZ footprint area, sampling
+		/// every 0.1 rad (16 samples). The footprint is then oriented so that its X extent is the
+		/// larger one. outline is written in local coordinates, and worldOutline is the same box
+		/// after the offset, rotation and translation are applied.
+		/// </summary>
+		private static void mda(List<XYZ> points, akr offset, double padding, akr translation, double rotation, out string outline, out string worldOutline)
+		{
+			akr center = default(akr);
+			double angle = 0.0;
+			double width = double.MaxValue;
+			double depth = double.MaxValue;
+			// The loop counter is a float stepped by 0.1f, so the angles sampled are approximate
+			// multiples of 0.1. Only a quarter turn is needed because a rectangle's extents repeat
+			// every pi/2.
+			for (float step = 0f; step < Math.PI / 2.0; step += 0.1f)
+			{
+				bkc rot = bkc.pxg(-step);
+				atg min = new atg(double.MaxValue, double.MaxValue);
+				atg max = new atg(double.MinValue, double.MinValue);
+				foreach (XYZ item in points)
+				{
+					akr rotated = rot.pxl(new akr(item.X, item.Y, item.Z));
+					if (rotated.X < min.X)
+					{
+						min.X = rotated.X;
+					}
+					if (rotated.Z < min.Y)
+					{
+						min.Y = rotated.Z;
+					}
+					if (rotated.X > max.X)
+					{
+						max.X = rotated.X;
+					}
+					if (rotated.Z > max.Y)
+					{
+						max.Y = rotated.Z;
+					}
+				}
+				double sizeX = max.X - min.X;
+				double sizeZ = max.Y - min.Y;
+				// The strict less-than means the first angle found with the smallest area is kept
+				// when later ones tie.
+				if (sizeX * sizeZ < width * depth)
+				{
+					width = sizeX;
+					depth = sizeZ;
+					angle = step;
+					// The center is found in rotated space and then rotated back by +step, so it
+					// is expressed in the unrotated frame of the points.
+					center = bkc.pxg(step).pxl(new akr((min.X + max.X) / 2.0, 0.0, (min.Y + max.Y) / 2.0));
+				}
+			}
+			double maxY = double.MinValue;
+			double minY = double.MaxValue;
+			foreach (XYZ item2 in points)
+			{
+				if (item2.Y < minY)
+				{
+					minY = item2.Y;
+				}
+				if (item2.Y > maxY)
+				{
+					maxY = item2.Y;
+				}
+			}
+			center.Y = (maxY + minY) / 2.0;
+			akr dimensions;
+			// Keeps width as the longer side. When the sides are swapped, the box is turned by a
+			// further quarter turn so it still describes the same footprint.
+			if (width >= depth)
+			{
+				dimensions = new akr(width, maxY - minY, depth);
+			}
+			else
+			{
+				dimensions = new akr(depth, maxY - minY, width);
+				angle += (float)(Math.PI / 2.0);
+			}
+			dimensions += new akr(padding, padding, padding);
+			// With no points, the extents would stay at MaxValue and MinValue. The dimensions are
+			// therefore replaced by the value from akr.jyt.
+			if (points.Count == 0)
+			{
+				dimensions = akr.jyt();
+			}
+			outline = ajn.jse(1955645921) + center.jyx(ajn.jse(1955645445)) + ajn.jse(1955645449) + dimensions.jyx(ajn.jse(1955645445)) + ajn.jse(1955645502) + angle.ToString(ajn.jse(1955645445), CultureInfo.InvariantCulture) + ajn.jse(1955645483);
+			// angle and center are changed in place only after the local outline has been written.
+			// Reordering these lines would make both strings hold world values.
+			angle += rotation;
+			center = translation + bkc.pxg(rotation).pxl(offset + center);
+			worldOutline = ajn.jse(1955645921) + center.jyx(ajn.jse(1955645445)) + ajn.jse(1955645449) + dimensions.jyx(ajn.jse(1955645445)) + ajn.jse(1955645502) + angle.ToString(ajn.jse(1955645445), CultureInfo.InvariantCulture) + ajn.jse(1955645483);
+		}
+
+		private void mdb(cdn viewItem, cdo job, bam options, ref string text, tu transform)
+		{
+			double vnk = transform.vnk;
+			akr vnj = transform.vnj;
+			List<aiy> list = new List<aiy>();
+			bkc placement = bkc.pxg(vnk) * bkc.pxk(vnj);
+			// The same parse-or-zero rule as the view export applies here. level is only looked up
+			// when options.scs().jhw() is set, and mdc may replace it for sheets.
+			int.TryParse(viewItem?.tya(), out var result);
+			View view = mcw().GetElement(bvg.skl(result)) as View;
+			Level level = options.scs().jhw() ? view?.GenLevel : null;
+			fo.dwm(view?.Name ?? string.Empty, null);
+			ViewSheet viewSheet = view as ViewSheet;
+			aiy pdf = mdc(viewItem, job, options, viewSheet, view, ref level);
+			Dictionary<string, string[]> value = bzj.tfe(new pv(pdf, vnk));
+			string path = Path.Combine(job.vvo, pdf.sfx);
+			la resourceRestoration = new la();
+			List<ais> list2 = bwh.sqk(path);
+			// Resources are taken out before cet.uex processes the file and are put back
+			// afterwards by ezy. Keep that pair around the uex call.
+			Dictionary<string, byte[]> resources = resourceRestoration.ezw(list2);
+			resourceRestoration.ezx(path, resources, list2);
+			List<cet.ceu> obj = cet.uex(path, false, true, true, true, value, false, er.dsc);
+			List<cet.cev> xmlChanges = obj[0].uge;
+			List<bem> fontUsage = obj[0].ugb;
+			resourceRestoration.ezy(path, resources);
+			text = asd.lzw(path, xmlChanges, fontUsage);
+			if (!mdf(pdf, viewSheet, view, fontUsage, viewItem))
+			{
+				list.Add(pdf);
+				if (options.sck())
+				{
+					job.tyv = asd.lzy(view, job.vvo, ajn.jse(1955674770));
+					mdg(Path.Combine(job.vvo, job.tyv), viewSheet, pdf, fontUsage, xmlChanges, options);
+					pdf.jpd = ajn.jse(1955661424);
+					bmk asset = new bmk(job.tyv)
+					{
+						sfy = true
+					};
+					if (job.dje_zYGMQ9WLV_dortatix.Any(msg => msg.sfy))
+					{
+						throw new Exception(ajn.jse(1955645533) + job.dje_zTV5GKXREVNXSSWZ_dortatix + ajn.jse(1955649044) + job.dje_zYGMQ9WLV_dortatix.First(other => other.sfy).sfx + ajn.jse(1955649082) + asset.sfx);
+					}
+					job.dje_zYGMQ9WLV_dortatix.Add(asset);
+					job.dje_zJAPZXEZJ_dortatix = asset.sfx;
+				}
+				else
+				{
+					string fileName = string.Empty;
+					string safeName = string.Join(ajn.jse(1955686083), view.Name.Split(Path.GetInvalidFileNameChars()));
+					if (viewSheet != null)
+					{
+						string extension = ajn.jse(1955674770);
+						fileName = safeName + extension;
+						int num = 0;
+						// The existence check appends the extension a second time. The renamed
+						// candidates also use the raw view.Name, not safeName.
+						while (File.Exists(Path.Combine(job.vvo, fileName + extension)))
+						{
+							fileName = view.Name + ajn.jse(1955686083) + num++;
+						}
+						mdg(Path.Combine(job.vvo, fileName), viewSheet, pdf, fontUsage, xmlChanges, options);
+					}
+					else
+					{
+						string extension2 = ajn.jse(1955645516);
+						fileName = safeName + extension2;
+						int num2 = 0;
+						while (File.Exists(Path.Combine(job.vvo, fileName + extension2)))
+						{
+							fileName = view.Name + ajn.jse(1955686083) + num2++;
+						}
+						mdg(Path.Combine(job.vvo, fileName), null, pdf, fontUsage, xmlChanges, options);
+						asd.asm.mco(mcw(), job.vvo, fileName, view);
+					}
+					bmk asset2 = new bmk(fileName)
+					{
+						sfy = true
+					};
+					job.dje_zYGMQ9WLV_dortatix.Add(asset2);
+					job.dje_zJAPZXEZJ_dortatix = asset2.sfx;
+				}
+				mdd(pdf, view, options.vuw.sgq(), options.vuw.sgs());
+				aes value2 = asd.lzt(viewItem, options, vnj, vnk, viewSheet, view, placement, pdf, level);
+				job.tyw = value2;
+				options.scb.Add(value2);
+			}
+			// Plot map files already in the folder that no asset references yet are added. The
+			// name comparison ignores case.
+			job.dje_zYGMQ9WLV_dortatix.AddRange(list);
+			string[] files = Directory.GetFiles(job.vvo, ajn.jse(1955645553), SearchOption.TopDirectoryOnly);
+			foreach (string dwgFile in files)
+			{
+				string name = Path.GetFileName(dwgFile);
+				string lowerName = name.ToLower();
+				if (!job.dje_zYGMQ9WLV_dortatix.Any(asset => asset.sfx.ToLower() == lowerName))
+				{
+					job.dje_zYGMQ9WLV_dortatix.Add(new bmk(name));
+				}
+			}
+		}
+
+		private aiy mdc(cdn viewItem, cdo job, btc options, ViewSheet viewSheet, View view, ref Level level)
+		{
+			aiy result;
+			if (viewSheet != null)
+			{
+				string vnq = asd.lzu(viewItem.vqj, viewItem.txw(), options.sdb().dka());
+				result = asd.lzz(mcw(), job.vvo, viewSheet, viewItem.lwv(), vnq, out level, options);
+			}
+			else
+			{
+				result = asd.mab(mcw(), job.vvo, view, options);
+			}
+			return result;
+		}
+
+		private void mdd(aiy pdf, View view, cax first, cax second)
+		{
+			if (first == null)
+			{
+				return;
+			}
+			if (!string.IsNullOrEmpty(first.tmt()))
+			{
+				pdf.jpa = first.tmt();
+			}
+			else
+			{
+				pdf.jpa = mde(view, first.tmr());
+			}
+			// The second value is set only when the first one resolved to a non-empty value.
+			if (string.IsNullOrEmpty(pdf.jpa) || second == null)
+			{
+				return;
+			}
+			if (!string.IsNullOrEmpty(second.tmt()))
+			{
+				pdf.jpb = second.tmt();
+			}
+			else
+			{
+				pdf.jpb = mde(view, second.tmr());
+			}
+		}
+
+		private string mde(View v, string parameterName)
+		{
+			try
+			{
+				return v.ParametersMap.Contains(parameterName) ? bep.otp(v.ParametersMap[parameterName], mcw()) : null;
+			}
+			catch (Exception ex)
+			{
+				fo.dwp(ajn.jse(1955645541) + parameterName, ex);
+			}
+			return null;
+		}
+
+		private bool mdf(aiy pdf, ViewSheet viewSheet, View view, List<bem> fontUsage, cdn viewItem)
+		{
+			bool skipped = false;
+			bool isOutOfSheetCropBox = false;
+			bni contentBounds = cet.uev(fontUsage, false, false, null);
+			if (viewSheet != null)
+			{
+				BoundingBoxUV outline = ze.hrs(viewSheet.Outline);
+				bni sheetBounds = new bni(new atg(outline.Min.U, outline.Min.V), new atg(outline.Max.U, outline.Max.V));
+				isOutOfSheetCropBox = !contentBounds.qoy(sheetBounds);
+			}
+			// Content narrower than 1e-9, or content outside the sheet outline, marks the item as
+			// skipped. The item's name is recorded and a delete of its PDF is attempted, with any
+			// failure ignored.
+			if (contentBounds.qoq().X < 1E-09f || isOutOfSheetCropBox)
+			{
+				skipped = true;
+				fo.dwm(ajn.jse(1955645568) + ((viewSheet != null) ? ajn.jse(1955645625) : ajn.jse(1955649105)) + ajn.jse(1955702909) + view.Name, null);
+				qft.cna[viewItem.lwn()] = view.Name;
+				try
+				{
+					File.Delete(pdf.sfx);
+				}
+				catch (Exception)
+				{
+				}
+			}
+			return skipped;
+		}
+
+		private static void mdg(string plotMapPath, ViewSheet sheet, aiy drawingElementPdf, List<bem> fontUsage, List<cet.cev> textChanges, btc previewOption)
+		{
+			// num is 1 for sheets. For views it is jop, unless unscaled views are requested, in
+			// which case jpm is called instead.
+			int num = 1;
+			if (sheet == null)
+			{
+				if (previewOption.sdb().dkq().HasFlag(ModelGeneration.UnScaledViews))
+				{
+					drawingElementPdf.jpm();
+				}
+				else
+				{
+					num = drawingElementPdf.jop;
+				}
+			}
+			try
+			{
+				int pdfState = auw.mvu(PluginConfigKey.PurePdfState);
+				bbx settings = new bbx();
+				settings.ogh(new bni
+				{
+					qon = new atg(drawingElementPdf.jpj().qon.X, drawingElementPdf.jpj().qon.Y),
+					qoo = new atg(drawingElementPdf.jpj().qoo.X, drawingElementPdf.jpj().qoo.Y)
+				});
+				settings.ogl(adf.Origin);
+				settings.ogz(default(bgp));
+				settings.ogr(true);
+				settings.ofz(aci.iko());
+				settings.ogv(num);
+				// ofx is set only for sheets, and only when the PurePdfState config value is
+				// non-zero.
+				settings.ofx = pdfState != 0 && sheet != null;
+				er.dsb(fontUsage, textChanges, plotMapPath, settings);
+			}
+			catch (aah ex)
+			{
+				throw new av(ex.Message, pl.fzz(ex), ex);
+			}
+			catch (Exception ex2)
+			{
+				throw new av(ex2.Message, em.dpu, ex2);
+			}
+		}
+	}
+}

@@ -1,0 +1,178 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Calbedex.Plugins.Core.Shared.Services;
+
+namespace App.WebView
+{
+    [System.Runtime.InteropServices.ComVisible(false)]
+    public partial class PluginHostControl : UserControl, IClientSession, IDisposable
+    {
+        private PluginHost pluginHost;
+
+
+        protected readonly string commandRegistrationId;
+
+
+        private bool isDisposed;
+
+
+        private EventHandler disposed;
+
+
+        public PluginHostControl(string cmdRegId)
+        {
+            commandRegistrationId = cmdRegId;
+            XamlLoader.LoadComponent(this, ResourceStringLoader.LookupString(1372567635));
+        }
+
+        public event EventHandler Disposed
+        {
+            add => disposed = (EventHandler)Delegate.Combine(disposed, value);
+            remove => disposed = (EventHandler)Delegate.Remove(disposed, value);
+        }
+
+
+        public string GetSessionId() => commandRegistrationId;
+
+        public void Initialize(SourceKind channel, string viewSetupJson,
+            ConnectionOptions appSettings)
+        {
+            // Any previously hosted view is disposed and removed first, so repeated calls never
+            // leave two hosts in the grid.
+            Disconnect();
+            var webPreviewBrowser = new PluginHost(channel, viewSetupJson, appSettings.OnError,
+                appSettings.IsRetry);
+            pluginHost = webPreviewBrowser;
+
+            // Navigation runs before the host is added to the grid; a null endpoint leaves the
+            // host without a source.
+            if (appSettings.Endpoint != null) Navigate(appSettings.Endpoint);
+            webViewGrid.Children.Add(webPreviewBrowser);
+        }
+
+
+        public void RunClientService<ClientServiceType>(Action<ClientServiceType> callback)
+            where ClientServiceType : BaseClientService, new()
+        {
+            if (pluginHost != null)
+                UiDispatcher.oaa(() => pluginHost.qbe(callback));
+        }
+
+
+        /// <summary>
+        /// Connected only while both this control and its host are visible; with no host this is
+        /// false.
+        /// </summary>
+        public bool IsConnected() => pluginHost?.IsVisible == true && IsVisible;
+
+
+        public PluginHost GetHost() => pluginHost;
+
+        public void SendCommand<ServiceCommandsType>(ServiceCommandsType serviceCommands) where ServiceCommandsType : CommandModule
+        {
+            // Commands are dropped silently when there is no host or after disposal.
+            if (pluginHost != null && !isDisposed)
+            {
+                pluginHost.qbg(serviceCommands);
+            }
+        }
+
+
+        public void Navigate(Uri source)
+        {
+            // Setting the source goes through the dispatcher so callers on other threads can
+            // navigate.
+            if (pluginHost != null)
+                Dispatcher.Invoke(() => { pluginHost.Source = source; });
+            else
+                Logger.LogError(string.Format(ResourceStringLoader.LookupString(1372567617), source), null);
+        }
+
+
+        public void Refresh()
+        {
+            Focus();
+        }
+
+
+        public void Disconnect()
+        {
+            // Hosted children are disposed before being cleared, since clearing alone only
+            // detaches them.
+            foreach (var child in webViewGrid.Children)
+                if (child is IDisposable item)
+                    item.Dispose();
+
+            webViewGrid.Children.Clear();
+        }
+
+
+        public void NavigateToEntity(EntityId viewType, string viewId, string? cutPlaneId)
+        {
+            var viewTypeStr = viewType.ToString();
+            // Parts are joined in the order view id, view type, cut plane; a null cut plane is
+            // replaced by a fixed lookup value.
+            var viewSetupUrl = JoinUrlParts(new[]
+            {
+                viewId, viewTypeStr,
+                cutPlaneId ?? ResourceStringLoader.LookupString(1372567562)
+            });
+            Navigate(new Uri(viewSetupUrl));
+        }
+
+
+        public void SetHandle(nint hwnd)
+        {
+        }
+
+        /// <summary>
+        /// Always returns zero; SetHandle keeps nothing.
+        /// </summary>
+        public nint GetHandle() => IntPtr.Zero;
+
+
+        private string JoinUrlParts(string[] parts)
+        {
+            var separator = ResourceStringLoader.LookupString(1372536304);
+            return string.Join(separator, parts);
+        }
+
+
+        protected virtual void Dispose(bool disposeManagedResourcesAlso)
+        {
+            if (!isDisposed)
+            {
+                // Subscribers are notified before the web view is torn down, and an exception from
+                // a handler is swallowed so disconnecting still happens.
+                if (disposeManagedResourcesAlso)
+                {
+                    try
+                    {
+                        disposed?.Invoke(this,
+                            EventArgs.Empty);
+                    }
+                    catch
+                    {
+                    }
+
+                    Disconnect();
+                }
+
+                // Set even when only unmanaged cleanup runs, so a later Dispose call does nothing.
+                isDisposed = true;
+            }
+        }
+
+        #region IDisposable members
+
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no rules of its own beyond the base validator.
+/// </summary>
+internal sealed class BijValidator : ValidatorBase<PluginBuildingData>
+{
+}

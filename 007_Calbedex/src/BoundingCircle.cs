@@ -1,0 +1,130 @@
+using System;
+
+/// <summary>
+/// Until the first Expand or Of, the circle is not initialized, so the first expanded point becomes
+/// the center.
+/// </summary>
+internal sealed class BoundingCircle
+{
+	private Point2D2 center;
+
+	private double radius;
+
+	private bool initialized;
+
+	private BoundingCircle()
+	{
+		SetCenter(Point2D2.neb());
+		SetRadius(0.0);
+	}
+
+	public Point2D2 GetCenter()
+	{
+		return center;
+	}
+
+	public void SetCenter(Point2D2 value)
+	{
+		center = value;
+	}
+
+	public double GetRadius()
+	{
+		return radius;
+	}
+
+	public void SetRadius(double value)
+	{
+		radius = value;
+	}
+
+	public static BoundingCircle Of(Point2D2 point, double radius)
+	{
+		BoundingCircle circle = new BoundingCircle();
+		circle.SetRadius(radius);
+		circle.SetCenter(point);
+		circle.initialized = true;
+		return circle;
+	}
+
+	public static BoundingCircle Empty()
+	{
+		return new BoundingCircle();
+	}
+
+	public double DistanceTo(Point2D2 point)
+	{
+		return (point - GetCenter()).nex();
+	}
+
+	public bool Overlaps(BoundingCircle other)
+	{
+		return other.GetCenter().nez(GetCenter()) < other.GetRadius() + GetRadius();
+	}
+
+	public void MergeWith(BoundingCircle other)
+	{
+		if (other == null)
+		{
+			return;
+		}
+		Point2D2 offset = other.GetCenter() - GetCenter();
+		double num = offset.nex();
+		double num2 = GetRadius();
+		double num3 = other.GetRadius();
+		// One circle already holds the other: keep the larger, with no other change.
+		if (num + Math.Min(num2, num3) <= Math.Max(num2, num3))
+		{
+			if (num3 > num2)
+			{
+				SetCenter(other.GetCenter());
+				SetRadius(num3);
+			}
+			return;
+		}
+		// The new diameter spans both far edges: d + r1 + r2. With centers 4 apart and radii 1 and
+		// 1, the radius becomes 3.
+		double num4 = (num + num2 + num3) / 2.0;
+		if (num > 0.0)
+		{
+			// Moves the center toward the other by (R - r1)/d of the offset, so the old far edge
+			// stays on the rim.
+			double num5 = (num4 - num2) / num;
+			Point2D2 newCenter = GetCenter();
+			newCenter.X += num5 * offset.X;
+			newCenter.Y += num5 * offset.Y;
+			SetCenter(newCenter);
+		}
+		SetRadius(num4);
+	}
+
+	/// <summary>
+	/// Grows the circle's axis-aligned square to take the point, then circumscribes that box. The
+	/// radius becomes half its diagonal, so repeated calls can grow past the tight bound.
+	/// </summary>
+	public void Expand(Point2D2 point)
+	{
+		if (!initialized)
+		{
+			SetCenter(point);
+			initialized = true;
+		}
+		(Point2D2, Point2D2) valueTuple = GetBoundsCorners();
+		Point2D2 item = valueTuple.Item1;
+		Point2D2 item2 = valueTuple.Item2;
+		item.X = Math.Min(item.X, point.X);
+		item.Y = Math.Min(item.Y, point.Y);
+		item2.X = Math.Max(item2.X, point.X);
+		item2.Y = Math.Max(item2.Y, point.Y);
+		SetCenter(Point2D2.nfj(item, item2, 0.5));
+		SetRadius(Point2D2.nex(item, item2) / 2.0);
+	}
+
+	public (Point2D2, Point2D2) GetBoundsCorners()
+	{
+		Point2D2 extent = new Point2D2(GetRadius(), GetRadius());
+		Point2D2 item = GetCenter() - extent;
+		Point2D2 item2 = GetCenter() + extent;
+		return (item, item2);
+	}
+}

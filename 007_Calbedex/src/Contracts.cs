@@ -1,0 +1,237 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Calbedex.Plugins.Core.Client.Shared.Models;
+using Calbedex.Plugins.Core.Comments.Models;
+
+public interface IUserHolder
+{
+    EntityId GetUser();
+}
+
+public interface IDisplayInfo : IUserHolder
+{
+    string GetDisplayName();
+
+    DateTime? GetLastSyncDate();
+
+    KeyValueStringString GetKeyValue();
+}
+
+internal interface IAsyncLoader<T>
+{
+    Task<T> LoadAsync();
+}
+
+public interface IItemCollector
+{
+    List<IFileNode> GetItems();
+
+    int CountItems(EntityId id);
+
+    bool HasChanges();
+
+    List<IProjectSettings> GetFields();
+}
+
+internal interface IResettable
+{
+    bool IsEnabled();
+
+    object GetState();
+
+    void Reset();
+}
+
+internal interface INameSetter
+{
+    void SetName(string name);
+}
+
+public interface IFontMetrics
+{
+    RenderMode GetRenderMode();
+
+    bool IsLoaded();
+
+    bool HasKerning();
+
+    double GetScale();
+
+    /// <summary>
+    /// Glyph lookups take an unsigned index; use GetIndexOf to map a character to its index.
+    /// </summary>
+    double GetWidthAt(uint index);
+
+    BoundingBox2 GetRowAt(uint index);
+
+    char GetCharAt(uint index);
+
+    uint GetIndexOf(char character);
+
+    /// <summary>
+    /// Distance between two glyph indices, used when HasKerning is true.
+    /// </summary>
+    double GetDistance(uint first, uint second);
+
+    double GetHeightAt(uint index);
+
+    List<List<Point2D2>> GetGroupsAt(uint index);
+
+    /// <summary>
+    /// The Try pattern: returns false when nothing resolves, and result is then not to be relied
+    /// on.
+    /// </summary>
+    bool TryResolve(PathLabel label, bool strict, out string result);
+
+    bool TryResolve(string name, out string result);
+
+    /// <summary>
+    /// Fills the caller's array in place, so the array must be large enough for the counts written.
+    /// </summary>
+    void FillCounts(uint index, int[] counts);
+
+    uint GetNextIndex(uint index);
+
+    void Reset();
+}
+
+internal interface IInitializable
+{
+    void Initialize();
+}
+
+internal interface IBoundingBox : INamedItem
+{
+    Point3D GetMinCorner();
+
+    Point3D GetMaxCorner();
+
+    double GetVolume();
+
+    bool IsEmpty();
+}
+
+internal interface ILocalizationService
+{
+    Action<string, Exception> GetErrorHandler();
+
+    void SetErrorHandler(Action<string, Exception> handler);
+
+    Action<string> GetLogHandler();
+
+    void SetLogHandler(Action<string> handler);
+
+    string GetCurrentLanguage();
+
+    void SetCurrentLanguage(string language);
+
+    TextEntry GetEntry(string key);
+
+    /// <summary>
+    /// The factory is called with the key and text to build an entry when none exists for the key.
+    /// </summary>
+    TextEntry GetOrAddEntry(string key, string text, Func<string, string, TextEntry> factory);
+
+    string GetEntryText(TextEntry entry);
+}
+
+public interface IFileNode : IUserHolder
+{
+    string GetName();
+
+    List<ViewFileType> GetFileTypes();
+
+    FieldType GetFieldType();
+
+    bool IsSelected();
+
+    List<KeyValueStringString> GetProperties();
+}
+
+internal interface IKeyedCollection<TKey, TItem>
+{
+    TKey GetSelectedKey();
+
+    /// <summary>
+    /// Binds the item event arguments to the given key.
+    /// </summary>
+    void Bind(TKey key, ItemEventArgs<TItem> args);
+
+    void AddItems(ICollection<TItem> items);
+
+    void RemoveKey(TKey key);
+}
+
+/// <summary>
+/// A step checks CanCommit before Commit; Initialize produces the starting state.
+/// </summary>
+internal interface ITransactionStep<TItem, TState>
+{
+    void Commit(TItem item);
+
+    bool CanCommit(TItem item);
+
+    TState Initialize();
+}
+
+internal interface IBoxCommentComposer
+{
+    void SelectFile(string file);
+
+    void SelectModel(BoxCommentLocationModel model);
+
+    BoxCommentLocationModel GetModel();
+
+    string GetScreenShot();
+
+    bool CanCreate();
+}
+
+internal interface ITreeItem : IEntityReference, IDefaultSettings
+{
+    string GetDisplayText();
+
+    bool IsVisible();
+
+    bool IsSelectable();
+
+    bool IsExpanded();
+}
+
+internal interface ITimestampedItem : IEntityReference, IRootSettings
+{
+    DateTime GetLastModified();
+}
+
+internal interface IValueSourceProvider
+{
+    WebViewOptions GetValueSource();
+}
+
+public interface IProjectEntry
+{
+    void AddChangedHandler(EventHandler<EventArgs> handler);
+
+    void RemoveChangedHandler(EventHandler<EventArgs> handler);
+
+    string GetName();
+
+    IProjectRepository GetContainer();
+
+    string GetTitle();
+
+    string GetDescription();
+
+    /// <summary>
+    /// isComplete tells the caller whether the returned details are the full set.
+    /// </summary>
+    List<KeyValuePair<string, IItemDetails>> GetDetails(out bool isComplete);
+
+    /// <summary>
+    /// Overloads set the identifier either as a numeric or as a string id.
+    /// </summary>
+    void SetIdentifier(long id);
+
+    void SetIdentifier(string id);
+}

@@ -1,0 +1,18 @@
+using System;
+
+/// <summary>
+/// Carries a fixed description text for a method, property, field or parameter.
+/// </summary>
+[AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Parameter)]
+public sealed class DescriptionAttribute : Attribute
+{
+	private readonly string description;
+
+	public DescriptionAttribute([LabelAttribute6] string description)
+	{
+		this.description = description;
+	}
+
+	[MetadataAttribute3]
+	public string Description => description;
+}

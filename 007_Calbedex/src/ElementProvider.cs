@@ -1,0 +1,4 @@
+internal sealed class ElementProvider : ResourceBase
+{
+	private static readonly string ResourceKey = ResourceStringLoader.LookupString(1372520119);
+}

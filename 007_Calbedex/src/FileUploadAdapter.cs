@@ -1,0 +1,27 @@
+using System;
+
+/// <summary>
+/// Passes each call straight to the wrapped uploader without changing any argument.
+/// </summary>
+internal sealed class FileUploadAdapter : IFileUploader
+{
+    private readonly bgj uploader;
+
+    public FileUploadAdapter(string endpoint, TimeSpan? timeout = default)
+    {
+        uploader = new bgj(endpoint, timeout);
+    }
+
+    public void __n0ed385a446006c36beed7cc4(byte[] data, string fileName, string first, string second)
+    {
+        uploader.lwc(data, fileName, first, second);
+    }
+
+    /// <summary>
+    /// Offset and total let the uploader place this chunk within the whole file.
+    /// </summary>
+    public void UploadFileChunk(byte[] data, string fileName, string first, long offset, long total, string last)
+    {
+        uploader.lwe(data, fileName, first, offset, total, last);
+    }
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Content carrying a single flag that selects the new flow; it defaults to false.
+/// </summary>
+internal sealed class FlowSettings : ContentBase
+{
+    private bool _useNewFlow;
+    public bool UseNewFlow
+    {
+        get { return _useNewFlow; }
+        set { this._useNewFlow = value; }
+    }
+}

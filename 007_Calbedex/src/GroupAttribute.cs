@@ -1,0 +1,19 @@
+using System;
+
+/// <summary>
+/// Can be repeated, placing one class in several groups.
+/// </summary>
+[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+public sealed class GroupAttribute : Attribute
+{
+	private readonly string group;
+
+	[LabelAttribute6]
+	public string Group => group;
+
+	public GroupAttribute([LabelAttribute6] string group)
+	{
+
+		this.group = group;
+	}
+}

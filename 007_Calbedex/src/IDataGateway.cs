@@ -1,0 +1,15 @@
+/// <summary>
+/// File data, hashes, versions and stored items, all exposed as tracked results or jobs.
+/// </summary>
+public interface IDataGateway {
+    Tracked<string> GetFileData(GuidIdentifier fileId);
+    Tracked<string> GetHash(string path);
+    Tracked<System.Collections.Generic.List<VersionedElementInfo>> ListVersions();
+    Tracked<System.Collections.Generic.List<LocalFileReference>> ListStoredItems();
+    DownloadJob GetFileInfo(GuidIdentifier fileId);
+    DownloadJob SaveContact(IContactInfo contact);
+    /// <summary>
+    /// Looks up an entry by key within a project.
+    /// </summary>
+    GuidIdentifier ReadEntry(string key, long projectId);
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Exposes a resettable model.
+/// </summary>
+internal interface IHasModel { IResettable GetModel(); }

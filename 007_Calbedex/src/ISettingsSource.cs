@@ -1,0 +1,16 @@
+/// <summary>
+/// Reads document identity and save state, and manages the Revit links attached to the document.
+/// </summary>
+public interface ISettingsSource {
+	string GetDocumentFileName();
+	string GetDocumentTitle();
+	string GetDocumentPath();
+	string GetProjectUniqueId();
+	bool HasSavedPath();
+	bool IsDocumentModified();
+	DownloadJob AttachRevitLink(string path);
+	DownloadJob DeleteLinkedModel(string path);
+	DownloadJob DeleteLinkedModelFile(string path);
+	bool IsLinkLoaded(string path);
+	System.Collections.Generic.List<string> GetLinkedFiles(string path);
+}

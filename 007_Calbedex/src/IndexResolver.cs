@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Thin pass-through to PointIndexBuilder, with no handling of its own.
+/// </summary>
+internal sealed class IndexResolver
+{
+    public static int[] ComputeIndexMap(List<List<Point3D>> points, RenderMode renderMode, MeshOptions options)
+    {
+        return PointIndexBuilder.BuildIndices(points, renderMode, options);
+    }
+}

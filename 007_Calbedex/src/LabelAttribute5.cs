@@ -1,0 +1,17 @@
+using System;
+
+#nullable disable
+
+[AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = true)]
+public sealed class LabelAttribute5 : Attribute
+{
+  private readonly string text;
+
+  /// <summary>
+  /// AllowMultiple lets several labels be attached to one assembly, property or field.
+  /// </summary>
+  public LabelAttribute5([LabelAttribute6] string s) => this.text = s;
+
+  [LabelAttribute6]
+  public string Text => this.text;
+}

@@ -1,0 +1,75 @@
+using System.IO;
+using System.Linq;
+
+/// <summary>
+/// A linked model file on disk, with actions to attach it or delete the link or its file.
+/// </summary>
+public sealed class LocalFileReference : ITreeItem, IEntityReference, IDefaultSettings
+{
+    private readonly GuidIdentifier _document;
+    private readonly string _name;
+    private readonly string _filePath;
+    private readonly ISettingsSource _settingsSource;
+
+    public LocalFileReference(GuidIdentifier document, string name, string filePath, ISettingsSource settingsSource)
+    {
+        _document = document;
+        _name = name;
+        _filePath = filePath;
+        _settingsSource = settingsSource;
+    }
+
+    public GuidIdentifier Document => _document;
+
+    public string Name => _name;
+
+    /// <summary>
+    /// Empty when the file is missing, so hashing never touches a nonexistent path.
+    /// </summary>
+    public string FileName
+    {
+        get
+        {
+            return FileExists
+                ? FileHasher.HashFile(GetDisplayText)
+                : string.Empty;
+        }
+    }
+
+    public string GetDisplayText => _filePath;
+
+    public bool FileExists => File.Exists(GetDisplayText);
+
+    public bool IsSelectable => _settingsSource.IsLinkLoaded(GetDisplayText);
+
+    /// <summary>
+    /// True when every linked project id equals the current project's id; an empty id list also
+    /// gives true.
+    /// </summary>
+    public bool IsExpanded
+    {
+        get
+        {
+            var projectIds = _settingsSource.GetLinkedProjectIds(GetDisplayText);
+            return projectIds.All(projectId => projectId == _settingsSource.GetProjectUniqueId());
+        }
+    }
+
+    /// <summary>
+    /// These methods attach or delete rather than load, despite their names.
+    /// </summary>
+    public DownloadJob LoadSummary()
+    {
+        return _settingsSource.AttachRevitLink(GetDisplayText);
+    }
+
+    public DownloadJob LoadDetails()
+    {
+        return _settingsSource.DeleteLinkedModel(GetDisplayText);
+    }
+
+    public DownloadJob LoadHistory()
+    {
+        return _settingsSource.DeleteLinkedModelFile(GetDisplayText);
+    }
+}

@@ -1,0 +1,13 @@
+internal sealed class ModelDefaults
+{
+    /// <summary>
+    /// Mutable static values shared by every CreateModel call; a change affects later models only.
+    /// </summary>
+    public static string DisplayName = ResourceStringLoader.LookupString(1372503329);
+    public static string Prefix = string.Empty;
+
+    public static ApiClient2 CreateModel()
+    {
+        return new ApiClient2(Prefix, null, DisplayName);
+    }
+}

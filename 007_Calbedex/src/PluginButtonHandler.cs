@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+
+internal sealed class PluginButtonHandler : ICustomButtonProvider
+{
+    /// <summary>
+    /// Opens the sync web view; when it closes, the client is refreshed.
+    /// </summary>
+    public void __nb753badceb2a70304bbe9288(UploadControllerBase app, List<string> arguments)
+    {
+        var handler = new DisciplineSyncHandler(app);
+        WebViewOptions options = handler.GetValueSource();
+        options.SetOnClosed(app.SendClientRefresh);
+        IClientSession session = app.GetFactory().__ne050902c61547bcb3cd1ad15<WebViewOptions>(options);
+        app.GetFactory().__nd0a0eceb215b5cd2e578ea15(session);
+    }
+    public PluginWeb_CustomButton GetCustomButton()
+    {
+        var button = new PluginWeb_CustomButton();
+        button.Id = ResourceStringLoader.LookupString(1372578245);
+        button.Icon = ResourceStringLoader.LookupString(1372578237);
+        button.Name = MessageFactory.tdr.__na2363d55c367d021a4b87fa2();
+        button.Placement = ButtonPlacement.ClientInfo;
+        // Orders this button among the other client info buttons.
+        button.SortPriority = 3;
+        return button;
+    }
+}

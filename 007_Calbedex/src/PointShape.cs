@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+/// <summary>
+/// A single location. It adds to bounds but gives no polyline geometry, and HasContent is false.
+/// </summary>
+internal sealed class PointShape : ElementBase
+{
+    public PointShape(Point2D2 location)
+    {
+        this.Point = location;
+    }
+
+    public override string ToString()
+    {
+        return ResourceStringLoader.LookupString(1372478603) + this.Point.X.ToString() + ResourceStringLoader.LookupString(1372535064) + this.Point.Y.ToString();
+    }
+
+    public override void AddPoint(Point2D2 offset)
+    {
+        this.Point += offset;
+    }
+
+    public override void SetScale(double scale)
+    {
+        this.Point *= scale;
+    }
+
+    public override void __n966c66f287e8fecc931da006(double angle, Point2D2 center)
+    {
+        this.Point = this.Point.nfg(angle, center);
+    }
+
+    public override void InitStyle(BoundingBox2 box)
+    {
+        box.lxf(this.Point);
+    }
+
+    public override void Collect(ref List<Point2D2> polyLines, ref List<int> lineTypes, BoundingBox2 box)
+    {
+    }
+
+    public override XElement __n6debaf91c4ee54b3452844a6(bool includeID, int precision = 5)
+    {
+        // The precision number is turned into a format prefix, which sets how the point is
+        // written.
+        string text = ElementBase.HashPrefix(precision);
+        return new XElement((XName)ResourceStringLoader.LookupString(1372464447), new object[]
+        {
+            new XAttribute((XName)ResourceStringLoader.LookupString(1372470754), this.Point.nef(text)),
+            includeID ? new XAttribute((XName)ResourceStringLoader.LookupString(1372481478), this.index.ToString()) : null
+        });
+    }
+
+    public override bool HasContent
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    internal static PointShape FromXml(XElement xml)
+    {
+        // The index attribute is not read, so a loaded point keeps the default index.
+        return new PointShape(Point2D2.nfl(xml.Attribute((XName)ResourceStringLoader.LookupString(1372470754)).Value));
+    }
+
+    public Point2D2 Point;
+}

@@ -1,0 +1,14 @@
+internal sealed class ProjectContext : ContentBase {
+    private UserProfile project;
+    /// <summary>
+    /// No validation or change notice; null is accepted.
+    /// </summary>
+    public UserProfile Project {
+        get {
+            return project;
+        }
+        set {
+            project = value;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+/// <summary>
+/// Links a class to another type; it may be applied several times to one class.
+/// </summary>
+[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+[RelatedType(typeof(Attribute))]
+public sealed class RelatedTypeAttribute : Attribute
+{
+	private readonly Type relatedType;
+
+	public RelatedTypeAttribute([LabelAttribute6] Type type)
+	{
+		relatedType = type;
+	}
+
+	[LabelAttribute6]
+	public Type RelatedType => relatedType;
+}

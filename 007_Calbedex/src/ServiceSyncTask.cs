@@ -1,0 +1,115 @@
+using System;
+
+internal sealed class ServiceSyncTask : PluginBase
+{
+    private ProductPickerService productPicker;
+
+    /// <summary>
+    /// Created lazily and reused, so every selection goes through the same picker and session.
+    /// </summary>
+    private ProductPickerService GetProductPicker()
+    {
+        if (productPicker == null)
+        {
+            productPicker = new ProductPickerService(GetSession());
+        }
+        return productPicker;
+    }
+
+    protected override CommandBinding GetConfig()
+    {
+        CommandBinding result;
+        // The web view is created inside this scope and handed back in the binding's hxb field.
+        using (DialogServiceProxy.GetService().__n69f357ba81a3527c8cf42631(MessageFactory.tdz))
+        {
+            WebViewOptions webView = GetProductPicker().CreateWebView(OnProductSelected);
+            result = default(CommandBinding);
+            result.hxb = webView;
+        }
+        return result;
+    }
+
+    private void OnProductSelected(AccessItem item)
+    {
+        ActionRunner runner = new ActionRunner();
+        runner.owner = this;
+        runner.item = item;
+        // Nothing is synced and the task stays open when the picker rejects the selection.
+        if (!GetProductPicker().HandleSelection(runner.item))
+        {
+            return;
+        }
+        // The sync runs on the UI dispatcher rather than in the web view callback.
+        UiDispatcher.nzy(runner.Run, null);
+    }
+
+    protected override bool __nc7cfb89bfadd30dfcd696b7b()
+    {
+        return DialogServiceProxy.GetServiceInfo().__nf5ffc3687638e2de554d44b4() != null;
+    }
+
+    protected override void __nd3e0ae11e377afac0f5cbccf()
+    {
+        // Subscribes to the view's close event before handing the view to the factory, so closing
+        // it always reaches OnViewClosed.
+        UiDispatcher.nzy(delegate
+        {
+            IClientSession session = GetView();
+            session.__n28752b9d216257249bbbe461(OnViewClosed);
+            Logger.LogDebug(ResourceStringLoader.LookupString(1372522988), null);
+            GetFactory().__nd0a0eceb215b5cd2e578ea15(GetView());
+        }, null);
+    }
+
+    /// <summary>
+    /// Starts the factory before closing this task.
+    /// </summary>
+    protected override void OnBeforeClose()
+    {
+        GetFactory().Start();
+        Close2();
+    }
+
+    protected override void __n526b576b4e2ed2abcd56a058()
+    {
+    }
+
+    protected override void OnNotification(string message, MessageNotifier.NotificationLevel level, int code)
+    {
+    }
+
+    private void OnViewClosed(object sender, EventArgs args)
+    {
+        Logger.LogDebug(ResourceStringLoader.LookupString(1372545084), null);
+        // Unsubscribing first stops this handler from running twice when Close2 raises the close
+        // again.
+        if (GetView() != null)
+        {
+            GetView().__nd5d829bdfe8d7a15625da379(OnViewClosed);
+        }
+        Close2();
+    }
+
+    private sealed class ActionRunner
+    {
+        public ServiceSyncTask owner;
+
+        public AccessItem item;
+
+        internal void Run()
+        {
+            // On failure the error is logged with the item and the task stays open. It closes only
+            // after a successful sync.
+            try
+            {
+                owner.GetSession().__n250c1d91bff07c7ef3d58cac(item);
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError(string.Concat(ResourceStringLoader.LookupString(1372545199), item?.uyg, ResourceStringLoader.LookupString(1372545149), ex.Message), ex);
+                return;
+            }
+            owner.OnBeforeClose();
+        }
+    }
+}

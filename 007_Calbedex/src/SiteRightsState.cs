@@ -1,0 +1,7 @@
+/// <summary>
+/// Entity state that pairs upload settings with the site rights ID it applies to.
+/// </summary>
+sealed class SiteRightsState : EntityBase<UploadSettings>
+{
+	public long SiteRightsID { get; set; }
+}

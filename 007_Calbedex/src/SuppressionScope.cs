@@ -1,0 +1,30 @@
+using System;
+
+/// <summary>
+/// Disposing restores the dialog service; later calls do nothing.
+/// </summary>
+internal sealed class SuppressionScope : IDisposable
+{
+    bool disposed = false;
+
+    /// <summary>
+    /// Without a finalizer, disposing is always true here.
+    /// </summary>
+    protected void ReleaseResources(bool disposing)
+    {
+        if (!disposed)
+        {
+            if (disposing)
+            {
+                DialogServiceProxy.GetService().Restore(true, false);
+            }
+            disposed = true;
+        }
+    }
+
+    public void Dispose()
+    {
+        ReleaseResources(true);
+        GC.SuppressFinalize(this);
+    }
+}

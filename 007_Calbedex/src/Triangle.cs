@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Xml.Linq;
+
+/// <summary>
+/// A three-point shape; only moving and rotating change it, while scaling and point collection do
+/// nothing.
+/// </summary>
+internal sealed class Triangle : ElementBase
+{
+	public Point2D2 FirstPoint;
+
+	public Point2D2 SecondPoint;
+
+	public Point2D2 ThirdPoint;
+
+	public Triangle(Point2D2 first, Point2D2 second, Point2D2 third)
+	{
+		FirstPoint = first;
+		SecondPoint = second;
+		ThirdPoint = third;
+		// -1 marks a triangle not yet given a position in any list.
+		index = -1;
+	}
+
+	public override string ToString()
+	{
+		return ResourceStringLoader.LookupString(1372475801) + FirstPoint.X.ToString() + ResourceStringLoader.LookupString(1372535064) + FirstPoint.Y.ToString() + ResourceStringLoader.LookupString(1372535064) + SecondPoint.X.ToString() + ResourceStringLoader.LookupString(1372535064) + SecondPoint.Y.ToString() + ResourceStringLoader.LookupString(1372535064) + ThirdPoint.X.ToString() + ResourceStringLoader.LookupString(1372535064) + ThirdPoint.Y.ToString();
+	}
+
+	/// <summary>
+	/// Only the first corner moves, so an offset reshapes the triangle instead of translating it.
+	/// </summary>
+	public override void AddPoint(Point2D2 offset)
+	{
+		FirstPoint += offset;
+	}
+
+	public override void SetScale(double scale)
+	{
+	}
+
+	public override void __n966c66f287e8fecc931da006(double angle, Point2D2 center)
+	{
+		FirstPoint = FirstPoint.nfg(angle, center);
+		SecondPoint = SecondPoint.nfg(angle, center);
+		ThirdPoint = ThirdPoint.nfg(angle, center);
+	}
+
+	public override void InitStyle(BoundingBox2 bounds)
+	{
+	}
+
+	public override void Collect(ref List<Point2D2> points, ref List<int> indices, BoundingBox2 bounds)
+	{
+	}
+
+	/// <summary>
+	/// parts[0] is skipped, so it is expected to be a type marker; six coordinates must follow in
+	/// first, second, third point order.
+	/// </summary>
+	public static Triangle Parse(string[] parts)
+	{
+		string[] array = parts;
+		return new Triangle(new Point2D2(double.Parse(array[1], Culture.DecimalCulture), double.Parse(parts[2], Culture.DecimalCulture)), new Point2D2(double.Parse(parts[3], Culture.DecimalCulture), double.Parse(parts[4], Culture.DecimalCulture)), new Point2D2(double.Parse(parts[5], Culture.DecimalCulture), double.Parse(parts[6], Culture.DecimalCulture)));
+	}
+
+	/// <summary>
+	/// The index attribute is added only when includeIndex is true; XElement ignores the null
+	/// otherwise passed.
+	/// </summary>
+	public override XElement __n6debaf91c4ee54b3452844a6(bool includeIndex, int decimals = 5)
+	{
+		string format = ElementBase.HashPrefix(decimals);
+		return new XElement(ResourceStringLoader.LookupString(1372475782), new XAttribute(ResourceStringLoader.LookupString(1372562797), FirstPoint.nef(format)), new XAttribute(ResourceStringLoader.LookupString(1372534568), SecondPoint.nef(format)), new XAttribute(ResourceStringLoader.LookupString(1372475788), ThirdPoint.nef(format)), includeIndex ? new XAttribute(ResourceStringLoader.LookupString(1372481478), index.ToString()) : null);
+	}
+
+	[SpecialName]
+	public override bool HasContent()
+	{
+		return true;
+	}
+
+	/// <summary>
+	/// Throws a NullReferenceException when any of the three point attributes is missing.
+	/// </summary>
+	internal static Triangle FromXml(XElement element)
+	{
+		return new Triangle(Point2D2.nfl(element.Attribute(ResourceStringLoader.LookupString(1372562797)).Value), Point2D2.nfl(element.Attribute(ResourceStringLoader.LookupString(1372534568)).Value), Point2D2.nfl(element.Attribute(ResourceStringLoader.LookupString(1372475788)).Value));
+	}
+}

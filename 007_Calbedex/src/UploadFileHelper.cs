@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+using Calbedex.Plugins.Core.Lib;
+
+/// <summary>
+/// Supplies the upload dialog's custom button and, as static helpers, the pre-upload check and the
+/// matching of local model files to pending server files.
+/// </summary>
+internal sealed class UploadFileHelper : ICustomButtonProvider
+{
+    public void HandleButtonClick(UploadControllerBase controller, List<string> fileIds)
+    {
+        var uploader = new LevelCreationUploader(controller, fileIds);
+        WebViewOptions options = uploader.GetValueSource();
+        IClientSession session = controller.ljw().__ne050902c61547bcb3cd1ad15<WebViewOptions>(options);
+        controller.ljw().__nd0a0eceb215b5cd2e578ea15(session);
+    }
+
+    public Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton GetCustomButton()
+    {
+        Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton button = new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton() {
+            Id = ResourceStringLoader.LookupString(1372578188),
+            Icon = ResourceStringLoader.LookupString(1372578144),
+            Name = MessageFactory.tds.__na2363d55c367d021a4b87fa2(),
+            Placement = ButtonPlacement.DataCard,
+            SortPriority = 1
+        };
+        return button;
+    }
+
+    /// <summary>
+    /// Returns without action if any file's BoxData.Version differs from the looked-up string, if
+    /// GetNotes() is null or empty, or if the mapping has a scaled block or any measurement. Only
+    /// when none of these hold does it invoke the command whose id GetCustomButton also uses.
+    /// </summary>
+    public static void ValidateFiles(UploadControllerBase controller)
+    {
+        var allFiles = controller.GetSession2().AllFiles;
+        Predicate<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> isVersionChanged = (Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File x) => x.BoxData.Version != ResourceStringLoader.LookupString(1372567533);
+        if (allFiles.Exists(isVersionChanged))
+        {
+            return;
+        }
+        if (EnumHelpers.IsNullOrEmpty<LevelInfo2>(controller.GetUploadModel().GetNotes()))
+        {
+            return;
+        }
+        LevelMappingItem mapping = controller.lkg().__n1069cf365768f388f22eb5e3().__n597bdfaa6796372a9176f234().__n7f133609f2d38840416eb6f7(controller.GetSession2().Session.BytesTotal, null);
+        // A null mapping or a null collection counts as false here.
+        var hasScale = mapping?.onz()?.Any(block => block.GetScale().HasValue) ?? false;
+        var hasMeasurements = mapping?.oob()?.Any() ?? false;
+        if (hasScale || hasMeasurements)
+        {
+            return;
+        }
+        controller.InvokeCommand(ResourceStringLoader.LookupString(1372578188), new List<string>());
+    }
+
+    /// <summary>
+    /// idMap is assigned before the early return, so it is never null. Records stay unique per
+    /// Guid, but idMap gets an entry for every accepted source file, so several ikw() keys can
+    /// point at one Guid. A repeated key keeps the last Guid.
+    /// </summary>
+    public static List<RecordInfo> CollectModelFiles(UploadController controller, ExportReport2 report, out Dictionary<long, string> idMap)
+    {
+        var sourceFiles = LevelCreationUploader.pzb(controller);
+        var records = new List<RecordInfo> ();
+        idMap = new Dictionary<long, string>();
+        if (!sourceFiles.Any())
+        {
+            return records;
+        }
+        var pendingFiles = controller.PendingFiles;
+        var modelFiles = pendingFiles.Where((Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File x) => { Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File file = x;
+            return file.IsModel();
+        }).ToList();
+        foreach (var sourceFile in sourceFiles)
+        {
+            // Skips files that fail rnn() and files whose first uti entry matches no pending model
+            // file's NativeFileGuid.
+            if (!sourceFile.rnn() || modelFiles.All(x => x.NativeFileGuid != sourceFile.uti.FirstOrDefault()))
+            {
+                continue;
+            }
+            if (!records.Exists(x => x.GetCode() == sourceFile.Guid))
+            {
+                var record = new RecordInfo();
+                record.SetCode(sourceFile.Guid);
+                record.SetName(sourceFile.Name);
+                record.SetWeight(sourceFile.ikt());
+                record.SetIsActive(true);
+                record.SetOwner(Layer2.Native);
+                records.Add(record);
+            }
+            idMap[sourceFile.ikw()] = sourceFile.Guid;
+        }
+        return records;
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// ReadyForUpload is the default value, 0.
+/// </summary>
+public enum UploadState {
+    ReadyForUpload,
+    UnsavedChanges,
+    NotSaved,
+}

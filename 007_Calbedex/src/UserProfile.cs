@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+
+internal sealed class UserProfile
+{
+    public long Id { get; set; }
+    public string Name { get; set; }
+    public string PhotoURL { get; set; }
+    public bool IsStared { get; set; }
+    public bool IsBlocked { get; set; }
+    public bool IsMFARequired { get; set; }
+    public long SiteRightID { get; set; }
+    public DateTime? LastUsedByUser { get; set; }
+    public List<CheckCode> Modules { get; set; }
+
+    public bool BoxFolderRequired { get; set; }
+    public long SiteID { get; set; }
+
+    /// <summary>
+    /// Kept for older callers; set CanSetBoxFolders as well when filling a profile.
+    /// </summary>
+    [Obsolete("Use CanSetBoxFolders instead")]
+    public bool HasBoxFolders { get; set; }
+    public bool CanSetBoxFolders { get; set; }
+}

@@ -1,0 +1,77 @@
+using System.Runtime.CompilerServices;
+
+public sealed class VersionedElementInfo : IProjectContext, ICredentialSource
+{
+	private readonly ExportJob exportJob;
+
+	private readonly LocalFileReference localFile;
+
+	private readonly long key;
+
+	[SpecialName]
+	public ExportJob Current()
+	{
+		return exportJob;
+	}
+
+	[SpecialName]
+	public LocalFileReference Previous()
+	{
+		return localFile;
+	}
+
+	[SpecialName]
+	public bool IsOutdated()
+	{
+		// When the check on the local file fails, the element always counts as outdated.
+		if (Previous().__n8187cfe7ad3a13b30cbbe54d())
+		{
+			return Previous().FileName() != Current().FileName();
+		}
+		return true;
+	}
+
+	[SpecialName]
+	public long Key()
+	{
+		return key;
+	}
+
+	public DownloadJob ResolveValue()
+	{
+		// When the element is not outdated, the job built from the current document is kept.
+		DownloadJob job = new DownloadJob(Current().Document(), true);
+		if (IsOutdated())
+		{
+			job = Current().CreateOutputPath();
+		}
+		// If the job reports ogh, the local summary is loaded in its place.
+		if (job.ogh)
+		{
+			job = Previous().LoadSummary();
+		}
+		return job;
+	}
+
+	public DownloadJob GetFallbackValue()
+	{
+		return Previous().LoadSummary();
+	}
+
+	public DownloadJob GetAlternateValue()
+	{
+		return Previous().LoadDetails();
+	}
+
+	public DownloadJob GetDefaultValue()
+	{
+		return Previous().LoadHistory();
+	}
+
+	public VersionedElementInfo(ExportJob exportJob, LocalFileReference localFile, long key)
+	{
+		this.exportJob = exportJob;
+		this.localFile = localFile;
+		this.key = key;
+	}
+}

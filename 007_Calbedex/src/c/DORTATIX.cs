@@ -1,0 +1,4 @@
+using System.Windows;
+using System.Windows.Data;
+using System;
+namespace c{public sealed class VisibilityToGridLengthConverter:IValueConverter{public object Convert(object value,Type targetType,object parameter,System.Globalization.CultureInfo culture){if(!(value is Visibility)||(Visibility)value!=Visibility.Visible||!(parameter is string)){return new GridLength(0.0);}string text=parameter as string;if(text.Equals(ash.lkz(1842120988)))return new GridLength(0.0,GridUnitType.Auto);if(text.Equals(ash.lkz(1842208460)))return new GridLength(1.0,GridUnitType.Star);if(text.EndsWith(ash.lkz(1842208460)))return new GridLength(double.Parse(text.Substring(0,text.Length-1)),GridUnitType.Star);return new GridLength(double.Parse(text));}public object ConvertBack(object value,Type targetType,object parameter,System.Globalization.CultureInfo culture){throw new NotSupportedException();}}}

@@ -1,0 +1,12 @@
+using CalbedexShared.RPC.BaseClient;
+
+using System.Xml.Linq;
+
+namespace Calbedex.Plugins.Core.Client.Shared.Exceptions
+{
+    public class InvalidUserInputException : ServerException
+    {
+        public InvalidUserInputException(string msg, XElement command, string url)
+            : base("InvalidUserInput", msg, command, url, null, null) { }
+    }
+}

@@ -1,0 +1,19 @@
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+using System.Collections.Generic;
+
+internal sealed class BoxColumnMapper : IUploadService
+{
+    public void ResetCustomColumns(IColumnConfigurator target, UploadPluginBase project, List<BoxProperty> CustomBoxProperties)
+    {
+        CustomBoxProperties.ForEach(e =>
+        {
+            PluginWeb_CustomColumn column = PluginWeb_CustomColumn.PluginColumnFromBoxProperty(e);
+            // A column is only visible when the property applies to a family type present in the
+            // project.
+            column.IsVisible = e.ContainsFamilyType(project);
+            target.AddCustomColumn(column);
+        });
+        // The button factory is set once, after every custom column has been added.
+        target.SetButtonFactory(new CustomButtonFactory());
+    }
+}

@@ -1,0 +1,440 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+using FluentValidation;
+using FluentValidation.Validators;
+using Newtonsoft.Json.Linq;
+
+public sealed class FileSource : IPermissionProvider, IModelSource, IItemProvider
+{
+    private readonly Identifier _id;
+    private readonly string _hash;
+    private readonly string _path;
+    private readonly IPathResolver _resolver;
+
+    public FileSource(Identifier id, string hash, string path, IPathResolver resolver)
+    {
+        _id = id;
+        _hash = hash;
+        _path = path;
+        _resolver = resolver;
+    }
+
+    public Identifier GetIdentifier()
+    {
+        return _id;
+    }
+
+    public string GetHash()
+    {
+        return _hash;
+    }
+
+    public string GetPath()
+    {
+        // Returns an empty string when the file at the stored path is absent, so callers cannot
+        // tell a missing file from an empty one.
+        if (!CanView())
+        {
+            return string.Empty;
+        }
+        return UniqueIdParser.ReadFileText(GetRole());
+    }
+
+    public string GetRole()
+    {
+        return _path;
+    }
+
+    public bool CanView()
+    {
+        // CanView checks the local file system, while CanEdit asks the resolver; the two can
+        // disagree for the same path.
+        return File.Exists(GetRole());
+    }
+
+    public bool CanEdit()
+    {
+        return _resolver.Exists(GetRole());
+    }
+
+    public bool HasValidExtensions()
+    {
+        List<string> entries = _resolver.ListEntries(GetRole());
+        return entries.All(MatchesOutputPath);
+    }
+
+    public OperationResult2 GetPrimaryItem()
+    {
+        return _resolver.__n005adac72368f295187d0691(GetRole());
+    }
+
+    public OperationResult2 GetSecondaryItem()
+    {
+        return _resolver.ResolveFolder(GetRole());
+    }
+
+    public OperationResult2 GetTertiaryItem()
+    {
+        return _resolver.ResolveTemp(GetRole());
+    }
+
+    private bool MatchesOutputPath(string entry)
+    {
+        // An entry matches only on exact, case-sensitive string equality with the resolver's
+        // output path.
+        return entry == _resolver.GetOutputPath();
+    }
+}
+
+[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+[TypeBinding(typeof(Attribute))]
+public sealed class TypeBindingAttribute : Attribute
+{
+    private readonly Type _boundType;
+
+    public TypeBindingAttribute([MarkerAttribute3] Type boundType)
+    {
+        _boundType = boundType;
+    }
+
+    [MarkerAttribute3]
+    public Type BoundType
+    {
+        get { return _boundType; }
+    }
+}
+
+internal sealed class ElementSelectionHandler : IValueSetter
+{
+    public void SetValue(string data)
+    {
+        SelectionFilter filter = new SelectionFilter();
+        JObject json = JObject.Parse(data);
+        Document document = ApplicationHost.uiApplication.ActiveUIDocument.Document;
+        filter.targetValue = json[StringTable.kjf(1874167958)].Value<string>();
+        long id = 0L;
+        // A numeric value is treated as an element id and checked for existence; anything else
+        // falls through to an IFC GUID search over instance elements.
+        if (long.TryParse(filter.targetValue, out id))
+        {
+            if (document.GetElement(ElementIdExtensions.ToElementId(id)) == null)
+            {
+                TaskDialog.Show(StringTable.kjf(1874167941), string.Format(StringTable.kjf(1874167981), id), TaskDialogCommonButtons.Ok);
+                return;
+            }
+        }
+        else
+        {
+            using (FilteredElementCollector collector = new FilteredElementCollector(document))
+            {
+                // Only instance, view-independent elements are searched, so the IFC_TYPE_GUID
+                // branch of MatchesNameParameter is not reached from this call.
+                Element element = collector.WhereElementIsNotElementType().WhereElementIsViewIndependent().FirstOrDefault(filter.MatchesNameParameter);
+                if (element != null)
+                {
+                    id = ElementIdExtensions.ToLong(element.Id);
+                }
+                else
+                {
+                    TaskDialog.Show(StringTable.kjf(1874167941), string.Format(StringTable.kjf(1874167931), filter.targetValue), TaskDialogCommonButtons.Ok);
+                    return;
+                }
+            }
+        }
+        // Both branches end with a single valid id here; an unknown id or GUID shows a dialog and
+        // returns before the selection changes.
+        List<ElementId> ids = new List<ElementId>() { ElementIdExtensions.ToElementId(id) };
+        ApplicationHost.uiApplication.ActiveUIDocument.Selection.SetElementIds(ids);
+        // Selection is set before ShowElements so the view zooms to what is now selected.
+        ApplicationHost.uiApplication.ActiveUIDocument.ShowElements(ids);
+    }
+
+    private sealed class SelectionFilter
+    {
+        public string targetValue;
+
+        internal bool MatchesNameParameter(Element element)
+        {
+            // Type elements carry their GUID in IFC_TYPE_GUID and instances in IFC_GUID; a missing
+            // parameter yields null, which never equals a parsed target string.
+            BuiltInParameter parameterId = element is ElementType ? BuiltInParameter.IFC_TYPE_GUID : BuiltInParameter.IFC_GUID;
+            Parameter parameter = element.get_Parameter(parameterId);
+            string value = parameter == null ? null : parameter.AsString();
+            return value == targetValue;
+        }
+    }
+}
+
+internal sealed class DefaultNode : NamedEntity
+{
+    public sealed override string GetName()
+    {
+        return StringTable.kjf(1874165188);
+    }
+
+    public sealed override IReadOnlyList<string> GetTags()
+    {
+        return new List<string>();
+    }
+
+    public sealed override INode GetParent()
+    {
+        // This node is its own parent, so walking up parents from here never terminates on its
+        // own.
+        return this;
+    }
+
+    public sealed override INode GetOwner()
+    {
+        // The owner is a composite of this node and a null entry, in that order.
+        INode[] nodes = new INode[2];
+        nodes[0] = this;
+        nodes[1] = new NullEntry();
+        return new CompositeItems(nodes);
+    }
+
+    public sealed override bool IsEnabled()
+    {
+        return false;
+    }
+}
+
+internal sealed class CustomButtonProvider : PluginBase
+{
+    public void ScheduleRequest(UploadPluginBase data, List<string> hashes)
+    {
+        LevelMappingUploader uploader = new LevelMappingUploader(data, hashes);
+        RenderOptions options = uploader.__n4dc5b5fef43f341dfcee5e47();
+        IPluginContext context = data.GetCommandRegistry().__n032f4eb2c6c830bbd61f6445<RenderOptions>(options);
+        data.GetCommandRegistry().__na075896e99be0c3e18096774(context);
+    }
+
+    public PluginWeb_CustomButton GetScriptButton()
+    {
+        PluginWeb_CustomButton button = new PluginWeb_CustomButton
+        {
+            Id = StringTable.kjf(1874073452),
+            Icon = StringTable.kjf(1874073465),
+            SortPriority = 1
+        };
+        button.Name = MessageCatalog.MessageTemplate020.__n9d5c12c5c74aad3832486654();
+        // The default ButtonPlacement value is used.
+        button.Placement = default(ButtonPlacement);
+        return button;
+    }
+}
+
+internal sealed class PluginFileValidator : AbstractValidator<PluginWeb_File>
+{
+    public PluginFileValidator()
+    {
+        // A file needs a non-empty name and a folder id; BoxData itself must be non-null for the
+        // folder rule to be evaluated.
+        RuleFor(file => file.FileName).NotEmpty();
+        RuleFor(file => file.BoxData.FolderId).NotNull();
+    }
+}
+
+internal sealed class UserGroupInfo : OperationResult
+{
+    public List<Discipline> UserGroups { get; set; }
+}
+
+internal sealed class ConstantsHolder : ConstantsBase
+{
+    private static readonly string Key = StringTable.kjf(1874134557);
+}
+
+internal sealed class UploadSubmission : FileOperationResult
+{
+    public bool StatusRequired { get; set; }
+
+    /// <summary>
+    /// Metadata lists start empty so callers can add to them without a null check; Files has no
+    /// default and may be null.
+    /// </summary>
+    public List<ColumnDefinition> DrawingMetadata { get; set; } = new List<ColumnDefinition>();
+
+    public List<ColumnDefinition> ModelMetadata { get; set; } = new List<ColumnDefinition>();
+
+    public List<ModelDescriptor> Files { get; set; }
+}
+
+internal sealed class ViewportState
+{
+    public Vector2 MinCorner { get; set; } = Vector2.Zero();
+
+    public Vector2 MaxCorner { get; set; } = Vector2.Zero();
+
+    public BoundingBox Panel { get; set; }
+
+    public Matrix2D Transform { get; set; } = new Matrix2D();
+
+    public int Revision { get; set; }
+
+    public void Translate(Vector2 offset)
+    {
+        MinCorner = MinCorner + offset;
+        MaxCorner = MaxCorner + offset;
+        // The corners, transform and optional panel are all shifted by the same offset so they
+        // stay consistent with each other.
+        Transform.MultiplyBy(Matrix2D.CreateTranslation(offset.X, offset.Y));
+        // Panel may be unset; in that case only the corners and transform move.
+        if (Panel != null)
+        {
+            Panel.Min += offset;
+            Panel.Max += offset;
+        }
+    }
+}
+
+internal static class UiConstants
+{
+    public static readonly string PrimaryLabel = StringTable.kjf(1874178343);
+    public static readonly string SecondaryLabel = StringTable.kjf(1874170631);
+    public static readonly int MaxBatchSize = 1000;
+    public static readonly string TitleLabel = StringTable.kjf(1874178263);
+
+    /// <summary>
+    /// Static and shared across all callers in the process; it starts unsuppressed.
+    /// </summary>
+    private static bool _suppressed = false;
+
+    public static bool IsSuppressed()
+    {
+        return _suppressed;
+    }
+
+    public static void SetSuppressed(bool value)
+    {
+        _suppressed = value;
+    }
+}
+
+internal abstract class ItemContainer
+{
+    private List<BoxProperty> _items;
+
+    protected List<BoxProperty> GetItems()
+    {
+        return _items;
+    }
+
+    protected void SetItems(List<BoxProperty> items)
+    {
+        _items = items;
+    }
+
+    public List<BoxProperty> ReadItems()
+    {
+        return GetItems();
+    }
+}
+
+internal sealed class FixedLabelProvider : FileReference2
+{
+    public override string GetXmlName()
+    {
+        return StringTable.kjf(1874088975);
+    }
+
+    public override string GetFileElementName()
+    {
+        return StringTable.kjf(1874088975);
+    }
+}
+
+internal sealed class ContractValidator : ValidatorBase<UploadContext>
+{
+    private bool HasModels(UploadContext context)
+    {
+        return context.GetHasModels();
+    }
+
+    private bool HasDrawings(UploadContext context)
+    {
+        return context.GetHasDrawings();
+    }
+
+    private bool IsWithinCapacity(UploadContext context)
+    {
+        CapacityContext capacity = new CapacityContext();
+        capacity.target = context;
+        // A missing filter is logged as an error and treated as over capacity rather than
+        // unlimited.
+        if (capacity.target.GetFilter() == null)
+        {
+            FileLogger.Error(StringTable.kjf(1874069328), null);
+            return false;
+        }
+        // A limit of zero or less skips the capacity check entirely, so any number of entries is
+        // accepted.
+        if (capacity.target.GetFilter().dvc() > 0)
+        {
+            // Only uploads whose DrawingExternalId is not already in the grouping map count as
+            // new; re-uploads of existing drawings do not consume capacity.
+            int newCount = capacity.target.Grouping.usp.Count(capacity.IsNewEntry);
+            int existingCount = capacity.target.GetFilter().dve();
+            // Example: limit 10, 8 existing, 3 new gives 11 > 10, so the context fails; 2 new
+            // gives exactly 10 and passes.
+            if (existingCount + newCount > capacity.target.GetFilter().dvc())
+            {
+                FileLogger.Warn(string.Format(StringTable.kjf(1874069284), newCount, existingCount, capacity.target.GetFilter().dvc()), null);
+                return false;
+            }
+        }
+        return true;
+    }
+
+    private sealed class CapacityContext
+    {
+        public UploadContext target;
+
+        internal bool IsNewEntry(PluginFileUpload upload)
+        {
+            // The map is fetched again for every upload checked, so IsNewEntry reflects its state
+            // at each call.
+            Dictionary<string, string> existing = target.Grouping.kio();
+            return !existing.ContainsKey(upload.DrawingExternalId);
+        }
+    }
+
+    private sealed class ValidatorBuilder
+    {
+        public IDisplayOptions rule;
+        public bool strict;
+
+        internal void AddEntryValidator(PolymorphicValidator<UploadContext, PluginFileUpload> validator)
+        {
+            validator.Add<PluginFileUpload>(new ValidatorRegistry(rule, strict));
+        }
+
+        internal void AddDefaultValidator(PolymorphicValidator<UploadContext, PluginWebFileModel> validator)
+        {
+            validator.Add<PluginWebFileModel>(new EntityValidator(rule, strict));
+        }
+    }
+
+    [Serializable]
+    private sealed class DelegateCache
+    {
+        public static Action<PolymorphicValidator<UploadContext, PluginFileEntry>> ConfigureBasic;
+        public static Func<UploadContext, string> SelectLabel;
+        public static readonly DelegateCache Instance = new DelegateCache();
+
+        internal void AddBasicValidator(PolymorphicValidator<UploadContext, PluginFileEntry> validator)
+        {
+            validator.Add<PluginFileEntry>(new ResultRegistry());
+        }
+
+        internal string GetLabel(UploadContext context)
+        {
+            return MessageCatalog.CreateFromIntA(context.GetFilter().dvc()).__n9d5c12c5c74aad3832486654();
+        }
+    }
+}

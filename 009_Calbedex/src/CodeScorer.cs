@@ -1,0 +1,47 @@
+internal sealed partial class CodeScorer
+{
+    private readonly int baseScore;
+    private int hits;
+    private int misses;
+    
+    public CodeScorer(int guidVersion, int version)
+    {
+        // Base score weights guidVersion by 38 and version by 9; for example 1 and 2 give 56. It
+        // is not used by GetScore.
+        baseScore = 38 * guidVersion + 9 * version;
+    }
+
+    public int GetScore(mg materialType)
+    {
+        switch (materialType)
+        {
+            case mg.Generic: return 0;
+            
+            case mg.Concrete: return 5;
+            
+            case mg.Metal:
+            case mg.Wood:
+            case mg.Masonry:
+            case mg.PrecastConcrete:
+            case mg.Aluminum:
+                // Structural types share a base of 10 plus a per-type part from ook with 75.
+                return 10 + ook(materialType, 75);
+            
+            case mg.Glass: return 85;
+            case mg.Polymer: return 90;
+        }
+
+        // Types not listed score the same as Generic.
+        return 0;
+    }
+
+    public void IncrementHits()
+    {
+        hits++;
+    }
+
+    public void IncrementMisses()
+    {
+        misses++;
+    }
+}

@@ -1,0 +1,573 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using BaseClientService = Calbedex.Plugins.Core.Shared.Services.BaseClientService;
+using BoxCommentLocationModel = Calbedex.Plugins.Core.Comments.Models.BoxCommentLocationModel;
+using BoxPropertyDropdown = Calbedex.Plugins.Core.Client.Build.Models.BoxCad.BoxPropertyDropdown;
+using CancelEventHandler = System.ComponentModel.CancelEventHandler;
+using DeliveryType = Calbedex.Plugins.Core.Collab.Delivery.DeliveryType;
+using KeyValueRpc_IdString = Calbedex.Plugins.Core.Client.Shared.Models.KeyValueRpc_IdString;
+using KeyValueStringString = Calbedex.Plugins.Core.Client.Shared.Models.KeyValueStringString;
+using NetworkCredential = System.Net.NetworkCredential;
+using Plugin_AbstractData = Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData;
+using PluginConfigKey = Calbedex.Plugins.Core.Config.PluginConfigKey;
+using PluginWeb_DisciplineSelection = Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection;
+using PluginWeb_FileMappingData = Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_FileMappingData;
+using PluginWeb_PropertyChanges = Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_PropertyChanges;
+using PropertyValueForFile = Calbedex.Plugins.Core.Upload.RPC.Models.PropertyValueForFile;
+using SizeToContent = System.Windows.SizeToContent;
+using ValidationResult = FluentValidation.Results.ValidationResult;
+
+/// <summary>
+/// Returns the discipline selection after applying the given property changes and key/value list.
+/// </summary>
+internal interface IDisciplineSelectionUpdater
+{
+    PluginWeb_DisciplineSelection UpdateDisciplines(PluginWeb_DisciplineSelection selection, List<PluginWeb_PropertyChanges> changes, List<KeyValueRpc_IdString> values);
+}
+
+/// <summary>
+/// Converts between dictionary and key/value forms of file properties and compares them.
+/// FindChanges and FindRemovals both take the original first and the current second; swapping them
+/// reverses the result.
+/// </summary>
+internal interface IPropertyChangeService
+{
+    List<KeyValueRpc_IdString> ToKeyValueList(Dictionary<string, string> values);
+    /// <summary>
+    /// Returns per-change results through the out parameter as well as an overall pass/fail.
+    /// </summary>
+    bool Validate(List<PluginWeb_PropertyChanges> changes, out List<ValidationResult> results);
+    Dictionary<string, string> ToDictionary(List<KeyValueRpc_IdString> values);
+    List<PropertyValueForFile> ToFilePropertyValues(List<PluginWeb_PropertyChanges> changes);
+    bool AreEquivalent(Dictionary<string, string> first, Dictionary<string, string> second);
+    List<Identifier2> FindChanges(Dictionary<string, string> original, Dictionary<string, string> current);
+    List<KeyValueRpc_IdString> ToKeyValueListFromItems(List<BoxProperty> items);
+    List<Identifier2> FindRemovals(Dictionary<string, string> original, Dictionary<string, string> current);
+}
+
+internal interface IIdListConverter
+{
+    ExportResult ConvertToResult(List<ItemGroup2> groups);
+    ResultCode ConvertIds(List<long> ids);
+}
+
+/// <summary>
+/// The new GetState hides the inherited one with a typed result, so callers holding only
+/// IStateHolder get the base version.
+/// </summary>
+internal interface IDeferredProvider<T> : IStateHolder, IRefreshable
+{
+    new T GetState();
+}
+
+/// <summary>
+/// Wraps a WPF window so views can size, title and close it without a direct dependency on the
+/// Window type.
+/// </summary>
+public interface IWindowHost
+{
+    string GetTitle();
+    void SetTitle(string title);
+    double GetWidth();
+    void SetWidth(double width);
+    SizeToContent GetSizeToContent();
+    void SetSizeToContent(SizeToContent sizeToContent);
+    double GetHeight();
+    void SetHeight(double height);
+    /// <summary>
+    /// Closing handlers receive a CancelEventArgs and can veto the close. Handlers added here
+    /// should be removed with RemoveClosingHandler.
+    /// </summary>
+    void AddClosingHandler(CancelEventHandler handler);
+    void RemoveClosingHandler(CancelEventHandler handler);
+    bool? GetDialogResult();
+    bool? GetIsResizable();
+    void SetDialogResult(bool? result);
+    void Close();
+    BridgeWebView GetWebView();
+}
+
+internal interface IDatedItem : IModelSource, IIdentified
+{
+    DateTime GetDate();
+}
+
+/// <summary>
+/// Handlers added through the Add methods are detached through the matching Remove methods.
+/// </summary>
+public interface IViewHost : IFileAccessPolicy
+{
+    ModuleRegistry GetViewModel();
+    IWorkspace GetToolbar();
+    BuildConfiguration GetPanel();
+    ProjectAccessor GetState();
+    void AddActivated(EventHandler<ActivationArgs> handler);
+    void RemoveActivated(EventHandler<ActivationArgs> handler);
+    void AddLoaded(EventHandler<EventArgs> handler);
+    void RemoveLoaded(EventHandler<EventArgs> handler);
+    void AddClosed(EventHandler<ItemEventArgs> handler);
+    void RemoveClosed(EventHandler<ItemEventArgs> handler);
+    void Show();
+    void AddChild(UploadItem item);
+    void RemoveChild(UploadItem item);
+    void Refresh();
+}
+
+public interface IViewNavigator
+{
+    void NavigateTo(IViewHost view);
+    void GoBack();
+}
+
+/// <summary>
+/// CanCommit is meant to be checked before Commit with the same value. Initialize produces the
+/// starting result.
+/// </summary>
+internal interface ICommitter<TValue, TResult>
+{
+    void Commit(TValue value);
+    bool CanCommit(TValue value);
+    TResult Initialize();
+}
+
+/// <summary>
+/// Each method builds a different generated service client for the given authentication scheme.
+/// </summary>
+internal interface IClientFactory
+{
+    IDataClient CreateFirstClient(AuthenticationScheme scheme);
+    IDocumentService CreateSecondClient(AuthenticationScheme scheme);
+    IListClient CreateThirdClient(AuthenticationScheme scheme);
+    IItemResourceClient CreateFourthClient(AuthenticationScheme scheme);
+    IEntityClient CreateFifthClient(AuthenticationScheme scheme);
+}
+
+internal interface IValueSetter
+{
+    void SetValue(string value);
+}
+
+internal interface IPermissionProvider : IModelSource, IItemProvider
+{
+    string GetRole();
+    bool CanView();
+    bool CanEdit();
+    bool CanDelete();
+}
+
+/// <summary>
+/// The nint is a native window handle. The second overload also states which design application is
+/// connecting.
+/// </summary>
+public interface IRemoteConnection
+{
+    TextEventArgs Connect(string address, nint handle);
+    TextEventArgs Connect(string address, nint handle, BimSoftware software);
+    void Disconnect();
+    NetworkCredential GetCredentials();
+}
+
+public interface IViewFactory
+{
+    IViewHost CreateView(IClientServiceHost host);
+}
+
+/// <summary>
+/// BuildPropertyDropdown takes a nullable id, so a dropdown can be built with no item selected.
+/// </summary>
+internal interface IFileMappingService
+{
+    List<PluginWeb_FileMappingData> GetFileMappings(FileMappingBundle bundle);
+    SourceDescriptor MapFile(PluginWeb_FileMappingData mapping);
+    BoxPropertyDropdown BuildPropertyDropdown(NameRegistry registry, FileMappingIndex index, string name, long? id, List<ICalbedexUser> users);
+}
+
+internal interface IEntityConverter
+{
+    UserGroupInfo ConvertFirst(UserGroupDto source);
+    FilterSet ConvertSecond(ProjectRequest3 source);
+    ProjectFileInfo ConvertThird(ProjectFile source);
+    FileOptionSetting ConvertFourth(FileOptionDto source);
+    FileListResponse ConvertFifth(ProjectRequest source);
+    FileHashRecord ConvertSixth(FileLink source);
+    ModelSet ConvertSeventh(FileReference source);
+}
+
+public interface IProjectDataSource
+{
+    List<IIssueRecord> GetIssues();
+    IIssueRecord GetIssue(Identifier2 id);
+    List<FolderRecord> GetTags();
+    List<Attachment> GetComments(long issueId);
+    IDisplayOptions GetDisplayOptions(long projectId);
+    ConversionOptions GetCurrentUser();
+    IIssueRecord GetSelectedIssue();
+    SyncState GetFilter();
+    Identifier2 CreateIssue(Identifier2 id, string title);
+    void DeleteIssue(Identifier2 id);
+    ItemCollectionHolder GetItemCollection(long projectId, List<ExportOptions2> options);
+    ItemGroup GetPriorities(long projectId, List<ExportRequest> requests);
+    void UpdateIssue(Identifier2 id, ViewFlags flags, List<TraceRecord> records, long projectId);
+    ReportOptions GetIssueHistory(Identifier2 id, List<ExportOptions> options);
+    ExportResultCode GetRelatedIssues(Identifier2 id, List<long> ids);
+}
+
+public interface IDocumentExporter
+{
+    double GetScale();
+    string GetName();
+    Dictionary<string, object> GetProperties();
+    LabelPair AddValue(string name, double value);
+    LabelPair AddMeasure(string name, double value);
+    /// <summary>
+    /// Two overloads: one places labels through item slots with an X/Y offset, the other draws raw
+    /// outlines at the given scale.
+    /// </summary>
+    void ExportSheet(string name, List<LabelPair> labels, List<StringTuple> values, List<ItemSlotHolder> slots, double scale, double offsetX, double offsetY);
+    void ExportSheet(string name, List<LabelPair> labels, List<StringTuple> values, List<List<Vector2>> outlines, double scale);
+    void ExportLayers(string name, List<StringTuple> values, List<ItemSlotHolder> slots);
+    void ExportLayers(string name, List<StringTuple> values, List<List<Vector2>> outlines, double scale);
+    void ExportGroups(string name, List<StringTuple> values, List<List<Vector2>> outlines);
+    AreaMode GetFirstOptions();
+    AreaMode GetSecondOptions();
+    void SetOutputPath(string path);
+}
+
+public interface IWorkspace
+{
+    IProjectApiService GetDocument();
+    IProjectDataSource GetProjectData();
+    ServerErrorHandler GetSettings();
+    ConfigProvider GetLogger();
+    IProjectApiService OpenDocument(BimSoftware software, string path);
+}
+
+/// <summary>
+/// Disposable host for plugin contexts; a context should be registered before commands or services
+/// are run against it.
+/// </summary>
+public interface IClientServiceHost : IDisposable
+{
+    void RegisterContext(IPluginContext context);
+    void Start();
+    /// <summary>
+    /// Runs the commands against the given address within the given context.
+    /// </summary>
+    void RunCommands<CommandType>(IPluginContext context, List<CommandType> commands, Uri address) where CommandType : PluginCommands;
+    void UnregisterContext(IPluginContext context);
+    IPluginContext GetContext(string name);
+    IPluginContext GetDefaultContext();
+    IPluginContext CreateContext();
+    void Stop();
+    /// <summary>
+    /// The service type needs a public parameterless constructor, because the new() constraint
+    /// requires one and the action receives that instance.
+    /// </summary>
+    void UseService<ClientServiceType>(IPluginContext context, Action<ClientServiceType> action) where ClientServiceType : BaseClientService, new();
+    bool IsRunning(IPluginContext context);
+    void SetName(string name);
+    nint GetHandle();
+}
+
+internal interface INamedValue
+{
+    string GetValue();
+    void SetValue(string value);
+}
+
+internal interface IFolderService
+{
+    void CreateFolder(CollectionContext context, string path);
+    void CreateFolders(CollectionContext context, IEnumerable<string> paths);
+    bool FolderExists(string path);
+}
+
+internal interface IModelSource
+{
+    Identifier GetIdentifier();
+    string GetId();
+    string GetPath();
+}
+
+internal interface ILogService
+{
+    Action<string, Exception> GetErrorLogger();
+    void SetErrorLogger(Action<string, Exception> logger);
+    Action<string> GetInfoLogger();
+    void SetInfoLogger(Action<string> logger);
+    string GetLogPath();
+    void SetLogPath(string path);
+    NameValuePair2 GetLogEntry(string name);
+    /// <summary>
+    /// The factory builds the entry from a name and a value.
+    /// </summary>
+    NameValuePair2 CreateLogEntry(string name, string value, Func<string, string, NameValuePair2> factory);
+    string FormatLogEntry(NameValuePair2 entry);
+}
+
+internal interface IRequestBuilder
+{
+    ExportResult2 BuildRequest(UploadContext context, List<ExportPackage> packages);
+}
+
+internal interface IDataProvider
+{
+    List<ProjectInfo> GetItemsA();
+    List<PluginData> GetPluginData();
+    List<PluginConfig> GetItemsC();
+    List<LinkedPluginData> GetItemsD();
+    List<ViewOptions2> GetItemsE();
+    List<ProjectDataRecord> GetProjectDataRecords();
+    string GetName();
+    List<string> GetNames();
+    string GetValue(string section, string key);
+    Dictionary<string, string> GetValues(string section);
+    byte[] GetBytes(string name);
+    List<ProjectInfo> GetItemsByNames(List<string> names);
+    string GetSingleValue(string name);
+    Dictionary<Plugin_AbstractData, string> GetLookup();
+}
+
+internal interface IRecordSource
+{
+    IStateHolder GetRecord();
+}
+
+internal interface IDocumentItem : INamedItem
+{
+    Vector32 GetCreatedAt();
+    Vector32 GetUpdatedAt();
+    double GetSize();
+    bool IsActive();
+}
+
+internal interface IChangeSink
+{
+    void ApplyChange(ElementNode node);
+    void SetChangeKey(string key);
+}
+
+public interface IPathResolver
+{
+    string GetRootPath();
+    string GetBasePath();
+    string GetTempPath();
+    string GetOutputPath();
+    bool IsRooted();
+    bool IsValid();
+    OperationResult2 ResolvePath(string path);
+    OperationResult2 ResolveFolder(string path);
+    OperationResult2 ResolveTemp(string path);
+    bool Exists(string path);
+    List<string> ListEntries(string path);
+}
+
+internal interface IRecordReader : IOutputProvider
+{
+    ExportRecord GetRecordInfo();
+    FileSource GetRecordBody();
+    bool HasRecord();
+    long GetRecordId();
+}
+
+internal interface IIdentified
+{
+    OperationResult2 GetIdentity();
+}
+
+/// <summary>
+/// Deserialize takes object rather than string, so the input may come in other forms than the text
+/// Serialize produces.
+/// </summary>
+internal interface IStringConverter<T>
+{
+    string Serialize(T value);
+    T Deserialize(object value);
+}
+
+internal interface IAsyncProvider<T>
+{
+    Task<T> GetAsync();
+}
+
+public interface IDocumentSession : IDisposable
+{
+    void Open(MessageCatalog.FormattedMessage message);
+    void SetPath(string path);
+    void Save();
+    void SetDirty(bool dirty);
+}
+
+public interface IDisplayOptions
+{
+    bool GetShowGrid();
+    void SetShowGrid(bool value);
+    bool GetShowLabels();
+    void SetShowLabels(bool value);
+    bool GetShowHidden();
+    void SetShowHidden(bool value);
+}
+
+/// <summary>
+/// Add takes change event args rather than an item, so the store records changes keyed by TKey.
+/// </summary>
+internal interface ICollectionStore<TKey, TItem>
+{
+    TKey GetKey();
+    void Add(TKey key, ItemsChangedEventArgs<TItem> args);
+    void AddRange(ICollection<TItem> items);
+    void Remove(TKey key);
+}
+
+internal interface IUploadService
+{
+    void Configure(IColumnConfigurator configurator, UploadPluginBase plugin, List<BoxProperty> properties);
+}
+
+internal interface IRefreshable
+{
+    void Refresh();
+}
+
+internal interface ILocationPicker
+{
+    void SelectFile(string path);
+    void SelectModel(BoxCommentLocationModel model);
+    BoxCommentLocationModel GetModel();
+    string GetScreenShot();
+    bool CanCreate();
+}
+
+/// <summary>
+/// Disposable plugin context. Initialize sets the server target, name and logging before use;
+/// Dispose2 is a separate teardown step from Dispose.
+/// </summary>
+public interface IPluginContext : IDisposable
+{
+    void AddHandlerA(EventHandler handler);
+    void AddHandlerB(EventHandler handler);
+    string GetName();
+    void Initialize(ServerTarget target, string name, LogSettings logSettings);
+    void UseService<ClientServiceType>(Action<ClientServiceType> action) where ClientServiceType : BaseClientService, new();
+    void Dispose2();
+    void RegisterCommands<ServiceCommandsType>(ServiceCommandsType commands) where ServiceCommandsType : PluginCommands;
+    void SetUri(Uri address);
+    void Reset();
+    bool IsRunning();
+    nint GetHandle();
+    void SetHandle(nint handle);
+}
+
+/// <summary>
+/// Typed accessors over the same keys; each getter reads the key as the requested type.
+/// </summary>
+internal interface IPluginConfig
+{
+    string GetString(PluginConfigKey key);
+    bool GetBool(PluginConfigKey key);
+    int GetInt(PluginConfigKey key);
+    double GetDouble(PluginConfigKey key);
+    IReadOnlyList<VersionFlagPair> GetEntries(BimSoftware software);
+}
+
+internal interface ISettingsStore
+{
+    void SetSetting(string key, ModelIdentity value);
+    ModelIdentity GetSetting(string key);
+    void RemoveSetting(string key);
+}
+
+internal interface IDocumentLookup
+{
+    Identifier FindDocument(string name, long projectId);
+}
+
+internal interface INamedItem
+{
+    string Name { get; }
+    string Guid { get; }
+}
+
+public interface IFileInfo : IHasSiteUserId
+{
+    string GetFileName();
+    DateTime? GetModifiedDate();
+    KeyValueStringString GetKeyValue();
+}
+
+/// <summary>
+/// UploadChunk sends part of a larger blob. The offset is where this chunk starts and totalLength
+/// is the size of the whole blob, so the chunks have to cover it without gaps.
+/// </summary>
+internal interface IBlobUploader
+{
+    void UploadBlob(byte[] data, string container, string name, string contentType);
+    void UploadChunk(byte[] data, string container, string name, long offset, long totalLength, string contentType);
+}
+
+public interface IDeliveryInfo
+{
+    string DeliveryName2 { get; set; }
+    string DeliveryDescription { get; set; }
+    DeliveryType DeliveryType2 { get; set; }
+    List<string> Recipients { get; set; }
+}
+
+public interface IIssueRecord
+{
+    Identifier2 GetIssueId();
+    void SetIssueId(Identifier2 id);
+    string GetId();
+    void SetId(string id);
+    string GetTitle();
+    void SetTitle(string title);
+    bool IsClosed();
+    void SetClosed(bool value);
+    bool IsLocked();
+    void SetLocked(bool value);
+    bool IsArchived();
+    void SetArchived(bool value);
+    long? GetAssigneeId();
+    void SetAssigneeId(long? id);
+    List<PluginFeature> GetTypes();
+    void SetTypes(List<PluginFeature> types);
+    long? GetParentId();
+    void SetParentId(long? id);
+    bool IsPinned();
+    void SetPinned(bool value);
+}
+
+internal interface IHierarchyNode
+{
+    string GetNodeName();
+    IHierarchyNode AddChild(IHierarchyNode child);
+    bool HasChildren();
+}
+
+/// <summary>
+/// EnqueueOnce adds an action only if one is not already queued under that key, while Enqueue has
+/// no such check. Queued actions run on Flush.
+/// </summary>
+internal interface IActionQueue
+{
+    void Enqueue(string key, Action action);
+    void EnqueueOnce(string key, Action action);
+    void Flush();
+}
+
+internal interface IOutputProvider
+{
+    OperationResult2 GetOutputA();
+    OperationResult2 GetOutputB();
+    OperationResult2 GetOutputC();
+    OperationResult2 GetOutputD();
+}
+
+public interface IHostServices
+{
+    List<PropertyDefinition> GetItems();
+    int GetIndex(Identifier2 id);
+    bool IsAvailable();
+    List<ICalbedexUser> GetTypes();
+}

@@ -1,0 +1,41 @@
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+using System.Collections.Generic;
+
+sealed class CustomButtonRegistrar : PluginBase
+{
+    /// <summary>
+    /// Builds the render options from the current selection and registers a command context
+    /// carrying them with the plugin's registry.
+    /// </summary>
+    public static void RegisterCustomButton(UploadPluginBase plugin, TreeSelection selection)
+    {
+        var provider = new BasepointProvider(plugin, selection);
+        RenderOptions options = provider.GetRenderOptions();
+        IPluginContext context = plugin.GetCommandRegistry().CreateContext<RenderOptions>(options);
+        plugin.GetCommandRegistry().Register(context);
+    }
+
+    /// <summary>
+    /// The file list is not read; only the upload model's current selection is used.
+    /// </summary>
+    public void Initialize(UploadPluginBase environment, List<string> ByteBlob_Files)
+    {
+        RegisterCustomButton(environment, environment.UploadModel().Selection);
+    }
+
+    /// <summary>
+    /// Builds a fresh button description on each call; the name comes from the message catalog, so
+    /// it follows its text.
+    /// </summary>
+    public PluginWeb_CustomButton GetCustomButtonSettings()
+    {
+        var CustomButton = new PluginWeb_CustomButton();
+        CustomButton.Name = MessageCatalog.CustomButtonName.GetText();
+        CustomButton.Placement = ButtonPlacement.Top;
+        CustomButton.SortPriority = 5;
+        CustomButton.Icon = StringTable.Get(1874073536);
+        CustomButton.Id = StringTable.Get(1874073560);
+        return CustomButton;
+
+    }
+}

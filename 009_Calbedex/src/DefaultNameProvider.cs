@@ -1,0 +1,15 @@
+public sealed class DefaultNameProvider : ReferenceElement
+{
+	/// <summary>
+	/// The XML name and the node name are the same string.
+	/// </summary>
+	public override string GetXmlName()
+	{
+		return StringTable.kjf(1874088975);
+	}
+
+	public override string GetNodeName()
+	{
+		return StringTable.kjf(1874088975);
+	}
+}

@@ -1,0 +1,38 @@
+#region
+
+using FluentValidation;
+
+#endregion
+
+internal sealed class EntityValidator : ValidatorBase<PluginWebFileModel>
+{
+    private sealed class ValidationRuleSet
+    {
+        public bool IsRequired;
+
+        public IDisplayOptions Mapper;
+
+        /// <summary>
+        /// Adds an entity check whose required flag comes from IsRequired at the moment of the
+        /// call.
+        /// </summary>
+        internal void AddEntityRule(FluentValidation.Validators.PolymorphicValidator<PluginWebFileModel, PluginWebFileModel> validator)
+        {
+            validator.Add(new ItemValidator3(IsRequired));
+        }
+
+        /// <summary>
+        /// Mapper must be set before this call, since its member is read here.
+        /// </summary>
+        internal void AddNameRule(FluentValidation.Validators.PolymorphicValidator<PluginWebFileModel, string> validator)
+        {
+            validator.Add(new StringValidator(Mapper.ute));
+        }
+    }
+
+    [Serializable]
+    private sealed class DefaultInstanceHolder
+    {
+        public static readonly EntityValidator.DefaultInstanceHolder Instance = new DefaultInstanceHolder();
+    }
+}

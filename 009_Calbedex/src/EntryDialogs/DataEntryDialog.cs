@@ -1,0 +1,66 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace EntryDialogs
+{
+    public sealed partial class DataEntryDialog : Window
+    {
+        private readonly ResultSink resultSink;
+
+        public DataEntryDialog(ResultSink e)
+        {
+            // Size is set before InitializeComponent, so any size given in the XAML overrides it.
+            base.Height = 175.0;
+            base.Width = 350.0;
+            InitializeComponent();
+            resultSink = e;
+        }
+
+        public ResultSink GetResultSink()
+        {
+            ResultSink result = resultSink;
+            return result;
+        }
+
+        private void OnBoxKeyDown(object e, KeyEventArgs o)
+        {
+            if (o.Key == Key.Return)
+            {
+                TextBox val = e as TextBox;
+                string[] array = SplitIds(val.Text);
+                string text = val.Name;
+                // Dispatch is by the TextBox name, so renaming a box in the XAML changes which
+                // sink method receives its identifiers.
+                if (text == StringTable.kjf(1874168383))
+                {
+                    GetResultSink().fdp(array);
+                }
+                else if (text == StringTable.kjf(1874168367))
+                {
+                    GetResultSink().fdo(array);
+                }
+                else if (text == StringTable.kjf(1874168352))
+                {
+                    // Splitting drops empty entries, so blank or separator-only input gives an
+                    // empty array; only the first identifier is passed on.
+                    if (array.Length > 0)
+                    {
+                        GetResultSink().fdq(array[0]);
+                    }
+                }
+                // Every Enter keypress closes the dialog, including when the box name matches no
+                // branch or when the third box yields no identifiers.
+                base.Close();
+            }
+        }
+
+        private string[] SplitIds(string e)
+        {
+            e = e.Trim();
+            string text = StringTable.kjf(1874120500);
+            return e.Split(new string[1] { text }, StringSplitOptions.RemoveEmptyEntries);
+        }
+    }
+}

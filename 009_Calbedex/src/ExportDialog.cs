@@ -1,0 +1,68 @@
+using System.Collections.Concurrent;
+using System.Windows;
+using Autodesk.Revit.DB;
+
+/// <summary>
+/// Builds upload metadata from the session descriptor when it is constructed, and copies the
+/// owner's fields into the element properties.
+/// </summary>
+internal sealed class ExportDialog : PluginUploadContext
+{
+	private string caption;
+
+	private readonly ElementProperties document;
+
+	public ExportDialog(PluginFileUpload fileUpload, ExportPackage exportPackage, string appCode, string displayTitle)
+		: base(fileUpload, exportPackage)
+	{
+		UploadDescriptor descriptor = GetSession().GetDescriptor();
+		// Every owner field used below needs the descriptor's Owner, so the check comes before any
+		// of them is read.
+		ArgumentGuard.RequireNotNull<UploadSettings2>(descriptor.Owner, StringTable.Get(1874091029), StringTable.Get(1874091015));
+		// The app code is stored as the caption, and displayTitle becomes the request subtitle.
+		SetCaption(appCode);
+		ElementProperties properties = new ElementProperties();
+		UploadRequest request = new UploadRequest();
+		request.Title = descriptor.Tag;
+		request.Subtitle = displayTitle;
+		request.Reference = descriptor.FileName;
+		request.SetToken(descriptor.ContentType);
+		request.SetSignature(descriptor.Label);
+		request.SetPayload(descriptor.Data);
+		properties.Placement = request;
+		properties.SetAnchor(descriptor.Owner.GetOwner());
+		properties.SetCode(descriptor.Owner.Category);
+		properties.SetLabel(descriptor.Owner.GetTitle());
+		properties.SetDescription(descriptor.Owner.Subtitle);
+		properties.SetCategory(descriptor.Owner.Description);
+		properties.SetGroup(descriptor.Owner.Notes);
+		properties.SetNotes(descriptor.Owner.GetPath());
+		properties.SetActive(descriptor.Owner.GetEnabled());
+		properties.SetMinimum(descriptor.Owner.StartDate);
+		properties.SetMaximum(descriptor.Owner.EndDate);
+		properties.SetTarget(descriptor.Owner.ModifiedDate);
+		properties.SetTolerance(descriptor.Owner.GetScale());
+		properties.SetOffset(descriptor.Owner.GetOffset());
+		document = properties;
+	}
+
+	public string GetCaption()
+	{
+		return caption;
+	}
+
+	public void SetCaption(string value)
+	{
+		caption = value;
+	}
+
+	public ElementProperties Document => document;
+
+	public void SyncHeader()
+	{
+		ArgumentGuard.RequireNotNull<UploadRequest>(Document.Placement, StringTable.Get(1874090953), StringTable.Get(1874091000));
+		// Refreshes only the title from the current descriptor; the other request fields keep the
+		// values taken at construction.
+		Document.Placement.Title = GetSession().GetDescriptor().Tag;
+	}
+}

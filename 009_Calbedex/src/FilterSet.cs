@@ -1,0 +1,19 @@
+/// <summary>
+/// Holds the user's discipline for filtering, on top of the operation result.
+/// </summary>
+public sealed class FilterSet : OperationResult
+{
+    private Discipline userDiscipline;
+
+    public Discipline UserDiscipline
+    {
+        get
+        {
+            return userDiscipline;
+        }
+        set
+        {
+            userDiscipline = value;
+        }
+    }
+}

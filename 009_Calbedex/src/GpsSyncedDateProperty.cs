@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Calbedex.Plugins.Core.Upload.Dialog.Properties;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+using CalbedexCore.Plugin.TestAutomation.Resources;
+
+sealed class GpsSyncedDateProperty : BoxProperty
+{
+    private static readonly string NoneValue = Guid.NewGuid().ToString();
+
+    private readonly string displayName;
+    private readonly string subtleSyncAdditionalText;
+    private readonly string notValidFileSyncMessage;
+    private List<CopiedRecord> items;
+
+    public GpsSyncedDateProperty()
+    {
+        displayName = MessageCatalog.MessageTemplate158.GetText();
+        subtleSyncAdditionalText = MessageCatalog.MessageTemplate075.GetText();
+        notValidFileSyncMessage = MessageCatalog.MessageTemplate159.GetText();
+    }
+    
+    public override string GetPropertyName() => displayName;
+
+    public override Identifier2 GetPropertyDefinitionId() => Identifier2.SyncedDate;
+    public override List<ModelType> GetRequiredForAssetTypes()
+        => new() { ModelType.Drawing, ModelType.View };
+
+    public override int GetMaxLength() => 125;
+
+    public override int GetSortOrder() => 11;
+
+    public override bool CanOverwrite => true;
+
+    public override PropertyDataType PropertyType => PropertyDataType.Text;
+
+    public List<CopiedRecord> GetItems() => items;
+
+    public void SetItems(List<CopiedRecord> value)
+    {
+        items = value;
+    }
+
+    public override string GetPropertyGroup() => MessageCatalog.MessageTemplate161.GetText();
+    
+    public override PluginWeb_Property CreateProperty()
+    {
+        var p = new PluginWeb_Property
+        {
+            PropertyName = GetPropertyName(),
+            RequiredForAssetTypes = GetRequiredForAssetTypes(),
+            PropertyDefinitionMasterID = GetPropertyDefinitionId(),
+            PropertyType = PropertyType,
+            TextValue = null,
+            DropdownValue = null,
+            AdditionalText = null,
+        };
+        return p;
+    }
+    
+    public override bool TryGetFileError(
+        UploadPluginBase context,
+        PluginWeb_File file,
+        out string errorMessage)
+    {
+        errorMessage = string.Empty;
+        return false;
+    }
+
+    public override bool IsFileAcceptedInFolders(
+        List<PluginWeb_Folder> folders,
+        PluginWeb_File file)
+    {
+        return false;
+    }
+
+    public override bool IsApplicable(UploadPluginBase context) => true;
+
+    public override List<CustomPropertyId> GetCustomPropertyIds()
+        => new() { CustomPropertyId.ActiveViewPropertyId };
+
+    public override void FillPropertyValues(
+        UploadPluginBase context,
+        List<PluginWeb_File> propertyChangeFiles)
+    {
+        var itemStore = ComparisonHelpers.LoadUploadModel(
+            context.GetSession().GetSettings().GetConfig(),
+            context.UploadModel());
+        LevelMappingHelper.RegisterEntries(itemStore.GetPrimaryItems());
+
+        if (EnumHelpers.IsEmptyOrNull(GetItems()))
+        {
+            var viewOptions = context.GetSession2().GetViewOptions();
+            SetItems(viewOptions.Select(o => new CopiedRecord(o)).ToList());
+        }
+        
+        foreach (var file in propertyChangeFiles)
+        {
+            LevelMappingHelper.ProcessFile(
+                context.GetSession2(),
+                context.UploadModel().Configuration,
+                file,
+                itemStore.GetPrimaryItems(),
+                itemStore.GetSecondaryItems(),
+                GetItems());
+
+            var syncDate = LevelMappingHelper.FindLevelForFile(
+                context.GetSession2(),
+                file,
+                GetItems());
+
+            if (syncDate == null) continue;
+            var property = GetValueProperty(file);
+            if (property == null) continue;
+
+            if (syncDate.GetIsVisible())
+            {
+                property.AdditionalText = subtleSyncAdditionalText;
+            }
+
+            if (syncDate.GetIsDirty())
+            {
+                property.TextValue = notValidFileSyncMessage;
+                property.IsFontSubtle = true;
+            }
+            else
+            {
+                property.TextValue = BoxDropdownBuilder.FormatValueWithUnit(
+                    syncDate.ResolvedItem.GetLabel(),
+                    syncDate.ResolvedItem.GetNumericValue().Value);
+            }
+        }
+    }
+
+    protected override bool SetPropertyValue(
+        UploadPluginBase context,
+        PluginWeb_File file,
+        PluginWeb_Property appProperty,
+        object value,
+        ref string errorMessage)
+    {
+        var guidToMatch = Convert.ToString(value);
+        appProperty.IsFontSubtle = false;
+        if (string.IsNullOrEmpty(guidToMatch) || guidToMatch == NoneValue)
+        {
+            appProperty.TextValue = string.Empty;
+            appProperty.AdditionalText = null;
+            return true;
+        }
+
+        var record = GetItems().Find(r => r.Guid == guidToMatch);
+        
+        if (record == null)
+        {
+            errorMessage = $"{IFCResources.ModelSyncDateDateAssetNotFoundError}{guidToMatch}";
+            return false;
+        }
+        
+        appProperty.AdditionalText = null;
+        if (record.GetIsDirty())
+        {
+            appProperty.TextValue = notValidFileSyncMessage;
+            appProperty.IsFontSubtle = true;
+            return true;
+        }
+
+        appProperty.TextValue = BoxDropdownBuilder.FormatValueWithUnit(
+            record.ResolvedItem.GetLabel(),
+            record.ResolvedItem.GetNumericValue().GetValueOrDefault());
+
+        if (record.GetIsVisible())
+        {
+            appProperty.AdditionalText = subtleSyncAdditionalText;
+        }
+
+        return true;
+    }
+
+    protected override void ApplyNativeFileProperty(
+        UploadPluginBase context,
+        BoxProperty sourceProperty,
+        PluginWeb_File webFile,
+        object value)
+    {
+        if (sourceProperty.GetPropertyDefinitionId() != Identifier2.ActiveView || webFile.IsModel()) return;
+
+        var setActiveValue = string.Empty;
+
+        if (FileMappingProvider.HasNoneDropdownValue(webFile))
+        {
+            setActiveValue = NoneValue;
+        }
+        else
+        {
+            var selectedId = FileMappingProvider.GetSelectedEntryId(webFile);
+            var options = context.GetSession2().GetCustomProperty(webFile.NativeFileGuid)?.GetOptions();
+            var option = options?.Find(o => o.Guid == selectedId);
+            if (option != null)
+            {
+                setActiveValue = option.ItemCode ?? string.Empty;
+            }
+        }
+
+        var message = string.Empty;
+        if (!TryApplyValue(context, webFile, setActiveValue, ref message))
+        {
+            FileLogger.Warn(
+                $"{IFCResources.PreparationTools_SetSyncDateValueForActiveViewFailedError}{message}",
+                null);
+        }
+    }
+
+    public override string GetPropertyTextValueForFile(PluginWeb_File file)
+    {
+        var property = GetValueProperty(file);
+        return property == null ? string.Empty : property.TextValue;
+    }
+
+    public override bool CanApplyToFolders(
+        UploadPluginBase context,
+        List<PluginWeb_File> files) => true;
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+internal sealed class KeyBuilder : lg
+{
+    private static string BuildKey(string prefix, List<long> ids)
+    {
+        // Builds prefix, separator, then the ids joined between fixed delimiters; an empty list
+        // yields just the delimiters.
+        string idList = StringTable.kjf(1874089881) + string.Join<long>(StringTable.kjf(1874131710), ids) + StringTable.kjf(1874128287);
+        return prefix + StringTable.kjf(1874120500) + idList;
+    }
+}

@@ -1,0 +1,10 @@
+internal class LabelProvider3 : ReferenceElement
+{
+    /// <summary>
+    /// Gives the XML element name used for this reference type.
+    /// </summary>
+    public override string GetXmlName()
+    {
+        return StringTable.kjf(1874088058);
+    }
+}

@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+/// <summary>
+/// Keeps model files in a per-user local folder and caches each file's identity through the
+/// settings store.
+/// </summary>
+public sealed class LocalAssetStore : IProjectDataService
+{   private readonly IPathResolver pathResolver;
+    private readonly ISettingsStore settingsStore;
+    private readonly IDocumentLookup documentLookup;
+    private readonly IViewHost viewHost;
+    private readonly List<string> extensions = new List<string>
+    {StringTable.kjf(1874186116)
+    };
+    public LocalAssetStore(IPathResolver resolver, IViewHost host)
+    {
+         viewHost = host;
+        pathResolver = resolver;
+        settingsStore = new MetadataStore();
+        documentLookup = new ObjectKeyFactory();
+        // The root is created before the storage folder beneath it; CreateDirectory also creates
+        // missing parents.
+        if (!Directory.Exists(GetRootDirectory()))
+        {
+             Directory.CreateDirectory(GetRootDirectory());
+        }
+        string location = GetStorageDirectory();
+        if (!Directory.Exists(location))
+        {
+             Directory.CreateDirectory(location);
+        } }
+    private string GetRootDirectory()
+    {
+         return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), StringTable.kjf(1874128295), StringTable.kjf(1874183699), StringTable.kjf(1874182826)); }
+    public static LocalAssetStore Create(IPathResolver resolver, IViewHost host)
+    {
+         return new LocalAssetStore(resolver, host); }
+    public Result2<string> GetNameByKey(string file)
+    {
+         // A cached non-empty Hash is returned without reading the file; otherwise the file text
+         // is read and cached.
+         ModelIdentity identity = settingsStore.GetSetting(file) ?? new ModelIdentity();
+        if (!string.IsNullOrEmpty(identity.Hash))
+        {
+             return (Result2<string>)identity.Hash;
+        }
+        string text = UniqueIdParser.ReadFileText(file);
+        identity.Hash = text;
+        settingsStore.SetSetting(file, identity);
+        return (Result2<string>)text; }
+    public Result2<List<FileSource>> GetAllLevels()
+    {
+         List<string> list = Directory.GetFiles(GetStorageDirectory()).Where(f => extensions.Contains(Path.GetExtension(f))).ToList();
+        string @namespace = pathResolver.GetOutputPath();
+        List<FileSource> result = new List<FileSource>();
+        foreach (string item in list)
+        {
+             ModelIdentity identity = settingsStore.GetSetting(item);
+            // Files with no or incomplete identity are logged and skipped instead of failing the
+            // whole listing.
+            if (identity == null || !identity.IsComplete())
+            {
+                 string fileName = Path.GetFileName(item);
+                FileLogger.Error(StringTable.kjf(1874182754) + fileName + StringTable.kjf(1874182664), null);
+                continue;
+            }
+            // Files whose NativeId matches the current output path are left out, so only other
+            // models are listed.
+            if (!string.Equals(identity.NativeId, @namespace, System.StringComparison.Ordinal))
+            {
+                 FileSource item2 = new FileSource(identity.FileId, identity.Name, item, pathResolver);
+                result.Add(item2);
+            }
+        }
+        return (Result2<List<FileSource>>)result; }
+    private string GetStorageDirectory()
+    {
+         // With no view host or state, the last segment is empty and files go directly under the
+         // storage folder.
+         return Path.Combine(GetRootDirectory(), StringTable.kjf(1874182522), viewHost?.GetState().qiy()?.utj.ToString() ?? string.Empty); }
+    public Identifier CreateEntry(string path, long size)
+    {
+         return documentLookup.FindDocument(path, size); }
+    private ValueBinding CreateValueBinding(StoredItem c)
+    {
+         Identifier uiTime = null;
+        ExportRecord record = new ExportRecord(c.GetInfo(), c.GetKey(), c.GetCreated(), this);
+        string extension = Path.GetExtension(record.__n7ffada57bdcde8f5c1f6bd6e());
+        string newFSRootDir = GetStorageDirectory();
+        uiTime = record.__n7611028d139b6deeb485f95c();
+        // Stored file name is the record's identifier plus the original extension.
+        string path = Path.Combine(newFSRootDir, uiTime.ToString() + extension);
+        FileSource source = new FileSource(record.__n7611028d139b6deeb485f95c(), record.__n7ffada57bdcde8f5c1f6bd6e(), path, pathResolver);
+        return new ValueBinding(record, source, c.GetLength());
+    }
+}

@@ -1,0 +1,15 @@
+internal sealed class LocalizedNameProvider : FileReference2
+{
+	/// <summary>
+	/// The XML name and the path element name are the same value.
+	/// </summary>
+	public override string GetXmlName()
+	{
+		return @"dcvms";
+	}
+
+	public override string GetPathElementName()
+	{
+		return @"dcvms";
+	}
+}

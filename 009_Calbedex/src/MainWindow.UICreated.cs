@@ -1,0 +1,615 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+internal sealed class ConfigSnapshot
+{
+    private long firstStamp;
+    private long secondStamp;
+    private long count;
+    private string label;
+    private Dictionary<string, Identifier2?> entries;
+
+    public long FirstStamp
+    {
+        get
+        {
+            return firstStamp;
+        }
+        set
+        {
+            firstStamp = value;
+        }
+    }
+
+    public long SecondStamp
+    {
+        get
+        {
+            return secondStamp;
+        }
+        set
+        {
+            secondStamp = value;
+        }
+    }
+
+    public long GetCount()
+    {
+        return count;
+    }
+
+    public void SetCount(long value)
+    {
+        count = value;
+    }
+
+    public string GetLabel()
+    {
+        return label;
+    }
+
+    public void SetLabel(string value)
+    {
+        label = value;
+    }
+
+    public Dictionary<string, Identifier2?> GetEntries()
+    {
+        return entries;
+    }
+
+    public void SetEntries(Dictionary<string, Identifier2?> value)
+    {
+        entries = value;
+    }
+}
+internal sealed class TabbedWriter
+{
+    private readonly global::System.Text.StringBuilder builder;
+    private string stash;
+    private readonly List<string> lines;
+
+    public TabbedWriter()
+    {
+        builder = new global::System.Text.StringBuilder();
+        stash = string.Empty;
+        lines = new List<string>();
+    }
+
+    public TabbedWriter Append4(string value)
+    {
+        builder.Append(value).Append('\t');
+        return this;
+    }
+
+    public TabbedWriter Append6(float value)
+    {
+        // The float's raw bit pattern is written rather than its decimal text, so the value
+        // round-trips exactly.
+        int bits = BitConverter.ToInt32(BitConverter.GetBytes(value), 0);
+        string text = bits.ToString(StringTable.Get(1874178201));
+        Append4(text);
+        return this;
+    }
+
+    public TabbedWriter Append7(double value)
+    {
+        // Doubles are narrowed to float first, so precision beyond single is lost.
+        return Append6((float)value);
+    }
+
+    public TabbedWriter Append5(int value)
+    {
+        int bits = BitConverter.ToInt32(BitConverter.GetBytes(value), 0);
+        string text = bits.ToString(StringTable.Get(1874178201));
+        Append4(text);
+        return this;
+    }
+
+    public TabbedWriter Append3(uint value)
+    {
+        uint bits = BitConverter.ToUInt32(BitConverter.GetBytes(value), 0);
+        string text = bits.ToString(StringTable.Get(1874178201));
+        Append4(text);
+        return this;
+    }
+
+    public TabbedWriter Append2(ushort value)
+    {
+        ushort bits = BitConverter.ToUInt16(BitConverter.GetBytes(value), 0);
+        string text = bits.ToString(StringTable.Get(1874178192));
+        Append4(text);
+        return this;
+    }
+
+    public TabbedWriter Append11(bool value)
+    {
+        int num = (value ? 1 : 0);
+        // Booleans are written as one of two fixed strings, chosen on 0 or 1.
+        string text = ((num == 0) ? StringTable.Get(1874084245) : StringTable.Get(1874084253));
+        return Append4(text);
+    }
+
+    public TabbedWriter Append10(Vector2 value)
+    {
+        Append7(value.X);
+        Append7(value.Y);
+        return this;
+    }
+
+    /// <summary>
+    /// The six matrix values go in the order M11, M12, M21, M22, OffsetX, OffsetY; a reader must
+    /// use the same order.
+    /// </summary>
+    public TabbedWriter Append8(Matrix2D value)
+    {
+        Append7(value.GetM11());
+        Append7(value.GetM12());
+        Append7(value.GetM21());
+        Append7(value.GetM22());
+        Append7(value.GetOffsetX());
+        Append7(value.GetOffsetY());
+        return this;
+    }
+
+    public TabbedWriter Append9(byte[] value)
+    {
+        string text = Convert.ToBase64String(value);
+        Append4(text);
+        return this;
+    }
+
+    private TabbedWriter AppendItems<T1>(List<T1> items, Func<T1, TabbedWriter> appendItem)
+    {
+        // Every list is prefixed with its element count so a reader knows how many values follow;
+        // nested lists repeat this at each level.
+        int num = items.Count;
+        T1 current = default(T1);
+        Append5(num);
+        foreach (T1 item in items)
+        {
+            current = item;
+            appendItem(current);
+        }
+        return this;
+    }
+
+    public TabbedWriter AppendList(List<Vector2> items)
+    {
+        return AppendItems(items, Append10);
+    }
+
+    public TabbedWriter AppendList(List<string> items)
+    {
+        return AppendItems(items, Append4);
+    }
+
+    public TabbedWriter AppendList(List<uint> items)
+    {
+        return AppendItems(items, Append3);
+    }
+
+    public TabbedWriter AppendList(List<ushort> items)
+    {
+        return AppendItems(items, Append2);
+    }
+
+    public TabbedWriter AppendList(List<int> items)
+    {
+        return AppendItems(items, Append5);
+    }
+
+    private TabbedWriter AppendPairs<T1, T2>(Dictionary<T1, T2> pairs, Func<T1, TabbedWriter> appendKey, Func<T2, TabbedWriter> appendValue)
+    {
+        // The count written is the number of values, two per pair, so a map of 3 pairs is prefixed
+        // with 6.
+        int num = pairs.Count * 2;
+        KeyValuePair<T1, T2> keyValuePair = default(KeyValuePair<T1, T2>);
+        Append5(num);
+        foreach (KeyValuePair<T1, T2> item in pairs)
+        {
+            keyValuePair = item;
+            appendKey(keyValuePair.Key);
+            appendValue(keyValuePair.Value);
+        }
+        return this;
+    }
+
+    public TabbedWriter AppendMap(Dictionary<string, string> pairs)
+    {
+        return AppendPairs(pairs, Append4, Append4);
+    }
+
+    public TabbedWriter AppendList(List<List<int>> items)
+    {
+        return AppendItems(items, AppendList);
+    }
+
+    public TabbedWriter AppendList(List<List<Vector2>> items)
+    {
+        return AppendItems(items, AppendList);
+    }
+
+    public TabbedWriter AppendList(List<List<List<Vector2>>> items)
+    {
+        return AppendItems(items, AppendList);
+    }
+
+    public TabbedWriter EndLine()
+    {
+        // Trimming drops the trailing tab left by the last Append4; InsertLine does not trim, so
+        // lines it adds keep that tab.
+        lines.Add(builder.ToString().TrimEnd(Array.Empty<char>()));
+        builder.Clear();
+        return this;
+    }
+
+    public TabbedWriter InsertLine(int index)
+    {
+        lines.Insert(index, builder.ToString());
+        builder.Clear();
+        return this;
+    }
+
+    public List<string> GetLines()
+    {
+        return lines;
+    }
+
+    /// <summary>
+    /// Stash keeps only one pending line; a second Stash overwrites the first, and Restore empties
+    /// the stash after putting it back.
+    /// </summary>
+    public TabbedWriter Stash()
+    {
+        stash = builder.ToString();
+        builder.Clear();
+        return this;
+    }
+
+    public TabbedWriter Restore()
+    {
+        builder.Clear();
+        builder.Append(stash);
+        stash = string.Empty;
+        return this;
+    }
+
+    public TabbedWriter Reset()
+    {
+        builder.Clear();
+        return this;
+    }
+
+    public void FilterLines()
+    {
+        // Lines matching any of the listed patterns are removed in place; the order of the rest is
+        // kept.
+        List<string> collection = (from x in lines
+                                   where !x.Contains(StringTable.Get(1874178248)) && !x.StartsWith(StringTable.Get(1874178300)) && !x.StartsWith(StringTable.Get(1874178288)) && !x.StartsWith(StringTable.Get(1874178276))
+                                   select x).ToList();
+        lines.Clear();
+        lines.AddRange(collection);
+    }
+}
+internal sealed class ServiceChannel : TimedRequestHandler
+{
+    protected int Priority;
+
+    protected string PrimaryKey;
+
+    protected string SecondaryKey;
+
+    public ServiceChannel(string primaryKey, string secondaryKey, string target)
+        : base(target, false)
+    {
+        Priority = 1;
+        PrimaryKey = primaryKey;
+        SecondaryKey = secondaryKey;
+    }
+
+    protected XmlApiClientBase.RequestBuilder CreateTarget(string errMsg)
+    {
+        // Each request carries the channel priority, which starts at 1, plus both keys as
+        // attributes.
+        XmlApiClientBase.RequestBuilder builder = new XmlApiClientBase.RequestBuilder(errMsg, Priority);
+        builder.AddAttribute(StringTable.Get(1874150680), PrimaryKey);
+        builder.AddAttribute(StringTable.Get(1874150716), SecondaryKey);
+        return builder;
+    }
+}
+internal abstract partial class Measurement
+{
+    private readonly Matrix3 core;
+
+    public double? tolerance;
+
+    protected Measurement(Vector32 first, Vector32 second, Vector32 third, double? tolerance)
+    {
+        // The axes are stored as (second, third, first), so GetFirstValue returns the second
+        // argument, GetSecondValue the third and GetThirdValue the first.
+        core = new Matrix3(second, third, first);
+        this.tolerance = tolerance;
+    }
+
+    protected Measurement(Matrix3 core, double? tolerance)
+    {
+        this.core = core;
+        this.tolerance = tolerance;
+    }
+
+    public Matrix3 GetCore()
+    {
+        return core;
+    }
+
+    public Vector32 GetFirstValue()
+    {
+        return GetCore().GetXAxis();
+    }
+
+    public Vector32 GetSecondValue()
+    {
+        return GetCore().GetYAxis();
+    }
+
+    public Vector32 GetThirdValue()
+    {
+        return GetCore().GetZAxis();
+    }
+
+    protected abstract MeasureKind CreateKind();
+
+    protected abstract string Describe();
+}
+internal sealed class RingExtractor : RectClipper
+{
+    public JoinedItemList CollectRings(JoinedItemList paths)
+    {
+        JoinedItemList result = new JoinedItemList(0);
+        // A degenerate rect can clip nothing, so an empty result is returned before any path is
+        // touched.
+        if (rect.IsDegenerate())
+        {
+            return result;
+        }
+        foreach (ItemList path in paths)
+        {
+            // Paths of fewer than two points have no segment to clip.
+            if (path.Count < 2)
+            {
+                continue;
+            }
+            pathBounds = MathHelpers.GetBounds(path);
+            // Paths whose bounds miss the rect are skipped without clipping.
+            if (!rect.Intersects(pathBounds))
+            {
+                continue;
+            }
+            ClipPath(path);
+            foreach (TreeEntry entry in results)
+            {
+                ItemList ring = BuildPath(entry);
+                // Empty rings from degenerate entries are dropped.
+                if (ring.Count > 0)
+                {
+                    result.Add(ring);
+                }
+            }
+            // Results and all eight edge lists are shared state and must be emptied before the
+            // next path, or its pieces would mix with this one's.
+            results.Clear();
+            for (int i = 0; i < 8; i++)
+            {
+                edges[i].Clear();
+            }
+        }
+        return result;
+    }
+
+    private ItemList BuildPath(TreeEntry entry)
+    {
+        ItemList path = new ItemList(0);
+        // A null entry or one that is its own parent forms no ring and yields an empty path.
+        if (entry == null || entry == entry.Parent)
+        {
+            return path;
+        }
+        // Walking starts at the parent and stops on returning to it, so each node of the circular
+        // chain is added exactly once.
+        entry = entry.Parent;
+        path.Add(entry.Data);
+        for (TreeEntry current = entry.Parent; current != entry; current = current.Parent)
+        {
+            path.Add(current.Data);
+        }
+        return path;
+    }
+
+    private void ClipPath(ItemList path)
+    {
+        results.Clear();
+        if (path.Count < 2 || rect.IsDegenerate())
+        {
+            return;
+        }
+        Location prev = Location.Inside;
+        int i = 1;
+        int highIndex = path.Count - 1;
+        // When the first point lies on the rect edge (GetLocation false), scan forward for the
+        // first point with a definite location; if none has one the whole path lies on the edge
+        // and every point is added as is.
+        if (!GetLocation(rect, path[0], out var loc))
+        {
+            for (; i <= highIndex && !GetLocation(rect, path[i], out prev); i++)
+            {
+            }
+            if (i > highIndex)
+            {
+                foreach (IntPoint point in path)
+                {
+                    Add(point, false);
+                }
+            }
+            if (prev == Location.Inside)
+            {
+                loc = Location.Inside;
+            }
+            // The scan only settles the starting location; walking always restarts from the second
+            // point.
+            i = 1;
+        }
+        if (loc == Location.Inside)
+        {
+            Add(path[0], false);
+        }
+        while (i <= highIndex)
+        {
+            Location lastLoc = loc;
+            GetNextLocation(path, ref loc, ref i, highIndex);
+            if (i > highIndex)
+            {
+                break;
+            }
+            IntPoint prevPoint = path[i - 1];
+            Location crossingLoc = loc;
+            IntPoint crossing;
+            // No crossing on this segment, so the index is advanced by hand to avoid revisiting
+            // the same segment.
+            if (!GetIntersection(rectPath, path[i], prevPoint, ref crossingLoc, out var intersection))
+            {
+                i++;
+            }
+            else if (loc == Location.Inside)
+            {
+                Add(intersection, true);
+            }
+            else if (lastLoc != Location.Inside)
+            {
+                crossingLoc = lastLoc;
+                GetIntersection(rectPath, prevPoint, path[i], ref crossingLoc, out crossing);
+                Add(crossing, false);
+                Add(intersection, false);
+            }
+            else
+            {
+                Add(intersection, false);
+            }
+        }
+    }
+}
+/// <summary>
+/// Holds a GUID as its string form; a default instance has a null value, which ToString and
+/// GetHashCode treat as empty.
+/// </summary>
+public struct Identifier : IEquatable<Identifier>
+{
+    private readonly string value;
+
+    public Identifier(Guid guid)
+    {
+        value = guid.ToString();
+    }
+
+    public override string ToString()
+    {
+        return value ?? string.Empty;
+    }
+
+    /// <summary>
+    /// Any GUID form Guid.TryParse accepts is stored re-rendered by Guid.ToString, so different
+    /// input spellings of the same GUID compare equal.
+    /// </summary>
+    public static bool TryParse(string serialize, out Identifier uniqueId)
+    {
+        if (Guid.TryParse(serialize, out Guid guid))
+        {
+            uniqueId = new Identifier(guid);
+            return true;
+        }
+        uniqueId = default(Identifier);
+        return false;
+    }
+
+    /// <summary>
+    /// Input order is kept in both outputs; a null list throws.
+    /// </summary>
+    public static void ParseMany(List<string> idStrings, out List<Identifier> validIds, out List<string> invalidIdStrings)
+    {
+        string text = null;
+        validIds = new List<Identifier>(idStrings.Count);
+        invalidIdStrings = new List<string>();
+        foreach (string idString in idStrings)
+        {
+            text = idString;
+            Identifier uniqueId = default(Identifier);
+            if (TryParse(text, out uniqueId))
+            {
+                validIds.Add(uniqueId);
+            }
+            else
+            {
+                invalidIdStrings.Add(text);
+            }
+        }
+    }
+
+    public bool Equals(Identifier other)
+    {
+        string text = value;
+        Identifier otherId = other;
+        // Ordinal compare of the stored text; a default instance equals only another default
+        // instance, not Empty().
+        return string.Equals(text, otherId.value, StringComparison.Ordinal);
+    }
+
+    public override bool Equals(object obj)
+    {
+        if (obj is Identifier)
+        {
+            Identifier other = (Identifier)obj;
+            return Equals(other);
+        }
+        return false;
+    }
+
+    public override int GetHashCode()
+    {
+        string obj = value ?? string.Empty;
+        return obj.GetHashCode();
+    }
+
+    public static bool operator ==(Identifier left, Identifier right)
+    {
+        Identifier other = right;
+        return left.Equals(other);
+    }
+
+    public static bool operator !=(Identifier left, Identifier right)
+    {
+        Identifier other = right;
+        return !left.Equals(other);
+    }
+
+    public static Identifier Empty()
+    {
+        return new Identifier(Guid.Empty);
+    }
+
+    /// <summary>
+    /// False for a default instance; Empty() holds a parseable all-zero GUID and so counts as
+    /// valid.
+    /// </summary>
+    public bool IsValid
+    {
+        get
+        {
+            if (!string.IsNullOrEmpty(value))
+            {
+                return Guid.TryParse(value, out Guid _);
+            }
+            return false;
+        }
+    }
+}

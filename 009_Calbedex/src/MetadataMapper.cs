@@ -1,0 +1,27 @@
+internal static class MetadataMapper
+{
+    internal static FolderRecord ToRecord(FolderNode node)
+    {
+        // A null node maps to a null record rather than throwing, so callers must handle null.
+        if (node == null)
+        {
+            return null;
+        }
+
+        FolderRecord record = new FolderRecord();
+        record.rqu(node.Name);
+        record.rqy(node.CanWrite);
+        record.rqs((Identifier2)node.ID);
+
+        // A missing parent ID stays null on the record instead of becoming a default identifier.
+        long? parentId = node.ParentID;
+        Identifier2? parent = parentId.HasValue
+            ? (Identifier2)parentId.GetValueOrDefault()
+            : default(Identifier2?);
+        record.rqw(parent);
+
+        record.rra(ValueConversionExtensions.ToValueList(node.RequiredDrawingMetadata));
+        record.rrc(ValueConversionExtensions.ToValueList(node.RequiredModelMetadata));
+        return record;
+    }
+}

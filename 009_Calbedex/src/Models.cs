@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using Plugin_AbstractData = Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData;
+
+/// <summary>
+/// Base for a set of plugin commands; each subclass supplies the namespace its commands are
+/// registered under.
+/// </summary>
+public abstract class PluginCommands
+{
+    public abstract string CommandsNamespace { get; }
+}
+
+/// <summary>
+/// Request for the contents of one folder; both IDs are needed to address it, since FolderID is
+/// scoped by ProjectID.
+/// </summary>
+internal sealed class ProjectFolderRequest : EntityBase<FolderContents>
+{
+    public long ProjectID;
+    public long FolderID;
+}
+
+/// <summary>
+/// Rectangle in view coordinates. IsClipped records whether the bounds were cut to a crop region
+/// rather than taken from the full extent.
+/// </summary>
+internal sealed class ViewBounds
+{
+    public double Left;
+    public double Top;
+    public double Right;
+    public double Bottom;
+    public bool IsClipped;
+}
+
+/// <summary>
+/// Index is nullable so that "no position" can be told apart from position zero.
+/// </summary>
+internal sealed class SelectionState2
+{
+    public MessageCatalog.IMessage Reference;
+    public int? Index;
+}
+
+internal sealed class ExportSettings
+{
+    public string Title;
+    public string Description;
+    public string Author;
+    public CameraSettings Layout;
+    public FilterCriteria Format;
+}
+
+public struct Point2D
+{
+    public double X;
+    public double Y;
+}
+
+/// <summary>
+/// Tree node with parent, sibling and first/last child links. Every link is a plain reference, so
+/// changing one side of a relation needs the matching side changed too.
+/// </summary>
+[ByteTag(2)]
+[Payload(0)]
+internal sealed class ElementNode2
+{
+    public IntPoint Start;
+    public IntPoint End;
+    public long Id;
+    public double Length;
+    public int Level;
+    public int Row;
+    public int Column;
+    public MaterialInfo Material;
+    public ElementNode2 Parent;
+    public ElementNode2 Left;
+    public ElementNode2 Right;
+    public ElementNode2 First;
+    public ElementNode2 Last;
+    public LinkedNode Geometry;
+    public ModelKey Properties;
+    internal bool IsLocked;
+    internal NodeTag Tag;
+}
+
+/// <summary>
+/// Carries a full list together with the pending additions and removals against it.
+/// </summary>
+internal sealed class ListSet<T>
+{
+    public List<T> Items;
+    public List<T> Additions;
+    public List<T> Removals;
+}
+
+internal sealed class ProjectContext : FileOperationResult
+{
+    public UserAccount Project;
+}
+
+internal sealed class Margins
+{
+    public double Top;
+    public double Right;
+    public double Bottom;
+    public double Left;
+}
+
+internal sealed class ChangeEventArgs : EventArgs
+{
+    public bool IsFirstChange;
+    public bool IsLastChange;
+}
+
+/// <summary>
+/// Identifies a file by name and GUID within the folder given by FolderID.
+/// </summary>
+internal sealed class FileRecord
+{
+    public string FileName;
+    public string GUID;
+    public long FolderID;
+}
+
+/// <summary>
+/// Both members are nullable; null means no project has been recorded yet.
+/// </summary>
+internal sealed class UserPreferences : FileOperationResult
+{
+    public long? LatestProjectID;
+    public DateTime? LastLogProjectOpen;
+}
+
+/// <summary>
+/// IsEnabled is nullable, so a null value can mean "not set" as distinct from an explicit false.
+/// </summary>
+public struct LogSettings
+{
+    public Action<string, Exception> ErrorHandler;
+    public bool? IsEnabled;
+    public Uri LogUri;
+}
+
+internal delegate object ScriptInvoker(FloatVector3 target, object[] arguments, float[] values);
+
+/// <summary>
+/// Holds the password as a plain string in memory.
+/// </summary>
+internal sealed class ConnectionInfo
+{
+    public string Host;
+    public string UserName;
+    public string Password;
+}
+
+/// <summary>
+/// Position of one item in a grid layout. Row and Column give the cell, Width and Height its size,
+/// and the offsets shift it within the cell.
+/// </summary>
+internal sealed class PlacementInfo
+{
+    public string Name;
+    public double Scale;
+    public int Row;
+    public int Column;
+    public int Width;
+    public int Height;
+    public double OffsetX;
+    public double OffsetY;
+}
+
+internal sealed class LayoutDefinition
+{
+    public string Name;
+    public string Code;
+    public string Description;
+    public List<PlacementInfo> Placements;
+    public LayoutOptions Options;
+}
+
+public struct Size2D
+{
+    public double Width;
+    public double Height;
+}
+
+internal sealed class ResponseContext : FileOperationResult
+{
+    public LegacyStatus ResponseEnum;
+}
+
+internal sealed class NameValuePair2
+{
+    public string Name;
+    public string Value;
+}
+
+internal sealed class ProjectRequest2 : EntityBase<FolderTree>
+{
+    public long ProjectID;
+}
+
+/// <summary>
+/// The Min/Max limits are nullable; a null limit means that axis is unbounded. There is no MinZ.
+/// </summary>
+internal sealed class CameraSettings
+{
+    public string Name;
+    public string Description;
+    public double X;
+    public double Y;
+    public double Z;
+    public double Scale;
+    public double? MinX;
+    public double? MinY;
+    public double? MaxX;
+    public double? MaxY;
+    public double? MaxZ;
+}
+
+public struct Vector2D3
+{
+    public double X;
+    public double Y;
+}
+
+internal sealed class LanguageSettings : FileOperationResult
+{
+    public string LanguageID;
+    public string LanguageValue;
+    public Dictionary<string, string> Translations;
+}
+
+internal sealed class ExportOptions3
+{
+    public string Name;
+    public string Path;
+    public bool IsEnabled;
+    public bool IsDefault;
+}
+
+public sealed class ProjectDataRecord : Plugin_AbstractData
+{
+    public bool IsPublished;
+    public bool IsArchived;
+}
+
+internal sealed class ProjectDetails
+{
+    public string Name;
+    public List<ItemInfo> Items;
+    public bool IsActive;
+    public bool IsPublic;
+    public DataTypeDescriptor Settings;
+    public string Owner;
+    public bool IsLocked;
+    public bool IsDeleted;
+}
+
+public struct PluginContext
+{
+    public IPluginContext Context;
+    public RenderOptions Settings;
+    public List<PluginCommands> Commands;
+}

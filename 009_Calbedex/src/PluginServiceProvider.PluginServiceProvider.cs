@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Adds the comments entry to the web plugin UI and wires reloads to it.
+/// </summary>
+internal sealed class CommentsWebPlugin : PluginBase
+{
+    public void RegisterButtonAction(UploadPluginBase plugin, List<string> buttons)
+    {
+        DisciplineMapper ui = new DisciplineMapper(plugin);
+        RenderOptions uIExtension = ui.__n4dc5b5fef43f341dfcee5e47();
+        // Every change in the render options triggers the plugin's ReloadFiles.
+        uIExtension.SetChanged(plugin.ReloadFiles);
+        IPluginContext uIExtensionHandle = plugin.GetCommandRegistry().__n032f4eb2c6c830bbd61f6445<RenderOptions>(uIExtension);
+        plugin.GetCommandRegistry().__na075896e99be0c3e18096774(uIExtensionHandle);
+    }
+
+    /// <summary>
+    /// SortPriority orders this button among the other slider-menu buttons. Id must stay unique
+    /// among them.
+    /// </summary>
+    public Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton __n6dbf30887efece55961b8e69()
+    {
+        var customButton = new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton
+        {
+            Id = "RevitCommentsButton",
+            Icon = "heroicons_solid:chat-alt-2",
+            SortPriority = 3,
+            Name = MessageCatalog.MessageTemplate019.__n9d5c12c5c74aad3832486654(),
+            Placement = ButtonPlacement.SliderMenu,
+        };
+
+        return customButton;
+    }
+}

@@ -1,0 +1,30 @@
+using FluentValidation;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+
+
+    internal sealed class PluginWebFileValidator : ValidatorBase<PluginWeb_File>
+    {
+
+        public PluginWebFileValidator()
+        {
+            // Stop makes the validator end at the first rule that fails, so a null record never
+            // reaches the member rules below.
+            ClassLevelCascadeMode = CascadeMode.Stop;
+
+            RuleFor(e => e).NotNull();
+
+            RuleFor(e => e.FileName).NotNull()
+                .NotEmpty().WithMessage(e => e.NativeFileGuid + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate092.__n9d5c12c5c74aad3832486654());
+
+            RuleFor(e => e.FileAssetType)
+                .IsInEnum()
+                .NotEqual(ModelType.None).WithMessage(e => e.NativeFileGuid + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate091.__n9d5c12c5c74aad3832486654());
+
+            // The When clause here applies only to NotEmpty; NotNull still runs for every asset
+            // type.
+            RuleFor(e => e.IFCConfiguration)
+              .NotNull()
+              .NotEmpty().When(e => e.FileAssetType == ModelType.IFC).WithMessage(e => e.NativeFileGuid + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate094.__n9d5c12c5c74aad3832486654());
+            
+        }
+    }

@@ -1,0 +1,474 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+/// <summary>
+/// Lays out one print job: sizes the page, picks a scale, draws the shapes onto it and returns the
+/// archive produced by the exporter.
+/// </summary>
+internal static class PrintLayout
+{
+    public static List<string> CreatePrintJob(ViewerSettings settings, UploadSettings upload, string outputPath, bool compress)
+    {
+        // A job with no models has nothing to lay out, so it fails before any file is touched.
+        if (upload.Models == null || upload.Models.Count < 1)
+        {
+            throw new ExportException(StringTable.kjf(1874135690));
+        }
+
+        // The output folder must already exist; it is never created here.
+        if (!Directory.Exists(Path.GetDirectoryName(outputPath)))
+        {
+            throw new ExportException(StringTable.kjf(1874135627));
+        }
+
+        upload.Options = CalculateBoundingBox(settings, upload);
+        // A padding of at least double.Epsilon is taken as an explicit scale; anything smaller
+        // falls back to the automatic scale.
+        upload.Scale = settings.GetPadding() >= double.Epsilon ? settings.GetPadding() : CalculateAutomaticScale(upload.Options, settings);
+
+        ConnectionOptions connectionOptions = DataExtensions.ToSummary(settings);
+        connectionOptions.name = outputPath;
+        CalculationSettings calculationSettings = DataExtensions.ToOptions(settings);
+        // The page is split into the projection's step count, so the exporter must get it before
+        // any page is started.
+        calculationSettings.SetBaseAmount(upload.Options.GetSteps());
+
+        PageExporter exporter = new PageExporter(calculationSettings, connectionOptions);
+        exporter.fnr(upload.Models);
+
+        ViewportState viewport = new ViewportState();
+        // The viewport translation and corners both come from the page rectangle, so they always
+        // agree.
+        viewport.Transform = Matrix2D.CreateTranslation(upload.Options.GetOrigin().left, upload.Options.GetOrigin().top);
+        viewport.MinCorner = new Vector2(upload.Options.GetOrigin().left, upload.Options.GetOrigin().top);
+        viewport.MaxCorner = new Vector2(upload.Options.GetOrigin().right, upload.Options.GetOrigin().bottom);
+        viewport.Revision = 0;
+        exporter.BeginPage(viewport);
+
+        try
+        {
+            // Text is cleaned and the font transform is built before drawing, because drawing
+            // reads upload.Location.
+            RemoveTrailingZeroFromTextNote(settings, upload);
+            Dictionary<int, bool> fontChecks = CheckFonts(settings, upload);
+            UseSafeMethodThenOptimized(exporter, upload, fontChecks, settings.IsDirty);
+        }
+        catch (AggregateException)
+        {
+            try
+            {
+                File.Delete(outputPath);
+            }
+            catch { }
+            throw;
+        }
+        return exporter.CreateArchive(compress);
+    }
+
+    /// <summary>
+    /// Strips two fixed substrings from every glyph's text, then sets the transform that drawing
+    /// uses.
+    /// </summary>
+    private static void RemoveTrailingZeroFromTextNote(ViewerSettings settings, UploadSettings upload)
+    {
+        if (upload.Models == null || upload.Models.Count < 1)
+        {
+            return;
+        }
+
+        foreach (Glyph glyph in upload.Models.OfType<Glyph>())
+        {
+            glyph.Text = glyph.Text.Replace(StringTable.kjf(1874135578), string.Empty).Replace(StringTable.kjf(1874120541), string.Empty);
+        }
+
+        // This runs even when no glyph is found, but it is skipped when the model list is empty.
+        upload.Location = CalculateFontTransform(upload.Scale, settings.GetTool(), upload.Options);
+    }
+
+    /// <summary>
+    /// Runs the settings filter once per block index; for a repeated index only the first block
+    /// counts.
+    /// </summary>
+    private static Dictionary<int, bool> CheckFonts(ViewerSettings settings, UploadSettings upload)
+    {
+        Dictionary<int, bool> fontChecks = new Dictionary<int, bool>();
+        foreach (DrawingIo.BlockRecord block in upload.ModelFormats.Where(e => !fontChecks.ContainsKey(e.Index)))
+        {
+            fontChecks.Add(block.Index, settings.GetFilter()(block.Content, block.IsHidden));
+        }
+        return fontChecks;
+    }
+
+    /// <summary>
+    /// Draws everything once; only a FreeType "execution too long" error while suppressed gets one
+    /// retry, after a flush.
+    /// </summary>
+    private static void UseSafeMethodThenOptimized(PageExporter exporter, UploadSettings upload, Dictionary<int, bool> fontChecks, bool isDirty)
+    {
+        try
+        {
+            DrawTextNotesWithOptimizedAlgorithm(exporter, upload.Models, fontChecks, upload.Location, upload.Scale, upload.ModelFormats, isDirty);
+        }
+        catch (SharpFont.FreeTypeException ftException)
+        {
+            if (ftException.Error == SharpFont.Error.ExecutionTooLong && UiConstants.IsSuppressed())
+            {
+                // The flush discards what the failed pass drew, so the retry does not draw shapes
+                // twice.
+                exporter.Flush();
+                DrawTextNotesWithOptimizedAlgorithm(exporter, upload.Models, fontChecks, upload.Location, upload.Scale, upload.ModelFormats, isDirty);
+            }
+            else
+            {
+                throw;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Shapes whose column has no font check are skipped, and so are those the filter marked true.
+    /// </summary>
+    private static void DrawTextNotesWithOptimizedAlgorithm(PageExporter exporter, List<ShapeBase> shapes, Dictionary<int, bool> fontChecks, Matrix2D transform, double scale, List<DrawingIo.BlockRecord> blocks, bool isDirty)
+    {
+        foreach (ShapeBase shape in shapes)
+        {
+            if (!fontChecks.TryGetValue(shape.Column, out bool isFiltered))
+            {
+                continue;
+            }
+            if (!isFiltered)
+            {
+                exporter.RenderElement(shape, transform, scale, blocks, null, isDirty);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Builds a scale matrix with an offset picked by the pivot mode; the scale applies to both
+    /// axes.
+    /// </summary>
+    private static Matrix2D CalculateFontTransform(double scale, PivotMode pivot, ProjectionSettings projection)
+    {
+        var fontTransform = new Matrix2D();
+        var translationToFont = new Matrix2D();
+        var point = Vector2.Zero();
+        var shapeTransform = GeometryHelpers.CreateEmptyShape();
+
+        double offsetX, offsetY;
+        switch (pivot)
+        {
+            case PivotMode.Origin:
+                offsetX = point.X - projection.GetFilter().Min.X * scale;
+                offsetY = point.Y - projection.GetFilter().Min.Y * scale;
+                break;
+            case PivotMode.OriginNoTranslate:
+                offsetX = 0d;
+                offsetY = 0d;
+                break;
+            case PivotMode.Center:
+            // CenterIfNeeded centres only when fitting has set the enabled flag; without it the
+            // case below uses the stored offset.
+            case PivotMode.CenterIfNeeded when projection.GetEnabled():
+                // Example: with filter Min.X 1 and Max.X 3 at scale 10, userWidth is 40; on a
+                // 100-wide page offsetX is 30.
+                var userWidth = (projection.GetFilter().Max.X + projection.GetFilter().Min.X) * scale;
+                var diffWidth = projection.GetOrigin().Width() - userWidth;
+                offsetX = point.X + diffWidth / 2d;
+
+                var userHeight = (projection.GetFilter().Max.Y + projection.GetFilter().Min.Y) * scale;
+                var diffHeight = projection.GetOrigin().Height() - userHeight;
+                offsetY = point.Y + diffHeight / 2d;
+                break;
+            case PivotMode.CenterIfNeeded:
+                offsetX = point.X - projection.GetOffset().X;
+                offsetY = point.Y - projection.GetOffset().Y;
+                break;
+            default:
+                throw new ArgumentOutOfRangeException(string.Format(StringTable.kjf(1874135570), pivot));
+        }
+
+        var translationToOrigin = new Matrix2D(scale, 0d, 0d, scale, offsetX, offsetY);
+        shapeTransform.MultiplyBy(translationToOrigin);
+        translationToFont.MultiplyOnto(shapeTransform);
+        fontTransform.MultiplyBy(translationToFont);
+        return fontTransform;
+    }
+
+    /// <summary>
+    /// Gives points per model unit, divided by the page step count so each tile keeps the same
+    /// density.
+    /// </summary>
+    private static double CalculateAutomaticScale(ProjectionSettings projection, ViewerSettings settings)
+    {
+        if (settings.hasChanged)
+        {
+            // A changed setting must carry a non-zero padding, which is then used as the scale as
+            // it is.
+            if (Math.Abs(settings.GetPadding()) < double.Epsilon)
+            {
+                throw new ExportException(StringTable.kjf(1874135602));
+            }
+            return settings.GetPadding();
+        }
+
+        if (projection.GetFilter()?.Size() == null)
+        {
+            throw new ExportException(StringTable.kjf(1874135540));
+        }
+
+        double usableWidth, usableHeight;
+        if (settings.GetProjection() == ViewMode.Paper)
+        {
+            usableWidth = projection.GetOrigin().Width();
+            usableHeight = projection.GetOrigin().Height();
+        }
+        else
+        {
+            // Outside paper mode the usable size is the content size in points, so the width and
+            // height ratios come out equal.
+            usableWidth = MathUtilities.MetresToPoints(projection.GetFilter().Size().X);
+            usableHeight = MathUtilities.MetresToPoints(projection.GetFilter().Size().Y);
+        }
+
+        var widthScale = usableWidth / projection.GetFilter().Size().X;
+        var heightScale = usableHeight / projection.GetFilter().Size().Y;
+
+        double scale = settings.GetMode() switch
+        {
+            ImageFitMode.Letterbox => Math.Min(widthScale, heightScale),
+            ImageFitMode.Fill => Math.Max(widthScale, heightScale),
+            ImageFitMode.Fixed => 1d / settings.GetSize() * MathUtilities.MillimetresToPoints(1f),
+            _ => throw new ArgumentOutOfRangeException(string.Format(StringTable.kjf(1874135424), settings.GetMode())),
+        };
+
+        scale /= projection.GetSteps();
+        return scale;
+    }
+
+    /// <summary>
+    /// Sets the content bounds and page rectangle; when no paper size is set it detects one from
+    /// the page size.
+    /// </summary>
+    private static ProjectionSettings CalculateBoundingBox(ViewerSettings settings, UploadSettings upload)
+    {
+        ProjectionSettings projection = new ProjectionSettings();
+        projection.SetFilter(DrawingIo.FlattenEntities(upload.Models, false, false, new PacketDecoder()));
+
+        if (settings.hasLayerChanged)
+        {
+            projection = ApplyViewSettings(settings, projection);
+        }
+
+        if (projection.GetOrigin() == null)
+        {
+            projection.SetOrigin(GetPaperMargins(projection.GetMode().GetValueOrDefault()));
+            // A page that is wider than tall, or square, is transposed, so the default page is
+            // always portrait.
+            if (projection.GetOrigin().Width() >= projection.GetOrigin().Height())
+            {
+                projection.SetOrigin(projection.GetOrigin().Transposed());
+            }
+        }
+
+        double width = MathUtilities.ThousandthsToMillimetres(projection.GetOrigin().Width() * projection.GetSteps());
+        double height = MathUtilities.ThousandthsToMillimetres(projection.GetOrigin().Height() * projection.GetSteps());
+        // A page under 0.01 square millimetres keeps no paper size.
+        if (width * height < 0.01)
+        {
+            return projection;
+        }
+
+        if (!projection.GetMode().HasValue)
+        {
+            projection.SetMode(DetectPaperSize(width * 1000d, height * 1000d));
+            if (projection.GetMode().GetValueOrDefault() != DisplayMode.Oversize)
+            {
+                return projection;
+            }
+            // Content larger than A0 falls back to A4 and forces paper mode.
+            projection.SetMode(DisplayMode.A4);
+            settings.SetProjection(ViewMode.Paper);
+        }
+
+        return projection;
+    }
+
+    private static ProjectionSettings ApplyViewSettings(ViewerSettings settings, ProjectionSettings projection)
+    {
+        if (settings.GetLayer() != null)
+        {
+            projection = ApplyLayerBounds(settings, projection);
+            projection = ApplyPaperSizeResolution(settings, projection);
+        }
+        else if (settings.GetExtent().HasValue)
+        {
+            // An explicit extent without a layer is only valid in paper mode.
+            projection.SetMode(settings.GetExtent());
+            if (settings.GetProjection() != ViewMode.Paper)
+            {
+                throw new ExportException(StringTable.kjf(1874135390));
+            }
+        }
+
+        return projection;
+    }
+
+    /// <summary>
+    /// Splits the page into steps so that no side of a step exceeds 14400 points.
+    /// </summary>
+    private static ProjectionSettings ApplyPaperSizeResolution(ViewerSettings settings, ProjectionSettings projection)
+    {
+        float width = projection.GetOrigin().Width();
+        float height = projection.GetOrigin().Height();
+        projection.SetSteps(settings.GetLevel());
+
+        float longSide = Math.Max(width, height);
+        if (longSide / projection.GetSteps() > 14400f)
+        {
+            // Example: with level 1, a 30000-point long side gives 1 × ceil(30000/14400) = 3
+            // steps.
+            projection.SetSteps(projection.GetSteps() * (int)Math.Ceiling(longSide / 14400f));
+        }
+
+        projection.SetOrigin(new PaperSize(projection.GetOrigin().left / projection.GetSteps(), projection.GetOrigin().top / projection.GetSteps(), projection.GetOrigin().right / projection.GetSteps(), projection.GetOrigin().bottom / projection.GetSteps()));
+        projection.SetOffset(new Vector2(MathUtilities.MetresToPoints(settings.GetLayer().Size().X / projection.GetSteps()), MathUtilities.MetresToPoints(settings.GetLayer().Size().Y / projection.GetSteps())));
+        return projection;
+    }
+
+    private static ProjectionSettings ApplyLayerBounds(ViewerSettings settings, ProjectionSettings projection)
+    {
+        if (settings.GetProjection() == ViewMode.Fit)
+        {
+            return FitLayerToContent(projection, settings);
+        }
+
+        projection.SetOrigin(new PaperSize((float)MathUtilities.MetresToPoints(settings.GetLayer().Min.X), (float)MathUtilities.MetresToPoints(settings.GetLayer().Min.Y), (float)MathUtilities.MetresToPoints(settings.GetLayer().Max.X), (float)MathUtilities.MetresToPoints(settings.GetLayer().Max.Y)));
+
+        BoundingBox filter = new BoundingBox();
+        filter.Min = new Vector2 { X = settings.GetLayer().Min.X, Y = settings.GetLayer().Min.Y };
+        filter.Max = new Vector2 { X = settings.GetLayer().Max.X, Y = settings.GetLayer().Max.Y };
+        projection.SetFilter(filter);
+        return projection;
+    }
+
+    /// <summary>
+    /// Works on a clone, so the caller's projection is left as it was.
+    /// </summary>
+    private static ProjectionSettings FitLayerToContent(ProjectionSettings projection, ViewerSettings settings)
+    {
+        ProjectionSettings fitted = (ProjectionSettings)projection.Clone();
+
+        double minX, maxX;
+        // On each axis the layer is kept if it covers the content; otherwise the content range is
+        // used and fitting is flagged.
+        if (settings.GetLayer().Size().X >= projection.GetFilter().Size().X)
+        {
+            minX = settings.GetLayer().Min.X;
+            maxX = settings.GetLayer().Max.X;
+        }
+        else
+        {
+            minX = projection.GetFilter().Min.X;
+            maxX = projection.GetFilter().Max.X;
+            fitted.SetEnabled(true);
+        }
+
+        double minY, maxY;
+        if (settings.GetLayer().Size().Y >= projection.GetFilter().Size().Y)
+        {
+            minY = settings.GetLayer().Min.Y;
+            maxY = settings.GetLayer().Max.Y;
+        }
+        else
+        {
+            minY = projection.GetFilter().Min.Y;
+            maxY = projection.GetFilter().Max.Y;
+            fitted.SetEnabled(true);
+        }
+
+        fitted.SetOrigin(new PaperSize((float)MathUtilities.MetresToPoints(minX), (float)MathUtilities.MetresToPoints(minY), (float)MathUtilities.MetresToPoints(maxX), (float)MathUtilities.MetresToPoints(maxY)));
+        return fitted;
+    }
+
+    /// <summary>
+    /// Sizes are in millimetres; the short side is tested against each paper width and the long
+    /// side against its height.
+    /// </summary>
+    private static DisplayMode DetectPaperSize(double width, double height)
+    {
+        if (width > height)
+        {
+            double shortSide = height;
+            height = width;
+            width = shortSide;
+        }
+
+        if (width < 27d && height < 38d)
+        {
+            return DisplayMode.A10;
+        }
+        if (width < 38d && height < 53d)
+        {
+            return DisplayMode.A9;
+        }
+        if (width < 53d && height < 75d)
+        {
+            return DisplayMode.A8;
+        }
+        if (width < 75d && height < 106d)
+        {
+            return DisplayMode.A7;
+        }
+        if (width < 106d && height < 149d)
+        {
+            return DisplayMode.A6;
+        }
+        if (width < 149d && height < 211d)
+        {
+            return DisplayMode.A5;
+        }
+        if (width < 211d && height < 298d)
+        {
+            return DisplayMode.A4;
+        }
+        if (width < 298d && height < 421d)
+        {
+            return DisplayMode.A3;
+        }
+        if (width < 421d && height < 595d)
+        {
+            return DisplayMode.A2;
+        }
+        if (width < 595d && height < 842d)
+        {
+            return DisplayMode.A1;
+        }
+        if (width < 842d && height < 1190d)
+        {
+            return DisplayMode.A0;
+        }
+        return DisplayMode.Oversize;
+    }
+
+    public static PaperSize GetPaperMargins(DisplayMode mode)
+    {
+        // Unknown modes, Oversize among them, fall back to A4.
+        return mode switch
+        {
+            DisplayMode.A0 => PaperSize.A0,
+            DisplayMode.A1 => PaperSize.A1,
+            DisplayMode.A2 => PaperSize.A2,
+            DisplayMode.A3 => PaperSize.A3,
+            DisplayMode.A4 => PaperSize.A4,
+            DisplayMode.A5 => PaperSize.A5,
+            DisplayMode.A6 => PaperSize.A6,
+            DisplayMode.A7 => PaperSize.A7,
+            DisplayMode.A8 => PaperSize.A8,
+            DisplayMode.A9 => PaperSize.A9,
+            DisplayMode.A10 => PaperSize.A10,
+            _ => PaperSize.A4,
+        };
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using Autodesk.Revit.UI;
+using Calbedex.Plugins.Core.Comments.Models;
+
+internal sealed class RequestTypes
+{
+    /// <summary>
+    /// Holds a single pending request; a second Post before Execute runs replaces the first
+    /// request.
+    /// </summary>
+    public abstract class ExternalRequestHandler<T> : IExternalEventHandler
+    {
+        private object syncRoot;
+        private T pendingRequest;
+        private ExternalEvent externalEvent;
+
+        public abstract void Execute2(UIApplication application, T request);
+
+        /// <summary>
+        /// ExternalEvent.Create must run in a valid Revit API context, so handlers should be
+        /// constructed there.
+        /// </summary>
+        public ExternalRequestHandler()
+        {
+            externalEvent = ExternalEvent.Create(this);
+            syncRoot = new object();
+        }
+
+        /// <summary>
+        /// The request is taken and cleared under the lock, then handled outside it, so Post is not
+        /// blocked while Execute2 runs.
+        /// </summary>
+        public void Execute(UIApplication application)
+        {
+            T request;
+            lock (syncRoot)
+            {
+                request = pendingRequest;
+                pendingRequest = default;
+            }
+
+            // Execute2 can receive the default value of T if the event fires with nothing pending.
+            Execute2(application, request);
+        }
+
+        public string GetName()
+        {
+            return GetType().Name;
+        }
+
+        /// <summary>
+        /// The request is stored before Raise so the handler finds it when Revit calls Execute.
+        /// </summary>
+        public ExternalEventRequest Post(T request)
+        {
+            lock (syncRoot)
+            {
+                pendingRequest = request;
+            }
+
+            return externalEvent.Raise();
+        }
+    }
+
+    public sealed class BoxCommentLocation
+    {
+        public readonly Guid Id = Guid.NewGuid();
+        public PostLocationImage Image;
+        public string Text;
+        public Measurement Viewpoint;
+        public List<BoxCommentLocationModelClippingPlane> ClippingPlanes = new List<BoxCommentLocationModelClippingPlane>();
+        public List<BoxCommentLocationModelComponent> Components = new List<BoxCommentLocationModelComponent>();
+        public List<BoxCommentLocationModelColoring> Colorings = new List<BoxCommentLocationModelColoring>();
+        public List<BoxCommentLocationModelComponent> HiddenComponents = new List<BoxCommentLocationModelComponent>();
+        public bool IsVisible;
+        /// <summary>
+        /// Both bounds start at zero rather than null.
+        /// </summary>
+        public long? MinimumValue = 0L;
+        public long? MaximumValue = 0L;
+    }
+}

@@ -1,0 +1,114 @@
+using System;
+
+/// <summary>
+/// Hosts the upload web view and passes upload requests from the page to the session.
+/// </summary>
+internal sealed class SessionController : WebViewPluginBase
+{
+    private EntryLoader entryLoader;
+
+    /// <summary>
+    /// The loader is created lazily on first use and then reused, so every call sees the same
+    /// session.
+    /// </summary>
+    private EntryLoader GetEntryLoader()
+    {
+        if (entryLoader == null)
+        {
+            entryLoader = new EntryLoader(GetSession());
+        }
+        return entryLoader;
+    }
+
+    protected override PluginContext GetConfiguration()
+    {
+        PluginContext result;
+        // The using block holds the service scope only while the web view settings are built.
+        using (MessageBoxService.GetService().__n320641d56675ad5565a7a86b(MessageCatalog.MessageTemplate027))
+        {
+            RenderOptions options = GetEntryLoader().CreateWebView(new Action<UploadItem>(OnUpload));
+            result = default(PluginContext);
+            result.Settings = options;
+        }
+        return result;
+    }
+    
+    /// <summary>
+    /// Items that fail validation are dropped without a message.
+    /// </summary>
+    private void OnUpload(UploadItem item)
+    {
+        bool flag = !GetEntryLoader().HandleValidation(item);
+        if (!flag)
+        {
+            // The session call is marshalled through ThreadHelper.Send.
+            ThreadHelper.Send(delegate()
+            {
+                try
+                {
+                    this.GetSession().__n855e2a29abdc2ddbc1c79a92(item);
+                }
+                catch (Exception ex)
+                {
+                    // After a failed upload the error is logged and the early return skips
+                    // OnSessionEnding, so the view stays open.
+                    FileLogger.Error(StringTable.kjf(1874105995) + ((item != null) ? item.FileName : null) + StringTable.kjf(1874105945) + ex.Message, ex);
+                    return;
+                }
+                this.OnSessionEnding();
+            }, null);
+        }
+    }
+    
+    /// <summary>
+    /// The view loads only when the info lookup returns a value.
+    /// </summary>
+    protected override bool ShouldLoad()
+    {
+        return MessageBoxService.GetInfo().__n6cd6c87ac337326c53130211() != null;
+    }
+    
+    protected override void __n1a95c54b69cb09a6b28ebef9()
+    {
+        ThreadHelper.Send(new Action(AttachIdleHandler), null);
+    }
+    
+    protected override void OnSessionEnding()
+    {
+        this.GetCommandRegistry().__n6bfae213eebccfcc8d43f8df();
+        this.Close2();
+    }
+    
+    protected override void __ndae5d9abacbdbf2854f4436c()
+    {
+    }
+    
+    protected override void __nd651ccaf29c6b82aa11423ff(string A_0, MessageNotifier.MessageKind A_1, int A_2)
+    {
+    }
+    
+    /// <summary>
+    /// Unhooks itself before closing so the handler runs at most once per attachment.
+    /// </summary>
+    private void OnIdle(object sender, EventArgs e)
+    {
+        FileLogger.Debug(StringTable.kjf(1874105880), null);
+        bool flag = this.GetWebView() != null;
+        if (flag)
+        {
+            this.GetWebView().__n3020f438465fdec7dfaacad4(new EventHandler(this.OnIdle));
+        }
+        this.Close2();
+    }
+    
+    /// <summary>
+    /// The idle handler is attached before the view is registered, so the first idle event already
+    /// closes the view.
+    /// </summary>
+    private void AttachIdleHandler()
+    {
+        this.GetWebView().AddHandlerA(new EventHandler(this.OnIdle));
+        FileLogger.Debug(StringTable.kjf(1874132928), null);
+        this.GetCommandRegistry().__na075896e99be0c3e18096774(this.GetWebView());
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds no rules of its own; all validation comes from ValidatorBase.
+/// </summary>
+internal sealed class SharedRpcBase : ValidatorBase<ViewOptions2>
+{
+}

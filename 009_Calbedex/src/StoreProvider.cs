@@ -1,0 +1,49 @@
+using System;
+
+/// <summary>
+/// The factory is never null, so every caller can invoke it without a check; its default yields no
+/// store.
+/// </summary>
+internal static class StoreProvider
+{
+	private static Func<IViewHost> storeFactory = () => null;
+
+	public static bool HasStore()
+	{
+		return storeFactory() != null;
+	}
+
+	internal static void SetStoreFactory(Func<IViewHost> factory)
+	{
+		Func<IViewHost> resolved = factory;
+		// A null factory is replaced by one returning null, so HasStore reports false rather than
+		// throwing.
+		if (factory == null)
+		{
+			resolved = () => null;
+		}
+		storeFactory = resolved;
+	}
+
+	private static IViewHost GetStore(string caller)
+	{
+		IViewHost store = storeFactory();
+		return store;
+	}
+
+	private static T ReadStore<T>(Func<IViewHost, T> selector, T fallback, string caller)
+	{
+		IViewHost store = GetStore(caller);
+		if (store == null)
+		{
+			return fallback;
+		}
+		return selector(store);
+	}
+
+	public static void Refresh()
+	{
+		// With no store this is a no-op.
+		GetStore(null)?.Refresh();
+	}
+}

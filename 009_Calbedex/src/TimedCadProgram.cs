@@ -1,0 +1,42 @@
+using System;
+using System.Xml.Linq;
+
+internal sealed class TimedCadProgram : BimApiClient
+{
+    public TimedCadProgram(string serviceUrl, BimApiClient.CadProgramEnum cadProgram, string sessionId, TimeSpan? timeout = null)
+        : base(serviceUrl, cadProgram, sessionId)
+    {
+        // A missing, zero or negative timeout leaves the base client's timeout unchanged.
+        if (timeout.HasValue && timeout.Value.TotalMinutes > 0d)
+        {
+            // Sub-millisecond fractions are dropped by the cast, e.g. 1.5 minutes gives 90000.
+            TimeoutMilliseconds = (int)timeout.Value.TotalMilliseconds;
+        }
+    }
+
+    /// <summary>
+    /// Known codes become typed exceptions; any other code returns false.
+    /// </summary>
+    public override bool ValidateResponse(string code, string message, XElement response, string request, string detail, string source)
+    {
+        if (code == StringTable.kjf(1874117730))
+        {
+            throw new AuthenticationException(message, response, request);
+        }
+        if (code == StringTable.kjf(1874117638))
+        {
+            throw new ProgramException(message, response, request);
+        }
+        if (code == StringTable.kjf(1874117683))
+        {
+            throw new DataValidationException(message, response, request);
+        }
+        return false;
+    }
+
+    protected override XElement ExecuteRequest(XmlApiClientBase.RequestBuilder request)
+    {
+        // Wraps every request in ExceptionChecks.rsn with an argument of 2.
+        return ExceptionChecks.rsn(() => base.ExecuteRequest(request), 2);
+    }
+}

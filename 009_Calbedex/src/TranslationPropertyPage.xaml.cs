@@ -1,0 +1,52 @@
+using System;
+using System.ComponentModel;
+
+public sealed class WindowPresenter : CollabHost
+{
+    private HostWindow2 revitWindow;
+    private readonly Func<IPathResolver, IViewHost, IProjectDataService> createWindow;
+    private readonly IPathResolver _connectionSorter;
+    public WindowPresenter(IPathResolver connectionSorter, Func<IPathResolver, IViewHost, IProjectDataService> createWindow)
+    {
+        _connectionSorter = connectionSorter;
+        this.createWindow = createWindow;
+    }
+    protected override IPluginContext CreateSessionState()
+    {
+        this.Client = createWindow.Invoke(_connectionSorter, GetSession());
+        IntPtr mainWindowHandle = GetCommandRegistry().GetMainWindowHandle();
+        this.revitWindow = new HostWindow2(mainWindowHandle);
+        this.revitWindow.Closing += new CancelEventHandler(RevitWindow_Closing);
+        return revitWindow;
+    }
+    private void RevitWindow_Closing(object e, CancelEventArgs o)
+    {
+        if (revitWindow != null)
+            revitWindow.Closing -= new CancelEventHandler(RevitWindow_Closing);
+        Close2();
+    }
+    protected override void Load()
+    {
+        UploadItem item = GetItemState();
+        long? fileSize = item?.FileSize;
+        if (!fileSize.HasValue)
+            throw new ArgumentNullException("");
+        ThreadHelper.Send(new Action(() =>
+        {
+            if (revitWindow != null)
+            {
+                string target = GetSessionId() + "";
+                revitWindow.PostMessage(target, "", fileSize.Value.ToString());
+                GetCommandRegistry().ShowWindow(revitWindow);
+            }
+        }), null);
+    }
+    protected override void OnSessionEnding()
+    {
+        ThreadHelper.Send(new Action(() =>
+        {
+            revitWindow?.Close();
+            revitWindow = null;
+        }), null);
+    }
+}

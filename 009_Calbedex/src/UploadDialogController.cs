@@ -1,0 +1,133 @@
+using System;
+using System.ComponentModel;
+using MessageBoxCommands = TalbeZa.Core.SharedCommands.MessageBoxCommands;
+
+/// <summary>
+/// Dialog controller for one upload session; it owns the window it creates and drops it when the
+/// session ends.
+/// </summary>
+public sealed class UploadDialogController : DeliveryPluginBase
+{
+    private DialogWindow _dialog;
+
+    private readonly IPathResolver _pathResolver;
+
+    public UploadDialogController(IPathResolver pathResolver)
+    {
+        _pathResolver = pathResolver;
+    }
+
+    protected override IPluginContext CreateSessionState()
+    {
+        IntPtr handle = GetCommandRegistry().GetWindowHandle();
+        _dialog = new DialogWindow(handle);
+        // The handler detaches itself on close, so a window closed twice never runs Close2 through
+        // a stale subscription.
+        _dialog.Closing += this.Dialog_OnClosing;
+        return _dialog;
+    }
+
+    private void Dialog_OnClosing(object sender, CancelEventArgs eventArgs)
+    {
+        if (_dialog != null)
+        {
+            _dialog.Closing -= this.Dialog_OnClosing;
+        }
+        Close2();
+    }
+
+    protected override bool ShouldLoad()
+    {
+        if (!base.ShouldLoad())
+        {
+            return false;
+        }
+
+        // When upload is not possible the user gets a warning with a single OK button and loading
+        // stops here.
+        if (!GetContext().CanUpload())
+        {
+            MessageBoxCommands.MessageBoxCommandData messageBoxCommandData = new MessageBoxCommands.MessageBoxCommandData
+            {
+                ButtonType2 = MessageBoxCommands.MessageBoxButtonType.Ok,
+                Text = MessageCatalog.MessageTemplate001.GetText(),
+                Callback = delegate
+                {
+                }
+            };
+            MessageBoxCommands.MessageBoxCommandData arg = messageBoxCommandData;
+            MessageBoxService.ShowMessage(StringTable.Get(1874183604), StringTable.Get(1874183511), MessageBoxCommands.MessageBoxIconType2.Warning, delegate
+            {
+            }, new[] { arg });
+            return false;
+        }
+        return true;
+    }
+
+    protected override void OnSessionStarted()
+    {
+        UploadItem item = GetItemState();
+        // A missing item and a missing id both end up as null, so the check below covers both.
+        long? fileId = item != null ? new long?(item.Id) : null;
+        if (!fileId.HasValue)
+        {
+            throw new ArgumentNullException(StringTable.Get(1874183487));
+        }
+        // Window work is marshalled through ThreadHelper.Send; the null check inside covers a
+        // session that ended before the delegate ran.
+        ThreadHelper.Send(delegate
+        {
+            if (_dialog != null)
+            {
+                string text = GetSessionId() + StringTable.Get(1874121952);
+                // The button label is the session id followed by a fixed suffix, and the item id
+                // is passed as its text value.
+                _dialog.AddButton(text, StringTable.Get(1874183568), fileId.Value.ToString());
+                GetCommandRegistry().AddWindow(_dialog);
+            }
+        }, null);
+    }
+
+    protected override void OnSessionEnding()
+    {
+        ThreadHelper.Send(delegate
+        {
+            // The field is cleared after Close so later calls see no window.
+            _dialog?.Close();
+            _dialog = null;
+        }, null);
+    }
+
+    protected override string GetDeliveryId()
+    {
+        return _pathResolver.GetOutputPath();
+    }
+
+    protected override string GetLocalPath()
+    {
+        return _pathResolver.GetTempPath();
+    }
+
+    /// <summary>
+    /// The order matters here: an unrooted path means NotSaved before validity is checked, and
+    /// IsValid returning true maps to UnsavedChanges.
+    /// </summary>
+    protected override SaveStatus GetSaveState()
+    {
+        if (!_pathResolver.IsRooted())
+        {
+            return SaveStatus.NotSaved;
+        }
+
+        if (_pathResolver.IsValid())
+        {
+            return SaveStatus.UnsavedChanges;
+        }
+        return SaveStatus.ReadyForUpload;
+    }
+
+    protected override string GetDescription()
+    {
+        return _pathResolver.GetBasePath();
+    }
+}

@@ -1,0 +1,10 @@
+internal sealed class UploadLogEntry : FileOperationResult
+{
+    private long uploadLogId;
+
+    public long UploadLogID
+    {
+        get => uploadLogId;
+        set => uploadLogId = value;
+    }
+}

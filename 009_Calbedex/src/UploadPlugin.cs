@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+internal sealed class UploadPlugin:PluginBase {
+public void Execute(UploadPluginBase dataCtx, List<string> INClist){
+LevelCreationUploader win = new LevelCreationUploader(dataCtx,INClist);RenderOptions childWin = win.__n4dc5b5fef43f341dfcee5e47();
+IPluginContext context = dataCtx.GetCommandRegistry().__n032f4eb2c6c830bbd61f6445<RenderOptions>(childWin);
+dataCtx.GetCommandRegistry().__na075896e99be0c3e18096774(context);
+}
+public PluginWeb_CustomButton __n6dbf30887efece55961b8e69()
+{
+	PluginWeb_CustomButton WebButton = new PluginWeb_CustomButton();
+	WebButton.Id = "411ED3CE5AEC4C879479C35FADBC5CBC";
+	WebButton.Icon = "gear";
+	WebButton.Name =MessageCatalog.MessageTemplate020.Render();
+	WebButton.Placement = ButtonPlacement.BottomLeft;
+	WebButton.SortPriority = 1;
+return WebButton;
+}
+public static void ValidateUploadFiles(UploadPluginBase pdTool){
+// Skips the check when any upload file is not a Revit file, or when the session has no messages.
+if(pdTool.UploadModel().Files.Exists(e => e.BoxData.Version != "Revit"))return;
+if(EnumHelpers.IsEmptyOrNull<ViewOptions2>(pdTool.GetSession2().GetMessages()))return;
+var version = pdTool.GetSession().__nd9046487000c0548c77da92d().__naa80b7e8276e009b87b4842d().__nc9b84b3672d97cdbe84f5074(pdTool.UploadModel().Target.utb, null);
+bool cij = version?.GetPrimaryItems()?.Any(e=>e.GetAmount().HasValue)??false;
+bool dtt = version?.GetSecondaryItems()?.Any()??false;
+// The command runs only when the target version has no primary item with an amount and no
+// secondary items.
+if(cij||dtt)return;
+List<string> data = [];
+// This id matches the custom button's id, so this triggers the same command.
+pdTool.TryRunCommand("411ED3CE5AEC4C879479C35FADBC5CBC",data);
+}
+public static List<Annotation> BuildUploadItems(UploadSession pagedModel,ImportResult folder,out Dictionary<long,string> tmap){
+var revitFiles = LevelCreationUploader.kdd(pagedModel);List<Annotation> files = [];tmap = [];
+if(!revitFiles.Any()) return files;
+var dtmm = pagedModel.SelectedFiles.Where(f=>f.IsModel()).ToList();
+foreach(var revitFile in revitFiles) {
+// Only files passing nqk whose first tag matches a selected model's native file guid are used.
+if(!revitFile.nqk() ||dtmm.All(db=>db.NativeFileGuid != revitFile.Tags.FirstOrDefault()))continue;
+// One annotation per file guid, even if a file appears twice.
+if(!files.Exists(hg=>hg.cml() == revitFile.Guid)){
+	Annotation item = new Annotation();item.cmm(revitFile.Guid);
+	item.cmo(revitFile.Name);item.cmq(revitFile.GetScale());item.cms(true);item.cmw(LevelKind.Model);files.Add(item);}
+// Keyed by size, so a later file of equal size replaces an earlier guid.
+tmap[revitFile.GetSize()] = revitFile.Guid;}return files;}}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+
+internal static class UserExtensions
+{
+    /// <summary>
+    /// A null account maps to null rather than throwing.
+    /// </summary>
+    internal static IIssueRecord ToUserDto(this UserAccount user)
+    {
+        if (user == null)
+        {
+            return null;
+        }
+
+        var record = new UploadRecord();
+        record.SetIssueId((Identifier2)user.Id);
+        record.SetId(user.Name);
+        record.__nbd2ccaba5d6a82f4b8c50e52(user.PhotoURL);
+        record.SetClosed(user.IsStared);
+        record.SetLocked(user.IsBlocked);
+        record.SetArchived(user.IsMFARequired);
+        // SiteRightID and SiteID are wrapped as non-null nullable values.
+        record.SetAssigneeId(new long?(user.SiteRightID));
+        record.UploadedAt(user.LastUsedByUser);
+        List<ModuleRecord> modules = user.Modules;
+        // Null module list stays null instead of becoming empty.
+        List<PluginFeature> features = modules != null
+            ? modules.ConvertAll<PluginFeature>(FeatureKindMapper.ToFeatureKind)
+            : null;
+        record.SetTypes(features);
+        record.IsPending(user.BoxFolderRequired);
+        record.__nfaafbd8407bdf0fffaa238ef(new long?(user.SiteID));
+        record.__naccada384d1ea3a856ddaf79(user.HasBoxFolders);
+        return record;
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+
+internal class ValidationRules : ItemContainer
+{
+    /// <summary>
+    /// The extra providers go in only when the flag is set, and TitleProperty is always added last
+    /// after them.
+    /// </summary>
+    public ValidationRules(bool includeFinishSchedules)
+    {
+        SetItems(new List<BoxProperty>
+        {
+            new CreateRenderMaterialProxies(),
+            new CreateLayerCategories(),
+            new DisciplineKeys(),
+            new FieldKeys(),
+            new IfcPropertyDefinition()
+        });
+        if (includeFinishSchedules)
+        {
+            GetItems().Add(new ApplyFinishSchedulesToRooms());
+            GetItems().Add(new FolderPropertyProvider());
+            GetItems().Add(new FileNameProperty());
+        }
+        // This line sits outside the flag check, so the title provider is present either way.
+        GetItems().Add(new TitleProperty());
+    }
+}

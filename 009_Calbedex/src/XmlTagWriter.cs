@@ -1,0 +1,17 @@
+using System.Xml.Linq;
+
+/// <summary>
+/// Adds nothing to the base XML; only the element name differs.
+/// </summary>
+internal sealed class XmlTagWriter : HashedFileElement
+{
+	public override string GetElementName()
+	{
+		return StringTable.kjf(1874096085);
+	}
+
+	public override XElement ToXml()
+	{
+		return base.ToXml();
+	}
+}

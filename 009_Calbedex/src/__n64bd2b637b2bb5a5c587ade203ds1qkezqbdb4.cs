@@ -1,0 +1,426 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+using EntryDialogs;
+
+internal sealed class LogForwarder
+{
+    private static bool _enabled;
+
+    public static bool GetEnabled()
+    {
+        return _enabled;
+    }
+
+    public static void SetEnabled(bool enabled)
+    {
+        _enabled = enabled;
+    }
+
+    public static void WriteInfo(string value)
+    {
+        PageExporter.SetToolPath(value);
+    }
+
+    public static void WriteWarning(string value)
+    {
+        PageExporter.SetDataFolder(value);
+    }
+
+    public static void SetLogHandler(Action<MethodBase, string> handler)
+    {
+        PageExporter.SetLogger(handler);
+    }
+
+    public static void Export(string source, string outputPath, Dictionary<string, string[]> entries, ViewerSettings settings)
+    {
+        // Each export builds its own UploadSettings, so no entries carry over between calls.
+        UploadSettings uploadSettings = new UploadSettings();
+        DataExtensions.ReplaceParsedEntries(uploadSettings, source, entries);
+        PrintLayout.CreatePrintJob(settings, uploadSettings, outputPath, false);
+    }
+
+    public static void Export(List<ShapeBase> shapes, List<DrawingIo.BlockRecord> blocks, string outputPath, ViewerSettings settings)
+    {
+        UploadSettings uploadSettings = new UploadSettings();
+        DataExtensions.ReplaceEntries(uploadSettings, shapes, blocks);
+        PrintLayout.CreatePrintJob(settings, uploadSettings, outputPath, false);
+    }
+
+    public static bool Validate(string path, List<ShapeBase> shapes)
+    {
+        return ImageProcessor.ReplaceDuplicateImages(path, shapes);
+    }
+}
+
+internal sealed partial class RetryPolicy
+{
+    [StructLayout(LayoutKind.Auto)]
+    private partial struct RetryStateMachine<T> : IAsyncStateMachine
+    {
+        public int State;
+
+        public AsyncTaskMethodBuilder<T> Builder;
+
+        public Func<Task<T>> Operation;
+
+        public RetryPolicy Owner;
+
+        private int _attempt;
+
+        private TaskAwaiter<T> _operationAwaiter;
+
+        private TaskAwaiter _delayAwaiter;
+
+        [DebuggerHidden]
+        void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
+        {
+            Builder.SetStateMachine(stateMachine);
+        }
+    }
+
+    private int _baseDelayMilliseconds;
+    private int _maxRetries;
+    private readonly Random _random = new Random();
+
+    public RetryPolicy(int baseDelayMilliseconds = 1000, int maxRetries = 3)
+    {
+        _baseDelayMilliseconds = baseDelayMilliseconds;
+        _maxRetries = maxRetries;
+    }
+
+    [AsyncStateMachine(typeof(RetryStateMachine<>))]
+    public Task<T> ExecuteAsync<T>(Func<Task<T>> operation)
+    {
+        RetryStateMachine<T> stateMachine = default(RetryStateMachine<T>);
+        stateMachine.Builder = AsyncTaskMethodBuilder<T>.Create();
+        stateMachine.Owner = this;
+        stateMachine.Operation = operation;
+        // State -1 marks a machine that has not run yet. Start runs it synchronously until the
+        // first await that is not complete.
+        stateMachine.State = -1;
+        stateMachine.Builder.Start(ref stateMachine);
+        return stateMachine.Builder.Task;
+    }
+
+    private static bool IsTransient(ApiException3 exception)
+    {
+        int statusCode = exception.GetStatusCode();
+        // Only 429, 503 and 504 count as transient. Every other status code is treated as final.
+        if (statusCode == 429 || statusCode == 503 || statusCode == 504)
+        {
+            return true;
+        }
+        return false;
+    }
+}
+
+public class RangeXmlWriter : ScalableViewport
+{
+    [SpecialName]
+    public override string GetXmlName()
+    {
+        return StringTable.Get(1874089018);
+    }
+
+    public override XElement ToXml(Vector32 vector)
+    {
+        XElement element = base.ToXml(vector);
+        // The scale attribute is written only when Scale is not 1.
+        if (Scale != 1)
+        {
+            element.SetAttributeValue(StringTable.Get(1874088958), Scale);
+        }
+        element.SetAttributeValue(StringTable.Get(1874088888), IsEnabled.ToString());
+        XName minName = StringTable.Get(1874088875);
+        string pointFormat = StringTable.Get(1874088799);
+        // Invariant culture keeps '.' as the decimal separator whatever the user's locale is, so
+        // the XML reads the same on every machine.
+        string minU = CropBox.Min.U.ToString(StringTable.Get(1874089025), CultureInfo.InvariantCulture);
+        string minV = CropBox.Min.V.ToString(StringTable.Get(1874089025), CultureInfo.InvariantCulture);
+        // Min and max are each written as one attribute, built from the same point format string.
+        element.SetAttributeValue(minName, string.Format(pointFormat, minU, minV));
+        XName maxName = StringTable.Get(1874088785);
+        string maxFormat = StringTable.Get(1874088799);
+        string maxU = CropBox.Max.U.ToString(StringTable.Get(1874089025), CultureInfo.InvariantCulture);
+        string maxV = CropBox.Max.V.ToString(StringTable.Get(1874089025), CultureInfo.InvariantCulture);
+        element.SetAttributeValue(maxName, string.Format(maxFormat, maxU, maxV));
+        return element;
+    }
+}
+
+public sealed class ElementSelector
+{
+    private readonly Document _document;
+
+    private readonly UIApplication _uiApplication;
+
+    private readonly DataEntryDialog _dialog;
+
+    private Dictionary<Guid, ElementId> _elementsByExportId;
+
+    public ElementSelector(UIApplication uiApplication)
+    {
+        _document = uiApplication.ActiveUIDocument.Document;
+        // The dialog gets this selector, so it can call back into it.
+        _dialog = new DataEntryDialog(this);
+        _uiApplication = uiApplication;
+    }
+
+    public void ClearElementFilters()
+    {
+        DialogHost host = DialogHost.GetInstance();
+        host.ShowDialog(_dialog, null, null);
+    }
+
+    public void ActivateOrShow(string[] uniqueIds)
+    {
+        Element[] elements = uniqueIds.Select(GetElement).ToArray();
+        if (elements == null || !elements.Any())
+        {
+            throw new Exception(StringTable.Get(1874168491) + uniqueIds);
+        }
+        // A single view is made the active view and refreshed. Several elements are shown and
+        // selected instead.
+        if (elements.Length == 1)
+        {
+            View view = elements[0] as View;
+            if (view != null)
+            {
+                _uiApplication.ActiveUIDocument.ActiveView = view;
+                _uiApplication.ActiveUIDocument.RefreshActiveView();
+                return;
+            }
+        }
+        else
+        {
+            ShowAndSelect(elements.Select(element => element.Id).ToList());
+        }
+    }
+
+    public void SelectByIds(string[] ids)
+    {
+        byte missingCount = 0;
+        string message = StringTable.Get(1874168403);
+        List<ElementId> elementIds = new List<ElementId>(ids.Length);
+        for (int i = 0; i < ids.Length; i++)
+        {
+            long id;
+            // Ids that do not parse as numbers and numeric ids with no element are both added to
+            // one message. The ids that were found are still shown and selected.
+            if (long.TryParse(ids[i], out id))
+            {
+                ElementId elementId = _document.GetElement(ElementIdExtensions.ToElementId(id))?.Id;
+                if (elementId == null)
+                {
+                    message = message + id + StringTable.Get(1874168432);
+                    missingCount++;
+                }
+                else
+                {
+                    elementIds.Add(elementId);
+                }
+            }
+            else
+            {
+                message = message + ids[i] + StringTable.Get(1874168432);
+                missingCount++;
+            }
+        }
+        // ShowAndSelect is skipped when nothing resolved.
+        if (elementIds.Any())
+        {
+            ShowAndSelect(elementIds);
+        }
+        // The dialog appears only when at least one id failed.
+        if (missingCount > 0)
+        {
+            TaskDialog.Show(StringTable.Get(1874168423), message);
+        }
+    }
+
+    public void SelectByGuid(string shortGuid)
+    {
+        // The export-id map is built once per selector on first use and then reused. Elements
+        // created after that are not found until a new ElementSelector exists.
+        if (_elementsByExportId == null)
+        {
+            // Element types are excluded, so only instance elements can be matched by export id.
+            FilteredElementCollector collector = new FilteredElementCollector(_document).WhereElementIsNotElementType();
+            _elementsByExportId = collector.ToDictionary(GetExportId, element => element.Id);
+        }
+        // The short form is turned back into a full Guid so it can be looked up against
+        // ExportUtils ids.
+        Guid guid = ShortGuid.ParseShortGuid(shortGuid);
+        ElementId elementId;
+        if (_elementsByExportId.TryGetValue(guid, out elementId))
+        {
+            ShowAndSelect(elementId);
+            return;
+        }
+        throw new Exception(StringTable.Get(1874168348) + shortGuid);
+    }
+
+    private void ShowAndSelect(List<ElementId> elementIds)
+    {
+        // The view is brought to the elements before the selection is replaced, so the new
+        // selection is visible.
+        _uiApplication.ActiveUIDocument.ShowElements(elementIds);
+        _uiApplication.ActiveUIDocument.Selection.SetElementIds(elementIds);
+    }
+
+    private void ShowAndSelect(ElementId elementId)
+    {
+        _uiApplication.ActiveUIDocument.ShowElements(elementId);
+        // SetElementIds replaces the current selection rather than adding to it.
+        _uiApplication.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { elementId });
+    }
+
+    /// <summary>
+    /// Lookup is by unique id string. An id with no element yields null in the array.
+    /// </summary>
+    private Element GetElement(string uniqueId)
+    {
+        return _document.GetElement(uniqueId);
+    }
+
+    private Guid GetExportId(Element element)
+    {
+        return ExportUtils.GetExportId(_document, element.Id);
+    }
+}
+
+internal sealed class DefaultRegistry : ValidatorBase<TraceRecord>
+{
+}
+
+internal static class UniqueIdParser
+{
+    public static string ReadFileText(string path)
+    {
+        // The value returned is an id computed from the file's contents. The stream is closed
+        // after hashing, even if hashing throws.
+        using (FileStream stream = File.OpenRead(path))
+        {
+            return HashUtility.ComputeIdFromStream(stream);
+        }
+    }
+
+    public static string ExtractId(string fileName)
+    {
+        // The name must have more than 36 characters with '_' at index 36, or this throws. For
+        // example, a 36-character id followed by "_sheet.pdf" returns only those first 36
+        // characters.
+        if (fileName.Length <= 36 || fileName[36] != '_')
+        {
+            throw new Exception(StringTable.Get(1874124097) + fileName + StringTable.Get(1874124144));
+        }
+        return fileName.Substring(0, 36);
+    }
+}
+
+public sealed class ItemGroup
+{
+    private string _name;
+    private List<ViewFilterSettings> _items;
+
+    public string GetName()
+    {
+        return _name;
+    }
+
+    public void SetName(string name)
+    {
+        _name = name;
+    }
+
+    public List<ViewFilterSettings> GetItems()
+    {
+        return _items;
+    }
+
+    public void SetItems(List<ViewFilterSettings> items)
+    {
+        _items = items;
+    }
+}
+
+internal sealed class ExportProvider : BrowserWindow
+{
+}
+
+internal static class CollectionExtensions3
+{
+    public static List<TResult> ToTypedList<TResult>(this IEnumerable source)
+    {
+        if (source == null)
+        {
+            // A null source throws at once rather than on first enumeration.
+            throw new ArgumentNullException(StringTable.Get(1874080024), StringTable.Get(1874080013));
+        }
+        IEnumerator enumerator = source.GetEnumerator();
+        List<TResult> result = new List<TResult>();
+        while (enumerator.MoveNext())
+        {
+            object current = enumerator.Current;
+            // Elements that are not TResult are dropped without error. A null element fails the
+            // 'is' test, so nulls never reach the result.
+            if (current is TResult)
+            {
+                TResult item = (TResult)current;
+                result.Add(item);
+            }
+        }
+        return result;
+    }
+
+    public static void AddDistinctBy<T, TKey>(List<T> target, IEnumerable<T> items, Func<T, TKey> keySelector)
+    {
+        HashSet<TKey> keys = new HashSet<TKey>();
+        // Keys from items already in target are seeded first, so an incoming item that matches an
+        // existing one is skipped. Within items, the first occurrence of a key wins and order is
+        // kept.
+        foreach (T existing in target)
+        {
+            keys.Add(keySelector(existing));
+        }
+        foreach (T item in items)
+        {
+            if (keys.Add(keySelector(item)))
+            {
+                target.Add(item);
+            }
+        }
+    }
+
+    public static void AddDistinctBy<T, TKey1, TKey2>(List<T> target, IEnumerable<T> items, Func<T, TKey1> firstKeySelector, Func<T, TKey2> secondKeySelector)
+    {
+        // The two keys are combined into a tuple, so an item is skipped only when both keys match
+        // together.
+        HashSet<ValueTuple<TKey1, TKey2>> keys = new HashSet<ValueTuple<TKey1, TKey2>>();
+        foreach (T existing in target)
+        {
+            keys.Add(new ValueTuple<TKey1, TKey2>(firstKeySelector(existing), secondKeySelector(existing)));
+        }
+        foreach (T item in items)
+        {
+            if (keys.Add(new ValueTuple<TKey1, TKey2>(firstKeySelector(item), secondKeySelector(item))))
+            {
+                target.Add(item);
+            }
+        }
+    }
+}

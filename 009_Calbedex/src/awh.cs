@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+internal sealed class ThemedView : PluginUploadContext
+{
+    private readonly SelectionState _settings;
+
+    public ThemedView(PluginWebFileModel exportManager, ExportPackage objCache, string elemIdCatName)
+        : base(exportManager, objCache)
+    {
+        // The start index, end index and step are taken from session values; end and step share
+        // the same source value.
+        var selection = new SelectionState();
+        var request = new UploadRequest
+        {
+            Title = null,
+            Subtitle = elemIdCatName,
+            Reference = exportManager.GetNativeFileGuid()
+        };
+        // The token, signature and payload are copied from the session when the view is
+        // constructed, so later changes to the session are not picked up.
+        request.SetToken(GetSession().ryy().uvx);
+        request.SetSignature(GetSession().ryy().uvy);
+        request.SetPayload(GetSession().ryy().uvw);
+        selection.Source = request;
+        selection.SetStartIndex(GetSession().ryy().uwa);
+        selection.SetEndIndex(GetSession().ryy().uvz);
+        selection.SetStep(GetSession().ryy().uvz);
+        _settings = selection;
+    }
+
+    public SelectionState Settings2
+    {
+        get
+        {
+            return this._settings;
+        }
+    }
+
+    public void ApplyStyle()
+    {
+        // This requires the upload request to exist before its title is set from the session.
+        ArgumentGuard.RequireNotNull(
+            Settings2.Source,
+            StringTable.kjf(1874090953),
+            StringTable.kjf(1874090169));
+        Settings2.Source.Title = GetSession().ryy().uwc;
+    }
+}
+
+internal sealed class SessionState
+{
+    public IdentifierIndex Model = new IdentifierIndex();
+    public Dictionary<string, string> Properties = new Dictionary<string, string>();
+    public List<ExportPackage> Handles = new List<ExportPackage>();
+    public string Message = string.Empty;
+
+    /// <summary>
+    /// Every package handle is disposed before the list is cleared, so a handle must not be used
+    /// again after Reset. A Dispose that throws leaves the list uncleared.
+    /// </summary>
+    public void Reset()
+    {
+        Model = new IdentifierIndex();
+        Properties = new Dictionary<string, string>();
+        Message = string.Empty;
+        foreach (ExportPackage current in Handles)
+        {
+            current.Dispose();
+        }
+        Handles.Clear();
+    }
+}
+
+internal static class PathHelpers
+{
+    /// <summary>
+    /// For null text this throws. For empty text it reports false with a null hit.
+    /// </summary>
+    public static bool TryFindControlChar(string text, out char? firstHit)
+    {
+        if (text.Any(new Func<char, bool>(char.IsControl)))
+        {
+            firstHit = new char?(
+                text.First(new Func<char, bool>(char.IsControl)));
+            return true;
+        }
+        firstHit = null;
+        return false;
+    }
+
+    public static bool HasControlChar(string text)
+    {
+        return PathHelpers.TryFindControlChar(text, out _);
+    }
+
+    public static string GetBaseName(string filepath)
+    {
+        string result = filepath;
+        if (Path.HasExtension(filepath))
+        {
+            int num = filepath.LastIndexOf('.');
+            // An extension whose first character is a space is not treated as an extension, so the
+            // full path is returned unchanged. The length test is always false, because a dot
+            // found by HasExtension is followed by at least one character.
+            if (filepath.Length <= num || filepath[num + 1] != ' ')
+            {
+                result = Path.GetFileNameWithoutExtension(filepath);
+            }
+        }
+        return result;
+    }
+
+    public static string ReplaceExtension(string inputFilePath, string extension)
+    {
+        // A null extension removes the extension from the path.
+        return Path.ChangeExtension(inputFilePath, extension);
+    }
+}

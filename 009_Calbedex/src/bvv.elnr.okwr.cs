@@ -1,0 +1,195 @@
+using Calbedex.Plugins.Core.Client.Shared.Models;
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+
+/// <summary>
+/// Read-only text property whose per-file values come from the plugin's file store. The user can
+/// never enable or edit it.
+/// </summary>
+internal sealed class TextPropertyProvider : BoxProperty
+{
+	public TextPropertyProvider(string fysu)
+	{
+		this.propertyName = fysu;
+		// The definition id is resolved from the property name. Two providers built with the same
+		// name therefore share one id.
+		this.definitionMasterId = (Identifier2)(long)PropertyIdRegistry.ResolveId(fysu);
+		this.dataType = PropertyDataType.Text;
+		this.requiredForAssetTypes = new List<ModelType>
+		{
+			ModelType.Drawing,
+			ModelType.Model,
+			ModelType.View
+		};
+		this.visible = true;
+		// The maximum order value places this property after any property that has a lower order.
+		this.displayOrder = int.MaxValue;
+		this.maxLength = 150;
+		this.shouldRefresh = true;
+	}
+
+	public override string PropertyName() => this.propertyName;
+
+	public override Identifier2 GetDefinitionMasterId()
+	{
+		return this.definitionMasterId;
+	}
+
+	public override PropertyDataType GetDataType()
+	{
+		return this.dataType;
+	}
+
+	public override List<ModelType> GetRequiredForAssetTypes()
+	{
+		return this.requiredForAssetTypes;
+	}
+
+	public override int GetMaxLength()
+	{
+		return this.maxLength;
+	}
+
+	public override int GetDisplayOrder()
+	{
+		return this.displayOrder;
+	}
+
+	public override bool IsVisible()
+	{
+		return this.visible;
+	}
+
+	public override bool ShouldRefresh()
+	{
+		return this.shouldRefresh;
+	}
+
+	public override bool IsSupported()
+	{
+		return true;
+	}
+
+	public override string GetCategory() => MessageCatalog.MessageTemplate169.GetText();
+
+	public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property CreateProperty()
+	{
+		return new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property
+		{
+			PropertyName = this.PropertyName(),
+			PropertyDefinitionMasterID = this.GetDefinitionMasterId(),
+			RequiredForAssetTypes = this.GetRequiredForAssetTypes(),
+			PropertyType = this.GetDataType(),
+			IsFontSubtle = true
+		};
+	}
+
+	public override void ApplyProperties(UploadPluginBase y, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> web_Files)
+	{
+		// Stored values are copied into the files only on the first pass. Later calls skip the
+		// store read once the provider is marked loaded.
+		if (!this.IsLoaded())
+		{
+			Dictionary<string, string> y2 = y.FileStore().GetValues(this.PropertyName());
+			foreach (Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb in web_Files)
+			{
+				string text2;
+				// Files with no stored entry, or with only whitespace, are left without this
+				// property.
+				y2.TryGetValue(fileWeb.NativeFileGuid, out text2);
+				if (!string.IsNullOrWhiteSpace(text2))
+				{
+					// An existing property is overwritten. Otherwise a new one is created, so each
+					// file holds at most one property with this definition id.
+					Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = fileWeb.GetPropertyIfExists(this.GetDefinitionMasterId());
+					if (pluginWeb_Property != null)
+					{
+						pluginWeb_Property.TextValue = text2;
+					}
+					else
+					{
+						Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property2 = this.CreateProperty();
+						pluginWeb_Property2.TextValue = text2;
+						fileWeb.Properties.Add(pluginWeb_Property2);
+					}
+				}
+			}
+		}
+		// The provider is marked loaded only when it refreshes. This constructor always sets
+		// refresh to true.
+		if (this.ShouldRefresh())
+		{
+			this.SetLoaded(true);
+		}
+	}
+
+	protected override bool ValidateValue(UploadPluginBase y, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property, object sv, ref string er)
+	{
+		throw new NotImplementedException(StringTable.Get(1874077815));
+	}
+
+	public override bool ImportFiles(UploadPluginBase y, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> lsa)
+	{
+		throw new NotImplementedException(StringTable.Get(1874077815));
+	}
+
+	public override string GetValue(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb)
+	{
+		// Reading a value before ApplyProperties has run throws, because no file has been filled
+		// from the store yet.
+		if (!this.IsLoaded())
+		{
+			throw new PropertyStateException(StringTable.Get(1874077755));
+		}
+		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = fileWeb.GetPropertyIfExists(this.GetDefinitionMasterId());
+		if (pluginWeb_Property != null)
+		{
+			return pluginWeb_Property.TextValue;
+		}
+		// A file that received no stored value reads as empty text.
+		return string.Empty;
+	}
+
+	public override bool IsEnabled(UploadPluginBase y)
+	{
+		// The property is disabled, cannot be edited and accepts no folder. Saving always passes
+		// because the user never changes the value.
+		return false;
+	}
+
+	public override bool CanEdit(UploadPluginBase y, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, out string messageOut)
+	{
+		messageOut = string.Empty;
+		return false;
+	}
+
+	public override bool IsFolderValid(List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Folder> lfs, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File w)
+	{
+		return false;
+	}
+
+	public override bool CanSave(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property f, out string messageOut)
+	{
+		messageOut = string.Empty;
+		return true;
+	}
+
+	private readonly string propertyName;
+
+	private readonly Identifier2 definitionMasterId;
+
+	private readonly PropertyDataType dataType;
+
+	private readonly List<ModelType> requiredForAssetTypes;
+
+	private readonly int maxLength;
+
+	private readonly int displayOrder;
+
+	private readonly bool visible;
+
+	private readonly bool shouldRefresh;
+}

@@ -1,0 +1,345 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+
+internal interface ICadFile
+{
+    string NativeCadName { get; }
+    string Title { get; }
+    string FileName { get; }
+    string NativeFileGuid { get; }
+    PluginWeb_Property GetPropertyIfExists(Identifier2 propertyId);
+}
+public interface IUploadTarget
+{
+    long GetTargetId();
+    void SetTargetId(long targetId);
+    string GetTargetName();
+    void SetTargetName(string targetName);
+    string GetTargetGuid();
+    void SetTargetGuid(string targetGuid);
+}
+internal interface IItemProvider
+{
+    OperationResult2 GetPrimaryItem();
+    OperationResult2 GetSecondaryItem();
+    OperationResult2 GetTertiaryItem();
+}
+internal sealed class FolderTree : FileOperationResult
+{
+    public List<global::FolderNode> Folders;
+}
+public interface IProjectDataService
+{
+    Result2<string> GetDisplayName(Identifier identifier);
+    Result2<string> GetNameByKey(string key);
+    Result2<List<ValueBinding>> GetAllCategories();
+    Result2<List<FileSource>> GetAllLevels();
+    OperationResult2 GetDetails(Identifier identifier);
+    OperationResult2 UploadFile(IUploadTarget target);
+    Identifier CreateEntry(string name, long parentId);
+}
+public enum BimSoftware
+{
+    Unknown,
+    Revit,
+    ArchiCad,
+    Navisworks,
+    Tekla
+}
+internal sealed class StringPair2
+{
+    public string First;
+    public string Second;
+}
+internal interface IUserSessionProvider
+{
+    RenderOptions GetRenderOptions();
+}
+internal sealed class ProjectAccessList : FileOperationResult
+{
+    public List<UserAccount> AccessibleProjects;
+}
+[System.CodeDom.Compiler.GeneratedCode("NSwag", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
+internal interface IListClient
+{
+    ICollection<SiteRight> GetItems(string id, int? offset, int? limit);
+    Task<ICollection<SiteRight>> GetItemsAsync(string id, int? offset, int? limit, CancellationToken cancellationToken);
+    ICollection<SiteRight> UpdateItems(string id, IEnumerable<SiteRight> items, bool? replace);
+    Task<ICollection<SiteRight>> UpdateItemsAsync(string id, IEnumerable<SiteRight> items, bool? replace, CancellationToken cancellationToken);
+    ICollection<SiteRight> GetItemsByIds(string id, IEnumerable<string> ids);
+    Task<ICollection<SiteRight>> GetItemsByIdsAsync(string id, IEnumerable<string> ids, CancellationToken cancellationToken);
+    Item GetItem(string id);
+    Task<Item> GetItemAsync(string id, CancellationToken cancellationToken);
+}
+internal interface ICoreMapper
+{
+    ProjectSettings ConvertToRecord1(SiteRightsRecord source);
+    ProjectAccessList ConvertToRecord2(ProjectRequest5 source);
+    ProjectHolder ConvertToRecord3(ProfileRequest source);
+    FolderTree ConvertToRecord4(ProjectRequest2 source);
+    LanguageSettings ConvertToRecord5(SitePayload source);
+    ProjectKey ConvertToRecord6(ProjectRecord source);
+    UserPreferences ConvertToRecord7(LevelRequest source);
+    UploadLogEntry ConvertToRecord8(ProjectNotice source);
+    UploadSubmission ConvertToRecord9(UploadDataRequest source);
+    ReportRecord ConvertToRecord10(ReportRequest source);
+    ProjectContext ConvertToRecord11(ProjectRequest4 source);
+    ValidationReport ConvertToRecord12(ProjectRecord2 source);
+    FlowSettings ConvertToRecord13(ProjectHolder2 source);
+    ValidationCollector ConvertToRecord14(ViewRequest source);
+    ResponseContext ConvertToRecord15(BuildingModelRequest source);
+    DrawingRecord ConvertToRecord16(ProjectFolderRequest source);
+}
+internal sealed class ProjectRequest4 : EntityBase<ProjectContext>
+{
+    public long ProjectID;
+}
+internal interface IPagedCollection<T>: IRecordSource
+{
+    IDeferredProvider<T> GetEnumerator();
+}
+public interface ICalbedexUser
+{
+    Identifier2? GetUserSiteId();
+    void SetUserSiteId(Identifier2? userSiteId);
+    List<IFileInfo> GetPermissions();
+    string GetEmail();
+    Identifier2? GetOrganizationId();
+    string GetDisplayName();
+}
+internal enum AuthenticationScheme
+{
+    NordeBexAuth = 1,
+    ServiceToken
+}
+public enum PropertyDataType
+{
+    Unknown,
+    Text,
+    Date,
+    List,
+    Folder
+}
+internal sealed class FilterCriteria
+{
+    public string Label;
+    public global::System.Collections.Generic.List<string> Options;
+    public double? MinValue;
+    public double? MaxValue;
+    public double? MinOffset;
+    public double? MaxOffset;
+}
+internal interface IDialogBridge
+{
+    void RegisterHostCallback(string name, global::System.Func<string, object[], string> callback, Action<Action> dispatcher);
+    void ResetHostState();
+    void ShowMessageBox(string title, string message, global::TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIconType2 icon, global::System.Action onClose, global::TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxCommandData[] commands);
+    void ShowMessageBox(global::DialogOptions options);
+    void ShowMessageBoxDeferred(string title, string message, global::TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIconType2 icon, global::System.Action onClose, global::TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxCommandData[] commands);
+    global::TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxResult2? PromptChoice(string title, string message, string firstOption, string secondOption, string thirdOption);
+    IDocumentSession GetSetting(MessageCatalog.FormattedMessage message);
+    void SetSetting(MessageCatalog.FormattedMessage message);
+    void SetBusyState(bool busy, bool blocking);
+    void RefreshView();
+    DialogChoice OpenWindow(string title, string message, MessageButtons buttons, MessageIcon icon);
+    IRemoteConnection GetConnection();
+}
+public interface IRevitExporter
+{
+    double GetTolerance();
+    string GetTargetName();
+    global::System.Collections.Generic.Dictionary<string, object> GetProperties();
+    void SetProperty(string name, string value);
+    NameValuePair CreateParameter(string name, double value);
+    void ExportRoom(global::Autodesk.Revit.DB.Architecture.Room room, string name, global::System.Collections.Generic.List<NameValuePair> parameters, global::System.Collections.Generic.List<ParameterDescriptor> descriptors, global::System.Collections.Generic.List<ItemHolder> items, double elevation, double height, double scale);
+    void ExportRoom(string name, global::System.Collections.Generic.List<NameValuePair> parameters, global::System.Collections.Generic.List<ParameterDescriptor> descriptors, global::System.Collections.Generic.List<global::System.Collections.Generic.List<Vector2>> outlines, double elevation);
+    void ExportSheet(string name, global::System.Collections.Generic.List<ParameterDescriptor> descriptors, global::System.Collections.Generic.List<global::System.Collections.Generic.List<Vector2>> outlines, double elevation);
+    void ExportSheet(string name, string id, long number, double elevation, global::System.Collections.Generic.List<ParameterDescriptor> descriptors, global::System.Collections.Generic.List<ItemHolder> items);
+    OutputMode GetPrimaryGeometry();
+    OutputMode GetSecondaryGeometry();
+    void RenameTarget(string name);
+}
+internal sealed class MethodInvocation
+{
+    public string TypeName;
+    public string MethodName;
+    public global::System.Reflection.MethodBase Method;
+    public object[] Arguments;
+    public bool IsAsync;
+}
+[global::System.CodeDom.Compiler.GeneratedCode("NSwag", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
+internal interface IResourceClient
+{
+    ClientErrorReport UpdateResource(ClientErrorReport report);
+    Task<ClientErrorReport> UpdateResourceAsync(ClientErrorReport report, global::System.Threading.CancellationToken cancellationToken);
+}
+[System.CodeDom.Compiler.GeneratedCode("NSwag", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
+internal interface IItemResourceClient
+{
+    ICollection<Item> GetItems(bool? includeAll);
+    Task<ICollection<Item>> GetItemsAsync(bool? includeAll, CancellationToken cancellationToken);
+    Item CreateItem(Item item);
+    Task<Item> CreateItemAsync(Item item, CancellationToken cancellationToken);
+    Item GetItem(string id);
+    Task<Item> GetItemAsync(string id, CancellationToken cancellationToken);
+    Item UpdateItem(string id, Item item);
+    Task<Item> UpdateItemAsync(string id, Item item, CancellationToken cancellationToken);
+    void DeleteItem(string id);
+    Task DeleteItemAsync(string id, CancellationToken cancellationToken);
+    Item GetNewItem();
+    Task<Item> GetNewItemAsync(CancellationToken cancellationToken);
+}
+public interface IStreamReader
+{
+    CompareKind GetHeader();
+    bool IsEndOfStream();
+    bool IsValid();
+    double ReadDouble();
+    double ReadDoubleAt(uint offset);
+    BoundingBox ReadRecordAt(uint offset);
+    char ReadCharAt(uint offset);
+    uint LookupCharIndex(char character);
+    double ComputeRangeValue(uint start, uint end);
+    double ReadScaledAt(uint offset);
+    List<List<Vector2>> ReadNestedRows(uint offset);
+    bool TryReadText(Glyph glyph, bool useFallback, out string text);
+    bool TryReadText(string key, out string text);
+    void FillIndices(uint offset, int[] indices);
+    uint NextOffset(uint offset);
+    void Reset();
+}
+internal sealed class ElementDescriptor
+{
+    public string Label;
+    public List<GeometryTypeBase> Children;
+    public bool IsVisible;
+    public bool IsLocked;
+    public GeometryTypeBase Parent;
+    public string Key;
+}
+internal interface IRegistrable<T> where T: class, IRegistrable<T>, new()
+{
+    void Attach(ComponentStore store);
+    void Detach(ComponentStore store);
+}
+internal interface IColumnConfigurator
+{
+    void AddCustomColumn(PluginWeb_CustomColumn column);
+    void SetPlugin(PluginBase plugin);
+    void SetColumnsVisible(bool visible);
+}
+internal sealed class UploadedFileInfo : OperationResult
+{
+    public string FileId;
+    public string FileName;
+    public DateTime UpdatedDate;
+    public long DisciplineId;
+}
+public interface IProjectApiService
+{
+    List<string> GetDisciplineNames(long projectId, ValueBox filter);
+    ItemListStore GetItemList(long projectId, string name);
+    List<ExportOptions4> GetItemsForProject(long projectId);
+    LayoutOptions GetBuildingInfo(long projectId, long? buildingId);
+    List<UploadPayload> GetAccessibleProjects();
+    void SetToken(string token);
+    void UpdateUploadRecord(string fileId, long projectId, string name, CaptureType captureType, DateTime date, Statistics statistics);
+    FileMeta GetFileVersion(long projectId, string fileId);
+    List<FileMeta> GetFileVersions(long projectId);
+    List<ExportOptions4> GetModelFilesByName(long projectId, string name);
+    global::System.Collections.Generic.List<TaskRecord> GetMappedEntries(long projectId, global::System.Collections.Generic.List<Annotation> annotations);
+    ElementGroups CreateUploadSession(string name, global::System.Collections.Generic.List<string> fileNames, string description, long projectId, bool overwrite);
+    UploadRecord3 GetCustomColumn(long projectId, string name);
+    List<UploadRecord3> GetCustomColumns(long projectId, string name);
+    ByteRange CreateFolder(long projectId, ElementProperties properties, string name);
+    ByteRange CreateFolderFromSource(long projectId, SelectionState selection);
+    List<RecordInfo2> GetFolderTree(long projectId);
+}
+public interface IXmlAttachmentReader
+{
+    byte[] ReadBinaryAttachment(global::System.Xml.Linq.XElement element, string name);
+    System.IO.Stream OpenAttachmentStream(global::System.Xml.Linq.XElement element, string name);
+}
+public interface IHasSiteUserId
+{
+    Identifier2 GetSiteUserId();
+}
+public interface IFileAccessPolicy
+{
+    string GetRootPath();
+    DeploymentEnvironment GetOwner();
+    bool CanRead();
+    bool CanWrite();
+    bool CanDelete();
+    bool CheckAccess(PluginFeature feature, bool defaultValue);
+    string GetDisplayName();
+    string GetDescription();
+}
+public sealed class PluginSettings2
+{
+    public string Primary;
+    public string Secondary;
+    public bool FlagA;
+    public bool FlagB;
+    public bool FlagC;
+    public string Tertiary;
+    public string Quaternary;
+}
+public interface ISpaceExporter
+{
+    double GetTolerance();
+    string GetTargetName();
+    void SetProperty(string name, string value);
+    StringPair CreateParameter(string name, double value);
+    void ExportRoom(Autodesk.Revit.DB.Architecture.Room room, string name, List<StringPair> parameters, List<ParameterMapping> mappings, List<RoomFace> faces, double elevation, double height, double scale);
+    void ExportRoom(string name, List<StringPair> parameters, List<ParameterMapping> mappings, List<List<Vector2>> outlines, double elevation);
+    void ExportSheet(string name, List<ParameterMapping> mappings, List<List<Vector2>> outlines, double elevation);
+    void ExportSheet(string name, string id, long number, double elevation, List<ParameterMapping> mappings, List<RoomFace> faces);
+    ExportMode GetPrimaryGeometry();
+    ExportMode GetSecondaryGeometry();
+    void RenameTarget(string name);
+}
+internal sealed class FolderNode
+{
+    public long ID;
+    public long? ParentID;
+    public string Name;
+    public bool CanWrite;
+    public List<long> RequiredDrawingMetadata;
+    public List<long> RequiredModelMetadata;
+}
+internal interface IProjectQueryService
+{
+    Result2<UserGroupInfo> GetProjects();
+    Result2<FilterSet> GetFilterSets();
+    Result2<string> GetDisplayName(Identifier identifier);
+    Result2<List<StoredItem>> GetCategories();
+    Result2<ModelSet> GetDetails(Identifier identifier);
+    Outcome CreateRecord(Identifier identifier, string name, long id, string firstValue, string secondValue, string thirdValue);
+    Result2<FileOptionSetting> GetRecords(Identifier identifier, string name, long id);
+}
+internal interface IValueHolder
+{
+    object GetValue();
+    void SetValue(object value);
+}
+internal sealed class BuildingModelRequest: EntityBase<ResponseContext>
+{
+    public long ProjectID;
+    public List<long> BuildingModelIds;
+}
+internal abstract class ComponentStore
+{
+    public abstract void Subscribe<T>(IValueHolder holder) where T: class, IRegistrable<T>, new();
+    public abstract T GetValue<T>() where T: class, IRegistrable<T>, new();
+    public abstract void SetValue<T>(ref T value) where T: class, IRegistrable<T>, new();
+}
+internal interface IStateHolder
+{
+	bool IsReady();
+	object GetState();
+	void ResetState();
+}

@@ -1,0 +1,622 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using System.Xml.Serialization;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+
+
+internal static class TreeUtil
+{
+    /// <summary>
+    /// Returns null only when items is null. Otherwise it returns a list, empty if nothing matches,
+    /// holding matches in pre-order: each parent comes before its descendants.
+    /// </summary>
+    public static List<T>? FindDescendants<T>(IEnumerable<T>? items, Func<T, IEnumerable<T>>? getChildren, Func<T, bool> predicate) where T : class
+    {
+        var collector = new MatchCollector<T>();
+        collector.Predicate = predicate;
+        if (items == null)
+        {
+            return null;
+        }
+        collector.Matches = [];
+        // Pre-order is what makes parents come before children in the result.
+        WalkTree(items, getChildren, collector.AddIfMatch, true);
+        return collector.Matches;
+    }
+    /// <summary>
+    /// getChildren is invoked for every item, so it may be null only when items is null or empty. A
+    /// getChildren that returns null for a node ends that branch, because the recursive call
+    /// returns on null.
+    /// </summary>
+    public static void WalkTree<T>(IEnumerable<T>? items, Func<T, IEnumerable<T>>? getChildren, Action<T> visit, bool preOrder) where T : class
+    {
+        if (items == null)
+        {
+            return;
+        }
+        foreach (var item in items)
+        {
+            if (preOrder)
+            {
+                visit.Invoke(item);
+            }
+
+            // Recursion follows the tree depth, so a very deep tree can overflow the stack.
+            WalkTree<T>(getChildren!.Invoke(item), getChildren, visit, preOrder);
+            if (!preOrder)
+            {
+                visit.Invoke(item);
+            }
+        }
+    }
+    /// <summary>
+    /// A leaf always counts as 1, even with excludeSelf. A parent adds itself only when excludeSelf
+    /// is false. For a root with two leaf children the count is 3, or 2 with excludeSelf.
+    /// </summary>
+    public static int CountNodes<T>(IEnumerable<T> items, Func<T, IEnumerable<T>> getChildren, bool excludeSelf)
+    {
+        var counter = new NodeCounter<T>();
+        counter.Children = getChildren;
+        counter.ExcludeSelf = excludeSelf;
+        // The adder delegate is cached per T in a static field, so later calls reuse it.
+        return items.Select(counter.CountSubtree).Aggregate(0, IntAdder<T>.CachedAdd ??= IntAdder<T>.Instance.Add);
+    }
+    /// <summary>
+    /// Top-level items are at depth 1. A single leaf gives 1, and a root with one child gives 2. An
+    /// empty sequence also gives 1, because that is the seed.
+    /// </summary>
+    public static int MaxDepth<T>(IEnumerable<T> items, Func<T, IEnumerable<T>> getChildren)
+    {
+        return MaxDepthFrom(items, getChildren, 1);
+    }
+    private static int MaxDepthFrom<T>(IEnumerable<T> items, Func<T, IEnumerable<T>> getChildren, int depth)
+    {
+        var tracker = new DepthTracker<T>();
+        tracker.Children = getChildren;
+        tracker.Depth = depth;
+        // The seed is the current depth, so a level never reports less than its own depth.
+        return items.Aggregate(tracker.Depth, tracker.Deepest);
+    }
+    /// <summary>
+    /// Null input gives null and empty input gives a new empty list. Children are removed in place
+    /// from the lists getChildren returns, so the caller's tree is changed. Only the top level is
+    /// copied into a new list.
+    /// </summary>
+    public static List<T>? PruneTree<T>(List<T>? items, Func<T, List<T>> getChildren, Func<T, bool> keep)
+    {
+        var holder = new PredicateHolder<T>();
+        holder.Predicate = keep;
+        if (items == null)
+        {
+            return null;
+        }
+        if (items.Count == 0)
+        {
+            return [];
+        }
+        // This query is lazy. It is enumerated once by the loop and once by ToList, so keep runs
+        // twice on each top-level item.
+        var kept = items.Where(holder.Test);
+        foreach (var item in kept)
+        {
+            PruneChildren(item, getChildren, holder.Predicate);
+        }
+        return kept.ToList();
+    }
+    private static void PruneChildren<T>(T node, Func<T, List<T>> getChildren, Func<T, bool> keep)
+    {
+        List<T> children = getChildren.Invoke(node);
+        if (children == null)
+        {
+            return;
+        }
+        // The loop walks a copy so that removing items from children does not break the
+        // enumeration.
+        foreach (var child in new List<T>(children))
+        {
+            if (keep.Invoke(child))
+            {
+                PruneChildren(child, getChildren, keep);
+                continue;
+            }
+
+            // IndexOf finds the first equal element. If a list holds duplicates, that is the one
+            // removed.
+            int index = children.IndexOf(child);
+            children.RemoveAt(index);
+        }
+    }
+    private sealed class NodeCounter<T0>
+    {
+        public Func<T0, IEnumerable<T0>> Children = null!;
+        public bool ExcludeSelf;
+        internal int CountSubtree(T0 node)
+        {
+            // Count() may enumerate the children sequence. The sequence is enumerated again by the
+            // recursive call.
+            IEnumerable<T0> children = Children.Invoke(node);
+            if (children.Count() != 0)
+            {
+                return TreeUtil.CountNodes(children, Children, ExcludeSelf) + (!ExcludeSelf ? 1 : 0);
+            }
+            return 1;
+        }
+    }
+    private sealed class MatchCollector<T0> where T0 : class
+    {
+        public Func<T0, bool> Predicate = null!;
+        public List<T0> Matches = null!;
+        internal void AddIfMatch(T0 node)
+        {
+            if (Predicate.Invoke(node))
+            {
+                Matches.Add(node);
+            }
+        }
+    }
+    private sealed class PredicateHolder<T0>
+    {
+        public Func<T0, bool> Predicate = null!;
+        internal bool Test(T0 node)
+        {
+            return Predicate.Invoke(node);
+        }
+    }
+    [Serializable]
+    private sealed class IntAdder<T0>
+    {
+        public static Func<int, int, int>? CachedAdd;
+        public static readonly IntAdder<T0> Instance = new IntAdder<T0>();
+        internal int Add(int left, int right)
+        {
+            return left + right;
+        }
+    }
+    private sealed class DepthTracker<T0>
+    {
+        public Func<T0, IEnumerable<T0>> Children = null!;
+        public int Depth;
+        internal int Deepest(int deepest, T0 node)
+        {
+            IEnumerable<T0> children = Children.Invoke(node);
+            // A node with no children sits at the current depth. Otherwise its subtree is measured
+            // starting one level deeper.
+            int depth = children.Count() == 0 ? Depth : TreeUtil.MaxDepthFrom(children, Children, Depth + 1);
+            if (deepest <= depth)
+            {
+                return depth;
+            }
+            return deepest;
+        }
+    }
+}
+internal sealed class FormattedList : List<Vector2D>
+{
+    /// <summary>
+    /// Every point, including the last, is followed by ".". An empty list gives an empty string.
+    /// </summary>
+    public string FormatAll(int precision)
+    {
+        var result = string.Empty;
+        foreach (var point in this)
+        {
+            result = result + point.ToDisplayString(precision) + @".";
+        }
+
+        return result;
+    }
+}
+internal sealed class Fnv1aHash
+{
+    /// <summary>
+    /// This is FNV-1a over UTF-16 chars, not over bytes. A null string gives 0, and an empty string
+    /// gives the offset basis 2166136261. The uint multiply wraps modulo 2^32 by design.
+    /// </summary>
+    internal static uint ComputeHash(string text)
+    {
+        uint hash = default(uint);
+        if (text != null)
+        {
+            hash = 2166136261u;
+            int index = 0;
+            while (index < text.Length)
+            {
+                hash = (text[index] ^ hash) * 16777619u;
+                index++;
+            }
+        }
+
+        return hash;
+    }
+} 
+internal sealed class PluginFileMapper : FileUploadMapper<PluginConfig, ProjectInfoRecord>
+{
+    public override PluginWeb_File CreateFile(PluginConfig config)
+    {
+        PluginWeb_File file = new PluginWeb_File
+        {
+            Title = string.Empty
+        };
+        file.FileName = BuildFileName(config.DisplayName);
+        file.NativeCadName = config.DisplayName;
+        file.FileAssetType = ModelType.IFC;
+        file.NativeFileGuid = ShortGuid.ToShortGuid(config.GetIdentifier());
+        return file;
+    }
+    /// <summary>
+    /// After this runs, Properties is never null; missing services or items leave an empty list. A
+    /// non-blank user email replaces the FileName set by CreateFile.
+    /// </summary>
+    public override void ApplySource(PluginWeb_File file, ICalbedexUser user, IHostServices services, Identifier2? modelId = null)
+    {
+        if (services != null)
+        {
+            List<PropertyDefinition>? items = services.GetItems();
+            if (items != null)
+            {
+                file.Properties = PluginWebPropertyExtensions.ToPluginWebProperties(items, user?.GetPermissions());
+            }
+            else
+            {
+                file.Properties = null;
+            }
+        }
+        else
+        {
+            file.Properties = null;
+        }
+        if (file.Properties == null)
+        {
+            file.Properties = new List<PluginWeb_Property>();
+        }
+        // GetEmail is called again here instead of reusing the value checked just before.
+        file.FileName = !string.IsNullOrWhiteSpace(user?.GetEmail()) ? user?.GetEmail() : file.FileName;
+        if (user is BoxPropertyFilter || services is SlideContent)
+        {
+            file.BoxData = PluginWeb_BoxData.From((BoxPropertyFilter)user);
+        }
+        else
+        {
+            if (user is Attachment || services is ItemCollectionHolder)
+            {
+                file.BoxData = PluginWeb_BoxData.From((Attachment)user, services);
+            }
+        }
+    }
+    public override void ApplyMetadata(PluginWeb_File file, ProjectInfoRecord info)
+    {
+        file.BuildingModelExternalId = info.GetTitle();
+        file.BuildingModelId = (Identifier2)info.GetLength();
+        // "s" is the sortable pattern yyyy-MM-ddTHH:mm:ss. It is written in local time with no
+        // offset.
+        file.LastUpload = info.GetCreatedAt().ToLocalTime().ToString(@"s");
+        file.ExistingBimTitle = info.GetDescription();
+    }
+    internal void ApplyConfiguration(PluginWeb_File file, UploadConfiguration configuration)
+    {
+        // An empty source is stored as null, not as an empty string.
+        if (!string.IsNullOrEmpty(configuration.GetSource()))
+        {
+            var source = configuration.GetSource();
+            file.IFCConfiguration = source;
+            return;
+        }
+        file.IFCConfiguration = null;
+    }
+    private string BuildFileName(string name)
+    {
+        name = AppUtilities.SanitizeFileName(name);
+        return PathHelpers.ReplaceExtension(name, @"no_title");
+    }
+}
+internal static class XmlHelper<T> where T : XmlRootBase
+{
+    /// <summary>
+    /// A null value gives null. The runtime type is used, so fields declared on derived types are
+    /// written.
+    /// </summary>
+    public static string Serialize(T value)
+    {
+        if (value == null)
+        {
+            return null!;
+        }
+        XmlSerializer serializer = new XmlSerializer(value.GetType());
+        XmlWriterSettings settings = new XmlWriterSettings
+        {
+            OmitXmlDeclaration = true
+        };
+        XmlSerializerNamespaces namespaces = new XmlSerializerNamespaces();
+        using (StringWriter stringWriter = new StringWriter())
+        {
+            using (XmlWriter writer = XmlWriter.Create(stringWriter, settings))
+            {
+                // The single empty prefix mapping stops the serializer from adding the default
+                // xsi/xsd namespace declarations. Together with the omitted declaration, the
+                // output is a bare element.
+                namespaces.Add(string.Empty, string.Empty);
+                serializer.Serialize(writer, value, namespaces);
+                return stringWriter.ToString();
+            }
+        }
+    }
+    public static T Deserialize(string xml)
+    {
+        T result = default(T)!;
+        if (xml == null)
+        {
+            return result;
+        }
+        // Deserialization uses the static T, so the XML must match T or a type T knows about.
+        XmlSerializer serializer = new XmlSerializer(typeof(T));
+        using (StringReader reader = new StringReader(xml))
+        {
+            result = (T)serializer.Deserialize(reader)!;
+        }
+
+        return result;
+    }
+}
+
+
+internal static class ExceptionChecks
+{
+    internal static bool IsProviderError(Exception error)
+    {
+        return error is XmlApiClientBase.ValidationException2;
+    }
+    internal static bool IsHandledError(Exception error)
+    {
+        if (error is XmlApiClientBase.CancelError)
+        {
+            return true;
+        }
+        return error is XmlApiClientBase.NetworkFault;
+    }
+}
+internal static class CbiExtensions
+{
+    /// <summary>
+    /// ItemCollection is passed by ref because Add and RemoveAt return a new collection. The
+    /// caller's variable has to be reassigned to see the change.
+    /// </summary>
+    public static void PushItem<T>(this ref ItemCollection<T> collection, T item)
+    {
+        collection = collection.Add(item);
+    }
+    public static void SetIndex<T>(this ref ItemCollection<T> collection, int index)
+    {
+        collection = collection.RemoveAt(index);
+    }
+    public static void ClearState<T>(this ref ItemCollection<T> collection)
+    {
+        ItemCollection<T>.ClearState(ref collection);
+    }
+}
+internal sealed class ConfigurableResolver : IViewFactory
+{
+    private readonly bool useFallback;
+    private ConfigurableResolver(bool fallback = true)
+    {
+        useFallback = fallback;
+    }
+    public static readonly ConfigurableResolver WithFallback = new ConfigurableResolver(true);
+    public static readonly ConfigurableResolver WithoutFallback = new ConfigurableResolver(false);
+    /// <summary>
+    /// A null session gives null. Fallback loading runs only when the view cannot be written to and
+    /// this instance was built with fallback.
+    /// </summary>
+    public IViewHost CreateView(IClientServiceHost host)
+    {
+        IViewHost view = AuthSession.ResolveSession(host);
+        if (view == null)
+        {
+            return null!;
+        }
+        if (useFallback && !view.CanWrite())
+        {
+            return LoadEntry(view, host);
+        }
+        return view;
+    }
+    /// <summary>
+    /// An existing valid entry is tried first. Opening a page is the second attempt. If both give
+    /// null, the view is refreshed and null is returned. Otherwise the entry is removed from the
+    /// view and the view is returned.
+    /// </summary>
+    private static IViewHost LoadEntry(IViewHost view, IClientServiceHost host)
+    {
+        var loader = new EntryLoader(view);
+        using (MessageBoxService.GetService().__n320641d56675ad5565a7a86b(MessageCatalog.MessageTemplate027))
+        {
+            UploadItem entry = loader.GetValidEntry();
+            if (entry == null)
+            {
+                using (new DisposableGuard())
+                {
+                    entry = loader.OpenPage(host);
+                }
+            }
+
+            if (entry == null)
+            {
+                FileLogger.Info(@"Model geometry was null. All attachments and mesh files from this model have been removed from the asset tree to avoid accidental exports and duplications. This model will not be able to be exported until new IFC geometry has been generated.", null);
+                view.Refresh();
+                return null!;
+            }
+            view.RemoveChild(entry);
+        }
+
+        return view;
+    }
+} 
+internal sealed partial class CompositeItems : NamedEntity
+{
+    public readonly IReadOnlyList<INode> Items = null!;
+    public CompositeItems(params INode[] nodes)
+    {
+        // Duplicates are dropped before the count check, so at least two distinct nodes are
+        // required.
+        Items = nodes.Distinct().ToList();
+        if (Items.Count < 2)
+        {
+            throw new bsm(Items.Count);
+        }
+    }
+    public sealed override string GetName()
+    {
+        return string.Join(@" + ", Items.Select(item => item.GetName()));
+    }
+    public sealed override IReadOnlyList<string> GetTags()
+    {
+        // Tags from different items are concatenated, and duplicate tags are kept.
+        return Items.SelectMany(item => item.GetTags()).ToList();
+    }
+    /// <summary>
+    /// This removes NullEntry items. It returns this when none were present, the single survivor
+    /// when one is left, and a new composite otherwise. It throws if every item was a NullEntry.
+    /// </summary>
+    public sealed override INode GetParent()
+    {
+        INode[] remaining = Items.Where(item => !(item is NullEntry)).ToArray();
+        if (remaining.Length == Items.Count)
+        {
+            return this;
+        }
+        switch (remaining.Length)
+        {
+            case 0:
+            throw new InvalidOperationException(@"Can't simplify to empty");
+            case 1:
+            return remaining[0];
+            default:
+            return new CompositeItems(remaining);
+        }
+    }
+    /// <summary>
+    /// A NullEntry is appended at most once, so calling this again returns the same instance.
+    /// </summary>
+    public sealed override INode GetOwner()
+    {
+        if (Items.Any(item => item is NullEntry))
+        {
+            return this;
+        }
+        return new CompositeItems([.. Items, new NullEntry()]);
+    }
+    /// <summary>
+    /// True exactly when GetOwner would return this.
+    /// </summary>
+    public sealed override bool IsEnabled()
+    {
+        return Items.Any(item => item is NullEntry);
+    }
+}
+internal sealed class LabelProvider2 : ValidatorBase<PluginUploadContext>
+{
+    [Serializable]
+    private sealed class LabelFactory
+    {
+        public static Func<PluginUploadContext, string>? PrimaryLabel;
+        public static Func<PluginUploadContext, string>? SecondaryLabel;
+        public static readonly LabelFactory Instance = new LabelFactory();
+        internal string FormatLabel(PluginUploadContext context)
+        {
+            return @"('" + context.SourcePath + @"', NowTime:toString())";
+        }
+        internal string DefaultLabel(PluginUploadContext context)
+        {
+            return @"('no_title_where', NowTime:toString())";
+        }
+    }
+}
+internal struct IntPoint
+{
+    public long X;
+    public long Y;
+    public IntPoint(IntPoint point)
+    {
+        X = point.X;
+        Y = point.Y;
+    }
+    public IntPoint(long x, long y)
+    {
+        X = x;
+        Y = y;
+    }
+    /// <summary>
+    /// Math.Round uses banker's rounding by default, so 2.5 becomes 2 and 3.5 becomes 4.
+    /// </summary>
+    public IntPoint(double x, double y)
+    {
+        X = (long)Math.Round(x);
+        Y = (long)Math.Round(y);
+    }
+    public IntPoint(Vector2D point)
+    {
+        X = (long)Math.Round(point.X);
+        Y = (long)Math.Round(point.Y);
+    }
+    public IntPoint(IntPoint point, double scale)
+    {
+        X = (long)Math.Round(point.X * scale);
+        Y = (long)Math.Round(point.Y * scale);
+    }
+    public IntPoint(Vector2D point, double scale)
+    {
+        X = (long)Math.Round(point.X * scale);
+        Y = (long)Math.Round(point.Y * scale);
+    }
+    public static bool operator ==(IntPoint left, IntPoint right)
+    {
+        if (left.X != right.X)
+        {
+            return false;
+        }
+        return left.Y == right.Y;
+    }
+    public static bool operator !=(IntPoint left, IntPoint right)
+    {
+        if (left.X != right.X)
+        {
+            return true;
+        }
+        return !(left.Y == right.Y);
+    }
+    /// <summary>
+    /// Addition and subtraction follow the project's overflow setting; in the default unchecked
+    /// context they wrap silently.
+    /// </summary>
+    public static IntPoint operator +(IntPoint left, IntPoint right)
+    {
+        return new IntPoint(left.X + right.X, left.Y + right.Y);
+    }
+    public static IntPoint operator -(IntPoint left, IntPoint right)
+    {
+        return new IntPoint(left.X - right.X, left.Y - right.Y);
+    }
+    public override string ToString()
+    {
+        return string.Format(@"({0}, {1})", X, Y);
+    }
+    public override bool Equals(object? obj)
+    {
+        if (obj != null && obj is IntPoint)
+        {
+            IntPoint other = (IntPoint)obj;
+            return this == other;
+        }
+
+        return false;
+    }
+    /// <summary>
+    /// A constant hash stays consistent with ==, but every point lands in the same hash bucket.
+    /// </summary>
+    public override int GetHashCode()
+    {
+        return 0;
+    }
+}

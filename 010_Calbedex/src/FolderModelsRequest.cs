@@ -1,0 +1,8 @@
+/// <summary>
+/// Both identifiers are needed; the folder is resolved within the project.
+/// </summary>
+internal sealed class FolderModelsRequest : ApiRequest<FolderModelsResponse>
+{
+    public long ProjectID;
+    public long FolderID;
+}

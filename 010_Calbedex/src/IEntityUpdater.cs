@@ -1,0 +1,10 @@
+using System.CodeDom.Compiler;
+using System.Threading;
+using System.Threading.Tasks;
+
+[GeneratedCode("NSwag", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
+internal interface IEntityUpdater
+{
+    EntityModel Update(EntityModel entity);
+    Task<EntityModel> UpdateAsync(EntityModel entity, CancellationToken cancellationToken);
+}

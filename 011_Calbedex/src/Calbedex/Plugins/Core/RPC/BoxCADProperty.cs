@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+
+namespace Calbedex.Plugins.Core.RPC
+{
+    /// <summary>
+    /// One metadata value of a file. PropertyType decides which value member or DropdownValues
+    /// applies.
+    /// </summary>
+    public class BoxCADProperty
+    {
+        public ModelItemDLXId PropertyDefinitionMasterID { get; set; }
+        public PropertyTypeEnum PropertyType { get; set; }
+        public string DummyString { get; set; }
+        public DateTime? DummyDateTime { get; set; }
+        public List<string> DropdownValues { get; set; }
+
+        public string PropertyName { get; set; }
+    }
+}

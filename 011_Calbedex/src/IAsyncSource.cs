@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+/// <summary>
+/// Asynchronous result provider.
+/// </summary>
+internal interface IAsyncSource<T>
+{
+    Task<T> GetResultAsync();
+}

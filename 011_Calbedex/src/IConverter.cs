@@ -1,0 +1,9 @@
+/// <summary>
+/// Converts T to a string and back from an untyped object.
+/// </summary>
+internal interface IConverter<T>
+{
+    string Serialize(T p0);
+
+    T Deserialize(object p0);
+}

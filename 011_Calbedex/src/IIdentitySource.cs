@@ -1,0 +1,11 @@
+/// <summary>
+/// Identity plus text to display for it.
+/// </summary>
+internal interface IIdentitySource
+{
+    azz GetIdentity();
+
+    string GetDisplayName();
+
+    string GetDescription();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Anything that exposes an entity id.
+/// </summary>
+public interface IInfoSource
+{
+    EntityId GetId();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Exposes the current session status.
+/// </summary>
+internal interface ISessionSource
+{
+    hs GetSessionStatus();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The typed GetResult hides the object version from IResultHolder.
+/// </summary>
+internal interface IValueResult<T> : IResultHolder, bbg
+{
+    new T GetResult();
+}

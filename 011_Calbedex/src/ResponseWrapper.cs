@@ -1,0 +1,7 @@
+/// <summary>
+/// Wraps a response enum value.
+/// </summary>
+internal sealed class ResponseWrapper : aib
+{
+    public ccz ResponseEnum;
+}

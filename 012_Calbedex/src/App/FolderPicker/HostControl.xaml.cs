@@ -1,0 +1,54 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace App.FolderPicker
+{
+    public partial class HostControl : UserControl, IDisposable
+    {
+        private bool _disposedValue;
+
+        public HostControl()
+        {
+            // The constructor never calls InitializeComponent, so HostGrid is filled only by that
+            // call.
+            abm.hyl(this, StringDecoder.huy(-1556198551));
+        }
+        public void AddChild(UIElement fgd)
+        {
+
+            HostGrid.Children.Add(fgd);
+        }
+
+        public void ClearChildren()
+        {
+            // Children are disposed before the collection is cleared, so each disposable page can
+            // release its resources while still attached.
+            foreach (var x in HostGrid.Children)
+            {
+                if (x is IDisposable ab)
+                    ab.Dispose();
+            }
+            HostGrid.Children.Clear();
+        }
+
+        protected virtual void Dispose2(bool bbb)
+        {
+            // The flag makes repeated Dispose calls do nothing after the first one.
+            if (!_disposedValue)
+            {
+                if (bbb == true)
+                {
+                    ClearChildren();
+                }
+                _disposedValue = true;
+
+            }
+        }
+        public void Dispose()
+        {
+            Dispose2(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

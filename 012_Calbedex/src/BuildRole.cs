@@ -1,0 +1,11 @@
+using System.CodeDom.Compiler;
+using System.Runtime.Serialization;
+
+[GeneratedCode("NJsonSchema", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
+internal enum BuildRole
+{
+    [EnumMember(Value = "Build_Admin")]
+    Build_Admin = 0,
+    [EnumMember(Value = "Build_Service")]
+    Build_Service = 1
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The type argument matches the FolderListing that IServiceFactory.CreateD returns for this
+/// request.
+/// </summary>
+internal sealed class BuildingRequest : ProjectCommandBase<FolderListing>
+{
+    public long ProjectID;
+}

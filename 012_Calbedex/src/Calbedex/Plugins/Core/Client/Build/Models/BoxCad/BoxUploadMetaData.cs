@@ -1,0 +1,101 @@
+using Calbedex.Plugins.Core.Client.Shared.Models;
+using System.Collections.Generic;
+
+namespace Calbedex.Plugins.Core.Client.Build.Models.BoxCad;
+
+/// <summary>
+/// Upload metadata; every id is a nullable EntityId, so an unset id stays null instead of a default
+/// value.
+/// </summary>
+internal class BoxUploadMetaData
+{
+    private string filename;
+    private EntityId? masterId;
+    private EntityId? areaFileId;
+    private EntityId? folderId;
+    /// <summary>
+    /// Starts null, not empty, when never assigned.
+    /// </summary>
+    private List<KeyValueRpc_IdString> properties;
+    private EntityId? statusCodeId;
+    /// <summary>
+    /// A local file path kept as a plain string; nothing here checks that the file exists.
+    /// </summary>
+    private string dbePdfFilePath;
+    private EntityId? uploadLogId;
+    private EntityId? selectedPackageId;
+    /// <summary>
+    /// Filename is stored as given, without checks on extension or characters.
+    /// </summary>
+    public string Filename {
+        get {
+            var result = filename;
+            return result;
+        }
+        set => filename = value;
+    }
+    public EntityId? MasterID
+    {
+        get {
+            var result = masterId;
+            return result;
+        }
+        set => masterId = value;
+    }
+    public EntityId? AreaFileID
+    {
+        get {
+            var result = areaFileId;
+            return result;
+        }
+        set => areaFileId = value;
+    }
+    public EntityId? FolderID
+    {
+        get {
+            var result = folderId;
+            return result;
+        }
+        set => folderId = value;
+    }
+    public List<KeyValueRpc_IdString> Properties
+    {
+        get {
+            var result = properties;
+            return result;
+        }
+        set => properties = value;
+    }
+    public EntityId? StatusCodeID
+    {
+        get {
+            var result = statusCodeId;
+            return result;
+        }
+        set => statusCodeId = value;
+    }
+    public string DbePdfFilePath
+    {
+        get {
+            var result = dbePdfFilePath;
+            return result;
+        }
+        set => dbePdfFilePath = value;
+    }
+    public EntityId? UploadLogID
+    {
+        get {
+            var result = uploadLogId;
+            return result;
+        }
+        set => uploadLogId = value;
+    }
+    public EntityId? SelectedPackageID
+    {
+        get {
+            var result = selectedPackageId;
+            return result;
+        }
+        set => selectedPackageId = value;
+    }
+}

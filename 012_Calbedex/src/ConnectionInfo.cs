@@ -1,0 +1,6 @@
+internal sealed class ConnectionInfo
+{
+    public string Host;
+    public string UserName;
+    public string Token;
+}

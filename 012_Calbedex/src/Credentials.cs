@@ -1,0 +1,5 @@
+internal sealed class Credentials
+{
+    public string UserName;
+    public string Password;
+}

@@ -1,0 +1,4 @@
+internal sealed class FileUploadResponse : FileEntryBase
+{
+    public List<FileRevision> FileResponses;
+}

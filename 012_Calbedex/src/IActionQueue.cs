@@ -1,0 +1,6 @@
+internal interface IActionQueue
+{
+    void Enqueue(string key, Action action);
+    void EnqueueOnce(string key, Action action);
+    void Flush();
+}

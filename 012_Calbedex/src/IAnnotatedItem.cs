@@ -1,0 +1,8 @@
+using Calbedex.Plugins.Core.Client.Shared.Models;
+
+public interface IAnnotatedItem : IIdentified
+{
+    string GetNote();
+    DateTime? GetDate();
+    KeyValueStringString GetKeyValue();
+}

@@ -1,0 +1,4 @@
+internal interface IAsyncProvider<T>
+{
+    Task<T> GetAsync();
+}

@@ -1,0 +1,4 @@
+internal interface IAuditableItem : IVersionedItem, IHandleHolder
+{
+    DateTime GetLastModified();
+}

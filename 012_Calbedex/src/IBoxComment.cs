@@ -1,0 +1,5 @@
+internal interface IBoxComment
+{
+    void BoxCommentShow(EntityId id);
+    void BoxCommentAdd();
+}

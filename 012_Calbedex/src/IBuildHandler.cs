@@ -1,0 +1,4 @@
+internal interface IBuildHandler
+{
+    BuildResult Build(BuildContext context, List<BuildItem> items);
+}

@@ -1,0 +1,6 @@
+internal interface ICommitter<TItem, TResult>
+{
+    void Commit(TItem item);
+    bool CanCommit(TItem item);
+    TResult Initialize();
+}

@@ -1,0 +1,6 @@
+internal interface IDocumentStore
+{
+    void SaveDocument(string key, StoredDocument document);
+    StoredDocument LoadDocument(string key);
+    void DeleteDocument(string key);
+}

@@ -1,0 +1,4 @@
+public interface IIdentified
+{
+    EntityId GetId();
+}

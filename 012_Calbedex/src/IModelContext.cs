@@ -1,0 +1,7 @@
+internal interface IModelContext : IPathProvider
+{
+    ModelInfo GetModelInfo();
+    Category GetCategory();
+    bool IsLoaded();
+    long GetModelSize();
+}

@@ -1,0 +1,5 @@
+internal interface INameable
+{
+    string GetName();
+    void SetName(string name);
+}

@@ -1,0 +1,5 @@
+internal interface INamedItem
+{
+    string Name { get; }
+    string Guid { get; }
+}

@@ -1,0 +1,7 @@
+internal interface IPathProvider
+{
+    DownloadRequest GetBasePath();
+    DownloadRequest GetTempPath();
+    DownloadRequest GetLogPath();
+    DownloadRequest GetConfigPath();
+}

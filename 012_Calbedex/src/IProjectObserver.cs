@@ -1,0 +1,5 @@
+public interface IProjectObserver
+{
+    void OnProjectChanged(IProjectContext context);
+    void OnClosed();
+}

@@ -1,0 +1,10 @@
+using Calbedex.Plugins.Core.Client.Shared.Models;
+
+public interface IReportItem : IIdentified
+{
+    string GetTitle();
+    List<ContentKind> GetChildren();
+    FieldKind GetFieldKind();
+    bool IsEditable();
+    List<KeyValueStringString> GetAttributes();
+}

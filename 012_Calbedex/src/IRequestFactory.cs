@@ -1,0 +1,4 @@
+public interface IRequestFactory
+{
+    IProjectContext CreateRequest(IRpcSession session);
+}

@@ -1,0 +1,4 @@
+internal interface IRevisionProvider
+{
+    EntityRef GetRevision(string fileId, long revision);
+}

@@ -1,0 +1,4 @@
+internal interface ISchemaSource
+{
+    Schema GetSchema();
+}

@@ -1,0 +1,4 @@
+internal interface IUploadHandler
+{
+    void HandleUpload(ICustomColumnHandler columnHandler, UploadContext context, List<UploadItem> items);
+}

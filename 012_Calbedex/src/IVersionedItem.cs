@@ -1,0 +1,6 @@
+internal interface IVersionedItem
+{
+    EntityRef GetVersion();
+    string GetName();
+    string GetCode();
+}

@@ -1,0 +1,7 @@
+internal sealed class LayerSettings
+{
+    public string Name;
+    public string Description;
+    public bool IsVisible;
+    public bool IsLocked;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The type argument matches the ProjectRequest2 that IServiceFactory.CreateK returns.
+/// </summary>
+internal sealed class ProjectItemRequest : ProjectCommandBase<ProjectRequest2>
+{
+    public long ProjectID;
+}

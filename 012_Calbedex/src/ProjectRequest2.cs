@@ -1,0 +1,4 @@
+internal sealed class ProjectRequest2 : ResponseBase
+{
+    public ProjectData Project;
+}

@@ -1,0 +1,7 @@
+internal sealed class ScanSettings
+{
+    public bool IsEnabled;
+    public List<ComponentSettings> Tasks;
+    public List<ViewSettings> Views;
+    public string Path;
+}

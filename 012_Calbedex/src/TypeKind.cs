@@ -1,0 +1,5 @@
+internal enum TypeKind
+{
+    Class = 0,
+    Enum = 1
+}

@@ -1,0 +1,7 @@
+internal sealed class UserProjects : ResponseBase
+{
+    /// <summary>
+    /// The list is null, not empty, until assigned.
+    /// </summary>
+    public List<ProjectData> AccessibleProjects;
+}

@@ -1,0 +1,8 @@
+internal sealed class ViewSettings
+{
+    public string Name;
+    public string Title;
+    public string Description;
+    public List<ResultRow> Results;
+    public ViewOptions Options;
+}

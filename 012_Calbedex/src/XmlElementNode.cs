@@ -1,0 +1,17 @@
+using System.Xml.Linq;
+
+internal sealed class XmlElementNode : XmlNodeBase
+{
+	/// <summary>
+	/// Supplies the element name used by the base class when it builds the element.
+	/// </summary>
+	public override string GetElementName()
+	{
+		return ResourceStrings.Get(1900349501);
+	}
+
+	public override XElement CreateElement()
+	{
+		return base.CreateElement();
+	}
+}
