@@ -215,7 +215,7 @@ internal static partial class StringResolver
                     {
                         while (values.IsValid())
                         {
-                            int value = values.__na99f7f30e6fd96bdde35acda();
+                            int value = values.GetValue();
                             mixed ^= value - step;
                             step -= 3 + mixed >> 8;
                         }

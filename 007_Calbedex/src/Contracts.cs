@@ -34,15 +34,6 @@ public interface IItemCollector
     List<IProjectSettings> GetFields();
 }
 
-internal interface IResettable
-{
-    bool IsEnabled();
-
-    object GetState();
-
-    void Reset();
-}
-
 internal interface INameSetter
 {
     void SetName(string name);

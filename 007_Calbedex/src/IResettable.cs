@@ -1,0 +1,8 @@
+internal interface IResettable
+{
+    bool IsEnabled();
+
+    object GetState();
+
+    void Reset();
+}
