@@ -104,7 +104,7 @@ internal sealed class ArcEntity : ShapeBase
     /// <summary>
     /// Rotating all three points together keeps the arc's shape.
     /// </summary>
-    public override void Rotate(double angle, Vector2 pivot)
+    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 pivot)
     {
         Start = Start.RotatedAround(angle, pivot);
         End = End.RotatedAround(angle, pivot);
@@ -163,7 +163,7 @@ internal sealed class ArcEntity : ShapeBase
     /// Adds segments counterclockwise from start to end as point pairs, with one row entry per
     /// point so both lists stay the same length.
     /// </summary>
-    public override void Tessellate(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
+    public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
     {
         Vector2 startVector = Start - Center;
         Vector2 endVector = End - Center;

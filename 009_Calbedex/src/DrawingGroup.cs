@@ -29,7 +29,7 @@ internal sealed class DrawingGroup : ShapeBase
         }
     }
 
-    public override void RotateAround(double angle, Vector2 center)
+    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
     {
         foreach (DrawingElement item in children)
         {
@@ -42,7 +42,7 @@ internal sealed class DrawingGroup : ShapeBase
     {
     }
 
-    public override void CollectGeometry(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
+    public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
     {
     }
 
@@ -75,8 +75,8 @@ internal sealed class DrawingGroup : ShapeBase
         return group;
     }
 
-    public override bool IsValid
+    public override bool IsValid()
     {
-        get { return true; }
+        return true;
     }
 }

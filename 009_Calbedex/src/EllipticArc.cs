@@ -78,7 +78,7 @@ internal sealed class EllipticArc : ShapeBase
         this.RadiusY *= factor;
     }
 
-    public override void Rotate(double angle, Vector2 center)
+    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
     {
         this.Origin = this.Origin.RotatedAround(angle, center);
         // Start and end angles rotate with the arc so the drawn span follows the rotated ellipse.
@@ -191,7 +191,7 @@ internal sealed class EllipticArc : ShapeBase
         return new EllipticArc(Vector2.Parse(element.Attribute(StringTable.Get(1874093805)).Value), double.Parse(element.Attribute(StringTable.Get(1874176824)).Value, Cultures.Invariant), double.Parse(element.Attribute(StringTable.Get(1874176788)).Value, Cultures.Invariant), double.Parse(element.Attribute(StringTable.Get(1874176774)).Value, Cultures.Invariant), double.Parse(element.Attribute(StringTable.Get(1874176810)).Value, Cultures.Invariant), double.Parse(element.Attribute(StringTable.Get(1874176732)).Value, Cultures.Invariant), row, column);
     }
 
-    public override void Tessellate(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
+    public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
     {
         // Angles are mirrored through π, so the walk runs from π minus EndAngle up to π minus
         // StartAngle.

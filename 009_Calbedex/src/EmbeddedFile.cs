@@ -27,7 +27,7 @@ public sealed class EmbeddedFile : ShapeBase
     {
     }
 
-    public override void Transform(double scale, Vector2 offset)
+    public override void __nf9bd8ccedb206e7a1741a95f(double scale, Vector2 offset)
     {
     }
 
@@ -35,14 +35,14 @@ public sealed class EmbeddedFile : ShapeBase
     {
     }
 
-    public override void CollectGeometry(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
+    public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
     {
     }
 
     /// <summary>
     /// Always valid, since there is no geometry to check.
     /// </summary>
-    public override bool IsValid => true;
+    public override bool IsValid() => true;
 
     public override XElement ToXElement(bool includeColumn, int precision = 5)
     {

@@ -91,7 +91,7 @@ public sealed class Glyph : ShapeBase
                 _section[i] *= _scale;
 
     }
-    public override void Rotate(double _angle, Vector2 _center)
+    public override void __nf9bd8ccedb206e7a1741a95f(double _angle, Vector2 _center)
     {
         Position = Position.RotatedAround(_angle, _center);
         Rotation += (float)_angle;
@@ -104,7 +104,7 @@ public sealed class Glyph : ShapeBase
                 _section[i] = _section[i].RotatedAround(_angle, _center);
     }
 
-    public override void GetCrv(ref List<Vector2> _crv, ref List<int> _flg, BoundingBox _bounds)
+    public override void __nadd720af54d72d113effdef7(ref List<Vector2> _crv, ref List<int> _flg, BoundingBox _bounds)
     {
     }
 

@@ -91,7 +91,7 @@ internal sealed class MarkerElement : ShapeBase
 		rotation *= factor;
 	}
 
-	public override void Rotate(double angle, Vector2 center)
+	public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
 	{
 		// Only start and end turn about the center; position and rotation stay the same.
 		start.XY = start.XY.RotatedAround(angle, center);
@@ -104,7 +104,7 @@ internal sealed class MarkerElement : ShapeBase
 		bounds.Expand(end.XY);
 	}
 
-	public override void AppendGeometry(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
+	public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
 	{
 	}
 

@@ -48,7 +48,7 @@ internal sealed partial class Mesh2 : ShapeBase
       this.Width *= percentage;
    }
 
-   public override void PerformTransform(double angle, Vector2 center)
+   public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
    {
       for (int a = 0; a < Vertices.Count; a++)
          Vertices[a] = Vertices[a].RotatedAround(angle, center);
@@ -69,7 +69,7 @@ internal sealed partial class Mesh2 : ShapeBase
       extents.Expand(extt);
    }
 
-   public override void AddToLists(ref List<Vector2> stack, ref List<int> _id, BoundingBox extents)
+   public override void __nadd720af54d72d113effdef7(ref List<Vector2> stack, ref List<int> _id, BoundingBox extents)
    {
       // Only vertices referenced by edges are added, once per edge end, each tagged with Row.
       foreach (int a in Edges)

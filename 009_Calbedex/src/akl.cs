@@ -42,7 +42,7 @@ internal sealed class CoordinateValue : ShapeBase
         this.Point *= factor;
     }
 
-    public override void Rotate(double angle, Vector2 center)
+    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
     {
         this.Point = this.Point.RotatedAround(angle, center);
     }
@@ -56,7 +56,7 @@ internal sealed class CoordinateValue : ShapeBase
         bounds.Expand(this.Point);
     }
 
-    public override void AppendGeometry(ref List<Vector2> vertices, ref List<int> indices, BoundingBox bounds)
+    public override void __nadd720af54d72d113effdef7(ref List<Vector2> vertices, ref List<int> indices, BoundingBox bounds)
     {
     }
 
