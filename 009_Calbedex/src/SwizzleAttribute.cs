@@ -1,9 +1,10 @@
 using System;
 
 /// <summary>
-/// Marks a vector property that returns its components in another order or number (XY, ZYX, ...).
+/// Marks a vector's swizzle property (a reordering of its components) so the JSON resolver and the
+/// code writers skip it.
 /// </summary>
-[AttributeUsage(AttributeTargets.Property | AttributeTargets.Method, AllowMultiple = false, Inherited = false)]
+[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
 internal sealed class SwizzleAttribute : Attribute
 {
 }
