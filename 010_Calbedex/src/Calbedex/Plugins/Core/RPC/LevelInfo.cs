@@ -19,10 +19,10 @@ namespace Calbedex.Plugins.Core.RPC
 		private string defaultDrawingExternalID;
 
 		/// <summary>
-		/// Starts as NORMAL so a level deserialized without this optional member still has a
+		/// Starts as Normal so a level deserialized without this optional member still has a
 		/// defined type.
 		/// </summary>
-		private LevelUserTypeEnum userType = LevelUserTypeEnum.NORMAL;
+		private LevelUserTypeEnum userType = LevelUserTypeEnum.Normal;
 
 		public string ExternalID
 		{
