@@ -352,21 +352,21 @@ internal sealed class AffineTransform
     /// <summary>
     /// Returns the point obtained by transforming the specified point using this matrix
     /// </summary>
-    public Point2D2 TransformPoint(Point2D2 point)
+    public Vector2 TransformPoint(Vector2 point)
     {
         // Uses the same row-vector layout as Multiply, so TransformPoint(a*b, p) equals b applied
         // to a applied to p.
-        return new Point2D2(GetM11() * point.X + GetM21() * point.Y + GetOffsetX(), GetM12() * point.X + GetM22() * point.Y + GetOffsetY());
+        return new Vector2(GetM11() * point.X + GetM21() * point.Y + GetOffsetX(), GetM12() * point.X + GetM22() * point.Y + GetOffsetY());
     }
 
     /// <summary>
     /// Returns the points obtained by transforming the specified points using this matrix
     /// </summary>
-    public Point2D2[] TransformPoints(Point2D2[] points)
+    public Vector2[] TransformPoints(Vector2[] points)
     {
         // A new array is returned and the input is left unchanged. An empty input gives an empty
         // array.
-        Point2D2[] array = new Point2D2[points.Length];
+        Vector2[] array = new Vector2[points.Length];
         for (int i = 0; i < points.Length; i++)
         {
             array[i] = TransformPoint(points[i]);
@@ -393,7 +393,7 @@ internal sealed class AffineTransform
     {
         // Negative width or height gives a max corner below the min corner, and no normalizing is
         // done.
-        return new BoundingBox2(new Point2D2(minX, minY), new Point2D2(minX + width, minY + height));
+        return new BoundingBox2(new Vector2(minX, minY), new Vector2(minX + width, minY + height));
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ internal abstract partial class AnchoredOperation
 
     protected abstract string GetOperationName();
 
-    protected AnchoredOperation(Point3D origin, Point3D firstPoint, Point3D secondPoint, double? rotation)
+    protected AnchoredOperation(Vector32 origin, Vector32 firstPoint, Vector32 secondPoint, double? rotation)
     {
         // Note the argument order: the frame takes the two points first and the origin last.
         placement = new CoordinateFrame(firstPoint, secondPoint, origin);
@@ -29,19 +29,19 @@ internal abstract partial class AnchoredOperation
         return placement;
     }
 
-    public Point3D GetStart()
+    public Vector32 GetStart()
     {
         // Start, end and normal are all read from the shared placement frame, so they change with
         // it.
         return GetPlacement().GetStart();
     }
 
-    public Point3D GetEnd()
+    public Vector32 GetEnd()
     {
         return GetPlacement().GetEnd();
     }
 
-    public Point3D GetNormal()
+    public Vector32 GetNormal()
     {
         return GetPlacement().GetNormal();
     }

@@ -40,7 +40,7 @@ internal abstract class ApiClient3
         return new HttpClient { Timeout = TimeSpan.FromMinutes(6.0) };
     }
 
-    protected TResponse SendRequest<TResponse>(EntityBase<TResponse> request, string postUrl) where TResponse : ContentBase
+    protected TResponse SendRequest<TResponse>(EntityBase<TResponse> request, string postUrl) where TResponse : FileOperationResult
     {
         string s = JsonConvert.SerializeObject(request);
         Uri _client = new Uri(_baseAddress + GetEndpointPath());
@@ -114,7 +114,7 @@ internal abstract class ApiClient3
         return s_client.SendAsync(request, cts?.Token ?? CancellationToken.None).ConfigureAwait(false).GetAwaiter().GetResult();
     }
 
-    private CancellationTokenSource GetCancellationToken<TResponse>(EntityBase<TResponse> request) where TResponse : ContentBase
+    private CancellationTokenSource GetCancellationToken<TResponse>(EntityBase<TResponse> request) where TResponse : FileOperationResult
     {
         var cts = new CancellationTokenSource();
         // A missing or zero override for the request type uses the default 2-minute limit.

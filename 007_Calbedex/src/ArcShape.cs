@@ -11,15 +11,15 @@ internal sealed class ArcShape : ElementBase
 {
     #region members
 
-    public Point2D2 StartPoint;
-    public Point2D2 EndPoint;
-    public Point2D2 Center;
+    public Vector2 StartPoint;
+    public Vector2 EndPoint;
+    public Vector2 Center;
 
     #endregion
 
     #region constructors
 
-    public ArcShape(Point2D2 start, Point2D2 end, Point2D2 center, int depth, int index, uint? parentId = null)
+    public ArcShape(Vector2 start, Vector2 end, Vector2 center, int depth, int index, uint? parentId = null)
     {
         StartPoint = start;
         EndPoint = end;
@@ -31,7 +31,7 @@ internal sealed class ArcShape : ElementBase
 
     #endregion
 
-    public override void AddPoint(Point2D2 delta)
+    public override void AddPoint(Vector2 delta)
     {
         StartPoint += delta;
         EndPoint += delta;
@@ -54,16 +54,16 @@ internal sealed class ArcShape : ElementBase
         bounds.Include(StartPoint);
         bounds.Include(EndPoint);
 
-        Point2D2 radiusVector = StartPoint - Center;
+        Vector2 radiusVector = StartPoint - Center;
         double radius = radiusVector.Length();
         double startAngle = GetAngle(StartPoint);
         double endAngle = GetAngle(EndPoint);
 
         // The cross product of the endpoint offsets from the midpoint decides orientation; a
         // positive Z swaps the angles so the sweep below is measured in one consistent direction.
-        Point3D fromMid = new Point3D(StartPoint.X - GetMidpoint().X, StartPoint.Y - GetMidpoint().Y, 0d);
-        Point3D toMid = new Point3D(EndPoint.X - GetMidpoint().X, EndPoint.Y - GetMidpoint().Y, 0d);
-        if (Point3D.CrossProduct(fromMid, toMid).Z > 0d)
+        Vector32 fromMid = new Vector32(StartPoint.X - GetMidpoint().X, StartPoint.Y - GetMidpoint().Y, 0d);
+        Vector32 toMid = new Vector32(EndPoint.X - GetMidpoint().X, EndPoint.Y - GetMidpoint().Y, 0d);
+        if (Vector32.Cross(fromMid, toMid).Z > 0d)
         {
             double swap = startAngle;
             startAngle = endAngle;
@@ -80,11 +80,11 @@ internal sealed class ArcShape : ElementBase
         for (double angle = 0d; angle < 2 * Math.PI; angle += Math.PI / 2)
         {
             if ((angle - startAngle + 2 * Math.PI) % (2 * Math.PI) <= sweep)
-                bounds.Include(Center + new Point2D2(radius * Math.Cos(angle), radius * Math.Sin(angle)));
+                bounds.Include(Center + new Vector2(radius * Math.Cos(angle), radius * Math.Sin(angle)));
         }
     }
 
-    public override void Transform(double angle, Point2D2 origin)
+    public override void Transform(double angle, Vector2 origin)
     {
         StartPoint = StartPoint.Transform(angle, origin);
         EndPoint = EndPoint.Transform(angle, origin);
@@ -102,13 +102,13 @@ internal sealed class ArcShape : ElementBase
     /// Returns an angle in [0, 2*PI), shifted by PI when the cross-product test on the unit vector
     /// is not positive.
     /// </summary>
-    private double GetAngle(Point2D2 pt)
+    private double GetAngle(Vector2 pt)
     {
-        Point2D2 v = pt - Center;
+        Vector2 v = pt - Center;
         v.Normalize();
 
         double ret = (Math.Atan2(v.Y, v.X) + 2 * Math.PI) % (2 * Math.PI);
-        if (Point2D2.CrossProduct(v, new Point2D2(Math.Cos(ret), Math.Sin(ret))) > 0)
+        if (Vector2.CrossProduct(v, new Vector2(Math.Cos(ret), Math.Sin(ret))) > 0)
             return ret;
         return (ret + Math.PI) % (2 * Math.PI);
     }
@@ -123,7 +123,7 @@ internal sealed class ArcShape : ElementBase
     /// </summary>
     public override string ToString()
     {
-        List<Point2D2> vs = new List<Point2D2>();
+        List<Vector2> vs = new List<Vector2>();
         List<int> ols = new List<int>();
         Collect(ref vs, ref ols, null);
 
@@ -153,9 +153,9 @@ internal sealed class ArcShape : ElementBase
     public static ArcShape Parse(string[] s)
     {
         return new ArcShape(
-            new Point2D2(double.Parse(s[1], Culture.DecimalCulture), double.Parse(s[2], Culture.DecimalCulture)),
-            new Point2D2(double.Parse(s[3], Culture.DecimalCulture), double.Parse(s[4], Culture.DecimalCulture)),
-            new Point2D2(double.Parse(s[5], Culture.DecimalCulture), double.Parse(s[6], Culture.DecimalCulture)),
+            new Vector2(double.Parse(s[1], Cultures.hag), double.Parse(s[2], Cultures.hag)),
+            new Vector2(double.Parse(s[3], Cultures.hag), double.Parse(s[4], Cultures.hag)),
+            new Vector2(double.Parse(s[5], Cultures.hag), double.Parse(s[6], Cultures.hag)),
             Int32.Parse(s[7]), Int32.Parse(s[8]), null
             );
     }
@@ -187,9 +187,9 @@ internal sealed class ArcShape : ElementBase
         if (el.Attribute(ResourceStringLoader.LookupString(1372478876)) != null)
             int.TryParse(el.Attribute(ResourceStringLoader.LookupString(1372478876)).Value, out oid);
         var result = new ArcShape(
-            Point2D2.Parse(el.Attribute(ResourceStringLoader.LookupString(1372482302)).Value),
-            Point2D2.Parse(el.Attribute(ResourceStringLoader.LookupString(1372482282)).Value),
-            Point2D2.Parse(el.Attribute(ResourceStringLoader.LookupString(1372557565)).Value),
+            Vector2.Parse(el.Attribute(ResourceStringLoader.LookupString(1372482302)).Value),
+            Vector2.Parse(el.Attribute(ResourceStringLoader.LookupString(1372482282)).Value),
+            Vector2.Parse(el.Attribute(ResourceStringLoader.LookupString(1372557565)).Value),
             oid, ix,
             null
             );
@@ -204,13 +204,13 @@ internal sealed class ArcShape : ElementBase
     /// Flattens the arc into line segments, counterclockwise from start to end; each step adds two
     /// points and two depth entries, so both lists stay in step.
     /// </summary>
-    public override void Collect(ref List<Point2D2> vlist, ref List<int> oids, BoundingBox2 bounds)
+    public override void Collect(ref List<Vector2> vlist, ref List<int> oids, BoundingBox2 bounds)
     {
         #region wrap adaptive
 
-        Point2D2 s = StartPoint - Center;
-        Point2D2 e = EndPoint - Center;
-        Point2D2 current = s;
+        Vector2 s = StartPoint - Center;
+        Vector2 e = EndPoint - Center;
+        Vector2 current = s;
         double start = Math.Atan2(s.Y, s.X);
         double end = Math.Atan2(e.Y, e.X);
         // Averaging both endpoint distances absorbs small radius mismatches between start and end.
@@ -228,7 +228,7 @@ internal sealed class ArcShape : ElementBase
 
         if (bounds != null)
         {
-            Point2D2 size = bounds.Max - bounds.Min;
+            Vector2 size = bounds.Max - bounds.Min;
             double extent = Math.Max(size.X, size.Y);
             // Large arcs relative to the bounds get a step whose chord deviates at most 0.01 from
             // the arc, capped at 0.05 rad; tiny arcs get a coarse 0.3 rad step.
@@ -270,10 +270,10 @@ internal sealed class ArcShape : ElementBase
     /// <summary>
     /// Point halfway along the counterclockwise sweep from start to end, at the averaged radius.
     /// </summary>
-    public Point2D2 GetMidpoint()
+    public Vector2 GetMidpoint()
     {
-        Point2D2 s = StartPoint - Center;
-        Point2D2 e = EndPoint - Center;
+        Vector2 s = StartPoint - Center;
+        Vector2 e = EndPoint - Center;
         double start = Math.Atan2(s.Y, s.X);
         double end = Math.Atan2(e.Y, e.X);
         double r = (s.Length() + e.Length()) * 0.5;
@@ -281,7 +281,7 @@ internal sealed class ArcShape : ElementBase
             end += Math.PI * 2;
 
         double middle = (start + end) / 2d;
-        return Center + new Point2D2(Math.Cos(middle) * r, Math.Sin(middle) * r);
+        return Center + new Vector2(Math.Cos(middle) * r, Math.Sin(middle) * r);
     }
 
     /// <summary>
@@ -289,8 +289,8 @@ internal sealed class ArcShape : ElementBase
     /// </summary>
     public EllipticalArc ToArcSegment()
     {
-        Point2D2 s = StartPoint - Center;
-        Point2D2 e = EndPoint - Center;
+        Vector2 s = StartPoint - Center;
+        Vector2 e = EndPoint - Center;
         double r = (s.Length() + e.Length()) * 0.5;
         double start = Math.Atan2(s.Y, s.X);
         double end = Math.Atan2(e.Y, e.X);

@@ -136,7 +136,7 @@ public sealed partial class AreaGeometry
 
                 // for level wise export
                 case RevitRoomBuilder.LayoutLevelWise:
-                    List<List<Point2D2>> pointsList = CollectPoints2D(area, manifest, projectLocationTranslate);
+                    List<List<Vector2>> pointsList = CollectPoints2D(area, manifest, projectLocationTranslate);
                     exporter.WriteLinks(area.UniqueId, parametersAreaData, pointsList, area.Area);
                     break;
 
@@ -590,14 +590,14 @@ public sealed partial class AreaGeometry
     /// <returns>
     /// The list of lists of points. <see cref="List{T}"/>.
     /// </returns>
-    private static List<List<Point2D2>> CollectPoints2D(SpatialElement spatialElement, ManifestWriter manifest, XYZ projectLocationTranslate)
+    private static List<List<Vector2>> CollectPoints2D(SpatialElement spatialElement, ManifestWriter manifest, XYZ projectLocationTranslate)
     {
         List<List<XYZ>> boundaryPoints = CollectPoints2D(spatialElement);
-        List<List<Point2D2>> newPointsList = new List<List<Point2D2>>();
+        List<List<Vector2>> newPointsList = new List<List<Vector2>>();
 
         foreach (List<XYZ> points in boundaryPoints)
         {
-            List<Point2D2> newPoints = new List<Point2D2>();
+            List<Vector2> newPoints = new List<Vector2>();
             foreach (XYZ point in points)
             {
                 XYZ actualXYZPoint = UnitConverter.ToMeters(point);
@@ -608,7 +608,7 @@ public sealed partial class AreaGeometry
                 actualXYZPoint += projectLocationTranslate;
                 double x = manifest.axisU.DotProduct(actualXYZPoint);
                 double y = manifest.axisV.DotProduct(actualXYZPoint);
-                newPoints.Add(new Point2D2(x, y));
+                newPoints.Add(new Vector2(x, y));
             }
 
             newPointsList.Add(newPoints);
@@ -645,11 +645,11 @@ public sealed partial class AreaGeometry
         XYZ lineEnd = pointPrevPrev2[pointPrevPrev2.Count - 1];
         XYZ nextStart = pointsPrev[0];
         XYZ nextEnd = pointsPrev[1];
-        Point2D2? intersection = PolygonGeometry.IntersectPoint(
-            new Point2D2(lineStart.X, lineStart.Y),
-            new Point2D2(lineEnd.X, lineEnd.Y),
-            new Point2D2(nextStart.X, nextStart.Y),
-            new Point2D2(nextEnd.X, nextEnd.Y));
+        Vector2? intersection = PolygonGeometry.IntersectPoint(
+            new Vector2(lineStart.X, lineStart.Y),
+            new Vector2(lineEnd.X, lineEnd.Y),
+            new Vector2(nextStart.X, nextStart.Y),
+            new Vector2(nextEnd.X, nextEnd.Y));
         if (!intersection.HasValue)
         {
             // With no intersection the end of the earlier curve is inserted as a new start point,
@@ -669,10 +669,10 @@ public sealed partial class AreaGeometry
         nextStart = points[0];
         nextEnd = points[1];
         intersection = PolygonGeometry.IntersectPoint(
-            new Point2D2(lineStart.X, lineStart.Y),
-            new Point2D2(lineEnd.X, lineEnd.Y),
-            new Point2D2(nextStart.X, nextStart.Y),
-            new Point2D2(nextEnd.X, nextEnd.Y));
+            new Vector2(lineStart.X, lineStart.Y),
+            new Vector2(lineEnd.X, lineEnd.Y),
+            new Vector2(nextStart.X, nextStart.Y),
+            new Vector2(nextEnd.X, nextEnd.Y));
         if (!intersection.HasValue)
         {
             // Parallel or non-meeting neighbours leave the previous curve's end point unchanged.

@@ -6,7 +6,7 @@ using System;
 /// </summary>
 internal sealed class BoundingCircle
 {
-	private Point2D2 center;
+	private Vector2 center;
 
 	private double radius;
 
@@ -14,16 +14,16 @@ internal sealed class BoundingCircle
 
 	private BoundingCircle()
 	{
-		SetCenter(Point2D2.neb());
+		SetCenter(Vector2.Zero());
 		SetRadius(0.0);
 	}
 
-	public Point2D2 GetCenter()
+	public Vector2 GetCenter()
 	{
 		return center;
 	}
 
-	public void SetCenter(Point2D2 value)
+	public void SetCenter(Vector2 value)
 	{
 		center = value;
 	}
@@ -38,7 +38,7 @@ internal sealed class BoundingCircle
 		radius = value;
 	}
 
-	public static BoundingCircle Of(Point2D2 point, double radius)
+	public static BoundingCircle Of(Vector2 point, double radius)
 	{
 		BoundingCircle circle = new BoundingCircle();
 		circle.SetRadius(radius);
@@ -52,9 +52,9 @@ internal sealed class BoundingCircle
 		return new BoundingCircle();
 	}
 
-	public double DistanceTo(Point2D2 point)
+	public double DistanceTo(Vector2 point)
 	{
-		return (point - GetCenter()).nex();
+		return (point - GetCenter()).Length();
 	}
 
 	public bool Overlaps(BoundingCircle other)
@@ -68,8 +68,8 @@ internal sealed class BoundingCircle
 		{
 			return;
 		}
-		Point2D2 offset = other.GetCenter() - GetCenter();
-		double num = offset.nex();
+		Vector2 offset = other.GetCenter() - GetCenter();
+		double num = offset.Length();
 		double num2 = GetRadius();
 		double num3 = other.GetRadius();
 		// One circle already holds the other: keep the larger, with no other change.
@@ -90,7 +90,7 @@ internal sealed class BoundingCircle
 			// Moves the center toward the other by (R - r1)/d of the offset, so the old far edge
 			// stays on the rim.
 			double num5 = (num4 - num2) / num;
-			Point2D2 newCenter = GetCenter();
+			Vector2 newCenter = GetCenter();
 			newCenter.X += num5 * offset.X;
 			newCenter.Y += num5 * offset.Y;
 			SetCenter(newCenter);
@@ -102,29 +102,29 @@ internal sealed class BoundingCircle
 	/// Grows the circle's axis-aligned square to take the point, then circumscribes that box. The
 	/// radius becomes half its diagonal, so repeated calls can grow past the tight bound.
 	/// </summary>
-	public void Expand(Point2D2 point)
+	public void Expand(Vector2 point)
 	{
 		if (!initialized)
 		{
 			SetCenter(point);
 			initialized = true;
 		}
-		(Point2D2, Point2D2) valueTuple = GetBoundsCorners();
-		Point2D2 item = valueTuple.Item1;
-		Point2D2 item2 = valueTuple.Item2;
+		(Vector2, Vector2) valueTuple = GetBoundsCorners();
+		Vector2 item = valueTuple.Item1;
+		Vector2 item2 = valueTuple.Item2;
 		item.X = Math.Min(item.X, point.X);
 		item.Y = Math.Min(item.Y, point.Y);
 		item2.X = Math.Max(item2.X, point.X);
 		item2.Y = Math.Max(item2.Y, point.Y);
-		SetCenter(Point2D2.nfj(item, item2, 0.5));
-		SetRadius(Point2D2.nex(item, item2) / 2.0);
+		SetCenter(Vector2.nfj(item, item2, 0.5));
+		SetRadius(Vector2.nex(item, item2) / 2.0);
 	}
 
-	public (Point2D2, Point2D2) GetBoundsCorners()
+	public (Vector2, Vector2) GetBoundsCorners()
 	{
-		Point2D2 extent = new Point2D2(GetRadius(), GetRadius());
-		Point2D2 item = GetCenter() - extent;
-		Point2D2 item2 = GetCenter() + extent;
+		Vector2 extent = new Vector2(GetRadius(), GetRadius());
+		Vector2 item = GetCenter() - extent;
+		Vector2 item2 = GetCenter() + extent;
 		return (item, item2);
 	}
 }

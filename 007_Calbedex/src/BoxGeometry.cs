@@ -5,13 +5,13 @@ using Calbedex.Plugins.Core.Comments.Models;
 
 internal static class BoxGeometry
 {
-	private static Point3D GetIntersection(List<LineEquation> lines)
+	private static Vector32 GetIntersection(List<LineEquation> lines)
 	{
 		if (lines.Count != 3)
 		{
 			throw new Exception(string.Format(ResourceStringLoader.LookupString(1372530266), lines.Count));
 		}
-		if (!TryIntersectPlanes(lines[0], lines[1], lines[2], out Point3D point))
+		if (!TryIntersectPlanes(lines[0], lines[1], lines[2], out Vector32 point))
 		{
 			throw new Exception(ResourceStringLoader.LookupString(1372530203));
 		}
@@ -22,17 +22,17 @@ internal static class BoxGeometry
 	/// Intersects three planes; a determinant near zero means at least two normals are close to
 	/// parallel, so there is no single point.
 	/// </summary>
-	private static bool TryIntersectPlanes(LineEquation first, LineEquation second, LineEquation third, out Point3D point)
+	private static bool TryIntersectPlanes(LineEquation first, LineEquation second, LineEquation third, out Vector32 point)
 	{
-		double determinant = Point3D.Dot(Point3D.Cross(first.GetNormal(), second.GetNormal()), third.GetNormal());
+		double determinant = Vector32.Dot(Vector32.Cross(first.GetNormal(), second.GetNormal()), third.GetNormal());
 		if (Math.Abs(determinant) < 0.0001f)
 		{
-			point = Point3D.Zero();
+			point = Vector32.Zero();
 			return false;
 		}
 		// Cramer-style solution: the negated offset-weighted cross products divided by the
 		// determinant.
-		point = VectorUtils.Multiply(-(first.Offset * Point3D.Cross(second.GetNormal(), third.GetNormal())) - second.Offset * Point3D.Cross(third.GetNormal(), first.GetNormal()) - third.Offset * Point3D.Cross(first.GetNormal(), second.GetNormal()), 1d / determinant);
+		point = VectorUtils.Multiply(-(first.Offset * Vector32.Cross(second.GetNormal(), third.GetNormal())) - second.Offset * Vector32.Cross(third.GetNormal(), first.GetNormal()) - third.Offset * Vector32.Cross(first.GetNormal(), second.GetNormal()), 1d / determinant);
 		return true;
 	}
 
@@ -40,9 +40,9 @@ internal static class BoxGeometry
 	/// Needs exactly six planes forming three parallel pairs that are all perpendicular; yields
 	/// eight corners, one for each choice of one plane per pair.
 	/// </summary>
-	public static bool TryGetBoxCorners(List<BoxCommentLocationModelClippingPlane> planes, out List<Point3D> corners)
+	public static bool TryGetBoxCorners(List<BoxCommentLocationModelClippingPlane> planes, out List<Vector32> corners)
 	{
-		corners = new List<Point3D>();
+		corners = new List<Vector32>();
 		if (planes.Count != 6)
 		{
 			return false;

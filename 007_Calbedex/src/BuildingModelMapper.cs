@@ -23,7 +23,7 @@ internal static class BuildingModelMapper
 
         // Each of the three points is optional. An absent point maps to a null vector, not a zero
         // vector, so consumers must check for null.
-        Point3D? point = metadata.GetCreatedDate();
+        Vector32? point = metadata.GetCreatedDate();
         upload.Origin = point.HasValue ? VectorMapper.ToUploadVec(point.GetValueOrDefault()) : null;
 
         point = metadata.GetUpdatedDate();

@@ -189,7 +189,7 @@ internal sealed class CapabilitiesParser
 
                 // Unlike the fields above, a missing or invalid scale makes double.Parse throw,
                 // and the whole load fails.
-                double nid = double.Parse(msg.Element(ServiceNamespace + ResourceStringLoader.LookupString(1372475111))?.Value, Culture.DecimalCulture);
+                double nid = double.Parse(msg.Element(ServiceNamespace + ResourceStringLoader.LookupString(1372475111))?.Value, Cultures.hag);
 
                 // Coordinates
                 var dd = ReadPoint(msg.Element(ServiceNamespace + ResourceStringLoader.LookupString(1372475096)));
@@ -212,13 +212,13 @@ internal sealed class CapabilitiesParser
     }
 
     //Read a point from space separated coordinates
-    private static Point2D2 ReadPoint(XElement e)
+    private static Vector2 ReadPoint(XElement e)
     {
         // At least two numbers are required, and only the first two are used. They are parsed with
-        // Culture.DecimalCulture, not the invariant culture used for extents.
+        // Cultures.hag, not the invariant culture used for extents.
         var bk = e.Value.Split(' ');
         double[] dk = Array.ConvertAll(bk, DelegateCache.ParseConverter ?? (DelegateCache.ParseConverter = new Converter<string, double>(DelegateCache.Shared.ParseLocal)));
-        Point2D2 point = new Point2D2(dk[0], dk[1]);
+        Vector2 point = new Vector2(dk[0], dk[1]);
         return point;
     }
 
@@ -683,10 +683,10 @@ internal sealed class CapabilitiesParser
         // double.Parse throws on null.
         if (xf != null)
         {
-            location.Rotation = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472259))?.Value, Culture.DecimalCulture);
-            location.Elevation = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472264))?.Value, Culture.DecimalCulture);
-            location.OffsetX = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472245))?.Value, Culture.DecimalCulture);
-            location.OffsetY = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472226))?.Value, Culture.DecimalCulture);
+            location.Rotation = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472259))?.Value, Cultures.hag);
+            location.Elevation = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472264))?.Value, Cultures.hag);
+            location.OffsetX = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472245))?.Value, Cultures.hag);
+            location.OffsetY = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472226))?.Value, Cultures.hag);
         }
 
         item.Location = location;
@@ -852,7 +852,7 @@ internal sealed class CapabilitiesParser
 
         internal double ParseLocal(string e)
         {
-            return double.Parse(e, Culture.DecimalCulture);
+            return double.Parse(e, Cultures.hag);
         }
 
         internal bool IsNamedLayer(XElement e)

@@ -52,14 +52,14 @@ internal sealed class CollabDownloadProvider : IValueSourceProvider
     /// <summary>
     /// Returns the file for each id of the given path.
     /// </summary>
-    public Dictionary<GuidIdentifier, DownloadJob> BuildStateMap(List<GuidIdentifier> idPath)
+    public Dictionary<GuidIdentifier, OperationResult2> BuildStateMap(List<GuidIdentifier> idPath)
     {
         // Entries follow the order of the path; a repeated id throws on Add, and an empty path
         // gives an empty map.
-        Dictionary<GuidIdentifier, DownloadJob> first = new Dictionary<GuidIdentifier, DownloadJob>();
+        Dictionary<GuidIdentifier, OperationResult2> first = new Dictionary<GuidIdentifier, OperationResult2>();
         foreach (GuidIdentifier id in idPath)
         {
-            DownloadJob file = this.ResolveState(id);
+            OperationResult2 file = this.ResolveState(id);
             first.Add(id, file);
         }
         return first;
@@ -68,7 +68,7 @@ internal sealed class CollabDownloadProvider : IValueSourceProvider
     /// <summary>
     /// Returns the file corresponding to the given id.
     /// </summary>
-    public DownloadJob ResolveState(GuidIdentifier fileId)
+    public OperationResult2 ResolveState(GuidIdentifier fileId)
     {
         // Every lookup is delegated to the provider; this class keeps no cache of its own.
         var context = this;

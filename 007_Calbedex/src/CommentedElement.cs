@@ -7,7 +7,7 @@ internal sealed class CommentedElement : PluginItem
 {
     public string Comment;
 
-    public override XElement ToXml(Point3D origin)
+    public override XElement ToXml(Vector32 origin)
     {
         XElement element = base.ToXml(origin);
 

@@ -30,7 +30,7 @@ internal sealed class CompositeNode : ElementBase
         return ret;
     }
 
-    public override void AddPoint(Point2D2 point)
+    public override void AddPoint(Vector2 point)
     {
         foreach (ElementBase child in children)
         {
@@ -46,7 +46,7 @@ internal sealed class CompositeNode : ElementBase
         }
     }
 
-    public override void ScaleAt(double factor, Point2D2 origin)
+    public override void ScaleAt(double factor, Vector2 origin)
     {
         foreach (ElementBase child in children)
         {
@@ -62,7 +62,7 @@ internal sealed class CompositeNode : ElementBase
         }
     }
 
-    public override void Collect(ref List<Point2D2> points, ref List<int> indices, BoundingBox2 box)
+    public override void Collect(ref List<Vector2> points, ref List<int> indices, BoundingBox2 box)
     {
         foreach (ElementBase child in children)
         {

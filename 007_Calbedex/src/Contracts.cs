@@ -67,7 +67,7 @@ public interface IFontMetrics
 
     double GetHeightAt(uint index);
 
-    List<List<Point2D2>> GetGroupsAt(uint index);
+    List<List<Vector2>> GetGroupsAt(uint index);
 
     /// <summary>
     /// The Try pattern: returns false when nothing resolves, and result is then not to be relied
@@ -94,9 +94,9 @@ internal interface IInitializable
 
 internal interface IBoundingBox : INamedItem
 {
-    Point3D GetMinCorner();
+    Vector32 GetMinCorner();
 
-    Point3D GetMaxCorner();
+    Vector32 GetMaxCorner();
 
     double GetVolume();
 

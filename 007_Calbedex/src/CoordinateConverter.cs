@@ -74,7 +74,7 @@ internal sealed class CoordinateConverter
             string.Empty,
             string.Empty,
             source.GetCoordinateSystem(),
-            default(Point2D2),
+            default(Vector2),
             rows,
             source.GetLayoutOptions(),
             rows != null,
@@ -99,12 +99,12 @@ internal sealed class CoordinateConverter
         return m_transform.IsFlagged();
     }
 
-    public Point3D ConvertPoint(double x, double y)
+    public Vector32 ConvertPoint(double x, double y)
     {
-        return ConvertPoint(new Point2D2(x, y));
+        return ConvertPoint(new Vector2(x, y));
     }
 
-    public List<Point3D> ConvertPoints(List<Point2D2> points)
+    public List<Vector32> ConvertPoints(List<Vector2> points)
     {
         if (isLegacy)
         {
@@ -114,24 +114,24 @@ internal sealed class CoordinateConverter
         return ConvertProjected(points, null);
     }
 
-    public List<Point3D?> ConvertPointsNullable(List<Point2D2> points)
+    public List<Vector32?> ConvertPointsNullable(List<Vector2> points)
     {
         return ConvertPointsNullable(points, (List<double?>)null);
     }
 
-    public List<Point3D?> ConvertPointsNullable(List<Point2D2> points, List<double?> elevations)
+    public List<Vector32?> ConvertPointsNullable(List<Vector2> points, List<double?> elevations)
     {
-        List<Point3D> converted = isLegacy
+        List<Vector32> converted = isLegacy
             ? ConvertLegacy(points, elevations)
             : ConvertProjected(points, elevations);
 
         // Points that fail IsValid become null, keeping list positions aligned with the input.
         return converted
-            .Select(point => point.IsValid() ? new Point3D?(point) : null)
+            .Select(point => point.IsValid() ? new Vector32?(point) : null)
             .ToList();
     }
 
-    public List<Point2D2> InverseConvertPoints(List<Point3D> points)
+    public List<Vector2> InverseConvertPoints(List<Vector32> points)
     {
         if (isLegacy)
         {
@@ -141,28 +141,28 @@ internal sealed class CoordinateConverter
         return InverseConvertProjected(points);
     }
 
-    public List<Point2D2?> InverseConvertPointsNullable(List<Point3D> points)
+    public List<Vector2?> InverseConvertPointsNullable(List<Vector32> points)
     {
-        List<Point2D2> converted = isLegacy
+        List<Vector2> converted = isLegacy
             ? InverseConvertLegacy(points)
             : InverseConvertProjected(points);
 
         return converted
-            .Select(point => point.IsValid() ? new Point2D2?(point) : null)
+            .Select(point => point.IsValid() ? new Vector2?(point) : null)
             .ToList();
     }
 
-    private Point3D ConvertPoint(Point2D2 point)
+    private Vector32 ConvertPoint(Vector2 point)
     {
-        return ConvertPoints(new List<Point2D2> { point })[0];
+        return ConvertPoints(new List<Vector2> { point })[0];
     }
 
-    private List<Point3D> ConvertLegacy(List<Point2D2> points, List<double?> elevations)
+    private List<Vector32> ConvertLegacy(List<Vector2> points, List<double?> elevations)
     {
-        List<Point3D> result = new List<Point3D>();
+        List<Vector32> result = new List<Vector32>();
         for (int i = 0; i < points.Count; i++)
         {
-            Point2D2 relative = ToRelativeMercator(points[i]);
+            Vector2 relative = ToRelativeMercator(points[i]);
             // Missing or null elevations become 0; extra elevations are ignored.
             double elevation = elevations == null || i >= elevations.Count
                 ? 0d
@@ -173,70 +173,70 @@ internal sealed class CoordinateConverter
         return result;
     }
 
-    private List<Point2D2> InverseConvertLegacy(List<Point3D> points)
+    private List<Vector2> InverseConvertLegacy(List<Vector32> points)
     {
-        List<Point2D2> result = new List<Point2D2>();
-        foreach (Point3D point in points)
+        List<Vector2> result = new List<Vector2>();
+        foreach (Vector32 point in points)
         {
-            Point2D2 relative = Unrotate(point);
+            Vector2 relative = Unrotate(point);
             result.Add(FromRelativeMercator(relative));
         }
 
         return result;
     }
 
-    private List<Point3D> ConvertProjected(List<Point2D2> points, List<double?> elevations)
+    private List<Vector32> ConvertProjected(List<Vector2> points, List<double?> elevations)
     {
         return GridProjector.BuildProjectedPoints(m_engine, points, m_projection, elevations);
     }
 
-    private List<Point2D2> InverseConvertProjected(List<Point3D> points)
+    private List<Vector2> InverseConvertProjected(List<Vector32> points)
     {
         return GridProjector.ToLocalPoints(m_engine, points, m_projection);
     }
 
-    private Point2D2 ToRelativeMercator(Point2D2 point)
+    private Vector2 ToRelativeMercator(Vector2 point)
     {
         // Position relative to the origin, in metres scaled by the origin's latitude.
-        Point2D2 origin = ToMercator(m_transform.GetOrigin());
+        Vector2 origin = ToMercator(m_transform.GetOrigin());
         return ToMercator(point) - origin;
     }
 
-    private Point2D2 FromRelativeMercator(Point2D2 point)
+    private Vector2 FromRelativeMercator(Vector2 point)
     {
-        Point2D2 absolute = point + ToMercator(m_transform.GetOrigin());
+        Vector2 absolute = point + ToMercator(m_transform.GetOrigin());
         return FromMercator(absolute);
     }
 
-    private Point3D Rotate(Point2D2 point, double elevation)
+    private Vector32 Rotate(Vector2 point, double elevation)
     {
         double angle = m_transform.GetRotation();
-        Point2D2 rotated = new Point2D2(
+        Vector2 rotated = new Vector2(
             point.X * Math.Cos(angle) - point.Y * Math.Sin(angle),
             point.X * Math.Sin(angle) + point.Y * Math.Cos(angle)) * 1d + m_transform.GetOffset();
         // Model Y is up, so the map plane goes to X and Z.
-        return new Point3D(rotated.X, elevation, rotated.Y);
+        return new Vector32(rotated.X, elevation, rotated.Y);
     }
 
-    private Point2D2 Unrotate(Point3D point)
+    private Vector2 Unrotate(Vector32 point)
     {
-        Point2D2 shifted = (point.Planar - m_transform.GetOffset()) * 1d;
+        Vector2 shifted = (point.Planar - m_transform.GetOffset()) * 1d;
         double angle = -m_transform.GetRotation();
-        return new Point2D2(
+        return new Vector2(
             shifted.X * Math.Cos(angle) - shifted.Y * Math.Sin(angle),
             shifted.X * Math.Sin(angle) + shifted.Y * Math.Cos(angle));
     }
 
-    private Point2D2 ToMercator(Point2D2 point)
+    private Vector2 ToMercator(Vector2 point)
     {
         double scale = GetLatitudeScale();
         return LatLonToUnit(point) * (EarthCircumference * scale);
     }
 
-    private Point2D2 FromMercator(Point2D2 point)
+    private Vector2 FromMercator(Vector2 point)
     {
         double scale = GetLatitudeScale();
-        Point2D2 unit = point * (1d / (EarthCircumference * scale));
+        Vector2 unit = point * (1d / (EarthCircumference * scale));
         return UnitToLatLon(unit);
     }
 
@@ -247,21 +247,21 @@ internal sealed class CoordinateConverter
         return Math.Cos(m_transform.GetOrigin().X * Math.PI / 180d);
     }
 
-    private static Point2D2 LatLonToUnit(Point2D2 point)
+    private static Vector2 LatLonToUnit(Vector2 point)
     {
         // Input is (lat, lon) in degrees; output is Web Mercator unit space, e.g. (0, 0) gives
         // (0.5, 0.5).
-        return new Point2D2(
+        return new Vector2(
             point.Y / 360d + 0.5,
             0.5 - Math.Log(Math.Tan((90d + point.X) * Math.PI / 360d)) / Math.PI * 0.5);
     }
 
-    private Point2D2 UnitToLatLon(Point2D2 point)
+    private Vector2 UnitToLatLon(Vector2 point)
     {
         // The divisor is π/360, which turns the atan result back into degrees before shifting by
         // 90.
         double latitude = Math.Atan(Math.Exp(-(point.Y - 0.5) * Math.PI / 0.5)) / 0.008726646259971648 - 90d;
-        return new Point2D2(latitude, (point.X - 0.5) * 360d);
+        return new Vector2(latitude, (point.X - 0.5) * 360d);
     }
 
     public static RowGroup LoadFromZip(byte[] data)
@@ -332,7 +332,7 @@ internal sealed class CoordinateConverter
         return result;
     }
 
-    public Point2D2 ApplyAxisOrder(Point2D2 point)
+    public Vector2 ApplyAxisOrder(Vector2 point)
     {
         if (m_engine == null)
         {
@@ -343,15 +343,15 @@ internal sealed class CoordinateConverter
         {
             // NorthEast layouts swap the axes; EastNorth and unknown layouts keep them.
             case LayoutOptions.NorthEast:
-                return new Point2D2(point.Y, point.X);
+                return new Vector2(point.Y, point.X);
             case LayoutOptions.EastNorth:
-                return new Point2D2(point.X, point.Y);
+                return new Vector2(point.X, point.Y);
             case LayoutOptions.NorthEastHeight:
-                return new Point2D2(point.Y, point.X);
+                return new Vector2(point.Y, point.X);
             case LayoutOptions.EastNorthHeight:
-                return new Point2D2(point.X, point.Y);
+                return new Vector2(point.X, point.Y);
             default:
-                return new Point2D2(point.X, point.Y);
+                return new Vector2(point.X, point.Y);
         }
     }
 }

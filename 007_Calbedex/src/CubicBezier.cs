@@ -5,16 +5,16 @@ using System.Xml.Linq;
 
 internal sealed class CubicBezier : ElementBase
 {
-	public Point2D2[] ControlPoints;
+	public Vector2[] ControlPoints;
 
 	public double Weight;
 
 	/// <summary>
 	/// The color argument is stored as depth and seg as index.
 	/// </summary>
-	public CubicBezier(Point2D2 start, Point2D2 control1, Point2D2 control2, Point2D2 end, int color, int seg, double maxsize)
+	public CubicBezier(Vector2 start, Vector2 control1, Vector2 control2, Vector2 end, int color, int seg, double maxsize)
 	{
-		ControlPoints = new Point2D2[4];
+		ControlPoints = new Vector2[4];
 		ControlPoints[0] = start;
 		ControlPoints[1] = control1;
 		ControlPoints[2] = control2;
@@ -24,13 +24,13 @@ internal sealed class CubicBezier : ElementBase
 		Weight = maxsize;
 	}
 
-	protected Point2D2 EvaluateBezier(double t)
+	protected Vector2 EvaluateBezier(double t)
 	{
 		// Cubic Bernstein form: t = 0 gives the start point, t = 1 the end point.
 		return ControlPoints[0] * (1.0 - t) * (1.0 - t) * (1.0 - t) + ControlPoints[1] * 3.0 * (1.0 - t) * (1.0 - t) * t + ControlPoints[2] * 3.0 * (1.0 - t) * t * t + ControlPoints[3] * t * t * t;
 	}
 
-	public override void AddPoint(Point2D2 offset)
+	public override void AddPoint(Vector2 offset)
 	{
 		for (int i = 0; i < 4; i++)
 		{
@@ -47,7 +47,7 @@ internal sealed class CubicBezier : ElementBase
 		Weight *= factor;
 	}
 
-	public override void __n966c66f287e8fecc931da006(double angle, Point2D2 origin)
+	public override void __n966c66f287e8fecc931da006(double angle, Vector2 origin)
 	{
 		for (int i = 0; i < 4; i++)
 		{
@@ -133,9 +133,9 @@ internal sealed class CubicBezier : ElementBase
 		bounds.lxf(EvaluateBezier(1.0));
 		// quadratic, linear and constant are the derivative's coefficients of t^2, t and 1, taken
 		// from the four control points.
-		Point2D2 quadratic = -ControlPoints[0] * 3.0 + ControlPoints[1] * 9.0 - ControlPoints[2] * 9.0 + ControlPoints[3] * 3.0;
-		Point2D2 linear = ControlPoints[0] * 6.0 - ControlPoints[1] * 12.0 + ControlPoints[2] * 6.0;
-		Point2D2 constant = ControlPoints[1] * 3.0 - ControlPoints[0] * 3.0;
+		Vector2 quadratic = -ControlPoints[0] * 3.0 + ControlPoints[1] * 9.0 - ControlPoints[2] * 9.0 + ControlPoints[3] * 3.0;
+		Vector2 linear = ControlPoints[0] * 6.0 - ControlPoints[1] * 12.0 + ControlPoints[2] * 6.0;
+		Vector2 constant = ControlPoints[1] * 3.0 - ControlPoints[0] * 3.0;
 		foreach (double item in SolveQuadratic(quadratic.X, linear.X, constant.X))
 		{
 			if (item > 0.0 && item < 1.0)
@@ -172,7 +172,7 @@ internal sealed class CubicBezier : ElementBase
 	/// Samples 50 segments at step 0.02 and adds each as a start/end pair with one depth per point;
 	/// the half-step bound stops float drift from adding a 51st segment.
 	/// </summary>
-	public override void Collect(ref List<Point2D2> points, ref List<int> depths, BoundingBox2 bounds)
+	public override void Collect(ref List<Vector2> points, ref List<int> depths, BoundingBox2 bounds)
 	{
 		for (double step = 0.02, t = 0.0; t < 1.0 - step / 2.0; t += step)
 		{
@@ -190,7 +190,7 @@ internal sealed class CubicBezier : ElementBase
 		{
 			int.TryParse(element.Attribute("Color").Value, out result);
 		}
-		return new CubicBezier(Point2D2.nfl(element.Attribute("Base0X").Value), Point2D2.nfl(element.Attribute("Base1X").Value), Point2D2.nfl(element.Attribute("Base2X").Value), Point2D2.nfl(element.Attribute("Base3X").Value), result, seg, double.Parse(element.Attribute("MaxSize").Value, Culture.DecimalCulture));
+		return new CubicBezier(Vector2.Parse(element.Attribute("Base0X").Value), Vector2.Parse(element.Attribute("Base1X").Value), Vector2.Parse(element.Attribute("Base2X").Value), Vector2.Parse(element.Attribute("Base3X").Value), result, seg, double.Parse(element.Attribute("MaxSize").Value, Cultures.hag));
 	}
 
 	/// <summary>
@@ -199,26 +199,26 @@ internal sealed class CubicBezier : ElementBase
 	/// </summary>
 	public static CubicBezier FromStrings(string[] parts)
 	{
-		Point2D2 start = new Point2D2(double.Parse(parts[1], Culture.DecimalCulture), double.Parse(parts[2], Culture.DecimalCulture));
-		Point2D2 control1 = new Point2D2(double.Parse(parts[3], Culture.DecimalCulture), double.Parse(parts[4], Culture.DecimalCulture));
-		Point2D2 control2 = new Point2D2(double.Parse(parts[5], Culture.DecimalCulture), double.Parse(parts[6], Culture.DecimalCulture));
-		Point2D2 end = new Point2D2(double.Parse(parts[7], Culture.DecimalCulture), double.Parse(parts[8], Culture.DecimalCulture));
+		Vector2 start = new Vector2(double.Parse(parts[1], Cultures.hag), double.Parse(parts[2], Cultures.hag));
+		Vector2 control1 = new Vector2(double.Parse(parts[3], Cultures.hag), double.Parse(parts[4], Cultures.hag));
+		Vector2 control2 = new Vector2(double.Parse(parts[5], Cultures.hag), double.Parse(parts[6], Cultures.hag));
+		Vector2 end = new Vector2(double.Parse(parts[7], Cultures.hag), double.Parse(parts[8], Cultures.hag));
 		int color = int.Parse(parts[9]);
 		int seg = int.Parse(parts[10]);
-		double maxsize = double.Parse(parts[11], Culture.DecimalCulture);
+		double maxsize = double.Parse(parts[11], Cultures.hag);
 		return new CubicBezier(start, control1, control2, end, color, seg, maxsize);
 	}
 
 	public override string ToString()
 	{
-		List<Point2D2> list = new List<Point2D2>();
+		List<Vector2> list = new List<Vector2>();
 		List<int> list2 = new List<int>();
 		Collect(ref list, ref list2, null);
 		StringBuilder stringBuilder = new StringBuilder();
 		for (int i = 0; i < list.Count; i += 2)
 		{
 			// Relies on Collect adding points in pairs. Coordinates use the current culture here,
-			// not Culture.DecimalCulture.
+			// not Cultures.hag.
 			stringBuilder.Append("\t\t\t" + list[i].X.ToString() + ";" + list[i].Y.ToString() + ";" + list[i + 1].X.ToString() + ";" + list[i + 1].Y.ToString() + ";");
 		}
 		return stringBuilder.ToString();

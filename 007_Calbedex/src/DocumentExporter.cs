@@ -286,7 +286,7 @@ internal sealed class DocumentExporter
         return imageId;
     }
 
-    private static int PackColor(Point3D color, double alpha)
+    private static int PackColor(Vector32 color, double alpha)
     {
         // 8 Bit integer components
         int cr = (int)(color.X * 255.0);
@@ -298,11 +298,11 @@ internal sealed class DocumentExporter
         return packed;
     }
 
-    private static Point3D UnpackColor(int color)
+    private static Vector32 UnpackColor(int color)
     {
         // This is the inverse of PackColor for RGB only. Alpha is dropped and each channel is
         // returned in 0..1.
-        return new Point3D(((color >> 0x10) & 0x000000ff) / 255.0, ((color >> 0x08) & 0x000000ff) / 255.0, (color & 0x000000ff) / 255.0);
+        return new Vector32(((color >> 0x10) & 0x000000ff) / 255.0, ((color >> 0x08) & 0x000000ff) / 255.0, (color & 0x000000ff) / 255.0);
     }
 
     public void BeginGroup(uint groupId, AffineTransform transform, bool enabled)
@@ -311,7 +311,7 @@ internal sealed class DocumentExporter
         pageOpen = true;
     }
 
-    public void SetTransform(Point2D2 start, Point2D2 end)
+    public void SetTransform(Vector2 start, Vector2 end)
     {
         if (!pageOpen)
         {
@@ -332,12 +332,12 @@ internal sealed class DocumentExporter
         // properties so the shift can be undone downstream.
         double x = MathHelper.mno(page.GetStartPoint().X);
         double y = MathHelper.mno(page.GetStartPoint().Y);
-        Point2D2 origin = new Point2D2(Math.Truncate(x), Math.Truncate(y));
-        Point2D2 offset = new Point2D2(MathHelper.mnl(origin.X), MathHelper.mnl(origin.Y));
+        Vector2 origin = new Vector2(Math.Truncate(x), Math.Truncate(y));
+        Vector2 offset = new Vector2(MathHelper.mnl(origin.X), MathHelper.mnl(origin.Y));
         page.Move(-offset);
         AffineTransform history = page.GetHistory();
-        Point2D2 clipBoxMin = Point2D2.neb();
-        Point2D2 clipBoxMax = Point2D2.neb();
+        Vector2 clipBoxMin = Vector2.Zero();
+        Vector2 clipBoxMax = Vector2.Zero();
         // The clip box corners are written only when a target segment exists. Otherwise they keep
         // the default points and the flag is false.
         bool hasClipBox = page.TargetSegment() != null;
@@ -430,7 +430,7 @@ internal sealed class DocumentExporter
         else if (element is EllipticalArc)
         {
             EllipticalArc ellipse = element as EllipticalArc;
-            List<Point2D2> points = new List<Point2D2>();
+            List<Vector2> points = new List<Vector2>();
             List<int> colours = new List<int>();
             ellipse.Collect(ref points, ref colours, new BoundingBox2());
             // Points come back as start/end pairs, and each pair is written as a separate line
@@ -459,8 +459,8 @@ internal sealed class DocumentExporter
         {
             return;
         }
-        Point2D2 location = transform.TransformPoint(link.Location);
-        Point2D2 goToPoint = Point2D2.neb();
+        Vector2 location = transform.TransformPoint(link.Location);
+        Vector2 goToPoint = Vector2.Zero();
         if (link.Kind == Hyperlink.LinkType.GoTo)
         {
             if (GeometryUtils.IsNonFinite(link.GoToPoint))
@@ -531,12 +531,12 @@ internal sealed class DocumentExporter
         // lists matters: the restart step below picks adjacency.First() and reads Value[0], which
         // would fail on an empty list.
         bool isArc = true;
-        Point2D2 start = transform.TransformPoint(arc.StartPoint);
-        Point2D2 end = transform.TransformPoint(arc.ssl);
-        Point2D2 center = transform.TransformPoint(arc.Center);
-        Point2D2 startCheck = start;
-        Point2D2 endCheck = end;
-        Point2D2 centerCheck = center;
+        Vector2 start = transform.TransformPoint(arc.StartPoint);
+        Vector2 end = transform.TransformPoint(arc.ssl);
+        Vector2 center = transform.TransformPoint(arc.Center);
+        Vector2 startCheck = start;
+        Vector2 endCheck = end;
+        Vector2 centerCheck = center;
         // An arc is dropped whole if its start, end or centre lies outside the clip. It is not
         // cut.
         if (clip != null && (!clip.lxk(startCheck) || !clip.lxk(endCheck) || !clip.lxk(centerCheck)))
@@ -559,23 +559,23 @@ internal sealed class DocumentExporter
         int color = GetDocument().qlu() ? PackColor(GetDocument().qlw(), 1.0) : EnsureOpaque(line.depth);
         double lineWidth = GetDocument().qls();
         bool isArc = false;
-        Point2D2 start = transform.TransformPoint(line.Start);
-        Point2D2 end = transform.TransformPoint(line.End);
+        Vector2 start = transform.TransformPoint(line.Start);
+        Vector2 end = transform.TransformPoint(line.End);
         writer.Write(ResourceStringLoader.LookupString(1372502963)).Write(color).Write(lineWidth).Write(isArc).Write(start).Write(end).EndLine();
     }
 
-    private static List<List<Point2D2>> BuildLoops(IReadOnlyList<Point2D2> points, ICollection<(int, int)> edges)
+    private static List<List<Vector2>> BuildLoops(IReadOnlyList<Vector2> points, ICollection<(int, int)> edges)
     {
         if (edges.Count == 0)
         {
             // An empty edge set returns no loops. Without this check, edges.First() would throw on
             // an empty collection.
-            return new List<List<Point2D2>>();
+            return new List<List<Vector2>>();
         }
         var groups = edges.GroupBy(pair => pair.Item1);
         var adjacency = Enumerable.ToDictionary(groups, g => g.Key, g => Enumerable.ToList(Enumerable.Select(g, p => p.Item2)));
-        var loops = new List<List<Point2D2>>();
-        var current = new List<Point2D2>();
+        var loops = new List<List<Vector2>>();
+        var current = new List<Vector2>();
 
         (int, int) edge = edges.First();
         adjacency[edge.Item1].Remove(edge.Item2);
@@ -610,7 +610,7 @@ internal sealed class DocumentExporter
                     Console.WriteLine(ResourceStringLoader.LookupString(1372502968));
                 }
                 loops.Add(current);
-                current = new List<Point2D2>();
+                current = new List<Vector2>();
                 // Once a chain ends, any edge still unused starts a new chain. The method returns
                 // only when the adjacency map is empty, so every input edge ends up in exactly one
                 // loop.
@@ -633,11 +633,11 @@ internal sealed class DocumentExporter
         return loops;
     }
 
-    private static List<List<Point2D2>> TrianglesToOutlines(List<Point2D2> points, List<int> triangles)
+    private static List<List<Vector2>> TrianglesToOutlines(List<Vector2> points, List<int> triangles)
     {
         if (!Enumerable.Any(triangles))
         {
-            return new List<List<Point2D2>>();
+            return new List<List<Vector2>>();
         }
         List<(int A, int B)> edges = new List<(int, int)>();
         // Triangles are read as index triples, and each one adds its three directed edges (a,b),
@@ -658,20 +658,20 @@ internal sealed class DocumentExporter
         return pathSet.Simplify(8).ToPointLists();
     }
 
-    private static List<List<Point2D2>> RemoveDuplicateLoops(List<List<Point2D2>> loops)
+    private static List<List<Vector2>> RemoveDuplicateLoops(List<List<Vector2>> loops)
     {
         // Loops are bucketed by the sum of X+Y over their points, and only loops in the same
         // bucket are compared point by point. Two loops count as duplicates only if they hold the
         // same points in the same order. The same ring starting at a different vertex has the same
         // sum but fails SequenceEqual, so both copies are kept.
-        Dictionary<double, List<List<Point2D2>>> loopsBySum = new Dictionary<double, List<List<Point2D2>>>();
+        Dictionary<double, List<List<Vector2>>> loopsBySum = new Dictionary<double, List<List<Vector2>>>();
         foreach (var loop in loops)
         {
-            List<List<Point2D2>> existing;
+            List<List<Vector2>> existing;
             double sum = Enumerable.Sum(Enumerable.Select(loop, p => p.X + p.Y));
             if (!loopsBySum.TryGetValue(sum, out existing))
             {
-                loopsBySum[sum] = new List<List<Point2D2>> { loop };
+                loopsBySum[sum] = new List<List<Vector2>> { loop };
             }
             else if (!Enumerable.Any(existing, other => Enumerable.SequenceEqual(other, loop)))
             {
@@ -687,13 +687,13 @@ internal sealed class DocumentExporter
         {
             return;
         }
-        Point2D2 uv0 = Point2D2.neb();
-        Point2D2 uv1 = Point2D2.neb();
-        Point2D2 uv2 = Point2D2.neb();
-        Point2D2 p0 = Point2D2.neb();
-        Point2D2 p1 = Point2D2.neb();
-        Point2D2 p2 = Point2D2.neb();
-        List<List<Point2D2>> outlines = new List<List<Point2D2>>();
+        Vector2 uv0 = Vector2.Zero();
+        Vector2 uv1 = Vector2.Zero();
+        Vector2 uv2 = Vector2.Zero();
+        Vector2 p0 = Vector2.Zero();
+        Vector2 p1 = Vector2.Zero();
+        Vector2 p2 = Vector2.Zero();
+        List<List<Vector2>> outlines = new List<List<Vector2>>();
         int fillColor = EnsureOpaque(path.Colour);
         int strokeColor = EnsureOpaque(path.depth);
 
@@ -709,9 +709,9 @@ internal sealed class DocumentExporter
         if (GetDocument().qlu() && path.Triangles.Count > 0)
         {
             double alpha = 1.0;
-            Point3D fill = UnpackColor(fillColor);
+            Vector32 fill = UnpackColor(fillColor);
             double brightness = (fill.X + fill.Y + fill.Z) / 3.0;
-            Point3D colour = default(Point3D);
+            Vector32 colour = default(Vector32);
 
             // Filled shapes: if every override channel is below 1, or the fill is near white, the
             // fill becomes grey at its own brightness. A black fill that matches its stroke takes
@@ -719,7 +719,7 @@ internal sealed class DocumentExporter
             // stroke and fill use the result.
             if ((GetDocument().qlw().X < 1.0 && GetDocument().qlw().Y < 1.0 && GetDocument().qlw().Z < 1.0) || brightness > 0.999)
             {
-                colour = new Point3D(brightness, brightness, brightness);
+                colour = new Vector32(brightness, brightness, brightness);
             }
             else if (brightness < 0.001 && fill == UnpackColor(strokeColor))
             {
@@ -752,7 +752,7 @@ internal sealed class DocumentExporter
             imageId = -1;
         }
 
-        List<Point2D2> points = path.Points.ConvertAll(transform.TransformPoint);
+        List<Vector2> points = path.Points.ConvertAll(transform.TransformPoint);
         List<int> edges = path.Edges;
         List<(int, int)> edgePairs = new List<(int, int)>();
         // Edges are index pairs, and an odd trailing index is ignored. The pairs list is built but
@@ -765,7 +765,7 @@ internal sealed class DocumentExporter
         if (imageId >= 0)
         {
             // The handle V coordinate is flipped (1 - y) to switch the image's vertical origin.
-            List<Point2D2> handles = Enumerable.ToList(Enumerable.Select(path.Handles, h => new Point2D2(h.X, 1.0 - h.Y)));
+            List<Vector2> handles = Enumerable.ToList(Enumerable.Select(path.Handles, h => new Vector2(h.X, 1.0 - h.Y)));
             if (handles.Count > 0 && path.Triangles.Count >= 3)
             {
                 // The first triangle's handles and points define the image mapping. Without
@@ -780,14 +780,14 @@ internal sealed class DocumentExporter
             }
             else
             {
-                uv0 = new Point2D2(0.0, 0.0);
-                uv1 = new Point2D2(1.0, 0.0);
-                uv2 = new Point2D2(0.0, 1.0);
-                Point2D2 min = new Point2D2(Enumerable.Min(points, a => a.X), Enumerable.Min(points, a => a.Y));
-                Point2D2 max = new Point2D2(Enumerable.Max(points, a => a.X), Enumerable.Max(points, a => a.Y));
-                p0 = new Point2D2(min.X, min.Y);
-                p1 = new Point2D2(max.X, min.Y);
-                p2 = new Point2D2(min.X, max.Y);
+                uv0 = new Vector2(0.0, 0.0);
+                uv1 = new Vector2(1.0, 0.0);
+                uv2 = new Vector2(0.0, 1.0);
+                Vector2 min = new Vector2(Enumerable.Min(points, a => a.X), Enumerable.Min(points, a => a.Y));
+                Vector2 max = new Vector2(Enumerable.Max(points, a => a.X), Enumerable.Max(points, a => a.Y));
+                p0 = new Vector2(min.X, min.Y);
+                p1 = new Vector2(max.X, min.Y);
+                p2 = new Vector2(min.X, max.Y);
             }
         }
         int windingRule = MapWindingRule(path.Kind);
@@ -807,7 +807,7 @@ internal sealed class DocumentExporter
             {
                 return;
             }
-            Point2D2 position = transform.TransformPoint(label.Position);
+            Vector2 position = transform.TransformPoint(label.Position);
             if (GeometryUtils.IsNonFinite(position))
             {
                 return;
@@ -829,14 +829,14 @@ internal sealed class DocumentExporter
                     // clip.
                     if (label.Alignment == PathLabel.Alignment2.Left)
                     {
-                        List<Point2D2> corners = new List<Point2D2>
+                        List<Vector2> corners = new List<Vector2>
                         {
-                            new Point2D2(position.X, position.Y),
-                            new Point2D2(position.X, position.Y + height),
-                            new Point2D2(position.X + width, position.Y),
-                            new Point2D2(position.X + width, position.Y + height)
+                            new Vector2(position.X, position.Y),
+                            new Vector2(position.X, position.Y + height),
+                            new Vector2(position.X + width, position.Y),
+                            new Vector2(position.X + width, position.Y + height)
                         };
-                        foreach (Point2D2 pt in corners)
+                        foreach (Vector2 pt in corners)
                         {
                             if (!clip.lxk(pt))
                             {
@@ -853,7 +853,7 @@ internal sealed class DocumentExporter
                 return;
             }
             int color = GetDocument().qlu() ? PackColor(GetDocument().qlw(), 1.0) : EnsureOpaque(label.depth);
-            Point2D2 anchor = position;
+            Vector2 anchor = position;
             int alignment = 0;
             if (label.Alignment == PathLabel.Alignment2.Left)
             {
@@ -892,10 +892,10 @@ internal sealed class DocumentExporter
             {
                 text = ToPrivateUseChars(text);
             }
-            List<List<Point2D2>> lines = (label.Layout == null) ? null : label.Layout.mlx;
+            List<List<Vector2>> lines = (label.Layout == null) ? null : label.Layout.mlx;
             if (lines == null)
             {
-                lines = new List<List<Point2D2>>();
+                lines = new List<List<Vector2>>();
             }
             else
             {

@@ -99,7 +99,7 @@ public class DrawingConverter
         var bounds = BuildEntityBounds(entities, skipText, true, null);
         foreach (ElementBase item in entities)
         {
-            item.AddPoint(new Point2D2(-bounds.Min.X, -bounds.Min.Y));
+            item.AddPoint(new Vector2(-bounds.Min.X, -bounds.Min.Y));
             item.ClearStyle();
         }
     }
@@ -176,11 +176,11 @@ public class DrawingConverter
         double plotWidth = 1.0;
         double plotHeight = 1.0;
         double limit = 1E+13;
-        Point2D2 min = new Point2D2(-limit, -limit);
-        Point2D2 max = new Point2D2(limit, limit);
+        Vector2 min = new Vector2(-limit, -limit);
+        Vector2 max = new Vector2(limit, limit);
         Dictionary<int, string> fonts = new Dictionary<int, string>();
         Dictionary<string, byte[]> images = new Dictionary<string, byte[]>();
-        Dictionary<Point2D2, int> endpoints = new Dictionary<Point2D2, int>();
+        Dictionary<Vector2, int> endpoints = new Dictionary<Vector2, int>();
         string line;
         while ((line = streamReader.ReadLine()) != null)
         {
@@ -220,13 +220,13 @@ public class DrawingConverter
                             break;
                         }
                     case "ARTBOX":
-                        page.Offset = new Point2D2(double.Parse(parts[1], Culture.DecimalCulture), double.Parse(parts[2], Culture.DecimalCulture));
+                        page.Offset = new Vector2(double.Parse(parts[1], Cultures.hag), double.Parse(parts[2], Cultures.hag));
                         break;
                     case "TRUETEXT":
                         page.Entities.Add(Triangle.Parse(parts));
                         break;
                     case "PLOT_WIDTH":
-                        plotWidth = double.Parse(parts[1], Culture.DecimalCulture);
+                        plotWidth = double.Parse(parts[1], Cultures.hag);
                         if (plotWidth == 0.0)
                         {
                             break;
@@ -235,7 +235,7 @@ public class DrawingConverter
                         page.ViewSettings.Precision = Math.Min(8, 5 + (int)Math.Log10(plotWidth));
                         break;
                     case "PLOT_HEIGHTOLD":
-                        plotHeight = double.Parse(parts[1], Culture.DecimalCulture);
+                        plotHeight = double.Parse(parts[1], Cultures.hag);
                         if (plotHeight == 0.0)
                         {
                             break;
@@ -244,8 +244,8 @@ public class DrawingConverter
                         page.ViewSettings.Precision = Math.Min(8, 5 + (int)Math.Log10(plotHeight));
                         break;
                     case "BOUNDMIN":
-                        min = new Point2D2(double.Parse(parts[1], Culture.DecimalCulture), double.Parse(parts[2], Culture.DecimalCulture));
-                        max = new Point2D2(double.Parse(parts[3], Culture.DecimalCulture), double.Parse(parts[4], Culture.DecimalCulture));
+                        min = new Vector2(double.Parse(parts[1], Cultures.hag), double.Parse(parts[2], Cultures.hag));
+                        max = new Vector2(double.Parse(parts[3], Cultures.hag), double.Parse(parts[4], Cultures.hag));
                         min += (min - max) * 0.05;
                         max += (max - min) * 0.05;
                         break;
@@ -305,7 +305,7 @@ public class DrawingConverter
                             PathLabel label = PathLabel.ParseRecord(parts, line, fontName, fileType == filetypes.pdf);
                             if (textScale != 1.0)
                             {
-                                Point2D2 position = label.Position;
+                                Vector2 position = label.Position;
                                 label.AddPoint(-position);
                                 label.SetScale(textScale);
                                 label.AddPoint(position);
@@ -324,10 +324,10 @@ public class DrawingConverter
                     case "MLINE":
                         {
                             EllipticalArc arc = EllipticalArc.Parse(parts);
-                            List<Point2D2> points = new List<Point2D2>();
+                            List<Vector2> points = new List<Vector2>();
                             List<int> indices = new List<int>();
                             arc.Collect(ref points, ref indices, null);
-                            foreach (Point2D2 point in points)
+                            foreach (Vector2 point in points)
                             {
                                 if (IsInside(min, max, point))
                                 {
@@ -350,10 +350,10 @@ public class DrawingConverter
                     case "MESH":
                         {
                             CubicBezier curve = CubicBezier.FromStrings(parts);
-                            List<Point2D2> points = new List<Point2D2>();
+                            List<Vector2> points = new List<Vector2>();
                             List<int> indices = new List<int>();
                             curve.Collect(ref points, ref indices, null);
-                            foreach (Point2D2 point in points)
+                            foreach (Vector2 point in points)
                             {
                                 if (IsInside(min, max, point))
                                 {
@@ -392,7 +392,7 @@ public class DrawingConverter
                     case "PAGE":
                         if (markEndpoints)
                         {
-                            foreach (KeyValuePair<Point2D2, int> endpoint in endpoints)
+                            foreach (KeyValuePair<Vector2, int> endpoint in endpoints)
                             {
                                 page.Entities.Add(new PointShape(endpoint.Key));
                             }
@@ -520,7 +520,7 @@ public class DrawingConverter
             EllipticalArc arc = item as EllipticalArc;
             if (arc != null)
             {
-                List<Point2D2> points = new List<Point2D2>();
+                List<Vector2> points = new List<Vector2>();
                 List<int> indices = new List<int>();
                 arc.Collect(ref points, ref indices, null);
                 if (points.Count == 0)
@@ -640,7 +640,7 @@ public class DrawingConverter
         XmlConfigReader.ReadSection(element, ref page, out fileType, new Dictionary<string, string[]>(), filter);
     }
 
-    internal static CompositeNode ReadTextEntities(TextReader reader, Point2D2 min, Point2D2 max, bool markEndpoints, Dictionary<Point2D2, int> endpoints)
+    internal static CompositeNode ReadTextEntities(TextReader reader, Vector2 min, Vector2 max, bool markEndpoints, Dictionary<Vector2, int> endpoints)
     {
         string line = reader.ReadLine();
         var list = new List<ElementBase>();
@@ -670,7 +670,7 @@ public class DrawingConverter
         return null;
     }
 
-    private static void AddLineSegment(string[] parts, List<ElementBase> entities, Point2D2 min, Point2D2 max, bool markEndpoints, Dictionary<Point2D2, int> endpoints)
+    private static void AddLineSegment(string[] parts, List<ElementBase> entities, Vector2 min, Vector2 max, bool markEndpoints, Dictionary<Vector2, int> endpoints)
     {
         LineSegment segment = LineSegment.Parse(parts);
         if (!IsInside(min, max, segment.Start) || !IsInside(min, max, segment.End))
@@ -686,7 +686,7 @@ public class DrawingConverter
         }
     }
 
-    private static void AddArcShape(string[] parts, List<ElementBase> entities, Point2D2 min, Point2D2 max, bool markEndpoints, Dictionary<Point2D2, int> endpoints)
+    private static void AddArcShape(string[] parts, List<ElementBase> entities, Vector2 min, Vector2 max, bool markEndpoints, Dictionary<Vector2, int> endpoints)
     {
         ArcShape arc = ArcShape.Parse(parts);
         if (!IsInside(min, max, arc.StartPoint) || !IsInside(min, max, arc.EndPoint))
@@ -702,11 +702,11 @@ public class DrawingConverter
         }
     }
 
-    private static void SetPolygonPoints(PathShape shape, List<List<Point2D2>> polygons)
+    private static void SetPolygonPoints(PathShape shape, List<List<Vector2>> polygons)
     {
         shape.Points.Clear();
         shape.Triangles.Clear();
-        foreach (List<Point2D2> polygon in polygons)
+        foreach (List<Vector2> polygon in polygons)
         {
             shape.Points.AddRange(polygon);
         }
@@ -720,14 +720,14 @@ public class DrawingConverter
     private static void ParsePolyline(string[] parts, string line, List<ElementBase> entities)
     {
         string[] sections = line.Split(new char[1] { ';' }, StringSplitOptions.RemoveEmptyEntries);
-        PathShape shape = new PathShape(int.Parse(parts[2]), int.Parse(parts[2]), double.Parse(parts[3], Culture.DecimalCulture), int.Parse(parts[1]));
+        PathShape shape = new PathShape(int.Parse(parts[2]), int.Parse(parts[2]), double.Parse(parts[3], Cultures.hag), int.Parse(parts[1]));
         int firstIndex = 0;
         for (int i = 1; i < sections.Length; i++)
         {
             string[] values = sections[i].Split(new char[2] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (int j = 0; j < values.Length; j += 2)
             {
-                shape.Points.Add(new Point2D2(double.Parse(values[j], Culture.DecimalCulture), double.Parse(values[j + 1], Culture.DecimalCulture)));
+                shape.Points.Add(new Vector2(double.Parse(values[j], Cultures.hag), double.Parse(values[j + 1], Cultures.hag)));
             }
 
             for (int k = firstIndex; k < shape.Points.Count - 1; k++)
@@ -744,7 +744,7 @@ public class DrawingConverter
         entities.Add(shape);
     }
 
-    private static void SubdivideBezier(Point2D2 start, Point2D2 control1, Point2D2 control2, Point2D2 end, PathShape shape, double tolerance, int depth)
+    private static void SubdivideBezier(Vector2 start, Vector2 control1, Vector2 control2, Vector2 end, PathShape shape, double tolerance, int depth)
     {
         double chord = start.DistanceTo(end);
         double deviation1 = Math.Abs((end.X - start.X) * (start.Y - control1.Y) - (start.X - control1.X) * (end.Y - start.Y));
@@ -752,12 +752,12 @@ public class DrawingConverter
         double flatness = (deviation1 + deviation2) / (chord + 1E-09);
         if (flatness > tolerance && depth < 12)
         {
-            Point2D2 mid1 = (start + control1) / 2.0;
-            Point2D2 mid2 = (control1 + control2) / 2.0;
-            Point2D2 mid3 = (control2 + end) / 2.0;
-            Point2D2 mid12 = (mid1 + mid2) / 2.0;
-            Point2D2 mid23 = (mid2 + mid3) / 2.0;
-            Point2D2 split = (mid12 + mid23) / 2.0;
+            Vector2 mid1 = (start + control1) / 2.0;
+            Vector2 mid2 = (control1 + control2) / 2.0;
+            Vector2 mid3 = (control2 + end) / 2.0;
+            Vector2 mid12 = (mid1 + mid2) / 2.0;
+            Vector2 mid23 = (mid2 + mid3) / 2.0;
+            Vector2 split = (mid12 + mid23) / 2.0;
             SubdivideBezier(start, mid1, mid12, split, shape, tolerance, depth + 1);
             SubdivideBezier(split, mid23, mid3, end, shape, tolerance, depth + 1);
         }
@@ -770,7 +770,7 @@ public class DrawingConverter
     private static void ParseMultiPolygon(string[] parts, string line, ViewSettings settings, List<ElementBase> entities)
     {
         int colour = int.Parse(parts[2]);
-        double thickness = double.Parse(parts[3], Culture.DecimalCulture);
+        double thickness = double.Parse(parts[3], Cultures.hag);
         int layerIndex = int.Parse(parts[1]);
         int capStyle = int.Parse(parts[4]);
         string[] segments = line.Split(new char[1] { ':' }, StringSplitOptions.RemoveEmptyEntries);
@@ -780,7 +780,7 @@ public class DrawingConverter
         {
             string[] tokens = segment.Split(new char[2] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
             string command = tokens[0];
-            Point2D2 point = new Point2D2(double.Parse(tokens[1], Culture.DecimalCulture), double.Parse(tokens[2], Culture.DecimalCulture));
+            Vector2 point = new Vector2(double.Parse(tokens[1], Cultures.hag), double.Parse(tokens[2], Cultures.hag));
             bool startsNewPart = (command == "MOVETO" && current.Flagged) || (command == "ARCTO" && !current.Flagged);
             bool connected = current.Points.Count > 0 && current.Points[current.Points.Count - 1] == point;
             if (current.Points.Count > 0 && (startsNewPart || !connected))
@@ -813,15 +813,15 @@ public class DrawingConverter
                 current.Flagged = false;
                 for (int i = 3; i < tokens.Length; i += 2)
                 {
-                    current.Points.Add(new Point2D2(double.Parse(tokens[i], Culture.DecimalCulture), double.Parse(tokens[i + 1], Culture.DecimalCulture)));
+                    current.Points.Add(new Vector2(double.Parse(tokens[i], Cultures.hag), double.Parse(tokens[i + 1], Cultures.hag)));
                 }
             }
             else if (command == "ARCTO")
             {
                 current.Flagged = true;
-                Point2D2 control1 = new Point2D2(double.Parse(tokens[3], Culture.DecimalCulture), double.Parse(tokens[4], Culture.DecimalCulture));
-                Point2D2 control2 = new Point2D2(double.Parse(tokens[5], Culture.DecimalCulture), double.Parse(tokens[6], Culture.DecimalCulture));
-                Point2D2 end = new Point2D2(double.Parse(tokens[7], Culture.DecimalCulture), double.Parse(tokens[8], Culture.DecimalCulture));
+                Vector2 control1 = new Vector2(double.Parse(tokens[3], Cultures.hag), double.Parse(tokens[4], Cultures.hag));
+                Vector2 control2 = new Vector2(double.Parse(tokens[5], Cultures.hag), double.Parse(tokens[6], Cultures.hag));
+                Vector2 end = new Vector2(double.Parse(tokens[7], Cultures.hag), double.Parse(tokens[8], Cultures.hag));
                 double dist = (point.LengthTo(end) + point.LengthTo(control1) + control1.LengthTo(control2) + control2.LengthTo(end)) / 2.0;
                 double tolerance = 0.01;
                 if (dist < 3.0)
@@ -850,9 +850,9 @@ public class DrawingConverter
         {
             if (capStyle == 2)
             {
-                Point2D2 startDirection = shape.Points[0] - shape.Points[1];
+                Vector2 startDirection = shape.Points[0] - shape.Points[1];
                 startDirection.Normalize();
-                Point2D2 endDirection = shape.Points[shape.Points.Count - 1] - shape.Points[shape.Points.Count - 2];
+                Vector2 endDirection = shape.Points[shape.Points.Count - 1] - shape.Points[shape.Points.Count - 2];
                 endDirection.Normalize();
                 if (!double.IsNaN(startDirection.X) && !double.IsNaN(endDirection.X))
                 {
@@ -875,7 +875,7 @@ public class DrawingConverter
             string[] values = sections[i].Split(new char[2] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (int j = 0; j < values.Length - 2; j += 2)
             {
-                LineSegment segment = new LineSegment(new Point2D2(double.Parse(values[j], Culture.DecimalCulture), double.Parse(values[j + 1], Culture.DecimalCulture)), new Point2D2(double.Parse(values[j + 2], Culture.DecimalCulture), double.Parse(values[j + 3], Culture.DecimalCulture)), int.Parse(parts[1]), int.Parse(parts[2]));
+                LineSegment segment = new LineSegment(new Vector2(double.Parse(values[j], Cultures.hag), double.Parse(values[j + 1], Cultures.hag)), new Vector2(double.Parse(values[j + 2], Cultures.hag), double.Parse(values[j + 3], Cultures.hag)), int.Parse(parts[1]), int.Parse(parts[2]));
                 entities.Add(segment);
             }
         }
@@ -884,17 +884,17 @@ public class DrawingConverter
     private static void ParseSpline(string[] parts, string line, List<ElementBase> entities)
     {
         string[] sections = line.Split(new char[1] { ';' }, StringSplitOptions.RemoveEmptyEntries);
-        PathShape shape = new PathShape(int.Parse(parts[1]), int.Parse(parts[2]), double.Parse(parts[3], Culture.DecimalCulture), int.Parse(parts[4]));
-        List<List<Point2D2>> polygons = new List<List<Point2D2>>();
+        PathShape shape = new PathShape(int.Parse(parts[1]), int.Parse(parts[2]), double.Parse(parts[3], Cultures.hag), int.Parse(parts[4]));
+        List<List<Vector2>> polygons = new List<List<Vector2>>();
         for (int i = 0; i < sections.Length; i++)
         {
             string[] values = sections[i].Split(new char[2] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
             int countIndex = 5;
             int pointCount = int.Parse(values[countIndex]);
-            polygons.Add(new List<Point2D2>());
+            polygons.Add(new List<Vector2>());
             for (int j = 0; j < pointCount; j++)
             {
-                polygons[i].Add(new Point2D2(double.Parse(values[countIndex + 2 + j * 2], Culture.DecimalCulture), double.Parse(values[countIndex + 3 + j * 2], Culture.DecimalCulture)));
+                polygons[i].Add(new Vector2(double.Parse(values[countIndex + 2 + j * 2], Cultures.hag), double.Parse(values[countIndex + 3 + j * 2], Cultures.hag)));
             }
         }
 
@@ -910,11 +910,11 @@ public class DrawingConverter
         {
             if (parts[2 + i] == "MOVETO")
             {
-                settings.Regions.Add(new List<Point2D2>());
+                settings.Regions.Add(new List<Vector2>());
                 i++;
             }
 
-            settings.Regions[settings.Regions.Count - 1].Add(new Point2D2(double.Parse(parts[2 + i], Culture.DecimalCulture), double.Parse(parts[2 + i + 1], Culture.DecimalCulture)));
+            settings.Regions[settings.Regions.Count - 1].Add(new Vector2(double.Parse(parts[2 + i], Cultures.hag), double.Parse(parts[2 + i + 1], Cultures.hag)));
         }
 
         return settings;
@@ -953,18 +953,18 @@ public class DrawingConverter
 
     private static void BuildThickOutline(PathShape shape, ViewSettings settings, List<ElementBase> entities)
     {
-        List<Point2D2> upperSide = new List<Point2D2>();
-        List<Point2D2> outline = new List<Point2D2>();
+        List<Vector2> upperSide = new List<Vector2>();
+        List<Vector2> outline = new List<Vector2>();
         int capSteps = (int)(Math.Sqrt(shape.Thickness) * 4.0);
         float capAngle = (float)(Math.PI / (capSteps + 1));
         shape.Edges.Clear();
-        Point2D2 startUpper = new Point2D2(0.0, 0.0);
-        Point2D2 startLower = new Point2D2(0.0, 0.0);
-        Point2D2 offset = new Point2D2(0.0, 0.0);
-        Point2D2 endUpper = new Point2D2(0.0, 0.0);
-        Point2D2 endLower = new Point2D2(0.0, 0.0);
-        Point2D2 start = new Point2D2(0.0, 0.0);
-        Point2D2 end = new Point2D2(0.0, 0.0);
+        Vector2 startUpper = new Vector2(0.0, 0.0);
+        Vector2 startLower = new Vector2(0.0, 0.0);
+        Vector2 offset = new Vector2(0.0, 0.0);
+        Vector2 endUpper = new Vector2(0.0, 0.0);
+        Vector2 endLower = new Vector2(0.0, 0.0);
+        Vector2 start = new Vector2(0.0, 0.0);
+        Vector2 end = new Vector2(0.0, 0.0);
         bool reachedEnd = false;
         for (int i = 0; i < shape.Points.Count - 1; i++)
         {
@@ -982,12 +982,12 @@ public class DrawingConverter
                         {
                             float x = (float)(shape.Points[i].X + shape.Thickness * 0.5 * Math.Cos(j * circleAngle));
                             float y = (float)(shape.Points[i].Y + shape.Thickness * 0.5 * Math.Sin(j * circleAngle));
-                            upperSide.Add(new Point2D2(x, y));
+                            upperSide.Add(new Vector2(x, y));
                         }
 
-                        PathSet circle = new PathSet(new List<List<Point2D2>> { upperSide });
+                        PathSet circle = new PathSet(new List<List<Vector2>> { upperSide });
                         PathSet regions = new PathSet(settings.Regions);
-                        List<List<Point2D2>> clipped = regions.Union(circle, settings.Mode, false, settings.Precision).ToPointLists();
+                        List<List<Vector2>> clipped = regions.Union(circle, settings.Mode, false, settings.Precision).ToPointLists();
                         SetPolygonPoints(shape, clipped);
                         entities.Add(shape);
                     }
@@ -1011,19 +1011,19 @@ public class DrawingConverter
                 break;
             }
 
-            offset = Point2D2.Normalize((end - start).Perpendicular) * shape.Thickness * 0.5;
+            offset = Vector2.Normalize((end - start).Perpendicular) * shape.Thickness * 0.5;
             offset.Y = -offset.Y;
             startUpper = start + offset;
             startLower = start - offset;
             if (shape.Enabled && i == 0)
             {
-                Point2D2 direction = startLower - start;
+                Vector2 direction = startLower - start;
                 float baseAngle = (float)Math.Atan2(direction.Y, direction.X);
                 for (int step = capSteps; step > 0; step--)
                 {
                     float x = (float)(shape.Points[i].X + shape.Thickness * 0.5 * Math.Cos(baseAngle + step * capAngle));
                     float y = (float)(shape.Points[i].Y + shape.Thickness * 0.5 * Math.Sin(baseAngle + step * capAngle));
-                    outline.Add(new Point2D2(x, y));
+                    outline.Add(new Vector2(x, y));
                 }
             }
 
@@ -1037,13 +1037,13 @@ public class DrawingConverter
 
         if (shape.Enabled)
         {
-            Point2D2 direction = endUpper - end;
+            Vector2 direction = endUpper - end;
             float baseAngle = (float)Math.Atan2(direction.Y, direction.X);
             for (int step = capSteps; step > 0; step--)
             {
                 float x = (float)(shape.Points[shape.Points.Count - 1].X + shape.Thickness * 0.5 * Math.Cos(baseAngle + step * capAngle));
                 float y = (float)(shape.Points[shape.Points.Count - 1].Y + shape.Thickness * 0.5 * Math.Sin(baseAngle + step * capAngle));
-                outline.Add(new Point2D2(x, y));
+                outline.Add(new Vector2(x, y));
             }
         }
 
@@ -1052,9 +1052,9 @@ public class DrawingConverter
             outline.Add(upperSide[k]);
         }
 
-        PathSet outlineSet = new PathSet(new List<List<Point2D2>> { outline });
+        PathSet outlineSet = new PathSet(new List<List<Vector2>> { outline });
         PathSet regionSet = new PathSet(settings.Regions);
-        List<List<Point2D2>> result = regionSet.Union(outlineSet, settings.Mode, false, settings.Precision).ToPointLists();
+        List<List<Vector2>> result = regionSet.Union(outlineSet, settings.Mode, false, settings.Precision).ToPointLists();
         SetPolygonPoints(shape, result);
         entities.Add(shape);
     }
@@ -1109,7 +1109,7 @@ public class DrawingConverter
 
                 PathSet shapeSet = new PathSet(shape.Points);
                 PathSet regionSet = new PathSet(settings.Regions);
-                List<List<Point2D2>> parts = regionSet.Union(shapeSet, settings.Mode, true, settings.Precision).ToPointLists();
+                List<List<Vector2>> parts = regionSet.Union(shapeSet, settings.Mode, true, settings.Precision).ToPointLists();
                 if (parts.Count == 0)
                 {
                     BuildThickOutline(shape, settings, entities);
@@ -1155,9 +1155,9 @@ public class DrawingConverter
 
         XElement fileElement = new XElement("file");
         fileElement.SetAttributeValue("path", values[1]);
-        fileElement.SetAttributeValue("ox", double.Parse(values[2], Culture.DecimalCulture));
-        fileElement.SetAttributeValue("oy", double.Parse(values[3], Culture.DecimalCulture));
-        fileElement.SetAttributeValue("rot", double.Parse(values[4], Culture.DecimalCulture));
+        fileElement.SetAttributeValue("ox", double.Parse(values[2], Cultures.hag));
+        fileElement.SetAttributeValue("oy", double.Parse(values[3], Cultures.hag));
+        fileElement.SetAttributeValue("rot", double.Parse(values[4], Cultures.hag));
         int nameStart = segments[position].IndexOf(":") + 1;
         fileElement.SetAttributeValue("iname", segments[position].Substring(nameStart));
         int level = int.Parse(values[0]);
@@ -1191,7 +1191,7 @@ public class DrawingConverter
 
     private static void ParseHatch(string[] parts, string line, Dictionary<string, byte[]> images, List<ElementBase> entities, ViewSettings settings)
     {
-        List<List<Point2D2>> regions = settings.Regions;
+        List<List<Vector2>> regions = settings.Regions;
         int pathStart = line.IndexOf(":") + 1;
         string imagePath = line.Substring(pathStart);
         if (!File.Exists(imagePath))
@@ -1205,19 +1205,19 @@ public class DrawingConverter
         int handleStart = 7 + handleCount * 2 + skipCount + 1;
         if (regions.Count > 0)
         {
-            Point2D2 origin = shape.Points[3];
-            Point2D2 corner = shape.Points[2];
-            Point2D2 opposite = shape.Points[0];
-            Point2D2 axisU = corner - origin;
-            Point2D2 axisV = opposite - origin;
-            Point2D2 normalV = new Point2D2(axisV.Y, -axisV.X);
-            Point2D2 normalU = new Point2D2(-axisU.Y, axisU.X);
+            Vector2 origin = shape.Points[3];
+            Vector2 corner = shape.Points[2];
+            Vector2 opposite = shape.Points[0];
+            Vector2 axisU = corner - origin;
+            Vector2 axisV = opposite - origin;
+            Vector2 normalV = new Vector2(axisV.Y, -axisV.X);
+            Vector2 normalU = new Vector2(-axisU.Y, axisU.X);
             double inverseDeterminant = 1.0 / (axisU.X * axisV.Y - axisV.X * axisU.Y);
-            Point2D2 rowU = normalV * inverseDeterminant;
-            Point2D2 rowV = normalU * inverseDeterminant;
-            PathSet shapeSet = new PathSet(new List<List<Point2D2>> { shape.Points });
+            Vector2 rowU = normalV * inverseDeterminant;
+            Vector2 rowV = normalU * inverseDeterminant;
+            PathSet shapeSet = new PathSet(new List<List<Vector2>> { shape.Points });
             PathSet regionSet = new PathSet(regions);
-            List<List<Point2D2>> clipped = regionSet.Union(shapeSet, 0, false, settings.Precision).ToPointLists();
+            List<List<Vector2>> clipped = regionSet.Union(shapeSet, 0, false, settings.Precision).ToPointLists();
             SetPolygonPoints(shape, clipped);
             if (shape.Points.Count == 0)
             {
@@ -1228,7 +1228,7 @@ public class DrawingConverter
             {
                 double u = rowU.X * (shape.Points[i] - origin).X + rowU.Y * (shape.Points[i] - origin).Y;
                 double v = rowV.X * (shape.Points[i] - origin).X + rowV.Y * (shape.Points[i] - origin).Y;
-                Point2D2 item = new Point2D2(u, v);
+                Vector2 item = new Vector2(u, v);
                 shape.Handles.Add(item);
             }
         }
@@ -1236,7 +1236,7 @@ public class DrawingConverter
         {
             for (int i = 0; i < handleCount * 2; i += 2)
             {
-                shape.Handles.Add(new Point2D2(double.Parse(parts[handleStart + i], Culture.DecimalCulture), double.Parse(parts[handleStart + i + 1], Culture.DecimalCulture)));
+                shape.Handles.Add(new Vector2(double.Parse(parts[handleStart + i], Cultures.hag), double.Parse(parts[handleStart + i + 1], Cultures.hag)));
             }
         }
 
@@ -1263,7 +1263,7 @@ public class DrawingConverter
             .ToArray();
     }
 
-    private static bool IsInside(Point2D2 min, Point2D2 max, Point2D2 point)
+    private static bool IsInside(Vector2 min, Vector2 max, Vector2 point)
     {
         if (point.X <= max.X && point.Y <= max.Y && point.X >= min.X)
         {
@@ -1319,8 +1319,8 @@ public class DrawingConverter
         writer.WriteRaw("<!-- Product version of this file is:  -->\n");
         writer.WriteStartElement("dvg");
         writer.WriteAttributeString("xmlns", "http://www.calbedex.com/dvgv1");
-        writer.WriteAttributeString("ll", bounds.Min.X.ToString(Culture.DecimalCulture) + "," + bounds.Min.Y.ToString(Culture.DecimalCulture));
-        writer.WriteAttributeString("ur", bounds.Max.X.ToString(Culture.DecimalCulture) + "," + bounds.Max.Y.ToString(Culture.DecimalCulture));
+        writer.WriteAttributeString("ll", bounds.Min.X.ToString(Cultures.hag) + "," + bounds.Min.Y.ToString(Cultures.hag));
+        writer.WriteAttributeString("ur", bounds.Max.X.ToString(Cultures.hag) + "," + bounds.Max.Y.ToString(Cultures.hag));
         writer.WriteAttributeString("filetype", fileType.ToString());
         foreach (PageMarker marker in markers)
         {
@@ -1344,8 +1344,8 @@ public class DrawingConverter
         {
             string format = "0." + new string('0', precision);
             BoundingBox2 bounds = BuildEntityBounds(entities, false, true, null);
-            xElement.Add(new XAttribute("ll", bounds.Min.X.ToString(format, Culture.DecimalCulture) + "," + bounds.Min.Y.ToString(format, Culture.DecimalCulture)));
-            xElement.Add(new XAttribute("ur", bounds.Max.X.ToString(format, Culture.DecimalCulture) + "," + bounds.Max.Y.ToString(format, Culture.DecimalCulture)));
+            xElement.Add(new XAttribute("ll", bounds.Min.X.ToString(format, Cultures.hag) + "," + bounds.Min.Y.ToString(format, Cultures.hag)));
+            xElement.Add(new XAttribute("ur", bounds.Max.X.ToString(format, Cultures.hag) + "," + bounds.Max.Y.ToString(format, Cultures.hag)));
             foreach (PageMarker marker in markers)
             {
                 xElement.Add(marker.ToXElement());
@@ -1473,8 +1473,8 @@ public class DrawingConverter
         {
             PageMarker marker = new PageMarker
             {
-                Index = int.Parse(parts[1], Culture.DecimalCulture),
-                IsHidden = int.Parse(parts[2], Culture.DecimalCulture) + int.Parse(parts[3], Culture.DecimalCulture) > 0,
+                Index = int.Parse(parts[1], Cultures.hag),
+                IsHidden = int.Parse(parts[2], Cultures.hag) + int.Parse(parts[3], Cultures.hag) > 0,
                 Name = line.Substring(line.IndexOf(":") + 1)
             };
             return marker;
@@ -1485,9 +1485,9 @@ public class DrawingConverter
     {
         public float Tolerance;
 
-        public List<List<Point2D2>> Regions = new List<List<Point2D2>>();
+        public List<List<Vector2>> Regions = new List<List<Vector2>>();
 
-        public List<List<Point2D2>> CachedRegions = new List<List<Point2D2>>();
+        public List<List<Vector2>> CachedRegions = new List<List<Vector2>>();
 
         public int Mode = 1;
 
@@ -1500,7 +1500,7 @@ public class DrawingConverter
 
         public bool IsFlagged;
 
-        public Point2D2? Offset;
+        public Vector2? Offset;
 
         public List<PageMarker> Markers;
 

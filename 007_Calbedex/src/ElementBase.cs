@@ -11,15 +11,15 @@ public abstract class ElementBase
     public int index;
     public uint? parentId;
 
-    public abstract void AddPoint(Point2D2 point);
+    public abstract void AddPoint(Vector2 point);
 
     public abstract void SetScale(double scale);
 
-    public abstract void ScaleAround(double scale, Point2D2 center);
+    public abstract void ScaleAround(double scale, Vector2 center);
 
     public abstract void InitStyle(BoundingBox2 style);
 
-    public abstract void Collect(ref List<Point2D2> points, ref List<int> counts, BoundingBox2 style);
+    public abstract void Collect(ref List<Vector2> points, ref List<int> counts, BoundingBox2 style);
 
     public abstract XElement ToXml(bool includeStyle, int precision);
 
@@ -153,12 +153,12 @@ public abstract class ElementBase
         return builder.ToString();
     }
 
-    public static string JoinPoints(List<Point2D2> points, int precision)
+    public static string JoinPoints(List<Vector2> points, int precision)
     {
         StringBuilder builder = new StringBuilder();
         bool first = true;
         string format = HashPrefix(precision);
-        foreach (Point2D2 point in points)
+        foreach (Vector2 point in points)
         {
             if (!first)
             {

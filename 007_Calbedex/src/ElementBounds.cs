@@ -5,9 +5,9 @@ public sealed class ElementBounds
 {
 	public int Id = 0;
 
-	public Point3D Min;
+	public Vector32 Min;
 
-	public Point3D Max;
+	public Vector32 Max;
 
 	public double Tolerance = 0.0;
 
@@ -20,8 +20,8 @@ public sealed class ElementBounds
 	public ElementBounds(ManifestWriter sheetFileInfo, double sheetRotation)
 	{
 		Id = sheetFileInfo.scale;
-		Min = new Point3D(sheetFileInfo.axisU.X, sheetFileInfo.axisU.Y, sheetFileInfo.axisU.Z);
-		Max = new Point3D(sheetFileInfo.axisV.X, sheetFileInfo.axisV.Y, sheetFileInfo.axisV.Z);
+		Min = new Vector32(sheetFileInfo.axisU.X, sheetFileInfo.axisU.Y, sheetFileInfo.axisU.Z);
+		Max = new Vector32(sheetFileInfo.axisV.X, sheetFileInfo.axisV.Y, sheetFileInfo.axisV.Z);
 		Tolerance = sheetRotation;
 		// Exact type match, so subclasses of DbeSheetFile are not counted as sheets.
 		IsSheet = sheetFileInfo.GetType() == typeof(DbeSheetFile);

@@ -6,7 +6,7 @@ internal sealed class ElevationLinkedConstraint : AnchoredOperation
 {
     public double Offset;
 
-    public ElevationLinkedConstraint(Point3D origin, Point3D xAxis, Point3D yAxis, double? rotation, double offset)
+    public ElevationLinkedConstraint(Vector32 origin, Vector32 xAxis, Vector32 yAxis, double? rotation, double offset)
         : base(origin, xAxis, yAxis, rotation)
     {
         Offset = offset;

@@ -9,7 +9,7 @@ internal sealed class EllipticalArc : ElementBase
 
     private const double HalfPi = Math.PI / 2.0;
 
-    public Point2D2 Center;
+    public Vector2 Center;
 
     public double RadiusX;
 
@@ -21,7 +21,7 @@ internal sealed class EllipticalArc : ElementBase
 
     public double EndAngle;
 
-    public EllipticalArc(Point2D2 center, double rotation, double xradius, double yradius, double startAngle, double endAngle, int layerIndex, int pointIndex) : base()
+    public EllipticalArc(Vector2 center, double rotation, double xradius, double yradius, double startAngle, double endAngle, int layerIndex, int pointIndex) : base()
     {
         Center = center;
         Rotation = rotation;
@@ -40,17 +40,17 @@ internal sealed class EllipticalArc : ElementBase
     public static EllipticalArc Parse(string[] points)
     {
         // Field 0 is not read. Fields 1 to 9 must be present, or IndexOutOfRangeException is
-        // thrown. The decimals use Culture.DecimalCulture, while depth and index parse with the
+        // thrown. The decimals use Cultures.hag, while depth and index parse with the
         // current culture.
-        Point2D2 center = new Point2D2(double.Parse(points[1], Culture.DecimalCulture), double.Parse(points[2], Culture.DecimalCulture));
+        Vector2 center = new Vector2(double.Parse(points[1], Cultures.hag), double.Parse(points[2], Cultures.hag));
         // The argument order is rotation, RadiusX, RadiusY, which differs from the field order
         // used by the XML writer below.
-        return new EllipticalArc(center, double.Parse(points[3], Culture.DecimalCulture), double.Parse(points[4], Culture.DecimalCulture), double.Parse(points[5], Culture.DecimalCulture), double.Parse(points[6], Culture.DecimalCulture), double.Parse(points[7], Culture.DecimalCulture), int.Parse(points[8]), int.Parse(points[9]));
+        return new EllipticalArc(center, double.Parse(points[3], Cultures.hag), double.Parse(points[4], Cultures.hag), double.Parse(points[5], Cultures.hag), double.Parse(points[6], Cultures.hag), double.Parse(points[7], Cultures.hag), int.Parse(points[8]), int.Parse(points[9]));
     }
 
     public override string ToString()
     {
-        List<Point2D2> list = new List<Point2D2>();
+        List<Vector2> list = new List<Vector2>();
         List<int> list2 = new List<int>();
         Collect(ref list, ref list2, null);
         StringBuilder stringBuilder = new StringBuilder();
@@ -73,7 +73,7 @@ internal sealed class EllipticalArc : ElementBase
         return stringBuilder.ToString();
     }
 
-    public override void AddPoint(Point2D2 offset)
+    public override void AddPoint(Vector2 offset)
     {
         Center += offset;
     }
@@ -86,7 +86,7 @@ internal sealed class EllipticalArc : ElementBase
         RadiusY *= factor;
     }
 
-    public override void __n966c66f287e8fecc931da006(double angle, Point2D2 origin)
+    public override void __n966c66f287e8fecc931da006(double angle, Vector2 origin)
     {
         // The rotation moves the center about origin and turns every angle by the same amount, so
         // the arc keeps its shape.
@@ -153,11 +153,11 @@ internal sealed class EllipticalArc : ElementBase
         return false;
     }
 
-    private Point2D2 PointAt(double angle)
+    private Vector2 PointAt(double angle)
     {
         // This is the ellipse point in its own frame, rotated by Rotation and then offset to
         // Center.
-        Point2D2 point = new Point2D2(RadiusX * Math.Cos(angle), RadiusY * Math.Sin(angle));
+        Vector2 point = new Vector2(RadiusX * Math.Cos(angle), RadiusY * Math.Sin(angle));
         point.nff(Rotation);
         return point + Center;
     }
@@ -176,11 +176,11 @@ internal sealed class EllipticalArc : ElementBase
         return new XElement(ResourceStringLoader.LookupString(1372478238), new object[]
         {
             new XAttribute(ResourceStringLoader.LookupString(1372557565), Center.nef(format)),
-            new XAttribute(ResourceStringLoader.LookupString(1372478663), RadiusX.ToString(Culture.DecimalCulture)),
-            new XAttribute(ResourceStringLoader.LookupString(1372478641), RadiusY.ToString(Culture.DecimalCulture)),
-            new XAttribute(ResourceStringLoader.LookupString(1372478627), Rotation.ToString(Culture.DecimalCulture)),
-            new XAttribute(ResourceStringLoader.LookupString(1372478637), StartAngle.ToString(Culture.DecimalCulture)),
-            new XAttribute(ResourceStringLoader.LookupString(1372478623), EndAngle.ToString(Culture.DecimalCulture)),
+            new XAttribute(ResourceStringLoader.LookupString(1372478663), RadiusX.ToString(Cultures.hag)),
+            new XAttribute(ResourceStringLoader.LookupString(1372478641), RadiusY.ToString(Cultures.hag)),
+            new XAttribute(ResourceStringLoader.LookupString(1372478627), Rotation.ToString(Cultures.hag)),
+            new XAttribute(ResourceStringLoader.LookupString(1372478637), StartAngle.ToString(Cultures.hag)),
+            new XAttribute(ResourceStringLoader.LookupString(1372478623), EndAngle.ToString(Cultures.hag)),
             new XAttribute(ResourceStringLoader.LookupString(1372478876), depth.ToString()),
             includeIndex ? new XAttribute(ResourceStringLoader.LookupString(1372481478), index.ToString()) : null
         });
@@ -196,17 +196,17 @@ internal sealed class EllipticalArc : ElementBase
             int.TryParse(element.Attribute(ResourceStringLoader.LookupString(1372478876)).Value, out layerIndex);
         }
         return new EllipticalArc(
-            Point2D2.nfl(element.Attribute(ResourceStringLoader.LookupString(1372557565)).Value),
-            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478627)).Value, Culture.DecimalCulture),
-            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478663)).Value, Culture.DecimalCulture),
-            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478641)).Value, Culture.DecimalCulture),
-            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478637)).Value, Culture.DecimalCulture),
-            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478623)).Value, Culture.DecimalCulture),
+            Vector2.Parse(element.Attribute(ResourceStringLoader.LookupString(1372557565)).Value),
+            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478627)).Value, Cultures.hag),
+            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478663)).Value, Cultures.hag),
+            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478641)).Value, Cultures.hag),
+            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478637)).Value, Cultures.hag),
+            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478623)).Value, Cultures.hag),
             layerIndex,
             pointIndex);
     }
 
-    public override void Collect(ref List<Point2D2> points, ref List<int> depths, BoundingBox2 bounds)
+    public override void Collect(ref List<Vector2> points, ref List<int> depths, BoundingBox2 bounds)
     {
         // Tessellation runs over the mirrored parameter pi minus the angle and negates x below. If
         // the start is not below the end, the range wraps by one full turn.
@@ -220,13 +220,13 @@ internal sealed class EllipticalArc : ElementBase
         double y = Math.Sin(angle) * RadiusY;
         double cosRotation = Math.Cos(Rotation);
         double sinRotation = Math.Sin(Rotation);
-        Point2D2 offset = new Point2D2(-(cosRotation * x + sinRotation * y), cosRotation * y - sinRotation * x);
+        Vector2 offset = new Vector2(-(cosRotation * x + sinRotation * y), cosRotation * y - sinRotation * x);
         // The default step is 0.15 rad. With a bounds box, arcs with RadiusX above 2% of the box's
         // larger side use 0.05 and those below 0.1% use 0.3. Only RadiusX is checked.
         double step = 0.15;
         if (bounds != null)
         {
-            Point2D2 size = bounds.lwx - bounds.lww;
+            Vector2 size = bounds.lwx - bounds.lww;
             double extent = Math.Max(size.X, size.Y);
             if (RadiusX > extent * 0.02)
             {
@@ -251,7 +251,7 @@ internal sealed class EllipticalArc : ElementBase
             }
             x = Math.Cos(angle) * RadiusX;
             y = Math.Sin(angle) * RadiusY;
-            offset = new Point2D2(-(cosRotation * x + sinRotation * y), cosRotation * y - sinRotation * x);
+            offset = new Vector2(-(cosRotation * x + sinRotation * y), cosRotation * y - sinRotation * x);
             points.Add(Center + offset);
         }
     }

@@ -95,13 +95,13 @@ public interface IRoomExporter
     /// </summary>
     void WriteRoomRecord(string name, List<TextPair> values, List<ServiceInfo> services, List<SlotHolder2> slots, double area, double height, double elevation);
 
-    void WriteRoomRecord(string name, List<TextPair> values, List<ServiceInfo> services, List<List<Point2D2>> outlines, double area);
+    void WriteRoomRecord(string name, List<TextPair> values, List<ServiceInfo> services, List<List<Vector2>> outlines, double area);
 
     void WriteLinks(string name, List<ServiceInfo> services, List<SlotHolder2> slots);
 
-    void WriteLinks(string name, List<ServiceInfo> services, List<List<Point2D2>> outlines, double elevation);
+    void WriteLinks(string name, List<ServiceInfo> services, List<List<Vector2>> outlines, double elevation);
 
-    void WriteGroups(string name, List<ServiceInfo> services, List<List<Point2D2>> outlines);
+    void WriteGroups(string name, List<ServiceInfo> services, List<List<Vector2>> outlines);
 
     ExportMode GetPrimaryBuilder();
 
@@ -124,9 +124,9 @@ public interface IRevitRoomExporter
 
     void WriteRoomRecord(Room room, string name, List<NameValuePair> values, List<ParameterSpec> parameters, List<SlotHolder> slots, double area, double height, double elevation);
 
-    void WriteRoomRecord(string name, List<NameValuePair> values, List<ParameterSpec> parameters, List<List<Point2D2>> outlines, double area);
+    void WriteRoomRecord(string name, List<NameValuePair> values, List<ParameterSpec> parameters, List<List<Vector2>> outlines, double area);
 
-    void WriteLinks(string name, List<ParameterSpec> parameters, List<List<Point2D2>> outlines, double elevation);
+    void WriteLinks(string name, List<ParameterSpec> parameters, List<List<Vector2>> outlines, double elevation);
 
     /// <summary>
     /// This overload names the link by key and id at a given elevation.

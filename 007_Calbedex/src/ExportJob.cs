@@ -42,7 +42,7 @@ public sealed class ExportJob : ITimestampedItem, IEntityReference, IRootSetting
         return lastModified;
     }
 
-    public DownloadJob CreateOutputPath()
+    public OperationResult2 CreateOutputPath()
     {
         return gateway.CreateDownloadJob(Document());
     }

@@ -40,8 +40,8 @@ internal static class FileExporter
         // The page starts at the page box's lower-left corner, so drawing coordinates are
         // translated by Left and Bottom.
         dragger.SetHistory(AffineTransform.CreateTranslation(drawing.Options.GetPageBox().Left, drawing.Options.GetPageBox().Bottom));
-        dragger.SetStartPoint(new Point2D2((double)drawing.Options.GetPageBox().Left, (double)drawing.Options.GetPageBox().Bottom));
-        dragger.SetEndPoint(new Point2D2((double)drawing.Options.GetPageBox().Right, (double)drawing.Options.GetPageBox().Top));
+        dragger.SetStartPoint(new Vector2((double)drawing.Options.GetPageBox().Left, (double)drawing.Options.GetPageBox().Bottom));
+        dragger.SetEndPoint(new Vector2((double)drawing.Options.GetPageBox().Right, (double)drawing.Options.GetPageBox().Top));
         dragger.SetState(0);
         exporter.BeginPage(dragger);
 
@@ -139,7 +139,7 @@ internal static class FileExporter
     {
         AffineTransform combined = new AffineTransform();
         AffineTransform result = new AffineTransform();
-        Point2D2 origin = Point2D2.Zero();
+        Vector2 origin = Vector2.Zero();
         AffineTransform baseTransform = GeometryUtils.CreateDefaultTransform();
         double offsetX, offsetY;
         switch (anchor)
@@ -322,7 +322,7 @@ internal static class FileExporter
         }
         // The page box is stored in user units, so every edge is divided by the final unit.
         layout.SetPageBox(new PageRectangle(layout.GetPageBox().Left / layout.GetUserUnit(), layout.GetPageBox().Bottom / layout.GetUserUnit(), layout.GetPageBox().Right / layout.GetUserUnit(), layout.GetPageBox().Top / layout.GetUserUnit()));
-        layout.SetOffset(new Point2D2(MathHelper.ToPoints(state.GetRegion().GetSize().X / layout.GetUserUnit()), MathHelper.ToPoints(state.GetRegion().GetSize().Y / layout.GetUserUnit())));
+        layout.SetOffset(new Vector2(MathHelper.ToPoints(state.GetRegion().GetSize().X / layout.GetUserUnit()), MathHelper.ToPoints(state.GetRegion().GetSize().Y / layout.GetUserUnit())));
         return layout;
     }
 
@@ -338,8 +338,8 @@ internal static class FileExporter
         layout.SetPageBox(new PageRectangle((float)MathHelper.ToPoints(region.Min.X), (float)MathHelper.ToPoints(region.Min.Y), (float)MathHelper.ToPoints(region.Max.X), (float)MathHelper.ToPoints(region.Max.Y)));
         layout.SetContentBounds(new BoundingBox2
         {
-            Min = new Point2D2 { X = region.Min.X, Y = region.Min.Y },
-            Max = new Point2D2 { X = region.Max.X, Y = region.Max.Y }
+            Min = new Vector2 { X = region.Min.X, Y = region.Min.Y },
+            Max = new Vector2 { X = region.Max.X, Y = region.Max.Y }
         });
         return layout;
     }

@@ -14,11 +14,11 @@ public sealed class FileMetadata
     private string _description;
     private bool _isSynced;
     /// <summary>
-    /// The three dates are typed as nullable Point3D; null means the value was not given.
+    /// The three dates are typed as nullable Vector32; null means the value was not given.
     /// </summary>
-    private Point3D? _createdDate;
-    private Point3D? _updatedDate;
-    private Point3D? _approvedDate;
+    private Vector32? _createdDate;
+    private Vector32? _updatedDate;
+    private Vector32? _approvedDate;
     /// <summary>
     /// Width and height are nullable so that zero stays a real size and differs from "not set".
     /// </summary>
@@ -55,14 +55,14 @@ public sealed class FileMetadata
     public bool GetIsSynced() => _isSynced;
     public void SetIsSynced(bool value) => _isSynced = value;
 
-    public Point3D? GetCreatedDate() => _createdDate;
-    public void SetCreatedDate(Point3D? value) => _createdDate = value;
+    public Vector32? GetCreatedDate() => _createdDate;
+    public void SetCreatedDate(Vector32? value) => _createdDate = value;
 
-    public Point3D? GetUpdatedDate() => _updatedDate;
-    public void SetUpdatedDate(Point3D? value) => _updatedDate = value;
+    public Vector32? GetUpdatedDate() => _updatedDate;
+    public void SetUpdatedDate(Vector32? value) => _updatedDate = value;
 
-    public Point3D? GetApprovedDate() => _approvedDate;
-    public void SetApprovedDate(Point3D? value) => _approvedDate = value;
+    public Vector32? GetApprovedDate() => _approvedDate;
+    public void SetApprovedDate(Vector32? value) => _approvedDate = value;
 
     public double? GetWidth() => _width;
     public void SetWidth(double? value) => _width = value;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// A folder id together with the file entries listed in that folder.
 /// </summary>
 internal sealed class FolderContents :
-    ContentBase
+    FileOperationResult
 {
     /// <summary>
     /// Both values are null until set.

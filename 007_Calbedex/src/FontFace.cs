@@ -124,8 +124,8 @@ internal sealed class FontFace : IFontMetrics
         GlyphData data;
         LoadGlyph(glyph, out data);
         var box = new BoundingBox2();
-        var bottomLeft = new Point2D2(0d, 0d) / (GlyphSizeUnit * _scaleFactor);
-        var topRight = new Point2D2(data.Advance, data.Ascender) / (GlyphSizeUnit * _scaleFactor);
+        var bottomLeft = new Vector2(0d, 0d) / (GlyphSizeUnit * _scaleFactor);
+        var topRight = new Vector2(data.Advance, data.Ascender) / (GlyphSizeUnit * _scaleFactor);
         box.Add(bottomLeft);
         box.Add(topRight);
         return box;
@@ -248,11 +248,11 @@ internal sealed class FontFace : IFontMetrics
     /// Flattens one contour of points first to last, inclusive, into a polyline; conics get 4 inner
     /// points and cubics 9.
     /// </summary>
-    protected List<Point2D2> BuildContourPoints(FTVector[] points, byte[] tags, int first, int last)
+    protected List<Vector2> BuildContourPoints(FTVector[] points, byte[] tags, int first, int last)
     {
         int conicSteps = 5;
         int cubicSteps = 10;
-        var result = new List<Point2D2>();
+        var result = new List<Vector2>();
         // A contour starting on a conic control needs a starting point: the last point if
         // on-curve, otherwise the midpoint between last and first.
         if (GetPointKind(tags[first]) == PointKind.Conic)
@@ -316,9 +316,9 @@ internal sealed class FontFace : IFontMetrics
     /// Emits only the inner points for t = 1/steps to (steps-1)/steps; the caller supplies both end
     /// points. Control p1 is the third argument.
     /// </summary>
-    protected List<Point2D2> QuadraticCurve(Point2D2 p0, Point2D2 p2, Point2D2 p1, int steps)
+    protected List<Vector2> QuadraticCurve(Vector2 p0, Vector2 p2, Vector2 p1, int steps)
     {
-        var r = new List<Point2D2>();
+        var r = new List<Vector2>();
         for (var i = 1; i < steps; i++)
         {
             var t = (double)i / steps;
@@ -327,9 +327,9 @@ internal sealed class FontFace : IFontMetrics
         return r;
     }
 
-    protected List<Point2D2> CubicCurve(Point2D2 p0, Point2D2 p3, Point2D2 p1, Point2D2 p2, int steps)
+    protected List<Vector2> CubicCurve(Vector2 p0, Vector2 p3, Vector2 p1, Vector2 p2, int steps)
     {
-        var r = new List<Point2D2>();
+        var r = new List<Vector2>();
         for (var i = 1; i < steps; i++)
         {
             var t = (double)i / steps;
@@ -342,11 +342,11 @@ internal sealed class FontFace : IFontMetrics
     /// Returns one closed point list per contour; a glyph with at most one point, or with no
     /// outline, gives an empty list.
     /// </summary>
-    public List<List<Point2D2>> GetGroupsAt(uint glyph)
+    public List<List<Vector2>> GetGroupsAt(uint glyph)
     {
         GlyphData data;
         LoadGlyph(glyph, out data);
-        var polygons = new List<List<Point2D2>>();
+        var polygons = new List<List<Vector2>>();
         if (data.ContourEnds != null)
         {
             if (data.Points.Length <= 1)
@@ -379,9 +379,9 @@ internal sealed class FontFace : IFontMetrics
     /// Drops points within 0.001 of the previous kept point (squared distance 1e-6), then trailing
     /// points that repeat the first, so the ring is stored unclosed.
     /// </summary>
-    protected List<Point2D2> RemoveDuplicatePoints(List<Point2D2> polygon)
+    protected List<Vector2> RemoveDuplicatePoints(List<Vector2> polygon)
     {
-        var result = new List<Point2D2>();
+        var result = new List<Vector2>();
         if (polygon.Count > 0)
         {
             result.Add(polygon[0]);
@@ -487,9 +487,9 @@ internal sealed class FontFace : IFontMetrics
         }
     }
 
-    private Point2D2 ScalePoint(Point2D2 point)
+    private Vector2 ScalePoint(Vector2 point)
     {
-        return new Point2D2(point.X / _scaleFactor, point.Y / _scaleFactor);
+        return new Vector2(point.X / _scaleFactor, point.Y / _scaleFactor);
     }
 
     private enum PointKind

@@ -7,7 +7,7 @@ internal sealed class FontRecord
     public string Family;
     public string Variant;
     public string UnitText;
-    public Point2D2 Offset;
+    public Vector2 Offset;
     public RowGroup Alignment;
     public LayoutOptions Options;
     public bool IsEnabled;
@@ -16,7 +16,7 @@ internal sealed class FontRecord
     public double ScaleFactor; // This property is optional hence the "System.Runtime.Serialization.DataMember(IsRequired=false)" tag. It is this way to make deserialization possible.
     [System.Runtime.Serialization.DataMember(IsRequired = false)]
     public EntityId? OptionalVariant; // This property is optional hence the "System.Runtime.Serialization.DataMember(IsRequired=false)" tag. It is this way to make deserialization possible.
-    public FontRecord(string guid, string family, string variant, string unitText, Point2D2 offset, RowGroup alignment, LayoutOptions options, bool isEnabled, ViewportState metrics)
+    public FontRecord(string guid, string family, string variant, string unitText, Vector2 offset, RowGroup alignment, LayoutOptions options, bool isEnabled, ViewportState metrics)
     {
         CalbedexGuid = guid;
         Family = family;
@@ -30,7 +30,7 @@ internal sealed class FontRecord
         ScaleFactor = ParseUnit(unitText);
         OptionalVariant = null;
     }
-    public FontRecord(string guid, string family, string variant, string unitText, Point2D2 offset, RowGroup alignment, LayoutOptions options, bool isEnabled, ViewportState metrics, EntityId? optionalVariant)
+    public FontRecord(string guid, string family, string variant, string unitText, Vector2 offset, RowGroup alignment, LayoutOptions options, bool isEnabled, ViewportState metrics, EntityId? optionalVariant)
     {
         CalbedexGuid = guid;
         Family = family;

@@ -10,7 +10,7 @@ internal sealed class GeometryUtils
     return double.IsInfinity(value) || double.IsNaN(value);
   }
 
-  public static bool IsNonFinite(Point2D2 point)
+  public static bool IsNonFinite(Vector2 point)
   {
     return GeometryUtils.IsNonFinite(point.X) || GeometryUtils.IsNonFinite(point.Y);
   }
@@ -26,11 +26,11 @@ internal sealed class GeometryUtils
   /// Feeds every point into the box in order, so an empty list returns a freshly constructed box
   /// with no points added.
   /// </summary>
-  public static BoundingBox2 ToPolyline(List<Point2D2> points)
+  public static BoundingBox2 ToPolyline(List<Vector2> points)
   {
-    Point2D2 point = default(Point2D2);
+    Vector2 point = default(Vector2);
     BoundingBox2 box = new BoundingBox2();
-    foreach (Point2D2 current in points)
+    foreach (Vector2 current in points)
     {
       point = current;
       box.lxf(point);
@@ -43,8 +43,8 @@ internal sealed class GeometryUtils
   /// </summary>
   public static BoundingBox2 CreateSegment(double x, double y, double dx, double dy)
   {
-    Point2D2 start = new Point2D2(x, y);
-    BoundingBox2 segment = new BoundingBox2(start, new Point2D2(x + dx, y + dy));
+    Vector2 start = new Vector2(x, y);
+    BoundingBox2 segment = new BoundingBox2(start, new Vector2(x + dx, y + dy));
     return segment;
   }
 
@@ -54,7 +54,7 @@ internal sealed class GeometryUtils
   /// </summary>
   public static BoundingBox2 TransformSegment(BoundingBox2 segment, AffineTransform transform)
   {
-    Point2D2 start = transform.TransformPoint(segment.lww);
+    Vector2 start = transform.TransformPoint(segment.lww);
     BoundingBox2 result = new BoundingBox2(start, transform.TransformPoint(segment.lwx));
     return result;
   }

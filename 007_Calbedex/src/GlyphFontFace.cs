@@ -116,8 +116,8 @@ public sealed class GlyphFontFace : IFontMetrics, IDisposable
         double height;
         y = -_glyphTypeface.DistancesFromHorizontalBaselineToBlackBoxBottom[characterIndex];
         height = y + _glyphTypeface.AdvanceHeights[characterIndex] - _glyphTypeface.BottomSideBearings[characterIndex] - _glyphTypeface.TopSideBearings[characterIndex];
-        var topLeft = new Point2D2(_glyphTypeface.LeftSideBearings[characterIndex], y);
-        var bottomRight = new Point2D2(_glyphTypeface.AdvanceWidths[characterIndex] - _glyphTypeface.RightSideBearings[characterIndex], height);
+        var topLeft = new Vector2(_glyphTypeface.LeftSideBearings[characterIndex], y);
+        var bottomRight = new Vector2(_glyphTypeface.AdvanceWidths[characterIndex] - _glyphTypeface.RightSideBearings[characterIndex], height);
         dimensions.AddPoint(topLeft);
         dimensions.AddPoint(bottomRight);
         return dimensions;
@@ -159,22 +159,22 @@ public sealed class GlyphFontFace : IFontMetrics, IDisposable
     /// Returns one point list per figure, in glyph units; the outline is taken at size 10 and every
     /// point is divided by 10 again.
     /// </summary>
-    public List<List<Point2D2>> GetGroupsAt(uint glyphIndex)
+    public List<List<Vector2>> GetGroupsAt(uint glyphIndex)
     {
-        List<List<Point2D2>> glyphOutlineList;
+        List<List<Vector2>> glyphOutlineList;
         const double tolerance = 0.0030d;
         const double outlineSize = 10d;
         const double outlineDepth = 0d;
         var bbox = new BoundingBox2();
         var geometry = _glyphTypeface.GetGlyphOutline((ushort)glyphIndex, outlineSize, outlineDepth) as PathGeometry;
-        var glyphOutlinePoint2DList = new List<List<Point2D2>>();
+        var glyphOutlinePoint2DList = new List<List<Vector2>>();
         // Flattening turns curves into straight segments, so only PolyLineSegment is expected
         // below and anything else throws.
         var flatGeometry = geometry.GetFlattenedPathGeometry(tolerance, ToleranceType.Relative);
         foreach (var pathFigure in flatGeometry.Figures)
         {
-            var pointList = new List<Point2D2>();
-            var startPoint = new Point2D2(pathFigure.StartPoint.X / outlineSize, pathFigure.StartPoint.Y / outlineSize);
+            var pointList = new List<Vector2>();
+            var startPoint = new Vector2(pathFigure.StartPoint.X / outlineSize, pathFigure.StartPoint.Y / outlineSize);
             pointList.Add(startPoint);
 
             foreach (var pathSegment in pathFigure.Segments)
@@ -184,7 +184,7 @@ public sealed class GlyphFontFace : IFontMetrics, IDisposable
 
                 foreach (var point in polyLineSegment.Points)
                 {
-                    var pdfGlyphPoint = new Point2D2(point.X / outlineSize, point.Y / outlineSize);
+                    var pdfGlyphPoint = new Vector2(point.X / outlineSize, point.Y / outlineSize);
                     pointList.Add(pdfGlyphPoint);
                     // Start points are not added to the box; only segment points widen it.
                     bbox.AddPoint(pdfGlyphPoint);
@@ -199,7 +199,7 @@ public sealed class GlyphFontFace : IFontMetrics, IDisposable
         {
             for (var i = 0; i < glyphOutlineList[index].Count; i++)
             {
-                glyphOutlineList[index][i]= new Point2D2(ComputeHorizontalOffset(glyphOutlineList[index][i].X, glyphIndex, bbox), ComputeVerticalOffset(glyphOutlineList[index][i].Y, glyphIndex, bbox));
+                glyphOutlineList[index][i]= new Vector2(ComputeHorizontalOffset(glyphOutlineList[index][i].X, glyphIndex, bbox), ComputeVerticalOffset(glyphOutlineList[index][i].Y, glyphIndex, bbox));
             }
         }
         return glyphOutlineList;

@@ -13,12 +13,12 @@ internal sealed class GridProjector
     /// Returns one model point per cutline; the point's Y holds the matching magnetic north value,
     /// and Z holds the negated planar Y.
     /// </summary>
-    public static List<Point3D> BuildProjectedPoints(FontRecord model, List<Point2D2> cutlines, Func<double[], string, string, double[]> calcElevations, List<double?> magneticNorths)
+    public static List<Vector32> BuildProjectedPoints(FontRecord model, List<Vector2> cutlines, Func<double[], string, string, double[]> calcElevations, List<double?> magneticNorths)
     {
         // Null or empty input returns an empty list without calling calcElevations.
         if (cutlines == null || !cutlines.Any())
         {
-            return new List<Point3D>();
+            return new List<Vector32>();
         }
         // Coordinates are sent as flat pairs with Y first, so the function sees (Y, X) for each
         // cutline.
@@ -33,25 +33,25 @@ internal sealed class GridProjector
         {
             var x = group.ElementAtOrDefault(0)?.e ?? 0;
             var y = group.ElementAtOrDefault(1)?.e ?? 0;
-            return new Point2D2(x, y);
+            return new Vector2(x, y);
         }).ToList();
-        var result = new List<Point3D>();
+        var result = new List<Vector32>();
         for (int i = 0; i < elevations2.Count; i++)
         {
             var e = elevations2[i];
             // The grid is looked up with the coordinates in the same swapped (Y, X) order that was
             // sent to calcElevations.
-            var rotated = GetGridOffset(model.Alignment, new Point2D2(cutlines[i].Y, cutlines[i].X), true);
+            var rotated = GetGridOffset(model.Alignment, new Vector2(cutlines[i].Y, cutlines[i].X), true);
 
             // The offset is added before the scale by Metrics.Width; ToLocalPoints undoes these
             // steps in the reverse order.
-            var r3 = (e + rotated + new Point2D2(model.Metrics?.Left ?? 0, model.Metrics?.Top ?? 0)) * (model.Metrics?.Width ?? 1);
+            var r3 = (e + rotated + new Vector2(model.Metrics?.Left ?? 0, model.Metrics?.Top ?? 0)) * (model.Metrics?.Width ?? 1);
 
             var rotated2 = Rotate(model, r3);
             var result2 = ApplyFlip(model, rotated2) * model.ScaleFactor;
             // A missing list, a short list or a null entry each give 0.
             var northDeg = magneticNorths == null || i >= magneticNorths.Count ? 0 : magneticNorths[i].GetValueOrDefault();
-            result.Add(new Point3D(result2.X, northDeg, -result2.Y));
+            result.Add(new Vector32(result2.X, northDeg, -result2.Y));
         }
 
         return result;
@@ -61,20 +61,20 @@ internal sealed class GridProjector
     /// Inverse of BuildProjectedPoints: it undoes the scale, the swap, the rotation, the width and
     /// the offset, takes away the grid offset, and only then calls calcElevations.
     /// </summary>
-    public static List<Point2D2> ToLocalPoints(FontRecord model, List<Point3D> points, Func<double[], string, string, double[]> calcElevations)
+    public static List<Vector2> ToLocalPoints(FontRecord model, List<Vector32> points, Func<double[], string, string, double[]> calcElevations)
     {
         if (points == null || !points.Any())
         {
-            return new List<Point2D2>();
+            return new List<Vector2>();
         }
-        var result = new List<Point2D2>();
+        var result = new List<Vector2>();
         for (int i = 0; i < points.Count; i++)
         {
             // Z is negated back because BuildProjectedPoints stored -Y in Z.
-            var subtracted = new Point2D2(points[i].X, -points[i].Z) * (1d / model.ScaleFactor);
+            var subtracted = new Vector2(points[i].X, -points[i].Z) * (1d / model.ScaleFactor);
             #pragma warning disable format
             var rotated1 = ApplyFlip(model, subtracted);
-            var addedSubtracted = RotateBack(model, rotated1) * (1d / (model.Metrics?.Width ?? 1)) - new Point2D2(model.Metrics?.Left ?? 0, model.Metrics?.Top ?? 0);
+            var addedSubtracted = RotateBack(model, rotated1) * (1d / (model.Metrics?.Width ?? 1)) - new Vector2(model.Metrics?.Left ?? 0, model.Metrics?.Top ?? 0);
             #pragma warning restore format
             // Here the grid is searched using the left items, whereas the forward direction uses
             // the right items.
@@ -95,7 +95,7 @@ internal sealed class GridProjector
         var elevationsPerPoint = elevations
             .Select((e, i) => new { e, i })
             .GroupBy(e => e.i / res1)
-            .Select(group => new Point2D2(group.ElementAtOrDefault(0)?.e ?? 0, group.ElementAtOrDefault(1)?.e ?? 0))
+            .Select(group => new Vector2(group.ElementAtOrDefault(0)?.e ?? 0, group.ElementAtOrDefault(1)?.e ?? 0))
             .ToList();
         return elevationsPerPoint;
 
@@ -123,11 +123,11 @@ internal sealed class GridProjector
     /// Single-point version of ToLocalPoints; it expects calcElevations to return at least two
     /// values.
     /// </summary>
-    public static Point2D2 ToLocalPoint(FontRecord model, Point2D2 point, Func<double[], string, string, double[]> calcElevations)
+    public static Vector2 ToLocalPoint(FontRecord model, Vector2 point, Func<double[], string, string, double[]> calcElevations)
     {
         #pragma warning disable format
         var rotated1 = ApplyFlip(model, point);
-        var addedSubtracted = RotateBack(model, rotated1) * (1d/(model.Metrics?.Width ?? 1)) - new Point2D2(model.Metrics?.Left ?? 0, model.Metrics?.Top ?? 0);
+        var addedSubtracted = RotateBack(model, rotated1) * (1d/(model.Metrics?.Width ?? 1)) - new Vector2(model.Metrics?.Left ?? 0, model.Metrics?.Top ?? 0);
         var line = GetGridOffset(model.Alignment, addedSubtracted, false);
         var resp = addedSubtracted - line;
         #pragma warning restore format
@@ -135,27 +135,27 @@ internal sealed class GridProjector
         var elevations = calcElevations(new[] { resp.X, resp.Y }, model.UnitText, ProjectionName);
 
         // The indices are swapped here in the same way SwapPairs swaps them.
-        var elevationsPerPoint = new Point2D2(elevations[1], elevations[0]);
+        var elevationsPerPoint = new Vector2(elevations[1], elevations[0]);
         return elevationsPerPoint;
 
     }
     /// <summary>
     /// Metrics.Height is used as an angle in radians; RotateBack applies the opposite rotation.
     /// </summary>
-    private static Point2D2 Rotate(FontRecord model, Point2D2 point)
+    private static Vector2 Rotate(FontRecord model, Vector2 point)
     {
         var x = point.X * Math.Cos(model.Metrics?.Height ?? 0) + point.Y * Math.Sin(model.Metrics?.Height ?? 0);
         var y = point.Y * Math.Cos(model.Metrics?.Height ?? 0) - point.X * Math.Sin(model.Metrics?.Height ?? 0);
-        return new Point2D2(x, y);
+        return new Vector2(x, y);
     }
 
-    private static Point2D2 RotateBack(FontRecord model, Point2D2 point)
+    private static Vector2 RotateBack(FontRecord model, Vector2 point)
     {
         var x = point.X * Math.Cos(model.Metrics?.Height ?? 0) - point.Y * Math.Sin(model.Metrics?.Height ?? 0);
         var y = point.X * Math.Sin(model.Metrics?.Height ?? 0) + point.Y * Math.Cos(model.Metrics?.Height ?? 0);
-        return new Point2D2(x, y);
+        return new Vector2(x, y);
     }
-    private static Point2D2 ApplyFlip(FontRecord model, Point2D2 point)
+    private static Vector2 ApplyFlip(FontRecord model, Vector2 point)
     {
         // Only a Metrics.IsVisible value of exactly true swaps the axes; null leaves the point
         // unchanged.
@@ -167,11 +167,11 @@ internal sealed class GridProjector
     /// Returns the interpolated grid correction at o, or zero when there is no grid or when o lies
     /// on or outside the box spanned by the first and last nodes.
     /// </summary>
-    private static Point2D2 GetGridOffset(RowGroup geo, Point2D2 o, bool useRight)
+    private static Vector2 GetGridOffset(RowGroup geo, Vector2 o, bool useRight)
     {
         if (geo == null)
         {
-            return new Point2D2(0, 0);
+            return new Vector2(0, 0);
         }
 
         var string1 = GetNode(geo, 0, 0, useRight);
@@ -180,7 +180,7 @@ internal sealed class GridProjector
         var string3 = GetNode(geo, geo.startRow - 1, geo.endRow - 1, useRight);
         if (Math.Max(string1.Location.X, string3.Location.X) <= o.X || Math.Min(string1.Location.X, string3.Location.X) >= o.X || Math.Max(string1.Location.Y, string3.Location.Y) <= o.Y || Math.Min(string1.Location.Y, string3.Location.Y) >= o.Y)
         {
-            return new Point2D2(0, 0);
+            return new Vector2(0, 0);
         }
 
 
@@ -202,7 +202,7 @@ internal sealed class GridProjector
     /// Blends along Y within each column, then along X using the average weight of the two column
     /// edges; nodes with equal coordinates would cause a division by zero.
     /// </summary>
-    private static Point2D2 Interpolate(double x, double y, GridNode corner11, GridNode corner01, GridNode corner10, GridNode corner00)
+    private static Vector2 Interpolate(double x, double y, GridNode corner11, GridNode corner01, GridNode corner10, GridNode corner00)
     {
         double highColX = (corner11.Location.Y - y) / (corner11.Location.Y - corner01.Location.Y) * corner01.Sample.X + (y - corner01.Location.Y) / (corner11.Location.Y - corner01.Location.Y) * corner11.Sample.X;
         double highColY = (corner11.Location.Y - y) / (corner11.Location.Y - corner01.Location.Y) * corner01.Sample.Y + (y - corner01.Location.Y) / (corner11.Location.Y - corner01.Location.Y) * corner11.Sample.Y;
@@ -210,7 +210,7 @@ internal sealed class GridProjector
         double lowColY = (corner10.Location.Y - y) / (corner10.Location.Y - corner00.Location.Y) * corner00.Sample.Y + (y - corner00.Location.Y) / (corner10.Location.Y - corner00.Location.Y) * corner10.Sample.Y;
         double resultX = ((corner00.Location.X - x) / (corner00.Location.X - corner01.Location.X) + (corner10.Location.X - x) / (corner10.Location.X - corner11.Location.X)) / 2 * highColX + ((x - corner01.Location.X) / (corner00.Location.X - corner01.Location.X) + (x - corner11.Location.X) / (corner10.Location.X - corner11.Location.X)) / 2 * lowColX;
         double resultY = ((corner00.Location.X - x) / (corner00.Location.X - corner01.Location.X) + (corner10.Location.X - x) / (corner10.Location.X - corner11.Location.X)) / 2 * highColY + ((x - corner01.Location.X) / (corner00.Location.X - corner01.Location.X) + (x - corner11.Location.X) / (corner10.Location.X - corner11.Location.X)) / 2 * lowColY;
-        return new Point2D2(resultX, resultY);
+        return new Vector2(resultX, resultY);
     }
     /// <summary>
     /// First narrows the row by binary search and then the column, then picks the neighbouring cell
@@ -301,7 +301,7 @@ internal sealed class GridProjector
             }
         }
 
-        var point3 = new Point2D2(x, y);
+        var point3 = new Vector2(x, y);
         // Each pass moves the cell one step toward the side the point is on; the loop ends only
         // once no edge has a negative orientation.
         while (true)
@@ -347,11 +347,11 @@ internal sealed class GridProjector
     /// The sign of the cross product tells which side of the line through b and a the point lies
     /// on.
     /// </summary>
-    private static double Orientation(GridNode a, GridNode b, Point2D2 point)
+    private static double Orientation(GridNode a, GridNode b, Vector2 point)
     {
         var ap = a.Location - b.Location;
         var ap2 = point - b.Location;
-        return Point2D2.Cross(ap, ap2);
+        return Vector2.Cross(ap, ap2);
     }
 
     private static GridNode GetNode(RowGroup geo, int a, int b, bool useRight)
@@ -359,7 +359,7 @@ internal sealed class GridProjector
         // Items are stored column by column, with startRow items in each column.
         BoundsRect rect = useRight ? geo.rightItems[geo.startRow * b + a] : geo.leftItems[geo.startRow * b + a];
         // MinX and MinY hold the node's position, and MaxX and MaxY hold its sampled correction.
-        return new GridNode { Sample = new Point2D2(rect.MaxX, rect.MaxY), Location = new Point2D2(rect.MinX, rect.MinY) };
+        return new GridNode { Sample = new Vector2(rect.MaxX, rect.MaxY), Location = new Vector2(rect.MinX, rect.MinY) };
     }
 
     private struct CellIndices
@@ -375,8 +375,8 @@ internal sealed class GridProjector
 
     private struct GridNode
     {
-        public Point2D2 Sample;
+        public Vector2 Sample;
 
-        public Point2D2 Location;
+        public Vector2 Location;
     }
 }

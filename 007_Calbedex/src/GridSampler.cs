@@ -41,8 +41,8 @@ static class GridSampler
 			{
 				currentExtent.lwy() - extent.lww,
 				currentExtent.lww - extent.lww,
-				new Point2D2(currentExtent.lwx.X, currentExtent.lww.Y) - extent.lww,
-				new Point2D2(currentExtent.lww.X, currentExtent.lwx.Y) - extent.lww,
+				new Vector2(currentExtent.lwx.X, currentExtent.lww.Y) - extent.lww,
+				new Vector2(currentExtent.lww.X, currentExtent.lwx.Y) - extent.lww,
 				currentExtent.lwx - extent.lww
 			};
 
@@ -72,10 +72,10 @@ static class GridSampler
 
 				if (tileCount[xx, yy] > tileTolerance)
 				{
-					var point = new Point2D2
+					var point = new Vector2
 						(xx * extent.lwz().X / doubleTileWidth + extent.lwz().X / doubleTileWidth / 2 + extent.lww.X,
 								yy * extent.lwz().Y / doubleTileHeight + extent.lwz().Y / doubleTileHeight / 2 + extent.lww.Y);
-					var size = new Point2D2
+					var size = new Vector2
 						(extent.lwz().X / doubleTileWidth,
 						extent.lwz().Y / doubleTileHeight);
 

@@ -11,7 +11,7 @@ internal sealed class HullBuilder
     /// Starts the hull walk at the point with the lowest Y, which is always a hull vertex. An empty
     /// list throws, because the start index 0 is read unchecked.
     /// </summary>
-    public static List<Point2D2> ConvexHull(List<Point2D2> points, double precision)
+    public static List<Vector2> ConvexHull(List<Vector2> points, double precision)
     {
         int lowestIndex = 0;
         int i = 1;
@@ -32,28 +32,28 @@ internal sealed class HullBuilder
     /// turn from the current direction, i.e. the largest cosine. The hull never grows past the
     /// number of input points.
     /// </summary>
-    private static List<Point2D2> ConvexHull(List<Point2D2> points, int startRootPointIndex, double precision)
+    private static List<Vector2> ConvexHull(List<Vector2> points, int startRootPointIndex, double precision)
     {
-        Point2D2 current = points[startRootPointIndex];
+        Vector2 current = points[startRootPointIndex];
         // The first direction points along +X. From the lowest point every other point lies at or
         // above it, so the walk runs counterclockwise.
-        Point2D2 direction = new Point2D2(1.0, 0.0);
-        List<Point2D2> hull = new List<Point2D2>();
+        Vector2 direction = new Vector2(1.0, 0.0);
+        List<Vector2> hull = new List<Vector2>();
         while (hull.Count < points.Count)
         {
             hull.Add(current);
-            Point2D2 next = default(Point2D2);
+            Vector2 next = default(Vector2);
             double bestCosine = double.MinValue;
-            foreach (Point2D2 candidate in points)
+            foreach (Vector2 candidate in points)
             {
-                Point2D2 offset = candidate - current;
-                double length = offset.nex();
+                Vector2 offset = candidate - current;
+                double length = offset.Length();
                 // Points within the precision distance of the current point are skipped, which
                 // keeps duplicates and the current point itself out of the choice.
                 bool tooClose = length < precision;
                 if (!tooClose)
                 {
-                    double cosine = offset.nfb(direction) / length;
+                    double cosine = offset.Dot(direction) / length;
                     bool isBetter = cosine > bestCosine;
                     if (isBetter)
                     {
@@ -80,12 +80,12 @@ internal sealed class HullBuilder
             // This also stops when turning toward the start point is as good as the best
             // candidate, within precision. It catches collinear points near the start that would
             // otherwise be visited again.
-            bool passesStart = hull.Count > 1 && Point2D2.nfi(hull[0] - current).nfb(direction) >= bestCosine - precision;
+            bool passesStart = hull.Count > 1 && Vector2.Normalized(hull[0] - current).Dot(direction) >= bestCosine - precision;
             if (passesStart)
             {
                 break;
             }
-            direction = Point2D2.nfi(next - current);
+            direction = Vector2.Normalized(next - current);
             current = next;
         }
         return hull;
@@ -97,13 +97,13 @@ internal sealed class HullBuilder
     /// that is not itself a boundary segment is replaced by a walk along the boundary segments
     /// toward the next hull point.
     /// </summary>
-    public static List<Point2D2> ConcaveHull(List<Point2D2> boundary)
+    public static List<Vector2> ConcaveHull(List<Vector2> boundary)
     {
         bool isEmpty = boundary.Count == 0;
-        List<Point2D2> result;
+        List<Vector2> result;
         if (isEmpty)
         {
-            result = new List<Point2D2>();
+            result = new List<Vector2>();
         }
         else
         {
@@ -126,7 +126,7 @@ internal sealed class HullBuilder
             // by 100 box gives a step of 1.0 and a tolerance of 0.05.
             double step = Math.Max(box.lwx.X - box.lww.X, box.lwx.Y - box.lww.Y) * 0.005;
             double tolerance = step * 0.05;
-            List<Point2D2> hull = HullBuilder.ConvexHull(boundary, lowestIndex, 1E-05);
+            List<Vector2> hull = HullBuilder.ConvexHull(boundary, lowestIndex, 1E-05);
             // With fewer than three hull points there is no area to carve inward, so the hull is
             // returned as it is.
             bool tooSmall = hull.Count < 3;
@@ -136,11 +136,11 @@ internal sealed class HullBuilder
             }
             else
             {
-                List<Point2D2> outline = new List<Point2D2>();
+                List<Vector2> outline = new List<Vector2>();
                 for (int j = 0; j < hull.Count; j++)
                 {
-                    Point2D2 current = hull[j];
-                    Point2D2 previous = hull[(j - 1 + hull.Count) % hull.Count];
+                    Vector2 current = hull[j];
+                    Vector2 previous = hull[(j - 1 + hull.Count) % hull.Count];
                     bool isBoundaryEdge = false;
                     for (int k = 0; k < boundary.Count; k += 2)
                     {
@@ -159,23 +159,23 @@ internal sealed class HullBuilder
                     }
                     else
                     {
-                        List<Point2D2> detour = new List<Point2D2>();
+                        List<Vector2> detour = new List<Vector2>();
                         bool followed = false;
                         // Each pass adds one boundary point, so the walk stops after as many steps
                         // as there are boundary points. This bounds it even if it cycles.
                         while (detour.Count < boundary.Count)
                         {
-                            Point2D2 nextPoint = new Point2D2(0.0, 0.0);
-                            Point2D2 nextEnd = nextPoint;
-                            Point2D2 start = previous;
-                            Point2D2 end = current;
-                            Point2D2 direction = current - previous;
-                            Point2D2 extension = Point2D2.nfi(direction) * step;
+                            Vector2 nextPoint = new Vector2(0.0, 0.0);
+                            Vector2 nextEnd = nextPoint;
+                            Vector2 start = previous;
+                            Vector2 end = current;
+                            Vector2 direction = current - previous;
+                            Vector2 extension = Vector2.Normalized(direction) * step;
                             // The probe edge is stretched by one step past current, so segments
                             // that touch just beyond the end still count as crossing.
                             end += extension;
-                            Point2D2 min = start;
-                            Point2D2 max = start;
+                            Vector2 min = start;
+                            Vector2 max = start;
                             bool endLeft = end.X < start.X;
                             if (endLeft)
                             {
@@ -198,11 +198,11 @@ internal sealed class HullBuilder
                             double smallestAngle = double.MaxValue;
                             for (int l = 0; l < boundary.Count; l += 2)
                             {
-                                Point2D2 segmentStart = boundary[l];
-                                Point2D2 segmentEnd = boundary[l + 1];
+                                Vector2 segmentStart = boundary[l];
+                                Vector2 segmentEnd = boundary[l + 1];
                                 double startDistance = segmentStart.nez(current);
                                 double endDistance = segmentEnd.nez(current);
-                                Point2D2 hit;
+                                Vector2 hit;
                                 // A segment end within one step of current snaps the hit to that
                                 // end. This avoids computing an intersection for segments that
                                 // meet at a shared point.
@@ -220,11 +220,11 @@ internal sealed class HullBuilder
                                     }
                                     else
                                     {
-                                        Point2D2 segmentExtension = Point2D2.nfi(segmentEnd - segmentStart) * step;
+                                        Vector2 segmentExtension = Vector2.Normalized(segmentEnd - segmentStart) * step;
                                         segmentStart -= segmentExtension;
                                         segmentEnd += segmentExtension;
-                                        Point2D2 segmentMin = segmentStart;
-                                        Point2D2 segmentMax = segmentStart;
+                                        Vector2 segmentMin = segmentStart;
+                                        Vector2 segmentMax = segmentStart;
                                         bool segmentLeft = segmentEnd.X < segmentStart.X;
                                         if (segmentLeft)
                                         {
@@ -255,15 +255,15 @@ internal sealed class HullBuilder
                                         // The dot products keep only intersections lying between
                                         // start and end on the probe and between the stretched
                                         // ends of the segment.
-                                        bool offSegment = Point2D2.nfb(direction, hit - start) < 0.0 || Point2D2.nfb(direction, hit - end) > 0.0 || Point2D2.nfb(segmentEnd - segmentStart, hit - segmentStart) < 0.0 || Point2D2.nfb(segmentEnd - segmentStart, hit - segmentEnd) > 0.0;
+                                        bool offSegment = Vector2.Dot(direction, hit - start) < 0.0 || Vector2.Dot(direction, hit - end) > 0.0 || Vector2.Dot(segmentEnd - segmentStart, hit - segmentStart) < 0.0 || Vector2.Dot(segmentEnd - segmentStart, hit - segmentEnd) > 0.0;
                                         if (offSegment)
                                         {
                                             continue;
                                         }
                                     }
                                 }
-                                Point2D2 offset = hit - previous;
-                                double distance = offset.nex();
+                                Vector2 offset = hit - previous;
+                                double distance = offset.Length();
                                 // Hits right at the previous point are ignored, so the walk cannot
                                 // stall where it came from. Current itself is still allowed.
                                 bool usable = distance > tolerance || hit == current;
@@ -275,9 +275,9 @@ internal sealed class HullBuilder
                                         double startAngle = 6.2831854820251465;
                                         double endAngle = startAngle;
                                         offset = boundary[l] - hit;
-                                        double startLength = offset.nex();
+                                        double startLength = offset.Length();
                                         offset = boundary[l + 1] - hit;
-                                        double endLength = offset.nex();
+                                        double endLength = offset.Length();
                                         float heading = (float)Math.Atan2(direction.Y, direction.X);
                                         bool useStart = startLength > tolerance || startLength > endLength;
                                         if (useStart)
@@ -294,7 +294,7 @@ internal sealed class HullBuilder
                                         {
                                             endAngle = (Math.Atan2(boundary[l + 1].Y - hit.Y, boundary[l + 1].X - hit.X) - (double)heading + 9.42477796076938 - 0.01) % 6.283185307179586 - 3.141592653589793;
                                         }
-                                        bool anglesAccepted = !(startAngle > tolerance) || !(endAngle > tolerance) || (!(smallestAngle < tolerance) && !(distance < direction.nex()));
+                                        bool anglesAccepted = !(startAngle > tolerance) || !(endAngle > tolerance) || (!(smallestAngle < tolerance) && !(distance < direction.Length()));
                                         if (anglesAccepted)
                                         {
                                             bool fartherThanStraight = smallestAngle < tolerance && nearestDistance + tolerance < distance;
@@ -380,21 +380,21 @@ internal sealed class HullBuilder
     /// Pairs of points are taken as segments; an odd last point is ignored. Segments whose ends
     /// match within precision are chained into polylines. Fewer than two points give an empty list.
     /// </summary>
-    public static List<List<Point2D2>> JoinSegments(List<Point2D2> lines, double precision)
+    public static List<List<Vector2>> JoinSegments(List<Vector2> lines, double precision)
     {
         bool tooFew = lines.Count < 2;
-        List<List<Point2D2>> result;
+        List<List<Vector2>> result;
         if (tooFew)
         {
-            result = new List<List<Point2D2>>();
+            result = new List<List<Vector2>>();
         }
         else
         {
-            List<List<Point2D2>> joined = new List<List<Point2D2>>();
-            List<List<Point2D2>> pending = new List<List<Point2D2>>();
+            List<List<Vector2>> joined = new List<List<Vector2>>();
+            List<List<Vector2>> pending = new List<List<Vector2>>();
             for (int i = 0; i < lines.Count / 2; i++)
             {
-                List<Point2D2> segment = new List<Point2D2>();
+                List<Vector2> segment = new List<Vector2>();
                 segment.Add(lines[i * 2]);
                 segment.Add(lines[i * 2 + 1]);
                 pending.Add(segment);
@@ -404,12 +404,12 @@ internal sealed class HullBuilder
                 // A polyline that grows is put back into pending, so it can pick up more pieces on
                 // a later pass. Every joining piece is merged this way until nothing else
                 // connects.
-                List<Point2D2> segment = pending[pending.Count - 1];
+                List<Vector2> segment = pending[pending.Count - 1];
                 pending.RemoveAt(pending.Count - 1);
                 bool isUnconnected = true;
                 for (int j = joined.Count - 1; j >= 0; j--)
                 {
-                    List<Point2D2> polyline = joined[j];
+                    List<Vector2> polyline = joined[j];
                     bool firstToFirst = polyline[0].nez(segment[0]) < precision;
                     bool firstToLast = polyline[0].nez(segment[segment.Count - 1]) < precision;
                     bool lastToFirst = polyline[polyline.Count - 1].nez(segment[0]) < precision;
@@ -452,7 +452,7 @@ internal sealed class HullBuilder
                     joined.Add(segment);
                 }
             }
-            foreach (List<Point2D2> polyline in joined)
+            foreach (List<Vector2> polyline in joined)
             {
                 // For a closed loop the repeated end point is dropped, so the first point stands
                 // for the closure.

@@ -6,8 +6,8 @@ public interface IDataGateway {
     Tracked<string> GetHash(string path);
     Tracked<System.Collections.Generic.List<VersionedElementInfo>> ListVersions();
     Tracked<System.Collections.Generic.List<LocalFileReference>> ListStoredItems();
-    DownloadJob GetFileInfo(GuidIdentifier fileId);
-    DownloadJob SaveContact(IContactInfo contact);
+    OperationResult2 GetFileInfo(GuidIdentifier fileId);
+    OperationResult2 SaveContact(IContactInfo contact);
     /// <summary>
     /// Looks up an entry by key within a project.
     /// </summary>

@@ -1,4 +1,4 @@
 /// <summary>
 /// Loads the summary, the details and the history as separate jobs.
 /// </summary>
-internal interface IDefaultSettings { DownloadJob LoadSummary(); DownloadJob LoadDetails(); DownloadJob LoadHistory(); }
+internal interface IDefaultSettings { OperationResult2 LoadSummary(); OperationResult2 LoadDetails(); OperationResult2 LoadHistory(); }

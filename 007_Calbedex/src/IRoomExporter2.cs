@@ -9,8 +9,8 @@ public interface IRoomExporter2
     void SetReportAttribute(string name, string value);
     StringPair CreateNumericParameter(string name, double value);
     void WriteRoomEntry(Autodesk.Revit.DB.Architecture.Room room, string name, System.Collections.Generic.List<StringPair> parameters, System.Collections.Generic.List<ParameterRow> rows, System.Collections.Generic.List<TriangleRecord> triangles, double elevation, double height, double offset);
-    void WriteEntry(string name, System.Collections.Generic.List<StringPair> parameters, System.Collections.Generic.List<ParameterRow> rows, System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> outlines, double elevation);
-    void WriteAreaEntry(string name, System.Collections.Generic.List<ParameterRow> rows, System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> outlines, double elevation);
+    void WriteEntry(string name, System.Collections.Generic.List<StringPair> parameters, System.Collections.Generic.List<ParameterRow> rows, System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> outlines, double elevation);
+    void WriteAreaEntry(string name, System.Collections.Generic.List<ParameterRow> rows, System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> outlines, double elevation);
     void WriteLevelEntry(string name, string levelName, long id, double elevation, System.Collections.Generic.List<ParameterRow> rows, System.Collections.Generic.List<TriangleRecord> triangles);
     ExportMode2 DefaultExportKind();
     ExportMode2 CurrentExportKind();

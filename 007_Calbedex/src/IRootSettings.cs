@@ -1,4 +1,4 @@
 /// <summary>
 /// Creates the output path as a job.
 /// </summary>
-internal interface IRootSettings { DownloadJob CreateOutputPath(); }
+internal interface IRootSettings { OperationResult2 CreateOutputPath(); }

@@ -8,9 +8,9 @@ public interface ISettingsSource {
 	string GetProjectUniqueId();
 	bool HasSavedPath();
 	bool IsDocumentModified();
-	DownloadJob AttachRevitLink(string path);
-	DownloadJob DeleteLinkedModel(string path);
-	DownloadJob DeleteLinkedModelFile(string path);
+	OperationResult2 AttachRevitLink(string path);
+	OperationResult2 DeleteLinkedModel(string path);
+	OperationResult2 DeleteLinkedModelFile(string path);
 	bool IsLinkLoaded(string path);
 	System.Collections.Generic.List<string> GetLinkedFiles(string path);
 }

@@ -3,7 +3,7 @@ using System.Linq;
 using Calbedex.Plugins.Core.Upload.RPC.Commands;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 
-internal sealed class UploadLogRecord : ContentBase
+internal sealed class UploadLogRecord : FileOperationResult
 {
     private long uploadLogId;
 

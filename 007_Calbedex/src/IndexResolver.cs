@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 internal sealed class IndexResolver
 {
-    public static int[] ComputeIndexMap(List<List<Point3D>> points, RenderMode renderMode, MeshOptions options)
+    public static int[] ComputeIndexMap(List<List<Vector32>> points, RenderMode renderMode, MeshOptions options)
     {
         return PointIndexBuilder.BuildIndices(points, renderMode, options);
     }

@@ -7,15 +7,15 @@ internal sealed class Intersector
     /// Tests the segment's line against the bottom, top, left and right edges in that order; a
     /// corner can be reported twice.
     /// </summary>
-    public static List<Point2D2> IntersectEdges(BoundingBox2 box, LineSegment segment)
+    public static List<Vector2> IntersectEdges(BoundingBox2 box, LineSegment segment)
     {
-        var result = new List<Point2D2>();
+        var result = new List<Vector2>();
         double width = box.lwx.X - box.lww.X;
         double height = box.lwx.Y - box.lww.Y;
 
         // The horizontal line y = lww.Y is written as width*y = width*lww.Y; a zero-width box
         // makes a = b = 0, so the determinant is 0 and no hit is returned.
-        Point2D2? hit = IntersectLine(segment, 0d, width, width * box.lww.Y);
+        Vector2? hit = IntersectLine(segment, 0d, width, width * box.lww.Y);
         if (hit.HasValue && box.lww.X <= hit.Value.X && hit.Value.X <= box.lwx.X && IsOnSegment(segment, hit.Value))
         {
             result.Add(hit.Value);
@@ -43,9 +43,9 @@ internal sealed class Intersector
         return result;
     }
 
-    public static List<Point2D2> IntersectEdges(BoundingBox2 box, ArcShape arc)
+    public static List<Vector2> IntersectEdges(BoundingBox2 box, ArcShape arc)
     {
-        var result = new List<Point2D2>();
+        var result = new List<Vector2>();
         double width = box.lwx.X - box.lww.X;
         double height = box.lwx.Y - box.lww.Y;
 
@@ -59,7 +59,7 @@ internal sealed class Intersector
         return result;
     }
 
-    private static bool IsOnSegment(LineSegment segment, Point2D2 point)
+    private static bool IsOnSegment(LineSegment segment, Vector2 point)
     {
         // Checks a box in either direction, which tolerates segments drawn backwards.
         bool withinX = (segment.Start.X <= point.X && point.X <= segment.End.X)
@@ -76,7 +76,7 @@ internal sealed class Intersector
     /// <summary>
     /// Intersects the line through the segment with the line a * x + b * y = c.
     /// </summary>
-    private static Point2D2? IntersectLine(LineSegment segment, double a, double b, double c)
+    private static Vector2? IntersectLine(LineSegment segment, double a, double b, double c)
     {
         double segmentA = segment.End.Y - segment.Start.Y;
         double segmentB = segment.Start.X - segment.End.X;
@@ -90,15 +90,15 @@ internal sealed class Intersector
         // Rounding to 10 places lets hits on the edges pass the exact <= checks.
         double x = Math.Round((b * segmentC - segmentB * c) / determinant, 10);
         double y = Math.Round((segmentA * c - a * segmentC) / determinant, 10);
-        return new Point2D2(x, y);
+        return new Vector2(x, y);
     }
 
     /// <summary>
     /// Intersects the circle through pointOnCircle around center with the edge starting at (startX, startY) along (dirX, dirY).
     /// </summary>
-    private static List<Point2D2> IntersectCircle(Point2D2 pointOnCircle, Point2D2 center, double startX, double startY, double dirX, double dirY)
+    private static List<Vector2> IntersectCircle(Vector2 pointOnCircle, Vector2 center, double startX, double startY, double dirX, double dirY)
     {
-        var result = new List<Point2D2>();
+        var result = new List<Vector2>();
         double radius = Math.Sqrt((pointOnCircle.X - center.X) * (pointOnCircle.X - center.X) + (pointOnCircle.Y - center.Y) * (pointOnCircle.Y - center.Y));
         double a = dirX * dirX + dirY * dirY;
         double b = 2d * (dirX * (startX - center.X) + dirY * (startY - center.Y));
@@ -112,7 +112,7 @@ internal sealed class Intersector
             t = -b / (2d * a);
             if (0d <= t && t <= 1d)
             {
-                result.Add(new Point2D2(startX + dirX * t, startY + dirY * t));
+                result.Add(new Vector2(startX + dirX * t, startY + dirY * t));
             }
         }
         else if (discriminant > 0d)
@@ -121,13 +121,13 @@ internal sealed class Intersector
             t = (-b + root) / (2d * a);
             if (0d <= t && t <= 1d)
             {
-                result.Add(new Point2D2(startX + dirX * t, startY + dirY * t));
+                result.Add(new Vector2(startX + dirX * t, startY + dirY * t));
             }
 
             t = (-b - root) / (2d * a);
             if (0d <= t && t <= 1d)
             {
-                result.Add(new Point2D2(startX + dirX * t, startY + dirY * t));
+                result.Add(new Vector2(startX + dirX * t, startY + dirY * t));
             }
         }
 

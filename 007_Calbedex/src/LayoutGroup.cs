@@ -8,7 +8,7 @@ internal sealed class LayoutGroup : SheetElement
     public string GroupName;
     public List<LayoutGroup.Segment> Segments = new List<LayoutGroup.Segment>();
 
-    public LayoutGroup(string elementId, string elementName, BoundingBox2 bounds, Point3D location, Point3D direction, Point3D upDirection, double? scale, string groupName, string displayName)
+    public LayoutGroup(string elementId, string elementName, BoundingBox2 bounds, Vector32 location, Vector32 direction, Vector32 upDirection, double? scale, string groupName, string displayName)
         : base(elementId, elementName, bounds, location, direction, upDirection, scale)
     {
         GroupName = groupName;
@@ -28,12 +28,12 @@ internal sealed class LayoutGroup : SheetElement
     /// axes be non-unit vectors. For example, AxisX = (2,0,0) and local = (4,…) give x = 8/4 = 2. A
     /// zero-length axis divides by zero.
     /// </summary>
-    public Point2D2 ProjectPoint(Point3D point, LayoutGroup.Segment segment)
+    public Vector2 ProjectPoint(Vector32 point, LayoutGroup.Segment segment)
     {
-        Point3D local = VectorUtils.Transform(point);
-        local = new Point3D(local.Y, local.Z, local.X);
+        Vector32 local = VectorUtils.Transform(point);
+        local = new Vector32(local.Y, local.Z, local.X);
         local -= segment.Offset;
-        return new Point2D2(
+        return new Vector2(
             segment.AxisX.DotProduct(local) / segment.AxisX.DotProduct(segment.AxisX),
             segment.AxisY.DotProduct(local) / segment.AxisY.DotProduct(segment.AxisY));
     }
@@ -41,20 +41,20 @@ internal sealed class LayoutGroup : SheetElement
     /// <summary>
     /// Computes the same result as ProjectPoint.
     /// </summary>
-    public Point2D2 ProjectPointAlt(Point3D point, LayoutGroup.Segment segment)
+    public Vector2 ProjectPointAlt(Vector32 point, LayoutGroup.Segment segment)
     {
-        Point3D local = VectorUtils.Transform(point);
-        local = new Point3D(local.Y, local.Z, local.X);
+        Vector32 local = VectorUtils.Transform(point);
+        local = new Vector32(local.Y, local.Z, local.X);
         local -= segment.Offset;
         double x = segment.AxisX.DotProduct(local) / segment.AxisX.DotProduct(segment.AxisX);
         double y = segment.AxisY.DotProduct(local) / segment.AxisY.DotProduct(segment.AxisY);
-        return new Point2D2(x, y);
+        return new Vector2(x, y);
     }
 
     /// <summary>
     /// Segments are written in list order after the base element's attributes.
     /// </summary>
-    public override XElement ToXml(Point3D origin)
+    public override XElement ToXml(Vector32 origin)
     {
         XElement element = base.ToXml(origin);
         element.SetAttributeValue(ResourceStringLoader.LookupString(1372559797), ResourceStringLoader.LookupString(1372559781));
@@ -72,11 +72,11 @@ internal sealed class LayoutGroup : SheetElement
         public string Name;
         public string Note;
         public bool IsMarked;
-        public Point2D2 StartPoint;
-        public Point2D2 EndPoint;
-        public Point3D Offset;
-        public Point3D AxisX;
-        public Point3D AxisY;
+        public Vector2 StartPoint;
+        public Vector2 EndPoint;
+        public Vector32 Offset;
+        public Vector32 AxisX;
+        public Vector32 AxisY;
 
         /// <summary>
         /// Gives a signed area. It is negative when the end point lies below or to the left of the
@@ -91,7 +91,7 @@ internal sealed class LayoutGroup : SheetElement
         /// The stored offset has the origin's Origin added back. FromXml subtracts the origin
         /// again, so a round trip needs the same origin both times.
         /// </summary>
-        public XElement ToXml(Point3D origin)
+        public XElement ToXml(Vector32 origin)
         {
             XElement element = new XElement(ResourceStringLoader.LookupString(1372562945));
             element.SetAttributeValue(ResourceStringLoader.LookupString(1372559858), VectorUtils.Format(StartPoint));
@@ -116,24 +116,24 @@ internal sealed class LayoutGroup : SheetElement
             return element;
         }
 
-        public static LayoutGroup.Segment FromXml(XElement element, Point3D origin)
+        public static LayoutGroup.Segment FromXml(XElement element, Vector32 origin)
         {
             // Each point attribute must hold space-separated invariant-culture numbers, two for a
             // 2D point and three for a 3D one. A missing attribute or too few numbers throws.
             List<double> start = ParseNumbers(element.Attribute(ResourceStringLoader.LookupString(1372559858)).Value);
-            Point2D2 startPoint = new Point2D2(start[0], start[1]);
+            Vector2 startPoint = new Vector2(start[0], start[1]);
 
             List<double> end = ParseNumbers(element.Attribute(ResourceStringLoader.LookupString(1372559864)).Value);
-            Point2D2 endPoint = new Point2D2(end[0], end[1]);
+            Vector2 endPoint = new Vector2(end[0], end[1]);
 
             List<double> offset = ParseNumbers(element.Attribute(ResourceStringLoader.LookupString(1372562797)).Value);
-            Point3D offsetPoint = new Point3D(offset[0], offset[1], offset[2]) - origin;
+            Vector32 offsetPoint = new Vector32(offset[0], offset[1], offset[2]) - origin;
 
             List<double> axisX = ParseNumbers(element.Attribute(ResourceStringLoader.LookupString(1372559846)).Value);
-            Point3D axisXVector = new Point3D(axisX[0], axisX[1], axisX[2]);
+            Vector32 axisXVector = new Vector32(axisX[0], axisX[1], axisX[2]);
 
             List<double> axisY = ParseNumbers(element.Attribute(ResourceStringLoader.LookupString(1372559827)).Value);
-            Point3D axisYVector = new Point3D(axisY[0], axisY[1], axisY[2]);
+            Vector32 axisYVector = new Vector32(axisY[0], axisY[1], axisY[2]);
 
             LayoutGroup.Segment segment = new LayoutGroup.Segment();
             // Prefers the first label attribute and falls back to the one that ToXml writes.

@@ -5,10 +5,10 @@ using System;
 /// </summary>
 internal sealed class LineEquation
 {
-    private Point3D normal;
+    private Vector32 normal;
     public double Offset;
 
-    public LineEquation(Point3D n, double d)
+    public LineEquation(Vector32 n, double d)
     {
         SetNormal(n);
         Offset = d;
@@ -18,9 +18,9 @@ internal sealed class LineEquation
     /// Builds the plane through three points; collinear or coincident points give a near-zero
     /// normal and throw.
     /// </summary>
-    public LineEquation(Point3D p, Point3D q, Point3D r)
+    public LineEquation(Vector32 p, Vector32 q, Vector32 r)
     {
-        var n = Point3D.CrossProduct(r - q, p - q);
+        var n = Vector32.Cross(r - q, p - q);
         if (n.Length() < 5e-323)
         {
             throw new Exception(ResourceStringLoader.LookupString(1372473376));
@@ -34,12 +34,12 @@ internal sealed class LineEquation
         Offset = SignedDistance(q);
     }
 
-    public Point3D GetNormal()
+    public Vector32 GetNormal()
     {
         return normal;
     }
 
-    public void SetNormal(Point3D vector)
+    public void SetNormal(Vector32 vector)
     {
         normal = vector;
     }
@@ -53,23 +53,23 @@ internal sealed class LineEquation
         Offset = -Offset;
     }
 
-    public double SignedDistance(Point3D p)
+    public double SignedDistance(Vector32 p)
     {
         return normal.DotProduct(p) - Offset;
     }
 
-    public double AbsoluteDistance(Point3D p)
+    public double AbsoluteDistance(Vector32 p)
     {
         return Math.Abs(SignedDistance(p));
     }
 
-    public Point3D Project(Point3D p)
+    public Vector32 Project(Vector32 p)
     {
         double distance = SignedDistance(p);
         return p - GetNormal() * distance;
     }
 
-    private bool IsOnPositiveSide(Point3D p)
+    private bool IsOnPositiveSide(Vector32 p)
     {
         return SignedDistance(p) > 0d;
     }

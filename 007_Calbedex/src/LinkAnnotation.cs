@@ -10,7 +10,7 @@ internal sealed class LinkAnnotation
 {
     public string title;
     public string destination;
-    public Point2D2 target;
+    public Vector2 target;
     public Hyperlink.LinkType type;
     public List<LinkAnnotation> children = new List<LinkAnnotation>();
 
@@ -23,9 +23,9 @@ internal sealed class LinkAnnotation
             // A GoTo destination is expected as slash-separated parts with x at index 1 and y at
             // index 2, parsed in the decimal culture.
             string[] parts = destination.Split(new char[] { '/' });
-            double x = double.Parse(parts[1], Culture.DecimalCulture);
-            double y = double.Parse(parts[2], Culture.DecimalCulture);
-            target = new Point2D2(x, y);
+            double x = double.Parse(parts[1], Cultures.hag);
+            double y = double.Parse(parts[2], Cultures.hag);
+            target = new Vector2(x, y);
         }
         this.destination = destination;
     }
@@ -46,7 +46,7 @@ internal sealed class LinkAnnotation
         return new LinkAnnotation(linkType, linkTitle, linkDestination);
     }
 
-    public void Translate(Point2D2 delta)
+    public void Translate(Vector2 delta)
     {
         if (type == Hyperlink.LinkType.GoTo)
         {
@@ -70,7 +70,7 @@ internal sealed class LinkAnnotation
         }
     }
 
-    public void Transform(double angle, Point2D2 origin)
+    public void Transform(double angle, Vector2 origin)
     {
         if (type == Hyperlink.LinkType.GoTo)
         {
@@ -91,8 +91,8 @@ internal sealed class LinkAnnotation
             // Rewrites destination from the current target, so transforms are reflected in the
             // output; this changes the field itself, not just the XML.
             destination = parts[0]
-                + ResourceStringLoader.LookupString(1372536304) + target.X.ToString(format, Culture.DecimalCulture)
-                + ResourceStringLoader.LookupString(1372536304) + target.Y.ToString(format, Culture.DecimalCulture);
+                + ResourceStringLoader.LookupString(1372536304) + target.X.ToString(format, Cultures.hag)
+                + ResourceStringLoader.LookupString(1372536304) + target.Y.ToString(format, Cultures.hag);
         }
 
         XElement element = new XElement(ResourceStringLoader.LookupString(1372478837),

@@ -119,10 +119,10 @@ public abstract class LinkedFileProvider : UploadPluginBase
         GetFactory().__nd0a0eceb215b5cd2e578ea15(session);
     }
 
-    public DownloadJob GetPrimaryFile(GuidIdentifier modelId)
+    public OperationResult2 GetPrimaryFile(GuidIdentifier modelId)
     {
         // This default job is returned when the model isn't cached, and its error is logged below.
-        DownloadJob job = new DownloadJob(modelId, false);
+        OperationResult2 job = new OperationResult2(modelId, false);
         if (GetLinkedFileResult(modelId, out VersionedElementInfo info).IsSuccess)
         {
             job = info.GetFallbackValue();
@@ -136,9 +136,9 @@ public abstract class LinkedFileProvider : UploadPluginBase
         return job;
     }
 
-    public DownloadJob GetSecondaryFile(GuidIdentifier modelId)
+    public OperationResult2 GetSecondaryFile(GuidIdentifier modelId)
     {
-        DownloadJob job = new DownloadJob(modelId, false);
+        OperationResult2 job = new OperationResult2(modelId, false);
         if (GetLinkedFileResult(modelId, out VersionedElementInfo info).IsSuccess)
         {
             job = info.GetAlternateValue();
@@ -152,16 +152,16 @@ public abstract class LinkedFileProvider : UploadPluginBase
         return job;
     }
 
-    public DownloadJob GetCheckedFile(GuidIdentifier modelId)
+    public OperationResult2 GetCheckedFile(GuidIdentifier modelId)
     {
-        DownloadJob job = new DownloadJob(modelId, false);
+        OperationResult2 job = new OperationResult2(modelId, false);
         if (GetLinkedFileResult(modelId, out VersionedElementInfo info).IsSuccess)
         {
             // Refuses with its own job before GetDefaultValue when the previous version isn't
             // expanded; that early return skips the logging below.
             if (!info.Previous().IsExpanded())
             {
-                return new DownloadJob(modelId, false, ResourceStringLoader.LookupString(1372529282));
+                return new OperationResult2(modelId, false, ResourceStringLoader.LookupString(1372529282));
             }
 
             job = info.GetDefaultValue();
@@ -175,9 +175,9 @@ public abstract class LinkedFileProvider : UploadPluginBase
         return job;
     }
 
-    public DownloadJob GetTertiaryFile(GuidIdentifier modelId)
+    public OperationResult2 GetTertiaryFile(GuidIdentifier modelId)
     {
-        DownloadJob job = new DownloadJob(modelId, false);
+        OperationResult2 job = new OperationResult2(modelId, false);
         if (GetLinkedFileResult(modelId, out VersionedElementInfo info).IsSuccess)
         {
             job = info.ResolveValue();

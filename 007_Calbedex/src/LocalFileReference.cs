@@ -58,17 +58,17 @@ public sealed class LocalFileReference : ITreeItem, IEntityReference, IDefaultSe
     /// <summary>
     /// These methods attach or delete rather than load, despite their names.
     /// </summary>
-    public DownloadJob LoadSummary()
+    public OperationResult2 LoadSummary()
     {
         return _settingsSource.AttachRevitLink(GetDisplayText);
     }
 
-    public DownloadJob LoadDetails()
+    public OperationResult2 LoadDetails()
     {
         return _settingsSource.DeleteLinkedModel(GetDisplayText);
     }
 
-    public DownloadJob LoadHistory()
+    public OperationResult2 LoadHistory()
     {
         return _settingsSource.DeleteLinkedModelFile(GetDisplayText);
     }

@@ -7,7 +7,7 @@ using Autodesk.Revit.DB;
 
 public sealed class LinkExporter
 {
-	public static ModelManifestEntry ExportLinks(Document doc, string outputDir, ElementFilter2 elementFilter, View view, Point3D originCoordinate, out int problemsCount)
+	public static ModelManifestEntry ExportLinks(Document doc, string outputDir, ElementFilter2 elementFilter, View view, Vector32 originCoordinate, out int problemsCount)
 	{
 		XElement layer = new XElement("legLabelLayer");
 		List<View> floorPlans = RevitHelpers.RunViewQuery(doc, ViewType.FloorPlan);
@@ -86,8 +86,8 @@ public sealed class LinkExporter
 				Transform transform = finst.GetTransform();
 				// The origin's Z and X are taken as the plan X and Y offsets, and its Y is the
 				// height datum subtracted from z0 and z1. The swapped axes must match the caller's
-				// Point3D layout.
-				Point2D2 offset = new Point2D2(originCoordinate.Z, originCoordinate.X);
+				// Vector32 layout.
+				Vector2 offset = new Vector2(originCoordinate.Z, originCoordinate.X);
 				XElement segments = new XElement("segments");
 				foreach (Curve item2 in curveSet.Curves)
 				{
@@ -126,7 +126,7 @@ public sealed class LinkExporter
 		return new ModelManifestEntry(text);
 	}
 
-	private static ArcShape exportArcSegment(Arc curve, Transform trans, Point2D2 origin)
+	private static ArcShape exportArcSegment(Arc curve, Transform trans, Vector2 origin)
 	{
 		XYZ center = curve.Center;
 		XYZ start = curve.GetEndPoint(0);
@@ -142,25 +142,25 @@ public sealed class LinkExporter
 		start = UnitConverter.ToMeters(trans.OfPoint(start));
 		end = UnitConverter.ToMeters(trans.OfPoint(end));
 		center = UnitConverter.ToMeters(trans.OfPoint(center));
-		Point2D2 centerPoint = new Point2D2(center.X, center.Y) + origin;
-		Point2D2 startPoint = new Point2D2(start.X, start.Y) + origin;
-		Point2D2 endPoint = new Point2D2(end.X, end.Y) + origin;
+		Vector2 centerPoint = new Vector2(center.X, center.Y) + origin;
+		Vector2 startPoint = new Vector2(start.X, start.Y) + origin;
+		Vector2 endPoint = new Vector2(end.X, end.Y) + origin;
 		// Plan X,Y become sheet (Y, -X), a quarter turn clockwise. For example, plan point (2, 5)
 		// after the offset is written as (5, -2).
-		return new ArcShape(new Point2D2(startPoint.Y, -startPoint.X), new Point2D2(endPoint.Y, -endPoint.X), new Point2D2(centerPoint.Y, -centerPoint.X), 0, 0, null);
+		return new ArcShape(new Vector2(startPoint.Y, -startPoint.X), new Vector2(endPoint.Y, -endPoint.X), new Vector2(centerPoint.Y, -centerPoint.X), 0, 0, null);
 	}
 
-	private static LineSegment exportLineSegment(Line curve, Transform trans, Point2D2 origin)
+	private static LineSegment exportLineSegment(Line curve, Transform trans, Vector2 origin)
 	{
 		XYZ endPoint = curve.GetEndPoint(0);
 		XYZ endPoint2 = curve.GetEndPoint(1);
 		endPoint = UnitConverter.ToMeters(trans.OfPoint(endPoint));
 		endPoint2 = UnitConverter.ToMeters(trans.OfPoint(endPoint2));
-		Point2D2 first = new Point2D2(endPoint.X, endPoint.Y) + origin;
-		Point2D2 second = new Point2D2(endPoint2.X, endPoint2.Y) + origin;
+		Vector2 first = new Vector2(endPoint.X, endPoint.Y) + origin;
+		Vector2 second = new Vector2(endPoint2.X, endPoint2.Y) + origin;
 		// This uses the same quarter turn as the arc export, so lines and arcs land in one sheet
 		// frame.
-		return new LineSegment(new Point2D2(first.Y, -first.X), new Point2D2(second.Y, -second.X), 0, 0, null);
+		return new LineSegment(new Vector2(first.Y, -first.X), new Vector2(second.Y, -second.X), 0, 0, null);
 	}
 
 	public sealed class CurveSet
@@ -171,7 +171,7 @@ public sealed class LinkExporter
 
 internal sealed class Hyperlink : ElementBase
 {
-	public Point2D2 Location;
+	public Vector2 Location;
 
 	public double Width;
 
@@ -181,9 +181,9 @@ internal sealed class Hyperlink : ElementBase
 
 	public string Target;
 
-	public Point2D2 GoToPoint;
+	public Vector2 GoToPoint;
 
-	public Hyperlink(Point2D2 pos, double width, double height, LinkType type, string target)
+	public Hyperlink(Vector2 pos, double width, double height, LinkType type, string target)
 	{
 		this.Location = pos;
 		this.Width = width;
@@ -194,18 +194,18 @@ internal sealed class Hyperlink : ElementBase
 			// A GoTo target has the form "prefix/x/y". A target with fewer than three parts throws
 			// here.
 			string[] array = target.Split(new char[1] { '/' });
-			double x = double.Parse(array[1], Culture.DecimalCulture);
-			double y = double.Parse(array[2], Culture.DecimalCulture);
-			this.GoToPoint = new Point2D2(x, y);
+			double x = double.Parse(array[1], Cultures.hag);
+			double y = double.Parse(array[2], Cultures.hag);
+			this.GoToPoint = new Vector2(x, y);
 		}
 		this.Target = target;
 	}
 
 	internal static Hyperlink FromXml(XElement element)
 	{
-		Point2D2 pos = Point2D2.Parse(element.Attribute("pos").Value);
-		double width = double.Parse(element.Attribute("width").Value, Culture.DecimalCulture);
-		double height = double.Parse(element.Attribute("height").Value, Culture.DecimalCulture);
+		Vector2 pos = Vector2.Parse(element.Attribute("pos").Value);
+		double width = double.Parse(element.Attribute("width").Value, Cultures.hag);
+		double height = double.Parse(element.Attribute("height").Value, Cultures.hag);
 		LinkType linkType = (LinkType)Enum.Parse(typeof(LinkType), element.Attribute("type").Value);
 		string linkTarget = element.Attribute("target").Value;
 		return new Hyperlink(pos, width, height, linkType, linkTarget);
@@ -224,10 +224,10 @@ internal sealed class Hyperlink : ElementBase
 		{
 			linkType = LinkType.Unsupported;
 		}
-		return new Hyperlink(new Point2D2(double.Parse(parts[1], Culture.DecimalCulture), double.Parse(parts[2], Culture.DecimalCulture)), double.Parse(parts[3], Culture.DecimalCulture), double.Parse(parts[4], Culture.DecimalCulture), linkType, data);
+		return new Hyperlink(new Vector2(double.Parse(parts[1], Cultures.hag), double.Parse(parts[2], Cultures.hag)), double.Parse(parts[3], Cultures.hag), double.Parse(parts[4], Cultures.hag), linkType, data);
 	}
 
-	public override void AddPoint(Point2D2 movement)
+	public override void AddPoint(Vector2 movement)
 	{
 		this.Location += movement;
 		if (this.Kind == LinkType.GoTo)
@@ -249,14 +249,14 @@ internal sealed class Hyperlink : ElementBase
 		}
 	}
 
-	public override void Rotate(double angle, Point2D2 pivot)
+	public override void Rotate(double angle, Vector2 pivot)
 	{
 		// After rotation the box is replaced by the axis-aligned bounds of its four rotated
 		// corners. This grows the box unless the angle is a multiple of 90 degrees.
-		Point2D2 corner1 = this.Location;
-		Point2D2 corner2 = new Point2D2(this.Location.X + this.Width, this.Location.Y);
-		Point2D2 corner3 = new Point2D2(this.Location.X + this.Width, this.Location.Y + this.Height);
-		Point2D2 corner4 = new Point2D2(this.Location.X, this.Location.Y + this.Height);
+		Vector2 corner1 = this.Location;
+		Vector2 corner2 = new Vector2(this.Location.X + this.Width, this.Location.Y);
+		Vector2 corner3 = new Vector2(this.Location.X + this.Width, this.Location.Y + this.Height);
+		Vector2 corner4 = new Vector2(this.Location.X, this.Location.Y + this.Height);
 		corner1 = corner1.Rotate(angle, pivot);
 		corner2 = corner2.Rotate(angle, pivot);
 		corner3 = corner3.Rotate(angle, pivot);
@@ -265,7 +265,7 @@ internal sealed class Hyperlink : ElementBase
 		double num2 = Math.Min(Math.Min(corner1.Y, corner2.Y), Math.Min(corner3.Y, corner4.Y));
 		double num3 = Math.Max(Math.Max(corner1.X, corner2.X), Math.Max(corner3.X, corner4.X));
 		double num4 = Math.Max(Math.Max(corner1.Y, corner2.Y), Math.Max(corner3.Y, corner4.Y));
-		this.Location = new Point2D2(num, num2);
+		this.Location = new Vector2(num, num2);
 		this.Width = num3 - num;
 		this.Height = num4 - num2;
 		if (this.Kind == LinkType.GoTo)
@@ -278,7 +278,7 @@ internal sealed class Hyperlink : ElementBase
 	{
 	}
 
-	public override void Collect(ref List<Point2D2> totalPointArray, ref List<int> intPointArray, BoundingBox2 bounds)
+	public override void Collect(ref List<Vector2> totalPointArray, ref List<int> intPointArray, BoundingBox2 bounds)
 	{
 	}
 
@@ -290,12 +290,12 @@ internal sealed class Hyperlink : ElementBase
 			// The target is rebuilt from GoToPoint, so moves, scaling and rotation are reflected
 			// in the output. This also mutates Target as a side effect of serialising.
 			string[] array = this.Target.Split(new char[1] { '/' });
-			this.Target = array[0] + "/" + this.GoToPoint.X.ToString(format, Culture.DecimalCulture) + "/" + this.GoToPoint.Y.ToString(format, Culture.DecimalCulture);
+			this.Target = array[0] + "/" + this.GoToPoint.X.ToString(format, Cultures.hag) + "/" + this.GoToPoint.Y.ToString(format, Cultures.hag);
 		}
 		XElement val = new XElement("link");
 		val.Add(new XAttribute("pos", this.Location.ToString(format)));
-		val.Add(new XAttribute("width", this.Width.ToString(format, Culture.DecimalCulture)));
-		val.Add(new XAttribute("height", this.Height.ToString(format, Culture.DecimalCulture)));
+		val.Add(new XAttribute("width", this.Width.ToString(format, Cultures.hag)));
+		val.Add(new XAttribute("height", this.Height.ToString(format, Cultures.hag)));
 		val.Add(new XAttribute("type", this.Kind.ToString()));
 		val.Add(new XAttribute("target", this.Target));
 		return val;

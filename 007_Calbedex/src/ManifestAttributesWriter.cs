@@ -30,7 +30,7 @@ internal sealed class ManifestAttributesWriter : ManifestEntry
 
     public override string SecondaryElementName => ResourceStringLoader.LookupString(1372562165);
 
-    public override XElement CreateManifest(Point3D origin)
+    public override XElement CreateManifest(Vector32 origin)
     {
         var element = base.CreateManifest(origin);
         WriteAttributes(element);

@@ -27,7 +27,7 @@ public abstract class ManifestEntry
         return secondaryElementName;
     }
 
-    public virtual XElement CreateManifest(Point3D origin)
+    public virtual XElement CreateManifest(Vector32 origin)
     {
         var manifest = new XElement(ElementName());
         // With UseFileNameOnly the path attribute gets a fixed resource value and the bare file
@@ -42,7 +42,7 @@ public abstract class ManifestEntry
         return manifest;
     }
 
-    public virtual XElement CreateSecondaryManifest(Point3D origin)
+    public virtual XElement CreateSecondaryManifest(Vector32 origin)
     {
         var manifest = new XElement(SecondaryElementName());
         manifest.SetAttributeValue(ResourceStringLoader.LookupString(1372562232), UseFileNameOnly ? ResourceStringLoader.LookupString(1372562217) : FilePath);

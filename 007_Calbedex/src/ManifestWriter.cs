@@ -9,7 +9,7 @@ public class ManifestWriter : ViewportLayout
 {
 	public override string ElementName => ResourceStringLoader.LookupString(1372561970);
 
-	public override XElement CreateManifest(Point3D originOffset)
+	public override XElement CreateManifest(Vector32 originOffset)
 	{
 		XElement result = base.CreateManifest(originOffset);
 		// As in SheetElement, the scale attribute is written only when it is not 1.

@@ -16,7 +16,7 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 		public string DisplayName = null;
 		public System.Nullable<double> Scale = null;
 		public string UnitName = ResourceStringLoader.LookupString(1372481299);
-		public Point3D Origin = new Point3D(0, 0, 0);
+		public Vector32 Origin = new Vector32(0, 0, 0);
 		public Dictionary<string, object> Symbols = new Dictionary<string, object>();
 		public string Version = null;
 		public string Units = null;
@@ -32,7 +32,7 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 		public sealed class SymbolStyle
 		{
 			public string Label = null;
-			public Point2D2 Anchor = null;
+			public Vector2 Anchor = null;
 			public string Key = null;
 			public bool IsVisible = false;
 			public bool IsHidden = false;
@@ -356,7 +356,7 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 					}
 					else if (key == ResourceStringLoader.LookupString(1372483806))
 					{
-						context.Origin = Point3D.hjk(value);
+						context.Origin = Vector32.Parse(value);
 					}
 				}
 			}
@@ -643,8 +643,8 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 	{
 		bool geographic = false;
 		double baseSize = 1d;
-		Point3D directionX = new Point3D(0d, 0d, 1d);
-		Point3D directionY = new Point3D(-1d, 0d, 0d);
+		Vector32 directionX = new Vector32(0d, 0d, 1d);
+		Vector32 directionY = new Vector32(-1d, 0d, 0d);
 		foreach (var option in options)
 		{
 			string key = option.Key.ToUpper();
@@ -658,11 +658,11 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 			}
 			else if (key == ResourceStringLoader.LookupString(1372485968))
 			{
-				directionX = Point3D.hjk(option.Value[0]);
+				directionX = Vector32.Parse(option.Value[0]);
 			}
 			else if (key == ResourceStringLoader.LookupString(1372485981))
 			{
-				directionY = Point3D.hjk(option.Value[0]);
+				directionY = Vector32.Parse(option.Value[0]);
 			}
 		}
 
@@ -691,7 +691,7 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 		}
 
 		double scale = 0.0002645833333333333;
-		var offset = Point2D2.neb();
+		var offset = Vector2.Zero();
 
 		if (context.Scale.HasValue && context.Scale.Value != 0)
 		{
@@ -703,10 +703,10 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 			}
 
 			context.Origin *= 0.3048;
-			directionX = directionX.hjd();
-			directionY = directionY.hjd();
-			offset.X = Point3D.hjb(context.Origin.urz, directionX);
-			offset.Y = -Point3D.hjb(context.Origin.urz, directionY);
+			directionX = directionX.Normalize();
+			directionY = directionY.Normalize();
+			offset.X = Vector32.Dot(context.Origin.urz, directionX);
+			offset.Y = -Vector32.Dot(context.Origin.urz, directionY);
 			offset.Y = context.PageHeight * scale + offset.Y;
 		}
 
@@ -757,7 +757,7 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 			if (region.mvp[0].Count >= 2)
 			{
 				var start = region.mvp[0][0];
-				region.mvp[0][1] = new Point2D2(start.X + Math.Cos(angle) * width, start.Y + Math.Sin(angle) * width);
+				region.mvp[0][1] = new Vector2(start.X + Math.Cos(angle) * width, start.Y + Math.Sin(angle) * width);
 			}
 		}
 

@@ -283,7 +283,7 @@ internal struct Matrix3x3
     /// Transform.
     /// </summary>
     /// <returns>The transformed point.</returns>
-    public Float2 ProjectPoint(Point2D2 value)
+    public Float2 ProjectPoint(Vector2 value)
     {
         // Vector multiplication
         double x = m_matrix[0] * value.X + m_matrix[3] * value.Y + m_matrix[6];

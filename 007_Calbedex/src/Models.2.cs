@@ -54,7 +54,7 @@ internal sealed class FileItem
     public RangeFilter Metadata;
 }
 
-internal sealed class ProjectState : ContentBase
+internal sealed class ProjectState : FileOperationResult
 {
     /// <summary>
     /// Both members are nullable, so "no project yet" is told apart from id 0 or a default date.
@@ -63,7 +63,7 @@ internal sealed class ProjectState : ContentBase
     public DateTime? LastLogProjectOpen;
 }
 
-internal sealed class LanguageTranslation : ContentBase
+internal sealed class LanguageTranslation : FileOperationResult
 {
     public string LanguageID;
     public string LanguageValue;

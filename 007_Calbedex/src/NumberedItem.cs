@@ -25,7 +25,7 @@ internal sealed class NumberedItem : PluginItem
     /// <summary>
     /// The base element is built first, then the number attribute is added or overwritten on it.
     /// </summary>
-    public override XElement ToXml(Point3D origin)
+    public override XElement ToXml(Vector32 origin)
     {
         XElement element = base.ToXml(origin);
         element.SetAttributeValue(ResourceStringLoader.LookupString(1372562107), _number);

@@ -69,18 +69,18 @@ internal sealed class CfJsonConverter : System.Text.Json.Serialization.JsonConve
 
 internal sealed class TriangleMesh {
     public List<int> TriangleIndices = new List<int>();
-    public List<Point3D> Vertices = new List<Point3D>();
+    public List<Vector32> Vertices = new List<Vector32>();
     public TriangleMesh() {
     }
-    public static TriangleMesh FromSurfaces(List<List<Point3D>> surfaces, RenderMode mode, MeshOptions options) {
+    public static TriangleMesh FromSurfaces(List<List<Vector32>> surfaces, RenderMode mode, MeshOptions options) {
         TriangleMesh result = TriangleMesh.FromSurfacesCore(surfaces, mode, options);
         return result;
     }
-    private static TriangleMesh FromSurfacesCore(List<List<Point3D>> surfaces, RenderMode mode, MeshOptions options) {
+    private static TriangleMesh FromSurfacesCore(List<List<Vector32>> surfaces, RenderMode mode, MeshOptions options) {
         List<int> indicesValue = IndexResolver.ComputeIndexMap(surfaces, mode, options).ToList<int>();
         // Points of all surfaces are flattened in order, so the index map must address this
         // concatenated list.
-        List<Point3D> verticesValue = surfaces.SelectMany(surface => surface).ToList<Point3D>();
+        List<Vector32> verticesValue = surfaces.SelectMany(surface => surface).ToList<Vector32>();
         return new TriangleMesh { TriangleIndices = indicesValue, Vertices = verticesValue };
     }
     public double CalculateVolume() {
@@ -100,11 +100,11 @@ internal sealed class TriangleMesh {
         double volume = System.Math.Abs(summValues.Sum());
         return volume;
     }
-    private double TriangleSignedVolume(Point3D i, Point3D j, Point3D k) {
+    private double TriangleSignedVolume(Vector32 i, Vector32 j, Vector32 k) {
         // Every triangle's vertices are shifted by the first vertex, so the tetrahedra share that
         // apex instead of the coordinate origin. Because a closed mesh's signed volumes cancel for
         // any apex, this reduces floating-point error when the model sits far from the origin.
-        Point3D origin = Vertices[0];
+        Vector32 origin = Vertices[0];
         i -= origin;
         j -= origin;
         k -= origin;

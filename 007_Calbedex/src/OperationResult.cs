@@ -1,7 +1,7 @@
 /// <summary>
 /// Carries a success flag and a message; the message may be null, since nothing here sets it.
 /// </summary>
-public class OperationResult : ContentBase
+public class OperationResult : FileOperationResult
 {
     private bool _success;
 

@@ -15,11 +15,11 @@ internal sealed class PageOptions
     /// </summary>
     private double? _scale;
     /// <summary>
-    /// The three page points are kept as Point3D values and may each be null on their own.
+    /// The three page points are kept as Vector32 values and may each be null on their own.
     /// </summary>
-    private Point3D? _minMargin;
-    private Point3D? _maxMargin;
-    private Point3D? _pageSize;
+    private Vector32? _minMargin;
+    private Vector32? _maxMargin;
+    private Vector32? _pageSize;
     private string _fontName;
     private string _outputPath;
     private DrawingType _printer;
@@ -73,19 +73,19 @@ internal sealed class PageOptions
         _scale = scale;
     }
 
-    public Point3D? MinMargin
+    public Vector32? MinMargin
     {
         get { return _minMargin; }
         set { _minMargin = value; }
     }
 
-    public Point3D? MaxMargin
+    public Vector32? MaxMargin
     {
         get { return _maxMargin; }
         set { _maxMargin = value; }
     }
 
-    public Point3D? PageSize
+    public Vector32? PageSize
     {
         get { return _pageSize; }
         set { _pageSize = value; }

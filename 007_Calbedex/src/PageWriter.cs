@@ -208,12 +208,12 @@ internal sealed partial class PageWriter
 
 		return asBuffer;
     }
-	public static string FormatPoint(Point2D2 pos) { return pos.X.ToString(LocaleNumberFormat) + "," + pos.Y.ToString(LocaleNumberFormat); }
-	public static void WritePointAttribute(XmlWriter writer, string attribute, Point2D2 value)
+	public static string FormatPoint(Vector2 pos) { return pos.X.ToString(LocaleNumberFormat) + "," + pos.Y.ToString(LocaleNumberFormat); }
+	public static void WritePointAttribute(XmlWriter writer, string attribute, Vector2 value)
 	{
         writer.WriteAttributeString(attribute, value.ToString());
 	}
-	public static string FormatVector3(Vector32 vector, string format)
+	public static string FormatVector3(Vector3 vector, string format)
 	{
 		return string.Concat(new string[]
 		{
@@ -234,7 +234,7 @@ internal sealed partial class PageWriter
 	{
 		int result;
 		// Missing or unparsable attributes give 0, which is indistinguishable from a stored 0.
-		if (int.TryParse(GetAttributeValue(temp, attribute), System.Globalization.NumberStyles.Integer, Culture.DecimalCulture, out result))
+		if (int.TryParse(GetAttributeValue(temp, attribute), System.Globalization.NumberStyles.Integer, Cultures.hag, out result))
 			return result;
 		return 0;
 	}

@@ -9,7 +9,7 @@ using System.Xml.Linq;
 public sealed partial class PathLabel : ElementBase
 {
     public string FontName;
-    public Point2D2 Position;
+    public Vector2 Position;
     public float Angle;
     public float Size;
     public float Scale2;
@@ -31,7 +31,7 @@ public sealed partial class PathLabel : ElementBase
 
     private static Regex hexEscapeRegex = new Regex(ResourceStringLoader.LookupString(1372479282), RegexOptions.Compiled);
 
-    public PathLabel(Point2D2 position, float angle, float size, Alignment2 alignment, int depth, string text, int index, string fontName = null, bool isVisible = false, bool isLocked = false, bool usesCodes = false, bool isReversed = false, float scale = 1f, float skew = 0f, float offset = 0f, List<int> codePoints = null)
+    public PathLabel(Vector2 position, float angle, float size, Alignment2 alignment, int depth, string text, int index, string fontName = null, bool isVisible = false, bool isLocked = false, bool usesCodes = false, bool isReversed = false, float scale = 1f, float skew = 0f, float offset = 0f, List<int> codePoints = null)
     {
         Position = position;
         Angle = angle;
@@ -71,7 +71,7 @@ public sealed partial class PathLabel : ElementBase
         });
     }
 
-    public override void AddPoint(Point2D2 offset)
+    public override void AddPoint(Vector2 offset)
     {
         // Layout paths move with Position so glyph outlines stay attached to the label.
         Position += offset;
@@ -80,7 +80,7 @@ public sealed partial class PathLabel : ElementBase
             return;
         }
 
-        foreach (List<Point2D2> path in Layout.Paths)
+        foreach (List<Vector2> path in Layout.Paths)
         {
             for (int i = 0; i < path.Count; i++)
             {
@@ -99,7 +99,7 @@ public sealed partial class PathLabel : ElementBase
             return;
         }
 
-        foreach (List<Point2D2> path in Layout.Paths)
+        foreach (List<Vector2> path in Layout.Paths)
         {
             for (int i = 0; i < path.Count; i++)
             {
@@ -108,7 +108,7 @@ public sealed partial class PathLabel : ElementBase
         }
     }
 
-    public override void Rotate(double angle, Point2D2 center)
+    public override void Rotate(double angle, Vector2 center)
     {
         Position = Position.nfg(angle, center);
         // Angle adds up the rotations, and the layout points are rotated about the same centre.
@@ -118,7 +118,7 @@ public sealed partial class PathLabel : ElementBase
             return;
         }
 
-        foreach (List<Point2D2> path in Layout.Paths)
+        foreach (List<Vector2> path in Layout.Paths)
         {
             for (int i = 0; i < path.Count; i++)
             {
@@ -127,7 +127,7 @@ public sealed partial class PathLabel : ElementBase
         }
     }
 
-    public override void Collect(ref List<Point2D2> points, ref List<int> indices, BoundingBox2 bounds)
+    public override void Collect(ref List<Vector2> points, ref List<int> indices, BoundingBox2 bounds)
     {
     }
 
@@ -138,7 +138,7 @@ public sealed partial class PathLabel : ElementBase
         double width = Length != 0f ? Length : Size * Text.Length * 0.6;
         // The box starts 10% of Size below the baseline. Centre alignment starts half the width
         // back and Left alignment starts at the point itself.
-        Point2D2 corner = new Point2D2(-width, -Size * 0.1);
+        Vector2 corner = new Vector2(-width, -Size * 0.1);
         if (Alignment == Alignment2.Left)
         {
             corner.X = 0.0;
@@ -150,7 +150,7 @@ public sealed partial class PathLabel : ElementBase
 
         // The corner and the extent are both turned by Angle before being added to Position.
         corner.nff(Angle);
-        Point2D2 extent = new Point2D2(width, Size);
+        Vector2 extent = new Vector2(width, Size);
         extent.nff(Angle);
         bounds.lxf(Position + corner);
         bounds.lxf(Position + corner + extent);
@@ -178,9 +178,9 @@ public sealed partial class PathLabel : ElementBase
         if (extended)
         {
             isReversed = Convert.ToBoolean(int.Parse(fields[11]));
-            scale = float.Parse(fields[12], Culture.DecimalCulture);
-            skew = float.Parse(fields[13], Culture.DecimalCulture);
-            offset = float.Parse(fields[14], Culture.DecimalCulture);
+            scale = float.Parse(fields[12], Cultures.hag);
+            skew = float.Parse(fields[13], Cultures.hag);
+            offset = float.Parse(fields[14], Cultures.hag);
             // Field 16 holds the code count and the codes start at field 17. A count of 3 reads
             // fields 17 to 19.
             int codeCount = int.Parse(fields[16]);
@@ -200,9 +200,9 @@ public sealed partial class PathLabel : ElementBase
         }
 
         return new PathLabel(
-            new Point2D2(double.Parse(fields[1], Culture.DecimalCulture), double.Parse(fields[2], Culture.DecimalCulture)),
-            float.Parse(fields[3], Culture.DecimalCulture),
-            float.Parse(fields[4], Culture.DecimalCulture),
+            new Vector2(double.Parse(fields[1], Cultures.hag), double.Parse(fields[2], Cultures.hag)),
+            float.Parse(fields[3], Cultures.hag),
+            float.Parse(fields[4], Cultures.hag),
             alignment,
             int.Parse(fields[6]),
             text,
@@ -223,8 +223,8 @@ public sealed partial class PathLabel : ElementBase
         string prefix = ElementBase.HashPrefix(precision);
         XElement element = new XElement(ResourceStringLoader.LookupString(1372477532),
             new XAttribute(ResourceStringLoader.LookupString(1372470754), Position.nef(prefix)),
-            new XAttribute(ResourceStringLoader.LookupString(1372479243), Angle.ToString(Culture.DecimalCulture)),
-            new XAttribute(ResourceStringLoader.LookupString(1372479217), Size.ToString(Culture.DecimalCulture)),
+            new XAttribute(ResourceStringLoader.LookupString(1372479243), Angle.ToString(Cultures.hag)),
+            new XAttribute(ResourceStringLoader.LookupString(1372479217), Size.ToString(Cultures.hag)),
             new XAttribute(ResourceStringLoader.LookupString(1372479229), ((int)Alignment).ToString()),
             new XAttribute(ResourceStringLoader.LookupString(1372479213), (Alignment == Alignment2.Center).ToString()),
             new XAttribute(ResourceStringLoader.LookupString(1372479193), FontName != null ? DrawingConverter.ReplaceByPattern(FontName, ResourceStringLoader.LookupString(1372551311)) : string.Empty),
@@ -232,9 +232,9 @@ public sealed partial class PathLabel : ElementBase
             new XAttribute(ResourceStringLoader.LookupString(1372479159), IsLocked.ToString()),
             new XAttribute(ResourceStringLoader.LookupString(1372479138), IsFixed.ToString()),
             new XAttribute(ResourceStringLoader.LookupString(1372478876), depth.ToString()),
-            Skew != 0f ? new XAttribute(ResourceStringLoader.LookupString(1372479122), Skew.ToString(Culture.DecimalCulture)) : null,
-            Offset != 0f ? new XAttribute(ResourceStringLoader.LookupString(1372479134), Offset.ToString(Culture.DecimalCulture)) : null,
-            Scale2 != 1f ? new XAttribute(ResourceStringLoader.LookupString(1372479114), Scale2.ToString(Culture.DecimalCulture)) : null,
+            Skew != 0f ? new XAttribute(ResourceStringLoader.LookupString(1372479122), Skew.ToString(Cultures.hag)) : null,
+            Offset != 0f ? new XAttribute(ResourceStringLoader.LookupString(1372479134), Offset.ToString(Cultures.hag)) : null,
+            Scale2 != 1f ? new XAttribute(ResourceStringLoader.LookupString(1372479114), Scale2.ToString(Cultures.hag)) : null,
             UsesCodes ? new XAttribute(ResourceStringLoader.LookupString(1372479092), string.Join(ResourceStringLoader.LookupString(1372572720), CodePoints)) : null,
             includeIndex ? new XAttribute(ResourceStringLoader.LookupString(1372481478), index.ToString()) : null,
             new XAttribute(ResourceStringLoader.LookupString(1372482350), DrawingConverter.ReplaceByPattern(Text, ResourceStringLoader.LookupString(1372535064))));
@@ -276,9 +276,9 @@ public sealed partial class PathLabel : ElementBase
         }
 
         PathLabel label = new PathLabel(
-            Point2D2.nfl(element.Attribute(ResourceStringLoader.LookupString(1372470754)).Value),
-            float.Parse(element.Attribute(ResourceStringLoader.LookupString(1372479243)).Value, Culture.DecimalCulture),
-            float.Parse(element.Attribute(ResourceStringLoader.LookupString(1372479217)).Value, Culture.DecimalCulture),
+            Vector2.Parse(element.Attribute(ResourceStringLoader.LookupString(1372470754)).Value),
+            float.Parse(element.Attribute(ResourceStringLoader.LookupString(1372479243)).Value, Cultures.hag),
+            float.Parse(element.Attribute(ResourceStringLoader.LookupString(1372479217)).Value, Cultures.hag),
             alignment,
             depth,
             element.Attribute(ResourceStringLoader.LookupString(1372482350)).Value,
@@ -328,31 +328,31 @@ public sealed partial class PathLabel : ElementBase
         attribute = element.Attribute(ResourceStringLoader.LookupString(1372479122));
         if (attribute != null)
         {
-            float.TryParse(attribute.Value, NumberStyles.Any, Culture.DecimalCulture, out label.Skew);
+            float.TryParse(attribute.Value, NumberStyles.Any, Cultures.hag, out label.Skew);
         }
 
         attribute = element.Attribute(ResourceStringLoader.LookupString(1372479134));
         if (attribute != null)
         {
-            float.TryParse(attribute.Value, NumberStyles.Any, Culture.DecimalCulture, out label.Offset);
+            float.TryParse(attribute.Value, NumberStyles.Any, Cultures.hag, out label.Offset);
         }
 
         attribute = element.Attribute(ResourceStringLoader.LookupString(1372479114));
         if (attribute != null)
         {
-            float.TryParse(attribute.Value, NumberStyles.Any, Culture.DecimalCulture, out label.Scale2);
+            float.TryParse(attribute.Value, NumberStyles.Any, Cultures.hag, out label.Scale2);
         }
 
         XElement layoutElement = element.Element(ResourceStringLoader.LookupString(1372479079));
         if (layoutElement != null)
         {
             int layoutIndex = int.Parse(layoutElement.Attribute(ResourceStringLoader.LookupString(1372479056)).Value);
-            List<List<Point2D2>> paths = new List<List<Point2D2>>();
+            List<List<Vector2>> paths = new List<List<Vector2>>();
             foreach (XElement pathElement in layoutElement.Elements(ResourceStringLoader.LookupString(1372479046)))
             {
                 // Empty entries are dropped, so a trailing separator adds no point.
                 string[] points = pathElement.Attribute(ResourceStringLoader.LookupString(1372562150)).Value.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                paths.Add(points.Select(point => Point2D2.nfl(point)).ToList());
+                paths.Add(points.Select(point => Vector2.Parse(point)).ToList());
             }
 
             label.Layout = new PathGroup(paths, layoutIndex);
@@ -432,12 +432,12 @@ public sealed partial class PathLabel : ElementBase
             : Text.Select(day => GetGlyphIndex(face, day, is2)).ToList();
         if (Alignment != Alignment2.Left)
         {
-            Point2D2 sc2 = new Point2D2(0.0, 0.0);
+            Vector2 sc2 = new Vector2(0.0, 0.0);
             foreach (uint item in source)
             {
                 // Sums every advance through the same transform to get the full run vector. Centre
                 // alignment shifts back by half of it and right alignment by all of it.
-                sc2 += input.TransformPoint(new Point3D(Scale2 * e.GetWidthAt(item), Skew * e.GetWidthAt(item), 0.0)).uro;
+                sc2 += input.TransformPoint(new Vector32(Scale2 * e.GetWidthAt(item), Skew * e.GetWidthAt(item), 0.0)).uro;
             }
 
             if (Alignment == Alignment2.Center)
@@ -458,7 +458,7 @@ public sealed partial class PathLabel : ElementBase
             input = Matrix4.Translation(num2, num3, 0.0) * input;
             num2 = Scale2 * e.GetWidthAt(item2);
             num3 = Skew * e.GetWidthAt(item2);
-            List<List<Point2D2>> list = e.GetGroupsAt(item2);
+            List<List<Vector2>> list = e.GetGroupsAt(item2);
             bool flag = false;
             for (int i = 0; i < list.Count; i++)
             {
@@ -466,7 +466,7 @@ public sealed partial class PathLabel : ElementBase
                 {
                     // Applies scale, skew and offset to the glyph outline, as x' = x*S + y*O and
                     // y' = y + x*S*K. With S=1, K=0.5 and O=0, the point (2, 0) becomes (2, 1).
-                    list[i][j] = new Point2D2(list[i][j].X * Scale2 + list[i][j].Y * Offset, list[i][j].Y + list[i][j].X * Scale2 * Skew);
+                    list[i][j] = new Vector2(list[i][j].X * Scale2 + list[i][j].Y * Offset, list[i][j].Y + list[i][j].X * Scale2 * Skew);
                     flag = true;
                 }
             }
@@ -481,9 +481,9 @@ public sealed partial class PathLabel : ElementBase
                 normalizedPath2.lxf(e.GetRowAt(item2).lww);
             }
 
-            foreach (List<Point2D2> item3 in list)
+            foreach (List<Vector2> item3 in list)
             {
-                foreach (Point2D2 item4 in item3)
+                foreach (Vector2 item4 in item3)
                 {
                     normalizedPath2.lxf(item4);
                 }
@@ -497,7 +497,7 @@ public sealed partial class PathLabel : ElementBase
         return normalizedPath;
     }
 
-    public List<PathLabel> SplitByOutline(IFontMetrics e, List<List<Point2D2>> o, int x, int y)
+    public List<PathLabel> SplitByOutline(IFontMetrics e, List<List<Vector2>> o, int x, int y)
     {
         FontFace face = (FontFace)e;
 
@@ -515,7 +515,7 @@ public sealed partial class PathLabel : ElementBase
             SetStyle(n);
         }
 
-        List<Point2D2> list = sharedStyle.lxc();
+        List<Vector2> list = sharedStyle.lxc();
         // Repeats the first corner so the style box forms a closed ring for classification.
         list.Add(list[0]);
         // 1 keeps the label whole with its layout dropped, -1 drops it entirely, and any other
@@ -531,7 +531,7 @@ public sealed partial class PathLabel : ElementBase
 
         List<PathLabel> list2 = new List<PathLabel>();
         float num = Size * 1.15f;
-        Point2D2 sc = new Point2D2(0.0, 0.0);
+        Vector2 sc = new Vector2(0.0, 0.0);
         Matrix4 @is = Matrix4.RotationZ(Angle) * Matrix4.Scale(num, num, num);
         Matrix4 ut = Matrix4.RotationZ(Angle) * Matrix4.Scale(num, num, num);
         bool flag = false;
@@ -540,10 +540,10 @@ public sealed partial class PathLabel : ElementBase
             : Text.Select(day => face.__nefa613124c5f377bd7ef44bf(day)).ToList();
         if (Alignment != Alignment2.Left)
         {
-            Point2D2 sc2 = new Point2D2(0.0, 0.0);
+            Vector2 sc2 = new Vector2(0.0, 0.0);
             foreach (uint glyph in source)
             {
-                sc2 += ut.TransformPoint(new Point3D(Scale2 * e.GetWidthAt(glyph), Skew * e.GetWidthAt(glyph), 0.0)).uro;
+                sc2 += ut.TransformPoint(new Vector32(Scale2 * e.GetWidthAt(glyph), Skew * e.GetWidthAt(glyph), 0.0)).uro;
             }
 
             if (Alignment == Alignment2.Center)
@@ -569,20 +569,20 @@ public sealed partial class PathLabel : ElementBase
             @is = Matrix4.Translation(num2, num3, 0.0) * @is;
             num2 = Scale2 * e.GetWidthAt(source[j]);
             num3 = Skew * e.GetWidthAt(source[j]);
-            List<List<Point2D2>> list3 = e.GetGroupsAt(source[j]);
+            List<List<Vector2>> list3 = e.GetGroupsAt(source[j]);
             for (int k = 0; k < list3.Count; k++)
             {
                 for (int l = 0; l < list3[k].Count; l++)
                 {
-                    list3[k][l] = new Point2D2(list3[k][l].X * Scale2 + list3[k][l].Y * Offset, list3[k][l].Y + list3[k][l].X * Scale2 * Skew);
-                    list3[k][l] = Position + @is.TransformPoint(new Point3D(list3[k][l].X, list3[k][l].Y, 0.0)).uro;
+                    list3[k][l] = new Vector2(list3[k][l].X * Scale2 + list3[k][l].Y * Offset, list3[k][l].Y + list3[k][l].X * Scale2 * Skew);
+                    list3[k][l] = Position + @is.TransformPoint(new Vector32(list3[k][l].X, list3[k][l].Y, 0.0)).uro;
                 }
             }
 
             bool flag2 = false;
             bool flag3 = false;
             bool flag4 = false;
-            foreach (List<Point2D2> item in list3)
+            foreach (List<Vector2> item in list3)
             {
                 int placement = PolygonGeometry.ClassifyPolygon(item, o, x);
                 if (placement == -1)
@@ -607,7 +607,7 @@ public sealed partial class PathLabel : ElementBase
             // after it keep their positions.
             if (!flag2 && flag3 && !flag4)
             {
-                sc += ut.TransformPoint(new Point3D(num2, num3, 0.0)).uro;
+                sc += ut.TransformPoint(new Vector32(num2, num3, 0.0)).uro;
             }
             else if (!flag2)
             {
@@ -631,7 +631,7 @@ public sealed partial class PathLabel : ElementBase
 
                 // A label made of whole glyphs needs no layout. Only cut glyphs keep one.
                 list2[list2.Count - 1].Layout = null;
-                sc += ut.TransformPoint(new Point3D(num2, num3, 0.0)).uro;
+                sc += ut.TransformPoint(new Vector32(num2, num3, 0.0)).uro;
             }
             else
             {
@@ -653,7 +653,7 @@ public sealed partial class PathLabel : ElementBase
                 PathSet hq2 = new PathSet(o);
                 // Combines the glyph contours with the clipping outline using the caller's x and y
                 // options. The result becomes the stored outline of this piece.
-                List<List<Point2D2>> list4 = hq2.Union(hq, x, false, y).ToPointLists();
+                List<List<Vector2>> list4 = hq2.Union(hq, x, false, y).ToPointLists();
                 Matrix4 ut2 = Matrix4.Inverse(@is);
                 for (int m = 0; m < list4.Count; m++)
                 {
@@ -662,7 +662,7 @@ public sealed partial class PathLabel : ElementBase
                         // Moves the clipped outline back into the glyph's own unscaled, unrotated
                         // frame. The stored Outline then lines up with the glyph groups as the
                         // font returns them.
-                        list4[m][n] = ut2.TransformPoint(new Point3D(list4[m][n].X - Position.X, list4[m][n].Y - Position.Y, 0.0)).uro;
+                        list4[m][n] = ut2.TransformPoint(new Vector32(list4[m][n].X - Position.X, list4[m][n].Y - Position.Y, 0.0)).uro;
                         // Undoes the glyph shear written out at line 529. The forward map is x' =
                         // x*S + y*O and y' = y + x*S*K, with S = Scale2, K = Skew and O = Offset.
                         // Solving it gives x = (x' - y'*O) / (S - S*K*O) and then y = y' - x*S*K.
@@ -670,7 +670,7 @@ public sealed partial class PathLabel : ElementBase
                         double num4 = Scale2 - Scale2 * Skew * Offset;
                         double num5 = (list4[m][n].X - list4[m][n].Y * Offset) / num4;
                         double num6 = list4[m][n].Y - num5 * Scale2 * Skew;
-                        list4[m][n] = new Point2D2(num5, num6);
+                        list4[m][n] = new Vector2(num5, num6);
                     }
                 }
 
@@ -679,7 +679,7 @@ public sealed partial class PathLabel : ElementBase
                 string text = list4.Count > 0 ? TokenHashing.ComputeHash(SerializePoints(list4)) : ResourceStringLoader.LookupString(1372475815);
                 awa.Outline = new OutlineData(list4, text);
                 awa.Layout = Layout;
-                sc += ut.TransformPoint(new Point3D(num2, num3, 0.0)).uro;
+                sc += ut.TransformPoint(new Vector32(num2, num3, 0.0)).uro;
             }
         }
 
@@ -690,12 +690,12 @@ public sealed partial class PathLabel : ElementBase
     /// Points are written in a fixed invariant-culture format, so the same outline always gives the
     /// same hash on any system locale.
     /// </summary>
-    public static string SerializePoints(List<List<Point2D2>> e)
+    public static string SerializePoints(List<List<Vector2>> e)
     {
         StringBuilder stringBuilder = new StringBuilder();
-        foreach (List<Point2D2> item in e)
+        foreach (List<Vector2> item in e)
         {
-            foreach (Point2D2 item2 in item)
+            foreach (Vector2 item2 in item)
             {
                 stringBuilder.Append(item2.X.ToString(ResourceStringLoader.LookupString(1372475793), CultureInfo.InvariantCulture));
                 stringBuilder.Append(ResourceStringLoader.LookupString(1372572720));
@@ -752,22 +752,22 @@ public sealed partial class PathLabel : ElementBase
     {
         // All four corners are used because, after rotation or skew, any corner can become the
         // extreme one.
-        Point3D corner = transform.TransformPoint(new Point3D(source.lww.X, source.lww.Y, 0.0));
+        Vector32 corner = transform.TransformPoint(new Vector32(source.lww.X, source.lww.Y, 0.0));
         target.lxf(corner.X + Position.X, corner.Y + Position.Y);
-        corner = transform.TransformPoint(new Point3D(source.lwx.X, source.lwx.Y, 0.0));
+        corner = transform.TransformPoint(new Vector32(source.lwx.X, source.lwx.Y, 0.0));
         target.lxf(corner.X + Position.X, corner.Y + Position.Y);
-        corner = transform.TransformPoint(new Point3D(source.lww.X, source.lwx.Y, 0.0));
+        corner = transform.TransformPoint(new Vector32(source.lww.X, source.lwx.Y, 0.0));
         target.lxf(corner.X + Position.X, corner.Y + Position.Y);
-        corner = transform.TransformPoint(new Point3D(source.lwx.X, source.lww.Y, 0.0));
+        corner = transform.TransformPoint(new Vector32(source.lwx.X, source.lww.Y, 0.0));
         target.lxf(corner.X + Position.X, corner.Y + Position.Y);
     }
 
     public sealed class OutlineData
     {
-        public List<List<Point2D2>> Outlines;
+        public List<List<Vector2>> Outlines;
         public string Text;
 
-        public OutlineData(List<List<Point2D2>> e, string o)
+        public OutlineData(List<List<Vector2>> e, string o)
         {
             Outlines = e;
             Text = o;
@@ -776,17 +776,17 @@ public sealed partial class PathLabel : ElementBase
 
     public sealed class PathGroup
     {
-        public List<List<Point2D2>> Paths;
+        public List<List<Vector2>> Paths;
         public int Index;
 
-        public PathGroup(List<List<Point2D2>> e, int o)
+        public PathGroup(List<List<Vector2>> e, int o)
         {
             // Copies each inner list so later in-place edits by AddPoint and SetScale leave the
             // caller's lists unchanged.
-            Paths = new List<List<Point2D2>>();
-            foreach (List<Point2D2> item in e)
+            Paths = new List<List<Vector2>>();
+            foreach (List<Vector2> item in e)
             {
-                Paths.Add(new List<Point2D2>(item));
+                Paths.Add(new List<Vector2>(item));
             }
 
             Index = o;

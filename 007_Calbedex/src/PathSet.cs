@@ -30,7 +30,7 @@ internal sealed class PathSet
         ItemList path = new ItemList(polygon.GetVertices().Count);
         paths.Add(path);
 
-        foreach (Point2D2 point in polygon.GetVertices())
+        foreach (Vector2 point in polygon.GetVertices())
         {
             path.Add(new Item(point.X, point.Y));
         }
@@ -48,7 +48,7 @@ internal sealed class PathSet
             ItemList path = new ItemList(polygon.GetVertices().Count);
             paths.Add(path);
 
-            foreach (Point2D2 point in polygon.GetVertices())
+            foreach (Vector2 point in polygon.GetVertices())
             {
                 path.Add(new Item(point.X, point.Y));
             }
@@ -57,12 +57,12 @@ internal sealed class PathSet
         UpdateMaxCoordinate();
     }
 
-    public PathSet(List<Point2D2> polygon)
+    public PathSet(List<Vector2> polygon)
     {
         ItemList path = new ItemList(polygon.Count());
         paths.Add(path);
 
-        foreach (Point2D2 point in polygon)
+        foreach (Vector2 point in polygon)
         {
             path.Add(new Item(point.X, point.Y));
         }
@@ -70,14 +70,14 @@ internal sealed class PathSet
         UpdateMaxCoordinate();
     }
 
-    public PathSet(List<List<Point2D2>> polygons)
+    public PathSet(List<List<Vector2>> polygons)
     {
-        foreach (List<Point2D2> polygon in polygons)
+        foreach (List<Vector2> polygon in polygons)
         {
             ItemList path = new ItemList(polygon.Count());
             paths.Add(path);
 
-            foreach (Point2D2 point in polygon)
+            foreach (Vector2 point in polygon)
             {
                 path.Add(new Item(point.X, point.Y));
             }
@@ -86,13 +86,13 @@ internal sealed class PathSet
         UpdateMaxCoordinate();
     }
 
-    public PathSet(List<Point2D2> polygon, List<double> extra_data)
+    public PathSet(List<Vector2> polygon, List<double> extra_data)
     {
         ItemList path = new ItemList(polygon.Count());
         paths.Add(path);
         extraData = new List<List<double>>() { new List<double>(extra_data) };
 
-        foreach (Point2D2 point in polygon)
+        foreach (Vector2 point in polygon)
         {
             path.Add(new Item(point.X, point.Y));
         }
@@ -132,7 +132,7 @@ internal sealed class PathSet
         Polygon result = new Polygon();
         foreach (Item point in paths[polygonId])
         {
-            result.AddVertex(new Point2D2(point.cib, point.cic));
+            result.AddVertex(new Vector2(point.cib, point.cic));
         }
 
         return result;
@@ -141,16 +141,16 @@ internal sealed class PathSet
     /// <summary>
     /// Converts data to plain lists of points.
     /// </summary>
-    public List<List<Point2D2>> ToPointLists()
+    public List<List<Vector2>> ToPointLists()
     {
-        var result = new List<List<Point2D2>>();
+        var result = new List<List<Vector2>>();
 
         for (int pathId = 0; pathId < paths.Count(); pathId++)
         {
-            result.Add(new List<Point2D2>());
+            result.Add(new List<Vector2>());
             for (int coordId = 0; coordId < paths[pathId].Count(); coordId++)
             {
-                result[pathId].Add(new Point2D2(paths[pathId][coordId].cib, paths[pathId][coordId].cic));
+                result[pathId].Add(new Vector2(paths[pathId][coordId].cib, paths[pathId][coordId].cic));
             }
         }
 
@@ -282,13 +282,13 @@ internal sealed class PathSet
         return new PathSet(current);
     }
 
-    public List<List<(Point2D2 point, double projectedHeight)>> ToWeightedPoints()
+    public List<List<(Vector2 point, double projectedHeight)>> ToWeightedPoints()
     {
-        var result = new List<List<(Point2D2 point, double projectedHeight)>>();
+        var result = new List<List<(Vector2 point, double projectedHeight)>>();
 
         for (int polyIndex = 0; polyIndex < paths.Count; polyIndex++)
         {
-            var polygon = new List<(Point2D2 point, double projectedHeight)>();
+            var polygon = new List<(Vector2 point, double projectedHeight)>();
 
             for (int pointIndex = 0; pointIndex < paths[polyIndex].Count; pointIndex++)
             {
@@ -297,7 +297,7 @@ internal sealed class PathSet
                     ? extraData[polyIndex][pointIndex]
                     : 0;
 
-                polygon.Add((point: new Point2D2(paths[polyIndex][pointIndex].cib, paths[polyIndex][pointIndex].cic), projectedHeight: height));
+                polygon.Add((point: new Vector2(paths[polyIndex][pointIndex].cib, paths[polyIndex][pointIndex].cic), projectedHeight: height));
             }
 
             result.Add(polygon);
@@ -422,25 +422,25 @@ internal sealed class PathSet
     /// </summary>
     private static double? ProjectOntoSegment(Item p, Item p1, Item p2, double tolerance)
     {
-        Point2D2 p1Vec = new Point2D2(p1.cib, p1.cic);
-        Point2D2 direction = new Point2D2(p2.cib, p2.cic) - p1Vec;
+        Vector2 p1Vec = new Vector2(p1.cib, p1.cic);
+        Vector2 direction = new Vector2(p2.cib, p2.cic) - p1Vec;
         double lengthSquared = direction.nev();
         // A degenerate edge would divide by a near-zero length, so it is skipped.
         if (lengthSquared < tolerance * tolerance) // if both points are about the same -> line has no direction
         {
             return null;
         }
-        Point2D2 toPoint = new Point2D2(p.cib - p1.cib, p.cic - p1.cic);
-        double ratio = toPoint.nfb(direction) / lengthSquared;
+        Vector2 toPoint = new Vector2(p.cib - p1.cib, p.cic - p1.cic);
+        double ratio = toPoint.Dot(direction) / lengthSquared;
         // Tolerance lets points just past either end count, and the ratio is clamped to [0,1]
         // below.
         if (ratio < -tolerance || ratio > 1 + tolerance) // point is beyond the line (not onto)
         {
             return null;
         }
-        Point2D2 projected = new Point2D2(p1.cib, p1.cic) + direction * ratio;
+        Vector2 projected = new Vector2(p1.cib, p1.cic) + direction * ratio;
 
-        var pVec = new Point2D2(p.cib, p.cic);
+        var pVec = new Vector2(p.cib, p.cic);
         // The point must lie on the edge itself, not just project within its span.
         if (pVec.nez(projected) > tolerance)
         {

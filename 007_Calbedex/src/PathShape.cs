@@ -10,7 +10,7 @@ internal sealed partial class PathShape : ElementBase
 	/// Outline and fill vertices; Triangles and Edges hold indexes into this list, so reordering or
 	/// removing points breaks both.
 	/// </summary>
-	public List<Point2D2> Points = new List<Point2D2>();
+	public List<Vector2> Points = new List<Vector2>();
 
 	/// <summary>
 	/// Flat list read in groups of three indexes, one fill triangle per group.
@@ -29,7 +29,7 @@ internal sealed partial class PathShape : ElementBase
 	/// </summary>
 	public byte[] Payload;
 
-	public List<Point2D2> Handles = new List<Point2D2>();
+	public List<Vector2> Handles = new List<Vector2>();
 
 	public double Thickness;
 
@@ -56,7 +56,7 @@ internal sealed partial class PathShape : ElementBase
 		base.parentId = parentId;
 	}
 
-	public override void AddPoint(Point2D2 offset)
+	public override void AddPoint(Vector2 offset)
 	{
 		for (int i = 0; i < this.Points.Count; i++)
 		{
@@ -73,7 +73,7 @@ internal sealed partial class PathShape : ElementBase
 		this.Thickness *= factor;
 	}
 
-	public override void __n966c66f287e8fecc931da006(double amount, Point2D2 origin)
+	public override void __n966c66f287e8fecc931da006(double amount, Vector2 origin)
 	{
 		for (int i = 0; i < this.Points.Count; i++)
 		{
@@ -88,14 +88,14 @@ internal sealed partial class PathShape : ElementBase
 	public override void InitStyle(BoundingBox2 target)
 	{
 		BoundingBox2 bounds = new BoundingBox2();
-		foreach (Point2D2 point in this.Points)
+		foreach (Vector2 point in this.Points)
 		{
 			bounds.lxf(point);
 		}
 		if (this.Edges.Count > 0)
 		{
-			bounds.lxf(bounds.lww - new Point2D2(this.Thickness / 2.0, this.Thickness / 2.0));
-			bounds.lxf(bounds.lwx + new Point2D2(this.Thickness / 2.0, this.Thickness / 2.0));
+			bounds.lxf(bounds.lww - new Vector2(this.Thickness / 2.0, this.Thickness / 2.0));
+			bounds.lxf(bounds.lwx + new Vector2(this.Thickness / 2.0, this.Thickness / 2.0));
 		}
 		target.lxf(bounds);
 	}
@@ -103,7 +103,7 @@ internal sealed partial class PathShape : ElementBase
 	/// <summary>
 	/// Adds one point per edge index, so a point shared by two edges is added twice.
 	/// </summary>
-	public override void Collect(ref List<Point2D2> points, ref List<int> depths, BoundingBox2 bounds)
+	public override void Collect(ref List<Vector2> points, ref List<int> depths, BoundingBox2 bounds)
 	{
 		foreach (int i in this.Edges)
 		{
@@ -117,7 +117,7 @@ internal sealed partial class PathShape : ElementBase
 		return string.Concat(new string[]
 		{
 			ResourceStringLoader.LookupString(1372478546),
-			ElementBase.Join<Point2D2>(this.Points),
+			ElementBase.Join<Vector2>(this.Points),
 			ResourceStringLoader.LookupString(1372579188),
 			ElementBase.Join<int>(this.Edges),
 			ResourceStringLoader.LookupString(1372579188),
@@ -137,7 +137,7 @@ internal sealed partial class PathShape : ElementBase
 	/// </summary>
 	public static PathShape Parse(string[] fields, bool highBits)
 	{
-		PathShape shape = new PathShape(int.Parse(fields[1]), int.Parse(fields[2]), double.Parse(fields[3], Culture.DecimalCulture), int.Parse(fields[4]), null, false, null);
+		PathShape shape = new PathShape(int.Parse(fields[1]), int.Parse(fields[2]), double.Parse(fields[3], Cultures.hag), int.Parse(fields[4]), null, false, null);
 		// Sets the top eight bits of depth and colour, e.g. colour 0x00112233 becomes 0xFF112233.
 		if (highBits)
 		{
@@ -150,13 +150,13 @@ internal sealed partial class PathShape : ElementBase
 		int num4 = int.Parse(fields[num2]);
 		for (int i = 0; i < num3; i++)
 		{
-			shape.Points.Add(new Point2D2(double.Parse(fields[num + 2 + i * 2], Culture.DecimalCulture), double.Parse(fields[num + 3 + i * 2], Culture.DecimalCulture)));
+			shape.Points.Add(new Vector2(double.Parse(fields[num + 2 + i * 2], Cultures.hag), double.Parse(fields[num + 3 + i * 2], Cultures.hag)));
 		}
 		int num5 = 0;
 		// Index stream starts after field 6 and the point pairs; with 2 points that is field 11.
 		int num6 = num2 + 1 + num3 * 2;
-		List<List<Point2D2>> list = new List<List<Point2D2>>();
-		list.Add(new List<Point2D2>());
+		List<List<Vector2>> list = new List<List<Vector2>>();
+		list.Add(new List<Vector2>());
 		// num4 counts fields in the stream, not polygons, so every count and index field uses it
 		// up.
 		while (num4 > num5)
@@ -196,7 +196,7 @@ internal sealed partial class PathShape : ElementBase
 	/// Points and edges use the contour as given; triangles use it without a repeated closing
 	/// point. That point is removed from the caller's list.
 	/// </summary>
-	public void AddContour(List<Point2D2> contour, bool addEdges, bool addTriangles)
+	public void AddContour(List<Vector2> contour, bool addEdges, bool addTriangles)
 	{
 		// Offset that turns contour positions into shape point indexes.
 		int count = this.Points.Count;
@@ -226,13 +226,13 @@ internal sealed partial class PathShape : ElementBase
 	/// <summary>
 	/// Removes consecutive duplicate points from the caller's lists before anything is added.
 	/// </summary>
-	public void AddContours(List<List<Point2D2>> contours, bool addEdges, bool addTriangles)
+	public void AddContours(List<List<Vector2>> contours, bool addEdges, bool addTriangles)
 	{
 		if (!addEdges && !addTriangles)
 		{
 			return;
 		}
-		foreach (List<Point2D2> poly in contours)
+		foreach (List<Vector2> poly in contours)
 		{
 			int i = 1;
 			while (i < poly.Count)
@@ -251,10 +251,10 @@ internal sealed partial class PathShape : ElementBase
 		{
 			// Without edges, contours of two points or fewer are dropped, since they cannot hold a
 			// triangle. With edges they are kept for their segments.
-			contours = contours.Where((List<Point2D2> l) => l.Count > 2).ToList<List<Point2D2>>();
+			contours = contours.Where((List<Vector2> l) => l.Count > 2).ToList<List<Vector2>>();
 		}
 		int baseIndex = this.Points.Count;
-		foreach (List<Point2D2> list in contours)
+		foreach (List<Vector2> list in contours)
 		{
 			if (addEdges)
 			{
@@ -348,7 +348,7 @@ internal sealed partial class PathShape : ElementBase
 		{
 			','
 		}, StringSplitOptions.RemoveEmptyEntries);
-		shape.Points = (from d in array select Point2D2.nfl(d)).ToList<Point2D2>();
+		shape.Points = (from d in array select Vector2.Parse(d)).ToList<Vector2>();
 		shape.Triangles = (from d in array2 select int.Parse(d)).ToList<int>();
 		shape.Edges = (from d in array3 select int.Parse(d)).ToList<int>();
 		// Only the presence of this attribute counts, not its value.
@@ -377,7 +377,7 @@ internal sealed partial class PathShape : ElementBase
 				{
 					','
 				}, StringSplitOptions.RemoveEmptyEntries);
-				shape.Handles = (from d in array4 select Point2D2.nfl(d)).ToList<Point2D2>();
+				shape.Handles = (from d in array4 select Vector2.Parse(d)).ToList<Vector2>();
 			}
 		}
 		return shape;

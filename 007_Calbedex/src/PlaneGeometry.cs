@@ -10,12 +10,12 @@ internal sealed class PlaneGeometry
     /// Solves p = (d1(n2×n3) + d2(n3×n1) + d3(n1×n2)) / (n1·(n2×n3)). For example, the planes x=1,
     /// y=2, z=3 give a denominator of 1 and the point (1,2,3).
     /// </summary>
-    public static bool ComputeIntersectionPoint(LineEquation first, LineEquation second, LineEquation third, out Point3D result)
+    public static bool ComputeIntersectionPoint(LineEquation first, LineEquation second, LineEquation third, out Vector32 result)
     {
         double epsilon = 1e-05;
-        result = default(Point3D);
-        Point3D cross = Point3D.Cross(second.GetNormal(), third.GetNormal());
-        double denominator = Point3D.Dot(first.GetNormal(), cross);
+        result = default(Vector32);
+        Vector32 cross = Vector32.Cross(second.GetNormal(), third.GetNormal());
+        double denominator = Vector32.Dot(first.GetNormal(), cross);
         // A triple product within 1e-5 means two planes are parallel or all three share a line, so
         // there is no single point.
         if (Math.Abs(denominator) <= epsilon)
@@ -27,23 +27,23 @@ internal sealed class PlaneGeometry
         result.Y = first.Offset * cross.Y * denominator;
         result.Z = first.Offset * cross.Z * denominator;
         // cross is overwritten in place, so each term must be used before the next Cross call.
-        Point3D.Cross(third.GetNormal(), first.GetNormal(), ref cross);
+        Vector32.Cross(third.GetNormal(), first.GetNormal(), ref cross);
         result.X += second.Offset * cross.X * denominator;
         result.Y += second.Offset * cross.Y * denominator;
         result.Z += second.Offset * cross.Z * denominator;
-        Point3D.Cross(first.GetNormal(), second.GetNormal(), ref cross);
+        Vector32.Cross(first.GetNormal(), second.GetNormal(), ref cross);
         result.X += third.Offset * cross.X * denominator;
         result.Y += third.Offset * cross.Y * denominator;
         result.Z += third.Offset * cross.Z * denominator;
         return true;
     }
 
-    public static bool IntersectLinePlane(Point3D direction, Point3D origin, LineEquation plane, out Point3D result)
+    public static bool IntersectLinePlane(Vector32 direction, Vector32 origin, LineEquation plane, out Vector32 result)
     {
-        double denominator = Point3D.Dot(direction, plane.GetNormal());
+        double denominator = Vector32.Dot(direction, plane.GetNormal());
         if (Math.Abs(denominator) <= 1e-05)
         {
-            result = default(Point3D);
+            result = default(Vector32);
             return false;
         }
         // t = (Offset − origin·n) / (direction·n). For origin (0,0,0), direction (0,0,1) and the
@@ -57,20 +57,20 @@ internal sealed class PlaneGeometry
     /// Keeps the side where normal·p &lt; Offset. Points lying on the plane count as outside. The
     /// last edge wraps back to the first point, and an empty polygon gives an empty result.
     /// </summary>
-    public static List<Point3D> ClipPolygon(List<Point3D> polygon, LineEquation plane)
+    public static List<Vector32> ClipPolygon(List<Vector32> polygon, LineEquation plane)
     {
-        List<Point3D> clipped = new List<Point3D>();
+        List<Vector32> clipped = new List<Vector32>();
         for (int i = 0; i < polygon.Count; i++)
         {
-            Point3D current = polygon[i];
-            Point3D next = polygon[(i + 1) % polygon.Count];
-            Point3D direction = next - current;
+            Vector32 current = polygon[i];
+            Vector32 next = polygon[(i + 1) % polygon.Count];
+            Vector32 direction = next - current;
             direction.Normalize();
-            Point3D normal = plane.GetNormal();
+            Vector32 normal = plane.GetNormal();
             double currentDistance = normal.Dot(current);
             normal = plane.GetNormal();
             double nextDistance = normal.Dot(next);
-            Point3D intersection;
+            Vector32 intersection;
             // Inside to inside adds next. Inside to outside adds the crossing. Outside to inside
             // adds the crossing and then next. Outside to outside adds nothing.
             if (currentDistance < plane.Offset)

@@ -9,11 +9,11 @@ internal sealed class PluginBuildingData : Plugin_AbstractData
 
 	private List<XElement> extraXml = new List<XElement>();
 
-	private Point3D origin;
+	private Vector32 origin;
 
 	private double rotation;
 
-	private Point3D bounds;
+	private Vector32 bounds;
 
 	private long buildingModelId;
 
@@ -27,7 +27,7 @@ internal sealed class PluginBuildingData : Plugin_AbstractData
 	/// Builds building data from a model plus the uploaded file record; a null file gives an empty
 	/// external id and id 0.
 	/// </summary>
-	public static PluginBuildingData CreateFromPluginFile(CadModel2 model, PluginWeb_File file, double rotation, Point3D origin)
+	public static PluginBuildingData CreateFromPluginFile(CadModel2 model, PluginWeb_File file, double rotation, Vector32 origin)
 	{
 		PluginBuildingData result = new PluginBuildingData();
 		result.Guid = model.Guid;
@@ -71,7 +71,7 @@ internal sealed class PluginBuildingData : Plugin_AbstractData
 		extraXml = value;
 	}
 
-	public Point3D Origin
+	public Vector32 Origin
 	{
 		get
 		{
@@ -95,7 +95,7 @@ internal sealed class PluginBuildingData : Plugin_AbstractData
 		}
 	}
 
-	public Point3D Bounds
+	public Vector32 Bounds
 	{
 		get
 		{

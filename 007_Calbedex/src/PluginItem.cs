@@ -32,7 +32,7 @@ public abstract class PluginItem
         return _attributeName;
     }
 
-    public virtual XElement ToXml(Point3D point)
+    public virtual XElement ToXml(Vector32 point)
     {
         var element = new XElement(GetElementName());
 
@@ -64,7 +64,7 @@ public abstract class PluginItem
         return element;
     }
 
-    public virtual XElement ToXmlSimple(Point3D point)
+    public virtual XElement ToXmlSimple(Vector32 point)
     {
         var element = new XElement(GetAttributeName());
 

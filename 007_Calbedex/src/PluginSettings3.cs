@@ -6,27 +6,27 @@ using Calbedex.Plugins.Core.Shared.Models;
 /// </summary>
 public sealed class PluginSettings3 : Plugin_AbstractData, IBoundingBox, INamedItem
 {
-    private Point3D lowerBound;
-    private Point3D upperBound;
+    private Vector32 lowerBound;
+    private Vector32 upperBound;
     private double tolerance;
     private bool enabled;
 
-    public Point3D GetMinCorner()
+    public Vector32 GetMinCorner()
     {
         return lowerBound;
     }
 
-    public void SetLowerBound(Point3D value)
+    public void SetLowerBound(Vector32 value)
     {
         lowerBound = value;
     }
 
-    public Point3D GetMaxCorner()
+    public Vector32 GetMaxCorner()
     {
         return upperBound;
     }
 
-    public void SetUpperBound(Point3D value)
+    public void SetUpperBound(Vector32 value)
     {
         upperBound = value;
     }

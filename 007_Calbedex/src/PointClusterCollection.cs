@@ -11,12 +11,12 @@ internal sealed class PointClusterCollection
     /// </summary>
     private List<Polygon> polygons = new List<Polygon>();
 
-    public PointClusterCollection(List<Point2D2> points)
+    public PointClusterCollection(List<Vector2> points)
     {
         AddCluster(points);
     }
 
-    public PointClusterCollection(List<Point2D2[]> pointSets)
+    public PointClusterCollection(List<Vector2[]> pointSets)
     {
         foreach (var points in pointSets)
             AddCluster(points.ToList());
@@ -69,7 +69,7 @@ internal sealed class PointClusterCollection
     /// Even-odd rule: a point inside the outer polygon and one hole toggles twice and reports
     /// false. The bounding box test skips the per-polygon checks for far points.
     /// </summary>
-    public bool ContainsPoint(Point2D2 point)
+    public bool ContainsPoint(Vector2 point)
     {
         if (!GetUnion().Contains(point))
             return false;
@@ -80,13 +80,13 @@ internal sealed class PointClusterCollection
         return inside;
     }
 
-    public Point2D2 GetCentroid()
+    public Vector2 GetCentroid()
     {
         // Unweighted mean of polygon centroids; throws on an empty collection.
         return polygons.Select(polygon => polygon.Centroid()).Aggregate((sum, next) => sum + next) / polygons.Count();
     }
 
-    public void AddCluster(List<Point2D2> points)
+    public void AddCluster(List<Vector2> points)
     {
         polygons.Add(new Polygon(points));
     }

@@ -13,31 +13,31 @@ sealed class PointIndexBuilder
     {
         return null;
     }
-    public static int[] BuildIndices(System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> paths, RenderMode mode)
+    public static int[] BuildIndices(System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> paths, RenderMode mode)
     {
         // 2D points get Z = 0 and are mapped with polygon size 3.
-        return BuildIndices(paths.Select(path => path.Select(point => new Point3D(point.X, point.Y, 0)).ToList()).ToList(), mode, default(MeshOptions));
+        return BuildIndices(paths.Select(path => path.Select(point => new Vector32(point.X, point.Y, 0)).ToList()).ToList(), mode, default(MeshOptions));
     }
-    public static int[] BuildIndices(System.Collections.Generic.List<System.Collections.Generic.List<Point3D>> paths, RenderMode mode, MeshOptions options)
+    public static int[] BuildIndices(System.Collections.Generic.List<System.Collections.Generic.List<Vector32>> paths, RenderMode mode, MeshOptions options)
     {
         return MapPoints(paths, 3, mode, options);
     }
-    public static int[] MapPoints(System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> paths, int polygonSize, out System.Collections.Generic.List<Point2D2> addedPoints, RenderMode mode)
+    public static int[] MapPoints(System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> paths, int polygonSize, out System.Collections.Generic.List<Vector2> addedPoints, RenderMode mode)
     {
-        int[] indices = MapPoints(paths.Select(path => path.Select(point => new Point3D(point.X, point.Y, 0)).ToList()).ToList(), polygonSize, out System.Collections.Generic.List<Point3D> added, mode);
+        int[] indices = MapPoints(paths.Select(path => path.Select(point => new Vector32(point.X, point.Y, 0)).ToList()).ToList(), polygonSize, out System.Collections.Generic.List<Vector32> added, mode);
         // Only X and Y of added points are kept for 2D callers.
-        addedPoints = added.Select(point => new Point2D2(point.X, point.Y)).ToList();
+        addedPoints = added.Select(point => new Vector2(point.X, point.Y)).ToList();
         return indices;
     }
-    public static int[] MapPoints(System.Collections.Generic.List<System.Collections.Generic.List<Point3D>> paths, int polygonSize, out System.Collections.Generic.List<Point3D> addedPoints, RenderMode mode)
+    public static int[] MapPoints(System.Collections.Generic.List<System.Collections.Generic.List<Vector32>> paths, int polygonSize, out System.Collections.Generic.List<Vector32> addedPoints, RenderMode mode)
     {
-        Mesh2 mesh = BuildMesh(paths, out Point3D origin, default(MeshOptions));
+        Mesh2 mesh = BuildMesh(paths, out Vector32 origin, default(MeshOptions));
         // ReturnNull leaves new vertices untagged, which is how the loop below tells them apart
         // from input points.
         mesh.dai(mode, default(SolverMode), polygonSize, ReturnNull, default(Vector3));
         int count = 0;
         paths.ForEach(path => count += path.Count);
-        addedPoints = new System.Collections.Generic.List<Point3D>();
+        addedPoints = new System.Collections.Generic.List<Vector32>();
         int addedCount = 0;
         for (int i = 0; i < mesh.czr().Length; ++i)
             if (mesh.czr()[i].tag == null)
@@ -48,11 +48,11 @@ sealed class PointIndexBuilder
                 mesh.czr()[i].tag = count + addedCount++;
                 // Coordinates were stored relative to origin as floats, so origin is added back to
                 // return points in the caller's space.
-                addedPoints.Add(new Point3D(mesh.czr()[i].gpc.X, mesh.czr()[i].gpc.Y, mesh.czr()[i].gpc.Z) + origin);
+                addedPoints.Add(new Vector32(mesh.czr()[i].gpc.X, mesh.czr()[i].gpc.Y, mesh.czr()[i].gpc.Z) + origin);
             }
         return ExtractIndices(mesh);
     }
-    public static int[] MapPoints(System.Collections.Generic.List<System.Collections.Generic.List<Point3D>> paths, int polygonSize, RenderMode mode, MeshOptions options)
+    public static int[] MapPoints(System.Collections.Generic.List<System.Collections.Generic.List<Vector32>> paths, int polygonSize, RenderMode mode, MeshOptions options)
     {
         Mesh2 mesh = BuildMesh(paths, options);
         // ReturnFirstTag gives a new vertex the tag of its first source, so every index refers to
@@ -60,13 +60,13 @@ sealed class PointIndexBuilder
         mesh.dai(mode, default(SolverMode), polygonSize, ReturnFirstTag, default(Vector3));
         return ExtractIndices(mesh);
     }
-    static Mesh2 BuildMesh(System.Collections.Generic.List<System.Collections.Generic.List<Point3D>> paths, out Point3D origin, MeshOptions options)
+    static Mesh2 BuildMesh(System.Collections.Generic.List<System.Collections.Generic.List<Vector32>> paths, out Vector32 origin, MeshOptions options)
     {
         Mesh2 mesh = new Mesh2();
         int nextTag = 0;
         bool originSet = false;
-        origin = Point3D.hhe();
-        foreach (List<Point3D> path in paths)
+        origin = Vector32.Zero();
+        foreach (List<Vector32> path in paths)
         {
             LabeledValue[] values = new LabeledValue[path.Count];
             // The first point of the first non-empty path becomes the origin; subtracting it keeps
@@ -89,9 +89,9 @@ sealed class PointIndexBuilder
         }
         return mesh;
     }
-    static Mesh2 BuildMesh(System.Collections.Generic.List<System.Collections.Generic.List<Point3D>> paths, MeshOptions options)
+    static Mesh2 BuildMesh(System.Collections.Generic.List<System.Collections.Generic.List<Vector32>> paths, MeshOptions options)
     {
-        Point3D origin;
+        Vector32 origin;
         return BuildMesh(paths, out origin, options);
     }
     static int[] ExtractIndices(Mesh2 mesh)

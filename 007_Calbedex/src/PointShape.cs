@@ -7,7 +7,7 @@ using System.Xml.Linq;
 /// </summary>
 internal sealed class PointShape : ElementBase
 {
-    public PointShape(Point2D2 location)
+    public PointShape(Vector2 location)
     {
         this.Point = location;
     }
@@ -17,7 +17,7 @@ internal sealed class PointShape : ElementBase
         return ResourceStringLoader.LookupString(1372478603) + this.Point.X.ToString() + ResourceStringLoader.LookupString(1372535064) + this.Point.Y.ToString();
     }
 
-    public override void AddPoint(Point2D2 offset)
+    public override void AddPoint(Vector2 offset)
     {
         this.Point += offset;
     }
@@ -27,7 +27,7 @@ internal sealed class PointShape : ElementBase
         this.Point *= scale;
     }
 
-    public override void __n966c66f287e8fecc931da006(double angle, Point2D2 center)
+    public override void __n966c66f287e8fecc931da006(double angle, Vector2 center)
     {
         this.Point = this.Point.nfg(angle, center);
     }
@@ -37,7 +37,7 @@ internal sealed class PointShape : ElementBase
         box.lxf(this.Point);
     }
 
-    public override void Collect(ref List<Point2D2> polyLines, ref List<int> lineTypes, BoundingBox2 box)
+    public override void Collect(ref List<Vector2> polyLines, ref List<int> lineTypes, BoundingBox2 box)
     {
     }
 
@@ -64,8 +64,8 @@ internal sealed class PointShape : ElementBase
     internal static PointShape FromXml(XElement xml)
     {
         // The index attribute is not read, so a loaded point keeps the default index.
-        return new PointShape(Point2D2.nfl(xml.Attribute((XName)ResourceStringLoader.LookupString(1372470754)).Value));
+        return new PointShape(Vector2.Parse(xml.Attribute((XName)ResourceStringLoader.LookupString(1372470754)).Value));
     }
 
-    public Point2D2 Point;
+    public Vector2 Point;
 }

@@ -11,7 +11,7 @@ internal sealed class Polygon
 {
     #region  Fields
 
-    private List<Point2D2> m_Corners = new List<Point2D2>();
+    private List<Vector2> m_Corners = new List<Vector2>();
     private BoundingBox2 m_BoundingBox = new BoundingBox2();
 
     #endregion
@@ -22,7 +22,7 @@ internal sealed class Polygon
     /// The list passed in is kept, not copied, so later changes the caller makes to it show up here
     /// without updating the bounding box.
     /// </summary>
-    public Polygon(List<Point2D2> vertices)
+    public Polygon(List<Vector2> vertices)
     {
         InitializeCorners(vertices);
         UpdateBoundingBox(vertices);
@@ -34,11 +34,11 @@ internal sealed class Polygon
     #endregion
 
     #region  Properties
-    public List<Point2D2> GetVertices()
+    public List<Vector2> GetVertices()
     {
         return m_Corners;
     }
-    private void InitializeCorners(List<Point2D2> corners)
+    private void InitializeCorners(List<Vector2> corners)
     {
         this.m_Corners = corners;
     }
@@ -59,10 +59,10 @@ internal sealed class Polygon
     /// Plain average of the corners, not the area centroid. For (0,0),(2,0),(2,2),(0,2) it gives
     /// (1,1). With no corners it divides by zero.
     /// </summary>
-    public Point2D2 Centroid()
+    public Vector2 Centroid()
     {
-        Point2D2 sender = new Point2D2();
-        foreach (Point2D2 point in GetVertices())
+        Vector2 sender = new Vector2();
+        foreach (Vector2 point in GetVertices())
         {
             sender.X += point.X;
             sender.Y += point.Y;
@@ -94,11 +94,11 @@ internal sealed class Polygon
     /// </summary>
     public double Perimeter()
     {
-        Point2D2 p1 = new Point2D2();
+        Vector2 p1 = new Vector2();
         double sender = 0;
         for (int i = 0; i < GetVertices().Count; ++i)
         {
-            Point2D2 p2 = GetVertices()[(i + 1) % GetVertices().Count];
+            Vector2 p2 = GetVertices()[(i + 1) % GetVertices().Count];
             p1 = p2;
             sender += p1.DistanceOther(GetVertices()[(i)]);
         }
@@ -109,7 +109,7 @@ internal sealed class Polygon
     /// Keeps the corners and the bounding box in step. Code that edits the corners directly must
     /// rebuild the box as well.
     /// </summary>
-    public void AddVertex(Point2D2 point)
+    public void AddVertex(Vector2 point)
     {
         m_Corners.Add(point);
         m_BoundingBox.AddPoint(point);
@@ -118,13 +118,13 @@ internal sealed class Polygon
 
     #region  Inclusion methods
 
-    private bool CheckOverlap(Point2D2 point)
+    private bool CheckOverlap(Vector2 point)
     {
         if (GetVertices().Count <= 2)
             return false;
         bool sender = false;
-        Point2D2 p1 = GetVertices()[GetVertices().Count - 1];
-        Point2D2 p2 = GetVertices()[0];
+        Vector2 p1 = GetVertices()[GetVertices().Count - 1];
+        Vector2 p2 = GetVertices()[0];
         double isNorthPoint1 = p1.Y - point.Y;
         for (int i = 1; i < GetVertices().Count; ++i)
         {
@@ -143,17 +143,17 @@ internal sealed class Polygon
     /// Even-odd ray crossing test. Each edge that spans point.X and lies above the point flips the
     /// result. Fewer than three corners always counts as outside.
     /// </summary>
-    public bool ContainsPoint(Point2D2 point)
+    public bool ContainsPoint(Vector2 point)
     {
         bool sender = false;
         if (GetVertices().Count < 3)
             return false;
-        Point2D2 oldPoint = new Point2D2(GetVertices()[GetVertices().Count - 1].X, GetVertices()[GetVertices().Count - 1].Y);
+        Vector2 oldPoint = new Vector2(GetVertices()[GetVertices().Count - 1].X, GetVertices()[GetVertices().Count - 1].Y);
         for (int i = 0; i < GetVertices().Count; ++i)
         {
-            Point2D2 newPoint = new Point2D2(GetVertices()[i].X, GetVertices()[i].Y);
-            Point2D2 p1_;
-            Point2D2 p2_;
+            Vector2 newPoint = new Vector2(GetVertices()[i].X, GetVertices()[i].Y);
+            Vector2 p1_;
+            Vector2 p2_;
             // Ordering the edge ends by X keeps the sign of the cross-product comparison
             // consistent whichever way the edge runs.
             if (newPoint.X > oldPoint.X)
@@ -187,23 +187,23 @@ internal sealed class Polygon
     {
         for (int i = 0; i < m_Corners.Count; ++i)
         {
-            Point2D2 p11 = m_Corners[i];
-            Point2D2 p12 = m_Corners[(i + 1) % m_Corners.Count];
+            Vector2 p11 = m_Corners[i];
+            Vector2 p12 = m_Corners[(i + 1) % m_Corners.Count];
             for (int j = 0; j < otherPolygon.GetVertices().Count; ++j)
             {
-                Point2D2 p21 = otherPolygon.GetVertices()[j];
-                Point2D2 p22 = otherPolygon.GetVertices()[(j + 1) % otherPolygon.GetVertices().Count];
-                Point2D2? pInter = Polygon.IntersectSegments(p11, p12, p21, p22);
+                Vector2 p21 = otherPolygon.GetVertices()[j];
+                Vector2 p22 = otherPolygon.GetVertices()[(j + 1) % otherPolygon.GetVertices().Count];
+                Vector2? pInter = Polygon.IntersectSegments(p11, p12, p21, p22);
                 if (pInter != null)
                     return 0;
             }
         }
-        foreach (Point2D2 corner in GetVertices())
+        foreach (Vector2 corner in GetVertices())
         {
             if (otherPolygon.ContainsPoint(GetVertices()[0]))
                 return 0;
         }
-        foreach (Point2D2 corner in otherPolygon.GetVertices())
+        foreach (Vector2 corner in otherPolygon.GetVertices())
         {
             if (ContainsPoint(corner))
                 return 1;
@@ -223,9 +223,9 @@ internal sealed class Polygon
         // reuse GetRelation.
         Polygon boxPolygon = new Polygon();
         boxPolygon.AddVertex(box.Min);
-        boxPolygon.AddVertex(new Point2D2(box.Min.X, box.Max.Y));
+        boxPolygon.AddVertex(new Vector2(box.Min.X, box.Max.Y));
         boxPolygon.AddVertex(box.Max);
-        boxPolygon.AddVertex(new Point2D2(box.Max.X, box.Min.Y));
+        boxPolygon.AddVertex(new Vector2(box.Max.X, box.Min.Y));
         return GetRelation(boxPolygon);
     }
 
@@ -235,18 +235,18 @@ internal sealed class Polygon
     /// Crossing point of segments AB and CD, or null. Parallel segments give a zero denominator,
     /// take the else branch and are rejected.
     /// </summary>
-    public static Point2D2? IntersectSegments
-        (Point2D2 A, Point2D2 B, Point2D2 C, Point2D2 D)
+    public static Vector2? IntersectSegments
+        (Vector2 A, Vector2 B, Vector2 C, Vector2 D)
     {
-        Point2D2 ab = B - A;
-        Point2D2 cd = D - C;
-        Point2D2 ac = C - A;
+        Vector2 ab = B - A;
+        Vector2 cd = D - C;
+        Vector2 ac = C - A;
         // The tolerance shrinks both parameter ranges at each end, so segments that only touch at
         // an endpoint or near it do not count as crossing.
         double tolerance = 2e-05;
-        double dAB = Point2D2.Dot(ac, new Point2D2(-ab.Y, ab.X));
-        double dCD = Point2D2.Dot(ac, new Point2D2(-cd.Y, cd.X));
-        double denominator = Point2D2.Dot(ab, new Point2D2(-cd.Y, cd.X));
+        double dAB = Vector2.Dot(ac, new Vector2(-ab.Y, ab.X));
+        double dCD = Vector2.Dot(ac, new Vector2(-cd.Y, cd.X));
+        double denominator = Vector2.Dot(ab, new Vector2(-cd.Y, cd.X));
         if (denominator > 0)
         {
             if (dAB < 0 + tolerance || dAB + tolerance > denominator)
@@ -270,7 +270,7 @@ internal sealed class Polygon
     public XElement ToXml()
     {
         XElement sender = new XElement("polygon");
-        foreach (Point2D2 point in GetVertices())
+        foreach (Vector2 point in GetVertices())
         {
             XElement p = new XElement("point");
             p.SetAttributeValue("x", point.X);
@@ -294,7 +294,7 @@ internal sealed class Polygon
         Polygon sender = new Polygon();
         foreach (var point in xmlContent.Elements("point"))
         {
-            Point2D2 tmp = Point2D2.StringToPoint(point.Attribute("x").Value + " " + point.Attribute("y").Value);
+            Vector2 tmp = Vector2.StringToPoint(point.Attribute("x").Value + " " + point.Attribute("y").Value);
             sender.AddVertex(tmp);
         }
         return sender;
@@ -304,10 +304,10 @@ internal sealed class Polygon
 
     #region  Private methods
 
-    private void UpdateBoundingBox(List<Point2D2> vertices)
+    private void UpdateBoundingBox(List<Vector2> vertices)
     {
         BoundingBox2 bbox = new BoundingBox2();
-        foreach (Point2D2 vertix in vertices)
+        foreach (Vector2 vertix in vertices)
         {
             bbox.AddPoint(vertix);
         }

@@ -12,7 +12,7 @@ internal sealed class PolygonGeometry
 	/// <summary>
 	/// True when A, B and C turn counter-clockwise; collinear points give false.
 	/// </summary>
-	private static bool IsCounterClockwise(Point2D2 A, Point2D2 B, Point2D2 C)
+	private static bool IsCounterClockwise(Vector2 A, Vector2 B, Vector2 C)
 	{
 		return (C.Y - A.Y) * (B.X - A.X) > (B.Y - A.Y) * (C.X - A.X);
 	}
@@ -21,7 +21,7 @@ internal sealed class PolygonGeometry
 	/// True for a proper crossing only; segments that touch at an end point or are collinear often
 	/// give false.
 	/// </summary>
-	public static bool SegmentsIntersect(Point2D2 A, Point2D2 B, Point2D2 C, Point2D2 D)
+	public static bool SegmentsIntersect(Vector2 A, Vector2 B, Vector2 C, Vector2 D)
 	{
 		return IsCounterClockwise(A, C, D) != IsCounterClockwise(B, C, D) && IsCounterClockwise(A, B, C) != IsCounterClockwise(A, B, D);
 	}
@@ -30,7 +30,7 @@ internal sealed class PolygonGeometry
 	/// Meets the two infinite lines, not the segments. Parallel lines divide by zero and give
 	/// infinity or NaN rather than throwing.
 	/// </summary>
-	public static Point2D2 IntersectLines(Point2D2 P1, Point2D2 P2, Point2D2 P3, Point2D2 P4)
+	public static Vector2 IntersectLines(Vector2 P1, Vector2 P2, Vector2 P3, Vector2 P4)
 	{
 		double x = P1.X;
 		double x2 = P2.X;
@@ -42,33 +42,33 @@ internal sealed class PolygonGeometry
 		double y4 = P4.Y;
 		double num = Determinant(Determinant(x, y, x2, y2), x - x2, Determinant(x3, y3, x4, y4), x3 - x4) / Determinant(x - x2, y - y2, x3 - x4, y3 - y4);
 		double num2 = Determinant(Determinant(x, y, x2, y2), y - y2, Determinant(x3, y3, x4, y4), y3 - y4) / Determinant(x - x2, y - y2, x3 - x4, y3 - y4);
-		return new Point2D2(num, num2);
+		return new Vector2(num, num2);
 	}
 
 	/// <summary>
 	/// Segment crossing with a tolerance: num and num2 must fall strictly within 0 to num3. A
 	/// positive maxError shrinks the accepted range, so hits near the ends are rejected.
 	/// </summary>
-	public static Point2D2? IntersectSegments(Point2D2 A, Point2D2 B, Point2D2 C, Point2D2 D, double maxError = 0.0)
+	public static Vector2? IntersectSegments(Vector2 A, Vector2 B, Vector2 C, Vector2 D, double maxError = 0.0)
 	{
-		Point2D2 v = B - A;
-		Point2D2 v2 = D - C;
-		Point2D2 v3 = C - A;
-		double num = v3.nfb(new Point2D2(0.0 - v.Y, v.X));
-		double num2 = v3.nfb(new Point2D2(0.0 - v2.Y, v2.X));
-		double num3 = v.nfb(new Point2D2(0.0 - v2.Y, v2.X));
+		Vector2 v = B - A;
+		Vector2 v2 = D - C;
+		Vector2 v3 = C - A;
+		double num = v3.Dot(new Vector2(0.0 - v.Y, v.X));
+		double num2 = v3.Dot(new Vector2(0.0 - v2.Y, v2.X));
+		double num3 = v.Dot(new Vector2(0.0 - v2.Y, v2.X));
 		// The sign of num3 follows the relative direction of the segments, so each branch checks
 		// the range with the bounds flipped.
 		if (num3 > 0.0)
 		{
 			if (num < 0.0 + maxError || num + maxError > num3)
 			{
-				Point2D2? result = default(Point2D2?);
+				Vector2? result = default(Vector2?);
 				return result;
 			}
 			if (num2 < 0.0 + maxError || num2 + maxError > num3)
 			{
-				Point2D2? result = default(Point2D2?);
+				Vector2? result = default(Vector2?);
 				return result;
 			}
 		}
@@ -76,12 +76,12 @@ internal sealed class PolygonGeometry
 		{
 			if (num + maxError > 0.0 || num < num3 + maxError)
 			{
-				Point2D2? result = default(Point2D2?);
+				Vector2? result = default(Vector2?);
 				return result;
 			}
 			if (num2 + maxError > 0.0 || num2 < num3 + maxError)
 			{
-				Point2D2? result = default(Point2D2?);
+				Vector2? result = default(Vector2?);
 				return result;
 			}
 		}
@@ -95,7 +95,7 @@ internal sealed class PolygonGeometry
 	/// X1 is taken as the lower-left corner and X2 as the upper-right one; a point inside gives 0.
 	/// For example, P (5,0) against (0,0)-(3,1) gives 2.
 	/// </summary>
-	public static double DistanceToRectangle(Point2D2 P, Point2D2 X1, Point2D2 X2)
+	public static double DistanceToRectangle(Vector2 P, Vector2 X1, Vector2 X2)
 	{
 		double num = default(double);
 		double b = Math.Max(0.0, Math.Max(X1.X - P.X, P.X - X2.X));
@@ -108,7 +108,7 @@ internal sealed class PolygonGeometry
 	/// Returns 1 when the polygon is inside, -1 when outside and 0 when it is mixed or crosses an
 	/// edge. fillType 1 selects even-odd; any other value selects non-zero.
 	/// </summary>
-	public static int ClassifyPolygon(List<Point2D2> polyToSearch, List<List<Point2D2>> func, int fillType)
+	public static int ClassifyPolygon(List<Vector2> polyToSearch, List<List<Vector2>> func, int fillType)
 	{
 		if (fillType == 1)
 		{
@@ -117,11 +117,11 @@ internal sealed class PolygonGeometry
 		return ClassifyNonZero(polyToSearch, func);
 	}
 
-	public static int ClassifyEvenOdd(List<Point2D2> polyToSearch, List<List<Point2D2>> func)
+	public static int ClassifyEvenOdd(List<Vector2> polyToSearch, List<List<Vector2>> func)
 	{
 		// Each vertex casts a segment to a far point; a crossing count then gives its inside or
 		// outside state.
-		Point2D2 p = new Point2D2(1E+30, 1E+30);
+		Vector2 p = new Vector2(1E+30, 1E+30);
 		bool flag = false;
 		bool flag2 = false;
 		for (int i = 0; i < polyToSearch.Count; i++)
@@ -177,9 +177,9 @@ internal sealed class PolygonGeometry
 		return 0;
 	}
 
-	public static int ClassifyNonZero(List<Point2D2> polyToSearch, List<List<Point2D2>> func)
+	public static int ClassifyNonZero(List<Vector2> polyToSearch, List<List<Vector2>> func)
 	{
-		Point2D2 p = new Point2D2(1E+30, 1E+30);
+		Vector2 p = new Vector2(1E+30, 1E+30);
 		bool flag = false;
 		bool flag2 = false;
 		for (int i = 0; i < polyToSearch.Count; i++)
@@ -245,7 +245,7 @@ internal sealed class PolygonGeometry
 	/// Despite its name, this is true for a negative signed area, which means clockwise order under
 	/// the formula below.
 	/// </summary>
-	public static bool HasPositiveArea(List<Point2D2> points)
+	public static bool HasPositiveArea(List<Vector2> points)
 	{
 		if (SignedArea(points) < 0.0)
 		{
@@ -258,7 +258,7 @@ internal sealed class PolygonGeometry
 	/// Shoelace sum with the terms ordered so counter-clockwise gives a negative value. The unit
 	/// square (0,0),(1,0),(1,1),(0,1) gives -1. An empty list gives 0.
 	/// </summary>
-	public static double SignedArea(List<Point2D2> points)
+	public static double SignedArea(List<Vector2> points)
 	{
 		double num = 0.0;
 		for (int i = 0; i < points.Count; i++)
@@ -268,20 +268,20 @@ internal sealed class PolygonGeometry
 		return 0.5 * num;
 	}
 
-	public static Point2D2? IntersectPoint(Point2D2 x1, Point2D2 x2, Point2D2 y1, Point2D2 y2)
+	public static Vector2? IntersectPoint(Vector2 x1, Vector2 x2, Vector2 y1, Vector2 y2)
 	{
 		// X holds the parameter along x1-x2; it is not bounded to 0 to 1, so the point may lie
 		// past either end.
-		Point2D2? val = IntersectParameters(x1, x2, y1, y2);
+		Vector2? val = IntersectParameters(x1, x2, y1, y2);
 		if (!val.HasValue)
 		{
-			Point2D2? result = default(Point2D2?);
+			Vector2? result = default(Vector2?);
 			return result;
 		}
-		return new Point2D2(x1.X + val.Value.X * (x2.X - x1.X), x1.Y + val.Value.X * (x2.Y - x1.Y));
+		return new Vector2(x1.X + val.Value.X * (x2.X - x1.X), x1.Y + val.Value.X * (x2.Y - x1.Y));
 	}
 
-	public static Point2D2? IntersectParameters(Point2D2 x1, Point2D2 x2, Point2D2 y1, Point2D2 y2)
+	public static Vector2? IntersectParameters(Vector2 x1, Vector2 x2, Vector2 y1, Vector2 y2)
 	{
 		double x = x1.X;
 		double y = x1.Y;
@@ -295,59 +295,59 @@ internal sealed class PolygonGeometry
 		// Lines whose direction cross product is below 1E-05 count as parallel and give no result.
 		if (Math.Abs(num) < 1E-05)
 		{
-			Point2D2? result = default(Point2D2?);
+			Vector2? result = default(Vector2?);
 			return result;
 		}
 		num = 1.0 / num;
 		double x7 = ((x6 - x5) * (y - y5) - (y6 - y5) * (x - x5)) * num;
 		double y7 = ((x3 - x) * (y - y5) - (y3 - y) * (x - x5)) * num;
-		return new Point2D2(x7, y7);
+		return new Vector2(x7, y7);
 	}
 
 	/// <summary>
 	/// When the projection falls before lp1 or after lp2, the distance is to that end point;
 	/// otherwise it is the perpendicular distance.
 	/// </summary>
-	public static double DistanceToSegment(Point2D2 lp1, Point2D2 lp2, Point2D2 offPt)
+	public static double DistanceToSegment(Vector2 lp1, Vector2 lp2, Vector2 offPt)
 	{
-		Point2D2 v = lp2 - lp1;
-		Point2D2 v2 = offPt - lp1;
-		if (v.nfb(v2) < 0.0)
+		Vector2 v = lp2 - lp1;
+		Vector2 v2 = offPt - lp1;
+		if (v.Dot(v2) < 0.0)
 		{
-			return v2.nex();
+			return v2.Length();
 		}
-		Point2D2 v3 = offPt - lp2;
-		if (v.nfb(v3) > 0.0)
+		Vector2 v3 = offPt - lp2;
+		if (v.Dot(v3) > 0.0)
 		{
-			return v3.nex();
+			return v3.Length();
 		}
-		Point2D2 normal = new Point2D2(0.0 - v.Y, v.X);
+		Vector2 normal = new Vector2(0.0 - v.Y, v.X);
 		normal.nfi();
-		return Math.Abs(normal.nfb(v2));
+		return Math.Abs(normal.Dot(v2));
 	}
 
 	/// <summary>
 	/// Positive on the left of lp1 to lp2; a zero-length line normalises a zero vector.
 	/// </summary>
-	public static double SignedDistanceToLine(Point2D2 lp1, Point2D2 lp2, Point2D2 pt)
+	public static double SignedDistanceToLine(Vector2 lp1, Vector2 lp2, Vector2 pt)
 	{
-		Point2D2 direction = lp2 - lp1;
+		Vector2 direction = lp2 - lp1;
 		direction.nfi();
-		Point2D2 v = pt - lp1;
-		Point2D2 normal = new Point2D2(0.0 - direction.Y, direction.X);
+		Vector2 v = pt - lp1;
+		Vector2 normal = new Vector2(0.0 - direction.Y, direction.X);
 		normal.nfi();
-		return normal.nfb(v);
+		return normal.Dot(v);
 	}
 
 	/// <summary>
 	/// In union mode, true if the point is in any polygon. Otherwise it is intersection mode, true
 	/// only if the point is in all of them; with no polygons that gives true.
 	/// </summary>
-	public static bool EvaluatePolygons(Point2D2 pnt, List<List<Point2D2>> polys, bool notInPolygon)
+	public static bool EvaluatePolygons(Vector2 pnt, List<List<Vector2>> polys, bool notInPolygon)
 	{
 		bool flag = notInPolygon;
-		List<Point2D2> pts = null;
-		foreach (List<Point2D2> poly in polys)
+		List<Vector2> pts = null;
+		foreach (List<Vector2> poly in polys)
 		{
 			pts = poly;
 			if (!notInPolygon)
@@ -362,7 +362,7 @@ internal sealed class PolygonGeometry
 		return flag;
 	}
 
-	public static double CrossProduct(Point2D2 A, Point2D2 B, Point2D2 P)
+	public static double CrossProduct(Vector2 A, Vector2 B, Vector2 P)
 	{
 		return (B.X - A.X) * (P.Y - A.Y) - (P.X - A.X) * (B.Y - A.Y);
 	}
@@ -371,7 +371,7 @@ internal sealed class PolygonGeometry
 	/// Counts upward crossings with the point to the left as +1 and downward ones with the point to
 	/// the right as -1; a count of 0 means outside.
 	/// </summary>
-	public static int WindingNumber(Point2D2 point, List<Point2D2> poly)
+	public static int WindingNumber(Vector2 point, List<Vector2> poly)
 	{
 		int count = poly.Count;
 		int num = 0;
@@ -392,7 +392,7 @@ internal sealed class PolygonGeometry
 		return num;
 	}
 
-	public static bool IsInsidePolygon(Point2D2 point, List<Point2D2> poly)
+	public static bool IsInsidePolygon(Vector2 point, List<Vector2> poly)
 	{
 		return WindingNumber(point, poly) != 0;
 	}
@@ -401,7 +401,7 @@ internal sealed class PolygonGeometry
 	/// Counts crossings of a ray going right from the point; an odd count means inside. Edges that
 	/// straddle the point's X use the line intersection.
 	/// </summary>
-	public static bool RayCastInside(Point2D2 point, List<Point2D2> poly)
+	public static bool RayCastInside(Vector2 point, List<Vector2> poly)
 	{
 		int num = 0;
 		for (int i = 1; i <= poly.Count; i++)
@@ -412,7 +412,7 @@ internal sealed class PolygonGeometry
 				{
 					num++;
 				}
-				else if (poly[i - 1].X > point.X != poly[i % poly.Count].X > point.X && IntersectLines(poly[i - 1], poly[i % poly.Count], new Point2D2(point.X, point.Y), new Point2D2(point.X + 1.0, point.Y)).X > point.X)
+				else if (poly[i - 1].X > point.X != poly[i % poly.Count].X > point.X && IntersectLines(poly[i - 1], poly[i % poly.Count], new Vector2(point.X, point.Y), new Vector2(point.X + 1.0, point.Y)).X > point.X)
 				{
 					num++;
 				}
@@ -429,7 +429,7 @@ internal sealed class PolygonGeometry
 	/// Walks backwards and removes the next vertex when it is too close; index num+1 wraps to 0,
 	/// which can shift indices already passed.
 	/// </summary>
-	public static void RemoveCloseVertices(List<Point2D2> pts, double min_dist)
+	public static void RemoveCloseVertices(List<Vector2> pts, double min_dist)
 	{
 		for (int num = pts.Count - 1; num >= 0; num--)
 		{
@@ -445,18 +445,18 @@ internal sealed class PolygonGeometry
 	/// reversal, because the absolute value is used. Lists of fewer than three points repeat
 	/// vertices.
 	/// </summary>
-	public static void RemoveCollinearVertices(List<Point2D2> pts, double min_dist)
+	public static void RemoveCollinearVertices(List<Vector2> pts, double min_dist)
 	{
 		for (int num = pts.Count - 1; num >= 0; num--)
 		{
-			Point2D2 p0 = pts[num];
-			Point2D2 p1 = pts[(num + 1) % pts.Count];
-			Point2D2 p2 = pts[(num + 2) % pts.Count];
-			Point2D2 d1 = p1 - p0;
-			Point2D2 d2 = p2 - p1;
+			Vector2 p0 = pts[num];
+			Vector2 p1 = pts[(num + 1) % pts.Count];
+			Vector2 p2 = pts[(num + 2) % pts.Count];
+			Vector2 d1 = p1 - p0;
+			Vector2 d2 = p2 - p1;
 			d1.nfi();
 			d2.nfi();
-			double num2 = Math.Abs(d1.nfb(d2));
+			double num2 = Math.Abs(d1.Dot(d2));
 			if (num2 < 1.0 + min_dist && num2 > 1.0 - min_dist)
 			{
 				pts.RemoveAt((num + 1) % pts.Count);

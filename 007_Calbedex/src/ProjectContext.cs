@@ -1,4 +1,4 @@
-internal sealed class ProjectContext : ContentBase {
+internal sealed class ProjectContext : FileOperationResult {
     private UserProfile project;
     /// <summary>
     /// No validation or change notice; null is accepted.

@@ -1,6 +1,6 @@
 /// <summary>
 /// Response wrapper for a single project.
 /// </summary>
-internal sealed class ProjectInfoRequest : ContentBase {
+internal sealed class ProjectInfoRequest : FileOperationResult {
 	public UserProfile Project;
 }

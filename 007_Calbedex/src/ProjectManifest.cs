@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-internal sealed class ProjectManifest : ContentBase
+internal sealed class ProjectManifest : FileOperationResult
 {
     /// <summary>
     /// Files has no initializer, so it stays null until assigned, unlike the two metadata lists.

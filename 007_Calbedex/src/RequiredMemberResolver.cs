@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 
 /// <summary>
-/// Ignores members marked with IgnoreAttribute and treats members as required unless their
+/// Ignores members marked with SwizzleAttribute and treats members as required unless their
 /// DataMember says otherwise.
 /// </summary>
 internal sealed class RequiredMemberResolver : ContractResolverBase
@@ -14,9 +14,9 @@ internal sealed class RequiredMemberResolver : ContractResolverBase
     {
         var property = base.CreateProperty(member, memberSerialization);
         var attributes = property.AttributeProvider.GetAttributes(inherit: false);
-        // Compares the exact type, so subclasses of IgnoreAttribute do not cause a member to be
+        // Compares the exact type, so subclasses of SwizzleAttribute do not cause a member to be
         // ignored.
-        var isIgnored = attributes.Any(attribute => attribute.GetType() == typeof(IgnoreAttribute));
+        var isIgnored = attributes.Any(attribute => attribute.GetType() == typeof(SwizzleAttribute));
 
         property.Ignored = isIgnored;
         var attrDataMember = (DataMemberAttribute)member.GetCustomAttributes(typeof(DataMemberAttribute), true).FirstOrDefault();

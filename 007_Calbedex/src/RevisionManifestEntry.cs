@@ -15,7 +15,7 @@ public sealed class RevisionManifestEntry : ManifestEntry
     [System.Runtime.CompilerServices.SpecialName]
     public override string __n01709186dec773af5841930b() => "Scaffold Application";
 
-    public override XElement CreateManifest(Point3D extension)
+    public override XElement CreateManifest(Vector32 extension)
     {
         XElement xElement = base.CreateManifest(extension);
 

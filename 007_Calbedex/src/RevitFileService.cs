@@ -44,7 +44,7 @@ public sealed class RevitLinkManager : ISettingsSource
         return string.Empty;
     }
 
-    public DownloadJob AttachRevitLink(string fullFilePath)
+    public OperationResult2 AttachRevitLink(string fullFilePath)
     {
         var doc = _uiApp.ActiveUIDocument.Document;
 
@@ -52,7 +52,7 @@ public sealed class RevitLinkManager : ISettingsSource
             .OfClass(typeof(RevitLinkType)).Cast<RevitLinkType>().ToList();
         string fileName = Path.GetFileName(fullFilePath);
 
-        DownloadJob result;
+        OperationResult2 result;
 
         // Check if the Revit link already exists in the project
         if (IsLinkInList(fullFilePath, revitLinkTypes))
@@ -78,13 +78,13 @@ public sealed class RevitLinkManager : ISettingsSource
                     t.Commit();
                 }
 
-                result = new DownloadJob(string.Empty, true);
+                result = new OperationResult2(string.Empty, true);
             }
             catch (Exception ex)
             {
                 Logger.LogError("Failed to attach Revit link " + fileName + ".", ex);
 
-                var failureResult = new DownloadJob();
+                var failureResult = new OperationResult2();
                 failureResult.Success = false;
                 failureResult.Message =
                     "Failed to attach or create Revit link instance of " + fileName + ".";
@@ -100,7 +100,7 @@ public sealed class RevitLinkManager : ISettingsSource
         return result;
     }
 
-    public DownloadJob DeleteLinkedModel(string fullFilePath)
+    public OperationResult2 DeleteLinkedModel(string fullFilePath)
     {
         string fileName = null;
         var doc = _uiApp.ActiveUIDocument.Document;
@@ -129,7 +129,7 @@ public sealed class RevitLinkManager : ISettingsSource
                 // Oppdater sync-tracking etter vellykket fjerning fra Revit
                 UpdateSyncTrackingAfterDelete(fullFilePath);
 
-                var successResult = new DownloadJob();
+                var successResult = new OperationResult2();
                 successResult.Success = true;
                 return successResult;
             }
@@ -138,14 +138,14 @@ public sealed class RevitLinkManager : ISettingsSource
                 Logger.LogError("Failed to remove Revit link " + revitLinkType.Name + ".",
                     ex);
 
-                return new DownloadJob(string.Empty, false,
+                return new OperationResult2(string.Empty, false,
                     "Failed to remove or delete Revit link " +
                     revitLinkType.Name + ".");
             }
         }
 
         // Reached when no link type has this file name.
-        var result = new DownloadJob();
+        var result = new OperationResult2();
         result.Success = false;
         result.Message = "Failed to find and delete Revit link " +
                          fileName + ". Perhaps it is used by other Revit links somewhere in your model.";
@@ -153,7 +153,7 @@ public sealed class RevitLinkManager : ISettingsSource
         return result;
     }
 
-    public DownloadJob DeleteLinkedModelFile(string fullFilePath)
+    public OperationResult2 DeleteLinkedModelFile(string fullFilePath)
     {
         DeleteLinkedModel(fullFilePath);
 
@@ -163,7 +163,7 @@ public sealed class RevitLinkManager : ISettingsSource
         // from Revit even when this returns a refusal and the file stays on disk.
         if (metadata?.LinkedModelGuids != null && metadata.LinkedModelGuids.Count > 1)
         {
-            return new DownloadJob
+            return new OperationResult2
             {
                 Success = false,
                 Message = "Kan ikke slette dobbel-ekspert modell. Begge ekspertenes modeller er nødvendige for å fungere korrekt."
@@ -176,7 +176,7 @@ public sealed class RevitLinkManager : ISettingsSource
         if (metadata?.LinkedModelGuids != null && metadata.LinkedModelGuids.Count == 1 &&
             !metadata.LinkedModelGuids.Contains(currentModelGuid))
         {
-            return new DownloadJob
+            return new OperationResult2
             {
                 Success = false,
                 Message = "Kan ikke slette enkelt-ekspert modell som er i bruk av en annen host-modell."
@@ -192,7 +192,7 @@ public sealed class RevitLinkManager : ISettingsSource
             // Slett metadata-filen
             _metadataService.Delete(fullFilePath);
 
-            return new DownloadJob
+            return new OperationResult2
             {
                 Success = true,
                 Message = $"Filen og tilhørende metadata ble slettet fra synkroniseringsystemet. Bruk 'Remove from Revit Links' for å fjerne den fra Revit-modellen."
@@ -200,7 +200,7 @@ public sealed class RevitLinkManager : ISettingsSource
         }
         catch (Exception ex)
         {
-            return new DownloadJob
+            return new OperationResult2
             {
                 Success = false,
                 Message = $"Feil ved sletting av fil: {ex.Message}"
@@ -291,7 +291,7 @@ public sealed class RevitLinkManager : ISettingsSource
         return ContainsLinkWithFileName(currentFileName, revitLinkTypes);
     }
 
-    public DownloadJob
+    public OperationResult2
         ReloadLinkByName(string fileName,
             List<RevitLinkType> revitLinkTypes)
     {
@@ -307,7 +307,7 @@ public sealed class RevitLinkManager : ISettingsSource
                 // file path passed to AttachRevitLink.
                 UiDispatcher.Invoke(_ => revitLinkType.Reload(), null);
 
-                var result = new DownloadJob();
+                var result = new OperationResult2();
                 result.Success = true;
 
                 return result;
@@ -316,12 +316,12 @@ public sealed class RevitLinkManager : ISettingsSource
             {
                 Logger.LogError("Failed to reload Revit link " + revitLinkType.Name + ".", ex);
 
-                return new DownloadJob(string.Empty, false,
+                return new OperationResult2(string.Empty, false,
                     "Failed to reload Revit link " + revitLinkType.Name + ".");
             }
         }
 
-        var failureResult = new DownloadJob();
+        var failureResult = new OperationResult2();
         failureResult.Success = false;
         failureResult.Message = "Could not find existing Revit link " + fileName + ".";
         return failureResult;

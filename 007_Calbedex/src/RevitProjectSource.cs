@@ -263,7 +263,7 @@ public sealed class RevitProjectSource : IDataProvider
         // The shifted Y of the internal base point is added to every level elevation. For example,
         // a level at 3.0 m with point.Y = 1.5 ends up at 4.5 m. When Y is exactly 0, the list is
         // returned unchanged.
-        getProjectPoint(_doc, out Point3D point, out double angle);
+        getProjectPoint(_doc, out Vector32 point, out double angle);
         if (point.Y == 0.0)
         {
             return levels;
@@ -282,9 +282,9 @@ public sealed class RevitProjectSource : IDataProvider
     /// base point that is not shared and has a bounding box. When no point qualifies, point stays
     /// zero and n ends as π/2.
     /// </summary>
-    private static List<XElement> getProjectPoint(Document doc, out Point3D point, out double n)
+    private static List<XElement> getProjectPoint(Document doc, out Vector32 point, out double n)
     {
-        point = Point3D.Zero();
+        point = Vector32.Zero();
         n = 0.0;
         FilteredElementCollector collector = new FilteredElementCollector(doc);
         List<XElement> elements = new List<XElement>();
@@ -363,7 +363,7 @@ public sealed class RevitProjectSource : IDataProvider
             {
                 XYZ xYZ2 = (boundingBoxXYZ.Min + boundingBoxXYZ.Max) / 2.0;
                 // The bounding box center is reordered as (Y, Z, X) so that it uses the same Y-up
-                // axis order as the Point3D and Matrix4 math below.
+                // axis order as the Vector32 and Matrix4 math below.
                 xyz = UnitConverter.FeetToMeters(new XYZ(xYZ2.Y, xYZ2.Z, xYZ2.X));
                 xElement.SetAttributeValue("BoundingBoxCenter", UnitConverter.AsCoordinateString(xyz));
             }
@@ -392,7 +392,7 @@ public sealed class RevitProjectSource : IDataProvider
 
     public List<CadModel2> GetProjects()
     {
-        Point3D point;
+        Vector32 point;
         double num;
         // Only the XML elements are used here; the point and angle outputs are discarded, and the
         // survey point is always set to zero.
@@ -409,7 +409,7 @@ public sealed class RevitProjectSource : IDataProvider
         pluginWeb_ProjectInfo.SetViewPoints(GetThreeDViewInfos());
         pluginWeb_ProjectInfo.SetRooms(Get_Rooms());
         pluginWeb_ProjectInfo.Project_Coordinates = elements;
-        pluginWeb_ProjectInfo.SetSurveyPoint(Point3D.Zero());
+        pluginWeb_ProjectInfo.SetSurveyPoint(Vector32.Zero());
         list.Add(pluginWeb_ProjectInfo);
         return list;
     }
@@ -688,8 +688,8 @@ public sealed class RevitProjectSource : IDataProvider
             // The label follows IsShared as written: a shared point is named "ProjectBase Point".
             local.Name = (point.IsShared ? "ProjectBase Point" : "SurveyPoint Point");
             local.Guid = point.UniqueId;
-            local.SetLowerBound(new Point3D(xYZ3.X, xYZ3.Y, xYZ3.Z));
-            local.SetUpperBound(new Point3D(local_centerXYZ.X, local_centerXYZ.Y, local_centerXYZ.Z));
+            local.SetLowerBound(new Vector32(xYZ3.X, xYZ3.Y, xYZ3.Z));
+            local.SetUpperBound(new Vector32(local_centerXYZ.X, local_centerXYZ.Y, local_centerXYZ.Z));
             // Enabled matches the condition under which getProjectPoint uses a point: not shared
             // and with a bounding box.
             local.SetEnabled(!isShared && boundingBoxXYZ != null);

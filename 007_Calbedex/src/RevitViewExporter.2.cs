@@ -263,10 +263,10 @@ internal sealed partial class RevitViewExporter
         /// there is no view or no element has a bounding box. Bounding box failures are logged and
         /// treated as no centres.
         /// </summary>
-        private static Point3D ComputeModelCenter(Document doc, View3D view)
+        private static Vector32 ComputeModelCenter(Document doc, View3D view)
         {
             if (view == null)
-                return Point3D.Zero();
+                return Vector32.Zero();
 
             var centers = new List<XYZ>();
             var collector = new FilteredElementCollector(doc, view.Id).WhereElementIsNotElementType();
@@ -286,15 +286,15 @@ internal sealed partial class RevitViewExporter
             if (centers.Count < 1)
             {
                 Logger.LogWarning(ResourceStringLoader.LookupString(1372485163) + view.Name + ResourceStringLoader.LookupString(1372549109), null);
-                return Point3D.Zero();
+                return Vector32.Zero();
             }
 
             int sampleCount = Math.Min(50, centers.Count);
             // Only the 50 element centres nearest the model origin in plan are averaged, so a few
             // far-off elements cannot drag the result; for 3 centres, all 3 are used.
             var sum = centers.OrderBy(point => point.X * point.X + point.Y * point.Y).Take(sampleCount).Aggregate((a, b) => a + b);
-            Point3D converted = PointConverter.ToPoint3D(UnitConverter.ToMeters(sum / (double)sampleCount));
-            Point3D center = converted.YUp;
+            Vector32 converted = PointConverter.ToPoint3D(UnitConverter.ToMeters(sum / (double)sampleCount));
+            Vector32 center = converted.YUp;
             // Truncation moves toward zero in 100-unit steps, for example X 1234.5 becomes 1200
             // and -150 becomes -100. Y is forced to 0, so the shift is horizontal only.
             center.X = Math.Truncate(center.X / 100d) * 100d;
@@ -424,24 +424,24 @@ internal sealed partial class RevitViewExporter
             if (element.Name.LocalName.ToLower() != ResourceStringLoader.LookupString(1372481824))
                 throw new Exception(ResourceStringLoader.LookupString(1372481814) + xml);
 
-            Point3D center = Point3D.Parse(element.Attribute(ResourceStringLoader.LookupString(1372557565)).Value);
+            Vector32 center = Vector32.Parse(element.Attribute(ResourceStringLoader.LookupString(1372557565)).Value);
             // Padding is added to both sides of each dimension, so a padding of 20 grows each size
             // by 40.
-            Point3D size = Point3D.Parse(element.Attribute(ResourceStringLoader.LookupString(1372557544)).Value) + new Point3D(padding * 2d, padding * 2d, padding * 2d);
+            Vector32 size = Vector32.Parse(element.Attribute(ResourceStringLoader.LookupString(1372557544)).Value) + new Vector32(padding * 2d, padding * 2d, padding * 2d);
             Matrix4 rotation = Matrix4.RotationY(double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372563396)).Value, CultureInfo.InvariantCulture));
 
             // Only four corners are transformed. The corners are halved below, so the box spans
             // the centre plus or minus half the size.
-            Point3D[] corners =
+            Vector32[] corners =
             {
-                new Point3D(-size.X, -size.Y, -size.Z),
-                new Point3D(-size.X, size.Y, size.Z),
-                new Point3D(size.X, 0d, -size.Z),
-                new Point3D(size.X, 0d, size.Z)
+                new Vector32(-size.X, -size.Y, -size.Z),
+                new Vector32(-size.X, size.Y, size.Z),
+                new Vector32(size.X, 0d, -size.Z),
+                new Vector32(size.X, 0d, size.Z)
             };
 
             var box = new Box3D();
-            foreach (Point3D corner in corners)
+            foreach (Vector32 corner in corners)
                 box.AddPoint(center + rotation.TransformPoint(corner * 0.5));
             return box;
         }
@@ -450,9 +450,9 @@ internal sealed partial class RevitViewExporter
         /// Padding is added once to each full dimension here, while ParseViewBounds adds it on both
         /// sides.
         /// </summary>
-        private static void ComputeOrientedBox(List<XYZ> points, Point3D offset, double padding, Point3D origin, double rotation, out string localBox, out string worldBox)
+        private static void ComputeOrientedBox(List<XYZ> points, Vector32 offset, double padding, Vector32 origin, double rotation, out string localBox, out string worldBox)
         {
-            Point3D center = default(Point3D);
+            Vector32 center = default(Vector32);
             double bestAngle = 0d;
             double bestWidth = double.MaxValue;
             double bestDepth = double.MaxValue;
@@ -462,12 +462,12 @@ internal sealed partial class RevitViewExporter
             for (float angle = 0f; angle < Math.PI / 2; angle += 0.1f)
             {
                 Matrix4 turn = Matrix4.RotationY(-angle);
-                var min = new Point2D2(double.MaxValue, double.MaxValue);
-                var max = new Point2D2(double.MinValue, double.MinValue);
+                var min = new Vector2(double.MaxValue, double.MaxValue);
+                var max = new Vector2(double.MinValue, double.MinValue);
 
                 foreach (XYZ point in points)
                 {
-                    Point3D turned = turn.TransformPoint(new Point3D(point.X, point.Y, point.Z));
+                    Vector32 turned = turn.TransformPoint(new Vector32(point.X, point.Y, point.Z));
                     if (turned.X < min.X) min.X = turned.X;
                     if (turned.Z < min.Y) min.Y = turned.Z;
                     if (turned.X > max.X) max.X = turned.X;
@@ -483,7 +483,7 @@ internal sealed partial class RevitViewExporter
                     bestAngle = angle;
                     // The centre is found in the rotated frame and turned back by the same angle,
                     // so it is expressed in the unrotated model frame.
-                    center = Matrix4.RotationY(angle).TransformPoint(new Point3D((min.X + max.X) / 2d, 0d, (min.Y + max.Y) / 2d));
+                    center = Matrix4.RotationY(angle).TransformPoint(new Vector32((min.X + max.X) / 2d, 0d, (min.Y + max.Y) / 2d));
                 }
             }
 
@@ -496,23 +496,23 @@ internal sealed partial class RevitViewExporter
             }
             center.Y = (maxY + minY) / 2d;
 
-            Point3D size;
+            Vector32 size;
             // The longer plan side is always reported first. When depth wins, the box is described
             // as rotated a further quarter turn, so width stays greater than or equal to depth.
             if (bestWidth >= bestDepth)
             {
-                size = new Point3D(bestWidth, maxY - minY, bestDepth);
+                size = new Vector32(bestWidth, maxY - minY, bestDepth);
             }
             else
             {
-                size = new Point3D(bestDepth, maxY - minY, bestWidth);
+                size = new Vector32(bestDepth, maxY - minY, bestWidth);
                 bestAngle += 1.5707963705062866;
             }
-            size += new Point3D(padding, padding, padding);
+            size += new Vector32(padding, padding, padding);
             // With no points, the min and max values stay at their extremes, so the size is forced
             // to zero. The centre stays at its default in plan.
             if (points.Count == 0)
-                size = Point3D.Zero();
+                size = Vector32.Zero();
 
             string format = ResourceStringLoader.LookupString(1372481774);
             // localBox is in the offset model frame, before site rotation. worldBox below adds the
@@ -527,7 +527,7 @@ internal sealed partial class RevitViewExporter
         private void PrepareSheetExport(SheetItem sheetItem, DataRecord record, ExportRequest request, ref string sheetHash, PluginBuildingData buildingData)
         {
             double rotation = buildingData.Rotation;
-            Point3D origin = buildingData.Origin;
+            Vector32 origin = buildingData.Origin;
             var exportItems = new List<SheetElement>();
             Matrix4 transform = Matrix4.RotationY(rotation) * Matrix4.TranslationFromVector(origin);
 
@@ -711,7 +711,7 @@ internal sealed partial class RevitViewExporter
             if (sheet != null)
             {
                 BoundingBoxUV outline = UnitConverter.ToMeters(sheet.Outline);
-                var sheetBounds = new BoundingBox2(new Point2D2(outline.Min.U, outline.Min.V), new Point2D2(outline.Max.U, outline.Max.V));
+                var sheetBounds = new BoundingBox2(new Vector2(outline.Min.U, outline.Min.V), new Vector2(outline.Max.U, outline.Max.V));
                 outside = !bounds.Intersects(sheetBounds);
             }
 
@@ -754,8 +754,8 @@ internal sealed partial class RevitViewExporter
 
                 var target = new LogTarget();
                 var bounds = new BoundingBox2();
-                bounds.Min = new Point2D2(element.GetBounds().Min.X, element.GetBounds().Min.Y);
-                bounds.Max = new Point2D2(element.GetBounds().Max.X, element.GetBounds().Max.Y);
+                bounds.Min = new Vector2(element.GetBounds().Min.X, element.GetBounds().Min.Y);
+                bounds.Max = new Vector2(element.GetBounds().Max.X, element.GetBounds().Max.Y);
                 target.SetBounds(bounds);
                 target.SetAnchor(ViewAnchor.Origin);
                 target.SetLayout(PageLayout.Default);

@@ -14,13 +14,13 @@ internal sealed partial class RevitViewExporter
     private static int nextViewNumber = 1;
     internal static Dictionary<View, int> viewNumbers = new Dictionary<View, int>();
 
-    private static PageOptions CreateSheetExport(SheetItem item, UploadItem upload, Point3D offset, double angle, ViewSheet sheet, View view, Matrix4 transform, SheetElement element, Level level)
+    private static PageOptions CreateSheetExport(SheetItem item, UploadItem upload, Vector32 offset, double angle, ViewSheet sheet, View view, Matrix4 transform, SheetElement element, Level level)
     {
         DrawingType kind = GetViewKind(sheet, view);
         Matrix4 rotation = Matrix4.RotationY(angle);
-        Point3D origin = transform.TransformPoint(element.Origin);
-        Point3D axisU = rotation.TransformPoint(element.AxisU);
-        Point3D axisV = rotation.TransformPoint(element.AxisV);
+        Vector32 origin = transform.TransformPoint(element.Origin);
+        Vector32 axisU = rotation.TransformPoint(element.AxisU);
+        Vector32 axisV = rotation.TransformPoint(element.AxisV);
         PageOptions options = new PageOptions()
         {
             Subtitle = item.DrawingExternalId,
@@ -30,9 +30,9 @@ internal sealed partial class RevitViewExporter
         // Y.
         options.SetScale(element.Elevation.HasValue ? element.Elevation.Value + offset.Y : double.NaN);
         options.Footer = null;
-        options.MinMargin = new Point3D?(new Point3D(origin.X, origin.Y, origin.Z));
-        options.MaxMargin = new Point3D?(new Point3D(axisU.X, axisU.Y, axisU.Z));
-        options.PageSize = new Point3D?(new Point3D(axisV.X, axisV.Y, axisV.Z));
+        options.MinMargin = new Vector32?(new Vector32(origin.X, origin.Y, origin.Z));
+        options.MaxMargin = new Vector32?(new Vector32(axisU.X, axisU.Y, axisU.Z));
+        options.PageSize = new Vector32?(new Vector32(axisV.X, axisV.Y, axisV.Z));
         options.FontName = element.Zone;
         options.SetOutputPath(element.Room);
         options.SetPrinter(kind);
@@ -256,8 +256,8 @@ internal sealed partial class RevitViewExporter
                 XYZ endPoint2 = grid.Curve.GetEndPoint(1);
                 // Grid ends are projected into the element's sheet UV space. Curved grids are
                 // skipped because only straight from/to pairs are written.
-                Point2D2 start = element.ToUv(new Point3D(endPoint1.X, endPoint1.Y, endPoint1.Z));
-                Point2D2 end = element.ToUv(new Point3D(endPoint2.X, endPoint2.Y, endPoint2.Z));
+                Vector2 start = element.ToUv(new Vector32(endPoint1.X, endPoint1.Y, endPoint1.Z));
+                Vector2 end = element.ToUv(new Vector32(endPoint2.X, endPoint2.Y, endPoint2.Z));
                 // InvariantCulture keeps "." as the decimal point, so "," can safely separate X
                 // and Y.
                 string from = start.X.ToString("0.0", CultureInfo.InvariantCulture) + "," + start.Y.ToString("0.0", CultureInfo.InvariantCulture);
@@ -294,11 +294,11 @@ internal sealed partial class RevitViewExporter
             ExportViewports(element, document, view, view, map);
     }
 
-    private static Point2D2 GetViewportOrigin(Point3D point, SheetElement element, View view)
+    private static Vector2 GetViewportOrigin(Vector32 point, SheetElement element, View view)
     {
         ViewMatcher matcher = new ViewMatcher();
         matcher.TargetView = view;
-        Point2D2 result = element.ToUv(point);
+        Vector2 result = element.ToUv(point);
         if (element is LayoutGroup group && group.Segments != null)
         {
             LayoutGroup.Segment segment = group.Segments.FirstOrDefault(new Func<LayoutGroup.Segment, bool>(matcher.MatchesTargetView));
@@ -308,7 +308,7 @@ internal sealed partial class RevitViewExporter
         return result;
     }
 
-    public static TitleProvider WriteLevelSections(Document document, string folder, ElementFilter2 filter, View view, Point3D origin, out int failures)
+    public static TitleProvider WriteLevelSections(Document document, string folder, ElementFilter2 filter, View view, Vector32 origin, out int failures)
     {
         // Each door that throws while being written adds one to failures and is dropped. Doors
         // that are filtered out, have no matching plan view, or have no curves are skipped without
@@ -376,7 +376,7 @@ internal sealed partial class RevitViewExporter
                 Transform transform = matcher.Instance.GetTransform();
                 // Origin Z and X are passed as the 2D shift to match the (Y,Z,X) axis ordering
                 // used elsewhere.
-                Point2D2 shift = new Point2D2(origin.Z, origin.X);
+                Vector2 shift = new Vector2(origin.Z, origin.X);
                 XElement rebars = new XElement("rebars");
                 foreach (Curve curve in bundle.Curves)
                 {
@@ -415,7 +415,7 @@ internal sealed partial class RevitViewExporter
         return new TitleProvider(fileName);
     }
 
-    private static ArcShape ConvertArc(Autodesk.Revit.DB.Arc arc, Transform transform, Point2D2 offset)
+    private static ArcShape ConvertArc(Autodesk.Revit.DB.Arc arc, Transform transform, Vector2 offset)
     {
         XYZ center = arc.Center;
         XYZ endPoint1 = arc.GetEndPoint(0);
@@ -431,26 +431,26 @@ internal sealed partial class RevitViewExporter
         XYZ start = UnitConverter.kkk(transform.OfPoint(endPoint1));
         XYZ end = UnitConverter.kkk(transform.OfPoint(endPoint2));
         XYZ centerPoint = UnitConverter.kkk(transform.OfPoint(center));
-        Point2D2 center2 = new Point2D2(centerPoint.X, centerPoint.Y) + offset;
-        Point2D2 start2 = new Point2D2(start.X, start.Y) + offset;
-        Point2D2 end2 = new Point2D2(end.X, end.Y) + offset;
+        Vector2 center2 = new Vector2(centerPoint.X, centerPoint.Y) + offset;
+        Vector2 start2 = new Vector2(start.X, start.Y) + offset;
+        Vector2 end2 = new Vector2(end.X, end.Y) + offset;
         // Each point is rotated (x,y) -> (y,-x) after shifting, to match the exported plan frame.
         // ConvertLine does the same.
-        return new ArcShape(new Point2D2(start2.Y, -start2.X), new Point2D2(end2.Y, -end2.X), new Point2D2(center2.Y, -center2.X), 0, 0, new uint?());
+        return new ArcShape(new Vector2(start2.Y, -start2.X), new Vector2(end2.Y, -end2.X), new Vector2(center2.Y, -center2.X), 0, 0, new uint?());
     }
 
-    private static LineSegment ConvertLine(Autodesk.Revit.DB.Line line, Transform transform, Point2D2 offset)
+    private static LineSegment ConvertLine(Autodesk.Revit.DB.Line line, Transform transform, Vector2 offset)
     {
         XYZ endPoint1 = line.GetEndPoint(0);
         XYZ endPoint2 = line.GetEndPoint(1);
         XYZ start = UnitConverter.kkk(transform.OfPoint(endPoint1));
         XYZ end = UnitConverter.kkk(transform.OfPoint(endPoint2));
-        Point2D2 start2 = new Point2D2(start.X, start.Y) + offset;
-        Point2D2 end2 = new Point2D2(end.X, end.Y) + offset;
-        return new LineSegment(new Point2D2(start2.Y, -start2.X), new Point2D2(end2.Y, -end2.X), 0, 0, new uint?());
+        Vector2 start2 = new Vector2(start.X, start.Y) + offset;
+        Vector2 end2 = new Vector2(end.X, end.Y) + offset;
+        return new LineSegment(new Vector2(start2.Y, -start2.X), new Vector2(end2.Y, -end2.X), 0, 0, new uint?());
     }
 
-    private static GridFileResult WriteGridFile(Document document, string folder, byte[] salt, Point3D origin)
+    private static GridFileResult WriteGridFile(Document document, string folder, byte[] salt, Vector32 origin)
     {
         List<IGrouping<string, Autodesk.Revit.DB.Grid>> gridGroups = new FilteredElementCollector(document).OfClass(typeof(Autodesk.Revit.DB.Grid)).Cast<Autodesk.Revit.DB.Grid>()
             .GroupBy(GeometryAccessors.GridNameSelector ?? (GeometryAccessors.GridNameSelector = grid => grid.Name))
@@ -473,7 +473,7 @@ internal sealed partial class RevitViewExporter
         return result;
     }
 
-    private static XElement BuildGridElement(Document document, IEnumerable<IGrouping<string, Autodesk.Revit.DB.Grid>> gridGroups, IList<Level> levels, byte[] salt, Point3D origin)
+    private static XElement BuildGridElement(Document document, IEnumerable<IGrouping<string, Autodesk.Revit.DB.Grid>> gridGroups, IList<Level> levels, byte[] salt, Vector32 origin)
     {
         XElement sheet = new XElement("sheet");
         Level level = levels.FirstOrDefault();
@@ -1172,7 +1172,7 @@ internal sealed partial class RevitViewExporter
                     primary.IsPlaced = true;
                 }
             }
-            LayoutGroup group = new LayoutGroup(fileName, sheet.UniqueId, UnitConverter.kkp(UnitConverter.kkk(box)), new Point3D(origin.X, origin.Y, origin.Z), new Point3D(xAxisDirection.X, xAxisDirection.Y, xAxisDirection.Z), new Point3D(yAxisDirection.X, yAxisDirection.Y, yAxisDirection.Z), elevation, ReplacementTable.ApplyReplacements(sheet.SheetNumber, "default"), title);
+            LayoutGroup group = new LayoutGroup(fileName, sheet.UniqueId, UnitConverter.kkp(UnitConverter.kkk(box)), new Vector32(origin.X, origin.Y, origin.Z), new Vector32(xAxisDirection.X, xAxisDirection.Y, xAxisDirection.Z), new Vector32(yAxisDirection.X, yAxisDirection.Y, yAxisDirection.Z), elevation, ReplacementTable.ApplyReplacements(sheet.SheetNumber, "default"), title);
             group.Segments = placements.Select(new Func<ViewportPlacement, LayoutGroup.Segment>(ToViewportRecord)).ToList();
             group.Enabled = true;
             group.Code = ReplacementTable.ApplyReplacements(sheet.Name, "default");
@@ -1193,11 +1193,11 @@ internal sealed partial class RevitViewExporter
             segment.Name = placement.View.Name;
             segment.Note = placement.Name;
             segment.IsMarked = placement.IsPlaced;
-            segment.StartPoint = new Point2D2(placement.MinUV.U, placement.MinUV.V);
-            segment.EndPoint = new Point2D2(placement.MaxUV.U, placement.MaxUV.V);
-            segment.Offset = new Point3D(placement.Origin.X, placement.Origin.Y, placement.Origin.Z);
-            segment.AxisX = new Point3D(placement.RightAxis.X, placement.RightAxis.Y, placement.RightAxis.Z);
-            segment.AxisY = new Point3D(placement.UpAxis.X, placement.UpAxis.Y, placement.UpAxis.Z);
+            segment.StartPoint = new Vector2(placement.MinUV.U, placement.MinUV.V);
+            segment.EndPoint = new Vector2(placement.MaxUV.U, placement.MaxUV.V);
+            segment.Offset = new Vector32(placement.Origin.X, placement.Origin.Y, placement.Origin.Z);
+            segment.AxisX = new Vector32(placement.RightAxis.X, placement.RightAxis.Y, placement.RightAxis.Z);
+            segment.AxisY = new Vector32(placement.UpAxis.X, placement.UpAxis.Y, placement.UpAxis.Z);
             return segment;
         }
 
@@ -1322,18 +1322,18 @@ internal sealed partial class RevitViewExporter
                 if (offset.HasValue)
                     offset = new double?(UnitConverter.kkk(offset.Value) + UnitConverter.kkk(view.GenLevel.ProjectElevation));
             }
-            BoundingBox2 boundingBox = new BoundingBox2(new Point2D2(box.Min.U, box.Min.V), new Point2D2(box.Max.U, box.Max.V));
+            BoundingBox2 boundingBox = new BoundingBox2(new Vector2(box.Min.U, box.Min.V), new Vector2(box.Max.U, box.Max.V));
             // Height comes from the plan-view offset when there is one, otherwise from the depth
             // along the view direction. The axes are then swapped from Z-up to Y-up.
-            Point3D position = new Point3D(origin.Y, offset.HasValue ? offset.GetValueOrDefault() : origin.Z, origin.X);
-            Point3D rightAxis = new Point3D(view.RightDirection.Y, view.RightDirection.Z, view.RightDirection.X);
-            Point3D upAxis = new Point3D(view.UpDirection.Y, view.UpDirection.Z, view.UpDirection.X);
+            Vector32 position = new Vector32(origin.Y, offset.HasValue ? offset.GetValueOrDefault() : origin.Z, origin.X);
+            Vector32 rightAxis = new Vector32(view.RightDirection.Y, view.RightDirection.Z, view.RightDirection.X);
+            Vector32 upAxis = new Vector32(view.UpDirection.Y, view.UpDirection.Z, view.UpDirection.X);
             double? elevation;
             if (view.GenLevel != null)
                 elevation = new double?(UnitConverter.kkk(view.GenLevel.ProjectElevation));
             else
                 elevation = null;
-            SheetElement element = new SheetElement(fileName, view.UniqueId, boundingBox, position, rightAxis, upAxis, elevation, new Point3D(minCorner.X, minCorner.Y, minCorner.Z));
+            SheetElement element = new SheetElement(fileName, view.UniqueId, boundingBox, position, rightAxis, upAxis, elevation, new Vector32(minCorner.X, minCorner.Y, minCorner.Z));
             element.Code = element.Name = ReplacementTable.ApplyReplacements(view.Name, "default");
             element.ScaleFactor = view.Scale;
             element.Category = view.ViewType.ToString();

@@ -64,20 +64,20 @@ internal static class RevitViewExtensions
     /// </summary>
     public static CoordinateFrame ToProjectedFrame(XYZ e, XYZ o, XYZ x, ProjectPosition y)
     {
-        Point3D tg = ToProjectCoordinates(e, y);
-        Point3D point = RotateToProjectLocal(o, y.Angle), point2 = RotateToProjectLocal(x, y.Angle);
-        point.hjd();
-        point2.hjd();
+        Vector32 tg = ToProjectCoordinates(e, y);
+        Vector32 point = RotateToProjectLocal(o, y.Angle), point2 = RotateToProjectLocal(x, y.Angle);
+        point.Normalize();
+        point2.Normalize();
         return new CoordinateFrame(tg, point, point2);
     }
     /// <summary>
     /// Converts back from project space: swaps Y and Z with Y negated, then undoes the shift and
     /// rotations in reverse order.
     /// </summary>
-    public static ProjectAxes ToLocalCoordinates(Point3D e, Point3D o, Point3D x, ProjectPosition y)
+    public static ProjectAxes ToLocalCoordinates(Vector32 e, Vector32 o, Vector32 x, ProjectPosition y)
     {
-        e = new Point3D(e.X, e.Z, -e.Y);
-        o = new Point3D(o.X, o.Z, -o.Y);
+        e = new Vector32(e.X, e.Z, -e.Y);
+        o = new Vector32(o.X, o.Z, -o.Y);
         e = ToShiftedPoint(e, y);
         o = RotateBackToNorth(o, y.Angle);
         x = RotateBackToNorth(x, y.Angle);
@@ -87,27 +87,27 @@ internal static class RevitViewExtensions
     /// Applies the project angle first, then a quarter turn about Y; RotateBackToNorth undoes these
     /// steps in reverse.
     /// </summary>
-    public static Point3D RotateToProjectLocal(XYZ e, double o)
+    public static Vector32 RotateToProjectLocal(XYZ e, double o)
     {
-        Point3D x = PointConverter.tpt(e);
-        Point3D i = Matrix4.RotationY(o).TransformPoint(x.urz);
+        Vector32 x = PointConverter.tpt(e);
+        Vector32 i = Matrix4.RotationY(o).TransformPoint(x.urz);
         return Matrix4.RotationY(1.5707963267948966).TransformPoint(i);
     }
-    public static Point3D RotateBackToNorth(Point3D e, double o)
+    public static Vector32 RotateBackToNorth(Vector32 e, double o)
     {
-        Point3D x = Matrix4.RotationY(-1.5707963267948966).TransformPoint(e);
+        Vector32 x = Matrix4.RotationY(-1.5707963267948966).TransformPoint(e);
         return Matrix4.RotationY(-o).TransformPoint(x).usb;
     }
     /// <summary>
     /// Scales metres to feet (3.2808...) before shifting, the reverse of the 0.3048 factor in
     /// ToProjectCoordinates.
     /// </summary>
-    public static Point3D ToShiftedPoint(Point3D e, ProjectPosition o)
+    public static Vector32 ToShiftedPoint(Vector32 e, ProjectPosition o)
     {
         double pogZ = -o.EastWest, pogX = -o.NorthSouth, pogY = -o.Elevation, pogAngle = -o.Angle;
         double quarterTurn = -Math.PI * 0.5;
-        Point3D shift = new Point3D(pogX, pogY, pogZ);
-        Point3D pog = Matrix4.RotationY(quarterTurn).TransformPoint(e * 3.280839895013123);
+        Vector32 shift = new Vector32(pogX, pogY, pogZ);
+        Vector32 pog = Matrix4.RotationY(quarterTurn).TransformPoint(e * 3.280839895013123);
         pog += shift;
         return Matrix4.RotationY(pogAngle).TransformPoint(pog).usb;
     }
@@ -115,11 +115,11 @@ internal static class RevitViewExtensions
     /// Order matters: rotate by the project angle, offset by the survey position, quarter turn,
     /// then convert feet to metres, e.g. 10 ft becomes 3.048 m.
     /// </summary>
-    public static Point3D ToProjectCoordinates(XYZ e, ProjectPosition o)
+    public static Vector32 ToProjectCoordinates(XYZ e, ProjectPosition o)
     {
-        Point3D point = PointConverter.tpt(e);
-        Point3D shift = new Point3D(o.NorthSouth, o.Elevation, o.EastWest);
-        Point3D pog = Matrix4.RotationY(o.Angle).TransformPoint(point.urz);
+        Vector32 point = PointConverter.tpt(e);
+        Vector32 shift = new Vector32(o.NorthSouth, o.Elevation, o.EastWest);
+        Vector32 pog = Matrix4.RotationY(o.Angle).TransformPoint(point.urz);
         pog += shift;
         pog = Matrix4.RotationY(1.5707963267948966).TransformPoint(pog);
         pog *= 0.3048;
@@ -199,9 +199,9 @@ internal static class RevitViewExtensions
     {
         // Brings the local point and direction into model space through the box transform before
         // the project conversion.
-        Point3D location = ToProjectCoordinates(e.OfPoint(o), y);
-        Point3D point = RotateToProjectLocal(e.OfVector(x), y.Angle);
-        point = point.hjd();
+        Vector32 location = ToProjectCoordinates(e.OfPoint(o), y);
+        Vector32 point = RotateToProjectLocal(e.OfVector(x), y.Angle);
+        point = point.Normalize();
         return new BoxCommentLocationModelClippingPlane
         {
             Location = location,

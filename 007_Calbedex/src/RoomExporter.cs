@@ -113,7 +113,7 @@ internal sealed class RoomExporter
                     exporter.WriteRoomRecord(room.UniqueId, properties, revitApiParams, parts3DInAutodeskFormat, roomAreaMeters, minZ, maxZ);
                     break;
                 case ExportMode.HealthReport:
-                    List<List<Point2D2>> polygons = GetPolygonsInCalbedexFormat(room, transformToXyzMeter);
+                    List<List<Vector2>> polygons = GetPolygonsInCalbedexFormat(room, transformToXyzMeter);
                     exporter.WriteRoomRecord(room.UniqueId, properties, revitApiParams, polygons, roomAreaMeters);
                     break;
                 default:
@@ -153,7 +153,7 @@ internal sealed class RoomExporter
                     exporter.WriteLinks(gia.UniqueId, revitApiParams, parts3DInAutodeskFormat);
                     break;
                 case ExportMode.HealthReport:
-                    List<List<Point2D2>> polygons = GetPolygonsInCalbedexFormat(gia, transformToXyzMeter);
+                    List<List<Vector2>> polygons = GetPolygonsInCalbedexFormat(gia, transformToXyzMeter);
                     // An area goes to WriteGroups only when a parameter with the looked-up name
                     // has the looked-up value; every other area falls back to WriteLinks.
                     bool written = false;
@@ -375,14 +375,14 @@ internal sealed class RoomExporter
     /// Converts each boundary point to meters and projects it onto the U/V axes, using the same
     /// axis rotation and origin as the mesh triangles so both outputs share one plane.
     /// </summary>
-    private static List<List<Point2D2>> GetPolygonsInCalbedexFormat(SpatialElement roomSolid, ManifestWriter transformToXyzMeter)
+    private static List<List<Vector2>> GetPolygonsInCalbedexFormat(SpatialElement roomSolid, ManifestWriter transformToXyzMeter)
     {
         List<List<XYZ>> polygonsInAutodeskFormat = GetPolygons(roomSolid);
 
-        List<List<Point2D2>> polygons = new List<List<Point2D2>>();
+        List<List<Vector2>> polygons = new List<List<Vector2>>();
         foreach (List<XYZ> polygon in polygonsInAutodeskFormat)
         {
-            List<Point2D2> polygonInCalbedexFormat = new List<Point2D2>();
+            List<Vector2> polygonInCalbedexFormat = new List<Vector2>();
 
             foreach (XYZ point in polygon)
             {
@@ -391,7 +391,7 @@ internal sealed class RoomExporter
                 pointInMeters -= transformToXyzMeter.origin;
                 double x1 = transformToXyzMeter.axisU.DotProduct(pointInMeters);
                 double y1 = transformToXyzMeter.axisV.DotProduct(pointInMeters);
-                polygonInCalbedexFormat.Add(new Point2D2(x1, y1));
+                polygonInCalbedexFormat.Add(new Vector2(x1, y1));
             }
 
             polygons.Add(polygonInCalbedexFormat);
@@ -483,9 +483,9 @@ internal sealed class RoomExporter
         XYZ lineEnd = postLastCurvePoints[postLastCurvePoints.Count - 1];
         XYZ nextStart = previousCurvePoints[0];
         XYZ nextEnd = previousCurvePoints[1];
-        Point2D2? intersection = PolygonGeometry.IntersectPoint(
-            new Point2D2(lineStart.X, lineStart.Y), new Point2D2(lineEnd.X, lineEnd.Y),
-            new Point2D2(nextStart.X, nextStart.Y), new Point2D2(nextEnd.X, nextEnd.Y));
+        Vector2? intersection = PolygonGeometry.IntersectPoint(
+            new Vector2(lineStart.X, lineStart.Y), new Vector2(lineEnd.X, lineEnd.Y),
+            new Vector2(nextStart.X, nextStart.Y), new Vector2(nextEnd.X, nextEnd.Y));
         if (!intersection.HasValue)
         {
             // With no intersection (for example, parallel segments), the previous segment's end
@@ -504,8 +504,8 @@ internal sealed class RoomExporter
         nextStart = boundaryPoints[0];
         nextEnd = boundaryPoints[1];
         intersection = PolygonGeometry.IntersectPoint(
-            new Point2D2(lineStart.X, lineStart.Y), new Point2D2(lineEnd.X, lineEnd.Y),
-            new Point2D2(nextStart.X, nextStart.Y), new Point2D2(nextEnd.X, nextEnd.Y));
+            new Vector2(lineStart.X, lineStart.Y), new Vector2(lineEnd.X, lineEnd.Y),
+            new Vector2(nextStart.X, nextStart.Y), new Vector2(nextEnd.X, nextEnd.Y));
         if (!intersection.HasValue)
         {
             return;

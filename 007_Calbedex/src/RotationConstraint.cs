@@ -3,9 +3,9 @@ using System.Xml.Linq;
 
 internal sealed class RotationConstraint : TreeNode
 {
-    private readonly Point3D start;
+    private readonly Vector32 start;
 
-    private readonly Point3D end;
+    private readonly Vector32 end;
 
     private readonly double bulge;
 
@@ -16,13 +16,13 @@ internal sealed class RotationConstraint : TreeNode
     /// <param name="end">Point of arc end.</param>
     /// <param name="bulge">Bulge height must be in [ -360, 360 ] (0 is straight line).</param>
     /// <exception cref="ArgumentException">Start- or endpoint are invalid or bulge height out of valid range.</exception>
-    public RotationConstraint(Point3D start, Point3D end, double bulge)
+    public RotationConstraint(Vector32 start, Vector32 end, double bulge)
     {
         if (!start.IsValid())
             throw new ArgumentException(string.Format(ResourceStringLoader.LookupString(1372557588), ResourceStringLoader.LookupString(1372557565), start));
         // The end point must be valid, non-zero and have no negative component, while the start
         // only needs to be valid.
-        if (!end.IsValid() || end == Point3D.Zero() || HasNegativeComponent(end))
+        if (!end.IsValid() || end == Vector32.Zero() || HasNegativeComponent(end))
             throw new ArgumentException(string.Format(ResourceStringLoader.LookupString(1372557588), ResourceStringLoader.LookupString(1372557544), end));
         // Both limits are inclusive, so exactly -360 and 360 are accepted.
         if (bulge < -360.0 || bulge > 360.0) throw new ArgumentException(ResourceStringLoader.LookupString(1372557525));
@@ -31,7 +31,7 @@ internal sealed class RotationConstraint : TreeNode
         this.bulge = bulge;
     }
 
-    private bool HasNegativeComponent(Point3D point)
+    private bool HasNegativeComponent(Vector32 point)
     {
         // True when any of X, Y or Z is below zero.
         if (!(point.X < 0.0)) return point.Y < 0.0 || point.Z < 0.0;

@@ -6,10 +6,10 @@ using System.Xml.Linq;
 /// </summary>
 internal sealed class RotationRecord : TreeNode {
     private readonly string elementId;
-    private readonly Point3D location;
+    private readonly Vector32 location;
     private readonly double rotation;
     private readonly string label;
-    public RotationRecord(string id, Point3D position, double angle, string text) {
+    public RotationRecord(string id, Vector32 position, double angle, string text) {
         if (string.IsNullOrWhiteSpace(id)) {
             throw new ArgumentException(ResourceStringLoader.LookupString(1372557379));
         }
@@ -39,7 +39,7 @@ internal sealed class RotationRecord : TreeNode {
         // Attributes are added to the base element, so base.ToXml must run first.
         XElement xElement = base.ToXml();
         xElement.SetAttributeValue(ResourceStringLoader.LookupString(1372563216), elementId);
-        // The attribute text comes from Point3D's string form, so any reader must parse that
+        // The attribute text comes from Vector32's string form, so any reader must parse that
         // format.
         xElement.SetAttributeValue(ResourceStringLoader.LookupString(1372562797), location);
         xElement.SetAttributeValue(ResourceStringLoader.LookupString(1372563396), rotation);

@@ -10,16 +10,16 @@ internal class SerializedEntity : ElementBase
 		#region Fields
 
 		public string Id;
-		public Point2D2 Location;
-		public Point3D Origin;
-		public Point3D Destination;
+		public Vector2 Location;
+		public Vector32 Origin;
+		public Vector32 Destination;
 		public bool IsEnabled;
 
 		#endregion
 
 		#region Constructor
 
-		public SerializedEntity(string boxInUid, Point2D2 startPoint, bool selected, Point3D topHeightsRes, Point3D bottomHeightsRes, int typeHashCode)
+		public SerializedEntity(string boxInUid, Vector2 startPoint, bool selected, Vector32 topHeightsRes, Vector32 bottomHeightsRes, int typeHashCode)
 		{
 			Id = boxInUid;
 			Location = startPoint;
@@ -53,7 +53,7 @@ internal class SerializedEntity : ElementBase
 		/// Shifts this element, at relative to 2d plane.
 		/// </summary>
 		/// <param name="valueToAdd"></param>
-		public override void AddPoint(Point2D2 valueToAdd) => Origin.uro += valueToAdd;
+		public override void AddPoint(Vector2 valueToAdd) => Origin.uro += valueToAdd;
 
 		/// <summary>
 		/// Scales this element, at relative to 2d plane.
@@ -71,10 +71,10 @@ internal class SerializedEntity : ElementBase
 		/// </summary>
 		/// <param name="radians"></param>
 		/// <param name="horizRot">the point to apply the rotation around</param>
-		public override void __n966c66f287e8fecc931da006(double radians, Point2D2 horizRot)
+		public override void __n966c66f287e8fecc931da006(double radians, Vector2 horizRot)
 		{
-			Point2D2 oldH = Origin.uro;
-			Point2D2 oldB = Destination.uro;
+			Vector2 oldH = Origin.uro;
+			Vector2 oldB = Destination.uro;
 			// Both ends turn about the same centre; Location does not rotate.
 			Origin.uro = oldH.nfg(radians, horizRot);
 			Destination.uro = oldB.nfg(radians, horizRot);
@@ -85,7 +85,7 @@ internal class SerializedEntity : ElementBase
 			write.lxf(Origin.uro);
 		}
 
-		public override void Collect(ref List<Point2D2> allPoints, ref List<int> pointToObjCorresp, BoundingBox2 bounds)
+		public override void Collect(ref List<Vector2> allPoints, ref List<int> pointToObjCorresp, BoundingBox2 bounds)
 		{
 		}
 
@@ -110,10 +110,10 @@ internal class SerializedEntity : ElementBase
 			return new SerializedEntity
 			(
 				boxInUid: s[1],
-				startPoint: new Point2D2((double)float.Parse(s[2], Culture.DecimalCulture), (double)float.Parse(s[3], Culture.DecimalCulture)),
+				startPoint: new Vector2((double)float.Parse(s[2], Cultures.hag), (double)float.Parse(s[3], Cultures.hag)),
 				selected: (int.Parse(s[4]) > 0),
-				topHeightsRes: new Point3D(double.Parse(s[5], Culture.DecimalCulture), double.Parse(s[6], Culture.DecimalCulture), double.Parse(s[7], Culture.DecimalCulture)),
-				bottomHeightsRes: new Point3D(double.Parse(s[8], Culture.DecimalCulture), double.Parse(s[9], Culture.DecimalCulture), double.Parse(s[10], Culture.DecimalCulture)),
+				topHeightsRes: new Vector32(double.Parse(s[5], Cultures.hag), double.Parse(s[6], Cultures.hag), double.Parse(s[7], Cultures.hag)),
+				bottomHeightsRes: new Vector32(double.Parse(s[8], Cultures.hag), double.Parse(s[9], Cultures.hag), double.Parse(s[10], Cultures.hag)),
 				typeHashCode: typeInt
 			);
 		}
@@ -148,7 +148,7 @@ internal class SerializedEntity : ElementBase
 		{
 			// Every attribute must be present: a missing one makes Attribute return null and
 			// .Value throws before the type check runs.
-			SerializedEntity result = new SerializedEntity(elemSource.Attribute(ResourceStringLoader.LookupString(1372479423)).Value, Point2D2.nfl(elemSource.Attribute(ResourceStringLoader.LookupString(1372557544)).Value), bool.Parse(elemSource.Attribute(ResourceStringLoader.LookupString(1372479381)).Value), Point3D.hjk(elemSource.Attribute(ResourceStringLoader.LookupString(1372562797)).Value), Point3D.hjk(elemSource.Attribute(ResourceStringLoader.LookupString(1372479402)).Value), 0);
+			SerializedEntity result = new SerializedEntity(elemSource.Attribute(ResourceStringLoader.LookupString(1372479423)).Value, Vector2.Parse(elemSource.Attribute(ResourceStringLoader.LookupString(1372557544)).Value), bool.Parse(elemSource.Attribute(ResourceStringLoader.LookupString(1372479381)).Value), Vector32.Parse(elemSource.Attribute(ResourceStringLoader.LookupString(1372562797)).Value), Vector32.Parse(elemSource.Attribute(ResourceStringLoader.LookupString(1372479402)).Value), 0);
 			string value = elemSource.Attribute(ResourceStringLoader.LookupString(1372479438)).Value;
 			// Only two tag values are accepted; anything else falls through to the
 			// ArgumentException below.

@@ -30,7 +30,7 @@ internal sealed partial class ServiceGateway : IProjectRepository
     /// in the check.
     /// </summary>
     internal static bool IsClientErrorResponse<TResponse>(Exception e)
-        where TResponse : ContentBase
+        where TResponse : FileOperationResult
     {
         if (e is not HttpStatusException httpStatusException) return false;
 

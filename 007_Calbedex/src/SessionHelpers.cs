@@ -56,7 +56,7 @@ internal sealed class SessionHelpers
     /// <summary>
     /// Gets the extreme points of a bounding box along each axis
     /// </summary>
-    public static List<Point3D> GetAxisExtremePoints(Point3D minPoint, Point3D maxPoint)
+    public static List<Vector32> GetAxisExtremePoints(Vector32 minPoint, Vector32 maxPoint)
     {
         // Min must be at most max on every axis; equal coordinates are allowed and give zero
         // half-extents.
@@ -71,29 +71,29 @@ internal sealed class SessionHelpers
 
         // Each point carries a single axis coordinate with the others zeroed. For min (0,2,4) and
         // max (10,6,8), the results are x 0 and 10, y 2 and 6, z 4 and 8.
-        var xP = new Point3D(middle.X - cx, 0, 0);
-        var xN = new Point3D(middle.X + cx, 0, 0);
+        var xP = new Vector32(middle.X - cx, 0, 0);
+        var xN = new Vector32(middle.X + cx, 0, 0);
 
-        var yP = new Point3D(0, middle.Y - cy, 0);
-        var yN = new Point3D(0, middle.Y + cy, 0);
+        var yP = new Vector32(0, middle.Y - cy, 0);
+        var yN = new Vector32(0, middle.Y + cy, 0);
 
-        var zP = new Point3D(0, 0, middle.Z - cz);
-        var zN = new Point3D(0, 0, middle.Z + cz);
+        var zP = new Vector32(0, 0, middle.Z - cz);
+        var zN = new Vector32(0, 0, middle.Z + cz);
 
-        return new List<Point3D>(new[]{ xP, xN, yP, yN, zP, zN});
+        return new List<Vector32>(new[]{ xP, xN, yP, yN, zP, zN});
     }
 
     /// <summary>
     /// Converts a vector of doubles to a point. In case list is not of three elements an exception is thrown
     /// </summary>
-    public static Point3D ToPoint(List<double> list )
+    public static Vector32 ToPoint(List<double> list )
     {
         // A null list yields the origin; a list with fewer than three items throws
         // ArgumentOutOfRangeException.
         double x = list?[0] ?? 0;
         double y = list?[1] ?? 0;
         double z = list?[2] ?? 0;
-        Point3D xyz = new Point3D(x, y, z);
+        Vector32 xyz = new Vector32(x, y, z);
         return xyz;
     }
 
@@ -106,7 +106,7 @@ internal sealed class SessionHelpers
         LineEquation beforePoint = extractedPoints[0];
         foreach (LineEquation currPoint in extractedPoints)
         {
-            Point3D currPointXyz = currPoint.GetNormal();
+            Vector32 currPointXyz = currPoint.GetNormal();
 
             // Each normal is compared with the first one, which also means the first is compared
             // with itself; every other normal must be parallel or perpendicular to it within

@@ -103,7 +103,7 @@ internal static class ShapeLoader
     /// <returns>Filtered arc as shapes.</returns>
     private static List<ElementBase> ClipArc(ArcShape arc, BoundingBox2 frameFilter)
     {
-        var intersections = new List<Tuple<double, Point2D2>>();
+        var intersections = new List<Tuple<double, Vector2>>();
         var reference = new Vector2D(1d, 0d);
 
         foreach (var point in Intersector.IntersectEdges(frameFilter, arc))
@@ -112,7 +112,7 @@ internal static class ShapeLoader
             direction.jhn();
             // Angles are normalized into 0 to 360 so they compare with the start and end angles.
             // For example an angle of -90 becomes 270.
-            intersections.Add(new Tuple<double, Point2D2>((Vector2D.jho(reference, direction) + 360d) % 360d, point));
+            intersections.Add(new Tuple<double, Vector2>((Vector2D.jho(reference, direction) + 360d) % 360d, point));
         }
 
         var startDirection = new Vector2D(arc.StartPoint.X - arc.Center.X, arc.StartPoint.Y - arc.Center.Y);
@@ -140,12 +140,12 @@ internal static class ShapeLoader
         // crossing.
         if (frameFilter.lxk(arc.StartPoint))
         {
-            intersectionsInArcFilter.Insert(0, new Tuple<double, Point2D2>(startAngle, arc.StartPoint));
+            intersectionsInArcFilter.Insert(0, new Tuple<double, Vector2>(startAngle, arc.StartPoint));
         }
 
         if (frameFilter.lxk(arc.ssl))
         {
-            intersectionsInArcFilter.Add(new Tuple<double, Point2D2>(endAngle, arc.ssl));
+            intersectionsInArcFilter.Add(new Tuple<double, Vector2>(endAngle, arc.ssl));
         }
 
         var results = new List<ElementBase>();
@@ -224,7 +224,7 @@ internal static class ShapeLoader
             // If the line is intersected - it is  within the frame.
             if (intersected)
             {
-                var pointA = new Point2D2(vax2, vay1);
+                var pointA = new Vector2(vax2, vay1);
                 // Reuses the last point when a clipped edge continues the previous one, so chained
                 // edges share vertices.
                 if (filteredPolyline.Points.Count == 0 || filteredPolyline.Points.Last() != pointA)
@@ -232,7 +232,7 @@ internal static class ShapeLoader
                     filteredPolyline.Points.Add(pointA);
                 }
 
-                filteredPolyline.Points.Add(new Point2D2(vbx2, vby1));
+                filteredPolyline.Points.Add(new Vector2(vbx2, vby1));
 
                 // The new edge points at the last two added points, which are this edge's clipped
                 // ends even when pointA was reused.
@@ -245,27 +245,27 @@ internal static class ShapeLoader
         if (polyline.Triangles.Count > 2)
         {
             // The four frame corners, given as min, max and the two mixed corners.
-            var frameBoundaries = new List<Point2D2>()
+            var frameBoundaries = new List<Vector2>()
             {
                 frame.lww,
                 frame.lwx,
-                new Point2D2(frame.lww.X, frame.lwx.Y),
-                new Point2D2(frame.lwx.X, frame.lww.Y),
+                new Vector2(frame.lww.X, frame.lwx.Y),
+                new Vector2(frame.lwx.X, frame.lww.Y),
             };
 
             // Create the new BREP's faces.
-            var brepFaces = new List<List<Point2D2>>();
+            var brepFaces = new List<List<Vector2>>();
             // The bound reads up to i + 2, so the list is assumed to hold whole triples.
             for (int i = 0; i < polyline.Triangles.Count - 1; i += 3)
             {
                 var vecA = polyline.Points[polyline.Triangles[i]];
                 var vecB = polyline.Points[polyline.Triangles[i + 1]];
                 var vecC = polyline.Points[polyline.Triangles[i + 2]];
-                var faceVertices = new List<Point2D2>() { vecA, vecB, vecC };
+                var faceVertices = new List<Vector2>() { vecA, vecB, vecC };
 
                 // The set drops repeated clipped vertices but gives no order guarantee for the
                 // face outline.
-                var newFaceVertices = new HashSet<Point2D2>();
+                var newFaceVertices = new HashSet<Vector2>();
                 for (int vertex = 0; vertex < 3; vertex++)
                 {
                     // Clip all current face vertices.
@@ -284,13 +284,13 @@ internal static class ShapeLoader
                     // If the line is intersected - it is  within the frame.
                     if (intersected)
                     {
-                        var pointA = new Point2D2(vax2, vay1);
+                        var pointA = new Vector2(vax2, vay1);
                         if (newFaceVertices.Count == 0 || newFaceVertices.Last() != pointA)
                         {
                             newFaceVertices.Add(pointA);
                         }
 
-                        newFaceVertices.Add(new Point2D2(vbx2, vby1));
+                        newFaceVertices.Add(new Vector2(vbx2, vby1));
                     }
                 }
 
@@ -387,7 +387,7 @@ internal static class ShapeLoader
     /// <returns>Filtered elliptical arc as lines.</returns>
     private static List<ElementBase> ClipEllipticalArc(EllipticalArc mesh, BoundingBox2 frame)
     {
-        var lines = new List<Point2D2>();
+        var lines = new List<Vector2>();
         var colors = new List<int>();
 
         // Get the lines that make up this shape.
@@ -535,15 +535,15 @@ internal static class ShapeLoader
     /// <param name="faceVertices">The boundaries.</param>
     /// <param name="point">The point to check.</param>
     /// <returns>True or false.</returns>
-    private static bool IsPointInFace(List<Point2D2> faceVertices, Point2D2 point)
+    private static bool IsPointInFace(List<Vector2> faceVertices, Vector2 point)
     {
-        Point3D vA = Point3D.hhe();
+        Vector32 vA = Vector32.Zero();
         vA.uro = faceVertices[0];
-        Point3D vB = Point3D.hhe();
+        Vector32 vB = Vector32.Zero();
         vB.uro = faceVertices[1];
-        Point3D vC = Point3D.hhe();
+        Vector32 vC = Vector32.Zero();
         vC.uro = faceVertices[2];
-        Point3D vPoint = Point3D.hhe();
+        Vector32 vPoint = Vector32.Zero();
         vPoint.uro = point;
 
         var ab = vB - vA;
@@ -554,9 +554,9 @@ internal static class ShapeLoader
         var apb = vPoint - vB;
         var apc = vPoint - vC;
 
-        var cross1 = Point3D.hjc(ab, apa);
-        var cross2 = Point3D.hjc(bc, apb);
-        var cross3 = Point3D.hjc(ca, apc);
+        var cross1 = Vector32.Cross(ab, apa);
+        var cross2 = Vector32.Cross(bc, apb);
+        var cross3 = Vector32.Cross(ca, apc);
 
         // The point is inside only if all three cross products share a sign, which works for both
         // windings; points on an edge count as outside.

@@ -16,7 +16,7 @@ public sealed class ShapeRecord : ElementBase
         this.index = -1;
     }
 
-    public override void AddPoint(Point2D2 offset)
+    public override void AddPoint(Vector2 offset)
     {
     }
 
@@ -24,7 +24,7 @@ public sealed class ShapeRecord : ElementBase
     {
     }
 
-    public override void __n966c66f287e8fecc931da006(double angle, Point2D2 center)
+    public override void __n966c66f287e8fecc931da006(double angle, Vector2 center)
     {
     }
 
@@ -32,7 +32,7 @@ public sealed class ShapeRecord : ElementBase
     {
     }
 
-    public override void Collect(ref List<Point2D2> polyLines, ref List<int> lineTypes, BoundingBox2 box)
+    public override void Collect(ref List<Vector2> polyLines, ref List<int> lineTypes, BoundingBox2 box)
     {
     }
 

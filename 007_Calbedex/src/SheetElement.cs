@@ -20,11 +20,11 @@ public class SheetElement : PluginItem
 
 	private BoundingBox2 _bounds;
 
-	public Point3D AxisU;
+	public Vector32 AxisU;
 
-	public Point3D AxisV;
+	public Vector32 AxisV;
 
-	public Point3D Origin;
+	public Vector32 Origin;
 
 	public double? Elevation;
 
@@ -36,7 +36,7 @@ public class SheetElement : PluginItem
 
 	public string Comment;
 
-	private Point3D _anchor;
+	private Vector32 _anchor;
 
 	public int ScaleFactor = 1;
 
@@ -45,10 +45,10 @@ public class SheetElement : PluginItem
 	public List<SheetMarker> Markers = new List<SheetMarker>();
 
 	/// <summary>
-	/// Anchor stays unset here, so GetAnchor returns the default Point3D until the anchored
+	/// Anchor stays unset here, so GetAnchor returns the default Vector32 until the anchored
 	/// overload is used.
 	/// </summary>
-	public SheetElement(string key, string level, BoundingBox2 bounds, Point3D origin, Point3D axisU, Point3D axisV, double? elevation) : base(key)
+	public SheetElement(string key, string level, BoundingBox2 bounds, Vector32 origin, Vector32 axisU, Vector32 axisV, double? elevation) : base(key)
 	{
 		_bounds = bounds;
 		Origin = origin;
@@ -58,7 +58,7 @@ public class SheetElement : PluginItem
 		Level = level;
 	}
 
-	public SheetElement(string key, string level, BoundingBox2 bounds, Point3D origin, Point3D axisU, Point3D axisV, double? elevation, Point3D anchor) : this(key, level, bounds, origin, axisU, axisV, elevation)
+	public SheetElement(string key, string level, BoundingBox2 bounds, Vector32 origin, Vector32 axisU, Vector32 axisV, double? elevation, Vector32 anchor) : this(key, level, bounds, origin, axisU, axisV, elevation)
 	{
 		SetAnchor(anchor);
 	}
@@ -75,12 +75,12 @@ public class SheetElement : PluginItem
 		_isScaled = value;
 	}
 
-	public Point3D GetAnchor()
+	public Vector32 GetAnchor()
 	{
 		return _anchor;
 	}
 
-	private void SetAnchor(Point3D anchor)
+	private void SetAnchor(Vector32 anchor)
 	{
 		_anchor = anchor;
 	}
@@ -94,32 +94,32 @@ public class SheetElement : PluginItem
 	/// Unlike ProjectPoint, this first converts the point to model space, then applies the same
 	/// axis swap and projection.
 	/// </summary>
-	public Point2D2 ToUv(Point3D point)
+	public Vector2 ToUv(Vector32 point)
 	{
-		Point3D local = VectorUtils.ToModelSpace(point);
+		Vector32 local = VectorUtils.ToModelSpace(point);
 		// Reorders components as (Y, Z, X) so the point matches the axis convention of Origin,
 		// AxisU and AxisV.
-		local = new Point3D(local.Y, local.Z, local.X);
+		local = new Vector32(local.Y, local.Z, local.X);
 		local -= Origin;
 		// Dividing by the squared axis length gives the coordinate in axis units, so axes need not
 		// be unit length; a zero axis yields NaN or infinity.
-		return new Point2D2(AxisU.Dot(local) / AxisU.Dot(AxisU), AxisV.Dot(local) / AxisV.Dot(AxisV));
+		return new Vector2(AxisU.Dot(local) / AxisU.Dot(AxisU), AxisV.Dot(local) / AxisV.Dot(AxisV));
 	}
 
-	public Point2D2 ProjectPoint(double x, double y, double z)
+	public Vector2 ProjectPoint(double x, double y, double z)
 	{
-		return ProjectPoint(new Point3D(x, y, z));
+		return ProjectPoint(new Vector32(x, y, z));
 	}
 
-	public Point2D2 ProjectPoint(Point3D point)
+	public Vector2 ProjectPoint(Vector32 point)
 	{
 		// Same (Y, Z, X) reordering as ToUv, but the point is assumed to be in model space
 		// already.
-		point = new Point3D(point.Y, point.Z, point.X);
+		point = new Vector32(point.Y, point.Z, point.X);
 		point -= Origin;
 		double u = AxisU.Dot(point) / AxisU.Dot(AxisU);
 		double v = AxisV.Dot(point) / AxisV.Dot(AxisV);
-		return new Point2D2(u, v);
+		return new Vector2(u, v);
 	}
 
 	/// <summary>
@@ -139,8 +139,8 @@ public class SheetElement : PluginItem
 		AxisV *= ScaleFactor;
 		// ScaleFactor is an int, but the numerators are doubles, so this is floating division; a
 		// factor of 0 gives infinities.
-		SetAnchor(new Point3D(GetAnchor().X / ScaleFactor, GetAnchor().Y / ScaleFactor, GetAnchor().Z / ScaleFactor));
-		_bounds = new BoundingBox2(new Point2D2(_bounds.Min.X / ScaleFactor, _bounds.Min.Y / ScaleFactor), new Point2D2(_bounds.Max.X / ScaleFactor, _bounds.Max.Y / ScaleFactor));
+		SetAnchor(new Vector32(GetAnchor().X / ScaleFactor, GetAnchor().Y / ScaleFactor, GetAnchor().Z / ScaleFactor));
+		_bounds = new BoundingBox2(new Vector2(_bounds.Min.X / ScaleFactor, _bounds.Min.Y / ScaleFactor), new Vector2(_bounds.Max.X / ScaleFactor, _bounds.Max.Y / ScaleFactor));
 		foreach (SheetMarker marker in Markers)
 		{
 			marker.X = marker.X / ScaleFactor;
@@ -149,7 +149,7 @@ public class SheetElement : PluginItem
 		SetScaled(true);
 	}
 
-	public override XElement ToXml(Point3D offset)
+	public override XElement ToXml(Vector32 offset)
 	{
 		XElement element = base.ToXml(offset);
 		element.SetAttributeValue(ResourceStringLoader.LookupString(1372561980), ReplacementTable.ApplyReplacements(Code, ResourceStringLoader.LookupString(1372535153)));
@@ -168,7 +168,7 @@ public class SheetElement : PluginItem
 		element.SetAttributeValue(ResourceStringLoader.LookupString(1372562851), string.Format(ResourceStringLoader.LookupString(1372562863), _bounds.Min.X.ToString(numberFormat, CultureInfo.InvariantCulture), _bounds.Min.Y.ToString(numberFormat, CultureInfo.InvariantCulture)));
 		element.SetAttributeValue(ResourceStringLoader.LookupString(1372562841), string.Format(ResourceStringLoader.LookupString(1372562863), _bounds.Max.X.ToString(numberFormat, CultureInfo.InvariantCulture), _bounds.Max.Y.ToString(numberFormat, CultureInfo.InvariantCulture)));
 		// Only the origin is shifted by the offset; axes are directions and are written unchanged.
-		Point3D origin = Origin + offset.Translation;
+		Vector32 origin = Origin + offset.Translation;
 		element.SetAttributeValue(ResourceStringLoader.LookupString(1372562821), string.Format(ResourceStringLoader.LookupString(1372562802), AxisU.X.ToString(numberFormat, CultureInfo.InvariantCulture), AxisU.Y.ToString(numberFormat, CultureInfo.InvariantCulture), AxisU.Z.ToString(numberFormat, CultureInfo.InvariantCulture)));
 		element.SetAttributeValue(ResourceStringLoader.LookupString(1372562784), string.Format(ResourceStringLoader.LookupString(1372562802), AxisV.X.ToString(numberFormat, CultureInfo.InvariantCulture), AxisV.Y.ToString(numberFormat, CultureInfo.InvariantCulture), AxisV.Z.ToString(numberFormat, CultureInfo.InvariantCulture)));
 		element.SetAttributeValue(ResourceStringLoader.LookupString(1372562797), string.Format(ResourceStringLoader.LookupString(1372562802), origin.X.ToString(numberFormat, CultureInfo.InvariantCulture), origin.Y.ToString(numberFormat, CultureInfo.InvariantCulture), origin.Z.ToString(numberFormat, CultureInfo.InvariantCulture)));

@@ -31,7 +31,7 @@ public sealed class SheetViewportExporter {
         /// The "selected" attribute is written only when true, so readers must treat its absence as
         /// false.
         /// </summary>
-        public System.Xml.Linq.XElement GetXml(byte[] salt, Point3D project2Dbe) {
+        public System.Xml.Linq.XElement GetXml(byte[] salt, Vector32 project2Dbe) {
             var result = new XElement("VP");
             result.SetAttributeValue("min", UnitConverter.kkm(Min));
             result.SetAttributeValue("max", UnitConverter.kkm(Max));

@@ -9,7 +9,7 @@ internal sealed partial class SketchPrimitives
         /// Builds a text label whose layout path is either a one-unit padded rectangle around the
         /// source bounds or the source polygons as given; bounds take precedence when both are set.
         /// </summary>
-        public LineSketch(Point2D2 pos, float lw, float sz, float ht, PathLabel.Alignment2 stl, int _typeId, string label, bool visible, bool locked, bool isFixed, string text, ShapeSource fr, string b64_wheelImg, byte[] data, int group) : base(_typeId)
+        public LineSketch(Vector2 pos, float lw, float sz, float ht, PathLabel.Alignment2 stl, int _typeId, string label, bool visible, bool locked, bool isFixed, string text, ShapeSource fr, string b64_wheelImg, byte[] data, int group) : base(_typeId)
         {
             Label = label;
             Visible = visible;
@@ -28,18 +28,18 @@ internal sealed partial class SketchPrimitives
 
             // Stays empty when the source has neither bounds nor polygons, so the label gets an
             // empty path group.
-            var pl = new List<List<Point2D2>>();
+            var pl = new List<List<Vector2>>();
             if (fr.Bounds != null)   // then its a rect
             {
                 // Pads the box by one unit on each side, e.g. bounds (0,0)-(10,4) become
                 // (-1,-1)-(11,5).
-                BoundingBox2 ep_envelope = new BoundingBox2(new Point2D2(fr.Bounds.Min.X - 1, fr.Bounds.Min.Y - 1), new Point2D2(fr.Bounds.Max.X + 1, fr.Bounds.Max.Y + 1));
+                BoundingBox2 ep_envelope = new BoundingBox2(new Vector2(fr.Bounds.Min.X - 1, fr.Bounds.Min.Y - 1), new Vector2(fr.Bounds.Max.X + 1, fr.Bounds.Max.Y + 1));
                 // Closed ring: the first corner is repeated as the fifth point.
-                pl = new List<List<Point2D2>>() {
-                    new List<Point2D2>(){ ep_envelope.Min,
-                        new Point2D2(ep_envelope.Max.X, ep_envelope.Min.Y),
+                pl = new List<List<Vector2>>() {
+                    new List<Vector2>(){ ep_envelope.Min,
+                        new Vector2(ep_envelope.Max.X, ep_envelope.Min.Y),
                         ep_envelope.Max,
-                        new Point2D2(ep_envelope.Min.X, ep_envelope.Max.Y),
+                        new Vector2(ep_envelope.Min.X, ep_envelope.Max.Y),
                         ep_envelope.Min }
                     };
             }
@@ -72,13 +72,13 @@ internal sealed partial class SketchPrimitives
         /// Works in a Y-flipped frame: the start point and the arc point are negated in Y here, and
         /// the centre is flipped back at the end.
         /// </summary>
-        public ArcSketch(Point2D2 start, Point2D2 end, double theta, bool reverse, bool flip, Point2D2 flr, int _typeId) : base(_typeId)
+        public ArcSketch(Vector2 start, Vector2 end, double theta, bool reverse, bool flip, Vector2 flr, int _typeId) : base(_typeId)
         {
             start.Y *= -1;
             flr.Y *= -1;
             this.Rotation = theta;
             this.Sweep = flip;
-            Point2D2 i2 = flr.Copy;
+            Vector2 i2 = flr.Copy;
             i2.Rotate(-Rotation);
             // Divides by twice each radius, so a zero radius gives an infinite or NaN value before
             // the clamp.
@@ -95,7 +95,7 @@ internal sealed partial class SketchPrimitives
             this.StartAngle = reverse ? (atn - Math.PI + alp) : atn - alp;
             this.EndAngle = reverse ? (atn + Math.PI - alp) : atn + alp;
             RadiusX = end.X; RadiusY = end.Y;
-            Point2D2 rot = new Point2D2(end.X * Math.Cos(StartAngle), end.Y * Math.Sin(StartAngle));
+            Vector2 rot = new Vector2(end.X * Math.Cos(StartAngle), end.Y * Math.Sin(StartAngle));
             rot.Rotate(Rotation);
             // The centre is the start point minus the rotated radius vector at StartAngle.
             Center = start - rot;
@@ -107,7 +107,7 @@ internal sealed partial class SketchPrimitives
         /// end angle. When o is false the first point is emitted as well; when true it is skipped,
         /// so consecutive arcs do not duplicate the shared joint.
         /// </summary>
-        public void EmitArcPoints(List<Point2D2> e, bool o)
+        public void EmitArcPoints(List<Vector2> e, bool o)
         {
             double start = StartAngle;
             double end = EndAngle;
@@ -120,7 +120,7 @@ internal sealed partial class SketchPrimitives
             double ix = Math.Cos(start) * RadiusX;
             double iy = Math.Sin(start) * RadiusY;
             double m = Math.Cos(Rotation); double n = Math.Sin(Rotation);
-            Point2D2 p = new Point2D2(-(m * ix + n * iy), -(m * iy - n * ix));
+            Vector2 p = new Vector2(-(m * ix + n * iy), -(m * iy - n * ix));
             // When start equals end the sign is zero, so the loop exits at once and nothing is
             // added.
             int sign = Math.Sign(end - start);
@@ -135,7 +135,7 @@ internal sealed partial class SketchPrimitives
                 if (sign != Math.Sign(end - start)) start = end;
                 ix = Math.Cos(start) * RadiusX;
                 iy = Math.Sin(start) * RadiusY;
-                p = new Point2D2(-(m * ix + n * iy), -(m * iy - n * ix));
+                p = new Vector2(-(m * ix + n * iy), -(m * iy - n * ix));
                 e.Add(Center + p);
             }
         }
@@ -189,7 +189,7 @@ internal sealed partial class SketchPrimitives
         /// groups is added to each of them, and groups that only come to overlap after growing are
         /// not merged.
         /// </summary>
-        private List<BoundsGroup> GroupOverlapping(List<List<Point2D2>> els)
+        private List<BoundsGroup> GroupOverlapping(List<List<Vector2>> els)
         {
             var secs = new List<BoundingBox2>();
             // Iterates Contours but indexes els, so els must line up with Contours.
@@ -229,7 +229,7 @@ internal sealed partial class SketchPrimitives
             foreach (var i in Contours) foreach (var j in i) rp.Extend(j);
             return rp;
         }
-        private List<List<Point2D2>> OffsetContours(List<List<Point2D2>> src, List<List<Point2D2>> endPoints)
+        private List<List<Vector2>> OffsetContours(List<List<Vector2>> src, List<List<Vector2>> endPoints)
         {
             // The base 0.002 keeps the offset non-zero when there is no line width; otherwise it
             // adds 0.6 of the width, e.g. width 1 gives 0.602.
@@ -240,7 +240,7 @@ internal sealed partial class SketchPrimitives
                 6,
                 OffsetJoin.Miter,
                 CornerStyle.Closed);
-            var dest = new List<List<Point2D2>>();
+            var dest = new List<List<Vector2>>();
             foreach (var i in src)
             {
                 var ogr = new PathSet(i);
@@ -256,7 +256,7 @@ internal sealed partial class SketchPrimitives
         /// Cohen–Sutherland clip of each consecutive segment against the box. Kept segments are
         /// returned as independent start/end pairs, and fully outside segments are dropped.
         /// </summary>
-        private List<Point2D2> ClipSegments(List<Point2D2> e, BoundingBox2 o)
+        private List<Vector2> ClipSegments(List<Vector2> e, BoundingBox2 o)
         {
             double x0 = 0; double y0 = 0; double x1 = 0; double y1 = 0;
             Func<double, double, BoundingBox2, int> computeOutCode = (px, py, x) =>
@@ -269,10 +269,10 @@ internal sealed partial class SketchPrimitives
                 else if (py > x.Max.Y) code |= 8;
                 return code;
             };
-            var dd = new List<Point2D2>();
+            var dd = new List<Vector2>();
             for (int i = 0; i < e.Count - 1; i++)
             {
-                Point2D2 p0 = e[i]; Point2D2 p1 = e[i + 1];
+                Vector2 p0 = e[i]; Vector2 p1 = e[i + 1];
                 x0 = p0.X; x1 = p1.X; y0 = p0.Y; y1 = p1.Y; var outcode0 = computeOutCode(x0, y0, o); var outcode1 = computeOutCode(x1, y1, o);
                 bool mc = false;
                 while (true)
@@ -323,8 +323,8 @@ internal sealed partial class SketchPrimitives
                 }
                 if (mc)
                 {
-                    dd.Add(new Point2D2(x0, y0));
-                    dd.Add(new Point2D2(x1, y1));
+                    dd.Add(new Vector2(x0, y0));
+                    dd.Add(new Vector2(x1, y1));
                 }
             }
             return dd;
@@ -336,9 +336,9 @@ internal sealed partial class SketchPrimitives
             /// A container for sections covered by more
             /// than one outline.
             /// </summary>
-            public BoundsGroup(BoundingBox2 bounds, List<Point2D2> outline)
+            public BoundsGroup(BoundingBox2 bounds, List<Vector2> outline)
             {
-                Contours = new List<List<Point2D2>>();
+                Contours = new List<List<Vector2>>();
                 Bounds = new BoundingBox2();
                 // The passed box is stored itself, replacing the fresh one, so extending the group
                 // grows the caller's box too.

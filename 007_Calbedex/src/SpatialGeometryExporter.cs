@@ -77,7 +77,7 @@ internal sealed partial class SpatialGeometryExporter
 
                     break;
                 case ExportMode2.Area:
-                    List<List<Point2D2>> ifcPointsList = BuildAreaPolygons(area, ifcPoints, origin);
+                    List<List<Vector2>> ifcPointsList = BuildAreaPolygons(area, ifcPoints, origin);
                     fileWriter.WriteAreaEntry(eqId, adminData, ifcPointsList, area.Area);
                     break;
             }
@@ -150,9 +150,9 @@ internal sealed partial class SpatialGeometryExporter
                         // Model X, Y, Z become point (Y, Z, X), so model height ends up in the
                         // second component. It is moved from the sheet origin to the given origin
                         // and projected onto the U and V axes to give 2D plan coordinates.
-                        var sphPoint = new Point3D(vertex.Y, vertex.Z, vertex.X);
+                        var sphPoint = new Vector32(vertex.Y, vertex.Z, vertex.X);
                         sphPoint -= ifcPoints.Origin;
-                        sphPoint += new Point3D(origin.X, origin.Y, origin.Z);
+                        sphPoint += new Vector32(origin.X, origin.Y, origin.Z);
 
                         newTriangle.points[j].X = ifcPoints.AxisU.Dot(sphPoint);
                         newTriangle.points[j].Y = ifcPoints.AxisV.Dot(sphPoint);
@@ -187,9 +187,9 @@ internal sealed partial class SpatialGeometryExporter
                 {
                     var vertex = UnitConverter.ToMeters(triangle.get_Vertex(j));
 
-                    var sphPoint = new Point3D(vertex.Y, vertex.Z, vertex.X);
+                    var sphPoint = new Vector32(vertex.Y, vertex.Z, vertex.X);
                     sphPoint -= ifcPoints.Origin;
-                    sphPoint += new Point3D(origin.X, origin.Y, origin.Z);
+                    sphPoint += new Vector32(origin.X, origin.Y, origin.Z);
                     
                     newTriangle.points[j].X = ifcPoints.AxisU.Dot(sphPoint);
                     newTriangle.points[j].Y = ifcPoints.AxisV.Dot(sphPoint);
@@ -378,24 +378,24 @@ internal sealed partial class SpatialGeometryExporter
         return boundarySegment.GetCurve();
     }
 
-    private static List<List<Point2D2>> BuildAreaPolygons(SpatialElement area, SheetElement ifcPoints, XYZ origin)
+    private static List<List<Vector2>> BuildAreaPolygons(SpatialElement area, SheetElement ifcPoints, XYZ origin)
     {
         List<List<XYZ>> extractedPoints = ExtractBoundaryPolygons(area);
-        var ifcPointsList = new List<List<Point2D2>>();
+        var ifcPointsList = new List<List<Vector2>>();
 
         foreach (var detPointsList in extractedPoints)
         {
-            var ifcDetPoints = new List<Point2D2>();
+            var ifcDetPoints = new List<Vector2>();
             foreach (XYZ p in detPointsList)
             {
                 var vertex = UnitConverter.ToMeters(p);
-                var sphPoint = new Point3D(vertex.Y, vertex.Z, vertex.X);
+                var sphPoint = new Vector32(vertex.Y, vertex.Z, vertex.X);
                 sphPoint -= ifcPoints.Origin;
-                sphPoint += new Point3D(origin.X, origin.Y, origin.Z);
+                sphPoint += new Vector32(origin.X, origin.Y, origin.Z);
 
                 var floatPoints1 = ifcPoints.AxisU.Dot(sphPoint);
                 var floatPoints2 = ifcPoints.AxisV.Dot(sphPoint);
-                ifcDetPoints.Add(new Point2D2(floatPoints1, floatPoints2));
+                ifcDetPoints.Add(new Vector2(floatPoints1, floatPoints2));
             }
 
             ifcPointsList.Add(ifcDetPoints);
@@ -495,12 +495,12 @@ internal sealed partial class SpatialGeometryExporter
                 XYZ firstP1 = first[0];
                 XYZ firstP2 = first[1];
 
-                Point2D2? firstCurveNewEdge =
+                Vector2? firstCurveNewEdge =
                             PolygonGeometry.IntersectPoint(
-                                new Point2D2(lastP1.X, lastP1.Y),
-                                new Point2D2(lastP2.X, lastP2.Y),
-                                new Point2D2(firstP1.X, firstP1.Y),
-                                new Point2D2(firstP2.X, firstP2.Y));
+                                new Vector2(lastP1.X, lastP1.Y),
+                                new Vector2(lastP2.X, lastP2.Y),
+                                new Vector2(firstP1.X, firstP1.Y),
+                                new Vector2(firstP2.X, firstP2.Y));
 
                 // No intersection, as with parallel edges: last's end point is put in front of
                 // first, so the corner is closed by a straight line.
@@ -520,12 +520,12 @@ internal sealed partial class SpatialGeometryExporter
                 firstP1 = current[0];
                 firstP2 = current[1];
 
-                Point2D2? lastCurveNewEdge =
+                Vector2? lastCurveNewEdge =
                             PolygonGeometry.IntersectPoint(
-                                new Point2D2(lastP1.X, lastP1.Y),
-                                new Point2D2(lastP2.X, lastP2.Y),
-                                new Point2D2(firstP1.X, firstP1.Y),
-                                new Point2D2(firstP2.X, firstP2.Y));
+                                new Vector2(lastP1.X, lastP1.Y),
+                                new Vector2(lastP2.X, lastP2.Y),
+                                new Vector2(firstP1.X, firstP1.Y),
+                                new Vector2(firstP2.X, firstP2.Y));
 
                 if (lastCurveNewEdge == null)
                 {
@@ -617,7 +617,7 @@ internal sealed partial class SpatialGeometryExporter
             return new StringPair(name, value.ToString(ResourceStringLoader.LookupString(1372558039), CultureInfo.InvariantCulture));
         }
 
-        public void WriteEntry(string uniqueId, List<StringPair> attributes, List<ParameterRow> rows, List<List<Point2D2>> polygons, double area)
+        public void WriteEntry(string uniqueId, List<StringPair> attributes, List<ParameterRow> rows, List<List<Vector2>> polygons, double area)
         {
         }
 
@@ -730,7 +730,7 @@ internal sealed partial class SpatialGeometryExporter
             return element;
         }
 
-        public void WriteAreaEntry(string uniqueId, List<ParameterRow> rows, List<List<Point2D2>> polygons, double area)
+        public void WriteAreaEntry(string uniqueId, List<ParameterRow> rows, List<List<Vector2>> polygons, double area)
         {
         }
 

@@ -8,7 +8,7 @@ internal struct Sphere
     /// <summary>
     /// Position of the center of the sphere.
     /// </summary>
-    public Vector32 Center;
+    public Vector3 Center;
 
     /// <summary>
     /// Radius of the sphere.
@@ -21,12 +21,12 @@ internal struct Sphere
     /// <param name="segmentStart">Segment's start.</param>
     /// <param name="segmentEnd">Segment's end.</param>
     /// <returns>True if the segment intersects the sphere, otherwise false.</returns>
-    public bool IntersectsSegment(Vector32 segmentStart, Vector32 segmentEnd)
+    public bool IntersectsSegment(Vector3 segmentStart, Vector3 segmentEnd)
     {
         var center = this.Center - segmentStart;
         // Distance from the start to the center's projection onto the segment direction; a
         // zero-length segment normalizes a zero vector.
-        var centerDotRayDir = center.Dot(Vector32.Normalized(segmentEnd - segmentStart));
+        var centerDotRayDir = center.Dot(Vector3.Normalized(segmentEnd - segmentStart));
         var centerDotCenter = center.Dot(center) - (centerDotRayDir * centerDotRayDir);
         // The squared half-chord: squared radius minus squared distance from center to the line.
         // Negative means the line misses the sphere.

@@ -15,7 +15,7 @@ internal sealed class TextLabel : ElementBase
     /// <summary>
     /// Position of the text.
     /// </summary>
-    public Point2D2 Origin;
+    public Vector2 Origin;
 
     /// <summary>
     /// Size of the text.
@@ -30,12 +30,12 @@ internal sealed class TextLabel : ElementBase
     /// <summary>
     /// Start point of the line.
     /// </summary>
-    public Point3D StartPoint;
+    public Vector32 StartPoint;
 
     /// <summary>
     /// End point of the line.
     /// </summary>
-    public Point3D EndPoint;
+    public Vector32 EndPoint;
 
     /// <summary>
     /// Constructor.
@@ -47,7 +47,7 @@ internal sealed class TextLabel : ElementBase
     /// <param name="startPoint">Start point of the line.</param>
     /// <param name="endPoint">End point of the line.</param>
     /// <param name="color">Line color.</param>
-    public TextLabel(string text, Point2D2 textPosition, double fontSize, Alignment alignment, Point3D startPoint, Point3D endPoint, int color)
+    public TextLabel(string text, Vector2 textPosition, double fontSize, Alignment alignment, Vector32 startPoint, Vector32 endPoint, int color)
     {
         this.Text = text;
         this.Origin = textPosition;
@@ -94,7 +94,7 @@ internal sealed class TextLabel : ElementBase
     }
 
     /// <inheritdoc/>
-    public override void AddPoint(Point2D2 moveBy)
+    public override void AddPoint(Vector2 moveBy)
     {
         // Only the XY part of the end points moves; Origin and the Z values stay put.
         this.StartPoint.uro += moveBy;
@@ -113,7 +113,7 @@ internal sealed class TextLabel : ElementBase
     }
 
     /// <inheritdoc/>
-    public override void __n966c66f287e8fecc931da006(double angle, Point2D2 pivot)
+    public override void __n966c66f287e8fecc931da006(double angle, Vector2 pivot)
     {
         // Rotate line end points.
         this.StartPoint.uro = this.StartPoint.uro.nfg(angle, pivot);
@@ -130,7 +130,7 @@ internal sealed class TextLabel : ElementBase
     }
 
     /// <inheritdoc/>
-    public override void Collect(ref List<Point2D2> points, ref List<int> colors, BoundingBox2 frame)
+    public override void Collect(ref List<Vector2> points, ref List<int> colors, BoundingBox2 frame)
     {
     }
 
@@ -157,15 +157,15 @@ internal sealed class TextLabel : ElementBase
         // Needs at least 12 fields; a shorter array throws IndexOutOfRangeException, and an
         // unknown alignment name makes Enum.Parse throw.
         return new TextLabel(fields[1],
-            new Point2D2(double.Parse(fields[2], Culture.DecimalCulture), double.Parse(fields[3], Culture.DecimalCulture)),
-            double.Parse(fields[4], Culture.DecimalCulture),
+            new Vector2(double.Parse(fields[2], Cultures.hag), double.Parse(fields[3], Cultures.hag)),
+            double.Parse(fields[4], Cultures.hag),
             (Alignment)Enum.Parse(typeof(Alignment), fields[5]),
-            new Point3D(double.Parse(fields[6], Culture.DecimalCulture),
-                double.Parse(fields[7], Culture.DecimalCulture),
-                double.Parse(fields[8], Culture.DecimalCulture)),
-            new Point3D(double.Parse(fields[9], Culture.DecimalCulture),
-                double.Parse(fields[10], Culture.DecimalCulture),
-                double.Parse(fields[11], Culture.DecimalCulture)),
+            new Vector32(double.Parse(fields[6], Cultures.hag),
+                double.Parse(fields[7], Cultures.hag),
+                double.Parse(fields[8], Cultures.hag)),
+            new Vector32(double.Parse(fields[9], Cultures.hag),
+                double.Parse(fields[10], Cultures.hag),
+                double.Parse(fields[11], Cultures.hag)),
             color);
     }
 
@@ -181,7 +181,7 @@ internal sealed class TextLabel : ElementBase
             new XAttribute(ResourceStringLoader.LookupString(1372482302), this.StartPoint.hhi(indent)),
             new XAttribute(ResourceStringLoader.LookupString(1372482282), this.EndPoint.hhi(indent)),
             new XAttribute(ResourceStringLoader.LookupString(1372557544), this.Origin.nef(indent)),
-            new XAttribute(ResourceStringLoader.LookupString(1372475757), this.FontSize.ToString(Culture.DecimalCulture)),
+            new XAttribute(ResourceStringLoader.LookupString(1372475757), this.FontSize.ToString(Cultures.hag)),
             new XAttribute(ResourceStringLoader.LookupString(1372479213), this.TextAlignment.ToString()),
             includeColor ? new XAttribute(ResourceStringLoader.LookupString(1372481478), this.index.ToString()) : null);
     }
@@ -197,15 +197,15 @@ internal sealed class TextLabel : ElementBase
         // A missing attribute gives null and the Value access throws NullReferenceException; every
         // attribute read here is required.
         var text = sampleElement.Attribute(ResourceStringLoader.LookupString(1372475744)).Value;
-        var position = Point2D2.nfl(sampleElement.Attribute(ResourceStringLoader.LookupString(1372557544)).Value);
+        var position = Vector2.Parse(sampleElement.Attribute(ResourceStringLoader.LookupString(1372557544)).Value);
 
         // Color is reset to 0 on load, since only the index, not the depth, is written to XML.
         var sample = new TextLabel(text,
             position,
-            double.Parse(sampleElement.Attribute(ResourceStringLoader.LookupString(1372475757)).Value, Culture.DecimalCulture),
+            double.Parse(sampleElement.Attribute(ResourceStringLoader.LookupString(1372475757)).Value, Cultures.hag),
             (Alignment)Enum.Parse(typeof(Alignment), sampleElement.Attribute(ResourceStringLoader.LookupString(1372479213)).Value),
-            Point3D.hjk(sampleElement.Attribute(ResourceStringLoader.LookupString(1372482302)).Value),
-            Point3D.hjk(sampleElement.Attribute(ResourceStringLoader.LookupString(1372482282)).Value),
+            Vector32.Parse(sampleElement.Attribute(ResourceStringLoader.LookupString(1372482302)).Value),
+            Vector32.Parse(sampleElement.Attribute(ResourceStringLoader.LookupString(1372482282)).Value),
             0);
 
         return sample;

@@ -168,7 +168,7 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 
 	private static string GetTempOutputPath(string fileName)
 	{
-		string text = Culture.ResolvePath(fileName);
+		string text = Cultures.GetTempFilePath(fileName);
 		if (ProcessRunner.TempRoot != null)
 		{
 			// When TempRoot is set, only the file name is kept and it is placed under TempRoot.
@@ -345,15 +345,15 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 				else if (keyword == ResourceStringLoader.LookupString(1372517586))
 				{
 					BoundingBox2 firstBounds = new BoundingBox2();
-					firstBounds.Include(new Point2D2(double.Parse(array[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[2], System.Globalization.CultureInfo.InvariantCulture)));
-					firstBounds.Include(new Point2D2(double.Parse(array[3], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[4], System.Globalization.CultureInfo.InvariantCulture)));
+					firstBounds.Include(new Vector2(double.Parse(array[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[2], System.Globalization.CultureInfo.InvariantCulture)));
+					firstBounds.Include(new Vector2(double.Parse(array[3], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[4], System.Globalization.CultureInfo.InvariantCulture)));
 					shape.FirstBounds = firstBounds;
 				}
 				else if (keyword == ResourceStringLoader.LookupString(1372517623))
 				{
 					BoundingBox2 secondBounds = new BoundingBox2();
-					secondBounds.Include(new Point2D2(double.Parse(array[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[2], System.Globalization.CultureInfo.InvariantCulture)));
-					secondBounds.Include(new Point2D2(double.Parse(array[3], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[4], System.Globalization.CultureInfo.InvariantCulture)));
+					secondBounds.Include(new Vector2(double.Parse(array[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[2], System.Globalization.CultureInfo.InvariantCulture)));
+					secondBounds.Include(new Vector2(double.Parse(array[3], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[4], System.Globalization.CultureInfo.InvariantCulture)));
 					shape.SecondBounds = secondBounds;
 				}
 				else if (keyword == ResourceStringLoader.LookupString(1372517566))
@@ -377,8 +377,8 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 						continue;
 					}
 					BoundingBox2 defaultBounds = new BoundingBox2();
-					defaultBounds.Include(Point2D2.Zero());
-					defaultBounds.Include(new Point2D2(double.Parse(array[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[2], System.Globalization.CultureInfo.InvariantCulture)));
+					defaultBounds.Include(Vector2.Zero());
+					defaultBounds.Include(new Vector2(double.Parse(array[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(array[2], System.Globalization.CultureInfo.InvariantCulture)));
 					shape.SecondBounds = defaultBounds.Clone();
 					shape.FirstBounds = defaultBounds.Clone();
 				}
@@ -401,10 +401,10 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 					// failed.
 					double num = 39.37 * shape.PageSize.Item1 * 72.0;
 					double num2 = 39.37 * shape.PageSize.Item2 * 72.0;
-					shape.FirstBounds.Max += new Point2D2(num, num2);
-					shape.FirstBounds.Min += new Point2D2(num, num2);
-					shape.SecondBounds.Max += new Point2D2(num, num2);
-					shape.SecondBounds.Min += new Point2D2(num, num2);
+					shape.FirstBounds.Max += new Vector2(num, num2);
+					shape.FirstBounds.Min += new Vector2(num, num2);
+					shape.SecondBounds.Max += new Vector2(num, num2);
+					shape.SecondBounds.Min += new Vector2(num, num2);
 				}
 				else if (keyword == ResourceStringLoader.LookupString(1372517502))
 				{
@@ -557,13 +557,13 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 					}
 					if (pathShape.Triangles.Count > 0 && pathShape.Payload == null)
 					{
-						System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> list = new System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>>();
+						System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> list = new System.Collections.Generic.List<System.Collections.Generic.List<Vector2>>();
 						// Triangles holds index triples. They are merged into one path set and
 						// simplified with parameter 8 before their outlines are written. This
 						// branch runs only when there is no payload.
 						for (int j = 0; j < pathShape.Triangles.Count; j += 3)
 						{
-							list.Add(new System.Collections.Generic.List<Point2D2>());
+							list.Add(new System.Collections.Generic.List<Vector2>());
 							list[list.Count - 1].Add(pathShape.Points[pathShape.Triangles[j]]);
 							list[list.Count - 1].Add(pathShape.Points[pathShape.Triangles[j + 1]]);
 							list[list.Count - 1].Add(pathShape.Points[pathShape.Triangles[j + 2]]);
@@ -623,11 +623,11 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 								// its rotated baseline: by half the width for centre alignment, by
 								// the full width for right alignment. Writing the same label
 								// object twice shifts it twice.
-								pathLabel.Position += rotation.TransformPoint(new Point3D(-num2 / 2f, 0.0, 0.0)).XY;
+								pathLabel.Position += rotation.TransformPoint(new Vector32(-num2 / 2f, 0.0, 0.0)).XY;
 							}
 							else if (pathLabel.Alignment == PathLabel.Alignment2.Right)
 							{
-								pathLabel.Position += rotation.TransformPoint(new Point3D(0f - num2, 0.0, 0.0)).XY;
+								pathLabel.Position += rotation.TransformPoint(new Vector32(0f - num2, 0.0, 0.0)).XY;
 							}
 							if (!string.IsNullOrEmpty(pathLabel.Text))
 							{
@@ -648,7 +648,7 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 							if (arcShape != null)
 							{
 								System.Collections.Generic.List<int> indices = new System.Collections.Generic.List<int>();
-								System.Collections.Generic.List<Point2D2> points = new System.Collections.Generic.List<Point2D2>();
+								System.Collections.Generic.List<Vector2> points = new System.Collections.Generic.List<Vector2>();
 								arcShape.Collect(ref points, ref indices, pageBounds);
 								writer.Write(ResourceStringLoader.LookupString(1372517380) + text + ResourceStringLoader.LookupString(1372535064) + arcShape.depth + ResourceStringLoader.LookupString(1372535064) + 0 + ResourceStringLoader.LookupString(1372535064) + 0 + ResourceStringLoader.LookupString(1372535064) + 0, System.Globalization.CultureInfo.InvariantCulture);
 								// Only every other collected point, with indices 0, 2, 4 and so
@@ -666,7 +666,7 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 								if (ellipticalArc != null)
 								{
 									System.Collections.Generic.List<int> indices2 = new System.Collections.Generic.List<int>();
-									System.Collections.Generic.List<Point2D2> points2 = new System.Collections.Generic.List<Point2D2>();
+									System.Collections.Generic.List<Vector2> points2 = new System.Collections.Generic.List<Vector2>();
 									ellipticalArc.Collect(ref points2, ref indices2, pageBounds);
 									writer.Write(ResourceStringLoader.LookupString(1372517380) + text + ResourceStringLoader.LookupString(1372535064) + ellipticalArc.depth + ResourceStringLoader.LookupString(1372535064) + 0 + ResourceStringLoader.LookupString(1372535064) + 0 + ResourceStringLoader.LookupString(1372535064) + 0, System.Globalization.CultureInfo.InvariantCulture);
 									for (int n = 0; n < points2.Count; n += 2)
@@ -696,8 +696,8 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 			// After InitStyle has grown the bounds, they are widened by the thickness on every
 			// side when the shape has edges. For example, a box from 0 to 10 with thickness 2
 			// becomes −2 to 12.
-			Point2D2 min = new Point2D2(bounds.Min.X - shape.Thickness, bounds.Min.Y - shape.Thickness);
-			Point2D2 max = new Point2D2(bounds.Max.X + shape.Thickness, bounds.Max.Y + shape.Thickness);
+			Vector2 min = new Vector2(bounds.Min.X - shape.Thickness, bounds.Min.Y - shape.Thickness);
+			Vector2 max = new Vector2(bounds.Max.X + shape.Thickness, bounds.Max.Y + shape.Thickness);
 			bounds.Include(min);
 			bounds.Include(max);
 		}
@@ -755,10 +755,10 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 		// The label box runs from 0.3 × Size below the baseline to Size above it. Horizontally it
 		// spans width to the right for left alignment, half width on each side for centre, and
 		// width to the left for right. It is rotated by Angle before the label position is added.
-		Point2D2 lowerLeft = new Point2D2(0f - num, (double)(0f - label.Size) * 0.3);
-		Point2D2 lowerRight = new Point2D2(num, (double)(0f - label.Size) * 0.3);
-		Point2D2 upperLeft = new Point2D2(0f - num, label.Size);
-		Point2D2 upperRight = new Point2D2(num, label.Size);
+		Vector2 lowerLeft = new Vector2(0f - num, (double)(0f - label.Size) * 0.3);
+		Vector2 lowerRight = new Vector2(num, (double)(0f - label.Size) * 0.3);
+		Vector2 upperLeft = new Vector2(0f - num, label.Size);
+		Vector2 upperRight = new Vector2(num, label.Size);
 		if (label.Alignment == PathLabel.Alignment2.Left)
 		{
 			lowerLeft.X = 0.0;

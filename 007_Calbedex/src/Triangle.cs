@@ -9,13 +9,13 @@ using System.Xml.Linq;
 /// </summary>
 internal sealed class Triangle : ElementBase
 {
-	public Point2D2 FirstPoint;
+	public Vector2 FirstPoint;
 
-	public Point2D2 SecondPoint;
+	public Vector2 SecondPoint;
 
-	public Point2D2 ThirdPoint;
+	public Vector2 ThirdPoint;
 
-	public Triangle(Point2D2 first, Point2D2 second, Point2D2 third)
+	public Triangle(Vector2 first, Vector2 second, Vector2 third)
 	{
 		FirstPoint = first;
 		SecondPoint = second;
@@ -32,7 +32,7 @@ internal sealed class Triangle : ElementBase
 	/// <summary>
 	/// Only the first corner moves, so an offset reshapes the triangle instead of translating it.
 	/// </summary>
-	public override void AddPoint(Point2D2 offset)
+	public override void AddPoint(Vector2 offset)
 	{
 		FirstPoint += offset;
 	}
@@ -41,7 +41,7 @@ internal sealed class Triangle : ElementBase
 	{
 	}
 
-	public override void __n966c66f287e8fecc931da006(double angle, Point2D2 center)
+	public override void __n966c66f287e8fecc931da006(double angle, Vector2 center)
 	{
 		FirstPoint = FirstPoint.nfg(angle, center);
 		SecondPoint = SecondPoint.nfg(angle, center);
@@ -52,7 +52,7 @@ internal sealed class Triangle : ElementBase
 	{
 	}
 
-	public override void Collect(ref List<Point2D2> points, ref List<int> indices, BoundingBox2 bounds)
+	public override void Collect(ref List<Vector2> points, ref List<int> indices, BoundingBox2 bounds)
 	{
 	}
 
@@ -63,7 +63,7 @@ internal sealed class Triangle : ElementBase
 	public static Triangle Parse(string[] parts)
 	{
 		string[] array = parts;
-		return new Triangle(new Point2D2(double.Parse(array[1], Culture.DecimalCulture), double.Parse(parts[2], Culture.DecimalCulture)), new Point2D2(double.Parse(parts[3], Culture.DecimalCulture), double.Parse(parts[4], Culture.DecimalCulture)), new Point2D2(double.Parse(parts[5], Culture.DecimalCulture), double.Parse(parts[6], Culture.DecimalCulture)));
+		return new Triangle(new Vector2(double.Parse(array[1], Cultures.hag), double.Parse(parts[2], Cultures.hag)), new Vector2(double.Parse(parts[3], Cultures.hag), double.Parse(parts[4], Cultures.hag)), new Vector2(double.Parse(parts[5], Cultures.hag), double.Parse(parts[6], Cultures.hag)));
 	}
 
 	/// <summary>
@@ -87,6 +87,6 @@ internal sealed class Triangle : ElementBase
 	/// </summary>
 	internal static Triangle FromXml(XElement element)
 	{
-		return new Triangle(Point2D2.nfl(element.Attribute(ResourceStringLoader.LookupString(1372562797)).Value), Point2D2.nfl(element.Attribute(ResourceStringLoader.LookupString(1372534568)).Value), Point2D2.nfl(element.Attribute(ResourceStringLoader.LookupString(1372475788)).Value));
+		return new Triangle(Vector2.Parse(element.Attribute(ResourceStringLoader.LookupString(1372562797)).Value), Vector2.Parse(element.Attribute(ResourceStringLoader.LookupString(1372534568)).Value), Vector2.Parse(element.Attribute(ResourceStringLoader.LookupString(1372475788)).Value));
 	}
 }

@@ -3,16 +3,16 @@ using System.Collections.Generic;
 
 internal sealed class Triangulator
 {
-    public Point2D2[] Vertices;
+    public Vector2[] Vertices;
     public static float InfinityValue = 10000000000.0f;
 
-    private bool Intersect(Point2D2 start1, Point2D2 end1, Point2D2 start2, Point2D2 end2)
+    private bool Intersect(Vector2 start1, Vector2 end1, Vector2 start2, Vector2 end2)
     {
         var r = end1 - start1;
         var s = end2 - start2;
-        var perpS = new Point2D2(-s.Y, s.X);
+        var perpS = new Vector2(-s.Y, s.X);
 
-        double t1 = (Point2D2.Dot(perpS, start1) - Point2D2.Dot(perpS, start2)) / Point2D2.Dot(perpS, r);
+        double t1 = (Vector2.Dot(perpS, start1) - Vector2.Dot(perpS, start2)) / Vector2.Dot(perpS, r);
 
         if (t1 >= 0 || t1 <= 1)
             return true;
@@ -23,19 +23,19 @@ internal sealed class Triangulator
     /// Despite the name, this tests the turn direction of first→second→third via the cross product
     /// of normalized directions. With zeroInTest, near-straight turns also count, within 0.00001.
     /// </summary>
-    bool Colinier(Point2D2 first, Point2D2 second, Point2D2 third, bool zeroInTest)
+    bool Colinier(Vector2 first, Vector2 second, Vector2 third, bool zeroInTest)
     {
         // Not Colinear if any vertices are the same.
         if (third == first || second == first)
             return false;
 
-        Point2D2 dir1 = (second - first);
-        Point2D2 dir2 = (third - first);
+        Vector2 dir1 = (second - first);
+        Vector2 dir2 = (third - first);
 
         dir1.Normalize();
         dir2.Normalize();
 
-        double cross = Point2D2.Cross(dir1, dir2);
+        double cross = Vector2.Cross(dir1, dir2);
 
         if (zeroInTest)
         {
@@ -53,7 +53,7 @@ internal sealed class Triangulator
     /// A point counts as inside only if it lies on the same side of all three edges; orientation
     /// decides whether edge-touching points count.
     /// </summary>
-    private bool IsInside(Point2D2 first, Point2D2 second, Point2D2 third, Point2D2 inner, bool orientation)
+    private bool IsInside(Vector2 first, Vector2 second, Vector2 third, Vector2 inner, bool orientation)
     {
         if (Colinier(second, first, inner, orientation))
             return false;
@@ -71,9 +71,9 @@ internal sealed class Triangulator
     /// Rejects a candidate ear if any other vertex of the whole outline lies inside it, including
     /// vertices already clipped off.
     /// </summary>
-    bool TestFuturePolygon(Point2D2 first, Point2D2 second, Point2D2 third, bool pointTest)
+    bool TestFuturePolygon(Vector2 first, Vector2 second, Vector2 third, bool pointTest)
     {
-        foreach (Point2D2 vert in Vertices)
+        foreach (Vector2 vert in Vertices)
         {
             if (vert != first)
                 if (vert != second && vert != third && IsInside(first, second, third, vert, pointTest))
@@ -91,10 +91,10 @@ internal sealed class Triangulator
     /// Axis-aligned size of the points. With an empty array, the ±InfinityValue start values
     /// remain, giving a negative width and height.
     /// </summary>
-    public void GetBounds(Point2D2[] input_verts, out float width, out float height)
+    public void GetBounds(Vector2[] input_verts, out float width, out float height)
     {
-        Point2D2 min = new Point2D2(InfinityValue, InfinityValue);
-        Point2D2 max = new Point2D2(-InfinityValue, -InfinityValue);
+        Vector2 min = new Vector2(InfinityValue, InfinityValue);
+        Vector2 max = new Vector2(-InfinityValue, -InfinityValue);
 
         for (int i = 0; i < input_verts.Length; i++)
         {
@@ -121,18 +121,18 @@ internal sealed class Triangulator
     /// Signed area by fanning triangles from the first vertex; the sign tells the winding. Needs at
     /// least one point; fewer than three give 0.
     /// </summary>
-    public double GetArea(Point2D2[] input_verts)
+    public double GetArea(Vector2[] input_verts)
     {
         double A = 0;
 
-        Point2D2 first = input_verts[0];
+        Vector2 first = input_verts[0];
 
         for (int i = 1; i < input_verts.Length - 1; i++)
         {
-            Point2D2 second = input_verts[i];
-            Point2D2 third = input_verts[i + 1];
+            Vector2 second = input_verts[i];
+            Vector2 third = input_verts[i + 1];
 
-            A += Point2D2.Cross((third - first), (second - first));
+            A += Vector2.Cross((third - first), (second - first));
         }
         return A * 0.5;
     }
@@ -141,12 +141,12 @@ internal sealed class Triangulator
     /// Ear-clips the outline and returns vertex indexes, three per triangle. A negative signed area
     /// reverses the vertex order first, so clipping always walks one winding.
     /// </summary>
-    public int[] Triangulate(Point2D2[] in_verts, bool flip)
+    public int[] Triangulate(Vector2[] in_verts, bool flip)
     {
         double area = GetArea(in_verts);
         if (area < 0)
         {
-            Vertices = new Point2D2[in_verts.Length];
+            Vertices = new Vector2[in_verts.Length];
             // Copies the input reversed, e.g. four points A,B,C,D become D,C,B,A; the nodes built
             // next carry indexes back into the original array.
             for (int i = in_verts.Length - 1; i >= 0; i--)
@@ -188,7 +188,7 @@ internal sealed class Triangulator
     /// start. With orientation set, Index counts down from Length - 1, so it maps each reversed
     /// vertex to its slot in the caller's array.
     /// </summary>
-    VertexNode MakeLinkedOrientated(Point2D2[] verts, bool orientation)
+    VertexNode MakeLinkedOrientated(Vector2[] verts, bool orientation)
     {
         VertexNode start = new VertexNode();
         VertexNode last = start;

@@ -76,7 +76,7 @@ internal sealed class TsvWriter
         return this;
     }
 
-    public TsvWriter Write(Point2D2 value)
+    public TsvWriter Write(Vector2 value)
     {
         Write(value.X);
         Write(value.Y);
@@ -113,9 +113,9 @@ internal sealed class TsvWriter
         return this;
     }
 
-    public TsvWriter Write(List<Point2D2> values)
+    public TsvWriter Write(List<Vector2> values)
     {
-        return WriteList<Point2D2>(values, new Func<Point2D2, TsvWriter>(Write));
+        return WriteList<Vector2>(values, new Func<Vector2, TsvWriter>(Write));
     }
 
     public TsvWriter Write(List<string> values)
@@ -161,14 +161,14 @@ internal sealed class TsvWriter
         return WriteList<List<int>>(values, new Func<List<int>, TsvWriter>(Write));
     }
 
-    public TsvWriter Write(List<List<Point2D2>> values)
+    public TsvWriter Write(List<List<Vector2>> values)
     {
-        return WriteList<List<Point2D2>>(values, new Func<List<Point2D2>, TsvWriter>(Write));
+        return WriteList<List<Vector2>>(values, new Func<List<Vector2>, TsvWriter>(Write));
     }
 
-    public TsvWriter Write(List<List<List<Point2D2>>> values)
+    public TsvWriter Write(List<List<List<Vector2>>> values)
     {
-        return WriteList<List<List<Point2D2>>>(values, new Func<List<List<Point2D2>>, TsvWriter>(Write));
+        return WriteList<List<List<Vector2>>>(values, new Func<List<List<Vector2>>, TsvWriter>(Write));
     }
 
     public TsvWriter EndLine()

@@ -432,9 +432,9 @@ internal sealed class TypeScriptDefinitionBuilder
     /// </summary>
     private static bool IsIgnored(MemberInfo memberInfo)
     {
-        // Only an IgnoreAttribute placed directly on the member is found here, because this
+        // Only a SwizzleAttribute placed directly on the member is found here, because this
         // overload does not search inherited attributes.
-        return memberInfo.GetCustomAttribute(typeof(IgnoreAttribute)) != null;
+        return memberInfo.GetCustomAttribute(typeof(SwizzleAttribute)) != null;
     }
 
     /// <summary>

@@ -361,7 +361,7 @@ internal class UploadItem
         ArgumentGuards.ThrowIfEmpty<CadModel2>(report.GetCategories(), ResourceStringLoader.LookupString(1372578809), ResourceStringLoader.LookupString(1372578768));
         ArgumentGuards.ThrowIfNull<AppConfig>(controller.Configuration, ResourceStringLoader.LookupString(1372578726), ResourceStringLoader.LookupString(1372578719));
         double scale;
-        Point3D offset;
+        Vector32 offset;
         controller.Configuration.tnx(out scale, out offset);
         // Entries keeps the order of report.GetCategories(), with one entry per model, matched or
         // not.
@@ -375,7 +375,7 @@ internal class UploadItem
         this.SetHasDrawings(this.Results.Items.Exists(item => item.uoi == ViewFileType.Model));
     }
 
-    private static List<PluginBuildingData> BuildBuildingData(IReadOnlyList<CadModel2> models, IReadOnlyList<PluginWeb_File> files, double scale, Point3D offset)
+    private static List<PluginBuildingData> BuildBuildingData(IReadOnlyList<CadModel2> models, IReadOnlyList<PluginWeb_File> files, double scale, Vector32 offset)
     {
         List<PluginBuildingData> result = new List<PluginBuildingData>();
         foreach (CadModel2 model in models)

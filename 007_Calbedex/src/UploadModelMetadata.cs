@@ -443,12 +443,12 @@ public sealed class RecordInfo
 internal sealed class LineSegment : ElementBase
 {
     // Fields
-    public Point2D2 Start;
+    public Vector2 Start;
 
-    public Point2D2 End;
+    public Vector2 End;
 
     // Constructors
-    public LineSegment(Point2D2 start, Point2D2 end, int layerInternalRef, int keynoteInternalRef, uint? materialId = null)
+    public LineSegment(Vector2 start, Vector2 end, int layerInternalRef, int keynoteInternalRef, uint? materialId = null)
     {
         Start = start;
         End = end;
@@ -472,7 +472,7 @@ internal sealed class LineSegment : ElementBase
         return string.Concat(parts);
     }
 
-    public override void AddPoint(Point2D2 offset)
+    public override void AddPoint(Vector2 offset)
     {
         Start += offset;
         End += offset;
@@ -490,7 +490,7 @@ internal sealed class LineSegment : ElementBase
         box.lxf(End);
     }
 
-    public override void __n966c66f287e8fecc931da006(double angle, Point2D2 center)
+    public override void __n966c66f287e8fecc931da006(double angle, Vector2 center)
     {
         Start = Start.nfg(angle, center);
         End = End.nfg(angle, center);
@@ -499,7 +499,7 @@ internal sealed class LineSegment : ElementBase
     /// <summary>
     /// The layer is added once per point so both lists stay parallel and the same length.
     /// </summary>
-    public override void Collect(ref List<Point2D2> points, ref List<int> layers, BoundingBox2 box)
+    public override void Collect(ref List<Vector2> points, ref List<int> layers, BoundingBox2 box)
     {
         points.Add(Start);
         points.Add(End);
@@ -515,9 +515,9 @@ internal sealed class LineSegment : ElementBase
     public static LineSegment Parse(string[] parts)
     {
         // Parts 1 to 6 must exist, and part 0 is never read. Coordinates parse with
-        // Culture.DecimalCulture, while the two integers use the current culture.
-        Point2D2 start = new Point2D2(double.Parse(parts[1], Culture.DecimalCulture), double.Parse(parts[2], Culture.DecimalCulture));
-        Point2D2 end = new Point2D2(double.Parse(parts[3], Culture.DecimalCulture), double.Parse(parts[4], Culture.DecimalCulture));
+        // Cultures.hag, while the two integers use the current culture.
+        Vector2 start = new Vector2(double.Parse(parts[1], Cultures.hag), double.Parse(parts[2], Cultures.hag));
+        Vector2 end = new Vector2(double.Parse(parts[3], Cultures.hag), double.Parse(parts[4], Cultures.hag));
         return new LineSegment(start, end, int.Parse(parts[5]), int.Parse(parts[6]), default(uint?));
     }
 
@@ -545,7 +545,7 @@ internal sealed class LineSegment : ElementBase
         }
         // The start and end attributes are required, and a missing one throws. The keynote comes
         // from the caller, not from the XML.
-        LineSegment segment = new LineSegment(Point2D2.nfl(element.Attribute(ResourceStringLoader.LookupString(1372482302)).Value), Point2D2.nfl(element.Attribute(ResourceStringLoader.LookupString(1372482282)).Value), layer, keynoteInternalRef, default(uint?));
+        LineSegment segment = new LineSegment(Vector2.Parse(element.Attribute(ResourceStringLoader.LookupString(1372482302)).Value), Vector2.Parse(element.Attribute(ResourceStringLoader.LookupString(1372482282)).Value), layer, keynoteInternalRef, default(uint?));
         if (element.Attribute(ResourceStringLoader.LookupString(1372485608)) != null)
         {
             // A present but non-numeric or negative value throws here.

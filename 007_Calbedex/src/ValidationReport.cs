@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// Result of startup validation: one overall error text plus a result for each checked file; the
 /// list starts empty rather than null.
 /// </summary>
-internal sealed class ValidationReport : ContentBase
+internal sealed class ValidationReport : FileOperationResult
 {
     private string _overallError;
     private List<BuildModelResult> _fileValidationResults = new List<BuildModelResult>();

@@ -37,10 +37,10 @@ public sealed class VersionedElementInfo : IProjectContext, ICredentialSource
 		return key;
 	}
 
-	public DownloadJob ResolveValue()
+	public OperationResult2 ResolveValue()
 	{
 		// When the element is not outdated, the job built from the current document is kept.
-		DownloadJob job = new DownloadJob(Current().Document(), true);
+		OperationResult2 job = new OperationResult2(Current().Document(), true);
 		if (IsOutdated())
 		{
 			job = Current().CreateOutputPath();
@@ -53,17 +53,17 @@ public sealed class VersionedElementInfo : IProjectContext, ICredentialSource
 		return job;
 	}
 
-	public DownloadJob GetFallbackValue()
+	public OperationResult2 GetFallbackValue()
 	{
 		return Previous().LoadSummary();
 	}
 
-	public DownloadJob GetAlternateValue()
+	public OperationResult2 GetAlternateValue()
 	{
 		return Previous().LoadDetails();
 	}
 
-	public DownloadJob GetDefaultValue()
+	public OperationResult2 GetDefaultValue()
 	{
 		return Previous().LoadHistory();
 	}

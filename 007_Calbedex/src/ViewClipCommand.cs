@@ -311,14 +311,14 @@ internal sealed class ViewClipCommand : RevitExtensionHost.RequestHandlerBase<It
 				clippingPlane.Location = RevitViewExtensions.ToShiftedPoint(clippingPlane.Location, position);
 				clippingPlane.Direction = RevitViewExtensions.RotateBackToNorth(clippingPlane.Direction, position.Angle);
 			}
-			List<Point3D> corners;
+			List<Vector32> corners;
 			if (BoxGeometry.TryGetBoxCorners(clippingPlanes, out corners))
 			{
 				// Exactly four near-horizontal normals (|Z| <= 0.01) means the box is turned only
 				// about the vertical axis. Any other tilt is logged and no section box is set.
 				if (clippingPlanes.Count((BoxCommentLocationModelClippingPlane plane) => Math.Abs(plane.Direction.Z) <= 0.01f) == 4)
 				{
-					Point3D direction = clippingPlanes.First((BoxCommentLocationModelClippingPlane plane) => Math.Abs(plane.Direction.Z) <= 0.01f).Direction;
+					Vector32 direction = clippingPlanes.First((BoxCommentLocationModelClippingPlane plane) => Math.Abs(plane.Direction.Z) <= 0.01f).Direction;
 					// The matrix is built from the first horizontal normal. For a unit normal,
 					// lengthSquared is 1 and the cells are plain cos/sin; for (0.6, 0.8), Cell11 =
 					// 0.6, Cell12 = -0.8, Cell21 = 0.8 and Cell22 = 0.6. A non-unit normal would
@@ -337,8 +337,8 @@ internal sealed class ViewClipCommand : RevitExtensionHost.RequestHandlerBase<It
 					}
 					// Min and max are taken after rotating the corners, so they bound the box in
 					// its own frame and not in world axes.
-					XYZ min = new XYZ(corners.Min((Point3D point) => point.X), corners.Min((Point3D point) => point.Y), corners.Min((Point3D point) => point.Z));
-					XYZ max = new XYZ(corners.Max((Point3D point) => point.X), corners.Max((Point3D point) => point.Y), corners.Max((Point3D point) => point.Z));
+					XYZ min = new XYZ(corners.Min((Vector32 point) => point.X), corners.Min((Vector32 point) => point.Y), corners.Min((Vector32 point) => point.Z));
+					XYZ max = new XYZ(corners.Max((Vector32 point) => point.X), corners.Max((Vector32 point) => point.Y), corners.Max((Vector32 point) => point.Z));
 					boundingBox.Min = min;
 					boundingBox.Max = max;
 					// The box transform uses the same normal as its X basis, so Revit draws the

@@ -22,8 +22,8 @@ public static class ViewExporter
       return result;
     }
 
-    Point3D am = RotateAboutY(bounds.Min, -bounds.Tolerance);
-    Point3D ap = RotateAboutY(bounds.Max, -bounds.Tolerance);
+    Vector32 am = RotateAboutY(bounds.Min, -bounds.Tolerance);
+    Vector32 ap = RotateAboutY(bounds.Max, -bounds.Tolerance);
     // The max corner is negated before the shared rotation, so both entries share one rotated
     // frame with the max side mirrored.
     ap *= -1.0;
@@ -42,11 +42,11 @@ public static class ViewExporter
   /// Rotates about the Y axis, with Y left unchanged; at angle 0 the point comes back as it went
   /// in.
   /// </summary>
-  private static Point3D RotateAboutY(Point3D point, double angle)
+  private static Vector32 RotateAboutY(Vector32 point, double angle)
   {
     double cos = Math.Cos(angle);
     double sin = Math.Sin(angle);
-    return new Point3D(point.X * cos - point.Z * sin, point.Y, point.Z * cos + point.X * sin);
+    return new Vector32(point.X * cos - point.Z * sin, point.Y, point.Z * cos + point.X * sin);
   }
 
   /// <summary>

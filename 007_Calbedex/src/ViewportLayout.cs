@@ -89,12 +89,12 @@ public class ViewportLayout : ManifestEntry
         return this.uvBounds;
     }
 
-    public Point2D2 ToUv(XYZ worldPoint)
+    public Vector2 ToUv(XYZ worldPoint)
     {
         XYZ rawPoint = UnitConverter.Convert(worldPoint);
         rawPoint = new XYZ(rawPoint.Y, rawPoint.Z, rawPoint.X);
         rawPoint = rawPoint - origin;
-        return new Point2D2(
+        return new Vector2(
             (axisU.DotProduct(rawPoint) / axisU.DotProduct(axisU)),
             (axisV.DotProduct(rawPoint) / axisV.DotProduct(axisV)));
     }
@@ -127,7 +127,7 @@ public class ViewportLayout : ManifestEntry
     /// <summary>
     /// Create xml representation of meta data.
     /// </summary>
-    public override XElement CreateManifest(Point3D transform)
+    public override XElement CreateManifest(Vector32 transform)
     {
 
         XElement sheetViewXml = base.CreateManifest(transform);

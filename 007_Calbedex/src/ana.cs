@@ -74,7 +74,7 @@ groups.Add(copy);
 }
 }
 }
-private static bool ContainsAll(System.Collections.Generic.List<Point2D2> outline, System.Collections.Generic.List<Point2D2> points)
+private static bool ContainsAll(System.Collections.Generic.List<Vector2> outline, System.Collections.Generic.List<Vector2> points)
 {
 foreach (var point in points)
 {
@@ -223,7 +223,7 @@ result.Add(part);
 }
 return result;
 }
-private static BoundingBox2 GetBounds(System.Collections.Generic.List<Point2D2> points)
+private static BoundingBox2 GetBounds(System.Collections.Generic.List<Vector2> points)
 {
 BoundingBox2 bounds = new BoundingBox2();
 foreach (var point in points)
@@ -242,7 +242,7 @@ foreach (var group in groups)
 {
 // The copied list lets clipping build new path lists without editing the group's list while it is
 // being read.
-System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> paths = new System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>>(group.GetPaths());
+System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> paths = new System.Collections.Generic.List<System.Collections.Generic.List<Vector2>>(group.GetPaths());
 foreach (var other in subtract)
 {
 foreach (var path in other.GetPaths())
@@ -266,9 +266,9 @@ return false;
 }
 return System.Math.Abs(first.lwy().Y - second.lwy().Y) * 2.0 < (first.lwz().Y + second.lwz().Y);
 }
-private static System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> ClipPaths(System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> paths, System.Collections.Generic.List<Point2D2> clip)
+private static System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> ClipPaths(System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> paths, System.Collections.Generic.List<Vector2> clip)
 {
-System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> result = new System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>>();
+System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> result = new System.Collections.Generic.List<System.Collections.Generic.List<Vector2>>();
 BoundingBox2 clipBounds = GetBounds(clip);
 foreach (var path in paths)
 {
@@ -348,14 +348,14 @@ if (!System.IO.File.Exists(filePath))
 return null;
 }
 System.Collections.Generic.List<StrokeProcessor.StrokeGroup> groups = new System.Collections.Generic.List<StrokeProcessor.StrokeGroup>();
-Culture.tpq();
+Cultures.haj();
 System.IO.StreamReader[] readers = new System.IO.StreamReader[50];
 // Only slot 0 is ever filled; the loop below skips the null slots.
 readers[0] = ProcessExporter.ExportPackage(filePath, layer, strict, detailed, 1200, 2E+10);
 double baseScale = 1.0;
 double scale = 1.0;
 StrokeProcessor.StrokeGroup current = null;
-System.Collections.Generic.Dictionary<Point2D2, int> pointCache = new System.Collections.Generic.Dictionary<Point2D2, int>();
+System.Collections.Generic.Dictionary<Vector2, int> pointCache = new System.Collections.Generic.Dictionary<Vector2, int>();
 for (int index = 0; index < 50; index++)
 {
 if (readers[index] != null)
@@ -376,12 +376,12 @@ continue;
 string keyword = parts[0];
 if (keyword == "Baslat")
 {
-baseScale = double.Parse(parts[1], Culture.DecimalCulture);
+baseScale = double.Parse(parts[1], Cultures.hag);
 continue;
 }
 if (keyword == "Olcek")
 {
-scale = double.Parse(parts[1], Culture.DecimalCulture);
+scale = double.Parse(parts[1], Cultures.hag);
 // A zero scale falls back to the start scale, or to 0.001 when that is also zero, so coordinates
 // are never all collapsed to the origin.
 if (scale == 0.0)
@@ -398,13 +398,13 @@ if (parts.Length > 2)
 {
 // The anchor uses the scale in force when the element line is read, so an Olcek line must come
 // before the element it applies to.
-current.Anchor = new System.Nullable<Point2D2>(new Point2D2(double.Parse(parts[1], Culture.DecimalCulture) * scale, double.Parse(parts[2], Culture.DecimalCulture) * scale));
+current.Anchor = new System.Nullable<Vector2>(new Vector2(double.Parse(parts[1], Cultures.hag) * scale, double.Parse(parts[2], Cultures.hag) * scale));
 }
 continue;
 }
 if (keyword == "Sinir")
 {
-CompositeNode node = DrawingConverter.ReadTextEntities(readers[index], new Point2D2(double.MinValue, double.MinValue), new Point2D2(double.MaxValue, double.MaxValue), false, pointCache);
+CompositeNode node = DrawingConverter.ReadTextEntities(readers[index], new Vector2(double.MinValue, double.MinValue), new Vector2(double.MaxValue, double.MaxValue), false, pointCache);
 if (node == null)
 {
 continue;
@@ -428,15 +428,15 @@ if (System.Linq.Enumerable.Count(leading) > 0)
 {
 ordered.AddRange(leading);
 }
-System.Collections.Generic.List<Point2D2> segment = new System.Collections.Generic.List<Point2D2>();
-System.Collections.Generic.List<Point2D2> ring = new System.Collections.Generic.List<Point2D2>();
+System.Collections.Generic.List<Vector2> segment = new System.Collections.Generic.List<Vector2>();
+System.Collections.Generic.List<Vector2> ring = new System.Collections.Generic.List<Vector2>();
 foreach (var element in ordered)
 {
 System.Collections.Generic.List<int> indices = new System.Collections.Generic.List<int>();
 element.SetScale(scale);
 if (segment.Count == 0)
 {
-segment = new System.Collections.Generic.List<Point2D2>();
+segment = new System.Collections.Generic.List<Vector2>();
 element.Collect(ref segment, ref indices, null);
 if (segment.Count < 2)
 {
@@ -455,7 +455,7 @@ ring.Add(segment[i]);
 else
 {
 var previous = segment;
-segment = new System.Collections.Generic.List<Point2D2>();
+segment = new System.Collections.Generic.List<Vector2>();
 element.Collect(ref segment, ref indices, null);
 if (segment.Count < 2)
 {
@@ -463,9 +463,9 @@ segment = previous;
 }
 else
 {
-Point2D2 last = previous[previous.Count - 1];
-Point2D2 start = segment[0];
-Point2D2 end = segment[segment.Count - 1];
+Vector2 last = previous[previous.Count - 1];
+Vector2 start = segment[0];
+Vector2 end = segment[segment.Count - 1];
 // A piece whose end lies nearer the previous piece's last point is reversed, keeping the chain
 // continuous.
 if (last.nez(start) > last.nez(end))
@@ -479,13 +479,13 @@ ring.Add(segment[i]);
 }
 }
 }
-System.Collections.Generic.List<Point2D2> cleaned = new System.Collections.Generic.List<Point2D2>();
+System.Collections.Generic.List<Vector2> cleaned = new System.Collections.Generic.List<Vector2>();
 // This line throws when the boundary produced no usable element, because the ring is then empty.
-Point2D2 previousPoint = ring[0];
+Vector2 previousPoint = ring[0];
 cleaned.Add(previousPoint);
 for (int i = 1; i < ring.Count; i++)
 {
-Point2D2 point = ring[i];
+Vector2 point = ring[i];
 if (point.nez(previousPoint) > 1E-06)
 {
 cleaned.Add(point);
@@ -493,7 +493,7 @@ cleaned.Add(point);
 previousPoint = point;
 }
 ring = cleaned;
-Point2D2 endPoint = segment[segment.Count - 1];
+Vector2 endPoint = segment[segment.Count - 1];
 // A ring whose final point is more than 0.05 from its start is treated as open.
 bool open = endPoint.nez(ring[0]) > 5E-2;
 if (ring.Count < 2)
@@ -553,10 +553,10 @@ foreach (var group in groups)
 writer.WriteStartElement("Eleman");
 if (group.Anchor.HasValue)
 {
-Point2D2 anchor = group.Anchor.Value;
-string x = anchor.X.ToString(Culture.DecimalCulture);
+Vector2 anchor = group.Anchor.Value;
+string x = anchor.X.ToString(Cultures.hag);
 string separator = ResourceStringLoader.LookupString(1372535064);
-writer.WriteAttributeString("XY", x + separator + anchor.Y.ToString(Culture.DecimalCulture));
+writer.WriteAttributeString("XY", x + separator + anchor.Y.ToString(Cultures.hag));
 }
 foreach (var tag in group.GetTags())
 {
@@ -571,8 +571,8 @@ writer.WriteStartElement("CokluSinir");
 foreach (var point in ring)
 {
 writer.WriteStartElement("Nokta");
-writer.WriteAttributeString("X", point.X.ToString(Culture.DecimalCulture));
-writer.WriteAttributeString("Y", point.Y.ToString(Culture.DecimalCulture));
+writer.WriteAttributeString("X", point.X.ToString(Cultures.hag));
+writer.WriteAttributeString("Y", point.Y.ToString(Cultures.hag));
 writer.WriteEndElement();
 }
 writer.WriteEndElement();
@@ -586,18 +586,18 @@ writer.Close();
 public sealed class StrokeGroup
 {
 private System.Collections.Generic.List<StrokeProcessor.Tag> tags = new System.Collections.Generic.List<StrokeProcessor.Tag>();
-private System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> paths = new System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>>();
-public System.Nullable<Point2D2> Anchor;
-private System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> holes = new System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>>();
+private System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> paths = new System.Collections.Generic.List<System.Collections.Generic.List<Vector2>>();
+public System.Nullable<Vector2> Anchor;
+private System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> holes = new System.Collections.Generic.List<System.Collections.Generic.List<Vector2>>();
 public System.Collections.Generic.List<StrokeProcessor.Tag> GetTags()
 {
 return tags;
 }
-public System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> GetPaths()
+public System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> GetPaths()
 {
 return paths;
 }
-public System.Collections.Generic.List<System.Collections.Generic.List<Point2D2>> GetHoles()
+public System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> GetHoles()
 {
 return holes;
 }

@@ -4,6 +4,10 @@ public sealed class OperationResult2
     public bool Success;
     public string Message;
 
+    public OperationResult2()
+    {
+    }
+
     public OperationResult2(string path, bool success, string message)
     {
         Path = path;

@@ -10,17 +10,17 @@ namespace ZalroRix
 	internal sealed class TriangleMesh2
 	{
 		public List<int> Indices = new List<int>();
-		public List<Point2D2> Points = new List<Point2D2>();
+		public List<Vector2> Points = new List<Vector2>();
 		internal List<int[]> Cycles = new List<int[]>();
 		public static TriangleMesh2 FromShapes(PointClusterCollection shapes)
 		{
 			TriangleMesh2 result;
-			List<List<Point2D2>> groups = shapes.GetClusters().Select((Polygon polygon) => polygon.GetVertices()).ToList();
+			List<List<Vector2>> groups = shapes.GetClusters().Select((Polygon polygon) => polygon.GetVertices()).ToList();
 			result = BuildFromGroups(groups, default(RenderMode));
 			return result;
 		}
 
-		public static TriangleMesh2 FromPointGroups(List<List<Point2D2>> groups)
+		public static TriangleMesh2 FromPointGroups(List<List<Vector2>> groups)
 		{
 			TriangleMesh2 result;
 			TriangleMesh2 mesh = BuildFromGroups(groups, default(RenderMode));
@@ -28,7 +28,7 @@ namespace ZalroRix
 			return result;
 		}
 
-		public static TriangleMesh2 Create(List<Point2D2> points, List<int> indices, List<int[]> cycles)
+		public static TriangleMesh2 Create(List<Vector2> points, List<int> indices, List<int[]> cycles)
 		{
 			TriangleMesh2 mesh = new TriangleMesh2();
 			mesh.Points = points;
@@ -74,7 +74,7 @@ namespace ZalroRix
 			}
 			if (Points.Count() > 0)
 			{
-				pointsElement.Add(string.Join(ResourceStringLoader.LookupString(1372572720), Points.Select((Point2D2 point) => point.ToString())));
+				pointsElement.Add(string.Join(ResourceStringLoader.LookupString(1372572720), Points.Select((Vector2 point) => point.ToString())));
 			}
 			XElement meshElement = new XElement(ResourceStringLoader.LookupString(1372473543));
 			meshElement.Add(indicesElement);
@@ -104,7 +104,7 @@ namespace ZalroRix
 				{
 					ResourceStringLoader.LookupString(1372572720)
 				}, StringSplitOptions.None)
-					   select Point2D2.nfl(text)).ToList()
+					   select Vector2.Parse(text)).ToList()
 			};
 		}
 
@@ -136,7 +136,7 @@ namespace ZalroRix
 				int[] indexArray = mesh.Indices.ToArray();
 				byte[] indexBytes = new byte[indexArray.Length * 4];
 				Buffer.BlockCopy(indexArray, 0, indexBytes, 0, indexBytes.Length);
-				double[] coordinates = mesh.Points.SelectMany(delegate (Point2D2 point)
+				double[] coordinates = mesh.Points.SelectMany(delegate (Vector2 point)
 				{
 					List<double> list = new List<double>();
 					list.Add(point.X);
@@ -205,12 +205,12 @@ namespace ZalroRix
 								// The coordinates start after the two count headers and the
 								// indices, at byte 4 * (2 + indexCount).
 								Buffer.BlockCopy(bytes, 4 * (2 + indexCount), coordinates, 0, coordinateCount * 8);
-								List<Point2D2> points = new List<Point2D2>();
+								List<Vector2> points = new List<Vector2>();
 								// Stepping to Length - 1 means a trailing odd coordinate without a
 								// partner is ignored.
 								for (int j = 0; j < coordinates.Length - 1; j += 2)
 								{
-									Point2D2 item = new Point2D2(coordinates[j], coordinates[j + 1]);
+									Vector2 item = new Vector2(coordinates[j], coordinates[j + 1]);
 									points.Add(item);
 								}
 								result = new TriangleMesh2
@@ -226,11 +226,11 @@ namespace ZalroRix
 			return result;
 		}
 
-		private static TriangleMesh2 BuildFromGroups(List<List<Point2D2>> groups, RenderMode mode)
+		private static TriangleMesh2 BuildFromGroups(List<List<Vector2>> groups, RenderMode mode)
 		{
 			List<int> indices = PointIndexBuilder.BuildIndices(groups, mode).ToList();
-			List<Point2D2> allPoints = groups.SelectMany((List<Point2D2> group) => group).ToList();
-			List<Point2D2> points = allPoints;
+			List<Vector2> allPoints = groups.SelectMany((List<Vector2> group) => group).ToList();
+			List<Vector2> points = allPoints;
 			double averageArea = AverageDoubledArea(indices, points);
 			HashSet<int> excluded = FindDegenerateTriangles(indices, points, averageArea);
 			// The filter works on positions in the index list, not on point numbers.
@@ -248,7 +248,7 @@ namespace ZalroRix
 				return value - removed.Count((int removedIndex) =>
 					removedIndex < value);
 			}).ToList();
-			points = points.Where((Point2D2 point, int position) => !removed.Contains(position)).ToList<Point2D2>();
+			points = points.Where((Vector2 point, int position) => !removed.Contains(position)).ToList<Vector2>();
 			TriangleMesh2 mesh = new TriangleMesh2();
 			mesh.Indices = indices;
 			// If nothing was removed, or every triangle was dropped, the mesh keeps all input
@@ -366,7 +366,7 @@ namespace ZalroRix
 			}
 		}
 
-		private static List<int[]> GroupCycles(List<List<Point2D2>> groups)
+		private static List<int[]> GroupCycles(List<List<Vector2>> groups)
 		{
 			List<int[]> cycles = new List<int[]>();
 			int offset = 0;
@@ -378,12 +378,12 @@ namespace ZalroRix
 			return cycles;
 		}
 
-		private static double DoubledTriangleArea(Point2D2 a, Point2D2 b, Point2D2 c)
+		private static double DoubledTriangleArea(Vector2 a, Vector2 b, Vector2 c)
 		{
 			return Math.Abs(a.X * (b.Y - c.Y) + b.X * (c.Y - a.Y) + c.X * (a.Y - b.Y));
 		}
 
-		private static double AverageDoubledArea(List<int> indices, List<Point2D2> points)
+		private static double AverageDoubledArea(List<int> indices, List<Vector2> points)
 		{
 			double total = 0.0;
 			for (int i = 0; i < indices.Count - 2; i += 3)
@@ -398,7 +398,7 @@ namespace ZalroRix
 			return total / (indices.Count / 3);
 		}
 
-		private static bool IsDegenerate(Point2D2 a, Point2D2 b, Point2D2 c, double averageArea)
+		private static bool IsDegenerate(Vector2 a, Vector2 b, Vector2 c, double averageArea)
 		{
 			bool result;
 			// A triangle counts as degenerate when its doubled area is under 0.1% of the mean
@@ -415,11 +415,11 @@ namespace ZalroRix
 			return result;
 		}
 
-		private static double SmallestAngle(Point2D2 a, Point2D2 b, Point2D2 c)
+		private static double SmallestAngle(Vector2 a, Vector2 b, Vector2 c)
 		{
-			double sideAB = Point2D2.nex(a, b);
-			double sideBC = Point2D2.nex(b, c);
-			double sideCA = Point2D2.nex(c, a);
+			double sideAB = Vector2.nex(a, b);
+			double sideBC = Vector2.nex(b, c);
+			double sideCA = Vector2.nex(c, a);
 			// These angles come from the law of cosines. The third angle is taken as pi minus the
 			// other two.
 			double angleB = Math.Acos((Math.Pow(sideAB, 2.0) + Math.Pow(sideBC, 2.0) - Math.Pow(sideCA, 2.0)) / (2.0 * sideAB * sideBC));
@@ -434,7 +434,7 @@ namespace ZalroRix
 			return smallest;
 		}
 
-		private static HashSet<int> FindDegenerateTriangles(List<int> indices, List<Point2D2> points, double averageArea)
+		private static HashSet<int> FindDegenerateTriangles(List<int> indices, List<Vector2> points, double averageArea)
 		{
 			HashSet<int> positions = new HashSet<int>();
 			for (int i = 0; i < indices.Count - 2; i += 3)
@@ -442,9 +442,9 @@ namespace ZalroRix
 				int first = indices[i];
 				int second = indices[i + 1];
 				int third = indices[i + 2];
-				Point2D2 a = points[first];
-				Point2D2 b = points[second];
-				Point2D2 c = points[third];
+				Vector2 a = points[first];
+				Vector2 b = points[second];
+				Vector2 c = points[third];
 				if (first == second || first == third || second == third || IsDegenerate(a, b, c, averageArea))
 				{
 					positions.Add(i);

@@ -16,9 +16,9 @@ namespace Calbedex.Plugins.Core.Comments.Models
         /// Nullable, so a missing index stays distinct from zero.
         /// </summary>
         public int? Index { get; set; }
-        public Point3D ViewPoint { get; set; }
-        public Point3D Direction { get; set; }
-        public Point3D UpVector { get; set; }
+        public Vector32 ViewPoint { get; set; }
+        public Vector32 Direction { get; set; }
+        public Vector32 UpVector { get; set; }
         public double FieldOfView { get; set; }
         /// <summary>
         /// Left null when no aspect ratio was stored, rather than defaulting to a number.
@@ -47,8 +47,8 @@ namespace Calbedex.Plugins.Core.Comments.Models
 
     internal class BoxCommentLocationModelClippingPlane
     {
-        public Point3D Location { get; set; }
-        public Point3D Direction { get; set; }
+        public Vector32 Location { get; set; }
+        public Vector32 Direction { get; set; }
     }
 
     internal class BoxCommentLocationModelColoring

@@ -56,9 +56,9 @@ namespace Calbedex.Plugins.Core.Comments.Models
 
     internal class ClippingPlane
     {
-        public Point3D Location;
+        public Vector32 Location;
 
-        public Point3D Direction;
+        public Vector32 Direction;
     }
 
     internal class KeyValueShared

@@ -18,11 +18,11 @@ namespace Calbedex.Plugins.Core.Comments.Models
         /// View2 and LatLon are 2D points, while View3, Dir3 and Click3 carry full 3D positions and
         /// directions.
         /// </summary>
-        public Point2D2 View2 { get; set; }
-        public Point3D View3 { get; set; }
-        public Point3D Dir3 { get; set; }
-        public Point3D Click3 { get; set; }
-        public Point2D2 LatLon { get; set; }
+        public Vector2 View2 { get; set; }
+        public Vector32 View3 { get; set; }
+        public Vector32 Dir3 { get; set; }
+        public Vector32 Click3 { get; set; }
+        public Vector2 LatLon { get; set; }
         public double? ZoomLevel { get; set; }
         public List<string> SelectedElementUniqueIDs { get; set; }
         public List<string> PeelData { get; set; }

@@ -11,7 +11,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
         /// <summary>
         /// Width floor for built columns; marked Ignore.
         /// </summary>
-        [Ignore]
+        [Swizzle]
         private const int MinimumColumnWidth = 20;
 
         public string Name { get; set; }
