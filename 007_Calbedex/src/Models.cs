@@ -258,17 +258,3 @@ public struct Float2
         throw new ArgumentException(ResourceStringLoader.LookupString(1372473750)+val+ResourceStringLoader.LookupString(1372473702));
     }
 }
-internal sealed class Binding
-{
-    public MessageFactory.IMessage Owner;
-    public string Name;
-    public string Label;
-    public static Binding Create(MessageFactory.IMessage t, string g, string u)
-    {
-        Binding select=new Binding();
-        select.Owner=t;
-        select.Name=g;
-        select.Label=u;
-        return select;
-    }
-}
