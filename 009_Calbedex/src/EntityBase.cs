@@ -1,5 +1,6 @@
 /// <summary>
-/// A request body sent to the platform's web API; TResponse is the type its reply is read as.
+/// Base of a request sent to the platform's API; TResponse names the response type that
+/// ApiClientBase.PostRequest reads back for it.
 /// </summary>
 internal abstract class EntityBase<TResponse>
 {

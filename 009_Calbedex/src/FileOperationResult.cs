@@ -1,5 +1,5 @@
 /// <summary>
-/// Base of the reply bodies that the platform's web API returns for an EntityBase request.
+/// Base of a response that the platform's API sends back for an EntityBase request.
 /// </summary>
 internal abstract class FileOperationResult
 {

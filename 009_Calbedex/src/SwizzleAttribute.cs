@@ -1,10 +1,9 @@
 using System;
 
 /// <summary>
-/// Marks a vector's swizzle view (XY, ZYX, ...): the JSON contract resolvers, the TypeScript
-/// writer and the code archive leave such members out.
+/// Marks a vector property that returns its components in another order or number (XY, ZYX, ...).
 /// </summary>
-[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-public sealed class SwizzleAttribute : Attribute
+[AttributeUsage(AttributeTargets.Property | AttributeTargets.Method, AllowMultiple = false, Inherited = false)]
+internal sealed class SwizzleAttribute : Attribute
 {
 }
