@@ -1,6 +1,8 @@
 using Calbedex.Plugins.Core.Client.Shared.Exceptions;
 
-using CalbedexShared.RPC.BaseClient;
+using NetworkException = XmlApiClientBase.NetworkFault;
+using ProtocolException = XmlApiClientBase.CancelError;
+using ServerException = XmlApiClientBase.ValidationException2;
 
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using CalbedexShared.RPC.BaseClient;
+using ServerException = XmlApiClientBase.ValidationException2;
 
 using System.Collections.Generic;
 using System.Reflection;
