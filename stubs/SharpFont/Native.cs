@@ -91,6 +91,18 @@ namespace SharpFont
         public int flags;
     }
 
+    // A record of its own, so that it starts on a pointer boundary as it does in C.
+    [StructLayout(LayoutKind.Sequential)]
+    internal struct BitmapRec
+    {
+        public uint rows, width;
+        public int pitch;
+        public IntPtr buffer;
+        public ushort num_grays;
+        public byte pixel_mode, palette_mode;
+        public IntPtr palette;
+    }
+
     [StructLayout(LayoutKind.Sequential)]
     internal struct GlyphSlotRec
     {
@@ -101,12 +113,7 @@ namespace SharpFont
         public IntPtr linearHoriAdvance, linearVertAdvance;
         public VectorRec advance;
         public int format;
-        public uint bitmap_rows, bitmap_width;
-        public int bitmap_pitch;
-        public IntPtr bitmap_buffer;
-        public ushort bitmap_num_grays;
-        public byte bitmap_pixel_mode, bitmap_palette_mode;
-        public IntPtr bitmap_palette;
+        public BitmapRec bitmap;
         public int bitmap_left, bitmap_top;
         public OutlineRec outline;
     }
