@@ -1,5 +1,5 @@
 using System;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 
 /// <summary>
 /// Dialog host for standalone runs: every call does nothing or returns a fixed value, so callers

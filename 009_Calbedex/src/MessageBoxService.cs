@@ -1,5 +1,5 @@
 using System;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 
 /// <summary>
 /// Shows message boxes and dialogs through the host bridge.

@@ -4,7 +4,7 @@ using System.Linq;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 using Calbedex.Plugins.Core.Upload.RPC.Commands;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 using FluentValidation.Results;
 
 internal sealed class PropertyUploader : IUserSessionProvider {

@@ -11,7 +11,7 @@ using Calbedex.Plugins.Core.Upload.RPC.ClientServices;
 using Calbedex.Plugins.Core.Upload.RPC.Commands;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 using TalbeZa.Core.SharedCommands;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 using FluentValidation.Results;
 
 internal abstract class UploadPluginBase : WebViewPluginBase

@@ -1,5 +1,5 @@
 using Calbedex.Plugins.Core.Upload.RPC.Models;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 using FluentValidation.Results;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Calbedex.Plugins.Core.Config;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 
 internal sealed partial class UploadWindowPlugin : UploadPluginBase
 {

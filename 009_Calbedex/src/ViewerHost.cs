@@ -1,4 +1,4 @@
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 using Newtonsoft.Json.Linq;
 using System;
 using System.ComponentModel;

@@ -1,5 +1,5 @@
 using System;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 
 /// <summary>
 /// Builds the share window for a session, turns a failed upload-model check into an error box, and

@@ -72,21 +72,21 @@ namespace Calbedex.Plugins.Revit {
 
 			/////      IFC
 			PushButtonData btnBoxExport = new PushButtonData(nameof(BIMAddRibbon.btnBexExport), nameof(BIMAddRibbon.btnBexExport), assemblyName, $"{nameof(Calbedex)}.{nameof(Plugins)}.{nameof(Revit)}.{nameof(BexExport)}");
-			btnBoxExport.Image = IconCatalog.Icon06();
-			btnBoxExport.LargeImage = IconCatalog.Icon05();
+			btnBoxExport.Image = IconCatalog.GetIcon06();
+			btnBoxExport.LargeImage = IconCatalog.GetIcon05();
 
 			/////      Comments
 			PushButtonData btnBoxComments = new PushButtonData(nameof(BIMAddRibbon.btnBoxComments), nameof(BIMAddRibbon.btnBoxComments), assemblyName, $"{nameof(Calbedex)}.{nameof(Plugins)}.{nameof(Revit)}.{nameof(BoxComments)}");
-			btnBoxComments.Image = IconCatalog.Icon02();
-			btnBoxComments.LargeImage = IconCatalog.Icon01();
+			btnBoxComments.Image = IconCatalog.GetIcon02();
+			btnBoxComments.LargeImage = IconCatalog.GetIcon01();
 			// The availability class keeps the button disabled while the comments pane is already
 			// shown or no project document is open.
 			btnBoxComments.AvailabilityClassName = $"{nameof(Calbedex)}.{nameof(Plugins)}.{nameof(Revit)}.{nameof(BoxCommentsAvailability)}";
 
 			/////      Set project
 			PushButtonData btnChangeProject = new PushButtonData(nameof(BIMAddRibbon.btnChangeProject), nameof(BIMAddRibbon.btnChangeProject), assemblyName, $"{nameof(Calbedex)}.{nameof(Plugins)}.{nameof(Revit)}.{nameof(ChangeProject)}");
-			btnChangeProject.Image = IconCatalog.Icon16();
-			btnChangeProject.LargeImage = IconCatalog.Icon15();
+			btnChangeProject.Image = IconCatalog.GetIcon16();
+			btnChangeProject.LargeImage = IconCatalog.GetIcon15();
 			btnChangeProject.ToolTip = ChangeProject.CHANGEPROJECT_TOOLTIP;
 			btnChangeProject.AvailabilityClassName = $"{nameof(Calbedex)}.{nameof(Plugins)}.{nameof(Revit)}.{nameof(ChangeProjectAvailability)}";
 
@@ -103,13 +103,13 @@ namespace Calbedex.Plugins.Revit {
 		static void AddGeneralRibbonPanel(UIControlledApplication app, string ribbonTabId, string assemblyName) {
 			// Buttons appear on the panel in the order AddItem is called.
 			PushButtonData pushBtnDataCollab = new PushButtonData(nameof(GeneralAddRibbon.btnCollabPanel), nameof(GeneralAddRibbon.btnCollabPanel), assemblyName, $"{nameof(Calbedex)}.{nameof(Plugins)}.{nameof(Revit)}.{nameof(Collab)}.{nameof(Collab.CollabHandler)}");
-			pushBtnDataCollab.Image = IconCatalog.Icon04();
-			pushBtnDataCollab.LargeImage = IconCatalog.Icon03();
+			pushBtnDataCollab.Image = IconCatalog.GetIcon04();
+			pushBtnDataCollab.LargeImage = IconCatalog.GetIcon03();
 			pushBtnDataCollab.AvailabilityClassName = $"{nameof(Calbedex)}.{nameof(Plugins)}.{nameof(Revit)}.{nameof(Collab)}.{nameof(Collab.CollabAvailability)}";
 			
 			PushButtonData pushBtnDataAccount = new PushButtonData(nameof(GeneralAddRibbon.btn_Account), nameof(GeneralAddRibbon.btn_Account), assemblyName, $"{nameof(Calbedex)}.{nameof(Plugins)}.{nameof(Revit)}.{nameof(Account)}");
-			pushBtnDataAccount.Image = IconCatalog.Icon18();
-			pushBtnDataAccount.LargeImage = IconCatalog.Icon18();
+			pushBtnDataAccount.Image = IconCatalog.GetIcon18();
+			pushBtnDataAccount.LargeImage = IconCatalog.GetIcon18();
 			pushBtnDataAccount.ToolTip = $"Shows details about the current CALBEDEX user and project access";
 			pushBtnDataAccount.AvailabilityClassName = $"{nameof(Calbedex)}.{nameof(Plugins)}.{nameof(Revit)}.{nameof(AccountAvailability)}";
 

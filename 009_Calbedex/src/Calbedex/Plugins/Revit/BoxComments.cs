@@ -6,7 +6,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Calbedex.Plugins.Core.UserInterface;
 using Calbedex.Plugins.Revit.Export;
-using Calbedex.Resources;
+using static Calbedex.Resources;
 
 namespace Calbedex.Plugins.Revit {
 

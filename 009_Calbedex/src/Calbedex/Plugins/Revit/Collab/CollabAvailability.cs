@@ -1,7 +1,7 @@
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
-using Calbedex.Resources;
+using static Calbedex.Resources;
 
 namespace Calbedex.Plugins.Revit.Collab {
 	public class CollabAvailability : IExternalCommandAvailability {

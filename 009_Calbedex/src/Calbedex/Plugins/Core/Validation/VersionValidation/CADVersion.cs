@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 
 internal class CADVersion {
   public CADVersion(
-    CadProgramType programType,
+    BimSoftware programType,
     string name,
     string majorVersion,
     string buildVersion = "",
@@ -20,7 +20,7 @@ internal class CADVersion {
     // null check.
     AdditionalLoggingHeaderInfo = additionalLoggingHeaderInfo ?? new Dictionary<string, string>();
   }
-  public CadProgramType ProgramType { get; }
+  public BimSoftware ProgramType { get; }
   public string Name { get; }
   public string MajorVersion { get; }
   public string BuildVersion { get; }

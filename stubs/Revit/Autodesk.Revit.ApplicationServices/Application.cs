@@ -1,0 +1,17 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.ApplicationServices
+{
+/// <summary>The running host, as reached from a command.</summary>
+public class Application : ControlledApplication
+{
+    public Application(string versionName, string versionNumber, string versionBuild, LanguageType language, ProductType product)
+        : base(versionName, versionNumber, versionBuild, language, product)
+    {
+    }
+
+    /// <summary>Releases API objects the add-in no longer holds; the stand-in holds none.</summary>
+    public void PurgeReleasedAPIObjects()
+    {
+    }
+}
+}

@@ -1,0 +1,13 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.UI
+{
+public enum DockPosition
+{
+    Floating,
+    Left,
+    Right,
+    Top,
+    Bottom,
+    Tabbed
+}
+}

@@ -1,0 +1,23 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.UI
+{
+public class PushButton : RibbonItem
+{
+    internal PushButton(PushButtonData data)
+        : base(data)
+    {
+        ItemText = data.Text;
+        AssemblyName = data.AssemblyName;
+        ClassName = data.ClassName;
+        AvailabilityClassName = data.AvailabilityClassName;
+    }
+
+    public string ItemText { get; set; }
+
+    public string AssemblyName { get; }
+
+    public string ClassName { get; }
+
+    public string AvailabilityClassName { get; set; }
+}
+}
