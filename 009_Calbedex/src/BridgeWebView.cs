@@ -516,7 +516,7 @@ public sealed class BridgeWebView : WebView2
 
     internal sealed class ObjectSerializer : IStringConverter<object>
     {
-        public string __n93cfef0163ca02045aa8e1fb(object value)
+        public string Serialize(object value)
         {
             return string.Empty;
         }

@@ -49,7 +49,7 @@ public sealed class HostWindow : BrowserWindow, IWindowHost
         var webViewSharedCommands = new WebViewSharedCommands();
         var webViewSharedCommandsBehaviour = new ResizeBehaviour
         {
-            HandleClosing = delegate(double height)
+            Progress = delegate(double height)
             {
                 Action action = delegate
                 {

@@ -14,12 +14,12 @@ namespace TalbeZa.Core.SharedCommands
 
         public string GetAuth()
         {
-            return WebViewSharedCommandsBehaviour.GetAuth();
+            return WebViewSharedCommandsBehaviour.GetBuildLabel();
         }
 
         public Identifier2? GetProjectID()
         {
-            return WebViewSharedCommandsBehaviour.GetProjectID();
+            return WebViewSharedCommandsBehaviour.GetOptionalSeed();
         }
 
         public void CloseProgram()
@@ -32,7 +32,7 @@ namespace TalbeZa.Core.SharedCommands
         /// </summary>
         public void WebViewWindowDialogHeightUpdated(double heightInPixels)
         {
-            WebViewSharedCommandsBehaviour.SetWebViewHeight(heightInPixels);
+            WebViewSharedCommandsBehaviour.ReportProgress(heightInPixels);
         }
 
         public virtual bool IsLoggedIn()
