@@ -138,9 +138,13 @@ internal static partial class StringResolver
                     nameBuilder.Append((char)(byte)(part >> 16)).Append((char)(byte)(part >> 24)).Append((char)(byte)(part >> 8)).Append((char)(byte)part);
                     part = -1915516757 - e - x;
                     nameBuilder.Append((char)(byte)(part >> 16)).Append((char)(byte)(part >> 8)).Append((char)(byte)part);
-                    // GetManifestResourceStream returns null when no resource matches the name.
-                    // The reader would then fail on its first read.
+                    // GetManifestResourceStream returns null when no resource matches the name:
+                    // then there is no text to give.
                     Stream resourceStream = executingAssembly.GetManifestResourceStream(nameBuilder.ToString());
+                    if (resourceStream == null)
+                    {
+                        return null;
+                    }
 
                     int skipFrames = 2;
                     StackTrace trace = new StackTrace(skipFrames, false);
