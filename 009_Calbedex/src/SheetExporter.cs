@@ -11,31 +11,6 @@ using System.Xml.Linq;
 using Autodesk.Revit.DB;
 using Calbedex.Plugins.Core;
 using Calbedex.Plugins.Core.Config;
-using Calbedex.Plugins.Core.Revit.Diagnostics;
-using Calbedex.Plugins.Core.Revit.ParameterService;
-using Calbedex.Plugins.Core.UpdateMappings;
-using ZalroRix.PluginCore.Common.Mapping;
-using ZalroRix.PluginCore.Revit.Diagnostics;
-using ZalroRix.PluginCore.Revit.Extensions;
-using ZalroRix.PluginCore.Revit.ParameterService;
-using ZalroRix.PluginCore.Revit.ParameterService.Deserializer;
-using ZalroRix.PluginCore.Revit.Persistence;
-using ZalroRix.PluginCore.Revit.Serialization;
-using ZalroRix.PluginCore.Revit.Writing;
-using ZalroRix.PluginCore.Transformation;
-using ZalroRix.PluginCore.Utilities.Collections;
-using ZalroRix.PluginCore.Utilities.FileIO;
-using ZalroRix.PluginCore.Utilities.Strings;
-using ZalroRix._GKSC;
-using ZalroRix.Frontend.NativeServices;
-using ZalroRix.PluginCore._MVS;
-using ZalroRix.PluginCore.Change_FileStructure.Migration;
-using ZalroRix.PluginCore.Export.SyncHelpers;
-using ZalroRix.PluginCore.Export.SyncHelpers.ModelHelpers;
-using ZalroRix.PluginCore.Grid;
-using ZalroRix.PluginCore.Map;
-using ZalroRix.PluginCore.Serialization;
-using ZalroRix.PluginCore.Utilities.Parameters;
 
 internal sealed partial class SheetExporter
 {
