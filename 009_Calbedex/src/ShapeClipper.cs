@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.IFC;
 using System;
 using System.Collections.Generic;
 using System.IO;

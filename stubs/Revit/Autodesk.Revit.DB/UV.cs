@@ -13,6 +13,8 @@ public class UV
 
     public double V { get; }
 
+    public double this[int index] => index == 0 ? U : V;
+
     public UV Multiply(double value) => new UV(U * value, V * value);
 }
 }

@@ -1,0 +1,16 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.DB
+{
+public class PlanarFace : Face
+{
+    public PlanarFace(Mesh mesh, BoundingBoxUV boundingBox, XYZ origin, XYZ faceNormal) : base(mesh, boundingBox)
+    {
+        Origin = origin;
+        FaceNormal = faceNormal;
+    }
+
+    public XYZ Origin { get; }
+
+    public XYZ FaceNormal { get; }
+}
+}
