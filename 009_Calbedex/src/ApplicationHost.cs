@@ -42,9 +42,9 @@ internal sealed class ApplicationHost : ViewerHost
         isRunning = true;
     }
 
-    protected override void __n70e09328dcb42189d5abded8()
+    protected override void OnClosing()
     {
-        base.__n70e09328dcb42189d5abded8();
+        base.OnClosing();
         isRunning = false;
     }
 

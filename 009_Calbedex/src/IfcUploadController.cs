@@ -17,7 +17,7 @@ internal sealed class IfcUploadController : IUserSessionProvider
         _rpcBase = rpcBase;
     }
 
-    public RenderOptions __n4dc5b5fef43f341dfcee5e47()
+    public RenderOptions GetRenderOptions()
     {
         // Builds the render options for the IFC configuration view, with its command list
         // attached.

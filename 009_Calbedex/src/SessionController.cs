@@ -68,7 +68,7 @@ internal sealed class SessionController : WebViewPluginBase
         return MessageBoxService.GetInfo().__n6cd6c87ac337326c53130211() != null;
     }
     
-    protected override void __n1a95c54b69cb09a6b28ebef9()
+    protected override void OpenWindow()
     {
         ThreadHelper.Send(new Action(AttachIdleHandler), null);
     }
@@ -79,11 +79,11 @@ internal sealed class SessionController : WebViewPluginBase
         this.Close2();
     }
     
-    protected override void __ndae5d9abacbdbf2854f4436c()
+    protected override void OnInitialized()
     {
     }
     
-    protected override void __nd651ccaf29c6b82aa11423ff(string A_0, MessageNotifier.MessageKind A_1, int A_2)
+    protected override void OnMessage(string A_0, MessageNotifier.MessageKind A_1, int A_2)
     {
     }
     

@@ -621,7 +621,7 @@ internal sealed partial class SheetExporter
 			return GetInstance().UniqueId;
 		}
 
-		protected override int __n937315fe22edfe5883f40512()
+		protected override int GetIndex()
 		{
 			return context.GetCategoryCode(GetInstance(), false);
 		}

@@ -66,7 +66,7 @@ internal abstract class ViewerHost : WebViewPluginBase
         return main.CanWrite();
     }
 
-    protected override void Prerequisites_ProgressVisualized()
+    protected override void OpenWindow()
     {
         FileLogger.Debug(SolteNex.Language.KeyLabel.SharedView.PluginView_Progress_CollectedInformation, null);
         EditorShowDrawingCommandsStart();
@@ -273,11 +273,11 @@ internal abstract class ViewerHost : WebViewPluginBase
     {
     }
 
-    protected sealed override void OnCloseRequested()
+    protected sealed override void OnInitialized()
     {
     }
 
-    protected override void CalbedexBridgeErrorHandling_Implementation(string bodyLabel, MessageNotifier.MessageKind error, int index)
+    protected override void OnMessage(string bodyLabel, MessageNotifier.MessageKind error, int index)
     {
     }
 }

@@ -291,7 +291,7 @@ public sealed class PluginSettings2
 public interface ISpaceExporter
 {
     double GetTolerance();
-    string GetTargetName();
+    string GetLog();
     void SetProperty(string name, string value);
     StringPair CreateParameter(string name, double value);
     void ExportRoom(Autodesk.Revit.DB.Architecture.Room room, string name, List<StringPair> parameters, List<ParameterMapping> mappings, List<RoomFace> faces, double elevation, double height, double scale);
