@@ -49,7 +49,7 @@ public static partial class WebView2Installer
     {
         try
         {
-            int suffix = RandomNumberGenerator.GetInt32(100000, 999999);
+            int suffix = 100000 + (int)(SecureRandom.NextUInt32() % 899999);
             string installerPath = Path.GetTempPath() + StringTable.Get(1874136293) + suffix.ToString() + StringTable.Get(1874136207);
             int exitCode;
             using (WebClient client = new WebClient())
