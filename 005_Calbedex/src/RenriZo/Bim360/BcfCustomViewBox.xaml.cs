@@ -9,12 +9,11 @@ namespace RenriZo.Bim360
         private bool _disposed;
 
         /// <summary>
-        /// Loads the XAML by a component key rather than InitializeComponent, so PART_ViewBox is
-        /// only usable after this call.
+        /// Loads the XAML, so PART_ViewBox is only usable after this call.
         /// </summary>
         public BcfCustomViewBox()
         {
-            XamlComponentLoader.Load(this, "UNREADABLE_COMPONENT_KEY");
+            InitializeComponent();
         }
 
         public void AddContent(UIElement element)
