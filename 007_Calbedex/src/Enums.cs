@@ -17,6 +17,7 @@ internal enum ImageFitMode
     Letterbox, Fill, Fixed
 }
 
-
-
-
+public enum ExportKind
+{
+    RoomExport = 1
+}
