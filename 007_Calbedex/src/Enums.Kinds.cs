@@ -28,6 +28,11 @@ internal enum ObjectKind
     Class, Enum
 }
 
+public enum ExportKind
+{
+    RoomExport = 1
+}
+
 public enum DialogButtons
 {
     OK = 0,

@@ -17,7 +17,6 @@ internal enum ImageFitMode
     Letterbox, Fill, Fixed
 }
 
-public enum ExportKind
-{
-    RoomExport = 1
-}
+
+
+
