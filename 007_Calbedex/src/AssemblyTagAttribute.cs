@@ -5,12 +5,12 @@ public sealed class AssemblyTagAttribute : Attribute
 {
     private readonly string value;
 
-    public AssemblyTagAttribute([LabelAttribute6] string value)
+    public AssemblyTagAttribute([MarkerAttribute3] string value)
     {
         this.value = value;
     }
 
-    [LabelAttribute6]
+    [MarkerAttribute3]
     public string Value
     {
         get

@@ -8,13 +8,13 @@ public sealed class BindingNameAttribute : Attribute
 {
 	private readonly string name;
 
-	[LabelAttribute6]
+	[MarkerAttribute3]
 	public string Name => name;
 
 	/// <summary>
 	/// The given display name is stored unchanged, and a null name is accepted.
 	/// </summary>
-	public BindingNameAttribute([LabelAttribute6] string displayName)
+	public BindingNameAttribute([MarkerAttribute3] string displayName)
 	{
 		name = displayName;
 	}

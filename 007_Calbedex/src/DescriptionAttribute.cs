@@ -8,7 +8,7 @@ public sealed class DescriptionAttribute : Attribute
 {
 	private readonly string description;
 
-	public DescriptionAttribute([LabelAttribute6] string description)
+	public DescriptionAttribute([MarkerAttribute3] string description)
 	{
 		this.description = description;
 	}

@@ -8,10 +8,10 @@ public sealed class GroupAttribute : Attribute
 {
 	private readonly string group;
 
-	[LabelAttribute6]
+	[MarkerAttribute3]
 	public string Group => group;
 
-	public GroupAttribute([LabelAttribute6] string group)
+	public GroupAttribute([MarkerAttribute3] string group)
 	{
 
 		this.group = group;

@@ -9,7 +9,7 @@ public sealed class LabelAttribute : Attribute
 {
     private readonly string _description;
 
-    public LabelAttribute([LabelAttribute6] string description)
+    public LabelAttribute([MarkerAttribute3] string description)
     {
         _description = description;
     }

@@ -8,7 +8,7 @@ public sealed class LabelAttribute3 : Attribute
 {
   private readonly string label;
 
-  public LabelAttribute3([LabelAttribute6] string label) => this.label = label;
+  public LabelAttribute3([MarkerAttribute3] string label) => this.label = label;
 
   [MetadataAttribute3]
   public string Label

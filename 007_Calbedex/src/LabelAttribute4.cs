@@ -11,7 +11,7 @@ public sealed class LabelAttribute4 : Attribute
 	[MetadataAttribute3]
 	public string Label => label;
 
-	public LabelAttribute4([LabelAttribute6] string label)
+	public LabelAttribute4([MarkerAttribute3] string label)
 	{
 
 		this.label = label;

@@ -10,8 +10,8 @@ public sealed class LabelAttribute5 : Attribute
   /// <summary>
   /// AllowMultiple lets several labels be attached to one assembly, property or field.
   /// </summary>
-  public LabelAttribute5([LabelAttribute6] string s) => this.text = s;
+  public LabelAttribute5([MarkerAttribute3] string s) => this.text = s;
 
-  [LabelAttribute6]
+  [MarkerAttribute3]
   public string Text => this.text;
 }

@@ -8,12 +8,12 @@ public sealed class NoteAttribute : Attribute
 {
     private readonly string _text;
 
-    public NoteAttribute([LabelAttribute6] string text)
+    public NoteAttribute([MarkerAttribute3] string text)
     {
         _text = text;
     }
 
-    [LabelAttribute6]
+    [MarkerAttribute3]
     public string Text
     {
         get

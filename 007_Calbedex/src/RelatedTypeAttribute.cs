@@ -9,11 +9,11 @@ public sealed class RelatedTypeAttribute : Attribute
 {
 	private readonly Type relatedType;
 
-	public RelatedTypeAttribute([LabelAttribute6] Type type)
+	public RelatedTypeAttribute([MarkerAttribute3] Type type)
 	{
 		relatedType = type;
 	}
 
-	[LabelAttribute6]
+	[MarkerAttribute3]
 	public Type RelatedType => relatedType;
 }

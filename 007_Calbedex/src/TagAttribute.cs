@@ -8,12 +8,12 @@ public sealed class TagAttribute : Attribute
 {
     private readonly string _tag;
 
-    public TagAttribute([LabelAttribute6] string tag)
+    public TagAttribute([MarkerAttribute3] string tag)
     {
         _tag = tag;
     }
 
-    [LabelAttribute6]
+    [MarkerAttribute3]
     public string Tag
     {
         get { return _tag; }

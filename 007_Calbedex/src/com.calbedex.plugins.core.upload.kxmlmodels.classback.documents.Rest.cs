@@ -6,12 +6,12 @@ public sealed class MetadataAttribute4 : System.Attribute
 {
     private readonly string _label;
 
-    public MetadataAttribute4([LabelAttribute6] string label)
+    public MetadataAttribute4([MarkerAttribute3] string label)
     {
         _label = label;
     }
 
-    [LabelAttribute6]
+    [MarkerAttribute3]
     public string Label
     {
         get { return _label; }
