@@ -10,7 +10,7 @@ namespace c
     /// sends it through the shared send method of the base type, and for most commands deserializes
     /// the returned element into the requested type.
     /// </summary>
-    internal class BuildingModelServiceClient : lh
+    internal class BuildingModelServiceClient : XmlApiClientBase
     {
         /// <summary>
         /// Sent with every command by CreateCommand, so it must be set before the first call. The
@@ -39,16 +39,16 @@ namespace c
         }
 
         /// <summary>
-        /// Every command must start here, not with a bare lh.lr. This adds the client id and
+        /// Every command must start here, not with a bare XmlApiClientBase.RequestBuilder. This adds the client id and
         /// program parameters that each request carries ahead of its own parameters.
         /// </summary>
-        protected lh.lr CreateCommand(string commandName)
+        protected XmlApiClientBase.RequestBuilder CreateCommand(string commandName)
         {
-            lh.lr command = new lh.lr(commandName, _protocolVersion);
-            command.eek(ash.lkz(1842202511), _clientId);
-            // The program enum goes through the generic eej overload while the string id uses eek.
+            XmlApiClientBase.RequestBuilder command = new XmlApiClientBase.RequestBuilder(commandName, _protocolVersion);
+            command.AddAttribute(ash.lkz(1842202511), _clientId);
+            // The program enum goes through the generic AddObject overload while the string id uses AddAttribute.
             // Keep that split when adding parameters of enum or complex type.
-            command.eej<BuildingModelServiceClient.CADServiceCommandsCADProgramEnum>(ash.lkz(1842202516), _program);
+            command.AddObject<BuildingModelServiceClient.CADServiceCommandsCADProgramEnum>(ash.lkz(1842202516), _program);
             return command;
         }
 
@@ -58,13 +58,13 @@ namespace c
         /// </summary>
         public void UploadCapturedDataElement(string contentId, int captureCampaignId, string fileName, BuildingModelServiceClient.CaptureElementTypeEnum captureType, DateTime captureTimestamp, BuildingModelServiceClient.AppAABB capturedBox)
         {
-            __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842202534))
-                .eek(ash.lkz(1842202555), contentId)
-                .eek<int>(ash.lkz(1842202569), captureCampaignId)
-                .eek(ash.lkz(1842202587), fileName)
-                .eej<BuildingModelServiceClient.CaptureElementTypeEnum>(ash.lkz(1842202614), captureType)
-                .eej<DateTime>(ash.lkz(1842202375), captureTimestamp)
-                .eej<BuildingModelServiceClient.AppAABB>(ash.lkz(1842202387), capturedBox));
+            ExecuteRequest(CreateCommand(ash.lkz(1842202534))
+                .AddAttribute(ash.lkz(1842202555), contentId)
+                .AddAttribute<int>(ash.lkz(1842202569), captureCampaignId)
+                .AddAttribute(ash.lkz(1842202587), fileName)
+                .AddObject<BuildingModelServiceClient.CaptureElementTypeEnum>(ash.lkz(1842202614), captureType)
+                .AddObject<DateTime>(ash.lkz(1842202375), captureTimestamp)
+                .AddObject<BuildingModelServiceClient.AppAABB>(ash.lkz(1842202387), capturedBox));
         }
 
         /// <summary>
@@ -73,17 +73,17 @@ namespace c
         /// </summary>
         public BuildingModelServiceClient.ViewCaptureGroup CreateCaptureGroup(int siteId, string name)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842202392)).eek<int>(ash.lkz(1842202418), siteId).eek(ash.lkz(1842202437), name));
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842202392)).AddAttribute<int>(ash.lkz(1842202418), siteId).AddAttribute(ash.lkz(1842202437), name));
             // Every read method decodes with the same name, serializer set and key arguments, and
             // only the target type differs. New methods should follow the same pattern so
             // responses decode the same way.
-            return (BuildingModelServiceClient.ViewCaptureGroup)ebl.fjc(typeof(BuildingModelServiceClient.ViewCaptureGroup), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            return (BuildingModelServiceClient.ViewCaptureGroup)Serializer.ReadMember(typeof(BuildingModelServiceClient.ViewCaptureGroup), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         public List<BuildingModelServiceClient.ViewCaptureGroup> GetCaptureGroups(int siteId)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842202459)).eek<int>(ash.lkz(1842202418), siteId));
-            return (List<BuildingModelServiceClient.ViewCaptureGroup>)ebl.fjc(typeof(List<BuildingModelServiceClient.ViewCaptureGroup>), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842202459)).AddAttribute<int>(ash.lkz(1842202418), siteId));
+            return (List<BuildingModelServiceClient.ViewCaptureGroup>)Serializer.ReadMember(typeof(List<BuildingModelServiceClient.ViewCaptureGroup>), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         /// <summary>
@@ -92,30 +92,30 @@ namespace c
         /// </summary>
         public List<string> GetExternalIds(int firstId, int secondId)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842202494)).eek<int>(ash.lkz(1842201750), firstId).eek<int>(ash.lkz(1842201754), secondId));
-            return (List<string>)ebl.fjc(typeof(List<string>), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842202494)).AddAttribute<int>(ash.lkz(1842201750), firstId).AddAttribute<int>(ash.lkz(1842201754), secondId));
+            return (List<string>)Serializer.ReadMember(typeof(List<string>), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         public List<BuildingModelServiceClient.ViewBuildingModel> GetBuildingModels(int buildingId)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201773)).eek<int>(ash.lkz(1842201797), buildingId));
-            return (List<BuildingModelServiceClient.ViewBuildingModel>)ebl.fjc(typeof(List<BuildingModelServiceClient.ViewBuildingModel>), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842201773)).AddAttribute<int>(ash.lkz(1842201797), buildingId));
+            return (List<BuildingModelServiceClient.ViewBuildingModel>)Serializer.ReadMember(typeof(List<BuildingModelServiceClient.ViewBuildingModel>), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         public BuildingModelServiceClient.BuildingStatus GetBuildingStatus(int buildingId)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201812)).eek<int>(ash.lkz(1842201797), buildingId));
-            return (BuildingModelServiceClient.BuildingStatus)ebl.fjc(typeof(BuildingModelServiceClient.BuildingStatus), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842201812)).AddAttribute<int>(ash.lkz(1842201797), buildingId));
+            return (BuildingModelServiceClient.BuildingStatus)Serializer.ReadMember(typeof(BuildingModelServiceClient.BuildingStatus), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         /// <summary>
-        /// The model id is nullable and goes through eej, so a call without a model id is still a
+        /// The model id is nullable and goes through AddObject, so a call without a model id is still a
         /// valid request. Building and model ids use the same keys as in GetLevelMapping.
         /// </summary>
         public BuildingModelServiceClient.DrawingExportSettings GetDrawingExportSettings(int buildingId, int? buildingModelId)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201836)).eek<int>(ash.lkz(1842201797), buildingId).eej<int?>(ash.lkz(1842201613), buildingModelId));
-            return (BuildingModelServiceClient.DrawingExportSettings)ebl.fjc(typeof(BuildingModelServiceClient.DrawingExportSettings), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842201836)).AddAttribute<int>(ash.lkz(1842201797), buildingId).AddObject<int?>(ash.lkz(1842201613), buildingModelId));
+            return (BuildingModelServiceClient.DrawingExportSettings)Serializer.ReadMember(typeof(BuildingModelServiceClient.DrawingExportSettings), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         /// <summary>
@@ -123,26 +123,26 @@ namespace c
         /// </summary>
         public BuildingModelServiceClient.ExportSettings GetExportSettings(int siteId, string modelName, string externalId, int buildingModelId)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201639)).eek<int>(ash.lkz(1842202418), siteId).eek(ash.lkz(1842201663), modelName).eek(ash.lkz(1842202122), externalId).eek<int>(ash.lkz(1842201613), buildingModelId));
-            return (BuildingModelServiceClient.ExportSettings)ebl.fjc(typeof(BuildingModelServiceClient.ExportSettings), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842201639)).AddAttribute<int>(ash.lkz(1842202418), siteId).AddAttribute(ash.lkz(1842201663), modelName).AddAttribute(ash.lkz(1842202122), externalId).AddAttribute<int>(ash.lkz(1842201613), buildingModelId));
+            return (BuildingModelServiceClient.ExportSettings)Serializer.ReadMember(typeof(BuildingModelServiceClient.ExportSettings), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         public BuildingModelServiceClient.LevelMapping GetLevelMapping(int buildingId, int? buildingModelId)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201687)).eek<int>(ash.lkz(1842201797), buildingId).eej<int?>(ash.lkz(1842201613), buildingModelId));
-            return (BuildingModelServiceClient.LevelMapping)ebl.fjc(typeof(BuildingModelServiceClient.LevelMapping), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842201687)).AddAttribute<int>(ash.lkz(1842201797), buildingId).AddObject<int?>(ash.lkz(1842201613), buildingModelId));
+            return (BuildingModelServiceClient.LevelMapping)Serializer.ReadMember(typeof(BuildingModelServiceClient.LevelMapping), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         public BuildingModelServiceClient.DrawingModelData GetDrawingModelData(int siteId, string drawingExternalId)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201703)).eek<int>(ash.lkz(1842202418), siteId).eek(ash.lkz(1842201725), drawingExternalId));
-            return (BuildingModelServiceClient.DrawingModelData)ebl.fjc(typeof(BuildingModelServiceClient.DrawingModelData), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842201703)).AddAttribute<int>(ash.lkz(1842202418), siteId).AddAttribute(ash.lkz(1842201725), drawingExternalId));
+            return (BuildingModelServiceClient.DrawingModelData)Serializer.ReadMember(typeof(BuildingModelServiceClient.DrawingModelData), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         public List<BuildingModelServiceClient.ViewBuilding> GetBuildings(int siteId)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842202005)).eek<int>(ash.lkz(1842202418), siteId));
-            return (List<BuildingModelServiceClient.ViewBuilding>)ebl.fjc(typeof(List<BuildingModelServiceClient.ViewBuilding>), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842202005)).AddAttribute<int>(ash.lkz(1842202418), siteId));
+            return (List<BuildingModelServiceClient.ViewBuilding>)Serializer.ReadMember(typeof(List<BuildingModelServiceClient.ViewBuilding>), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         /// <summary>
@@ -151,14 +151,14 @@ namespace c
         /// </summary>
         public BuildingModelServiceClient.SiteRestrictions GetSiteRestrictions(int buildingId, int? buildingModelBaseId)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842202030)).eek<int>(ash.lkz(1842201797), buildingId).eej<int?>(ash.lkz(1842202052), buildingModelBaseId));
-            return (BuildingModelServiceClient.SiteRestrictions)ebl.fjc(typeof(BuildingModelServiceClient.SiteRestrictions), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842202030)).AddAttribute<int>(ash.lkz(1842201797), buildingId).AddObject<int?>(ash.lkz(1842202052), buildingModelBaseId));
+            return (BuildingModelServiceClient.SiteRestrictions)Serializer.ReadMember(typeof(BuildingModelServiceClient.SiteRestrictions), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         public List<BuildingModelServiceClient.ViewSite> GetSites()
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842202078)));
-            return (List<BuildingModelServiceClient.ViewSite>)ebl.fjc(typeof(List<BuildingModelServiceClient.ViewSite>), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842202078)));
+            return (List<BuildingModelServiceClient.ViewSite>)Serializer.ReadMember(typeof(List<BuildingModelServiceClient.ViewSite>), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         /// <summary>
@@ -167,12 +167,12 @@ namespace c
         /// </summary>
         public void SendText(string text)
         {
-            __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842202091)).eek(ash.lkz(1842202108), text));
+            ExecuteRequest(CreateCommand(ash.lkz(1842202091)).AddAttribute(ash.lkz(1842202108), text));
         }
 
         public void SendMessage(string message)
         {
-            __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201858)).eek(ash.lkz(1842201887), message));
+            ExecuteRequest(CreateCommand(ash.lkz(1842201858)).AddAttribute(ash.lkz(1842201887), message));
         }
 
         /// <summary>
@@ -181,18 +181,18 @@ namespace c
         /// </summary>
         public BuildingModelServiceClient.UploadResult UploadBuildingModel(List<BuildingModelServiceClient.LevelInfo> levels, List<BuildingModelServiceClient.FragmentInfo> fragments, List<string> externalIds, int buildingId, int? buildingModelId, bool surroundings, string modelName, string fileName, string externalId, string payloadGuid)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201892))
-                .eej<List<BuildingModelServiceClient.LevelInfo>>(ash.lkz(1842201911), levels)
-                .eej<List<BuildingModelServiceClient.FragmentInfo>>(ash.lkz(1842201914), fragments)
-                .eej<List<string>>(ash.lkz(1842201930), externalIds)
-                .eek<int>(ash.lkz(1842201955), buildingId)
-                .eej<int?>(ash.lkz(1842201970), buildingModelId)
-                .eek<bool>(ash.lkz(1842201228), surroundings)
-                .eek(ash.lkz(1842201241), modelName)
-                .eek(ash.lkz(1842201257), fileName)
-                .eek(ash.lkz(1842201282), externalId)
-                .eek(ash.lkz(1842201297), payloadGuid));
-            return (BuildingModelServiceClient.UploadResult)ebl.fjc(typeof(BuildingModelServiceClient.UploadResult), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842201892))
+                .AddObject<List<BuildingModelServiceClient.LevelInfo>>(ash.lkz(1842201911), levels)
+                .AddObject<List<BuildingModelServiceClient.FragmentInfo>>(ash.lkz(1842201914), fragments)
+                .AddObject<List<string>>(ash.lkz(1842201930), externalIds)
+                .AddAttribute<int>(ash.lkz(1842201955), buildingId)
+                .AddObject<int?>(ash.lkz(1842201970), buildingModelId)
+                .AddAttribute<bool>(ash.lkz(1842201228), surroundings)
+                .AddAttribute(ash.lkz(1842201241), modelName)
+                .AddAttribute(ash.lkz(1842201257), fileName)
+                .AddAttribute(ash.lkz(1842201282), externalId)
+                .AddAttribute(ash.lkz(1842201297), payloadGuid));
+            return (BuildingModelServiceClient.UploadResult)Serializer.ReadMember(typeof(BuildingModelServiceClient.UploadResult), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         /// <summary>
@@ -201,8 +201,8 @@ namespace c
         /// </summary>
         public BuildingModelServiceClient.BuildingModelSelection SelectBuildingModel(int siteId, int buildingId, int? buildingModelId, string modelName, string externalId)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201314)).eek<int>(ash.lkz(1842202418), siteId).eek<int>(ash.lkz(1842201797), buildingId).eej<int?>(ash.lkz(1842201613), buildingModelId).eek(ash.lkz(1842201101), modelName).eek(ash.lkz(1842202122), externalId));
-            return (BuildingModelServiceClient.BuildingModelSelection)ebl.fjc(typeof(BuildingModelServiceClient.BuildingModelSelection), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842201314)).AddAttribute<int>(ash.lkz(1842202418), siteId).AddAttribute<int>(ash.lkz(1842201797), buildingId).AddObject<int?>(ash.lkz(1842201613), buildingModelId).AddAttribute(ash.lkz(1842201101), modelName).AddAttribute(ash.lkz(1842202122), externalId));
+            return (BuildingModelServiceClient.BuildingModelSelection)Serializer.ReadMember(typeof(BuildingModelServiceClient.BuildingModelSelection), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         /// <summary>
@@ -210,20 +210,20 @@ namespace c
         /// </summary>
         public void Reset()
         {
-            __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201115)));
+            ExecuteRequest(CreateCommand(ash.lkz(1842201115)));
         }
 
         public bool Validate(string value)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201128)).eek(ash.lkz(1842201154), value));
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842201128)).AddAttribute(ash.lkz(1842201154), value));
             // The reply is decoded as a boxed bool and unboxed by this cast.
-            return (bool)ebl.fjc(typeof(bool), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            return (bool)Serializer.ReadMember(typeof(bool), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         public BuildingModelServiceClient.ResponseVersionInfo CheckVersion(string version)
         {
-            XElement response = __n090f40a0ba905b9a9b3819cd(CreateCommand(ash.lkz(1842201182)).eek(ash.lkz(1842201207), version));
-            return (BuildingModelServiceClient.ResponseVersionInfo)ebl.fjc(typeof(BuildingModelServiceClient.ResponseVersionInfo), ash.lkz(1842203953), ro.fij(), response, ash.lkz(1842202442), null);
+            XElement response = ExecuteRequest(CreateCommand(ash.lkz(1842201182)).AddAttribute(ash.lkz(1842201207), version));
+            return (BuildingModelServiceClient.ResponseVersionInfo)Serializer.ReadMember(typeof(BuildingModelServiceClient.ResponseVersionInfo), ash.lkz(1842203953), XmlDataSerializer.NullValue(), response, ash.lkz(1842202442), null);
         }
 
         /// <summary>
