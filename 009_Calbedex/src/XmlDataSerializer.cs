@@ -11,7 +11,7 @@ using System.Xml.Linq;
 /// and objects as child elements (one child per item, public fields and properties by name).
 /// Written from the calls that XmlApiClientBase and ParameterValueConverter make on it.
 /// </summary>
-public class XmlDataSerializer
+public partial class XmlDataSerializer
 {
     /// <summary>
     /// The default that marks a member as required: reading it from a reply that lacks it throws.
