@@ -6,17 +6,17 @@ internal static class ApplicationTypeConverters
 	/// Unknown is mapped, not rejected; only values without an arm throw. A new member in either
 	/// enum needs an arm here and in ToApplicationTypeEnum to keep round trips lossless.
 	/// </summary>
-	public static ApplicationKind ToAppType(this AppModels.ApplicationTypeEnum a)
+	public static ApplicationKind ToAppType(this BimApiClient.ApplicationTypeEnum a)
 	{
 		return a switch
 		{
-			AppModels.ApplicationTypeEnum.Unknown => ApplicationKind.Unknown, 
-			AppModels.ApplicationTypeEnum.CalbedexQA => ApplicationKind.CalbedexQa, 
-			AppModels.ApplicationTypeEnum.CalbedexBV => ApplicationKind.CalbedexBv, 
-			AppModels.ApplicationTypeEnum.CyvaNix => ApplicationKind.CyvaNix, 
-			AppModels.ApplicationTypeEnum.CalbedexBP => ApplicationKind.CalbedexBp, 
-			AppModels.ApplicationTypeEnum.CalbedexFreeBIM => ApplicationKind.CalbedexFreeBim, 
-			AppModels.ApplicationTypeEnum.PureBIM => ApplicationKind.PureBim, 
+			BimApiClient.ApplicationTypeEnum.Unknown => ApplicationKind.Unknown, 
+			BimApiClient.ApplicationTypeEnum.CalbedexQA => ApplicationKind.CalbedexQa, 
+			BimApiClient.ApplicationTypeEnum.CalbedexBV => ApplicationKind.CalbedexBv, 
+			BimApiClient.ApplicationTypeEnum.CyvaNix => ApplicationKind.CyvaNix, 
+			BimApiClient.ApplicationTypeEnum.CalbedexBP => ApplicationKind.CalbedexBp, 
+			BimApiClient.ApplicationTypeEnum.CalbedexFreeBIM => ApplicationKind.CalbedexFreeBim, 
+			BimApiClient.ApplicationTypeEnum.PureBIM => ApplicationKind.PureBim, 
 			_ => throw new UnsupportedEnumValueException(a), 
 		};
 	}
@@ -59,17 +59,17 @@ internal static class ApplicationTypeConverters
 		};
 	}
 
-	public static AppModels.ApplicationTypeEnum ToApplicationTypeEnum(this ApplicationKind a)
+	public static BimApiClient.ApplicationTypeEnum ToApplicationTypeEnum(this ApplicationKind a)
 	{
 		return a switch
 		{
-			ApplicationKind.Unknown => AppModels.ApplicationTypeEnum.Unknown, 
-			ApplicationKind.CalbedexQa => AppModels.ApplicationTypeEnum.CalbedexQA, 
-			ApplicationKind.CalbedexBv => AppModels.ApplicationTypeEnum.CalbedexBV, 
-			ApplicationKind.CyvaNix => AppModels.ApplicationTypeEnum.CyvaNix, 
-			ApplicationKind.CalbedexBp => AppModels.ApplicationTypeEnum.CalbedexBP, 
-			ApplicationKind.CalbedexFreeBim => AppModels.ApplicationTypeEnum.CalbedexFreeBIM, 
-			ApplicationKind.PureBim => AppModels.ApplicationTypeEnum.PureBIM, 
+			ApplicationKind.Unknown => BimApiClient.ApplicationTypeEnum.Unknown, 
+			ApplicationKind.CalbedexQa => BimApiClient.ApplicationTypeEnum.CalbedexQA, 
+			ApplicationKind.CalbedexBv => BimApiClient.ApplicationTypeEnum.CalbedexBV, 
+			ApplicationKind.CyvaNix => BimApiClient.ApplicationTypeEnum.CyvaNix, 
+			ApplicationKind.CalbedexBp => BimApiClient.ApplicationTypeEnum.CalbedexBP, 
+			ApplicationKind.CalbedexFreeBim => BimApiClient.ApplicationTypeEnum.CalbedexFreeBIM, 
+			ApplicationKind.PureBim => BimApiClient.ApplicationTypeEnum.PureBIM, 
 			_ => throw new UnsupportedEnumValueException(a), 
 		};
 	}

@@ -11,18 +11,18 @@ internal static class BuildingStatusExtensions
     /// Every member must be listed here; a new member added to the service enum falls to the
     /// default case and throws instead of being silently mapped.
     /// </summary>
-    public static PointType ToInternalStatus(this AppModels.BuildingStatusEnum buildingStatusEnum)
+    public static PointType ToInternalStatus(this Calbedex.Plugins.Core.RPC.BuildingStatusEnum buildingStatusEnum)
     {
         switch (buildingStatusEnum)
         {
-            case AppModels.BuildingStatusEnum.InvalidValue: return PointType.InvalidValue;
-            case AppModels.BuildingStatusEnum.Empty: return PointType.Empty;
-            case AppModels.BuildingStatusEnum.ProcessingModels: return PointType.ProcessingModels;
-            case AppModels.BuildingStatusEnum.ProcessingPreview: return PointType.ProcessingPreview;
-            case AppModels.BuildingStatusEnum.AwaitingAcceptance: return PointType.AwaitingAcceptance;
-            case AppModels.BuildingStatusEnum.ProcessingFull: return PointType.ProcessingFull;
-            case AppModels.BuildingStatusEnum.Failed: return PointType.Failed;
-            case AppModels.BuildingStatusEnum.Ready: return PointType.Ready;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.InvalidValue: return PointType.InvalidValue;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Empty: return PointType.Empty;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingModels: return PointType.ProcessingModels;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingPreview: return PointType.ProcessingPreview;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.AwaitingAcceptance: return PointType.AwaitingAcceptance;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingFull: return PointType.ProcessingFull;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Failed: return PointType.Failed;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Ready: return PointType.Ready;
             default:
                 // Also reached by integer values cast to the enum that match no named member.
                 throw new UnsupportedEnumValueException(buildingStatusEnum);
@@ -53,18 +53,18 @@ internal static class BuildingStatusExtensions
     /// <summary>
     /// Inverse of the first conversion; any new PointType member needs a case here or it throws.
     /// </summary>
-    public static AppModels.BuildingStatusEnum ToPublicStatus(this PointType pointType)
+    public static Calbedex.Plugins.Core.RPC.BuildingStatusEnum ToPublicStatus(this PointType pointType)
     {
         switch (pointType)
         {
-            case PointType.InvalidValue: return AppModels.BuildingStatusEnum.InvalidValue;
-            case PointType.Empty: return AppModels.BuildingStatusEnum.Empty;
-            case PointType.ProcessingModels: return AppModels.BuildingStatusEnum.ProcessingModels;
-            case PointType.ProcessingPreview: return AppModels.BuildingStatusEnum.ProcessingPreview;
-            case PointType.AwaitingAcceptance: return AppModels.BuildingStatusEnum.AwaitingAcceptance;
-            case PointType.ProcessingFull: return AppModels.BuildingStatusEnum.ProcessingFull;
-            case PointType.Failed: return AppModels.BuildingStatusEnum.Failed;
-            case PointType.Ready: return AppModels.BuildingStatusEnum.Ready;
+            case PointType.InvalidValue: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.InvalidValue;
+            case PointType.Empty: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Empty;
+            case PointType.ProcessingModels: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingModels;
+            case PointType.ProcessingPreview: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingPreview;
+            case PointType.AwaitingAcceptance: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.AwaitingAcceptance;
+            case PointType.ProcessingFull: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingFull;
+            case PointType.Failed: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Failed;
+            case PointType.Ready: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Ready;
             default:
                 throw new UnsupportedEnumValueException(pointType);
         }

@@ -9,7 +9,7 @@ internal static class BuildingStatusMapper
     /// A null input gives null. Name, status, detail and site rights are copied, and the status
     /// goes through the internal-status conversion.
     /// </summary>
-    public static SyncItem ToDto(this AppModels.BuildingStatus status)
+    public static SyncItem ToDto(this Calbedex.Plugins.Core.RPC.BuildingStatus status)
     {
         if (status == null)
         {
@@ -46,14 +46,14 @@ internal static class BuildingStatusMapper
     /// This is the reverse of ToDto. The label becomes StatusDetail and the count becomes
     /// SiteRightsID, so a round trip keeps all four fields.
     /// </summary>
-    public static AppModels.BuildingStatus ToBuildingStatusRecord(this SyncItem item)
+    public static Calbedex.Plugins.Core.RPC.BuildingStatus ToBuildingStatusRecord(this SyncItem item)
     {
         if (item == null)
         {
             return null;
         }
 
-        var status = new AppModels.BuildingStatus();
+        var status = new Calbedex.Plugins.Core.RPC.BuildingStatus();
         status.Name = item.Name;
         status.Status = BuildingStatusExtensions.ToPublicStatus(item.Status);
         status.StatusDetail = item.GetLabel();

@@ -4,7 +4,7 @@
 /// </summary>
 internal static class DrawingInfoMappings
 {
-    public static SiteLabels ToBasicInfo ( this AppModels.DrawingInfo rProjectInfo )
+    public static SiteLabels ToBasicInfo ( this BimApiClient.DrawingInfo rProjectInfo )
     {
         if ( rProjectInfo == null )
         {
@@ -53,14 +53,14 @@ internal static class DrawingInfoMappings
     } // ToBasicInfo
 
 
-    public static AppModels.DrawingInfo FromBasicInfo ( this SiteLabels aToConvert )
+    public static BimApiClient.DrawingInfo FromBasicInfo ( this SiteLabels aToConvert )
     {
         if ( aToConvert == null )
         {
             return null;
         }
 
-        var lProjectInfo = new AppModels.DrawingInfo();
+        var lProjectInfo = new BimApiClient.DrawingInfo();
 
         lProjectInfo.DrawingName       = aToConvert.GetPrimaryLabel();
         lProjectInfo.DrawingNumber     = aToConvert.GetSecondaryLabel();

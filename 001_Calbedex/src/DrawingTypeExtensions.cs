@@ -6,29 +6,29 @@ using App.Assets.Columns;
 /// </summary>
 internal static class DrawingTypeExtensions
 {
-	public static ViewType2 ToDrawingKind(this AppModels.DrawingTypeEnum a)
+	public static ViewType2 ToDrawingKind(this BimApiClient.DrawingTypeEnum a)
 	{
 		switch (a)
 		{
-			case AppModels.DrawingTypeEnum.Drawing:
+			case BimApiClient.DrawingTypeEnum.Drawing:
 				return ViewType2.Drawing;
-			case AppModels.DrawingTypeEnum.FloorPlan:
+			case BimApiClient.DrawingTypeEnum.FloorPlan:
 				return ViewType2.FloorPlan;
-			case AppModels.DrawingTypeEnum.CeilingPlan:
+			case BimApiClient.DrawingTypeEnum.CeilingPlan:
 				return ViewType2.CeilingPlan;
-			case AppModels.DrawingTypeEnum.EngineeringPlan:
+			case BimApiClient.DrawingTypeEnum.EngineeringPlan:
 				return ViewType2.EngineeringPlan;
-			case AppModels.DrawingTypeEnum.AreaPlan:
+			case BimApiClient.DrawingTypeEnum.AreaPlan:
 				return ViewType2.AreaPlan;
-			case AppModels.DrawingTypeEnum.Elevation:
+			case BimApiClient.DrawingTypeEnum.Elevation:
 				return ViewType2.Elevation;
-			case AppModels.DrawingTypeEnum.Detail:
+			case BimApiClient.DrawingTypeEnum.Detail:
 				return ViewType2.Detail;
-			case AppModels.DrawingTypeEnum.Sheet:
+			case BimApiClient.DrawingTypeEnum.Sheet:
 				return ViewType2.Sheet;
-			case AppModels.DrawingTypeEnum.Section:
+			case BimApiClient.DrawingTypeEnum.Section:
 				return ViewType2.Section;
-			case AppModels.DrawingTypeEnum.Document:
+			case BimApiClient.DrawingTypeEnum.Document:
 				return ViewType2.Document;
 			default:
 				throw new UnsupportedEnumValueException(a);
@@ -65,30 +65,30 @@ internal static class DrawingTypeExtensions
 		}
 	}
 
-	public static AppModels.DrawingTypeEnum ToDocumentDrawingType(this ViewType2 a)
+	public static BimApiClient.DrawingTypeEnum ToDocumentDrawingType(this ViewType2 a)
 	{
 		switch (a)
 		{
 			case ViewType2.Drawing:
-				return AppModels.DrawingTypeEnum.Drawing;
+				return BimApiClient.DrawingTypeEnum.Drawing;
 			case ViewType2.FloorPlan:
-				return AppModels.DrawingTypeEnum.FloorPlan;
+				return BimApiClient.DrawingTypeEnum.FloorPlan;
 			case ViewType2.CeilingPlan:
-				return AppModels.DrawingTypeEnum.CeilingPlan;
+				return BimApiClient.DrawingTypeEnum.CeilingPlan;
 			case ViewType2.EngineeringPlan:
-				return AppModels.DrawingTypeEnum.EngineeringPlan;
+				return BimApiClient.DrawingTypeEnum.EngineeringPlan;
 			case ViewType2.AreaPlan:
-				return AppModels.DrawingTypeEnum.AreaPlan;
+				return BimApiClient.DrawingTypeEnum.AreaPlan;
 			case ViewType2.Elevation:
-				return AppModels.DrawingTypeEnum.Elevation;
+				return BimApiClient.DrawingTypeEnum.Elevation;
 			case ViewType2.Detail:
-				return AppModels.DrawingTypeEnum.Detail;
+				return BimApiClient.DrawingTypeEnum.Detail;
 			case ViewType2.Sheet:
-				return AppModels.DrawingTypeEnum.Sheet;
+				return BimApiClient.DrawingTypeEnum.Sheet;
 			case ViewType2.Section:
-				return AppModels.DrawingTypeEnum.Section;
+				return BimApiClient.DrawingTypeEnum.Section;
 			case ViewType2.Document:
-				return AppModels.DrawingTypeEnum.Document;
+				return BimApiClient.DrawingTypeEnum.Document;
 			default:
 				throw new UnsupportedEnumValueException(a);
 		}

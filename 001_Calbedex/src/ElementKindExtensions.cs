@@ -6,17 +6,17 @@ using App.Assets.Columns;
 /// </summary>
 internal static class ElementKindExtensions
 {
-    public static ContentKind ToElementKind(this AppModels.CaptureElementTypeEnum value)
+    public static ContentKind ToElementKind(this BimApiClient.CaptureElementTypeEnum value)
     {
         switch (value)
         {
-            case AppModels.CaptureElementTypeEnum.Invalid:
+            case BimApiClient.CaptureElementTypeEnum.Invalid:
                 return ContentKind.Invalid;
-            case AppModels.CaptureElementTypeEnum.Pointcloud:
+            case BimApiClient.CaptureElementTypeEnum.Pointcloud:
                 return ContentKind.PointCloud;
-            case AppModels.CaptureElementTypeEnum.Image360:
+            case BimApiClient.CaptureElementTypeEnum.Image360:
                 return ContentKind.Image360;
-            case AppModels.CaptureElementTypeEnum.Image2D:
+            case BimApiClient.CaptureElementTypeEnum.Image2D:
                 return ContentKind.Image2D;
             default:
                 // Any member added to the source enum must also be added here, or this throws at
@@ -42,18 +42,18 @@ internal static class ElementKindExtensions
         }
     }
 
-    public static AppModels.CaptureElementTypeEnum ToCaptureElementType(this ContentKind value)
+    public static BimApiClient.CaptureElementTypeEnum ToCaptureElementType(this ContentKind value)
     {
         switch (value)
         {
             case ContentKind.Invalid:
-                return AppModels.CaptureElementTypeEnum.Invalid;
+                return BimApiClient.CaptureElementTypeEnum.Invalid;
             case ContentKind.PointCloud:
-                return AppModels.CaptureElementTypeEnum.Pointcloud;
+                return BimApiClient.CaptureElementTypeEnum.Pointcloud;
             case ContentKind.Image360:
-                return AppModels.CaptureElementTypeEnum.Image360;
+                return BimApiClient.CaptureElementTypeEnum.Image360;
             case ContentKind.Image2D:
-                return AppModels.CaptureElementTypeEnum.Image2D;
+                return BimApiClient.CaptureElementTypeEnum.Image2D;
             default:
                 throw new UnsupportedEnumValueException(value);
         }

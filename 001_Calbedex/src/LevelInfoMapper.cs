@@ -7,7 +7,7 @@ static class LevelInfoMapper
     /// <summary>
     /// Converts an application LevelInfo to a LevelUserEntry.
     /// </summary>
-    public static LevelUserEntry ToDto(this AppModels.LevelInfo level)
+    public static LevelUserEntry ToDto(this BimApiClient.LevelInfo level)
     {
         // Null input gives null output in every mapping here, so callers can map optional levels
         // without checking.
@@ -46,11 +46,11 @@ static class LevelInfoMapper
     /// <summary>
     /// Converts a LevelUserEntry to an application LevelInfo.
     /// </summary>
-    public static AppModels.LevelInfo ToLevelInfo(this LevelUserEntry level)
+    public static BimApiClient.LevelInfo ToLevelInfo(this LevelUserEntry level)
     {
         if (level == null) return null;
 
-        AppModels.LevelInfo rtn = new AppModels.LevelInfo();
+        BimApiClient.LevelInfo rtn = new BimApiClient.LevelInfo();
         rtn.ExternalID = level.GetCode();
         rtn.Name = level.Name;
         rtn.Elevation = level.GetElevation();

@@ -11,25 +11,25 @@ static class LevelUserTypeExtensions
     /// Each member maps to its namesake; a value outside the eight listed throws
     /// UnsupportedEnumValueException rather than falling back to Unknown.
     /// </summary>
-    public static LevelUserType ToLevelUserType(this AppModels.LevelUserTypeEnum type)
+    public static LevelUserType ToLevelUserType(this BimApiClient.LevelUserTypeEnum type)
     {
         switch (type)
         {
-            case AppModels.LevelUserTypeEnum.Invalid:
+            case BimApiClient.LevelUserTypeEnum.Invalid:
                 return LevelUserType.Invalid;
-            case AppModels.LevelUserTypeEnum.Unknown:
+            case BimApiClient.LevelUserTypeEnum.Unknown:
                 return LevelUserType.Unknown;
-            case AppModels.LevelUserTypeEnum.Normal:
+            case BimApiClient.LevelUserTypeEnum.Normal:
                 return LevelUserType.Normal;
-            case AppModels.LevelUserTypeEnum.InsertedStorey:
+            case BimApiClient.LevelUserTypeEnum.InsertedStorey:
                 return LevelUserType.InsertedStorey;
-            case AppModels.LevelUserTypeEnum.TopStorey:
+            case BimApiClient.LevelUserTypeEnum.TopStorey:
                 return LevelUserType.TopStorey;
-            case AppModels.LevelUserTypeEnum.Mezzanin:
+            case BimApiClient.LevelUserTypeEnum.Mezzanin:
                 return LevelUserType.Mezzanin;
-            case AppModels.LevelUserTypeEnum.CrawlSpace:
+            case BimApiClient.LevelUserTypeEnum.CrawlSpace:
                 return LevelUserType.CrawlSpace;
-            case AppModels.LevelUserTypeEnum.Parterre:
+            case BimApiClient.LevelUserTypeEnum.Parterre:
                 return LevelUserType.Parterre;
             default:
                 throw new UnsupportedEnumValueException(type);
@@ -69,26 +69,26 @@ static class LevelUserTypeExtensions
     /// Inverse of the AppModels overload, so a round trip through both returns the starting value
     /// for all eight members.
     /// </summary>
-    public static AppModels.LevelUserTypeEnum ToLevelUserTypeEnum(this LevelUserType type)
+    public static BimApiClient.LevelUserTypeEnum ToLevelUserTypeEnum(this LevelUserType type)
     {
         switch (type)
         {
             case LevelUserType.Invalid:
-                return AppModels.LevelUserTypeEnum.Invalid;
+                return BimApiClient.LevelUserTypeEnum.Invalid;
             case LevelUserType.Unknown:
-                return AppModels.LevelUserTypeEnum.Unknown;
+                return BimApiClient.LevelUserTypeEnum.Unknown;
             case LevelUserType.Normal:
-                return AppModels.LevelUserTypeEnum.Normal;
+                return BimApiClient.LevelUserTypeEnum.Normal;
             case LevelUserType.InsertedStorey:
-                return AppModels.LevelUserTypeEnum.InsertedStorey;
+                return BimApiClient.LevelUserTypeEnum.InsertedStorey;
             case LevelUserType.TopStorey:
-                return AppModels.LevelUserTypeEnum.TopStorey;
+                return BimApiClient.LevelUserTypeEnum.TopStorey;
             case LevelUserType.Mezzanin:
-                return AppModels.LevelUserTypeEnum.Mezzanin;
+                return BimApiClient.LevelUserTypeEnum.Mezzanin;
             case LevelUserType.CrawlSpace:
-                return AppModels.LevelUserTypeEnum.CrawlSpace;
+                return BimApiClient.LevelUserTypeEnum.CrawlSpace;
             case LevelUserType.Parterre:
-                return AppModels.LevelUserTypeEnum.Parterre;
+                return BimApiClient.LevelUserTypeEnum.Parterre;
             default:
                 throw new UnsupportedEnumValueException(type);
         }

@@ -3,14 +3,14 @@ internal static class UploadMappingExtensions
     /// <summary>
     /// Maps the service's 2D upload to local criteria; null gives null.
     /// </summary>
-    public static SearchCriteria ToUploadModel(this AppModels.BuildingModel2dUpload upload)
+    public static SearchCriteria ToUploadModel(this BimApiClient.BuildingModel2dUpload upload)
     {
         if (upload == null)
         {
             return null;
         }
         SearchCriteria criteria = new SearchCriteria();
-        AppModels.UploadInfo uploadInfo = upload.UploadInfo;
+        BimApiClient.UploadInfo uploadInfo = upload.UploadInfo;
         criteria.Project = uploadInfo != null ? UploadInfoMapper.ToLocalUploadInfo(uploadInfo) : null;
         criteria.SetSite(DrawingTypeExtensions.ToDrawingKind(upload.Type));
         criteria.SetReference(upload.DrawingName);
@@ -35,13 +35,13 @@ internal static class UploadMappingExtensions
     /// Exact inverse of ToUploadModel, so both methods must change together to keep round trips
     /// lossless.
     /// </summary>
-    public static AppModels.BuildingModel2dUpload ToUpload(this SearchCriteria criteria)
+    public static BimApiClient.BuildingModel2dUpload ToUpload(this SearchCriteria criteria)
     {
         if (criteria == null)
         {
             return null;
         }
-        AppModels.BuildingModel2dUpload upload = new AppModels.BuildingModel2dUpload();
+        BimApiClient.BuildingModel2dUpload upload = new BimApiClient.BuildingModel2dUpload();
         LocalUploadInfo project = criteria.Project;
         upload.UploadInfo = project != null ? UploadInfoMapper.ToModelUploadInfo(project) : null;
         upload.Type = DrawingTypeExtensions.ToDocumentDrawingType(criteria.GetSite());

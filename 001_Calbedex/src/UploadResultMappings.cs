@@ -19,7 +19,7 @@ internal static class UploadResultMappings
         return roster;
     }
 
-    public static ConfigurationValues ToBuildingModel(this AppModels.PluginUploadResult result)
+    public static ConfigurationValues ToBuildingModel(this BimApiClient.PluginUploadResult result)
     {
         if (result == null)
         {
@@ -49,13 +49,13 @@ internal static class UploadResultMappings
         };
     }
 
-    public static AppModels.PluginUploadResult ToPluginUploadResult(this ConfigurationValues values)
+    public static BimApiClient.PluginUploadResult ToPluginUploadResult(this ConfigurationValues values)
     {
         if (values == null)
         {
             return null;
         }
-        return new AppModels.PluginUploadResult
+        return new BimApiClient.PluginUploadResult
         {
             BaseBuildingModelId = values.Height,
             BuildingModelId = values.Width,

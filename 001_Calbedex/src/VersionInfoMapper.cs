@@ -7,7 +7,7 @@ using App.Assets.Columns;
 internal static class VersionInfoMapper
 {
 
-	public static ExportFlags ToVersionRecord(this AppModels.ResponseVersionInfo a)
+	public static ExportFlags ToVersionRecord(this BimApiClient.ResponseVersionInfo a)
 	{
 	
         if (a == null)
@@ -51,13 +51,13 @@ internal static class VersionInfoMapper
 	/// <summary>
 	/// Reverse mappings read the same three flags back, so a round trip keeps all three values.
 	/// </summary>
-	public static AppModels.ResponseVersionInfo ToResponseVersionInfo(this ExportFlags a)
+	public static BimApiClient.ResponseVersionInfo ToResponseVersionInfo(this ExportFlags a)
 	{
 	
         if (a == null)
           return null;
 	
-        var ret = new AppModels.ResponseVersionInfo();
+        var ret = new BimApiClient.ResponseVersionInfo();
 	
         ret.VersionValid = a.GetIsEnabled();
 

@@ -6,7 +6,7 @@ internal static class ViewBuildingMapper
 	/// Copies the same five fields as the other overload; both ViewBuilding types map to Metadata2
 	/// in the same way.
 	/// </summary>
-	public static Metadata2 ToModel(this AppModels.ViewBuilding building)
+	public static Metadata2 ToModel(this BimApiClient.ViewBuilding building)
 	{
 		if (building == null)
 			return null;
@@ -38,12 +38,12 @@ internal static class ViewBuildingMapper
 		return model;
 	}
 
-	public static AppModels.ViewBuilding ToViewBuilding(this Metadata2 model)
+	public static BimApiClient.ViewBuilding ToViewBuilding(this Metadata2 model)
 	{
 		if (model == null)
 			return null;
 
-		var building = new AppModels.ViewBuilding();
+		var building = new BimApiClient.ViewBuilding();
 		building.BuildingID = model.GetMajor();
 		building.BaseID = model.GetMinor();
 		building.Name = model.Name;

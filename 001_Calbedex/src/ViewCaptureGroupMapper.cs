@@ -6,7 +6,7 @@ internal static class ViewCaptureGroupMapper
     /// <summary>
     /// Converts an application ViewCaptureGroup to a Counter.
     /// </summary>
-    public static Counter ToDto(this AppModels.ViewCaptureGroup a)
+    public static Counter ToDto(this BimApiClient.ViewCaptureGroup a)
     {
         // Null in gives null out, matching the level mappings.
         if (a == null) return null;
@@ -31,11 +31,11 @@ internal static class ViewCaptureGroupMapper
     /// <summary>
     /// Converts a Counter to an application ViewCaptureGroup.
     /// </summary>
-    public static AppModels.ViewCaptureGroup ToViewCaptureGroup(this Counter a)
+    public static BimApiClient.ViewCaptureGroup ToViewCaptureGroup(this Counter a)
     {
         if (a == null) return null;
 
-        AppModels.ViewCaptureGroup rtn = new AppModels.ViewCaptureGroup();
+        BimApiClient.ViewCaptureGroup rtn = new BimApiClient.ViewCaptureGroup();
         // Reads back the value that ToDto stored with SetCount, so the ID round-trips.
         rtn.ID = a.GetCount();
         rtn.Name = a.Name;

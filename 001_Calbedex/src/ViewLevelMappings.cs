@@ -6,7 +6,7 @@ using System.CodeDom.Compiler;
 /// </summary>
 internal static class ViewLevelMappings
 {
-    public static ProjectSheetInfo ToLocalView(this AppModels.ViewLevel viewLevel)
+    public static ProjectSheetInfo ToLocalView(this BimApiClient.ViewLevel viewLevel)
     {
         if (viewLevel == null)
         {
@@ -43,12 +43,12 @@ internal static class ViewLevelMappings
         return info;
     }
 
-    public static AppModels.ViewLevel ToPluginViewLevel(this ProjectSheetInfo viewLevel)
+    public static BimApiClient.ViewLevel ToPluginViewLevel(this ProjectSheetInfo viewLevel)
     {
-        AppModels.ViewLevel local = null;
+        BimApiClient.ViewLevel local = null;
         if (viewLevel != null)
         {
-            local = new AppModels.ViewLevel();
+            local = new BimApiClient.ViewLevel();
             local.Name = viewLevel.Name;
             local.ExternalID = viewLevel.GetDescription();
             local.Elevation = viewLevel.Elevation;

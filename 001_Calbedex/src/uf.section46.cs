@@ -6,7 +6,7 @@ internal static class ViewBuildingModelMapper
     /// <summary>
     /// Local building model to stored record; a null model yields null rather than an empty record.
     /// </summary>
-    public static IValueStore ToBuildingRecord(this AppModels.ViewBuildingModel model)
+    public static IValueStore ToBuildingRecord(this BimApiClient.ViewBuildingModel model)
     {
         if (model == null)
         {
@@ -77,14 +77,14 @@ internal static class ViewBuildingModelMapper
     /// Reverse of the local-to-record mapping; unlike that direction, the status is passed to the
     /// mapper even when it is null.
     /// </summary>
-    public static AppModels.ViewBuildingModel ToViewBuildingModel(this PluginWebBuildingModel record)
+    public static BimApiClient.ViewBuildingModel ToViewBuildingModel(this PluginWebBuildingModel record)
     {
         if (record == null)
         {
             return null;
         }
 
-        AppModels.ViewBuildingModel model = new AppModels.ViewBuildingModel();
+        BimApiClient.ViewBuildingModel model = new BimApiClient.ViewBuildingModel();
         model.Id = record.GetNumber();
         model.ModelExternalId = record.GetTitle();
         model.FileName = record.FileName;

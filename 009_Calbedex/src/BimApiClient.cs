@@ -29,7 +29,7 @@ internal class BimApiClient : XmlApiClientBase
     /// tokencheck is always false here, so the base class is told not to check a token for this
     /// client.
     /// </summary>
-    public BimApiClient(string appName, CadProgramEnum appProgram, string url) : base(url, tokencheck: false)
+    public BimApiClient(string appName, CadProgramEnum appProgram, string url) : base(url, null, false)
     {
         AccessToken = appName;
         CadProgram = appProgram;
@@ -54,19 +54,19 @@ internal class BimApiClient : XmlApiClientBase
         // The reply element is turned into the return type by the shared Serializer call. Every
         // reading method below passes the same StringTable keys and the same null-value marker.
         XElement xml = ExecuteRequest(CreateRequest("getBoundingVolumeForModels").AddAttribute("siteId", siteId));
-        return (List<BoundingVolumeForModel>)Serializer.Deserialize(typeof(List<BoundingVolumeForModel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<BoundingVolumeForModel>)Serializer.ReadMember(typeof(List<BoundingVolumeForModel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public List<ViewBuilding> ListViewBuildings(long siteId)
     {
         XElement xml = ExecuteRequest(CreateRequest("getViewBuildings").AddAttribute("siteId", siteId));
-        return (List<ViewBuilding>)Serializer.Deserialize(typeof(List<ViewBuilding>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewBuilding>)Serializer.ReadMember(typeof(List<ViewBuilding>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public List<ViewBuilding> FindViewBuildings(long siteId, string appName)
     {
         XElement xml = ExecuteRequest(CreateRequest("getViewBuildings2").AddAttribute("siteId", siteId).AddAttribute("appName", appName));
-        return (List<ViewBuilding>)Serializer.Deserialize(typeof(List<ViewBuilding>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewBuilding>)Serializer.ReadMember(typeof(List<ViewBuilding>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ internal class BimApiClient : XmlApiClientBase
         XElement xml = ExecuteRequest(CreateRequest("allocateModels").AddAttribute("externalId", externalId).AddObject("allocateTo", allocateTo).AddAttribute("appName", appName)
             .AddAttribute("siteId", siteId)
             .AddAttribute("addAllocationDataOnModel", addAllocationDataOnModel));
-        return (ModelAllocationResult)Serializer.Deserialize(typeof(ModelAllocationResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (ModelAllocationResult)Serializer.ReadMember(typeof(ModelAllocationResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     /// <summary>
@@ -88,19 +88,19 @@ internal class BimApiClient : XmlApiClientBase
     {
         XElement xml = ExecuteRequest(CreateRequest("allocateModels2").AddObject("allocateTo", allocateTo).AddAttribute("appName", appName).AddAttribute("siteId", siteID)
             .AddAttribute("addAllocationDataOnModel", addAllocationDataOnModel));
-        return (ModelAllocationResult)Serializer.Deserialize(typeof(ModelAllocationResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (ModelAllocationResult)Serializer.ReadMember(typeof(ModelAllocationResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public ViewBuildingModel GetViewBuildingModel(long buildingId, string extId)
     {
         XElement xml = ExecuteRequest(CreateRequest("getViewBuildingModel").AddAttribute("siteId", buildingId).AddAttribute("extID", extId));
-        return (ViewBuildingModel)Serializer.Deserialize(typeof(ViewBuildingModel), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (ViewBuildingModel)Serializer.ReadMember(typeof(ViewBuildingModel), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public List<ViewBuildingModel> ListViewBuildingModels(long buildingId, string appName)
     {
         XElement xml = ExecuteRequest(CreateRequest("getViewBuildingModels").AddAttribute("siteId", buildingId).AddAttribute("appName", appName));
-        return (List<ViewBuildingModel>)Serializer.Deserialize(typeof(List<ViewBuildingModel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewBuildingModel>)Serializer.ReadMember(typeof(List<ViewBuildingModel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     /// <summary>
@@ -118,25 +118,25 @@ internal class BimApiClient : XmlApiClientBase
     public ViewCaptureGroup GetViewCaptureGroup(long siteId, string groupName)
     {
         XElement xml = ExecuteRequest(CreateRequest("getViewCaptureGroup").AddAttribute("siteId", siteId).AddAttribute("groupName", groupName));
-        return (ViewCaptureGroup)Serializer.Deserialize(typeof(ViewCaptureGroup), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (ViewCaptureGroup)Serializer.ReadMember(typeof(ViewCaptureGroup), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public List<ViewCaptureGroup> ListViewCaptureGroups(long siteId)
     {
         XElement xml = ExecuteRequest(CreateRequest("getViewCaptureGroups").AddAttribute("siteId", siteId));
-        return (List<ViewCaptureGroup>)Serializer.Deserialize(typeof(List<ViewCaptureGroup>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewCaptureGroup>)Serializer.ReadMember(typeof(List<ViewCaptureGroup>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public List<ViewLevel> MapLevels(long buildingID, List<LevelInfo> levels)
     {
         XElement xml = ExecuteRequest(CreateRequest("getViewLevels").AddAttribute("siteId", buildingID).AddObject("levels", levels));
-        return (List<ViewLevel>)Serializer.Deserialize(typeof(List<ViewLevel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewLevel>)Serializer.ReadMember(typeof(List<ViewLevel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public LevelMapping GetLevelMapping(long buildingId, string appName)
     {
         XElement xml = ExecuteRequest(CreateRequest("getLevelMapping").AddAttribute("siteId", buildingId).AddAttribute("appName", appName));
-        return (LevelMapping)Serializer.Deserialize(typeof(LevelMapping), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (LevelMapping)Serializer.ReadMember(typeof(LevelMapping), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     /// <summary>
@@ -154,7 +154,7 @@ internal class BimApiClient : XmlApiClientBase
     public List<ViewSite> ListSites()
     {
         XElement xml = ExecuteRequest(CreateRequest("getViewSites"));
-        return (List<ViewSite>)Serializer.Deserialize(typeof(List<ViewSite>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewSite>)Serializer.ReadMember(typeof(List<ViewSite>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     /// <summary>
@@ -164,19 +164,19 @@ internal class BimApiClient : XmlApiClientBase
     public SiteRestrictions GetSiteRestrictions(long siteId, long? buildingId)
     {
         XElement xml = ExecuteRequest(CreateRequest("getSiteRestrictions").AddAttribute("siteId", siteId).AddObject("buildingId", buildingId));
-        return (SiteRestrictions)Serializer.Deserialize(typeof(SiteRestrictions), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (SiteRestrictions)Serializer.ReadMember(typeof(SiteRestrictions), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public PluginUploadResult Upload2dModel(long siteId, BuildingModel2dUpload buildingModel2dUpload, string geometryVisibility)
     {
         XElement xml = ExecuteRequest(CreateRequest("buildingModel2dUploadExtract").AddAttribute("siteID", siteId).AddObject("buildingModel2dUpload", buildingModel2dUpload).AddAttribute("appName", geometryVisibility));
-        return (PluginUploadResult)Serializer.Deserialize(typeof(PluginUploadResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (PluginUploadResult)Serializer.ReadMember(typeof(PluginUploadResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public PluginUploadResult Upload3dModel(long siteId, BuildingModel3dUpload buildingModel3dUpload)
     {
         XElement xml = ExecuteRequest(CreateRequest("buildingModel3dUploadExtract").AddAttribute("siteID", siteId).AddObject("buildingModel3dUpload", buildingModel3dUpload));
-        return (PluginUploadResult)Serializer.Deserialize(typeof(PluginUploadResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (PluginUploadResult)Serializer.ReadMember(typeof(PluginUploadResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     /// <summary>
@@ -185,7 +185,7 @@ internal class BimApiClient : XmlApiClientBase
     public List<string> ListUploadedFiles(long siteId, int maxAgeDays)
     {
         XElement xml = ExecuteRequest(CreateRequest("getUncommittedModelExtIds").AddAttribute("siteId", siteId).AddAttribute("maxAgeDays", maxAgeDays));
-        return (List<string>)Serializer.Deserialize(typeof(List<string>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<string>)Serializer.ReadMember(typeof(List<string>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     /// <summary>
@@ -196,19 +196,19 @@ internal class BimApiClient : XmlApiClientBase
     public async Task<List<BoundingVolumeForModel>> GetBoundingVolumesAsync(long siteId)
     {
         XElement xml = await ExecuteAsync(CreateRequest("getBoundingVolumeForModels").AddAttribute("siteId", siteId));
-        return (List<BoundingVolumeForModel>)Serializer.Deserialize(typeof(List<BoundingVolumeForModel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<BoundingVolumeForModel>)Serializer.ReadMember(typeof(List<BoundingVolumeForModel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<List<ViewBuilding>> ListViewBuildingsAsync(long siteId)
     {
         XElement xml = await ExecuteAsync(CreateRequest("getViewBuildings").AddAttribute("siteId", siteId));
-        return (List<ViewBuilding>)Serializer.Deserialize(typeof(List<ViewBuilding>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewBuilding>)Serializer.ReadMember(typeof(List<ViewBuilding>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<List<ViewBuilding>> FindViewBuildingsAsync(long siteId, string appName)
     {
         XElement xml = await ExecuteAsync(CreateRequest("getViewBuildings2").AddAttribute("siteId", siteId).AddAttribute("appName", appName));
-        return (List<ViewBuilding>)Serializer.Deserialize(typeof(List<ViewBuilding>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewBuilding>)Serializer.ReadMember(typeof(List<ViewBuilding>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<ModelAllocationResult> AllocateModelsAsync(string externalId, List<string> allocateTo, string appName, long siteId, bool addAllocationDataOnModel)
@@ -216,26 +216,26 @@ internal class BimApiClient : XmlApiClientBase
         XElement xml = await ExecuteAsync(CreateRequest("allocateModels").AddAttribute("externalId", externalId).AddObject("allocateTo", allocateTo).AddAttribute("appName", appName)
             .AddAttribute("siteId", siteId)
             .AddAttribute("addAllocationDataOnModel", addAllocationDataOnModel));
-        return (ModelAllocationResult)Serializer.Deserialize(typeof(ModelAllocationResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (ModelAllocationResult)Serializer.ReadMember(typeof(ModelAllocationResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<ModelAllocationResult> AllocateModelsWithIdsAsync(List<string> allocateTo, string appName, long siteID, bool addAllocationDataOnModel)
     {
         XElement xml = await ExecuteAsync(CreateRequest("allocateModels2").AddObject("allocateTo", allocateTo).AddAttribute("appName", appName).AddAttribute("siteId", siteID)
             .AddAttribute("addAllocationDataOnModel", addAllocationDataOnModel));
-        return (ModelAllocationResult)Serializer.Deserialize(typeof(ModelAllocationResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (ModelAllocationResult)Serializer.ReadMember(typeof(ModelAllocationResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<ViewBuildingModel> GetViewBuildingModelAsync(long buildingId, string extId)
     {
         XElement xml = await ExecuteAsync(CreateRequest("getViewBuildingModel").AddAttribute("siteId", buildingId).AddAttribute("extID", extId));
-        return (ViewBuildingModel)Serializer.Deserialize(typeof(ViewBuildingModel), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (ViewBuildingModel)Serializer.ReadMember(typeof(ViewBuildingModel), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<List<ViewBuildingModel>> ListViewBuildingModelsAsync(long buildingId, string appName)
     {
         XElement xml = await ExecuteAsync(CreateRequest("getViewBuildingModels").AddAttribute("siteId", buildingId).AddAttribute("appName", appName));
-        return (List<ViewBuildingModel>)Serializer.Deserialize(typeof(List<ViewBuildingModel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewBuildingModel>)Serializer.ReadMember(typeof(List<ViewBuildingModel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     /// <summary>
@@ -254,25 +254,25 @@ internal class BimApiClient : XmlApiClientBase
     public async Task<ViewCaptureGroup> GetViewCaptureGroupAsync(long siteId, string groupName)
     {
         XElement xml = await ExecuteAsync(CreateRequest("getViewCaptureGroup").AddAttribute("siteId", siteId).AddAttribute("groupName", groupName));
-        return (ViewCaptureGroup)Serializer.Deserialize(typeof(ViewCaptureGroup), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (ViewCaptureGroup)Serializer.ReadMember(typeof(ViewCaptureGroup), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<List<ViewCaptureGroup>> ListViewCaptureGroupsAsync(long siteId)
     {
         XElement xml = await ExecuteAsync(CreateRequest("getViewCaptureGroups").AddAttribute("siteId", siteId));
-        return (List<ViewCaptureGroup>)Serializer.Deserialize(typeof(List<ViewCaptureGroup>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewCaptureGroup>)Serializer.ReadMember(typeof(List<ViewCaptureGroup>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<List<ViewLevel>> MapLevelsAsync(long buildingID, List<LevelInfo> levels)
     {
         XElement xml = await ExecuteAsync(CreateRequest("getViewLevels").AddAttribute("siteId", buildingID).AddObject("levels", levels));
-        return (List<ViewLevel>)Serializer.Deserialize(typeof(List<ViewLevel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewLevel>)Serializer.ReadMember(typeof(List<ViewLevel>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<LevelMapping> GetLevelMappingAsync(long buildingId, string appName)
     {
         XElement xml = await ExecuteAsync(CreateRequest("getLevelMapping").AddAttribute("siteId", buildingId).AddAttribute("appName", appName));
-        return (LevelMapping)Serializer.Deserialize(typeof(LevelMapping), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (LevelMapping)Serializer.ReadMember(typeof(LevelMapping), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task CancelUploadAsync(string uploadSlotGuid)
@@ -283,31 +283,31 @@ internal class BimApiClient : XmlApiClientBase
     public async Task<List<ViewSite>> ListSitesAsync()
     {
         XElement xml = await ExecuteAsync(CreateRequest("getViewSites"));
-        return (List<ViewSite>)Serializer.Deserialize(typeof(List<ViewSite>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<ViewSite>)Serializer.ReadMember(typeof(List<ViewSite>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<SiteRestrictions> GetSiteRestrictionsAsync(long siteId, long? buildingId)
     {
         XElement xml = await ExecuteAsync(CreateRequest("getSiteRestrictions").AddAttribute("siteId", siteId).AddObject("buildingId", buildingId));
-        return (SiteRestrictions)Serializer.Deserialize(typeof(SiteRestrictions), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (SiteRestrictions)Serializer.ReadMember(typeof(SiteRestrictions), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<PluginUploadResult> Upload2dModelAsync(long siteId, BuildingModel2dUpload buildingModel2dUpload, string geometryVisibility)
     {
         XElement xml = await ExecuteAsync(CreateRequest("buildingModel2dUploadExtract").AddAttribute("siteID", siteId).AddObject("buildingModel2dUpload", buildingModel2dUpload).AddAttribute("appName", geometryVisibility));
-        return (PluginUploadResult)Serializer.Deserialize(typeof(PluginUploadResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (PluginUploadResult)Serializer.ReadMember(typeof(PluginUploadResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<PluginUploadResult> Upload3dModelAsync(long siteId, BuildingModel3dUpload buildingModel3dUpload)
     {
         XElement xml = await ExecuteAsync(CreateRequest("buildingModel3dUploadExtract").AddAttribute("siteID", siteId).AddObject("buildingModel3dUpload", buildingModel3dUpload));
-        return (PluginUploadResult)Serializer.Deserialize(typeof(PluginUploadResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (PluginUploadResult)Serializer.ReadMember(typeof(PluginUploadResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     public async Task<List<string>> ListUploadedFilesAsync(long siteId, int maxAgeDays)
     {
         XElement xml = await ExecuteAsync(CreateRequest("getUncommittedModelExtIds").AddAttribute("siteId", siteId).AddAttribute("maxAgeDays", maxAgeDays));
-        return (List<string>)Serializer.Deserialize(typeof(List<string>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
+        return (List<string>)Serializer.ReadMember(typeof(List<string>), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
     /// <summary>
