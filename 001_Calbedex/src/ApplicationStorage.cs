@@ -28,10 +28,10 @@ internal sealed class ApplicationStorage : StorageBase
         applicationIdentifier = null;
     }
 
-    protected XmlApiClient.RequestBuilder CreateStorageEntry(string name)
+    protected XmlApiClientBase.RequestBuilder CreateStorageEntry(string name)
     {
         // Each entry is stamped with storageVersion, which defaults to 1.
-        XmlApiClient.RequestBuilder builder = new XmlApiClient.RequestBuilder(name, storageVersion);
+        XmlApiClientBase.RequestBuilder builder = new XmlApiClientBase.RequestBuilder(name, storageVersion);
         builder.WithAttribute(StringResolver.Resolve(539495622), applicationIdentifier);
         builder.WithAttribute(StringResolver.Resolve(539495466), applicationName);
         return builder;

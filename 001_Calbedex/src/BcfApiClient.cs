@@ -7,7 +7,7 @@ using Calbedex.Plugins.Core.RPC;
 /// Client for the document service: each public method sends one XML request and deserializes the
 /// reply into the declared return type.
 /// </summary>
-public class BoxCadClient : XmlApiClient
+public class BoxCadClient : XmlApiClientBase
 {
     protected string ProjectId;
     protected LongKey Project;
@@ -35,9 +35,9 @@ public class BoxCadClient : XmlApiClient
     protected RequestBuilder BuildRequest(string method)
     {
         var request = new RequestBuilder(method, ApiVersion);
-        request.WithAttribute(StringResolver.Resolve(539591351), ProjectId);
-        request.WithParameter<LongKey>(StringResolver.Resolve(539602380), Project);
-        request.WithParameter<CADProgramEnum>(StringResolver.Resolve(539591340), CadProgram);
+        request.AddAttribute(StringResolver.Resolve(539591351), ProjectId);
+        request.AddObject<LongKey>(StringResolver.Resolve(539602380), Project);
+        request.AddObject<CADProgramEnum>(StringResolver.Resolve(539591340), CadProgram);
         return request;
     }
 
@@ -46,11 +46,11 @@ public class BoxCadClient : XmlApiClient
     /// </summary>
     public LongKey GetProject(string name)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539602236))
-            .WithAttribute(StringResolver.Resolve(539602212), name));
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539602236))
+            .AddAttribute(StringResolver.Resolve(539602212), name));
         // All readers share one Deserialize pattern; only the target type differs, and the cast
         // throws if the reply holds another type.
-        return (LongKey)Parser.Deserialize(typeof(LongKey), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+        return (LongKey)Serializer.ReadMember(typeof(LongKey), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     /// <summary>
@@ -59,22 +59,22 @@ public class BoxCadClient : XmlApiClient
     /// </summary>
     public void SendFileNames(List<string> fileNames, int count)
     {
-        ExecuteXml(BuildRequest(StringResolver.Resolve(539602198))
+        ExecuteRequest(BuildRequest(StringResolver.Resolve(539602198))
             .WithParameter<List<string>>(StringResolver.Resolve(539602180), fileNames)
-            .WithAttribute<int>(StringResolver.Resolve(539602283), count));
+            .AddAttribute<int>(StringResolver.Resolve(539602283), count));
     }
 
     public void SendUploadMetadata(BoxUploadMetaData metaData, BoxCommentLocationModel commentLocation)
     {
-        ExecuteXml(BuildRequest(StringResolver.Resolve(539602257))
-            .WithParameter<BoxUploadMetaData>(StringResolver.Resolve(539602091), metaData)
-            .WithParameter<BoxCommentLocationModel>(StringResolver.Resolve(539602067), commentLocation));
+        ExecuteRequest(BuildRequest(StringResolver.Resolve(539602257))
+            .AddObject<BoxUploadMetaData>(StringResolver.Resolve(539602091), metaData)
+            .AddObject<BoxCommentLocationModel>(StringResolver.Resolve(539602067), commentLocation));
     }
 
     public List<PluginProjectSetting> GetProjectSettings()
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539602165)));
-        return (List<PluginProjectSetting>)Parser.Deserialize(typeof(List<PluginProjectSetting>), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539602165)));
+        return (List<PluginProjectSetting>)Serializer.ReadMember(typeof(List<PluginProjectSetting>), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     /// <summary>
@@ -83,39 +83,39 @@ public class BoxCadClient : XmlApiClient
     /// </summary>
     public List<CAD_BoxFile> GetFiles(List<KeyValueStringString> keyValues, string path, int? folderId, int count)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539602144))
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539602144))
             .WithParameter<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
-            .WithAttribute(StringResolver.Resolve(539592609), path)
-            .WithParameter<int?>(StringResolver.Resolve(539590730), folderId)
-            .WithAttribute<int>(StringResolver.Resolve(539601955), count));
-        return (List<CAD_BoxFile>)Parser.Deserialize(typeof(List<CAD_BoxFile>), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            .AddAttribute(StringResolver.Resolve(539592609), path)
+            .AddObject<int?>(StringResolver.Resolve(539590730), folderId)
+            .AddAttribute<int>(StringResolver.Resolve(539601955), count));
+        return (List<CAD_BoxFile>)Serializer.ReadMember(typeof(List<CAD_BoxFile>), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     public CAD_BoxUploadData GetUploadData(List<KeyValueStringString> keyValues, string path, int? folderId, int count)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539601934))
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539601934))
             .WithParameter<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
-            .WithAttribute(StringResolver.Resolve(539592609), path)
-            .WithParameter<int?>(StringResolver.Resolve(539590730), folderId)
-            .WithAttribute<int>(StringResolver.Resolve(539601955), count));
-        return (CAD_BoxUploadData)Parser.Deserialize(typeof(CAD_BoxUploadData), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            .AddAttribute(StringResolver.Resolve(539592609), path)
+            .AddObject<int?>(StringResolver.Resolve(539590730), folderId)
+            .AddAttribute<int>(StringResolver.Resolve(539601955), count));
+        return (CAD_BoxUploadData)Serializer.ReadMember(typeof(CAD_BoxUploadData), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     public List<BoxCADFile> GetCadFiles(List<KeyValueStringString> keyValues, bool includeAll, string path, int? folderId, int count)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539602039))
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539602039))
             .WithParameter<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
-            .WithAttribute<bool>(StringResolver.Resolve(539602024), includeAll)
-            .WithAttribute(StringResolver.Resolve(539592609), path)
-            .WithParameter<int?>(StringResolver.Resolve(539590730), folderId)
-            .WithAttribute<int>(StringResolver.Resolve(539601955), count));
-        return (List<BoxCADFile>)Parser.Deserialize(typeof(List<BoxCADFile>), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            .AddAttribute<bool>(StringResolver.Resolve(539602024), includeAll)
+            .AddAttribute(StringResolver.Resolve(539592609), path)
+            .AddObject<int?>(StringResolver.Resolve(539590730), folderId)
+            .AddAttribute<int>(StringResolver.Resolve(539601955), count));
+        return (List<BoxCADFile>)Serializer.ReadMember(typeof(List<BoxCADFile>), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     public List<BoxCADFolder> GetFolders()
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539602004)));
-        return (List<BoxCADFolder>)Parser.Deserialize(typeof(List<BoxCADFolder>), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539602004)));
+        return (List<BoxCADFolder>)Serializer.ReadMember(typeof(List<BoxCADFolder>), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     /// <summary>
@@ -123,23 +123,23 @@ public class BoxCadClient : XmlApiClient
     /// </summary>
     public PluginProjectSetting GetProjectSetting(string key)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539601986))
-            .WithAttribute(StringResolver.Resolve(539599786), key));
-        return (PluginProjectSetting)Parser.Deserialize(typeof(PluginProjectSetting), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539601986))
+            .AddAttribute(StringResolver.Resolve(539599786), key));
+        return (PluginProjectSetting)Serializer.ReadMember(typeof(PluginProjectSetting), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     public KeyValueStringString GetKeyValue(string key)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539599771))
-            .WithAttribute(StringResolver.Resolve(539599753), key));
-        return (KeyValueStringString)Parser.Deserialize(typeof(KeyValueStringString), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599771))
+            .AddAttribute(StringResolver.Resolve(539599753), key));
+        return (KeyValueStringString)Serializer.ReadMember(typeof(KeyValueStringString), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     public PluginUserData GetUserData(string key)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539599855))
-            .WithAttribute(StringResolver.Resolve(539599786), key));
-        return (PluginUserData)Parser.Deserialize(typeof(PluginUserData), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599855))
+            .AddAttribute(StringResolver.Resolve(539599786), key));
+        return (PluginUserData)Serializer.ReadMember(typeof(PluginUserData), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     /// <summary>
@@ -148,35 +148,35 @@ public class BoxCadClient : XmlApiClient
     /// </summary>
     public PluginProjectSetting GetProjectSettingFor(LongKey project)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539599831))
-            .WithParameter<LongKey>(StringResolver.Resolve(539602380), project));
-        return (PluginProjectSetting)Parser.Deserialize(typeof(PluginProjectSetting), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599831))
+            .AddObject<LongKey>(StringResolver.Resolve(539602380), project));
+        return (PluginProjectSetting)Serializer.ReadMember(typeof(PluginProjectSetting), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     public BoxCADSettings GetCadSettings(int settingsId, int? folderId)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539599814))
-            .WithAttribute<int>(StringResolver.Resolve(539599653), settingsId)
-            .WithParameter<int?>(StringResolver.Resolve(539590730), folderId));
-        return (BoxCADSettings)Parser.Deserialize(typeof(BoxCADSettings), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599814))
+            .AddAttribute<int>(StringResolver.Resolve(539599653), settingsId)
+            .AddObject<int?>(StringResolver.Resolve(539590730), folderId));
+        return (BoxCADSettings)Serializer.ReadMember(typeof(BoxCADSettings), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     public BoxCADUploadData GetCadUploadData(List<KeyValueStringString> keyValues, bool includeAll, string path, int? folderId, int count)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539599630))
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599630))
             .WithParameter<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
-            .WithAttribute<bool>(StringResolver.Resolve(539602024), includeAll)
-            .WithAttribute(StringResolver.Resolve(539592609), path)
-            .WithParameter<int?>(StringResolver.Resolve(539590730), folderId)
-            .WithAttribute<int>(StringResolver.Resolve(539601955), count));
-        return (BoxCADUploadData)Parser.Deserialize(typeof(BoxCADUploadData), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            .AddAttribute<bool>(StringResolver.Resolve(539602024), includeAll)
+            .AddAttribute(StringResolver.Resolve(539592609), path)
+            .AddObject<int?>(StringResolver.Resolve(539590730), folderId)
+            .AddAttribute<int>(StringResolver.Resolve(539601955), count));
+        return (BoxCADUploadData)Serializer.ReadMember(typeof(BoxCADUploadData), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     public ValidationResult ValidateFileNames(List<ValidateFileNameData> fileNames)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539599737))
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599737))
             .WithParameter<List<ValidateFileNameData>>(StringResolver.Resolve(539599703), fileNames));
-        return (ValidationResult)Parser.Deserialize(typeof(ValidationResult), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+        return (ValidationResult)Serializer.ReadMember(typeof(ValidationResult), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     /// <summary>
@@ -184,20 +184,20 @@ public class BoxCadClient : XmlApiClient
     /// </summary>
     public List<string> FilterFileNames(List<BoxCADFile> files, List<string> fileNames, int? folderId)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539599682))
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599682))
             .WithParameter<List<BoxCADFile>>(StringResolver.Resolve(539599534), files)
             .WithParameter<List<string>>(StringResolver.Resolve(539599522), fileNames)
-            .WithParameter<int?>(StringResolver.Resolve(539599490), folderId));
-        return (List<string>)Parser.Deserialize(typeof(List<string>), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            .AddObject<int?>(StringResolver.Resolve(539599490), folderId));
+        return (List<string>)Serializer.ReadMember(typeof(List<string>), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     public ValidationResult ValidateFiles(List<BoxCADFile> files, List<string> fileNames, bool strict)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539599602))
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599602))
             .WithParameter<List<BoxCADFile>>(StringResolver.Resolve(539599534), files)
             .WithParameter<List<string>>(StringResolver.Resolve(539599522), fileNames)
-            .WithAttribute<bool>(StringResolver.Resolve(539599581), strict));
-        return (ValidationResult)Parser.Deserialize(typeof(ValidationResult), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            .AddAttribute<bool>(StringResolver.Resolve(539599581), strict));
+        return (ValidationResult)Serializer.ReadMember(typeof(ValidationResult), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     /// <summary>
@@ -205,12 +205,12 @@ public class BoxCadClient : XmlApiClient
     /// </summary>
     public ValidationResult ValidateFilesWithCount(List<BoxCADFile> files, List<string> fileNames, int count, bool strict)
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539599562))
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599562))
             .WithParameter<List<BoxCADFile>>(StringResolver.Resolve(539599534), files)
             .WithParameter<List<string>>(StringResolver.Resolve(539599522), fileNames)
-            .WithAttribute<int>(StringResolver.Resolve(539601955), count)
-            .WithAttribute<bool>(StringResolver.Resolve(539599581), strict));
-        return (ValidationResult)Parser.Deserialize(typeof(ValidationResult), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            .AddAttribute<int>(StringResolver.Resolve(539601955), count)
+            .AddAttribute<bool>(StringResolver.Resolve(539599581), strict));
+        return (ValidationResult)Serializer.ReadMember(typeof(ValidationResult), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     /// <summary>
@@ -218,8 +218,8 @@ public class BoxCadClient : XmlApiClient
     /// </summary>
     public bool CheckConnection()
     {
-        XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539599413)));
-        return (bool)Parser.Deserialize(typeof(bool), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+        XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599413)));
+        return (bool)Serializer.ReadMember(typeof(bool), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 }
 

@@ -652,7 +652,7 @@ public sealed partial class CyneLinExport
 			Logger.Critical(StringResolver.Resolve(539620589) + e.Status + StringResolver.Resolve(539593378) + e.Message, e);
 			return CommandRequest.CreateWithKind(ExportState.Failed, e.Message, operationsPerformed, additionalInfo);
 		}
-		catch (XmlApiClient.UnexpectedResponseException e)
+		catch (XmlApiClientBase.CancelError e)
 		{
 			Logger.Critical(StringResolver.Resolve(539620589) + e.Status + StringResolver.Resolve(539593378) + e.Message, e);
 			return CommandRequest.CreateWithKind(ExportState.Failed, StringResolver.Resolve(539526852), operationsPerformed, additionalInfo);
@@ -838,19 +838,19 @@ public sealed partial class CyneLinExport
 				state = ExportState.Failed;
 				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
-			catch (XmlApiClient.ApiRequestException serviceException)
+			catch (XmlApiClientBase.ValidationException2 serviceException)
 			{
 				errorText = StringResolver.Resolve(539614642);
 				state = ExportState.ConnectionFailed;
 				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
-			catch (XmlApiClient.ApiTimeoutException serviceException)
+			catch (XmlApiClientBase.NetworkFault serviceException)
 			{
 				errorText = StringResolver.Resolve(539614599);
 				state = ExportState.ConnectionFailed;
 				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
-			catch (XmlApiClient.UnexpectedResponseException serviceException)
+			catch (XmlApiClientBase.CancelError serviceException)
 			{
 				errorText = StringResolver.Resolve(539532192);
 				state = ExportState.Failed;

@@ -190,19 +190,19 @@ internal sealed class ProjectExporter2 : IRequestFactory
                 exportStatus = ExportStatus.FAILED;
                 Logger.Error(errorData.GetMessage(), uploadInProgress);
                 break;
-            case XmlApiClient.ApiRequestException requestEx:
+            case XmlApiClientBase.ValidationException2 requestEx:
                 errorData = ErrorCatalog.ConnectAppAuthenticationException;
                 exportStatus = ExportStatus.CONNECTION_ERROR;
                 Logger.Error(errorData.GetMessage(), requestEx);
                 break;
-            case XmlApiClient.ApiTimeoutException timeoutEx:
+            case XmlApiClientBase.NetworkFault timeoutEx:
                 errorData = ErrorCatalog.ConnectAppBadRequestException;
                 exportStatus = ExportStatus.CONNECTION_ERROR;
                 Logger.Error(errorData.GetMessage(), timeoutEx);
                 break;
             // The only case that yields CRITICAL_FAILURE, which the caller reports without a
             // status.
-            case XmlApiClient.UnexpectedResponseException criticalFailureEx:
+            case XmlApiClientBase.CancelError criticalFailureEx:
                 errorData = ErrorCatalog.Combine(new ErrorCatalog.DocumentRef[] { ErrorCatalog.UploadBadRequestException, ErrorCatalog.ExportFailed });
                 exportStatus = ExportStatus.CRITICAL_FAILURE;
                 Logger.Error(errorData.GetMessage(), criticalFailureEx);

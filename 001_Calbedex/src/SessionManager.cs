@@ -134,11 +134,11 @@ internal sealed class SessionManager
                 }
             }
         }
-        catch (XmlApiClient.ApiTimeoutException timeoutException)
+        catch (XmlApiClientBase.NetworkFault timeoutException)
         {
             Logger.Error(StringResolver.Resolve(539607840), timeoutException);
         }
-        catch (XmlApiClient.UnexpectedResponseException responseException)
+        catch (XmlApiClientBase.CancelError responseException)
         {
             Logger.Error(StringResolver.Resolve(539607901), responseException);
         }
@@ -846,15 +846,15 @@ internal sealed class SessionManager
                 List<ProjectBase> found = service.GetAllProjects();
                 projects.AddRange(found);
             }
-            catch (XmlApiClient.ApiTimeoutException timeoutException)
+            catch (XmlApiClientBase.NetworkFault timeoutException)
             {
                 Logger.Error(StringResolver.Resolve(539608424), timeoutException);
             }
-            catch (XmlApiClient.UnexpectedResponseException responseException)
+            catch (XmlApiClientBase.CancelError responseException)
             {
                 Logger.Error(StringResolver.Resolve(539608223), responseException);
             }
-            catch (XmlApiClient.ApiRequestException requestException)
+            catch (XmlApiClientBase.ValidationException2 requestException)
             {
                 Logger.Error(StringResolver.Resolve(539608286), requestException);
             }

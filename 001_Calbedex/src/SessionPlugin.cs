@@ -204,15 +204,15 @@ internal sealed class SessionPlugin : PluginBase
             var settingsFromFile = GetHost().GetPluginHost().GetActiveProgram().GetProjectSettings();
             model = settingsFromFile;
         }
-        catch (XmlApiClient.ApiTimeoutException ex)
+        catch (XmlApiClientBase.NetworkFault ex)
         {
             Logger.Error(StringResolver.Resolve(539610800), ex);
         }
-        catch (XmlApiClient.UnexpectedResponseException exception)
+        catch (XmlApiClientBase.CancelError exception)
         {
             Logger.Error(StringResolver.Resolve(539610877), exception);
         }
-        catch (XmlApiClient.ApiRequestException badRequestException)
+        catch (XmlApiClientBase.ValidationException2 badRequestException)
         {
             Logger.Error(StringResolver.Resolve(539610677), badRequestException);
         }
@@ -249,15 +249,15 @@ internal sealed class SessionPlugin : PluginBase
 
             productItems = host.GetProductItems(fileId);
         }
-        catch (XmlApiClient.ApiTimeoutException exception)
+        catch (XmlApiClientBase.NetworkFault exception)
         {
             Logger.Error(StringResolver.Resolve(539610529), exception);
         }
-        catch (XmlApiClient.UnexpectedResponseException exception)
+        catch (XmlApiClientBase.CancelError exception)
         {
             Logger.Error(StringResolver.Resolve(539610609), exception);
         }
-        catch (XmlApiClient.ApiRequestException exception)
+        catch (XmlApiClientBase.ValidationException2 exception)
         {
             Logger.Error(StringResolver.Resolve(539610416), exception);
         }

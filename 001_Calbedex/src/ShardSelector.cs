@@ -213,7 +213,7 @@ public sealed class ShardSelector : IPluginContext
 
                 holder.Add(new KeyValuePair<string, PluginUserData>(s.ShardId, userData));
             }
-            catch (XmlApiClient.ApiException exception)
+            catch (XmlApiClientBase.ApiExceptionBase exception)
             {
                 Logger.Error(StringResolver.Resolve(539603343) + s.Name + StringResolver.Resolve(539603441), exception);
             }

@@ -644,7 +644,7 @@ internal sealed class UploadController
                 }
             }
         }
-        catch (XmlApiClient.UnexpectedResponseException ex)
+        catch (XmlApiClientBase.CancelError ex)
         {
             Logger.crr(ErrorCatalog.gac.__n2dff32ebb8c2c223c5db24a8(), ex);
             MessageBoxCommands.MessageBoxButtonDefinition okButton = new MessageBoxCommands.MessageBoxButtonDefinition()
@@ -656,7 +656,7 @@ internal sealed class UploadController
             StoreGateway.ShowMessage(ErrorCatalog.fzp.__n69870cf9a9fb0678198a5ad2(), ErrorCatalog.gac.__n2dff32ebb8c2c223c5db24a8(), MessageBoxCommands.MessageBoxButtons.Error, () => { }, new MessageBoxCommands.MessageBoxButtonDefinition[] { okButton });
             return false;
         }
-        catch (XmlApiClient.ApiTimeoutException ex)
+        catch (XmlApiClientBase.NetworkFault ex)
         {
             Logger.crr(ErrorCatalog.gae.__n2dff32ebb8c2c223c5db24a8(), ex);
             MessageBoxCommands.MessageBoxButtonDefinition okButton = new MessageBoxCommands.MessageBoxButtonDefinition()
@@ -668,7 +668,7 @@ internal sealed class UploadController
             StoreGateway.ShowMessage(ErrorCatalog.fzp.__n69870cf9a9fb0678198a5ad2(), ErrorCatalog.gae.__n2dff32ebb8c2c223c5db24a8(), MessageBoxCommands.MessageBoxButtons.Error, () => { }, new MessageBoxCommands.MessageBoxButtonDefinition[] { okButton });
             return false;
         }
-        catch (XmlApiClient.ApiRequestException ex)
+        catch (XmlApiClientBase.ValidationException2 ex)
         {
             Logger.crr(ErrorCatalog.gad.__n2dff32ebb8c2c223c5db24a8(), ex);
             MessageBoxCommands.MessageBoxButtonDefinition okButton = new MessageBoxCommands.MessageBoxButtonDefinition()

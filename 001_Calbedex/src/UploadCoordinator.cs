@@ -456,19 +456,19 @@ internal abstract class UploadCoordinator : PluginBase
             LoadSource(controller, source, GetValidationReport());
             return true;
         }
-        catch (XmlApiClient.UnexpectedResponseException e)
+        catch (XmlApiClientBase.CancelError e)
         {
             Logger.Error(ErrorCatalog.UnexpectedServerResponse.GetMessage(), e);
             ShowOkMessage(ErrorCatalog.ConnectionErrorTitle.ToLocalizedString(), ErrorCatalog.UnexpectedServerResponse.GetMessage());
             return false;
         }
-        catch (XmlApiClient.ApiTimeoutException e)
+        catch (XmlApiClientBase.NetworkFault e)
         {
             Logger.Error(ErrorCatalog.ServerTimeout.GetMessage(), e);
             ShowOkMessage(ErrorCatalog.ConnectionErrorTitle.ToLocalizedString(), ErrorCatalog.ServerTimeout.GetMessage());
             return false;
         }
-        catch (XmlApiClient.ApiRequestException e)
+        catch (XmlApiClientBase.ValidationException2 e)
         {
             Logger.Error(ErrorCatalog.ServerRequestFailed.GetMessage(), e);
             ShowOkMessage(ErrorCatalog.ConnectionErrorTitle.ToLocalizedString(), ErrorCatalog.ServerRequestFailed.GetMessage());
@@ -516,7 +516,7 @@ internal abstract class UploadCoordinator : PluginBase
             Logger.Debug(StringResolver.Resolve(539574970), null);
             return componentInfo;
         }
-        catch (XmlApiClient.UnexpectedResponseException e)
+        catch (XmlApiClientBase.CancelError e)
         {
             Logger.Error(ErrorCatalog.UnexpectedServerResponse.GetMessage(), e);
             ShowErrorOverlay(new PluginWeb_ErrorOverlayParams(ErrorCatalog.UnexpectedServerResponse.GetMessage(), StringResolver.Resolve(539574928), false));
@@ -524,13 +524,13 @@ internal abstract class UploadCoordinator : PluginBase
             // component info.
             return null;
         }
-        catch (XmlApiClient.ApiTimeoutException e)
+        catch (XmlApiClientBase.NetworkFault e)
         {
             Logger.Error(ErrorCatalog.ServerTimeout.GetMessage(), e);
             ShowErrorOverlay(new PluginWeb_ErrorOverlayParams(ErrorCatalog.ServerTimeout.GetMessage(), StringResolver.Resolve(539574928), false));
             return null;
         }
-        catch (XmlApiClient.ApiRequestException e)
+        catch (XmlApiClientBase.ValidationException2 e)
         {
             Logger.Error(ErrorCatalog.ServerRequestFailed.GetMessage(), e);
             ShowErrorOverlay(new PluginWeb_ErrorOverlayParams(ErrorCatalog.ServerRequestFailed.GetMessage(), StringResolver.Resolve(539574928), false));

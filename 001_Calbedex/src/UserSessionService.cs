@@ -38,9 +38,9 @@ internal sealed partial class UserSessionService
 		catch (Exception ex)
 		{
 			// Same status-to-exception mapping as in OpenUserSession.
-			if (ex is XmlApiClient.UnexpectedResponseException)
+			if (ex is XmlApiClientBase.CancelError)
 			{
-				XmlApiClient.UnexpectedResponseException ex2 = ex as XmlApiClient.UnexpectedResponseException;
+				XmlApiClientBase.CancelError ex2 = ex as XmlApiClientBase.CancelError;
 				string errorCode = ex2.Status;
 				if (errorCode == StringResolver.Resolve(539495140))
 				{
@@ -143,9 +143,9 @@ internal sealed partial class UserSessionService
 			// Only three status codes map to specific exceptions; every other failure, including
 			// non-API errors, is wrapped in UserServiceException with the original as inner
 			// exception.
-			if (ex is XmlApiClient.UnexpectedResponseException)
+			if (ex is XmlApiClientBase.CancelError)
 			{
-				XmlApiClient.UnexpectedResponseException ex2 = ex as XmlApiClient.UnexpectedResponseException;
+				XmlApiClientBase.CancelError ex2 = ex as XmlApiClientBase.CancelError;
 				string errorCode = ex2.Status;
 				if (errorCode == StringResolver.Resolve(539495140))
 				{
