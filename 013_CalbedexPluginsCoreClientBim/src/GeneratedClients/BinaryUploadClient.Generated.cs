@@ -4,14 +4,12 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
 
 	using System.Xml.Schema;
 
-	using CalbedexShared.RPC;
-
 	#endregion
 
 	/// <summary>
 	/// Sends file data as commands. Each command carries the protocol version held in _version.
 	/// </summary>
-	internal class BinaryUploadClient : BaseClient
+	internal class BinaryUploadClient : XmlApiClientBase
 	{
 		#region Constructors
 
@@ -20,7 +18,7 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
 		/// requests.
 		/// </summary>
 		protected int _version = 1;
-		public BinaryUploadClient(string serviceurl) : base(serviceurl, false)
+		public BinaryUploadClient(string serviceurl) : base(serviceurl, null)
 		{
 		}
 
@@ -29,9 +27,9 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
 		#region General
 
 		#region Util 
-		protected CalbedexShared.RPC.BaseClient.CommandBuilder NewCommand(string name)
+		protected RequestBuilder NewCommand(string name)
 		{
-			return new CalbedexShared.RPC.BaseClient.CommandBuilder(name, _version);
+			return new RequestBuilder(name, _version);
 		}
 		#endregion
 
@@ -44,9 +42,9 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
 			/// </summary>
 			public void MultiPartCancelUpload(string slotGuid, string filename)
 			{
-				SendCommandXml(NewCommand("MultiPartCancelUpload")
-					.AddArgumentSimple("slotGuid", slotGuid)
-					.AddArgumentSimple("filename", filename));
+				ExecuteRequest(NewCommand("MultiPartCancelUpload")
+					.AddAttribute("slotGuid", slotGuid)
+					.AddAttribute("filename", filename));
 			}
 			
 			/// <summary>
@@ -54,11 +52,11 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
 			/// </summary>
 			public void Upload3(byte[] fileData, string filename, string slotGuid, string checksum)
 			{
-				SendCommandXml(NewCommand("Upload3")
-					.AddArgument("fileData", fileData)
-					.AddArgumentSimple("filename", filename)
-					.AddArgumentSimple("slotGuid", slotGuid)
-					.AddArgumentSimple("checksum", checksum));
+				ExecuteRequest(NewCommand("Upload3")
+					.AddObject("fileData", fileData)
+					.AddAttribute("filename", filename)
+					.AddAttribute("slotGuid", slotGuid)
+					.AddAttribute("checksum", checksum));
 			}
 			
 			/// <summary>
@@ -68,12 +66,12 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
 			/// </summary>
 			public void UploadPart(byte[] fileData, string filename, string slotGuid, long offset, long totalsize)
 			{
-				SendCommandXml(NewCommand("UploadPart")
-					.AddArgument("fileData", fileData)
-					.AddArgumentSimple("filename", filename)
-					.AddArgumentSimple("slotGuid", slotGuid)
-					.AddArgumentSimple("offset", offset)
-					.AddArgumentSimple("totalsize", totalsize));
+				ExecuteRequest(NewCommand("UploadPart")
+					.AddObject("fileData", fileData)
+					.AddAttribute("filename", filename)
+					.AddAttribute("slotGuid", slotGuid)
+					.AddAttribute("offset", offset)
+					.AddAttribute("totalsize", totalsize));
 			}
 			
 			/// <summary>
@@ -81,13 +79,13 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
 			/// </summary>
 			public void UploadPart2(byte[] fileData, string filename, string slotGuid, long offset, long totalsize, string checksum)
 			{
-				SendCommandXml(NewCommand("UploadPart2")
-					.AddArgument("fileData", fileData)
-					.AddArgumentSimple("filename", filename)
-					.AddArgumentSimple("slotGuid", slotGuid)
-					.AddArgumentSimple("offset", offset)
-					.AddArgumentSimple("totalsize", totalsize)
-					.AddArgumentSimple("checksum", checksum));
+				ExecuteRequest(NewCommand("UploadPart2")
+					.AddObject("fileData", fileData)
+					.AddAttribute("filename", filename)
+					.AddAttribute("slotGuid", slotGuid)
+					.AddAttribute("offset", offset)
+					.AddAttribute("totalsize", totalsize)
+					.AddAttribute("checksum", checksum));
 			}
 
 			#endregion

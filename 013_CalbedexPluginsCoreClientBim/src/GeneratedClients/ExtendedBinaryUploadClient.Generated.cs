@@ -23,12 +23,12 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
                 // example, 90 seconds sets 90000 ms.
                 if (timeout.Value.TotalMinutes > 0)
                 {
-                    TimeoutMilis = (int)timeout.Value.TotalMilliseconds;
+                    TimeoutMilliseconds = (int)timeout.Value.TotalMilliseconds;
                 }
             }
         }
 
-        public override bool HandleServerError(string result, string message, XElement command, string url)
+        public override bool ValidateResponse(string result, string message, XElement command, string url)
         {
             // Only the exact string "InvalidInput" is turned into an exception. Every other result
             // returns false.

@@ -2,8 +2,6 @@ using System;
 using System.Xml.Linq;
 using Calbedex.Plugins.Core.Client.Shared;
 using Calbedex.Plugins.Core.Client.Shared.Exceptions;
-using CalbedexShared.RPC;
-using CalbedexShared.RPC.BaseClient;
 
 namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
 {
@@ -20,11 +18,11 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
             // positive span replaces it.
             if (timeout != null)
                 if (timeout.Value.TotalMinutes > 0)
-                    TimeoutMilis = (int)timeout.Value.TotalMilliseconds;
+                    TimeoutMilliseconds = (int)timeout.Value.TotalMilliseconds;
         }
 
         [Obsolete("Use HandleServerError(result, msg, command, commandUrl, correlationID, errorTrackingID) instead")]
-        public override bool HandleServerError(string result, string message, XElement command, string commandUrl)
+        public override bool ValidateResponse(string result, string message, XElement command, string commandUrl)
         {
             // Known server exceptions are checked before the result code, so they take precedence
             // over the typed exceptions below.
@@ -43,11 +41,11 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
             }
         }
 
-        protected override XElement SendCommandXml(CommandBuilder command)
+        protected override XElement ExecuteRequest(RequestBuilder command)
         {
             // Two attempts means at most one retry after the first failure.
             const int maxNrOfAttempts = 2;
-            return ServiceCallWithRetry.Send(base.SendCommandXml, command, maxNrOfAttempts);
+            return ServiceCallWithRetry.Send(base.ExecuteRequest, command, maxNrOfAttempts);
         }
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Xml.Linq;
 using Calbedex.Plugins.Core.Client.Shared;
 using Calbedex.Plugins.Core.Client.Shared.Exceptions;
-using CalbedexShared.RPC;
-using CalbedexShared.RPC.BaseClient;
 
 namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
 {
@@ -11,7 +9,7 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
     /// Extends the plugins service client with a timeout setting, typed exceptions for known server
     /// errors and a retry on failed commands.
     /// </summary>
-    internal class ExtendedCadPluginsClient : CadPluginsClient
+    internal class ExtendedCadPluginsClient : CadPluginsClient.CadPluginsClient
     {
         public ExtendedCadPluginsClient(string auth, string serviceUrl, TimeSpan? timeout = null)
             : base(auth, serviceUrl)
@@ -20,13 +18,13 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
             // span keeps it.
             if (timeout != null)
                 if (timeout.Value.TotalMinutes > 0)
-                    TimeoutMilis = (int)timeout.Value.TotalMilliseconds;
+                    TimeoutMilliseconds = (int)timeout.Value.TotalMilliseconds;
         }
 
         /// <summary>
         /// The correlation and error-tracking IDs are not passed on to the thrown exceptions.
         /// </summary>
-        public override bool HandleServerError(string result, string message, XElement command, string url, string correlationID, string errorTrackingID)
+        public override bool ValidateResponse(string result, string message, XElement command, string url, string correlationID, string errorTrackingID)
         {
             switch (result)
             {
@@ -42,11 +40,11 @@ namespace Calbedex.Plugins.Core.Client.Bim.GeneratedClients
             }
 }
 
-        protected override XElement SendCommandXml(CommandBuilder command)
+        protected override XElement ExecuteRequest(RequestBuilder command)
         {
             // One initial call plus one retry.
             const int maxNrOfAttempts = 2;
-            return ServiceCallWithRetry.Send(base.SendCommandXml, command, maxNrOfAttempts);
+            return ServiceCallWithRetry.Send(base.ExecuteRequest, command, maxNrOfAttempts);
         }        
         
     }

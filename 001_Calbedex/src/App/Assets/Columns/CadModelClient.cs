@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using System.Xml.Linq;
 namespace App.Assets.Columns
 {
-    internal class CadModelClient : XmlApiClient
+    internal class CadModelClient : XmlApiClientBase
     {
         protected string accessToken;
 
@@ -27,18 +27,18 @@ namespace App.Assets.Columns
         /// and apiVersion. A command built without this helper would reach the service without
         /// them.
         /// </summary>
-        protected XmlApiClient.RequestBuilder BuildRequest(string command)
+        protected XmlApiClientBase.RequestBuilder BuildRequest(string command)
         {
             // apiVersion is a field set to 1 and is read here for every command. A subclass that
             // changes it before the first call changes the version sent with every later request.
-            XmlApiClient.RequestBuilder builder = new XmlApiClient.RequestBuilder(command, apiVersion);
+            XmlApiClientBase.RequestBuilder builder = new XmlApiClientBase.RequestBuilder(command, apiVersion);
             // The token is copied once in the constructor, so a token that expires or is replaced
             // needs a new client. This class has no way to swap it.
-            builder.WithAttribute(StringResolver.Resolve(539591351), accessToken);
+            builder.AddAttribute(StringResolver.Resolve(539591351), accessToken);
             // The enum value is passed as it is. Its numeric value (Revit = 1 and so on) is
             // whatever the builder writes, so renumbering CADServiceCommandsCADProgramEnum changes
             // what goes on the wire.
-            builder.WithParameter(StringResolver.Resolve(539591340), cadProgram);
+            builder.AddObject(StringResolver.Resolve(539591340), cadProgram);
             return builder;
         }
 
@@ -51,31 +51,31 @@ namespace App.Assets.Columns
             // Scalars (the JSON strings and buildingId) go in with WithAttribute. The enum, the
             // date and the AppAABB go in with WithParameter. Keep each value on the same kind of
             // call, because the two calls are not interchangeable in this class.
-            ExecuteXml(BuildRequest(StringResolver.Resolve(539591326))
-                .WithAttribute(StringResolver.Resolve(539591299), propertiesJson)
-                .WithAttribute(StringResolver.Resolve(539591409), buildingId)
-                .WithAttribute(StringResolver.Resolve(539591395), captureElementJson)
-                .WithParameter(StringResolver.Resolve(539591374), captureType)
-                .WithParameter(StringResolver.Resolve(539591231), captureDate)
-                .WithParameter(StringResolver.Resolve(539591211), extents));
+            ExecuteRequest(BuildRequest(StringResolver.Resolve(539591326))
+                .AddAttribute(StringResolver.Resolve(539591299), propertiesJson)
+                .AddAttribute(StringResolver.Resolve(539591409), buildingId)
+                .AddAttribute(StringResolver.Resolve(539591395), captureElementJson)
+                .AddObject(StringResolver.Resolve(539591374), captureType)
+                .AddObject(StringResolver.Resolve(539591231), captureDate)
+                .AddObject(StringResolver.Resolve(539591211), extents));
         }
 
         public ViewCaptureGroup GetViewCaptureGroup(int id, string type)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539591200))
-                .WithAttribute(StringResolver.Resolve(539591178), id)
-                .WithAttribute(StringResolver.Resolve(539591293), type));
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539591200))
+                .AddAttribute(StringResolver.Resolve(539591178), id)
+                .AddAttribute(StringResolver.Resolve(539591293), type));
             // Every reply is mapped the same way: the same two resolved names, the same DbNull
             // marker and the same trailing null. Only the target type changes, and the cast has to
             // match the type passed as the first argument or the cast throws.
-            return (ViewCaptureGroup)Parser.lsz(typeof(ViewCaptureGroup), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            return (ViewCaptureGroup)Serializer.ReadMember(typeof(ViewCaptureGroup), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         public List<ViewCaptureGroup> GetViewCaptureGroups(int id)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539591267))
-                .WithAttribute(StringResolver.Resolve(539591178), id));
-            return (List<ViewCaptureGroup>)Parser.lsz(typeof(List<ViewCaptureGroup>), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539591267))
+                .AddAttribute(StringResolver.Resolve(539591178), id));
+            return (List<ViewCaptureGroup>)Serializer.ReadMember(typeof(List<ViewCaptureGroup>), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         /// <summary>
@@ -85,24 +85,24 @@ namespace App.Assets.Columns
         /// </summary>
         public List<string> GetStringList(int skip, int batch)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539591238))
-                .WithAttribute(StringResolver.Resolve(539591086), skip)
-                .WithAttribute(StringResolver.Resolve(539591074), batch));
-            return (List<string>)Parser.lsz(typeof(List<string>), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539591238))
+                .AddAttribute(StringResolver.Resolve(539591086), skip)
+                .AddAttribute(StringResolver.Resolve(539591074), batch));
+            return (List<string>)Serializer.ReadMember(typeof(List<string>), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         public List<ViewBuildingModel> GetViewBuildingModels(int buildingId)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539591061))
-                .WithAttribute(StringResolver.Resolve(539591165), buildingId));
-            return (List<ViewBuildingModel>)Parser.lsz(typeof(List<ViewBuildingModel>), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539591061))
+                .AddAttribute(StringResolver.Resolve(539591165), buildingId));
+            return (List<ViewBuildingModel>)Serializer.ReadMember(typeof(List<ViewBuildingModel>), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         public BuildingStatus GetBuildingStatus(int buildingId)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539591148))
-                .WithAttribute(StringResolver.Resolve(539591165), buildingId));
-            return (BuildingStatus)Parser.lsz(typeof(BuildingStatus), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539591148))
+                .AddAttribute(StringResolver.Resolve(539591165), buildingId));
+            return (BuildingStatus)Serializer.ReadMember(typeof(BuildingStatus), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         /// <summary>
@@ -111,10 +111,10 @@ namespace App.Assets.Columns
         /// </summary>
         public DrawingExportSettings GetDrawingExportSettings(int buildingId, int? levelMappingId)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539591124))
-                .WithAttribute(StringResolver.Resolve(539591165), buildingId)
-                .WithParameter(StringResolver.Resolve(539590965), levelMappingId));
-            return (DrawingExportSettings)Parser.lsz(typeof(DrawingExportSettings), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539591124))
+                .AddAttribute(StringResolver.Resolve(539591165), buildingId)
+                .AddObject(StringResolver.Resolve(539590965), levelMappingId));
+            return (DrawingExportSettings)Serializer.ReadMember(typeof(DrawingExportSettings), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         /// <summary>
@@ -123,12 +123,12 @@ namespace App.Assets.Columns
         /// </summary>
         public ExportSettings GetExportSettings(int id, string currentSiteName, string revision, int levelMappingId)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539590943))
-                .WithAttribute(StringResolver.Resolve(539591178), id)
-                .WithAttribute(StringResolver.Resolve(539590919), currentSiteName)
-                .WithAttribute(StringResolver.Resolve(539591474), revision)
-                .WithAttribute(StringResolver.Resolve(539590965), levelMappingId));
-            return (ExportSettings)Parser.lsz(typeof(ExportSettings), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539590943))
+                .AddAttribute(StringResolver.Resolve(539591178), id)
+                .AddAttribute(StringResolver.Resolve(539590919), currentSiteName)
+                .AddAttribute(StringResolver.Resolve(539591474), revision)
+                .AddAttribute(StringResolver.Resolve(539590965), levelMappingId));
+            return (ExportSettings)Serializer.ReadMember(typeof(ExportSettings), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         /// <summary>
@@ -137,25 +137,25 @@ namespace App.Assets.Columns
         /// </summary>
         public LevelMapping GetLevelMapping(int buildingId, int? levelMappingId)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539591023))
-                .WithAttribute(StringResolver.Resolve(539591165), buildingId)
-                .WithParameter(StringResolver.Resolve(539590965), levelMappingId));
-            return (LevelMapping)Parser.lsz(typeof(LevelMapping), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539591023))
+                .AddAttribute(StringResolver.Resolve(539591165), buildingId)
+                .AddObject(StringResolver.Resolve(539590965), levelMappingId));
+            return (LevelMapping)Serializer.ReadMember(typeof(LevelMapping), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         public DrawingModelData GetDrawingModelData(int id, string drawingExternalId)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539591007))
-                .WithAttribute(StringResolver.Resolve(539591178), id)
-                .WithAttribute(StringResolver.Resolve(539590981), drawingExternalId));
-            return (DrawingModelData)Parser.lsz(typeof(DrawingModelData), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539591007))
+                .AddAttribute(StringResolver.Resolve(539591178), id)
+                .AddAttribute(StringResolver.Resolve(539590981), drawingExternalId));
+            return (DrawingModelData)Serializer.ReadMember(typeof(DrawingModelData), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         public List<ViewBuilding> GetViewBuildings(int id)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539590829))
-                .WithAttribute(StringResolver.Resolve(539591178), id));
-            return (List<ViewBuilding>)Parser.lsz(typeof(List<ViewBuilding>), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539590829))
+                .AddAttribute(StringResolver.Resolve(539591178), id));
+            return (List<ViewBuilding>)Serializer.ReadMember(typeof(List<ViewBuilding>), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         /// <summary>
@@ -165,10 +165,10 @@ namespace App.Assets.Columns
         /// </summary>
         public SiteRestrictions GetSiteRestrictions(int buildingId, int? ifcExport)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539590806))
-                .WithAttribute(StringResolver.Resolve(539591165), buildingId)
-                .WithParameter(StringResolver.Resolve(539590908), ifcExport));
-            return (SiteRestrictions)Parser.lsz(typeof(SiteRestrictions), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539590806))
+                .AddAttribute(StringResolver.Resolve(539591165), buildingId)
+                .AddObject(StringResolver.Resolve(539590908), ifcExport));
+            return (SiteRestrictions)Serializer.ReadMember(typeof(SiteRestrictions), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         /// <summary>
@@ -177,8 +177,8 @@ namespace App.Assets.Columns
         /// </summary>
         public List<ViewSite> GetViewSites()
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539590886)));
-            return (List<ViewSite>)Parser.lsz(typeof(List<ViewSite>), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539590886)));
+            return (List<ViewSite>)Serializer.ReadMember(typeof(List<ViewSite>), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         /// <summary>
@@ -187,8 +187,8 @@ namespace App.Assets.Columns
         /// </summary>
         public void RemoveSiteEntry(string timeStamp)
         {
-            ExecuteXml(BuildRequest(StringResolver.Resolve(539590867))
-                .WithAttribute(StringResolver.Resolve(539590852), timeStamp));
+            ExecuteRequest(BuildRequest(StringResolver.Resolve(539590867))
+                .AddAttribute(StringResolver.Resolve(539590852), timeStamp));
         }
 
         /// <summary>
@@ -196,8 +196,8 @@ namespace App.Assets.Columns
         /// </summary>
         public void RemoveBuildingEntry(string version)
         {
-            ExecuteXml(BuildRequest(StringResolver.Resolve(539590714))
-                .WithAttribute(StringResolver.Resolve(539590695), version));
+            ExecuteRequest(BuildRequest(StringResolver.Resolve(539590714))
+                .AddAttribute(StringResolver.Resolve(539590695), version));
         }
 
         /// <summary>
@@ -209,8 +209,8 @@ namespace App.Assets.Columns
         {
             // The parameter order here matches the method signature. ifcExport is the only
             // nullable value, and reUpload is sent as a bool attribute.
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539590684)).WithParameter(StringResolver.Resolve(539590671), levels).WithParameter(StringResolver.Resolve(539590658), fragments).WithParameter(StringResolver.Resolve(539590770), addonDatabases).WithAttribute(StringResolver.Resolve(539590747), buildingId).WithParameter(StringResolver.Resolve(539590730), ifcExport).WithAttribute(StringResolver.Resolve(539592628), reUpload).WithAttribute(StringResolver.Resolve(539592609), modelGuid).WithAttribute(StringResolver.Resolve(539592593), cadVersion).WithAttribute(StringResolver.Resolve(539592698), sourceFilePath).WithAttribute(StringResolver.Resolve(539592681), sourceFileName));
-            return (UploadResult)Parser.lsz(typeof(UploadResult), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539590684)).AddObject(StringResolver.Resolve(539590671), levels).AddObject(StringResolver.Resolve(539590658), fragments).AddObject(StringResolver.Resolve(539590770), addonDatabases).AddAttribute(StringResolver.Resolve(539590747), buildingId).AddObject(StringResolver.Resolve(539590730), ifcExport).AddAttribute(StringResolver.Resolve(539592628), reUpload).AddAttribute(StringResolver.Resolve(539592609), modelGuid).AddAttribute(StringResolver.Resolve(539592593), cadVersion).AddAttribute(StringResolver.Resolve(539592698), sourceFilePath).AddAttribute(StringResolver.Resolve(539592681), sourceFileName));
+            return (UploadResult)Serializer.ReadMember(typeof(UploadResult), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         /// <summary>
@@ -219,8 +219,8 @@ namespace App.Assets.Columns
         /// </summary>
         public BuildingModelSelection GetBuildingModelSelection(int id, int buildingId, int? levelMappingId, string defaultModelExternalId, string revision)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539592666)).WithAttribute(StringResolver.Resolve(539591178), id).WithAttribute(StringResolver.Resolve(539591165), buildingId).WithParameter(StringResolver.Resolve(539590965), levelMappingId).WithAttribute(StringResolver.Resolve(539592501), defaultModelExternalId).WithAttribute(StringResolver.Resolve(539591474), revision));
-            return (BuildingModelSelection)Parser.lsz(typeof(BuildingModelSelection), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539592666)).AddAttribute(StringResolver.Resolve(539591178), id).AddAttribute(StringResolver.Resolve(539591165), buildingId).AddObject(StringResolver.Resolve(539590965), levelMappingId).AddAttribute(StringResolver.Resolve(539592501), defaultModelExternalId).AddAttribute(StringResolver.Resolve(539591474), revision));
+            return (BuildingModelSelection)Serializer.ReadMember(typeof(BuildingModelSelection), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         /// <summary>
@@ -229,7 +229,7 @@ namespace App.Assets.Columns
         /// </summary>
         public void RequestCacheReset()
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539592483)));
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539592483)));
         }
 
         /// <summary>
@@ -238,9 +238,9 @@ namespace App.Assets.Columns
         /// </summary>
         public bool IsFlagEnabled(string applicationName)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539592464))
-                .WithAttribute(StringResolver.Resolve(539592570), applicationName));
-            return (bool)Parser.lsz(typeof(bool), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539592464))
+                .AddAttribute(StringResolver.Resolve(539592570), applicationName));
+            return (bool)Serializer.ReadMember(typeof(bool), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         /// <summary>
@@ -249,9 +249,9 @@ namespace App.Assets.Columns
         /// </summary>
         public ResponseVersionInfo GetResponseVersion(string cadVersion)
         {
-            XElement response = ExecuteXml(BuildRequest(StringResolver.Resolve(539592550))
-                .WithAttribute(StringResolver.Resolve(539592527), cadVersion));
-            return (ResponseVersionInfo)Parser.lsz(typeof(ResponseVersionInfo), StringResolver.Resolve(539592713), XElementSerializer.GetDbNullValue(), response, StringResolver.Resolve(539591282), null);
+            XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539592550))
+                .AddAttribute(StringResolver.Resolve(539592527), cadVersion));
+            return (ResponseVersionInfo)Serializer.ReadMember(typeof(ResponseVersionInfo), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
         }
 
         /// <summary>
