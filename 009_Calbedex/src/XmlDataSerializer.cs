@@ -107,9 +107,16 @@ public partial class XmlDataSerializer
                 return Missing(defaultValue, name, ownerName);
             }
 
-            value = attribute.Value.Length == 0 && (plain != type || !plain.IsValueType) && plain != typeof(string)
-                ? null
-                : plain == typeof(byte[]) ? Convert.FromBase64String(attribute.Value) : Parse(plain, attribute.Value);
+            try
+            {
+                value = attribute.Value.Length == 0 && (plain != type || !plain.IsValueType) && plain != typeof(string)
+                    ? null
+                    : plain == typeof(byte[]) ? Convert.FromBase64String(attribute.Value) : Parse(plain, attribute.Value);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is ArgumentException || ex is InvalidCastException)
+            {
+                throw new ConversionException(ownerName + "." + name + " " + ex.Message);
+            }
         }
         else
         {
@@ -201,7 +208,7 @@ public partial class XmlDataSerializer
     {
         if (defaultValue is DBNull)
         {
-            throw new FormatException(ownerName + "." + name);
+            throw new MissingNodeException(ownerName + "." + name);
         }
 
         return defaultValue;
