@@ -79,7 +79,7 @@ public partial class XmlDataSerializer
                 Type itemType = ItemType(plain);
                 foreach (object item in list)
                 {
-                    XElement itemElement = new XElement(itemType.Name);
+                    XElement itemElement = new XElement(ItemName(itemType));
                     child.Add(itemElement);
                     WriteItem(itemType, item, itemElement);
                 }
@@ -141,7 +141,7 @@ public partial class XmlDataSerializer
             foreach (XElement child in element.Elements())
             {
                 items.Add(IsSimple(Nullable.GetUnderlyingType(itemType) ?? itemType)
-                    ? ReadMember(itemType, itemType.Name, NullValue(), child, type.Name, null)
+                    ? ReadMember(itemType, ItemName(itemType), NullValue(), child, type.Name, null)
                     : ReadElement(itemType, child));
             }
 
@@ -181,7 +181,7 @@ public partial class XmlDataSerializer
     {
         if (IsSimple(Nullable.GetUnderlyingType(itemType) ?? itemType))
         {
-            WriteMember(itemType, itemType.Name, item, itemElement, null);
+            WriteMember(itemType, ItemName(itemType), item, itemElement, null);
         }
         else if (item != null)
         {
@@ -217,6 +217,14 @@ public partial class XmlDataSerializer
     private static Type ItemType(Type listType)
     {
         return listType.IsArray ? listType.GetElementType() : listType.GetGenericArguments()[0];
+    }
+
+    /// <summary>
+    /// Items are named after their type; generic names such as Nullable`1 are made valid XML names.
+    /// </summary>
+    private static string ItemName(Type itemType)
+    {
+        return System.Xml.XmlConvert.EncodeLocalName(itemType.Name);
     }
 
     private static bool IsSimple(Type type)
