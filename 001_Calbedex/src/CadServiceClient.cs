@@ -1,15 +1,16 @@
 using System;
 using System.Collections.Generic;
 using App.Assets.Columns;
+using Calbedex.Plugins.Core.Client.Bim.GeneratedClients;
 
 /// <summary>
-/// Adapts IProjectService onto CadServiceCommand: each supported call forwards to one command
+/// Adapts IProjectService onto ExtendedCadClient: each supported call forwards to one command
 /// method and maps the result through a static mapper. Members that throw NotSupportedException
 /// have no command behind them here.
 /// </summary>
 public class CadServiceClient : IProjectService
 {
-    private readonly CadServiceCommand command;
+    private readonly ExtendedCadClient command;
 
     /// <summary>
     /// The Calbedex CadProgram is converted to the service's own program type before the command is
@@ -17,7 +18,7 @@ public class CadServiceClient : IProjectService
     /// </summary>
     public CadServiceClient(string tempFolder2, Calbedex.Plugins.Core.Client.Shared.Models.CadProgram cadProgram, string licenceKey, TimeSpan? cadProgramTimeout = null)
     {
-        command = new CadServiceCommand(tempFolder2, CadProgramExtensions.ToServiceCadProgram(cadProgram), licenceKey, cadProgramTimeout);
+        command = new ExtendedCadClient(tempFolder2, CadProgramExtensions.ToServiceCadProgram(cadProgram), licenceKey, cadProgramTimeout);
     }
 
     /// <summary>
