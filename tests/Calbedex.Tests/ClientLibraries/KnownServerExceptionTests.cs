@@ -1,8 +1,6 @@
 using System;
 using System.Xml.Linq;
-using Calbedex.Plugins.Core.Client.Bim.Models;
 using Calbedex.Plugins.Core.Client.Shared.Exceptions;
-using Calbedex.Plugins.Core.Client.Shared.Extensions;
 using Xunit;
 
 namespace Calbedex.Tests.ClientLibraries
@@ -27,14 +25,6 @@ namespace Calbedex.Tests.ClientLibraries
         public void AnUnknownMessageReturns(string message)
         {
             KnownServerException.CheckKnownServerException(message, null, "u");
-        }
-
-        [Fact]
-        public void DisplayNameComesFromTheAttributeAndIsRequired()
-        {
-            Assert.Equal("CalbedexFreeBIM", ViewSiteApplicationType.CalbedexFreeBim.GetDisplayName());
-            Assert.Throws<NullReferenceException>(() => ViewSiteApplicationType.PureBim.GetDisplayName());
-            Assert.Throws<IndexOutOfRangeException>(() => ((ViewSiteApplicationType)9).GetDisplayName());
         }
     }
 }

@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.Client.Bim.GeneratedClients;
 using Calbedex.Plugins.Core.Client.Bim.Mappers;
 using Calbedex.Plugins.Core.Client.Bim.Models;
 using Calbedex.Plugins.Core.Client.Shared.Exceptions;
+using Calbedex.Plugins.Core.Client.Shared.Extensions;
 using Xunit;
 using PluginsApi = Calbedex.Plugins.Core.Client.Bim.GeneratedClients.CadPluginsClient;
 
@@ -61,6 +63,14 @@ namespace Calbedex.Tests.ClientLibraries
             Assert.Throws<UnknownEnumMappingException>(() => ((ViewSiteApplicationType)7).MapToCommitFlow());
             Assert.Throws<UnknownEnumMappingException>(() => ((PluginsApi.ApplicationTypeEnum)7).MapToInternal());
             Assert.Throws<UnknownEnumMappingException>(() => ((CADClient.ViewSiteApplicationTypeEnum)7).MapToInternal());
+        }
+
+        [Fact]
+        public void DisplayNameComesFromTheAttributeAndIsRequired()
+        {
+            Assert.Equal("CalbedexFreeBIM", ViewSiteApplicationType.CalbedexFreeBim.GetDisplayName());
+            Assert.Throws<NullReferenceException>(() => ViewSiteApplicationType.PureBim.GetDisplayName());
+            Assert.Throws<IndexOutOfRangeException>(() => ((ViewSiteApplicationType)9).GetDisplayName());
         }
 
         [Fact]
