@@ -138,7 +138,7 @@ internal sealed class FreeTypeGlyphSource : IStreamReader
 
   public uint NextOffset(uint glyphIndex) => this._face.GetCidFromGlyphIndex(glyphIndex);
 
-  public char GetGlyphName(uint glyphCode)
+  public char GetCharacter(uint glyphCode)
   {
     return !this._face.HasGlyphNames ? char.MinValue : this._face.GetGlyphName(glyphCode, 65536 /*0x010000*/)[0];
   }

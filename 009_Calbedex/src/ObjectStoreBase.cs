@@ -16,7 +16,7 @@ public abstract class ObjectStoreBase
 
     public abstract IStreamReader LoadFromBytes(byte[] data, DecodeOptions options);
     public abstract IStreamReader CreateFromName(string name, bool isHidden, bool isLocked);
-    public abstract bool IsAvailable();
+    public abstract bool SupportsCreateFromName();
 
     protected Library FontLibrary = new Library();
     /// <summary>

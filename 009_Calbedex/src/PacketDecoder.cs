@@ -1,5 +1,9 @@
 internal sealed class PacketDecoder : ObjectStoreBase
 {
+    public PacketDecoder() : base(null, null)
+    {
+    }
+
     #region Class - Override Methods
 
     public override IStreamReader LoadFromBytes(byte[] array, DecodeOptions decodeOptions)
@@ -11,6 +15,12 @@ internal sealed class PacketDecoder : ObjectStoreBase
                 return new FreeTypeGlyphSource(FontLibrary, 72u, array, decodeOptions);
             }
         }
+        return null;
+    }
+
+    // This store reads only the fonts that a drawing embeds; it has none to find by name.
+    public override IStreamReader CreateFromName(string name, bool isHidden, bool isLocked)
+    {
         return null;
     }
 

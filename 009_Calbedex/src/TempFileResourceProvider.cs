@@ -101,7 +101,7 @@ public sealed class TempFileResourceProvider : ObjectStoreBase
 		return null;
 	}
 
-	public override bool __n2de44bdad16439f1db42900b()
+	public override bool SupportsCreateFromName()
 	{
 		return true;
 	}

@@ -196,11 +196,11 @@ public interface IStreamReader
 {
     CompareKind GetHeader();
     bool IsEndOfStream();
-    bool IsValid();
+    bool IsItalic();
     double ReadDouble();
     double ReadDoubleAt(uint offset);
     BoundingBox ReadRecordAt(uint offset);
-    char ReadCharAt(uint offset);
+    char GetCharacter(uint offset);
     uint LookupCharIndex(char character);
     double ComputeRangeValue(uint start, uint end);
     double ReadScaledAt(uint offset);
