@@ -8,6 +8,10 @@ using System.Collections.Generic;
 [Payload(0)]
 internal sealed class ItemList : List<IntPoint>
 {
+	public ItemList(int capacity) : base(capacity)
+	{
+	}
+
 	public override string ToString()
 	{
 		string text = string.Empty;

@@ -2,6 +2,10 @@ using System.Collections.Generic;
 
 internal sealed class JoinedItemList : List<ItemList>
 {
+  public JoinedItemList(int capacity) : base(capacity)
+  {
+  }
+
   public override string ToString()
   {
     string text = string.Empty;

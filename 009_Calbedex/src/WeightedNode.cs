@@ -6,6 +6,10 @@ internal partial class WeightedNode : TreeNode
     private double _ratio;
     private FormattedList _source;
 
+    public WeightedNode(WeightedNode parent = null) : base(parent)
+    {
+    }
+
     internal double GetRatio()
     {
         return _ratio;

@@ -1,0 +1,87 @@
+using Clipper2Lib;
+
+/// <summary>
+/// Path helpers of the clippers: scaling between decimal and integer paths, ring area and the
+/// offset of closed rings (on the Clipper2 package's offsetter).
+/// </summary>
+internal static partial class MathHelpers
+{
+    /// <summary>
+    /// Decimal path to integer path, each coordinate multiplied by scale and rounded.
+    /// </summary>
+    public static ItemList dws(FormattedList path, double scale)
+    {
+        ItemList result = new ItemList(path.Count);
+        foreach (Vector2D point in path)
+        {
+            result.Add(new IntPoint(point, scale));
+        }
+        return result;
+    }
+
+    public static JoinedItemList dwt(RowCollection paths, double scale)
+    {
+        JoinedItemList result = new JoinedItemList(paths.Count);
+        foreach (FormattedList path in paths)
+        {
+            result.Add(dws(path, scale));
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Integer path to decimal path, each coordinate multiplied by scale.
+    /// </summary>
+    public static FormattedList dwu(ItemList path, double scale)
+    {
+        FormattedList result = new FormattedList(path.Count);
+        foreach (IntPoint point in path)
+        {
+            result.Add(new Vector2D(point, scale));
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Signed area of a ring: positive when it runs counter-clockwise.
+    /// </summary>
+    public static double dwf(FormattedList path)
+    {
+        return Clipper.Area(ToPathD(path));
+    }
+
+    /// <summary>
+    /// Grows (positive delta) or shrinks every ring by delta, with mitred corners cut at miterLimit
+    /// times delta, computed at precision decimals.
+    /// </summary>
+    public static RowCollection dwa(RowCollection paths, double delta, OffsetJoinType joinType, CornerMode cornerMode, double miterLimit, int precision)
+    {
+        PathsD source = new PathsD(paths.Count);
+        foreach (FormattedList path in paths)
+        {
+            source.Add(ToPathD(path));
+        }
+        PathsD inflated = Clipper.InflatePaths(source, delta, JoinType.Miter, EndType.Polygon, miterLimit, precision, 0.0);
+        RowCollection result = new RowCollection(inflated.Count);
+        foreach (PathD path in inflated)
+        {
+            FormattedList ring = new FormattedList(path.Count);
+            foreach (PointD point in path)
+            {
+                ring.Add(new Vector2D(point.x, point.y));
+            }
+            result.Add(ring);
+        }
+        return result;
+    }
+
+    private static PathD ToPathD(FormattedList path)
+    {
+        PathD converted = new PathD(path.Count);
+        foreach (Vector2D point in path)
+        {
+            converted.Add(new PointD(point.X, point.Y));
+        }
+        return converted;
+    }
+}

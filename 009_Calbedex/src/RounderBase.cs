@@ -1,0 +1,123 @@
+using Clipper2Lib;
+
+/// <summary>
+/// The clipping engine under the project's clippers: integer paths go in as subject or clip
+/// (open or closed), a boolean operation runs under a fill rule, and the result is read either as
+/// closed and open paths or as a tree of nested rings. The sweep is the Clipper2 package's; the
+/// added paths stay for further runs, each run's result is dropped by dby.
+/// </summary>
+internal abstract class RounderBase : Clipper64
+{
+    /// <summary>
+    /// Set before a run whose result is read as a tree (dex) rather than as paths (det).
+    /// </summary>
+    protected bool dal;
+
+    /// <summary>
+    /// Whether the last run succeeded.
+    /// </summary>
+    protected bool dam;
+
+    private readonly Paths64 closedResult = new Paths64();
+    private readonly Paths64 openResult = new Paths64();
+    private readonly PolyTree64 treeResult = new PolyTree64();
+
+    protected void dcj(ItemList path, PolyType polyType, bool isOpen)
+    {
+        AddPath(ToPath64(path), ToPathType(polyType), isOpen);
+    }
+
+    protected void dck(JoinedItemList paths, PolyType polyType, bool isOpen)
+    {
+        Paths64 converted = new Paths64(paths.Count);
+        foreach (ItemList path in paths)
+        {
+            converted.Add(ToPath64(path));
+        }
+        AddPaths(converted, ToPathType(polyType), isOpen);
+    }
+
+    /// <summary>
+    /// Runs the operation on the paths added so far.
+    /// </summary>
+    protected void ddh(BooleanOp operation, FillRule fillRule)
+    {
+        ClipType clipType = operation switch
+        {
+            BooleanOp.Intersection => ClipType.Intersection,
+            BooleanOp.Union => ClipType.Union,
+            BooleanOp.Difference => ClipType.Difference,
+            _ => ClipType.Xor,
+        };
+        Clipper2Lib.FillRule rule = fillRule switch
+        {
+            FillRule.NonZero => Clipper2Lib.FillRule.NonZero,
+            FillRule.Positive => Clipper2Lib.FillRule.Positive,
+            FillRule.Negative => Clipper2Lib.FillRule.Negative,
+            _ => Clipper2Lib.FillRule.EvenOdd,
+        };
+        dam = dal ? Execute(clipType, rule, treeResult, openResult) : Execute(clipType, rule, closedResult, openResult);
+    }
+
+    protected void det(JoinedItemList closedSolution, JoinedItemList openSolution)
+    {
+        CopyPaths(closedResult, closedSolution);
+        CopyPaths(openResult, openSolution);
+    }
+
+    protected void dex(TreeNode tree, JoinedItemList openSolution)
+    {
+        AddChildren(treeResult, tree);
+        CopyPaths(openResult, openSolution);
+    }
+
+    protected void dby()
+    {
+        dal = false;
+        closedResult.Clear();
+        openResult.Clear();
+        treeResult.Clear();
+    }
+
+    private static void AddChildren(PolyPath64 source, TreeNode target)
+    {
+        for (int i = 0; i < source.Count; i++)
+        {
+            PolyPath64 child = source.Child(i);
+            AddChildren(child, target.Accept(ToItemList(child.Polygon)));
+        }
+    }
+
+    private static void CopyPaths(Paths64 source, JoinedItemList target)
+    {
+        foreach (Path64 path in source)
+        {
+            target.Add(ToItemList(path));
+        }
+    }
+
+    private static PathType ToPathType(PolyType polyType)
+    {
+        return polyType == PolyType.Clip ? PathType.Clip : PathType.Subject;
+    }
+
+    private static Path64 ToPath64(ItemList path)
+    {
+        Path64 converted = new Path64(path.Count);
+        foreach (IntPoint point in path)
+        {
+            converted.Add(new Point64(point.X, point.Y));
+        }
+        return converted;
+    }
+
+    private static ItemList ToItemList(Path64 path)
+    {
+        ItemList converted = new ItemList(path.Count);
+        foreach (Point64 point in path)
+        {
+            converted.Add(new IntPoint(point.X, point.Y));
+        }
+        return converted;
+    }
+}
