@@ -111,7 +111,7 @@ public static class IconCatalog
         {
             // Every failure is logged and turned into null, including an unknown extension and a
             // missing resource.
-            Logger.LogError(ResourceStringLoader.LookupString(1372566362), ex);
+            FileLogger.Error(ResourceStringLoader.LookupString(1372566362), ex);
         }
         return null;
     }

@@ -76,14 +76,14 @@ internal abstract class CommentsFeature : WebViewPluginBase
         // closes and loading stops.
         if (host.CanWrite() && StoreProvider.ihi())
         {
-            string title = MessageCatalog.MessageTemplate103.__n9d5c12c5c74aad3832486654();
-            string message = MessageCatalog.MessageTemplate104.__n9d5c12c5c74aad3832486654();
+            string title = MessageCatalog.MessageTemplate103.Render();
+            string message = MessageCatalog.MessageTemplate104.Render();
 
             TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxCommandData button =
                 new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxCommandData
                 {
                     ButtonType2 = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonType.Ok,
-                    Text = MessageCatalog.MessageTemplate001.__n9d5c12c5c74aad3832486654(),
+                    Text = MessageCatalog.MessageTemplate001.Render(),
                     Callback = () => { }
                 };
 
@@ -124,7 +124,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
         return !StoreProvider.ihk() && StoreProvider.ihm(PluginFeature.Comments, true);
     }
 
-    protected sealed override void __ndae5d9abacbdbf2854f4436c()
+    protected sealed override void OnInitialized()
     {
         // Incoming messages are routed through OnMessage to the comment client service.
         Connection = new MessageNotifier(new Action<string, MessageNotifier.MessageKind, int>(OnMessage));
@@ -133,7 +133,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
     public void ShowCommentDialog(Identifier2 commentId)
     {
         // Throws if the current item has no value.
-        Identifier2 itemId = GetItemState().uqx.Value;
+        Identifier2 itemId = GetItemState().Key.Value;
 
         RenderOptions options = new RenderOptions();
         options.SetName(StringTable.kjf(1874121322));
@@ -171,7 +171,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
     {
         FileLogger.Debug(StringTable.kjf(1874121217) + ResolveKey(), null);
 
-        Identifier2 itemId = GetItemState().uqx.Value;
+        Identifier2 itemId = GetItemState().Key.Value;
 
         RenderOptions options = new RenderOptions();
         options.SetName(StringTable.kjf(1874121172));
@@ -201,7 +201,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
         }, null);
     }
 
-    protected override void __nd651ccaf29c6b82aa11423ff(string message, MessageNotifier.MessageKind kind, int code)
+    protected override void OnMessage(string message, MessageNotifier.MessageKind kind, int code)
     {
         IPluginContext context = GetCommandRegistry().CreateContext();
         // Each message creates a new context to reach the comment client service.
@@ -219,10 +219,5 @@ internal abstract class CommentsFeature : WebViewPluginBase
             OnSessionEnding();
             MessageBoxService.ShowInitialMessage();
         }
-    }
-
-    private void OnMessage(string message, MessageNotifier.MessageKind kind, int code)
-    {
-        __nd651ccaf29c6b82aa11423ff(message, kind, code);
     }
 }

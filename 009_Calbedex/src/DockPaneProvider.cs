@@ -1,6 +1,6 @@
 using Autodesk.Revit.UI;
 
-internal sealed class DockPaneProvider : EntryDialogs.DockablePaneView, IDockablePaneProvider
+internal sealed class DockPaneProvider : EntryDialogs.View, IDockablePaneProvider
 {
     public void SetupDockablePane(DockablePaneProviderData data)
     {

@@ -11,7 +11,7 @@ internal sealed class HostBridge : IDialogBridge
 	/// This is the only member that logs, because a call here means the standalone mode was not
 	/// honored.
 	/// </summary>
-	public IRemoteConnection GetTranslations()
+	public IRemoteConnection GetConnection()
 	{
 		FileLogger.Error("Attempted to GetTranslations despite using standalone UI!!!", null);
 		return null;
@@ -33,7 +33,7 @@ internal sealed class HostBridge : IDialogBridge
 	{
 	}
 
-	public void ShowNonModalMessageBox(string message, string title, MessageBoxIconType2 icon, Action completed, params MessageBoxCommandData[] buttons)
+	public void ShowMessageBoxDeferred(string message, string title, MessageBoxIconType2 icon, Action completed, params MessageBoxCommandData[] buttons)
 	{
 	}
 

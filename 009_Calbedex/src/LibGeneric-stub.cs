@@ -69,7 +69,7 @@ public sealed class DialogService : IDialogBridge
             mb.GetCommands() ?? buttonsArr);
     }
 
-    public void ShowMessageBoxGuarded(string title, string message, MessageBoxCommands.MessageBoxIconType2 img, Action cb, params MessageBoxCommands.MessageBoxCommandData[] buttons)
+    public void ShowMessageBoxDeferred(string title, string message, MessageBoxCommands.MessageBoxIconType2 img, Action cb, params MessageBoxCommands.MessageBoxCommandData[] buttons)
     {
         if (_busy)
         {
@@ -154,7 +154,7 @@ public sealed class DialogService : IDialogBridge
         }
     }
 
-    public IRemoteConnection GetRemoteConnection()
+    public IRemoteConnection GetConnection()
     {
         return _jsService ??= new ShellBootstrap();
     }
@@ -290,13 +290,13 @@ internal sealed class LineSegment : ShapeBase
         e.Expand(EndPoint);
     }
 
-    public override void Rotate(double angle, Vector2 center)
+    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
     {
         StartPoint = StartPoint.RotatedAround(angle, center);
         EndPoint = EndPoint.RotatedAround(angle, center);
     }
 
-    public override void CollectVertices(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
+    public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
     {
         points.Add(StartPoint);
         points.Add(EndPoint);
@@ -308,7 +308,7 @@ internal sealed class LineSegment : ShapeBase
     /// <summary>
     /// Always false for a line segment, whatever its points.
     /// </summary>
-    public override bool IsValid => false;
+    public override bool IsValid() => false;
 
     /// <summary>
     /// Element 0 is skipped; elements 1 to 4 are the coordinates parsed with the Cultures.hag

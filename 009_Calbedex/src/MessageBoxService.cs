@@ -99,14 +99,14 @@ internal sealed class MessageBoxService
         MessageBoxCommandData button = new MessageBoxCommandData
         {
             ButtonType2 = MessageBoxButtonType.Ok,
-            Text = MessageCatalog.MessageTemplate015.__n9d5c12c5c74aad3832486654(),
+            Text = MessageCatalog.MessageTemplate015.Render(),
             Callback = () => { }
         };
         using (new DisposableGuard())
         {
             // Both the box callback and the button callback are empty, so the button only
             // dismisses the box.
-            bridge.ShowMessageBox(string.Empty, MessageCatalog.MessageTemplate005.__n9d5c12c5c74aad3832486654(), MessageBoxIconType2.Information, () => { }, [ button ]);
+            bridge.ShowMessageBox(string.Empty, MessageCatalog.MessageTemplate005.Render(), MessageBoxIconType2.Information, () => { }, [ button ]);
         }
     }
 
@@ -117,7 +117,7 @@ internal sealed class MessageBoxService
     {
         using (new DisposableGuard())
         {
-            bridge.__nd56be27589fced0e6af96530(title, message, icon, buttonCallback, buttons);
+            bridge.ShowMessageBoxDeferred(title, message, icon, buttonCallback, buttons);
         }
     }
     
@@ -149,12 +149,12 @@ internal sealed class MessageBoxService
     /// </summary>
     public static void ShowInitialMessage()
     {
-        string title = MessageCatalog.MessageTemplate103.__n9d5c12c5c74aad3832486654();
-        string message = MessageCatalog.MessageTemplate150.__n9d5c12c5c74aad3832486654();
+        string title = MessageCatalog.MessageTemplate103.Render();
+        string message = MessageCatalog.MessageTemplate150.Render();
         MessageBoxCommandData button = new MessageBoxCommandData
         {
             ButtonType2 = MessageBoxButtonType.Ok,
-            Text = MessageCatalog.MessageTemplate001.__n9d5c12c5c74aad3832486654(),
+            Text = MessageCatalog.MessageTemplate001.Render(),
             Callback = () => { }
         };
         ShowMessage(title, message, MessageBoxIconType2.Information, () => { }, [ button ]);
@@ -165,7 +165,7 @@ internal sealed class MessageBoxService
     /// </summary>
     public static IRemoteConnection GetInfo()
     {
-        return bridge.__nae69a8694ab31caff497f016();
+        return bridge.GetConnection();
     }
 
     /// <summary>

@@ -143,7 +143,7 @@ internal sealed class RevitCommentsApplication : CommentsFeature
         {
             // A failed config check is thrown as ApplicationException only so that the catch below
             // logs it and returns null.
-            if (!GetSession().__ne3a7a7db8e17d45c52142c18())
+            if (!GetSession().CanWrite())
             {
                 throw new System.ApplicationException("EnabledPluginConfig not loaded. Comments Server might be unavailable");
             }
@@ -181,9 +181,9 @@ internal sealed class RevitCommentsApplication : CommentsFeature
         return comments;
     }
 
-    protected override void __n1a95c54b69cb09a6b28ebef9()
+    protected override void OpenWindow()
     {
-        Identifier2? enabledPluginConfig = GetItemState()?.uqx;
+        Identifier2? enabledPluginConfig = GetItemState()?.Key;
         if (!enabledPluginConfig.HasValue)
         {
             return;
@@ -198,12 +198,12 @@ internal sealed class RevitCommentsApplication : CommentsFeature
 
         string bodyRoomPath = GetSessionId() + "/performRuleValidationOnClose";
 
-        _providerExtension.tto(enabledPluginConfig.Value, bodyRoomPath, null);
+        _providerExtension.NavigateWithParts(enabledPluginConfig.Value, bodyRoomPath, null);
         _paneProvider.AddChild(_providerExtension);
 
         FileLogger.Debug("Dockable panel registered", null);
         GetCommandRegistry()
-            .__na075896e99be0c3e18096774(_providerExtension);
+            .RegisterContext(_providerExtension);
 
         ShowPane();
     }
@@ -217,10 +217,10 @@ internal sealed class RevitCommentsApplication : CommentsFeature
     {
         // The panel is created in CreateCommands, which can return early. The null check covers
         // navigation that arrives before any panel exists.
-        if (_providerExtension != null && requestMessage.csc.ird())
+        if (_providerExtension != null && requestMessage.Item.CanUpload())
         {
             string bodyRoomPath = GetSessionId() + "/performRuleValidationOnClose";
-            _providerExtension.tto(requestMessage.csc.uqx.Value, bodyRoomPath, null);
+            _providerExtension.NavigateWithParts(requestMessage.Item.Key.Value, bodyRoomPath, null);
         }
 
         base.OnNavigating(requestMessage);

@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 /// <summary>
 /// Tree node holding a parent link and a list of children. Enumeration runs over a copy of the
 /// children.

@@ -161,7 +161,7 @@ namespace Calbedex.Plugins.Revit.Comments
         {
         }
 
-        public void OnLineSegment(LineSegment segment)
+        public void OnLineSegment(Autodesk.Revit.DB.LineSegment segment)
         {
         }
 

@@ -1,0 +1,16 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.DB
+{
+public class Category
+{
+    public Category(ElementId id, string name)
+    {
+        Id = id;
+        Name = name;
+    }
+
+    public ElementId Id { get; }
+
+    public string Name { get; }
+}
+}
