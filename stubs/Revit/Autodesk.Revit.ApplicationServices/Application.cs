@@ -9,6 +9,8 @@ public class Application : ControlledApplication
     {
     }
 
+    public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
+
     /// <summary>Releases API objects the add-in no longer holds; the stand-in holds none.</summary>
     public void PurgeReleasedAPIObjects()
     {

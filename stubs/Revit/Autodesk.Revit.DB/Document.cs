@@ -2,22 +2,34 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB.Events;
 
 namespace Autodesk.Revit.DB
 {
 /// <summary>An open model. The stand-in reads a plain text model file: one "Key: value" line each
-/// (Family, Title, ActiveView); lines starting with # are comments.</summary>
+/// (Title, Family, ActiveView); lines starting with # are comments. The model holds its active 3D
+/// view.</summary>
 public class Document : IDisposable
 {
-    private Document(string pathName, Dictionary<string, string> values)
+    private readonly List<Element> elements = new List<Element>();
+    private long nextId = 1000;
+
+    private Document(Application application, string pathName, Dictionary<string, string> values)
     {
+        Application = application;
         PathName = pathName;
         values.TryGetValue("Title", out string title);
         Title = title ?? Path.GetFileNameWithoutExtension(pathName);
         IsFamilyDocument = values.TryGetValue("Family", out string family) && bool.Parse(family);
-        ActiveView = new View(this, values.TryGetValue("ActiveView", out string view) ? view : "{3D}");
+        View3D view = AddView3D(false);
+        view.Name = values.TryGetValue("ActiveView", out string viewName) ? viewName : "{3D}";
+        ActiveView = view;
+        PrintManager = new PrintManager(this);
     }
+
+    public Application Application { get; }
 
     public string PathName { get; }
 
@@ -25,11 +37,17 @@ public class Document : IDisposable
 
     public bool IsFamilyDocument { get; }
 
-    internal View ActiveView { get; }
+    public bool IsReadOnly { get; set; }
+
+    public View ActiveView { get; }
+
+    public ProjectLocation ActiveProjectLocation { get; } = new ProjectLocation();
+
+    public PrintManager PrintManager { get; }
 
     public event EventHandler<DocumentClosingEventArgs> DocumentClosing;
 
-    internal static Document Open(string fileName)
+    internal static Document Open(Application application, string fileName)
     {
         Dictionary<string, string> values = new Dictionary<string, string>();
         foreach (string line in File.ReadAllLines(fileName))
@@ -41,7 +59,38 @@ public class Document : IDisposable
             }
             values[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
         }
-        return new Document(Path.GetFullPath(fileName), values);
+        return new Document(application, Path.GetFullPath(fileName), values);
+    }
+
+    public Element GetElement(ElementId id) => elements.FirstOrDefault(element => element.Id == id);
+
+    public Units GetUnits() => new Units(UnitSystem.Metric);
+
+    public ElementId GetDefaultElementTypeId(ElementTypeGroup group)
+    {
+        ViewFamilyType type = elements.OfType<ViewFamilyType>().FirstOrDefault();
+        if (type == null)
+        {
+            type = new ViewFamilyType(this, new ElementId(nextId++));
+            elements.Add(type);
+        }
+        return type.Id;
+    }
+
+    internal IEnumerable<Element> GetElements() => elements;
+
+    internal View3D AddView3D(bool perspective)
+    {
+        View3D view = new View3D(this, new ElementId(nextId++), "{3D}", perspective);
+        elements.Add(view);
+        return view;
+    }
+
+    internal PrintSetting AddPrintSetting(string name)
+    {
+        PrintSetting setting = new PrintSetting(this, new ElementId(nextId++), name);
+        elements.Add(setting);
+        return setting;
     }
 
     /// <summary>Releases the API object; the model stays open in the host.</summary>

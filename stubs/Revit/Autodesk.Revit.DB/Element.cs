@@ -1,20 +1,26 @@
 // Stand-in for Revit's API: only the members that the add-in calls.
 using System;
+using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-/// <summary>An element of a model: its id, category and name.</summary>
+/// <summary>An element of a model: its id, category, name and parameters.</summary>
 public class Element : IDisposable
 {
+    private readonly Dictionary<BuiltInParameter, Parameter> parameters = new Dictionary<BuiltInParameter, Parameter>();
+
     public Element(Document document, ElementId id)
     {
         Document = document;
         Id = id;
+        UniqueId = Guid.NewGuid().ToString() + "-" + id.Value.ToString("x8");
     }
 
     public Document Document { get; }
 
     public ElementId Id { get; }
+
+    public string UniqueId { get; }
 
     public Category Category { get; set; }
 
@@ -23,6 +29,14 @@ public class Element : IDisposable
     public bool IsHidden(View view) => false;
 
     public GeometryElement get_Geometry(Options options) => null;
+
+    /// <summary>The element's built-in parameter, or null when the element has none of that kind.</summary>
+    public Parameter get_Parameter(BuiltInParameter parameterId) => parameters.TryGetValue(parameterId, out Parameter parameter) ? parameter : null;
+
+    internal void AddParameter(BuiltInParameter parameterId, StorageType storageType)
+    {
+        parameters[parameterId] = new Parameter(new InternalDefinition(parameterId.ToString(), new ForgeTypeId(), parameterId), storageType);
+    }
 
     public void Dispose()
     {

@@ -1,16 +1,43 @@
 // Stand-in for Revit's API: only the members that the add-in calls.
+using System.Collections.Generic;
+
 namespace Autodesk.Revit.DB
 {
-public class View
+public class View : Element
 {
-    internal View(Document document, string name)
+    private readonly HashSet<ElementId> hiddenCategories = new HashSet<ElementId>();
+
+    public View(Document document, ElementId id, string name, ViewType viewType)
+        : base(document, id)
     {
-        Document = document;
         Name = name;
+        ViewType = viewType;
     }
 
-    public Document Document { get; }
+    public ViewType ViewType { get; }
 
-    public string Name { get; }
+    public bool IsTemplate { get; set; }
+
+    public XYZ RightDirection { get; set; } = new XYZ(1, 0, 0);
+
+    public XYZ UpDirection { get; set; } = new XYZ(0, 0, 1);
+
+    public XYZ ViewDirection { get; set; } = new XYZ(0, -1, 0);
+
+    public bool IsElementVisibleInTemporaryViewMode(TemporaryViewMode mode, ElementId id) => true;
+
+    public bool GetCategoryHidden(ElementId categoryId) => hiddenCategories.Contains(categoryId);
+
+    public void SetCategoryHidden(ElementId categoryId, bool hide)
+    {
+        if (hide)
+        {
+            hiddenCategories.Add(categoryId);
+        }
+        else
+        {
+            hiddenCategories.Remove(categoryId);
+        }
+    }
 }
 }

@@ -3,6 +3,7 @@ using System;
 
 namespace Autodesk.Revit.UI.Events
 {
+/// <summary>Raised before the host shows one of its dialogs; a handler may answer it instead of the user.</summary>
 public class DialogBoxShowingEventArgs : EventArgs
 {
     public DialogBoxShowingEventArgs(string dialogId)
@@ -18,6 +19,7 @@ public class DialogBoxShowingEventArgs : EventArgs
         return true;
     }
 
-    internal int? OverriddenResult { get; private set; }
+    /// <summary>The answer a handler gave, or null when the user is to answer.</summary>
+    public int? OverriddenResult { get; private set; }
 }
 }

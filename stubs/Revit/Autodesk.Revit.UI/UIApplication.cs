@@ -25,7 +25,7 @@ public class UIApplication
     /// <summary>Opens the model file and makes it the active document.</summary>
     public UIDocument OpenAndActivateDocument(string fileName)
     {
-        ActiveUIDocument = new UIDocument(this, Document.Open(fileName));
+        ActiveUIDocument = new UIDocument(this, Document.Open(Application, fileName));
         return ActiveUIDocument;
     }
 

@@ -1,20 +1,37 @@
 // Stand-in for Revit's API: only the members that the add-in calls.
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI
 {
 public class UIDocument
 {
+    private View activeView;
+
     internal UIDocument(UIApplication application, Document document)
     {
         Application = application;
         Document = document;
+        activeView = document.ActiveView;
     }
 
     public UIApplication Application { get; }
 
     public Document Document { get; }
 
-    public View ActiveView => Document.ActiveView;
+    public Selection.Selection Selection { get; } = new Selection.Selection();
+
+    public View ActiveView
+    {
+        get => activeView;
+        set => activeView = value;
+    }
+
+    public IList<UIView> GetOpenUIViews() => new List<UIView> { new UIView(activeView.Id) };
+
+    public void RequestViewChange(View view)
+    {
+        activeView = view;
+    }
 }
 }

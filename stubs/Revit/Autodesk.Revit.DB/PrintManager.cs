@@ -1,0 +1,17 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.DB
+{
+public class PrintManager
+{
+    internal PrintManager(Document document)
+    {
+        PrintSetup = new PrintSetup(document);
+    }
+
+    public PrintSetup PrintSetup { get; }
+
+    public void Apply()
+    {
+    }
+}
+}

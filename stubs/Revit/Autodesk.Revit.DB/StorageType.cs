@@ -1,0 +1,12 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.DB
+{
+public enum StorageType
+{
+    None,
+    Integer,
+    Double,
+    String,
+    ElementId
+}
+}

@@ -1,0 +1,11 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.Exceptions
+{
+public class InvalidOperationException : System.Exception
+{
+    public InvalidOperationException(string message)
+        : base(message)
+    {
+    }
+}
+}
