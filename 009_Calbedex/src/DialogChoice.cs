@@ -1,11 +1,11 @@
 /// <summary>
-/// The button the user chose in a host message box.
+/// Button the user chose in a message box (numbered as the Windows message box results).
 /// </summary>
 public enum DialogChoice
 {
-    None,
-    OK,
-    Cancel,
-    Yes,
-    No
+    None = 0,
+    OK = 1,
+    Cancel = 2,
+    Yes = 6,
+    No = 7,
 }

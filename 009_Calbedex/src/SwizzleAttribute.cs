@@ -1,10 +1,9 @@
 using System;
 
 /// <summary>
-/// Marks a vector's swizzle property (a reordering of its components) so the JSON resolver and the
-/// code writers skip it.
+/// Marks a vector property that returns its components in another order or number (XY, ZYX, ...).
 /// </summary>
-[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+[AttributeUsage(AttributeTargets.Property | AttributeTargets.Method, AllowMultiple = false, Inherited = false)]
 internal sealed class SwizzleAttribute : Attribute
 {
 }
