@@ -83,9 +83,9 @@ public abstract partial class CollabPluginBase : WebViewPluginBase
         return base.ShouldLoad();
     }
 
-    protected override void OnInitialize()
+    protected override void OnInitialized()
     {
-        // Notifications pass through HandleNotification to the virtual DispatchMessage, so
+        // Notifications pass through HandleNotification to the virtual OnMessage, so
         // overrides in subclasses receive them.
         SetMessageHandler(new MessageNotifier(HandleNotification));
     }
@@ -93,7 +93,7 @@ public abstract partial class CollabPluginBase : WebViewPluginBase
     /// <summary>
     /// Messages are dropped silently while either the command registry or the web view is null.
     /// </summary>
-    protected override void DispatchMessage(string messageName, MessageNotifier.MessageKind messageKind, int messageId)
+    protected override void OnMessage(string messageName, MessageNotifier.MessageKind messageKind, int messageId)
     {
         if (GetCommandRegistry() != null)
         {
@@ -117,6 +117,6 @@ public abstract partial class CollabPluginBase : WebViewPluginBase
 
     private void HandleNotification(string messageName, MessageNotifier.MessageKind messageKind, int messageId)
     {
-        DispatchMessage(messageName, messageKind, messageId);
+        OnMessage(messageName, messageKind, messageId);
     }
 }

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Hosts the upload web view and passes upload requests from the page to the session.
 /// </summary>
-internal sealed class SessionController : WebViewPluginBase
+internal sealed partial class SessionController : WebViewPluginBase
 {
     private EntryLoader entryLoader;
 
@@ -46,7 +46,7 @@ internal sealed class SessionController : WebViewPluginBase
             {
                 try
                 {
-                    this.GetSession().__n855e2a29abdc2ddbc1c79a92(item);
+                    this.GetSession().AddChild(item);
                 }
                 catch (Exception ex)
                 {
@@ -68,7 +68,7 @@ internal sealed class SessionController : WebViewPluginBase
         return MessageBoxService.GetInfo().__n6cd6c87ac337326c53130211() != null;
     }
     
-    protected override void __n1a95c54b69cb09a6b28ebef9()
+    protected override void OpenWindow()
     {
         ThreadHelper.Send(new Action(AttachIdleHandler), null);
     }
@@ -79,11 +79,11 @@ internal sealed class SessionController : WebViewPluginBase
         this.Close2();
     }
     
-    protected override void __ndae5d9abacbdbf2854f4436c()
+    protected override void OnInitialized()
     {
     }
     
-    protected override void __nd651ccaf29c6b82aa11423ff(string A_0, MessageNotifier.MessageKind A_1, int A_2)
+    protected override void OnMessage(string A_0, MessageNotifier.MessageKind A_1, int A_2)
     {
     }
     

@@ -25,7 +25,7 @@ public sealed class WindowPresenter : CollabHost
             revitWindow.Closing -= new CancelEventHandler(RevitWindow_Closing);
         Close2();
     }
-    protected override void Load()
+    protected override void OpenWindow()
     {
         UploadItem item = GetItemState();
         long? fileSize = item?.FileSize;

@@ -413,9 +413,9 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         return configuration;
     }
 
-    protected override void InitializeMessaging()
+    protected override void OnInitialized()
     {
-        SetMessageRouter(new MessageNotifier(HandleMessage));
+        SetMessageRouter(new MessageNotifier(OnMessage));
     }
 
     public bool TryRunCommand(string commandName, List<string> arguments)
@@ -600,7 +600,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
     protected virtual ValidationRules CreateLayoutSettings() => new ValidationRules(StoreProvider.UsesBuildingSelection());
 
-    protected override void HandleMessage(string message, MessageNotifier.MessageKind kind, int level)
+    protected override void OnMessage(string message, MessageNotifier.MessageKind kind, int level)
     {
         // Messages go to whichever command context is currently running; if none is, they fall
         // back to the plugin's own context.

@@ -17,7 +17,7 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 		layoutBuilder.lqe(new HandlerConfigurator());
 	}
 
-	protected override IPluginContext CreateView()
+	protected override IPluginContext CreatePluginContext()
 	{
 		int height;
 		int width;
@@ -57,7 +57,7 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 		Close2();
 	}
 
-	protected override void ShowUploadPage()
+	protected override void OpenWindow()
 	{
 		UploadIdState state = new UploadIdState();
 		state.owner = this;
@@ -77,7 +77,7 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 	{
 	}
 
-	protected override void OnRefresh()
+	protected override void OnWebViewReset()
 	{
 	}
 

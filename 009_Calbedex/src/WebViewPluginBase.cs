@@ -81,6 +81,16 @@ public abstract class WebViewPluginBase : IDisposable
     return instance;
   }
 
+  /// <summary>
+  /// Creates a tool on the session that the view factory resolves (signing in or choosing a
+  /// project first where the factory does). Returns null when there is no session or the tool
+  /// cannot be created; the caller loads the tool (TryLoad).
+  /// </summary>
+  public static T CreateTool<T>(IClientServiceHost registry, IViewFactory views, params object[] args) where T : WebViewPluginBase
+  {
+    return Create<T>(registry, views.CreateView(registry), args);
+  }
+
   /// <summary>Close the tool.</summary>
   public void Close2()
   {
