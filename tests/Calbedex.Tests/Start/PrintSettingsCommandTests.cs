@@ -1,0 +1,38 @@
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Calbedex.Plugins.Revit;
+using Xunit;
+
+namespace Calbedex.Tests.Start
+{
+    public class PrintSettingsCommandTests
+    {
+        [Fact]
+        public void TheCommandSavesALowerLeftZoomedPrintSettingAndMakesItCurrent()
+        {
+            UIApplication app = RevitModel.Open();
+            string message = string.Empty;
+
+            Result result = new ADSetPrintsettings().Execute(new ExternalCommandData(app), ref message, new ElementSet());
+
+            Assert.Equal(Result.Succeeded, result);
+            PrintSetting setting = Assert.IsType<PrintSetting>(app.ActiveUIDocument.Document.PrintManager.PrintSetup.CurrentPrintSetting);
+            Assert.StartsWith("CalbedexPrintSettings", setting.Name);
+            Assert.Equal(PaperPlacementType.LowerLeft, setting.PrintParameters.PaperPlacement);
+            Assert.Equal(ZoomType.Zoom, setting.PrintParameters.ZoomType);
+        }
+
+        [Fact]
+        public void WithNoActiveDocumentTheCommandFailsWithTheErrorAsItsMessage()
+        {
+            UIApplication app = new UIApplication(new Application("Autodesk Revit 2021", "2021", "1", LanguageType.English_USA, ProductType.Revit));
+            string message = string.Empty;
+
+            Result result = new ADSetPrintsettings().Execute(new ExternalCommandData(app), ref message, new ElementSet());
+
+            Assert.Equal(Result.Failed, result);
+            Assert.Contains("Stacktrace", message);
+        }
+    }
+}
