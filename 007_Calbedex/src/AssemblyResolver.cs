@@ -20,7 +20,7 @@ internal static class AssemblyResolver
 					AssemblyName assemblyName = args.LoadedAssembly.GetName();
 					if (!args.LoadedAssembly.IsDynamic)
 					{
-						Logger.LogDebug(string.Format(ResourceStringLoader.LookupString(1372547160), assemblyName.Name, assemblyName.Version, args.LoadedAssembly.Location), null);
+						FileLogger.Debug(string.Format(ResourceStringLoader.LookupString(1372547160), assemblyName.Name, assemblyName.Version, args.LoadedAssembly.Location), null);
 					}
 				}
 			}
@@ -33,20 +33,20 @@ internal static class AssemblyResolver
 			string directoryName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			if (string.IsNullOrEmpty(directoryName))
 			{
-				Logger.LogError(ResourceStringLoader.LookupString(1372547685), null);
+				FileLogger.Error(ResourceStringLoader.LookupString(1372547685), null);
 				return;
 			}
 			// The binding file is looked up next to this add-in's assembly.
 			string text = Path.Combine(directoryName, ResourceStringLoader.LookupString(1372547610));
 			if (string.IsNullOrEmpty(text))
 			{
-				Logger.LogError(ResourceStringLoader.LookupString(1372547596), null);
+				FileLogger.Error(ResourceStringLoader.LookupString(1372547596), null);
 				return;
 			}
 			string text2 = FileTextReader.ReadFileText(text);
 			if (string.IsNullOrEmpty(text2))
 			{
-				Logger.LogError(ResourceStringLoader.LookupString(1372548518), null);
+				FileLogger.Error(ResourceStringLoader.LookupString(1372548518), null);
 				return;
 			}
 			Dictionary<string, NamedVersion> dictionary = AssemblyConfigReader.ParseBindings(text2);
@@ -58,7 +58,7 @@ internal static class AssemblyResolver
 		}
 		catch (Exception ex)
 		{
-			Logger.LogError(ResourceStringLoader.LookupString(1372548440), ex);
+			FileLogger.Error(ResourceStringLoader.LookupString(1372548440), ex);
 		}
 	}
 
@@ -72,12 +72,12 @@ internal static class AssemblyResolver
 				// Names not in the binding map return null so other resolvers can try.
 				if (!dependencies.TryGetValue(assemblyName.Name, out var value))
 				{
-					Logger.LogTrace(ResourceStringLoader.LookupString(1372547118) + assemblyName?.Name + ResourceStringLoader.LookupString(1372548095), null);
+					FileLogger.Trace(ResourceStringLoader.LookupString(1372547118) + assemblyName?.Name + ResourceStringLoader.LookupString(1372548095), null);
 					return null;
 				}
 				try
 				{
-					Logger.LogTrace(string.Format(ResourceStringLoader.LookupString(1372548037), assemblyName?.Name, assemblyName?.Version, value?.Version), null);
+					FileLogger.Trace(string.Format(ResourceStringLoader.LookupString(1372548037), assemblyName?.Name, assemblyName?.Version, value?.Version), null);
 					// Rewrites the request to the configured version, public key token and neutral
 					// culture before loading.
 					assemblyName.Version = value.Version;
@@ -91,19 +91,19 @@ internal static class AssemblyResolver
 					// Loads the DLL from the add-in folder by simple name; the rewritten version
 					// is only logged, not passed to LoadFrom.
 					Assembly result = Assembly.LoadFrom(Path.Combine(directoryName, assemblyName.Name) + ResourceStringLoader.LookupString(1372547879));
-					Logger.LogDebug(string.Format(ResourceStringLoader.LookupString(1372547884), args.Name, assemblyName.Version), null);
+					FileLogger.Debug(string.Format(ResourceStringLoader.LookupString(1372547884), args.Name, assemblyName.Version), null);
 					return result;
 				}
 				catch (Exception ex)
 				{
-					Logger.LogError(string.Format(ResourceStringLoader.LookupString(1372547804), assemblyName.Name, value.Version), ex);
+					FileLogger.Error(string.Format(ResourceStringLoader.LookupString(1372547804), assemblyName.Name, value.Version), ex);
 					return null;
 				}
 			};
 		}
 		catch (Exception ex)
 		{
-			Logger.LogError(ResourceStringLoader.LookupString(1372548376), ex);
+			FileLogger.Error(ResourceStringLoader.LookupString(1372548376), ex);
 		}
 	}
 }

@@ -27,7 +27,7 @@ static internal class FileTextReader
         catch (Exception ex)
         {
             // Exceptions are logged and swallowed, so callers see an empty string instead.
-            Logger.LogError(ResourceStringLoader.LookupString(1372548194) + text + ResourceStringLoader.LookupString(1372548166), ex);
+            FileLogger.Error(ResourceStringLoader.LookupString(1372548194) + text + ResourceStringLoader.LookupString(1372548166), ex);
         }
 
         return string.Empty;

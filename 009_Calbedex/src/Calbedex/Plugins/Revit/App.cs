@@ -40,7 +40,7 @@ namespace Calbedex.Plugins.Revit {
 
             CadSession.Initialize(cadVersion, pluginVersion);
 
-			AssemblyResolver.Initialize();
+			AssemblyResolver.RegisterResolver();
 			ErrorHandling.RegisterCrashLogger();
 			
 			// Architecture and LT editions are refused before any services, ribbon tab or comments
