@@ -6,9 +6,6 @@ public class BoundingBoxXYZ
     public XYZ Min { get; set; } = XYZ.Zero;
 
     public XYZ Max { get; set; } = XYZ.Zero;
-    public XYZ Min { get; set; }
-
-    public XYZ Max { get; set; }
 
     public Transform Transform { get; set; } = Transform.Identity;
 

@@ -1,22 +1,6 @@
 // Stand-in for Revit's API: only the members that the add-in calls.
 namespace Autodesk.Revit.DB
 {
-/// <summary>A coordinate system: origin and three basis vectors.</summary>
-public class Transform
-{
-    public static Transform Identity => new Transform { Origin = XYZ.Zero, BasisX = new XYZ(1, 0, 0), BasisY = new XYZ(0, 1, 0), BasisZ = new XYZ(0, 0, 1) };
-
-    public XYZ Origin { get; set; } = XYZ.Zero;
-
-    public XYZ BasisX { get; set; } = new XYZ(1, 0, 0);
-
-    public XYZ BasisY { get; set; } = new XYZ(0, 1, 0);
-
-    public XYZ BasisZ { get; set; } = new XYZ(0, 0, 1);
-
-    public XYZ OfPoint(XYZ point) => Origin + OfVector(point);
-
-    public XYZ OfVector(XYZ vector) => BasisX * vector.X + BasisY * vector.Y + BasisZ * vector.Z;
 public class Transform
 {
     public Transform(Transform source)
@@ -27,19 +11,19 @@ public class Transform
         BasisZ = source.BasisZ;
     }
 
-    private Transform()
+    public Transform()
     {
     }
 
     public static Transform Identity => new Transform { Origin = XYZ.Zero, BasisX = new XYZ(1, 0, 0), BasisY = new XYZ(0, 1, 0), BasisZ = new XYZ(0, 0, 1) };
 
-    public XYZ Origin { get; set; }
+    public XYZ Origin { get; set; } = XYZ.Zero;
 
-    public XYZ BasisX { get; set; }
+    public XYZ BasisX { get; set; } = new XYZ(1, 0, 0);
 
-    public XYZ BasisY { get; set; }
+    public XYZ BasisY { get; set; } = new XYZ(0, 1, 0);
 
-    public XYZ BasisZ { get; set; }
+    public XYZ BasisZ { get; set; } = new XYZ(0, 0, 1);
 
     public double Scale => BasisX.GetLength();
 

@@ -9,8 +9,6 @@ public class UV
     {
     }
 
-public class UV
-{
     public UV(double u, double v)
     {
         U = u;
@@ -28,8 +26,7 @@ public class UV
     public UV Multiply(double factor) => new UV(U * factor, V * factor);
 
     public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0}, {1})", U, V);
-    public double this[int index] => index == 0 ? U : V;
 
-    public UV Multiply(double value) => new UV(U * value, V * value);
+    public double this[int index] => index == 0 ? U : V;
 }
 }

@@ -10,9 +10,6 @@ public class XYZ
 
     public XYZ()
         : this(0, 0, 0)
-public class XYZ
-{
-    public XYZ()
     {
     }
 
@@ -22,8 +19,6 @@ public class XYZ
         Y = y;
         Z = z;
     }
-
-    public static XYZ Zero => new XYZ(0, 0, 0);
 
     public double X { get; }
 
@@ -62,38 +57,7 @@ public class XYZ
     public static XYZ operator /(XYZ a, double value) => a.Divide(value);
 
     public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0}, {1}, {2})", X, Y, Z);
-    public XYZ Add(XYZ source) => new XYZ(X + source.X, Y + source.Y, Z + source.Z);
-
-    public XYZ Subtract(XYZ source) => new XYZ(X - source.X, Y - source.Y, Z - source.Z);
-
-    public XYZ Multiply(double value) => new XYZ(X * value, Y * value, Z * value);
-
-    public double DotProduct(XYZ source) => X * source.X + Y * source.Y + Z * source.Z;
-
-    public XYZ CrossProduct(XYZ source) => new XYZ(Y * source.Z - Z * source.Y, Z * source.X - X * source.Z, X * source.Y - Y * source.X);
-
-    public double GetLength() => Math.Sqrt(DotProduct(this));
-
-    public double DistanceTo(XYZ source) => Subtract(source).GetLength();
-
-    public XYZ Normalize()
-    {
-        double length = GetLength();
-        return length == 0 ? new XYZ(0, 0, 0) : Multiply(1 / length);
-    }
 
     public bool IsAlmostEqualTo(XYZ source) => DistanceTo(source) < 1e-9;
-
-    public static XYZ operator +(XYZ left, XYZ right) => left.Add(right);
-
-    public static XYZ operator -(XYZ left, XYZ right) => left.Subtract(right);
-
-    public static XYZ operator -(XYZ point) => point.Multiply(-1);
-
-    public static XYZ operator *(XYZ point, double value) => point.Multiply(value);
-
-    public static XYZ operator *(double value, XYZ point) => point.Multiply(value);
-
-    public static XYZ operator /(XYZ point, double value) => point.Multiply(1 / value);
 }
 }
