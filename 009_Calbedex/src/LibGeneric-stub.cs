@@ -69,7 +69,7 @@ public sealed class DialogService : IDialogBridge
             mb.GetCommands() ?? buttonsArr);
     }
 
-    public void ShowMessageBoxGuarded(string title, string message, MessageBoxCommands.MessageBoxIconType2 img, Action cb, params MessageBoxCommands.MessageBoxCommandData[] buttons)
+    public void ShowMessageBoxDeferred(string title, string message, MessageBoxCommands.MessageBoxIconType2 img, Action cb, params MessageBoxCommands.MessageBoxCommandData[] buttons)
     {
         if (_busy)
         {
@@ -154,7 +154,7 @@ public sealed class DialogService : IDialogBridge
         }
     }
 
-    public IRemoteConnection GetRemoteConnection()
+    public IRemoteConnection GetConnection()
     {
         return _jsService ??= new ShellBootstrap();
     }

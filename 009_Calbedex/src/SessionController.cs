@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Hosts the upload web view and passes upload requests from the page to the session.
 /// </summary>
-internal sealed class SessionController : WebViewPluginBase
+internal sealed partial class SessionController : WebViewPluginBase
 {
     private EntryLoader entryLoader;
 
@@ -46,7 +46,7 @@ internal sealed class SessionController : WebViewPluginBase
             {
                 try
                 {
-                    this.GetSession().__n855e2a29abdc2ddbc1c79a92(item);
+                    this.GetSession().AddChild(item);
                 }
                 catch (Exception ex)
                 {

@@ -3,6 +3,12 @@ namespace Autodesk.Revit.DB
 {
 public class BoundingBoxUV
 {
+    public BoundingBoxUV()
+    {
+        Min = new UV();
+        Max = new UV();
+    }
+
     public BoundingBoxUV(double minU, double minV, double maxU, double maxV)
     {
         Min = new UV(minU, minV);

@@ -3,9 +3,9 @@ namespace Autodesk.Revit.DB
 {
 public class BoundingBoxXYZ
 {
-    public XYZ Min { get; set; }
+    public XYZ Min { get; set; } = XYZ.Zero;
 
-    public XYZ Max { get; set; }
+    public XYZ Max { get; set; } = XYZ.Zero;
 
     public Transform Transform { get; set; } = Transform.Identity;
 

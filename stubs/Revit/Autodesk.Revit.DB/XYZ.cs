@@ -3,9 +3,13 @@ using System;
 
 namespace Autodesk.Revit.DB
 {
+/// <summary>A point or vector in model space (feet).</summary>
 public class XYZ
 {
+    public static readonly XYZ Zero = new XYZ(0, 0, 0);
+
     public XYZ()
+        : this(0, 0, 0)
     {
     }
 
@@ -16,46 +20,44 @@ public class XYZ
         Z = z;
     }
 
-    public static XYZ Zero => new XYZ(0, 0, 0);
-
     public double X { get; }
 
     public double Y { get; }
 
     public double Z { get; }
 
-    public XYZ Add(XYZ source) => new XYZ(X + source.X, Y + source.Y, Z + source.Z);
+    public XYZ Add(XYZ other) => new XYZ(X + other.X, Y + other.Y, Z + other.Z);
 
-    public XYZ Subtract(XYZ source) => new XYZ(X - source.X, Y - source.Y, Z - source.Z);
+    public XYZ Subtract(XYZ other) => new XYZ(X - other.X, Y - other.Y, Z - other.Z);
 
-    public XYZ Multiply(double value) => new XYZ(X * value, Y * value, Z * value);
+    public XYZ Multiply(double factor) => new XYZ(X * factor, Y * factor, Z * factor);
 
-    public double DotProduct(XYZ source) => X * source.X + Y * source.Y + Z * source.Z;
+    public XYZ Divide(double value) => new XYZ(X / value, Y / value, Z / value);
 
-    public XYZ CrossProduct(XYZ source) => new XYZ(Y * source.Z - Z * source.Y, Z * source.X - X * source.Z, X * source.Y - Y * source.X);
+    public double DotProduct(XYZ other) => X * other.X + Y * other.Y + Z * other.Z;
+
+    public XYZ CrossProduct(XYZ other) => new XYZ(Y * other.Z - Z * other.Y, Z * other.X - X * other.Z, X * other.Y - Y * other.X);
 
     public double GetLength() => Math.Sqrt(DotProduct(this));
 
-    public double DistanceTo(XYZ source) => Subtract(source).GetLength();
+    public XYZ Normalize() => Divide(GetLength());
 
-    public XYZ Normalize()
-    {
-        double length = GetLength();
-        return length == 0 ? new XYZ(0, 0, 0) : Multiply(1 / length);
-    }
+    public double DistanceTo(XYZ other) => Subtract(other).GetLength();
+
+    public static XYZ operator +(XYZ a, XYZ b) => a.Add(b);
+
+    public static XYZ operator -(XYZ a, XYZ b) => a.Subtract(b);
+
+    public static XYZ operator -(XYZ a) => a.Multiply(-1);
+
+    public static XYZ operator *(XYZ a, double factor) => a.Multiply(factor);
+
+    public static XYZ operator *(double factor, XYZ a) => a.Multiply(factor);
+
+    public static XYZ operator /(XYZ a, double value) => a.Divide(value);
+
+    public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0}, {1}, {2})", X, Y, Z);
 
     public bool IsAlmostEqualTo(XYZ source) => DistanceTo(source) < 1e-9;
-
-    public static XYZ operator +(XYZ left, XYZ right) => left.Add(right);
-
-    public static XYZ operator -(XYZ left, XYZ right) => left.Subtract(right);
-
-    public static XYZ operator -(XYZ point) => point.Multiply(-1);
-
-    public static XYZ operator *(XYZ point, double value) => point.Multiply(value);
-
-    public static XYZ operator *(double value, XYZ point) => point.Multiply(value);
-
-    public static XYZ operator /(XYZ point, double value) => point.Multiply(1 / value);
 }
 }
