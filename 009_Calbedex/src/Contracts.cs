@@ -93,26 +93,6 @@ internal interface IDatedItem : IModelSource, IIdentified
     DateTime GetDate();
 }
 
-/// <summary>
-/// Handlers added through the Add methods are detached through the matching Remove methods.
-/// </summary>
-public interface IViewHost : IFileAccessPolicy
-{
-    ModuleRegistry GetViewModel();
-    IWorkspace GetToolbar();
-    BuildConfiguration GetPanel();
-    ProjectAccessor GetState();
-    void AddActivated(EventHandler<ActivationArgs> handler);
-    void RemoveActivated(EventHandler<ActivationArgs> handler);
-    void AddLoaded(EventHandler<EventArgs> handler);
-    void RemoveLoaded(EventHandler<EventArgs> handler);
-    void AddClosed(EventHandler<ItemEventArgs> handler);
-    void RemoveClosed(EventHandler<ItemEventArgs> handler);
-    void Show();
-    void AddChild(UploadItem item);
-    void RemoveChild(UploadItem item);
-    void Refresh();
-}
 
 public interface IViewNavigator
 {
@@ -156,17 +136,6 @@ internal interface IPermissionProvider : IModelSource, IItemProvider
     bool CanDelete();
 }
 
-/// <summary>
-/// The nint is a native window handle. The second overload also states which design application is
-/// connecting.
-/// </summary>
-public interface IRemoteConnection
-{
-    TextEventArgs Connect(string address, nint handle);
-    TextEventArgs Connect(string address, nint handle, BimSoftware software);
-    void Disconnect();
-    NetworkCredential GetCredentials();
-}
 
 public interface IViewFactory
 {
@@ -234,14 +203,6 @@ public interface IDocumentExporter
     void SetOutputPath(string path);
 }
 
-public interface IWorkspace
-{
-    IProjectApiService GetDocument();
-    IProjectDataSource GetProjectData();
-    ServerErrorHandler GetSettings();
-    ConfigProvider GetLogger();
-    IProjectApiService OpenDocument(BimSoftware software, string path);
-}
 
 /// <summary>
 /// Disposable host for plugin contexts; a context should be registered before commands or services
@@ -391,13 +352,6 @@ internal interface IAsyncProvider<T>
     Task<T> GetAsync();
 }
 
-public interface IDocumentSession : IDisposable
-{
-    void Open(MessageCatalog.FormattedMessage message);
-    void SetPath(string path);
-    void Save();
-    void SetDirty(bool dirty);
-}
 
 public interface IDisplayOptions
 {
@@ -459,17 +413,6 @@ public interface IPluginContext : IDisposable
     void SetHandle(nint handle);
 }
 
-/// <summary>
-/// Typed accessors over the same keys; each getter reads the key as the requested type.
-/// </summary>
-internal interface IPluginConfig
-{
-    string GetString(PluginConfigKey key);
-    bool GetBool(PluginConfigKey key);
-    int GetInt(PluginConfigKey key);
-    double GetDouble(PluginConfigKey key);
-    IReadOnlyList<VersionFlagPair> GetEntries(BimSoftware software);
-}
 
 internal interface ISettingsStore
 {

@@ -41,14 +41,6 @@ public interface IProjectDataService
     OperationResult2 UploadFile(IUploadTarget target);
     Identifier CreateEntry(string name, long parentId);
 }
-public enum BimSoftware
-{
-    Unknown,
-    Revit,
-    ArchiCad,
-    Navisworks,
-    Tekla
-}
 internal sealed class StringPair2
 {
     public string First;
@@ -131,21 +123,6 @@ internal sealed class FilterCriteria
     public double? MaxValue;
     public double? MinOffset;
     public double? MaxOffset;
-}
-internal interface IDialogBridge
-{
-    void RegisterHostCallback(string name, global::System.Func<string, object[], string> callback, Action<Action> dispatcher);
-    void ResetHostState();
-    void ShowMessageBox(string title, string message, global::TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIconType2 icon, global::System.Action onClose, global::TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxCommandData[] commands);
-    void ShowMessageBox(global::DialogOptions options);
-    void ShowMessageBoxDeferred(string title, string message, global::TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIconType2 icon, global::System.Action onClose, global::TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxCommandData[] commands);
-    global::TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxResult2? PromptChoice(string title, string message, string firstOption, string secondOption, string thirdOption);
-    IDocumentSession GetSetting(MessageCatalog.FormattedMessage message);
-    void SetSetting(MessageCatalog.FormattedMessage message);
-    void SetBusyState(bool busy, bool blocking);
-    void RefreshView();
-    DialogChoice OpenWindow(string title, string message, MessageButtons buttons, MessageIcon icon);
-    IRemoteConnection GetConnection();
 }
 public interface IRevitExporter
 {
@@ -238,26 +215,6 @@ internal sealed class UploadedFileInfo : OperationResult
     public DateTime UpdatedDate;
     public long DisciplineId;
 }
-public interface IProjectApiService
-{
-    List<string> GetDisciplineNames(long projectId, ValueBox filter);
-    ItemListStore GetItemList(long projectId, string name);
-    List<ExportOptions4> GetItemsForProject(long projectId);
-    LayoutOptions GetBuildingInfo(long projectId, long? buildingId);
-    List<UploadPayload> GetAccessibleProjects();
-    void SetToken(string token);
-    void UpdateUploadRecord(string fileId, long projectId, string name, CaptureType captureType, DateTime date, Statistics statistics);
-    FileMeta GetFileVersion(long projectId, string fileId);
-    List<FileMeta> GetFileVersions(long projectId);
-    List<ExportOptions4> GetModelFilesByName(long projectId, string name);
-    global::System.Collections.Generic.List<TaskRecord> GetMappedEntries(long projectId, global::System.Collections.Generic.List<Annotation> annotations);
-    ElementGroups CreateUploadSession(string name, global::System.Collections.Generic.List<string> fileNames, string description, long projectId, bool overwrite);
-    UploadRecord3 GetCustomColumn(long projectId, string name);
-    List<UploadRecord3> GetCustomColumns(long projectId, string name);
-    ByteRange CreateFolder(long projectId, ElementProperties properties, string name);
-    ByteRange CreateFolderFromSource(long projectId, SelectionState selection);
-    List<RecordInfo2> GetFolderTree(long projectId);
-}
 public interface IXmlAttachmentReader
 {
     byte[] ReadBinaryAttachment(global::System.Xml.Linq.XElement element, string name);
@@ -266,17 +223,6 @@ public interface IXmlAttachmentReader
 public interface IHasSiteUserId
 {
     Identifier2 GetSiteUserId();
-}
-public interface IFileAccessPolicy
-{
-    string GetRootPath();
-    DeploymentEnvironment GetOwner();
-    bool CanRead();
-    bool CanWrite();
-    bool CanDelete();
-    bool CheckAccess(PluginFeature feature, bool defaultValue);
-    string GetDisplayName();
-    string GetDescription();
 }
 public sealed class PluginSettings2
 {

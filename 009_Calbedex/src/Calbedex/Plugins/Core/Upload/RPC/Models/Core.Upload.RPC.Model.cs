@@ -25,17 +25,6 @@ internal struct PluginWeb_BuildingCommitData
     public PluginWeb_Building Building;
     public PluginWeb_BuildingModel BuildingModelFile;
 }
-internal class PluginWeb_DisciplineSelection
-{
-    public string? Discipline;
-    public string? SubDiscipline;
-    public bool BlankDiscipline;
-    public bool BlankSubDiscipline;
-    public bool ConstantDiscipline;
-    public bool ConstantSubDiscipline;
-    public string? ConstantValueDiscipline;
-    public string? ConstantValueSubDiscipline;
-}
 public class PluginWeb_PreviewSelection
 {
     public PreviewSelectionId Id;

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+
+public enum BimSoftware
+{
+    Unknown,
+    Revit,
+    ArchiCad,
+    Navisworks,
+    Tekla
+}
