@@ -94,11 +94,6 @@ internal interface IDatedItem : IModelSource, IIdentified
 }
 
 
-public interface IViewNavigator
-{
-    void NavigateTo(IViewHost view);
-    void GoBack();
-}
 
 /// <summary>
 /// CanCommit is meant to be checked before Commit with the same value. Initialize produces the
@@ -163,24 +158,6 @@ internal interface IEntityConverter
     ModelSet ConvertSeventh(FileReference source);
 }
 
-public interface IProjectDataSource
-{
-    List<IIssueRecord> GetIssues();
-    IIssueRecord GetIssue(Identifier2 id);
-    List<FolderRecord> GetTags();
-    List<Attachment> GetComments(long issueId);
-    IDisplayOptions GetDisplayOptions(long projectId);
-    ConversionOptions GetCurrentUser();
-    IIssueRecord GetSelectedIssue();
-    SyncState GetFilter();
-    Identifier2 CreateIssue(Identifier2 id, string title);
-    void DeleteIssue(Identifier2 id);
-    ItemCollectionHolder GetItemCollection(long projectId, List<ExportOptions2> options);
-    ItemGroup GetPriorities(long projectId, List<ExportRequest> requests);
-    void UpdateIssue(Identifier2 id, ViewFlags flags, List<TraceRecord> records, long projectId);
-    ReportOptions GetIssueHistory(Identifier2 id, List<ExportOptions> options);
-    ExportResultCode GetRelatedIssues(Identifier2 id, List<long> ids);
-}
 
 public interface IDocumentExporter
 {
@@ -353,15 +330,6 @@ internal interface IAsyncProvider<T>
 }
 
 
-public interface IDisplayOptions
-{
-    bool GetShowGrid();
-    void SetShowGrid(bool value);
-    bool GetShowLabels();
-    void SetShowLabels(bool value);
-    bool GetShowHidden();
-    void SetShowHidden(bool value);
-}
 
 /// <summary>
 /// Add takes change event args rather than an item, so the store records changes keyed by TKey.
@@ -432,12 +400,6 @@ internal interface INamedItem
     string Guid { get; }
 }
 
-public interface IFileInfo : IHasSiteUserId
-{
-    string GetFileName();
-    DateTime? GetModifiedDate();
-    KeyValueStringString GetKeyValue();
-}
 
 /// <summary>
 /// UploadChunk sends part of a larger blob. The offset is where this chunk starts and totalLength
@@ -457,29 +419,6 @@ public interface IDeliveryInfo
     List<string> Recipients { get; set; }
 }
 
-public interface IIssueRecord
-{
-    Identifier2 GetIssueId();
-    void SetIssueId(Identifier2 id);
-    string GetId();
-    void SetId(string id);
-    string GetTitle();
-    void SetTitle(string title);
-    bool IsClosed();
-    void SetClosed(bool value);
-    bool IsLocked();
-    void SetLocked(bool value);
-    bool IsArchived();
-    void SetArchived(bool value);
-    long? GetAssigneeId();
-    void SetAssigneeId(long? id);
-    List<PluginFeature> GetTypes();
-    void SetTypes(List<PluginFeature> types);
-    long? GetParentId();
-    void SetParentId(long? id);
-    bool IsPinned();
-    void SetPinned(bool value);
-}
 
 internal interface IHierarchyNode
 {
@@ -507,10 +446,3 @@ internal interface IOutputProvider
     OperationResult2 GetOutputD();
 }
 
-public interface IHostServices
-{
-    List<PropertyDefinition> GetItems();
-    int GetIndex(Identifier2 id);
-    bool IsAvailable();
-    List<ICalbedexUser> GetTypes();
-}

@@ -1,19 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-public sealed class TraceRecord
-{
-    public long StartTicks { get; set; }
-    public long EndTicks { get; set; }
-    public long ElapsedTicks { get; set; }
-    public long ThreadId { get; set; }
-    public string Label { get; set; }
-    public List<MetadataEntry> GetItems()
-    { return this.items; }
-    public void SetItems(List<MetadataEntry> value)
-    { items = value; }
-    private List<MetadataEntry> items;
-}
 
 
 [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]

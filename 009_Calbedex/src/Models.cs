@@ -2,14 +2,6 @@ using System;
 using System.Collections.Generic;
 using Plugin_AbstractData = Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData;
 
-/// <summary>
-/// Base for a set of plugin commands; each subclass supplies the namespace its commands are
-/// registered under.
-/// </summary>
-public abstract class PluginCommands
-{
-    public abstract string CommandsNamespace { get; }
-}
 
 /// <summary>
 /// Request for the contents of one folder; both IDs are needed to address it, since FolderID is

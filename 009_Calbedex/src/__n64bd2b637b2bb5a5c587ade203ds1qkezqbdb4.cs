@@ -332,31 +332,6 @@ internal static class UniqueIdParser
     }
 }
 
-public sealed class ItemGroup
-{
-    private string _name;
-    private List<ViewFilterSettings> _items;
-
-    public string GetName()
-    {
-        return _name;
-    }
-
-    public void SetName(string name)
-    {
-        _name = name;
-    }
-
-    public List<ViewFilterSettings> GetItems()
-    {
-        return _items;
-    }
-
-    public void SetItems(List<ViewFilterSettings> items)
-    {
-        _items = items;
-    }
-}
 
 internal sealed class ExportProvider : BrowserWindow
 {

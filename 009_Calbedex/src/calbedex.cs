@@ -93,15 +93,6 @@ internal interface IPagedCollection<T>: IRecordSource
 {
     IDeferredProvider<T> GetEnumerator();
 }
-public interface ICalbedexUser
-{
-    Identifier2? GetUserSiteId();
-    void SetUserSiteId(Identifier2? userSiteId);
-    List<IFileInfo> GetPermissions();
-    string GetEmail();
-    Identifier2? GetOrganizationId();
-    string GetDisplayName();
-}
 internal enum AuthenticationScheme
 {
     NordeBexAuth = 1,
@@ -219,10 +210,6 @@ public interface IXmlAttachmentReader
 {
     byte[] ReadBinaryAttachment(global::System.Xml.Linq.XElement element, string name);
     System.IO.Stream OpenAttachmentStream(global::System.Xml.Linq.XElement element, string name);
-}
-public interface IHasSiteUserId
-{
-    Identifier2 GetSiteUserId();
 }
 public sealed class PluginSettings2
 {

@@ -9,7 +9,7 @@ namespace Calbedex.Plugins.Core.Comments.Models;
 /// </summary>
 internal class ViewLocationState
 {
-    private ViewStateInfo _viewState;
+    private Calbedex.Plugins.Core.RPC.ViewStateEnum _viewState;
 
     /// <summary>
     /// Nullable identifiers stay null when a view has no building base, drawing or capture item;
@@ -67,7 +67,7 @@ internal class ViewLocationState
     /// Four-component plane used by measurements, kept next to the measurement data that depends on
     /// it.
     /// </summary>
-    private Vector4 _measurePlane;
+    private Vector42 _measurePlane;
 
     /// <summary>
     /// Measurements and MapOverlayState are opaque strings; this class neither parses nor validates
@@ -91,7 +91,7 @@ internal class ViewLocationState
 
     private string _mapOverlayState;
 
-    public ViewStateInfo ViewState
+    public Calbedex.Plugins.Core.RPC.ViewStateEnum ViewState
     {
         get
         {
@@ -295,7 +295,7 @@ internal class ViewLocationState
         }
     }
 
-    public Vector4 MeasurePlane
+    public Vector42 MeasurePlane
     {
         get
         {

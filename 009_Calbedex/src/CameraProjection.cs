@@ -1,0 +1,7 @@
+/// <summary>
+/// Projection of a comment's camera.
+/// </summary>
+public enum CameraProjection
+{
+    Perspective,
+}

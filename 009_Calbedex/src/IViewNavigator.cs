@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+public interface IViewNavigator
+{
+    void NavigateTo(IViewHost view);
+    void GoBack();
+}

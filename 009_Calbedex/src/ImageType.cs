@@ -1,0 +1,7 @@
+/// <summary>
+/// Format of a comment's location image.
+/// </summary>
+public enum ImageType
+{
+    Png,
+}
