@@ -214,12 +214,6 @@ internal interface INamedValue
     void SetValue(string value);
 }
 
-internal interface IFolderService
-{
-    void CreateFolder(CollectionContext context, string path);
-    void CreateFolders(CollectionContext context, IEnumerable<string> paths);
-    bool FolderExists(string path);
-}
 
 internal interface IModelSource
 {
