@@ -151,7 +151,7 @@ internal sealed partial class LevelMappingService : ILevelMappingBuilder
         level.SetCode(item.Guid);
         level.SetRevision(null);
         level.SetAuthor(null);
-        level.SetOwner(Layer2.Model);
+        level.SetOwner(Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Model);
         SetCachedEntry(level.GetCode(), level);
         item.SetLocation(level.GetCode());
         // Stays hidden even though a location is now set, because the placeholder is not a real

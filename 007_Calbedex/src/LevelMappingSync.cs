@@ -155,7 +155,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 			titleBlock.SetCode(item.Guid);
 			titleBlock.SetRevision(null);
 			titleBlock.SetAuthor(null);
-			titleBlock.SetOwner((Layer2)1);
+			titleBlock.SetOwner((Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType)1);
 			TitleBlock newLevel = titleBlock;
 			// The cached record is keyed by the item's Guid, so a later apply for the same item
 			// replaces it.

@@ -3,53 +3,53 @@ internal static class LevelTypeMapping
 	/// <summary>
 	/// Both mappings are one-to-one for the named kinds; any other value falls back to Unknown.
 	/// </summary>
-	public static Layer2 ToLevelType(this ViewModels.LevelUserTypeEnum type)
+	public static Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType ToLevelType(this Calbedex.Plugins.Core.RPC.LevelUserTypeEnum type)
 	{
 		switch (type)
 		{
-			case ViewModels.LevelUserTypeEnum.Invalid:
-				return Layer2.Invalid;
-			case ViewModels.LevelUserTypeEnum.Unknown:
-				return Layer2.Unknown;
-			case ViewModels.LevelUserTypeEnum.Normal:
-				return Layer2.Normal;
-			case ViewModels.LevelUserTypeEnum.InsertedStorey:
-				return Layer2.InsertedStorey;
-			case ViewModels.LevelUserTypeEnum.TopStorey:
-				return Layer2.TopStorey;
-			case ViewModels.LevelUserTypeEnum.Mezzanin:
-				return Layer2.Mezzanin;
-			case ViewModels.LevelUserTypeEnum.CrawlSpace:
-				return Layer2.CrawlSpace;
-			case ViewModels.LevelUserTypeEnum.Parterre:
-				return Layer2.Parterre;
+			case Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.Invalid:
+				return Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Invalid;
+			case Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.Unknown:
+				return Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Unknown;
+			case Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.Normal:
+				return Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Normal;
+			case Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.InsertedStorey:
+				return Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.InsertedStorey;
+			case Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.TopStorey:
+				return Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.TopStorey;
+			case Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.Mezzanin:
+				return Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Mezzanin;
+			case Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.CrawlSpace:
+				return Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.CrawlSpace;
+			case Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.Parterre:
+				return Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Parterre;
 			default:
-				return Layer2.Unknown;
+				return Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Unknown;
 		}
 	}
 
-	public static ViewModels.LevelUserTypeEnum ToLevelUserType(this Layer2 type)
+	public static Calbedex.Plugins.Core.RPC.LevelUserTypeEnum ToLevelUserType(this Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType type)
 	{
 		switch (type)
 		{
-			case Layer2.Invalid:
-				return ViewModels.LevelUserTypeEnum.Invalid;
-			case Layer2.Unknown:
-				return ViewModels.LevelUserTypeEnum.Unknown;
-			case Layer2.Normal:
-				return ViewModels.LevelUserTypeEnum.Normal;
-			case Layer2.InsertedStorey:
-				return ViewModels.LevelUserTypeEnum.InsertedStorey;
-			case Layer2.TopStorey:
-				return ViewModels.LevelUserTypeEnum.TopStorey;
-			case Layer2.Mezzanin:
-				return ViewModels.LevelUserTypeEnum.Mezzanin;
-			case Layer2.CrawlSpace:
-				return ViewModels.LevelUserTypeEnum.CrawlSpace;
-			case Layer2.Parterre:
-				return ViewModels.LevelUserTypeEnum.Parterre;
+			case Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Invalid:
+				return Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.Invalid;
+			case Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Unknown:
+				return Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.Unknown;
+			case Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Normal:
+				return Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.Normal;
+			case Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.InsertedStorey:
+				return Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.InsertedStorey;
+			case Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.TopStorey:
+				return Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.TopStorey;
+			case Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Mezzanin:
+				return Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.Mezzanin;
+			case Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.CrawlSpace:
+				return Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.CrawlSpace;
+			case Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Parterre:
+				return Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.Parterre;
 			default:
-				return ViewModels.LevelUserTypeEnum.Unknown;
+				return Calbedex.Plugins.Core.RPC.LevelUserTypeEnum.Unknown;
 		}
 	}
 }

@@ -9,7 +9,7 @@ public sealed class TitleBlock
     private double? _scale;
     private string _author;
     private string _revision;
-    private Layer2 _owner;
+    private Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType _owner;
 
     public string GetName()
     {
@@ -61,12 +61,12 @@ public sealed class TitleBlock
         this._revision = value;
     }
 
-    public Layer2 GetOwner()
+    public Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType GetOwner()
     {
         return this._owner;
     }
 
-    public void SetOwner(Layer2 value)
+    public void SetOwner(Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType value)
     {
         this._owner = value;
     }

@@ -91,7 +91,7 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
                 record.SetName(sourceFile.Name);
                 record.SetWeight(sourceFile.ikt());
                 record.SetIsActive(true);
-                record.SetOwner(Layer2.Native);
+                record.SetOwner(Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Native);
                 records.Add(record);
             }
             idMap[sourceFile.ikw()] = sourceFile.Guid;

@@ -24,7 +24,7 @@ public sealed class RecordInfo
 
     private string notes;
 
-    private Layer2 owner;
+    private Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType owner;
 
     // Methods
     public string GetCode()
@@ -77,12 +77,12 @@ public sealed class RecordInfo
         notes = value;
     }
 
-    public Layer2 GetOwner()
+    public Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType GetOwner()
     {
         return owner;
     }
 
-    public void SetOwner(Layer2 value)
+    public void SetOwner(Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType value)
     {
         owner = value;
     }

@@ -4,7 +4,7 @@ internal static class ViewLevelMapper
     /// A null level gives null rather than throwing, so callers mapping lists must allow null
     /// items.
     /// </summary>
-    public static TitleBlock ToLevelModel(this ViewModels.ViewLevel level)
+    public static TitleBlock ToLevelModel(this Calbedex.Plugins.Core.RPC.ViewLevel level)
     {
         if (level == null)
         {
