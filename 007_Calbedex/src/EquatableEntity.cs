@@ -30,5 +30,7 @@ internal abstract class EquatableEntity : IValueKey, System.IEquatable<IValueKey
 
     public abstract IValueKey __n0af36c2edee2ff12b80959e8();
 
+    IValueKey IValueKey.Clone() => __n0af36c2edee2ff12b80959e8();
+
     public abstract bool IsValid();
 }
