@@ -217,7 +217,7 @@ public sealed class MessageFactory {
     /// <summary>
     /// The version object is passed as is, so the formatter decides how it is rendered.
     /// </summary>
-    public static FormattedMessage FromPluginVersion(VersionValidation.PluginVersion version) => new FormattedMessage(ResourceStringLoader.LookupString(1372537459), version);
+    public static FormattedMessage FromPluginVersion(Calbedex.Plugins.Core.Validation.VersionValidation.PluginVersion version) => new FormattedMessage(ResourceStringLoader.LookupString(1372537459), version);
     public static FormattedMessage FromStringSlotOne(string value) => new FormattedMessage(ResourceStringLoader.LookupString(1372538356), value);
     public static FormattedMessage FromStringSlotTwo(string value) => new FormattedMessage(ResourceStringLoader.LookupString(1372538327), value);
     public static FormattedMessage FromStringSlotThree(string value) => new FormattedMessage(ResourceStringLoader.LookupString(1372538284), value);
