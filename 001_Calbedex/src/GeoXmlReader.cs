@@ -102,7 +102,7 @@ internal sealed class GeoXmlReader
                 int.TryParse(fileElement.Element(DefaultNamespace + StringResolver.Resolve(539557683))?.Value, out int endLevel);
                 // Size is parsed strictly, unlike the integers. A missing or malformed size throws
                 // and ends the whole load through LoadDocument's catch.
-                double size = double.Parse(fileElement.Element(DefaultNamespace + StringResolver.Resolve(539557664))?.Value, Culture.InvariantCulture2);
+                double size = double.Parse(fileElement.Element(DefaultNamespace + StringResolver.Resolve(539557664))?.Value, Cultures.Invariant);
                 // The offset element must exist and hold at least two space-separated numbers,
                 // otherwise this throws.
                 Point2D offset = ParsePoint(fileElement.Element(DefaultNamespace + StringResolver.Resolve(539557641)));
@@ -134,7 +134,7 @@ internal sealed class GeoXmlReader
     {
         // Values are split on single spaces, so doubled spaces produce empty parts that fail to
         // parse. Only the first two numbers are used.
-        double[] values = Array.ConvertAll(element.Value.Split(' '), x => double.Parse(x, Culture.InvariantCulture2));
+        double[] values = Array.ConvertAll(element.Value.Split(' '), x => double.Parse(x, Cultures.Invariant));
         return new Point2D(values[0], values[1]);
     }
 
@@ -518,10 +518,10 @@ internal sealed class GeoXmlReader
         {
             // If the offset element is present, all four attributes must be there and numeric,
             // otherwise parsing throws.
-            sheet.ElevationMin = double.Parse(offset.Attribute(StringResolver.Resolve(539556868))?.Value, Culture.InvariantCulture2);
-            sheet.ElevationMax = double.Parse(offset.Attribute(StringResolver.Resolve(539556985))?.Value, Culture.InvariantCulture2);
-            sheet.OffsetX = double.Parse(offset.Attribute(StringResolver.Resolve(539556974))?.Value, Culture.InvariantCulture2);
-            sheet.OffsetY = double.Parse(offset.Attribute(StringResolver.Resolve(539556963))?.Value, Culture.InvariantCulture2);
+            sheet.ElevationMin = double.Parse(offset.Attribute(StringResolver.Resolve(539556868))?.Value, Cultures.Invariant);
+            sheet.ElevationMax = double.Parse(offset.Attribute(StringResolver.Resolve(539556985))?.Value, Cultures.Invariant);
+            sheet.OffsetX = double.Parse(offset.Attribute(StringResolver.Resolve(539556974))?.Value, Cultures.Invariant);
+            sheet.OffsetY = double.Parse(offset.Attribute(StringResolver.Resolve(539556963))?.Value, Cultures.Invariant);
         }
         job.Bounds = sheet;
         return job;

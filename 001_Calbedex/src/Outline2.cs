@@ -120,7 +120,7 @@ internal sealed partial class Outline2 : LayoutElement
     {
         var metadataId = int.Parse(splitLine[1]);
         var triangulatableId = int.Parse(splitLine[2]);
-        var ret = new Outline2(metadataId, triangulatableId, double.Parse(splitLine[3], Culture.InvariantCulture2), int.Parse(splitLine[4]));
+        var ret = new Outline2(metadataId, triangulatableId, double.Parse(splitLine[3], Cultures.Invariant), int.Parse(splitLine[4]));
         // Sets the top byte of both values to all ones, e.g. 5 becomes 0xFF000005.
         if (packAttribute)
         {
@@ -134,7 +134,7 @@ internal sealed partial class Outline2 : LayoutElement
         var triCnt = int.Parse(splitLine[lineOffset + 1]);
         for (var i = 0; i < vertCnt; i++)
         {
-            ret.Points.Add(new Point2D(double.Parse(splitLine[lineOffset + 2 + (i * 2)], Culture.InvariantCulture2), double.Parse(splitLine[lineOffset + 3 + (i * 2)], Culture.InvariantCulture2)));
+            ret.Points.Add(new Point2D(double.Parse(splitLine[lineOffset + 2 + (i * 2)], Cultures.Invariant), double.Parse(splitLine[lineOffset + 3 + (i * 2)], Cultures.Invariant)));
         }
 
         // The cursor counts every token in the loop section, including each length token, so

@@ -64,14 +64,14 @@ public struct Point2D : IComparable<Point2D>
 
     public override string ToString()
     {
-        return this.X.ToString(Culture.InvariantCulture2) + " " + this.Y.ToString(Culture.InvariantCulture2);
+        return this.X.ToString(Cultures.Invariant) + " " + this.Y.ToString(Cultures.Invariant);
     }
 
     public string Format(string s)
     {
         // s is a numeric format string applied to each coordinate with the invariant culture, so
         // "F2" turns (1.234, 5) into "1.23 5.00".
-        return this.X.ToString(s, Culture.InvariantCulture2) + " " + this.Y.ToString(s, Culture.InvariantCulture2);
+        return this.X.ToString(s, Cultures.Invariant) + " " + this.Y.ToString(s, Cultures.Invariant);
     }
 
     [IgnoreDataMember]
@@ -278,7 +278,7 @@ public struct Point2D : IComparable<Point2D>
         int[] hashCodes = new int[2];
         hashCodes[0] = this.X.GetHashCode();
         hashCodes[1] = this.Y.GetHashCode();
-        return HashCombiner.npy(hashCodes);
+        return HashCombiner.ComputeHash(hashCodes);
     }
     // Checks if any X and Y give us a valid number. [IsNotANumber,
     // IsNotInfinity].
@@ -455,8 +455,8 @@ public struct Point2D : IComparable<Point2D>
             int index = vectorString.IndexOf(' ');
             if (index != -1)
             {
-                var x = double.Parse(vectorString.Substring(0, index), Culture.InvariantCulture2);
-                var y = double.Parse(vectorString.Substring(index + 1, vectorString.Length - (index + 1)), Culture.InvariantCulture2);
+                var x = double.Parse(vectorString.Substring(0, index), Cultures.Invariant);
+                var y = double.Parse(vectorString.Substring(index + 1, vectorString.Length - (index + 1)), Cultures.Invariant);
                 return new Point2D(x, y);
             }
         }

@@ -383,7 +383,7 @@ internal sealed partial class PredictorEncoder
     {
         int x;
         // Parsing is culture-invariant. Missing, non-numeric or out-of-range input returns 0.
-        if (Int32.TryParse(PredictorEncoder.GetAttributeValue(node, name), System.Globalization.NumberStyles.Integer, Culture.InvariantCulture2, out x)) {
+        if (Int32.TryParse(PredictorEncoder.GetAttributeValue(node, name), System.Globalization.NumberStyles.Integer, Cultures.Invariant, out x)) {
             return x;
         }
         return 0;

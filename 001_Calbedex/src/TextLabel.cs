@@ -156,9 +156,9 @@ public sealed partial class TextLabel : LayoutElement
         if (extended)
         {
             isScript = System.Convert.ToBoolean(int.Parse(fields[11]));
-            scaleX = float.Parse(fields[12], Culture.InvariantCulture2);
-            slant = float.Parse(fields[13], Culture.InvariantCulture2);
-            shear = float.Parse(fields[14], Culture.InvariantCulture2);
+            scaleX = float.Parse(fields[12], Cultures.Invariant);
+            slant = float.Parse(fields[13], Cultures.Invariant);
+            shear = float.Parse(fields[14], Cultures.Invariant);
             // Field 16 holds the number of code points, which follow from field 17 onward: a count
             // of 3 reads fields 17, 18 and 19.
             int szList = int.Parse(fields[16]);
@@ -184,10 +184,10 @@ public sealed partial class TextLabel : LayoutElement
 
         return new TextLabel(
             new Point2D(
-                double.Parse(fields[1], Culture.InvariantCulture2),
-                double.Parse(fields[2], Culture.InvariantCulture2)),
-                float.Parse(fields[3], Culture.InvariantCulture2),
-                float.Parse(fields[4], Culture.InvariantCulture2),
+                double.Parse(fields[1], Cultures.Invariant),
+                double.Parse(fields[2], Cultures.Invariant)),
+                float.Parse(fields[3], Cultures.Invariant),
+                float.Parse(fields[4], Cultures.Invariant),
                 int.Parse(fields[5]) != 0 ? TextAlignment.Zentriert : TextAlignment.Undefined,
                 int.Parse(fields[6]),
                 input,
@@ -207,8 +207,8 @@ public sealed partial class TextLabel : LayoutElement
     {
         XElement xelement = new XElement("TextObj",
                             new XAttribute("Position", Anchor.cmp(LayoutElement.Indent(precision))),
-                            new XAttribute("Rotation", Angle.ToString(Culture.InvariantCulture2)),
-                            new XAttribute("FontSize", TextHeight.ToString(Culture.InvariantCulture2)),
+                            new XAttribute("Rotation", Angle.ToString(Cultures.Invariant)),
+                            new XAttribute("FontSize", TextHeight.ToString(Cultures.Invariant)),
                             new XAttribute("ParaAlign", ((int)Alignment).ToString()),
                             new XAttribute("Center", (Alignment == TextAlignment.Zentriert).ToString()),
                             new XAttribute("Tag", Tag != null ? DrawingLoader.ReplaceText(Tag, "--") : string.Empty),
@@ -216,9 +216,9 @@ public sealed partial class TextLabel : LayoutElement
                             new XAttribute("IsOrthogonal", IsReversed.ToString()),
                             new XAttribute("HasDrawingLines", IsHidden.ToString()),
                             new XAttribute("META_TextStyleID", FirstIndex.ToString()),
-                            Slant != 0f ? new XAttribute("Shear", Slant.ToString(Culture.InvariantCulture2)) : null,
-                            Shear != 0f ? new XAttribute("ShearZ", Shear.ToString(Culture.InvariantCulture2)) : null,
-                            ScaleX != 1 ? new XAttribute("WidthFactor", ScaleX.ToString(Culture.InvariantCulture2)) : null,
+                            Slant != 0f ? new XAttribute("Shear", Slant.ToString(Cultures.Invariant)) : null,
+                            Shear != 0f ? new XAttribute("ShearZ", Shear.ToString(Cultures.Invariant)) : null,
+                            ScaleX != 1 ? new XAttribute("WidthFactor", ScaleX.ToString(Cultures.Invariant)) : null,
                             UseCharCodes ? new XAttribute("Unicodes", string.Join(",", CharCodes)) : null,
                             withLayout ? new XAttribute("META_LayoutID", LastIndex.ToString()) : null,
                             new XAttribute("String", DrawingLoader.ReplaceText(Text, "--")));
@@ -253,8 +253,8 @@ public sealed partial class TextLabel : LayoutElement
 
         // Position, Rotation, FontSize and String must be present, or .Value throws on the missing
         // attribute.
-        TextLabel label = new TextLabel(Point2D.cnu(element.Attribute("Position").Value), float.Parse(element.Attribute("Rotation").Value, Culture.InvariantCulture2),
-            float.Parse(element.Attribute("FontSize").Value, Culture.InvariantCulture2), d,
+        TextLabel label = new TextLabel(Point2D.cnu(element.Attribute("Position").Value), float.Parse(element.Attribute("Rotation").Value, Cultures.Invariant),
+            float.Parse(element.Attribute("FontSize").Value, Cultures.Invariant), d,
             result, element.Attribute("String").Value, lastIndex, element.Attribute("Tag") != null ? element.Attribute("Tag").Value : string.Empty);
 
         // Retrieve extended attributes
@@ -291,18 +291,18 @@ public sealed partial class TextLabel : LayoutElement
         XAttribute attr_shear_x = element.Attribute("Shear");
         if (attr_shear_x != null)
         {
-            float.TryParse(attr_shear_x.Value, System.Globalization.NumberStyles.Any, Culture.InvariantCulture2, out label.Slant);
+            float.TryParse(attr_shear_x.Value, System.Globalization.NumberStyles.Any, Cultures.Invariant, out label.Slant);
         }
         XAttribute attr_shear_z = element.Attribute("ShearZ");
         if (attr_shear_z != null)
         {
-            float.TryParse(attr_shear_z.Value, System.Globalization.NumberStyles.Any, Culture.InvariantCulture2, out label.Shear);
+            float.TryParse(attr_shear_z.Value, System.Globalization.NumberStyles.Any, Cultures.Invariant, out label.Shear);
         }
         XAttribute attr_widthfactor = element.Attribute("WidthFactor");
         if (attr_widthfactor != null)
         {
             // On a failed parse TryParse stores 0, not the constructor default of 1.
-            float.TryParse(attr_widthfactor.Value, System.Globalization.NumberStyles.Any, Culture.InvariantCulture2, out label.ScaleX);
+            float.TryParse(attr_widthfactor.Value, System.Globalization.NumberStyles.Any, Cultures.Invariant, out label.ScaleX);
         }
 
         // Read IF text

@@ -16,6 +16,10 @@ public struct Vector3
         this.Z = z;
     }
 
+    public Vector3(double x, double y, double z) : this((float)x, (float)y, (float)z)
+    {
+    }
+
     public Vector3(Float2 xy, float z)
     {
         this.X = (float)xy.X;
