@@ -236,14 +236,14 @@ internal static class LongKeyExtensions
 	}
 }
 
-internal static class SiteRestrictionMapper
+internal static partial class SiteRestrictionMapper
 {
 	/// <summary>
 	/// Field mapping must stay in step with ToSiteRestrictions: each site-restriction member maps
 	/// to one display option setter, so changing a pairing here without the reverse breaks round
 	/// trips.
 	/// </summary>
-	public static DisplayOptions ToRestrictionsModel(this AppModels.SiteRestrictions inputRestrictions)
+	public static DisplayOptions ToRestrictionsModel(this BimApiClient.SiteRestrictions inputRestrictions)
 	{
 		if (inputRestrictions == null)
 		{
@@ -291,16 +291,16 @@ internal static class SiteRestrictionMapper
 	/// Inverse of ToRestrictionsModel for the app model; all nine values are copied back, so
 	/// DisplayOptions to SiteRestrictions and back preserves every field.
 	/// </summary>
-	public static AppModels.SiteRestrictions ToSiteRestrictions(this DisplayOptions inputOptions)
+	public static BimApiClient.SiteRestrictions ToSiteRestrictions(this DisplayOptions inputOptions)
 	{
 		if (inputOptions == null)
 		{
 			return null;
 		}
-		AppModels.SiteRestrictions siteRestrictions = new AppModels.SiteRestrictions();
-		AppModels.SiteRestrictions siteRestrictions2 = siteRestrictions;
+		BimApiClient.SiteRestrictions siteRestrictions = new BimApiClient.SiteRestrictions();
+		BimApiClient.SiteRestrictions siteRestrictions2 = siteRestrictions;
 		siteRestrictions2.MaxBuildingPolygons = inputOptions.GetStateCode();
-		AppModels.SiteRestrictions siteRestrictions3 = siteRestrictions;
+		BimApiClient.SiteRestrictions siteRestrictions3 = siteRestrictions;
 		siteRestrictions3.UsedBuildingPolygons = inputOptions.GetRetryLimit();
 		siteRestrictions3.MaxDrawings = inputOptions.GetBatchSize();
 		siteRestrictions.UsedDrawings = inputOptions.GetMaxItems();

@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 /// <summary>
 /// Maps the service's site restriction record onto layout options, one field per setter.
 /// </summary>
-internal static class SiteRestrictionMapper
+internal static partial class SiteRestrictionMapper
 {
     public static LayoutOptions ToLimits(this BimApiClient.SiteRestrictions restrictions)
     {

@@ -1,0 +1,12 @@
+/// <summary>
+/// Kind of document a file holds, as 002's decompiled plugin numbers it. None is 0, so a default
+/// value means no document kind.
+/// </summary>
+public enum DocumentKind
+{
+    None = 0,
+    View = 1,
+    Drawing = 2,
+    Model = 3,
+    IFC = 4,
+}
