@@ -17,7 +17,7 @@ public sealed class GlyphFace : IStreamReader, IDisposable
 
     internal GlyphFace(Uri fontUri, DecodeOptions faceIndex)
     {
-        this._glyphTypeface = new GlyphTypeface(fontUri, faceIndex);
+        this._glyphTypeface = new GlyphTypeface(fontUri, (StyleSimulations)faceIndex);
     }
 
     internal GlyphFace(byte[] fileContents, DecodeOptions faceIndex)
@@ -29,7 +29,7 @@ public sealed class GlyphFace : IStreamReader, IDisposable
         using (var memoryStream = new MemoryStream(fileContents))
         {
             var fontUri = packageLoader.AddPart(memoryStream);
-            this._glyphTypeface = new GlyphTypeface(fontUri, faceIndex);
+            this._glyphTypeface = new GlyphTypeface(fontUri, (StyleSimulations)faceIndex);
             packageLoader.RemovePart(fontUri);
         }
     }
