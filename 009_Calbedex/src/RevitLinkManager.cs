@@ -25,7 +25,7 @@ public sealed class RevitLinkManager : IPathResolver
     /// </summary>
     public string GetOutputPath() => uiApp.ActiveUIDocument.Document.ProjectInformation.UniqueId;
     public string GetBasePath() => uiApp.ActiveUIDocument.Document.Title;
-    public string GetRevitfileName()
+    public string GetRootPath()
     {
         Document doc = uiApp.ActiveUIDocument.Document;
         return doc.Title + Path.GetExtension(doc.PathName);
@@ -44,7 +44,7 @@ public sealed class RevitLinkManager : IPathResolver
     /// type and one instance. On success the current project is recorded in the model's tracker
     /// entry.
     /// </summary>
-    public OperationResult2 AddLink(string tempRevitLinkModel)
+    public OperationResult2 ResolvePath(string tempRevitLinkModel)
     {
         Document document = uiApp.ActiveUIDocument.Document;
         List<RevitLinkType> existingLinks = new FilteredElementCollector(document)

@@ -27,6 +27,8 @@ public class Document : IDisposable
         view.Name = values.TryGetValue("ActiveView", out string viewName) ? viewName : "{3D}";
         ActiveView = view;
         PrintManager = new PrintManager(this);
+        ProjectInformation = new ProjectInfo(this, new ElementId(nextId++));
+        elements.Add(ProjectInformation);
     }
 
     public Application Application { get; }
@@ -38,6 +40,13 @@ public class Document : IDisposable
     public bool IsFamilyDocument { get; }
 
     public bool IsReadOnly { get; set; }
+
+    /// <summary>True for a model with no file of its own (opened detached from its central model).</summary>
+    public bool IsDetached { get; set; }
+
+    public bool IsModified { get; set; }
+
+    public ProjectInfo ProjectInformation { get; }
 
     public View ActiveView { get; }
 
@@ -84,6 +93,29 @@ public class Document : IDisposable
         View3D view = new View3D(this, new ElementId(nextId++), "{3D}", perspective);
         elements.Add(view);
         return view;
+    }
+
+    public ICollection<ElementId> Delete(ElementId elementId)
+    {
+        int removed = elements.RemoveAll(element => element.Id == elementId);
+        IsModified |= removed > 0;
+        return removed > 0 ? new List<ElementId> { elementId } : new List<ElementId>();
+    }
+
+    internal RevitLinkType AddLinkType(ModelPath path)
+    {
+        RevitLinkType link = new RevitLinkType(this, new ElementId(nextId++), path);
+        elements.Add(link);
+        IsModified = true;
+        return link;
+    }
+
+    internal RevitLinkInstance AddLinkInstance()
+    {
+        RevitLinkInstance instance = new RevitLinkInstance(this, new ElementId(nextId++));
+        elements.Add(instance);
+        IsModified = true;
+        return instance;
     }
 
     internal PrintSetting AddPrintSetting(string name)

@@ -1,0 +1,10 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.DB
+{
+public static class ModelPathUtils
+{
+    public static ModelPath ConvertUserVisiblePathToModelPath(string userVisiblePath) => new ModelPath(userVisiblePath);
+
+    public static string ConvertModelPathToUserVisiblePath(ModelPath path) => path.UserVisiblePath;
+}
+}

@@ -1,0 +1,13 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.DB
+{
+public class RevitLinkOptions
+{
+    public RevitLinkOptions(bool relative)
+    {
+        IsRelative = relative;
+    }
+
+    public bool IsRelative { get; }
+}
+}
