@@ -26,5 +26,7 @@ public class UV
     public UV Multiply(double factor) => new UV(U * factor, V * factor);
 
     public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0}, {1})", U, V);
+
+    public double this[int index] => index == 0 ? U : V;
 }
 }

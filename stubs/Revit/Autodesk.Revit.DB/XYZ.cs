@@ -57,5 +57,7 @@ public class XYZ
     public static XYZ operator /(XYZ a, double value) => a.Divide(value);
 
     public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0}, {1}, {2})", X, Y, Z);
+
+    public bool IsAlmostEqualTo(XYZ source) => DistanceTo(source) < 1e-9;
 }
 }
