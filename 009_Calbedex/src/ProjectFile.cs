@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 /// Every member is marked required for data contract serialization, so a payload missing any of
 /// them fails to deserialize.
 /// </summary>
-internal sealed class ProjectFile : EntityBase<ahq>
+internal sealed class ProjectFile : EntityBase<ProjectFileInfo>
 {
     [DataMember(IsRequired = true)]
     public long ProjectId { get; set; }

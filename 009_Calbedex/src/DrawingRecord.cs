@@ -1,0 +1,6 @@
+/// <summary>
+/// The platform's answer to a project folder request.
+/// </summary>
+internal sealed class DrawingRecord : FileOperationResult
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The platform's answer to a ProjectRequest.
+/// </summary>
+internal sealed class FileListResponse : FileOperationResult
+{
+}

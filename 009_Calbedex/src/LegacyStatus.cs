@@ -1,0 +1,9 @@
+/// <summary>
+/// Status of an older-style platform response.
+/// </summary>
+public enum LegacyStatus
+{
+    Ok,
+    Warning,
+    Error
+}

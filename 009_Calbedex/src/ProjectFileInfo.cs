@@ -1,0 +1,6 @@
+/// <summary>
+/// The platform's answer to a ProjectFile request.
+/// </summary>
+internal sealed class ProjectFileInfo : FileOperationResult
+{
+}

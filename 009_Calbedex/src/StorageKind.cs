@@ -1,0 +1,9 @@
+/// <summary>
+/// How many values a store holds.
+/// </summary>
+public enum StorageKind
+{
+    Empty,
+    Single,
+    Multiple
+}

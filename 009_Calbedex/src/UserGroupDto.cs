@@ -1,0 +1,6 @@
+/// <summary>
+/// Request to the platform's API that is answered with a UserGroupInfo.
+/// </summary>
+internal sealed class UserGroupDto : EntityBase<UserGroupInfo>
+{
+}

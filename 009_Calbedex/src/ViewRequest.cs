@@ -1,0 +1,6 @@
+/// <summary>
+/// Request to the platform's API that is answered with a ValidationCollector.
+/// </summary>
+internal sealed class ViewRequest : EntityBase<ValidationCollector>
+{
+}
