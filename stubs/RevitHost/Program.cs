@@ -25,6 +25,11 @@ internal static class Program
         Application application = new Application("Autodesk Revit 2021", "2021", "20210224_1515(x64)", LanguageType.English_USA, ProductType.Revit);
         UIControlledApplication controlled = new UIControlledApplication(application, new AddInId(Guid.NewGuid(), "Calbedex"));
         IExternalApplication app = (IExternalApplication)addIn.CreateInstance(AddInClass);
+        if (app == null)
+        {
+            Console.WriteLine("The add-in holds no " + AddInClass + ".");
+            return 3;
+        }
 
         Console.WriteLine("OnStartup: " + Run(() => app.OnStartup(controlled)));
         PrintRibbon(controlled);
