@@ -17,11 +17,6 @@ internal sealed class LabelProvider : ApiClientBase, IEntityConverter
 
 // ─────────────────────────────────────────────────────────────────────────────
 
-internal sealed class TextParser : IdJsonConverter<Identifier2>
-{
-	internal override Identifier2 ParseId(string json) => Identifier2.Parse(json);
-}
-
 internal sealed class ConfigKeys : ConstantsBase
 {
 	private static readonly string configKey = StringTable.kjf(1874134928);

@@ -3,15 +3,6 @@ using System.Collections.Generic;
 using Plugin_AbstractData = Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData;
 
 /// <summary>
-/// Base for a set of plugin commands; each subclass supplies the namespace its commands are
-/// registered under.
-/// </summary>
-public abstract class PluginCommands
-{
-    public abstract string CommandsNamespace { get; }
-}
-
-/// <summary>
 /// Request for the contents of one folder; both IDs are needed to address it, since FolderID is
 /// scoped by ProjectID.
 /// </summary>
@@ -144,16 +135,6 @@ public struct LogSettings
 }
 
 internal delegate object ScriptInvoker(FloatVector3 target, object[] arguments, float[] values);
-
-/// <summary>
-/// Holds the password as a plain string in memory.
-/// </summary>
-internal sealed class ConnectionInfo
-{
-    public string Host;
-    public string UserName;
-    public string Password;
-}
 
 /// <summary>
 /// Position of one item in a grid layout. Row and Column give the cell, Width and Height its size,

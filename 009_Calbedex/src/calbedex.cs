@@ -41,14 +41,6 @@ public interface IProjectDataService
     OperationResult2 UploadFile(IUploadTarget target);
     Identifier CreateEntry(string name, long parentId);
 }
-public enum BimSoftware
-{
-    Unknown,
-    Revit,
-    ArchiCad,
-    Navisworks,
-    Tekla
-}
 internal sealed class StringPair2
 {
     public string First;
@@ -161,14 +153,6 @@ public interface IRevitExporter
     OutputMode GetPrimaryGeometry();
     OutputMode GetSecondaryGeometry();
     void RenameTarget(string name);
-}
-internal sealed class MethodInvocation
-{
-    public string TypeName;
-    public string MethodName;
-    public global::System.Reflection.MethodBase Method;
-    public object[] Arguments;
-    public bool IsAsync;
 }
 [global::System.CodeDom.Compiler.GeneratedCode("NSwag", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
 internal interface IResourceClient

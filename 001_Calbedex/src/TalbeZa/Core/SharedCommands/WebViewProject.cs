@@ -8,7 +8,7 @@ namespace TalbeZa.Core.SharedCommands
         public string Name;
         public bool HasFreeBIM;
         public bool IsFavorited;
-        public LongKey ID;
+        public Identifier2 ID;
         public string PhotoURL;
         public bool IsBuild;
     }

@@ -1,4 +1,3 @@
-using Calbedex.Plugins.Core.Collab.Interface.Client;
 using Calbedex.Plugins.Core.Shared.Services;
 
 namespace Calbedex.Plugins.Core.Collab.Infrastructure

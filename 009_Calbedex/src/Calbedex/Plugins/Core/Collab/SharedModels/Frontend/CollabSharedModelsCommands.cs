@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.Collab.Infrastructure;
-using Calbedex.Plugins.Core.Collab.Services;
-using Calbedex.Plugins.Core.Collab.SharedModels.Infrastructure;
-using Calbedex.Plugins.Core.Shared.Legacy;
 using Calbedex.Plugins.Core.Shared.Resources;
 
 namespace Calbedex.Plugins.Core.Collab.SharedModels.Frontend;

@@ -7,6 +7,8 @@ namespace Calbedex.Plugins.Core.Upload.RPC.ClientServices
     using Calbedex.Plugins.Core.Upload.Dialog.Components.PropertyMapping;
     using Calbedex.Plugins.Core.Upload.Dialog.Properties;
     using Calbedex.Plugins.Core.Upload.RPC.Models;
+    using CustomPropertyId = Calbedex.Plugins.Core.Upload.Dialog.Properties.CustomPropertyId;
+    using CustomMappingPropertyId = Calbedex.Plugins.Core.Upload.Dialog.Components.PropertyMapping.CustomMappingPropertyId;
 
     /// <summary>
     /// Client Service for Upload.

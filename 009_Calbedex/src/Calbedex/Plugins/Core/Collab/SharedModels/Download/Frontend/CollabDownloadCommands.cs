@@ -2,13 +2,11 @@ using System.Collections.Generic;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Collab.Infrastructure;
 using Calbedex.Plugins.Core.Collab.SharedModels;
-using Calbedex.Plugins.Core.Collab.SharedModels.Download.Backend;
 using Calbedex.Plugins.Core.Collab.SharedModels.Download.Frontend;
 using Calbedex.Plugins.Core.Collab.SharedModels.Frontend;
 using Calbedex.Plugins.Core.Shared;
 using Calbedex.Plugins.Core.Shared.Models;
 using Calbedex.Plugins.Core.Shared.Services;
-using Calbedex.Plugins.Core.Shared.Utility;
 
 namespace Calbedex.Plugins.Core.Collab.SharedModels.Download.Frontend
 {

@@ -1,0 +1,8 @@
+public enum BimSoftware
+{
+    Unknown,
+    Revit,
+    ArchiCad,
+    Navisworks,
+    Tekla
+}
