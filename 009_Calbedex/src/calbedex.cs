@@ -130,14 +130,6 @@ public interface IRevitExporter
     OutputMode GetSecondaryGeometry();
     void RenameTarget(string name);
 }
-internal sealed class MethodInvocation
-{
-    public string TypeName;
-    public string MethodName;
-    public global::System.Reflection.MethodBase Method;
-    public object[] Arguments;
-    public bool IsAsync;
-}
 [global::System.CodeDom.Compiler.GeneratedCode("NSwag", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
 internal interface IResourceClient
 {
