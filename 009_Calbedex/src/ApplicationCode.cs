@@ -1,22 +1,22 @@
 /// <summary>
-/// Platform application a site runs (ApplicationTypeMapper maps the API's application types onto it); Unknown is 0, the value AcmValidator reads as none.
+/// The platform's applications a project or entry is part of.
 /// </summary>
 public enum ApplicationCode
 {
     Unknown,
-    QA,
-    BV,
-    FM,
-    BP,
-    FreeBIM,
-    PureBIM,
     Box,
     Build,
+    BP,
+    BV,
     Catalog,
     Facility,
+    FM,
     Field,
-    Hidden,
+    FreeBIM,
+    PureBIM,
+    QA,
     ReadOnly,
     Tasks,
     Transfer,
+    Hidden
 }
