@@ -51,15 +51,15 @@ internal static class FileExclusionHelper
                 string key = record.GetLookupKey();
                 // Only one annotation is made per lookup key, even when several records share that
                 // key.
-                if (!annotations.Exists(annotation => annotation.cml() == key))
+                if (!annotations.Exists(annotation => annotation.GetExternalId() == key))
                 {
                     Annotation annotation = new Annotation();
-                    annotation.cmm(key);
-                    annotation.cmo(record.ResolvedItem.gni());
-                    annotation.cmq(record.ResolvedItem.gnm().Value);
-                    annotation.cms(true);
-                    annotation.cmu(record.ResolvedItem.gnq());
-                    annotation.cmw(record.ResolvedItem.gns());
+                    annotation.SetExternalId(key);
+                    annotation.SetName(record.ResolvedItem.gni());
+                    annotation.SetElevation(record.ResolvedItem.gnm().Value);
+                    annotation.SetHasThreeD(true);
+                    annotation.SetDefaultDrawingExternalId(record.ResolvedItem.gnq());
+                    annotation.SetUserType(record.ResolvedItem.gns());
                     annotations.Add(annotation);
                 }
 

@@ -40,8 +40,8 @@ foreach(var revitFile in revitFiles) {
 // Only files passing nqk whose first tag matches a selected model's native file guid are used.
 if(!revitFile.nqk() ||dtmm.All(db=>db.NativeFileGuid != revitFile.Tags.FirstOrDefault()))continue;
 // One annotation per file guid, even if a file appears twice.
-if(!files.Exists(hg=>hg.cml() == revitFile.Guid)){
-	Annotation item = new Annotation();item.cmm(revitFile.Guid);
-	item.cmo(revitFile.Name);item.cmq(revitFile.GetScale());item.cms(true);item.cmw(LevelKind.Model);files.Add(item);}
+if(!files.Exists(hg=>hg.GetExternalId() == revitFile.Guid)){
+	Annotation item = new Annotation();item.SetExternalId(revitFile.Guid);
+	item.SetName(revitFile.Name);item.SetElevation(revitFile.GetScale());item.SetHasThreeD(true);item.SetUserType(LevelKind.Model);files.Add(item);}
 // Keyed by size, so a later file of equal size replaces an earlier guid.
 tmap[revitFile.GetSize()] = revitFile.Guid;}return files;}}

@@ -904,7 +904,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
         // Grouping by parent id lets each level be read in one lookup; the tree starts from the
         // folders whose parent is null.
-        return GetFoldersFrom(folders.ToLookup(p => p.GetParentId()), null);
+        return GetFoldersFrom(folders.ToLookup(p => p.GetParentID()), null);
     }
 
     public List<Attachment> GetFoldersByParent(long fileId)
@@ -928,7 +928,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         foreach (var folder in foldersInside)
         {
             var webFolder = PluginWeb_Folder.CreatePluginFolderFromBoxFolder(folder);
-            webFolder.Children = GetFoldersFrom(folders, folder.GetId());
+            webFolder.Children = GetFoldersFrom(folders, folder.GetID());
             webFolders.Add(webFolder);
         }
 

@@ -1,3 +1,2 @@
 // The SolteNex namespaces, which 009's callers name without a using.
 global using SolteNex;
-global using SolteNex.ClashDetection.CustomParameterExporter;

@@ -1,3 +1,4 @@
+global using SolteNex.ClashDetection.CustomParameterExporter;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
