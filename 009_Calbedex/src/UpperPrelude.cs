@@ -31,5 +31,3 @@ global using Newtonsoft.Json;
 global using Newtonsoft.Json.Converters;
 global using Newtonsoft.Json.Linq;
 global using Newtonsoft.Json.Serialization;
-global using SolteNex;
-global using SolteNex.ClashDetection.CustomParameterExporter;

@@ -362,21 +362,6 @@ internal static class XmlHelper<T> where T : XmlRootBase
 }
 
 
-internal static class ExceptionChecks
-{
-    internal static bool IsProviderError(Exception error)
-    {
-        return error is XmlApiClientBase.ValidationException2;
-    }
-    internal static bool IsHandledError(Exception error)
-    {
-        if (error is XmlApiClientBase.CancelError)
-        {
-            return true;
-        }
-        return error is XmlApiClientBase.NetworkFault;
-    }
-}
 internal static class CbiExtensions
 {
     /// <summary>
