@@ -37,6 +37,6 @@ internal sealed class TimedCadProgram : BimApiClient
     protected override XElement ExecuteRequest(XmlApiClientBase.RequestBuilder request)
     {
         // Wraps every request in ExceptionChecks.rsn with an argument of 2.
-        return ExceptionChecks.rsn(() => base.ExecuteRequest(request), 2);
+        return ExceptionChecks.Run(() => base.ExecuteRequest(request), 2);
     }
 }
