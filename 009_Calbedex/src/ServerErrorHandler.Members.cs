@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Linq;
+using Calbedex.Plugins.Core.RPC;
 
 public sealed partial class ServerErrorHandler
 {
