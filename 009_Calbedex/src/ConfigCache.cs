@@ -92,7 +92,7 @@ internal sealed class ConfigCache
     public static int GetInt(Calbedex.Plugins.Core.Config.PluginConfigKey key)
     {
         IPluginConfig? tool = GetConfig();
-        int? result = tool?.__ndde0f68ec7159f7a0b86688e(key);
+        int? result = tool?.GetInt(key);
         // A missing config or missing value reads as 0, just as GetBool reads false and GetDouble
         // reads 0.0. Callers cannot tell "unset" from a real zero.
         return result ?? 0;

@@ -16,7 +16,7 @@ sealed class DisposableGuard : IDisposable
         {
             if (disposing)
             {
-                MessageBoxService.GetService().HideLocalStatus(true, false);
+                MessageBoxService.GetService().SetBusyState(true, false);
             }
 
             disposed_ = true;

@@ -134,7 +134,7 @@ internal sealed class FileLogger
 
     public static LogEntry Warn(string message, Exception? ex)
     {
-        return LogMessage(message, LogLevel.Warning, ex);
+        return LogMessage(message, LogLevel.Warn, ex);
     }
 
     public static LogEntry Error(string message, Exception? ex)

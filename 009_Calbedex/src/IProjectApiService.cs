@@ -23,4 +23,6 @@ public interface IProjectApiService
     ByteRange CreateFolder(long projectId, ElementProperties properties, string name);
     ByteRange CreateFolderFromSource(long projectId, SelectionState selection);
     List<RecordInfo2> GetFolderTree(long projectId);
+    /// <summary>Takes one log line; FileLogger forwards its lines here when document logging is on.</summary>
+    void Log(string message);
 }

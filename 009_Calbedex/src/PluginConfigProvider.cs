@@ -122,7 +122,7 @@ internal sealed class PluginConfigProvider : IPluginConfig {
     /// </summary>
     private bool IsValidForVersion(Calbedex.Plugins.Core.Config.PluginDefinition definition) {
         PluginVersion v = CadSession.GetPluginVersion();
-        if (definition.Version == v && definition.ConfigValidity == PluginDefinition.PluginConfigurationValidity.ExactVersion) {
+        if (definition.Version == v && definition.ConfigValidity == PluginDefinition.PluginConfigurationValidity.VersionExactly) {
             return true;
         }
 

@@ -48,17 +48,17 @@ public sealed class ProjectAccessor
 
 	public string GetCode()
 	{
-		return item?.utk;
+		return item?.Checksum;
 	}
 
 	public string GetTitle()
 	{
-		return item?.utn;
+		return item?.FileName;
 	}
 
 	public Identifier2? GetIdentifier()
 	{
-		long? value = item?.utj;
+		long? value = item?.FileSize;
 		if (!value.HasValue)
 		{
 			return null;
@@ -78,7 +78,7 @@ public sealed class ProjectAccessor
 
 	public bool HasFeature()
 	{
-		bool? contains = item?.utl?.Contains(ApplicationCode.ReadOnly);
+		bool? contains = item?.Parts?.Contains(ApplicationCode.ReadOnly);
 		return contains ?? false;
 	}
 

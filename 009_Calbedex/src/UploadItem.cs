@@ -49,7 +49,7 @@ public sealed class UploadItem : UploadPayload
   /// <summary>Constructs the item from an issue record.</summary>
   public UploadItem(IIssueRecord record)
   {
-    this.FileName = record.GetName();
+    this.FileName = record.GetTitle();
     // Timestamp and FileSize fall back to 0 when the record has no assignee or parent id.
     this.Timestamp = record.GetAssigneeId().GetValueOrDefault();
     this.FileSize = record.GetParentId().GetValueOrDefault();
