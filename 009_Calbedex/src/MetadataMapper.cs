@@ -9,19 +9,19 @@ internal static class MetadataMapper
         }
 
         FolderRecord record = new FolderRecord();
-        record.rqu(node.Name);
-        record.rqy(node.CanWrite);
-        record.rqs((Identifier2)node.ID);
+        record.SetName(node.Name);
+        record.SetHasWritePermission(node.CanWrite);
+        record.SetId((Identifier2)node.ID);
 
         // A missing parent ID stays null on the record instead of becoming a default identifier.
         long? parentId = node.ParentID;
         Identifier2? parent = parentId.HasValue
             ? (Identifier2)parentId.GetValueOrDefault()
             : default(Identifier2?);
-        record.rqw(parent);
+        record.SetParentId(parent);
 
-        record.rra(ValueConversionExtensions.ToValueList(node.RequiredDrawingMetadata));
-        record.rrc(ValueConversionExtensions.ToValueList(node.RequiredModelMetadata));
+        record.SetDrawingMetaData(ValueConversionExtensions.ToValueList(node.RequiredDrawingMetadata));
+        record.SetModelMetaData(ValueConversionExtensions.ToValueList(node.RequiredModelMetadata));
         return record;
     }
 }

@@ -24,9 +24,9 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models {
             // Null metadata lists from the record become empty lists, so the dialog never receives
             // null for required metadata.
             return new PluginWeb_Folder {
-                ID = boxFolder.GetID(),
+                ID = boxFolder.GetId(),
                 Name = boxFolder.GetName(),
-                ParentID = boxFolder.GetParentID(),
+                ParentID = boxFolder.GetParentId(),
                 HasWritePermission = boxFolder.GetHasWritePermission(),
                 RequiredDrawingMetaData = boxFolder.GetDrawingMetaData() ?? [],
                 RequiredModelMetaData = boxFolder.GetModelMetaData() ?? [],
