@@ -165,7 +165,7 @@ public sealed class BoxPropertyFilter : ICalbedexUser
         return GetCode();
     }
 
-    public Identifier2? GetReviewDate()
+    public Identifier2? GetOrganizationId()
     {
         return ReviewDate;
     }

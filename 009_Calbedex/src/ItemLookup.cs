@@ -63,8 +63,8 @@ internal static class ItemLookup
 		// Every element must be an Attachment or Cast throws InvalidCastException; the match needs
 		// both the guid and the building's length value.
 		ICalbedexUser structure = (from x in buildingStructures.Cast<Attachment>()
-			where x.__n247fa0d9cdcf98bbcf2ab42c() == pluginGuid
-			select x).FirstOrDefault(x => x.clr() == calbedex_Building.GetLength());
+			where x.GetExternalId() == pluginGuid
+			select x).FirstOrDefault(x => x.GetBuildingModelId() == calbedex_Building.GetLength());
 		if (structure != null)
 		{
 			return structure;
