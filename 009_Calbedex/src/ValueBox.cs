@@ -1,5 +1,6 @@
 /// <summary>
-/// A boxed number handed to a service call (the page of files to list).
+/// One number handed to IProjectApiService.GetDisciplineNames; ServiceGateway unwraps it with
+/// GetValue.
 /// </summary>
 public sealed class ValueBox
 {
@@ -10,5 +11,8 @@ public sealed class ValueBox
         this.value = value;
     }
 
-    public int GetValue() => value;
+    public int GetValue()
+    {
+        return value;
+    }
 }
