@@ -206,7 +206,7 @@ internal sealed class DefaultNode : NamedEntity
 
 internal sealed class CustomButtonProvider : PluginBase
 {
-    public void ScheduleRequest(UploadPluginBase data, List<string> hashes)
+    public override void Execute(UploadPluginBase data, List<string> hashes)
     {
         LevelMappingUploader uploader = new LevelMappingUploader(data, hashes);
         RenderOptions options = uploader.__n4dc5b5fef43f341dfcee5e47();
@@ -214,7 +214,7 @@ internal sealed class CustomButtonProvider : PluginBase
         data.GetCommandRegistry().__na075896e99be0c3e18096774(context);
     }
 
-    public PluginWeb_CustomButton GetScriptButton()
+    public override PluginWeb_CustomButton GetButton()
     {
         PluginWeb_CustomButton button = new PluginWeb_CustomButton
         {

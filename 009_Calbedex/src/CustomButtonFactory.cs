@@ -3,14 +3,14 @@ using Calbedex.Plugins.Core.Upload.RPC.Models;
 
 internal sealed class CustomButtonFactory : PluginBase
 {
-    public void ApplySelection(UploadPluginBase plugin, List<string> selectedIds)
+    public override void Execute(UploadPluginBase plugin, List<string> selectedIds)
     {
         // Only forwards the selected ids to the given plugin; this factory keeps no selection
         // state of its own.
         plugin.RefreshSelectedModel(selectedIds);
     }
 
-    public PluginWeb_CustomButton CreateCustomButton()
+    public override PluginWeb_CustomButton GetButton()
     {
         // Builds a new button instance on every call with a fixed sort priority of 10.
         PluginWeb_CustomButton result = new PluginWeb_CustomButton

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 internal sealed class CustomButtonHandler : PluginBase
 {
-    public void ScheduleRefresh(UploadPluginBase plugin, List<string> docTagIDs)
+    public override void Execute(UploadPluginBase plugin, List<string> docTagIDs)
     {
         PropertyUploader uploader = new PropertyUploader(plugin);
         RenderOptions renderOptions = uploader.GetRenderOptions();
@@ -16,7 +16,7 @@ internal sealed class CustomButtonHandler : PluginBase
         plugin.GetCommandRegistry().Execute(context);
     }
 
-    public Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton GetCustomButton()
+    public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton GetButton()
     {
         // Toolbar button definition; SortPriority 2 sets its position among the toolbar buttons.
         return new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton

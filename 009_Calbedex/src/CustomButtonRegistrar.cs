@@ -18,7 +18,7 @@ sealed class CustomButtonRegistrar : PluginBase
     /// <summary>
     /// The file list is not read; only the upload model's current selection is used.
     /// </summary>
-    public void Initialize(UploadPluginBase environment, List<string> ByteBlob_Files)
+    public override void Execute(UploadPluginBase environment, List<string> ByteBlob_Files)
     {
         RegisterCustomButton(environment, environment.UploadModel().Selection);
     }
@@ -27,7 +27,7 @@ sealed class CustomButtonRegistrar : PluginBase
     /// Builds a fresh button description on each call; the name comes from the message catalog, so
     /// it follows its text.
     /// </summary>
-    public PluginWeb_CustomButton GetCustomButtonSettings()
+    public override PluginWeb_CustomButton GetButton()
     {
         var CustomButton = new PluginWeb_CustomButton();
         CustomButton.Name = MessageCatalog.CustomButtonName.GetText();

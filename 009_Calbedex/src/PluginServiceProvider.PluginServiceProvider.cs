@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 internal sealed class CommentsWebPlugin : PluginBase
 {
-    public void RegisterButtonAction(UploadPluginBase plugin, List<string> buttons)
+    public override void Execute(UploadPluginBase plugin, List<string> buttons)
     {
         DisciplineMapper ui = new DisciplineMapper(plugin);
         RenderOptions uIExtension = ui.__n4dc5b5fef43f341dfcee5e47();
@@ -19,7 +19,7 @@ internal sealed class CommentsWebPlugin : PluginBase
     /// SortPriority orders this button among the other slider-menu buttons. Id must stay unique
     /// among them.
     /// </summary>
-    public Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton __n6dbf30887efece55961b8e69()
+    public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton GetButton()
     {
         var customButton = new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton
         {

@@ -55,13 +55,13 @@ internal sealed class UploadLayoutBuilder
 			}
 		}
 
-		public void AddButton(PluginBase plugin)
+		public void SetPlugin(PluginBase plugin)
 		{
 			if (plugin == null || Layout == null)
 			{
 				return;
 			}
-			PluginWeb_CustomButton button = plugin.__n6dbf30887efece55961b8e69();
+			PluginWeb_CustomButton button = plugin.GetButton();
 			if (button == null)
 			{
 				FileLogger.Error($"Not adding button since instance of {plugin} does not contain a config", null);

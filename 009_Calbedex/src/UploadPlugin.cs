@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 internal sealed class UploadPlugin:PluginBase {
-public void Execute(UploadPluginBase dataCtx, List<string> INClist){
+public override void Execute(UploadPluginBase dataCtx, List<string> INClist){
 LevelCreationUploader win = new LevelCreationUploader(dataCtx,INClist);RenderOptions childWin = win.__n4dc5b5fef43f341dfcee5e47();
 IPluginContext context = dataCtx.GetCommandRegistry().__n032f4eb2c6c830bbd61f6445<RenderOptions>(childWin);
 dataCtx.GetCommandRegistry().__na075896e99be0c3e18096774(context);
 }
-public PluginWeb_CustomButton __n6dbf30887efece55961b8e69()
+public override PluginWeb_CustomButton GetButton()
 {
 	PluginWeb_CustomButton WebButton = new PluginWeb_CustomButton();
 	WebButton.Id = "411ED3CE5AEC4C879479C35FADBC5CBC";

@@ -10,7 +10,7 @@ internal sealed class UploadPluginFactory : PluginBase
     /// Resolves the file mappings for the given files, builds a render context from them and runs
     /// it through the plug-in's command registry.
     /// </summary>
-    public void Apply(UploadPluginBase plugin, List<string> files)
+    public override void Execute(UploadPluginBase plugin, List<string> files)
     {
         // Resolve the file mappings for the current model
         var uploader = new FileMappingUploader(plugin, plugin.UploadModel(), new FileMappingResolver());
@@ -24,7 +24,7 @@ internal sealed class UploadPluginFactory : PluginBase
         plugin.GetCommandRegistry().Execute(context);
     }
 
-    public PluginWeb_CustomButton GetValidationToolsButton()
+    public override PluginWeb_CustomButton GetButton()
     {
         return new PluginWeb_CustomButton
         {
