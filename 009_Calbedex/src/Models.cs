@@ -44,12 +44,6 @@ internal sealed class ExportSettings
     public FilterCriteria Format;
 }
 
-public struct Point2D
-{
-    public double X;
-    public double Y;
-}
-
 /// <summary>
 /// Tree node with parent, sibling and first/last child links. Every link is a plain reference, so
 /// changing one side of a relation needs the matching side changed too.
@@ -138,16 +132,6 @@ public struct LogSettings
 internal delegate object ScriptInvoker(FloatVector3 target, object[] arguments, float[] values);
 
 /// <summary>
-/// Holds the password as a plain string in memory.
-/// </summary>
-internal sealed class ConnectionInfo
-{
-    public string Host;
-    public string UserName;
-    public string Password;
-}
-
-/// <summary>
 /// Position of one item in a grid layout. Row and Column give the cell, Width and Height its size,
 /// and the offsets shift it within the cell.
 /// </summary>
@@ -170,12 +154,6 @@ internal sealed class LayoutDefinition
     public string Description;
     public List<PlacementInfo> Placements;
     public LayoutOptions Options;
-}
-
-public struct Size2D
-{
-    public double Width;
-    public double Height;
 }
 
 internal sealed class ResponseContext : FileOperationResult
