@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 /// <summary>
 /// Backs the base-point picking dialog, supplying its window options and the base-point list from
 /// the session.

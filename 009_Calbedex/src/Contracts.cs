@@ -96,17 +96,6 @@ internal interface IDatedItem : IModelSource, IIdentified
 
 
 /// <summary>
-/// CanCommit is meant to be checked before Commit with the same value. Initialize produces the
-/// starting result.
-/// </summary>
-internal interface ICommitter<TValue, TResult>
-{
-    void Commit(TValue value);
-    bool CanCommit(TValue value);
-    TResult Initialize();
-}
-
-/// <summary>
 /// Each method builds a different generated service client for the given authentication scheme.
 /// </summary>
 internal interface IClientFactory

@@ -1,3 +1,8 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
 /// <summary>
 /// Consumer loop that drains queued method invocations and writes each one as a single information
 /// log line.

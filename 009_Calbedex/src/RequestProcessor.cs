@@ -98,7 +98,7 @@ internal sealed class RequestProcessor
                         }
                         else
                         {
-                            var notFoundResult = new ValueResult<string, int>(
+                            var notFoundResult = new ValueResultPair<string, int>(
                                 "{\"action\":\"response\",\"data\":{\"response_body\":\"" + model_socket + "\"}}",
                                 1
                             );
@@ -107,7 +107,7 @@ internal sealed class RequestProcessor
                     }
                     catch (System.Exception ex)
                     {
-                        var errorResult = new ValueResult<string, int>(
+                        var errorResult = new ValueResultPair<string, int>(
                             StringTable.Get(1874136942) + model_socket + "\"}}",
                             1
                         );

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Calbedex.Plugins.Core.Comments.Models;
