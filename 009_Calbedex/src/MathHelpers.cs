@@ -1,5 +1,3 @@
-using Clipper2Lib;
-
 /// <summary>
 /// Path helpers of the clippers: scaling between decimal and integer paths, ring area and the
 /// offset of closed rings (on the Clipper2 package's offsetter).
@@ -47,7 +45,7 @@ internal static partial class MathHelpers
     /// </summary>
     public static double dwf(FormattedList path)
     {
-        return Clipper.Area(ToPathD(path));
+        return Clipper2Lib.Clipper.Area(ToPathD(path));
     }
 
     /// <summary>
@@ -56,17 +54,17 @@ internal static partial class MathHelpers
     /// </summary>
     public static RowCollection dwa(RowCollection paths, double delta, OffsetJoinType joinType, CornerMode cornerMode, double miterLimit, int precision)
     {
-        PathsD source = new PathsD(paths.Count);
+        Clipper2Lib.PathsD source = new Clipper2Lib.PathsD(paths.Count);
         foreach (FormattedList path in paths)
         {
             source.Add(ToPathD(path));
         }
-        PathsD inflated = Clipper.InflatePaths(source, delta, JoinType.Miter, EndType.Polygon, miterLimit, precision, 0.0);
+        Clipper2Lib.PathsD inflated = Clipper2Lib.Clipper.InflatePaths(source, delta, Clipper2Lib.JoinType.Miter, Clipper2Lib.EndType.Polygon, miterLimit, precision, 0.0);
         RowCollection result = new RowCollection(inflated.Count);
-        foreach (PathD path in inflated)
+        foreach (Clipper2Lib.PathD path in inflated)
         {
             FormattedList ring = new FormattedList(path.Count);
-            foreach (PointD point in path)
+            foreach (Clipper2Lib.PointD point in path)
             {
                 ring.Add(new Vector2D(point.x, point.y));
             }
@@ -75,12 +73,12 @@ internal static partial class MathHelpers
         return result;
     }
 
-    private static PathD ToPathD(FormattedList path)
+    private static Clipper2Lib.PathD ToPathD(FormattedList path)
     {
-        PathD converted = new PathD(path.Count);
+        Clipper2Lib.PathD converted = new Clipper2Lib.PathD(path.Count);
         foreach (Vector2D point in path)
         {
-            converted.Add(new PointD(point.X, point.Y));
+            converted.Add(new Clipper2Lib.PointD(point.X, point.Y));
         }
         return converted;
     }

@@ -1,12 +1,10 @@
-using Clipper2Lib;
-
 /// <summary>
 /// The clipping engine under the project's clippers: integer paths go in as subject or clip
 /// (open or closed), a boolean operation runs under a fill rule, and the result is read either as
 /// closed and open paths or as a tree of nested rings. The sweep is the Clipper2 package's; the
 /// added paths stay for further runs, each run's result is dropped by dby.
 /// </summary>
-internal abstract class RounderBase : Clipper64
+internal abstract class RounderBase : Clipper2Lib.Clipper64
 {
     /// <summary>
     /// Set before a run whose result is read as a tree (dex) rather than as paths (det).
@@ -18,9 +16,9 @@ internal abstract class RounderBase : Clipper64
     /// </summary>
     protected bool dam;
 
-    private readonly Paths64 closedResult = new Paths64();
-    private readonly Paths64 openResult = new Paths64();
-    private readonly PolyTree64 treeResult = new PolyTree64();
+    private readonly Clipper2Lib.Paths64 closedResult = new Clipper2Lib.Paths64();
+    private readonly Clipper2Lib.Paths64 openResult = new Clipper2Lib.Paths64();
+    private readonly Clipper2Lib.PolyTree64 treeResult = new Clipper2Lib.PolyTree64();
 
     protected void dcj(ItemList path, PolyType polyType, bool isOpen)
     {
@@ -29,7 +27,7 @@ internal abstract class RounderBase : Clipper64
 
     protected void dck(JoinedItemList paths, PolyType polyType, bool isOpen)
     {
-        Paths64 converted = new Paths64(paths.Count);
+        Clipper2Lib.Paths64 converted = new Clipper2Lib.Paths64(paths.Count);
         foreach (ItemList path in paths)
         {
             converted.Add(ToPath64(path));
@@ -42,12 +40,12 @@ internal abstract class RounderBase : Clipper64
     /// </summary>
     protected void ddh(BooleanOp operation, FillRule fillRule)
     {
-        ClipType clipType = operation switch
+        Clipper2Lib.ClipType clipType = operation switch
         {
-            BooleanOp.Intersection => ClipType.Intersection,
-            BooleanOp.Union => ClipType.Union,
-            BooleanOp.Difference => ClipType.Difference,
-            _ => ClipType.Xor,
+            BooleanOp.Intersection => Clipper2Lib.ClipType.Intersection,
+            BooleanOp.Union => Clipper2Lib.ClipType.Union,
+            BooleanOp.Difference => Clipper2Lib.ClipType.Difference,
+            _ => Clipper2Lib.ClipType.Xor,
         };
         Clipper2Lib.FillRule rule = fillRule switch
         {
@@ -79,42 +77,42 @@ internal abstract class RounderBase : Clipper64
         treeResult.Clear();
     }
 
-    private static void AddChildren(PolyPath64 source, TreeNode target)
+    private static void AddChildren(Clipper2Lib.PolyPath64 source, TreeNode target)
     {
         for (int i = 0; i < source.Count; i++)
         {
-            PolyPath64 child = source.Child(i);
+            Clipper2Lib.PolyPath64 child = source.Child(i);
             AddChildren(child, target.Accept(ToItemList(child.Polygon)));
         }
     }
 
-    private static void CopyPaths(Paths64 source, JoinedItemList target)
+    private static void CopyPaths(Clipper2Lib.Paths64 source, JoinedItemList target)
     {
-        foreach (Path64 path in source)
+        foreach (Clipper2Lib.Path64 path in source)
         {
             target.Add(ToItemList(path));
         }
     }
 
-    private static PathType ToPathType(PolyType polyType)
+    private static Clipper2Lib.PathType ToPathType(PolyType polyType)
     {
-        return polyType == PolyType.Clip ? PathType.Clip : PathType.Subject;
+        return polyType == PolyType.Clip ? Clipper2Lib.PathType.Clip : Clipper2Lib.PathType.Subject;
     }
 
-    private static Path64 ToPath64(ItemList path)
+    private static Clipper2Lib.Path64 ToPath64(ItemList path)
     {
-        Path64 converted = new Path64(path.Count);
+        Clipper2Lib.Path64 converted = new Clipper2Lib.Path64(path.Count);
         foreach (IntPoint point in path)
         {
-            converted.Add(new Point64(point.X, point.Y));
+            converted.Add(new Clipper2Lib.Point64(point.X, point.Y));
         }
         return converted;
     }
 
-    private static ItemList ToItemList(Path64 path)
+    private static ItemList ToItemList(Clipper2Lib.Path64 path)
     {
         ItemList converted = new ItemList(path.Count);
-        foreach (Point64 point in path)
+        foreach (Clipper2Lib.Point64 point in path)
         {
             converted.Add(new IntPoint(point.X, point.Y));
         }

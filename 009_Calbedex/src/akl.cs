@@ -374,6 +374,10 @@ internal sealed class UploadRecord : IIssueRecord
 })]
 internal sealed class RowCollection : List<FormattedList>
 {
+    public RowCollection(int capacity) : base(capacity)
+    {
+    }
+
     // The separator is appended after every row, including the last, so the text ends with it; an
     // empty collection gives an empty string. The x argument is passed unchanged to each row's
     // FormatAll.

@@ -195,6 +195,10 @@ internal static class TreeUtil
 }
 internal sealed class FormattedList : List<Vector2D>
 {
+    public FormattedList(int capacity) : base(capacity)
+    {
+    }
+
     /// <summary>
     /// Every point, including the last, is followed by ".". An empty list gives an empty string.
     /// </summary>
