@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Linq;
 
-internal sealed class ArcConstraint : TreeNode2
+internal sealed class ArcConstraint : ElementNode
 {
 	private readonly Vector3 origin;
 
@@ -49,10 +49,10 @@ internal sealed class ArcConstraint : TreeNode2
 		return StringResolver.Resolve(539561574);
 	}
 
-	public override XElement ToXElement()
+	public override XElement ToXml()
 	{
 		// Extends the base element, so any attributes the base writes come first.
-		XElement element = base.ToXElement();
+		XElement element = base.ToXml();
 		element.SetAttributeValue(StringResolver.Resolve(539561502), origin);
 		element.SetAttributeValue(StringResolver.Resolve(539561489), direction);
 		element.SetAttributeValue(StringResolver.Resolve(539619885), angle);

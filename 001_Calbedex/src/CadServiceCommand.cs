@@ -28,7 +28,7 @@ internal sealed class CadServiceCommand : CadModelClient
     /// exception type. Any other result returns false and never true.
     /// </summary>
     [Obsolete("Use HandleServerError(result, msg, command, commandUrl, correlationID, errorTrackingID) instead")]
-    public override bool IsResponseValid(string result, string message, XElement response, string command)
+    public override bool ValidateResponse(string result, string message, XElement response, string command)
     {
         KnownServerException.CheckKnownServerException(message, response, command);
         if (result == StringResolver.Resolve(539591865))

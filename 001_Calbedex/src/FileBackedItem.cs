@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
 
-internal abstract class FileBackedItem : TreeNode2
+internal abstract class FileBackedItem : ElementNode
 {
     public string FilePath;
 
@@ -29,9 +29,9 @@ internal abstract class FileBackedItem : TreeNode2
     /// Opens and hashes the file each time it is serialized, so the file must exist and be readable
     /// at that moment or this throws.
     /// </summary>
-    public override XElement ToXElement()
+    public override XElement ToXml()
     {
-        XElement element = base.ToXElement();
+        XElement element = base.ToXml();
         element.SetAttributeValue(StringResolver.Resolve(539622857), FilePath);
         element.SetAttributeValue(StringResolver.Resolve(539622718), ComputeChecksum(FilePath));
         return element;

@@ -47,7 +47,7 @@ internal sealed class GridSetting : FileBackedItem
     /// Only ArcConstraint children are accepted, so ToXElement can cast every child without
     /// failing.
     /// </summary>
-    public override void AddChild(TreeNode2 owner)
+    public override void AddChild(ElementNode owner)
     {
         if (!(owner is ArcConstraint))
         {
@@ -57,16 +57,16 @@ internal sealed class GridSetting : FileBackedItem
         base.AddChild(owner);
     }
 
-    public override System.Xml.Linq.XElement ToXElement()
+    public override System.Xml.Linq.XElement ToXml()
     {
-        System.Xml.Linq.XElement result = base.ToXElement();
+        System.Xml.Linq.XElement result = base.ToXml();
         result.SetAttributeValue(StringResolver.Resolve(539622678), xCount);
         result.SetAttributeValue(StringResolver.Resolve(539622666), yCount);
         // Invariant culture keeps the decimal separator a dot, whatever the user's locale.
         result.SetAttributeValue(StringResolver.Resolve(539622778), thickness.ToString(StringResolver.Resolve(539560980), System.Globalization.CultureInfo.InvariantCulture));
         foreach (ArcConstraint item in GetChildren().Cast<ArcConstraint>())
         {
-            result.Add(item.ToXElement());
+            result.Add(item.ToXml());
         }
 
         return result;

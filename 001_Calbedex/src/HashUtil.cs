@@ -164,7 +164,7 @@ internal static class HashUtil
 
 }
 
-internal sealed class ElementContainer : TreeNode2
+internal sealed class ElementContainer : ElementNode
 {
 	[SpecialName]
 	public override string GetElementName()
@@ -172,7 +172,7 @@ internal sealed class ElementContainer : TreeNode2
 		return StringResolver.Resolve(539619777);
 	}
 
-	public sealed override void AddChild(TreeNode2 a)
+	public sealed override void AddChild(ElementNode a)
 	{
 		ChildItem value = a as ChildItem;
 		if (value == null)
@@ -188,20 +188,20 @@ internal sealed class ElementContainer : TreeNode2
 		base.AddChild(value);
 	}
 
-	public override XElement ToXElement()
+	public override XElement ToXml()
 	{
 		// An empty container gives no XML element at all, so the caller must handle null.
-		if (!CollectionHelpers.HasItems<TreeNode2>(this.GetChildren()))
+		if (!CollectionHelpers.HasItems<ElementNode>(this.GetChildren()))
 		{
 			return null;
 		}
-		XElement xelement = base.ToXElement();
+		XElement xelement = base.ToXml();
 		using (IEnumerator<ChildItem> enumerator = Enumerable.Cast<ChildItem>(this.GetChildren()).GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				ChildItem value = enumerator.Current;
-				xelement.Add(value.ToXElement());
+				xelement.Add(value.ToXml());
 			}
 		}
 		return xelement;

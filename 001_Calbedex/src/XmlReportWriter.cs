@@ -15,14 +15,14 @@ internal sealed class XmlReportWriter : IScriptRunner
 
     public XmlReportWriter(ReportContext context)
     {
-        root = context.ToXElement();
+        root = context.ToXml();
         GetReportDocument().Add(root);
     }
 
     public XDocument GetReportDocument() => document;
 
-    public void Publish(TreeNode2 node) =>
-        root.Add(node.ToXElement());
+    public void Publish(ElementNode node) =>
+        root.Add(node.ToXml());
 
     /// <summary>
     /// Notifications are not supported and always throw.

@@ -5,19 +5,19 @@ public partial class XmlValueValidator : BoxCadClient
 	/// <summary>
 	/// Logs the element, request, client and inner exception, then defers to the base check.
 	/// </summary>
-	public override bool IsResponseValid(string status, string request, XElement element, string content, string client, string innerException)
+	public override bool ValidateResponse(string status, string request, XElement element, string content, string client, string innerException)
 	{
 		var text = "Fehler: {0}: {1}. Client: {2}, InnerException:{3}";
 		var arg = string.Format(text, element?.Name, request, client, innerException);
 		Logger.crr(arg, null);
-		return base.IsResponseValid(status, request, element, content, client, innerException);
+		return base.ValidateResponse(status, request, element, content, client, innerException);
 	}
 
 	/// <summary>
 	/// A status matching the resolved key throws a value error, and a "Project/Init" request throws
 	/// a missing-element error. Any other response is reported invalid.
 	/// </summary>
-	public override bool IsResponseValid(string status, string request, XElement element, string content)
+	public override bool ValidateResponse(string status, string request, XElement element, string content)
 	{
 		var text = status;
 
