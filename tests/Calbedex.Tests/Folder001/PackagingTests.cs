@@ -46,5 +46,24 @@ namespace Calbedex.Tests.Folder001
         {
             Assert.Equal(expected, ExportKeyParser.SplitKey(link));
         }
+
+        [Theory]
+        [InlineData("Sheet 2", "Sheet 10")]
+        [InlineData("A9B", "A10A")]
+        [InlineData("2", "10")]
+        public void ToNaturalKey_OrdersNumberRunsByValue(string smaller, string larger)
+        {
+            Assert.True(string.CompareOrdinal(NaturalKeys.ToNaturalKey(smaller), NaturalKeys.ToNaturalKey(larger)) < 0);
+        }
+
+        [Theory]
+        [InlineData("Level", "Level")]
+        [InlineData("", "")]
+        [InlineData(null, null)]
+        [InlineData("L12", "L0000000012")]
+        public void ToNaturalKey_PadsOnlyNumberRuns(string value, string expected)
+        {
+            Assert.Equal(expected, NaturalKeys.ToNaturalKey(value));
+        }
     }
 }
