@@ -1,6 +1,6 @@
 using System;
 using System.Diagnostics;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 
 internal sealed partial class EnvironmentHelper
 {

@@ -9,7 +9,7 @@ using Autodesk.Revit.DB;
 using Calbedex.Plugins.Core.Config;
 using Calbedex.Plugins.Core.Upload.Models;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 
 internal sealed partial class ExportHelper
 {

@@ -1,6 +1,6 @@
 using System;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 
 internal abstract partial class ExportTask<TModel> where TModel : ProjectDataModel
 {

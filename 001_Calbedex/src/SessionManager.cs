@@ -1,5 +1,5 @@
 using NordeBex.ClientLib.UserService;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,5 +1,5 @@
 using System;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 
 /// <summary>
 /// Static gateway between the plugin and the web message-box service; every public call is a no-op
