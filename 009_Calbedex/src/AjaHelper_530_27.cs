@@ -17,11 +17,6 @@ internal sealed class LabelProvider : ApiClientBase, IEntityConverter
 
 // ─────────────────────────────────────────────────────────────────────────────
 
-internal sealed class TextParser : IdJsonConverter<Identifier2>
-{
-	internal override Identifier2 ParseId(string json) => Identifier2.Parse(json);
-}
-
 internal sealed class ConfigKeys : ConstantsBase
 {
 	private static readonly string configKey = StringTable.kjf(1874134928);
@@ -33,29 +28,6 @@ internal sealed class FlagProvider : Marker
 	public override bool IsValid() => false;
 }
 
-public sealed class ExportOptions4
-{
-	private long startOffset;
-	private long endOffset;
-	private string format;
-	private string author;
-	private string outputPath;
-
-	public long GetStartOffset() { return startOffset; }
-	public void SetStartOffset(long value) { startOffset = value; }
-
-	public long GetEndOffset() { return endOffset; }
-	public void SetEndOffset(long value) { endOffset = value; }
-
-	public string GetFormat() { return format; }
-	public void SetFormat(string value) { format = value; }
-
-	public string GetAuthor() { return author; }
-	public void SetAuthor(string value) { author = value; }
-
-	public string GetOutputPath() { return outputPath; }
-	public void SetOutputPath(string value) { outputPath = value; }
-}
 
 internal static class ViewCaptureExtensions
 {
@@ -130,21 +102,6 @@ internal sealed class FileBatchRequest : EntityBase<ValidationCollector>
 	public List<FileRecord> Files { get; set; }
 }
 
-public sealed class ViewFilterSettings
-{
-	private long id;
-	private List<string> names;
-	private List<string> tags;
-
-	public long GetId() { return id; }
-	public void SetId(long value) { id = value; }
-
-	public List<string> GetNames() { return names; }
-	public void SetNames(List<string> value) { names = value; }
-
-	public List<string> GetTags() { return tags; }
-	public void SetTags(List<string> value) { tags = value; }
-}
 
 // ─────────────────────────────────────────────────────────────────────────────
 

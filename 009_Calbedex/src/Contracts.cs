@@ -93,32 +93,7 @@ internal interface IDatedItem : IModelSource, IIdentified
     DateTime GetDate();
 }
 
-/// <summary>
-/// Handlers added through the Add methods are detached through the matching Remove methods.
-/// </summary>
-public interface IViewHost : IFileAccessPolicy
-{
-    ModuleRegistry GetViewModel();
-    IWorkspace GetToolbar();
-    BuildConfiguration GetPanel();
-    ProjectAccessor GetState();
-    void AddActivated(EventHandler<ActivationArgs> handler);
-    void RemoveActivated(EventHandler<ActivationArgs> handler);
-    void AddLoaded(EventHandler<EventArgs> handler);
-    void RemoveLoaded(EventHandler<EventArgs> handler);
-    void AddClosed(EventHandler<ItemEventArgs> handler);
-    void RemoveClosed(EventHandler<ItemEventArgs> handler);
-    void Show();
-    void AddChild(UploadItem item);
-    void RemoveChild(UploadItem item);
-    void Refresh();
-}
 
-public interface IViewNavigator
-{
-    void NavigateTo(IViewHost view);
-    void GoBack();
-}
 
 /// <summary>
 /// CanCommit is meant to be checked before Commit with the same value. Initialize produces the
@@ -156,17 +131,6 @@ internal interface IPermissionProvider : IModelSource, IItemProvider
     bool CanDelete();
 }
 
-/// <summary>
-/// The nint is a native window handle. The second overload also states which design application is
-/// connecting.
-/// </summary>
-public interface IRemoteConnection
-{
-    TextEventArgs Connect(string address, nint handle);
-    TextEventArgs Connect(string address, nint handle, BimSoftware software);
-    void Disconnect();
-    NetworkCredential GetCredentials();
-}
 
 public interface IViewFactory
 {
@@ -194,24 +158,6 @@ internal interface IEntityConverter
     ModelSet ConvertSeventh(FileReference source);
 }
 
-public interface IProjectDataSource
-{
-    List<IIssueRecord> GetIssues();
-    IIssueRecord GetIssue(Identifier2 id);
-    List<FolderRecord> GetTags();
-    List<Attachment> GetComments(long issueId);
-    IDisplayOptions GetDisplayOptions(long projectId);
-    ConversionOptions GetCurrentUser();
-    IIssueRecord GetSelectedIssue();
-    SyncState GetFilter();
-    Identifier2 CreateIssue(Identifier2 id, string title);
-    void DeleteIssue(Identifier2 id);
-    ItemCollectionHolder GetItemCollection(long projectId, List<ExportOptions2> options);
-    ItemGroup GetPriorities(long projectId, List<ExportRequest> requests);
-    void UpdateIssue(Identifier2 id, ViewFlags flags, List<TraceRecord> records, long projectId);
-    ReportOptions GetIssueHistory(Identifier2 id, List<ExportOptions> options);
-    ExportResultCode GetRelatedIssues(Identifier2 id, List<long> ids);
-}
 
 public interface IDocumentExporter
 {
@@ -234,14 +180,6 @@ public interface IDocumentExporter
     void SetOutputPath(string path);
 }
 
-public interface IWorkspace
-{
-    IProjectApiService GetDocument();
-    IProjectDataSource GetProjectData();
-    ServerErrorHandler GetSettings();
-    ConfigProvider GetLogger();
-    IProjectApiService OpenDocument(BimSoftware software, string path);
-}
 
 /// <summary>
 /// Disposable host for plugin contexts; a context should be registered before commands or services
@@ -376,38 +314,12 @@ internal interface IIdentified
     OperationResult2 GetIdentity();
 }
 
-/// <summary>
-/// Deserialize takes object rather than string, so the input may come in other forms than the text
-/// Serialize produces.
-/// </summary>
-internal interface IStringConverter<T>
-{
-    string Serialize(T value);
-    T Deserialize(object value);
-}
-
 internal interface IAsyncProvider<T>
 {
     Task<T> GetAsync();
 }
 
-public interface IDocumentSession : IDisposable
-{
-    void Open(MessageCatalog.FormattedMessage message);
-    void SetPath(string path);
-    void Save();
-    void SetDirty(bool dirty);
-}
 
-public interface IDisplayOptions
-{
-    bool GetShowGrid();
-    void SetShowGrid(bool value);
-    bool GetShowLabels();
-    void SetShowLabels(bool value);
-    bool GetShowHidden();
-    void SetShowHidden(bool value);
-}
 
 /// <summary>
 /// Add takes change event args rather than an item, so the store records changes keyed by TKey.
@@ -459,17 +371,6 @@ public interface IPluginContext : IDisposable
     void SetHandle(nint handle);
 }
 
-/// <summary>
-/// Typed accessors over the same keys; each getter reads the key as the requested type.
-/// </summary>
-internal interface IPluginConfig
-{
-    string GetString(PluginConfigKey key);
-    bool GetBool(PluginConfigKey key);
-    int GetInt(PluginConfigKey key);
-    double GetDouble(PluginConfigKey key);
-    IReadOnlyList<VersionFlagPair> GetEntries(BimSoftware software);
-}
 
 internal interface ISettingsStore
 {
@@ -489,12 +390,6 @@ internal interface INamedItem
     string Guid { get; }
 }
 
-public interface IFileInfo : IHasSiteUserId
-{
-    string GetFileName();
-    DateTime? GetModifiedDate();
-    KeyValueStringString GetKeyValue();
-}
 
 /// <summary>
 /// UploadChunk sends part of a larger blob. The offset is where this chunk starts and totalLength
@@ -514,29 +409,6 @@ public interface IDeliveryInfo
     List<string> Recipients { get; set; }
 }
 
-public interface IIssueRecord
-{
-    Identifier2 GetIssueId();
-    void SetIssueId(Identifier2 id);
-    string GetId();
-    void SetId(string id);
-    string GetTitle();
-    void SetTitle(string title);
-    bool IsClosed();
-    void SetClosed(bool value);
-    bool IsLocked();
-    void SetLocked(bool value);
-    bool IsArchived();
-    void SetArchived(bool value);
-    long? GetAssigneeId();
-    void SetAssigneeId(long? id);
-    List<PluginFeature> GetTypes();
-    void SetTypes(List<PluginFeature> types);
-    long? GetParentId();
-    void SetParentId(long? id);
-    bool IsPinned();
-    void SetPinned(bool value);
-}
 
 internal interface IHierarchyNode
 {
@@ -564,10 +436,3 @@ internal interface IOutputProvider
     OperationResult2 GetOutputD();
 }
 
-public interface IHostServices
-{
-    List<PropertyDefinition> GetItems();
-    int GetIndex(Identifier2 id);
-    bool IsAvailable();
-    List<ICalbedexUser> GetTypes();
-}
