@@ -9,13 +9,6 @@ internal interface IPluginConfigReader {
     System.Collections.Generic.IReadOnlyList<VersionCheck> GetCadPrograms(Calbedex.Plugins.Core.Client.Shared.Models.CadProgram p0);
 }
 
-internal sealed class ExportBundle {
-    public System.Collections.Generic.List<FileEntry> Entries;
-    public byte[] Payload;
-    public string Name;
-    public string Location;
-}
-
 internal interface IUploadCallbacks {
     void OnCustomColumnAdded(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomColumn p0);
     void SetCustomButtonProvider(ICustomButtonProvider p0);
@@ -106,30 +99,11 @@ internal interface IDisciplineResolver {
     Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection ResolveDiscipline(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection p0, System.Collections.Generic.List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_PropertyChanges> p1, System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.KeyValueRPC_IDString> p2);
 }
 
-internal interface ICloneToken {
-    string GetKey();
-    /// <summary>
-    /// Returns a token for the combined state. IsEmpty reports when a token has nothing to merge or
-    /// apply.
-    /// </summary>
-    ICloneToken Merge(ICloneToken p0);
-    bool IsEmpty();
-}
-
 internal sealed class SelectionEventArgs : System.EventArgs {
     public bool IsCancelled;
     public bool IsFinal;
     public ProjectRef Result;
     public string Message;
-}
-
-public interface IValueStore {
-    int GetRevision();
-    void SetRevision(int p0);
-    int? GetOptionalRevision();
-    void SetOptionalRevision(int? p0);
-    System.DateTime GetTimestamp();
-    void SetTimestamp(System.DateTime p0);
 }
 
 internal interface IProjectDataLoader {
@@ -147,16 +121,6 @@ internal interface IProjectDataLoader {
     string ToFileName(string p0);
 }
 
-/// <summary>
-/// Invalid is 0, so a default or uninitialised value never counts as a real capture kind.
-/// </summary>
-public enum CaptureKind {
-    Invalid = 0,
-    PointCloud = 1,
-    Image360 = 2,
-    Image2D = 3,
-}
-
 internal interface IExportService {
     void ExportFiles(System.Collections.Generic.List<string> p0, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_UploadExportSettings p1);
     bool CustomWindow(string p0, System.Collections.Generic.List<string> p1);
@@ -165,14 +129,6 @@ internal interface IExportService {
 internal interface ICustomButtonProvider {
     Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton GetCustomButton();
     void OnButtonClicked(AppContext p0, System.Collections.Generic.List<string> p1);
-}
-
-internal interface IRecordSource {
-    string GetName();
-    EntityId? GetLinkedId();
-    void Reset();
-    void SetScale(double p0);
-    bool HasValues();
 }
 
 internal interface IStateSink {
@@ -203,24 +159,10 @@ internal interface ISessionManager : System.IDisposable {
 }
 
 /// <summary>
-/// The type parameter refers back to the handler itself. This lets Create and Hydrate on
-/// StateHandlerBase build and fill concrete handlers without casts.
-/// </summary>
-internal interface IStateHandler<T0> where T0 : class, IStateHandler<T0>, new() {
-    void Save(StateHandlerBase p0);
-    void Restore(StateHandlerBase p0);
-}
-
-/// <summary>
 /// A cursor over items that can also flush. It joins the item-source role with IFlushable.
 /// </summary>
 internal interface IItemCursor<T0> : IItemSource, IFlushable {
     T0 GetCurrent();
-}
-
-internal sealed class Endpoint {
-    public string Address;
-    public string Label;
 }
 
 /// <summary>
@@ -313,11 +255,6 @@ internal static class NativeCredentials {
     }
 }
 
-internal sealed class ConfirmEventArgs : System.EventArgs {
-    public bool IsConfirmed;
-    public bool IsRemembered;
-}
-
 internal interface IProjectRepository {
     System.Collections.Generic.List<string> GetFileNames(int p0, FileFilter p1);
     ExportResult2 GetExportResult(int p0);
@@ -362,78 +299,14 @@ internal interface IModelSource {
     CommandDefinition GetModelTree();
 }
 
-/// <summary>
-/// Min, Max and Step may each be null, meaning that bound or step is not set.
-/// </summary>
-internal sealed class LayoutSettings {
-    public string Label;
-    public int? MinValue;
-    public int? MaxValue;
-    public int? Step;
-}
-
-internal sealed class MeasurementRecord {
-    public string Name;
-    public double Scale;
-    public int Rows;
-    public int Columns;
-    public int Layers;
-    public int Groups;
-    public double Margin;
-    public double Spacing;
-}
-
-/// <summary>
-/// The numbers skip 2. Values are matched by number, so keep them as they are.
-/// </summary>
-public enum DialogButtons {
-    OK = 0,
-    OKCancel = 1,
-    YesNoCancel = 3,
-    YesNo = 4,
-}
-
 internal abstract class FileAdapter<T0, T1> {
     public abstract Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File ReadFile(T0 p0);
     public abstract void WriteFile(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File p0, T1 p1);
     public abstract void ConvertFile(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File p0, Calbedex.Plugins.Core.RPC.CAD_BoxFile p1);
 }
 
-internal abstract class StateHandlerBase {
-    /// <summary>
-    /// The type parameter binds a typed handler type to an untyped handler for later Create and
-    /// Hydrate calls.
-    /// </summary>
-    public abstract void Register < T > (IUntypedStateHandler p0) where T : class, IStateHandler<T>, new();
-    public abstract T Create < T > () where T : class, IStateHandler<T>, new();
-    /// <summary>
-    /// Takes the target by ref, so the method can fill the given instance or replace it.
-    /// </summary>
-    public abstract void Hydrate < T > (ref T p0) where T : class, IStateHandler<T>, new();
-}
-
 internal interface IWorkflowRunner {
     ProxyGeneratorBase Run(ExportOptions3 p0, System.Collections.Generic.List<ExportOptionsRecord> p1, System.Collections.Generic.List<ReportItem> p2, int p3);
-}
-
-/// <summary>
-/// Starts at 1, so a default of 0 matches neither method. Callers pass this to each factory method
-/// to choose how the client authenticates.
-/// </summary>
-internal enum AuthMethod {
-    NordeBexAuth = 1,
-    ServiceToken = 2,
-}
-
-internal sealed class CredentialPair {
-    public string Key;
-    public string Secret;
-}
-
-internal enum ImageFitMode {
-    Letterbox = 0,
-    Fill = 1,
-    Fixed = 2,
 }
 
 public interface IFontTable {
@@ -473,38 +346,11 @@ internal sealed class ModelMetadata {
     public LayoutInfo Layout;
 }
 
-/// <summary>
-/// The int backing is stated explicitly, so stored or passed values stay 32-bit.
-/// </summary>
-internal enum AnchorMode : int {
-    Origin = 0,
-    Center = 1,
-    CenterIfNeeded = 2,
-    OriginNoTranslate = 3,
-}
-
-internal interface IStringConverter<T0> {
-    string ToText(T0 p0);
-    T0 FromObject(object p0);
-}
-
-/// <summary>
-/// The only member is 1, so the default value of 0 is not a defined kind.
-/// </summary>
-public enum RoomExportKind {
-    RoomExport = 1,
-}
-
 internal interface IBatchCollector<T0, T1> {
     T0 Create();
     void AddItem(T0 p0, ChangeEventArgs<T1> p1);
     void AddRange(System.Collections.Generic.ICollection<T1> p0);
     void Commit(T0 p0);
-}
-
-public struct Point2D {
-    public double X;
-    public double Y;
 }
 
 public interface IRoomExporter {
@@ -526,36 +372,6 @@ internal interface IPlanExporter {
     PlanResult BuildPlan(System.Collections.Generic.List<PlanSource> p0, int p1, int p2);
     void ApplyLevels(Context p0, Options2 p1, System.Collections.Generic.List<LevelRecord> p2);
     ValidationResult2 ResolvePlanIds(System.Collections.Generic.List<int> p0);
-}
-
-internal interface IFlushable {
-    void Flush();
-}
-
-internal sealed class RoomRecord {
-    public string Name;
-    public string Code;
-    public string Level;
-    public string Number;
-    public string Department;
-    public string Category;
-    public string Notes;
-}
-
-internal interface ILogSink {
-    void Log(string p0);
-}
-
-internal interface IErrorHandler {
-    System.Action<string, System.Exception> GetErrorCallback();
-    void SetErrorCallback(System.Action<string, System.Exception> p0);
-    System.Action<string> GetMessageCallback();
-    void SetMessageCallback(System.Action<string> p0);
-    string GetLabel();
-    void SetLabel(string p0);
-    Endpoint GetEndpoint(string p0);
-    Endpoint CreateEndpoint(string p0, string p1, System.Func<string, string, Endpoint> p2);
-    string FormatEndpoint(Endpoint p0);
 }
 
 /// <summary>
@@ -634,117 +450,12 @@ internal interface IBoxCommentPicker {
     bool CanCreate();
 }
 
-internal sealed class ProjectInfo {
-    public string Name;
-    public string Key;
-    public string Token;
-}
-
-internal enum TypeKind {
-    Class = 0,
-    Enum = 1,
-}
-
-internal interface IUntypedStateHandler {
-    object GetState();
-    void SetState(object p0);
-}
-
-internal interface IMetadataKey : System.IEquatable<IMetadataKey> {
-    string GetKey();
-    System.Collections.Generic.IReadOnlyList<string> GetAliases();
-}
-
-public struct Size2D {
-    public double Width;
-    public double Height;
-}
-
-/// <summary>
-/// Values are grouped by tens, with plan views below 20, sections and details in the 20s, sheets at
-/// 30 and documents at 40. Persisted or compared values depend on these exact numbers.
-/// </summary>
-public enum ViewType2 {
-    Drawing = 0,
-    FloorPlan = 1,
-    CeilingPlan = 2,
-    EngineeringPlan = 3,
-    AreaPlan = 4,
-    Elevation = 5,
-    Section = 20,
-    Detail = 21,
-    Sheet = 30,
-    Document = 40,
-}
-
 internal interface IImportService {
     System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.BoxCADFile> ImportFiles(System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.KeyValueStringString> p0, bool p1, string p2, int? p3, int p4);
     Calbedex.Plugins.Core.RPC.ValidationResult ValidateFiles(System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.BoxCADFile> p0, System.Collections.Generic.List<string> p1, int p2, bool p3);
 }
 
-/// <summary>
-/// Numbering starts at 1, so a default of 0 matches no format.
-/// </summary>
-public enum SourceFormat {
-    Revit = 1,
-    DWG = 2,
-    Image = 3,
-    IFC = 4,
-    Paper = 5,
-    ArchiCAD = 6,
-    Navisworks = 7,
-    Tekla = 8,
-    PropertyAddon = 9,
-    LandXML = 10,
-    CalbedexBIM = 11,
-}
-
-public interface IXmlAttachmentReader {
-    byte[] ReadBytes(System.Xml.Linq.XElement p0, string p1);
-    System.IO.Stream OpenStream(System.Xml.Linq.XElement p0, string p1);
-}
-
-public sealed class PluginDataFlags : Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData {
-    public bool IsReadOnly;
-    public bool IsHidden;
-}
-
-internal interface IAsyncProducer<T0> {
-    System.Threading.Tasks.Task<T0> ProduceAsync();
-}
-
-public delegate void CompletionCallback();
-
 internal delegate object ScriptHandler(ScriptContext p0, object[] p1, float[] p2);
-
-/// <summary>
-/// The edges are always present. Size, scale and rotation are nullable, so null means not given and
-/// is different from zero.
-/// </summary>
-internal sealed class CadSettings {
-    public string Name;
-    public string Code;
-    public double Left;
-    public double Top;
-    public double Right;
-    public double Bottom;
-    public double? Width;
-    public double? Height;
-    public double? Depth;
-    public double? Scale;
-    public double? Rotation;
-}
-
-internal interface ICommitHandler<T0, T1> {
-    void Commit(T0 p0);
-    bool CanCommit(T0 p0);
-    T1 Initialize();
-}
-
-internal sealed class FileEntry {
-    public string Name;
-    public string Path;
-}
 
 internal sealed class ItemGroup {
     public string Title;
@@ -774,20 +485,11 @@ internal sealed class CommentPayload {
     public Section Viewpoint;
 }
 
-internal interface IRevisionHolder {
-    int GetRevision();
-}
-
 internal sealed class ModelGroup {
     public bool IsActive;
     public System.Collections.Generic.List<ModelMetadata> Models;
     public System.Collections.Generic.List<CommentRecord> Comments;
     public string Title;
-}
-
-internal interface IRenamable {
-    string GetTitle();
-    void SetTitle(string p0);
 }
 
 internal sealed class CommentRecord {
@@ -816,39 +518,6 @@ internal interface IPermissionManager {
     bool HasPermission(string p0);
 }
 
-public sealed class PluginInfo {
-    public string Name;
-    public string Path;
-    public bool IsEnabled;
-    public bool IsVisible;
-    public bool IsLocked;
-    public string Title;
-    public string Description;
-}
-
-/// <summary>
-/// Error codes come from several sources. Small negatives, 401 and 4221 sit beside large negatives
-/// that read as signed 32-bit forms of native status codes. Compare them as ints and do not
-/// renumber them.
-/// </summary>
-public enum ErrorCode {
-    FaultyOrNoTextureMesh = -101,
-    OutOfMemoryException = -102,
-    Timeout = -124,
-    MissingDll = -1073741515,
-    ExportAborted = -1073740791,
-    PasswordProtection = 401,
-    AesDescription = 4221,
-    AccessViolation = -1073741819,
-}
-
-internal sealed class BoundingBox {
-    public double Left;
-    public double Top;
-    public double Right;
-    public double Bottom;
-}
-
 internal interface IDocumentInfo {
     string NativeCadName {
         get;
@@ -863,15 +532,4 @@ internal interface IDocumentInfo {
         get;
     }
     Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property GetPropertyIfExists(EntityId p0);
-}
-
-/// <summary>
-/// None is 0, so a default value means no document kind.
-/// </summary>
-public enum DocumentKind {
-    None = 0,
-    View = 1,
-    Drawing = 2,
-    Model = 3,
-    IFC = 4,
 }

@@ -2,24 +2,6 @@ using System.Collections.Generic;
 using Calbedex.Plugins.Core.Comments.Models;
 using Calbedex.Plugins.Core.RPC;
 
-internal interface IBoxCommentView
-{
-    void BoxCommentShow(EntityId id);
-    void BoxCommentAdd();
-}
-
-/// <summary>
-/// GetScreenShot returns a string, unlike the byte arrays carried by FileBundle and ViewpointImage.
-/// </summary>
-internal interface IBoxCommentEditor
-{
-    void SelectFile(string path);
-    void SelectModel(BoxCommentLocationModel model);
-    BoxCommentLocationModel GetModel();
-    string GetScreenShot();
-    bool CanCreate();
-}
-
 internal sealed class BoxCommentDraft
 {
     public string Id;

@@ -6,33 +6,6 @@ using System.Resources;
 using System.Runtime.CompilerServices;
 using Box.FileSelection;
 
-[System.CodeDom.Compiler.GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
-[DebuggerNonUserCode]
-internal sealed class ResourceStrings
-{
-    private static ResourceManager resourceManager;
-    private static CultureInfo culture;
-
-    internal static ResourceManager GetResourceManager()
-    {
-        if (resourceManager == null)
-        {
-            resourceManager = new ResourceManager(StringTable.Get(1859391824), typeof(ResourceStrings).Assembly);
-        }
-        return resourceManager;
-    }
-
-    internal static CultureInfo GetCulture()
-    {
-        return culture;
-    }
-
-    internal static void SetCulture(CultureInfo value)
-    {
-        culture = value;
-    }
-}
-
 public class UploadClient2 : ApiClientBase
 {
     protected int formatVersion = 1;
@@ -303,50 +276,6 @@ public sealed class PluginOptions2 : Calbedex.Plugins.Core.Shared.Models.Plugin_
     public void SetMaxSizeBytes(long value)
     {
         maxSizeBytes = value;
-    }
-}
-
-internal sealed class GeometryHelpers
-{
-    public static bool IsNonFinite(double value)
-    {
-        if (double.IsInfinity(value))
-            return true;
-        return double.IsNaN(value);
-    }
-
-    public static bool IsNonFinite(Point2D point)
-    {
-        if (IsNonFinite(point.X))
-            return true;
-        return IsNonFinite(point.Y);
-    }
-
-    public static Matrix2D CreateIdentityMatrix()
-    {
-        Matrix2D matrix = new Matrix2D();
-        matrix.SetIdentity();
-        return matrix;
-    }
-
-    public static Bounds2D BuildShapeFromPoints(List<Point2D> points)
-    {
-        Bounds2D bounds = new Bounds2D();
-        foreach (Point2D point in points)
-        {
-            bounds.Include(point);
-        }
-        return bounds;
-    }
-
-    public static Bounds2D CreateRectangle(double x, double y, double width, double height)
-    {
-        return new Bounds2D(new Point2D(x, y), new Point2D(x + width, y + height));
-    }
-
-    public static Bounds2D TransformShape(Bounds2D bounds, Matrix2D matrix)
-    {
-        return new Bounds2D(matrix.Transform(bounds.Min), matrix.Transform(bounds.Max));
     }
 }
 

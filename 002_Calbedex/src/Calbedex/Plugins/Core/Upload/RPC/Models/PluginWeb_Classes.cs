@@ -166,45 +166,6 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
         }
     }
 
-    internal class PluginWeb_LocalFileMappingData {
-        private string _localFileName;
-        private string _NativeFileGuid;
-        private CAD_Dropdown _calbedexFiles;
-        private bool _isModel;
-        /// <summary>
-        /// Starts as an empty string, not null, so a file with no sheet number can still be
-        /// compared and displayed.
-        /// </summary>
-        private string _sheetNumber = string.Empty;
-
-        public PluginWeb_LocalFileMappingData() { }
-
-        public string LocalFileName {
-            get { return _localFileName; }
-            set { _localFileName = value; }
-        }
-
-        public string NativeFileGuid {
-            get { return _NativeFileGuid; }
-            set { _NativeFileGuid = value; }
-        }
-
-        public string SheetNumber {
-            get { return _sheetNumber; }
-            set { _sheetNumber = value; }
-        }
-
-        public CAD_Dropdown CalbedexFiles {
-            get { return _calbedexFiles; }
-            set { _calbedexFiles = value; }
-        }
-
-        public bool IsModel {
-            get { return _isModel; }
-            set { _isModel = value; }
-        }
-    }
-
     public class PluginWeb_Property {
         public bool IsFontSubtle;
 
@@ -311,12 +272,6 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
         public string AdditionalText { get; set; }
 
         public EntityId GetProperty() => PropertyDefinitionMasterID;
-    }
-
-    internal class PluginWeb_PropertyChanges {
-        public string Guid { get; set; }
-
-        public List<KeyValueRPC_IDObject> Changes { get; set; }
     }
 
     internal class PluginWeb_UploadComponentInfo {

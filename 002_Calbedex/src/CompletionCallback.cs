@@ -1,0 +1,4 @@
+#pragma warning disable
+#nullable disable
+
+public delegate void CompletionCallback();

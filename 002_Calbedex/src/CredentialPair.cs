@@ -1,0 +1,7 @@
+#pragma warning disable
+#nullable disable
+
+internal sealed class CredentialPair {
+    public string Key;
+    public string Secret;
+}

@@ -1,0 +1,7 @@
+#pragma warning disable
+#nullable disable
+
+internal sealed class Endpoint {
+    public string Address;
+    public string Label;
+}

@@ -1,0 +1,12 @@
+#pragma warning disable
+#nullable disable
+
+internal interface ICloneToken {
+    string GetKey();
+    /// <summary>
+    /// Returns a token for the combined state. IsEmpty reports when a token has nothing to merge or
+    /// apply.
+    /// </summary>
+    ICloneToken Merge(ICloneToken p0);
+    bool IsEmpty();
+}

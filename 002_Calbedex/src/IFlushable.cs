@@ -1,0 +1,6 @@
+#pragma warning disable
+#nullable disable
+
+internal interface IFlushable {
+    void Flush();
+}

@@ -1,0 +1,7 @@
+#pragma warning disable
+#nullable disable
+
+internal interface IRenamable {
+    string GetTitle();
+    void SetTitle(string p0);
+}

@@ -1,0 +1,7 @@
+#pragma warning disable
+#nullable disable
+
+internal interface IUntypedStateHandler {
+    object GetState();
+    void SetState(object p0);
+}
