@@ -1,3 +1,4 @@
+using System;
 internal interface IActionQueue
 {
     void Enqueue(string key, Action action);

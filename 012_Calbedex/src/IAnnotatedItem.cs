@@ -1,3 +1,4 @@
+using System;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 
 public interface IAnnotatedItem : IIdentified

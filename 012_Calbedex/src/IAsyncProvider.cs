@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 internal interface IAsyncProvider<T>
 {
     Task<T> GetAsync();

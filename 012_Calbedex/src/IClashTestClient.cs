@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Calbedex.Plugins.Core.Comments.Models;
 
 internal interface IClashTestClient {

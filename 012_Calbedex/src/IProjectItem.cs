@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 /// <summary>
 /// The ids returned by GetParentId and GetOwnerId are nullable, so null is distinct from an id of
 /// 0.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 /// <summary>
 /// Each of the three lists is null until assigned.
 /// </summary>

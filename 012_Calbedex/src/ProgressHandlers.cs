@@ -1,3 +1,4 @@
+using System;
 /// <summary>
 /// This is a struct, so setting IsCancelled on a copy does not reach the holder of the original.
 /// IsCancelled has three states: null, false and true.

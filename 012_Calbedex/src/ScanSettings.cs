@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 internal sealed class ScanSettings
 {
     public bool IsEnabled;

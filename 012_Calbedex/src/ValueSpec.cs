@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 /// <summary>
 /// Every limit is nullable, so a missing bound is distinct from 0. For example, MinValue null means
 /// unset, while 0 is a real lower bound.
