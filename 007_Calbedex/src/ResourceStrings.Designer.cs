@@ -21,4 +21,8 @@ internal sealed class ResourceStrings {
     internal static void SetCulture(global::System.Globalization.CultureInfo value) {
         resourceCulture = value;
     }
+
+    internal static string Get(int id) => StringResolver.Resolve(id);
+
+    internal static string oyp(int id) => StringResolver.Resolve(id);
 }
