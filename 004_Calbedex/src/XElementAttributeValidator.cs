@@ -2,7 +2,7 @@ using FluentValidation;
 using System.Xml.Linq;
 
 
-internal sealed class XElementAttributeValidator : ItemSetBase<XElement>
+internal sealed class XElementAttributeValidator : AbstractValidator<XElement>
 {
     public XElementAttributeValidator()
     {
