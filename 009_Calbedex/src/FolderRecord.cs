@@ -1,29 +1,29 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// One folder of a project as the data source lists it (IProjectDataSource.GetTags): its id, name,
-/// parent, write permission and the metadata its drawings and models must carry.
+/// A folder of the project as the upload window shows it: its id, parent, name, write permission
+/// and the metadata its drawings and models require.
 /// </summary>
 public sealed class FolderRecord
 {
     private Identifier2 id;
-    private string name;
     private Identifier2? parentId;
+    private string name;
     private bool hasWritePermission;
     private List<Identifier2> drawingMetaData;
     private List<Identifier2> modelMetaData;
 
-    public Identifier2 GetID() => id;
+    public Identifier2 GetId() => id;
 
-    public void SetID(Identifier2 value) => id = value;
+    public void SetId(Identifier2 value) => id = value;
+
+    public Identifier2? GetParentId() => parentId;
+
+    public void SetParentId(Identifier2? value) => parentId = value;
 
     public string GetName() => name;
 
     public void SetName(string value) => name = value;
-
-    public Identifier2? GetParentID() => parentId;
-
-    public void SetParentID(Identifier2? value) => parentId = value;
 
     public bool GetHasWritePermission() => hasWritePermission;
 

@@ -11,14 +11,14 @@ internal static class MetadataMapper
         FolderRecord record = new FolderRecord();
         record.SetName(node.Name);
         record.SetHasWritePermission(node.CanWrite);
-        record.SetID((Identifier2)node.ID);
+        record.SetId((Identifier2)node.ID);
 
         // A missing parent ID stays null on the record instead of becoming a default identifier.
         long? parentId = node.ParentID;
         Identifier2? parent = parentId.HasValue
             ? (Identifier2)parentId.GetValueOrDefault()
             : default(Identifier2?);
-        record.SetParentID(parent);
+        record.SetParentId(parent);
 
         record.SetDrawingMetaData(ValueConversionExtensions.ToValueList(node.RequiredDrawingMetadata));
         record.SetModelMetaData(ValueConversionExtensions.ToValueList(node.RequiredModelMetadata));
