@@ -21,7 +21,7 @@ public sealed class BuildConfiguration
     /// Replaceable so that callers can supply another provider. GetServiceUrl and GetBuildHash
     /// treat a null result or a throw as "use the fallback".
     /// </summary>
-    public Func<ConfigProvider> ConfigFactory = StoreProvider.ihp;
+    public Func<ConfigProvider> ConfigFactory = StoreProvider.GetConfigProvider;
 
     public BuildConfiguration(DeploymentEnvironment environment)
     {

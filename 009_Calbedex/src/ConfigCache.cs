@@ -12,7 +12,7 @@ internal sealed class ConfigCache
 
     private readonly System.TimeSpan _lifetime = System.TimeSpan.FromDays(1.0);
 
-    private System.Func<DeploymentEnvironment> _environmentSource = StoreProvider.ihr;
+    private System.Func<DeploymentEnvironment> _environmentSource = StoreProvider.GetEnvironment;
 
     private ConfigCache()
     {

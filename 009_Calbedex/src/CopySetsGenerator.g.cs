@@ -37,7 +37,7 @@ internal static class ProjectStore
 
     public static bool IsSdsEnabled()
     {
-        if (global::StoreProvider.ihr() != global::DeploymentEnvironment.Prod)
+        if (global::StoreProvider.GetEnvironment() != global::DeploymentEnvironment.Prod)
         {
             return global::ConfigCache.GetBool(global::Calbedex.Plugins.Core.Config.PluginConfigKey.EnableSDS);
         }

@@ -91,7 +91,7 @@ internal sealed class Localizer
         entryFactory = languagePicker;
         // The backend receives the preferred language before any lookup, so that the lookups below
         // can use it.
-        Backend.__nf329bc348d4336492eccd9cd(preferredLanguage);
+        Backend.SetLogPath(preferredLanguage);
 
         if (!string.IsNullOrEmpty(storedLanguage))
         {
@@ -118,7 +118,7 @@ internal sealed class Localizer
     /// </summary>
     public static void ChangeLanguage(string e, string preferredLanguage, bool forceRefresh)
     {
-        Backend.__nf329bc348d4336492eccd9cd(preferredLanguage);
+        Backend.SetLogPath(preferredLanguage);
         if (!string.IsNullOrEmpty(e))
         {
             Storage.SetValue(e);
@@ -347,25 +347,3 @@ public sealed class TypeMappingAttribute : Attribute
     public Type TargetType => targetType;
 }
 
-/// <summary>
-/// Marks an assembly, property or field with a resource key.
-/// </summary>
-[AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = true)]
-public sealed class ResourceKeyAttribute : Attribute
-{
-    private readonly string key;
-
-    /// <summary>
-    /// Creates the attribute with the given key.
-    /// </summary>
-    public ResourceKeyAttribute([MarkerAttribute3] string type)
-    {
-        key = type;
-    }
-
-    /// <summary>
-    /// The resource key.
-    /// </summary>
-    [MarkerAttribute3]
-    public string Key => key;
-}

@@ -46,4 +46,20 @@ internal static class StoreProvider
 		// With no store this is a no-op.
 		GetStore(null)?.Refresh();
 	}
+
+	/// <summary>
+	/// The environment of the current store's build configuration; None while there is no store.
+	/// </summary>
+	public static DeploymentEnvironment GetEnvironment()
+	{
+		return ReadStore(store => store.GetPanel().GetEnvironment(), DeploymentEnvironment.None, null);
+	}
+
+	/// <summary>
+	/// The current store's session provider; null while there is no store.
+	/// </summary>
+	public static ConfigProvider GetConfigProvider()
+	{
+		return ReadStore(store => store.GetToolbar().GetLogger(), null, null);
+	}
 }

@@ -47,7 +47,7 @@ internal static partial class ValidationHelpers
         bool flag = !condition;
         if (flag)
         {
-            throw new sh(StringTable.kjf(1874126515) + context);
+            throw new RuleException(StringTable.kjf(1874126515) + context);
         }
         return true;
     }
