@@ -264,13 +264,13 @@ internal sealed class UploadExporter : IRequestBuilder
         {
             // Example: output ("Walls", "A1") and record ("Walls", "B7") give the mapping A1 ->
             // B7. A record ("Walls", "A1") is ignored because its code already matches.
-            TaskRecord record = records.FirstOrDefault(r => r.GetTitle() == output.GetTitle() && r.GetCode() != output.GetCode());
+            TaskRecord record = records.FirstOrDefault(r => r.GetTitle() == output.GetName() && r.GetCode() != output.GetExternalId());
             if (record == null)
             {
                 continue;
             }
 
-            mapping.Add(output.GetCode(), record.GetCode());
+            mapping.Add(output.GetExternalId(), record.GetCode());
         }
 
         return mapping;
