@@ -21,6 +21,12 @@ namespace EntryDialogs
         // event
         public event EventHandler SessionEnded;
 
+        /// <summary>Subscribes to SessionEnded.</summary>
+        public void AddHandlerA(EventHandler handler) => SessionEnded += handler;
+
+        /// <summary>Unsubscribes from SessionEnded.</summary>
+        public void AddHandlerB(EventHandler handler) => SessionEnded -= handler;
+
         /// <summary>
         /// Exceptions already marked handled are skipped. Others are only logged and stay
         /// unhandled.
@@ -259,7 +265,7 @@ namespace EntryDialogs
         /// Source is set through the dispatcher so that callers on any thread can navigate. A
         /// missing web view is only logged.
         /// </summary>
-        public void NavigateToUri(Uri uri)
+        public void SetUri(Uri uri)
         {
             if (webView != null)
             {
@@ -272,7 +278,7 @@ namespace EntryDialogs
             FileLogger.Error($"WebView が存在しないため URL ({uri}) の表示に失敗しました", null);
         }
 
-        public void FocusWindow()
+        public void Reset()
         {
             bool flag = base.Focus();
         }

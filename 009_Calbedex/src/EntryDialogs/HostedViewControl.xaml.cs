@@ -24,6 +24,12 @@ public partial class HostedViewControl : System.Windows.Controls.UserControl, IP
 
     public event System.EventHandler? Disposing;
 
+    /// <summary>Subscribes to Disposing.</summary>
+    public void AddHandlerA(System.EventHandler handler) => Disposing += handler;
+
+    /// <summary>Unsubscribes from Disposing.</summary>
+    public void AddHandlerB(System.EventHandler handler) => Disposing -= handler;
+
     #endregion
 
     #region Methods
@@ -43,7 +49,7 @@ public partial class HostedViewControl : System.Windows.Controls.UserControl, IP
         // The log URI, when set, becomes the first page the new view loads.
         if (logSettings.LogUri != null)
         {
-            this.BuildRedirectForwardingWebsiteUri(logSettings.LogUri);
+            this.SetUri(logSettings.LogUri);
         }
         // The view is added to the grid only after its source is set.
         this.ViewContainer.Children.Add(this.WebViewClient);
@@ -82,7 +88,7 @@ public partial class HostedViewControl : System.Windows.Controls.UserControl, IP
         }
     }
 
-    public void BuildRedirectForwardingWebsiteUri(Uri websiteUri)
+    public void SetUri(Uri websiteUri)
     {
         if (this.WebViewClient != null)
         {
@@ -99,7 +105,7 @@ public partial class HostedViewControl : System.Windows.Controls.UserControl, IP
         FileLogger.Error($"{websiteUri} has not been loaded from XAML", null);
     }
 
-    public void GotoPage()
+    public void Reset()
     {
         this.Focus();
     }
@@ -123,14 +129,14 @@ public partial class HostedViewControl : System.Windows.Controls.UserControl, IP
         // Parts are joined in a fixed order: accept, page type, affirm. A null affirm becomes
         // "false", and a null accept leaves an empty first part, e.g. "&Home&false".
         string startPageRedirectorUrl = GetStartPageRedirectorUrl([acceptWithString, pageType.ToString(), affirmWithString ?? "false"]);
-        this.BuildRedirectForwardingWebsiteUri(new System.Uri(startPageRedirectorUrl));
+        this.SetUri(new System.Uri(startPageRedirectorUrl));
     }
 
     public void SetHandle(nint handle)
     {
     }
 
-    public nint GetMediaWindowHandle()
+    public nint GetHandle()
     {
         return System.IntPtr.Zero;
     }
