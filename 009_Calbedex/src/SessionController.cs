@@ -24,7 +24,7 @@ internal sealed partial class SessionController : WebViewPluginBase
     {
         PluginContext result;
         // The using block holds the service scope only while the web view settings are built.
-        using (MessageBoxService.GetService().__n320641d56675ad5565a7a86b(MessageCatalog.MessageTemplate027))
+        using (MessageBoxService.GetService().GetSetting(MessageCatalog.MessageTemplate027))
         {
             RenderOptions options = GetEntryLoader().CreateWebView(new Action<UploadItem>(OnUpload));
             result = default(PluginContext);
@@ -65,7 +65,7 @@ internal sealed partial class SessionController : WebViewPluginBase
     /// </summary>
     protected override bool ShouldLoad()
     {
-        return MessageBoxService.GetInfo().__n6cd6c87ac337326c53130211() != null;
+        return MessageBoxService.GetInfo().GetCredentials() != null;
     }
     
     protected override void OpenWindow()
@@ -75,7 +75,7 @@ internal sealed partial class SessionController : WebViewPluginBase
     
     protected override void OnSessionEnding()
     {
-        this.GetCommandRegistry().__n6bfae213eebccfcc8d43f8df();
+        this.GetCommandRegistry().Stop();
         this.Close2();
     }
     
@@ -96,7 +96,7 @@ internal sealed partial class SessionController : WebViewPluginBase
         bool flag = this.GetWebView() != null;
         if (flag)
         {
-            this.GetWebView().__n3020f438465fdec7dfaacad4(new EventHandler(this.OnIdle));
+            this.GetWebView().AddHandlerB(new EventHandler(this.OnIdle));
         }
         this.Close2();
     }
@@ -109,6 +109,6 @@ internal sealed partial class SessionController : WebViewPluginBase
     {
         this.GetWebView().AddHandlerA(new EventHandler(this.OnIdle));
         FileLogger.Debug(StringTable.kjf(1874132928), null);
-        this.GetCommandRegistry().__na075896e99be0c3e18096774(this.GetWebView());
+        this.GetCommandRegistry().RegisterContext(this.GetWebView());
     }
 }

@@ -419,7 +419,7 @@ internal sealed class ConfigurableResolver : IViewFactory
     private static IViewHost LoadEntry(IViewHost view, IClientServiceHost host)
     {
         var loader = new EntryLoader(view);
-        using (MessageBoxService.GetService().__n320641d56675ad5565a7a86b(MessageCatalog.MessageTemplate027))
+        using (MessageBoxService.GetService().GetSetting(MessageCatalog.MessageTemplate027))
         {
             UploadItem entry = loader.GetValidEntry();
             if (entry == null)
