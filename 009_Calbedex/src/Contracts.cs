@@ -197,18 +197,7 @@ public interface IClientServiceHost : IDisposable
     nint GetHandle();
 }
 
-internal interface INamedValue
-{
-    string GetValue();
-    void SetValue(string value);
-}
 
-internal interface IFolderService
-{
-    void CreateFolder(CollectionContext context, string path);
-    void CreateFolders(CollectionContext context, IEnumerable<string> paths);
-    bool FolderExists(string path);
-}
 
 internal interface IModelSource
 {
@@ -217,21 +206,6 @@ internal interface IModelSource
     string GetPath();
 }
 
-internal interface ILogService
-{
-    Action<string, Exception> GetErrorLogger();
-    void SetErrorLogger(Action<string, Exception> logger);
-    Action<string> GetInfoLogger();
-    void SetInfoLogger(Action<string> logger);
-    string GetLogPath();
-    void SetLogPath(string path);
-    NameValuePair2 GetLogEntry(string name);
-    /// <summary>
-    /// The factory builds the entry from a name and a value.
-    /// </summary>
-    NameValuePair2 CreateLogEntry(string name, string value, Func<string, string, NameValuePair2> factory);
-    string FormatLogEntry(NameValuePair2 entry);
-}
 
 internal interface IRequestBuilder
 {
@@ -399,12 +373,6 @@ public interface IDeliveryInfo
 }
 
 
-internal interface IHierarchyNode
-{
-    string GetNodeName();
-    IHierarchyNode AddChild(IHierarchyNode child);
-    bool HasChildren();
-}
 
 /// <summary>
 /// EnqueueOnce adds an action only if one is not already queued under that key, while Enqueue has

@@ -91,7 +91,7 @@ internal sealed class Localizer
         entryFactory = languagePicker;
         // The backend receives the preferred language before any lookup, so that the lookups below
         // can use it.
-        Backend.__nf329bc348d4336492eccd9cd(preferredLanguage);
+        Backend.SetLogPath(preferredLanguage);
 
         if (!string.IsNullOrEmpty(storedLanguage))
         {
@@ -118,7 +118,7 @@ internal sealed class Localizer
     /// </summary>
     public static void ChangeLanguage(string e, string preferredLanguage, bool forceRefresh)
     {
-        Backend.__nf329bc348d4336492eccd9cd(preferredLanguage);
+        Backend.SetLogPath(preferredLanguage);
         if (!string.IsNullOrEmpty(e))
         {
             Storage.SetValue(e);

@@ -183,11 +183,6 @@ internal sealed class ResponseContext : FileOperationResult
     public LegacyStatus ResponseEnum;
 }
 
-internal sealed class NameValuePair2
-{
-    public string Name;
-    public string Value;
-}
 
 internal sealed class ProjectRequest2 : EntityBase<FolderTree>
 {

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+internal interface INamedValue
+{
+    string GetValue();
+    void SetValue(string value);
+}

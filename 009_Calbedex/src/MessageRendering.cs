@@ -1,0 +1,11 @@
+/// <summary>
+/// The name under which 009's callers ask a catalog message for its text shown to the user: the
+/// localized rendering.
+/// </summary>
+internal static class MessageRendering
+{
+    public static string __n9d5c12c5c74aad3832486654(this MessageCatalog.IMessage message)
+    {
+        return message.Render();
+    }
+}
