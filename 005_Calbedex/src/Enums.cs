@@ -1,34 +1,8 @@
-public enum ModuleFeature
-{
-    Unknown = 0,
-    Comments = 1,
-    Upload = 2,
-    ClashDetection = 3,
-    ModelSelection = 4,
-    ModelValidation = 5,
-    Collab = 6
-}
-
-internal enum ItemKind
-{
-    Class = 0,
-    Enum = 1
-}
-
 public enum UploadState
 {
     ReadyForUpload = 0,
     UnsavedChanges = 1,
     NotSaved = 2
-}
-
-public enum ScanFileKind
-{
-    Unknown = -1,
-    Invalid = 0,
-    PointCloud = 1,
-    Image360 = 2,
-    Image2D = 3
 }
 
 /// <summary>

@@ -8,36 +8,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;
 
-internal interface IRecordCollection<T> : IStateProvider
-{
-    IRecordEnumerator<T> GetEnumerator();
-}
-
-internal interface IRecordEnumerator<T> : IStateHolder, IRefreshable
-{
-    /// <summary>
-    /// Hides the base GetState with a typed version for T.
-    /// </summary>
-    new T GetState();
-}
-
-internal interface IActionRegistry
-{
-    void RegisterAction(string name, Action action);
-    /// <summary>
-    /// The action is given along with its name, so an unregister can target one handler out of
-    /// several that share a name.
-    /// </summary>
-    void UnregisterAction(string name, Action action);
-    void ClearActions();
-}
-
-internal interface ILabeledItem
-{
-    string GetItemLabel();
-    void SetItemLabel(string label);
-}
-
 internal interface ITimestampedItem : IIdentifiable, IResultSource
 {
     DateTime GetTimestamp();
@@ -59,11 +29,6 @@ public interface IToggleSettings
     void SetReadOnly(bool value);
 }
 
-public interface IUserProvider
-{
-    EntityId GetCurrentUserId();
-}
-
 internal interface IEntityMapperFactory
 {
     SpaceMapping CreateSpaceMapping(SpaceSource source);
@@ -83,30 +48,10 @@ public interface IDeliveryInfo
     List<string> DeliveryRecipients { get; set; }
 }
 
-public interface IXmlResourceReader
-{
-    byte[] ReadBytes(XElement element, string name);
-    Stream ReadStream(XElement element, string name);
-}
-
-internal interface IFileOpener
-{
-    void OpenLocation(string location);
-}
-
 internal interface IDataQueryService
 {
     ResolvedItems ResolveItems(List<ItemKey> keys);
     ResolvedIds ResolveIds(List<long> ids);
-}
-
-internal interface IBoxCommentView
-{
-    void SelectFile(string file);
-    void SelectModel(BoxCommentLocationModel model);
-    BoxCommentLocationModel GetModel();
-    string GetScreenShot();
-    bool CanCreate();
 }
 
 internal interface IPluginConfigReader
@@ -130,23 +75,6 @@ internal interface IKeyedCollection<TKey, TItem>
     void RemoveKey(TKey key);
 }
 
-public interface IProjectSummary : IUserProvider
-{
-    string GetProjectName();
-    DateTime? GetLastModified();
-    KeyValueStringString GetMetadataEntry();
-}
-
-public interface IBuildingProperty
-{
-    EntityId? GetSiteUserId();
-    void SetSiteUserId(EntityId? siteUserId);
-    List<IProjectSummary> GetProjects();
-    string GetLabel();
-    EntityId? GetOwnerId();
-    string GetDescription();
-}
-
 /// <summary>
 /// Parse takes an object rather than a string, so callers can pass raw values.
 /// </summary>
@@ -154,15 +82,6 @@ internal interface IStringConverter<T>
 {
     string Format(T value);
     T Parse(object value);
-}
-
-public interface IProjectDetails : IUserProvider
-{
-    string GetProjectId();
-    List<ViewKind> GetSupportedViews();
-    PropertyDataType GetPermissions();
-    bool IsLocked();
-    List<KeyValueStringString> GetCustomFields();
 }
 
 internal interface IExportService

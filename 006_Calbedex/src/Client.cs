@@ -180,60 +180,6 @@ internal sealed class RestClient
     }
 }
 
-/// <summary>
-/// AllowMultiple lets one member carry several ranges.
-/// </summary>
-[AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Parameter | AttributeTargets.Delegate, AllowMultiple = true)]
-public sealed class MinMaxAttribute : Attribute
-{
-    private readonly object minimum;
-    private readonly object maximum;
-
-    /// <summary>
-    /// Bounds are stored boxed, so a reader must unbox as long or ulong depending on the
-    /// constructor used.
-    /// </summary>
-    public MinMaxAttribute(long min, long max)
-    {
-        minimum = min;
-        maximum = max;
-    }
-
-    public MinMaxAttribute(ulong min, ulong max)
-    {
-        minimum = min;
-        maximum = max;
-    }
-
-    /// <summary>
-    /// The single-value forms set minimum and maximum to the same boxed value, so they mark one
-    /// exact allowed value.
-    /// </summary>
-    public MinMaxAttribute(long value)
-    {
-        object boxed = value;
-        maximum = boxed;
-        minimum = boxed;
-    }
-
-    public MinMaxAttribute(ulong value)
-    {
-        object boxed = value;
-        maximum = boxed;
-        minimum = boxed;
-    }
-
-    public object GetMinimum()
-    {
-        return minimum;
-    }
-
-    public object GetMaximum()
-    {
-        return maximum;
-    }
-}
-
 internal static class ValidationExtensions
 {
     public static IRuleBuilderOptionsConditions<T, BoxCadProperty> WithBlvValidation<T>(this IRuleBuilder<T, BoxCadProperty> ruleBuilder)

@@ -71,49 +71,6 @@ internal sealed class BoundingBox
     public bool IsValid;
 }
 
-internal sealed class PaperFormat
-{
-    public string Id;
-    public string Name;
-    public double Width;
-    public double Height;
-    public double OffsetX;
-    public double OffsetY;
-    /// <summary>
-    /// A null margin or scale means that value was not given, as opposed to zero.
-    /// </summary>
-    public double? MarginLeft;
-    public double? MarginTop;
-    public double? MarginRight;
-    public double? MarginBottom;
-    public double? Scale;
-}
-
-internal sealed class SheetPlacement
-{
-    public string ViewName;
-    public double Scale;
-    /// <summary>
-    /// Placement edges are integers while the offsets and scale are doubles.
-    /// </summary>
-    public int Left;
-    public int Top;
-    public int Right;
-    public int Bottom;
-    public double OffsetX;
-    public double OffsetY;
-}
-
-internal sealed class LabelLayout
-{
-    public string Text;
-    public List<string> Lines;
-    public double? X;
-    public double? Y;
-    public double? Width;
-    public double? Height;
-}
-
 internal sealed class LayoutSheet
 {
     public string Id;
@@ -151,14 +108,6 @@ public enum DrawingType : int
     Document = 40,
 }
 
-internal enum ZoomOrigin : int
-{
-    Origin = 0,
-    Center = 1,
-    CenterIfNeeded = 2,
-    OriginNoTranslate = 3,
-}
-
 internal enum ImageFitMode : int
 {
     Letterbox = 0,
@@ -188,17 +137,6 @@ public enum ExportErrorCode : int
     PasswordProtection = 401,
     AesDescription = 4221,
     AccessViolation = -1073741819,
-}
-
-/// <summary>
-/// Starts at 1, so a default zero names no program.
-/// </summary>
-internal enum CadSoftware : int
-{
-    Revit = 1,
-    ArchiCAD = 2,
-    Navisworks = 3,
-    Tekla = 4,
 }
 
 internal interface ILevelMappingBuilder

@@ -7,21 +7,6 @@ using Calbedex.Plugins.Core.Config;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Shared.Models;
 
-public interface IPluginPathInfo
-{
-    string GetDisplayName();
-    string GetDirectoryPath();
-    string GetFullPath();
-    string GetExtension();
-    bool GetIsReadOnly();
-    bool GetExists();
-    FileEntry2 GetChild(string name);
-    FileEntry2 FindChild(string name);
-    FileEntry2 CreateChild(string name);
-    bool ContainsItem(string name);
-    List<string> ListChildren(string pattern);
-}
-
 internal interface IFileMappingService
 {
     List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_FileMappingData> GetFileMappings(MappingQuery query);
@@ -39,11 +24,6 @@ internal interface ISerializer<T>
     T Deserialize(object value);
 }
 
-public abstract class PluginCommandGroup
-{
-    public abstract string CommandsNamespace { get; }
-}
-
 public interface IPluginHost
 {
     string GetHostName();
@@ -57,13 +37,6 @@ public interface IPluginHost
     bool CanAccess(ItemCategory category, bool includeReadOnly);
     string GetHostVersion();
     string GetHostPath();
-}
-
-internal interface IResettableValue
-{
-    bool HasValue();
-    object GetValue();
-    void ClearValue();
 }
 
 internal interface IElementSource
@@ -109,12 +82,6 @@ internal interface IFileLocator
     FileHandle LocateFile(string fileId, long folderId);
 }
 
-internal interface ISessionStore
-{
-    string GetSessionKey();
-    void SetSessionKey(string key);
-}
-
 internal interface ICadFileInfo
 {
     string NativeCadName { get; }
@@ -158,11 +125,6 @@ public interface ITextIndex
     void Reset();
 }
 
-internal interface IFlushable
-{
-    void Flush();
-}
-
 /// <summary>
 /// Weights are passed as floats next to the untyped argument array.
 /// </summary>
@@ -178,18 +140,6 @@ internal interface ICommitHandler<TItem, TState>
     TState Initialize();
 }
 
-internal interface IAsyncProducer<T>
-{
-    Task<T> ProduceAsync();
-}
-
-internal interface IPathSegment
-{
-    string GetSegmentName();
-    IPathSegment Append(IPathSegment segment);
-    bool IsRoot();
-}
-
 internal interface ILogSink
 {
     void WriteLog(string message);
@@ -200,32 +150,6 @@ public struct CommandRegistration
     public CommandContext Context;
     public CommandHandler Handler;
     public List<PluginCommandGroup> Groups;
-}
-
-internal sealed class ReflectedCommand
-{
-    public string Name;
-    public string TypeName;
-    public MethodBase Method;
-    public object[] Arguments;
-    public bool IsStatic;
-}
-
-public sealed class PluginPreferences : Plugin_AbstractData
-{
-    public bool Enabled;
-    public bool Visible;
-}
-
-internal interface IDeferredExecutor
-{
-    void ScheduleAction(string key, Action action);
-    /// <summary>
-    /// Actions are filed under a string key, and CancelAll drops every scheduled action whatever
-    /// its key.
-    /// </summary>
-    void ScheduleRepeating(string key, Action action);
-    void CancelAll();
 }
 
 internal interface IPluginDataProvider

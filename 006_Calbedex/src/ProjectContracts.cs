@@ -31,16 +31,6 @@ public interface IItemRecord
     void SetIsEnabled(bool value);
 }
 
-public interface IFileReference
-{
-    long GetFileSize();
-    void SetFileSize(long size);
-    string GetFileName();
-    void SetFileName(string fileName);
-    string GetFileHash();
-    void SetFileHash(string hash);
-}
-
 public interface IIdentifiable
 {
     EntityId GetId();

@@ -102,31 +102,9 @@ internal sealed class FileListResponse : FileRecordBase
     public List<FileRecord> FileResponses;
 }
 
-internal sealed class FolderFileInfo
-{
-    public string FileName;
-    public string GUID;
-    public long FolderID;
-}
-
-internal sealed class KeyValueEntry
-{
-    public string Key;
-    public string Value;
-}
-
 internal sealed class ConnectionInfo
 {
     public string Host;
     public string UserName;
     public string Token;
-}
-
-/// <summary>
-/// Values start at 1, so a default zero matches neither mode.
-/// </summary>
-internal enum AuthenticationMode : int
-{
-    NordeBexAuth = 1,
-    ServiceToken = 2,
 }

@@ -9,32 +9,6 @@ internal interface IItemSink
     void RemoveItem(string id);
 }
 
-/// <summary>
-/// Implementers should keep Equals(object) and GetHashCode consistent with
-/// Equals(ISemanticVersion), or hash-based collections misbehave.
-/// </summary>
-internal interface ISemanticVersion : IEquatable<ISemanticVersion>
-{
-    string FormatVersion();
-
-    IReadOnlyList<string> GetSegments();
-
-    ISemanticVersion Increment();
-
-    ISemanticVersion Decrement();
-
-    bool IsPrerelease();
-}
-
-internal interface IBoundsProvider
-{
-    ModelInfo GetViewBounds();
-
-    ModelInfo GetSheetBounds();
-
-    ModelInfo GetModelBounds();
-}
-
 internal interface IRecordIdentity
 {
     ModelKey GetOwner();
@@ -42,17 +16,6 @@ internal interface IRecordIdentity
     string GetKeyName();
 
     string GetSourceId();
-}
-
-internal interface IFolderLinkProvider
-{
-    ModelInfo GetPrimaryTarget();
-
-    ModelInfo GetSecondaryTarget();
-
-    ModelInfo GetReferenceTarget();
-
-    ModelInfo GetFallbackTarget();
 }
 
 public interface IProjectReference
@@ -69,31 +32,11 @@ internal interface ITimestampedRecord : IRecordIdentity, IExporter
     DateTime GetCreatedAt();
 }
 
-internal interface IExporter
-{
-    ModelInfo GetExportInfo();
-}
-
 internal interface IValueHolder
 {
     object GetValue();
 
     void SetValue(object value);
-}
-
-public interface IIdentifiedEntity
-{
-    long GetRevisionNumber();
-
-    void SetRevisionNumber(long revisionNumber);
-
-    string GetFileHash();
-
-    void SetFileHash(string fileHash);
-
-    string GetDisplayTitle();
-
-    void SetDisplayTitle(string title);
 }
 
 internal interface IValueSource<T> : IAwaitableValue, IRefreshable
@@ -103,17 +46,6 @@ internal interface IValueSource<T> : IAwaitableValue, IRefreshable
     /// through IAwaitableValue returns object.
     /// </summary>
     new T GetResult();
-}
-
-internal interface INamedGuidItem
-{
-    string Name { get; }
-
-    /// <summary>
-    /// Guid is a string, so comparisons use string equality, which by default is ordinal and
-    /// case-sensitive.
-    /// </summary>
-    string Guid { get; }
 }
 
 internal interface IValueStore
@@ -145,34 +77,6 @@ internal interface IMergeable<T> where T : class, IMergeable<T>, new()
     void Merge(RepositoryBase source);
 
     void Combine(RepositoryBase source);
-}
-
-internal interface IAuthContextProvider
-{
-    IAwaitableValue GetAwaitable();
-}
-
-internal interface IAwaitableValue
-{
-    bool IsDone();
-
-    object GetResult();
-
-    void Wait();
-}
-
-internal interface IOperationQueue
-{
-    void Register(string name, Action action);
-
-    void RegisterFallback(string name, Action action);
-
-    void Execute();
-}
-
-internal interface IAsyncValueProvider<T>
-{
-    Task<T> ToTask();
 }
 
 public interface IDeliveryDetails

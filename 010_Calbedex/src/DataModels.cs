@@ -60,18 +60,6 @@ internal sealed class ExportItem
     public FilterRule Filter;
 }
 
-internal sealed class ReflectionCall
-{
-    public string HookName;
-    public string TargetName;
-    /// <summary>
-    /// MethodBase can hold either a method or a constructor.
-    /// </summary>
-    public System.Reflection.MethodBase Method;
-    public object[] Arguments;
-    public bool IsEnabled;
-}
-
 internal sealed class NodeState
 {
     public string Key;
@@ -113,16 +101,6 @@ public struct PointD
 {
     public double X;
     public double Y;
-}
-
-internal sealed class FilterRule
-{
-    public string Pattern;
-    public List<string> Tags;
-    public double? MinWidth;
-    public double? MaxWidth;
-    public double? MinHeight;
-    public double? MaxHeight;
 }
 
 /// <summary>

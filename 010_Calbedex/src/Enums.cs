@@ -1,29 +1,6 @@
 using System.CodeDom.Compiler;
 using System.Runtime.Serialization;
 
-public enum CaptureKind
-{
-    Unknown = -1,
-    Invalid = 0,
-    PointCloud = 1,
-    Image360 = 2,
-    Image2D = 3,
-}
-
-internal enum ZoomTarget
-{
-    Origin = 0,
-    Center = 1,
-    CenterIfNeeded = 2,
-    OriginNoTranslate = 3,
-}
-
-internal enum AuthType
-{
-    NordeBexAuth = 1,
-    ServiceToken = 2,
-}
-
 public enum PropertyDataType
 {
     Unknown = 0,
@@ -31,14 +8,6 @@ public enum PropertyDataType
     Date = 2,
     List = 3,
     Folder = 4,
-}
-
-internal enum SourceApplication
-{
-    Revit = 1,
-    ArchiCAD = 2,
-    Navisworks = 3,
-    Tekla = 4,
 }
 
 public enum PluginFeature

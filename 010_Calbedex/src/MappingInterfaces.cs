@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-internal interface IDisciplineSelectionMapper
-{
-    Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection SavePropertyMappingsAndValidate(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection disciplineSelection, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_PropertyChanges> propertyChanges, List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueRpc_IdString> modelMappingToUpdate);
-}
-
 internal interface IPropertyMappingService
 {
     List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueRpc_IdString> ToKeyValueList(Dictionary<string, string> mappings);
@@ -150,19 +145,4 @@ public interface IDrawingRecord : IProjectReference
     DateTime? GetUpdatedAt();
 
     Calbedex.Plugins.Core.Client.Shared.Models.KeyValueStringString GetKeyValue();
-}
-
-public interface ISyncOptions
-{
-    bool IsEnabled();
-
-    void SetEnabled(bool isEnabled);
-
-    bool IsAutoSave();
-
-    void SetAutoSave(bool isAutoSave);
-
-    bool IsCompact();
-
-    void SetCompact(bool isCompact);
 }

@@ -1,0 +1,5 @@
+internal enum ItemKind
+{
+    Class = 0,
+    Enum = 1
+}

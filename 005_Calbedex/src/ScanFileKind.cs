@@ -1,0 +1,8 @@
+public enum ScanFileKind
+{
+    Unknown = -1,
+    Invalid = 0,
+    PointCloud = 1,
+    Image360 = 2,
+    Image2D = 3
+}

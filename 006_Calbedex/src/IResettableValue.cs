@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading.Tasks;
+
+using Calbedex.Plugins.Core.Config;
+using Calbedex.Plugins.Core.Client.Shared.Models;
+using Calbedex.Plugins.Core.Shared.Models;
+
+internal interface IResettableValue
+{
+    bool HasValue();
+    object GetValue();
+    void ClearValue();
+}

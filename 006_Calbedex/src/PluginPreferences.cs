@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading.Tasks;
+
+using Calbedex.Plugins.Core.Config;
+using Calbedex.Plugins.Core.Client.Shared.Models;
+using Calbedex.Plugins.Core.Shared.Models;
+
+public sealed class PluginPreferences : Plugin_AbstractData
+{
+    public bool Enabled;
+    public bool Visible;
+}
