@@ -2,23 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 
-internal sealed class FolderContainer : BaseEntity
-{
-    public List<MetadataGroup> Folders;
-}
-
-internal sealed class AccessibleProjectsHolder : BaseEntity
+internal sealed class AccessibleProjectsHolder : FileOperationResult
 {
     public List<ProjectAccess> AccessibleProjects;
-}
-
-internal sealed class LocalPreferences : BaseEntity
-{
-    /// <summary>
-    /// Both values are nullable because there may be no project opened yet.
-    /// </summary>
-    public long? LatestProjectID;
-    public DateTime? LastLogProjectOpen;
 }
 
 internal sealed class FileRecord

@@ -4,23 +4,18 @@ using System.Collections.Generic;
 /// Each request's generic argument names the type of result it yields. IRecordFactory pairs these
 /// requests with their result types.
 /// </summary>
-internal sealed class ProjectScopedRequest : ContractBase<ProjectResult>
+internal sealed class ProjectScopedRequest : EntityBase<ProjectResult>
 {
     public long ProjectID;
 }
 
-internal sealed class ProjectIdentityRequest : ContractBase<LocalizationResource>
-{
-    public long ProjectID;
-}
-
-internal sealed class FolderScopedRequest : ContractBase<FolderPayload>
+internal sealed class FolderScopedRequest : EntityBase<FolderPayload>
 {
     public long ProjectID;
     public long FolderID;
 }
 
-internal sealed class BuildingModelsRequest : ContractBase<EnumResponse>
+internal sealed class BuildingModelsRequest : EntityBase<EnumResponse>
 {
     public long ProjectID;
     public List<long> BuildingModelIds;

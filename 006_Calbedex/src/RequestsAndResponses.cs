@@ -1,32 +1,18 @@
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Each request derives from RequestBase with its response type, which ties the request to the
-/// result it returns.
-/// </summary>
-internal sealed class ProjectFoldersRequest : RequestBase<FolderListResponse>
-{
-    public long ProjectID;
-}
-
-internal sealed class FolderFilesRequest : RequestBase<FolderFilesResult>
+internal sealed class FolderFilesRequest : EntityBase<FolderFilesResult>
 {
     public long ProjectID;
     public long FolderID;
 }
 
-internal sealed class TranslationsRequest : RequestBase<LocalizationBundle>
+internal sealed class ModelsRequest : EntityBase<ProjectModelsResult>
 {
     public long ProjectID;
 }
 
-internal sealed class ModelsRequest : RequestBase<ProjectModelsResult>
-{
-    public long ProjectID;
-}
-
-internal sealed class ProjectRequest : RequestBase<ProjectResponse>
+internal sealed class ProjectRequest : EntityBase<ProjectResponse>
 {
     public long ProjectID;
 }
@@ -34,32 +20,25 @@ internal sealed class ProjectRequest : RequestBase<ProjectResponse>
 /// <summary>
 /// Asks for the building model sets of one project, limited to the listed model ids.
 /// </summary>
-internal sealed class BuildingModelsRequest : RequestBase<BuildingModelSetResult>
+internal sealed class BuildingModelsRequest : EntityBase<BuildingModelSetResult>
 {
     public long ProjectID;
     public List<long> BuildingModelIds;
 }
 
-internal sealed class AccessibleProjectList : ResponseBase
+internal sealed class AccessibleProjectList : FileOperationResult
 {
     public List<ProjectSummary> AccessibleProjects;
 }
 
-internal sealed class ProjectResponse : ResponseBase
+internal sealed class ProjectResponse : FileOperationResult
 {
     public ProjectSummary Project;
 }
 
-internal sealed class FolderListResponse : ResponseBase
+internal sealed class FolderListResponse : FileOperationResult
 {
     public List<FolderInfo> Folders;
-}
-
-internal sealed class LocalizationBundle : ResponseBase
-{
-    public string LanguageID;
-    public string LanguageValue;
-    public Dictionary<string, string> Translations;
 }
 
 /// <summary>

@@ -18,11 +18,6 @@ internal interface IRecordIdentity
     string GetSourceId();
 }
 
-public interface IProjectReference
-{
-    BuildingModelId GetProjectId();
-}
-
 /// <summary>
 /// Implementers must supply owner, key name, source id and export info as well as the creation
 /// time.

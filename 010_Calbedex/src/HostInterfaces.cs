@@ -191,10 +191,3 @@ public interface ICadImportService
 
     System.Net.NetworkCredential GetCredentials();
 }
-
-internal interface IBoxCommentPresenter
-{
-    void BoxCommentShow(BuildingModelId id);
-
-    void BoxCommentAdd();
-}

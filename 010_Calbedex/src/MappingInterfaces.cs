@@ -21,11 +21,11 @@ internal interface IPropertyMappingService
 
     bool AreMappingsEqual(Dictionary<string, string> first, Dictionary<string, string> second);
 
-    List<BuildingModelId> FindChangedKeys(Dictionary<string, string> first, Dictionary<string, string> second);
+    List<Identifier2> FindChangedKeys(Dictionary<string, string> first, Dictionary<string, string> second);
 
     List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueRpc_IdString> ToKeyValueRpcList(List<MappingEntry> entries);
 
-    List<BuildingModelId> FindMissingKeys(Dictionary<string, string> first, Dictionary<string, string> second);
+    List<Identifier2> FindMissingKeys(Dictionary<string, string> first, Dictionary<string, string> second);
 }
 
 internal interface IMappingSource
@@ -36,31 +36,13 @@ internal interface IMappingSource
 
     List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueRpc_IdString> GetTargetProperties();
 
-    List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueStringString> GetPropertyValuesOnFiles(List<string> fileNativeIds, string propertyName, BuildingModelId propertyId);
+    List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueStringString> GetPropertyValuesOnFiles(List<string> fileNativeIds, string propertyName, Identifier2 propertyId);
 
     List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueRpc_IdString> GetSavedMappings();
 
     List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueRpc_IdString> GetSavedUserInputMappings();
 
     bool RevertMappingToInitialState();
-}
-
-public interface IMappingSelection
-{
-    /// <summary>
-    /// Wrapping BuildingModelId in Nullable shows it is a value type. Null here means no id is set.
-    /// </summary>
-    BuildingModelId? GetSelectedId();
-
-    void SetSelectedId(BuildingModelId? id);
-
-    List<IDrawingRecord> GetItems();
-
-    string GetLabel();
-
-    BuildingModelId? GetDefaultId();
-
-    string GetDescription();
 }
 
 internal interface ICustomButtonProvider
@@ -87,62 +69,4 @@ internal interface ICollectionMapper<TOwner, TItem>
     void SetItems(ICollection<TItem> items);
 
     void Detach(TOwner owner);
-}
-
-/// <summary>
-/// Parent id and sort order are long?, so null differs from zero.
-/// </summary>
-public interface IPropertyEntry
-{
-    BuildingModelId GetId();
-
-    void SetId(BuildingModelId id);
-
-    string GetName();
-
-    void SetName(string name);
-
-    string GetDescription();
-
-    void SetDescription(string description);
-
-    bool IsVisible();
-
-    void SetVisible(bool isVisible);
-
-    bool IsReadOnly();
-
-    void SetReadOnly(bool isReadOnly);
-
-    bool IsRequired();
-
-    void SetRequired(bool isRequired);
-
-    long? GetParentId();
-
-    void SetParentId(long? parentId);
-
-    List<PluginFeature> GetFeatures();
-
-    void SetFeatures(List<PluginFeature> features);
-
-    long? GetSortOrder();
-
-    void SetSortOrder(long? sortOrder);
-
-    bool IsLocked();
-
-    void SetLocked(bool isLocked);
-}
-
-/// <summary>
-/// Through IProjectReference, every drawing record also provides GetProjectId.
-/// </summary>
-public interface IDrawingRecord : IProjectReference
-{
-    string GetTitle();
-
-    DateTime? GetUpdatedAt();
-
-    Calbedex.Plugins.Core.Client.Shared.Models.KeyValueStringString GetKeyValue();
 }

@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 
-internal sealed class CommandResponse : ResponseBase
+internal sealed class CommandResponse : FileOperationResult
 {
     public ResponseCode ResponseEnum;
 }
 
-internal sealed class FolderListResponse : ResponseBase
+internal sealed class FolderListResponse : FileOperationResult
 {
     public List<FolderInfo> Folders;
 }
 
-internal sealed class ProjectResponse : ResponseBase
+internal sealed class ProjectResponse : FileOperationResult
 {
     public ProjectInfo Project;
 }
@@ -20,7 +20,7 @@ internal sealed class ProjectResponse : ResponseBase
 /// The type argument pairs this request with ProjectResponse. FolderProjectRequest does the same
 /// for FolderListResponse.
 /// </summary>
-internal sealed class ProjectScopedRequest : RequestBase<ProjectResponse>
+internal sealed class ProjectScopedRequest : EntityBase<ProjectResponse>
 {
     public long ProjectID;
 }
@@ -31,21 +31,6 @@ internal sealed class UploadedFileInfo : FileResponseBase
     public string FileName;
     public DateTime UpdatedDate;
     public long DisciplineId;
-}
-
-internal sealed class UserProjectsResponse : ResponseBase
-{
-    public List<ProjectInfo> AccessibleProjects;
-}
-
-internal sealed class ProjectHistory : ResponseBase
-{
-    /// <summary>
-    /// Both fields are nullable, so a history with no recorded project or open time can be
-    /// represented, and readers must check HasValue.
-    /// </summary>
-    public long? LatestProjectID;
-    public DateTime? LastLogProjectOpen;
 }
 
 internal sealed class FolderInfo
@@ -75,14 +60,9 @@ internal sealed class FileResponseBatch : FileResponseBase
     public List<UploadedFileInfo> FileResponses;
 }
 
-internal sealed class LanguageEntry : ResponseBase
+internal sealed class LanguageEntry : FileOperationResult
 {
     public string LanguageID;
     public string LanguageValue;
     public Dictionary<string, string> Translations;
-}
-
-internal sealed class FolderProjectRequest : RequestBase<FolderListResponse>
-{
-    public long ProjectID;
 }

@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+public interface IProjectReference
+{
+    Identifier2 GetProjectId();
+}
