@@ -48,3 +48,8 @@ internal enum ResolveFlags
     KnownStack = 2,
     NullType = 4,
 }
+
+internal static class Resources
+{
+    internal static string fpy(int id) => StringResolver.Resolve(id);
+}

@@ -14,5 +14,14 @@ namespace App.Cad.Api
 			// Loads the XAML, which wires the grid and the hyperlink Click handler.
 			InitializeComponent();
 		}
+
+		private void OnHyperlinkClick(object sender, RoutedEventArgs e)
+		{
+			// Opens the link's address in the default browser; a link without one does nothing.
+			if (sender is System.Windows.Documents.Hyperlink { NavigateUri: not null } link)
+			{
+				System.Diagnostics.Process.Start(link.NavigateUri.AbsoluteUri);
+			}
+		}
 	}
 }
