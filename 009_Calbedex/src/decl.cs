@@ -195,6 +195,10 @@ internal static class TreeUtil
 }
 internal sealed class FormattedList : List<Vector2D>
 {
+    public FormattedList(int capacity) : base(capacity)
+    {
+    }
+
     /// <summary>
     /// Every point, including the last, is followed by ".". An empty list gives an empty string.
     /// </summary>
@@ -362,21 +366,6 @@ internal static class XmlHelper<T> where T : XmlRootBase
 }
 
 
-internal static class ExceptionChecks
-{
-    internal static bool IsProviderError(Exception error)
-    {
-        return error is XmlApiClientBase.ValidationException2;
-    }
-    internal static bool IsHandledError(Exception error)
-    {
-        if (error is XmlApiClientBase.CancelError)
-        {
-            return true;
-        }
-        return error is XmlApiClientBase.NetworkFault;
-    }
-}
 internal static class CbiExtensions
 {
     /// <summary>
