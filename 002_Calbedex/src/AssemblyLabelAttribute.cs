@@ -8,10 +8,10 @@ public sealed class AssemblyLabelAttribute : Attribute
 {
 	private readonly string label;
 
-	[Annotation]
+	[MarkerAttribute3]
 	public string Label => label;
 
-	public AssemblyLabelAttribute([Annotation] string label)
+	public AssemblyLabelAttribute([MarkerAttribute3] string label)
 	{
 		this.label = label;
 	}

@@ -12,11 +12,11 @@ public sealed class ValidatorAttribute : Attribute
     /// <summary>
     /// The type is stored unchecked; it is not verified to be a validator.
     /// </summary>
-    public ValidatorAttribute([Annotation]Type type)
+    public ValidatorAttribute([MarkerAttribute3]Type type)
     {
         m_Type = type;
     }
 
-    [Annotation]
+    [MarkerAttribute3]
     public Type ValidatorType { get { return m_Type; } }
 }
