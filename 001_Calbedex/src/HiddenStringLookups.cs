@@ -40,6 +40,11 @@ internal static class ash
     internal static string lkz(int id) => StringResolver.Resolve(id);
 }
 
+internal static class amk
+{
+    internal static string kfk(int id) => StringResolver.Resolve(id);
+}
+
 /// <summary>Which kind of caller first touched StringResolver.</summary>
 [System.Flags]
 internal enum ResolveFlags
