@@ -25,14 +25,14 @@ public struct DialogOptions
 		// null.
 		DialogOptions options = default(DialogOptions);
 		options.SetTitle("CyneLin");
-		options.SetText(MessageCatalog.MessageTemplate004.__n9d5c12c5c74aad3832486654());
+		options.SetText(MessageCatalog.MessageTemplate004.Render());
 		options.SetDescription(string.Empty);
 		options.SetButtonSet(MessageBoxIconType2.Info);
 		Primary = options;
 
 		options = default(DialogOptions);
 		options.SetTitle("CyneLin");
-		options.SetText(MessageCatalog.MessageTemplate003.__n9d5c12c5c74aad3832486654());
+		options.SetText(MessageCatalog.MessageTemplate003.Render());
 		options.SetDescription(string.Empty);
 		options.SetButtonSet(MessageBoxIconType2.Question);
 		Secondary = options;
