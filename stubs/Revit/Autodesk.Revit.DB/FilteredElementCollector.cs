@@ -45,8 +45,6 @@ public class FilteredElementCollector : IEnumerable<Element>
 
     public IList<Element> ToElements() => elements.ToList();
 
-    public ICollection<ElementId> ToElementIds() => elements.Select(element => element.Id).ToList();
-
     public IEnumerator<Element> GetEnumerator() => elements.GetEnumerator();
 
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

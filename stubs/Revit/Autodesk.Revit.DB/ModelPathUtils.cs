@@ -4,7 +4,5 @@ namespace Autodesk.Revit.DB
 public static class ModelPathUtils
 {
     public static ModelPath ConvertUserVisiblePathToModelPath(string userVisiblePath) => new ModelPath(userVisiblePath);
-
-    public static string ConvertModelPathToUserVisiblePath(ModelPath path) => path.UserVisiblePath;
 }
 }

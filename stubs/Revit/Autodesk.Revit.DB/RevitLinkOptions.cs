@@ -5,9 +5,6 @@ public class RevitLinkOptions
 {
     public RevitLinkOptions(bool relative)
     {
-        IsRelative = relative;
     }
-
-    public bool IsRelative { get; }
 }
 }

@@ -30,11 +30,5 @@ public class UIApplication
     }
 
     public DockablePane GetDockablePane(DockablePaneId id) => DockablePane.Get(id);
-
-    /// <summary>Raised by the host before a view becomes active.</summary>
-    public void OnViewActivating(ViewActivatingEventArgs args) => ViewActivating?.Invoke(this, args);
-
-    /// <summary>Raised by the host before it shows one of its dialogs.</summary>
-    public void OnDialogBoxShowing(DialogBoxShowingEventArgs args) => DialogBoxShowing?.Invoke(this, args);
 }
 }

@@ -63,8 +63,5 @@ public class UIControlledApplication
     }
 
     public DockablePane GetDockablePane(DockablePaneId id) => DockablePane.Get(id);
-
-    /// <summary>Raised by the host when a view becomes active.</summary>
-    public void OnViewActivated(ViewActivatedEventArgs args) => ViewActivated?.Invoke(this, args);
 }
 }
