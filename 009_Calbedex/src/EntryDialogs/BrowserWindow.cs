@@ -68,7 +68,7 @@ namespace EntryDialogs
             // view has already been released.
             base.Closing += DisposeOnClose;
             XamlLoader.LoadEmbeddedXaml(this, "");
-            base.Icon = IconCatalog.Icon19();
+            base.Icon = IconCatalog.GetIcon19();
             base.Closing += RaiseSessionEnded;
             base.Dispatcher.Invoke(delegate
             {
