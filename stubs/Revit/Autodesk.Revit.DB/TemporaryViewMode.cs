@@ -6,6 +6,7 @@ public enum TemporaryViewMode
     RevealHiddenElements = 1,
     TemporaryHideIsolate = 2,
     WorksharingDisplay = 3,
-    RevealConstraints = 4
+    RevealConstraints = 4,
+    TemporaryViewProperties = 5
 }
 }

@@ -6,6 +6,8 @@ namespace Autodesk.Revit.DB
 public class View : Element
 {
     private readonly HashSet<ElementId> hiddenCategories = new HashSet<ElementId>();
+    private readonly HashSet<ElementId> temporarilyHidden = new HashSet<ElementId>();
+    private ElementId temporaryViewPropertiesTemplate = ElementId.InvalidElementId;
 
     public View(Document document, ElementId id, string name, ViewType viewType)
         : base(document, id)
@@ -24,7 +26,38 @@ public class View : Element
 
     public XYZ ViewDirection { get; set; } = new XYZ(0, -1, 0);
 
-    public bool IsElementVisibleInTemporaryViewMode(TemporaryViewMode mode, ElementId id) => true;
+    public int Scale { get; set; } = 100;
+
+    public bool AreImportCategoriesHidden { get; set; }
+
+    public bool AreAnalyticalModelCategoriesHidden { get; set; }
+
+    public bool AreAnnotationCategoriesHidden { get; set; }
+
+    public bool IsElementVisibleInTemporaryViewMode(TemporaryViewMode mode, ElementId id) => mode != TemporaryViewMode.TemporaryHideIsolate || !temporarilyHidden.Contains(id);
+
+    public void HideElementsTemporary(ICollection<ElementId> elementIds)
+    {
+        temporarilyHidden.UnionWith(elementIds);
+    }
+
+    public void DisableTemporaryViewMode(TemporaryViewMode mode)
+    {
+        if (mode == TemporaryViewMode.TemporaryHideIsolate)
+        {
+            temporarilyHidden.Clear();
+        }
+        else if (mode == TemporaryViewMode.TemporaryViewProperties)
+        {
+            temporaryViewPropertiesTemplate = ElementId.InvalidElementId;
+        }
+    }
+
+    public bool EnableTemporaryViewPropertiesMode(ElementId templateId)
+    {
+        temporaryViewPropertiesTemplate = templateId;
+        return true;
+    }
 
     public bool GetCategoryHidden(ElementId categoryId) => hiddenCategories.Contains(categoryId);
 

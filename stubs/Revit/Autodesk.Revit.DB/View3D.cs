@@ -17,9 +17,22 @@ public class View3D : View
         AddParameter(BuiltInParameter.VIEW_DETAIL_LEVEL, StorageType.Integer);
     }
 
-    public bool IsPerspective { get; }
+    public bool IsPerspective { get; private set; }
 
     public bool IsLocked { get; set; }
+
+    /// <summary>A locked view keeps its projection.</summary>
+    public bool CanToggleBetweenPerspectiveAndIsometric() => !IsLocked;
+
+    public void ToggleToPerspective()
+    {
+        IsPerspective = true;
+    }
+
+    public void ToggleToIsometric()
+    {
+        IsPerspective = false;
+    }
 
     public bool IsSectionBoxActive { get; set; }
 
