@@ -70,7 +70,7 @@ public sealed class FileSource : IPermissionProvider, IModelSource, IItemProvide
 
     public OperationResult2 GetPrimaryItem()
     {
-        return _resolver.__n005adac72368f295187d0691(GetRole());
+        return _resolver.ResolvePath(GetRole());
     }
 
     public OperationResult2 GetSecondaryItem()
