@@ -21,7 +21,7 @@ internal sealed class SourceAdapter : IViewNavigator
         {
             // Returns a service only when the host's state supplies an identifier; any null step
             // yields null.
-            Identifier2? id = _host.GetState().qiy()?.uqx;
+            Identifier2? id = _host.GetState().GetSource()?.Key;
             if (id.HasValue)
             {
                 return new ProjectFileService(_host.GetPanel().kad(), _host.GetRootPath(), id.Value);

@@ -180,7 +180,7 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 				string path = string.Concat(owner.GetSessionId(), StringTable.kjf(1874121952));
 				// The file size is passed to the page as its decimal string form.
 				owner.window.NavigateWithPath(path, StringTable.kjf(1874171984), fileSize.Value.ToString());
-				owner.GetCommandRegistry().__na075896e99be0c3e18096774(owner.window);
+				owner.GetCommandRegistry().RegisterContext(owner.window);
 			}
 		}
 	}
