@@ -98,7 +98,7 @@ public abstract class CollabHost : CollabPluginBase
 		// The page address is the session id plus a suffix, joined with the timestamp and a
 		// trailing part; a null timestamp joins as an empty piece.
 		string webpageurl = string.Concat( GetSessionId(), StringTable.kjf( 1874121952 ) );
-		long? timestamp = GetSession().__n3b82219873ccd7d514355664().qiy()?.utj;
+		long? timestamp = GetSession().GetState().GetSource()?.Timestamp;
 		string url_combined = string.Join( StringTable.kjf( 1874119644 ), webpageurl, timestamp, StringTable.kjf( 1874121866 ) );
 		// Passing through Uri makes a malformed address throw here instead of reaching the web
 		// view.

@@ -79,7 +79,7 @@ public sealed class LocalAssetStore : IProjectDataService
     {
          // With no view host or state, the last segment is empty and files go directly under the
          // storage folder.
-         return Path.Combine(GetRootDirectory(), StringTable.kjf(1874182522), viewHost?.GetState().qiy()?.utj.ToString() ?? string.Empty); }
+         return Path.Combine(GetRootDirectory(), StringTable.kjf(1874182522), viewHost?.GetState().GetSource()?.Timestamp.ToString() ?? string.Empty); }
     public Identifier CreateEntry(string path, long size)
     {
          return documentLookup.FindDocument(path, size); }
