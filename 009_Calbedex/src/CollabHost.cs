@@ -51,7 +51,7 @@ public abstract class CollabHost : CollabPluginBase
 
 		foreach ( var linked_file in result.RequireValue() )
 		{
-			m_linked_file_from_asset_id[linked_file.GetRecordInfo().__n7611028d139b6deeb485f95c()] = linked_file;
+			m_linked_file_from_asset_id[linked_file.GetRecordInfo().GetId()] = linked_file;
 		}
 
 		return result;
@@ -93,7 +93,7 @@ public abstract class CollabHost : CollabPluginBase
 		FileLogger.Info( StringTable.kjf( 1874121920 ), null );
 
 		CollabDownloadAdapter gui_event = new( this );
-		RenderOptions options = gui_event.__n4dc5b5fef43f341dfcee5e47();
+		RenderOptions options = gui_event.GetRenderOptions();
 
 		// The page address is the session id plus a suffix, joined with the timestamp and a
 		// trailing part; a null timestamp joins as an empty piece.
@@ -106,7 +106,7 @@ public abstract class CollabHost : CollabPluginBase
 
 		// The event is built from the options and then handed to the same registry to run.
 		IPluginContext revit_gui_event = GetCommandRegistry().__n032f4eb2c6c830bbd61f6445<RenderOptions>( options );
-		GetCommandRegistry().__na075896e99be0c3e18096774( revit_gui_event );
+		GetCommandRegistry().RegisterContext( revit_gui_event );
 	}
 
 	public OperationResult2 GetFileInfo( Identifier asset_id )
@@ -167,7 +167,7 @@ public abstract class CollabHost : CollabPluginBase
 
 	private (Outcome linked_file_option, ValueBinding linked_file) LinkedFileFromSource( FileSource source )
 	{
-		Outcome linked_file_option = TryGetLinkedFile( source.__n7611028d139b6deeb485f95c(), out ValueBinding linked_file );
+		Outcome linked_file_option = TryGetLinkedFile( source.GetIdentifier(), out ValueBinding linked_file );
 		return ( linked_file_option, linked_file );
 	}
 }

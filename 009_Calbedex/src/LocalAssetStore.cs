@@ -87,12 +87,12 @@ public sealed class LocalAssetStore : IProjectDataService
     {
          Identifier uiTime = null;
         ExportRecord record = new ExportRecord(c.GetInfo(), c.GetKey(), c.GetCreated(), this);
-        string extension = Path.GetExtension(record.__n7ffada57bdcde8f5c1f6bd6e());
+        string extension = Path.GetExtension(record.GetFileName());
         string newFSRootDir = GetStorageDirectory();
-        uiTime = record.__n7611028d139b6deeb485f95c();
+        uiTime = record.GetId();
         // Stored file name is the record's identifier plus the original extension.
         string path = Path.Combine(newFSRootDir, uiTime.ToString() + extension);
-        FileSource source = new FileSource(record.__n7611028d139b6deeb485f95c(), record.__n7ffada57bdcde8f5c1f6bd6e(), path, pathResolver);
+        FileSource source = new FileSource(record.GetId(), record.GetFileName(), path, pathResolver);
         return new ValueBinding(record, source, c.GetLength());
     }
 }
