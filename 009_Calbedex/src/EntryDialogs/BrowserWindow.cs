@@ -308,7 +308,7 @@ namespace EntryDialogs
 
         public virtual void NavigateToAddress(string address)
         {
-            NavigateToUri(new Uri(address));
+            SetUri(new Uri(address));
         }
 
         public virtual void NavigateWithPath(string address, string query, string path)
