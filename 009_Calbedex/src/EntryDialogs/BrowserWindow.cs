@@ -131,7 +131,7 @@ namespace EntryDialogs
             // address it was built with.
             if (settings.LogUri != null)
             {
-                NavigateToUri(settings.LogUri);
+                SetUri(settings.LogUri);
             }
         }
 
