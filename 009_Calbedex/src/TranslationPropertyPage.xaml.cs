@@ -36,7 +36,7 @@ public sealed class WindowPresenter : CollabHost
             if (revitWindow != null)
             {
                 string target = GetSessionId() + "";
-                revitWindow.PostMessage(target, "", fileSize.Value.ToString());
+                revitWindow.NavigateWithPath(target, "", fileSize.Value.ToString());
                 GetCommandRegistry().ShowWindow(revitWindow);
             }
         }), null);

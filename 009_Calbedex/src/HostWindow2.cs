@@ -1,0 +1,13 @@
+using System;
+using EntryDialogs;
+
+/// <summary>
+/// The collaboration window: a web window owned by the host's main window.
+/// </summary>
+public sealed class HostWindow2 : BrowserWindow
+{
+    public HostWindow2(IntPtr ownerHandle)
+        : base(new GridSettings { Handle = ownerHandle })
+    {
+    }
+}
