@@ -170,33 +170,6 @@ public interface IDocumentExporter
 }
 
 
-/// <summary>
-/// Disposable host for plugin contexts; a context should be registered before commands or services
-/// are run against it.
-/// </summary>
-public interface IClientServiceHost : IDisposable
-{
-    void RegisterContext(IPluginContext context);
-    void Start();
-    /// <summary>
-    /// Runs the commands against the given address within the given context.
-    /// </summary>
-    void RunCommands<CommandType>(IPluginContext context, List<CommandType> commands, Uri address) where CommandType : PluginCommands;
-    void UnregisterContext(IPluginContext context);
-    IPluginContext GetContext(string name);
-    IPluginContext GetDefaultContext();
-    IPluginContext CreateContext();
-    void Stop();
-    /// <summary>
-    /// The service type needs a public parameterless constructor, because the new() constraint
-    /// requires one and the action receives that instance.
-    /// </summary>
-    void UseService<ClientServiceType>(IPluginContext context, Action<ClientServiceType> action) where ClientServiceType : BaseClientService, new();
-    bool IsRunning(IPluginContext context);
-    void SetName(string name);
-    nint GetHandle();
-}
-
 
 
 internal interface IModelSource
@@ -312,26 +285,6 @@ internal interface ILocationPicker
     BoxCommentLocationModel GetModel();
     string GetScreenShot();
     bool CanCreate();
-}
-
-/// <summary>
-/// Disposable plugin context. Initialize sets the server target, name and logging before use;
-/// Dispose2 is a separate teardown step from Dispose.
-/// </summary>
-public interface IPluginContext : IDisposable
-{
-    void AddHandlerA(EventHandler handler);
-    void AddHandlerB(EventHandler handler);
-    string GetName();
-    void Initialize(ServerTarget target, string name, LogSettings logSettings);
-    void UseService<ClientServiceType>(Action<ClientServiceType> action) where ClientServiceType : BaseClientService, new();
-    void Dispose2();
-    void RegisterCommands<ServiceCommandsType>(ServiceCommandsType commands) where ServiceCommandsType : PluginCommands;
-    void SetUri(Uri address);
-    void Reset();
-    bool IsRunning();
-    nint GetHandle();
-    void SetHandle(nint handle);
 }
 
 

@@ -119,16 +119,6 @@ internal sealed class UserPreferences : FileOperationResult
     public DateTime? LastLogProjectOpen;
 }
 
-/// <summary>
-/// IsEnabled is nullable, so a null value can mean "not set" as distinct from an explicit false.
-/// </summary>
-public struct LogSettings
-{
-    public Action<string, Exception> ErrorHandler;
-    public bool? IsEnabled;
-    public Uri LogUri;
-}
-
 internal delegate object ScriptInvoker(FloatVector3 target, object[] arguments, float[] values);
 
 /// <summary>
@@ -224,9 +214,3 @@ internal sealed class ProjectDetails
     public bool IsDeleted;
 }
 
-public struct PluginContext
-{
-    public IPluginContext Context;
-    public RenderOptions Settings;
-    public List<PluginCommands> Commands;
-}

@@ -25,7 +25,7 @@ public sealed class RenderOptions
     /// <summary>
     /// New instances start with a zero handle until SetHandle is called.
     /// </summary>
-    private nint _handle = nint.Zero;
+    private nint _handle = 0;
     public RenderOptions()
     {
     }

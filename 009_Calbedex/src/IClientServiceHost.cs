@@ -1,0 +1,30 @@
+using System;
+using Calbedex.Plugins.Core.Shared.Services;
+using System.Collections.Generic;
+
+/// <summary>
+/// Disposable host for plugin contexts; a context should be registered before commands or services
+/// are run against it.
+/// </summary>
+public interface IClientServiceHost : IDisposable
+{
+    void RegisterContext(IPluginContext context);
+    void Start();
+    /// <summary>
+    /// Runs the commands against the given address within the given context.
+    /// </summary>
+    void RunCommands<CommandType>(IPluginContext context, List<CommandType> commands, Uri address) where CommandType : PluginCommands;
+    void UnregisterContext(IPluginContext context);
+    IPluginContext GetContext(string name);
+    IPluginContext GetDefaultContext();
+    IPluginContext CreateContext();
+    void Stop();
+    /// <summary>
+    /// The service type needs a public parameterless constructor, because the new() constraint
+    /// requires one and the action receives that instance.
+    /// </summary>
+    void UseService<ClientServiceType>(IPluginContext context, Action<ClientServiceType> action) where ClientServiceType : BaseClientService, new();
+    bool IsRunning(IPluginContext context);
+    void SetName(string name);
+    nint GetHandle();
+}
