@@ -121,11 +121,6 @@ internal interface IPermissionProvider : IModelSource, IItemProvider
 }
 
 
-public interface IViewFactory
-{
-    IViewHost CreateView(IClientServiceHost host);
-}
-
 /// <summary>
 /// BuildPropertyDropdown takes a nullable id, so a dropdown can be built with no item selected.
 /// </summary>

@@ -1,0 +1,4 @@
+public interface IViewFactory
+{
+    IViewHost CreateView(IClientServiceHost host);
+}
