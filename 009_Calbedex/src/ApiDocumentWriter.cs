@@ -300,7 +300,7 @@ internal sealed class ApiDocumentWriter : SchemaWriterBase
             assignments.Clear();
 
             bool first = true;
-            foreach (ItemInfo parameter in constructor.cmx)
+            foreach (ItemInfo parameter in constructor.Items)
             {
                 if (!first)
                 {
@@ -356,7 +356,7 @@ internal sealed class ApiDocumentWriter : SchemaWriterBase
         var written = new HashSet<(Type, string)>();
         var result = new System.Text.StringBuilder();
 
-        foreach (ItemInfo parameter in constructors.SelectMany(constructor => constructor.cmx))
+        foreach (ItemInfo parameter in constructors.SelectMany(constructor => constructor.Items))
         {
             var key = (parameter.Source.rws(), parameter.Label);
             if (!written.Contains(key))
@@ -383,7 +383,7 @@ internal sealed class ApiDocumentWriter : SchemaWriterBase
             var instanceName = GetInstanceName(i);
             result.AppendLine(StringTable.kjf(1874161588) + instanceName + StringTable.kjf(1874161490)).AppendLine(StringTable.kjf(1874161534)).AppendLine(StringTable.kjf(1874161524));
 
-            foreach (ItemInfo parameter in constructors[i].cmx)
+            foreach (ItemInfo parameter in constructors[i].Items)
             {
                 var marker = RequiresMarker(parameter) ? StringTable.kjf(1874154711) : string.Empty;
                 result.AppendLine().AppendLine(StringTable.kjf(1874161459) + marker + StringTable.kjf(1874154698) + parameter.Label + StringTable.kjf(1874161371) + parameter.Label + StringTable.kjf(1874154313));

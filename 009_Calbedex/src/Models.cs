@@ -202,15 +202,3 @@ public sealed class ProjectDataRecord : Plugin_AbstractData
     public bool IsArchived;
 }
 
-internal sealed class ProjectDetails
-{
-    public string Name;
-    public List<ItemInfo> Items;
-    public bool IsActive;
-    public bool IsPublic;
-    public DataTypeDescriptor Settings;
-    public string Owner;
-    public bool IsLocked;
-    public bool IsDeleted;
-}
-

@@ -9,6 +9,7 @@ using System.Numerics;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
+using OneWayAttribute = System.Runtime.Remoting.Messaging.OneWayAttribute;
 
 internal abstract partial class SchemaWriterBase
 {

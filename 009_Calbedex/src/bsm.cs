@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Thrown when a composite of contract nodes is built from fewer than two distinct nodes.
+/// </summary>
+internal sealed class bsm : Exception
+{
+    public bsm(int count) : base("A composite needs at least two distinct nodes; it was given " + count + ".")
+    {
+    }
+}
