@@ -7,9 +7,9 @@ namespace EntryDialogs
 {
     public sealed partial class DataEntryDialog : Window
     {
-        private readonly ResultSink resultSink;
+        private readonly ElementSelector resultSink;
 
-        public DataEntryDialog(ResultSink e)
+        public DataEntryDialog(ElementSelector e)
         {
             // Size is set before InitializeComponent, so any size given in the XAML overrides it.
             base.Height = 175.0;
@@ -18,9 +18,9 @@ namespace EntryDialogs
             resultSink = e;
         }
 
-        public ResultSink GetResultSink()
+        public ElementSelector GetResultSink()
         {
-            ResultSink result = resultSink;
+            ElementSelector result = resultSink;
             return result;
         }
 
@@ -35,11 +35,11 @@ namespace EntryDialogs
                 // sink method receives its identifiers.
                 if (text == StringTable.kjf(1874168383))
                 {
-                    GetResultSink().fdp(array);
+                    GetResultSink().SelectByIds(array);
                 }
                 else if (text == StringTable.kjf(1874168367))
                 {
-                    GetResultSink().fdo(array);
+                    GetResultSink().ActivateOrShow(array);
                 }
                 else if (text == StringTable.kjf(1874168352))
                 {
@@ -47,7 +47,7 @@ namespace EntryDialogs
                     // empty array; only the first identifier is passed on.
                     if (array.Length > 0)
                     {
-                        GetResultSink().fdq(array[0]);
+                        GetResultSink().SelectByGuid(array[0]);
                     }
                 }
                 // Every Enter keypress closes the dialog, including when the box name matches no
