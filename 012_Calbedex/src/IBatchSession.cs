@@ -1,3 +1,4 @@
+using System;
 /// <summary>
 /// IDisposable: dispose the batch when done. Commit and SetDirty are separate calls.
 /// </summary>
