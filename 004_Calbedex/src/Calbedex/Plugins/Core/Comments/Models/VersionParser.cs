@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using System;
+
+namespace Calbedex.Plugins.Core.RPC
+{
+    public class VersionParser
+    {
+        public List<int> ClientVersionNumbers;
+    }
+}

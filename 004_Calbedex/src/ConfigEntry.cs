@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+internal sealed class ConfigEntry
+{
+    public string Key;
+    public string Value;
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A copy of this struct still shares the same Children list.
+/// </summary>
+public struct ElementBundle
+{
+    public IClientSession Element;
+    public BrowserWindow Metadata;
+    public List<CommandModuleBase> Children;
+}

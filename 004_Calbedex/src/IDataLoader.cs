@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Xml.Linq;
+using Calbedex.Plugins.Core.Collab.Delivery;
+using Calbedex.Plugins.Core.Comments.Models;
+using Calbedex.Plugins.Core.Config;
+using Calbedex.Plugins.Core.Shared.Models;
+using Calbedex.Plugins.Core.Shared.Services;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+
+internal interface IDataLoader<TItem, TKey>
+{
+	TItem Create();
+
+	void Load(TItem item, ViewRequest<TKey> request);
+
+	void LoadAll(ICollection<TKey> keys);
+
+	void Unload(TItem item);
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using Calbedex.Plugins.Core.Client.Shared.Models;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+
+internal interface INamedItem
+{
+    string Name
+    {
+        get;
+    }
+
+    string Guid
+    {
+        get;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using Calbedex.Plugins.Core.Client.Shared.Models;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+
+internal interface IProgressTracker
+{
+    string GetTaskName();
+    EntityId? GetTaskId();
+    void Reset();
+    void SetProgress(double progress);
+    bool IsComplete();
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Xml.Linq;
+using Calbedex.Plugins.Core.Collab.Delivery;
+using Calbedex.Plugins.Core.Comments.Models;
+using Calbedex.Plugins.Core.Config;
+using Calbedex.Plugins.Core.Shared.Models;
+using Calbedex.Plugins.Core.Shared.Services;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+
+internal interface ISettingsStore
+{
+	void SaveSetting(string key, FileMetadata metadata);
+
+	FileMetadata LoadSetting(string key);
+
+	void DeleteSetting(string key);
+}

@@ -1,0 +1,7 @@
+using System;
+using System.Collections.Generic;
+
+internal sealed class LanguageRequest : EntityBase<LanguageEntry>
+{
+	public long ProjectID;
+}

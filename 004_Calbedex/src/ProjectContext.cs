@@ -1,0 +1,7 @@
+using System;
+using System.Collections.Generic;
+
+internal sealed class ProjectContext : ProjectNodeBase
+{
+    public UserAccount Project;
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using System.Text.Json.Serialization;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using System.Net.Http;
+using System.Windows.Controls;
+using System.Windows;
+using Autodesk.Revit.DB;
+
+namespace Calbedex.Plugins.Core.RPC
+{
+    public class DrawingModelData
+    {
+        public ViewBuildingModel? BuildingModel { get; set; }
+        public string FragmentExternalID { get; set; } = "";
+    }
+}

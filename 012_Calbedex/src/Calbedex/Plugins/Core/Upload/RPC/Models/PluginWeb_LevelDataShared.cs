@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using Calbedex.Plugins.Core.Client.Build.Models.BoxCad;
+using Calbedex.Plugins.Core.Shared.Models;
+using Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping;
+
+namespace Calbedex.Plugins.Core.Upload.RPC.Models;
+
+internal class PluginWeb_LevelDataShared : Plugin_AbstractData
+{
+	public bool IsEnabled { get; set; }
+	public bool IsChosenForExport { get; set; }
+	public double Elevation { get; set; }
+	public List<string> SourceGuids { get; set; }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Net;
+using System.Runtime.InteropServices;
+using System.Text;
+
+public sealed class MemberTagAttribute : Attribute
+{
+    private readonly string _value;
+
+    public MemberTagAttribute([Tag] string version)
+    {
+        _value = version;
+    }
+
+    [Tag]
+    public string Value => _value;
+}
