@@ -17,14 +17,14 @@ internal static class ApplicationTypeConverters
 			BimApiClient.ApplicationTypeEnum.CalbedexBP => ApplicationKind.CalbedexBp, 
 			BimApiClient.ApplicationTypeEnum.CalbedexFreeBIM => ApplicationKind.CalbedexFreeBim, 
 			BimApiClient.ApplicationTypeEnum.PureBIM => ApplicationKind.PureBim, 
-			_ => throw new UnsupportedEnumValueException(a), 
+			_ => throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(a), 
 		};
 	}
 
 	/// <summary>
 	/// The view-site enum has no PureBIM member, so this direction cannot produce
 	/// ApplicationKind.PureBim; any value without an arm, including a number cast outside the enum,
-	/// throws UnsupportedEnumValueException.
+	/// throws UnknownEnumMappingException.
 	/// </summary>
 	public static ApplicationKind ToAppType(this CadModelClient.ViewSiteApplicationTypeEnum a)
 	{
@@ -36,7 +36,7 @@ internal static class ApplicationTypeConverters
 			CadModelClient.ViewSiteApplicationTypeEnum.CyvaNix => ApplicationKind.CyvaNix, 
 			CadModelClient.ViewSiteApplicationTypeEnum.CalbedexBP => ApplicationKind.CalbedexBp, 
 			CadModelClient.ViewSiteApplicationTypeEnum.CalbedexFreeBIM => ApplicationKind.CalbedexFreeBim, 
-			_ => throw new UnsupportedEnumValueException(a), 
+			_ => throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(a), 
 		};
 	}
 
@@ -55,7 +55,7 @@ internal static class ApplicationTypeConverters
 			ApplicationKind.CyvaNix => CadModelClient.ViewSiteApplicationTypeEnum.CyvaNix, 
 			ApplicationKind.CalbedexBp => CadModelClient.ViewSiteApplicationTypeEnum.CalbedexBP, 
 			ApplicationKind.CalbedexFreeBim => CadModelClient.ViewSiteApplicationTypeEnum.CalbedexFreeBIM, 
-			_ => throw new UnsupportedEnumValueException(a), 
+			_ => throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(a), 
 		};
 	}
 
@@ -70,7 +70,7 @@ internal static class ApplicationTypeConverters
 			ApplicationKind.CalbedexBp => BimApiClient.ApplicationTypeEnum.CalbedexBP, 
 			ApplicationKind.CalbedexFreeBim => BimApiClient.ApplicationTypeEnum.CalbedexFreeBIM, 
 			ApplicationKind.PureBim => BimApiClient.ApplicationTypeEnum.PureBIM, 
-			_ => throw new UnsupportedEnumValueException(a), 
+			_ => throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(a), 
 		};
 	}
 }

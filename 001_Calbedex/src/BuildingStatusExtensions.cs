@@ -25,7 +25,7 @@ internal static class BuildingStatusExtensions
             case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Ready: return PointType.Ready;
             default:
                 // Also reached by integer values cast to the enum that match no named member.
-                throw new UnsupportedEnumValueException(buildingStatusEnum);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(buildingStatusEnum);
         }
     }
 
@@ -46,7 +46,7 @@ internal static class BuildingStatusExtensions
             case CadModelClient.BuildingStatusEnum.Failed: return PointType.Failed;
             case CadModelClient.BuildingStatusEnum.Ready: return PointType.Ready;
             default:
-                throw new UnsupportedEnumValueException(buildingStatusEnum);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(buildingStatusEnum);
         }
     }
 
@@ -66,7 +66,7 @@ internal static class BuildingStatusExtensions
             case PointType.Failed: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Failed;
             case PointType.Ready: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Ready;
             default:
-                throw new UnsupportedEnumValueException(pointType);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(pointType);
         }
     }
 
@@ -87,7 +87,7 @@ internal static class BuildingStatusExtensions
             case PointType.Failed: return CadModelClient.BuildingStatusEnum.Failed;
             case PointType.Ready: return CadModelClient.BuildingStatusEnum.Ready;
             default:
-                throw new UnsupportedEnumValueException(pointType);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(pointType);
         }
     }
 }

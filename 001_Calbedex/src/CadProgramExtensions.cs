@@ -22,7 +22,7 @@ internal static class CadProgramExtensions
             case CadModelClient.CADServiceCommandsCADProgramEnum.Tekla: return CadProgram.Tekla;
             // This exception is the only failure path; callers converting untrusted values should
             // expect it.
-            default: throw new UnsupportedEnumValueException(program);
+            default: throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(program);
         }
     }
     
@@ -39,7 +39,7 @@ internal static class CadProgramExtensions
             case CadProgram.ArchiCad: return CadModelClient.CADServiceCommandsCADProgramEnum.ArchiCAD;
             case CadProgram.Navisworks: return CadModelClient.CADServiceCommandsCADProgramEnum.Navisworks;
             case CadProgram.Tekla: return CadModelClient.CADServiceCommandsCADProgramEnum.Tekla;
-            default: throw new UnsupportedEnumValueException(program);
+            default: throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(program);
         }
     }
 
@@ -56,7 +56,7 @@ internal static class CadProgramExtensions
             case CadProgram.ArchiCad: return AppModels.CadProgramEnum.ArchiCad;
             case CadProgram.Navisworks: return AppModels.CadProgramEnum.Navisworks;
             case CadProgram.Tekla: return AppModels.CadProgramEnum.Tekla;
-            default: throw new UnsupportedEnumValueException(program);
+            default: throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(program);
         }
     }
 
@@ -71,7 +71,7 @@ internal static class CadProgramExtensions
             case AppModels.CadProgramEnum.ArchiCad: return CadProgram.ArchiCad;
             case AppModels.CadProgramEnum.Navisworks: return CadProgram.Navisworks;
             case AppModels.CadProgramEnum.Tekla: return CadProgram.Tekla;
-            default: throw new UnsupportedEnumValueException(program);
+            default: throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(program);
         }
     }
 }

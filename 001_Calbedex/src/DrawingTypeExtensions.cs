@@ -2,7 +2,7 @@ using App.Assets.Columns;
 
 /// <summary>
 /// Maps between the host's drawing types and ViewType2; an unmapped value throws
-/// UnsupportedEnumValueException.
+/// UnknownEnumMappingException.
 /// </summary>
 internal static class DrawingTypeExtensions
 {
@@ -31,7 +31,7 @@ internal static class DrawingTypeExtensions
 			case BimApiClient.DrawingTypeEnum.Document:
 				return ViewType2.Document;
 			default:
-				throw new UnsupportedEnumValueException(a);
+				throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(a);
 		}
 	}
 
@@ -61,7 +61,7 @@ internal static class DrawingTypeExtensions
 			case CadModelClient.DrawingTypeEnum.Section:
 				return ViewType2.Section;
 			default:
-				throw new UnsupportedEnumValueException(a);
+				throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(a);
 		}
 	}
 
@@ -90,7 +90,7 @@ internal static class DrawingTypeExtensions
 			case ViewType2.Document:
 				return BimApiClient.DrawingTypeEnum.Document;
 			default:
-				throw new UnsupportedEnumValueException(a);
+				throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(a);
 		}
 	}
 
@@ -121,9 +121,9 @@ internal static class DrawingTypeExtensions
 			case ViewType2.Section:
 				return CadModelClient.DrawingTypeEnum.Section;
 			case ViewType2.Document:
-				throw new UnsupportedEnumValueException(a);
+				throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(a);
 			default:
-				throw new UnsupportedEnumValueException(a);
+				throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(a);
 		}
 	}
 }

@@ -21,7 +21,7 @@ internal static class ElementKindExtensions
             default:
                 // Any member added to the source enum must also be added here, or this throws at
                 // runtime.
-                throw new UnsupportedEnumValueException(value);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(value);
         }
     }
 
@@ -38,7 +38,7 @@ internal static class ElementKindExtensions
             case CadModelClient.CaptureElementTypeEnum.Image2D:
                 return ContentKind.Image2D;
             default:
-                throw new UnsupportedEnumValueException(value);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(value);
         }
     }
 
@@ -55,7 +55,7 @@ internal static class ElementKindExtensions
             case ContentKind.Image2D:
                 return BimApiClient.CaptureElementTypeEnum.Image2D;
             default:
-                throw new UnsupportedEnumValueException(value);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(value);
         }
     }
 
@@ -75,7 +75,7 @@ internal static class ElementKindExtensions
             case ContentKind.Image2D:
                 return CadModelClient.CaptureElementTypeEnum.Image2D;
             default:
-                throw new UnsupportedEnumValueException(value);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(value);
         }
     }
 }

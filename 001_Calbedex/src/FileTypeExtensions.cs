@@ -21,7 +21,7 @@ internal static class FileTypeExtensions {
 		}
 		// Any value without a case, including an undefined numeric cast, ends here rather than
 		// falling back to a default format.
-		throw new UnsupportedEnumValueException(fileType);
+		throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(fileType);
 	}
 	/// <summary>
 	/// Inverse of ToModelFileType; a round trip returns the starting value for every listed member.
@@ -40,6 +40,6 @@ internal static class FileTypeExtensions {
 			case SourceFormat.LandXML: return CadModelClient.FileTypeEnum.LandXML;
 			case SourceFormat.CalbedexBIM: return CadModelClient.FileTypeEnum.CalbedexBIM;
 		}
-		throw new UnsupportedEnumValueException(sourceFormat);
+		throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(sourceFormat);
 	}
 }

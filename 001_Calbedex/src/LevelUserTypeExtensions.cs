@@ -9,7 +9,7 @@ static class LevelUserTypeExtensions
 {
     /// <summary>
     /// Each member maps to its namesake; a value outside the eight listed throws
-    /// UnsupportedEnumValueException rather than falling back to Unknown.
+    /// UnknownEnumMappingException rather than falling back to Unknown.
     /// </summary>
     public static LevelUserType ToLevelUserType(this BimApiClient.LevelUserTypeEnum type)
     {
@@ -32,7 +32,7 @@ static class LevelUserTypeExtensions
             case BimApiClient.LevelUserTypeEnum.Parterre:
                 return LevelUserType.Parterre;
             default:
-                throw new UnsupportedEnumValueException(type);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(type);
         }
     }
 
@@ -61,7 +61,7 @@ static class LevelUserTypeExtensions
             case CadModelClient.LevelUserTypeEnum.Parterre:
                 return LevelUserType.Parterre;
             default:
-                throw new UnsupportedEnumValueException(type);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(type);
         }
     }
 
@@ -90,7 +90,7 @@ static class LevelUserTypeExtensions
             case LevelUserType.Parterre:
                 return BimApiClient.LevelUserTypeEnum.Parterre;
             default:
-                throw new UnsupportedEnumValueException(type);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(type);
         }
     }
 
@@ -119,7 +119,7 @@ static class LevelUserTypeExtensions
             case LevelUserType.Parterre:
                 return CadModelClient.LevelUserTypeEnum.Parterre;
             default:
-                throw new UnsupportedEnumValueException(type);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(type);
         }
     }
 }
