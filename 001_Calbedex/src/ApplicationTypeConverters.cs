@@ -16,14 +16,14 @@ internal static class ApplicationTypeConverters
 			BimApiClient.ApplicationTypeEnum.CyvaNix => ApplicationKind.CyvaNix, 
 			BimApiClient.ApplicationTypeEnum.CalbedexBP => ApplicationKind.CalbedexBp, 
 			BimApiClient.ApplicationTypeEnum.CalbedexFreeBIM => ApplicationKind.CalbedexFreeBim, 
-			BimApiClient.ApplicationTypeEnum.PureBIM => ApplicationKind.PureBim, 
+			BimApiClient.ApplicationTypeEnum.PureBIM => ApplicationKind.BraroBex, 
 			_ => throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(a), 
 		};
 	}
 
 	/// <summary>
 	/// The view-site enum has no PureBIM member, so this direction cannot produce
-	/// ApplicationKind.PureBim; any value without an arm, including a number cast outside the enum,
+	/// ApplicationKind.BraroBex; any value without an arm, including a number cast outside the enum,
 	/// throws UnknownEnumMappingException.
 	/// </summary>
 	public static ApplicationKind ToAppType(this CadModelClient.ViewSiteApplicationTypeEnum a)
@@ -41,8 +41,8 @@ internal static class ApplicationTypeConverters
 	}
 
 	/// <summary>
-	/// ApplicationKind.PureBim has no view-site counterpart and throws here, so only kinds from the
-	/// app model can reach this and fail; check for PureBim before sending a kind to the site-view
+	/// ApplicationKind.BraroBex has no view-site counterpart and throws here, so only kinds from the
+	/// app model can reach this and fail; check for BraroBex before sending a kind to the site-view
 	/// client.
 	/// </summary>
 	public static CadModelClient.ViewSiteApplicationTypeEnum ToViewSiteType(this ApplicationKind a)
@@ -69,7 +69,7 @@ internal static class ApplicationTypeConverters
 			ApplicationKind.CyvaNix => BimApiClient.ApplicationTypeEnum.CyvaNix, 
 			ApplicationKind.CalbedexBp => BimApiClient.ApplicationTypeEnum.CalbedexBP, 
 			ApplicationKind.CalbedexFreeBim => BimApiClient.ApplicationTypeEnum.CalbedexFreeBIM, 
-			ApplicationKind.PureBim => BimApiClient.ApplicationTypeEnum.PureBIM, 
+			ApplicationKind.BraroBex => BimApiClient.ApplicationTypeEnum.PureBIM, 
 			_ => throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(a), 
 		};
 	}

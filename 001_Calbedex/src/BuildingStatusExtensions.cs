@@ -1,7 +1,7 @@
 using App.Assets.Columns;
 
 /// <summary>
-/// Converts building status between the two service enums and the internal PointType. Each mapping
+/// Converts building status between the two service enums and the internal PackageProcessingStatus. Each mapping
 /// is one to one by member name, so a value converted out and back returns unchanged.
 /// </summary>
 internal static class BuildingStatusExtensions
@@ -11,18 +11,18 @@ internal static class BuildingStatusExtensions
     /// Every member must be listed here; a new member added to the service enum falls to the
     /// default case and throws instead of being silently mapped.
     /// </summary>
-    public static PointType ToInternalStatus(this Calbedex.Plugins.Core.RPC.BuildingStatusEnum buildingStatusEnum)
+    public static PackageProcessingStatus ToInternalStatus(this Calbedex.Plugins.Core.RPC.BuildingStatusEnum buildingStatusEnum)
     {
         switch (buildingStatusEnum)
         {
-            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.InvalidValue: return PointType.InvalidValue;
-            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Empty: return PointType.Empty;
-            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingModels: return PointType.ProcessingModels;
-            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingPreview: return PointType.ProcessingPreview;
-            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.AwaitingAcceptance: return PointType.AwaitingAcceptance;
-            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingFull: return PointType.ProcessingFull;
-            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Failed: return PointType.Failed;
-            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Ready: return PointType.Ready;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.InvalidValue: return PackageProcessingStatus.InvalidValue;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Empty: return PackageProcessingStatus.Empty;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingModels: return PackageProcessingStatus.ProcessingModels;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingPreview: return PackageProcessingStatus.ProcessingPreview;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.AwaitingAcceptance: return PackageProcessingStatus.AwaitingAcceptance;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingFull: return PackageProcessingStatus.ProcessingFull;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Failed: return PackageProcessingStatus.Failed;
+            case Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Ready: return PackageProcessingStatus.Ready;
             default:
                 // Also reached by integer values cast to the enum that match no named member.
                 throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(buildingStatusEnum);
@@ -33,38 +33,38 @@ internal static class BuildingStatusExtensions
     /// Mirrors the mapping above for the client library's enum; keep both in step when statuses
     /// change.
     /// </summary>
-    public static PointType ToInternalStatus(this CadModelClient.BuildingStatusEnum buildingStatusEnum)
+    public static PackageProcessingStatus ToInternalStatus(this CadModelClient.BuildingStatusEnum buildingStatusEnum)
     {
         switch (buildingStatusEnum)
         {
-            case CadModelClient.BuildingStatusEnum.InvalidValue: return PointType.InvalidValue;
-            case CadModelClient.BuildingStatusEnum.Empty: return PointType.Empty;
-            case CadModelClient.BuildingStatusEnum.ProcessingModels: return PointType.ProcessingModels;
-            case CadModelClient.BuildingStatusEnum.ProcessingPreview: return PointType.ProcessingPreview;
-            case CadModelClient.BuildingStatusEnum.AwaitingAcceptance: return PointType.AwaitingAcceptance;
-            case CadModelClient.BuildingStatusEnum.ProcessingFull: return PointType.ProcessingFull;
-            case CadModelClient.BuildingStatusEnum.Failed: return PointType.Failed;
-            case CadModelClient.BuildingStatusEnum.Ready: return PointType.Ready;
+            case CadModelClient.BuildingStatusEnum.InvalidValue: return PackageProcessingStatus.InvalidValue;
+            case CadModelClient.BuildingStatusEnum.Empty: return PackageProcessingStatus.Empty;
+            case CadModelClient.BuildingStatusEnum.ProcessingModels: return PackageProcessingStatus.ProcessingModels;
+            case CadModelClient.BuildingStatusEnum.ProcessingPreview: return PackageProcessingStatus.ProcessingPreview;
+            case CadModelClient.BuildingStatusEnum.AwaitingAcceptance: return PackageProcessingStatus.AwaitingAcceptance;
+            case CadModelClient.BuildingStatusEnum.ProcessingFull: return PackageProcessingStatus.ProcessingFull;
+            case CadModelClient.BuildingStatusEnum.Failed: return PackageProcessingStatus.Failed;
+            case CadModelClient.BuildingStatusEnum.Ready: return PackageProcessingStatus.Ready;
             default:
                 throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(buildingStatusEnum);
         }
     }
 
     /// <summary>
-    /// Inverse of the first conversion; any new PointType member needs a case here or it throws.
+    /// Inverse of the first conversion; any new PackageProcessingStatus member needs a case here or it throws.
     /// </summary>
-    public static Calbedex.Plugins.Core.RPC.BuildingStatusEnum ToPublicStatus(this PointType pointType)
+    public static Calbedex.Plugins.Core.RPC.BuildingStatusEnum ToPublicStatus(this PackageProcessingStatus pointType)
     {
         switch (pointType)
         {
-            case PointType.InvalidValue: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.InvalidValue;
-            case PointType.Empty: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Empty;
-            case PointType.ProcessingModels: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingModels;
-            case PointType.ProcessingPreview: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingPreview;
-            case PointType.AwaitingAcceptance: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.AwaitingAcceptance;
-            case PointType.ProcessingFull: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingFull;
-            case PointType.Failed: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Failed;
-            case PointType.Ready: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Ready;
+            case PackageProcessingStatus.InvalidValue: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.InvalidValue;
+            case PackageProcessingStatus.Empty: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Empty;
+            case PackageProcessingStatus.ProcessingModels: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingModels;
+            case PackageProcessingStatus.ProcessingPreview: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingPreview;
+            case PackageProcessingStatus.AwaitingAcceptance: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.AwaitingAcceptance;
+            case PackageProcessingStatus.ProcessingFull: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.ProcessingFull;
+            case PackageProcessingStatus.Failed: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Failed;
+            case PackageProcessingStatus.Ready: return Calbedex.Plugins.Core.RPC.BuildingStatusEnum.Ready;
             default:
                 throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(pointType);
         }
@@ -74,18 +74,18 @@ internal static class BuildingStatusExtensions
     /// Inverse of the client conversion; when a status is added or renamed, all four switches must
     /// be updated together so round trips stay consistent.
     /// </summary>
-    public static CadModelClient.BuildingStatusEnum ToClientStatus(this PointType pointType)
+    public static CadModelClient.BuildingStatusEnum ToClientStatus(this PackageProcessingStatus pointType)
     {
         switch (pointType)
         {
-            case PointType.InvalidValue: return CadModelClient.BuildingStatusEnum.InvalidValue;
-            case PointType.Empty: return CadModelClient.BuildingStatusEnum.Empty;
-            case PointType.ProcessingModels: return CadModelClient.BuildingStatusEnum.ProcessingModels;
-            case PointType.ProcessingPreview: return CadModelClient.BuildingStatusEnum.ProcessingPreview;
-            case PointType.AwaitingAcceptance: return CadModelClient.BuildingStatusEnum.AwaitingAcceptance;
-            case PointType.ProcessingFull: return CadModelClient.BuildingStatusEnum.ProcessingFull;
-            case PointType.Failed: return CadModelClient.BuildingStatusEnum.Failed;
-            case PointType.Ready: return CadModelClient.BuildingStatusEnum.Ready;
+            case PackageProcessingStatus.InvalidValue: return CadModelClient.BuildingStatusEnum.InvalidValue;
+            case PackageProcessingStatus.Empty: return CadModelClient.BuildingStatusEnum.Empty;
+            case PackageProcessingStatus.ProcessingModels: return CadModelClient.BuildingStatusEnum.ProcessingModels;
+            case PackageProcessingStatus.ProcessingPreview: return CadModelClient.BuildingStatusEnum.ProcessingPreview;
+            case PackageProcessingStatus.AwaitingAcceptance: return CadModelClient.BuildingStatusEnum.AwaitingAcceptance;
+            case PackageProcessingStatus.ProcessingFull: return CadModelClient.BuildingStatusEnum.ProcessingFull;
+            case PackageProcessingStatus.Failed: return CadModelClient.BuildingStatusEnum.Failed;
+            case PackageProcessingStatus.Ready: return CadModelClient.BuildingStatusEnum.Ready;
             default:
                 throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(pointType);
         }
