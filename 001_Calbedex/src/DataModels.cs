@@ -87,9 +87,9 @@ internal sealed class ProgramDescriptor : FileBackedItem
         return StringResolver.Resolve(539619476);
     }
 
-    public override XElement ToXElement()
+    public override XElement ToXml()
     {
-        return base.ToXElement();
+        return base.ToXml();
     }
 }
 

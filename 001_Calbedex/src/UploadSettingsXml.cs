@@ -11,9 +11,9 @@ internal sealed class UploadSettingsXml : FileBackedItem
         return StringResolver.Resolve(539622827);
         }
 
-    public override System.Xml.Linq.XElement ToXElement()
+    public override System.Xml.Linq.XElement ToXml()
         {
-        var myXml = base.ToXElement();
+        var myXml = base.ToXml();
         return myXml;
         }
 

@@ -7,7 +7,7 @@ using App.Assets.Columns;
 internal static class VersionInfoMapper
 {
 
-	public static ExportFlags ToVersionRecord(this BimApiClient.ResponseVersionInfo a)
+	public static ExportFlags ToVersionRecord(this Calbedex.Plugins.Core.RPC.ResponseVersionInfo a)
 	{
 	
         if (a == null)
@@ -51,13 +51,13 @@ internal static class VersionInfoMapper
 	/// <summary>
 	/// Reverse mappings read the same three flags back, so a round trip keeps all three values.
 	/// </summary>
-	public static BimApiClient.ResponseVersionInfo ToResponseVersionInfo(this ExportFlags a)
+	public static Calbedex.Plugins.Core.RPC.ResponseVersionInfo ToResponseVersionInfo(this ExportFlags a)
 	{
 	
         if (a == null)
           return null;
 	
-        var ret = new BimApiClient.ResponseVersionInfo();
+        var ret = new Calbedex.Plugins.Core.RPC.ResponseVersionInfo();
 	
         ret.VersionValid = a.GetIsEnabled();
 

@@ -12,9 +12,9 @@ internal sealed class XmlKeyedNode : FileBackedItem
         return StringResolver.Resolve(539619572);
     }
 
-    public override XElement ToXElement()
+    public override XElement ToXml()
     {
-        XElement val = base.ToXElement();
+        XElement val = base.ToXml();
 
         return val;
     }
