@@ -26,6 +26,15 @@ internal sealed class ReportRequest
     public bool Overwrite;
 }
 
+internal sealed class InvocationRecord
+{
+    public string TypeName;
+    public string MethodName;
+    public MethodBase Method;
+    public object[] Arguments;
+    public bool Succeeded;
+}
+
 internal sealed class NameValuePair
 {
     public string Key;
