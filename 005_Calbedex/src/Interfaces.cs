@@ -8,11 +8,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;
 
-internal interface ITimestampedItem : IIdentifiable, IResultSource
-{
-    DateTime GetTimestamp();
-}
-
 internal interface INamedItem
 {
     string Name { get; }

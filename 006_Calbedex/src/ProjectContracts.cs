@@ -36,26 +36,6 @@ public interface IIdentifiable
     EntityId GetId();
 }
 
-/// <summary>
-/// Parent and owner keys are nullable, so a grouped item may sit at the top level or have no owner.
-/// </summary>
-public interface IGroupedItem
-{
-    EntityId? GetParentKey();
-    void SetParentKey(EntityId? parentKey);
-    List<IAuditedItem> GetMembers();
-    string GetLabel();
-    EntityId? GetOwnerKey();
-    string GetDescription();
-}
-
-public interface IAuditedItem : IIdentifiable
-{
-    string GetTitle();
-    DateTime? GetUpdatedAt();
-    KeyValueStringString GetMetadata();
-}
-
 internal interface IRevisionItem : IBaseEntity
 {
     CollectionHandle GetCollection();
