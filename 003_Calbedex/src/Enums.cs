@@ -1,3 +1,4 @@
+using EditionCode = Calbedex.Plugins.Core.Client.Shared.Attributes.DisplayNameAttribute;
 
 public enum ProductEdition : int
 {
