@@ -32,7 +32,7 @@ internal sealed class DependencyContainer : StateHandlerBase
 		{
 			throw new InvalidOperationException(StringResolver.ResolveString(-1736936612));
 		}
-		instance.__n5f24c73d2a2daf39d80a07c0(this);
+		instance.Save(this);
 		return instance;
 	}
 
@@ -42,7 +42,7 @@ internal sealed class DependencyContainer : StateHandlerBase
 		{
 			return;
 		}
-		instance.__n7bbd0064d35a30e1ebfd8243(this);
+		instance.Restore(this);
 		IUntypedStateHandler handler;
 		if (handlers.TryGetValue(typeof(T), out handler))
 		{

@@ -30,7 +30,7 @@ internal sealed partial class NodeList<T0> where T0 : class
 
     public ListNode Find(T0 item)
     {
-        return FindFrom(head, item);
+        return FindNode(item);
     }
 
     public ListNode FindNode(T0 item)
