@@ -95,10 +95,6 @@ internal interface IPropertyMapper {
     System.Collections.Generic.List<EntityId> ComputeDifferences(System.Collections.Generic.Dictionary<string, string> p0, System.Collections.Generic.Dictionary<string, string> p1);
 }
 
-internal interface IDisciplineResolver {
-    Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection ResolveDiscipline(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection p0, System.Collections.Generic.List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_PropertyChanges> p1, System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.KeyValueRPC_IDString> p2);
-}
-
 internal sealed class SelectionEventArgs : System.EventArgs {
     public bool IsCancelled;
     public bool IsFinal;
@@ -450,29 +446,7 @@ internal interface IBoxCommentPicker {
     bool CanCreate();
 }
 
-internal interface IImportService {
-    System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.BoxCADFile> ImportFiles(System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.KeyValueStringString> p0, bool p1, string p2, int? p3, int p4);
-    Calbedex.Plugins.Core.RPC.ValidationResult ValidateFiles(System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.BoxCADFile> p0, System.Collections.Generic.List<string> p1, int p2, bool p3);
-}
-
 internal delegate object ScriptHandler(ScriptContext p0, object[] p1, float[] p2);
-
-internal sealed class ItemGroup {
-    public string Title;
-    public System.Collections.Generic.List<GroupItem> Items;
-    public bool IsEnabled;
-    public bool IsVisible;
-    public GroupItem SelectedItem;
-    public string Note;
-}
-
-internal sealed class LocationImage {
-    public System.Collections.Generic.List<FileEntry> Entries;
-    public byte[] Data;
-    public Calbedex.Plugins.Core.RPC.LocationImageTypeEnum ImageType;
-    public string Name;
-    public string Path;
-}
 
 internal sealed class CommentPayload {
     public string Name;
