@@ -1,7 +1,5 @@
 using System;
 
-public delegate void SimpleCallback();
-
 /// <summary>
 /// Arguments arrive as objects and numeric values as floats, in two separate arrays.
 /// </summary>

@@ -43,13 +43,3 @@ internal interface IResourcePool<TResource, TItem>
     void AddRange(ICollection<TItem> items);
     void Release(TResource resource);
 }
-
-/// <summary>
-/// CanCommit lets a caller test a value before calling Commit.
-/// </summary>
-internal interface ICommittable<TValue, TState>
-{
-    void Commit(TValue value);
-    bool CanCommit(TValue value);
-    TState Initialize();
-}

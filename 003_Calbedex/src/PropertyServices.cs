@@ -2,12 +2,6 @@ using System.Collections.Generic;
 using Calbedex.Plugins.Core.RPC;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 
-internal interface ITextValue
-{
-    string GetText();
-    void SetText(string text);
-}
-
 internal interface IPropertyConverter
 {
     List<KeyValueRPC_IDString> ToKeyValueList(Dictionary<string, string> values);
@@ -31,16 +25,6 @@ internal interface IPropertyConverter
 internal interface IDisciplineResolver
 {
     PluginWeb_DisciplineSelection ApplyDisciplineChanges(PluginWeb_DisciplineSelection selection, List<PluginWeb_PropertyChanges> changes, List<KeyValueRPC_IDString> values);
-}
-
-internal interface ICadFileValidator
-{
-    List<BoxCADFile> GetCadFiles(List<KeyValueStringString> filters, bool includeAll, string path, int? projectId, int maxCount);
-    /// <summary>
-    /// Fully qualified because FluentValidation.Results.ValidationResult, used above, has the same
-    /// simple name.
-    /// </summary>
-    Calbedex.Plugins.Core.RPC.ValidationResult ValidateCadFiles(List<BoxCADFile> files, List<string> names, int projectId, bool strict);
 }
 
 internal interface IFileIdentity
