@@ -119,16 +119,6 @@ internal sealed class UserPreferences : FileOperationResult
     public DateTime? LastLogProjectOpen;
 }
 
-/// <summary>
-/// IsEnabled is nullable, so a null value can mean "not set" as distinct from an explicit false.
-/// </summary>
-public struct LogSettings
-{
-    public Action<string, Exception> ErrorHandler;
-    public bool? IsEnabled;
-    public Uri LogUri;
-}
-
 internal delegate object ScriptInvoker(FloatVector3 target, object[] arguments, float[] values);
 
 /// <summary>
@@ -212,21 +202,3 @@ public sealed class ProjectDataRecord : Plugin_AbstractData
     public bool IsArchived;
 }
 
-internal sealed class ProjectDetails
-{
-    public string Name;
-    public List<ItemInfo> Items;
-    public bool IsActive;
-    public bool IsPublic;
-    public DataTypeDescriptor Settings;
-    public string Owner;
-    public bool IsLocked;
-    public bool IsDeleted;
-}
-
-public struct PluginContext
-{
-    public IPluginContext Context;
-    public RenderOptions Settings;
-    public List<PluginCommands> Commands;
-}
