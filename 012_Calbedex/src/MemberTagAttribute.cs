@@ -5,6 +5,8 @@ using System.Net;
 using System.Runtime.InteropServices;
 using System.Text;
 
+[AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Property | AttributeTargets.Field,
+    AllowMultiple = true)]
 public sealed class MemberTagAttribute : Attribute
 {
     private readonly string _value;

@@ -186,7 +186,3 @@ internal static class UnitConverter
     }
 
 }
-
-
-[AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Property | AttributeTargets.Field,
-    AllowMultiple = true)]
