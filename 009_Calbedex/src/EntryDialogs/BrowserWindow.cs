@@ -68,7 +68,7 @@ namespace EntryDialogs
             // view has already been released.
             base.Closing += DisposeOnClose;
             XamlLoader.LoadEmbeddedXaml(this, "");
-            base.Icon = IconCatalog.Icon19();
+            base.Icon = IconCatalog.GetIcon19();
             base.Closing += RaiseSessionEnded;
             base.Dispatcher.Invoke(delegate
             {
@@ -131,7 +131,7 @@ namespace EntryDialogs
             // address it was built with.
             if (settings.LogUri != null)
             {
-                NavigateToUri(settings.LogUri);
+                SetUri(settings.LogUri);
             }
         }
 
@@ -308,7 +308,7 @@ namespace EntryDialogs
 
         public virtual void NavigateToAddress(string address)
         {
-            NavigateToUri(new Uri(address));
+            SetUri(new Uri(address));
         }
 
         public virtual void NavigateWithPath(string address, string query, string path)
