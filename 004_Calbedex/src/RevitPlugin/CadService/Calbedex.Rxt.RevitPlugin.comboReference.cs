@@ -10,7 +10,7 @@ namespace RevitPlugin.CadService {
     /// matching record type. The base is constructed with false as its third argument, and every
     /// request carries the same client version and program identity.
     /// </summary>
-    internal class CadServiceClient : XmlApiClientBase {
+    internal class CadServiceClient : ServiceClientBase {
         
         protected string clientVersion;
         
@@ -38,12 +38,12 @@ namespace RevitPlugin.CadService {
         /// This is the single place where per-request identity is attached. Every command in this
         /// class starts from it, so a parameter added here appears on every call, including Ping.
         /// </summary>
-        protected XmlApiClientBase.RequestBuilder CreateRequest(string command) {
-            XmlApiClientBase.RequestBuilder request = new XmlApiClientBase.RequestBuilder(command, this.apiVersion);
+        protected ServiceClientBase.RequestBuilder CreateRequest(string command) {
+            ServiceClientBase.RequestBuilder request = new ServiceClientBase.RequestBuilder(command, this.apiVersion);
             // The version goes out as a plain parameter. The program goes out through the
             // serialized path because it is an enum and not a primitive.
-            request.AddAttribute(StringTable.Get(-310391680), this.clientVersion);
-            request.AddObject<CADServiceCommandsCADProgramEnum>(StringTable.Get(-310391653), this.cadProgram);
+            request.AddParameter(StringTable.Get(-310391680), this.clientVersion);
+            request.AddSerializedParameter<CADServiceCommandsCADProgramEnum>(StringTable.Get(-310391653), this.cadProgram);
             return request;
         }
         
@@ -53,7 +53,7 @@ namespace RevitPlugin.CadService {
         /// sent serialized, while the name, group and file id are sent as plain parameters.
         /// </summary>
         public void AddCaptureElement(string name, int captureGroupId, string fileId, CaptureElementTypeEnum elementType, DateTime capturedAt, AppAABB boundingBox) {
-            this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310391639)).AddAttribute(StringTable.Get(-310391628), name).AddAttribute<int>(StringTable.Get(-310391610), captureGroupId).AddAttribute(StringTable.Get(-310391596), fileId).AddObject<CaptureElementTypeEnum>(StringTable.Get(-310391559), elementType).AddObject<DateTime>(StringTable.Get(-310391800), capturedAt).AddObject<AppAABB>(StringTable.Get(-310391780), boundingBox));
+            this.SendRequest(this.CreateRequest(StringTable.Get(-310391639)).AddParameter(StringTable.Get(-310391628), name).AddParameter<int>(StringTable.Get(-310391610), captureGroupId).AddParameter(StringTable.Get(-310391596), fileId).AddSerializedParameter<CaptureElementTypeEnum>(StringTable.Get(-310391559), elementType).AddSerializedParameter<DateTime>(StringTable.Get(-310391800), capturedAt).AddSerializedParameter<AppAABB>(StringTable.Get(-310391780), boundingBox));
         }
         
         /// <summary>
@@ -61,11 +61,11 @@ namespace RevitPlugin.CadService {
         /// caller receives the server-side ID and not just the name that was passed in.
         /// </summary>
         public ViewCaptureGroup CreateCaptureGroup(int siteId, string name) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310391785)).AddAttribute<int>(StringTable.Get(-310391747), siteId).AddAttribute(StringTable.Get(-310391734), name));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310391785)).AddParameter<int>(StringTable.Get(-310391747), siteId).AddParameter(StringTable.Get(-310391734), name));
             // Every parse call in this class passes the same element name, known-types list and
             // response tag. A reply whose root does not match these is handled by ResponseParser,
             // not here.
-            return ((ViewCaptureGroup)(this.Serializer.ReadMember(typeof(ViewCaptureGroup), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            return ((ViewCaptureGroup)(ResponseParser.Parse(typeof(ViewCaptureGroup), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -73,8 +73,8 @@ namespace RevitPlugin.CadService {
         /// empty reply is returned as parsed, with no extra check in this method.
         /// </summary>
         public List<ViewCaptureGroup> GetCaptureGroups(int siteId) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310391724)).AddAttribute<int>(StringTable.Get(-310391747), siteId));
-            return ((List<ViewCaptureGroup>)(this.Serializer.ReadMember(typeof(List<ViewCaptureGroup>), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310391724)).AddParameter<int>(StringTable.Get(-310391747), siteId));
+            return ((List<ViewCaptureGroup>)(ResponseParser.Parse(typeof(List<ViewCaptureGroup>), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -82,8 +82,8 @@ namespace RevitPlugin.CadService {
         /// value under the other name.
         /// </summary>
         public List<string> GetIdentifiers(int firstId, int secondId) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310391695)).AddAttribute<int>(StringTable.Get(-310390887), firstId).AddAttribute<int>(StringTable.Get(-310390891), secondId));
-            return ((List<string>)(this.Serializer.ReadMember(typeof(List<string>), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310391695)).AddParameter<int>(StringTable.Get(-310390887), firstId).AddParameter<int>(StringTable.Get(-310390891), secondId));
+            return ((List<string>)(ResponseParser.Parse(typeof(List<string>), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -91,8 +91,8 @@ namespace RevitPlugin.CadService {
         /// upload, as defined in ViewBuildingModel.
         /// </summary>
         public List<ViewBuildingModel> GetBuildingModels(int buildingId) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310390878)).AddAttribute<int>(StringTable.Get(-310390838), buildingId));
-            return ((List<ViewBuildingModel>)(this.Serializer.ReadMember(typeof(List<ViewBuildingModel>), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310390878)).AddParameter<int>(StringTable.Get(-310390838), buildingId));
+            return ((List<ViewBuildingModel>)(ResponseParser.Parse(typeof(List<ViewBuildingModel>), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -100,8 +100,8 @@ namespace RevitPlugin.CadService {
         /// BuildingStatusEnum, where 0 is InvalidValue.
         /// </summary>
         public BuildingStatus GetBuildingStatus(int buildingId) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310390821)).AddAttribute<int>(StringTable.Get(-310390838), buildingId));
-            return ((BuildingStatus)(this.Serializer.ReadMember(typeof(BuildingStatus), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310390821)).AddParameter<int>(StringTable.Get(-310390838), buildingId));
+            return ((BuildingStatus)(ResponseParser.Parse(typeof(BuildingStatus), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -110,8 +110,8 @@ namespace RevitPlugin.CadService {
         /// model.
         /// </summary>
         public DrawingExportSettings GetDrawingExportSettings(int buildingId, Nullable<int> modelId) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310390813)).AddAttribute<int>(StringTable.Get(-310390838), buildingId).AddObject<Nullable<int>>(StringTable.Get(-310391038), modelId));
-            return ((DrawingExportSettings)(this.Serializer.ReadMember(typeof(DrawingExportSettings), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310390813)).AddParameter<int>(StringTable.Get(-310390838), buildingId).AddSerializedParameter<Nullable<int>>(StringTable.Get(-310391038), modelId));
+            return ((DrawingExportSettings)(ResponseParser.Parse(typeof(DrawingExportSettings), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -119,8 +119,8 @@ namespace RevitPlugin.CadService {
         /// parameter, so there is no way to express "no model" through this call.
         /// </summary>
         public ExportSettings GetExportSettings(int siteId, string buildingName, string documentPath, int modelId) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310391000)).AddAttribute<int>(StringTable.Get(-310391747), siteId).AddAttribute(StringTable.Get(-310390992), buildingName).AddAttribute(StringTable.Get(-310391547), documentPath).AddAttribute<int>(StringTable.Get(-310391038), modelId));
-            return ((ExportSettings)(this.Serializer.ReadMember(typeof(ExportSettings), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310391000)).AddParameter<int>(StringTable.Get(-310391747), siteId).AddParameter(StringTable.Get(-310390992), buildingName).AddParameter(StringTable.Get(-310391547), documentPath).AddParameter<int>(StringTable.Get(-310391038), modelId));
+            return ((ExportSettings)(ResponseParser.Parse(typeof(ExportSettings), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -128,8 +128,8 @@ namespace RevitPlugin.CadService {
         /// serialized, not dropped.
         /// </summary>
         public LevelMapping GetLevelMapping(int buildingId, Nullable<int> modelId) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310390952)).AddAttribute<int>(StringTable.Get(-310390838), buildingId).AddObject<Nullable<int>>(StringTable.Get(-310391038), modelId));
-            return ((LevelMapping)(this.Serializer.ReadMember(typeof(LevelMapping), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310390952)).AddParameter<int>(StringTable.Get(-310390838), buildingId).AddSerializedParameter<Nullable<int>>(StringTable.Get(-310391038), modelId));
+            return ((LevelMapping)(ResponseParser.Parse(typeof(LevelMapping), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -137,16 +137,16 @@ namespace RevitPlugin.CadService {
         /// fragment external id.
         /// </summary>
         public DrawingModelData GetDrawingModelData(int siteId, string externalId) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310390936)).AddAttribute<int>(StringTable.Get(-310391747), siteId).AddAttribute(StringTable.Get(-310390926), externalId));
-            return ((DrawingModelData)(this.Serializer.ReadMember(typeof(DrawingModelData), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310390936)).AddParameter<int>(StringTable.Get(-310391747), siteId).AddParameter(StringTable.Get(-310390926), externalId));
+            return ((DrawingModelData)(ResponseParser.Parse(typeof(DrawingModelData), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
         /// Lists the buildings of one site.
         /// </summary>
         public List<ViewBuilding> GetBuildings(int siteId) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310391142)).AddAttribute<int>(StringTable.Get(-310391747), siteId));
-            return ((List<ViewBuilding>)(this.Serializer.ReadMember(typeof(List<ViewBuilding>), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310391142)).AddParameter<int>(StringTable.Get(-310391747), siteId));
+            return ((List<ViewBuilding>)(ResponseParser.Parse(typeof(List<ViewBuilding>), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -155,8 +155,8 @@ namespace RevitPlugin.CadService {
         /// serialized the same way.
         /// </summary>
         public SiteRestrictions GetSiteRestrictions(int buildingId, Nullable<int> buildingModelId) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310391135)).AddAttribute<int>(StringTable.Get(-310390838), buildingId).AddObject<Nullable<int>>(StringTable.Get(-310391093), buildingModelId));
-            return ((SiteRestrictions)(this.Serializer.ReadMember(typeof(SiteRestrictions), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310391135)).AddParameter<int>(StringTable.Get(-310390838), buildingId).AddSerializedParameter<Nullable<int>>(StringTable.Get(-310391093), buildingModelId));
+            return ((SiteRestrictions)(ResponseParser.Parse(typeof(SiteRestrictions), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -164,22 +164,22 @@ namespace RevitPlugin.CadService {
         /// program added in CreateRequest.
         /// </summary>
         public List<ViewSite> GetSites() {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310391087)));
-            return ((List<ViewSite>)(this.Serializer.ReadMember(typeof(List<ViewSite>), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310391087)));
+            return ((List<ViewSite>)(ResponseParser.Parse(typeof(List<ViewSite>), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
         /// One-way message to the service. Any reply is discarded.
         /// </summary>
         public void SendNotice(string text) {
-            this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310391068)).AddAttribute(StringTable.Get(-310391053), text));
+            this.SendRequest(this.CreateRequest(StringTable.Get(-310391068)).AddParameter(StringTable.Get(-310391053), text));
         }
         
         /// <summary>
         /// Sends a log text to the service. As with SendNotice, nothing is read back.
         /// </summary>
         public void SendLogEntry(string text) {
-            this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310391283)).AddAttribute(StringTable.Get(-310391280), text));
+            this.SendRequest(this.CreateRequest(StringTable.Get(-310391283)).AddParameter(StringTable.Get(-310391280), text));
         }
         
         /// <summary>
@@ -189,8 +189,8 @@ namespace RevitPlugin.CadService {
         /// drawings to their server IDs.
         /// </summary>
         public UploadResult Upload(List<LevelInfo> levels, List<FragmentInfo> fragments, List<string> externalIds, int targetId, Nullable<int> baseModelId, bool surroundings, string fileName, string modelName, string documentPath, string comment) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310391253)).AddObject<List<LevelInfo>>(StringTable.Get(-310391240), levels).AddObject<List<FragmentInfo>>(StringTable.Get(-310391243), fragments).AddObject<List<string>>(StringTable.Get(-310391227), externalIds).AddAttribute<int>(StringTable.Get(-310391188), targetId).AddObject<Nullable<int>>(StringTable.Get(-310391171), baseModelId).AddAttribute<bool>(StringTable.Get(-310392445), surroundings).AddAttribute(StringTable.Get(-310392426), fileName).AddAttribute(StringTable.Get(-310392410), modelName).AddAttribute(StringTable.Get(-310392371), documentPath).AddAttribute(StringTable.Get(-310392354), comment));
-            return ((UploadResult)(this.Serializer.ReadMember(typeof(UploadResult), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310391253)).AddSerializedParameter<List<LevelInfo>>(StringTable.Get(-310391240), levels).AddSerializedParameter<List<FragmentInfo>>(StringTable.Get(-310391243), fragments).AddSerializedParameter<List<string>>(StringTable.Get(-310391227), externalIds).AddParameter<int>(StringTable.Get(-310391188), targetId).AddSerializedParameter<Nullable<int>>(StringTable.Get(-310391171), baseModelId).AddParameter<bool>(StringTable.Get(-310392445), surroundings).AddParameter(StringTable.Get(-310392426), fileName).AddParameter(StringTable.Get(-310392410), modelName).AddParameter(StringTable.Get(-310392371), documentPath).AddParameter(StringTable.Get(-310392354), comment));
+            return ((UploadResult)(ResponseParser.Parse(typeof(UploadResult), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -198,8 +198,8 @@ namespace RevitPlugin.CadService {
         /// to show a message box, with the title and text supplied by the service.
         /// </summary>
         public BuildingModelSelection SelectBuildingModel(int siteId, int buildingId, Nullable<int> modelId, string modelName, string documentPath) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310392339)).AddAttribute<int>(StringTable.Get(-310391747), siteId).AddAttribute<int>(StringTable.Get(-310390838), buildingId).AddObject<Nullable<int>>(StringTable.Get(-310391038), modelId).AddAttribute(StringTable.Get(-310392574), modelName).AddAttribute(StringTable.Get(-310391547), documentPath));
-            return ((BuildingModelSelection)(this.Serializer.ReadMember(typeof(BuildingModelSelection), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310392339)).AddParameter<int>(StringTable.Get(-310391747), siteId).AddParameter<int>(StringTable.Get(-310390838), buildingId).AddSerializedParameter<Nullable<int>>(StringTable.Get(-310391038), modelId).AddParameter(StringTable.Get(-310392574), modelName).AddParameter(StringTable.Get(-310391547), documentPath));
+            return ((BuildingModelSelection)(ResponseParser.Parse(typeof(BuildingModelSelection), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -207,7 +207,7 @@ namespace RevitPlugin.CadService {
         /// reachability, since any error comes from SendRequest.
         /// </summary>
         public void Ping() {
-            this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310392556)));
+            this.SendRequest(this.CreateRequest(StringTable.Get(-310392556)));
         }
         
         /// <summary>
@@ -215,8 +215,8 @@ namespace RevitPlugin.CadService {
         /// side.
         /// </summary>
         public bool IsValid(string value) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310392537)).AddAttribute(StringTable.Get(-310392499), value));
-            return ((bool)(this.Serializer.ReadMember(typeof(bool), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310392537)).AddParameter(StringTable.Get(-310392499), value));
+            return ((bool)(ResponseParser.Parse(typeof(bool), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
@@ -224,8 +224,8 @@ namespace RevitPlugin.CadService {
         /// exists.
         /// </summary>
         public ResponseVersionInfo GetVersionInfo(string version) {
-            XElement response = this.ExecuteRequest(this.CreateRequest(StringTable.Get(-310392495)).AddAttribute(StringTable.Get(-310392456), version));
-            return ((ResponseVersionInfo)(this.Serializer.ReadMember(typeof(ResponseVersionInfo), StringTable.Get(-310393282), XmlDataSerializer.NullValue(), response, StringTable.Get(-310391739), null)));
+            XElement response = this.SendRequest(this.CreateRequest(StringTable.Get(-310392495)).AddParameter(StringTable.Get(-310392456), version));
+            return ((ResponseVersionInfo)(ResponseParser.Parse(typeof(ResponseVersionInfo), StringTable.Get(-310393282), KnownTypesProvider.GetKnownTypes(), response, StringTable.Get(-310391739), null)));
         }
         
         /// <summary>
