@@ -22,7 +22,7 @@ internal sealed class MessageBoxService
         }
 
         attached = true;
-        ApplyLanguage(host.GetPanel().kaq());
+        ApplyLanguage(host.GetPanel().BuildApiUrl());
         // The closed event is routed to OnLanguageChanged, which re-registers the language from
         // the event's label.
         host.AddClosed(OnLanguageChanged);
