@@ -188,7 +188,7 @@ internal sealed class CustomButtonProvider : PluginBase
             Icon = StringTable.kjf(1874073465),
             SortPriority = 1
         };
-        button.Name = MessageCatalog.MessageTemplate020.__n9d5c12c5c74aad3832486654();
+        button.Name = MessageCatalog.MessageTemplate020.Render();
         // The default ButtonPlacement value is used.
         button.Placement = default(ButtonPlacement);
         return button;
@@ -400,7 +400,7 @@ internal sealed class ContractValidator : ValidatorBase<UploadContext>
 
         internal string GetLabel(UploadContext context)
         {
-            return MessageCatalog.CreateFromIntA(context.GetFilter().dvc()).__n9d5c12c5c74aad3832486654();
+            return MessageCatalog.CreateFromIntA(context.GetFilter().dvc()).Render();
         }
     }
 }

@@ -69,7 +69,7 @@ public abstract partial class CollabPluginBase : WebViewPluginBase
         {
             MessageBoxCommands.MessageBoxCommandData closeButton = new MessageBoxCommands.MessageBoxCommandData();
             closeButton.ButtonType2 = MessageBoxCommands.MessageBoxButtonType.Primary;
-            closeButton.Text = MessageCatalog.MessageTemplate001.GetText();
+            closeButton.Text = MessageCatalog.MessageTemplate001.Render();
             closeButton.Callback = () => { };
             MessageBoxService.ShowMessage(
                 StringTable.Get(1874123953),

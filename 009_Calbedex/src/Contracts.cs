@@ -273,14 +273,6 @@ internal interface IRefreshable
     void Refresh();
 }
 
-internal interface ILocationPicker
-{
-    void SelectFile(string path);
-    void SelectModel(BoxCommentLocationModel model);
-    BoxCommentLocationModel GetModel();
-    string GetScreenShot();
-    bool CanCreate();
-}
 
 
 internal interface ISettingsStore

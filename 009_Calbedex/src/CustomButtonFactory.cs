@@ -16,7 +16,7 @@ internal sealed class CustomButtonFactory : PluginBase
         PluginWeb_CustomButton result = new PluginWeb_CustomButton
         {
             Id = StringTable.Get(1874073581),
-            Name = MessageCatalog.MessageTemplate079.GetText(),
+            Name = MessageCatalog.MessageTemplate079.Render(),
             Icon = StringTable.Get(1874067866),
             Placement = ButtonPlacement.Default,
             SortPriority = 10

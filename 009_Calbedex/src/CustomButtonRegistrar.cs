@@ -30,7 +30,7 @@ sealed class CustomButtonRegistrar : PluginBase
     public override PluginWeb_CustomButton GetButton()
     {
         var CustomButton = new PluginWeb_CustomButton();
-        CustomButton.Name = MessageCatalog.CustomButtonName.GetText();
+        CustomButton.Name = MessageCatalog.CustomButtonName.Render();
         CustomButton.Placement = ButtonPlacement.Top;
         CustomButton.SortPriority = 5;
         CustomButton.Icon = StringTable.Get(1874073536);

@@ -30,8 +30,8 @@ internal sealed partial class EnvironmentLauncher
     internal static void ShowHelpDialog(EnvironmentTarget target)
     {
         var context = new LaunchContext();
-        var message = MessageCatalog.CreateFromStringL(GetEnvironmentLabel(target)).__n9d5c12c5c74aad3832486654();
-        var title = MessageCatalog.MessageTemplate146.__n9d5c12c5c74aad3832486654();
+        var message = MessageCatalog.CreateFromStringL(GetEnvironmentLabel(target)).Render();
+        var title = MessageCatalog.MessageTemplate146.Render();
         // UseShellExecute lets the launch target be opened by its shell handler, not only an
         // executable.
         context.StartInfo = new ProcessStartInfo
@@ -44,13 +44,13 @@ internal sealed partial class EnvironmentLauncher
             new MessageBoxCommandData
             {
                 ButtonType2 = MessageBoxButtonType.Secondary,
-                Text = MessageCatalog.MessageTemplate014.__n9d5c12c5c74aad3832486654(),
+                Text = MessageCatalog.MessageTemplate014.Render(),
                 Callback = () => { }
             },
             new MessageBoxCommandData
             {
                 ButtonType2 = MessageBoxButtonType.Primary,
-                Text = MessageCatalog.MessageTemplate013.__n9d5c12c5c74aad3832486654(),
+                Text = MessageCatalog.MessageTemplate013.Render(),
                 Callback = context.Launch
             }
         });
@@ -58,14 +58,14 @@ internal sealed partial class EnvironmentLauncher
 
     internal static void ShowInfoDialog()
     {
-        var message = MessageCatalog.MessageTemplate016.__n9d5c12c5c74aad3832486654();
-        var title = MessageCatalog.MessageTemplate146.__n9d5c12c5c74aad3832486654();
+        var message = MessageCatalog.MessageTemplate016.Render();
+        var title = MessageCatalog.MessageTemplate146.Render();
         MessageBoxService.ShowMessage(title, message, MessageBoxIconType2.Information, () => { }, new[]
         {
             new MessageBoxCommandData
             {
                 ButtonType2 = MessageBoxButtonType.Primary,
-                Text = MessageCatalog.MessageTemplate015.__n9d5c12c5c74aad3832486654(),
+                Text = MessageCatalog.MessageTemplate015.Render(),
                 Callback = () => { }
             }
         });

@@ -12,7 +12,7 @@ internal static partial class ErrorHandling
         bool flag = MessageBoxService.QueryResult(message, StringTable.kjf(1874126269), MessageButtons.OKCancel, MessageIcon.Exclamation).GetValueOrDefault() == DialogChoice.Cancel;
         if (flag)
         {
-            throw new sw(StringTable.kjf(1874126355) + error + StringTable.kjf(1874126173));
+            throw new CancelledOperationException(StringTable.kjf(1874126355) + error + StringTable.kjf(1874126173));
         }
     }
     

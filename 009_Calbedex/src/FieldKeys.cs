@@ -8,7 +8,7 @@ sealed class FieldKeys : BoxProperty
     private static readonly Identifier2 DefinitionId = Identifier2.SubDiscipline;
 
     public static string GetSubDisciplineLabel()
-        => MessageCatalog.MessageTemplate167.GetText();
+        => MessageCatalog.MessageTemplate167.Render();
     
     public override string GetPropertyName() => GetSubDisciplineLabel();
 
@@ -24,7 +24,7 @@ sealed class FieldKeys : BoxProperty
 
     public override PropertyDataType PropertyType => PropertyDataType.Text;
 
-    public override string GetPropertyGroup() => MessageCatalog.MessageTemplate160.GetText();
+    public override string GetPropertyGroup() => MessageCatalog.MessageTemplate160.Render();
     
     public override PluginWeb_Property CreateProperty()
     {

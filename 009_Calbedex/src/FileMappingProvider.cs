@@ -19,7 +19,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// </summary>
     private static PluginEntry CreateNoneEntry()
     {
-        var t = new PluginEntry { Name = MessageCatalog.MessageTemplate151.GetText(), Guid = String.Empty };
+        var t = new PluginEntry { Name = MessageCatalog.MessageTemplate151.Render(), Guid = String.Empty };
         t.SetLabel(1874084245.ToString());
         return t;
     }
@@ -30,7 +30,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// <returns>Name of property.</returns>
     public override string GetPropertyName()
     {
-        return MessageCatalog.MessageTemplate152.GetText();
+        return MessageCatalog.MessageTemplate152.Render();
     }
 
     /// <summary>
@@ -475,7 +475,7 @@ internal sealed class FileMappingProvider : BoxProperty
         bool ret = base.TryValidateValue(file, property, out errorMessage);
         if (!ret)
         {
-            errorMessage = MessageCatalog.MessageTemplate153.GetText();
+            errorMessage = MessageCatalog.MessageTemplate153.Render();
         }
         return ret;
     }

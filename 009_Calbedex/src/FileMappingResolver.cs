@@ -25,9 +25,9 @@ internal sealed partial class FileMappingResolver : IFileMappingService
         {
             Id = StringTable.kjf(1874098116),
             Key = NewEntryKey,
-            DisplayValue = MessageCatalog.MessageTemplate067.__n9d5c12c5c74aad3832486654(),
+            DisplayValue = MessageCatalog.MessageTemplate067.Render(),
             HeadlineGroupId = 2,
-            HeadlineGroupName = MessageCatalog.MessageTemplate072.__n9d5c12c5c74aad3832486654()
+            HeadlineGroupName = MessageCatalog.MessageTemplate072.Render()
         };
 
     /// <summary>
@@ -157,7 +157,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
                 string.Format(StringTable.kjf(1874098171), article.GetSummary(), article.GetCreatedAt()),
                 descriptor.GetGuid(),
                 1,
-                MessageCatalog.MessageTemplate069.__n9d5c12c5c74aad3832486654());
+                MessageCatalog.MessageTemplate069.Render());
             result.Add(entry);
         }
         return result;
@@ -187,10 +187,10 @@ internal sealed partial class FileMappingResolver : IFileMappingService
                 Key = key,
                 DisplayValue = e.GetEmail(),
                 HeadlineGroupId = 3,
-                HeadlineGroupName = MessageCatalog.MessageTemplate070.__n9d5c12c5c74aad3832486654(),
+                HeadlineGroupName = MessageCatalog.MessageTemplate070.Render(),
                 Details = isDisabled
-                    ? MessageCatalog.MessageTemplate073.__n9d5c12c5c74aad3832486654()
-                    : MessageCatalog.MessageTemplate071.__n9d5c12c5c74aad3832486654(),
+                    ? MessageCatalog.MessageTemplate073.Render()
+                    : MessageCatalog.MessageTemplate071.Render(),
                 IsDisabled = isDisabled
             };
         }).ToList();

@@ -12,7 +12,7 @@ internal sealed class FileNameProperty : BoxProperty
 {
     public override string GetPropertyName()
     {
-        return MessageCatalog.MessageTemplate018.__n9d5c12c5c74aad3832486654();
+        return MessageCatalog.MessageTemplate018.Render();
     }
 
     public override Identifier2 GetMasterId()

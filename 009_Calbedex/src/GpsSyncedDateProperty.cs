@@ -16,9 +16,9 @@ sealed class GpsSyncedDateProperty : BoxProperty
 
     public GpsSyncedDateProperty()
     {
-        displayName = MessageCatalog.MessageTemplate158.GetText();
-        subtleSyncAdditionalText = MessageCatalog.MessageTemplate075.GetText();
-        notValidFileSyncMessage = MessageCatalog.MessageTemplate159.GetText();
+        displayName = MessageCatalog.MessageTemplate158.Render();
+        subtleSyncAdditionalText = MessageCatalog.MessageTemplate075.Render();
+        notValidFileSyncMessage = MessageCatalog.MessageTemplate159.Render();
     }
     
     public override string GetPropertyName() => displayName;
@@ -42,7 +42,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         items = value;
     }
 
-    public override string GetPropertyGroup() => MessageCatalog.MessageTemplate161.GetText();
+    public override string GetPropertyGroup() => MessageCatalog.MessageTemplate161.Render();
     
     public override PluginWeb_Property CreateProperty()
     {

@@ -100,7 +100,7 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
         {
           // The selected platform level is no longer in the current list, for example because it
           // was removed on the platform.
-          warningLog.AppendLine(MessageCatalog.CreateFromStringB(eachLevelMapping.CalbedexLevels.SelectedEntry.DisplayValue).GetText());
+          warningLog.AppendLine(MessageCatalog.CreateFromStringB(eachLevelMapping.CalbedexLevels.SelectedEntry.DisplayValue).Render());
         }
       }
       return warningLog;

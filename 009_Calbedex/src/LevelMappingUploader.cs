@@ -31,13 +31,13 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
     /// </summary>
     public static BoxPropertyDropdownEntry NewLevelOption()
     {
-        var entry = new BoxPropertyDropdownEntry { DisplayValue = MessageCatalog.MessageTemplate075.GetText(), Key = MessageCatalog.MessageTemplate075.GetId().GetHashCode().ToString(), Id = null };
+        var entry = new BoxPropertyDropdownEntry { DisplayValue = MessageCatalog.MessageTemplate075.Render(), Key = MessageCatalog.MessageTemplate075.GetId().GetHashCode().ToString(), Id = null };
         return entry;
     }
 
     public static BoxPropertyDropdownEntry ReplaceLevelOption()
     {
-        var entry = new BoxPropertyDropdownEntry { DisplayValue = MessageCatalog.MessageTemplate076.GetText(), Key = MessageCatalog.MessageTemplate076.GetId().GetHashCode().ToString(), Id = null };
+        var entry = new BoxPropertyDropdownEntry { DisplayValue = MessageCatalog.MessageTemplate076.Render(), Key = MessageCatalog.MessageTemplate076.GetId().GetHashCode().ToString(), Id = null };
         return entry;
     }
 

@@ -50,7 +50,7 @@ internal sealed class BoxFolderProperty : BoxProperty
                 if (!value.Contains(StringTable.kjf(1874072445)))
                 {
                     BimSoftware programType = CadSession.GetProgramType();
-                    result = MessageCatalog.CreateFromStringPairF(programType.ToString(), value).__n9d5c12c5c74aad3832486654();
+                    result = MessageCatalog.CreateFromStringPairF(programType.ToString(), value).Render();
                     return false;
                 }
             }
@@ -374,7 +374,7 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
     /// <summary>
     /// Applies only to model assets and is never required for a folder.
     /// </summary>
-    public override string Name() => MessageCatalog.MessageTemplate157.__n9d5c12c5c74aad3832486654();
+    public override string Name() => MessageCatalog.MessageTemplate157.Render();
     public override Identifier2 Id() => Identifier2.pog;
     public override List<ModelType> AssetTypes() => new List<ModelType>{ ModelType.Model };
     public override int SortOrder() => 200;
@@ -385,7 +385,7 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
     public List<ElementProperty>? GetProperties() => propertyEntries;
     public void SetProperties(List<ElementProperty> value) => propertyEntries = value;
 
-    public override string Caption() => MessageCatalog.MessageTemplate162.__n9d5c12c5c74aad3832486654();
+    public override string Caption() => MessageCatalog.MessageTemplate162.Render();
 
     public override PluginWeb_Property? CreateProperty() => new()
     {
@@ -440,7 +440,7 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
 
 internal sealed class IfcPropertyDefinition : BoxProperty
 {
-    public override string Name() => MessageCatalog.MessageTemplate166.__n9d5c12c5c74aad3832486654();
+    public override string Name() => MessageCatalog.MessageTemplate166.Render();
     public override Identifier2 Id() => Identifier2.Calbedex_FileName;
     public override List<ModelType> AssetTypes() => new List<ModelType>{ ModelType.IFC };
     public override int SortOrder() => 0;
@@ -448,7 +448,7 @@ internal sealed class IfcPropertyDefinition : BoxProperty
     public override bool __ncd273bace3125196ff02f265() => false;
     public override PropertyDataType __n70ae8e7cddf9dcab09e22120() => PropertyDataType.Text;
 
-    public override string Caption() => MessageCatalog.MessageTemplate163.__n9d5c12c5c74aad3832486654();
+    public override string Caption() => MessageCatalog.MessageTemplate163.Render();
 
     public override PluginWeb_Property? CreateProperty() => new()
     {

@@ -30,23 +30,23 @@ public sealed class MessageNotifier
 
 	public void ReportStart()
 	{
-		notify(MessageCatalog.MessageTemplate099.__n9d5c12c5c74aad3832486654(), MessageKind.info, 10000);
+		notify(MessageCatalog.MessageTemplate099.Render(), MessageKind.info, 10000);
 	}
 
 	public void ReportStop()
 	{
-		notify(MessageCatalog.MessageTemplate100.__n9d5c12c5c74aad3832486654(), MessageKind.info, 10000);
+		notify(MessageCatalog.MessageTemplate100.Render(), MessageKind.info, 10000);
 	}
 
 	public void ReportWithKind(MessageKind kind)
 	{
 		// Uses one fixed template, with the caller choosing only the kind.
-		notify(MessageCatalog.MessageTemplate005.__n9d5c12c5c74aad3832486654(), kind, 10000);
+		notify(MessageCatalog.MessageTemplate005.Render(), kind, 10000);
 	}
 
 	public void ReportDone()
 	{
-		notify(MessageCatalog.MessageTemplate101.__n9d5c12c5c74aad3832486654(), MessageKind.info, 10000);
+		notify(MessageCatalog.MessageTemplate101.Render(), MessageKind.info, 10000);
 	}
 
 	/// <summary>
@@ -54,6 +54,6 @@ public sealed class MessageNotifier
 	/// </summary>
 	public void ReportFailure()
 	{
-		notify(MessageCatalog.MessageTemplate102.__n9d5c12c5c74aad3832486654(), MessageKind.info, 10000);
+		notify(MessageCatalog.MessageTemplate102.Render(), MessageKind.info, 10000);
 	}
 }

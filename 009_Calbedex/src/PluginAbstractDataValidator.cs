@@ -28,6 +28,6 @@ internal sealed class PluginAbstractDataValidator : ValidatorBase<Plugin_Abstrac
         // Separate rule so the control-character check runs independently of the rule above; it
         // builds its message from the Name itself.
         RuleFor(abstractdata => abstractdata.Name)
-            .Must(name => !PathHelpers.HasControlChar(name)).WithMessage(x => MessageCatalog.CreateFromStringI(x.Name).GetText());
+            .Must(name => !PathHelpers.HasControlChar(name)).WithMessage(x => MessageCatalog.CreateFromStringI(x.Name).Render());
     }
 }

@@ -85,7 +85,7 @@ internal sealed class PluginFileMapper2 : FileUploadMapper<PluginConfig, Project
 			{
 				Id = (PreviewSelectionId)1,
 				IsEnabled = true,
-				DisplayText = MessageCatalog.MessageTemplate147.__n9d5c12c5c74aad3832486654(),
+				DisplayText = MessageCatalog.MessageTemplate147.Render(),
 				Selected = true
 			});
 		}

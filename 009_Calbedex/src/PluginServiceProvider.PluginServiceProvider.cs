@@ -26,7 +26,7 @@ internal sealed class CommentsWebPlugin : PluginBase
             Id = "RevitCommentsButton",
             Icon = "heroicons_solid:chat-alt-2",
             SortPriority = 3,
-            Name = MessageCatalog.MessageTemplate019.__n9d5c12c5c74aad3832486654(),
+            Name = MessageCatalog.MessageTemplate019.Render(),
             Placement = ButtonPlacement.SliderMenu,
         };
 

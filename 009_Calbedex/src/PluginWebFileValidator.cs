@@ -14,17 +14,17 @@ using Calbedex.Plugins.Core.Upload.RPC.Models;
             RuleFor(e => e).NotNull();
 
             RuleFor(e => e.FileName).NotNull()
-                .NotEmpty().WithMessage(e => e.NativeFileGuid + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate092.__n9d5c12c5c74aad3832486654());
+                .NotEmpty().WithMessage(e => e.NativeFileGuid + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate092.Render());
 
             RuleFor(e => e.FileAssetType)
                 .IsInEnum()
-                .NotEqual(ModelType.None).WithMessage(e => e.NativeFileGuid + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate091.__n9d5c12c5c74aad3832486654());
+                .NotEqual(ModelType.None).WithMessage(e => e.NativeFileGuid + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate091.Render());
 
             // The When clause here applies only to NotEmpty; NotNull still runs for every asset
             // type.
             RuleFor(e => e.IFCConfiguration)
               .NotNull()
-              .NotEmpty().When(e => e.FileAssetType == ModelType.IFC).WithMessage(e => e.NativeFileGuid + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate094.__n9d5c12c5c74aad3832486654());
+              .NotEmpty().When(e => e.FileAssetType == ModelType.IFC).WithMessage(e => e.NativeFileGuid + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate094.Render());
             
         }
     }

@@ -13,7 +13,7 @@ internal sealed partial class PropertyPlugin : BoxProperty
     /// </summary>
     public PropertyPlugin(PropertyDefinition e)
     {
-        fty = MessageCatalog.MessageTemplate156.__n9d5c12c5c74aad3832486654();
+        fty = MessageCatalog.MessageTemplate156.Render();
         List<KeyValueStringString> collection = e.__n36ec81c65914fe5784e9b8f9();
         fua = (from item in collection
                select new BoxPropertyDropdownEntry

@@ -47,9 +47,9 @@ internal sealed class PropertyUploader : IUserSessionProvider {
         if (parent.HasOption(HostOptions.HasMetaModels))
             return types;
         if (parent.GetItemState().SupportsAreaLinks()) {
-            types.Add(new KeyValueRpc_IdString((Identifier2)(-991L), MessageCatalog.MessageTemplate018.GetText()));
+            types.Add(new KeyValueRpc_IdString((Identifier2)(-991L), MessageCatalog.MessageTemplate018.Render()));
         }
-        types.Add(new KeyValueRpc_IdString((Identifier2)(-987L), MessageCatalog.MessageTemplate017.GetText()));
+        types.Add(new KeyValueRpc_IdString((Identifier2)(-987L), MessageCatalog.MessageTemplate017.Render()));
         return types;
     }
 
@@ -163,11 +163,11 @@ internal sealed class PropertyUploader : IUserSessionProvider {
                 string text = string.Join(StringTable.Get(1874120541), array);
                 MessageBoxCommandData okButton = new MessageBoxCommandData {
                     ButtonType2 = MessageBoxButtonType.Ok,
-                    Text = MessageCatalog.MessageTemplate001.GetText(),
+                    Text = MessageCatalog.MessageTemplate001.Render(),
                     Callback = () => { }
                 };
                 MessageBoxService.ShowMessage(
-                    MessageCatalog.MessageTemplate097.GetText(),
+                    MessageCatalog.MessageTemplate097.Render(),
                     text,
                     MessageBoxIconType2.Warning,
                     () => { },

@@ -9,7 +9,7 @@ internal sealed class TitleProperty : BoxProperty
     {
         // Text title property, filled from the drawing name for drawings and from the file title
         // otherwise.
-        return MessageCatalog.MessageTemplate017.__n9d5c12c5c74aad3832486654();
+        return MessageCatalog.MessageTemplate017.Render();
     }
 
     public override Identifier2 GetMasterId()
@@ -56,7 +56,7 @@ internal sealed class TitleProperty : BoxProperty
 
     public override string GetDefaultTitle()
     {
-        return MessageCatalog.MessageTemplate164.__n9d5c12c5c74aad3832486654();
+        return MessageCatalog.MessageTemplate164.Render();
     }
 
     public override PluginWeb_Property CreatePropertyDefinition()

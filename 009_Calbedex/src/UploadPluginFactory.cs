@@ -31,7 +31,7 @@ internal sealed class UploadPluginFactory : PluginBase
             Id = StringTable.Get(1874073515),
             Icon = StringTable.Get(1874073433),
             SortPriority = int.MaxValue,
-            Name = MessageCatalog.MessageTemplate066.GetText(),
+            Name = MessageCatalog.MessageTemplate066.Render(),
             Placement = ButtonPlacement.PluginToolbar
         };
     }

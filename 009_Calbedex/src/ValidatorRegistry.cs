@@ -39,12 +39,12 @@ internal sealed class ValidatorRegistry : ValidatorBase<PluginFileUpload>
         {
             // Both message builders return identical text: the file's native GUID, a separator,
             // then the catalog template.
-            return msg.GetNativeFileGuid() + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate091.__n9d5c12c5c74aad3832486654();
+            return msg.GetNativeFileGuid() + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate091.Render();
         }
 
         internal string BuildDetailedMessage(PluginFileUpload msg)
         {
-            return msg.GetNativeFileGuid() + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate091.__n9d5c12c5c74aad3832486654();
+            return msg.GetNativeFileGuid() + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate091.Render();
         }
     }
 }

@@ -32,12 +32,12 @@ internal abstract class ViewerHost : WebViewPluginBase
         {
             if (StoreProvider.IsMacOs())
             {
-                String header = MessageCatalog.MessageTemplate103.GetText();
-                String text = MessageCatalog.MessageTemplate145.GetText();
+                String header = MessageCatalog.MessageTemplate103.Render();
+                String text = MessageCatalog.MessageTemplate145.Render();
                 MessageBoxCommandData okButton = new MessageBoxCommandData
                 {
                     ButtonType2 = MessageBoxButtonType.Ok,
-                    Text = MessageCatalog.MessageTemplate001.GetText(),
+                    Text = MessageCatalog.MessageTemplate001.Render(),
                     Callback = () => { }
                 };
                 MessageBoxService.ShowMessage(header, text, MessageBoxIconType2.Information, () => { }, new MessageBoxCommandData[] { okButton });

@@ -234,7 +234,7 @@ public abstract class WebViewPluginBase : IDisposable
     if (viewHost == null)
     {
       FileLogger.Error(StringTable.GetString(1874106226), null);
-      MessageBoxService.QueryResult(MessageCatalog.MessageTemplate149.GetText(), MessageCatalog.MessageTemplate148.GetText(), MessageButtons.OK, MessageIcon.Asterisk);
+      MessageBoxService.QueryResult(MessageCatalog.MessageTemplate149.Render(), MessageCatalog.MessageTemplate148.Render(), MessageButtons.OK, MessageIcon.Asterisk);
       return false;
     }
     return PluginVersionValidator.CheckPluginVersion(viewHost.GetPanel().GetVersion());

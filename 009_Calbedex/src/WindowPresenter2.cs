@@ -54,7 +54,7 @@ internal sealed class WindowPresenter2 : CollabSharePlugin
             var info = new MessageBoxCommandData()
             {
                 ButtonType2 = MessageBoxButtonType.Ok,
-                Text = MessageCatalog.MessageTemplate001.GetText(),
+                Text = MessageCatalog.MessageTemplate001.Render(),
                 Callback = () => { }
             };
 

@@ -9,7 +9,7 @@ using System.Linq;
 /// </summary>
 internal sealed class FolderPropertyProvider : BoxProperty
 {
-	public override string PropertyName() => MessageCatalog.MessageTemplate154.GetText();
+	public override string PropertyName() => MessageCatalog.MessageTemplate154.Render();
 
 	public override Identifier2 GetDefinitionMasterId()
 	{
@@ -49,7 +49,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return PropertyDataType.Folder;
 	}
 
-	public override string GetCategory() => MessageCatalog.MessageTemplate155.GetText();
+	public override string GetCategory() => MessageCatalog.MessageTemplate155.Render();
 
 	public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property CreateProperty()
 	{

@@ -73,7 +73,7 @@ internal sealed class TextPropertyProvider : BoxProperty
 		return true;
 	}
 
-	public override string GetCategory() => MessageCatalog.MessageTemplate169.GetText();
+	public override string GetCategory() => MessageCatalog.MessageTemplate169.Render();
 
 	public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property CreateProperty()
 	{

@@ -141,7 +141,7 @@ internal sealed class DisciplineMapper(UploadPluginBase main) : IUserSessionProv
         {
             invalidPropertyName = SolteNex.Language.KeyLabel.SetDiscipline.PluginView_DisciplineMapping_Error_MustHaveDisicipline;
             DialogOptions msg = DialogOptions.Secondary;
-            msg.SetDescription(MessageCatalog.MessageTemplate080.GetText());
+            msg.SetDescription(MessageCatalog.MessageTemplate080.Render());
             MessageBoxService.ShowMessage(msg);
             return false;
         }

@@ -21,7 +21,7 @@ internal sealed class UploadCommand : ICustomButtonProvider
     {
         return new PluginWeb_CustomButton
         {
-            Name = MessageCatalog.ToolBar_CustomBtnDescription.GetText(),
+            Name = MessageCatalog.ToolBar_CustomBtnDescription.Render(),
             Id = "showuploadtype",
             Icon = "Process_class-T.png",
             Placement = ButtonPlacement.AddNew,

@@ -30,7 +30,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
 
             // Only the active (project) base point gets details; every other one leaves Details
             // null.
-            Details = (IsProjectBasepoint ? MessageCatalog.MessageTemplate115.GetText() : null);
+            Details = (IsProjectBasepoint ? MessageCatalog.MessageTemplate115.Render() : null);
         }
 
         public string DisplayName

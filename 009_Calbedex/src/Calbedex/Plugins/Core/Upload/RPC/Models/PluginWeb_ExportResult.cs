@@ -22,7 +22,7 @@ internal class PluginWeb_ExportResult
     {
         this.Status = result.Status;
         // A missing Data gives an empty message rather than null.
-        this.Message = result.Data?.__n9d5c12c5c74aad3832486654() ?? string.Empty;
+        this.Message = result.Data?.Render() ?? string.Empty;
         // ProcessingFile takes the result's Success flag, and FileID takes its Message text.
         this.ProcessingFile = result.Success;
         this.FileID = result.Message;
@@ -31,7 +31,7 @@ internal class PluginWeb_ExportResult
         // null in that case.
         this.ProcessingProgressInfo = new PluginWeb_ProcessingProgressInfo
         {
-            Text = result.Options?.Reference?.__n9d5c12c5c74aad3832486654() ?? string.Empty,
+            Text = result.Options?.Reference?.Render() ?? string.Empty,
             Percent = result.Options?.Index
         };
     }

@@ -47,8 +47,8 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Commands
             {
                 MessageBoxCommands.MessageBoxResult? result =
                     MessageBoxService.ShowMessageBox(
-                        string.Empty, MessageCatalog.WindowTitleWarning.GetText(),
-                        MessageCatalog.ChangeOriginPointWarning.GetText(),
+                        string.Empty, MessageCatalog.WindowTitleWarning.Render(),
+                        MessageCatalog.ChangeOriginPointWarning.Render(),
                         MessageCatalog.ButtonTextYes.GetLabel(),
                         MessageCatalog.ButtonTextNo.GetLabel());
                 // A closed dialog with no result counts as declining, the same as No.

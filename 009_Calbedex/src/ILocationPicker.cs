@@ -1,0 +1,8 @@
+internal interface ILocationPicker
+{
+    void SelectFile(string path);
+    void SelectModel(BoxCommentLocationModel model);
+    BoxCommentLocationModel GetModel();
+    string GetScreenShot();
+    bool CanCreate();
+}
