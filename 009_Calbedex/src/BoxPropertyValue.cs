@@ -128,7 +128,7 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
         return GetKeyValue3();
     }
 
-    public Identifier2 GetSiteUserId()
+    public override Identifier2 GetSiteUserId()
     {
         return GetEditSession();
     }
@@ -174,17 +174,17 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
         return null;
     }
 
-    public List<ModelType> ReadItems()
+    public override List<ModelType> ReadItems()
     {
         return GetItems();
     }
 
-    public PropertyDataType ReadValueKind()
+    public override PropertyDataType ReadValueKind()
     {
         return GetValueKind();
     }
 
-    public bool ReadFlag()
+    public override bool ReadFlag()
     {
         return GetIsFlagged();
     }
@@ -193,8 +193,24 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
     /// Null when there is no dropdown or no entries. Null entries still produce a pair, with null
     /// key and value.
     /// </summary>
-    public List<KeyValueStringString> ReadDropdownPairs()
+    public override List<KeyValueStringString> ReadDropdownPairs()
     {
         return GetDropdown()?.Entries?.Select(x => new KeyValueStringString(x?.Key, x?.DisplayValue)).ToList();
+    }
+
+    /// <summary>
+    /// The property's name is stored as its key value.
+    /// </summary>
+    public override string GetName()
+    {
+        return GetKeyValue3();
+    }
+
+    /// <summary>
+    /// A stored value has no column place.
+    /// </summary>
+    public override int? gzi()
+    {
+        return null;
     }
 }

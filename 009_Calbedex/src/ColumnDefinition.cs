@@ -14,7 +14,7 @@ internal sealed class ColumnDefinition
     private string name;
     #endregion
     #region Class - Fields - MetadataType
-    private TypeKind metadataType;
+    private FieldKind metadataType;
     #endregion
     #region Class - Fields - ListOptions
     private List<NamedValue> listOptions;
@@ -39,7 +39,7 @@ internal sealed class ColumnDefinition
     }
     #endregion
     #region Class - Properties - MetadataType
-    public TypeKind MetadataType
+    public FieldKind MetadataType
     {
         get { return metadataType; }
         set { metadataType = value; }

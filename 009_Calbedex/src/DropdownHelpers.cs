@@ -44,7 +44,7 @@ internal static class DropdownHelpers
         }
         else
         {
-            List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueStringString> options = definition.GetOptions();
+            List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueStringString> options = definition.ReadDropdownPairs();
             if (options == null)
             {
                 entries = null;

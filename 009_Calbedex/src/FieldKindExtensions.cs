@@ -4,15 +4,15 @@ internal static class FieldKindExtensions
 	/// Kinds other than Text, Date and List, including values added later, map to Unknown rather
 	/// than throwing.
 	/// </summary>
-	internal static PropertyDataType ToFieldKind(this TypeKind kind)
+	internal static PropertyDataType ToFieldKind(this FieldKind kind)
 	{
 		switch (kind)
 		{
-			case TypeKind.Text:
+			case FieldKind.Text:
 				return PropertyDataType.Text;
-			case TypeKind.Date:
+			case FieldKind.Date:
 				return PropertyDataType.Date;
-			case TypeKind.List:
+			case FieldKind.List:
 				return PropertyDataType.List;
 			default:
 				return PropertyDataType.Unknown;

@@ -25,7 +25,7 @@ internal sealed class BoxFolderProperty : BoxProperty
     }
     
     public override string Name() => source.__n3af982edab6c46c7cd47e240();
-    public override Identifier2 Id() => source.__n2ded20d5008af89fc3d9b716();
+    public override Identifier2 Id() => source.GetId();
     public override List<ModelType> AssetTypes() => source.__n1287fa3f92143f67e1f5623d();
     public override int SortOrder() => sortOrder;
     public override int Priority() => defaultPriority;
