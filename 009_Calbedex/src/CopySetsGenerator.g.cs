@@ -1,27 +1,3 @@
-internal sealed partial class ResizeBehaviour : global::WebViewCommandsBehaviour
-{
-    public global::System.Action<double> Progress;
-
-    public string GetBuildLabel()
-    {
-        return global::StoreProvider.igz();
-    }
-
-    public global::System.Nullable<global::Identifier2> GetOptionalSeed()
-    {
-        return global::StoreProvider.ihf();
-    }
-
-    public void ReportProgress(double arg)
-    {
-        global::System.Action<double> action = Progress;
-        if (action != null)
-        {
-            action(arg);
-        }
-    }
-}
-
 public sealed class RoomFace
 {
     public global::Point2D[] Slots = new global::Point2D[3];

@@ -1,10 +1,15 @@
 /// <summary>
-/// The name under which 009's callers ask a catalog message for its text shown to the user: the
+/// The names under which 009's callers ask a catalog message for its text shown to the user: the
 /// localized rendering.
 /// </summary>
 internal static class MessageRendering
 {
     public static string __n9d5c12c5c74aad3832486654(this MessageCatalog.IMessage message)
+    {
+        return message.Render();
+    }
+
+    public static string GetText(this MessageCatalog.IMessage message)
     {
         return message.Render();
     }
