@@ -16,7 +16,7 @@ public interface IClientServiceHost : IDisposable
     void RunCommands<CommandType>(IPluginContext context, List<CommandType> commands, Uri address) where CommandType : PluginCommands;
     void UnregisterContext(IPluginContext context);
     IPluginContext GetContext(string name);
-    IPluginContext GetDefaultContext();
+    IPluginContext GetActiveContext();
     IPluginContext CreateContext();
     void Stop();
     /// <summary>
@@ -25,6 +25,5 @@ public interface IClientServiceHost : IDisposable
     /// </summary>
     void UseService<ClientServiceType>(IPluginContext context, Action<ClientServiceType> action) where ClientServiceType : BaseClientService, new();
     bool IsRunning(IPluginContext context);
-    void SetName(string name);
-    nint GetHandle();
+    nint GetOwnerHandle();
 }
