@@ -1,4 +1,3 @@
-using Calbedex.Common.CommonSerializables;
 
 namespace TalbeZa.Core.SharedClientServices
 {
