@@ -1,7 +1,7 @@
 /// <summary>
 /// Holds exactly three slots, all starting at the default value.
 /// </summary>
-public sealed class ItemBuffer
+internal sealed class ItemBuffer
 {
     public Vector2D[] Slots = new Vector2D[3];
 }

@@ -401,11 +401,3 @@ public sealed class ExportRecord : IDatedItem, IModelSource, IIdentified
         return this._dataService.GetDetails(this.GetId());
     }
 }
-
-internal sealed class HeightProvider : WeightedNode
-{
-    public double GetHeight()
-    {
-        return this.GetRatio();
-    }
-}

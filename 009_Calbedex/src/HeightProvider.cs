@@ -1,0 +1,7 @@
+internal sealed class HeightProvider : WeightedNode
+{
+    public double GetHeight()
+    {
+        return this.GetRatio();
+    }
+}
