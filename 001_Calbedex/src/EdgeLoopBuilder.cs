@@ -5,7 +5,7 @@ internal static class EdgeLoopBuilder
     /// <summary>
     /// The LocalMin flag guards against queueing the same node twice.
     /// </summary>
-    internal static void MarkAndQueue(LinkedNode node, LoopOrientation orientation, bool isOpen, List<ElementKey> queue)
+    internal static void MarkAndQueue(LinkedNode node, PolyType orientation, bool isOpen, List<ElementKey> queue)
     {
         if ((node.Metadata & EdgeFlags.LocalMin) != EdgeFlags.None) { return; }
 
@@ -13,7 +13,7 @@ internal static class EdgeLoopBuilder
         queue.Add(new ElementKey(node, orientation, isOpen));
     }
 
-    internal static void BuildEdgeLoops(ItemList2 paths, LoopOrientation orientation, bool isOpen, List<ElementKey> queue, List<LinkedNode> nodes)
+    internal static void BuildEdgeLoops(ItemList2 paths, PolyType orientation, bool isOpen, List<ElementKey> queue, List<LinkedNode> nodes)
     {
         int total = 0;
         foreach (PointList path in paths)

@@ -3,9 +3,9 @@
 struct ElementKey
 {
   public readonly LinkedNode Owner;
-  public readonly LoopOrientation Category;
+  public readonly PolyType Category;
   public readonly bool IsEnabled;
-  public ElementKey(LinkedNode owner, LoopOrientation category, bool isEnabled = false)
+  public ElementKey(LinkedNode owner, PolyType category, bool isEnabled = false)
   {
     Owner = owner;
     Category = category;

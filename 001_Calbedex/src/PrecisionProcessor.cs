@@ -27,13 +27,13 @@ internal sealed class PrecisionProcessor : ConverterBase
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void AppendRounded(ItemList input, LoopOrientation orientation, bool isReversed)
+    public void AppendRounded(ItemList input, PolyType orientation, bool isReversed)
     {
         AppendItems(GeometryScaler.ScaleItems(input, _tolerance), orientation, isReversed);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void AppendRoundedEdges(PointList2 input, LoopOrientation orientation, bool isReversed)
+    public void AppendRoundedEdges(PointList2 input, PolyType orientation, bool isReversed)
     {
         AppendPoints(GeometryScaler.ScalePoints(input, _tolerance), orientation, isReversed);
     }
@@ -43,37 +43,37 @@ internal sealed class PrecisionProcessor : ConverterBase
     {
         // Plain adds a subject loop as given, Flipped adds a reversed subject loop, and Alternate
         // adds a clip loop.
-        AppendRounded(input, LoopOrientation.Subject, isReversed: false);
+        AppendRounded(input, PolyType.Subject, isReversed: false);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AppendFlipped(ItemList input)
     {
-        AppendRounded(input, LoopOrientation.Subject, isReversed: true);
+        AppendRounded(input, PolyType.Subject, isReversed: true);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AppendAlternate(ItemList input)
     {
-        AppendRounded(input, LoopOrientation.Clip, isReversed: false);
+        AppendRounded(input, PolyType.Clip, isReversed: false);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AppendPlain(PointList2 input)
     {
-        AppendRoundedEdges(input, LoopOrientation.Subject, isReversed: false);
+        AppendRoundedEdges(input, PolyType.Subject, isReversed: false);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AppendFlipped(PointList2 input)
     {
-        AppendRoundedEdges(input, LoopOrientation.Subject, isReversed: true);
+        AppendRoundedEdges(input, PolyType.Subject, isReversed: true);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AppendAlternate(PointList2 input)
     {
-        AppendRoundedEdges(input, LoopOrientation.Clip, isReversed: false);
+        AppendRoundedEdges(input, PolyType.Clip, isReversed: false);
     }
 
     public bool TryCompute(ClipOperation operation, FillRule fillRule, PointList2 outPoints, PointList2 outHoles)
