@@ -189,7 +189,7 @@ internal sealed class CommentsApplication : CommentsFeature
     /// Returns null when the host is invalid or the pane id is not registered; each failure is
     /// logged instead of rethrown.
     /// </summary>
-    protected override IServerSession CreatePageState(ref List<ServiceCommandsBase> menuItems)
+    protected override IServerSession CreatePageState(ref List<PluginCommands> menuItems)
     {
         try
         {

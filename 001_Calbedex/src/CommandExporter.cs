@@ -6,7 +6,7 @@ internal abstract class CommandExporter
     /// Writes the serialized command proxy for CommandsType to a file and replaces any existing
     /// file.
     /// </summary>
-    public static void Export<CommandsType>(string fileName, string title, string directory) where CommandsType : ServiceCommandsBase, new()
+    public static void Export<CommandsType>(string fileName, string title, string directory) where CommandsType : PluginCommands, new()
     {
         string commandsNamespace = new CommandsType().CommandsNamespace;
         if (directory == null)

@@ -7,5 +7,5 @@ internal struct CommitPayload
 {
     public IServerSession Project;
     public ViewSettings ModelFile;
-    public List<ServiceCommandsBase> Rooms;
+    public List<PluginCommands> Rooms;
 }

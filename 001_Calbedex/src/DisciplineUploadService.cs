@@ -29,7 +29,7 @@ sealed class DisciplineUploadService : IRevisionProvider
         settings.SetHeight(500);
         settings.SetTop(600);
         string baseUrl = m_ExternalEvent.GetDescription() + StringResolver.Resolve(539597057);
-        List<ServiceCommandsBase> cmds = new List<ServiceCommandsBase>
+        List<PluginCommands> cmds = new List<PluginCommands>
         {
             new DisciplineMappingServiceCommands(this),
         };

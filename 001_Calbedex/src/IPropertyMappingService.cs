@@ -48,7 +48,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
         // The dialog address is the coordinator description plus a fixed suffix, joined with a
         // further path part when the notes are set below.
         string baseAddress = cor.GetDescription() + StringResolver.Resolve(539597057);
-        List<ServiceCommandsBase> commands = new List<ServiceCommandsBase>();
+        List<PluginCommands> commands = new List<PluginCommands>();
         commands.Add(new PropertyMappingServiceCommands(this));
 
         myParams.SetNotes(

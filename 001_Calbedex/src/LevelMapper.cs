@@ -57,7 +57,7 @@ internal sealed class LevelMapper : IRevisionProvider
 		settings.SetHeight(500);
 		settings.SetTop(600);
 		string uri = _coordinator.GetDescription() + StringResolver.Resolve(539597057);
-		List<ServiceCommandsBase> list = new List<ServiceCommandsBase>();
+		List<PluginCommands> list = new List<PluginCommands>();
 		list.Add(new Calbedex.Plugins.Core.Upload.RPC.Commands.LevelMappingServiceCommands(this));
 		settings.SetNotes(new Uri(string.Join(StringResolver.Resolve(539594735), uri, StringResolver.Resolve(539559194))).ToString());
 		settings.SetItems(list);

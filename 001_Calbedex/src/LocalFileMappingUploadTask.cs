@@ -35,7 +35,7 @@ internal sealed class LocalFileMappingUploadTask : IRevisionProvider
         settings.SetHeight(500);
         settings.SetTop(600);
         string baseAddress = _coordinator.GetDescription() + StringResolver.Resolve(539597057);
-        List<ServiceCommandsBase> commands = new List<ServiceCommandsBase>();
+        List<PluginCommands> commands = new List<PluginCommands>();
         commands.Add(new LocalFileMappingServiceCommands(this));
         settings.SetNotes(new Uri(string.Join(StringResolver.Resolve(539594735), new string[] { baseAddress, StringResolver.Resolve(539558933) })).ToString());
         settings.SetItems(commands);

@@ -170,7 +170,7 @@ internal abstract class PluginBase : IDisposable
         if (payload.Project != null)
         {
             Uri address = new Uri(StringResolver.Resolve(539609437));
-            GetContext().RegisterCommands<ServiceCommandsBase>(payload.Project, payload.Rooms, address);
+            GetContext().RegisterCommands<PluginCommands>(payload.Project, payload.Rooms, address);
             SetController(payload.Project);
         }
         else if (payload.ModelFile != null)
@@ -179,7 +179,7 @@ internal abstract class PluginBase : IDisposable
             // rooms are appended to it.
             if (payload.ModelFile.GetItems() == null)
             {
-                payload.ModelFile.SetItems(new List<ServiceCommandsBase>());
+                payload.ModelFile.SetItems(new List<PluginCommands>());
             }
             payload.ModelFile.SetItems(payload.ModelFile.GetItems().Concat(payload.Rooms).ToList());
             SetController(GetContext().RegisterCommands<ViewSettings>(payload.ModelFile));
@@ -382,7 +382,7 @@ internal abstract class PluginBase : IDisposable
     /// <summary>
     /// Can be used to add service commands
     /// </summary>
-    public virtual void RegisterCommands(ref List<ServiceCommandsBase> mxHandlers)
+    public virtual void RegisterCommands(ref List<PluginCommands> mxHandlers)
     {
         var sharedCommand = new WebViewSharedCommands()
         {

@@ -22,7 +22,7 @@ internal sealed class SessionPlugin : PluginBase
         ProjectSelection selection = new ProjectSelection(new Action<ProjectState>(OpenCyvaNixLight), projects, description);
         config.ModelFile = selection.Build();
 
-        var commonInstructions = new List<ServiceCommandsBase>()
+        var commonInstructions = new List<PluginCommands>()
         {
             new WebViewSharedCommands()
             {

@@ -365,7 +365,7 @@ internal abstract class UploadCoordinator : PluginBase
         // to run before any of them.
         mainSession = CreateUploadClientServiceContext();
         payload.Project = mainSession;
-        List<ServiceCommandsBase> clientServices = new List<ServiceCommandsBase>();
+        List<PluginCommands> clientServices = new List<PluginCommands>();
 
         WebViewSharedCommands sharedCommands = new WebViewSharedCommands();
         sharedCommands.WebViewSharedCommandsBehaviour = new WebViewBehaviour();
@@ -735,7 +735,7 @@ internal abstract class UploadCoordinator : PluginBase
         return true;
     }
 
-    public override void RegisterCommands(ref List<ServiceCommandsBase> commands)
+    public override void RegisterCommands(ref List<PluginCommands> commands)
     {
         base.RegisterCommands(ref commands);
         commands.Add(uploadServiceCommands);

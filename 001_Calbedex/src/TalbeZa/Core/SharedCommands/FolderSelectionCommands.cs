@@ -6,7 +6,7 @@ namespace TalbeZa.Core.SharedCommands
     /// <summary>
     /// Shared commands wih the javascript to allow us to use a folder selection modal in any C# logic.
     /// </summary>
-    internal class FolderSelectionCommands : ServiceCommandsBase
+    internal class FolderSelectionCommands : PluginCommands
     {
         /// <summary>
         /// Override the command name space to influence the javascipt api namespace.
