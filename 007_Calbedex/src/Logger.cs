@@ -24,7 +24,7 @@ internal sealed class Logger
 
     private bool _ShowLogMessageBoxExceptionAlert = true;
     private bool _ExceptionLogHeaderWritten;
-    private ICalbedexApi _ApiCommunication;
+    private IProjectApiService _ApiCommunication;
 
     /// <summary>
     /// The path with the full name of the session log file.
@@ -67,7 +67,7 @@ internal sealed class Logger
             return true;
         }
 
-        if (!CadSessionState.IsReady())
+        if (!CadSession.IsInitialized())
         {
             return false;
         }
@@ -79,8 +79,8 @@ internal sealed class Logger
     private void CreateLogs()
     {
         _HeaderText = BuildHeaderInformation();
-        _FullPathSessionLogFile = Path.Combine(GetFolder(ResourceStringLoader.LookupString(1372521577)).FullName, ResourceStringLoader.LookupString(1372521558) + CadSessionState.GetSessionId() + ResourceStringLoader.LookupString(1372521538));
-        _FullPathExceptionLogFile = Path.Combine(GetFolder(ResourceStringLoader.LookupString(1372521551)).FullName, ResourceStringLoader.LookupString(1372521530) + CadSessionState.GetSessionId() + ResourceStringLoader.LookupString(1372521538));
+        _FullPathSessionLogFile = Path.Combine(GetFolder(ResourceStringLoader.LookupString(1372521577)).FullName, ResourceStringLoader.LookupString(1372521558) + CadSession.GetSessionId() + ResourceStringLoader.LookupString(1372521538));
+        _FullPathExceptionLogFile = Path.Combine(GetFolder(ResourceStringLoader.LookupString(1372521551)).FullName, ResourceStringLoader.LookupString(1372521530) + CadSession.GetSessionId() + ResourceStringLoader.LookupString(1372521538));
         // The session log starts with the header and is overwritten if a file with that name
         // already exists.
         File.WriteAllText(_FullPathSessionLogFile, _HeaderText);
@@ -109,12 +109,12 @@ internal sealed class Logger
     private static string BuildHeaderInformation()
     {
         var resultStringBuilder = new StringBuilder();
-        resultStringBuilder.AppendLine(ResourceStringLoader.LookupString(1372521508) + CadSessionState.GetCadName());
-        resultStringBuilder.AppendLine(ResourceStringLoader.LookupString(1372521500) + CadSessionState.GetMajorVersion());
-        resultStringBuilder.AppendLine(ResourceStringLoader.LookupString(1372522489) + CadSessionState.GetLanguage());
-        resultStringBuilder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372522453), CadSessionState.GetCadProgram()));
-        resultStringBuilder.AppendLine(ResourceStringLoader.LookupString(1372522443) + CadSessionState.GetPluginVersionText());
-        var additionalInfo = CadSessionState.GetAdditionalLoggingHeaderInfo();
+        resultStringBuilder.AppendLine(ResourceStringLoader.LookupString(1372521508) + CadSession.GetCadName());
+        resultStringBuilder.AppendLine(ResourceStringLoader.LookupString(1372521500) + CadSession.GetMajorVersion());
+        resultStringBuilder.AppendLine(ResourceStringLoader.LookupString(1372522489) + CadSession.GetLanguage());
+        resultStringBuilder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372522453), CadSession.GetProgramType()));
+        resultStringBuilder.AppendLine(ResourceStringLoader.LookupString(1372522443) + CadSession.GetPluginVersionString());
+        var additionalInfo = CadSession.GetAdditionalLoggingHeaders();
         if (additionalInfo != null && additionalInfo.Count > 0)
         {
             resultStringBuilder.AppendLine(ResourceStringLoader.LookupString(1372522429));
@@ -191,7 +191,7 @@ internal sealed class Logger
 
     public static LogEntry LogWarning(string message, Exception ex)
     {
-        return Log(message, LogLevel.Warning, ex);
+        return Log(message, LogLevel.Warn, ex);
     }
 
     public static LogEntry LogError(string message, Exception ex)
@@ -219,7 +219,7 @@ internal sealed class Logger
     {
         // File writes are marshalled through the UI dispatcher and serialised by the lock, so
         // entries from several threads reach the files in turn.
-        UiDispatcher.Invoke(() =>
+        ThreadHelper.Send(() =>
         {
             try
             {
@@ -252,7 +252,7 @@ internal sealed class Logger
                     Log(ResourceStringLoader.LookupString(1372521874), LogLevel.Error, exception);
                 }
             }
-        });
+        }, null);
     }
 
     private void WriteToFiles(LogEntry entry)
@@ -280,7 +280,7 @@ internal sealed class Logger
         return (message, exception) => LogError(message, exception);
     }
 
-    public void SetLiveSink(ICalbedexApi api)
+    public void SetLiveSink(IProjectApiService api)
     {
         _ApiCommunication = api;
     }
@@ -297,7 +297,7 @@ internal sealed class Logger
 
         // While the settings are not loaded, entries stay buffered so they can be sent once live
         // logging is known to be enabled.
-        if (!PluginSettings2.IsLoaded())
+        if (!ConfigCache.IsLoaded())
         {
             return;
         }
@@ -316,7 +316,7 @@ internal sealed class Logger
             {
                 // Upload failures are swallowed per entry, and the buffer is emptied whatever the
                 // outcome.
-                _ApiCommunication?.UploadLiveLog(StripPattern(bufferedEntry.ToText(true)));
+                _ApiCommunication?.Log(StripPattern(bufferedEntry.ToText(true)));
             }
             catch (Exception)
             {
@@ -329,7 +329,7 @@ internal sealed class Logger
         try
         {
             // Sends the given text followed by the full session log in one upload.
-            GetInstance()._ApiCommunication?.UploadLiveLog(StripPattern(text + ReadLogFile()));
+            GetInstance()._ApiCommunication?.Log(StripPattern(text + ReadLogFile()));
         }
         catch (Exception exception)
         {
@@ -340,7 +340,7 @@ internal sealed class Logger
 
     private static bool IsLiveLoggingEnabled()
     {
-        return PluginSettings2.GetBool(PluginConfigKey.EnableLiveLogging);
+        return ConfigCache.GetBool(PluginConfigKey.EnableLiveLogging);
     }
 
     public static string StripPattern(string text)
@@ -355,12 +355,12 @@ internal sealed class Logger
 
     public static void ShowInfoMessage(LogEntry entry)
     {
-        DialogServiceProxy.ShowResultDialog(entry.Message, string.Empty, DialogButtons.OK, MessageBoxIcon.Asterisk);
+        MessageBoxService.QueryResult(entry.Message, string.Empty, MessageButtons.OK, MessageIcon.Asterisk);
     }
 
     public static void ShowErrorMessage(LogEntry entry, string title)
     {
-        DialogServiceProxy.ShowResultDialog(entry.Message, title ?? ResourceStringLoader.LookupString(1372522190), DialogButtons.OK, MessageBoxIcon.Error);
+        MessageBoxService.QueryResult(entry.Message, title ?? ResourceStringLoader.LookupString(1372522190), MessageButtons.OK, MessageIcon.Error);
     }
 
     public static string ReadLogFile()
@@ -396,9 +396,9 @@ internal sealed class Logger
     /// <returns></returns>
     private static DirectoryInfo GetFolder(string fileName)
     {
-        var pathToFiles = PathService.GetBaseFolder();
-        var cadFolder = CadSessionState.GetCadProgram();
-        var retrivedDirectory = PathService.GetOrCreateDirectory(Path.Combine(pathToFiles, cadFolder.ToString(), fileName));
+        var pathToFiles = SystemHelper.GetAppDataFolder();
+        var cadFolder = CadSession.GetProgramType();
+        var retrivedDirectory = SystemHelper.EnsureDirectory(Path.Combine(pathToFiles, cadFolder.ToString(), fileName));
         return retrivedDirectory;
     }
 
@@ -462,22 +462,22 @@ internal sealed class Logger
             if (includeSessionInfo)
             {
                 result.AppendLine(ResourceStringLoader.LookupString(1372521796));
-                var cadProgram = CadSessionState.GetCadProgram();
+                var cadProgram = CadSession.GetProgramType();
                 // Session details are added only for the live-upload text; the local files get the
                 // entry line and any exception details alone.
                 if (!string.IsNullOrWhiteSpace(cadProgram.ToString()))
                 {
                     result.AppendLine(ResourceStringLoader.LookupString(1372521762) + cadProgram.ToString() +
-                        ResourceStringLoader.LookupString(1372535064) + CadSessionState.GetBuildVersion() +
+                        ResourceStringLoader.LookupString(1372535064) + CadSession.GetBuildVersion() +
                         ResourceStringLoader.LookupString(1372531557));
                 }
-                if (!string.IsNullOrWhiteSpace(CadSessionState.GetPluginVersionText()))
+                if (!string.IsNullOrWhiteSpace(CadSession.GetPluginVersionString()))
                 {
-                    result.AppendLine(ResourceStringLoader.LookupString(1372521745) + CadSessionState.GetPluginVersionText() + ResourceStringLoader.LookupString(1372531557));
+                    result.AppendLine(ResourceStringLoader.LookupString(1372521745) + CadSession.GetPluginVersionString() + ResourceStringLoader.LookupString(1372531557));
                 }
-                if (!string.IsNullOrWhiteSpace(CadSessionState.GetSessionId()))
+                if (!string.IsNullOrWhiteSpace(CadSession.GetSessionId()))
                 {
-                    result.AppendLine(ResourceStringLoader.LookupString(1372521737) + CadSessionState.GetSessionId() + ResourceStringLoader.LookupString(1372531557));
+                    result.AppendLine(ResourceStringLoader.LookupString(1372521737) + CadSession.GetSessionId() + ResourceStringLoader.LookupString(1372531557));
                 }
             }
 
@@ -486,15 +486,15 @@ internal sealed class Logger
                 result.AppendLine(ResourceStringLoader.LookupString(1372521725));
                 // API exceptions also record the status code and response content ahead of the
                 // formatted exception.
-                var apiException = Exception as Errors.ApiException;
+                var apiException = Exception as XmlApiClientBase.ValidationException2;
                 if (apiException != null)
                 {
-                    result.AppendLine(ResourceStringLoader.LookupString(1372521650) + apiException.StatusCode + ResourceStringLoader.LookupString(1372531557));
-                    result.AppendLine(ResourceStringLoader.LookupString(1372521643) + apiException.ResponseContent + ResourceStringLoader.LookupString(1372531557));
+                    result.AppendLine(ResourceStringLoader.LookupString(1372521650) + apiException.ErrorCode + ResourceStringLoader.LookupString(1372531557));
+                    result.AppendLine(ResourceStringLoader.LookupString(1372521643) + apiException.ErrorMessage + ResourceStringLoader.LookupString(1372531557));
                 }
                 result.AppendLine(ResourceStringLoader.LookupString(1372521602));
                 result.AppendLine(ResourceStringLoader.LookupString(1372521725));
-                result.AppendLine(PathService.FormatException(Exception));
+                result.AppendLine(SystemHelper.DescribeException(Exception));
                 // Type-load failures also list each loader exception, since the outer exception
                 // alone does not show which types failed.
                 var typeLoadException = Exception as ReflectionTypeLoadException;
@@ -503,7 +503,7 @@ internal sealed class Logger
                     result.AppendLine(ResourceStringLoader.LookupString(1372521585));
                     foreach (var loaderException in typeLoadException.LoaderExceptions)
                     {
-                        result.AppendLine(PathService.FormatException(loaderException));
+                        result.AppendLine(SystemHelper.DescribeException(loaderException));
                     }
                 }
             }
