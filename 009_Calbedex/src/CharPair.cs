@@ -1,9 +1,9 @@
 internal abstract class CharPair
 {
     /// <summary>
-    /// Subclasses must assign an array of at least two chars before the accessors are called.
+    /// The delimiter, the quote, and the line breaks that also make a value need quoting.
     /// </summary>
-    protected char[] chars;
+    protected char[] chars = { ',', '"', '\r', '\n' };
 
     public char GetFirstChar()
     {

@@ -40,9 +40,8 @@ internal sealed class CsvRowWriter : CharPair, IDisposable
         {
             separatorSearch = string.Format("{0}", GetSecondChar());
             separatorReplace = string.Format("{0}{0}", GetSecondChar());
-            // "{0}{{0}}" yields a format that starts with the qualifier followed by "{0}". For
-            // qualifier '"' that is "\"{0}", so the value gets a leading qualifier only.
-            separatorEscape = string.Format("{0}{{0}}", GetSecondChar());
+            // For qualifier '"' the format is "\"{0}\"": the value between two qualifiers.
+            separatorEscape = string.Format("{0}{{0}}{0}", GetSecondChar());
         }
 
         bool isFirstElement = true;

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 internal sealed class PolygonTriangulator
 {
     public Vector2[] Vertices;
