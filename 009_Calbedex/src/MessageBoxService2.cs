@@ -184,7 +184,7 @@ public static class MessageBoxService2
 
             // Sent only after the click handler is attached, so a click from the page always finds
             // it.
-            window.GetWebView().SendCommand<MessageBoxCommands>(commands);
+            window.GetWebView().RegisterCommands<MessageBoxCommands>(commands);
             window.GetDialogResult();
         });
     }
