@@ -1,36 +1,75 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text.Json;
+using System.Linq;
+using System.Xml.Serialization;
+using Calbedex.Plugins.Core.Shared.AssemblyConfig;
 
 /// <summary>
-/// Reads the add-in's binding file: one entry per assembly name, holding the version to load and
-/// the public key token (the members of 006's AssemblyData).
+/// Reads binding redirects into a map from assembly name to public key token and redirect version.
 /// </summary>
 internal static class AssemblyConfigReader
 {
-	public static Dictionary<string, NamedVersion> ParseBindings(string json)
-	{
-		Dictionary<string, NamedVersion> bindings = new Dictionary<string, NamedVersion>();
-		using System.Text.Json.JsonDocument document = System.Text.Json.JsonDocument.Parse(json, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true });
-		foreach (JsonProperty entry in document.RootElement.EnumerateObject())
-		{
-			string? version = entry.Value.TryGetProperty(nameof(Version), out JsonElement v) ? v.GetString() : null;
-			string? token = entry.Value.TryGetProperty("PublicKeyToken", out JsonElement t) ? t.GetString() : null;
-			if (version != null && Version.TryParse(version, out Version? parsed))
-				bindings[entry.Name] = new NamedVersion(token ?? string.Empty, parsed);
-		}
-		return bindings;
-	}
-}
+    // Parses app.config XML and projects it into assembly-version mappings
+    public static Dictionary<string, NamedVersion> ParseBindings(string xmlText)
+    {
+        StringReader stringReader;
+        Dictionary<string, NamedVersion> dictionary = new Dictionary<string, NamedVersion>();
+        // Any parse or version-format failure is logged and swallowed; the caller then gets
+        // whatever entries were collected before the failure, possibly none.
+        try
+        {
+            stringReader = new StringReader(xmlText);
+            var root = (Root)new XmlSerializer(typeof(Root)).Deserialize(stringReader);
+            // Configuration sections without a runtime or binding list are dropped before
+            // flattening, so later loops need no null checks at that level.
+            List<AssemblyBinding> bindings =
+                root.Configuration.Where((Configuration cfg) =>
+                    cfg?.Runtime?.AssemblyBindings != null).SelectMany((Configuration cfg) =>
+                        cfg.Runtime.AssemblyBindings).ToList();
 
-/// <summary>
-/// Reads a whole text file; a missing file gives an empty string.
-/// </summary>
-internal static class FileTextReader
-{
-	public static string ReadFileText(string path)
-	{
-		return File.Exists(path) ? File.ReadAllText(path) : string.Empty;
-	}
+            foreach (AssemblyBinding binding in bindings)
+            {
+                foreach (DependentAssembly dependentAssembly in binding.DependentAssembly)
+                {
+                    // Entries without an identity are skipped.
+                    if (dependentAssembly?.AssemblyIdentity == null) continue;
+
+                    string name = dependentAssembly.AssemblyIdentity?.Name;
+                    string publicKeyToken = dependentAssembly.AssemblyIdentity?.PublicKeyToken;
+                    // A missing or empty redirect leaves the version null, which excludes the
+                    // entry; a malformed string throws and ends parsing.
+                    System.Version newVersion =
+                        (!string.IsNullOrEmpty(dependentAssembly.BindingRedirect?.NewVersion))
+                        ? new System.Version(dependentAssembly.BindingRedirect.NewVersion)
+                        : null;
+
+                    // Only entries with name, token and redirect version are recorded.
+                    if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(publicKeyToken) && newVersion != null)
+                    {
+                        if (dictionary.ContainsKey(name))
+                        {
+                            FileLogger.Warn(ResourceStringLoader.LookupString(1372548156) + name + ResourceStringLoader.LookupString(1372549109), null);
+                            if (dictionary[name].Version < newVersion)
+                            {
+                                // The replacing entry's token overwrites the earlier one along
+                                // with the version.
+                                dictionary[name] = new NamedVersion(publicKeyToken, newVersion);
+                            }
+                        }
+                        else
+                        {
+                            FileLogger.Trace(string.Format(ResourceStringLoader.LookupString(1372549116), name, newVersion), null);
+                            dictionary.Add(name, new NamedVersion(publicKeyToken, newVersion));
+                        }
+                    }
+                }
+            }
+        }
+        catch (Exception exception)
+        {
+            FileLogger.Error(ResourceStringLoader.LookupString(1372549044), exception);
+        }
+        return dictionary;
+    }
 }

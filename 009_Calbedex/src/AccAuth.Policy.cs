@@ -32,14 +32,14 @@ internal sealed class UserSessionHandler : IWorkspace
 
         var programType = CadSession.GetProgramType();
 
-        var channel = appOnStartup.GetPanel().uso;
+        var channel = appOnStartup.GetPanel().CurrentTrack;
 
         // The document service is created first so the logger can stream to it from this point on.
         SetDocument(OpenDocument(programType, channel.Key));
 
         FileLogger.GetInstance().SetLiveSink(GetDocument());
 
-        var serviceHost = appOnStartup.GetPanel().kag();
+        var serviceHost = appOnStartup.GetPanel().GetHostUrl();
 
         userService = new ServiceChannel("https://" + serviceHost, null, appOnStartup.GetPanel().jzv());
 
@@ -59,7 +59,7 @@ internal sealed class UserSessionHandler : IWorkspace
         // below runs instead.
         try
         {
-            if (!appOnStartup.GetPanel().kaj())
+            if (!appOnStartup.GetPanel().IsLocalBuild())
             {
                 SetConfigProvider(AuthSession2.Open(GetSessionClaims().User.Guid, rootPath, appOnStartup.GetPanel()));
                 if (GetLogger() != null)
@@ -85,7 +85,7 @@ internal sealed class UserSessionHandler : IWorkspace
         {
             // A missing value becomes company 0 rather than null.
             var company = (Identifier2)(appOnStartup.GetState().qiy()?.FileSize ?? 0L);
-            channel = appOnStartup.GetPanel().uso;
+            channel = appOnStartup.GetPanel().CurrentTrack;
             var connectUrl = channel.GetTitle();
             ConnectDataSource(rootPath, company, connectUrl, programType);
         }
@@ -94,7 +94,7 @@ internal sealed class UserSessionHandler : IWorkspace
         // specific item.
         RequestInfo gathering = ServerErrorHandler.CreateRequestInfo(rootPath, string.Empty);
 
-        channel = appOnStartup.GetPanel().uso;
+        channel = appOnStartup.GetPanel().CurrentTrack;
 
         SetSettings(new ServerErrorHandler(gathering, channel.GetScope()));
     }
@@ -222,7 +222,7 @@ internal sealed class UserSessionHandler : IWorkspace
     internal void RefreshTicket(IViewHost addin)
     {
         var programType = CadSession.GetProgramType();
-        var channel = addin.GetPanel().uso;
+        var channel = addin.GetPanel().CurrentTrack;
         SetDocument(OpenDocument(programType, channel.Key));
     }
 }

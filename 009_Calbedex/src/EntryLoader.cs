@@ -284,7 +284,7 @@ internal sealed class EntryLoader
     {
         List<UploadPayload> list = new List<UploadPayload>();
         ReleaseChannel val = default(ReleaseChannel);
-        foreach (ReleaseChannel item in viewHost.GetPanel().GetReleaseChannels())
+        foreach (ReleaseChannel item in viewHost.GetPanel().GetTracks())
         {
             val = item;
             try

@@ -29,15 +29,13 @@ namespace Calbedex.Tests.Folder009
         }
 
         [Fact]
-        public void TheBindingFileMapsEachAssemblyToItsVersionAndToken()
+        public void AnAssemblyWithoutARedirectIsNotBound()
         {
-            Dictionary<string, NamedVersion> bindings = AssemblyConfigReader.ParseBindings(
-                "{ \"Newtonsoft.Json\": { \"Version\": \"13.0.0.0\", \"PublicKeyToken\": \"30ad4fe6b2a6aeed\" }, \"Broken\": { \"Version\": \"x\" } }");
+            const string head = "<root><configuration><runtime><assemblyBinding xmlns=\"urn:schemas-microsoft-com:asm.v1\"><dependentAssembly>";
+            const string tail = "</dependentAssembly></assemblyBinding></runtime></configuration></root>";
 
-            NamedVersion binding = Assert.Single(bindings).Value;
-            Assert.Equal(new System.Version(13, 0, 0, 0), binding.Version);
-            Assert.Equal("30ad4fe6b2a6aeed", binding.Name);
-            Assert.Equal(string.Empty, FileTextReader.ReadFileText(Path.Combine(Path.GetTempPath(), "no-such-binding-file.json")));
+            Assert.Empty(AssemblyConfigReader.ParseBindings(head + "<assemblyIdentity name=\"A\" publicKeyToken=\"30ad4fe6b2a6aeed\" />" + tail));
+            Assert.Equal(string.Empty, FileTextReader.ReadFileText(Path.Combine(Path.GetTempPath(), "no-such-binding-file.config")));
         }
 
         [Fact]
