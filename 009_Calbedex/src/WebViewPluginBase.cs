@@ -251,7 +251,7 @@ public abstract class WebViewPluginBase : IDisposable
   }
 
   /// <summary>Get the item state.</summary>
-  public UploadItem GetItemState() => viewHost.GetState().GetItem();
+  public UploadItem GetItemState() => viewHost.GetState().GetSource();
 
   /// <summary>Add parameter to class flags.</summary>
   protected void AddOptions(HostOptions flag) => this.SetOptions(this.GetOptions() | flag);
@@ -263,7 +263,7 @@ public abstract class WebViewPluginBase : IDisposable
   public bool HasOption(HostOptions flag) => this.GetOptions().HasFlag((Enum) flag);
 
   /// <summary>Get the tool ID.</summary>
-  public virtual string GetSessionId() => viewHost.GetPanel().GetId();
+  public virtual string GetSessionId() => viewHost.GetPanel().BuildApiUrl();
 
   /// <summary>Check whether open window, defaults to true.</summary>
   protected virtual bool ShouldLoad() => true;
@@ -283,7 +283,7 @@ public abstract class WebViewPluginBase : IDisposable
   }
 
   /// <summary>Get the main window handle (IntPtr).</summary>
-  public IntPtr GetWindowHandle() => this.GetWebView()?.GetWindowHandle() ?? IntPtr.Zero;
+  public IntPtr GetWindowHandle() => this.GetWebView()?.GetHandle() ?? IntPtr.Zero;
 
   /// <summary>Dispose method to be overridden.</summary>
   protected virtual void Release(bool disposing)
