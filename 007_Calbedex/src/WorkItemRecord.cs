@@ -26,7 +26,7 @@ public sealed class WorkItemRecord
 
 	private string status;
 
-	private DrawingModel category;
+	private TextValues category;
 
 	public long GetId()
 	{
@@ -128,12 +128,12 @@ public sealed class WorkItemRecord
 		status = value;
 	}
 
-	public DrawingModel GetCategory()
+	public TextValues GetCategory()
 	{
 		return category;
 	}
 
-	public void SetCategory(DrawingModel value)
+	public void SetCategory(TextValues value)
 	{
 		category = value;
 	}

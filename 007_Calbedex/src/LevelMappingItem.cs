@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A project's level mapping as the service returns it: its levels and its elevation mappings.
+/// Both lists are held by reference and stay null until set.
+/// </summary>
+public sealed class LevelMappingItem
+{
+    private List<TitleBlock> levels;
+
+    private List<ValueBox2> elevationMappings;
+
+    public List<TitleBlock> onz()
+    {
+        return levels;
+    }
+
+    public void ooa(List<TitleBlock> value)
+    {
+        levels = value;
+    }
+
+    public List<ValueBox2> oob()
+    {
+        return elevationMappings;
+    }
+
+    public void ooc(List<ValueBox2> value)
+    {
+        elevationMappings = value;
+    }
+}
