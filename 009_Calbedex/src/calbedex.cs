@@ -152,25 +152,6 @@ internal interface IItemResourceClient
     Item GetNewItem();
     Task<Item> GetNewItemAsync(CancellationToken cancellationToken);
 }
-public interface IStreamReader
-{
-    CompareKind GetHeader();
-    bool IsEndOfStream();
-    bool IsItalic();
-    double ReadDouble();
-    double ReadDoubleAt(uint offset);
-    BoundingBox ReadRecordAt(uint offset);
-    char GetCharacter(uint offset);
-    uint LookupCharIndex(char character);
-    double ComputeRangeValue(uint start, uint end);
-    double ReadScaledAt(uint offset);
-    List<List<Vector2>> ReadNestedRows(uint offset);
-    bool TryReadText(Glyph glyph, bool useFallback, out string text);
-    bool TryReadText(string key, out string text);
-    void FillIndices(uint offset, int[] indices);
-    uint NextOffset(uint offset);
-    void Reset();
-}
 internal sealed class ElementDescriptor
 {
     public string Label;
@@ -235,16 +216,6 @@ internal sealed class FolderNode
     public bool CanWrite;
     public List<long> RequiredDrawingMetadata;
     public List<long> RequiredModelMetadata;
-}
-internal interface IProjectQueryService
-{
-    Result2<UserGroupInfo> GetProjects();
-    Result2<FilterSet> GetFilterSets();
-    Result2<string> GetDisplayName(Identifier identifier);
-    Result2<List<StoredItem>> GetCategories();
-    Result2<ModelSet> GetDetails(Identifier identifier);
-    Outcome CreateRecord(Identifier identifier, string name, long id, string firstValue, string secondValue, string thirdValue);
-    Result2<FileOptionSetting> GetRecords(Identifier identifier, string name, long id);
 }
 internal interface IValueHolder
 {
