@@ -5,6 +5,10 @@ using System.Xml.Linq;
 /// </summary>
 internal sealed class XmlTagWriter : HashedFileElement
 {
+	public XmlTagWriter(string path) : base(path)
+	{
+	}
+
 	public override string GetElementName()
 	{
 		return StringTable.kjf(1874096085);
