@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 /// <summary>
 /// Items start in an unsorted array; after Sort they are read from the end of the sorted order, and
 /// later additions go to the priority queue. The largest of the two sources is returned first.
