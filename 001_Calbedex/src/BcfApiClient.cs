@@ -10,7 +10,7 @@ using Calbedex.Plugins.Core.RPC;
 public class BoxCadClient : XmlApiClientBase
 {
     protected string ProjectId;
-    protected LongKey Project;
+    protected EntityId Project;
     protected CADProgramEnum CadProgram;
     /// <summary>
     /// Version passed to every request built by BuildRequest; changing it affects all calls of this
@@ -21,7 +21,7 @@ public class BoxCadClient : XmlApiClientBase
     /// The project id, key and CAD program are fixed here and sent with every request, so one
     /// instance serves a single project and program.
     /// </summary>
-    public BoxCadClient(string projectId, LongKey project, CADProgramEnum cadProgram, string endpointConfigurationName, string remoteAddress = null) : base(endpointConfigurationName, remoteAddress, false)
+    public BoxCadClient(string projectId, EntityId project, CADProgramEnum cadProgram, string endpointConfigurationName, string remoteAddress = null) : base(endpointConfigurationName, remoteAddress, false)
     {
         ProjectId = projectId;
         Project = project;
@@ -36,7 +36,7 @@ public class BoxCadClient : XmlApiClientBase
     {
         var request = new RequestBuilder(method, ApiVersion);
         request.AddAttribute(StringResolver.Resolve(539591351), ProjectId);
-        request.AddObject<LongKey>(StringResolver.Resolve(539602380), Project);
+        request.AddObject<EntityId>(StringResolver.Resolve(539602380), Project);
         request.AddObject<CADProgramEnum>(StringResolver.Resolve(539591340), CadProgram);
         return request;
     }
@@ -44,13 +44,13 @@ public class BoxCadClient : XmlApiClientBase
     /// <summary>
     /// The name travels as an attribute in addition to the fixed project fields.
     /// </summary>
-    public LongKey GetProject(string name)
+    public EntityId GetProject(string name)
     {
         XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539602236))
             .AddAttribute(StringResolver.Resolve(539602212), name));
         // All readers share one Deserialize pattern; only the target type differs, and the cast
         // throws if the reply holds another type.
-        return (LongKey)Serializer.ReadMember(typeof(LongKey), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
+        return (EntityId)Serializer.ReadMember(typeof(EntityId), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
     /// <summary>
@@ -60,7 +60,7 @@ public class BoxCadClient : XmlApiClientBase
     public void SendFileNames(List<string> fileNames, int count)
     {
         ExecuteRequest(BuildRequest(StringResolver.Resolve(539602198))
-            .WithParameter<List<string>>(StringResolver.Resolve(539602180), fileNames)
+            .AddObject<List<string>>(StringResolver.Resolve(539602180), fileNames)
             .AddAttribute<int>(StringResolver.Resolve(539602283), count));
     }
 
@@ -84,7 +84,7 @@ public class BoxCadClient : XmlApiClientBase
     public List<CAD_BoxFile> GetFiles(List<KeyValueStringString> keyValues, string path, int? folderId, int count)
     {
         XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539602144))
-            .WithParameter<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
+            .AddObject<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
             .AddAttribute(StringResolver.Resolve(539592609), path)
             .AddObject<int?>(StringResolver.Resolve(539590730), folderId)
             .AddAttribute<int>(StringResolver.Resolve(539601955), count));
@@ -94,7 +94,7 @@ public class BoxCadClient : XmlApiClientBase
     public CAD_BoxUploadData GetUploadData(List<KeyValueStringString> keyValues, string path, int? folderId, int count)
     {
         XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539601934))
-            .WithParameter<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
+            .AddObject<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
             .AddAttribute(StringResolver.Resolve(539592609), path)
             .AddObject<int?>(StringResolver.Resolve(539590730), folderId)
             .AddAttribute<int>(StringResolver.Resolve(539601955), count));
@@ -104,7 +104,7 @@ public class BoxCadClient : XmlApiClientBase
     public List<BoxCADFile> GetCadFiles(List<KeyValueStringString> keyValues, bool includeAll, string path, int? folderId, int count)
     {
         XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539602039))
-            .WithParameter<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
+            .AddObject<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
             .AddAttribute<bool>(StringResolver.Resolve(539602024), includeAll)
             .AddAttribute(StringResolver.Resolve(539592609), path)
             .AddObject<int?>(StringResolver.Resolve(539590730), folderId)
@@ -146,10 +146,10 @@ public class BoxCadClient : XmlApiClientBase
     /// The given project goes in the same parameter slot BuildRequest already fills with the
     /// instance's project.
     /// </summary>
-    public PluginProjectSetting GetProjectSettingFor(LongKey project)
+    public PluginProjectSetting GetProjectSettingFor(EntityId project)
     {
         XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599831))
-            .AddObject<LongKey>(StringResolver.Resolve(539602380), project));
+            .AddObject<EntityId>(StringResolver.Resolve(539602380), project));
         return (PluginProjectSetting)Serializer.ReadMember(typeof(PluginProjectSetting), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
@@ -164,7 +164,7 @@ public class BoxCadClient : XmlApiClientBase
     public BoxCADUploadData GetCadUploadData(List<KeyValueStringString> keyValues, bool includeAll, string path, int? folderId, int count)
     {
         XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599630))
-            .WithParameter<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
+            .AddObject<List<KeyValueStringString>>(StringResolver.Resolve(539601983), keyValues)
             .AddAttribute<bool>(StringResolver.Resolve(539602024), includeAll)
             .AddAttribute(StringResolver.Resolve(539592609), path)
             .AddObject<int?>(StringResolver.Resolve(539590730), folderId)
@@ -175,7 +175,7 @@ public class BoxCadClient : XmlApiClientBase
     public ValidationResult ValidateFileNames(List<ValidateFileNameData> fileNames)
     {
         XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599737))
-            .WithParameter<List<ValidateFileNameData>>(StringResolver.Resolve(539599703), fileNames));
+            .AddObject<List<ValidateFileNameData>>(StringResolver.Resolve(539599703), fileNames));
         return (ValidationResult)Serializer.ReadMember(typeof(ValidationResult), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
 
@@ -185,8 +185,8 @@ public class BoxCadClient : XmlApiClientBase
     public List<string> FilterFileNames(List<BoxCADFile> files, List<string> fileNames, int? folderId)
     {
         XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599682))
-            .WithParameter<List<BoxCADFile>>(StringResolver.Resolve(539599534), files)
-            .WithParameter<List<string>>(StringResolver.Resolve(539599522), fileNames)
+            .AddObject<List<BoxCADFile>>(StringResolver.Resolve(539599534), files)
+            .AddObject<List<string>>(StringResolver.Resolve(539599522), fileNames)
             .AddObject<int?>(StringResolver.Resolve(539599490), folderId));
         return (List<string>)Serializer.ReadMember(typeof(List<string>), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
@@ -194,8 +194,8 @@ public class BoxCadClient : XmlApiClientBase
     public ValidationResult ValidateFiles(List<BoxCADFile> files, List<string> fileNames, bool strict)
     {
         XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599602))
-            .WithParameter<List<BoxCADFile>>(StringResolver.Resolve(539599534), files)
-            .WithParameter<List<string>>(StringResolver.Resolve(539599522), fileNames)
+            .AddObject<List<BoxCADFile>>(StringResolver.Resolve(539599534), files)
+            .AddObject<List<string>>(StringResolver.Resolve(539599522), fileNames)
             .AddAttribute<bool>(StringResolver.Resolve(539599581), strict));
         return (ValidationResult)Serializer.ReadMember(typeof(ValidationResult), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
     }
@@ -206,8 +206,8 @@ public class BoxCadClient : XmlApiClientBase
     public ValidationResult ValidateFilesWithCount(List<BoxCADFile> files, List<string> fileNames, int count, bool strict)
     {
         XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599562))
-            .WithParameter<List<BoxCADFile>>(StringResolver.Resolve(539599534), files)
-            .WithParameter<List<string>>(StringResolver.Resolve(539599522), fileNames)
+            .AddObject<List<BoxCADFile>>(StringResolver.Resolve(539599534), files)
+            .AddObject<List<string>>(StringResolver.Resolve(539599522), fileNames)
             .AddAttribute<int>(StringResolver.Resolve(539601955), count)
             .AddAttribute<bool>(StringResolver.Resolve(539599581), strict));
         return (ValidationResult)Serializer.ReadMember(typeof(ValidationResult), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
@@ -220,118 +220,5 @@ public class BoxCadClient : XmlApiClientBase
     {
         XElement response = ExecuteRequest(BuildRequest(StringResolver.Resolve(539599413)));
         return (bool)Serializer.ReadMember(typeof(bool), StringResolver.Resolve(539592713), XmlDataSerializer.NullValue(), response, StringResolver.Resolve(539591282), null);
-    }
-}
-
-/// <summary>
-/// Axis-aligned rectangle held as min and max corners.
-/// </summary>
-internal struct Rect
-{
-    public double MinX;
-    public double MinY;
-    public double MaxX;
-    public double MaxY;
-
-    public Rect(double minX, double minY, double maxX, double maxY)
-    {
-        MinX = minX;
-        MinY = minY;
-        MaxX = maxX;
-        MaxY = maxY;
-    }
-
-    public Rect(Rect other)
-    {
-        MinX = other.MinX;
-        MinY = other.MinY;
-        MaxX = other.MaxX;
-        MaxY = other.MaxY;
-    }
-
-    /// <summary>
-    /// Passing false gives an inverted rectangle (min at MaxValue, max at MinValue) that IsEmpty
-    /// reports as empty, a start value for growing bounds; true gives the zero rectangle.
-    /// </summary>
-    public Rect(bool zero)
-    {
-        if (zero)
-        {
-            MinX = 0d;
-            MinY = 0d;
-            MaxX = 0d;
-            MaxY = 0d;
-            return;
-        }
-        MinX = double.MaxValue;
-        MinY = double.MaxValue;
-        MaxX = double.MinValue;
-        MaxY = double.MinValue;
-    }
-
-    /// <summary>
-    /// The setter keeps MinX and moves MaxX; a width of 5 with MinX 2 sets MaxX to 7.
-    /// </summary>
-    public double Width
-    {
-        get { return MaxX - MinX; }
-        set { MaxX = MinX + value; }
-    }
-
-    public double Height
-    {
-        get { return MaxY - MinY; }
-        set { MaxY = MinY + value; }
-    }
-
-    /// <summary>
-    /// Zero width or height counts as empty, so the zero rectangle is empty too.
-    /// </summary>
-    public bool IsEmpty()
-    {
-        return MaxY <= MinY || MaxX <= MinX;
-    }
-
-    public Vector2D Center()
-    {
-        return new Vector2D((MinX + MaxX) / 2d, (MinY + MaxY) / 2d);
-    }
-
-    /// <summary>
-    /// Strict test: points on the border are outside.
-    /// </summary>
-    public bool Contains(Vector2D point)
-    {
-        return point.X > MinX && point.X < MaxX && point.Y > MinY && point.Y < MaxY;
-    }
-
-    /// <summary>
-    /// Inclusive test: a rectangle contains itself.
-    /// </summary>
-    public bool Contains(Rect other)
-    {
-        return other.MinX >= MinX && other.MaxX <= MaxX && other.MinY >= MinY && other.MaxY <= MaxY;
-    }
-
-    /// <summary>
-    /// Rectangles that only touch at an edge do not intersect.
-    /// </summary>
-    public bool Intersects(Rect other)
-    {
-        return Math.Max(MinX, other.MinX) < Math.Min(MaxX, other.MaxX)
-            && Math.Max(MinY, other.MinY) < Math.Min(MaxY, other.MaxY);
-    }
-
-    /// <summary>
-    /// Corners go counterclockwise from the minimum corner when Y points up.
-    /// </summary>
-    public ItemList ToCorners()
-    {
-        var corners = new ItemList(4);
-        corners.Add(new Vector2D(MinX, MinY));
-        corners.Add(new Vector2D(MaxX, MinY));
-        corners.Add(new Vector2D(MaxX, MaxY));
-        corners.Add(new Vector2D(MinX, MaxY));
-        return corners;
     }
 }

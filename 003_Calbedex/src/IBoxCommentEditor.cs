@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.Comments.Models;
 using Calbedex.Plugins.Core.RPC;
+using BoxCommentLocationModel = Calbedex.Plugins.Core.Comments.Models.BoxCommentLocationModel;
 
 /// <summary>
 /// GetScreenShot returns a string, unlike the byte arrays carried by FileBundle and ViewpointImage.

@@ -42,21 +42,21 @@ namespace Calbedex.Plugins.Core.RPC {
         /// 
         /// Required.
         /// </summary>
-        private uf viewPoint;
+        private DoubleThree viewPoint;
 
         /// <summary>
         /// The direction that the camera is looking toward
         /// 
         /// Required.
         /// </summary>
-        private uf direction;
+        private DoubleThree direction;
 
         /// <summary>
         /// The up vector of the camera
         /// 
         /// Required.
         /// </summary>
-        private uf upVector;
+        private DoubleThree upVector;
 
         /// <summary>
         /// Width of the viewed model in the 3D Viewer (Width divided by Height).
@@ -198,7 +198,7 @@ namespace Calbedex.Plugins.Core.RPC {
         /// 
         /// Required.
         /// </summary>
-        public uf ViewPoint
+        public DoubleThree ViewPoint
         {
             // No check is made here; the field comment marks the value as required.
             get
@@ -217,7 +217,7 @@ namespace Calbedex.Plugins.Core.RPC {
         /// 
         /// Required.
         /// </summary>
-        public uf Direction
+        public DoubleThree Direction
         {
             // The vector is stored as given with no normalization, so a zero or very short vector
             // passes through unchanged.
@@ -237,7 +237,7 @@ namespace Calbedex.Plugins.Core.RPC {
         /// 
         /// Required.
         /// </summary>
-        public uf UpVector
+        public DoubleThree UpVector
         {
             // Stored as given with no check that it is perpendicular to Direction.
             get

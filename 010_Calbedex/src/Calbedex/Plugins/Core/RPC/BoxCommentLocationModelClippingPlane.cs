@@ -8,18 +8,18 @@ namespace Calbedex.Plugins.Core.RPC
         /// <summary>
         /// Location of the clipping plane at the model's origin
         /// </summary>
-        private uf location;
+        private DoubleThree location;
 
         /// <summary>
         /// Direction is given by clip plane's normal vector towards whichever 
         ///side is cut off (where model should be invisible if Active is true)
         /// </summary>
-        private uf direction;
+        private DoubleThree direction;
 
         /// <summary>
         /// Location of the clipping plane at the model's origin
         /// </summary>
-        public uf Location
+        public DoubleThree Location
         {
             // Returns the stored reference itself, so changes made through it affect this plane.
             get
@@ -37,7 +37,7 @@ namespace Calbedex.Plugins.Core.RPC
         /// Direction is given by clip plane's normal vector towards whichever 
         ///side is cut off (where model should be invisible if Active is true)
         /// </summary>
-        public uf Direction
+        public DoubleThree Direction
         {
             // Direction is a normal vector; only its orientation marks the cut side, per the field
             // comment.
