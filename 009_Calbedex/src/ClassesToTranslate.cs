@@ -176,7 +176,7 @@ internal sealed class CustomButtonProvider : PluginBase
     {
         LevelMappingUploader uploader = new LevelMappingUploader(data, hashes);
         RenderOptions options = uploader.__n4dc5b5fef43f341dfcee5e47();
-        IPluginContext context = data.GetCommandRegistry().__n032f4eb2c6c830bbd61f6445<RenderOptions>(options);
+        IPluginContext context = data.GetCommandRegistry().RunCommands<RenderOptions>(options);
         data.GetCommandRegistry().__na075896e99be0c3e18096774(context);
     }
 

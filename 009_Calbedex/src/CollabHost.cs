@@ -105,7 +105,7 @@ public abstract class CollabHost : CollabPluginBase
 		options.SetDescription( new Uri( url_combined ).ToString() );
 
 		// The event is built from the options and then handed to the same registry to run.
-		IPluginContext revit_gui_event = GetCommandRegistry().__n032f4eb2c6c830bbd61f6445<RenderOptions>( options );
+		IPluginContext revit_gui_event = GetCommandRegistry().RunCommands<RenderOptions>( options );
 		GetCommandRegistry().RegisterContext( revit_gui_event );
 	}
 

@@ -10,7 +10,7 @@ internal sealed class CustomButtonHandler : PluginBase
         // Reloading the files is hooked to the options change callback before the command is
         // registered and run.
         renderOptions.SetChanged(new System.Action(plugin.ReloadFiles));
-        IPluginContext context = plugin.GetCommandRegistry().Register<RenderOptions>(renderOptions);
+        IPluginContext context = plugin.GetCommandRegistry().RunCommands<RenderOptions>(renderOptions);
 
         // Runs the command straight after registering it, using the returned context.
         plugin.GetCommandRegistry().Execute(context);

@@ -11,7 +11,7 @@ sealed class CustomButtonRegistrar : PluginBase
     {
         var provider = new BasepointProvider(plugin, selection);
         RenderOptions options = provider.GetRenderOptions();
-        IPluginContext context = plugin.GetCommandRegistry().CreateContext<RenderOptions>(options);
+        IPluginContext context = plugin.GetCommandRegistry().RunCommands<RenderOptions>(options);
         plugin.GetCommandRegistry().Register(context);
     }
 

@@ -61,7 +61,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
   public void SubmitRequest()
   {
     var options = this.CreateRenderOptions();
-    IPluginContext context = this.plugin.GetCommandRegistry().CreateWindow<RenderOptions>(options);
+    IPluginContext context = this.plugin.GetCommandRegistry().RunCommands<RenderOptions>(options);
     this.plugin.GetCommandRegistry().ShowWindow(context);
   }
 

@@ -11,7 +11,7 @@ internal sealed class CommentsWebPlugin : PluginBase
         RenderOptions uIExtension = ui.__n4dc5b5fef43f341dfcee5e47();
         // Every change in the render options triggers the plugin's ReloadFiles.
         uIExtension.SetChanged(plugin.ReloadFiles);
-        IPluginContext uIExtensionHandle = plugin.GetCommandRegistry().__n032f4eb2c6c830bbd61f6445<RenderOptions>(uIExtension);
+        IPluginContext uIExtensionHandle = plugin.GetCommandRegistry().RunCommands<RenderOptions>(uIExtension);
         plugin.GetCommandRegistry().__na075896e99be0c3e18096774(uIExtensionHandle);
     }
 

@@ -14,7 +14,7 @@ public sealed class WindowPresenter : CollabHost
     protected override IPluginContext CreateSessionState()
     {
         this.Client = createWindow.Invoke(_connectionSorter, GetSession());
-        IntPtr mainWindowHandle = GetCommandRegistry().GetMainWindowHandle();
+        IntPtr mainWindowHandle = GetCommandRegistry().GetOwnerHandle();
         this.revitWindow = new HostWindow2(mainWindowHandle);
         this.revitWindow.Closing += new CancelEventHandler(RevitWindow_Closing);
         return revitWindow;

@@ -22,7 +22,7 @@ internal sealed class WindowPresenter2 : CollabSharePlugin
         // shareClient is built from the current session before the window exists.
         shareClient = prepareCadFileAction(aggregationForm, GetSession());
 
-        var handle = GetCommandRegistry().GetMainWindowHandle();
+        var handle = GetCommandRegistry().GetOwnerHandle();
         // The window is parented to the host application's main window handle.
         var window = new Window(handle);
 

@@ -37,7 +37,7 @@ namespace Calbedex.Plugins.Core.UserInterface {
 
 			comments.ShowCommentPanel();
 			// The panel's window is the registry's newest context.
-			view.parent = comments.GetCommandRegistry().GetDefaultContext() as Window;
+			view.parent = comments.GetCommandRegistry().CreateContext() as Window;
 			if(view.parent != null) {
 				view.parent.Title = title;
 			}
