@@ -1,14 +1,14 @@
 internal static partial class CheckHelpers {
     public static bool CheckWithReport(bool condition, string name) {
         if (!condition) {
-            Logger.cro(StringResolver.Resolve(539596595) + name + StringResolver.Resolve(539596560), null);
+            FileLogger.Info(StringResolver.Resolve(539596595) + name + StringResolver.Resolve(539596560), null);
         }
         return condition;
     }
     public static bool IsPresent(object value, string name) {
         bool missing = value == null;
         if (missing) {
-            Logger.cro(StringResolver.Resolve(539596552) + name + StringResolver.Resolve(539596560), null);
+            FileLogger.Info(StringResolver.Resolve(539596552) + name + StringResolver.Resolve(539596560), null);
         }
         return !missing;
     }

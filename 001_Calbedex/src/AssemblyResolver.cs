@@ -29,7 +29,7 @@ public static class AssemblyResolver
 
                     if (!args.LoadedAssembly.IsDynamic)
                     {
-                        Logger.Info(string.Format("Assembly has been loaded. Assembly name: '{0}'. Version: '{1}'. Location: '{2}'.",
+                        FileLogger.Info(string.Format("Assembly has been loaded. Assembly name: '{0}'. Version: '{1}'. Location: '{2}'.",
                             assemblyName.Name, assemblyName.Version, args.LoadedAssembly.Location), null);
                     }
                 }
@@ -44,7 +44,7 @@ public static class AssemblyResolver
             var executingAssemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             if (string.IsNullOrEmpty(executingAssemblyPath))
             {
-                Logger.Error("Cannot find current directory of assembly, which is necessity to resolve " +
+                FileLogger.Error("Cannot find current directory of assembly, which is necessity to resolve " +
                           "runtime dependencies.", null);
                 return;
             }
@@ -54,7 +54,7 @@ public static class AssemblyResolver
 
             if (string.IsNullOrEmpty(runtimeLibrariesFilePath))
             {
-                Logger.Error("Cannot locate runtime library file", null);
+                FileLogger.Error("Cannot locate runtime library file", null);
                 return;
             }
             var text = StorageHelper.CheckRuntimeDependencies(runtimeLibrariesFilePath);
@@ -63,7 +63,7 @@ public static class AssemblyResolver
             // returns after logging.
             if (string.IsNullOrEmpty(text))
             {
-                Logger.Error("Cannot resolve assemblies, please ensure that basket.runtimedependencies.json is placed" +
+                FileLogger.Error("Cannot resolve assemblies, please ensure that basket.runtimedependencies.json is placed" +
                           " in the same folder as this program, and is spelled correctly. Alternatively, contact " +
                           "Calbedex plugin developers", null);
                 return;
@@ -79,7 +79,7 @@ public static class AssemblyResolver
         }
         catch (Exception e)
         {
-            Logger.Error("Runtime dependencies could not be set up.", e);
+            FileLogger.Error("Runtime dependencies could not be set up.", e);
         }
     }
 
@@ -119,7 +119,7 @@ public static class AssemblyResolver
                 var assemblyFilePath = Path.Combine(execAssemblyFolder, currentAssemblyName.Name) +
                                        StorageHelper.AssemblyFileExtension;
                 var dynamicallyLoadedAssembly = Assembly.LoadFrom(assemblyFilePath);
-                Logger.Info(string.Format("Resolved and loaded dependency: {0}. {1}",
+                FileLogger.Info(string.Format("Resolved and loaded dependency: {0}. {1}",
                     args.Name, currentAssemblyName.Version), null);
 
                 return dynamicallyLoadedAssembly;
@@ -128,7 +128,7 @@ public static class AssemblyResolver
             {
                 // A failed load is logged and null is returned, so the runtime reports its own
                 // load failure to the requester.
-                Logger.Error(string.Format("The specified dependency could not be loaded. Assembly path: '{0}'. Assembly version found: '{1}'.",
+                FileLogger.Error(string.Format("The specified dependency could not be loaded. Assembly path: '{0}'. Assembly version found: '{1}'.",
                     currentAssemblyName.Name, runtimeDependency.Version), e);
             }
 
@@ -142,7 +142,7 @@ public static class AssemblyResolver
         }
         catch (Exception e)
         {
-            Logger.Error("Something bad happened while resolving dependencies.", e);
+            FileLogger.Error("Something bad happened while resolving dependencies.", e);
         }
     }
 }

@@ -37,7 +37,7 @@ internal static class AssetTypeExtensions
 		}
 		// Any other kind is logged and then thrown.
 		ArgumentException exception = new ArgumentException(string.Format(StringResolver.Resolve(539562161), kind));
-		Logger.crr(StringResolver.Resolve(539562227), exception);
+		FileLogger.Error(StringResolver.Resolve(539562227), exception);
 		throw exception;
 	}
 

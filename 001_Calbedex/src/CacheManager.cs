@@ -270,7 +270,7 @@ internal sealed class CacheManager
         }
         catch (Exception ex)
         {
-            Logger.crr(StringResolver.Resolve(539546542), ex);
+            FileLogger.Error(StringResolver.Resolve(539546542), ex);
         }
     }
 
@@ -296,7 +296,7 @@ internal sealed class CacheManager
         }
         catch (Exception ex)
         {
-            Logger.crr(StringResolver.Resolve(539546512), ex);
+            FileLogger.Error(StringResolver.Resolve(539546512), ex);
         }
     }
 }

@@ -32,7 +32,7 @@ public sealed class CadPluginClient : IClientConnection
 
     private static void LogDebug(string message)
     {
-        Logger.Debug(message, null);
+        FileLogger.Debug(message, null);
     }
 
     private static void WriteError(string message, Exception ex)
@@ -43,11 +43,11 @@ public sealed class CadPluginClient : IClientConnection
             || ex is UserSessionService.AccountLockedException
             || ex is UserSessionService.PasswordExpiredException)
         {
-            Logger.Warn(message, ex);
+            FileLogger.Warn(message, ex);
             return;
         }
 
-        Logger.Error(message, ex);
+        FileLogger.Error(message, ex);
     }
 
     /// <summary>

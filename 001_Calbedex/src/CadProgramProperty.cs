@@ -164,7 +164,7 @@ internal sealed class CadProgramProperty : FileUploadHandler
                 }
                 else
                 {
-                    Logger.Warn(string.Concat(StringResolver.Resolve(539572402), file.NativeCadName, StringResolver.Resolve(539572476)), null);
+                    FileLogger.Warn(string.Concat(StringResolver.Resolve(539572402), file.NativeCadName, StringResolver.Resolve(539572476)), null);
                 }
             }
             else if (file.FileAssetType == DocumentKind.Drawing)
@@ -183,7 +183,7 @@ internal sealed class CadProgramProperty : FileUploadHandler
             // three handled here.
             if (property.DropdownValue == null)
             {
-                Logger.Info(string.Concat(StringResolver.Resolve(539572228), file.NativeCadName, StringResolver.Resolve(539572311)), null);
+                FileLogger.Info(string.Concat(StringResolver.Resolve(539572228), file.NativeCadName, StringResolver.Resolve(539572311)), null);
             }
         }
     }
@@ -248,12 +248,12 @@ internal sealed class CadProgramProperty : FileUploadHandler
     {
         if (drawing?.GetEntries() == null)
         {
-            Logger.Error(string.Format(StringResolver.Resolve(539574190), (object)property.PropertyName, (object)typeof(DrawingFile)), null);
+            FileLogger.Error(string.Format(StringResolver.Resolve(539574190), (object)property.PropertyName, (object)typeof(DrawingFile)), null);
             return;
         }
         if (property == null)
         {
-            Logger.Error(StringResolver.Resolve(539574264), null);
+            FileLogger.Error(StringResolver.Resolve(539574264), null);
             return;
         }
         CAD_Dropdown dropdown = DropdownExtensions.ToDropdown<PluginData>(drawing.GetEntries());
@@ -271,7 +271,7 @@ internal sealed class CadProgramProperty : FileUploadHandler
             {
                 // An id with no matching entry is logged and falls through to the first-entry
                 // fallback.
-                Logger.Info(string.Concat(new string[] { StringResolver.Resolve(539574079), drawing.Name, StringResolver.Resolve(539574064), entryId, StringResolver.Resolve(539574139) }), null);
+                FileLogger.Info(string.Concat(new string[] { StringResolver.Resolve(539574079), drawing.Name, StringResolver.Resolve(539574064), entryId, StringResolver.Resolve(539574139) }), null);
             }
         }
         if (dropdown.SelectedEntry == null)

@@ -12,7 +12,7 @@ public static class ErrorReportingPolicy
             return true;
         }
 
-        if (StoreGateway.QueryValue(Logger.crq(StringResolver.Resolve(539617044), null).csq, StringResolver.Resolve(539616940), MessageButtons.YesNo, MessageIcon.Asterisk).GetValueOrDefault() == DialogResult2.No)
+        if (StoreGateway.QueryValue(FileLogger.Warn(StringResolver.Resolve(539617044), null).csq, StringResolver.Resolve(539616940), MessageButtons.YesNo, MessageIcon.Asterisk).GetValueOrDefault() == DialogResult2.No)
         {
             return false;
         }
@@ -20,7 +20,7 @@ public static class ErrorReportingPolicy
         // The installer's result is returned, and any install error is passed to Logger.crr.
         return WebView2Installer.InstallWebView2(delegate (string a, System.Exception b)
         {
-            Logger.crr(a, b);
+            FileLogger.Error(a, b);
         });
     }
 }

@@ -204,19 +204,19 @@ internal sealed class CommentsApplication : CommentsFeature
         }
         catch ( ApplicationException e )
         {
-            Logger.Warn( e.Message, e );
+            FileLogger.Warn( e.Message, e );
 
             return null;
         }
         catch ( NullReferenceException e3 )
         {
-            Logger.Warn( StringResolver.Resolve( 539532470 ), e3 );
+            FileLogger.Warn( StringResolver.Resolve( 539532470 ), e3 );
 
             return null;
         }
         catch( Autodesk.Revit.Exceptions.ArgumentException e2 )
         {
-            Logger.Warn( string.Format( StringResolver.Resolve( 539532490 ), CommentsApplication.DockPaneId ), e2 );
+            FileLogger.Warn( string.Format( StringResolver.Resolve( 539532490 ), CommentsApplication.DockPaneId ), e2 );
 
             return null;
         }
@@ -260,7 +260,7 @@ internal sealed class CommentsApplication : CommentsFeature
 
         _paneProvider.SetContent( this._commentsPane );
 
-        Logger.Info( StringResolver.Resolve( 539530171 ), null );
+        FileLogger.Info( StringResolver.Resolve( 539530171 ), null );
 
         this.GetContext( ).SetActivePane( this._commentsPane );
 
@@ -369,14 +369,14 @@ internal sealed class CommentsApplication : CommentsFeature
 
     private void ShowContainingPane()
     {
-        Logger.Info( StringResolver.Resolve( 539530142 ), null );
+        FileLogger.Info( StringResolver.Resolve( 539530142 ), null );
 
         Autodesk.Revit.UI.DockablePane lPane = UiApplication.GetDockablePane( CommentsApplication.DockPaneId );
 
         // Show is only called when hidden, avoiding a redundant pane switch.
         if( lPane.IsShown() == false )
         {
-            Logger.Info( StringResolver.Resolve( 539530120 ), null );
+            FileLogger.Info( StringResolver.Resolve( 539530120 ), null );
             lPane.Show( );
         }
     } // ShowContainingPane
@@ -390,7 +390,7 @@ internal sealed class CommentsApplication : CommentsFeature
         }
         catch( Autodesk.Revit.Exceptions.ArgumentException exception )
         {
-            Logger.Warn( string.Format( StringResolver.Resolve( 539530225 ), CommentsApplication.DockPaneId ), exception );
+            FileLogger.Warn( string.Format( StringResolver.Resolve( 539530225 ), CommentsApplication.DockPaneId ), exception );
         }
     } // DisposePane
 

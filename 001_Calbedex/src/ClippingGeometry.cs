@@ -63,7 +63,7 @@ internal sealed class ClippingGeometry
 				.LastOrDefault(plane => ClippingGeometry.IsParallel(plane.Direction, newPlane.Direction, 0.001));
 			if (largestMatchingPlane == null)
 			{
-				Logger.cro(string.Format(StringResolver.Resolve(539582405), newPlane.Location, newPlane.Direction), null);
+				FileLogger.Info(string.Format(StringResolver.Resolve(539582405), newPlane.Location, newPlane.Direction), null);
 				return false;
 			}
 			// Skips the mirror pair: (3,0) is not added once (0,3) is stored. Only Item1 is
@@ -78,7 +78,7 @@ internal sealed class ClippingGeometry
 		// corners can be formed.
 		if (list.Count != 3)
 		{
-			Logger.crr(string.Format(StringResolver.Resolve(539582326), list.Count), null);
+			FileLogger.Error(string.Format(StringResolver.Resolve(539582326), list.Count), null);
 			return false;
 		}
 		// Eight combinations, 2×2×2: each takes Item1 or Item2 from each of the three pairs,
@@ -153,7 +153,7 @@ internal sealed class ClippingGeometry
 					bool flag = !ClippingGeometry.IsPerpendicular(list2[j].Normal(), other.Normal(), 0.001);
 					if (flag)
 					{
-						Logger.crr(StringResolver.Resolve(539582136), null);
+						FileLogger.Error(StringResolver.Resolve(539582136), null);
 						return false;
 					}
 				}

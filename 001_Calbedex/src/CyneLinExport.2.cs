@@ -46,7 +46,7 @@ public sealed partial class CyneLinExport
 
 		string fileName = GetDocumentFileName(document);
 
-		Logger.Info(string.Format(StringResolver.Resolve(539528592), session.retryCount, session.chunkIndex, fileName, session.modelGeneration), null);
+		FileLogger.Info(string.Format(StringResolver.Resolve(539528592), session.retryCount, session.chunkIndex, fileName, session.modelGeneration), null);
 
 		options = new DisplayOptions();
 
@@ -83,7 +83,7 @@ public sealed partial class CyneLinExport
 
 			if (options == null)
 			{
-				Logger.Error(StringResolver.Resolve(539528654), null);
+				FileLogger.Error(StringResolver.Resolve(539528654), null);
 				return CommandRequest.CreateWithKind(ExportState.Failed, StringResolver.Resolve(539611070), operationsPerformed, additionalInfo);
 			}
 
@@ -101,11 +101,11 @@ public sealed partial class CyneLinExport
 			{
 				if (session.boxCadSettings.UploadAllHiddden)
 				{
-					Logger.Info(StringResolver.Resolve(539528474), null);
+					FileLogger.Info(StringResolver.Resolve(539528474), null);
 
 					session.boxCadFiles = CollectCadFiles(session);
 				}
-				Logger.Info(StringResolver.Resolve(539560046), null);
+				FileLogger.Info(StringResolver.Resolve(539560046), null);
 
 				List<string> errorMsgs = ValidateProject(
 					session,
@@ -173,7 +173,7 @@ public sealed partial class CyneLinExport
 			// Export model
 			//
 
-			Logger.Info(StringResolver.Resolve(539528383), null);
+			FileLogger.Info(StringResolver.Resolve(539528383), null);
 
 			if (session.autoCreateFolders)
 			{
@@ -185,7 +185,7 @@ public sealed partial class CyneLinExport
 
 					operationsPerformed.Add(ExportStep.EXPORTROOMS);
 
-					Logger.Info(StringResolver.Resolve(539528351), null);
+					FileLogger.Info(StringResolver.Resolve(539528351), null);
 
 					string logMessage;
 
@@ -225,7 +225,7 @@ public sealed partial class CyneLinExport
 
 					operationsPerformed.Add(ExportStep.EXPORT3D);
 
-					Logger.Info(StringResolver.Resolve(539528329) + view3D.Name + StringResolver.Resolve(539592916), null);
+					FileLogger.Info(StringResolver.Resolve(539528329) + view3D.Name + StringResolver.Resolve(539592916), null);
 
 					string cadFileName = StringResolver.Resolve(539528430);
 
@@ -254,10 +254,10 @@ public sealed partial class CyneLinExport
 					// Faces that fail are only counted and logged. They do not stop the export.
 					if (faceCache.FailureCount > 0)
 					{
-						Logger.Info(StringResolver.Resolve(539528414) + faceCache.FailureCount.ToString() + StringResolver.Resolve(539528403), null);
+						FileLogger.Info(StringResolver.Resolve(539528414) + faceCache.FailureCount.ToString() + StringResolver.Resolve(539528403), null);
 					}
 
-					Logger.Info(StringResolver.Resolve(539528233), null);
+					FileLogger.Info(StringResolver.Resolve(539528233), null);
 
 					string boundsText;
 					// The room centroids gathered by ExportScene are needed here. This call has to
@@ -271,7 +271,7 @@ public sealed partial class CyneLinExport
 
 					if (showMessages)
 					{
-						Logger.Info(StringResolver.Resolve(539528210), null);
+						FileLogger.Info(StringResolver.Resolve(539528210), null);
 
 						int boxcadFilesInside = 0;
 						int boxcadFilesNotInside = 0;
@@ -313,7 +313,7 @@ public sealed partial class CyneLinExport
 
 					operationsPerformed.Add(ExportStep.VALIDATION_COMPLEXITY);
 
-					Logger.Info(StringResolver.Resolve(539525931), null);
+					FileLogger.Info(StringResolver.Resolve(539525931), null);
 
 					// Above this fixed ceiling the export fails right away. The number is shown in
 					// place of a message.
@@ -336,7 +336,7 @@ public sealed partial class CyneLinExport
 
 					operationsPerformed.Add(ExportStep.PROPERTIES);
 
-					Logger.Info(StringResolver.Resolve(539525708), null);
+					FileLogger.Info(StringResolver.Resolve(539525708), null);
 
 					FileReference propertiesFile = ExportSheetBundle(document, keyBytes, roomsPackageBuilder.WorkingDirectory(), categoryResolver, view3D, faceCache);
 
@@ -348,7 +348,7 @@ public sealed partial class CyneLinExport
 
 					try
 					{
-						Logger.Info(StringResolver.Resolve(539525553), null);
+						FileLogger.Info(StringResolver.Resolve(539525553), null);
 
 						LabelProvider2 gridFile = ExportGridsAndLevels(document, roomsPackageBuilder.WorkingDirectory(), keyBytes, surveyPoint);
 
@@ -359,7 +359,7 @@ public sealed partial class CyneLinExport
 					}
 					catch (Exception e)
 					{
-						Logger.Error(e.Message, e);
+						FileLogger.Error(e.Message, e);
 					}
 
 					//
@@ -374,7 +374,7 @@ public sealed partial class CyneLinExport
 					// produced.
 					if (failedInstances > 0)
 					{
-						Logger.Error(StringResolver.Resolve(539528414) + failedInstances.ToString() + StringResolver.Resolve(539525531), null);
+						FileLogger.Error(StringResolver.Resolve(539528414) + failedInstances.ToString() + StringResolver.Resolve(539525531), null);
 					}
 
 					if (instanceFile != null)
@@ -424,7 +424,7 @@ public sealed partial class CyneLinExport
 				{
 					// Without a 3D view the complexity is reset, so the rooms record uploads zero.
 					complexity = 0;
-					Logger.Warning(StringResolver.Resolve(539525487), null);
+					FileLogger.Warn(StringResolver.Resolve(539525487), null);
 				}
 
 				// Every package this branch builds needs metadata. Single throws if the model
@@ -494,7 +494,7 @@ public sealed partial class CyneLinExport
 					{
 						operationsPerformed.Add(ExportStep.EXPORTSHEETS);
 					}
-					Logger.Info(StringResolver.Resolve(539525372) + session.secondaryLink?.ToString() + StringResolver.Resolve(539525347) + session.primaryLink?.ToString() + StringResolver.Resolve(539592916), null);
+					FileLogger.Info(StringResolver.Resolve(539525372) + session.secondaryLink?.ToString() + StringResolver.Resolve(539525347) + session.primaryLink?.ToString() + StringResolver.Resolve(539592916), null);
 
 					foreach (UploadSession.ExportItem item in session.pendingChanges.Concat(session.itemChanges))
 					{
@@ -690,7 +690,7 @@ public sealed partial class CyneLinExport
 
 				string sizePrefix = StringResolver.Resolve(539616794);
 				int sizeKb = packageBytes.Length / 1024;
-				Logger.Info(sizePrefix + sizeKb.ToString() + StringResolver.Resolve(539616976), null);
+				FileLogger.Info(sizePrefix + sizeKb.ToString() + StringResolver.Resolve(539616976), null);
 
 				try
 				{
@@ -698,7 +698,7 @@ public sealed partial class CyneLinExport
 				}
 				catch (Exception deleteException)
 				{
-					Logger.Error(StringResolver.Resolve(539526353) + packageBuilder.archivePath + StringResolver.Resolve(539526182) + deleteException.Message, deleteException);
+					FileLogger.Error(StringResolver.Resolve(539526353) + packageBuilder.archivePath + StringResolver.Resolve(539526182) + deleteException.Message, deleteException);
 				}
 
 				totalBytes += packageBytes.Length;
@@ -747,7 +747,7 @@ public sealed partial class CyneLinExport
 
 			string totalPrefix = StringResolver.Resolve(539616996);
 			int totalKb = totalBytes / 1024;
-			Logger.Info(totalPrefix + totalKb.ToString() + StringResolver.Resolve(539616976), null);
+			FileLogger.Info(totalPrefix + totalKb.ToString() + StringResolver.Resolve(539616976), null);
 
 			try
 			{
@@ -806,61 +806,61 @@ public sealed partial class CyneLinExport
 			{
 				errorText = StringResolver.Resolve(539526164);
 				state = ExportState.Failed;
-				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
+				FileLogger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
 			catch (MissingAttributeException serviceException)
 			{
 				errorText = StringResolver.Resolve(539526243);
 				state = ExportState.InvalidData;
-				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
+				FileLogger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
 			catch (AuthException serviceException)
 			{
 				errorText = StringResolver.Resolve(539526164);
 				state = ExportState.Failed;
-				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
+				FileLogger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
 			catch (ApiFailure serviceException)
 			{
 				errorText = StringResolver.Resolve(539614447);
 				state = ExportState.Failed;
-				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
+				FileLogger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
 			catch (ChangeDuringUploadException serviceException)
 			{
 				errorText = StringResolver.Resolve(539614447);
 				state = ExportState.Failed;
-				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
+				FileLogger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
 			catch (UploadInProgressException serviceException)
 			{
 				errorText = StringResolver.Resolve(539614447);
 				state = ExportState.Failed;
-				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
+				FileLogger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
 			catch (XmlApiClientBase.ValidationException2 serviceException)
 			{
 				errorText = StringResolver.Resolve(539614642);
 				state = ExportState.ConnectionFailed;
-				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
+				FileLogger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
 			catch (XmlApiClientBase.NetworkFault serviceException)
 			{
 				errorText = StringResolver.Resolve(539614599);
 				state = ExportState.ConnectionFailed;
-				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
+				FileLogger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
 			catch (XmlApiClientBase.CancelError serviceException)
 			{
 				errorText = StringResolver.Resolve(539532192);
 				state = ExportState.Failed;
-				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
+				FileLogger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
 			catch (Exception serviceException)
 			{
 				errorText = StringResolver.Resolve(539614599);
 				state = ExportState.ConnectionFailed;
-				Logger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
+				FileLogger.Error(errorText + StringResolver.Resolve(539593378) + serviceException.Message, serviceException);
 			}
 
 			Logger.Status(StringResolver.Resolve(539532257), null);
@@ -875,7 +875,7 @@ public sealed partial class CyneLinExport
 		}
 		catch (Exception e)
 		{
-			Logger.Error(e.GetType()?.ToString() + StringResolver.Resolve(539620492), e);
+			FileLogger.Error(e.GetType()?.ToString() + StringResolver.Resolve(539620492), e);
 			return CommandRequest.CreateWithKind(ExportState.ConnectionFailed, StringResolver.Resolve(539532229), operationsPerformed, additionalInfo);
 		}
 		finally

@@ -224,7 +224,7 @@ public sealed partial class CyneLinExport
 		List<ExtentManifestWriter> createdFiles = new List<ExtentManifestWriter>();
 		context.OwnerView = (document.GetElement(ElementIdExtensions.ToElementId(context.TargetFile.ViewId)) as View);
 		Level level = (context.OwnerView == null) ? null : context.OwnerView.GenLevel;
-		Logger.Info("-----> Starting processing of sheet/view: " + ((context.OwnerView == null) ? null : context.OwnerView.Name), null);
+		FileLogger.Info("-----> Starting processing of sheet/view: " + ((context.OwnerView == null) ? null : context.OwnerView.Name), null);
 		context.Sheet = context.OwnerView as ViewSheet;
 		if (context.Sheet != null)
 		{
@@ -319,7 +319,7 @@ public sealed partial class CyneLinExport
 		bool isEmpty = bounds.GetSize().X < 9.999999717180685E-10 || outsideSheet;
 		if (isEmpty)
 		{
-			Logger.Info(string.Concat(new string[]
+			FileLogger.Info(string.Concat(new string[]
 			{
 				"  -> Nothing to export on ",
 				(context.Sheet != null) ? "sheet" : "view",
@@ -333,14 +333,14 @@ public sealed partial class CyneLinExport
 			}
 			catch (Exception ex)
 			{
-				Logger.Error("  -> ERROR trying to delete file: " + context.ViewBox.Path, ex);
+				FileLogger.Error("  -> ERROR trying to delete file: " + context.ViewBox.Path, ex);
 			}
 		}
 		else
 		{
 			if (unchanged)
 			{
-				Logger.Info(string.Concat(new string[]
+				FileLogger.Info(string.Concat(new string[]
 				{
 					"  -> Unchanged ",
 					(context.Sheet != null) ? "sheet" : "view",
@@ -355,7 +355,7 @@ public sealed partial class CyneLinExport
 				}
 				catch (Exception ex2)
 				{
-					Logger.Error("  -> ERROR trying to delete file: " + context.ViewBox.Path + " .. this is NOT a critical error", ex2);
+					FileLogger.Error("  -> ERROR trying to delete file: " + context.ViewBox.Path + " .. this is NOT a critical error", ex2);
 				}
 			}
 			else
@@ -493,7 +493,7 @@ public sealed partial class CyneLinExport
 					}
 					catch (Exception ex3)
 					{
-						Logger.Error("  -> Error occurred in trying to resolve discipline! Cause: Parameter encountered in Project Constants (" + link.linkId + ") is invalid: " + ex3.Message, ex3);
+						FileLogger.Error("  -> Error occurred in trying to resolve discipline! Cause: Parameter encountered in Project Constants (" + link.linkId + ") is invalid: " + ex3.Message, ex3);
 					}
 				}
 				else
@@ -508,7 +508,7 @@ public sealed partial class CyneLinExport
 					}
 					catch (Exception ex4)
 					{
-						Logger.Error("  -> Error occurred in trying to resolve sub-discipline! Cause: Parameter encountered in Project Constants (" + link.linkPath + ") is invalid: " + ex4.Message, ex4);
+						FileLogger.Error("  -> Error occurred in trying to resolve sub-discipline! Cause: Parameter encountered in Project Constants (" + link.linkPath + ") is invalid: " + ex4.Message, ex4);
 					}
 				}
 				ViewType2 kind = ViewType2.Sheet;

@@ -118,7 +118,7 @@ public sealed partial class CyneLinExport
                         }
                         catch (Exception ex)
                         {
-                            Logger.Error("Failed to export parameter " + text2 + ", revit has crashed.", ex);
+                            FileLogger.Error("Failed to export parameter " + text2 + ", revit has crashed.", ex);
                         }
                     }
                     // The element is appended only after all its parameters have been processed.
@@ -128,7 +128,7 @@ public sealed partial class CyneLinExport
                 }
                 catch (Exception ex2)
                 {
-                    Logger.Error("Failed to export element " + element.Name + ", revit has crashed.", ex2);
+                    FileLogger.Error("Failed to export element " + element.Name + ", revit has crashed.", ex2);
                 }
             }
             return xElement;
@@ -474,7 +474,7 @@ public sealed partial class CyneLinExport
                 this.PackageForRevit(CadProgram.Revit, version, StringResolver.Resolve(539578459));
                 return;
             }
-            Logger.Info(StringResolver.Resolve(539527952), null);
+            FileLogger.Info(StringResolver.Resolve(539527952), null);
             this.WriteManifest(version);
             // The temp file is deleted so the writer creates the archive at that unique path. This
             // archive sits outside the working directory, which is why Dispose deletes it

@@ -31,7 +31,7 @@ internal static class EnvironmentParser
         }
 
         // Logged so that falling back to Prod is visible rather than silent.
-        Logger.Error("Invalid Rpc url. The value " + text + " is not accepted.", null);
+        FileLogger.Error("Invalid Rpc url. The value " + text + " is not accepted.", null);
         return Environment.Prod;
     }
 

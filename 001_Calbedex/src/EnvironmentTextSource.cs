@@ -39,21 +39,21 @@ sealed class EnvironmentTextSource : IMergeable
         // still reads the body.
         if ((contentLength.GetValueOrDefault() == zero & contentLength.HasValue))
         {
-          Logger.Error(StringResolver.Resolve(539595533) + url + StringResolver.Resolve(539595605), null);
+          FileLogger.Error(StringResolver.Resolve(539595533) + url + StringResolver.Resolve(539595605), null);
           return null;
         }
         string result = httpResponseMessage.Content.ReadAsStringAsync().Result;
-        Logger.Info(StringResolver.Resolve(539595587), null);
+        FileLogger.Info(StringResolver.Resolve(539595587), null);
         return result;
       }
     }
     catch (System.Net.Http.HttpRequestException requestException)
     {
-      Logger.Error(StringResolver.Resolve(539595417), requestException);
+      FileLogger.Error(StringResolver.Resolve(539595417), requestException);
     }
     catch (System.Exception ex)
     {
-      Logger.Error(StringResolver.Resolve(539595476), ex);
+      FileLogger.Error(StringResolver.Resolve(539595476), ex);
     }
     // Every failure is logged and turned into null, so GetIdentifier falls through to the chained
     // source.
@@ -70,7 +70,7 @@ sealed class EnvironmentTextSource : IMergeable
     // Throws if other is null; a rejected combine returns null and leaves next unchanged.
     if ((other.IsEmpty()))
     {
-      Logger.Warning(StringResolver.Resolve(539595283), null);
+      FileLogger.Warn(StringResolver.Resolve(539595283), null);
       return null;
     }
     next = other;

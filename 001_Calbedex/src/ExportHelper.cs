@@ -57,7 +57,7 @@ internal sealed partial class ExportHelper
 				if (view != null)
 				{
 					ReportProgress(StringResolver.Resolve(539549359));
-					Logger.cro(StringResolver.Resolve(539525708));
+					FileLogger.Info(StringResolver.Resolve(539525708));
 					ExportedFile tuple = ExportHelper.ExportPackage(GetDocument(), bytes, context.WorkDirectory, categoryResolver, view, faceCache);
 					context.dje_qD72BEQL8A3JGPTQ693X9DQ7H73_dortatix.Add(tuple);
 				}
@@ -130,7 +130,7 @@ internal sealed partial class ExportHelper
 				if (messages.Exists((ExportedFile m) => m is ElementWithAttributes))
 				{
 					ReportProgress(StringResolver.Resolve(539549329));
-					Logger.crp(StringResolver.Resolve(539525553));
+					FileLogger.Info(StringResolver.Resolve(539525553));
 					byte[] bytes = System.Text.Encoding.UTF8.GetBytes(loc.BuildingModelExternalId);
 					ValidatorMetadata tuple = ExportHelper.ExportGridsAndLevels(GetDocument(), context.WorkDirectory, bytes, boundingBox.Extent);
 					if (tuple != null)
@@ -141,7 +141,7 @@ internal sealed partial class ExportHelper
 			}
 			catch (Exception e)
 			{
-				Logger.crr(StringResolver.Resolve(539549432), e);
+				FileLogger.Error(StringResolver.Resolve(539549432), e);
 			}
 		}
 
@@ -173,7 +173,7 @@ internal sealed partial class ExportHelper
 				// geometry.
 				if (typesFailed > 0)
 				{
-					Logger.crr(string.Format(StringResolver.Resolve(539549384), typesFailed.ToString()));
+					FileLogger.Error(string.Format(StringResolver.Resolve(539549384), typesFailed.ToString()));
 				}
 				if (tuple != null)
 				{
@@ -187,7 +187,7 @@ internal sealed partial class ExportHelper
 			byte[] imageBytes = pcd.GetModelBytes();
 			Autodesk.Revit.DB.XYZ offset = new Autodesk.Revit.DB.XYZ(boundingBox.Extent.X, boundingBox.Extent.Y, boundingBox.Extent.Z);
 			ReportProgress(StringResolver.Resolve(539549195));
-			Logger.crp(StringResolver.Resolve(539528351));
+			FileLogger.Info(StringResolver.Resolve(539528351));
 			VersionedCadItem tuple = ExportHelper.RunExport(GetDocument(), imageBytes, context.WorkDirectory, pcd.GetKey(), pcd.elementNames, pcd.GetLabel(), out var verticalOffset, out var imageFileName, out var imageWidthPixels, out var imageHeightPixels, offset);
 			context.dje_qD72BEQL8A3JGPTQ693X9DQ7H73_dortatix.Add((ExportedFile)tuple);
 			// The image file name is appended to shared pending state that is kept across jobs.
@@ -220,7 +220,7 @@ internal sealed partial class ExportHelper
 			}
 			catch (Exception ex)
 			{
-				Logger.crr(StringResolver.Resolve(539549298), ex);
+				FileLogger.Error(StringResolver.Resolve(539549298), ex);
 				return new List<PluginDataItem>();
 			}
 		}
@@ -266,7 +266,7 @@ internal sealed partial class ExportHelper
 			Autodesk.Revit.DB.View3D view = view3D;
 			if (view != null)
 			{
-				Logger.cro(StringResolver.Resolve(539528329) + view.Name + StringResolver.Resolve(539592916));
+				FileLogger.Info(StringResolver.Resolve(539528329) + view.Name + StringResolver.Resolve(539592916));
 				string text = StringResolver.Resolve(539549096);
 				if (!IsExportAllowed(context.WorkDirectory, text, fileHash, settings.GetIndex(), settings.GetTitle(), out context.IsEnabled))
 				{
@@ -320,7 +320,7 @@ internal sealed partial class ExportHelper
 			if (view != null)
 			{
 				categoryResolver = new CategoryIdResolver();
-				Logger.cro(StringResolver.Resolve(539528329) + view.Name + StringResolver.Resolve(539592916));
+				FileLogger.Info(StringResolver.Resolve(539528329) + view.Name + StringResolver.Resolve(539592916));
 				fileHash2 = StringResolver.Resolve(539528430);
 				faceCache = new SolidFaceCache(offset);
 				SceneExporter exporter = new SceneExporter();
@@ -330,9 +330,9 @@ internal sealed partial class ExportHelper
 				fileSize = exporter.ExportScene(GetDocument(), Path.Combine(context.WorkDirectory, fileHash2), false, true, view, out verticalOffset, points, 1f, offset, faceCache);
 				if (faceCache.FailureCount > 0)
 				{
-					Logger.crr(StringResolver.Resolve(539528414) + faceCache.FailureCount + StringResolver.Resolve(539528403));
+					FileLogger.Error(StringResolver.Resolve(539528414) + faceCache.FailureCount + StringResolver.Resolve(539528403));
 				}
-				Logger.cro(StringResolver.Resolve(539528233));
+				FileLogger.Info(StringResolver.Resolve(539528233));
 				string text2;
 				// The model's points are shifted by the negated boundingBox.Extent, the same
 				// offset given to the scene exporter, with 0.5 padding on each side. text2 is the
@@ -342,7 +342,7 @@ internal sealed partial class ExportHelper
 				// The model's box is padded by 20 on each side, so a model close to another counts
 				// as overlapping.
 				BoundingBox modelBox = ParseBoundingBox(text, 20.0);
-				Logger.cro(StringResolver.Resolve(539528210));
+				FileLogger.Info(StringResolver.Resolve(539528210));
 				int num = 0;
 				int num2 = 0;
 				// Compares this model against the other entries in the same group and skips the
@@ -385,7 +385,7 @@ internal sealed partial class ExportHelper
 						return ExportResult.pog(ExportStatus.REFILL_OPTIONS, new ErrorCatalog.Message2(StringResolver.Resolve(539526080)), false, string.Empty);
 					}
 				}
-				Logger.cro(StringResolver.Resolve(539525931));
+				FileLogger.Info(StringResolver.Resolve(539525931));
 				// A hard cap on the scene file size, checked before the quota test.
 				if (fileSize > 120000000)
 				{
@@ -423,7 +423,7 @@ internal sealed partial class ExportHelper
 			else
 			{
 				fileSize = 0;
-				Logger.crq(StringResolver.Resolve(539525487));
+				FileLogger.Warn(StringResolver.Resolve(539525487));
 			}
 			context.ProjectId = loc.GetNativeFileGuid();
 			context.LastError = ((view != null) ? view.UniqueId : string.Empty);
@@ -578,7 +578,7 @@ internal sealed partial class ExportHelper
 			{
 				name = string.Empty;
 			}
-			Logger.cro(name);
+			FileLogger.Info(name);
 			ViewSheet pdf3 = pdf as ViewSheet;
 			DrawingElement detail = CreateViewDocument(loc, context, pcd, pdf3, pdf, ref pdf2);
 			Dictionary<string, string[]> exportIdSys = DwfxExporter.pnv(new SheetSummary(detail, num));
@@ -716,7 +716,7 @@ internal sealed partial class ExportHelper
 			}
 			catch (Exception ex)
 			{
-				Logger.crr(StringResolver.Resolve(539548933) + paramName, ex);
+				FileLogger.Error(StringResolver.Resolve(539548933) + paramName, ex);
 			}
 			return null;
 		}
@@ -740,7 +740,7 @@ internal sealed partial class ExportHelper
 			if (box.ieh().X < 1E-09 || isOutsideSheet)
 			{
 				flag = true;
-				Logger.cro(StringResolver.Resolve(539532003) + ((sheet != null) ? StringResolver.Resolve(539531980) : StringResolver.Resolve(539525388)) + StringResolver.Resolve(539601613) + viewElement.Name);
+				FileLogger.Info(StringResolver.Resolve(539532003) + ((sheet != null) ? StringResolver.Resolve(539531980) : StringResolver.Resolve(539525388)) + StringResolver.Resolve(539601613) + viewElement.Name);
 				PendingBatch.egx[loc.GetNativeFileGuid()] = viewElement.Name;
 				try
 				{

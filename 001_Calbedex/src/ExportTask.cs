@@ -21,7 +21,7 @@ internal abstract partial class ExportTask<TModel> where TModel : ProjectDataMod
         string error;
         if (!CanStart(out error))
         {
-            Logger.Warn(StringResolver.Resolve(539581193) + error + StringResolver.Resolve(539598418), null);
+            FileLogger.Warn(StringResolver.Resolve(539581193) + error + StringResolver.Resolve(539598418), null);
             return;
         }
 
@@ -34,7 +34,7 @@ internal abstract partial class ExportTask<TModel> where TModel : ProjectDataMod
             // the result is reported.
             if (_isRunning)
             {
-                Logger.Warn(StringResolver.Resolve(539581282), null);
+                FileLogger.Warn(StringResolver.Resolve(539581282), null);
                 return;
             }
 
@@ -43,7 +43,7 @@ internal abstract partial class ExportTask<TModel> where TModel : ProjectDataMod
             _isRunning = TryAuthenticate(out authError);
             if (!_isRunning)
             {
-                Logger.Info(StringResolver.Resolve(539581103) + authError + StringResolver.Resolve(539598418), null);
+                FileLogger.Info(StringResolver.Resolve(539581103) + authError + StringResolver.Resolve(539598418), null);
                 return;
             }
 
@@ -54,7 +54,7 @@ internal abstract partial class ExportTask<TModel> where TModel : ProjectDataMod
             }
             catch (Exception ex)
             {
-                Logger.Error(StringResolver.Resolve(539581061), ex);
+                FileLogger.Error(StringResolver.Resolve(539581061), ex);
                 result = ExportResult.CreateError(ExportStatus.FAILED, ErrorCatalog.UnexpectedExportError, false, string.Empty);
             }
 
@@ -67,7 +67,7 @@ internal abstract partial class ExportTask<TModel> where TModel : ProjectDataMod
 
     protected virtual void OnStarting()
     {
-        Logger.Info(StringResolver.Resolve(539581035), null);
+        FileLogger.Info(StringResolver.Resolve(539581035), null);
     }
 
     /// <summary>
@@ -76,7 +76,7 @@ internal abstract partial class ExportTask<TModel> where TModel : ProjectDataMod
     /// </summary>
     protected virtual bool TryAuthenticate(out string error)
     {
-        Logger.Info(StringResolver.Resolve(539580999), null);
+        FileLogger.Info(StringResolver.Resolve(539580999), null);
         ExportResult result = ExportResult.Create(ExportStatus.PROCESSING);
         result.Message = StringResolver.Resolve(539580842);
         OnStatusChanged(this, new FileEventArgs(result, string.Empty, string.Empty));
@@ -86,13 +86,13 @@ internal abstract partial class ExportTask<TModel> where TModel : ProjectDataMod
 
     protected virtual void ReportStatus(ExportResult result)
     {
-        Logger.Info(string.Format(StringResolver.Resolve(539580802), result?.Status), null);
+        FileLogger.Info(string.Format(StringResolver.Resolve(539580802), result?.Status), null);
     }
 
     protected virtual void ReportStatusDetail(ExportResult result)
     {
         // Throws if result is non-null but its Error is null, since only result is null-checked.
-        Logger.Info(string.Format(StringResolver.Resolve(539580892), result?.Status, result?.Error.GetMessage()), null);
+        FileLogger.Info(string.Format(StringResolver.Resolve(539580892), result?.Status, result?.Error.GetMessage()), null);
     }
 
     private bool HasEnoughDiskSpace()

@@ -23,7 +23,7 @@ internal sealed class FileCacheLayer : IMergeable
 		// read below still throws if the file does not exist.
 		if (!File.Exists(cachePath) || string.IsNullOrWhiteSpace(File.ReadAllText(cachePath)))
 		{
-			Logger.crq(StringResolver.Resolve(539595337) + cachePath + StringResolver.Resolve(539595140), null);
+			FileLogger.Warn(StringResolver.Resolve(539595337) + cachePath + StringResolver.Resolve(539595140), null);
 			if (upstream != null)
 			{
 				RefreshFrom(upstream);
@@ -32,7 +32,7 @@ internal sealed class FileCacheLayer : IMergeable
 		string text = File.ReadAllText(cachePath);
 		if (string.IsNullOrWhiteSpace(text))
 		{
-			Logger.crq(StringResolver.Resolve(539595236), null);
+			FileLogger.Warn(StringResolver.Resolve(539595236), null);
 		}
 		return text;
 	}
@@ -45,7 +45,7 @@ internal sealed class FileCacheLayer : IMergeable
 	{
 		if (other.IsEmpty())
 		{
-			Logger.crq(StringResolver.Resolve(539595283), null);
+			FileLogger.Warn(StringResolver.Resolve(539595283), null);
 			return null;
 		}
 		upstream = other;
@@ -66,7 +66,7 @@ internal sealed class FileCacheLayer : IMergeable
 		}
 		catch (Exception ex)
 		{
-			Logger.crq(StringResolver.Resolve(539595042), ex);
+			FileLogger.Warn(StringResolver.Resolve(539595042), ex);
 		}
 	}
 }

@@ -80,7 +80,7 @@ static class FileConverter
                 // On a parse failure the message is logged but revision, now 0, is still applied.
                 if (!int.TryParse(options.GetFolderPath(), out int revision))
                 {
-                    Logger.crq(StringResolver.Resolve(539621193), null);
+                    FileLogger.Warn(StringResolver.Resolve(539621193), null);
                 }
 
                 upload.UpdateFileRevision(revision);

@@ -23,7 +23,7 @@ sealed class FileValidationRules : ValidatorBase<ProjectDataModel>
         // Missing sync options count as a failed check, not as having no limit.
         if (model.GetSyncOptions() == null)
         {
-            Logger.Warning(StringResolver.Resolve(539563800), null);
+            FileLogger.Warn(StringResolver.Resolve(539563800), null);
             return false;
         }
 
@@ -46,7 +46,7 @@ sealed class FileValidationRules : ValidatorBase<ProjectDataModel>
             // With 8 files on the server, 3 new sheets and a limit of 10, the total of 11 fails.
             if (existingFiles + newFiles > model.GetSyncOptions().GetMaxFiles())
             {
-                Logger.Error(string.Format(StringResolver.Resolve(539563692), newFiles, existingFiles, model.GetSyncOptions().GetMaxFiles()), null);
+                FileLogger.Error(string.Format(StringResolver.Resolve(539563692), newFiles, existingFiles, model.GetSyncOptions().GetMaxFiles()), null);
                 return false;
             }
         }

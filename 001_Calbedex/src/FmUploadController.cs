@@ -26,13 +26,13 @@ internal sealed class FmUploadController : IExportService
             }
             catch (Exception exception)
             {
-                Logger.crr(StringResolver.Resolve(539558585), exception);
+                FileLogger.Error(StringResolver.Resolve(539558585), exception);
                 return new LayoutResult(ErrorCatalog.fzq, ExportStatus.FAILED);
             }
 
             if (!flag)
             {
-                Logger.crr(StringResolver.Resolve(539558544), null);
+                FileLogger.Error(StringResolver.Resolve(539558544), null);
                 return new LayoutResult(ErrorCatalog.fzq, ExportStatus.FAILED);
             }
         }
@@ -78,17 +78,17 @@ internal sealed class FmUploadController : IExportService
         switch (rollbackResponseEnum)
         {
             case RollbackResponseEnum.UnknownError:
-                Logger.crr(StringResolver.Resolve(539558440), null);
+                FileLogger.Error(StringResolver.Resolve(539558440), null);
                 return IndexResult.boj;
             case RollbackResponseEnum.UploadAlreadyCommitted:
-                Logger.crp(StringResolver.Resolve(539558502), null);
+                FileLogger.Info(StringResolver.Resolve(539558502), null);
                 return IndexResult.bok;
             case RollbackResponseEnum.RollbackSuccessful:
-                Logger.crp(StringResolver.Resolve(539558311), null);
+                FileLogger.Info(StringResolver.Resolve(539558311), null);
                 return IndexResult.bol;
             // A commit in progress maps to the same result as an already-committed upload.
             case RollbackResponseEnum.CommitInProgress:
-                Logger.crp(StringResolver.Resolve(539558384), null);
+                FileLogger.Info(StringResolver.Resolve(539558384), null);
                 return IndexResult.bok;
             // Any unlisted response is treated like an unknown error, without logging.
             default:

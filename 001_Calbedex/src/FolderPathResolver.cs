@@ -44,7 +44,7 @@ internal static class FolderPathResolver
         PluginWeb_Folder folder = FindFolderById(folders.Single<PluginWeb_Folder>(), folderId.Value);
         if (folder == null)
         {
-            Logger.Error(string.Format(StringResolver.Resolve(539562453), folderId), null);
+            FileLogger.Error(string.Format(StringResolver.Resolve(539562453), folderId), null);
             return string.Empty;
         }
         return BuildPath(folder, folders);

@@ -6,7 +6,7 @@ internal sealed partial class GuardHelper
     /// </summary>
     public static void RequireConfirmation(string packageName)
     {
-        if (StoreGateway.QueryValue(Logger.crq(StringResolver.Resolve(539596475) + packageName + StringResolver.Resolve(539596447), null).csq, StringResolver.Resolve(539596325), MessageButtons.OKCancel, MessageIcon.Exclamation).GetValueOrDefault() == DialogResult2.Cancel)
+        if (StoreGateway.QueryValue(FileLogger.Warn(StringResolver.Resolve(539596475) + packageName + StringResolver.Resolve(539596447), null).csq, StringResolver.Resolve(539596325), MessageButtons.OKCancel, MessageIcon.Exclamation).GetValueOrDefault() == DialogResult2.Cancel)
         {
             throw new CancelledOperationException(StringResolver.Resolve(539596475) + packageName + StringResolver.Resolve(539596293));
         }
@@ -23,7 +23,7 @@ internal sealed partial class GuardHelper
         }
         catch (System.Exception ex)
         {
-            Logger.crr(ex.Message, ex);
+            FileLogger.Error(ex.Message, ex);
         }
 
         return valueIfCrash;

@@ -124,7 +124,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
         Dictionary<string, string> currentMapping = cor.GetUploadedFiles().PropertyMapping.GetPropertyMapping();
         if (!rpcMapper.AreEqual(previousMapping, currentMapping))
             {
-            Logger.Info(StringResolver.Resolve(539565786), null);
+            FileLogger.Info(StringResolver.Resolve(539565786), null);
             return false;
             }
 
@@ -134,7 +134,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
                 .FindHandler(h => (long)h.PropertyDefinition() == (long)changedKey);
             if (handler == null)
                 {
-                Logger.Info(string.Format(StringResolver.Resolve(539565573), changedKey), null);
+                FileLogger.Info(string.Format(StringResolver.Resolve(539565573), changedKey), null);
                 continue;
                 }
 
@@ -182,7 +182,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
                     // the rest.
                     if (!isApplied)
                         {
-                        Logger.Info(StringResolver.Resolve(539565637) + handler.GetDisplayName() +
+                        FileLogger.Info(StringResolver.Resolve(539565637) + handler.GetDisplayName() +
                                     StringResolver.Resolve(539565476) + file.NativeCadName +
                                     StringResolver.Resolve(539565460) + displayValue +
                                     StringResolver.Resolve(539565565) + errorMessage, null);
@@ -192,7 +192,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
             }
 
         cor.paintEverything();
-        Logger.Info(StringResolver.Resolve(539565548), null);
+        FileLogger.Info(StringResolver.Resolve(539565548), null);
         return true;
         }
 
@@ -216,7 +216,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
         if (!rpcMapper.ValidateChanges(propertyChanges, out validationResults))
             {
             ValidationReporter.Report(validationResults, MessageBoxPreset.Affirmative);
-            Logger.Error(StringResolver.Resolve(539565364), null);
+            FileLogger.Error(StringResolver.Resolve(539565364), null);
             return false;
             }
 
@@ -245,7 +245,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
         // Found against the mapping in place before this call, which the next line overwrites.
         List<LongKey> missingKeys = rpcMapper.FindMissingKeys(previousMapping, newMapping);
         cor.GetUploadedFiles().PropertyMapping.SetPropertyMapping(newMapping);
-        Logger.Info(StringResolver.Resolve(539565418) + string.Join(StringResolver.Resolve(539609530), missingKeys),
+        FileLogger.Info(StringResolver.Resolve(539565418) + string.Join(StringResolver.Resolve(539609530), missingKeys),
             null);
         return missingKeys;
         }
@@ -275,7 +275,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
             if (lastProblematicFile != assignment.FileGuid)
                 {
                 lastProblematicFile = assignment.FileGuid;
-                Logger.Info(StringResolver.Resolve(539565376) + assignment.FileGuid + StringResolver.Resolve(539565306),
+                FileLogger.Info(StringResolver.Resolve(539565376) + assignment.FileGuid + StringResolver.Resolve(539565306),
                     null);
                 }
             }

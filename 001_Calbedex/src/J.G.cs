@@ -25,7 +25,7 @@ internal sealed class SessionHost
     public SessionHost(SessionManager sessionManager)
     {
         string text = SessionManager.GetSessionToken();
-        Logger.cro(StringResolver.Resolve(539602984), null);
+        FileLogger.Info(StringResolver.Resolve(539602984), null);
         CadProgram cad = PluginSession.GetProgramType();
         if (SessionManager.IsAdminProject())
         {
@@ -37,9 +37,9 @@ internal sealed class SessionHost
         }
         Logger.cri().crw(GetActiveDocument());
         authClient = new ApplicationStorage(StringResolver.Resolve(539603133) + sessionManager.GetSession().dxj(), sessionManager.GetSiteContext().eux());
-        Logger.cro(StringResolver.Resolve(539602960), null);
+        FileLogger.Info(StringResolver.Resolve(539602960), null);
         ResponseSessionClaims responseSessionClaims = GetAuthClient().kow(text);
-        Logger.cro(string.Format(StringResolver.Resolve(539603068), responseSessionClaims.Result), null);
+        FileLogger.Info(string.Format(StringResolver.Resolve(539603068), responseSessionClaims.Result), null);
         SetSessionClaims(responseSessionClaims.Value);
         bool flag = false;
         try
@@ -52,7 +52,7 @@ internal sealed class SessionHost
                     XmlValueValidator hostProgram = GetSessionRecord().GetHostInfo();
                     if (hostProgram != null)
                     {
-                        Logger.cro(StringResolver.Resolve(539603036), null);
+                        FileLogger.Info(StringResolver.Resolve(539603036), null);
                         ApplyProgram(hostProgram);
                         flag = true;
                     }
@@ -61,7 +61,7 @@ internal sealed class SessionHost
         }
         catch (Exception ex)
         {
-            Logger.crr(StringResolver.Resolve(539603169), ex);
+            FileLogger.Error(StringResolver.Resolve(539603169), ex);
         }
         if (!flag)
         {
@@ -133,7 +133,7 @@ internal sealed class SessionHost
 
     public void InitializeProgram(LongKey projectKey)
     {
-        Logger.cro(string.Format(StringResolver.Resolve(539604896), MethodBase.GetCurrentMethod()?.Name, projectKey), null);
+        FileLogger.Info(string.Format(StringResolver.Resolve(539604896), MethodBase.GetCurrentMethod()?.Name, projectKey), null);
         string token = SessionManager.GetSessionToken();
         string siteCode = SessionManager.GetSiteCode();
         CADProgramEnum program = CadProgramConverter.ToCadProgramEnum(PluginSession.GetProgramType());
@@ -142,13 +142,13 @@ internal sealed class SessionHost
 
     public void ApplyProgram(string token, LongKey projectKey, string region, CadProgram program)
     {
-        Logger.cro(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539604967), null);
+        FileLogger.Info(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539604967), null);
         SetActiveProgram(new XmlValueValidator(token, projectKey, region, CadProgramConverter.ToCadProgramEnum(program)));
     }
 
     public void ApplyProgram(XmlValueValidator program)
     {
-        Logger.cro(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539604967), null);
+        FileLogger.Info(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539604967), null);
         SetActiveProgram(program);
     }
 

@@ -97,7 +97,7 @@ internal sealed class LayoutBuilder
 				return;
 			}
 
-			Logger.cro(string.Format(StringResolver.Resolve(539567814), column.Name, column.PropertyDefinitionMasterId), null);
+			FileLogger.Info(string.Format(StringResolver.Resolve(539567814), column.Name, column.PropertyDefinitionMasterId), null);
 		}
 
 		public void AddButton(ICustomButtonProvider provider)
@@ -108,7 +108,7 @@ internal sealed class LayoutBuilder
 			var button = provider.GetButton();
 			if (button == null)
 			{
-				Logger.crr(string.Format(StringResolver.Resolve(539567719), (object)null, provider), null);
+				FileLogger.Error(string.Format(StringResolver.Resolve(539567719), (object)null, provider), null);
 				return;
 			}
 
@@ -116,7 +116,7 @@ internal sealed class LayoutBuilder
 			// the same id is skipped.
 			if (_buttons.ContainsKey(button.Id))
 			{
-				Logger.crr(StringResolver.Resolve(539567610) + button.Id, null);
+				FileLogger.Error(StringResolver.Resolve(539567610) + button.Id, null);
 				return;
 			}
 

@@ -107,7 +107,7 @@ internal sealed class LevelMapper : IRevisionProvider
 		}
 		if (CollectionHelpers.HasItems(list))
 		{
-			Logger.cro(string.Format(StringResolver.Resolve(539559168), list.Count));
+			FileLogger.Info(string.Format(StringResolver.Resolve(539559168), list.Count));
 			_coordinator.bwl(list);
 		}
 	}
@@ -196,7 +196,7 @@ internal sealed class LevelMapper : IRevisionProvider
 				}
 				if (!string.IsNullOrEmpty(errorMessage))
 				{
-					Logger.crq(StringResolver.Resolve(539559247) + item.FileName + StringResolver.Resolve(539559059) + item.NativeFileGuid + StringResolver.Resolve(539559041) + errorMessage);
+					FileLogger.Warn(StringResolver.Resolve(539559247) + item.FileName + StringResolver.Resolve(539559059) + item.NativeFileGuid + StringResolver.Resolve(539559041) + errorMessage);
 				}
 			}
 		}
@@ -266,10 +266,10 @@ internal sealed class LevelMapper : IRevisionProvider
 		}
 		if (CollectionHelpers.HasItems(list))
 		{
-			Logger.cro(string.Format(StringResolver.Resolve(539559168), list.Count));
+			FileLogger.Info(string.Format(StringResolver.Resolve(539559168), list.Count));
 			_coordinator.bwl(list);
 		}
-		Logger.cro(StringResolver.Resolve(539559152));
+		FileLogger.Info(StringResolver.Resolve(539559152));
 		return true;
 	}
 }

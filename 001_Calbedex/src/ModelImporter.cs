@@ -53,11 +53,11 @@ internal sealed class ModelImporter
             // Integer division rounds down, so 1536 bytes logs as 1 KB and files under 1024 bytes
             // log as 0.
             int sizeInKb = data.Length / 1024;
-            Logger.Debug(StringResolver.Resolve(539616794) + sizeInKb.ToString() + StringResolver.Resolve(539616976), null);
+            FileLogger.Debug(StringResolver.Resolve(539616794) + sizeInKb.ToString() + StringResolver.Resolve(539616976), null);
         }
         catch (Exception exception)
         {
-            Logger.Error(StringResolver.Resolve(539616735) + package.WorkDirectory + StringResolver.Resolve(539598418), exception);
+            FileLogger.Error(StringResolver.Resolve(539616735) + package.WorkDirectory + StringResolver.Resolve(539598418), exception);
             // The read failure is logged and then rethrown, so the constructor fails and no record
             // is built.
             throw;

@@ -46,7 +46,7 @@ internal sealed class PluginConfigCache
         _expiresAt = now + _lifetime;
         // Logs every key; each read goes through GetString, which now sees the reader already set.
         LogAllKeys();
-        Logger.crp(string.Format(StringResolver.Resolve(539598054), environment, now.ToString(StringResolver.Resolve(539597866), CultureInfo.InvariantCulture), _expiresAt.ToString(StringResolver.Resolve(539597866), CultureInfo.InvariantCulture)), null);
+        FileLogger.Info(string.Format(StringResolver.Resolve(539598054), environment, now.ToString(StringResolver.Resolve(539597866), CultureInfo.InvariantCulture), _expiresAt.ToString(StringResolver.Resolve(539597866), CultureInfo.InvariantCulture)), null);
         return true;
     }
 
@@ -139,7 +139,7 @@ internal sealed class PluginConfigCache
     /// instance.
     /// </summary>
     public static void Reset() {
-        Logger.cro(StringResolver.Resolve(539597858), null);
+        FileLogger.Info(StringResolver.Resolve(539597858), null);
         _instance = new Lazy<PluginConfigCache>(Factory);
     }
     /// <summary>
@@ -172,12 +172,12 @@ internal sealed class PluginConfigCache
                 source = new lw(environment).Combine(new EnvironmentTextSource(environment));
                 break;
             default:
-                Logger.crp(string.Format(StringResolver.Resolve(539597829), environment), null);
+                FileLogger.Info(string.Format(StringResolver.Resolve(539597829), environment), null);
                 break;
         }
         if (source == null)
         {
-            Logger.crq(StringResolver.Resolve(539597901), null);
+            FileLogger.Warn(StringResolver.Resolve(539597901), null);
             return null;
         }
         return ConfigLoader.LoadConfig(source.GetIdentifier());
@@ -185,9 +185,9 @@ internal sealed class PluginConfigCache
     private static void LogAllKeys()
     {
         List<PluginConfigKey> keys = Enum.GetValues(typeof(PluginConfigKey)).Cast<PluginConfigKey>().ToList();
-        Logger.crp(StringResolver.Resolve(539595677), null);
-        keys.ForEach(key => Logger.crp(StringResolver.Resolve(539597954) + key.ToString() + StringResolver.Resolve(539598070) + GetString(key), null));
-        Logger.crp(StringResolver.Resolve(539595771), null);
+        FileLogger.Info(StringResolver.Resolve(539595677), null);
+        keys.ForEach(key => FileLogger.Info(StringResolver.Resolve(539597954) + key.ToString() + StringResolver.Resolve(539598070) + GetString(key), null));
+        FileLogger.Info(StringResolver.Resolve(539595771), null);
     }
     /// <summary>
     /// False before any load, so a cache that failed to load is never treated as expired.

@@ -29,7 +29,7 @@ public sealed class ProjectExporter : IUploadDataProvider
 		{
 			if (this.views == null)
 			{
-				Logger.cro(StringResolver.Resolve(539546603), null);
+				FileLogger.Info(StringResolver.Resolve(539546603), null);
 				this.views = RevitElementHelpers.ciu(this.doc, true, true).ToList<View>();
 			}
 		}
@@ -94,7 +94,7 @@ public sealed class ProjectExporter : IUploadDataProvider
 			}
 			catch (Exception ex)
 			{
-				Logger.crr(string.Format(StringResolver.Resolve(539546416), paramName, element.Name, element.GetType()), ex);
+				FileLogger.Error(string.Format(StringResolver.Resolve(539546416), paramName, element.Name, element.GetType()), ex);
 				break;
 			}
 			return result;
@@ -373,12 +373,12 @@ public sealed class ProjectExporter : IUploadDataProvider
 				}
 				else
 				{
-					Logger.crq(StringResolver.Resolve(539546174) + guid + StringResolver.Resolve(539598418), null);
+					FileLogger.Warn(StringResolver.Resolve(539546174) + guid + StringResolver.Resolve(539598418), null);
 				}
 			}
 			else
 			{
-				Logger.crq(StringResolver.Resolve(539546135), null);
+				FileLogger.Warn(StringResolver.Resolve(539546135), null);
 			}
 		}
 		return list;

@@ -43,7 +43,7 @@ internal sealed class ProjectExporter2 : IRequestFactory
             }
 
             // Logged in whole kilobytes; 3,000 bytes shows as 2.
-            Logger.Debug(StringResolver.Resolve(539616996) + (totalBytes / 1024).ToString() + StringResolver.Resolve(539616976), null);
+            FileLogger.Debug(StringResolver.Resolve(539616996) + (totalBytes / 1024).ToString() + StringResolver.Resolve(539616976), null);
 
             ErrorCatalog.DocumentRef error = ErrorCatalog.NoError;
             // hold status of the upload
@@ -74,7 +74,7 @@ internal sealed class ProjectExporter2 : IRequestFactory
                 (error, status) = HandleUploadException(exc);
             }
 
-            Logger.Info(string.Format(StringResolver.Resolve(539616966), status), null);
+            FileLogger.Info(string.Format(StringResolver.Resolve(539616966), status), null);
 
             // Only CRITICAL_FAILURE gets its own result kind; every other non-success status keeps
             // its status and error.
@@ -100,7 +100,7 @@ internal sealed class ProjectExporter2 : IRequestFactory
         // The archive is read whole into memory before it is deleted, so the bytes survive the
         // file's removal.
         byte[] data = File.ReadAllBytes(package.MainArchivePath);
-        Logger.Debug(StringResolver.Resolve(539616794) + (data.Length / 1024).ToString() + StringResolver.Resolve(539616976), null);
+        FileLogger.Debug(StringResolver.Resolve(539616794) + (data.Length / 1024).ToString() + StringResolver.Resolve(539616976), null);
 
         // Deletion failures are swallowed; a leftover archive does not stop the export.
         try
@@ -142,7 +142,7 @@ internal sealed class ProjectExporter2 : IRequestFactory
         int flaggedCount = records.FindAll(record => record.GetFlag()).Count;
         if (flaggedCount > 1)
         {
-            Logger.Warning(string.Format(StringResolver.Resolve(539616861), flaggedCount), null);
+            FileLogger.Warn(string.Format(StringResolver.Resolve(539616861), flaggedCount), null);
             return true;
         }
         return ValidationExtensions2.AnyInvalid(ValidationExtensions2.ValidateEach<DocumentRecord>(new FileValidationState(), records));
@@ -168,55 +168,55 @@ internal sealed class ProjectExporter2 : IRequestFactory
             case AuthException authEx:
                 errorData = ErrorCatalog.Combine(new ErrorCatalog.DocumentRef[] { ErrorCatalog.UploadBadRequestException, ErrorCatalog.ExportFailed, ErrorCatalog.ExportGeneralError });
                 exportStatus = ExportStatus.FAILED;
-                Logger.Error(errorData.GetMessage(), authEx);
+                FileLogger.Error(errorData.GetMessage(), authEx);
                 break;
             case MissingAttributeException missingAttributeEx:
                 errorData = ErrorCatalog.Combine(new ErrorCatalog.DocumentRef[] { ErrorCatalog.AuthenticationFailsConnectionErrorSupportLinkException, ErrorCatalog.ExportGeneralError });
                 exportStatus = ExportStatus.SERVER_REJECTED_AUTHENTICATION;
-                Logger.Error(errorData.GetMessage(), missingAttributeEx);
+                FileLogger.Error(errorData.GetMessage(), missingAttributeEx);
                 break;
             case ApiFailure apiFailure:
                 errorData = ErrorCatalog.Combine(new ErrorCatalog.DocumentRef[] { ErrorCatalog.UploadAppBadRequestException, ErrorCatalog.ExportGeneralError });
                 exportStatus = ExportStatus.FAILED;
-                Logger.Error(errorData.GetMessage(), apiFailure);
+                FileLogger.Error(errorData.GetMessage(), apiFailure);
                 break;
             case ChangeDuringUploadException changeDuringUpload:
                 errorData = ErrorCatalog.ChangeDuringUpload;
                 exportStatus = ExportStatus.FAILED;
-                Logger.Error(errorData.GetMessage(), changeDuringUpload);
+                FileLogger.Error(errorData.GetMessage(), changeDuringUpload);
                 break;
             case UploadInProgressException uploadInProgress:
                 errorData = ErrorCatalog.UploadInProgress;
                 exportStatus = ExportStatus.FAILED;
-                Logger.Error(errorData.GetMessage(), uploadInProgress);
+                FileLogger.Error(errorData.GetMessage(), uploadInProgress);
                 break;
             case XmlApiClientBase.ValidationException2 requestEx:
                 errorData = ErrorCatalog.ConnectAppAuthenticationException;
                 exportStatus = ExportStatus.CONNECTION_ERROR;
-                Logger.Error(errorData.GetMessage(), requestEx);
+                FileLogger.Error(errorData.GetMessage(), requestEx);
                 break;
             case XmlApiClientBase.NetworkFault timeoutEx:
                 errorData = ErrorCatalog.ConnectAppBadRequestException;
                 exportStatus = ExportStatus.CONNECTION_ERROR;
-                Logger.Error(errorData.GetMessage(), timeoutEx);
+                FileLogger.Error(errorData.GetMessage(), timeoutEx);
                 break;
             // The only case that yields CRITICAL_FAILURE, which the caller reports without a
             // status.
             case XmlApiClientBase.CancelError criticalFailureEx:
                 errorData = ErrorCatalog.Combine(new ErrorCatalog.DocumentRef[] { ErrorCatalog.UploadBadRequestException, ErrorCatalog.ExportFailed });
                 exportStatus = ExportStatus.CRITICAL_FAILURE;
-                Logger.Error(errorData.GetMessage(), criticalFailureEx);
+                FileLogger.Error(errorData.GetMessage(), criticalFailureEx);
                 break;
             case CombinedException combinedEx:
                 errorData = ErrorCatalog.ConnectAppBadRequestException;
                 exportStatus = ExportStatus.CONNECTION_ERROR;
-                Logger.Error(StringResolver.Resolve(539616646) + Environment.NewLine + StringResolver.Resolve(539593378) + errorData.GetMessage(), combinedEx);
+                FileLogger.Error(StringResolver.Resolve(539616646) + Environment.NewLine + StringResolver.Resolve(539593378) + errorData.GetMessage(), combinedEx);
                 break;
             // Anything unrecognised is treated as a connection error.
             default:
                 errorData = ErrorCatalog.RequestTasksConnectionError;
                 exportStatus = ExportStatus.CONNECTION_ERROR;
-                Logger.Error(errorData.GetMessage(), exc);
+                FileLogger.Error(errorData.GetMessage(), exc);
                 break;
         }
 

@@ -40,7 +40,7 @@ internal static class PropertyExtensions
         if (LongKey.TryParse(handle.Replace(StringResolver.Resolve(539571740), string.Empty), out var key))
             return key;
 
-        Logger.Error(StringResolver.Resolve(539571731) + handle + StringResolver.Resolve(539596560), null);
+        FileLogger.Error(StringResolver.Resolve(539571731) + handle + StringResolver.Resolve(539596560), null);
         return (LongKey)(-1L);
     }
 }

@@ -53,7 +53,7 @@ sealed class PropertyRpcMapper : IPropertyMatcher
                 }
             }
 
-            Logger.Info(string.Format("Converted RPC Props {0}", convertedProps.Count));
+            FileLogger.Info(string.Format("Converted RPC Props {0}", convertedProps.Count));
 
             return convertedProps;
         }
@@ -91,7 +91,7 @@ sealed class PropertyRpcMapper : IPropertyMatcher
             if (convertedProps.ContainsKey(keyString))
             {
                 convertedProps[keyString] = valueString;
-                Logger.Warn("The propertyname: " + keyString + " has been overwritten, since the Calbedex design tech is not case sensitive in custom propertynames, like HP Synergi?");
+                FileLogger.Warn("The propertyname: " + keyString + " has been overwritten, since the Calbedex design tech is not case sensitive in custom propertynames, like HP Synergi?");
             }
             else
             {

@@ -52,7 +52,7 @@ internal sealed class RevitAddIn : CadProcessHost
             // The user-facing Danish text says models could not be started because this version
             // does not support the Revit version in use.
             const string error = "Det kunne ikke startes modeller fra Calbedex fordi denne version af Calbedex ikke understøtter den version af Revit der benyttes. Kontakt Calbedex support for at se hvilke Revit versioner som understøttes.";
-            Logger.Error(error, e);
+            FileLogger.Error(error, e);
 
             // Any failure in Execute ends in Close, so the host does not keep running after a
             // failed start.

@@ -76,11 +76,11 @@ internal sealed partial class RoomGeometryExporter
                         // formatted the way the current culture expects.
                         if (!double.TryParse(areaValueString, out areaValue))
                         {
-                            Logger.Warning(StringResolver.Resolve(539548214) + viewPlan.Name + StringResolver.Resolve(539548189) + areaValueString + StringResolver.Resolve(539598418), null);
+                            FileLogger.Warn(StringResolver.Resolve(539548214) + viewPlan.Name + StringResolver.Resolve(539548189) + areaValueString + StringResolver.Resolve(539598418), null);
                         }
                         else if (!AreaSumUp(triangleList, areaValue))
                         {
-                            Logger.Warning(StringResolver.Resolve(539548281) + viewPlan.Name + StringResolver.Resolve(539548067) + area.Name, null);
+                            FileLogger.Warn(StringResolver.Resolve(539548281) + viewPlan.Name + StringResolver.Resolve(539548067) + area.Name, null);
                         }
 
                         data.WriteLevelEntry(uniqueId, area.Name, ElementIdExtensions.ToLong(level.Id), GeometryConversion.ConvertFeetToMetres(level.ProjectElevation), parameters, triangleList);
@@ -291,7 +291,7 @@ internal sealed partial class RoomGeometryExporter
 
                 if (solid == null)
                 {
-                    Logger.Warning("Can not find solid for room (Name)"+ area.Name +")", null);
+                    FileLogger.Warn("Can not find solid for room (Name)"+ area.Name +")", null);
                     return triangleList;
                 }
                 AppendTrianglesToFaces(solid, exportingOffset, triangleList, ref lowerZ, ref upperZ, isSpatialElement: true, extraOffset: extraOffset);
@@ -308,13 +308,13 @@ internal sealed partial class RoomGeometryExporter
         }
         catch (Autodesk.Revit.Exceptions.InvalidOperationException)
         {
-            Logger.Warning("Can't find geometry for the area \"" + area.Name + "\". Related geometric entity is invalid.", null);
+            FileLogger.Warn("Can't find geometry for the area \"" + area.Name + "\". Related geometric entity is invalid.", null);
             exportWithView = true;
         }
         catch (Exception e)
         {
             logger.SetOutputPath("Can't find geometry for area \"" + area.Name);
-            Logger.Error(e.Message, e);
+            FileLogger.Error(e.Message, e);
         }
 
         if (exportWithView)
@@ -332,7 +332,7 @@ internal sealed partial class RoomGeometryExporter
                     upperZ = GeometryConversion.ConvertFeetToMetres(elevationZ) - exportingOffset.Origin.Y + extraOffset.Y;
                     DisplayViewPlanAreaGeometry(viewPlan, room, exportingOffset, extraOffset, triangleList);
                 }
-                catch (Exception e) { Logger.Error(e.Message, e); logger.SetOutputPath("Can't find geometry for area \"" + area.Name); }
+                catch (Exception e) { FileLogger.Error(e.Message, e); logger.SetOutputPath("Can't find geometry for area \"" + area.Name); }
             }
         }
 

@@ -122,7 +122,7 @@ public sealed partial class SceneExporter
         SetWarnedMaterials(null);
         Progress = progress;
         exportView = view;
-        Logger.crp("Starting R3D export", null);
+        FileLogger.Info("Starting R3D export", null);
         if (regenerate)
         {
             document.Regenerate();
@@ -152,7 +152,7 @@ public sealed partial class SceneExporter
                 XmlTextWriter writer = new XmlTextWriter(xmlStream, Encoding.ASCII);
                 xdocument.Save(writer);
                 writer.Flush();
-                Logger.cro("R3D temp Xml file generated", null);
+                FileLogger.Info("R3D temp Xml file generated", null);
                 SavePackage(streams, xmlStream, filePath);
                 return triangleCount;
             }
@@ -711,7 +711,7 @@ public sealed partial class SceneExporter
                     }
                     catch (Exception)
                     {
-                        Logger.crr(string.Format("Geometry for element tid {0} could not be gathered", elementId), null);
+                        FileLogger.Error(string.Format("Geometry for element tid {0} could not be gathered", elementId), null);
                         throw;
                     }
                 }
@@ -1206,7 +1206,7 @@ public sealed partial class SceneExporter
             // A packaging failure is logged together with every stream size and is not rethrown.
             // ExportScene still returns its triangle count in that case.
             StreamPackageException packageException = new StreamPackageException(binaryStreams, xmlStream, "Exception while encoding R3D to file \"" + filePath + "\"", ex);
-            Logger.crr(string.Format("{0}", packageException), packageException);
+            FileLogger.Error(string.Format("{0}", packageException), packageException);
         }
     }
 

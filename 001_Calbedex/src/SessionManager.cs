@@ -111,7 +111,7 @@ internal sealed class SessionManager
         ValidationLanguageManager.Register();
         ActionRunner.Initialize();
         StoreGateway.Attach(this);
-        Logger.Info(StringResolver.Resolve(539610167), null);
+        FileLogger.Info(StringResolver.Resolve(539610167), null);
         return true;
     }
 
@@ -136,29 +136,29 @@ internal sealed class SessionManager
         }
         catch (XmlApiClientBase.NetworkFault timeoutException)
         {
-            Logger.Error(StringResolver.Resolve(539607840), timeoutException);
+            FileLogger.Error(StringResolver.Resolve(539607840), timeoutException);
         }
         catch (XmlApiClientBase.CancelError responseException)
         {
-            Logger.Error(StringResolver.Resolve(539607901), responseException);
+            FileLogger.Error(StringResolver.Resolve(539607901), responseException);
         }
         catch (Exception exception)
         {
-            Logger.Error(StringResolver.Resolve(539607696), exception);
+            FileLogger.Error(StringResolver.Resolve(539607696), exception);
         }
 
         if (!HasCurrentProject())
         {
-            Logger.Trace(StringResolver.Resolve(539607772), null);
+            FileLogger.Trace(StringResolver.Resolve(539607772), null);
             SessionPlugin.Start(sessionManager);
-            Logger.Trace(StringResolver.Resolve(539607580), null);
+            FileLogger.Trace(StringResolver.Resolve(539607580), null);
         }
 
         // After the fallback the project must still pass IsProjectReady; otherwise it is cleared
         // and OpenSession throws the whole session away.
         if (!IsProjectReady())
         {
-            Logger.Info(StringResolver.Resolve(539607648), null);
+            FileLogger.Info(StringResolver.Resolve(539607648), null);
             SetCurrentProject(null);
             return false;
         }
@@ -167,7 +167,7 @@ internal sealed class SessionManager
         // QA/FreeBim access runs both setups in turn.
         if (IsSiteProject())
         {
-            Logger.Info(string.Format(StringResolver.Resolve(539607427), GetCurrentProject()?.ItemId, GetCurrentProject()?.SiteId), null);
+            FileLogger.Info(string.Format(StringResolver.Resolve(539607427), GetCurrentProject()?.ItemId, GetCurrentProject()?.SiteId), null);
             GetPluginHost().SetRequestInfo(GetSession().GetKey(), GetCurrentProject(), GetSiteContext().Layout.GetSuffix());
             ConfigureRequest();
             if (GetCurrentProject() != null)
@@ -178,7 +178,7 @@ internal sealed class SessionManager
 
         if (IsOfflineProject())
         {
-            Logger.Info(string.Format(StringResolver.Resolve(539607498), GetCurrentProject()?.ProjectId, GetCurrentProject()?.SiteId), null);
+            FileLogger.Info(string.Format(StringResolver.Resolve(539607498), GetCurrentProject()?.ProjectId, GetCurrentProject()?.SiteId), null);
             ProjectState project = GetCurrentProject();
             if (project != null && project.ProjectId.HasValue)
             {
@@ -217,14 +217,14 @@ internal sealed class SessionManager
     {
         StoreGateway.GetCurrentState().RemoveLoggedOut(OnLoggedOut);
         SetSession(null);
-        Logger.Info(StringResolver.Resolve(539607314), null);
+        FileLogger.Info(StringResolver.Resolve(539607314), null);
         try
         {
             SessionEnded?.Invoke(this, EventArgs.Empty);
         }
         catch (Exception exception)
         {
-            Logger.Error(StringResolver.Resolve(539607411), exception);
+            FileLogger.Error(StringResolver.Resolve(539607411), exception);
         }
 
         SetPluginHost(null);
@@ -272,7 +272,7 @@ internal sealed class SessionManager
             {
                 if (!GetInstance().LoadProject(sessionManager))
                 {
-                    Logger.Info(StringResolver.Resolve(539607287), null);
+                    FileLogger.Info(StringResolver.Resolve(539607287), null);
                     instance = null;
                     return null;
                 }
@@ -340,7 +340,7 @@ internal sealed class SessionManager
         }
         catch (Exception exception)
         {
-            Logger.Error(StringResolver.Resolve(539607047), exception);
+            FileLogger.Error(StringResolver.Resolve(539607047), exception);
         }
     }
 
@@ -392,7 +392,7 @@ internal sealed class SessionManager
         }
         catch (Exception exception)
         {
-            Logger.Error(StringResolver.Resolve(539607047), exception);
+            FileLogger.Error(StringResolver.Resolve(539607047), exception);
         }
     }
 
@@ -641,7 +641,7 @@ internal sealed class SessionManager
     {
         if (!IsInstanceCreated())
         {
-            Logger.Error(string.Format(StringResolver.Resolve(539607118), module), null);
+            FileLogger.Error(string.Format(StringResolver.Resolve(539607118), module), null);
             return false;
         }
 
@@ -649,7 +649,7 @@ internal sealed class SessionManager
         // case. The dialog appears only when a list exists without the module.
         if (GetInstance().GetCurrentProject().CadRights == null)
         {
-            Logger.Error(string.Format(StringResolver.Resolve(539608975), module), null);
+            FileLogger.Error(string.Format(StringResolver.Resolve(539608975), module), null);
             return false;
         }
 
@@ -663,7 +663,7 @@ internal sealed class SessionManager
             ShowAccessDeniedDialog();
         }
 
-        Logger.Debug(string.Format(StringResolver.Resolve(539608889), module, string.Join(StringResolver.Resolve(539609530), GetInstance().GetCurrentProject().CadRights)), null);
+        FileLogger.Debug(string.Format(StringResolver.Resolve(539608889), module, string.Join(StringResolver.Resolve(539609530), GetInstance().GetCurrentProject().CadRights)), null);
         return false;
     }
 
@@ -699,11 +699,11 @@ internal sealed class SessionManager
 
         if (isSameProject)
         {
-            Logger.Debug(string.Format(StringResolver.Resolve(539608628), project.SiteId), null);
+            FileLogger.Debug(string.Format(StringResolver.Resolve(539608628), project.SiteId), null);
             return;
         }
 
-        Logger.Debug(string.Format(StringResolver.Resolve(539608586), project.Name, project.SiteId), null);
+        FileLogger.Debug(string.Format(StringResolver.Resolve(539608586), project.Name, project.SiteId), null);
         // The new project is stored before navigation and request setup, so those calls and
         // ResolveIsArchived work on the new project.
         SetCurrentProject(project);
@@ -718,7 +718,7 @@ internal sealed class SessionManager
             }
             catch (Exception exception)
             {
-                Logger.Warning(StringResolver.Resolve(539608662) + project.Name + StringResolver.Resolve(539608486) + exception.Message, exception);
+                FileLogger.Warn(StringResolver.Resolve(539608662) + project.Name + StringResolver.Resolve(539608486) + exception.Message, exception);
             }
         }
 
@@ -747,7 +747,7 @@ internal sealed class SessionManager
         args.Button = GetCurrentProject();
         args.Message = siteAddress + StringResolver.Resolve(539597057);
         args.IsCancelled = true;
-        Logger.Info(string.Format(StringResolver.Resolve(539608551), GetCurrentProject()), null);
+        FileLogger.Info(string.Format(StringResolver.Resolve(539608551), GetCurrentProject()), null);
         if (GetCurrentProject().HasQaOrFreeBimAccess())
         {
             UpdateRunner.ExecuteWithLogging(GetSession().GetKey(), GetPluginHost()?.GetActiveProgram(), false);
@@ -820,7 +820,7 @@ internal sealed class SessionManager
             return;
         }
 
-        Logger.Warning(StringResolver.Resolve(539608372), null);
+        FileLogger.Warn(StringResolver.Resolve(539608372), null);
     }
 
     public List<ProjectBase> LoadAvailableProjects()
@@ -848,19 +848,19 @@ internal sealed class SessionManager
             }
             catch (XmlApiClientBase.NetworkFault timeoutException)
             {
-                Logger.Error(StringResolver.Resolve(539608424), timeoutException);
+                FileLogger.Error(StringResolver.Resolve(539608424), timeoutException);
             }
             catch (XmlApiClientBase.CancelError responseException)
             {
-                Logger.Error(StringResolver.Resolve(539608223), responseException);
+                FileLogger.Error(StringResolver.Resolve(539608223), responseException);
             }
             catch (XmlApiClientBase.ValidationException2 requestException)
             {
-                Logger.Error(StringResolver.Resolve(539608286), requestException);
+                FileLogger.Error(StringResolver.Resolve(539608286), requestException);
             }
             catch (Exception exception)
             {
-                Logger.Error(StringResolver.Resolve(539608092), exception);
+                FileLogger.Error(StringResolver.Resolve(539608092), exception);
             }
         }
 
@@ -934,30 +934,30 @@ internal sealed class SessionManager
         }
         catch (XmlValueValidator.MissingElementException missingException)
         {
-            Logger.Error(StringResolver.Resolve(539608148), missingException);
+            FileLogger.Error(StringResolver.Resolve(539608148), missingException);
         }
         catch (Exception exception)
         {
-            Logger.Error(StringResolver.Resolve(539614093), exception);
+            FileLogger.Error(StringResolver.Resolve(539614093), exception);
         }
     }
 
     private Calbedex.Plugins.Core.RPC.PluginProjectSetting GetLastProjectSetting()
     {
-        Logger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539614154), null);
+        FileLogger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539614154), null);
         XmlValueValidator program = GetPluginHost().GetActiveProgram();
-        Logger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539613997), null);
+        FileLogger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539613997), null);
         try
         {
             // Any failure here is logged and becomes null, which makes LoadLastProjectSetting
             // return null.
             Calbedex.Plugins.Core.RPC.PluginProjectSetting setting = program.GetProjectSetting(GetUser()?.Guid);
-            Logger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539613964) + setting?.ProjectName, null);
+            FileLogger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539613964) + setting?.ProjectName, null);
             return setting;
         }
         catch (Exception exception)
         {
-            Logger.Error(StringResolver.Resolve(539614058), exception);
+            FileLogger.Error(StringResolver.Resolve(539614058), exception);
         }
 
         return null;
@@ -972,7 +972,7 @@ internal sealed class SessionManager
         }
         catch (Exception exception)
         {
-            Logger.Error(StringResolver.Resolve(539614017), exception);
+            FileLogger.Error(StringResolver.Resolve(539614017), exception);
         }
 
         return null;

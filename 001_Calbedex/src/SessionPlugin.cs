@@ -116,11 +116,11 @@ internal sealed class SessionPlugin : PluginBase
         // Null means nothing was selected, so only a warning is logged.
         if (cyvaNixLight == null)
         {
-            Logger.Warn(StringResolver.Resolve(539610917), null);
+            FileLogger.Warn(StringResolver.Resolve(539610917), null);
             return;
         }
 
-        Logger.Info(string.Format(StringResolver.Resolve(539610884), cyvaNixLight.Name, cyvaNixLight.Id), null);
+        FileLogger.Info(string.Format(StringResolver.Resolve(539610884), cyvaNixLight.Name, cyvaNixLight.Id), null);
         CadModuleFilter validator = new CadModuleFilter();
         ValidationResult validationResult = validator.ValidateAndReport(cyvaNixLight, MessageBoxPreset.Affirmative);
 
@@ -132,7 +132,7 @@ internal sealed class SessionPlugin : PluginBase
                 ValidationReporter.FormatResult(validationResult), Array.Empty<object>());
 
             if (!mergedMessage.IsEmpty())
-                Logger.Error(mergedMessage.GetMessage(), null);
+                FileLogger.Error(mergedMessage.GetMessage(), null);
 
             return;
         }
@@ -159,7 +159,7 @@ internal sealed class SessionPlugin : PluginBase
         }
         catch (Exception exception)
         {
-            Logger.Error(string.Concat(StringResolver.Resolve(539611032), project.Name, StringResolver.Resolve(539611110), exception.Message), exception);
+            FileLogger.Error(string.Concat(StringResolver.Resolve(539611032), project.Name, StringResolver.Resolve(539611110), exception.Message), exception);
             return;
         }
 
@@ -183,7 +183,7 @@ internal sealed class SessionPlugin : PluginBase
         }
         catch (Exception message)
         {
-            Logger.Error(StringResolver.Resolve(539610968) + message.Message, message);
+            FileLogger.Error(StringResolver.Resolve(539610968) + message.Message, message);
             flagSetPropertiesFile = false;
         }
 
@@ -206,19 +206,19 @@ internal sealed class SessionPlugin : PluginBase
         }
         catch (XmlApiClientBase.NetworkFault ex)
         {
-            Logger.Error(StringResolver.Resolve(539610800), ex);
+            FileLogger.Error(StringResolver.Resolve(539610800), ex);
         }
         catch (XmlApiClientBase.CancelError exception)
         {
-            Logger.Error(StringResolver.Resolve(539610877), exception);
+            FileLogger.Error(StringResolver.Resolve(539610877), exception);
         }
         catch (XmlApiClientBase.ValidationException2 badRequestException)
         {
-            Logger.Error(StringResolver.Resolve(539610677), badRequestException);
+            FileLogger.Error(StringResolver.Resolve(539610677), badRequestException);
         }
         catch (Exception exception)
         {
-            Logger.Error(StringResolver.Resolve(539610731), exception);
+            FileLogger.Error(StringResolver.Resolve(539610731), exception);
         }
 
         return model;
@@ -251,19 +251,19 @@ internal sealed class SessionPlugin : PluginBase
         }
         catch (XmlApiClientBase.NetworkFault exception)
         {
-            Logger.Error(StringResolver.Resolve(539610529), exception);
+            FileLogger.Error(StringResolver.Resolve(539610529), exception);
         }
         catch (XmlApiClientBase.CancelError exception)
         {
-            Logger.Error(StringResolver.Resolve(539610609), exception);
+            FileLogger.Error(StringResolver.Resolve(539610609), exception);
         }
         catch (XmlApiClientBase.ValidationException2 exception)
         {
-            Logger.Error(StringResolver.Resolve(539610416), exception);
+            FileLogger.Error(StringResolver.Resolve(539610416), exception);
         }
         catch (Exception exception)
         {
-            Logger.Error(StringResolver.Resolve(539610477), exception);
+            FileLogger.Error(StringResolver.Resolve(539610477), exception);
         }
 
         return productItems;
@@ -302,7 +302,7 @@ internal sealed class SessionPlugin : PluginBase
     /// </summary>
     private void OnActivateStarted(object o, EventArgs eventArgs)
     {
-        Logger.Info(StringResolver.Resolve(539610271), null);
+        FileLogger.Info(StringResolver.Resolve(539610271), null);
         if (GetConfig() != null)
         {
             GetConfig().RemoveDisconnectedHandler(new EventHandler(OnActivateStarted));
@@ -321,7 +321,7 @@ internal sealed class SessionPlugin : PluginBase
         IServerSession window = GetConfig();
         // A disconnect of the server session closes the plugin.
         window.AddDisconnectedHandler(new EventHandler(OnActivateStarted));
-        Logger.Info(StringResolver.Resolve(539610360), null);
+        FileLogger.Info(StringResolver.Resolve(539610360), null);
         GetContext().RegisterDispose(GetConfig());
     }
 }

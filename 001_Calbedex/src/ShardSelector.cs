@@ -36,10 +36,10 @@ public sealed class ShardSelector : IPluginContext
     {
         if (!(apiSession.GetEnvironment() == Environment.Prod || PluginConfigCache.GetBool(PluginConfigKey.EnableSDS)))
         {
-            Logger.Info(StringResolver.Resolve(539606093), null);
+            FileLogger.Info(StringResolver.Resolve(539606093), null);
             return null;
         }
-        Logger.Debug(StringResolver.Resolve(539603842), null);
+        FileLogger.Debug(StringResolver.Resolve(539603842), null);
 
         try
         {
@@ -57,13 +57,13 @@ public sealed class ShardSelector : IPluginContext
             // case is turned into a failure so a selector without an active server is never
             // returned.
             CheckHelpers.RequireTrue(selector._activeShardInfo != null, StringResolver.Resolve(539603730));
-            Logger.Debug(StringResolver.Resolve(539603780), null);
+            FileLogger.Debug(StringResolver.Resolve(539603780), null);
 
             return selector;
         }
         catch (Exception exception)
         {
-            Logger.Error(StringResolver.Resolve(539603610) + exception.Message, exception);
+            FileLogger.Error(StringResolver.Resolve(539603610) + exception.Message, exception);
 
             return null;
         }
@@ -151,7 +151,7 @@ public sealed class ShardSelector : IPluginContext
             }
             catch (Exception exception)
             {
-                Logger.Error(StringResolver.Resolve(539603677) + shardInfo.Name, exception);
+                FileLogger.Error(StringResolver.Resolve(539603677) + shardInfo.Name, exception);
             }
         }
 
@@ -177,7 +177,7 @@ public sealed class ShardSelector : IPluginContext
         }
         catch (Exception exception)
         {
-            Logger.Error(string.Format(StringResolver.Resolve(539603502), siteRightValue), exception);
+            FileLogger.Error(string.Format(StringResolver.Resolve(539603502), siteRightValue), exception);
             throw;
         }
     }
@@ -188,7 +188,7 @@ public sealed class ShardSelector : IPluginContext
         // getters return null.
         var shardInfo = _shards.FirstOrDefault(s => s.ShardId == shardId);
         if (shardInfo == null)
-            Logger.Error(string.Format(StringResolver.Resolve(539603570), shardId, _shards.Count), null);
+            FileLogger.Error(string.Format(StringResolver.Resolve(539603570), shardId, _shards.Count), null);
 
         SetActiveShard(shardInfo);
     }
@@ -215,11 +215,11 @@ public sealed class ShardSelector : IPluginContext
             }
             catch (XmlApiClientBase.ApiExceptionBase exception)
             {
-                Logger.Error(StringResolver.Resolve(539603343) + s.Name + StringResolver.Resolve(539603441), exception);
+                FileLogger.Error(StringResolver.Resolve(539603343) + s.Name + StringResolver.Resolve(539603441), exception);
             }
             catch (Exception exception)
             {
-                Logger.Error(StringResolver.Resolve(539603343) + s.Name + StringResolver.Resolve(539603441), exception);
+                FileLogger.Error(StringResolver.Resolve(539603343) + s.Name + StringResolver.Resolve(539603441), exception);
             }
         }
 
@@ -233,12 +233,12 @@ public sealed class ShardSelector : IPluginContext
         if (holder.Count > 0)
         {
             var shardInfo = _shards.First(x => x.ShardId == holder[0].Key);
-            Logger.Info(StringResolver.Resolve(539603398) + shardInfo.Name, null);
+            FileLogger.Info(StringResolver.Resolve(539603398) + shardInfo.Name, null);
             SetActiveShard(shardInfo);
             return;
         }
 
-        Logger.Error(string.Format(StringResolver.Resolve(539603240), _shards.Count), null);
+        FileLogger.Error(string.Format(StringResolver.Resolve(539603240), _shards.Count), null);
     }
 
     private IShardClientFactory CreateClientFactory(string appVersion, string clientName, string environment)
@@ -270,7 +270,7 @@ public sealed class ShardSelector : IPluginContext
     {
         Exception exception = default;
         _activeShardInfo = shardInfo;
-        Logger.Info(StringResolver.Resolve(539603197) + shardInfo?.Name, null);
+        FileLogger.Info(StringResolver.Resolve(539603197) + shardInfo?.Name, null);
 
         try
         {
@@ -279,7 +279,7 @@ public sealed class ShardSelector : IPluginContext
         catch (Exception ex)
         {
             exception = ex;
-            Logger.Error(StringResolver.Resolve(539603169), exception);
+            FileLogger.Error(StringResolver.Resolve(539603169), exception);
         }
     }
 }

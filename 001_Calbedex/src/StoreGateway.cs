@@ -24,7 +24,7 @@ internal sealed class StoreGateway
         _isRegistered = true;
         if (_gui == null)
         {
-            Logger.Error("Cannot register plugin before Plugin Gui has been initialized.", null);
+            FileLogger.Error("Cannot register plugin before Plugin Gui has been initialized.", null);
             return;
         }
 
@@ -166,7 +166,7 @@ internal sealed class StoreGateway
             return true;
         }
 
-        Logger.Error("Cannot call commands on shared project before plugin is registered.", null);
+        FileLogger.Error("Cannot call commands on shared project before plugin is registered.", null);
         return false;
     }
 }

@@ -73,7 +73,7 @@ internal static class TempFiles
     public static void CleanupStaleSessions()
     {
         var programID = PluginSession.GetProgramType().ToString();
-        Logger.Trace("Looking for old instances in " + programID + " folder: .", null);
+        FileLogger.Trace("Looking for old instances in " + programID + " folder: .", null);
         var path = System.IO.Path.Combine(GetTempRoot(), _rootDirectory, programID);
         if (!System.IO.Directory.Exists(path))
         {
@@ -114,7 +114,7 @@ internal static class TempFiles
             {
                 // A folder that cannot be deleted is logged and skipped, so the rest of the
                 // cleanup still runs.
-                Logger.Warning("Could not delete directory " + directory + ". Maybe it's in use.", ex);
+                FileLogger.Warn("Could not delete directory " + directory + ". Maybe it's in use.", ex);
             }
         }
     }

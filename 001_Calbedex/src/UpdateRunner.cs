@@ -8,8 +8,8 @@ internal static class UpdateRunner
     /// </summary>
     public static void ExecuteWithLogging(string language, XmlValueValidator validator, bool enabled)
     {
-        Localizer.SetErrorHandler((message, exception) => Logger.Error(message, exception));
-        Localizer.SetMessageHandler(message => Logger.Info(message, null));
+        Localizer.SetErrorHandler((message, exception) => FileLogger.Error(message, exception));
+        Localizer.SetMessageHandler(message => FileLogger.Info(message, null));
         // Each value lookup ignores the section and resolves the key only through the validator.
         Localizer.Initialize(language, string.Empty, StringResolver.Resolve(539580572), (section, key) => validator.GetKeyValue(key).ToPair(), enabled);
     }

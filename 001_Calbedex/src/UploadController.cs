@@ -232,7 +232,7 @@ internal sealed class UploadController
         }
         catch (Exception ex)
         {
-            Logger.crr(StringResolver.Resolve(539564968), ex);
+            FileLogger.Error(StringResolver.Resolve(539564968), ex);
         }
         return service;
     }
@@ -299,7 +299,7 @@ internal sealed class UploadController
             }
             else
             {
-                Logger.cro(StringResolver.Resolve(539564819), null);
+                FileLogger.Info(StringResolver.Resolve(539564819), null);
             }
         }
         return handlers;
@@ -448,11 +448,11 @@ internal sealed class UploadController
 
     internal void ReloadFiles(ValidationReport report, ContentNode source, CAD_BoxUploadData uploadData)
     {
-        Logger.cro(StringResolver.Resolve(539564741), null);
+        FileLogger.Info(StringResolver.Resolve(539564741), null);
         BoxFileListBuilder builder = new BoxFileListBuilder(source, Service);
         List<CAD_BoxFile> existingFiles = uploadData?.ExistingFiles ?? new List<CAD_BoxFile>();
         FileCache = builder.BuildFileList(report.Elements(), report.Components(), existingFiles, GetItems(), GetEntries());
-        Logger.cro(string.Format(StringResolver.Resolve(539564579), FileCache.Count), null);
+        FileLogger.Info(string.Format(StringResolver.Resolve(539564579), FileCache.Count), null);
     }
 
     public void DisablePreviewSelection()
@@ -484,9 +484,9 @@ internal sealed class UploadController
             List<PluginWeb_File> files = handler.FilterHandledFiles(FileCache);
             if (!handler.IsHidden())
             {
-                Logger.cro(string.Concat(StringResolver.Resolve(539559031), handler.__n24872a71d2a3671010b7cefd(), StringResolver.Resolve(539559017)), null);
+                FileLogger.Info(string.Concat(StringResolver.Resolve(539559031), handler.__n24872a71d2a3671010b7cefd(), StringResolver.Resolve(539559017)), null);
                 handler.ApplyToAll(coordinator, files);
-                Logger.cro(string.Concat(StringResolver.Resolve(539559000), handler.__n24872a71d2a3671010b7cefd(), StringResolver.Resolve(539558976)), null);
+                FileLogger.Info(string.Concat(StringResolver.Resolve(539559000), handler.__n24872a71d2a3671010b7cefd(), StringResolver.Resolve(539558976)), null);
                 handler.ApplyToFiles(coordinator, files);
             }
             // The custom column is found by matching the handler's property definition id. Its
@@ -551,7 +551,7 @@ internal sealed class UploadController
         // This branch is only reached when entries exist but none is ordered first.
         if (latest == null)
         {
-            Logger.crr(StringResolver.Resolve(539564554), null);
+            FileLogger.Error(StringResolver.Resolve(539564554), null);
             StoreGateway.ShowDefaultMessage();
             return false;
         }
@@ -577,7 +577,7 @@ internal sealed class UploadController
             // written.
             if (client == null)
             {
-                Logger.cro(StringResolver.Resolve(539564625), null);
+                FileLogger.Info(StringResolver.Resolve(539564625), null);
                 return false;
             }
             // At least one drawing is required. An empty list throws here and falls through to the
@@ -587,7 +587,7 @@ internal sealed class UploadController
             // not remain.
             source.iqz(new Dictionary<string, LongKey?>());
             bool isAdmin = SessionManager.IsAdminProject();
-            Logger.cro(StringResolver.Resolve(539564315), null);
+            FileLogger.Info(StringResolver.Resolve(539564315), null);
             foreach (CadFile file in report.Components())
             {
                 string baseName = FileUtilities.GetBaseName(file?.Name);
@@ -606,7 +606,7 @@ internal sealed class UploadController
                 }
                 else
                 {
-                    Logger.cro(StringResolver.Resolve(539564412), null);
+                    FileLogger.Info(StringResolver.Resolve(539564412), null);
                     // When not restricted, columns and properties start empty, so
                     // CreatePropertyHandlers adds no property columns and only existing files are
                     // fetched.
@@ -646,7 +646,7 @@ internal sealed class UploadController
         }
         catch (XmlApiClientBase.CancelError ex)
         {
-            Logger.crr(ErrorCatalog.gac.__n2dff32ebb8c2c223c5db24a8(), ex);
+            FileLogger.Error(ErrorCatalog.gac.__n2dff32ebb8c2c223c5db24a8(), ex);
             MessageBoxCommands.MessageBoxButtonDefinition okButton = new MessageBoxCommands.MessageBoxButtonDefinition()
             {
                 ButtonKind = MessageBoxCommands.MessageBoxButtons2.Primary,
@@ -658,7 +658,7 @@ internal sealed class UploadController
         }
         catch (XmlApiClientBase.NetworkFault ex)
         {
-            Logger.crr(ErrorCatalog.gae.__n2dff32ebb8c2c223c5db24a8(), ex);
+            FileLogger.Error(ErrorCatalog.gae.__n2dff32ebb8c2c223c5db24a8(), ex);
             MessageBoxCommands.MessageBoxButtonDefinition okButton = new MessageBoxCommands.MessageBoxButtonDefinition()
             {
                 ButtonKind = MessageBoxCommands.MessageBoxButtons2.Primary,
@@ -670,7 +670,7 @@ internal sealed class UploadController
         }
         catch (XmlApiClientBase.ValidationException2 ex)
         {
-            Logger.crr(ErrorCatalog.gad.__n2dff32ebb8c2c223c5db24a8(), ex);
+            FileLogger.Error(ErrorCatalog.gad.__n2dff32ebb8c2c223c5db24a8(), ex);
             MessageBoxCommands.MessageBoxButtonDefinition okButton = new MessageBoxCommands.MessageBoxButtonDefinition()
             {
                 ButtonKind = MessageBoxCommands.MessageBoxButtons2.Primary,
@@ -682,7 +682,7 @@ internal sealed class UploadController
         }
         catch (Exception ex)
         {
-            Logger.crr(StringResolver.Resolve(539564369), ex);
+            FileLogger.Error(StringResolver.Resolve(539564369), ex);
             MessageBoxCommands.MessageBoxButtonDefinition okButton = new MessageBoxCommands.MessageBoxButtonDefinition()
             {
                 ButtonKind = MessageBoxCommands.MessageBoxButtons2.Primary,
@@ -692,7 +692,7 @@ internal sealed class UploadController
             StoreGateway.ShowMessage(ErrorCatalog.fzp.__n69870cf9a9fb0678198a5ad2(), ErrorCatalog.fzq.__n2dff32ebb8c2c223c5db24a8(), MessageBoxCommands.MessageBoxButtons.Error, () => { }, new MessageBoxCommands.MessageBoxButtonDefinition[] { okButton });
             return false;
         }
-        Logger.cro(StringResolver.Resolve(539564181), null);
+        FileLogger.Info(StringResolver.Resolve(539564181), null);
         // Restricted data has its properties cleared and is validated before it is stored.
         // Unrestricted data is stored as it was merged.
         if (!restricted)

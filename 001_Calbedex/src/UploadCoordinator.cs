@@ -102,7 +102,7 @@ internal abstract class UploadCoordinator : PluginBase
 
     internal void ExportAndUpload(List<string> fileGuids, PluginWeb_UploadExportSettings exportSettings)
     {
-        Logger.Debug(string.Format(StringResolver.Resolve(539578074), fileGuids.Count), null);
+        FileLogger.Debug(string.Format(StringResolver.Resolve(539578074), fileGuids.Count), null);
         // Files are matched by native GUID against the cached list, so a GUID that is not in the
         // cache, or one listed twice, makes the counts differ. For example, three GUIDs with one
         // missing yield two files, and the export stops before any validation runs.
@@ -131,7 +131,7 @@ internal abstract class UploadCoordinator : PluginBase
 
     private void ReportMissingFiles(List<string> fileGuids, List<PluginWeb_File> files)
     {
-        Logger.Error(string.Format(StringResolver.Resolve(539577894), fileGuids?.Count, files?.Count), null);
+        FileLogger.Error(string.Format(StringResolver.Resolve(539577894), fileGuids?.Count, files?.Count), null);
         SendExportResult(ExportResult.Create(ExportStatus.FAILED, ErrorCatalog.ExportFailed, false, string.Empty));
     }
 
@@ -249,14 +249,14 @@ internal abstract class UploadCoordinator : PluginBase
 
     public List<KeyValueStringString> GetFileInfo(string fileGuid)
     {
-        Logger.Trace(StringResolver.Resolve(539577777) + fileGuid, null);
+        FileLogger.Trace(StringResolver.Resolve(539577777) + fileGuid, null);
         PluginWeb_File file = GetUploadController().FindFileByGuid(fileGuid);
         if (file == null)
         {
             return new List<KeyValueStringString>();
         }
 
-        Logger.Trace(StringResolver.Resolve(539577749) + file.FileName, null);
+        FileLogger.Trace(StringResolver.Resolve(539577749) + file.FileName, null);
         switch (file.FileAssetType)
         {
             case DocumentKind.View:
@@ -293,7 +293,7 @@ internal abstract class UploadCoordinator : PluginBase
 
         if (CurrentHost() == null)
         {
-            Logger.Fatal(StringResolver.Resolve(539577731), null);
+            FileLogger.Fatal(StringResolver.Resolve(539577731), null);
             model.SetIsLoaded(false);
             return model;
         }
@@ -316,7 +316,7 @@ internal abstract class UploadCoordinator : PluginBase
             LongKey companyId = GetViewState().CompanyId ?? (LongKey)0L;
             if (!new BoxCadSettingsValidator(companyId).Validate(cadSettings).IsValid)
             {
-                Logger.Fatal(StringResolver.Resolve(539577640), null);
+                FileLogger.Fatal(StringResolver.Resolve(539577640), null);
                 model.SetIsLoaded(false);
                 return model;
             }
@@ -327,7 +327,7 @@ internal abstract class UploadCoordinator : PluginBase
         DisplayOptions displayOptions = CurrentHost()?.GetPluginHost().GetDrawingService().GetDisplayOptions(GetUploadController().Source.ProjectId, GetUploadController().Source.FolderId);
         if (displayOptions == null)
         {
-            Logger.Fatal(StringResolver.Resolve(539577708), null);
+            FileLogger.Fatal(StringResolver.Resolve(539577708), null);
             model.SetIsLoaded(false);
             return model;
         }
@@ -335,11 +335,11 @@ internal abstract class UploadCoordinator : PluginBase
         FluentValidationResult uploadValidation = new FileUploadValidator().Validate(GetUploadController());
         if (!uploadValidation.IsValid)
         {
-            Logger.Fatal(StringResolver.Resolve(539577512), null);
+            FileLogger.Fatal(StringResolver.Resolve(539577512), null);
             error = new ErrorCatalog.Message2(ValidationReporter.FormatResult(uploadValidation), Array.Empty<object>());
             if (!error.IsEmpty())
             {
-                Logger.Error(error.GetMessage(), null);
+                FileLogger.Error(error.GetMessage(), null);
             }
 
             model.SetIsLoaded(false);
@@ -394,7 +394,7 @@ internal abstract class UploadCoordinator : PluginBase
         ICustomButtonProvider command = commandRegistry.GetButton(commandName);
         if (command == null)
         {
-            Logger.Error(StringResolver.Resolve(539577592) + commandName + StringResolver.Resolve(539577544), null);
+            FileLogger.Error(StringResolver.Resolve(539577592) + commandName + StringResolver.Resolve(539577544), null);
             return false;
         }
 
@@ -408,7 +408,7 @@ internal abstract class UploadCoordinator : PluginBase
         catch (Exception e)
         {
             ShowOkMessage(ErrorCatalog.UploadCommandFailedTitle.ToLocalizedString(), ErrorCatalog.UploadCommandFailed.ToLocalizedString());
-            Logger.Error(StringResolver.Resolve(539577361) + commandName, e);
+            FileLogger.Error(StringResolver.Resolve(539577361) + commandName, e);
             return false;
         }
     }
@@ -458,25 +458,25 @@ internal abstract class UploadCoordinator : PluginBase
         }
         catch (XmlApiClientBase.CancelError e)
         {
-            Logger.Error(ErrorCatalog.UnexpectedServerResponse.GetMessage(), e);
+            FileLogger.Error(ErrorCatalog.UnexpectedServerResponse.GetMessage(), e);
             ShowOkMessage(ErrorCatalog.ConnectionErrorTitle.ToLocalizedString(), ErrorCatalog.UnexpectedServerResponse.GetMessage());
             return false;
         }
         catch (XmlApiClientBase.NetworkFault e)
         {
-            Logger.Error(ErrorCatalog.ServerTimeout.GetMessage(), e);
+            FileLogger.Error(ErrorCatalog.ServerTimeout.GetMessage(), e);
             ShowOkMessage(ErrorCatalog.ConnectionErrorTitle.ToLocalizedString(), ErrorCatalog.ServerTimeout.GetMessage());
             return false;
         }
         catch (XmlApiClientBase.ValidationException2 e)
         {
-            Logger.Error(ErrorCatalog.ServerRequestFailed.GetMessage(), e);
+            FileLogger.Error(ErrorCatalog.ServerRequestFailed.GetMessage(), e);
             ShowOkMessage(ErrorCatalog.ConnectionErrorTitle.ToLocalizedString(), ErrorCatalog.ServerRequestFailed.GetMessage());
             return false;
         }
         catch (Exception e)
         {
-            Logger.Error(StringResolver.Resolve(539564369), e);
+            FileLogger.Error(StringResolver.Resolve(539564369), e);
             ShowOkMessage(ErrorCatalog.ConnectionErrorTitle.ToLocalizedString(), ErrorCatalog.UnknownError.GetMessage());
             return false;
         }
@@ -484,17 +484,17 @@ internal abstract class UploadCoordinator : PluginBase
 
     internal PluginWeb_UploadComponentInfo GetUploadComponentInfo()
     {
-        Logger.Debug(StringResolver.Resolve(539575171), null);
+        FileLogger.Debug(StringResolver.Resolve(539575171), null);
         PluginWeb_UploadComponentInfo componentInfo = new PluginWeb_UploadComponentInfo();
         try
         {
             // Groups are set before the files are reloaded, and the candidates are built after
             // that, because each step reads what the previous one stored.
             GetUploadController().SetGroups(GetQueryService().GetGroups());
-            Logger.Debug(string.Format(StringResolver.Resolve(539575254), GetUploadController().Groups.Count), null);
+            FileLogger.Debug(string.Format(StringResolver.Resolve(539575254), GetUploadController().Groups.Count), null);
             AppUtilities.TimeAndLog(() => GetUploadController().ReloadFiles(GetValidationReport(), GetUploadController().Source, GetUploadController().GetUploadData()), StringResolver.Resolve(539575096));
 
-            Logger.Debug(StringResolver.Resolve(539575070), null);
+            FileLogger.Debug(StringResolver.Resolve(539575070), null);
             ItemListHolder itemHolder = CreatePluginRegistry();
             List<FileUploadHandler> handlers = GetUploadController().BuildCandidates(itemHolder, GetUploadController().GetUploadData(), GetQueryService());
             // Preview selection is disabled before the layout is built and applied to the
@@ -508,17 +508,17 @@ internal abstract class UploadCoordinator : PluginBase
                 GetUploadController().SetFolders(GetFolders());
             }
 
-            Logger.Debug(StringResolver.Resolve(539575042), null);
+            FileLogger.Debug(StringResolver.Resolve(539575042), null);
             AppUtilities.TimeAndLog(() => GetUploadController().ApplyItems(this, handlers), StringResolver.Resolve(539575130));
             componentInfo.Layout = layout;
             componentInfo.UploadFiles = GetUploadController().FileCache;
             componentInfo.LastUploadedFiles = GetUploadController().ExcludedNames;
-            Logger.Debug(StringResolver.Resolve(539574970), null);
+            FileLogger.Debug(StringResolver.Resolve(539574970), null);
             return componentInfo;
         }
         catch (XmlApiClientBase.CancelError e)
         {
-            Logger.Error(ErrorCatalog.UnexpectedServerResponse.GetMessage(), e);
+            FileLogger.Error(ErrorCatalog.UnexpectedServerResponse.GetMessage(), e);
             ShowErrorOverlay(new PluginWeb_ErrorOverlayParams(ErrorCatalog.UnexpectedServerResponse.GetMessage(), StringResolver.Resolve(539574928), false));
             // On failure the page gets an overlay and the caller gets null instead of a partial
             // component info.
@@ -526,19 +526,19 @@ internal abstract class UploadCoordinator : PluginBase
         }
         catch (XmlApiClientBase.NetworkFault e)
         {
-            Logger.Error(ErrorCatalog.ServerTimeout.GetMessage(), e);
+            FileLogger.Error(ErrorCatalog.ServerTimeout.GetMessage(), e);
             ShowErrorOverlay(new PluginWeb_ErrorOverlayParams(ErrorCatalog.ServerTimeout.GetMessage(), StringResolver.Resolve(539574928), false));
             return null;
         }
         catch (XmlApiClientBase.ValidationException2 e)
         {
-            Logger.Error(ErrorCatalog.ServerRequestFailed.GetMessage(), e);
+            FileLogger.Error(ErrorCatalog.ServerRequestFailed.GetMessage(), e);
             ShowErrorOverlay(new PluginWeb_ErrorOverlayParams(ErrorCatalog.ServerRequestFailed.GetMessage(), StringResolver.Resolve(539574928), false));
             return null;
         }
         catch (Exception e)
         {
-            Logger.Error(StringResolver.Resolve(539564369), e);
+            FileLogger.Error(StringResolver.Resolve(539564369), e);
             ShowErrorOverlay(new PluginWeb_ErrorOverlayParams(StringResolver.Resolve(539575022), StringResolver.Resolve(539574928), false));
             return null;
         }
@@ -655,7 +655,7 @@ internal abstract class UploadCoordinator : PluginBase
             // A project id of 0 is treated as not usable. The user gets the default message.
             if (GetHost().GetCurrentProject().Id == 0)
             {
-                Logger.Error(string.Format(StringResolver.Resolve(539574898), GetHost().GetCurrentProject()), null);
+                FileLogger.Error(string.Format(StringResolver.Resolve(539574898), GetHost().GetCurrentProject()), null);
                 StoreGateway.ShowDefaultMessage();
                 return false;
             }
@@ -680,7 +680,7 @@ internal abstract class UploadCoordinator : PluginBase
 
             if (!PrepareUploadController(controller))
             {
-                Logger.Error(StringResolver.Resolve(539574664), null);
+                FileLogger.Error(StringResolver.Resolve(539574664), null);
                 return false;
             }
 
@@ -707,7 +707,7 @@ internal abstract class UploadCoordinator : PluginBase
             MapLocalFiles(controller);
             if (!controller.ItemsLoaded)
             {
-                Logger.Info(StringResolver.Resolve(539574735), null);
+                FileLogger.Info(StringResolver.Resolve(539574735), null);
                 return false;
             }
 
@@ -727,7 +727,7 @@ internal abstract class UploadCoordinator : PluginBase
         }
         catch (Exception e)
         {
-            Logger.Error(StringResolver.Resolve(539574559), e);
+            FileLogger.Error(StringResolver.Resolve(539574559), e);
             StoreGateway.ShowDefaultMessage();
             return false;
         }
@@ -806,7 +806,7 @@ internal abstract class UploadCoordinator : PluginBase
             controller.Initialize(controller.Source, controller.GetLabel(), controller.ShowWarnings);
             if (!PrepareUploadController(controller))
             {
-                Logger.Error(StringResolver.Resolve(539574664), null);
+                FileLogger.Error(StringResolver.Resolve(539574664), null);
                 return;
             }
 
@@ -876,7 +876,7 @@ internal abstract class UploadCoordinator : PluginBase
         List<PluginWeb_File> files = GetUploadController().FileCache.Where(file => fileGuids.Contains(file.NativeFileGuid)).ToList();
         if (files.Count != fileGuids.Count)
         {
-            Logger.Warn(string.Format(StringResolver.Resolve(539574599), propertyId, string.Join(StringResolver.Resolve(539574497), fileGuids)), null);
+            FileLogger.Warn(string.Format(StringResolver.Resolve(539574599), propertyId, string.Join(StringResolver.Resolve(539574497), fileGuids)), null);
         }
 
         // Only files the handler accepted are counted toward the result and sent to the client.
@@ -896,17 +896,17 @@ internal abstract class UploadCoordinator : PluginBase
                     return;
                 }
 
-                Logger.Debug(string.Format(StringResolver.Resolve(539578130), handler.GetName(), file.NativeCadName, value, reason), null);
+                FileLogger.Debug(string.Format(StringResolver.Resolve(539578130), handler.GetName(), file.NativeCadName, value, reason), null);
             });
 
             if (!handler.ValidateFiles(this, acceptedFiles))
             {
-                Logger.Debug(string.Format(StringResolver.Resolve(539574489), handler.GetName(), files.Select(file => file.NativeCadName).ToList()), null);
+                FileLogger.Debug(string.Format(StringResolver.Resolve(539574489), handler.GetName(), files.Select(file => file.NativeCadName).ToList()), null);
             }
         }
         else
         {
-            Logger.Warn(string.Format(StringResolver.Resolve(539574300), propertyId, value), null);
+            FileLogger.Warn(string.Format(StringResolver.Resolve(539574300), propertyId, value), null);
         }
 
         // The result is true when at least one file took the value. With skipClientUpdate set, the
@@ -914,7 +914,7 @@ internal abstract class UploadCoordinator : PluginBase
         bool anyAccepted = acceptedFiles.Count > 0;
         if (anyAccepted && !skipClientUpdate)
         {
-            Logger.Info(string.Format(StringResolver.Resolve(539574337), propertyId, string.Join(StringResolver.Resolve(539574497), acceptedFiles.Select(file => file.NativeCadName)), value), null);
+            FileLogger.Info(string.Format(StringResolver.Resolve(539574337), propertyId, string.Join(StringResolver.Resolve(539574497), acceptedFiles.Select(file => file.NativeCadName)), value), null);
             UpdateFiles(acceptedFiles);
         }
 
@@ -936,7 +936,7 @@ internal abstract class UploadCoordinator : PluginBase
         }
         catch (Exception e)
         {
-            Logger.Error(StringResolver.Resolve(539576315), e);
+            FileLogger.Error(StringResolver.Resolve(539576315), e);
             return null;
         }
     }
@@ -958,12 +958,12 @@ internal abstract class UploadCoordinator : PluginBase
                     return;
                 }
 
-                Logger.Debug(StringResolver.Resolve(539576127) + handler.GetName() + StringResolver.Resolve(539576083), null);
+                FileLogger.Debug(StringResolver.Resolve(539576127) + handler.GetName() + StringResolver.Resolve(539576083), null);
                 return;
             }
         }
 
-        Logger.Warn(string.Format(StringResolver.Resolve(539576168), propertyId, handler?.GetName()), null);
+        FileLogger.Warn(string.Format(StringResolver.Resolve(539576168), propertyId, handler?.GetName()), null);
     }
 
     public void UpdateColumnVisibility(LongKey propertyId, bool isVisible)
@@ -971,13 +971,13 @@ internal abstract class UploadCoordinator : PluginBase
         PluginWeb_CustomColumn column = GetUploadController().GetUploadLayout().CustomColumns.Find(customColumn => (long)customColumn.PropertyDefinitionMasterId == (long)propertyId);
         if (column == null)
         {
-            Logger.Debug(string.Format(StringResolver.Resolve(539575962), propertyId), null);
+            FileLogger.Debug(string.Format(StringResolver.Resolve(539575962), propertyId), null);
             return;
         }
 
         if (column.IsVisible == isVisible)
         {
-            Logger.Debug(string.Format(StringResolver.Resolve(539576002), propertyId), null);
+            FileLogger.Debug(string.Format(StringResolver.Resolve(539576002), propertyId), null);
             return;
         }
 
@@ -992,7 +992,7 @@ internal abstract class UploadCoordinator : PluginBase
 
         column.IsVisible = isVisible;
         UseUploadService(service => service.UpdateColumnVisibility(propertyId, isVisible), mainSession);
-        Logger.Debug(string.Format(StringResolver.Resolve(539575914), propertyId, isVisible), null);
+        FileLogger.Debug(string.Format(StringResolver.Resolve(539575914), propertyId, isVisible), null);
     }
 
     public void RefreshEditableState(List<LongKey> propertyIds, bool skipClientUpdate)
@@ -1022,7 +1022,7 @@ internal abstract class UploadCoordinator : PluginBase
             }
         }
 
-        Logger.Debug(StringResolver.Resolve(539575739), null);
+        FileLogger.Debug(StringResolver.Resolve(539575739), null);
         if (!skipClientUpdate)
         {
             UpdateFiles(GetUploadController().FileCache);
@@ -1042,7 +1042,7 @@ internal abstract class UploadCoordinator : PluginBase
             FileUploadHandler handler = GetUploadController().FindCandidate(candidate => (long)candidate.PropertyDefinition() == (long)propertyId);
             if (handler == null)
             {
-                Logger.Trace(string.Format(StringResolver.Resolve(539575689), propertyId), null);
+                FileLogger.Trace(string.Format(StringResolver.Resolve(539575689), propertyId), null);
                 return;
             }
 
@@ -1051,7 +1051,7 @@ internal abstract class UploadCoordinator : PluginBase
                 PluginWeb_Property property = file.GetPropertyIfExists(propertyId);
                 if (property == null)
                 {
-                    Logger.Trace(string.Format(StringResolver.Resolve(539575758), file.NativeFileGuid, propertyId), null);
+                    FileLogger.Trace(string.Format(StringResolver.Resolve(539575758), file.NativeFileGuid, propertyId), null);
                 }
                 else
                 {
@@ -1060,7 +1060,7 @@ internal abstract class UploadCoordinator : PluginBase
             }
         }
 
-        Logger.Debug(StringResolver.Resolve(539575739), null);
+        FileLogger.Debug(StringResolver.Resolve(539575739), null);
         if (!skipClientUpdate)
         {
             UpdateFiles(GetUploadController().FileCache);
@@ -1072,14 +1072,14 @@ internal abstract class UploadCoordinator : PluginBase
         PluginWeb_File file = GetUploadController().FindFileByGuid(fileGuid);
         if (file == null)
         {
-            Logger.Trace(StringResolver.Resolve(539575587) + fileGuid, null);
+            FileLogger.Trace(StringResolver.Resolve(539575587) + fileGuid, null);
             return string.Empty;
         }
 
         FileUploadHandler handler = GetUploadController().FindCandidate(candidate => (long)candidate.PropertyDefinition() == (long)propertyId);
         if (handler == null)
         {
-            Logger.Trace(string.Format(StringResolver.Resolve(539575758), fileGuid, propertyId), null);
+            FileLogger.Trace(string.Format(StringResolver.Resolve(539575758), fileGuid, propertyId), null);
             return string.Empty;
         }
 
@@ -1092,7 +1092,7 @@ internal abstract class UploadCoordinator : PluginBase
         PluginWeb_File file = GetUploadController().FindFileByGuid(fileGuid);
         if (file == null)
         {
-            Logger.Trace(StringResolver.Resolve(539575562) + fileGuid, null);
+            FileLogger.Trace(StringResolver.Resolve(539575562) + fileGuid, null);
             return values;
         }
 
@@ -1130,18 +1130,18 @@ internal abstract class UploadCoordinator : PluginBase
 
     private List<KeyValueStringString> GetDrawingInfo(PluginWeb_File file)
     {
-        Logger.Trace(StringResolver.Resolve(539575649) + file.FileName, null);
+        FileLogger.Trace(StringResolver.Resolve(539575649) + file.FileName, null);
         List<KeyValueStringString> info = GetCommonInfo(file);
-        Logger.Trace(StringResolver.Resolve(539575469) + file.FileName, null);
-        Logger.Trace(StringResolver.Resolve(539575547) + file.NativeFileGuid, null);
+        FileLogger.Trace(StringResolver.Resolve(539575469) + file.FileName, null);
+        FileLogger.Trace(StringResolver.Resolve(539575547) + file.NativeFileGuid, null);
         string fileDetail = GetQueryService().GetFileDetail(file.NativeFileGuid);
         if (!string.IsNullOrWhiteSpace(fileDetail))
         {
-            Logger.Trace(StringResolver.Resolve(539575503) + fileDetail, null);
+            FileLogger.Trace(StringResolver.Resolve(539575503) + fileDetail, null);
             info.Add(new KeyValueStringString { Key = Localizer.Translate(StringResolver.Resolve(539575354)), Value = fileDetail });
         }
 
-        Logger.Trace(string.Format(StringResolver.Resolve(539575338), info.Count), null);
+        FileLogger.Trace(string.Format(StringResolver.Resolve(539575338), info.Count), null);
         return info;
     }
 
@@ -1184,14 +1184,14 @@ internal abstract class UploadCoordinator : PluginBase
         PluginWeb_File file = GetUploadController().FileCache.FirstOrDefault(candidate => candidate.NativeFileGuid == fileGuid);
         if (file == null)
         {
-            Logger.Warn(string.Format(StringResolver.Resolve(539581353), fileGuid, selection.Id), null);
+            FileLogger.Warn(string.Format(StringResolver.Resolve(539581353), fileGuid, selection.Id), null);
             return;
         }
 
         int index = file.PreviewSelections.FindIndex(candidate => candidate.Id == selection.Id);
         if (index < 0)
         {
-            Logger.Warn(string.Format(StringResolver.Resolve(539581409), fileGuid, selection.Id), null);
+            FileLogger.Warn(string.Format(StringResolver.Resolve(539581409), fileGuid, selection.Id), null);
             return;
         }
 

@@ -93,13 +93,13 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
         if (model.ProjectContext.IsLocked())
         {
             message = ErrorCatalog.UploadBlocked;
-            Logger.Info(message.GetText(), null);
+            FileLogger.Info(message.GetText(), null);
             return false;
         }
 
         if (!TryValidate(out message))
         {
-            Logger.Warn(string.Format(StringResolver.Resolve(539620450), message), null);
+            FileLogger.Warn(string.Format(StringResolver.Resolve(539620450), message), null);
             return false;
         }
 
@@ -184,7 +184,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
         if (!string.IsNullOrEmpty(remappedGuid))
         {
             package.Options.ModelGuid = remappedGuid;
-            Logger.Info(StringResolver.Resolve(539560372) + originalGuid + StringResolver.Resolve(539560338) + remappedGuid + StringResolver.Resolve(539560325) + package.Options.ModelName, null);
+            FileLogger.Info(StringResolver.Resolve(539560372) + originalGuid + StringResolver.Resolve(539560338) + remappedGuid + StringResolver.Resolve(539560325) + package.Options.ModelName, null);
         }
     }
 
@@ -193,7 +193,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
         // An empty batch stops here, before any validation or export runs.
         if (PendingBatch.Resources.Count <= 0)
         {
-            Logger.Debug(StringResolver.Resolve(539560420), null);
+            FileLogger.Debug(StringResolver.Resolve(539560420), null);
             return false;
         }
 
@@ -205,7 +205,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
         // stay as it is.
         if (!ValidatePackages(PendingBatch.Resources, new PathHelper(changedWithoutModel)))
         {
-            Logger.Debug(StringResolver.Resolve(539560230), null);
+            FileLogger.Debug(StringResolver.Resolve(539560230), null);
             return false;
         }
 
@@ -213,7 +213,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
 
         if (!ValidatePackages(PendingBatch.Resources, new ProjectFileValidator(changedWithoutModel, model.GetIncludeHidden())))
         {
-            Logger.Debug(StringResolver.Resolve(539560298), null);
+            FileLogger.Debug(StringResolver.Resolve(539560298), null);
             return false;
         }
 
@@ -232,7 +232,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
     {
         if (model.GetSyncOptions() == null)
         {
-            Logger.Error(string.Concat(StringResolver.Resolve(539560190), Environment.NewLine, StringResolver.Resolve(539560169)), null);
+            FileLogger.Error(string.Concat(StringResolver.Resolve(539560190), Environment.NewLine, StringResolver.Resolve(539560169)), null);
             return ExportResult.Create(ExportStatus.FAILED, ErrorCatalog.MissingSyncOptions, false, string.Empty);
         }
 
@@ -253,11 +253,11 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
         // so the later steps that use BoxSettings are never reached.
         if (model.BoxSettings == null)
         {
-            Logger.Error(StringResolver.Resolve(539560136), null);
+            FileLogger.Error(StringResolver.Resolve(539560136), null);
             return null;
         }
 
-        Logger.Warn(StringResolver.Resolve(539560046), null);
+        FileLogger.Warn(StringResolver.Resolve(539560046), null);
         Calbedex.Plugins.Core.RPC.ValidationResult validation = ValidateFiles(model, new List<string>());
         if (validation != null)
         {
@@ -321,7 +321,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
         IRequestFactory requestFactory = CreateRequestFactory(model);
         try
         {
-            Logger.Info(StringResolver.Resolve(539560002), null);
+            FileLogger.Info(StringResolver.Resolve(539560002), null);
             ReportProgress("Starting upload");
             // Any exception from the request becomes a connection error result. The finally block
             // always resets the batch, so the pending resources never outlive one upload attempt,
@@ -330,7 +330,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
         }
         catch (Exception exc)
         {
-            Logger.Error(string.Format("Unexpected exception {0}", exc.GetType()), exc);
+            FileLogger.Error(string.Format("Unexpected exception {0}", exc.GetType()), exc);
             result = ExportResult.Create(ExportStatus.CONNECTION_ERROR, ErrorCatalog.Combine(new ErrorCatalog.DocumentRef[] { ErrorCatalog.NetworkInterrupted, ErrorCatalog.ContactSupport }), false, string.Empty);
         }
         finally
@@ -422,7 +422,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
                 ? string.Empty
                 : StringResolver.Resolve(539561802) + args.GetFile().Message.GetText();
 
-            Logger.Warn(string.Format(StringResolver.Resolve(539561731), value, args.GetFile().Status, reason), null);
+            FileLogger.Warn(string.Format(StringResolver.Resolve(539561731), value, args.GetFile().Status, reason), null);
         }
 
         StatusChanged(this, args);
@@ -552,7 +552,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
                 error = StringResolver.Resolve(539561709);
             }
 
-            Logger.Error(string.Format("Unexpected exception {0}", exc.GetType()), exc);
+            FileLogger.Error(string.Format("Unexpected exception {0}", exc.GetType()), exc);
             return new Tuple<LongKey?, string>(null, error);
         }
     }

@@ -12,7 +12,7 @@ internal static class UriCombiner
 		}
 		catch (FormatException exception)
 		{
-			Logger.crr("Failed to form Uri '" + baseUri + "' and relative Uri '" + relativeUri, exception);
+			FileLogger.Error("Failed to form Uri '" + baseUri + "' and relative Uri '" + relativeUri, exception);
 			return baseUri + relativeUri;
 		}
 	}

@@ -168,7 +168,7 @@ internal sealed class UtilityHelpers
 
             if (_zValue > _boxSizeLimitIfcZ140623) errorMessage += Localizer.Translate("mSpace_BoundingBox_limit_error_zLimit", new object[] { _zValue, _boxSizeLimitIfcZ140623 });
 
-            Logger.ShowMessage(Logger.Error(errorMessage, null));
+            Logger.ShowMessage(FileLogger.Error(errorMessage, null));
         }
 
         /// <summary>

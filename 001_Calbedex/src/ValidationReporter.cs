@@ -53,7 +53,7 @@ internal static partial class ValidationReporter
         });
 
 
-        Logger.Error(error_message.ToString(), null);
+        FileLogger.Error(error_message.ToString(), null);
     }
 
     /// <summary>

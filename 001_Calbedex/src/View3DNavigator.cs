@@ -29,7 +29,7 @@ internal sealed class View3DNavigator : ExternalEventHandlers.Handler<ItemSink<E
 			// ignored.
 			if (data.Position == null) {
 				if (data.ViewUniqueId.Length <= 0) {
-					Logger.Error("Unable to show in view: No element or view specified", null);
+					FileLogger.Error("Unable to show in view: No element or view specified", null);
 					return;
 				}
 
@@ -41,7 +41,7 @@ internal sealed class View3DNavigator : ExternalEventHandlers.Handler<ItemSink<E
 				ShowElement();
 			}
 		} catch (Exception exception) {
-			Logger.Error(StringResolver.Resolve(539529685) + exception.Message, exception);
+			FileLogger.Error(StringResolver.Resolve(539529685) + exception.Message, exception);
 		}
 	}
 
@@ -134,11 +134,11 @@ internal sealed class View3DNavigator : ExternalEventHandlers.Handler<ItemSink<E
 					throw new Exception("View3D is locked: " + view3D.Name);
 				}
 
-				Logger.Info(string.Format("Show position x: {0}, y: {1}, z: {2}", request.Position.GetFirstPoint(), request.Position.GetSecondPoint(), request.Position.GetThirdPoint()), null);
+				FileLogger.Info(string.Format("Show position x: {0}, y: {1}, z: {2}", request.Position.GetFirstPoint(), request.Position.GetSecondPoint(), request.Position.GetThirdPoint()), null);
 				ViewExportExtensions.ViewAxisPoints position = ViewExportExtensions.ConvertToPoints(request.Position.GetFirstPoint(), request.Position.GetSecondPoint(), request.Position.GetThirdPoint(), RevitElementHelpers.GetProjectPositionAtOrigin(uiDocument.Document));
 				// Argument order is eye, up, forward: ConvertToPoints yields eye, forward, up.
 				ViewOrientation3D orientation = new ViewOrientation3D(position.GetFirst(), position.GetThird(), position.GetSecond());
-				Logger.Info(string.Format("Set camera position x: {0}, y: {1}, z: {2}", position.GetFirst(), position.GetSecond(), position.GetThird()), null);
+				FileLogger.Info(string.Format("Set camera position x: {0}, y: {1}, z: {2}", position.GetFirst(), position.GetSecond(), position.GetThird()), null);
 				if (view3D.CanToggleBetweenPerspectiveAndIsometric()) {
 					if (isPerspective && !view3D.IsPerspective) {
 						view3D.ToggleToPerspective();
@@ -177,7 +177,7 @@ internal sealed class View3DNavigator : ExternalEventHandlers.Handler<ItemSink<E
 
 				transaction.Commit();
 			} catch (Exception exception) {
-				Logger.Error("Failed to set up camera: " + exception.Message, exception);
+				FileLogger.Error("Failed to set up camera: " + exception.Message, exception);
 				// A failed camera setup rolls back only its own changes; the view remains prepared
 				// and hidden elements stay hidden.
 				transaction.RollBack();
@@ -336,12 +336,12 @@ internal sealed class View3DNavigator : ExternalEventHandlers.Handler<ItemSink<E
 					}
 				}
 
-				Logger.Error("Could not show model clipping planes containing z-axis", null);
+				FileLogger.Error("Could not show model clipping planes containing z-axis", null);
 			} else {
-				Logger.Error("Could not create vertices for clipping plane polygon", null);
+				FileLogger.Error("Could not create vertices for clipping plane polygon", null);
 			}
 		} catch (Exception exception) {
-			Logger.Error("Failed to show model clipping planes: ", exception);
+			FileLogger.Error("Failed to show model clipping planes: ", exception);
 		}
 	}
 }

@@ -9,7 +9,7 @@ public partial class XmlValueValidator : BoxCadClient
 	{
 		var text = "Fehler: {0}: {1}. Client: {2}, InnerException:{3}";
 		var arg = string.Format(text, element?.Name, request, client, innerException);
-		Logger.crr(arg, null);
+		FileLogger.Error(arg, null);
 		return base.ValidateResponse(status, request, element, content, client, innerException);
 	}
 

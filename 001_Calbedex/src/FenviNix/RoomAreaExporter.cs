@@ -52,9 +52,9 @@ namespace FenviNix
 						
 						string levelHeightOffset = list.First((ParameterMapping X) => X.BuiltInId == BuiltInParameter.ROOM_AREA).Name;
 						if (!double.TryParse(levelHeightOffset, out z))	{
-							Logger.Warning("Unable to parse area height offset '" + viewPlan.Name + "': " + levelHeightOffset + ".", null);
+							FileLogger.Warn("Unable to parse area height offset '" + viewPlan.Name + "': " + levelHeightOffset + ".", null);
 						} else if (!IsAreaConsistent(perimeterPoints, z)) {
-							Logger.Warning("Overlapping geometry in " + viewPlan.Name + " at " + area.Name, null);
+							FileLogger.Warn("Overlapping geometry in " + viewPlan.Name + " at " + area.Name, null);
 						}
 						
 						exporter.WriteRoomArea(
@@ -246,7 +246,7 @@ namespace FenviNix
 					}
 					Solid solid2 = solid;
 					if (solid2 == null) {
-						Logger.Warning("Invalid plan geometry for '" + element.Name + "'.", null);
+						FileLogger.Warn("Invalid plan geometry for '" + element.Name + "'.", null);
 						return result;
 					}
 					// Non-room spatial elements use flipped winding, so the filter keeps their
@@ -259,13 +259,13 @@ namespace FenviNix
 				maxZ = GeometryConversion.ConvertFeetToMetres(maxZ) - viewport.Origin.Y + elevationOffset.Y;
             } catch (Autodesk.Revit.Exceptions.ArgumentException) {
             } catch (Autodesk.Revit.Exceptions.InvalidOperationException) {
-				Logger.Warning("Invalid plan geometry for '" + element.Name + "'.", null);
+				FileLogger.Warn("Invalid plan geometry for '" + element.Name + "'.", null);
 				// Only InvalidOperationException triggers the mesh fallback below; any other
 				// exception just logs and returns what was gathered so far.
 				flag = true;
             } catch (Exception ex) {
                 exporter.SetOutputPath("Exception reading plan geometry '" + element.Name);
-                Logger.Error("Exception reading plan geometry for '" + element.Name, ex);
+                FileLogger.Error("Exception reading plan geometry for '" + element.Name, ex);
             }
             
             if (flag && room != null && viewPlan != null) {
@@ -279,7 +279,7 @@ namespace FenviNix
 					AddViewGeometry(viewPlan, room, viewport, elevationOffset, result);
 				}
 				catch (Exception ex) {
-					Logger.Error(ex.Message, ex);
+					FileLogger.Error(ex.Message, ex);
 					exporter.SetOutputPath("Exception reading plan geometry '" + element.Name);
 				}
             }

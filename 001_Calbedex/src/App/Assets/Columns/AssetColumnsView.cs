@@ -67,7 +67,7 @@ namespace App.Assets.Columns
 			}
 			catch (Exception ex)
 			{
-				Logger.Error(Resources2.Resolve(539585821), ex);
+				FileLogger.Error(Resources2.Resolve(539585821), ex);
 				// A ValidationError shows its own message and then also the generic one, because
 				// the second check is a separate if with an else.
 				if (ex is ImportErrors.ValidationError)

@@ -924,7 +924,7 @@ namespace App.Assets.Columns
                     }
                     catch (Exception ex)
                     {
-                        Logger.Error(StringResolver.Resolve(539583842), ex);
+                        FileLogger.Error(StringResolver.Resolve(539583842), ex);
                     }
                 }
                 BuildingsEnabled = true;

@@ -352,7 +352,7 @@ namespace App.Assets.Columns {
                                 ? ModelGeneration.None : ((ModelGeneration)(System.Enum.Parse(typeof(ModelGeneration), generationAttribute.Value))));
                 }
                 catch (System.Exception ex) {
-                    Logger.crr(StringResolver.Resolve(539587480), ex);
+                    FileLogger.Error(StringResolver.Resolve(539587480), ex);
                 }
             }
         }
