@@ -10,7 +10,7 @@ internal sealed class BoxCadFileValidator : ValidatorBase<BoxCADFile>
 		RuleFor(file => file.Name).NotNull().NotEmpty();
 		RuleFor(file => file.ExternalID).NotNull().NotEmpty().When(file => !file.ModelFile);
 		// A zero folder is rejected only in restricted sessions.
-		RuleFor(file => file.FolderID).NotEqual((LongKey)0L).When(IsRestrictedSession);
+		RuleFor(file => file.FolderID).NotEqual((EntityId)0L).When(IsRestrictedSession);
 	}
 
 	private bool IsRestrictedSession(BoxCADFile file)

@@ -6,7 +6,7 @@ internal sealed class BoxCadSettingsValidator : ValidatorBase<BoxCADSettings>
     /// <summary>
     /// Settings pass only when their ProjectID equals the project this validator was built for.
     /// </summary>
-    public BoxCadSettingsValidator(LongKey projectId)
+    public BoxCadSettingsValidator(EntityId projectId)
     {
         RuleFor(settings => settings)
             .NotNull()

@@ -116,7 +116,7 @@ internal sealed class BoxFileListBuilder
 
             if (node.GetMasterIds() != null)
             {
-                LongKey? masterId;
+                EntityId? masterId;
                 // A Guid missing from the map leaves masterId null, so the search then matches a
                 // box file whose MasterID is null, if any.
                 node.GetMasterIds().TryGetValue(cadFile.Guid, out masterId);
@@ -137,7 +137,7 @@ internal sealed class BoxFileListBuilder
                     // These calls write to webFile, the native entry, not ifcFile; ifcFile only
                     // receives ParentGuid.
                     webFileMapper.SetFile(webFile, uploadModel);
-                    LongKey? resolvedMasterId = null;
+                    EntityId? resolvedMasterId = null;
                     node.GetMasterIds()?.TryGetValue(cadFile.Guid, out resolvedMasterId);
                     CAD_BoxFile resolvedBoxFile = boxFiles.Find(x => (long?)x.MasterID == (long?)resolvedMasterId);
                     if (resolvedBoxFile != null)

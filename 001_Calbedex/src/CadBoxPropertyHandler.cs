@@ -28,7 +28,7 @@ internal sealed class CadBoxPropertyHandler : FileUploadHandler
 
     public override string Name => boxProperty.PropertyName;
 
-    public override LongKey PropertyDefinition => boxProperty.PropertyDefinitionMasterID;
+    public override EntityId PropertyDefinition => boxProperty.PropertyDefinitionMasterID;
 
     public override List<DocumentKind> AllowedAssetTypes => AssetTypeExtensions.ToAssetKinds(boxProperty.RequiredForAssetTypes);
 
@@ -106,7 +106,7 @@ internal sealed class CadBoxPropertyHandler : FileUploadHandler
         // A mapping that matches a fixed key value is resolved per file from the file itself. Any
         // other mapping is treated as a parameter name and read once for all files, keyed by
         // native file GUID.
-        LongKey? keyValueRpcIdString = PropertyRpcMapper.GetFixedKeyValues().Find(x => x.Value == item)?.Key;
+        EntityId? keyValueRpcIdString = PropertyRpcMapper.GetFixedKeyValues().Find(x => x.Value == item)?.Key;
         Dictionary<string, string> tempValues = new Dictionary<string, string>();
         if (!keyValueRpcIdString.HasValue)
         {

@@ -32,8 +32,8 @@ internal sealed class CadProgramProperty : FileUploadHandler
     /// <summary>
     /// 字段 ID
     /// </summary>
-    public override LongKey PropertyDefinition()
-        => (LongKey)(-997L);
+    public override EntityId PropertyDefinition()
+        => (EntityId)(-997L);
 
     /// <summary>
     /// 需求檔案類型 (Model, IFC, Drawing)
@@ -101,7 +101,7 @@ internal sealed class CadProgramProperty : FileUploadHandler
 
     public static string GetDisplayValue(PluginWeb_File file)
     {
-        PluginWeb_Property property = file?.GetPropertyIfExists((LongKey)(-997L));
+        PluginWeb_Property property = file?.GetPropertyIfExists((EntityId)(-997L));
         if (property != null && property.DropdownValue != null)
         {
             return property.DropdownValue.SelectedEntry?.DisplayValue;
@@ -111,7 +111,7 @@ internal sealed class CadProgramProperty : FileUploadHandler
 
     public static string GetEntryId(PluginWeb_File file)
     {
-        PluginWeb_Property property = file?.GetPropertyIfExists((LongKey)(-997L));
+        PluginWeb_Property property = file?.GetPropertyIfExists((EntityId)(-997L));
         if (property != null && property.DropdownValue != null)
         {
             return property.DropdownValue.SelectedEntry?.Id;
@@ -121,7 +121,7 @@ internal sealed class CadProgramProperty : FileUploadHandler
 
     public static CAD_DropdownEntry GetDropdownEntry(PluginWeb_File file)
     {
-        PluginWeb_Property property = file?.GetPropertyIfExists((LongKey)(-997L));
+        PluginWeb_Property property = file?.GetPropertyIfExists((EntityId)(-997L));
         if (property != null)
         {
             return property.DropdownValue?.SelectedEntry;

@@ -15,7 +15,7 @@ internal sealed class CadTitleProvider : FileUploadHandler
     /// <value>The label.</value>
     public override string PanelLabel => Localizer.Translate(StringResolver.Resolve(539565805));
 
-    public override LongKey PropertyDefinition => (LongKey)(-987L);
+    public override EntityId PropertyDefinition => (EntityId)(-987L);
 
     /// <summary>
     /// Valid formats for asset types.

@@ -243,7 +243,7 @@ internal sealed class CommentsApplication : CommentsFeature
     /// </summary>
     protected override void ExecuteCore()
     {
-        LongKey? lProjectKey = this.CurrentHost( ).GetSelectedProject( )?.ProjectId;
+        EntityId? lProjectKey = this.CurrentHost( ).GetSelectedProject( )?.ProjectId;
 
         if( lProjectKey.HasValue == false )
         {

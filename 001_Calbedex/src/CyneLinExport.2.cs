@@ -152,7 +152,7 @@ public sealed partial class CyneLinExport
 				// in the session, so a later run skips this call.
 				if (hasCadFiles && session.boxCadSettings.ShowUploadLogTextBox && !session.endDate.HasValue)
 				{
-					Tuple<LongKey?, string> projectInfo = GetProjectInfo(session, session.comment);
+					Tuple<EntityId?, string> projectInfo = GetProjectInfo(session, session.comment);
 
 					if (projectInfo.Item2 != null)
 					{

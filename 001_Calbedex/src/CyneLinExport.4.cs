@@ -52,7 +52,7 @@ public sealed partial class CyneLinExport
         return validationResult.errors;
     }
 
-    private static Tuple<LongKey?, string> GetProjectInfo(UploadSession session, string filePath)
+    private static Tuple<EntityId?, string> GetProjectInfo(UploadSession session, string filePath)
     {
         try
         {
@@ -60,7 +60,7 @@ public sealed partial class CyneLinExport
             // On success the message slot is null. On failure the project is null and the message
             // is set. Only the validator's own element exceptions add their message to the user
             // text.
-            return new Tuple<LongKey?, string>(uploader.GetProject(filePath), null);
+            return new Tuple<EntityId?, string>(uploader.GetProject(filePath), null);
         }
         catch (Exception e)
         {
@@ -75,7 +75,7 @@ public sealed partial class CyneLinExport
             Logger.Crash(string.Format(StringResolver.Resolve(539531611), e.GetType(), e.Message),
                          e);
 
-            return new Tuple<LongKey?, string>(null, msg);
+            return new Tuple<EntityId?, string>(null, msg);
         }
     }
 

@@ -232,7 +232,7 @@ public sealed partial class CyneLinExport
     private sealed class RevitTimeoutProgram : XmlValueValidator
     {
         public RevitTimeoutProgram(string name, int key, string value, int minutes)
-            : base(name, (LongKey)(long)key, value, CADProgramEnum.Revit)
+            : base(name, (EntityId)(long)key, value, CADProgramEnum.Revit)
         {
             // Same minutes-to-milliseconds conversion as MinuteTimeoutSetting: 2 gives 120000.
             Timeout = minutes * 60 * 1000;

@@ -28,7 +28,7 @@ public sealed partial class CyneLinExport
     private static int ExportMode = 1;
     internal static Dictionary<View, int> ViewIndices = new Dictionary<View, int>();
 
-    static public ExcludedItem WriteBoxUploadMetadata(string tmpPath, BoxCADFile cadFile, string pdfFilePath, LongKey? uploadLogID, LongKey? selectedPackageID)
+    static public ExcludedItem WriteBoxUploadMetadata(string tmpPath, BoxCADFile cadFile, string pdfFilePath, EntityId? uploadLogID, EntityId? selectedPackageID)
     {
         var uploadMetaData = new BoxUploadMetaData
         {

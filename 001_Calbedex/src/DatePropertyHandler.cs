@@ -13,7 +13,7 @@ internal sealed class DatePropertyHandler : FileUploadHandler
 {
     public override string Name => Localizer.Translate(StringResolver.Resolve(539572173));
 
-    public override LongKey PropertyDefinition => (LongKey)(-989L);
+    public override EntityId PropertyDefinition => (EntityId)(-989L);
 
     public override List<DocumentKind> AllowedAssetTypes => new List<DocumentKind>()
     {

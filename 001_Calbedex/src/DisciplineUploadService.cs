@@ -62,12 +62,12 @@ sealed class DisciplineUploadService : IRevisionProvider
         {
             new KeyValueRPC_IDString
             {
-                Key = (LongKey)(long)DisciplineKeys.Id,
+                Key = (EntityId)(long)DisciplineKeys.Id,
                 Value = DisciplineKeys.GetDisplayName()
             },
             new KeyValueRPC_IDString
             {
-                Key = (LongKey)(long)SubDisciplineKeys.Id,
+                Key = (EntityId)(long)SubDisciplineKeys.Id,
                 Value = SubDisciplineKeys.GetDisplayName()
             },
         };
@@ -82,7 +82,7 @@ sealed class DisciplineUploadService : IRevisionProvider
         List<KeyValueRPC_IDString> ddd = new List<KeyValueRPC_IDString>();
         ddd.Add(new KeyValueRPC_IDString()
         {
-            Key = (LongKey)(-1L),
+            Key = (EntityId)(-1L),
             Value = StringResolver.Resolve(539564280)
         });
 
@@ -96,7 +96,7 @@ sealed class DisciplineUploadService : IRevisionProvider
         {
             ddd.Add(new KeyValueRPC_IDString()
             {
-                Key = (LongKey)(long)Id,
+                Key = (EntityId)(long)Id,
                 Value = t
             });
 
@@ -120,7 +120,7 @@ sealed class DisciplineUploadService : IRevisionProvider
             {
                 ddd.Add(new KeyValueRPC_IDString()
                 {
-                    Key = (LongKey)(long)DisciplineKeys.Id,
+                    Key = (EntityId)(long)DisciplineKeys.Id,
                     Value = pluginWeb_DisciplineSelection.Discipline
                 });
             }
@@ -128,7 +128,7 @@ sealed class DisciplineUploadService : IRevisionProvider
             {
                 ddd.Add(new KeyValueRPC_IDString()
                 {
-                    Key = (LongKey)(long)DisciplineKeys.Id,
+                    Key = (EntityId)(long)DisciplineKeys.Id,
                     Value = StringResolver.Resolve(539564280)
                 });
             }
@@ -137,7 +137,7 @@ sealed class DisciplineUploadService : IRevisionProvider
             {
                 ddd.Add(new KeyValueRPC_IDString()
                 {
-                    Key = (LongKey)(long)SubDisciplineKeys.Id,
+                    Key = (EntityId)(long)SubDisciplineKeys.Id,
                     Value = pluginWeb_DisciplineSelection.SubDiscipline
                 });
             }
@@ -145,7 +145,7 @@ sealed class DisciplineUploadService : IRevisionProvider
             {
                 ddd.Add(new KeyValueRPC_IDString()
                 {
-                    Key = (LongKey)(long)SubDisciplineKeys.Id,
+                    Key = (EntityId)(long)SubDisciplineKeys.Id,
                     Value = StringResolver.Resolve(539564280)
                 });
             }
@@ -166,7 +166,7 @@ sealed class DisciplineUploadService : IRevisionProvider
             {
                 ddd.Add(new KeyValueRPC_IDString()
                 {
-                    Key = (LongKey)(long)DisciplineKeys.Id,
+                    Key = (EntityId)(long)DisciplineKeys.Id,
                     Value = pluginWeb_DisciplineSelection.ConstantValueDiscipline ?? string.Empty
                 });
             }
@@ -175,7 +175,7 @@ sealed class DisciplineUploadService : IRevisionProvider
             {
                 ddd.Add(new KeyValueRPC_IDString()
                 {
-                    Key = (LongKey)(long)SubDisciplineKeys.Id,
+                    Key = (EntityId)(long)SubDisciplineKeys.Id,
                     Value = pluginWeb_DisciplineSelection.ConstantValueSubDiscipline ?? string.Empty
                 });
             }
@@ -234,10 +234,10 @@ sealed class DisciplineUploadService : IRevisionProvider
                     stringToSet = temp;
                 }
             }
-            m_ExternalEvent.AddModelChanges(new List<string>() { globalIdStr }, (LongKey)(long)PropertyType, stringToSet, needDefaultValue);
+            m_ExternalEvent.AddModelChanges(new List<string>() { globalIdStr }, (EntityId)(long)PropertyType, stringToSet, needDefaultValue);
         }
         // Runs once per property after all drawings are queued, not once per drawing.
-        m_ExternalEvent.RaiseCheckConflicts((LongKey)(long)PropertyType);
+        m_ExternalEvent.RaiseCheckConflicts((EntityId)(long)PropertyType);
     }
 
     public bool SaveDisciplineSelection()
@@ -275,7 +275,7 @@ sealed class DisciplineUploadService : IRevisionProvider
             return true;
         }
 
-        foreach (LongKey t in selectedKeyValue.Select(_kvp => _kvp.Key))
+        foreach (EntityId t in selectedKeyValue.Select(_kvp => _kvp.Key))
         {
             // Only the first change entry is checked; other entries in the list are not looked at.
             KeyValueRPC_IDObject needs = Changes[0].Changes.Find((_kv) => { return (long)_kv.Key == (long)t; });

@@ -32,7 +32,7 @@ internal sealed partial class DrawingPropertyProvider : FileUploadHandler
     /// <value>The label.</value>
     public override string PanelLabel => label;
 
-    public override LongKey PropertyDefinition => (LongKey)(-995L);
+    public override EntityId PropertyDefinition => (EntityId)(-995L);
 
     /// <summary>
     /// Valid formats for asset types.

@@ -14,8 +14,8 @@ internal sealed class DrawingTextProperty : FileUploadHandler
     public override string DisplayName()
         => Localizer.Translate(StringResolver.Resolve(539592890));
 
-    public override LongKey PropertyDefinition()
-        => (LongKey)(-992L);
+    public override EntityId PropertyDefinition()
+        => (EntityId)(-992L);
 
     public override List<DocumentKind> AllowedAssetTypes()
         => new List<DocumentKind>

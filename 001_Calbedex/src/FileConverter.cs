@@ -37,11 +37,11 @@ static class FileConverter
 
             // Property -987 overrides the title; the result is trimmed before the suffix is
             // stripped.
-            var title = file.GetPropertyIfExists((LongKey)(-987L))?.TextValue ?? file.Title;
+            var title = file.GetPropertyIfExists((EntityId)(-987L))?.TextValue ?? file.Title;
             record.UpdateTitle(AppUtilities.StripKnownSuffix(title.Trim()));
 
             // Property -991 overrides the file name, as in ConvertToBoxFiles.
-            var fileName = file.GetPropertyIfExists((LongKey)(-991L))?.TextValue ?? file.FileName;
+            var fileName = file.GetPropertyIfExists((EntityId)(-991L))?.TextValue ?? file.FileName;
             fileName = AppUtilities.BuildFileName(fileName, StringResolver.Resolve(539621166));
             record.UpdateFileName(fileName);
 
@@ -88,7 +88,7 @@ static class FileConverter
 
             upload.UpdateTitle(string.Empty);
 
-            var fileName = file.GetPropertyIfExists((LongKey)(-991L))?.TextValue ?? file.FileName;
+            var fileName = file.GetPropertyIfExists((EntityId)(-991L))?.TextValue ?? file.FileName;
             fileName = AppUtilities.BuildFileName(fileName, StringResolver.Resolve(539621799));
             upload.UpdateFileName(fileName);
 
@@ -107,13 +107,13 @@ static class FileConverter
 
     private static BoxCADFile CreateBoxCadFile(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File file, PluginFileBase pluginFile)
     {
-        // A status that is empty or does not parse as a LongKey leaves SelectedStatusID null
+        // A status that is empty or does not parse as a EntityId leaves SelectedStatusID null
         // rather than failing.
         var status = StatusDropdownItem.lxy(file);
-        LongKey? statusId = null;
+        EntityId? statusId = null;
         if (!string.IsNullOrEmpty(status))
         {
-            if (LongKey.TryParse(status, out LongKey parsed))
+            if (EntityId.TryParse(status, out EntityId parsed))
             {
                 statusId = parsed;
             }

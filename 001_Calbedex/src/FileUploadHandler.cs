@@ -13,13 +13,13 @@ internal abstract class FileUploadHandler
     /// Property definitions of other handlers to notify when this handler's value is applied;
     /// AddDefinition keeps it free of duplicates.
     /// </summary>
-    private readonly List<LongKey> _linkedPropertyTypes = new List<LongKey>();
+    private readonly List<EntityId> _linkedPropertyTypes = new List<EntityId>();
 
     private bool _isReady;
 
     public abstract string GetPluginWebEditableReasonPropertyGuid();
 
-    public abstract LongKey PropertyDefinition();
+    public abstract EntityId PropertyDefinition();
 
     public abstract PropertyTypeEnum PropertyType();
 
@@ -73,7 +73,7 @@ internal abstract class FileUploadHandler
     {
     }
 
-    public void AddDefinition(LongKey linkedPropertyType)
+    public void AddDefinition(EntityId linkedPropertyType)
     {
         if (!_linkedPropertyTypes.Contains(linkedPropertyType))
         {
@@ -223,7 +223,7 @@ internal abstract class FileUploadHandler
         }
     }
 
-    public LongKey GetDefinition()
+    public EntityId GetDefinition()
     {
         return PropertyDefinition();
     }

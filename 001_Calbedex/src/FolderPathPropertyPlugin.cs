@@ -22,9 +22,9 @@ internal sealed partial class FolderPathPropertyPlugin : FileUploadHandler
         return Localizer.Translate(StringResolver.Resolve(539573767));
     }
 
-    public override LongKey PropertyDefinition()
+    public override EntityId PropertyDefinition()
     {
-        return (LongKey)(-996L);
+        return (EntityId)(-996L);
     }
 
     public override List<DocumentKind> AllowedAssetTypes()
@@ -94,7 +94,7 @@ internal sealed partial class FolderPathPropertyPlugin : FileUploadHandler
 
             if (SessionManager.IsRestricted())
             {
-                LongKey? folderId = pluginWeb_File.BoxData.FolderId;
+                EntityId? folderId = pluginWeb_File.BoxData.FolderId;
                 // Converts the nullable key to a nullable long, so a missing folder id never
                 // matches -1.
                 long? num = ((!folderId.HasValue) ? ((long?)null) : new long?((long)folderId.GetValueOrDefault()));
@@ -158,10 +158,10 @@ internal sealed partial class FolderPathPropertyPlugin : FileUploadHandler
             return true;
         }
 
-        LongKey result;
+        EntityId result;
         // The entered value must parse as a folder id, for example "12345"; any other text is
         // rejected and echoed back in the message.
-        bool flag = LongKey.TryParse(Convert.ToString(value), out result);
+        bool flag = EntityId.TryParse(Convert.ToString(value), out result);
         if (!flag)
         {
             message = StringResolver.Resolve(539573697) + Convert.ToString(value);
@@ -170,7 +170,7 @@ internal sealed partial class FolderPathPropertyPlugin : FileUploadHandler
 
         // An id that gives no path in the coordinator's folder store is treated as unknown and
         // rejected, and the file is left unchanged.
-        string text = FolderPathResolver.BuildPathById(new LongKey?(result), coordinator.GetFolderStore().GetFolders());
+        string text = FolderPathResolver.BuildPathById(new EntityId?(result), coordinator.GetFolderStore().GetFolders());
         if (string.IsNullOrEmpty(text))
         {
             message = string.Format(StringResolver.Resolve(539573626), result);
@@ -179,7 +179,7 @@ internal sealed partial class FolderPathPropertyPlugin : FileUploadHandler
 
         // Folder id, path and shown text are written together so the display and the later name
         // check use the same folder.
-        file.BoxData.FolderId = (LongKey?)result;
+        file.BoxData.FolderId = (EntityId?)result;
         file.BoxData.Path = text;
         pluginWeb_Property.TextValue = text;
         return true;
@@ -206,7 +206,7 @@ internal sealed partial class FolderPathPropertyPlugin : FileUploadHandler
         {
             // A file with no folder id is sent with -1, the same value ApplyToFiles treats as
             // editable.
-            LongKey? folderId = x.BoxData.FolderId;
+            EntityId? folderId = x.BoxData.FolderId;
             long folderIdForNativeFile;
             if (!folderId.HasValue)
             {
@@ -214,7 +214,7 @@ internal sealed partial class FolderPathPropertyPlugin : FileUploadHandler
             }
             else
             {
-                LongKey? num = folderId;
+                EntityId? num = folderId;
                 long valueOrDefault = (long)num.GetValueOrDefault();
                 folderIdForNativeFile = valueOrDefault;
             }

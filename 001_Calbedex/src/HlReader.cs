@@ -1,8 +1,8 @@
-internal sealed class HlReader : ParsedValueConverter<LongKey>
+internal sealed class HlReader : ParsedValueConverter<EntityId>
 {
-    internal override LongKey ParseValue(string value)
+    internal override EntityId ParseValue(string value)
     {
-        // Parsing is left to LongKey.Parse, so invalid input fails as that method fails.
-        return LongKey.Parse(value);
+        // Parsing is left to EntityId.Parse, so invalid input fails as that method fails.
+        return EntityId.Parse(value);
     }
 }

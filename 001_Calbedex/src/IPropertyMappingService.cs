@@ -77,13 +77,13 @@ internal sealed class IPropertyMappingService : IRevisionProvider
             {
             listFinal.Add(new KeyValueRPC_IDString
                 {
-                Key = (LongKey)BoxNameKey,
+                Key = (EntityId)BoxNameKey,
                 Value = Localizer.Translate(StringResolver.Resolve(539565820))
                 });
             }
         listFinal.Add(new KeyValueRPC_IDString
             {
-            Key = (LongKey)DrawingKey,
+            Key = (EntityId)DrawingKey,
             Value = Localizer.Translate(StringResolver.Resolve(539565805))
             });
 
@@ -103,7 +103,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
         int currentIndex = FileMappingResolver.GetMinimumPropertyIndex();
         foreach (string headerName in cor.GetMappingCollection().GetHeaderNamesOfNonAutofilledColumns())
             {
-            listFinal.Add(new KeyValueRPC_IDString { Key = (LongKey)currentIndex, Value = headerName });
+            listFinal.Add(new KeyValueRPC_IDString { Key = (EntityId)currentIndex, Value = headerName });
             currentIndex--;
             }
 
@@ -128,7 +128,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
             return false;
             }
 
-        foreach (LongKey changedKey in rpcMapper.GetChangedKeys(previousMapping, currentMapping))
+        foreach (EntityId changedKey in rpcMapper.GetChangedKeys(previousMapping, currentMapping))
             {
             FileUploadHandler handler = cor.GetUploadedFiles()
                 .FindHandler(h => (long)h.PropertyDefinition() == (long)changedKey);
@@ -222,7 +222,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
 
         // Missing keys must be found before SetPropertyMapping replaces the previous mapping
         // inside UpdateMapping.
-        List<LongKey> missingKeys = UpdateMapping(ref columns);
+        List<EntityId> missingKeys = UpdateMapping(ref columns);
         bool promtedToApplyToAll = true;
         AppUtilities.TimeAndLog(() => ApplyChangesIntoMappingInterface(ref propertyChanges, promtedToApplyToAll),
             StringResolver.Resolve(539565318));
@@ -238,12 +238,12 @@ internal sealed class IPropertyMappingService : IRevisionProvider
         return true;
         }
 
-    private List<LongKey> UpdateMapping(ref List<KeyValueRPC_IDString> columns)
+    private List<EntityId> UpdateMapping(ref List<KeyValueRPC_IDString> columns)
         {
         Dictionary<string, string> previousMapping = cor.GetUploadedFiles().PropertyMapping.GetPropertyMapping();
         Dictionary<string, string> newMapping = rpcMapper.ConvertToDictionary(columns);
         // Found against the mapping in place before this call, which the next line overwrites.
-        List<LongKey> missingKeys = rpcMapper.FindMissingKeys(previousMapping, newMapping);
+        List<EntityId> missingKeys = rpcMapper.FindMissingKeys(previousMapping, newMapping);
         cor.GetUploadedFiles().PropertyMapping.SetPropertyMapping(newMapping);
         FileLogger.Info(StringResolver.Resolve(539565418) + string.Join(StringResolver.Resolve(539609530), missingKeys),
             null);

@@ -13,7 +13,7 @@ internal sealed class IfcConfigurationProvider : FileUploadHandler
     /// <value>The label.</value>
     public override string PanelLabel => Localizer.Translate(StringResolver.Resolve(539570411));
 
-    public override LongKey PropertyDefinition => (LongKey)(-998L);
+    public override EntityId PropertyDefinition => (EntityId)(-998L);
 
     /// <summary>
     /// Valid formats for asset types.

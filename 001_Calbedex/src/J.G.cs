@@ -65,7 +65,7 @@ internal sealed class SessionHost
         }
         if (!flag)
         {
-            ApplyProgram(text, (LongKey)(sessionManager.GetCurrentProject() == null ? 0 : sessionManager.GetCurrentProject().tin), sessionManager.GetSiteContext().tfo.GetRegion(), cad);
+            ApplyProgram(text, (EntityId)(sessionManager.GetCurrentProject() == null ? 0 : sessionManager.GetCurrentProject().tin), sessionManager.GetSiteContext().tfo.GetRegion(), cad);
         }
         SetRequestContext(new ErrorResponseHandler(ErrorResponseHandler.CreateRequestInfo(text, string.Empty), sessionManager.GetSiteContext().tfo.GetSuffix()));
         sessionManager.AddProjectChanged(delegate
@@ -131,7 +131,7 @@ internal sealed class SessionHost
         sessionClaims = value;
     }
 
-    public void InitializeProgram(LongKey projectKey)
+    public void InitializeProgram(EntityId projectKey)
     {
         FileLogger.Info(string.Format(StringResolver.Resolve(539604896), MethodBase.GetCurrentMethod()?.Name, projectKey), null);
         string token = SessionManager.GetSessionToken();
@@ -140,7 +140,7 @@ internal sealed class SessionHost
         SetActiveProgram(new XmlValueValidator(token, projectKey, siteCode, program));
     }
 
-    public void ApplyProgram(string token, LongKey projectKey, string region, CadProgram program)
+    public void ApplyProgram(string token, EntityId projectKey, string region, CadProgram program)
     {
         FileLogger.Info(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539604967), null);
         SetActiveProgram(new XmlValueValidator(token, projectKey, region, CadProgramConverter.ToCadProgramEnum(program)));
@@ -217,9 +217,9 @@ internal class ProjectDataModel
 
     private string sourceName;
 
-    private LongKey? projectRevision;
+    private EntityId? projectRevision;
 
-    private LongKey? previousRevision;
+    private EntityId? previousRevision;
 
     private bool hasChanges;
 
@@ -399,22 +399,22 @@ internal class ProjectDataModel
         sourceName = value;
     }
 
-    public LongKey? GetProjectRevision()
+    public EntityId? GetProjectRevision()
     {
         return projectRevision;
     }
 
-    public void SetProjectRevision(LongKey? value)
+    public void SetProjectRevision(EntityId? value)
     {
         projectRevision = value;
     }
 
-    public LongKey? GetPreviousRevision()
+    public EntityId? GetPreviousRevision()
     {
         return previousRevision;
     }
 
-    public void SetPreviousRevision(LongKey? value)
+    public void SetPreviousRevision(EntityId? value)
     {
         previousRevision = value;
     }

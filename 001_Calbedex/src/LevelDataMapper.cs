@@ -240,7 +240,7 @@ internal sealed class LevelDataMapper : ILevelExporter
     {
         // The property key is negative, so it cannot clash with positive property ids. If the
         // property is missing there is no level code.
-        var property = calbedexFile.GetPropertyIfExists((LongKey)(-997L));
+        var property = calbedexFile.GetPropertyIfExists((EntityId)(-997L));
         if (property == null)
         {
             return null;

@@ -160,16 +160,16 @@ public struct MessageBoxPreset {
            var currentColumns = current.Columns;
            // Columns and properties are matched by PropertyDefinitionMasterID; files are matched
            // by MasterID, which is nullable, so files without an ID all share the null key.
-           Func<BoxCADColumn, LongKey> columnKey = column => column.PropertyDefinitionMasterID;
+           Func<BoxCADColumn, EntityId> columnKey = column => column.PropertyDefinitionMasterID;
            EnumerableExtensions.MergeDistinctBy(existingColumns, currentColumns, columnKey);
            var existingProperties = existing.Properties;
            var currentProperties = current.Properties;
-           var propertyKey = new Func<CAD_BoxProperty, LongKey>(property => property.PropertyDefinitionMasterID);
+           var propertyKey = new Func<CAD_BoxProperty, EntityId>(property => property.PropertyDefinitionMasterID);
            EnumerableExtensions.MergeDistinctBy(existingProperties, currentProperties, propertyKey);
            EnumerableExtensions.MergeDistinctBy(
                existing.ExistingFiles,
                current.ExistingFiles,
-               new Func<CAD_BoxFile, LongKey?>(file => file.MasterID));
+               new Func<CAD_BoxFile, EntityId?>(file => file.MasterID));
        }
        
 

@@ -1,10 +1,10 @@
-internal sealed class NullableHlParser : ParsedValueConverter<LongKey?>
+internal sealed class NullableHlParser : ParsedValueConverter<EntityId?>
 {
     /// <summary>
-    /// Delegates to LongKey, so null results propagate as a null value.
+    /// Delegates to EntityId, so null results propagate as a null value.
     /// </summary>
-    internal override LongKey? ParseValue(string val)
+    internal override EntityId? ParseValue(string val)
     {
-        return LongKey.ParseNullable(val);
+        return EntityId.ParseNullable(val);
     }
 }

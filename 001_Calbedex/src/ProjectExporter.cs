@@ -384,7 +384,7 @@ public sealed class ProjectExporter : IUploadDataProvider
 		return list;
 	}
 
-	public bool IsFineDetail3DView(LongKey fileType, PluginWeb_File model)
+	public bool IsFineDetail3DView(EntityId fileType, PluginWeb_File model)
 	{
 		// Only file type -997 is checked; every other type, and a 3D view that is not found, gives
 		// false.

@@ -45,7 +45,7 @@ internal sealed class ProjectState : ProjectBase
         SiteId = project.SiteID.GetValueOrDefault();
     }
 
-    public LongKey? ProjectId { get; set; }
+    public EntityId? ProjectId { get; set; }
     public string ItemId { get; set; }
     public List<CADModulesEnum> CadRights { get; set; }
 

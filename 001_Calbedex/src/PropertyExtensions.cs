@@ -29,18 +29,18 @@ internal static class PropertyExtensions
 
     public static bool HasUploadDefinitionId(this PluginWeb_Property m) => (long)m.PropertyDefinitionMasterID > 0L;
 
-    public static string ToHandleString(LongKey key) => StringResolver.Resolve(539571740) + key.ToString();
+    public static string ToHandleString(EntityId key) => StringResolver.Resolve(539571740) + key.ToString();
 
     /// <summary>
     /// The prefix is removed wherever it occurs in the text; on a parse failure the error is logged
     /// and -1 is returned instead of throwing.
     /// </summary>
-    public static LongKey ParseHandle(string handle)
+    public static EntityId ParseHandle(string handle)
     {
-        if (LongKey.TryParse(handle.Replace(StringResolver.Resolve(539571740), string.Empty), out var key))
+        if (EntityId.TryParse(handle.Replace(StringResolver.Resolve(539571740), string.Empty), out var key))
             return key;
 
         FileLogger.Error(StringResolver.Resolve(539571731) + handle + StringResolver.Resolve(539596560), null);
-        return (LongKey)(-1L);
+        return (EntityId)(-1L);
     }
 }

@@ -103,7 +103,7 @@ sealed class PropertyRpcMapper : IPropertyMatcher
 
 
 
-    public List<LongKey> FindMissingKeys(Dictionary<string, string> convertedCrateProps, Dictionary<string, string> convertedRPCProps)
+    public List<EntityId> FindMissingKeys(Dictionary<string, string> convertedCrateProps, Dictionary<string, string> convertedRPCProps)
     {
         // Returns keys found only in the first dictionary, leaving out key -1.
         return convertedCrateProps.Keys.Except(convertedRPCProps.Keys).Select(a => PropertyExtensions.ParseHandle(a)).Where(key => (long)key != -1L).ToList();
@@ -148,7 +148,7 @@ sealed class PropertyRpcMapper : IPropertyMatcher
         return false;
     }
 
-    public List<LongKey> MissingPropertiesToSave(Dictionary<string, string> convertedCrateProps, Dictionary<string, string> convertedRPCProps)
+    public List<EntityId> MissingPropertiesToSave(Dictionary<string, string> convertedCrateProps, Dictionary<string, string> convertedRPCProps)
     {
         // All keys of the first dictionary come first, followed by keys found only in the second.
         var keys = convertedCrateProps.Keys.Concat(convertedRPCProps.Keys.Except(convertedCrateProps.Keys)).ToList();
@@ -177,7 +177,7 @@ sealed class PropertyRpcMapper : IPropertyMatcher
         return property != null && PropertyExtensions.IsNonEmpty(property) && property.PropertyType() == PropertyTypeEnum.Text;
     }
 
-    private static bool TryConvertDefaultRPCWebplugin(LongKey key, out string value)
+    private static bool TryConvertDefaultRPCWebplugin(EntityId key, out string value)
     {
         if ((long)key == -1L)
         {
@@ -197,10 +197,10 @@ sealed class PropertyRpcMapper : IPropertyMatcher
         // throws.
         return new List<KeyValueRPC_IDString>()
         {
-            new KeyValueRPC_IDString() { Key = (LongKey)(-2L), Value = propertyNames[0] },
-            new KeyValueRPC_IDString() { Key = (LongKey)(-3L), Value = propertyNames[1] },
-            new KeyValueRPC_IDString() { Key = (LongKey)(-4L), Value = propertyNames[2] },
-            new KeyValueRPC_IDString() { Key = (LongKey)(-5L), Value = propertyNames[3] }
+            new KeyValueRPC_IDString() { Key = (EntityId)(-2L), Value = propertyNames[0] },
+            new KeyValueRPC_IDString() { Key = (EntityId)(-3L), Value = propertyNames[1] },
+            new KeyValueRPC_IDString() { Key = (EntityId)(-4L), Value = propertyNames[2] },
+            new KeyValueRPC_IDString() { Key = (EntityId)(-5L), Value = propertyNames[3] }
         };
     }
 }

@@ -46,7 +46,7 @@ internal abstract class ProxyGeneratorBase
 
     /// <summary>
     /// Gathers one declaration line per distinct name across all handler, member and owner types,
-    /// skipping LongKey.
+    /// skipping EntityId.
     /// </summary>
     protected NameCollector CollectTypes()
     {
@@ -56,7 +56,7 @@ internal abstract class ProxyGeneratorBase
         HashSet<string> seen = new HashSet<string>();
         foreach (DataTypeDescriptor descriptor in GetDataTypes())
         {
-            if (!(descriptor.GetDeclaredType() == typeof(LongKey)))
+            if (!(descriptor.GetDeclaredType() == typeof(EntityId)))
             {
                 // For generic descriptors the element type is described instead of the declared
                 // type.

@@ -436,7 +436,7 @@ internal sealed class SessionManager
         return host.GetRequestContext().IsArchiveEnabled();
     }
 
-    public static LongKey? GetCurrentProjectId()
+    public static EntityId? GetCurrentProjectId()
     {
         if (!IsInstanceCreated())
         {
@@ -812,7 +812,7 @@ internal sealed class SessionManager
 
     public void ApplyProjectRights()
     {
-        LongKey? projectId = GetCurrentProjectId();
+        EntityId? projectId = GetCurrentProjectId();
         if (projectId.HasValue)
         {
             Calbedex.Plugins.Core.RPC.PluginProjectSetting setting = GetPluginHost().GetActiveProgram().GetProjectSettingFor(projectId.Value);

@@ -84,7 +84,7 @@ public sealed class ShardSelector : IPluginContext
         var activeShardInfo = _activeShardInfo;
         if (activeShardInfo != null)
         {
-            return ShardClientFactory.GetLocalServiceApi(activeShardInfo, _trackingClientName, projectId ?? (LongKey)0L);
+            return ShardClientFactory.GetLocalServiceApi(activeShardInfo, _trackingClientName, projectId ?? (EntityId)0L);
         }
 
         return null;
@@ -139,7 +139,7 @@ public sealed class ShardSelector : IPluginContext
             {
                 // Project id zero is passed because settings are read across all servers, not for
                 // the current project.
-                var shardClient = ShardClientFactory.GetLocalServiceApi(shardInfo, _trackingClientName, (LongKey)0L);
+                var shardClient = ShardClientFactory.GetLocalServiceApi(shardInfo, _trackingClientName, (EntityId)0L);
 
                 foreach (PluginProjectSetting pluginProjectSetting in shardClient.GetProjectSettings())
                 {
@@ -206,7 +206,7 @@ public sealed class ShardSelector : IPluginContext
             s = shard;
             try
             {
-                var userData = ShardClientFactory.GetLocalServiceApi(s, _trackingClientName, (LongKey)0L).GetUserData(userEmail) ??
+                var userData = ShardClientFactory.GetLocalServiceApi(s, _trackingClientName, (EntityId)0L).GetUserData(userEmail) ??
                                new PluginUserData { LastLogProjectOpen = new DateTime(), LatestProjectID = null };
                 if (!userData.LastLogProjectOpen.HasValue)
                     userData.LastLogProjectOpen = default(DateTime);

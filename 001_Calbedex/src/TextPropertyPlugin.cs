@@ -12,7 +12,7 @@ internal sealed partial class TextPropertyPlugin : FileUploadHandler
     public TextPropertyPlugin(string name)
     {
         propertyName = name;
-        propertyDefinitionId = (LongKey)(long)CustomPropertyIdRegistry.GetCustomPropertyId(name);
+        propertyDefinitionId = (EntityId)(long)CustomPropertyIdRegistry.GetCustomPropertyId(name);
         propertyType = PropertyTypeEnum.Text;
         allowedAssetTypes = new List<DocumentKind>
         {
@@ -33,7 +33,7 @@ internal sealed partial class TextPropertyPlugin : FileUploadHandler
         return propertyName;
     }
 
-    public override LongKey PropertyDefinition()
+    public override EntityId PropertyDefinition()
     {
         return propertyDefinitionId;
     }

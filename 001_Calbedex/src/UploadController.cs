@@ -585,7 +585,7 @@ internal sealed class UploadController
             ArgumentGuard.RequireNotEmpty(report.Components(), StringResolver.Resolve(539564422), StringResolver.Resolve(539564525));
             // The guid-to-master-id map is reset before the loop, so ids from an earlier run do
             // not remain.
-            source.iqz(new Dictionary<string, LongKey?>());
+            source.iqz(new Dictionary<string, EntityId?>());
             bool isAdmin = SessionManager.IsAdminProject();
             FileLogger.Info(StringResolver.Resolve(539564315), null);
             foreach (CadFile file in report.Components())

@@ -313,7 +313,7 @@ internal abstract class UploadCoordinator : PluginBase
             }
 
             // A missing company id is validated as 0.
-            LongKey companyId = GetViewState().CompanyId ?? (LongKey)0L;
+            EntityId companyId = GetViewState().CompanyId ?? (EntityId)0L;
             if (!new BoxCadSettingsValidator(companyId).Validate(cadSettings).IsValid)
             {
                 FileLogger.Fatal(StringResolver.Resolve(539577640), null);
@@ -841,7 +841,7 @@ internal abstract class UploadCoordinator : PluginBase
         List<BoxCADFolder> folders = host.GetPluginHost().GetBoxCadClient().GetFolders();
         // Folders are grouped by parent id, and the tree is built from the folders whose parent is
         // null. Folders whose parent id is not among the loaded ones never appear.
-        return BuildFolderTree(folders.ToLookup<BoxCADFolder, LongKey?>(folder => folder.ParentID), null);
+        return BuildFolderTree(folders.ToLookup<BoxCADFolder, EntityId?>(folder => folder.ParentID), null);
     }
 
     public void SetUseNewUpload(bool useNewUpload)
@@ -849,7 +849,7 @@ internal abstract class UploadCoordinator : PluginBase
         UserConfig.SetProperty(config => config.UseNewUpload, useNewUpload);
     }
 
-    private List<PluginWeb_Folder> BuildFolderTree(ILookup<LongKey?, BoxCADFolder> foldersByParent, LongKey? parentId)
+    private List<PluginWeb_Folder> BuildFolderTree(ILookup<EntityId?, BoxCADFolder> foldersByParent, EntityId? parentId)
     {
         List<PluginWeb_Folder> folders = new List<PluginWeb_Folder>();
         // A lookup returns an empty sequence for a missing key, so leaf folders end the recursion
@@ -864,14 +864,14 @@ internal abstract class UploadCoordinator : PluginBase
         return folders;
     }
 
-    public bool SetPropertyValue(string fileGuid, LongKey propertyId, object value, bool skipClientUpdate)
+    public bool SetPropertyValue(string fileGuid, EntityId propertyId, object value, bool skipClientUpdate)
     {
         List<string> fileGuids = new List<string>();
         fileGuids.Add(fileGuid);
         return SetPropertyValues(fileGuids, propertyId, value, skipClientUpdate);
     }
 
-    public bool SetPropertyValues(List<string> fileGuids, LongKey propertyId, object value, bool skipClientUpdate)
+    public bool SetPropertyValues(List<string> fileGuids, EntityId propertyId, object value, bool skipClientUpdate)
     {
         List<PluginWeb_File> files = GetUploadController().FileCache.Where(file => fileGuids.Contains(file.NativeFileGuid)).ToList();
         if (files.Count != fileGuids.Count)
@@ -941,7 +941,7 @@ internal abstract class UploadCoordinator : PluginBase
         }
     }
 
-    public void UpdateColumnVisibility(LongKey propertyId)
+    public void UpdateColumnVisibility(EntityId propertyId)
     {
         FileUploadHandler handler = GetUploadController().FindCandidate(candidate => (long)candidate.PropertyDefinition() == (long)propertyId);
         if (handler != null)
@@ -966,7 +966,7 @@ internal abstract class UploadCoordinator : PluginBase
         FileLogger.Warn(string.Format(StringResolver.Resolve(539576168), propertyId, handler?.GetName()), null);
     }
 
-    public void UpdateColumnVisibility(LongKey propertyId, bool isVisible)
+    public void UpdateColumnVisibility(EntityId propertyId, bool isVisible)
     {
         PluginWeb_CustomColumn column = GetUploadController().GetUploadLayout().CustomColumns.Find(customColumn => (long)customColumn.PropertyDefinitionMasterId == (long)propertyId);
         if (column == null)
@@ -995,14 +995,14 @@ internal abstract class UploadCoordinator : PluginBase
         FileLogger.Debug(string.Format(StringResolver.Resolve(539575914), propertyId, isVisible), null);
     }
 
-    public void RefreshEditableState(List<LongKey> propertyIds, bool skipClientUpdate)
+    public void RefreshEditableState(List<EntityId> propertyIds, bool skipClientUpdate)
     {
         if (propertyIds.Count <= 0)
         {
             return;
         }
 
-        foreach (LongKey propertyId in propertyIds)
+        foreach (EntityId propertyId in propertyIds)
         {
             FileUploadHandler handler = GetUploadController().FindCandidate(candidate => (long)candidate.PropertyDefinition() == (long)propertyId);
             if (handler == null)
@@ -1029,9 +1029,9 @@ internal abstract class UploadCoordinator : PluginBase
         }
     }
 
-    public void RefreshPropertyValues(List<LongKey> propertyIds, bool skipClientUpdate)
+    public void RefreshPropertyValues(List<EntityId> propertyIds, bool skipClientUpdate)
     {
-        foreach (LongKey propertyId in propertyIds)
+        foreach (EntityId propertyId in propertyIds)
         {
             // Only negative property ids are refreshed. Zero and positive ids are skipped.
             if ((long)propertyId >= 0L)
@@ -1067,7 +1067,7 @@ internal abstract class UploadCoordinator : PluginBase
         }
     }
 
-    public string GetPropertyDisplayValue(string fileGuid, LongKey propertyId)
+    public string GetPropertyDisplayValue(string fileGuid, EntityId propertyId)
     {
         PluginWeb_File file = GetUploadController().FindFileByGuid(fileGuid);
         if (file == null)
@@ -1207,7 +1207,7 @@ internal abstract class UploadCoordinator : PluginBase
         UpdateFiles(new List<PluginWeb_File> { file });
     }
 
-    public virtual void OnPropertyValueApplied(PluginWeb_File file, LongKey propertyId, object value)
+    public virtual void OnPropertyValueApplied(PluginWeb_File file, EntityId propertyId, object value)
     {
     }
 

@@ -304,7 +304,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
             return null;
         }
 
-        Tuple<LongKey?, string> project = FetchProject(model, model.GetSourceName());
+        Tuple<EntityId?, string> project = FetchProject(model, model.GetSourceName());
         // A non-null message in Item2 means the fetch failed, and Item1 is then null.
         if (project.Item2 != null)
         {
@@ -531,14 +531,14 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
         return client.ValidateFilesWithCount(files, excludedFiles, model.ModelData.Project.FileCount, false);
     }
 
-    private Tuple<LongKey?, string> FetchProject(ProjectDataModel model, string sourceName)
+    private Tuple<EntityId?, string> FetchProject(ProjectDataModel model, string sourceName)
     {
         try
         {
             // On success the message is null. Only the two XML element exceptions pass their own
             // message through; any other exception gets a generic text. Every exception is logged
             // and turned into a tuple, so none escape to the caller.
-            return new Tuple<LongKey?, string>(new LongKey?(CreateApiClient(model).GetProject(sourceName)), null);
+            return new Tuple<EntityId?, string>(new EntityId?(CreateApiClient(model).GetProject(sourceName)), null);
         }
         catch (Exception exc)
         {
@@ -553,7 +553,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
             }
 
             FileLogger.Error(string.Format("Unexpected exception {0}", exc.GetType()), exc);
-            return new Tuple<LongKey?, string>(null, error);
+            return new Tuple<EntityId?, string>(null, error);
         }
     }
 }

@@ -12,7 +12,7 @@ internal sealed class VersionPropertyHandler : FileUploadHandler
 {
     public override string Name => Localizer.Translate(StringResolver.Resolve(539597985));
 
-    public override LongKey PropertyDefinition => (LongKey)(-990L);
+    public override EntityId PropertyDefinition => (EntityId)(-990L);
 
     public override List<DocumentKind> AllowedAssetTypes => new List<DocumentKind>()
     {

@@ -28,7 +28,7 @@ public partial class XElementSerializer
         typeof(Point2D?),
         typeof(Vector3?),
         typeof(Quantity?),
-        typeof(LongKey?)
+        typeof(EntityId?)
     };
 
     private static readonly HashSet<Type> AttributeTypes = new HashSet<Type>
@@ -56,8 +56,8 @@ public partial class XElementSerializer
         typeof(Vector3?),
         typeof(Quantity?),
         typeof(Identifier),
-        typeof(LongKey),
-        typeof(LongKey?)
+        typeof(EntityId),
+        typeof(EntityId?)
     };
 
     private readonly bool writeCompactLists = true;
@@ -694,7 +694,7 @@ public partial class XElementSerializer
             if (TypeExtensions.IsReferenceClass(type))
             {
                 bool written = false;
-                // int, float, double and LongKey lists and arrays are written as one attribute
+                // int, float, double and EntityId lists and arrays are written as one attribute
                 // joined by the resolved separator; other item types fall through to child
                 // elements.
                 if (writeCompactLists)
@@ -716,9 +716,9 @@ public partial class XElementSerializer
                         {
                             text = value == null ? string.Empty : string.Join(separator, ((IList<double>)value).Select(item => item.ToString(CultureInfo.InvariantCulture)));
                         }
-                        else if (itemType == typeof(LongKey))
+                        else if (itemType == typeof(EntityId))
                         {
-                            text = value == null ? string.Empty : string.Join(separator, ((IList<LongKey>)value).Select(item => item.ToString()));
+                            text = value == null ? string.Empty : string.Join(separator, ((IList<EntityId>)value).Select(item => item.ToString()));
                         }
 
                         if (text != null)

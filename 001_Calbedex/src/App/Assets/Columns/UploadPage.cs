@@ -237,7 +237,7 @@ namespace App.Assets.Columns
                     // session keeps its previous boxCadSettings.
                     try
                     {
-                        var client = new XmlValueValidator(session.projectId, default(LongKey), refreshToken, CADProgramEnum.Revit);
+                        var client = new XmlValueValidator(session.projectId, default(EntityId), refreshToken, CADProgramEnum.Revit);
                         session.boxCadSettings = client.GetCadSettings(projectId, modelNumber);
                     }
                     catch (System.Exception ex)

@@ -81,9 +81,9 @@ namespace App.Assets.Columns {
         
         public bool isSelectedForUpload;
         
-        public LongKey? startDate;
+        public EntityId? startDate;
         
-        public LongKey? endDate;
+        public EntityId? endDate;
         
         public string comment;
         

@@ -28,12 +28,12 @@ namespace TalbeZa.Core.SharedCommands
             /// <summary>
             /// Represents a folder ID or a changeset ID
             /// </summary>
-            public Nullable<LongKey> FolderID;
+            public Nullable<EntityId> FolderID;
             /// <summary>
             /// Name displayed on the modal
             /// </summary>
             public string Name;
-            public LongKey FileCollectionID;
+            public EntityId FileCollectionID;
             /// <summary>
             /// Will determine how the folderId will be parsed. Can be of type folder, versionset, changeset. 
             /// </summary>

@@ -7,7 +7,7 @@ namespace Calbedex.Plugins.Core.RPC.Models
         /// <summary>
         /// Null when no latest project is recorded.
         /// </summary>
-        public LongKey? LatestProjectID { get; set; }
+        public EntityId? LatestProjectID { get; set; }
 
         /// <summary>
         /// Nullable, so no open time has to be recorded.

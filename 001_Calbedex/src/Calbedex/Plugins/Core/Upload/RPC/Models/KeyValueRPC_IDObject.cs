@@ -21,7 +21,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
         /// <summary>
         /// The upload config ID for the column.
         /// </summary>
-        public LongKey Key { get; set; }
+        public EntityId Key { get; set; }
 
 
         /// <summary>
