@@ -82,15 +82,6 @@ internal interface IFileLocator
     FileHandle LocateFile(string fileId, long folderId);
 }
 
-internal interface ICadFileInfo
-{
-    string NativeCadName { get; }
-    string Title { get; }
-    string FileName { get; }
-    string NativeFileGuid { get; }
-    Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property GetPropertyIfExists(EntityId key);
-}
-
 internal interface IDrawingSource : IElementSource, ISourceProvider
 {
     string GetFileName();
