@@ -41,15 +41,15 @@ internal static class CollectViewAssets
     }
 
     /// <summary>
-    /// Builds one RecordInfo per distinct location code, and fills the two lookups for every
+    /// Builds one Annotation per distinct location code, and fills the two lookups for every
     /// matching unlocked sheet.
     /// </summary>
-    public static List<RecordInfo> CollectAssets(UploadController doc, ExportReport2 helper,
+    public static List<Annotation> CollectAssets(UploadController doc, ExportReport2 helper,
         out Dictionary<long, string> disMapTuples,
         out Dictionary<string, string> sheetIdDesc)
     {
         var allSheets = LevelMappingSync.nav(doc);
-        var result = new List<RecordInfo>();
+        var result = new List<Annotation>();
 
         disMapTuples = new Dictionary<long, string>();
         sheetIdDesc = new Dictionary<string, string>();
@@ -63,16 +63,16 @@ internal static class CollectViewAssets
                 var disciplineMapId = sheetData.GetLocation();
                 // Several sheets can share a location code; only the first creates a record, later
                 // ones just add lookup entries.
-                if (!result.Exists(discipline => discipline.GetCode() == disciplineMapId))
+                if (!result.Exists(discipline => discipline.GetExternalId() == disciplineMapId))
                 {
-                    var discipline = new RecordInfo();
-                    discipline.SetCode(disciplineMapId);
+                    var discipline = new Annotation();
+                    discipline.SetExternalId(disciplineMapId);
                     discipline.SetName(sheetData.Resource.ssy());
                     // Value is read without a null check, so a missing weight throws here.
-                    discipline.SetWeight(sheetData.Resource.stc().Value);
-                    discipline.SetIsActive(true);
-                    discipline.SetNotes(sheetData.Resource.stg());
-                    discipline.SetOwner(sheetData.Resource.sti());
+                    discipline.SetElevation(sheetData.Resource.stc().Value);
+                    discipline.SetHasThreeD(true);
+                    discipline.SetDefaultDrawingExternalId(sheetData.Resource.stg());
+                    discipline.SetUserType(sheetData.Resource.sti());
                     result.Add(discipline);
                 }
                 disMapTuples[sheetData.ikw()] = disciplineMapId;

@@ -3,17 +3,17 @@ internal static class DrawingInfoMapper
     /// <summary>
     /// A null input gives null; only the name, number and external id are copied.
     /// </summary>
-    public static TextValues ToDrawingModel(this ViewModels.DrawingInfo drawingInfo)
+    public static DrawingModel ToDrawingModel(this ViewModels.DrawingInfo drawingInfo)
     {
         if (drawingInfo == null)
         {
             return null;
         }
 
-        TextValues drawingModel = new TextValues();
-        drawingModel.SetFirstValue(drawingInfo.DrawingName);
-        drawingModel.SetSecondValue(drawingInfo.DrawingNumber);
-        drawingModel.SetThirdValue(drawingInfo.DrawingExternalId);
+        DrawingModel drawingModel = new DrawingModel();
+        drawingModel.SetDrawingName(drawingInfo.DrawingName);
+        drawingModel.SetDrawingNumber(drawingInfo.DrawingNumber);
+        drawingModel.SetDrawingExternalId(drawingInfo.DrawingExternalId);
 
         return drawingModel;
     }

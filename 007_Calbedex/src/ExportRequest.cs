@@ -18,7 +18,7 @@ internal sealed class ExportRequest : UploadItem
     /// Marks the request with the model upload context's display name and id, stored in GridFont
     /// and GridStyleID.
     /// </summary>
-    protected override void AppendFields(UploadController controller, IDocumentView view, ExportReport2 report, RangeInfo range, IToggleSettings settings)
+    protected override void AppendFields(UploadController controller, IDocumentView view, ExportReport2 report, LayoutOptions range, IToggleSettings settings)
     {
         // Find returns the first matching context, so if several are Model contexts, only the
         // first is used.

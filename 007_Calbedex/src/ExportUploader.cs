@@ -149,7 +149,7 @@ internal sealed class ExportUploader : IResultBuilder
 
                 // One request per bundle asks for exactly as many identifiers as the bundle has
                 // files. For example, 3 files need 3 identifiers.
-                List<string> identifiers = _uploadService.GetIdentifiers(_revisionId, new ModelQuery(files.Count));
+                List<string> identifiers = _uploadService.GetIdentifiers(_revisionId, new ValueBox(files.Count));
                 // Identifiers are matched to files by position, so a count mismatch fails the
                 // whole export instead of leaving some files without an identifier or giving them
                 // the wrong one.
@@ -213,7 +213,7 @@ internal sealed class ExportUploader : IResultBuilder
         }
     }
 
-    private ExportResult ApplyViewLevels(List<RecordInfo> links, List<ItemBundle> bundles)
+    private ExportResult ApplyViewLevels(List<Annotation> links, List<ItemBundle> bundles)
     {
         // With no links there is nothing to match against title blocks, so this step succeeds
         // without calling the service.
@@ -238,7 +238,7 @@ internal sealed class ExportUploader : IResultBuilder
         return new ExportResult(null, ExportStatus.SUCCESS);
     }
 
-    private void ApplyRevisions(List<ItemBundle> bundles, List<TitleBlock> titleBlocks, List<RecordInfo> links)
+    private void ApplyRevisions(List<ItemBundle> bundles, List<TitleBlock> titleBlocks, List<Annotation> links)
     {
         Dictionary<string, string> revisions = MapRevisions(links, titleBlocks);
         // When no link has a title block with a different code, no drawing file is touched.
@@ -255,15 +255,15 @@ internal sealed class ExportUploader : IResultBuilder
         }
     }
 
-    private static Dictionary<string, string> MapRevisions(List<RecordInfo> links, List<TitleBlock> titleBlocks)
+    private static Dictionary<string, string> MapRevisions(List<Annotation> links, List<TitleBlock> titleBlocks)
     {
         Dictionary<string, string> revisions = new Dictionary<string, string>();
-        foreach (RecordInfo link in links)
+        foreach (Annotation link in links)
         {
             // Matches by name but requires a different code, so links whose code already equals
             // the title block's code are left out of the map. The first title block that matches
             // wins.
-            TitleBlock match = titleBlocks.FirstOrDefault(t => t.GetName() == link.GetName() && t.GetCode() != link.GetCode());
+            TitleBlock match = titleBlocks.FirstOrDefault(t => t.GetName() == link.GetName() && t.GetCode() != link.GetExternalId());
             if (match == null)
             {
                 continue;
@@ -271,7 +271,7 @@ internal sealed class ExportUploader : IResultBuilder
 
             // Dictionary.Add throws when two links share a code. The exception reaches the catch
             // in ApplyViewLevels and fails the step.
-            revisions.Add(link.GetCode(), match.GetCode());
+            revisions.Add(link.GetExternalId(), match.GetCode());
         }
 
         return revisions;

@@ -23,9 +23,9 @@ internal sealed class ExportQuotaTracker
     {
         this.api = api;
         this.projectId = projectId;
-        RangeInfo restrictions = this.api.GetSiteRestrictions(this.projectId, null);
-        maximumSize = restrictions.GetMaximumSize();
-        initialUsedSize = restrictions.GetUsedSize();
+        LayoutOptions restrictions = this.api.GetSiteRestrictions(this.projectId, null);
+        maximumSize = restrictions.GetColumns();
+        initialUsedSize = restrictions.GetRows();
     }
 
     /// <summary>

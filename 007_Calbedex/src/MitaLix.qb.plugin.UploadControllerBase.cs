@@ -370,7 +370,7 @@ internal abstract class UploadControllerBase : PluginBase
 
 		// A null range from the site restrictions means the upload cannot be sized, so the
 		// component stays unchecked.
-		RangeInfo range = GetSession()?.GetClient().GetApi()
+		LayoutOptions range = GetSession()?.GetClient().GetApi()
 			.GetSiteRestrictions(GetSession2().Session.BytesTotal, GetSession2().Session.GetOffset());
 		if (range == null)
 		{

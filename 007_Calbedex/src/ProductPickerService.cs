@@ -243,9 +243,9 @@ internal sealed class ProductPickerService
     /// Each endpoint is queried on its own; a failing endpoint is logged and skipped, so the result
     /// holds the sites of the endpoints that answered.
     /// </summary>
-    private List<SiteItem> GetBimProjects()
+    private List<UploadPayload> GetBimProjects()
     {
-        var bimProjects = new List<SiteItem>();
+        var bimProjects = new List<UploadPayload>();
         foreach (var endpoint in _acvc.GetConfiguration().GetEndpoints())
         {
             try

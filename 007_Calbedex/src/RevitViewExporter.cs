@@ -1167,8 +1167,8 @@ internal sealed partial class RevitViewExporter
                     yAxisDirection = primary.UpAxis;
                     // Elevation and level are reported only when the scope selection's mun() is
                     // true; otherwise both stay null.
-                    elevation = primary.View.GenLevel == null || !upload.ScopeSelection().mun() ? new double?() : new double?(UnitConverter.kkk(primary.View.GenLevel.ProjectElevation));
-                    level = upload.ScopeSelection().mun() ? primary.View.GenLevel : null;
+                    elevation = primary.View.GenLevel == null || !upload.ScopeSelection().GetIsLocked() ? new double?() : new double?(UnitConverter.kkk(primary.View.GenLevel.ProjectElevation));
+                    level = upload.ScopeSelection().GetIsLocked() ? primary.View.GenLevel : null;
                     primary.IsPlaced = true;
                 }
             }

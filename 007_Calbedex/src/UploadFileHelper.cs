@@ -63,10 +63,10 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
     /// Guid, but idMap gets an entry for every accepted source file, so several ikw() keys can
     /// point at one Guid. A repeated key keeps the last Guid.
     /// </summary>
-    public static List<RecordInfo> CollectModelFiles(UploadController controller, ExportReport2 report, out Dictionary<long, string> idMap)
+    public static List<Annotation> CollectModelFiles(UploadController controller, ExportReport2 report, out Dictionary<long, string> idMap)
     {
         var sourceFiles = LevelCreationUploader.pzb(controller);
-        var records = new List<RecordInfo> ();
+        var records = new List<Annotation> ();
         idMap = new Dictionary<long, string>();
         if (!sourceFiles.Any())
         {
@@ -84,14 +84,14 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
             {
                 continue;
             }
-            if (!records.Exists(x => x.GetCode() == sourceFile.Guid))
+            if (!records.Exists(x => x.GetExternalId() == sourceFile.Guid))
             {
-                var record = new RecordInfo();
-                record.SetCode(sourceFile.Guid);
+                var record = new Annotation();
+                record.SetExternalId(sourceFile.Guid);
                 record.SetName(sourceFile.Name);
-                record.SetWeight(sourceFile.ikt());
-                record.SetIsActive(true);
-                record.SetOwner(Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Native);
+                record.SetElevation(sourceFile.ikt());
+                record.SetHasThreeD(true);
+                record.SetUserType(LevelKind.Model);
                 records.Add(record);
             }
             idMap[sourceFile.ikw()] = sourceFile.Guid;

@@ -427,7 +427,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
     }
     private static bool ExceedsRange(UploadItem item, out MessageFactory.FormattedMessage message)
     {
-        RangeInfo range = item.ScopeSelection();
+        LayoutOptions range = item.ScopeSelection();
         // Counts sheets whose drawing id has no entry yet in the map, i.e. those that would add
         // new slots.
         int unmappedCount = item.ViewFilter.uwr
@@ -438,9 +438,9 @@ internal abstract class UploadHandler<T> where T : UploadItem
         message = new MessageFactory.FormattedMessage(string.Empty, Array.Empty<object>());
         // A limit of 0 or less means no limit. Example: limit 10, 8 used, 3 unmapped gives 11 >
         // 10, so the selection is rejected.
-        if (range.mub() > 0 && range.mub() < unmappedCount + range.mud())
+        if (range.GetSpacing() > 0 && range.GetSpacing() < unmappedCount + range.GetPadding())
         {
-            message = MessageFactory.FromFourInts(range.mub(), range.mud(), mappedCount, unmappedCount);
+            message = MessageFactory.FromFourInts(range.GetSpacing(), range.GetPadding(), mappedCount, unmappedCount);
             return true;
         }
 

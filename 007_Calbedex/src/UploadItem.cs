@@ -6,7 +6,7 @@ using Calbedex.Plugins.Core.Upload.RPC.Models;
 internal class UploadItem
 {
     public List<PageOptions> attachments = new List<PageOptions>();
-    public List<RecordInfo> links = new List<RecordInfo>();
+    public List<Annotation> links = new List<Annotation>();
     public Dictionary<long, string> nameById = new Dictionary<long, string>();
     public Dictionary<string, string> namesByKey = new Dictionary<string, string>();
 
@@ -134,14 +134,14 @@ internal class UploadItem
     }
 
 
-    private RangeInfo scopeSelection;
+    private LayoutOptions scopeSelection;
 
-    public RangeInfo ScopeSelection()
+    public LayoutOptions ScopeSelection()
     {
         return this.scopeSelection;
     }
 
-    public void SetScopeSelection(RangeInfo value)
+    public void SetScopeSelection(LayoutOptions value)
     {
         this.scopeSelection = value;
     }
@@ -293,7 +293,7 @@ internal class UploadItem
     /// <summary>
     /// Runs after every field is filled; the base version does nothing.
     /// </summary>
-    protected virtual void OnInitialized(UploadController controller, IDocumentView view, ExportReport2 report, RangeInfo range, IToggleSettings settings)
+    protected virtual void OnInitialized(UploadController controller, IDocumentView view, ExportReport2 report, LayoutOptions range, IToggleSettings settings)
     {
     }
 
@@ -327,7 +327,7 @@ internal class UploadItem
     }
 
 
-    public void Initialize(UploadController controller, IDocumentView view, ExportReport2 report, RangeInfo range, IToggleSettings settings)
+    public void Initialize(UploadController controller, IDocumentView view, ExportReport2 report, LayoutOptions range, IToggleSettings settings)
     {
         this.Code = view.__nef8feb01d4a29fb10ea4e0d1();
         this.ProjectContext = view.__n1511facb09337598fbd3a329();
@@ -345,9 +345,9 @@ internal class UploadItem
         // OnInitialized runs last so overrides see every field already set.
         this.BuildModelItems(controller, report);
         this.BuildDrawingItems(controller, report);
-        // Saved assets are loaded only when the range reports mun(); otherwise links and the
+        // Saved assets are loaded only when the range reports GetIsLocked(); otherwise links and the
         // lookups keep their empty defaults.
-        if (range.mun())
+        if (range.GetIsLocked())
         {
             this.LoadSavedAssets(controller, report);
         }
@@ -370,7 +370,7 @@ internal class UploadItem
         List<PluginWeb_File> modelFiles = controller.PendingFiles.Where(file => file.IsModel()).ToList();
         List<PluginStatusData> sections = report.GetSections();
         // A null scope selection counts as unscoped.
-        bool scoped = this.ScopeSelection()?.muh() ?? false;
+        bool scoped = this.ScopeSelection()?.GetShowFooter() ?? false;
         this.Results.Items = PluginFileImporter.BuildFileItems(modelFiles, report.GetCategories(), sections, scoped, this.IsLocked());
         this.SetHasDrawings(this.Results.Items.Exists(item => item.uoi == ViewFileType.Model));
     }

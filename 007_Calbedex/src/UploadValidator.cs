@@ -23,17 +23,17 @@ internal sealed class UploadValidator : ValidatorBase<UploadItem>
             return false;
         }
 
-        if (upload.ScopeSelection().mub() > 0)
+        if (upload.ScopeSelection().GetSpacing() > 0)
         {
             // Only drawings whose external id is not already in the map count as new uploads.
             var numberToUpload = upload.ViewFilter.uwr
                 .Count(item => !upload.ViewFilter.nqh().ContainsKey(item.DrawingExternalId));
-            var alreadyUploaded = upload.ScopeSelection().mud();
+            var alreadyUploaded = upload.ScopeSelection().GetPadding();
             // Uploading exactly up to the limit is allowed. Only exceeding it fails, for example 8
             // uploaded plus 2 new against a limit of 10 passes.
-            if (alreadyUploaded + numberToUpload > upload.ScopeSelection().mub())
+            if (alreadyUploaded + numberToUpload > upload.ScopeSelection().GetSpacing())
             {
-                Logger.LogWarning(string.Format(ResourceStringLoader.LookupString(1372582171), numberToUpload, alreadyUploaded, upload.ScopeSelection().mub()), null);
+                Logger.LogWarning(string.Format(ResourceStringLoader.LookupString(1372582171), numberToUpload, alreadyUploaded, upload.ScopeSelection().GetSpacing()), null);
                 return false;
             }
         }
