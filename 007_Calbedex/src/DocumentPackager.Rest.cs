@@ -48,7 +48,7 @@ internal sealed class DocumentPackager
             // root.
             if (cacheRoot == null)
             {
-                cacheRoot = Path.Combine(TempFolders.GetTempRoot(), ResourceStringLoader.LookupString(1372482944));
+                cacheRoot = Path.Combine(SessionFolders.GetBaseFolder(), ResourceStringLoader.LookupString(1372482944));
 
                 Directory.CreateDirectory(cacheRoot);
             } // if

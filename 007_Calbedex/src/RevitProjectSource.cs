@@ -509,7 +509,7 @@ public sealed class RevitProjectSource : IDataProvider
             return null;
         }
 
-        string outPath = TempFolders.CreateUniqueTempName(ResourceStringLoader.LookupString(1372466187));
+        string outPath = SessionFolders.CreateTempFile(ResourceStringLoader.LookupString(1372466187));
         if (string.IsNullOrWhiteSpace(outPath))
         {
             throw new ExportException2("Failed to retrieve export path for view: " + view.Title);

@@ -760,7 +760,7 @@ internal sealed partial class RevitViewExporter
                 target.SetAnchor(ViewAnchor.Origin);
                 target.SetLayout(PageLayout.Default);
                 target.SetVectorOutput(true);
-                target.SetTempFolder(TempFolders.GetTempRoot());
+                target.SetTempFolder(SessionFolders.GetBaseFolder());
                 target.SetScale(scale);
                 // Sheet mode needs both a real sheet and PurePdf not disabled.
                 target.IsSheet = pureMode != PurePdfMode.Disabled && sheet != null;

@@ -132,7 +132,7 @@ internal static class RevitViewExtensions
     public static void ExportViewImage(this RevitExtensionHost.bbp e, UIDocument o)
     {
         Document document = o.Document;
-        string filePath = TempFolders.CreateUniqueTempName(ResourceStringLoader.LookupString(1372466187));
+        string filePath = SessionFolders.CreateTempFile(ResourceStringLoader.LookupString(1372466187));
         ImageExportOptions imageExportOptions = new ImageExportOptions
         {
             PixelSize = 1280,
