@@ -537,7 +537,7 @@ internal sealed partial class RevitViewExporter
 
             // A level is passed on only when the scope uses levels. CreateExportItem may replace
             // it for sheets.
-            Level level = request.ScopeSelection().UsesLevels() ? view?.GenLevel : null;
+            Level level = request.ScopeSelection().GetIsLocked() ? view?.GenLevel : null;
             Logger.LogDebug(view?.Name ?? string.Empty, null);
 
             var sheet = view as ViewSheet;
@@ -760,7 +760,7 @@ internal sealed partial class RevitViewExporter
                 target.SetAnchor(ViewAnchor.Origin);
                 target.SetLayout(PageLayout.Default);
                 target.SetVectorOutput(true);
-                target.SetTempFolder(TempFolders.GetTempRoot());
+                target.SetTempFolder(SessionFolders.GetBaseFolder());
                 target.SetScale(scale);
                 // Sheet mode needs both a real sheet and PurePdf not disabled.
                 target.IsSheet = pureMode != PurePdfMode.Disabled && sheet != null;
