@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq.Expressions;
 using System.Reflection;
 using System.Xml.Linq;
