@@ -6,5 +6,13 @@ public class PrintParameters
     public PaperPlacementType PaperPlacement { get; set; }
 
     public ZoomType ZoomType { get; set; }
+
+    public RasterQualityType RasterQuality { get; set; }
+
+    public MarginType MarginType { get; set; }
+
+    public HiddenLineViewsType HiddenLineViews { get; set; }
+
+    public ColorDepthType ColorDepth { get; set; }
 }
 }

@@ -22,9 +22,22 @@ public class PrintSetup
         PrintSetting setting = document.AddPrintSetting(newName);
         setting.PrintParameters.PaperPlacement = CurrentPrintSetting.PrintParameters.PaperPlacement;
         setting.PrintParameters.ZoomType = CurrentPrintSetting.PrintParameters.ZoomType;
+        setting.PrintParameters.RasterQuality = CurrentPrintSetting.PrintParameters.RasterQuality;
+        setting.PrintParameters.MarginType = CurrentPrintSetting.PrintParameters.MarginType;
+        setting.PrintParameters.HiddenLineViews = CurrentPrintSetting.PrintParameters.HiddenLineViews;
+        setting.PrintParameters.ColorDepth = CurrentPrintSetting.PrintParameters.ColorDepth;
         return true;
     }
 
     public bool Save() => true;
+
+    /// <summary>Removes the current setting from the model; the in-session one becomes current.</summary>
+    public bool Delete()
+    {
+        if (CurrentPrintSetting is PrintSetting setting)
+            document.Delete(setting.Id);
+        CurrentPrintSetting = InSession;
+        return true;
+    }
 }
 }

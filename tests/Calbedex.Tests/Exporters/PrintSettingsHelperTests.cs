@@ -1,0 +1,33 @@
+using Autodesk.Revit.DB;
+using Calbedex.Tests.Start;
+using Xunit;
+
+namespace Calbedex.Tests.Exporters
+{
+    public class PrintSettingsHelperTests
+    {
+        [Fact]
+        public void ConfigurePrintSettings_MakesASavedVectorFitToPageSettingCurrent_AndRestoreRemovesIt()
+        {
+            Document document = RevitModel.Open().ActiveUIDocument.Document;
+            PrintSetup setup = document.PrintManager.PrintSetup;
+            IPrintSetting before = setup.CurrentPrintSetting;
+
+            Assert.True(PrintSettingsHelper.ConfigurePrintSettings(document));
+
+            PrintSetting setting = Assert.IsType<PrintSetting>(setup.CurrentPrintSetting);
+            PrintParameters p = setting.PrintParameters;
+            Assert.Equal(new object[] { PaperPlacementType.LowerLeft, ZoomType.FitToPage, MarginType.NoMargin, HiddenLineViewsType.VectorProcessing, ColorDepthType.Color, RasterQualityType.Presentation },
+                new object[] { p.PaperPlacement, p.ZoomType, p.MarginType, p.HiddenLineViews, p.ColorDepth, p.RasterQuality });
+
+            PrintSettingsHelper.EnableHiddenLines(document);
+            Assert.Equal(HiddenLineViewsType.RasterProcessing, p.HiddenLineViews);
+
+            // The hidden-line call recorded the saved setting as "previous", so restoring deletes
+            // it and then makes the deleted setting current again (the last GetPrintManager wins).
+            PrintSettingsHelper.RestorePrintSetting(document);
+            Assert.Null(PrintSettingsHelper.FindPrintSetting(document, setting.Name));
+            Assert.NotSame(before, setup.CurrentPrintSetting);
+        }
+    }
+}
