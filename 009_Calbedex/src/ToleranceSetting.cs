@@ -26,7 +26,7 @@ internal sealed class ToleranceSetting : Measurement
     protected override Measurement.MeasureKind CreateKind() => Measurement.MeasureKind.lnq;
 
     [SpecialName]
-    protected override string __n7ffada57bdcde8f5c1f6bd6e()
+    protected override string Describe()
     {
         return StringTable.kjf(1874128379);
     }
