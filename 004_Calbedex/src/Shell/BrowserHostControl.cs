@@ -11,7 +11,7 @@ namespace Shell
         public BrowserHostControl(string identifier)
         {
             Identifier = identifier;
-            WindowStyler.ose(this, StringTable.qlt(-1170405193));
+            XamlLoader.LoadEmbeddedXaml(this, StringTable.qlt(-1170405193));
         }
 
         public event System.EventHandler Changed;

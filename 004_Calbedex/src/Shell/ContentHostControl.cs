@@ -6,7 +6,7 @@ namespace Shell
 
         public ContentHostControl()
         {
-            WindowStyler.ose(this, StringTable.qlt(-1170405276));
+            XamlLoader.LoadEmbeddedXaml(this, StringTable.qlt(-1170405276));
         }
 
         public void AddChild(System.Windows.UIElement element)

@@ -49,7 +49,7 @@ namespace Shell
             // OnClosingDispose and OnClosingNotify both skip their work when it has set Cancel.
             base.Closing += this.OnWindowClosing;
             base.Closing += this.OnClosingDispose;
-            WindowStyler.ose(this, StringTable.qlt(-1170404053));
+            XamlLoader.LoadEmbeddedXaml(this, StringTable.qlt(-1170404053));
             base.Icon = AppIconProvider.slg();
             base.Closing += this.OnClosingNotify;
             // This subscribes to an application-wide event. ReleaseResources unsubscribes it, so a

@@ -16,7 +16,7 @@ namespace c {
 
         public BrowserWindowsControlHost(string contentId) {
             ContentId = contentId;
-            ComponentLoader.gyx(this, StringTable.gfn(-1738784178));
+            XamlLoader.LoadEmbeddedXaml(this, StringTable.gfn(-1738784178));
         }
 
         public string GetContentId() {

@@ -8,7 +8,7 @@ namespace c {
         private bool _disposed;
 
         public ContainerPanel() {
-            ComponentLoader.gyx(this, StringTable.gfn(-1738784003));
+            XamlLoader.LoadEmbeddedXaml(this, StringTable.gfn(-1738784003));
         }
 
         public void AddChild(UIElement element) {

@@ -30,7 +30,7 @@ namespace c {
             // Centers on the owner only when attaching it actually succeeded; a failed or skipped
             // attach falls back to the screen center.
             WindowStartupLocation = _hasOwner ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen;
-            ComponentLoader.gyx(this, StringTable.gfn(-1738754254));
+            XamlLoader.LoadEmbeddedXaml(this, StringTable.gfn(-1738754254));
             Icon.Source = ImageLoader.hns(StringTable.gfn(-1738753601));
         }
 
