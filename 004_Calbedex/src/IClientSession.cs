@@ -21,7 +21,7 @@ public interface IClientSession : IDisposable
 
 	string GetToken();
 
-	void Connect(HostEnvironment environment, string token, CallbackOptions options);
+	void Connect(ServerTarget environment, string token, CallbackOptions options);
 
 	/// <summary>
 	/// The constraint requires a BaseClientService subtype with a public parameterless constructor.
@@ -31,7 +31,7 @@ public interface IClientSession : IDisposable
 
 	void Disconnect();
 
-	void RegisterCommands<ServiceCommandsType>(ServiceCommandsType commands) where ServiceCommandsType : CommandModuleBase;
+	void RegisterCommands<ServiceCommandsType>(ServiceCommandsType commands) where ServiceCommandsType : PluginCommands;
 
 	void SetEndpoint(Uri endpoint);
 

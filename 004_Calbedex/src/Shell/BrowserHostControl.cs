@@ -2,7 +2,7 @@ namespace Shell
 {
     public partial class BrowserHostControl : System.Windows.Controls.UserControl, IClientSession, System.IDisposable
     {
-        private BrowserControl _browser;
+        private BridgeWebView _browser;
 
         protected readonly string Identifier;
 
@@ -25,10 +25,10 @@ namespace Shell
         /// Any previously hosted browser is disposed and removed first, so the grid never holds
         /// more than one browser.
         /// </summary>
-        public void Connect(HostEnvironment host, string address, CallbackOptions options)
+        public void Connect(ServerTarget host, string address, CallbackOptions options)
         {
             Disconnect();
-            BrowserControl browser = new BrowserControl(host, address, options.ErrorCallback, options.IsEnabled);
+            BridgeWebView browser = new BridgeWebView(host, address, options.ErrorCallback, options.IsEnabled);
             _browser = browser;
             // The endpoint is set only after _browser is assigned, because SetEndpoint logs an
             // error instead of navigating while _browser is null.
@@ -47,28 +47,28 @@ namespace Shell
             // With no browser the runner is never scheduled, so the callback is never invoked.
             if (_browser != null)
             {
-                Dispatcher2.sqs(new System.Action(runner.tts));
+                ThreadHelper.StartThread(new System.Action(runner.tts));
             }
         }
 
         public bool IsConnected()
         {
             // The field is read once, so the null check and IsVisible test the same instance.
-            BrowserControl browser = _browser;
+            BridgeWebView browser = _browser;
             return browser != null && browser.IsVisible;
         }
 
-        public BrowserControl GetElement()
+        public BridgeWebView GetElement()
         {
             return _browser;
         }
 
-        public void RegisterCommands<ServiceCommandsType>(ServiceCommandsType commands) where ServiceCommandsType : CommandModuleBase
+        public void RegisterCommands<ServiceCommandsType>(ServiceCommandsType commands) where ServiceCommandsType : PluginCommands
         {
             // Commands are ignored when no browser exists or once the control is disposed.
             if (_browser != null && !_disposed)
             {
-                _browser.ovu<ServiceCommandsType>(commands);
+                _browser.TryRegisterCommands<ServiceCommandsType>(commands);
             }
         }
 
@@ -84,10 +84,10 @@ namespace Shell
                 Dispatcher.Invoke(new System.Action(setter.ApplySource));
                 return;
             }
-            DiagnosticLogger.LogError(StringTable.qlt(-1170405243) + setter.Source + StringTable.qlt(-1170405126), null);
+            FileLogger.Error(StringTable.qlt(-1170405243) + setter.Source + StringTable.qlt(-1170405126), null);
         }
 
-        public void FocusContent()
+        public void Reconnect()
         {
             Focus();
         }
