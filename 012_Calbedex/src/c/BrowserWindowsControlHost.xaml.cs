@@ -4,9 +4,9 @@ namespace c {
     using System.Windows.Controls;
     using Calbedex.Plugins.Core.Shared.Services;
 
-    public partial class BrowserWindowsControlHost : UserControl, IServiceHost, IDisposable {
+    public partial class BrowserWindowsControlHost : UserControl, IClientSession, IDisposable {
 
-        private BrowserControl _browser;
+        private BridgeWebView _browser;
 
         protected readonly string ContentId;
 
@@ -19,51 +19,51 @@ namespace c {
             XamlLoader.LoadEmbeddedXaml(this, StringTable.gfn(-1738784178));
         }
 
-        public string GetContentId() {
+        public string GetToken() {
             return ContentId;
         }
 
-        public void LoadContent(IViewHost viewHost, string name, ViewOptions options) {
+        public void Connect(ServerTarget viewHost, string name, CallbackOptions options) {
             // Any previous browser is disposed and removed, so at most one browser is ever hosted.
-            ClearContent();
-            // The browser is built before navigation so NavigateTo has a target; the initial page
+            Disconnect();
+            // The browser is built before navigation so SetEndpoint has a target; the initial page
             // is set before the control joins the visual tree.
-            _browser = new BrowserControl(viewHost, name, options.tnf, options.tng);
-            if (options.tnh != null) {
-                NavigateTo(options.tnh);
+            _browser = new BridgeWebView(viewHost, name, options.ErrorCallback, options.IsEnabled);
+            if (options.TargetUri != null) {
+                SetEndpoint(options.TargetUri);
             }
             RootGrid.Children.Add(_browser);
         }
 
-        public void InvokeService<ClientServiceType>(Action<ClientServiceType> action) where ClientServiceType : BaseClientService, new() {
+        public void GetService<ClientServiceType>(Action<ClientServiceType> action) where ClientServiceType : BaseClientService, new() {
             ServiceInvocation<ClientServiceType> invocation = new ServiceInvocation<ClientServiceType>();
             invocation.ServiceAction = action;
             invocation.Owner = this;
             if (_browser != null) {
                 // Nothing runs when no browser is loaded yet; the call is dropped rather than
                 // queued.
-                UiThread.qdu(new Action(invocation.Run));
+                ThreadHelper.StartThread(new Action(invocation.Run));
             }
         }
 
-        public bool IsBrowserVisible() {
-            BrowserControl browser = _browser;
+        public bool IsConnected() {
+            BridgeWebView browser = _browser;
             return browser != null && browser.IsVisible;
         }
 
-        public BrowserControl GetBrowserElement() {
+        public BridgeWebView GetBrowserElement() {
             return _browser;
         }
 
-        public void ExecuteCommand<ServiceCommandsType>(ServiceCommandsType command) where ServiceCommandsType : CommandsBase {
-            // Commands after disposal or before LoadContent are ignored silently.
+        public void RegisterCommands<ServiceCommandsType>(ServiceCommandsType command) where ServiceCommandsType : PluginCommands {
+            // Commands after disposal or before Connect are ignored silently.
             if (_browser == null || _disposed) {
                 return;
             }
-            _browser.tmd<ServiceCommandsType>(command);
+            _browser.TryRegisterCommands<ServiceCommandsType>(command);
         }
 
-        public void NavigateTo(Uri uri) {
+        public void SetEndpoint(Uri uri) {
             if (_browser != null) {
                 // Source is set through the dispatcher so callers on other threads can navigate;
                 // Invoke blocks until it is applied.
@@ -71,14 +71,14 @@ namespace c {
                 return;
             }
             // Without a browser the request is only logged, never kept for later.
-            Logger.goe($"{StringTable.gfn(-1738784164)}{uri}{StringTable.gfn(-1738784141)}", null);
+            FileLogger.Error($"{StringTable.gfn(-1738784164)}{uri}{StringTable.gfn(-1738784141)}", null);
         }
 
-        public void FocusPanel() {
+        public void Reconnect() {
             Focus();
         }
 
-        public void ClearContent() {
+        public void Disconnect() {
             foreach (object child in RootGrid.Children) {
                 if (child is IDisposable disposable) {
                     disposable.Dispose();
@@ -90,13 +90,13 @@ namespace c {
         public void OpenPage(EntityId entityId, string baseAddress, string suffix) {
             // A null suffix is replaced so the joined address always has three parts.
             string address = JoinParts(new string[] { baseAddress, entityId.ToString(), suffix ?? StringTable.gfn(-1738784237) });
-            NavigateTo(new Uri(address));
+            SetEndpoint(new Uri(address));
         }
 
-        public void SetOwnerHandle(nint handle) {
+        public void SetHandle(nint handle) {
         }
 
-        public nint GetOwnerHandle() {
+        public nint GetHandle() {
             return IntPtr.Zero;
         }
 
@@ -113,7 +113,7 @@ namespace c {
                         Disposed?.Invoke(this, EventArgs.Empty);
                     } catch {
                     }
-                    ClearContent();
+                    Disconnect();
                 }
                 // Set even when called without disposing, so later calls do nothing.
                 _disposed = true;
