@@ -143,6 +143,14 @@ public sealed class BuildConfiguration
         _portalUrl = value;
     }
 
+    /// <summary>
+    /// The page a user is sent to for a newer plug-in: the environment's portal.
+    /// </summary>
+    public string GetVersion()
+    {
+        return GetPortalUrl();
+    }
+
     public string GetApiBaseUrl()
     {
         return _apiBaseUrl;

@@ -62,4 +62,60 @@ internal static class StoreProvider
 	{
 		return ReadStore(store => store.GetToolbar().GetLogger(), null, null);
 	}
+	/// <summary>
+	/// Whether the current store holds a readable session; false while there is no store.
+	/// </summary>
+	public static bool IsLoggedIn()
+	{
+		return ReadStore(store => store.CanRead(), false, null);
+	}
+
+	/// <summary>
+	/// The signed-in session's token that the pages authenticate with (the secret of the stored
+	/// credential); null while there is no store.
+	/// </summary>
+	public static string igz()
+	{
+		return ReadStore(store => MessageBoxService.GetInfo()?.GetCredentials()?.Password, null, null);
+	}
+
+	/// <summary>
+	/// The current project's id; null while there is no store or project.
+	/// </summary>
+	public static Identifier2? ihf()
+	{
+		return ReadStore(store => store.GetState().GetLevel(), null, null);
+	}
+
+	public static string GetProjectName()
+	{
+		return ReadStore(store => store.GetState().GetTitle(), null, null);
+	}
+
+	/// <summary>
+	/// Blocked also while there is no store or project.
+	/// </summary>
+	public static bool IsProjectBlocked()
+	{
+		return ReadStore(store => store.GetState().IsEnabled(), true, null);
+	}
+
+	public static string GetUserEmail()
+	{
+		return ReadStore(store => store.GetDescription(), null, null);
+	}
+
+	public static string GetUserFullName()
+	{
+		return ReadStore(store => store.GetDisplayName(), null, null);
+	}
+
+	/// <summary>
+	/// Whether the current project grants the module; notify asks the store to tell the user when it
+	/// does not. False while there is no store.
+	/// </summary>
+	public static bool HasModule(PluginFeature feature, bool notify)
+	{
+		return ReadStore(store => store.CheckAccess(feature, notify), false, null);
+	}
 }

@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using Calbedex.Plugins.Core.RPC.Commands;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Calbedex.Tests.WebBridge
+{
+    /// <summary>
+    /// The page's session questions, routed to SessionCommands, answered from the session store
+    /// that StoreProvider hands out.
+    /// </summary>
+    [Collection("StoreProvider")]
+    public class SessionCommandsTests : IDisposable
+    {
+        private sealed class Session : IViewHost
+        {
+            public ProjectAccessor State = new ProjectAccessor(null);
+            public bool Readable;
+            public ModuleRegistry GetViewModel() => null;
+            public IWorkspace GetToolbar() => null;
+            public BuildConfiguration GetPanel() => null;
+            public ProjectAccessor GetState() => State;
+            public void AddActivated(EventHandler<ActivationArgs> handler) { }
+            public void RemoveActivated(EventHandler<ActivationArgs> handler) { }
+            public void AddLoaded(EventHandler<EventArgs> handler) { }
+            public void RemoveLoaded(EventHandler<EventArgs> handler) { }
+            public void AddClosed(EventHandler<ItemEventArgs> handler) { }
+            public void RemoveClosed(EventHandler<ItemEventArgs> handler) { }
+            public void Show() { }
+            public void AddChild(UploadItem item) { }
+            public void RemoveChild(UploadItem item) { }
+            public void Refresh() { }
+            public string GetRootPath() => null;
+            public DeploymentEnvironment GetOwner() => DeploymentEnvironment.None;
+            public bool CanRead() => Readable;
+            public bool CanWrite() => State.HasSource();
+            public bool CanDelete() => false;
+            public bool CheckAccess(PluginFeature feature, bool defaultValue) => State.HasRole(feature);
+            public string GetDisplayName() => "Ada Lovelace";
+            public string GetDescription() => "ada@example.org";
+        }
+
+        public void Dispose() => StoreProvider.SetStoreFactory(null);
+
+        private static object Ask(string method, string json = "{}")
+        {
+            return SharedCommandsRoutingTests.Route(new SessionCommands()).Invoke(method, JObject.Parse(json));
+        }
+
+        private static UploadItem Project(bool blocked, params PluginFeature[] modules)
+        {
+            var item = new UploadItem(new UploadPayload { FileName = "Tower" }) { Actions = new List<PluginFeature>(modules) };
+            item.SetBlocked(blocked);
+            return item;
+        }
+
+        [Fact]
+        public void SignedInSession_AnswersTheUserAndProject()
+        {
+            var session = new Session { Readable = true, State = new ProjectAccessor(Project(false, PluginFeature.Upload)) };
+            StoreProvider.SetStoreFactory(() => session);
+
+            Assert.Equal(true, Ask("IsLoggedIn"));
+            Assert.Equal("Tower", Ask("GetProjectName"));
+            Assert.Equal(false, Ask("IsProjectBlocked"));
+            Assert.Equal("ada@example.org", Ask("GetUserEmail"));
+            Assert.Equal("Ada Lovelace", Ask("GetUserFullName"));
+        }
+
+        [Fact]
+        public void NoSession_IsSignedOutBlockedAndGrantsNoModule()
+        {
+            Assert.Equal(false, Ask("IsLoggedIn"));
+            Assert.Equal(true, Ask("IsProjectBlocked"));
+            Assert.Null(Ask("GetProjectName"));
+            Assert.Equal(false, Ask("IsModulePermittedForProject", "{\"module\": \"Upload\"}"));
+        }
+
+        [Theory]
+        [InlineData("Upload", true)]
+        [InlineData("Comments", false)]
+        [InlineData("NoSuchModule", false)] // an unknown name checks the enum's default value
+        public void ModulePermission_FollowsTheProjectsModules(string module, bool expected)
+        {
+            var session = new Session { State = new ProjectAccessor(Project(true, PluginFeature.Upload)) };
+            StoreProvider.SetStoreFactory(() => session);
+
+            Assert.Equal(expected, Ask("IsModulePermittedForProject", "{\"module\": \"" + module + "\"}"));
+        }
+
+        [Fact]
+        public void BlockedProject_IsReportedBlocked()
+        {
+            StoreProvider.SetStoreFactory(() => new Session { State = new ProjectAccessor(Project(true)) });
+
+            Assert.Equal(true, Ask("IsProjectBlocked"));
+        }
+    }
+}
