@@ -132,32 +132,6 @@ public partial class XmlDataSerializer
         return MapValue(type, value);
     }
 
-    /// <summary>
-    /// Writes the public members of value into element (a new one named after its type when null).
-    /// </summary>
-    public XElement ToXElement(object value, XElement element)
-    {
-        element ??= new XElement(value.GetType().Name);
-        WriteMembers(value.GetType(), value, element);
-        return element;
-    }
-
-    /// <summary>
-    /// Reads the public members of target from element in place; members the element lacks keep
-    /// their values.
-    /// </summary>
-    public void PopulateObject(XElement element, object target, object reader)
-    {
-        Type type = target.GetType();
-        foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
-            {
-                property.SetValue(target, ReadMember(property.PropertyType, property.Name, property.GetValue(target), element, type.Name, reader));
-            }
-        }
-    }
-
     private object ReadElement(Type type, XElement element)
     {
         if (typeof(IList).IsAssignableFrom(type))
