@@ -4,41 +4,6 @@ using System.Threading.Tasks;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Comments.Models;
 
-public interface IUserHolder
-{
-    EntityId GetUser();
-}
-
-public interface IDisplayInfo : IUserHolder
-{
-    string GetDisplayName();
-
-    DateTime? GetLastSyncDate();
-
-    KeyValueStringString GetKeyValue();
-}
-
-internal interface IAsyncLoader<T>
-{
-    Task<T> LoadAsync();
-}
-
-public interface IItemCollector
-{
-    List<IFileNode> GetItems();
-
-    int CountItems(EntityId id);
-
-    bool HasChanges();
-
-    List<IProjectSettings> GetFields();
-}
-
-internal interface INameSetter
-{
-    void SetName(string name);
-}
-
 public interface IFontMetrics
 {
     RenderMode GetRenderMode();
@@ -85,22 +50,6 @@ public interface IFontMetrics
     uint GetNextIndex(uint index);
 
     void Reset();
-}
-
-internal interface IInitializable
-{
-    void Initialize();
-}
-
-internal interface IBoundingBox : INamedItem
-{
-    Vector32 GetMinCorner();
-
-    Vector32 GetMaxCorner();
-
-    double GetVolume();
-
-    bool IsEmpty();
 }
 
 internal interface ILocalizationService
@@ -152,42 +101,6 @@ internal interface IKeyedCollection<TKey, TItem>
     void AddItems(ICollection<TItem> items);
 
     void RemoveKey(TKey key);
-}
-
-/// <summary>
-/// A step checks CanCommit before Commit; Initialize produces the starting state.
-/// </summary>
-internal interface ITransactionStep<TItem, TState>
-{
-    void Commit(TItem item);
-
-    bool CanCommit(TItem item);
-
-    TState Initialize();
-}
-
-internal interface IBoxCommentComposer
-{
-    void SelectFile(string file);
-
-    void SelectModel(BoxCommentLocationModel model);
-
-    BoxCommentLocationModel GetModel();
-
-    string GetScreenShot();
-
-    bool CanCreate();
-}
-
-internal interface ITreeItem : IEntityReference, IDefaultSettings
-{
-    string GetDisplayText();
-
-    bool IsVisible();
-
-    bool IsSelectable();
-
-    bool IsExpanded();
 }
 
 internal interface ITimestampedItem : IEntityReference, IRootSettings

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Calbedex.Plugins.Core.Client.Shared.Models;
+using Calbedex.Plugins.Core.Comments.Models;
+
+internal interface IBoundingBox : INamedItem
+{
+    Vector32 GetMinCorner();
+
+    Vector32 GetMaxCorner();
+
+    double GetVolume();
+
+    bool IsEmpty();
+}

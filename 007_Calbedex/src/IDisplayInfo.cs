@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Calbedex.Plugins.Core.Client.Shared.Models;
+using Calbedex.Plugins.Core.Comments.Models;
+
+public interface IDisplayInfo : IUserHolder
+{
+    string GetDisplayName();
+
+    DateTime? GetLastSyncDate();
+
+    KeyValueStringString GetKeyValue();
+}
