@@ -56,11 +56,6 @@ internal interface IPropertyMapper2
     bool RevertMappingToInitialState();
 }
 
-internal interface IDisciplineSelector
-{
-    PluginWeb_DisciplineSelection ApplySelection(PluginWeb_DisciplineSelection selection, List<PluginWeb_PropertyChanges> changes, List<KeyValueRpc_IdString> properties);
-}
-
 internal interface IFileUploader
 {
     void UploadFile(byte[] data, string fileName, string folder, string contentType);
@@ -75,39 +70,6 @@ internal interface IFileUploader
 internal interface IResultBuilder
 {
     ExportReport Build(UploadItem item, List<DataRecord> records);
-}
-
-public interface IRoomExporter
-{
-    double GetTotalArea();
-
-    string GetRoomName();
-
-    Dictionary<string, object> GetProperties();
-
-    TextPair AddRoom(string name, double area);
-
-    TextPair AddSpace(string name, double area);
-
-    /// <summary>
-    /// Two overloads: one takes slots with height and elevation, the other takes outlines, where
-    /// each inner list is one polygon ring.
-    /// </summary>
-    void WriteRoomRecord(string name, List<TextPair> values, List<ServiceInfo> services, List<SlotHolder2> slots, double area, double height, double elevation);
-
-    void WriteRoomRecord(string name, List<TextPair> values, List<ServiceInfo> services, List<List<Vector2>> outlines, double area);
-
-    void WriteLinks(string name, List<ServiceInfo> services, List<SlotHolder2> slots);
-
-    void WriteLinks(string name, List<ServiceInfo> services, List<List<Vector2>> outlines, double elevation);
-
-    void WriteGroups(string name, List<ServiceInfo> services, List<List<Vector2>> outlines);
-
-    ExportMode GetPrimaryBuilder();
-
-    ExportMode GetSecondaryBuilder();
-
-    void SetOutputPath(string path);
 }
 
 public interface IRevitRoomExporter

@@ -82,15 +82,6 @@ public interface IHostConnector
     IDocumentView Connect(IClientSessionManager manager);
 }
 
-internal interface ISubscriptionHub
-{
-    void SubscribeCommand(string command, Action action);
-
-    void UnsubscribeCommand(string command, Action action);
-
-    void UnsubscribeAll();
-}
-
 public interface ICadConnection
 {
     /// <summary>
