@@ -52,30 +52,6 @@ public interface IFontMetrics
     void Reset();
 }
 
-internal interface ILocalizationService
-{
-    Action<string, Exception> GetErrorHandler();
-
-    void SetErrorHandler(Action<string, Exception> handler);
-
-    Action<string> GetLogHandler();
-
-    void SetLogHandler(Action<string> handler);
-
-    string GetCurrentLanguage();
-
-    void SetCurrentLanguage(string language);
-
-    TextEntry GetEntry(string key);
-
-    /// <summary>
-    /// The factory is called with the key and text to build an entry when none exists for the key.
-    /// </summary>
-    TextEntry GetOrAddEntry(string key, string text, Func<string, string, TextEntry> factory);
-
-    string GetEntryText(TextEntry entry);
-}
-
 public interface IFileNode : IUserHolder
 {
     string GetName();
@@ -106,11 +82,6 @@ internal interface IKeyedCollection<TKey, TItem>
 internal interface ITimestampedItem : IEntityReference, IRootSettings
 {
     DateTime GetLastModified();
-}
-
-internal interface IValueSourceProvider
-{
-    WebViewOptions GetValueSource();
 }
 
 public interface IProjectEntry
