@@ -77,13 +77,13 @@ internal sealed class IPropertyMappingService : IRevisionProvider
             {
             listFinal.Add(new KeyValueRPC_IDString
                 {
-                Key = (LongKey)BoxNameKey,
+                Key = (EntityId)BoxNameKey,
                 Value = Localizer.Translate(StringResolver.Resolve(539565820))
                 });
             }
         listFinal.Add(new KeyValueRPC_IDString
             {
-            Key = (LongKey)DrawingKey,
+            Key = (EntityId)DrawingKey,
             Value = Localizer.Translate(StringResolver.Resolve(539565805))
             });
 
@@ -103,7 +103,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
         int currentIndex = FileMappingResolver.GetMinimumPropertyIndex();
         foreach (string headerName in cor.GetMappingCollection().GetHeaderNamesOfNonAutofilledColumns())
             {
-            listFinal.Add(new KeyValueRPC_IDString { Key = (LongKey)currentIndex, Value = headerName });
+            listFinal.Add(new KeyValueRPC_IDString { Key = (EntityId)currentIndex, Value = headerName });
             currentIndex--;
             }
 
@@ -124,17 +124,17 @@ internal sealed class IPropertyMappingService : IRevisionProvider
         Dictionary<string, string> currentMapping = cor.GetUploadedFiles().PropertyMapping.GetPropertyMapping();
         if (!rpcMapper.AreEqual(previousMapping, currentMapping))
             {
-            Logger.Info(StringResolver.Resolve(539565786), null);
+            FileLogger.Info(StringResolver.Resolve(539565786), null);
             return false;
             }
 
-        foreach (LongKey changedKey in rpcMapper.GetChangedKeys(previousMapping, currentMapping))
+        foreach (EntityId changedKey in rpcMapper.GetChangedKeys(previousMapping, currentMapping))
             {
             FileUploadHandler handler = cor.GetUploadedFiles()
                 .FindHandler(h => (long)h.PropertyDefinition() == (long)changedKey);
             if (handler == null)
                 {
-                Logger.Info(string.Format(StringResolver.Resolve(539565573), changedKey), null);
+                FileLogger.Info(string.Format(StringResolver.Resolve(539565573), changedKey), null);
                 continue;
                 }
 
@@ -182,7 +182,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
                     // the rest.
                     if (!isApplied)
                         {
-                        Logger.Info(StringResolver.Resolve(539565637) + handler.GetDisplayName() +
+                        FileLogger.Info(StringResolver.Resolve(539565637) + handler.GetDisplayName() +
                                     StringResolver.Resolve(539565476) + file.NativeCadName +
                                     StringResolver.Resolve(539565460) + displayValue +
                                     StringResolver.Resolve(539565565) + errorMessage, null);
@@ -192,7 +192,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
             }
 
         cor.paintEverything();
-        Logger.Info(StringResolver.Resolve(539565548), null);
+        FileLogger.Info(StringResolver.Resolve(539565548), null);
         return true;
         }
 
@@ -216,13 +216,13 @@ internal sealed class IPropertyMappingService : IRevisionProvider
         if (!rpcMapper.ValidateChanges(propertyChanges, out validationResults))
             {
             ValidationReporter.Report(validationResults, MessageBoxPreset.Affirmative);
-            Logger.Error(StringResolver.Resolve(539565364), null);
+            FileLogger.Error(StringResolver.Resolve(539565364), null);
             return false;
             }
 
         // Missing keys must be found before SetPropertyMapping replaces the previous mapping
         // inside UpdateMapping.
-        List<LongKey> missingKeys = UpdateMapping(ref columns);
+        List<EntityId> missingKeys = UpdateMapping(ref columns);
         bool promtedToApplyToAll = true;
         AppUtilities.TimeAndLog(() => ApplyChangesIntoMappingInterface(ref propertyChanges, promtedToApplyToAll),
             StringResolver.Resolve(539565318));
@@ -238,14 +238,14 @@ internal sealed class IPropertyMappingService : IRevisionProvider
         return true;
         }
 
-    private List<LongKey> UpdateMapping(ref List<KeyValueRPC_IDString> columns)
+    private List<EntityId> UpdateMapping(ref List<KeyValueRPC_IDString> columns)
         {
         Dictionary<string, string> previousMapping = cor.GetUploadedFiles().PropertyMapping.GetPropertyMapping();
         Dictionary<string, string> newMapping = rpcMapper.ConvertToDictionary(columns);
         // Found against the mapping in place before this call, which the next line overwrites.
-        List<LongKey> missingKeys = rpcMapper.FindMissingKeys(previousMapping, newMapping);
+        List<EntityId> missingKeys = rpcMapper.FindMissingKeys(previousMapping, newMapping);
         cor.GetUploadedFiles().PropertyMapping.SetPropertyMapping(newMapping);
-        Logger.Info(StringResolver.Resolve(539565418) + string.Join(StringResolver.Resolve(539609530), missingKeys),
+        FileLogger.Info(StringResolver.Resolve(539565418) + string.Join(StringResolver.Resolve(539609530), missingKeys),
             null);
         return missingKeys;
         }
@@ -275,7 +275,7 @@ internal sealed class IPropertyMappingService : IRevisionProvider
             if (lastProblematicFile != assignment.FileGuid)
                 {
                 lastProblematicFile = assignment.FileGuid;
-                Logger.Info(StringResolver.Resolve(539565376) + assignment.FileGuid + StringResolver.Resolve(539565306),
+                FileLogger.Info(StringResolver.Resolve(539565376) + assignment.FileGuid + StringResolver.Resolve(539565306),
                     null);
                 }
             }

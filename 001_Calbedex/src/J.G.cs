@@ -25,7 +25,7 @@ internal sealed class SessionHost
     public SessionHost(SessionManager sessionManager)
     {
         string text = SessionManager.GetSessionToken();
-        Logger.cro(StringResolver.Resolve(539602984), null);
+        FileLogger.Info(StringResolver.Resolve(539602984), null);
         CadProgram cad = PluginSession.GetProgramType();
         if (SessionManager.IsAdminProject())
         {
@@ -37,9 +37,9 @@ internal sealed class SessionHost
         }
         Logger.cri().crw(GetActiveDocument());
         authClient = new ApplicationStorage(StringResolver.Resolve(539603133) + sessionManager.GetSession().dxj(), sessionManager.GetSiteContext().eux());
-        Logger.cro(StringResolver.Resolve(539602960), null);
+        FileLogger.Info(StringResolver.Resolve(539602960), null);
         ResponseSessionClaims responseSessionClaims = GetAuthClient().kow(text);
-        Logger.cro(string.Format(StringResolver.Resolve(539603068), responseSessionClaims.Result), null);
+        FileLogger.Info(string.Format(StringResolver.Resolve(539603068), responseSessionClaims.Result), null);
         SetSessionClaims(responseSessionClaims.Value);
         bool flag = false;
         try
@@ -52,7 +52,7 @@ internal sealed class SessionHost
                     XmlValueValidator hostProgram = GetSessionRecord().GetHostInfo();
                     if (hostProgram != null)
                     {
-                        Logger.cro(StringResolver.Resolve(539603036), null);
+                        FileLogger.Info(StringResolver.Resolve(539603036), null);
                         ApplyProgram(hostProgram);
                         flag = true;
                     }
@@ -61,11 +61,11 @@ internal sealed class SessionHost
         }
         catch (Exception ex)
         {
-            Logger.crr(StringResolver.Resolve(539603169), ex);
+            FileLogger.Error(StringResolver.Resolve(539603169), ex);
         }
         if (!flag)
         {
-            ApplyProgram(text, (LongKey)(sessionManager.GetCurrentProject() == null ? 0 : sessionManager.GetCurrentProject().tin), sessionManager.GetSiteContext().tfo.GetRegion(), cad);
+            ApplyProgram(text, (EntityId)(sessionManager.GetCurrentProject() == null ? 0 : sessionManager.GetCurrentProject().tin), sessionManager.GetSiteContext().tfo.GetRegion(), cad);
         }
         SetRequestContext(new ErrorResponseHandler(ErrorResponseHandler.CreateRequestInfo(text, string.Empty), sessionManager.GetSiteContext().tfo.GetSuffix()));
         sessionManager.AddProjectChanged(delegate
@@ -131,24 +131,24 @@ internal sealed class SessionHost
         sessionClaims = value;
     }
 
-    public void InitializeProgram(LongKey projectKey)
+    public void InitializeProgram(EntityId projectKey)
     {
-        Logger.cro(string.Format(StringResolver.Resolve(539604896), MethodBase.GetCurrentMethod()?.Name, projectKey), null);
+        FileLogger.Info(string.Format(StringResolver.Resolve(539604896), MethodBase.GetCurrentMethod()?.Name, projectKey), null);
         string token = SessionManager.GetSessionToken();
         string siteCode = SessionManager.GetSiteCode();
         CADProgramEnum program = CadProgramConverter.ToCadProgramEnum(PluginSession.GetProgramType());
         SetActiveProgram(new XmlValueValidator(token, projectKey, siteCode, program));
     }
 
-    public void ApplyProgram(string token, LongKey projectKey, string region, CadProgram program)
+    public void ApplyProgram(string token, EntityId projectKey, string region, CadProgram program)
     {
-        Logger.cro(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539604967), null);
+        FileLogger.Info(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539604967), null);
         SetActiveProgram(new XmlValueValidator(token, projectKey, region, CadProgramConverter.ToCadProgramEnum(program)));
     }
 
     public void ApplyProgram(XmlValueValidator program)
     {
-        Logger.cro(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539604967), null);
+        FileLogger.Info(MethodBase.GetCurrentMethod()?.Name + StringResolver.Resolve(539604967), null);
         SetActiveProgram(program);
     }
 
@@ -217,9 +217,9 @@ internal class ProjectDataModel
 
     private string sourceName;
 
-    private LongKey? projectRevision;
+    private EntityId? projectRevision;
 
-    private LongKey? previousRevision;
+    private EntityId? previousRevision;
 
     private bool hasChanges;
 
@@ -399,22 +399,22 @@ internal class ProjectDataModel
         sourceName = value;
     }
 
-    public LongKey? GetProjectRevision()
+    public EntityId? GetProjectRevision()
     {
         return projectRevision;
     }
 
-    public void SetProjectRevision(LongKey? value)
+    public void SetProjectRevision(EntityId? value)
     {
         projectRevision = value;
     }
 
-    public LongKey? GetPreviousRevision()
+    public EntityId? GetPreviousRevision()
     {
         return previousRevision;
     }
 
-    public void SetPreviousRevision(LongKey? value)
+    public void SetPreviousRevision(EntityId? value)
     {
         previousRevision = value;
     }
