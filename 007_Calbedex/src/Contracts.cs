@@ -4,41 +4,6 @@ using System.Threading.Tasks;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Comments.Models;
 
-public interface IUserHolder
-{
-    EntityId GetUser();
-}
-
-public interface IDisplayInfo : IUserHolder
-{
-    string GetDisplayName();
-
-    DateTime? GetLastSyncDate();
-
-    KeyValueStringString GetKeyValue();
-}
-
-internal interface IAsyncLoader<T>
-{
-    Task<T> LoadAsync();
-}
-
-public interface IItemCollector
-{
-    List<IFileNode> GetItems();
-
-    int CountItems(EntityId id);
-
-    bool HasChanges();
-
-    List<IProjectSettings> GetFields();
-}
-
-internal interface INameSetter
-{
-    void SetName(string name);
-}
-
 public interface IFontMetrics
 {
     RenderMode GetRenderMode();
@@ -87,46 +52,6 @@ public interface IFontMetrics
     void Reset();
 }
 
-internal interface IInitializable
-{
-    void Initialize();
-}
-
-internal interface IBoundingBox : INamedItem
-{
-    Vector32 GetMinCorner();
-
-    Vector32 GetMaxCorner();
-
-    double GetVolume();
-
-    bool IsEmpty();
-}
-
-internal interface ILocalizationService
-{
-    Action<string, Exception> GetErrorHandler();
-
-    void SetErrorHandler(Action<string, Exception> handler);
-
-    Action<string> GetLogHandler();
-
-    void SetLogHandler(Action<string> handler);
-
-    string GetCurrentLanguage();
-
-    void SetCurrentLanguage(string language);
-
-    TextEntry GetEntry(string key);
-
-    /// <summary>
-    /// The factory is called with the key and text to build an entry when none exists for the key.
-    /// </summary>
-    TextEntry GetOrAddEntry(string key, string text, Func<string, string, TextEntry> factory);
-
-    string GetEntryText(TextEntry entry);
-}
-
 public interface IFileNode : IUserHolder
 {
     string GetName();
@@ -154,50 +79,9 @@ internal interface IKeyedCollection<TKey, TItem>
     void RemoveKey(TKey key);
 }
 
-/// <summary>
-/// A step checks CanCommit before Commit; Initialize produces the starting state.
-/// </summary>
-internal interface ITransactionStep<TItem, TState>
-{
-    void Commit(TItem item);
-
-    bool CanCommit(TItem item);
-
-    TState Initialize();
-}
-
-internal interface IBoxCommentComposer
-{
-    void SelectFile(string file);
-
-    void SelectModel(BoxCommentLocationModel model);
-
-    BoxCommentLocationModel GetModel();
-
-    string GetScreenShot();
-
-    bool CanCreate();
-}
-
-internal interface ITreeItem : IEntityReference, IDefaultSettings
-{
-    string GetDisplayText();
-
-    bool IsVisible();
-
-    bool IsSelectable();
-
-    bool IsExpanded();
-}
-
 internal interface ITimestampedItem : IEntityReference, IRootSettings
 {
     DateTime GetLastModified();
-}
-
-internal interface IValueSourceProvider
-{
-    WebViewOptions GetValueSource();
 }
 
 public interface IProjectEntry
