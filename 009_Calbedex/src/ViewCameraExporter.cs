@@ -242,7 +242,7 @@ internal static class ViewCameraExporter
         {
             Data = imageBytes,
             FileName = StringTable.kjf(1874188815),
-            Type = ImageType.Png,
+            Type = Calbedex.Plugins.Core.Comments.Models.ImageType.Png,
         };
 
         string imageData = StringTable.kjf(1874188803) + base64Data;

@@ -4,6 +4,7 @@ namespace Autodesk.Revit.DB
 public enum BuiltInCategory
 {
     INVALID = -1,
-    OST_Toposolid = -2000545
+    OST_Toposolid = -2000545,
+    OST_Views = -2000279
 }
 }

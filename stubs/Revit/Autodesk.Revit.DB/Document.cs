@@ -125,6 +125,12 @@ public class Document : IDisposable
         return setting;
     }
 
+    /// <summary>Writes the image of the view to the options' file path (here an empty file).</summary>
+    public void ExportImage(ImageExportOptions options)
+    {
+        System.IO.File.WriteAllBytes(options.FilePath, new byte[0]);
+    }
+
     /// <summary>Releases the API object; the model stays open in the host.</summary>
     public void Dispose()
     {

@@ -27,7 +27,17 @@ public class UIDocument
         set => activeView = value;
     }
 
-    public IList<UIView> GetOpenUIViews() => new List<UIView> { new UIView(activeView.Id) };
+    public View ActiveGraphicalView => activeView;
+
+    private UIView openView;
+
+    /// <summary>The window of the active view; it stays the same window while that view is active.</summary>
+    public IList<UIView> GetOpenUIViews()
+    {
+        if (openView == null || openView.ViewId != activeView.Id)
+            openView = new UIView(activeView.Id);
+        return new List<UIView> { openView };
+    }
 
     public void RequestViewChange(View view)
     {

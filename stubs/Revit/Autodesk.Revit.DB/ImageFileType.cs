@@ -1,0 +1,14 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.DB
+{
+public enum ImageFileType
+{
+    BMP,
+    JPEGLossless,
+    JPEGMedium,
+    JPEGSmallest,
+    PNG,
+    TARGA,
+    TIFF
+}
+}
