@@ -237,7 +237,7 @@ namespace App.Assets.Columns
                     // session keeps its previous boxCadSettings.
                     try
                     {
-                        var client = new XmlValueValidator(session.projectId, default(LongKey), refreshToken, CADProgramEnum.Revit);
+                        var client = new XmlValueValidator(session.projectId, default(EntityId), refreshToken, CADProgramEnum.Revit);
                         session.boxCadSettings = client.GetCadSettings(projectId, modelNumber);
                     }
                     catch (System.Exception ex)
@@ -924,7 +924,7 @@ namespace App.Assets.Columns
                     }
                     catch (Exception ex)
                     {
-                        Logger.Error(StringResolver.Resolve(539583842), ex);
+                        FileLogger.Error(StringResolver.Resolve(539583842), ex);
                     }
                 }
                 BuildingsEnabled = true;
