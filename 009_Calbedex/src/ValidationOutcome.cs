@@ -7,7 +7,7 @@ using FluentValidation.Results;
 internal sealed class ValidationOutcome
 {
     // Fields
-    private readonly byj status;
+    private readonly ValidationStatus status;
 
     private readonly ValidationResult validationResult;
 
@@ -17,7 +17,7 @@ internal sealed class ValidationOutcome
 
     // Constructors
 
-    private ValidationOutcome(byj status, ValidationResult validationResult, string code, string detail)
+    private ValidationOutcome(ValidationStatus status, ValidationResult validationResult, string code, string detail)
     {
         this.status = status;
         this.validationResult = validationResult;
@@ -26,7 +26,7 @@ internal sealed class ValidationOutcome
     }
 
     // Instance methods
-    public byj GetStatus()
+    public ValidationStatus GetStatus()
     {
         return status;
     }
@@ -51,32 +51,32 @@ internal sealed class ValidationOutcome
     /// </summary>
     public bool IsSuccess()
     {
-        return GetStatus() == byj.Success;
+        return GetStatus() == ValidationStatus.Success;
     }
 
     // Static methods
     public static ValidationOutcome Success()
     {
-        return new ValidationOutcome(byj.Success, null, string.Empty, string.Empty);
+        return new ValidationOutcome(ValidationStatus.Success, null, string.Empty, string.Empty);
     }
 
     public static ValidationOutcome Warning()
     {
-        return new ValidationOutcome(byj.Warning, null, string.Empty, string.Empty);
+        return new ValidationOutcome(ValidationStatus.Warning, null, string.Empty, string.Empty);
     }
 
     public static ValidationOutcome Failure()
     {
-        return new ValidationOutcome(byj.Failure, null, string.Empty, string.Empty);
+        return new ValidationOutcome(ValidationStatus.Failure, null, string.Empty, string.Empty);
     }
 
     public static ValidationOutcome FromValidation(ValidationResult validation)
     {
-        return new ValidationOutcome(byj.Invalid, validation, string.Empty, string.Empty);
+        return new ValidationOutcome(ValidationStatus.Invalid, validation, string.Empty, string.Empty);
     }
 
     public static ValidationOutcome Create(string code, string detail)
     {
-        return new ValidationOutcome(byj.Error, null, code, detail);
+        return new ValidationOutcome(ValidationStatus.Error, null, code, detail);
     }
 }
