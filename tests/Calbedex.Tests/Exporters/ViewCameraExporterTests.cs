@@ -37,6 +37,17 @@ namespace Calbedex.Tests.Exporters
         }
 
         [Fact]
+        public void ApplyViewCamera_RefusesAViewWithoutACamera_AndWritesNothing()
+        {
+            UIDocument uidoc = RevitModel.Open().ActiveUIDocument;
+            uidoc.ActiveView = new View(uidoc.Document, new ElementId(900), "Level 1", Autodesk.Revit.DB.ViewType.FloorPlan);
+            var location = new RequestTypes.BoxCommentLocation();
+
+            Assert.Throws<System.ArgumentException>(() => location.ApplyViewCamera(uidoc));
+            Assert.Null(location.Viewpoint);
+        }
+
+        [Fact]
         public void AttachViewImage_TakesTheBytesOfTheExportedImage()
         {
             UIDocument uidoc = OpenLookingNorth(false);
