@@ -13,7 +13,7 @@ namespace Shell
     /// </summary>
     public partial class WebViewWindow : Window, IClientSession, IDisposable
     {
-        private BrowserControl webView;
+        private BridgeWebView webView;
 
         private bool disposed;
         private bool closeApproved;
@@ -27,30 +27,30 @@ namespace Shell
         /// A null options object is allowed. Every setting then falls back: a 200 x 400 window with
         /// no size limits, no owner and no close approval required.
         /// </summary>
-        public WebViewWindow(WindowOptions e)
+        public WebViewWindow(GridSettings e)
         {
-            string appName = string.IsNullOrWhiteSpace(AppConfig.prl().ToString()) ? string.Empty : AppConfig.prl().ToString();
-            string version = string.IsNullOrWhiteSpace(AppConfig.prr()) ? string.Empty : (StringTable.qlt(-1170404657) + AppConfig.prr() + StringTable.qlt(-1170372074));
-            this.hostName = e?.fhk ?? string.Empty;
-            base.Title = StringTable.qlt(-1170404665) + appName + StringTable.qlt(-1170404646) + version + StringTable.qlt(-1170372156) + (e?.fhr ?? string.Empty);
-            base.Height = e?.fhl ?? 200.0;
-            base.Width = e?.fho ?? 400.0;
-            base.MinHeight = e?.fhm ?? 0.0;
-            base.MaxHeight = e?.fhn ?? double.PositiveInfinity;
-            base.MinWidth = e?.fhp ?? 0.0;
-            base.MaxWidth = e?.fhq ?? double.PositiveInfinity;
-            if (e != null && e.fht != System.IntPtr.Zero)
+            string appName = string.IsNullOrWhiteSpace(CadSession.GetProgramType().ToString()) ? string.Empty : CadSession.GetProgramType().ToString();
+            string version = string.IsNullOrWhiteSpace(CadSession.GetPluginVersionString()) ? string.Empty : (StringTable.qlt(-1170404657) + CadSession.GetPluginVersionString() + StringTable.qlt(-1170372074));
+            this.hostName = e?.Label ?? string.Empty;
+            base.Title = StringTable.qlt(-1170404665) + appName + StringTable.qlt(-1170404646) + version + StringTable.qlt(-1170372156) + (e?.Description ?? string.Empty);
+            base.Height = e?.Rows ?? 200.0;
+            base.Width = e?.Columns ?? 400.0;
+            base.MinHeight = e?.Scale ?? 0.0;
+            base.MaxHeight = e?.MinValue ?? double.PositiveInfinity;
+            base.MinWidth = e?.Offset ?? 0.0;
+            base.MaxWidth = e?.MaxValue ?? double.PositiveInfinity;
+            if (e != null && e.Handle != System.IntPtr.Zero)
             {
-                this.SetHandle(e.fht);
+                this.SetHandle(e.Handle);
             }
 
-            this.requiresCloseApproval = e?.fhs ?? false;
+            this.requiresCloseApproval = e?.IsEnabled ?? false;
             // Closing handlers run in subscription order. OnWindowClosing must stay first, because
             // OnClosingDispose and OnClosingNotify both skip their work when it has set Cancel.
             base.Closing += this.OnWindowClosing;
             base.Closing += this.OnClosingDispose;
             XamlLoader.LoadEmbeddedXaml(this, StringTable.qlt(-1170404053));
-            base.Icon = AppIconProvider.slg();
+            base.Icon = IconCatalog.GetIcon19();
             base.Closing += this.OnClosingNotify;
             // This subscribes to an application-wide event. ReleaseResources unsubscribes it, so a
             // window that is never disposed stays reachable from the Application.
@@ -68,7 +68,7 @@ namespace Shell
         {
             if (!o.Handled)
             {
-                DiagnosticLogger.LogWarning(StringTable.qlt(-1170404038) + e + StringTable.qlt(-1170363537), o.Exception);
+                FileLogger.Warn(StringTable.qlt(-1170404038) + e + StringTable.qlt(-1170363537), o.Exception);
             }
         }
 
@@ -116,9 +116,9 @@ namespace Shell
             this.closeApproved = true;
         }
 
-        public void Connect(HostEnvironment e, string o, CallbackOptions @as)
+        public void Connect(ServerTarget e, string o, CallbackOptions @as)
         {
-            BrowserControl browserControl = new BrowserControl(e, o, @as.ErrorCallback, @as.IsEnabled);
+            BridgeWebView browserControl = new BridgeWebView(e, o, @as.ErrorCallback, @as.IsEnabled);
             this.SetWebView(browserControl);
             this.AttachInitializationHandler(browserControl);
             if (@as.TargetUri != null)
@@ -127,7 +127,7 @@ namespace Shell
             }
         }
 
-        private void AttachInitializationHandler(BrowserControl e)
+        private void AttachInitializationHandler(BridgeWebView e)
         {
             e.CoreWebView2InitializationCompleted += delegate (object _, CoreWebView2InitializationCompletedEventArgs args)
             {
@@ -135,7 +135,7 @@ namespace Shell
                 // this browser are neither logged nor reported to the user.
                 if (!args.IsSuccess || e?.CoreWebView2 == null)
                 {
-                    DiagnosticLogger.LogError(StringTable.qlt(-1170404591), null);
+                    FileLogger.Error(StringTable.qlt(-1170404591), null);
                     return;
                 }
 
@@ -143,11 +143,11 @@ namespace Shell
                 {
                     e.CoreWebView2.ProcessFailed += this.OnProcessFailed;
                     e.CoreWebView2.Environment.BrowserProcessExited += OnBrowserProcessExited;
-                    DiagnosticLogger.LogInfo(StringTable.qlt(-1170404422) + e.Source + StringTable.qlt(-1170350895), null);
+                    FileLogger.Info(StringTable.qlt(-1170404422) + e.Source + StringTable.qlt(-1170350895), null);
                 }
                 catch
                 {
-                    DiagnosticLogger.LogError(StringTable.qlt(-1170404363) + e.Name + StringTable.qlt(-1170359282) + e.Source, null);
+                    FileLogger.Error(StringTable.qlt(-1170404363) + e.Name + StringTable.qlt(-1170359282) + e.Source, null);
                 }
             };
         }
@@ -164,12 +164,12 @@ namespace Shell
                 // failure kind tears down the browser and closes the window.
                 if (o.ProcessFailedKind == CoreWebView2ProcessFailedKind.RenderProcessUnresponsive)
                 {
-                    DiagnosticLogger.LogError(StringTable.qlt(-1170404804), null);
+                    FileLogger.Error(StringTable.qlt(-1170404804), null);
                     return;
                 }
 
-                DiagnosticLogger.LogError(StringTable.qlt(-1170404754) + o.ExitCode + StringTable.qlt(-1170404770) + o.ProcessFailedKind + StringTable.qlt(-1170404697) + o.Reason + StringTable.qlt(-1170404682) + o.ProcessDescription + StringTable.qlt(-1170363537), null);
-                DiagnosticLogger.LogError(StringTable.qlt(-1170404720), null);
+                FileLogger.Error(StringTable.qlt(-1170404754) + o.ExitCode + StringTable.qlt(-1170404770) + o.ProcessFailedKind + StringTable.qlt(-1170404697) + o.Reason + StringTable.qlt(-1170404682) + o.ProcessDescription + StringTable.qlt(-1170363537), null);
+                FileLogger.Error(StringTable.qlt(-1170404720), null);
                 // The browser is released before Close. If close approval is required and not yet
                 // given, Close is cancelled and the window stays open with no browser.
                 this.Disconnect();
@@ -178,7 +178,7 @@ namespace Shell
                 {
                     await this.Dispatcher.InvokeAsync(delegate
                     {
-                        Dialogs.kha(ErrorFactory.ErrorMessage007.__nc6e1f44e66d5915b4e839d66(), ErrorFactory.ErrorMessage006.__nc6e1f44e66d5915b4e839d66(), DialogButtons.OK, MessageIcon.Asterisk);
+                        MessageBoxService.QueryResult(MessageCatalog.MessageTemplate007.ToText(), MessageCatalog.MessageTemplate006.ToText(), MessageButtons.OK, MessageIcon.Asterisk);
                     });
                 }
             }
@@ -194,7 +194,7 @@ namespace Shell
                 // A normal exit is expected on shutdown and is not logged.
                 if (o.BrowserProcessExitKind != CoreWebView2BrowserProcessExitKind.Normal)
                 {
-                    DiagnosticLogger.LogError(StringTable.qlt(-1170403996) + o.BrowserProcessExitKind + StringTable.qlt(-1170363537), null);
+                    FileLogger.Error(StringTable.qlt(-1170403996) + o.BrowserProcessExitKind + StringTable.qlt(-1170363537), null);
                 }
             }
             catch
@@ -202,13 +202,13 @@ namespace Shell
             }
         }
 
-        public void SetWebView(BrowserControl e)
+        public void SetWebView(BridgeWebView e)
         {
             // Any previous browser and all grid children are disposed before the new control is
             // stored. Calling this always discards the current browser.
             this.Disconnect();
             this.webView = e;
-            if (ElementUtility.qve(e, StringTable.qlt(-1170403924)))
+            if (ValidationHelpers.WarnIfNotNull(e, StringTable.qlt(-1170403924)))
             {
                 this.rootGrid.Children.Add(e);
             }
@@ -229,26 +229,26 @@ namespace Shell
 
             // The field is checked again inside the delegate because a Disconnect or dispose may
             // run before the queued work executes.
-            Dispatcher2.sqs(delegate
+            ThreadHelper.StartThread(delegate
             {
                 if (this.webView != null)
                 {
-                    this.webView.ovt<ClientServiceType>(e);
+                    e(this.webView.GetServiceAsync<ClientServiceType>().Result);
                 }
             });
         }
 
-        public BrowserControl GetWebView()
+        public BridgeWebView GetWebView()
         {
             return this.webView;
         }
 
-        public void RunCommands<ServiceCommandsType>(ServiceCommandsType e) where ServiceCommandsType : CommandModuleBase
+        public void RegisterCommands<ServiceCommandsType>(ServiceCommandsType e) where ServiceCommandsType : PluginCommands
         {
             // Commands are dropped silently once the window has been disposed.
             if (this.webView != null && !this.disposed)
             {
-                this.webView.ovu(e);
+                this.webView.TryRegisterCommands(e);
             }
         }
 
@@ -263,11 +263,11 @@ namespace Shell
             }
             else
             {
-                DiagnosticLogger.LogError(StringTable.qlt(-1170405243) + e + StringTable.qlt(-1170405126), null);
+                FileLogger.Error(StringTable.qlt(-1170405243) + e + StringTable.qlt(-1170405126), null);
             }
         }
 
-        public void FocusWindow()
+        public void Reconnect()
         {
             ((global::System.Windows.Window)this).Focus();
         }
@@ -328,9 +328,9 @@ namespace Shell
         {
             try
             {
-                if (!OwnerValidator.dje_zX2Y9KPGM_dortatix(e))
+                if (!WindowHandleHelper.IsWindow(e))
                 {
-                    DiagnosticLogger.LogWarning(StringTable.qlt(-1170403966) + this + StringTable.qlt(-1170403868), null);
+                    FileLogger.Warn(StringTable.qlt(-1170403966) + this + StringTable.qlt(-1170403868), null);
                     return;
                 }
 
@@ -343,7 +343,7 @@ namespace Shell
             }
             catch (Exception ex)
             {
-                DiagnosticLogger.LogError(StringTable.qlt(-1170403883) + ex.Message, ex);
+                FileLogger.Error(StringTable.qlt(-1170403883) + ex.Message, ex);
             }
         }
 
@@ -384,7 +384,7 @@ namespace Shell
             }
             catch (Exception ex)
             {
-                DiagnosticLogger.LogError(StringTable.qlt(-1170404321), ex);
+                FileLogger.Error(StringTable.qlt(-1170404321), ex);
                 return System.IntPtr.Zero;
             }
         }
