@@ -8,7 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 
-public sealed class BridgeWebView : WebView2
+public sealed partial class BridgeWebView : WebView2
 {
     private CancellationTokenSource requestCancellation;
 

@@ -23,7 +23,7 @@ namespace Shell
                 BridgeWebView browser = Owner._browser;
                 if (browser != null)
                 {
-                    Action(browser.GetServiceAsync<TService>().Result);
+                    browser.UseService<TService>(Action);
                 }
             }
         }

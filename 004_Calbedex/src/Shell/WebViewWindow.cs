@@ -233,7 +233,7 @@ namespace Shell
             {
                 if (this.webView != null)
                 {
-                    e(this.webView.GetServiceAsync<ClientServiceType>().Result);
+                    this.webView.UseService<ClientServiceType>(e);
                 }
             });
         }

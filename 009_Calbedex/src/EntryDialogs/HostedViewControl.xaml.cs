@@ -62,7 +62,7 @@ public partial class HostedViewControl : System.Windows.Controls.UserControl, IP
         if (this.WebViewClient != null)
             ThreadHelper.StartThread(() =>
         {
-            this.WebViewClient.SendPreviewClientRequest<ClientServiceType>(onDone);
+            this.WebViewClient.UseService<ClientServiceType>(onDone);
         });
     }
 

@@ -18,7 +18,7 @@ namespace c {
             internal void Run() {
                 BridgeWebView browser = Owner._browser;
                 if (browser != null) {
-                    ServiceAction(browser.GetServiceAsync<T>().Result);
+                    browser.UseService<T>(ServiceAction);
                 }
             }
         }
