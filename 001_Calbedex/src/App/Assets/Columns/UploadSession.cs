@@ -81,9 +81,9 @@ namespace App.Assets.Columns {
         
         public bool isSelectedForUpload;
         
-        public LongKey? startDate;
+        public EntityId? startDate;
         
-        public LongKey? endDate;
+        public EntityId? endDate;
         
         public string comment;
         
@@ -352,7 +352,7 @@ namespace App.Assets.Columns {
                                 ? ModelGeneration.None : ((ModelGeneration)(System.Enum.Parse(typeof(ModelGeneration), generationAttribute.Value))));
                 }
                 catch (System.Exception ex) {
-                    Logger.crr(StringResolver.Resolve(539587480), ex);
+                    FileLogger.Error(StringResolver.Resolve(539587480), ex);
                 }
             }
         }
