@@ -4,7 +4,7 @@ namespace c {
     using System.Windows.Interop;
     using System.Windows.Threading;
 
-    public sealed partial class LoadingWindow : Window, IStatusWindow, IDisposable {
+    public sealed partial class LoadingWindow : Window, IAnnotationSession, IDisposable {
 
         private bool _disposed;
 
@@ -31,19 +31,19 @@ namespace c {
             // attach falls back to the screen center.
             WindowStartupLocation = _hasOwner ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen;
             XamlLoader.LoadEmbeddedXaml(this, StringTable.gfn(-1738754254));
-            Icon.Source = ImageLoader.hns(StringTable.gfn(-1738753601));
+            Icon.Source = IconCatalog.LoadImage(StringTable.gfn(-1738753601));
         }
 
         protected override void OnSourceInitialized(EventArgs e) {
             base.OnSourceInitialized(e);
-            WindowInitializer.vfi(this);
+            RevitNativeHelper.SetOwnerWindow(this);
         }
 
-        public void ShowMessage(ErrorCodes.MessageArgs args) {
-            SetStatusText(args.__n6b31ff36e15124898135fc74());
+        public void OnEventReceived(MessageFactory.FormattedMessage args) {
+            SetStatusText(args.Render());
         }
 
-        public void ShowMessage(string text) {
+        public void OnTextReceived(string text) {
             SetStatusText(text);
         }
 
@@ -63,7 +63,7 @@ namespace c {
             }
         }
 
-        public void CloseWindow() {
+        public void OnStarted() {
             if (!CanShow()) {
                 return;
             }
@@ -85,7 +85,7 @@ namespace c {
             base.OnClosed(e);
         }
 
-        public void SetVisible(bool visible) {
+        public void OnFlagChanged(bool visible) {
             if (!CanShow()) {
                 return;
             }
@@ -155,9 +155,9 @@ namespace c {
                 return;
             }
             if (disposing) {
-                // Disposing closes the window through the same checks as CloseWindow, so an
+                // Disposing closes the window through the same checks as OnStarted, so an
                 // already closed window is left alone.
-                CloseWindow();
+                OnStarted();
             }
             _disposed = true;
         }
