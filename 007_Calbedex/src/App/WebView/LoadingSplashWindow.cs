@@ -52,24 +52,24 @@ namespace App.WebView {
             ShowInTaskbar = true;
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
-            XamlLoader.LoadComponent(this, ResourceStringLoader.LookupString(1372566787));
+            XamlLoader.LoadEmbeddedXaml(this, ResourceStringLoader.LookupString(1372566787));
             this.logoImage.Source = IconCatalog.LoadImage(ResourceStringLoader.LookupString(1372566420));
         }
 
          protected override void OnSourceInitialized(EventArgs e)
          {
              base.OnSourceInitialized(e);
-             AppRegistry.AttachToHost(this);
+             RevitNativeHelper.SetOwnerWindow(this);
          }
 
          protected override void OnContentRendered(EventArgs e)
          {
              base.OnContentRendered(e);
-             AppRegistry.BringToFront(this);
+             RevitNativeHelper.SetForegroundWindow(this);
          }
 
         public void OnEventReceived(MessageFactory.FormattedMessage message) {
-            UpdateText(message.ToLocalizedText());
+            UpdateText(message.Render());
         }
 
         public void OnTextReceived(string text) {
@@ -140,7 +140,7 @@ namespace App.WebView {
             }
             this.Visibility = visible ? Visibility.Visible : Visibility.Collapsed;
             if (visible) {
-                AppRegistry.BringToFront(this);
+                RevitNativeHelper.SetForegroundWindow(this);
             }
         }
         

@@ -13,7 +13,7 @@ namespace App.WebView
         
         public WebPreviewContainer()
         {
-            XamlLoader.LoadComponent(this, ResourceStringLoader.LookupString(1372567712));
+            XamlLoader.LoadEmbeddedXaml(this, ResourceStringLoader.LookupString(1372567712));
         }
         
         public void AddElement(UIElement element)

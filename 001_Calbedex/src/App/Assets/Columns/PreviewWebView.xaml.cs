@@ -19,7 +19,7 @@ namespace App.Assets.Columns
         /// </summary>
         public PreviewWebView()
         {
-            XamlLoader.LoadXamlInto(this, "PreviewWebView.xaml");
+            XamlLoader.LoadEmbeddedXaml(this, "PreviewWebView.xaml");
         }
 
         public void AddControl(UIElement c) => _grid.Children.Add(c);
