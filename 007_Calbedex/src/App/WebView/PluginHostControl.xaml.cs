@@ -8,7 +8,7 @@ namespace App.WebView
     [System.Runtime.InteropServices.ComVisible(false)]
     public partial class PluginHostControl : UserControl, IClientSession, IDisposable
     {
-        private PluginHost pluginHost;
+        private BridgeWebView pluginHost;
 
 
         protected readonly string commandRegistrationId;
@@ -23,7 +23,7 @@ namespace App.WebView
         public PluginHostControl(string cmdRegId)
         {
             commandRegistrationId = cmdRegId;
-            XamlLoader.LoadComponent(this, ResourceStringLoader.LookupString(1372567635));
+            XamlLoader.LoadEmbeddedXaml(this, ResourceStringLoader.LookupString(1372567635));
         }
 
         public event EventHandler Disposed
@@ -33,30 +33,30 @@ namespace App.WebView
         }
 
 
-        public string GetSessionId() => commandRegistrationId;
+        public string GetToken() => commandRegistrationId;
 
-        public void Initialize(SourceKind channel, string viewSetupJson,
-            ConnectionOptions appSettings)
+        public void Connect(ServerTarget channel, string viewSetupJson,
+            CallbackOptions appSettings)
         {
             // Any previously hosted view is disposed and removed first, so repeated calls never
             // leave two hosts in the grid.
             Disconnect();
-            var webPreviewBrowser = new PluginHost(channel, viewSetupJson, appSettings.OnError,
-                appSettings.IsRetry);
+            var webPreviewBrowser = new BridgeWebView(channel, viewSetupJson, appSettings.ErrorCallback,
+                appSettings.IsEnabled);
             pluginHost = webPreviewBrowser;
 
             // Navigation runs before the host is added to the grid; a null endpoint leaves the
             // host without a source.
-            if (appSettings.Endpoint != null) Navigate(appSettings.Endpoint);
+            if (appSettings.TargetUri != null) SetEndpoint(appSettings.TargetUri);
             webViewGrid.Children.Add(webPreviewBrowser);
         }
 
 
-        public void RunClientService<ClientServiceType>(Action<ClientServiceType> callback)
+        public void GetService<ClientServiceType>(Action<ClientServiceType> callback)
             where ClientServiceType : BaseClientService, new()
         {
             if (pluginHost != null)
-                UiDispatcher.oaa(() => pluginHost.qbe(callback));
+                ThreadHelper.StartThread(() => pluginHost.UseService(callback));
         }
 
 
@@ -67,19 +67,19 @@ namespace App.WebView
         public bool IsConnected() => pluginHost?.IsVisible == true && IsVisible;
 
 
-        public PluginHost GetHost() => pluginHost;
+        public BridgeWebView GetHost() => pluginHost;
 
-        public void SendCommand<ServiceCommandsType>(ServiceCommandsType serviceCommands) where ServiceCommandsType : CommandModule
+        public void RegisterCommands<ServiceCommandsType>(ServiceCommandsType serviceCommands) where ServiceCommandsType : PluginCommands
         {
             // Commands are dropped silently when there is no host or after disposal.
             if (pluginHost != null && !isDisposed)
             {
-                pluginHost.qbg(serviceCommands);
+                pluginHost.TryRegisterCommands(serviceCommands);
             }
         }
 
 
-        public void Navigate(Uri source)
+        public void SetEndpoint(Uri source)
         {
             // Setting the source goes through the dispatcher so callers on other threads can
             // navigate.
@@ -90,7 +90,7 @@ namespace App.WebView
         }
 
 
-        public void Refresh()
+        public void Reconnect()
         {
             Focus();
         }
@@ -118,7 +118,7 @@ namespace App.WebView
                 viewId, viewTypeStr,
                 cutPlaneId ?? ResourceStringLoader.LookupString(1372567562)
             });
-            Navigate(new Uri(viewSetupUrl));
+            SetEndpoint(new Uri(viewSetupUrl));
         }
 
 
@@ -174,5 +174,15 @@ namespace App.WebView
         }
 
         #endregion
+    }
+}
+
+namespace App.WebView
+{
+    public partial class PluginHostControl
+    {
+        public void AddExpired(EventHandler handler) => Disposed += handler;
+
+        public void RemoveExpired(EventHandler handler) => Disposed -= handler;
     }
 }
