@@ -6,7 +6,7 @@ namespace App.WebView {
     [global::System.Runtime.InteropServices.ComVisible(false)]
     public partial class WebViewWindow : global::System.Windows.Window, global::IClientSession, global::System.IDisposable
     {
-        private global::PluginHost webView;
+        private global::BridgeWebView webView;
         
         private bool disposed;
         
@@ -18,9 +18,9 @@ namespace App.WebView {
         
         public event global::System.EventHandler CloseConfirmed;
         
-        public WebViewWindow(global::ExportOptions2 options)
+        public WebViewWindow(global::GridSettings options)
         {
-            global::Calbedex.Plugins.Core.Client.Shared.Models.CadProgram cadProgram = global::CadSessionState.GetCadProgram();
+            var cadProgram = global::CadSession.GetProgramType();
             string cadText;
             if (string.IsNullOrWhiteSpace(cadProgram.ToString()))
             {
@@ -28,15 +28,15 @@ namespace App.WebView {
             }
             else
             {
-                global::Calbedex.Plugins.Core.Client.Shared.Models.CadProgram currentProgram = global::CadSessionState.GetCadProgram();
+                var currentProgram = global::CadSession.GetProgramType();
                 cadText = currentProgram.ToString();
             }
             string cad = cadText;
             string versionText;
-            if (!string.IsNullOrWhiteSpace(global::CadSessionState.GetPluginVersionText()))
+            if (!string.IsNullOrWhiteSpace(global::CadSession.GetPluginVersionString()))
             {
                 versionText = (" (Rev" 
-                            + (global::CadSessionState.GetPluginVersionText() + ")"));
+                            + (global::CadSession.GetPluginVersionString() + ")"));
             }
             else
             {
@@ -50,22 +50,22 @@ namespace App.WebView {
                         "/",
                         pluginName,
                         ") - ModelName: ",
-                        options?.Path});
-            this.Height = options?.Columns ?? 200;
-            this.Width = options?.Rows ?? 400;
-            this.MinHeight = options?.Ratio ?? 0;
+                        options?.Description});
+            this.Height = options?.Rows ?? 200;
+            this.Width = options?.Columns ?? 400;
+            this.MinHeight = options?.Scale ?? 0;
             this.MaxHeight = options?.MinValue ?? double.PositiveInfinity;
-            this.MinWidth = options?.Spacing ?? 0;
+            this.MinWidth = options?.Offset ?? 0;
             this.MaxWidth = options?.MaxValue ?? double.PositiveInfinity;
             if (((options != null) 
                         && (options.Handle != global::System.IntPtr.Zero)))
             {
                 this.SetHandle(options.Handle);
             }
-            closeGuardEnabled = options?.Enabled ?? false;
+            closeGuardEnabled = options?.IsEnabled ?? false;
             this.Closing += new global::System.ComponentModel.CancelEventHandler(this.HandleClosing);
             this.Closing += new global::System.ComponentModel.CancelEventHandler(this.DisposeOnClosed);
-            global::XamlLoader.LoadComponent(this, "aayl/generated/shared/ui/CalbedexWebviewWindow.xaml");
+            global::XamlLoader.LoadEmbeddedXaml(this, "aayl/generated/shared/ui/CalbedexWebviewWindow.xaml");
             this.Icon = global::IconCatalog.GetIcon15();
             this.Closing += new global::System.ComponentModel.CancelEventHandler(this.RaiseCloseConfirmed);
             this.Dispatcher.UnhandledException += new global::System.Windows.Threading.DispatcherUnhandledExceptionEventHandler(OnDispatcherUnhandledException);
@@ -116,7 +116,7 @@ namespace App.WebView {
             }
         }
         
-        public string GetSessionId()
+        public string GetToken()
         {
             return this.sourceUrl;
         }
@@ -126,18 +126,18 @@ namespace App.WebView {
             this.closeAllowed = true;
         }
         
-        public void InitializeWebView(global::SourceKind kind, string name, global::ConnectionOptions options)
+        public void Connect(global::ServerTarget kind, string name, global::CallbackOptions options)
         {
-            global::PluginHost host = new global::PluginHost(kind, name, options.OnError, options.IsRetry);
+            global::BridgeWebView host = new global::BridgeWebView(kind, name, options.ErrorCallback, options.IsEnabled);
             this.AddWebView(host);
             this.HookInitialization(host);
-            if ((options.Endpoint != null))
+            if ((options.TargetUri != null))
             {
-                this.Navigate(options.Endpoint);
+                this.SetEndpoint(options.TargetUri);
             }
         }
         
-        private void HookInitialization(global::PluginHost webViewControl)
+        private void HookInitialization(global::BridgeWebView webViewControl)
         {
             webViewControl.CoreWebView2InitializationCompleted += delegate(object sender, global::Microsoft.Web.WebView2.Core.CoreWebView2InitializationCompletedEventArgs args)
             {
@@ -190,7 +190,7 @@ namespace App.WebView {
                     {
                         await this.Dispatcher.InvokeAsync(delegate()
                         {
-                            global::DialogServiceProxy.ShowResultDialog(global::MessageFactory.tdf.__na2363d55c367d021a4b87fa2(), global::MessageFactory.tde.__na2363d55c367d021a4b87fa2(), global::DialogButtons.OK, global::MessageBoxIcon.Asterisk);
+                            global::MessageBoxService.QueryResult(global::MessageCatalog.MessageTemplate007.ToText(), global::MessageCatalog.MessageTemplate006.ToText(), global::MessageButtons.OK, global::MessageIcon.Asterisk);
                         });
                     }
                 }
@@ -219,7 +219,7 @@ namespace App.WebView {
             }
         }
         
-        protected void AddWebView(global::PluginHost host)
+        protected void AddWebView(global::BridgeWebView host)
         {
             this.Disconnect();
             this.webView = host;
@@ -239,32 +239,32 @@ namespace App.WebView {
             return false;
         }
         
-        public void RunClientService<ClientServiceType>(global::System.Action<ClientServiceType> action) where ClientServiceType : global::Calbedex.Plugins.Core.Shared.Services.BaseClientService, new()
+        public void GetService<ClientServiceType>(global::System.Action<ClientServiceType> action) where ClientServiceType : global::Calbedex.Plugins.Core.Shared.Services.BaseClientService, new()
         {
             ClientServiceClosure<ClientServiceType> closure = new ClientServiceClosure<ClientServiceType>();
             closure.action = action;
             closure.owner = this;
             if ((this.webView != null))
             {
-                global::UiDispatcher.oaa(new global::System.Action(closure.InvokeService));
+                global::ThreadHelper.StartThread(new global::System.Action(closure.InvokeService));
             }
         }
         
-        public global::PluginHost GetWebView()
+        public global::BridgeWebView GetWebView()
         {
             return this.webView;
         }
         
-        public void SendCommand<ServiceCommandsType>(ServiceCommandsType command) where ServiceCommandsType : global::CommandModule
+        public void RegisterCommands<ServiceCommandsType>(ServiceCommandsType command) where ServiceCommandsType : global::PluginCommands
         {
             if (((this.webView != null) 
                         && (this.disposed == false)))
             {
-                this.webView.qbg<ServiceCommandsType>(command);
+                this.webView.TryRegisterCommands<ServiceCommandsType>(command);
             }
         }
         
-        public void Navigate(global::System.Uri target)
+        public void SetEndpoint(global::System.Uri target)
         {
             if ((this.webView != null))
             {
@@ -279,7 +279,7 @@ namespace App.WebView {
             }
         }
         
-        public void Refresh()
+        public void Reconnect()
         {
             _ = this.Focus();
         }
@@ -316,7 +316,7 @@ namespace App.WebView {
         
         public virtual void NavigateToUrl(string url)
         {
-            this.Navigate(new global::System.Uri(url));
+            this.SetEndpoint(new global::System.Uri(url));
         }
         
         public virtual void NavigateToParts(string first, string second, string third)
@@ -338,7 +338,7 @@ namespace App.WebView {
         {
             try
             {
-                if ((global::AppRegistry.hfk(handle) == false))
+                if ((global::WindowHandleHelper.IsWindow(handle) == false))
                 {
                     global::Logger.LogWarning(string.Format("VallaVex.dll (V{0}) - Cannot set null IntPtr handle for the WebView WindowDialog", this), null);
                     return;
