@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+
 /// <summary>
 /// Guard checks that log the failure before they throw. Every check throws ArgumentNullException,
 /// even for values that are not positive and for collections that are empty.

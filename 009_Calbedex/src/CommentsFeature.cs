@@ -22,7 +22,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
 
     public override string GetSessionId()
     {
-        return GetSession().GetPanel().kap();
+        return GetSession().GetPanel().GetServiceUrl();
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
     private bool HasCommentsAccess()
     {
         // Comments access needs the first check to be false and the feature check to pass.
-        return !StoreProvider.ihk() && StoreProvider.ihm(PluginFeature.Comments, true);
+        return !StoreProvider.IsProjectBlocked() && StoreProvider.HasModule(PluginFeature.Comments, true);
     }
 
     protected sealed override void OnInitialized()

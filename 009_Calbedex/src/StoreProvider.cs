@@ -118,4 +118,21 @@ internal static class StoreProvider
 	{
 		return ReadStore(store => store.CheckAccess(feature, notify), false, null);
 	}
+
+	/// <summary>
+	/// Whether the current project belongs to the facility-management application; false while
+	/// there is no store or project.
+	/// </summary>
+	public static bool ihi()
+	{
+		return ReadStore(store => store.GetState().GetSource()?.Parts?.Contains(ApplicationCode.FM) ?? false, false, null);
+	}
+
+	/// <summary>
+	/// Whether the current project's modules are loaded; false while there is no store.
+	/// </summary>
+	public static bool ihn()
+	{
+		return ReadStore(store => store.GetState().HasTags(), false, null);
+	}
 }
