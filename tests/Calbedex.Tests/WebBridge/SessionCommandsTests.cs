@@ -96,5 +96,20 @@ namespace Calbedex.Tests.WebBridge
 
             Assert.Equal(true, Ask("IsProjectBlocked"));
         }
+
+        [Fact]
+        public void SharedCommands_WithTheWindowsBehaviour_AnswerTheSessionsProjectAndSignIn()
+        {
+            var project = Project(false);
+            project.Key = new Identifier2(42);
+            StoreProvider.SetStoreFactory(() => new Session { Readable = true, State = new ProjectAccessor(project) });
+            var route = SharedCommandsRoutingTests.Route(new TalbeZa.Core.SharedCommands.WebViewSharedCommands { WebViewSharedCommandsBehaviour = new ResizeBehaviour() });
+
+            Assert.Equal(new Identifier2(42), route.Invoke("GetProjectID", new JObject()));
+            Assert.Equal(true, route.Invoke("IsLoggedIn", new JObject()));
+            StoreProvider.SetStoreFactory(null);
+            Assert.Null(route.Invoke("GetProjectID", new JObject()));
+            Assert.Null(route.Invoke("GetAuth", new JObject()));
+        }
     }
 }
