@@ -33,7 +33,7 @@ public sealed class ShellBootstrap : IRemoteConnection
     private static void LogException(string msg, Exception e)
     {
         // These three auth exception types are logged at Info level rather than Error.
-        if (e is AuthService.bhc || e is AuthService.bhb || e is AuthService.bhe)
+        if (e is AuthService.CredentialsWrongException || e is AuthService.UserDeactivatedException || e is AuthService.AttemptsExceededException)
         {
             FileLogger.Info(msg, e);
         }
