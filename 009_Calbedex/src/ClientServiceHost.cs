@@ -158,7 +158,7 @@ public sealed class ClientServiceHost : IClientServiceHost, IDisposable
 
 	public IPluginContext GetContext(string name)
 	{
-		return contexts.GetValueOrDefault(name);
+		return contexts.TryGetValue(name, out IPluginContext context) ? context : null;
 	}
 
 	public IPluginContext GetActiveContext()

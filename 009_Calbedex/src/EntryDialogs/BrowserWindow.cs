@@ -242,7 +242,7 @@ namespace EntryDialogs
             {
                 ThreadHelper.StartThread(delegate ()
                 {
-                    this.webView!.UseService<ClientServiceType>(action);
+                    action(this.webView!.GetServiceAsync<ClientServiceType>().Result);
                 });
             }
         }

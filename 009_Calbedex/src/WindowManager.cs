@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+
+/// <summary>
+/// The add-in's one registry of shown tool windows: a window is shown once (a second Show brings
+/// it forward), optionally over an owner and with a handler for its closing; Hide keeps it for the
+/// next Show, and a closed window leaves the registry.
+/// </summary>
+public sealed class WindowManager
+{
+    private static readonly WindowManager instance = new WindowManager();
+
+    private readonly List<Window> windows = new List<Window>();
+
+    public static WindowManager GetInstance()
+    {
+        return instance;
+    }
+
+    public void Show(Window window, Window owner, EventHandler closed)
+    {
+        if (window == null)
+        {
+            return;
+        }
+        if (!windows.Contains(window))
+        {
+            windows.Add(window);
+            window.Closed += (sender, args) => windows.Remove(window);
+            if (closed != null)
+            {
+                window.Closed += closed;
+            }
+            if (owner != null)
+            {
+                window.Owner = owner;
+            }
+        }
+        window.Show();
+        window.Activate();
+    }
+
+    public void Hide(Window window)
+    {
+        window?.Hide();
+    }
+}
