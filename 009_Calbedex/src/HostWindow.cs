@@ -12,7 +12,7 @@ using System.Windows.Interop;
 public sealed class HostWindow : BrowserWindow, IWindowHost
 {
     private readonly BridgeWebView _calbedexWebViewWindow;
-    public HostWindow(BridgeWebView calbedexWebViewWindow, int startupMinWidth, int startupMinHeight) : base("Window", startupMinWidth, startupMinHeight)
+    public HostWindow(BridgeWebView calbedexWebViewWindow, int startupMinWidth, int startupMinHeight) : base(new GridSettings { Label = "Window", Columns = startupMinWidth, Rows = startupMinHeight })
     {
         _calbedexWebViewWindow = calbedexWebViewWindow;
     }
@@ -69,7 +69,7 @@ public sealed class HostWindow : BrowserWindow, IWindowHost
         // The WebView is attached before the window is registered, so registered windows always
         // carry their view.
         calbedexM3Window.AttachWebView(calbedexWebViewWindow);
-        WindowRegistry.GetInstance().Register(calbedexM3Window);
+        WindowManager.GetInstance().Register(calbedexM3Window);
         return calbedexM3Window;
     }
 

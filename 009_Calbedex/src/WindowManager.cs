@@ -24,10 +24,8 @@ public sealed class WindowManager
         {
             return;
         }
-        if (!windows.Contains(window))
+        if (Register(window))
         {
-            windows.Add(window);
-            window.Closed += (sender, args) => windows.Remove(window);
             if (closed != null)
             {
                 window.Closed += closed;
@@ -39,6 +37,20 @@ public sealed class WindowManager
         }
         window.Show();
         window.Activate();
+    }
+
+    /// <summary>
+    /// Adds the window to the registry without showing it; false when it is already there.
+    /// </summary>
+    public bool Register(Window window)
+    {
+        if (windows.Contains(window))
+        {
+            return false;
+        }
+        windows.Add(window);
+        window.Closed += (sender, args) => windows.Remove(window);
+        return true;
     }
 
     public void Hide(Window window)
