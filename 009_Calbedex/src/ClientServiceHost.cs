@@ -119,6 +119,51 @@ public sealed class ClientServiceHost : IClientServiceHost, IDisposable
 	}
 
 	/// <summary>
+	/// Creates the tool window the options describe (name, title, size in pixels or as fractions of
+	/// the work area, position or centred, owner, close approval) and runs its command groups in it
+	/// at the start address the options hold as their description. Returns null when the window's
+	/// name stays taken by a window that cannot close.
+	/// </summary>
+	public IPluginContext RunCommands<OptionsType>(OptionsType windowOptions)
+	{
+		RenderOptions options = windowOptions as RenderOptions;
+		if (options == null)
+		{
+			return null;
+		}
+		BrowserWindow window = null;
+		ThreadHelper.Send(new Action(() => window = CreateWindow(options)), null);
+		string address = options.GetDescription();
+		RunCommands(window, options.GetLayers(), string.IsNullOrEmpty(address) ? null : new Uri(address));
+		return GetContext(window.GetName()) == window ? window : null;
+	}
+
+	private BrowserWindow CreateWindow(RenderOptions options)
+	{
+		System.Windows.Rect area = System.Windows.SystemParameters.WorkArea;
+		BrowserWindow window = new BrowserWindow(new GridSettings
+		{
+			Label = options.GetName(),
+			Description = options.GetTitle(),
+			Columns = options.GetWidth() > 0 ? options.GetWidth() : options.GetRotation() > 0 ? (int)(area.Width * options.GetRotation()) : 400,
+			Rows = options.GetHeight() > 0 ? options.GetHeight() : options.GetScale() > 0 ? (int)(area.Height * options.GetScale()) : 200,
+			IsEnabled = options.GetIsEnabled(),
+			Handle = options.GetHandle() != 0 ? options.GetHandle() : ownerHandle
+		});
+		if (options.GetLeft() != 0 || options.GetTop() != 0)
+		{
+			window.WindowStartupLocation = System.Windows.WindowStartupLocation.Manual;
+			window.Left = options.GetLeft();
+			window.Top = options.GetTop();
+		}
+		else
+		{
+			window.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
+		}
+		return window;
+	}
+
+	/// <summary>
 	/// Pushes the context onto the active stack, then shows it if it is a BrowserWindow, showing it
 	/// directly on an STA thread and through ThreadHelper otherwise.
 	/// </summary>

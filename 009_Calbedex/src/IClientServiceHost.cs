@@ -14,6 +14,10 @@ public interface IClientServiceHost : IDisposable
     /// Runs the commands against the given address within the given context.
     /// </summary>
     void RunCommands<CommandType>(IPluginContext context, List<CommandType> commands, Uri address) where CommandType : PluginCommands;
+    /// <summary>
+    /// Creates the tool window the options (RenderOptions) describe and runs their command groups in it.
+    /// </summary>
+    IPluginContext RunCommands<OptionsType>(OptionsType options);
     void UnregisterContext(IPluginContext context);
     IPluginContext GetContext(string name);
     IPluginContext GetActiveContext();
