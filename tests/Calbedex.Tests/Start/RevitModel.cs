@@ -9,7 +9,7 @@ namespace Calbedex.Tests.Start
     {
         internal static UIApplication Open(bool family = false)
         {
-            string path = Path.Combine(Path.GetTempPath(), "CalbedexStart" + (family ? "Family" : "Project") + ".model");
+            string path = Path.Combine(Path.GetTempPath(), "CalbedexStart" + (family ? "Family" : "Project") + System.Guid.NewGuid().ToString("N") + ".model");
             File.WriteAllText(path, "Title: Sample\nFamily: " + (family ? "true" : "false") + "\n");
             UIApplication app = new UIApplication(new Application("Autodesk Revit 2021", "2021", "20210224_1515(x64)", LanguageType.English_USA, ProductType.Revit));
             app.OpenAndActivateDocument(path);
