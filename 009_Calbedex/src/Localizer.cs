@@ -309,6 +309,8 @@ internal sealed class Localizer
         return false;
     }
 
+    internal static string jqx(int id) => StringResolver.Resolve(id);
+
     /// <summary>
     /// Обработчик смены языка.
     /// </summary>
