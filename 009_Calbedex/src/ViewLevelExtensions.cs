@@ -15,7 +15,7 @@ internal static class ViewLevelExtensions
 		record.SetAmount(viewLevel.Elevation);
 		record.SetNote(viewLevel.DefaultDrawingName);
 		record.SetUnit(viewLevel.DefaultDrawingExternalID);
-		record.SetOwnerRecord(UserTypeConverter.Convert(viewLevel.UserType));
+		record.SetOwnerRecord(UserTypeConverter.ToUserTypeCode(viewLevel.UserType));
 		return record;
 	}
 }
