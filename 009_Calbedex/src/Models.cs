@@ -26,15 +26,6 @@ internal sealed class ViewBounds
     public bool IsClipped;
 }
 
-/// <summary>
-/// Index is nullable so that "no position" can be told apart from position zero.
-/// </summary>
-internal sealed class SelectionState2
-{
-    public MessageCatalog.IMessage Reference;
-    public int? Index;
-}
-
 internal sealed class ExportSettings
 {
     public string Title;

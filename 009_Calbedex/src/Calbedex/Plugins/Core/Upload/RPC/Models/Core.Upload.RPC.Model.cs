@@ -15,7 +15,8 @@ internal enum ExportStatus
     /// Jumps to 10, leaving 7 to 9 unused, and CRITICAL_FAILURE follows as 11.
     /// </summary>
     SUCCESS = 10,
-    CRITICAL_FAILURE
+    CRITICAL_FAILURE,
+    PARAMETER_MAP_UPLOADED
 }
 /// <summary>
 /// This is a struct, so assigning it copies the two references, not the objects they point to.
