@@ -351,7 +351,7 @@ public sealed class ClientServiceHost : IClientServiceHost, IDisposable
 		return ownerHandle;
 	}
 
-	private void CloseActiveWindow()
+	public void CloseActiveWindow()
 	{
 		CloseRequest request = new CloseRequest();
 		request.document = GetActiveContext() as BrowserWindow;

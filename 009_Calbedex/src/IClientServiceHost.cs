@@ -30,4 +30,5 @@ public interface IClientServiceHost : IDisposable
     void UseService<ClientServiceType>(IPluginContext context, Action<ClientServiceType> action) where ClientServiceType : BaseClientService, new();
     bool IsRunning(IPluginContext context);
     nint GetOwnerHandle();
+    void CloseActiveWindow();
 }
