@@ -3,11 +3,11 @@
 /// </summary>
 public interface IDeliveryInfo
 {
-    string DeliveryTitle { get; set; }
+    string DeliveryName { get; set; }
 
     string DeliveryDescription { get; set; }
 
-    Calbedex.Plugins.Core.Collab.Delivery.DeliveryType DeliveryKind { get; set; }
+    Calbedex.Plugins.Core.Collab.Delivery.DeliveryType DeliveryType { get; set; }
 
-    System.Collections.Generic.List<string> Recipients { get; set; }
+    System.Collections.Generic.List<string> ShareWithDisciplines { get; set; }
 }

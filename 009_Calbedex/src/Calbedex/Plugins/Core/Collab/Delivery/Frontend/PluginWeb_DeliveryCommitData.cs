@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.Client.Shared.Models;
-using Calbedex.Plugins.Core.Collab.SharedModels.Frontend;
 using Calbedex.Plugins.Core.Shared.Models;
 
 namespace Calbedex.Plugins.Core.Collab.Delivery.Frontend
