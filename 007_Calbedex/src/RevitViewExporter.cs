@@ -1208,9 +1208,9 @@ internal sealed partial class RevitViewExporter
             // side effect.
             Func<ViewportPlacement, bool> filter = ViewportComparers.PlacementFilter ?? (ViewportComparers.PlacementFilter = placement => placement.View.DisplayStyle == DisplayStyle.Realistic || placement.View.DisplayStyle == DisplayStyle.RealisticWithEdges);
             if (placements.Any(filter))
-                PrintSettingManager.EnableHiddenLines(document);
+                PrintSettingsHelper.EnableHiddenLines(document);
             else
-                PrintSettingManager.DisableHiddenLines(document);
+                PrintSettingsHelper.DisableHiddenLines(document);
         }
 
         public sealed class ViewportPlacement

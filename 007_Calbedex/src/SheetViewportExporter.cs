@@ -303,9 +303,9 @@ public sealed class SheetViewportExporter {
         // Hidden-line printing is a document-wide setting; it is turned on if any realistic-style
         // viewport exists, otherwise turned off.
         if (viewportInfos.Any(vp => vp.Target.DisplayStyle == DisplayStyle.Realistic || vp.Target.DisplayStyle == DisplayStyle.RealisticWithEdges)) {
-            PrintSettingManager.EnableHiddenLines(document);
+            PrintSettingsHelper.EnableHiddenLines(document);
         } else {
-            PrintSettingManager.DisableHiddenLines(document);
+            PrintSettingsHelper.DisableHiddenLines(document);
         }
     }
 }
