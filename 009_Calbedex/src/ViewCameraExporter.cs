@@ -230,7 +230,7 @@ internal static class ViewCameraExporter
             HLRandWFViewsFileType = ImageFileType.PNG,
             ShadowViewsFileType = ImageFileType.PNG,
             ImageResolution = ImageResolution.DPI_600,
-            ExportRange = ExportRange.CurrentView
+            ExportRange = Autodesk.Revit.DB.ExportRange.CurrentView
         };
         // The image must be read fully before the temp file is deleted. If the export throws, the
         // temp file is left behind.
