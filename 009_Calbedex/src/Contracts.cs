@@ -226,17 +226,6 @@ internal interface IAsyncProvider<T>
 
 
 
-/// <summary>
-/// Add takes change event args rather than an item, so the store records changes keyed by TKey.
-/// </summary>
-internal interface ICollectionStore<TKey, TItem>
-{
-    TKey GetKey();
-    void Add(TKey key, ItemsChangedEventArgs<TItem> args);
-    void AddRange(ICollection<TItem> items);
-    void Remove(TKey key);
-}
-
 internal interface IUploadService
 {
     void Configure(IColumnConfigurator configurator, UploadPluginBase plugin, List<BoxProperty> properties);

@@ -13,7 +13,7 @@ internal sealed class CustomButtonHandler : PluginBase
         IPluginContext context = plugin.GetCommandRegistry().RunCommands<RenderOptions>(renderOptions);
 
         // Runs the command straight after registering it, using the returned context.
-        plugin.GetCommandRegistry().Execute(context);
+        plugin.GetCommandRegistry().RegisterContext(context);
     }
 
     public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton GetButton()

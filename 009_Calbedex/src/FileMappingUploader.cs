@@ -62,7 +62,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
   {
     var options = this.CreateRenderOptions();
     IPluginContext context = this.plugin.GetCommandRegistry().RunCommands<RenderOptions>(options);
-    this.plugin.GetCommandRegistry().ShowWindow(context);
+    this.plugin.GetCommandRegistry().RegisterContext(context);
   }
 
   public string GetProjectName()

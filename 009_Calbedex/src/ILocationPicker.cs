@@ -1,3 +1,5 @@
+using Calbedex.Plugins.Core.Comments.Models;
+
 internal interface ILocationPicker
 {
     void SelectFile(string path);

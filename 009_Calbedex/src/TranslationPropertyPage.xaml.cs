@@ -37,7 +37,7 @@ public sealed class WindowPresenter : CollabHost
             {
                 string target = GetSessionId() + "";
                 revitWindow.NavigateWithPath(target, "", fileSize.Value.ToString());
-                GetCommandRegistry().ShowWindow(revitWindow);
+                GetCommandRegistry().RegisterContext(revitWindow);
             }
         }), null);
     }

@@ -83,7 +83,7 @@ public sealed class UploadDialogController : DeliveryPluginBase
                 // The button label is the session id followed by a fixed suffix, and the item id
                 // is passed as its text value.
                 _dialog.AddButton(text, StringTable.Get(1874183568), fileId.Value.ToString());
-                GetCommandRegistry().AddWindow(_dialog);
+                GetCommandRegistry().RegisterContext(_dialog);
             }
         }, null);
     }

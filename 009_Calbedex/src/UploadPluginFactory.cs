@@ -21,7 +21,7 @@ internal sealed class UploadPluginFactory : PluginBase
         IPluginContext context = CreateResult(plugin, uploader);
 
         // Push the view to the application
-        plugin.GetCommandRegistry().Execute(context);
+        plugin.GetCommandRegistry().RegisterContext(context);
     }
 
     public override PluginWeb_CustomButton GetButton()

@@ -28,7 +28,7 @@ namespace Calbedex.Plugins.Core.Collab.Infrastructure
 		{
 			if (_host != null)
 			{
-				_host.GetCommandRegistry().CloseActiveWindow();
+				_host.GetCommandRegistry().Start();
 			}
 		}
 	}

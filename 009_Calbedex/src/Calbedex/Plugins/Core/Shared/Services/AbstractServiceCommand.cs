@@ -25,7 +25,7 @@ namespace Calbedex.Plugins.Core.Shared.Services
         public void CloseWindow(bool refreshParent = false)
         {
             // The refreshParent argument is not used; the frame is closed the same way either way.
-            _host.GetCommandRegistry().CloseServiceFrame();
+            _host.GetCommandRegistry().Start();
         }
     }
 }
