@@ -9,6 +9,10 @@ internal class TimedRequestHandler : XmlApiClientBase
     public static Action<string, string, double> TimingReported;
     public static Action<MethodBase, Exception, string> ErrorReported;
 
+    protected TimedRequestHandler(string baseUrl, bool useHttpClient) : base(baseUrl, useHttpClient)
+    {
+    }
+
     /// <summary>
     /// Reports elapsed milliseconds for every call, including ones that throw.
     /// </summary>
