@@ -230,7 +230,7 @@ internal static class ViewCameraExporter
             HLRandWFViewsFileType = ImageFileType.PNG,
             ShadowViewsFileType = ImageFileType.PNG,
             ImageResolution = ImageResolution.DPI_600,
-            ExportRange = ExportRange.CurrentView
+            ExportRange = Autodesk.Revit.DB.ExportRange.CurrentView
         };
         // The image must be read fully before the temp file is deleted. If the export throws, the
         // temp file is left behind.
@@ -242,7 +242,7 @@ internal static class ViewCameraExporter
         {
             Data = imageBytes,
             FileName = StringTable.kjf(1874188815),
-            Type = ImageType.Png,
+            Type = Calbedex.Plugins.Core.Comments.Models.ImageType.Png,
         };
 
         string imageData = StringTable.kjf(1874188803) + base64Data;
