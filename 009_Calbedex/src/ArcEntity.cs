@@ -123,7 +123,7 @@ internal sealed class ArcEntity : ShapeBase
     {
         List<Vector2> points = new List<Vector2>();
         List<int> rows = new List<int>();
-        Tessellate(ref points, ref rows, null);
+        __nadd720af54d72d113effdef7(ref points, ref rows, null);
 
         StringBuilder builder = new StringBuilder();
         for (int index = 0; index < points.Count; index += 2)

@@ -44,7 +44,7 @@ internal sealed class EllipticArc : ShapeBase
         List<int> rows = new List<int>();
         // Tessellate emits points in pairs, so the loop below steps by two and reads i and i+1 as
         // the ends of one segment.
-        this.Tessellate(ref points, ref rows, null);
+        this.__nadd720af54d72d113effdef7(ref points, ref rows, null);
         StringBuilder builder = new StringBuilder();
         for (int i = 0; i < points.Count; i += 2)
         {

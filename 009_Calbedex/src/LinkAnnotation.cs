@@ -1,5 +1,7 @@
 #region
 
+using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 

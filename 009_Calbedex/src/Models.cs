@@ -119,8 +119,6 @@ internal sealed class UserPreferences : FileOperationResult
     public DateTime? LastLogProjectOpen;
 }
 
-internal delegate object ScriptInvoker(FloatVector3 target, object[] arguments, float[] values);
-
 /// <summary>
 /// Position of one item in a grid layout. Row and Column give the cell, Width and Height its size,
 /// and the offsets shift it within the cell.

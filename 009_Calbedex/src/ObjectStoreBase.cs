@@ -110,7 +110,7 @@ public abstract class ObjectStoreBase
         {
             var key = BuildCacheKey(dv);
             var fileKey = dv.Label ?? string.Empty;
-            if (format == DrawingIo.FileFormat.pdf)
+            if (format == DrawingIo.FileFormat.Pdf)
             {
                 // For pdf the "_Text.:" prefix (7 chars) is stripped so the label matches the
                 // embedded file name, e.g. "_Text.:Arial" looks up "Arial".
@@ -132,7 +132,7 @@ public abstract class ObjectStoreBase
 
             // Keeps the first error message; later failures do not overwrite it.
             exceptionMessage = exceptionMessage == string.Empty ? primaryMessage : exceptionMessage;
-            if (format == DrawingIo.FileFormat.pdf)
+            if (format == DrawingIo.FileFormat.Pdf)
             {
                 // Restores the prefix and rebuilds the key so the secondary entry is cached apart
                 // from the primary one.
@@ -182,7 +182,7 @@ public abstract class ObjectStoreBase
             }
 
             // For pdf the options are applied from the glyph even without a matching data entry.
-            if (format == DrawingIo.FileFormat.pdf && options == default(DecodeOptions))
+            if (format == DrawingIo.FileFormat.Pdf && options == default(DecodeOptions))
             {
                 if (dv.IsHidden)
                     options |= DecodeOptions.Hidden;
@@ -201,7 +201,7 @@ public abstract class ObjectStoreBase
             }
 
             // Pdf failures are not cached, so a later glyph with the same key retries the load.
-            if (format != DrawingIo.FileFormat.pdf)
+            if (format != DrawingIo.FileFormat.Pdf)
             {
                 PrimaryStores[key] = null;
             }
@@ -235,7 +235,7 @@ public abstract class ObjectStoreBase
                 return true;
             }
 
-            if (format != DrawingIo.FileFormat.pdf)
+            if (format != DrawingIo.FileFormat.Pdf)
             {
                 SecondaryStores[key] = null;
             }

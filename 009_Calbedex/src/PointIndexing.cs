@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 /// <summary>
 /// Merges duplicate points of tessellated faces and maps each input vertex to an index.
 /// </summary>

@@ -33,7 +33,7 @@ public abstract class ShapeBase
 		{ typeof( EllipticArc ), StringTable.kjf( 1874177371 ) },
 		{ typeof( CoordinateValue ), StringTable.kjf( 1874177353 ) },
 		{ typeof( LineSegment ), StringTable.kjf( 1874173259 ) },
-		{ typeof( Marker ), StringTable.kjf( 1874177402 ) },
+		{ typeof( TriplePointEntry ), StringTable.kjf( 1874177402 ) },
 		{ typeof( ElementGroup ), StringTable.kjf( 1874177388 ) },
 		{ typeof( Glyph ), StringTable.kjf( 1874177689 ) },
 		{ typeof( MarkerElement ), StringTable.kjf( 1874177309 ) },
@@ -102,7 +102,7 @@ public abstract class ShapeBase
 		if ( name == StringTable.kjf( 1874173259 ) )
 			return LineSegment.FromXml( element, index );
 		if ( name == StringTable.kjf( 1874177402 ) )
-			return Marker.FromXml( element );
+			return TriplePointEntry.FromXml( element );
 		if ( name == StringTable.kjf( 1874177388 ) )
 			return ElementGroup.FromXml( element, index );
 		if ( name == StringTable.kjf( 1874177689 ) )

@@ -88,7 +88,7 @@ internal sealed class TriplePointEntry : ShapeBase
         return new XElement(StringTable.kjf(1874175955), new XAttribute(StringTable.kjf(1874088733), Start.Format(text)), new XAttribute(StringTable.kjf(1874116868), Control.Format(text)), new XAttribute(StringTable.kjf(1874175945), End.Format(text)), writeIndex ? new XAttribute(StringTable.kjf(1874170387), Column.ToString()) : null);
     }
 
-    public override bool IsValid => true;
+    public override bool IsValid() => true;
 
     internal static TriplePointEntry FromXml(XElement element)
     {

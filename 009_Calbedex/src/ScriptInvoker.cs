@@ -1,0 +1,1 @@
+internal delegate object ScriptInvoker(FloatVector3 target, object[] arguments, float[] values);
