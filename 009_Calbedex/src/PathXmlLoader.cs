@@ -35,7 +35,7 @@ internal sealed class PathXmlLoader
     {
         List<ShapeBase> entities = new List<ShapeBase>();
         List<DrawingIo.BlockRecord> records = new List<DrawingIo.BlockRecord>();
-        format = DrawingIo.FileFormat.unknown;
+        format = DrawingIo.FileFormat.Unknown;
         if (element == null)
         {
             sheet = null;

@@ -173,9 +173,9 @@ internal sealed partial class ToolRunner : ProcessHelper
         string path = Cultures.GetTempFilePath(fileName);
         // When an output directory is set, only the file name of the temporary path is kept and
         // moved there.
-        if (ProcessHelper.OutputDirectory != null)
+        if (ProcessHelper.TempDirectory != null)
         {
-            path = System.IO.Path.Combine(ProcessHelper.OutputDirectory, System.IO.Path.GetFileName(path));
+            path = System.IO.Path.Combine(ProcessHelper.TempDirectory, System.IO.Path.GetFileName(path));
         }
 
         return path;
@@ -251,7 +251,7 @@ internal sealed partial class ToolRunner : ProcessHelper
     }
     /// <summary>
     /// Reads only the first line of the result file, split on spaces and commas. One keyword raises
-    /// NotSupportedException and another raises ParseException. Any other keyword returns normally.
+    /// NotSupportedException and another raises ConversionException. Any other keyword returns normally.
     /// An empty first line throws on array[0].
     /// </summary>
     public static void ThrowOnErrorFile(string path)
@@ -285,7 +285,7 @@ internal sealed partial class ToolRunner : ProcessHelper
         if (array[0] == StringTable.Get(1874133907))
         {
             int num2 = text.IndexOf(StringTable.Get(1874077284)) + 1;
-            throw new ParseException(text.Substring(num2));
+            throw new XmlDataSerializer.ConversionException(text.Substring(num2));
         }
     }
     /// <summary>
@@ -722,7 +722,7 @@ internal sealed partial class ToolRunner : ProcessHelper
                             list3 = new List<Vector2>();
                             // The arc is tessellated against the sheet bounds, and only every
                             // second point of the result is written.
-                            arc.Tessellate(ref list3, ref list2, sheetBounds);
+                            arc.__nadd720af54d72d113effdef7(ref list3, ref list2, sheetBounds);
                             writer.Write(StringTable.Get(1874133675) + text + StringTable.Get(1874120500) + arc.Row.ToString() + StringTable.Get(1874120500) + 0.ToString() + StringTable.Get(1874120500) + 0.ToString() + StringTable.Get(1874120500) + 0.ToString(), CultureInfo.InvariantCulture);
                             for (int l = 0; l < list3.Count; l += 2)
                             {
@@ -741,7 +741,7 @@ internal sealed partial class ToolRunner : ProcessHelper
 
                             list2 = new List<int>();
                             list3 = new List<Vector2>();
-                            ellipticArc.Tessellate(ref list3, ref list2, sheetBounds);
+                            ellipticArc.__nadd720af54d72d113effdef7(ref list3, ref list2, sheetBounds);
                             writer.Write(StringTable.Get(1874133675) + text + StringTable.Get(1874120500) + ellipticArc.Row.ToString() + StringTable.Get(1874120500) + 0.ToString() + StringTable.Get(1874120500) + 0.ToString() + StringTable.Get(1874120500) + 0.ToString(), CultureInfo.InvariantCulture);
                             for (int m = 0; m < list3.Count; m += 2)
                             {
