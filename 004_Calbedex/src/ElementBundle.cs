@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using EntryDialogs;
 
 /// <summary>
 /// A copy of this struct still shares the same Children list.

@@ -1,3 +1,4 @@
+using CollabFeature = PluginFeature;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

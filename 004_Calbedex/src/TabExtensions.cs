@@ -1,3 +1,6 @@
+using CollabCommand = Calbedex.Plugins.Core.RPC.CADModulesEnum;
+using CollabFeature = PluginFeature;
+
 internal static class TabExtensions
 {
     /// <summary>

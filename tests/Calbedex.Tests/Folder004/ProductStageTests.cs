@@ -1,0 +1,41 @@
+using System.Threading;
+using Calbedex.Plugins.Core.RPC;
+using Xunit;
+
+namespace Calbedex.Tests.Folder004
+{
+    // 004's reading of a connection's deployment into a project stage, and its mapping of panel
+    // commands to features.
+    [Collection("CadSession")]
+    public class ProductStageTests
+    {
+        public ProductStageTests()
+        {
+            // The fallback logs a warning, which the logger writes on the context the start captured.
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            ThreadHelper.CaptureSyncContext();
+            SynchronizationContext.SetSynchronizationContext(previous);
+        }
+
+        [Theory]
+        [InlineData(null, ProjectStage.Prod)]
+        [InlineData("", ProjectStage.Prod)]
+        [InlineData("localProd", ProjectStage.LocalProd)]
+        [InlineData("HOTFIX", ProjectStage.Hotfix)]
+        [InlineData("qa-cluster", ProjectStage.Prod)]
+        public void ADeploymentNamesItsStageAndAnUnknownOneFallsBackToProd(string deployment, ProjectStage stage)
+        {
+            Assert.Equal(stage, new ProductQuery { Deployment = deployment }.ParseProductType());
+        }
+
+        [Theory]
+        [InlineData(CADModulesEnum.Comments, PluginFeature.Comments)]
+        [InlineData(CADModulesEnum.ModelValidation, PluginFeature.ModelValidation)]
+        [InlineData((CADModulesEnum)0, PluginFeature.Unknown)]
+        public void APanelCommandMapsToItsFeatureAndAnyOtherToUnknown(CADModulesEnum command, PluginFeature feature)
+        {
+            Assert.Equal(feature, command.ToTab());
+        }
+    }
+}
