@@ -1,4 +1,5 @@
 using Shared = Calbedex.Plugins.Core.Client.Shared;
+using LegacyKeyValueStringString = Calbedex.Plugins.Core.RPC.KeyValueStringString;
 
 /// <summary>
 /// Converts between the legacy key/value string pair and the shared model; null maps to null in

@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Calbedex.Tests.Folder004
 {
-    // 004's reading of a connection's deployment into a project stage, and its mapping of panel
-    // commands to features.
+    // 004: a connection's deployment read into a project stage, panel commands mapped to features,
+    // and the old key/value pair model carried over to the shared one.
     [Collection("CadSession")]
     public class ProductStageTests
     {
@@ -36,6 +36,19 @@ namespace Calbedex.Tests.Folder004
         public void APanelCommandMapsToItsFeatureAndAnyOtherToUnknown(CADModulesEnum command, PluginFeature feature)
         {
             Assert.Equal(feature, command.ToTab());
+        }
+    
+
+        [Fact]
+        public void AKeyValuePairCrossesBetweenTheOldAndTheSharedModelAndNullStaysNull()
+        {
+            var shared = new KeyValueStringString { Key = "discipline", Value = "ARC" }.ToKeyValue();
+            KeyValueStringString back = shared.ToLegacy();
+
+            Assert.Equal(("discipline", "ARC"), (shared.Key, shared.Value));
+            Assert.Equal(("discipline", "ARC"), (back.Key, back.Value));
+            Assert.Null(((KeyValueStringString)null).ToKeyValue());
+            Assert.Null(((Calbedex.Plugins.Core.Client.Shared.Models.KeyValueStringString)null).ToLegacy());
         }
     }
 }
