@@ -56,7 +56,7 @@ internal sealed class AuthSession : IViewHost, IFileAccessPolicy
 	private bool TryLoadSession()
 	{
 		_claimsPrincipal = MessageBoxService.GetInfo()
-			.LoadSession(StringTable.Get(1874132224), Process.GetCurrentProcess().MainWindowHandle);
+			.Connect(StringTable.Get(1874132224), Process.GetCurrentProcess().MainWindowHandle);
 
 		// A principal with an empty key counts as no session, so ResolveSession rolls back.
 		return _claimsPrincipal != null && !string.IsNullOrEmpty(_claimsPrincipal.GetKey());
@@ -70,7 +70,7 @@ internal sealed class AuthSession : IViewHost, IFileAccessPolicy
 			return false;
 		}
 
-		MessageBoxService.GetService().BeginScope(MessageCatalog.MessageTemplate026);
+		MessageBoxService.GetService().GetSetting(MessageCatalog.MessageTemplate026);
 		MessageBoxService.GetInfo().AddSessionExpired(OnSessionExpired);
 		// The build configuration must exist before RaiseInitializing and PublishBuildInfo, which
 		// read it through GetPanel.
@@ -176,7 +176,7 @@ internal sealed class AuthSession : IViewHost, IFileAccessPolicy
 			_instance = null;
 			return null;
 		}
-		using (MessageBoxService.GetService().BeginScope(MessageCatalog.MessageTemplate025))
+		using (MessageBoxService.GetService().GetSetting(MessageCatalog.MessageTemplate025))
 		{
 			if (!GetInstance().Initialize())
 			{
@@ -202,7 +202,7 @@ internal sealed class AuthSession : IViewHost, IFileAccessPolicy
 	/// </summary>
 	public bool CanRead() =>
 		_claimsPrincipal != null &&
-		MessageBoxService.GetInfo().GetToken() != null;
+		MessageBoxService.GetInfo().GetCredentials() != null;
 
 	public BuildConfiguration GetPanel() =>
 		_buildConfiguration;
@@ -466,7 +466,7 @@ internal sealed class AuthSession : IViewHost, IFileAccessPolicy
 			{
 				_userManager.RecordSession(level.Value);
 			}
-			MessageBoxService.GetService().Track(MessageCatalog.MessageTemplate028);
+			MessageBoxService.GetService().SetSetting(MessageCatalog.MessageTemplate028);
 			level = GetState().GetLevel();
 			SessionHelpers.InitializeSession(_claimsPrincipal.GetKey(), level.GetValueOrDefault(), GetToolbar().GetProjectData(), false);
 		}

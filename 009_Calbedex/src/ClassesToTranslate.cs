@@ -206,10 +206,6 @@ internal sealed class PluginFileValidator : AbstractValidator<PluginWeb_File>
     }
 }
 
-internal sealed class UserGroupInfo : OperationResult
-{
-    public List<Discipline> UserGroups { get; set; }
-}
 
 internal sealed class ConstantsHolder : ConstantsBase
 {

@@ -3,9 +3,9 @@
 /// </summary>
 public sealed class FilterSet : OperationResult
 {
-    private Discipline userDiscipline;
+    private ModelRef userDiscipline;
 
-    public Discipline UserDiscipline
+    public ModelRef UserDiscipline
     {
         get
         {

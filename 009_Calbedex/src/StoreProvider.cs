@@ -87,6 +87,14 @@ internal static class StoreProvider
 		return ReadStore(store => store.GetState().GetLevel(), null, null);
 	}
 
+	/// <summary>
+	/// The current project; null while there is no store or project.
+	/// </summary>
+	public static UploadItem GetCurrentProject()
+	{
+		return ReadStore(store => store.GetState().GetSource(), null, null);
+	}
+
 	public static string GetProjectName()
 	{
 		return ReadStore(store => store.GetState().GetTitle(), null, null);

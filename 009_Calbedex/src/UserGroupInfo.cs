@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+internal sealed class UserGroupInfo : OperationResult
+{
+    public List<ModelRef> UserGroups { get; set; }
+}
