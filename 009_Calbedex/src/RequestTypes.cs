@@ -79,5 +79,35 @@ internal sealed class RequestTypes
         /// </summary>
         public long? MinimumValue = 0L;
         public long? MaximumValue = 0L;
+
+        /// <summary>
+        /// The location as the comments page takes it. The viewpoint holds eye, direction and up
+        /// (first, second, third value); a perspective one (ToleranceSetting) its field of view, an
+        /// orthographic one (ScaledMeasure) its view-to-world scale; both the aspect ratio.
+        /// </summary>
+        public BoxCommentLocationModel ToModel()
+        {
+            BoxCommentLocationModel model = new BoxCommentLocationModel
+            {
+                Guid = Id.ToString(),
+                Snapshot = Image,
+                ClippingPlanes = ClippingPlanes,
+                SelectedElements = Components,
+                ColorMappings = Colorings,
+                PeelingElements = HiddenComponents,
+                ElementsDefaultHidden = IsVisible
+            };
+            if (Viewpoint != null)
+            {
+                model.ViewPoint = Viewpoint.GetFirstValue();
+                model.Direction = Viewpoint.GetSecondValue();
+                model.UpVector = Viewpoint.GetThirdValue();
+                model.AspectRatio = Viewpoint.tolerance;
+                model.CameraProjectionType = Viewpoint is ToleranceSetting ? CameraProjection.Perspective : CameraProjection.Orthographic;
+                model.FieldOfView = (Viewpoint as ToleranceSetting)?.Tolerance ?? 0;
+                model.ViewToWorldScale = (Viewpoint as ScaledMeasure)?.Factor;
+            }
+            return model;
+        }
     }
 }

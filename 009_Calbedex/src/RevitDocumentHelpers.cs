@@ -76,6 +76,16 @@ public static class RevitDocumentHelpers
 
 	public static View GetActiveView(Document input) => input.ActiveView;
 
+	/// <summary>
+	/// The views a drawing can come from: the sheets, the other views, or both. Templates are no
+	/// drawings.
+	/// </summary>
+	public static IEnumerable<View> GetAllDrawings(Document doc, bool includeSheets, bool includeViews)
+	{
+		return new FilteredElementCollector(doc).OfClass(typeof(View)).Cast<View>()
+			.Where(view => !view.IsTemplate && (view is ViewSheet ? includeSheets : includeViews));
+	}
+
 	public static Autodesk.Revit.DB.ProjectPosition GetOriginPosition(Document doc) => doc.ActiveProjectLocation.GetProjectPosition(XYZ.Zero);
 
 	public static List<ViewSheetSet> GetViewSheetSets(Document doc)

@@ -48,7 +48,7 @@ internal sealed class ViewRestorer : RequestTypes.ExternalRequestHandler<ItemsCh
     private void OpenViewByUniqueId()
     {
         string uniqueId = request.label;
-        IEnumerable<View> views = RevitDocumentHelpers.qrp(document, true, true);
+        IEnumerable<View> views = RevitDocumentHelpers.GetAllDrawings(document, true, true);
         // SingleOrDefault throws if two views share the id; the outer catch logs it.
         View targetView = views.Where(v => v.UniqueId == uniqueId).SingleOrDefault();
         if (targetView != null)
@@ -85,7 +85,7 @@ internal sealed class ViewRestorer : RequestTypes.ExternalRequestHandler<ItemsCh
     {
         View activeView = document.ActiveView;
         bool placedOnSheet = false;
-        foreach (View sheet in RevitDocumentHelpers.qrp(document, true, false))
+        foreach (View sheet in RevitDocumentHelpers.GetAllDrawings(document, true, false))
         {
             if ((sheet as ViewSheet).GetAllPlacedViews().Contains(activeView.Id))
             {

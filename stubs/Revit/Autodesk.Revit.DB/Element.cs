@@ -28,6 +28,9 @@ public class Element : IDisposable
 
     public bool IsHidden(View view) => false;
 
+    /// <summary>A model element can be hidden in a view; a view itself cannot.</summary>
+    public bool CanBeHidden(View view) => !(this is View);
+
     public GeometryElement get_Geometry(Options options) => null;
 
     /// <summary>The element's built-in parameter, or null when the element has none of that kind.</summary>

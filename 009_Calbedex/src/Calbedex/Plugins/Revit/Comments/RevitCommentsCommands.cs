@@ -90,9 +90,9 @@ namespace Calbedex.Plugins.Revit.Comments
             }
             bool openDrawing = false;
             UploadRecord3 drOptions = _host.GetSession()
-                .GetDataServices()
-                .GetDrawingRevisionService()
-                .GetRevisionById(_host.GetItemState().ProjectVersionId, drawingId);
+                .GetToolbar()
+                .GetDocument()
+                .GetCustomColumn(_host.GetItemState().Key.Value, drawingId);
             var fileUniqueId = drOptions?.GetLocation();
             if (!string.IsNullOrWhiteSpace(fileUniqueId))
             {
@@ -230,7 +230,7 @@ namespace Calbedex.Plugins.Revit.Comments
 
             foreach (var item in elementsToSearch)
             {
-                _ElementCache.Add(item.First().Id, ShortGuid.ToShortGuid(item.Second()));
+                _ElementCache.Add(item.GetFirst().Id, ShortGuid.ToShortGuid(item.GetSecond()));
             }
         }
     }

@@ -1,7 +1,0 @@
-/// <summary>
-/// Projection of a comment's camera.
-/// </summary>
-public enum CameraProjection
-{
-    Perspective,
-}
