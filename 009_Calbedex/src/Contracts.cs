@@ -154,36 +154,12 @@ internal interface IRequestBuilder
     ExportResult2 BuildRequest(UploadContext context, List<ExportPackage> packages);
 }
 
-internal interface IDataProvider
-{
-    List<ProjectInfo> GetItemsA();
-    List<PluginData> GetPluginData();
-    List<PluginConfig> GetItemsC();
-    List<LinkedPluginData> GetItemsD();
-    List<ViewOptions2> GetItemsE();
-    List<ProjectDataRecord> GetProjectDataRecords();
-    string GetName();
-    List<string> GetNames();
-    string GetValue(string section, string key);
-    Dictionary<string, string> GetValues(string section);
-    byte[] GetBytes(string name);
-    List<ProjectInfo> GetItemsByNames(List<string> names);
-    string GetSingleValue(string name);
-    Dictionary<Plugin_AbstractData, string> GetLookup();
-}
 
 internal interface IRecordSource
 {
     IStateHolder GetRecord();
 }
 
-internal interface IDocumentItem : INamedItem
-{
-    Vector32 GetCreatedAt();
-    Vector32 GetUpdatedAt();
-    double GetSize();
-    bool IsActive();
-}
 
 internal interface IChangeSink
 {

@@ -185,9 +185,4 @@ internal sealed class ExportOptions3
     public bool IsDefault;
 }
 
-public sealed class ProjectDataRecord : Plugin_AbstractData
-{
-    public bool IsPublished;
-    public bool IsArchived;
-}
 
