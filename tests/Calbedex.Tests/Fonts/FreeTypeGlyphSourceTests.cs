@@ -5,7 +5,6 @@ using Xunit;
 
 namespace Calbedex.Tests.Fonts
 {
-    // Compiled once FreeTypeGlyphSource and PacketDecoder are in the build (see Calbedex.Tests.csproj).
     // The drawing exporters read the fonts a drawing embeds through PacketDecoder, which opens each
     // one as a FreeTypeGlyphSource. The font comes from Debian's fonts-dejavu-core.
     public class FreeTypeGlyphSourceTests
