@@ -14,8 +14,8 @@ internal static class ViewBuildingMapper
 		var model = new Metadata2();
 		// BuildingID goes to the major slot and BaseID to the minor slot, and the reverse mappings
 		// read them back the same way round.
-		model.SetMajor(building.BuildingID);
-		model.SetMinor(building.BaseID);
+		model.SetMajor((int)building.BuildingID);
+		model.SetMinor((int)building.BaseID);
 		model.Name = building.Name;
 		// CachePath is stored as the label and Tag as the note, so a round trip through Metadata2
 		// keeps all five fields.
