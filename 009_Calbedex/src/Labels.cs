@@ -3,6 +3,10 @@
 /// </summary>
 public sealed class Labels : ReferenceElement
 {
+    public Labels(string path) : base(path)
+    {
+    }
+
     [System.Runtime.CompilerServices.SpecialName]
     public override string GetXmlName()
     {
