@@ -20,17 +20,17 @@ internal sealed class ProjectSelectorAdapter : IUserSessionProvider
 		{
 			GetProjectsAction = () => recentProjects.Select(p => new WebViewProject()
 			{
-				ID = (Identifier2)p.ProjectID,
-				Name = p.Name,
+				ID = (Identifier2)p.FileSize,
+				Name = p.FileName,
 				IsFavorited = p.IsFavorite(),
 				PhotoURL = p.GetPhotoUrl(),
-				IsBuild = p.Roles.Contains(ApplicationCode.Build) || p.Roles.Contains(ApplicationCode.Field)
+				IsBuild = p.Parts.Contains(ApplicationCode.Build) || p.Parts.Contains(ApplicationCode.Field)
 			}).ToList(),
 
 			SelectProjectAction = project =>
 			{
 				// If no project matches the ID, the callback receives null.
-				var selected = recentProjects.FirstOrDefault(p => p.ProjectID == (long)project.ID);
+				var selected = recentProjects.FirstOrDefault(p => p.FileSize == (long)project.ID);
 				// Execute the user select callback
 				onProjectClick(selected);
 			}
@@ -38,7 +38,7 @@ internal sealed class ProjectSelectorAdapter : IUserSessionProvider
 	}
 
 
-	public RenderOptions __n4dc5b5fef43f341dfcee5e47()
+	public RenderOptions GetRenderOptions()
 	{
 		var full = new RenderOptions();
 		full.SetLeft(725);

@@ -1,0 +1,4 @@
+internal interface IUserSessionProvider
+{
+    RenderOptions GetRenderOptions();
+}
