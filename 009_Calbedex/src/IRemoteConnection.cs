@@ -13,7 +13,5 @@ public interface IRemoteConnection
     TextEventArgs Connect(string address, nint handle, BimSoftware software);
     void Disconnect();
     NetworkCredential GetCredentials();
-    void AddSessionExpired(EventHandler<bool> handler);
-    void RemoveSessionExpired(EventHandler<bool> handler);
     UploadItem GetCurrentProject();
 }

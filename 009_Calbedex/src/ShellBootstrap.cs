@@ -78,14 +78,6 @@ public sealed class ShellBootstrap : IRemoteConnection
         return NativeCredentials.ReadCredential(Assembly.GetExecutingAssembly().Location, NativeCredentials.CredentialKind.Generic);
     }
 
-    /// <summary>
-    /// The login's status: true while the login page is shown, false when it closes. A session
-    /// that is signed in again gives its place to the new one.
-    /// </summary>
-    public void AddSessionExpired(EventHandler<bool> handler) => BusyChanged += handler;
-
-    public void RemoveSessionExpired(EventHandler<bool> handler) => BusyChanged -= handler;
-
     public UploadItem GetCurrentProject() => StoreProvider.GetCurrentProject();
 
     internal static string ToDisplayText(string text)
