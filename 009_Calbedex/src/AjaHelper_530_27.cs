@@ -43,17 +43,6 @@ internal static class ViewCaptureExtensions
 	}
 }
 
-internal sealed class PluginSettings : Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData
-{
-	private string name;
-	private string description;
-
-	public string GetName() { return name; }
-	public void SetName(string value) { name = value; }
-
-	public string GetDescription() { return description; }
-	public void SetDescription(string value) { description = value; }
-}
 
 internal static class ListExtensions
 {

@@ -278,25 +278,6 @@ internal static class UiConstants
     }
 }
 
-internal abstract class ItemContainer
-{
-    private List<BoxProperty> _items;
-
-    protected List<BoxProperty> GetItems()
-    {
-        return _items;
-    }
-
-    protected void SetItems(List<BoxProperty> items)
-    {
-        _items = items;
-    }
-
-    public List<BoxProperty> ReadItems()
-    {
-        return GetItems();
-    }
-}
 
 internal sealed class FixedLabelProvider : FileReference2
 {

@@ -46,11 +46,6 @@ internal interface IPropertyChangeService
     List<Identifier2> FindRemovals(Dictionary<string, string> original, Dictionary<string, string> current);
 }
 
-internal interface IIdListConverter
-{
-    ExportResult ConvertToResult(List<ItemGroup2> groups);
-    ResultCode ConvertIds(List<long> ids);
-}
 
 /// <summary>
 /// The new GetState hides the inherited one with a typed result, so callers holding only
@@ -202,10 +197,6 @@ internal interface IAsyncProvider<T>
 
 
 
-internal interface IUploadService
-{
-    void Configure(IColumnConfigurator configurator, UploadPluginBase plugin, List<BoxProperty> properties);
-}
 
 internal interface IRefreshable
 {

@@ -117,32 +117,32 @@ internal sealed class FileLogger
         return logLine;
     }
 
-    public static LogEntry Trace(string message, Exception? ex)
+    public static LogEntry Trace(string message, Exception? ex = null)
     {
         return LogMessage(message, LogLevel.Trace, ex);
     }
 
-    public static LogEntry Debug(string message, Exception? ex)
+    public static LogEntry Debug(string message, Exception? ex = null)
     {
         return LogMessage(message, LogLevel.Debug, ex);
     }
 
-    public static LogEntry Info(string message, Exception? ex)
+    public static LogEntry Info(string message, Exception? ex = null)
     {
         return LogMessage(message, LogLevel.Info, ex);
     }
 
-    public static LogEntry Warn(string message, Exception? ex)
+    public static LogEntry Warn(string message, Exception? ex = null)
     {
         return LogMessage(message, LogLevel.Warn, ex);
     }
 
-    public static LogEntry Error(string message, Exception? ex)
+    public static LogEntry Error(string message, Exception? ex = null)
     {
         return LogMessage(message, LogLevel.Error, ex);
     }
 
-    public static LogEntry Fatal(string message, Exception? ex)
+    public static LogEntry Fatal(string message, Exception? ex = null)
     {
         return LogMessage(message, LogLevel.Fatal, ex);
     }

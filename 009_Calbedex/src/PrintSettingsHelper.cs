@@ -128,6 +128,15 @@ public static class PrintSettingsHelper
         }
     }//RestorePrintSetting()
 
+    /// <summary>
+    /// Tells the user that the print settings could not be prepared (the document gave no print
+    /// manager), with the message that GetPrintManager logs for it.
+    /// </summary>
+    public static void DisplayTrayPane()
+    {
+        Autodesk.Revit.UI.TaskDialog.Show(Calbedex.Resources.AddIn_name, StringTable.kjf(1874168102), Autodesk.Revit.UI.TaskDialogCommonButtons.Ok);
+    }//DisplayTrayPane()
+
     private static PrintManager? GetPrintManager(Document document)
     {
         try

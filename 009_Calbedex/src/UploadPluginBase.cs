@@ -959,7 +959,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             {
                 var fileLocationString = string.Empty;
 
-                if (mappingProperty.UpdateFileMapping(this, file, originalValues, ref fileLocationString))
+                if (mappingProperty.TrySetValue(this, file, originalValues, ref fileLocationString))
                 {
                     OnFileAdded(file, propertyId, originalValues);
 
@@ -968,12 +968,12 @@ internal abstract class UploadPluginBase : WebViewPluginBase
                     return;
                 }
 
-                FileLogger.Debug(string.Format(StringTable.Get(1874076101), mappingProperty.GetName(), file.NativeCadName, originalValues, fileLocationString));
+                FileLogger.Debug(string.Format(StringTable.Get(1874076101), mappingProperty.GetPropertyName(), file.NativeCadName, originalValues, fileLocationString));
             });
 
-            if (!mappingProperty.ApplyToFiles(this, pluginWebFileList))
+            if (!mappingProperty.ValidateFiles(this, pluginWebFileList))
             {
-                FileLogger.Debug(string.Format(StringTable.Get(1874082305), mappingProperty.GetName(), string.Join(StringTable.Get(1874082313), list.Select(x => x.NativeCadName))));
+                FileLogger.Debug(string.Format(StringTable.Get(1874082305), mappingProperty.GetPropertyName(), string.Join(StringTable.Get(1874082313), list.Select(x => x.NativeCadName))));
             }
         }
         else
@@ -1027,7 +1027,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             {
                 // The visibility is recomputed from the property's own rule, and the UI is told
                 // only when it actually changes.
-                bool isVisible = property.IsVisibleFor(this);
+                bool isVisible = property.IsAvailable(this);
                 if (column.IsVisible != isVisible)
                 {
                     column.IsVisible = isVisible;
@@ -1035,14 +1035,14 @@ internal abstract class UploadPluginBase : WebViewPluginBase
                     return;
                 }
 
-                FileLogger.Debug(StringTable.Get(1874082087) + property.GetName() + StringTable.Get(1874082043));
+                FileLogger.Debug(StringTable.Get(1874082087) + property.GetPropertyName() + StringTable.Get(1874082043));
                 return;
             }
         }
 
         // Reached when either the property or its column is missing; the property name is then
         // null if the property was not found.
-        FileLogger.Warn(string.Format(StringTable.Get(1874081936), id, property?.GetName()));
+        FileLogger.Warn(string.Format(StringTable.Get(1874081936), id, property?.GetPropertyName()));
     }
 
     public void SetCustomColumnVisibility(Identifier2 id, bool isVisible)
@@ -1064,7 +1064,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
         // Showing a column whose property requires mapping first refreshes the mapping of every
         // file and pushes all files to the UI.
-        if (item != null && item.IsFileMappingRequired() && isVisible)
+        if (item != null && item.ShouldRefresh() && isVisible)
         {
             item.UpdateFileMappingAndClearFile(this, UploadModel().Files);
             SendFilesUpdate(UploadModel().Files);
@@ -1108,7 +1108,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         column.IsVisible = isVisible;
         BoxProperty item = UploadModel().FindCustomProperty(x => (long)x.GetId() == (long)column.PropertyDefinitionMasterId);
 
-        if (item != null && item.IsFileMappingRequired() && isVisible)
+        if (item != null && item.ShouldRefresh() && isVisible)
         {
             item.UpdateFileMappingAndClearFile(this, UploadModel().Files);
         }
@@ -1137,7 +1137,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
                 if (propertyFile != null)
                 {
                     string editableReason;
-                    propertyFile.IsEditable = filemappingProperty.CanEditProperty(this, file, out editableReason);
+                    propertyFile.IsEditable = filemappingProperty.TryGetDisplayText(this, file, out editableReason);
                     propertyFile.EditableReason = editableReason;
                 }
             }
@@ -1179,7 +1179,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
                 }
                 else
                 {
-                    filemappingProperty.UpdateFileErrorProperty(file, propertyFile);
+                    filemappingProperty.ResetValue(file, propertyFile);
                 }
             }
         }
@@ -1208,7 +1208,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             return string.Empty;
         }
 
-        return filemappingProperty.GetValueForFile(file);
+        return filemappingProperty.GetDisplayValue(file);
     }
 
     public List<KeyValueRpc_IdString> GetFilePropertyValues(string fileGuid)
@@ -1232,7 +1232,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
             if (filemappingProperty != null)
             {
-                value = filemappingProperty.GetValueForFile(file);
+                value = filemappingProperty.GetDisplayValue(file);
             }
             else
             {

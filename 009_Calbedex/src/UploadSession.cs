@@ -5,6 +5,7 @@ using Calbedex.Plugins.Core.Client.Build.Models.BoxCad;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Upload.Dialog.Properties;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
+using CustomPropertyId = Calbedex.Plugins.Core.Upload.Dialog.Properties.CustomPropertyId;
 
 /// <summary>
 /// Provides access to all data and logic handling for an upload session.
@@ -507,14 +508,14 @@ internal sealed class UploadSession
             FileLogger.Debug(string.Concat(StringTable.kjf(1874096255), property.GetPropertyName(), StringTable.kjf(1874096241)), null);
             property.Prepare(plugin, files);
             FileLogger.Debug(string.Concat(StringTable.kjf(1874096224), property.GetPropertyName(), StringTable.kjf(1874096136)), null);
-            property.PopulateValues(plugin, files);
+            property.UpdateFiles(plugin, files);
         }
 
         // GetLayout must already be set by ApplyLayout; otherwise this line throws.
         PluginWeb_CustomColumn customColumn = GetLayout().CustomColumns.Find(s => (long)s.PropertyDefinitionMasterId == (long)property.GetId());
         if (customColumn != null)
         {
-            customColumn.IsVisible = property.IsApplicable(plugin);
+            customColumn.IsVisible = property.IsAvailable(plugin);
         }
 
         foreach (CustomPropertyId customPropertyId in property.GetCustomPropertyIds())
@@ -543,7 +544,7 @@ internal sealed class UploadSession
         foreach (BoxProperty property in plugin.UploadModel().FindAllCustomProperties(s => masterIds.Contains(s.GetId()) && !(s is ComputedProperty)))
         {
             List<PluginWeb_File> propertyFiles = property.FilterFiles(files);
-            property.PopulateValues(plugin, propertyFiles);
+            property.UpdateFiles(plugin, propertyFiles);
             // Editability is set only on folder properties and only on files that already carry
             // the property; PopulateValues does not add it.
             if (property is BoxFolderProperty)
@@ -553,7 +554,7 @@ internal sealed class UploadSession
                     PluginWeb_Property fileProperty = file.GetPropertyIfExists(property.GetId());
                     if (fileProperty != null)
                     {
-                        fileProperty.IsEditable = property.CanEdit(plugin, file, out string editableReason);
+                        fileProperty.IsEditable = property.TryGetDisplayText(plugin, file, out string editableReason);
                         fileProperty.EditableReason = editableReason;
                     }
                 }

@@ -333,13 +333,6 @@ internal static class UniqueIdParser
 }
 
 
-internal sealed class ExportProvider : BrowserWindow
-{
-    public ExportProvider(int height, int width)
-        : base(new GridSettings { Rows = height, Columns = width })
-    {
-    }
-}
 
 internal static class CollectionExtensions3
 {

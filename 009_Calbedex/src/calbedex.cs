@@ -158,12 +158,6 @@ internal interface IRegistrable<T> where T: class, IRegistrable<T>, new()
     void Attach(ComponentStore store);
     void Detach(ComponentStore store);
 }
-internal interface IColumnConfigurator
-{
-    void AddCustomColumn(PluginWeb_CustomColumn column);
-    void SetPlugin(PluginBase plugin);
-    void SetColumnsVisible(bool visible);
-}
 internal sealed class UploadedFileInfo : OperationResult
 {
     public string FileId;

@@ -105,20 +105,20 @@ internal class PluginWeb_CustomColumn
         var column = new PluginWeb_CustomColumn();
         // Widths below MinimumColumnWidth are raised to it, so a source width of 0 or 5 becomes 20
         // and 150 stays 150.
-        column.ColumnWidth = Math.Max(property.__n887f563c2c16b9573eab1a41(), MinimumColumnWidth);
-        column.ValueType = property.__n70ae8e7cddf9dcab09e22120();
-        column.Name = property.__n767bc07588c4227f3bd1e801();
-        column.Types = property.__n7b3be3814a3d61c28eb608af();
-        column.PropertyDefinitionMasterId = property.__nbb811dc6282628cde152c30b();
+        column.ColumnWidth = Math.Max(property.GetMaxLength(), MinimumColumnWidth);
+        column.ValueType = property.GetPropertyType();
+        column.Name = property.GetPropertyName();
+        column.Types = property.GetRequiredForAssetTypes();
+        column.PropertyDefinitionMasterId = property.GetMasterId();
         // MatchName is the master id prefixed with "object.", so master id 42 gives "object.42";
         // it is built from the same value as PropertyDefinitionMasterId.
-        column.MatchName = $"object.{property.__nbb811dc6282628cde152c30b()}";
+        column.MatchName = $"object.{property.GetMasterId()}";
         // Every column built here starts visible, whatever the source property says.
         column.IsVisible = true;
-        column.SortPriority = property.__n469348b85892abf06021ed57();
-        column.AllowColumnSort = property.__ncd273bace3125196ff02f265();
-        column.IsOptional = property.__n9b284104a47e39a7d4deb3ca();
-        column.CannotEditColumnReason = property.__n125d3126ccff04ead170bc94();
+        column.SortPriority = property.GetMinCount();
+        column.AllowColumnSort = property.IsEditable();
+        column.IsOptional = property.IsReadOnly();
+        column.CannotEditColumnReason = property.GetDefaultTitle();
         return column;
     }
     #endregion
