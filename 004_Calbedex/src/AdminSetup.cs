@@ -1,7 +1,7 @@
 using FluentValidation;
 /// <summary>
-/// Item set over IDeliveryDetails with no members of its own.
+/// Validator of a delivery's details (IDeliveryInfo) with no rules of its own.
 /// </summary>
-internal sealed class AdminSetup : AbstractValidator<IDeliveryDetails>
+internal sealed class AdminSetup : AbstractValidator<IDeliveryInfo>
 {
 }

@@ -88,6 +88,16 @@ public abstract class CollabHost : CollabPluginBase
 		return filtered_linked_files?.Select( x => new PluginWeb_LinkedFile( x ) ).ToList();
 	}
 
+	/// <summary>
+	/// The project's user groups (disciplines) are the project-query service's
+	/// (IProjectQueryService.GetProjects), whose client no folder declares; the lookup reports that
+	/// it is missing.
+	/// </summary>
+	public Result2<List<PluginWeb_UserGroupInfo>> GetUserGroups()
+	{
+		return Result2<List<PluginWeb_UserGroupInfo>>.CreateMissing( "No project-query service: the project's user groups cannot be reached." );
+	}
+
 	public void RegisterLink()
 	{
 		FileLogger.Info( StringTable.kjf( 1874121920 ), null );
@@ -112,7 +122,7 @@ public abstract class CollabHost : CollabPluginBase
 	public OperationResult2 GetFileInfo( Identifier asset_id )
 	{
 		// Starts as a failure so an unknown asset id is logged and returned as unsuccessful.
-		OperationResult2 result = new OperationResult2( asset_id, false );
+		OperationResult2 result = new OperationResult2( asset_id.ToString(), false );
 		if ( TryGetLinkedFile( asset_id, out ValueBinding linked_file ).IsSuccess )
 			result = linked_file.GetOutputB();
 
@@ -124,7 +134,7 @@ public abstract class CollabHost : CollabPluginBase
 
 	public OperationResult2 GetFileContent( Identifier asset_id )
 	{
-		OperationResult2 result = new OperationResult2( asset_id, false );
+		OperationResult2 result = new OperationResult2( asset_id.ToString(), false );
 		if ( TryGetLinkedFile( asset_id, out ValueBinding linked_file ).IsSuccess )
 			result = linked_file.GetOutputC();
 
@@ -136,13 +146,13 @@ public abstract class CollabHost : CollabPluginBase
 
 	public OperationResult2 GetFileData( Identifier asset_id )
 	{
-		OperationResult2 result = new OperationResult2( asset_id, false );
+		OperationResult2 result = new OperationResult2( asset_id.ToString(), false );
 		if ( TryGetLinkedFile( asset_id, out ValueBinding linked_file ).IsSuccess )
 		{
 			// Data is fetched only when this check on the record body passes; otherwise a failure
 			// is returned early and not logged.
-			if ( !linked_file.GetRecordBody().__n67ca02e714588486f061ddbe() )
-				return new OperationResult2( asset_id, false, StringTable.kjf( 1874121902 ) );
+			if ( !linked_file.GetRecordBody().HasValidExtensions() )
+				return new OperationResult2( asset_id.ToString(), false, StringTable.kjf( 1874121902 ) );
 
 			result = linked_file.GetOutputD();
 		}
@@ -155,7 +165,7 @@ public abstract class CollabHost : CollabPluginBase
 
 	public OperationResult2 GetFileDetails( Identifier asset_id )
 	{
-		OperationResult2 result = new OperationResult2( asset_id, false );
+		OperationResult2 result = new OperationResult2( asset_id.ToString(), false );
 		if ( TryGetLinkedFile( asset_id, out ValueBinding linked_file ).IsSuccess )
 			result = linked_file.GetOutputA();
 

@@ -54,8 +54,8 @@ public abstract partial class CollabPluginBase : WebViewPluginBase
     }
 
     /// <summary>
-    /// Either refusal returns false without consulting the base check. For an unsupported document
-    /// the warning offers one primary button whose callback does nothing.
+    /// Either refusal returns false without consulting the base check. For a session with no
+    /// project the warning offers one primary button whose callback does nothing.
     /// </summary>
     protected override bool ShouldLoad()
     {
@@ -65,7 +65,7 @@ public abstract partial class CollabPluginBase : WebViewPluginBase
             return false;
         }
 
-        if (GetSession().GetDocumentState().IsUnsupported())
+        if (!GetSession().GetState().HasSource())
         {
             MessageBoxCommands.MessageBoxCommandData closeButton = new MessageBoxCommands.MessageBoxCommandData();
             closeButton.ButtonType2 = MessageBoxCommands.MessageBoxButtonType.Primary;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.Collab.Share.Frontend;
+using Calbedex.Plugins.Core.Collab.SharedModels.Frontend;
 
 internal abstract class CollabSharePlugin : CollabPluginBase
 {
@@ -13,6 +14,32 @@ internal abstract class CollabSharePlugin : CollabPluginBase
     protected abstract string GetDisplayName();
 
     protected abstract SaveStatus GetSaveState();
+
+    /// <summary>
+    /// The user's discipline in the project is the project-query service's
+    /// (IProjectQueryService.GetFilterSets), whose client no folder declares; the lookup reports that
+    /// it is missing.
+    /// </summary>
+    private Result2<UserDisciplineResult> GetCurrentUser()
+    {
+        return Result2<UserDisciplineResult>.CreateMissing("No project-query service: the user's discipline cannot be reached.");
+    }
+
+    /// <summary>
+    /// The share page's start data: the model and project as the host knows them, and the user's
+    /// discipline when it can be read.
+    /// </summary>
+    public PluginWeb_ShareInitData Generate_PluginWeb_ShareInitData()
+    {
+        Result2<UserDisciplineResult> userInfo = GetCurrentUser();
+        return new PluginWeb_ShareInitData
+        {
+            ModelName = GetDisplayName(),
+            ModelPath = GetTargetName(),
+            ProjectName = GetSession().GetState().GetTitle(),
+            UserDiscipline = userInfo.CheckValid() ? new PluginWeb_UserGroupInfo(userInfo.RequireValue().UserDiscipline) : null
+        };
+    }
 
     protected override void AddCommands2(ref List<PluginCommands> commands)
     {
@@ -45,7 +72,7 @@ internal abstract class CollabSharePlugin : CollabPluginBase
                 return PluginWeb_ShareCommitResult.Failed(string.Empty);
             }
         }
-        else if (state != SaveStatus.AllSaved)
+        else if (state != SaveStatus.ReadyForUpload)
         {
             // Only NotSaved shows a notice. Every other state that is not AllSaved is just logged
             // before failing.
@@ -66,7 +93,7 @@ internal abstract class CollabSharePlugin : CollabPluginBase
         var displayName = GetDisplayName();
         var targetName = GetTargetName();
 
-        Result2<FilterSet> userInfo = GetCurrentUser();
+        Result2<UserDisciplineResult> userInfo = GetCurrentUser();
         if (!userInfo.CheckValid())
         {
             FileLogger.Error(StringTable.Get(1874122614) + displayName + StringTable.Get(1874122521) + userInfo.ValueName, null);

@@ -86,13 +86,6 @@ internal interface IValueSetter
     void SetValue(string value);
 }
 
-internal interface IPermissionProvider : IModelSource, IItemProvider
-{
-    string GetRole();
-    bool CanView();
-    bool CanEdit();
-    bool CanDelete();
-}
 
 
 /// <summary>
@@ -141,12 +134,6 @@ public interface IDocumentExporter
 
 
 
-internal interface IModelSource
-{
-    Identifier GetIdentifier();
-    string GetId();
-    string GetPath();
-}
 
 
 internal interface IRequestBuilder
@@ -191,28 +178,7 @@ internal interface IChangeSink
     void SetChangeKey(string key);
 }
 
-public interface IPathResolver
-{
-    string GetRootPath();
-    string GetBasePath();
-    string GetTempPath();
-    string GetOutputPath();
-    bool IsRooted();
-    bool IsValid();
-    OperationResult2 ResolvePath(string path);
-    OperationResult2 ResolveFolder(string path);
-    OperationResult2 ResolveTemp(string path);
-    bool Exists(string path);
-    List<string> ListEntries(string path);
-}
 
-internal interface IRecordReader : IOutputProvider
-{
-    ExportRecord GetRecordInfo();
-    FileSource GetRecordBody();
-    bool HasRecord();
-    long GetRecordId();
-}
 
 internal interface IIdentified
 {
@@ -238,17 +204,7 @@ internal interface IRefreshable
 
 
 
-internal interface ISettingsStore
-{
-    void SetSetting(string key, ModelIdentity value);
-    ModelIdentity GetSetting(string key);
-    void RemoveSetting(string key);
-}
 
-internal interface IDocumentLookup
-{
-    Identifier FindDocument(string name, long projectId);
-}
 
 internal interface INamedItem
 {
@@ -288,11 +244,4 @@ internal interface IActionQueue
     void Flush();
 }
 
-internal interface IOutputProvider
-{
-    OperationResult2 GetOutputA();
-    OperationResult2 GetOutputB();
-    OperationResult2 GetOutputC();
-    OperationResult2 GetOutputD();
-}
 

@@ -20,12 +20,12 @@ public abstract class DeliveryPluginBase : CollabPluginBase
 
     public PluginWeb_DeliveryCommitResult CommitDelivery(IDeliveryInfo info)
     {
-        if (!GetLicense().CanCreatePackages())
+        if (!(GetItemState()?.CanUpload() ?? false))
         {
             return PluginWeb_DeliveryCommitResult.Failed(StringTable.Get(1874116799));
         }
 
-        if (!new DeliveryInfoValidator().Validate(info).IsValid)
+        if (!new AdminSetup().Validate(info).IsValid)
         {
             string message = StringTable.Get(1874116612);
             FileLogger.Info(StringTable.Get(1874116655), null);
@@ -41,7 +41,7 @@ public abstract class DeliveryPluginBase : CollabPluginBase
                 return PluginWeb_DeliveryCommitResult.Failed(string.Empty);
             }
         }
-        else if (state != SaveStatus.Saved)
+        else if (state != SaveStatus.ReadyForUpload)
         {
             if (state == SaveStatus.NotSaved)
             {

@@ -83,9 +83,30 @@ public sealed class LocalAssetStore : IProjectDataService
     public Identifier CreateEntry(string path, long size)
     {
          return documentLookup.FindDocument(path, size); }
+    // The platform's side of the shared models (the project's shared files and their hashes, a
+    // file's download, the upload of this model) is the project-query service's
+    // (IProjectQueryService), whose client no folder declares and which nothing here reaches; these
+    // answer that it is missing.
+    private const string NoProjectService = "No project-query service: the platform's shared models cannot be reached.";
+    public Result2<string> GetDisplayName(Identifier identifier)
+    {
+        return Result2<string>.CreateMissing(NoProjectService);
+    }
+    public Result2<List<ValueBinding>> GetAllCategories()
+    {
+        return Result2<List<ValueBinding>>.CreateMissing(NoProjectService);
+    }
+    public OperationResult2 GetDetails(Identifier identifier)
+    {
+        return new OperationResult2(identifier.ToString(), false, NoProjectService);
+    }
+    public OperationResult2 UploadFile(IUploadTarget target)
+    {
+        return new OperationResult2(target.GetTargetName(), false, NoProjectService);
+    }
     private ValueBinding CreateValueBinding(StoredItem c)
     {
-         Identifier uiTime = null;
+         Identifier uiTime;
         ExportRecord record = new ExportRecord(c.GetInfo(), c.GetKey(), c.GetCreated(), this);
         string extension = Path.GetExtension(record.GetFileName());
         string newFSRootDir = GetStorageDirectory();

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using Calbedex.Plugins.Core.Collab.Delivery.Frontend;
 using MessageBoxCommands = TalbeZa.Core.SharedCommands.MessageBoxCommands;
 
 /// <summary>
@@ -8,7 +9,7 @@ using MessageBoxCommands = TalbeZa.Core.SharedCommands.MessageBoxCommands;
 /// </summary>
 public sealed class UploadDialogController : DeliveryPluginBase
 {
-    private DialogWindow _dialog;
+    private HostWindow2 _dialog;
 
     private readonly IPathResolver _pathResolver;
 
@@ -19,8 +20,8 @@ public sealed class UploadDialogController : DeliveryPluginBase
 
     protected override IPluginContext CreateSessionState()
     {
-        IntPtr handle = GetCommandRegistry().GetWindowHandle();
-        _dialog = new DialogWindow(handle);
+        IntPtr handle = GetCommandRegistry().GetOwnerHandle();
+        _dialog = new HostWindow2(handle);
         // The handler detaches itself on close, so a window closed twice never runs Close2 through
         // a stale subscription.
         _dialog.Closing += this.Dialog_OnClosing;
@@ -45,7 +46,7 @@ public sealed class UploadDialogController : DeliveryPluginBase
 
         // When upload is not possible the user gets a warning with a single OK button and loading
         // stops here.
-        if (!GetContext().CanUpload())
+        if (!GetItemState().CanUpload())
         {
             MessageBoxCommands.MessageBoxCommandData messageBoxCommandData = new MessageBoxCommands.MessageBoxCommandData
             {
@@ -64,25 +65,25 @@ public sealed class UploadDialogController : DeliveryPluginBase
         return true;
     }
 
-    protected override void OnSessionStarted()
+    protected override void OpenWindow()
     {
         UploadItem item = GetItemState();
         // A missing item and a missing id both end up as null, so the check below covers both.
-        long? fileId = item != null ? new long?(item.Id) : null;
+        long? fileId = item != null ? new long?(item.FileSize) : null;
         if (!fileId.HasValue)
         {
             throw new ArgumentNullException(StringTable.Get(1874183487));
         }
         // Window work is marshalled through ThreadHelper.Send; the null check inside covers a
         // session that ended before the delegate ran.
-        ThreadHelper.Send(delegate
+        ThreadHelper.Send((Action)delegate
         {
             if (_dialog != null)
             {
                 string text = GetSessionId() + StringTable.Get(1874121952);
-                // The button label is the session id followed by a fixed suffix, and the item id
-                // is passed as its text value.
-                _dialog.AddButton(text, StringTable.Get(1874183568), fileId.Value.ToString());
+                // The page address is the session id followed by a fixed suffix, and the item id
+                // is passed as its path.
+                _dialog.NavigateWithPath(text, StringTable.Get(1874183568), fileId.Value.ToString());
                 GetCommandRegistry().RegisterContext(_dialog);
             }
         }, null);
@@ -90,7 +91,7 @@ public sealed class UploadDialogController : DeliveryPluginBase
 
     protected override void OnSessionEnding()
     {
-        ThreadHelper.Send(delegate
+        ThreadHelper.Send((Action)delegate
         {
             // The field is cleared after Close so later calls see no window.
             _dialog?.Close();
@@ -98,12 +99,26 @@ public sealed class UploadDialogController : DeliveryPluginBase
         }, null);
     }
 
+    /// <summary>
+    /// The delivery page's start data: the model as the host knows it. The project's disciplines
+    /// and the user's are the project-query service's, which nothing here reaches, so they stay
+    /// empty.
+    /// </summary>
+    public override PluginWeb_DeliveryInitData CreateInitData()
+    {
+        return new PluginWeb_DeliveryInitData
+        {
+            ModelName = GetDescription(),
+            ModelPath = _CancelChanges()
+        };
+    }
+
     protected override string GetDeliveryId()
     {
         return _pathResolver.GetOutputPath();
     }
 
-    protected override string GetLocalPath()
+    protected override string _CancelChanges()
     {
         return _pathResolver.GetTempPath();
     }

@@ -4,43 +4,14 @@ using System.Threading;
 using System.Threading.Tasks;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 
-public interface IUploadTarget
-{
-    long GetTargetId();
-    void SetTargetId(long targetId);
-    string GetTargetName();
-    void SetTargetName(string targetName);
-    string GetTargetGuid();
-    void SetTargetGuid(string targetGuid);
-}
-internal interface IItemProvider
-{
-    OperationResult2 GetPrimaryItem();
-    OperationResult2 GetSecondaryItem();
-    OperationResult2 GetTertiaryItem();
-}
 internal sealed class FolderTree : FileOperationResult
 {
     public List<global::FolderNode> Folders;
-}
-public interface IProjectDataService
-{
-    Result2<string> GetDisplayName(Identifier identifier);
-    Result2<string> GetNameByKey(string key);
-    Result2<List<ValueBinding>> GetAllCategories();
-    Result2<List<FileSource>> GetAllLevels();
-    OperationResult2 GetDetails(Identifier identifier);
-    OperationResult2 UploadFile(IUploadTarget target);
-    Identifier CreateEntry(string name, long parentId);
 }
 internal sealed class StringPair2
 {
     public string First;
     public string Second;
-}
-internal interface IUserSessionProvider
-{
-    RenderOptions GetRenderOptions();
 }
 internal sealed class ProjectAccessList : FileOperationResult
 {

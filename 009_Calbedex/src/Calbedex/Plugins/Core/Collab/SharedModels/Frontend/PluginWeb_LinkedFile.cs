@@ -12,9 +12,9 @@ public class PluginWeb_LinkedFile
     public PluginWeb_LinkedFile(ValueBinding linkedFile)
     {
         _linkedFile = linkedFile;
-        // Missing-cloud status applies only when the file is cloud linked and not found; an
-        // unlinked file falls through to the sync check.
-        var isCloudFileMissing = _linkedFile.GetRecordBody().IsCloudLinked() && !_linkedFile.GetRecordBody().IsCloudFileFound();
+        // Missing-cloud status applies only when the model is linked in the project and its local
+        // file is not found; an unlinked file falls through to the sync check.
+        var isCloudFileMissing = _linkedFile.GetRecordBody().CanEdit() && !_linkedFile.GetRecordBody().CanView();
         // Four states come from two flags: missing cloud file plus record gives
         // SyncedCloudFileMissing, record alone gives Synced.
         Status = isCloudFileMissing
@@ -36,17 +36,17 @@ public class PluginWeb_LinkedFile
     /// <summary>
     ///     Id of the file
     /// </summary>
-    public string FileId => _linkedFile.GetRecordInfo().GetCloudFileId().ToString();
+    public string FileId => _linkedFile.GetRecordInfo().GetId().ToString();
 
     /// <summary>
     ///     Name of the file (e.g ee_dh_du_du)
     /// </summary>
-    public string Name => _linkedFile.GetRecordInfo().GetCloudName();
+    public string Name => _linkedFile.GetRecordInfo().GetFileName();
 
     /// <summary>
     ///     Date the file was updated (e.g 2021-04-03T09:17:36)
     /// </summary>
-    public string UpdatedDate => _linkedFile.GetRecordInfo().GetCloudModifiedDate().ToString();
+    public string UpdatedDate => _linkedFile.GetRecordInfo().GetWriteTime().ToString();
 
     /// <summary>
     ///     Indicates if the file is Selected
@@ -71,7 +71,7 @@ public class PluginWeb_LinkedFile
     /// <summary>
     ///     Indicate if this file can be removed
     /// </summary>
-    public bool CanRemove => _linkedFile.GetRecordBody().CanRemoveLinkedModel();
+    public bool CanRemove => _linkedFile.GetRecordBody().CanEdit();
 }
 
 /// <summary>
@@ -80,7 +80,7 @@ public class PluginWeb_LinkedFile
 /// </summary>
 public class PluginWeb_UserGroupInfo
 {
-    public PluginWeb_UserGroupInfo(Discipline userGroupInfo)
+    public PluginWeb_UserGroupInfo(ModelRef userGroupInfo)
     {
         Id = userGroupInfo.Id.ToString();
         Name = userGroupInfo.Name;
