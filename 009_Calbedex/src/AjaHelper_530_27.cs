@@ -17,11 +17,6 @@ internal sealed class LabelProvider : ApiClientBase, IEntityConverter
 
 // ─────────────────────────────────────────────────────────────────────────────
 
-internal sealed class ConfigKeys : ConstantsBase
-{
-	private static readonly string configKey = StringTable.kjf(1874134928);
-}
-
 internal sealed class FlagProvider : Marker
 {
 	public override string KindName() => StringTable.kjf(1874176799);

@@ -211,11 +211,6 @@ internal sealed class UserGroupInfo : OperationResult
     public List<Discipline> UserGroups { get; set; }
 }
 
-internal sealed class ConstantsHolder : ConstantsBase
-{
-    private static readonly string Key = StringTable.kjf(1874134557);
-}
-
 internal sealed class UploadSubmission : FileOperationResult
 {
     public bool StatusRequired { get; set; }
@@ -229,57 +224,6 @@ internal sealed class UploadSubmission : FileOperationResult
     public List<ColumnDefinition> ModelMetadata { get; set; } = new List<ColumnDefinition>();
 
     public List<ModelDescriptor> Files { get; set; }
-}
-
-internal sealed class ViewportState
-{
-    public Vector2 MinCorner { get; set; } = Vector2.Zero();
-
-    public Vector2 MaxCorner { get; set; } = Vector2.Zero();
-
-    public BoundingBox Panel { get; set; }
-
-    public Matrix2D Transform { get; set; } = new Matrix2D();
-
-    public int Revision { get; set; }
-
-    public void Translate(Vector2 offset)
-    {
-        MinCorner = MinCorner + offset;
-        MaxCorner = MaxCorner + offset;
-        // The corners, transform and optional panel are all shifted by the same offset so they
-        // stay consistent with each other.
-        Transform.MultiplyBy(Matrix2D.CreateTranslation(offset.X, offset.Y));
-        // Panel may be unset; in that case only the corners and transform move.
-        if (Panel != null)
-        {
-            Panel.Min += offset;
-            Panel.Max += offset;
-        }
-    }
-}
-
-internal static class UiConstants
-{
-    public static readonly string PrimaryLabel = StringTable.kjf(1874178343);
-    public static readonly string SecondaryLabel = StringTable.kjf(1874170631);
-    public static readonly int MaxBatchSize = 1000;
-    public static readonly string TitleLabel = StringTable.kjf(1874178263);
-
-    /// <summary>
-    /// Static and shared across all callers in the process; it starts unsuppressed.
-    /// </summary>
-    private static bool _suppressed = false;
-
-    public static bool IsSuppressed()
-    {
-        return _suppressed;
-    }
-
-    public static void SetSuppressed(bool value)
-    {
-        _suppressed = value;
-    }
 }
 
 internal abstract class ItemContainer

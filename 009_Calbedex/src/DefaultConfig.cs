@@ -5,5 +5,9 @@ using System.Runtime.Serialization.Json;
 /// </summary>
 internal sealed class DefaultConfig : ConstantsBase
 {
+    public DefaultConfig(string message) : base(message, ExportErrorCode.FaultyOrNoTextureMesh)
+    {
+    }
+
     private static readonly string configValue = StringTable.kjf(1874135215);
 }

@@ -1,4 +1,5 @@
 using System;
+using ag = ExportErrorCode;
 
 internal static class ErrorFactory
 {

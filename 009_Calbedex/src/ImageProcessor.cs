@@ -176,6 +176,27 @@ internal sealed partial class ImageProcessor
         }
     }
 
+    /// <summary>
+    /// Registers the mesh's image for a resize when it is drawn at more than maxRatio pixels per
+    /// inch; the job is keyed by the image's MD5, as the exported image files are, and an image
+    /// drawn several times keeps the job of its lowest ratio.
+    /// </summary>
+    private static void AddBoundaryImageByte(Mesh2 boundary, double maxRatio, Dictionary<string, ScaledImageJob> jobs, Dictionary<string, List<Mesh2>> boundaries)
+    {
+        SKBitmap bitmap = SKBitmap.Decode(boundary.Payload);
+        if (bitmap == null)
+            return;
+        double ratio = MeasurelineLengthMeter(boundary, bitmap.Width, bitmap.Height);
+        if (!(ratio > maxRatio))
+            return;
+        string key = Hashing.ComputeMd5Base64(boundary.Payload);
+        if (!boundaries.TryGetValue(key, out List<Mesh2> list))
+            boundaries[key] = list = new List<Mesh2>();
+        list.Add(boundary);
+        if (!jobs.TryGetValue(key, out ScaledImageJob job) || ratio < job.Ratio)
+            jobs[key] = new ScaledImageJob(boundary.Payload, ratio, bitmap.Width, bitmap.Height, boundary);
+    }
+
     // Use this to determine what resolution images are wanted.
     private static double MeasurelineLengthMeter(Mesh2 boundarySegment, int pixelWidth, int pixelHeight)
     {

@@ -161,7 +161,7 @@ internal sealed class PageExporter
         {
             File.WriteAllBytes(fontPath, data);
         }
-        writer.Stash().Append4(StringTable.kjf(1874169931)).Append5(fontId).Append11(reserved).Append3(faceIndex).Append4(fontPath).Append4(fontName).Append11(isLocked).Append11(isHidden).Append11(usesPrivateUse).Append1(codes).InsertLine(lineIndex).Restore();
+        writer.Stash().Append4(StringTable.kjf(1874169931)).Append5(fontId).Append11(reserved).Append3(faceIndex).Append4(fontPath).Append4(fontName).Append11(isLocked).Append11(isHidden).Append11(usesPrivateUse).AppendList(codes).InsertLine(lineIndex).Restore();
     }
 
     /// <summary>
@@ -217,7 +217,7 @@ internal sealed class PageExporter
                 FreeTypeGlyphSource glyphSource = (FreeTypeGlyphSource)decoder.LoadFromBytes(fontData, default(DecodeOptions));
                 fontSources[UiConstants.TitleLabel] = (IStreamReader)glyphSource;
                 fontIds[UiConstants.TitleLabel] = UiConstants.MaxBatchSize;
-                writer.Stash().Append4(StringTable.kjf(1874169931)).Append5(UiConstants.MaxBatchSize).Append11(false).Append5(0).Append4(fontPath).Append4(UiConstants.SecondaryLabel).Append11(false).Append11(false).Append11(false).Append1(codes).InsertLine(lineIndex).Restore();
+                writer.Stash().Append4(StringTable.kjf(1874169931)).Append5(UiConstants.MaxBatchSize).Append11(false).Append5(0).Append4(fontPath).Append4(UiConstants.SecondaryLabel).Append11(false).Append11(false).Append11(false).AppendList(codes).InsertLine(lineIndex).Restore();
                 lineIndex += 1;
                 UiConstants.SetSuppressed(true);
             }
@@ -225,6 +225,61 @@ internal sealed class PageExporter
         catch (Exception ex)
         {
             GetLogger()?.Invoke(MethodBase.GetCurrentMethod(), StringTable.kjf(1874178159) + ex.Message);
+        }
+    }
+
+    /// <summary>
+    /// Registers the fonts of the models' text before any page is drawn: the embedded file that a
+    /// glyph names by its label is opened through the decoder (its flags as bold and italic) and
+    /// written once per font key with the characters of that key's text; text whose font is not
+    /// embedded, or does not open, is written with the fallback font.
+    /// </summary>
+    internal void fnr(List<ShapeBase> models)
+    {
+        Dictionary<string, EmbeddedFile> files = new Dictionary<string, EmbeddedFile>();
+        foreach (EmbeddedFile file in models.OfType<EmbeddedFile>().Where(file => !string.IsNullOrEmpty(file.FileName)))
+        {
+            files[file.FileName] = file;
+        }
+        List<Glyph> glyphs = models.OfType<Glyph>().Where(glyph => glyph.Text != null).ToList();
+        List<IGrouping<string, Glyph>> unresolved = new List<IGrouping<string, Glyph>>();
+        foreach (IGrouping<string, Glyph> group in glyphs.GroupBy(GetFontKey))
+        {
+            Glyph glyph = group.First();
+            EmbeddedFile file;
+            FreeTypeGlyphSource glyphSource = null;
+            if (glyph.Label != null && files.TryGetValue(glyph.Label, out file) && file.Data != null && file.Data.Length > 0)
+            {
+                DecodeOptions decodeOptions = (glyph.IsLocked ? DecodeOptions.Locked : DecodeOptions.None) | (glyph.IsHidden ? DecodeOptions.Hidden : DecodeOptions.None);
+                try
+                {
+                    glyphSource = decoder.LoadFromBytes(file.Data, decodeOptions) as FreeTypeGlyphSource;
+                }
+                catch (SharpFont.FreeTypeException ex)
+                {
+                    GetLogger()?.Invoke(MethodBase.GetCurrentMethod(), ex.Message);
+                }
+                if (glyphSource != null)
+                {
+                    int fontId = fontIds.Count;
+                    WriteFont(glyph.Label, fontId, file.Data, string.Concat(group.Select(item => item.Text)), glyph.IsLocked, glyph.IsHidden, glyphSource);
+                    lineIndex += 1;
+                    fontIds[group.Key] = fontId;
+                    fontSources[group.Key] = glyphSource;
+                    continue;
+                }
+            }
+            unresolved.Add(group);
+        }
+        if (unresolved.Count > 0)
+        {
+            RegisterFallbackFont(unresolved.SelectMany(group => group).ToList());
+            // The suppressed flag is set only once the fallback font is registered.
+            foreach (IGrouping<string, Glyph> group in unresolved.Where(group => UiConstants.IsSuppressed()))
+            {
+                fontIds[group.Key] = UiConstants.MaxBatchSize;
+                fontSources[group.Key] = fontSources[UiConstants.TitleLabel];
+            }
         }
     }
 
@@ -395,7 +450,7 @@ internal sealed class PageExporter
         {
             properties.Add(property.Key, property.Value);
         }
-        writer.Append4(StringTable.kjf(1874153032)).Append1(properties).EndLine();
+        writer.Append4(StringTable.kjf(1874153032)).AppendMap(properties).EndLine();
         return writer.GetLines();
     }
 
@@ -484,8 +539,8 @@ internal sealed class PageExporter
                             // is taken from it.
                             pageIndex = ParsePageTarget(target, out _);
                             break;
-                        case LinkAnnotation.LinkActionType.GoToRemote:
-                        case LinkAnnotation.LinkActionType.GoToNamedDestination:
+                        case LinkAnnotation.LinkActionType.RemoteGoTo:
+                        case LinkAnnotation.LinkActionType.EmbeddedGoTo:
                             pageIndex = ParsePageTarget(target, out target);
                             break;
                     }
@@ -816,7 +871,7 @@ internal sealed class PageExporter
             }
             int wrapMode = MapWrapMode(mesh.Closure);
             writer.Append4(StringTable.kjf(1874181917)).Append5(strokeColor).Append7(width).Append11(isEnabled).Append5(imageId).Append10(uv0).Append10(uv1)
-                .Append10(uv2).Append10(corner0).Append10(corner1).Append10(corner2).Append5(fillColor).Append1(points).Append1(edges).Append1(outlines).Append5(wrapMode).EndLine();
+                .Append10(uv2).Append10(corner0).Append10(corner1).Append10(corner2).Append5(fillColor).AppendList(points).AppendList(edges).AppendList(outlines).Append5(wrapMode).EndLine();
         }
     }
 
@@ -848,7 +903,7 @@ internal sealed class PageExporter
                         {
                             double textWidth = MathUtilities.MeasureTextWidth(reader, size, glyph.Text);
                             double lineHeight = MathUtilities.MeasureLineHeight(reader, size, glyph.Text);
-                            if (clip != null && glyph.Anchor == Glyph.TextAlign.None)
+                            if (clip != null && glyph.Anchor == Glyph.TextAlign.Left)
                             {
                                 Vector2[] corners = new Vector2[4]
                                 {
@@ -873,7 +928,7 @@ internal sealed class PageExporter
                         {
                             int color = (GetSettings().IsEnabled()) ? ToArgb(GetSettings().GetLinkedItem(), 1.0) : EnsureOpaque(glyph.Row);
                             int alignment = 0;
-                            if (glyph.Anchor != Glyph.TextAlign.None)
+                            if (glyph.Anchor != Glyph.TextAlign.Left)
                             {
                                 if (glyph.Anchor == Glyph.TextAlign.Center)
                                 {
@@ -903,14 +958,14 @@ internal sealed class PageExporter
                             {
                                 text = ShiftToPrivateUse(text);
                             }
-                            List<List<Vector2>> outline = glyph.Outline?.nlh ?? new List<List<Vector2>>();
+                            List<List<Vector2>> outline = glyph.Outline?.Contours ?? new List<List<Vector2>>();
                             for (int index = 0; index < outline.Count; index++)
                             {
                                 outline[index] = outline[index].ConvertAll<Vector2>(transform.Transform);
                             }
                             writer.Append4(StringTable.kjf(1874153005)).Append5(color).Append5(useFallbackFont ? UiConstants.MaxBatchSize : fontId).Append10(position)
                                 .Append5(alignment).Append7(rotation).Append7(size).Append7(advance).Append7(shear).Append7(slant).Append4(text).Append11(isLocked)
-                                .Append11(isHidden).Append11(usesCodes).Append11(isClosed).Append1(codes).Append1(outline).EndLine();
+                                .Append11(isHidden).Append11(usesCodes).Append11(isClosed).AppendList(codes).AppendList(outline).EndLine();
                         }
                     }
                 }

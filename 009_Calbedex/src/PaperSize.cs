@@ -49,6 +49,11 @@ internal sealed partial class PaperSize
         this.bottom = bottom;
     }
 
+    public PaperSize(float width, float height)
+        : this(0f, 0f, width, height)
+    {
+    }
+
     public PaperSize(float left, float top, float right, float bottom, int rotation)
         : this(left, top, right, bottom)
     {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Revit.IFC.Export.Utility;
 
 
 
@@ -314,7 +313,7 @@ internal static class ShapeClipper
     {
         var points = new List<Vector2>();
         var rows = new List<int>();
-        arc.Tessellate(ref points, ref rows, clipBox);
+        arc.__nadd720af54d72d113effdef7(ref points, ref rows, clipBox);
         var shapes = new List<ShapeBase>();
         for (int i = 0; i < points.Count - 1; i += 2)
         {

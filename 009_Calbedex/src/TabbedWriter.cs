@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+internal sealed class TabbedWriter
+{
+    private readonly global::System.Text.StringBuilder builder;
+    private string stash;
+    private readonly List<string> lines;
+
+    public TabbedWriter()
+    {
+        builder = new global::System.Text.StringBuilder();
+        stash = string.Empty;
+        lines = new List<string>();
+    }
+
+    public TabbedWriter Append4(string value)
+    {
+        builder.Append(value).Append('\t');
+        return this;
+    }
+
+    public TabbedWriter Append6(float value)
+    {
+        // The float's raw bit pattern is written rather than its decimal text, so the value
+        // round-trips exactly.
+        int bits = BitConverter.ToInt32(BitConverter.GetBytes(value), 0);
+        string text = bits.ToString(StringTable.Get(1874178201));
+        Append4(text);
+        return this;
+    }
+
+    public TabbedWriter Append7(double value)
+    {
+        // Doubles are narrowed to float first, so precision beyond single is lost.
+        return Append6((float)value);
+    }
+
+    public TabbedWriter Append5(int value)
+    {
+        int bits = BitConverter.ToInt32(BitConverter.GetBytes(value), 0);
+        string text = bits.ToString(StringTable.Get(1874178201));
+        Append4(text);
+        return this;
+    }
+
+    public TabbedWriter Append3(uint value)
+    {
+        uint bits = BitConverter.ToUInt32(BitConverter.GetBytes(value), 0);
+        string text = bits.ToString(StringTable.Get(1874178201));
+        Append4(text);
+        return this;
+    }
+
+    public TabbedWriter Append2(ushort value)
+    {
+        ushort bits = BitConverter.ToUInt16(BitConverter.GetBytes(value), 0);
+        string text = bits.ToString(StringTable.Get(1874178192));
+        Append4(text);
+        return this;
+    }
+
+    public TabbedWriter Append11(bool value)
+    {
+        int num = (value ? 1 : 0);
+        // Booleans are written as one of two fixed strings, chosen on 0 or 1.
+        string text = ((num == 0) ? StringTable.Get(1874084245) : StringTable.Get(1874084253));
+        return Append4(text);
+    }
+
+    public TabbedWriter Append10(Vector2 value)
+    {
+        Append7(value.X);
+        Append7(value.Y);
+        return this;
+    }
+
+    /// <summary>
+    /// The six matrix values go in the order M11, M12, M21, M22, OffsetX, OffsetY; a reader must
+    /// use the same order.
+    /// </summary>
+    public TabbedWriter Append8(Matrix2D value)
+    {
+        Append7(value.GetM11());
+        Append7(value.GetM12());
+        Append7(value.GetM21());
+        Append7(value.GetM22());
+        Append7(value.GetOffsetX());
+        Append7(value.GetOffsetY());
+        return this;
+    }
+
+    public TabbedWriter Append9(byte[] value)
+    {
+        string text = Convert.ToBase64String(value);
+        Append4(text);
+        return this;
+    }
+
+    private TabbedWriter AppendItems<T1>(List<T1> items, Func<T1, TabbedWriter> appendItem)
+    {
+        // Every list is prefixed with its element count so a reader knows how many values follow;
+        // nested lists repeat this at each level.
+        int num = items.Count;
+        T1 current = default(T1);
+        Append5(num);
+        foreach (T1 item in items)
+        {
+            current = item;
+            appendItem(current);
+        }
+        return this;
+    }
+
+    public TabbedWriter AppendList(List<Vector2> items)
+    {
+        return AppendItems(items, Append10);
+    }
+
+    public TabbedWriter AppendList(List<string> items)
+    {
+        return AppendItems(items, Append4);
+    }
+
+    public TabbedWriter AppendList(List<uint> items)
+    {
+        return AppendItems(items, Append3);
+    }
+
+    public TabbedWriter AppendList(List<ushort> items)
+    {
+        return AppendItems(items, Append2);
+    }
+
+    public TabbedWriter AppendList(List<int> items)
+    {
+        return AppendItems(items, Append5);
+    }
+
+    private TabbedWriter AppendPairs<T1, T2>(Dictionary<T1, T2> pairs, Func<T1, TabbedWriter> appendKey, Func<T2, TabbedWriter> appendValue)
+    {
+        // The count written is the number of values, two per pair, so a map of 3 pairs is prefixed
+        // with 6.
+        int num = pairs.Count * 2;
+        KeyValuePair<T1, T2> keyValuePair = default(KeyValuePair<T1, T2>);
+        Append5(num);
+        foreach (KeyValuePair<T1, T2> item in pairs)
+        {
+            keyValuePair = item;
+            appendKey(keyValuePair.Key);
+            appendValue(keyValuePair.Value);
+        }
+        return this;
+    }
+
+    public TabbedWriter AppendMap(Dictionary<string, string> pairs)
+    {
+        return AppendPairs(pairs, Append4, Append4);
+    }
+
+    public TabbedWriter AppendList(List<List<int>> items)
+    {
+        return AppendItems(items, AppendList);
+    }
+
+    public TabbedWriter AppendList(List<List<Vector2>> items)
+    {
+        return AppendItems(items, AppendList);
+    }
+
+    public TabbedWriter AppendList(List<List<List<Vector2>>> items)
+    {
+        return AppendItems(items, AppendList);
+    }
+
+    public TabbedWriter EndLine()
+    {
+        // Trimming drops the trailing tab left by the last Append4; InsertLine does not trim, so
+        // lines it adds keep that tab.
+        lines.Add(builder.ToString().TrimEnd(Array.Empty<char>()));
+        builder.Clear();
+        return this;
+    }
+
+    public TabbedWriter InsertLine(int index)
+    {
+        lines.Insert(index, builder.ToString());
+        builder.Clear();
+        return this;
+    }
+
+    public List<string> GetLines()
+    {
+        return lines;
+    }
+
+    /// <summary>
+    /// Stash keeps only one pending line; a second Stash overwrites the first, and Restore empties
+    /// the stash after putting it back.
+    /// </summary>
+    public TabbedWriter Stash()
+    {
+        stash = builder.ToString();
+        builder.Clear();
+        return this;
+    }
+
+    public TabbedWriter Restore()
+    {
+        builder.Clear();
+        builder.Append(stash);
+        stash = string.Empty;
+        return this;
+    }
+
+    public TabbedWriter Reset()
+    {
+        builder.Clear();
+        return this;
+    }
+
+    public void FilterLines()
+    {
+        // Lines matching any of the listed patterns are removed in place; the order of the rest is
+        // kept.
+        List<string> collection = (from x in lines
+                                   where !x.Contains(StringTable.Get(1874178248)) && !x.StartsWith(StringTable.Get(1874178300)) && !x.StartsWith(StringTable.Get(1874178288)) && !x.StartsWith(StringTable.Get(1874178276))
+                                   select x).ToList();
+        lines.Clear();
+        lines.AddRange(collection);
+    }
+}
