@@ -21,6 +21,6 @@ internal static class CadProgramExtensions
             case CadProgram.Tekla:
                 return CadApplication.Tekla;
         }
-        throw new UnknownEnumException(e);
+        throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(e);
     }
 }

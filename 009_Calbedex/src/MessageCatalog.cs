@@ -390,10 +390,9 @@ public sealed class MessageCatalog
         return new CompositeMessage(StringTable.kjf(1874120500), messages);
     }
 
-    public static CompositeMessage CreateFromMessagesParams(IMessage[] messages)
+    public static CompositeMessage CreateFromMessagesParams(params IMessage[] messages)
     {
-        // Despite the name, this takes a plain array. It shares its separator with
-        // CreateFromMessagesList, so both join parts the same way.
+        // It shares its separator with CreateFromMessagesList, so both join parts the same way.
         return new CompositeMessage(StringTable.kjf(1874120541), messages);
     }
 

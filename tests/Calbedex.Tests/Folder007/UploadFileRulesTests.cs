@@ -4,7 +4,8 @@ using Xunit;
 
 namespace Calbedex.Tests.Folder007
 {
-    // 007's checks on a file picked for upload and on the colours the geometry export compares.
+    // 007's checks on a file picked for upload, the CAD program sent to the service and the colours
+    // the geometry export compares.
     public class UploadFileRulesTests
     {
         [Theory]
@@ -16,6 +17,13 @@ namespace Calbedex.Tests.Folder007
             var file = new PluginWeb_File { FileName = name, BoxData = new PluginWeb_BoxData { FolderId = (EntityId?)folderId } };
 
             Assert.Equal(valid, new FileUploadValidator().Validate(file).IsValid);
+        }
+
+        [Fact]
+        public void ACadProgramOutsideTheListIsRefused()
+        {
+            Assert.Equal(CadApplication.Tekla, Calbedex.Plugins.Core.Client.Shared.Models.CadProgram.Tekla.ToCadSoftware());
+            Assert.Throws<Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException>(() => ((Calbedex.Plugins.Core.Client.Shared.Models.CadProgram)0).ToCadSoftware());
         }
 
         [Fact]
