@@ -6,12 +6,12 @@ using App.Assets.Columns;
 public sealed class SyncItem
 {
     private string _name;
-    private SyncStatus _status;
+    private PackageProcessingStatus _status;
     private string _label;
     private int _count;
 
     public string Name { get => _name; set => _name = value; }
-    public SyncStatus Status { get => _status; set => _status = value; }
+    public PackageProcessingStatus Status { get => _status; set => _status = value; }
 
     public string GetLabel()
     {
