@@ -1,4 +1,0 @@
-internal interface IUserSessionProvider
-{
-    RenderOptions GetRenderOptions();
-}
