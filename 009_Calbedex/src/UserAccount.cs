@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ModuleRecord = Calbedex.Plugins.Core.RPC.CADModulesEnum;
 
 /// <summary>
 /// Account details for the signed-in user; every property is a plain field wrapper with no checks,
