@@ -72,11 +72,6 @@ internal sealed class ListSet<T>
     public List<T> Removals;
 }
 
-internal sealed class ProjectContext : FileOperationResult
-{
-    public UserAccount Project;
-}
-
 internal sealed class Margins
 {
     public double Top;
@@ -102,15 +97,6 @@ internal sealed class FileRecord
 }
 
 /// <summary>
-/// Both members are nullable; null means no project has been recorded yet.
-/// </summary>
-internal sealed class UserPreferences : FileOperationResult
-{
-    public long? LatestProjectID;
-    public DateTime? LastLogProjectOpen;
-}
-
-/// <summary>
 /// Position of one item in a grid layout. Row and Column give the cell, Width and Height its size,
 /// and the offsets shift it within the cell.
 /// </summary>
@@ -133,11 +119,6 @@ internal sealed class LayoutDefinition
     public string Description;
     public List<PlacementInfo> Placements;
     public LayoutOptions Options;
-}
-
-internal sealed class ResponseContext : FileOperationResult
-{
-    public LegacyStatus ResponseEnum;
 }
 
 
@@ -168,13 +149,6 @@ public struct Vector2D3
 {
     public double X;
     public double Y;
-}
-
-internal sealed class LanguageSettings : FileOperationResult
-{
-    public string LanguageID;
-    public string LanguageValue;
-    public Dictionary<string, string> Translations;
 }
 
 internal sealed class ExportOptions3

@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+using Plugin_AbstractData = Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData;
+
+internal sealed class ResponseContext : FileOperationResult
+{
+    public LegacyStatus ResponseEnum;
+}
