@@ -160,6 +160,14 @@ internal static class AppUtilities
     }
 
 
+    /// <summary>
+    /// TimedInvoke for a call that returns nothing.
+    /// </summary>
+    public static void TimedInvoke(Action action, string methodNameOverride)
+    {
+        TimedInvoke(() => { action(); return true; }, methodNameOverride.Length <= 0 ? action.Method?.Name ?? string.Empty : methodNameOverride);
+    }
+
     public static string GetAppDataFolder()
     {
         Exception? ex = null;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
 /// <summary>
 /// Backs the base-point picking dialog, supplying its window options and the base-point list from
 /// the session.
@@ -14,7 +15,7 @@ internal sealed class BasepointProvider : IUserSessionProvider
         m_selection = selection;
     }
 
-    public RenderOptions __n4dc5b5fef43f341dfcee5e47()
+    public RenderOptions GetRenderOptions()
     {
         var options = new RenderOptions();
         options.SetName("Basepoints");

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 internal sealed class BoxColumnMapper : IUploadService
 {
-    public void ResetCustomColumns(IColumnConfigurator target, UploadPluginBase project, List<BoxProperty> CustomBoxProperties)
+    public void Configure(IColumnConfigurator target, UploadPluginBase project, List<BoxProperty> CustomBoxProperties)
     {
         CustomBoxProperties.ForEach(e =>
         {

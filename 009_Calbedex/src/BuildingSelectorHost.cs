@@ -12,7 +12,7 @@ internal sealed class BuildingSelectorHost : BuildingSyncBase<PluginWeb_Building
         _plugin = plugin;
     }
 
-    public override RenderOptions CreateConfigRequest()
+    public override RenderOptions GetRenderOptions()
     {
         var configRequest = new RenderOptions();
         configRequest.SetName(StringTable.kjf(1874070272));

@@ -26,25 +26,6 @@ internal interface IDisciplineSelectionUpdater
     PluginWeb_DisciplineSelection UpdateDisciplines(PluginWeb_DisciplineSelection selection, List<PluginWeb_PropertyChanges> changes, List<KeyValueRpc_IdString> values);
 }
 
-/// <summary>
-/// Converts between dictionary and key/value forms of file properties and compares them.
-/// FindChanges and FindRemovals both take the original first and the current second; swapping them
-/// reverses the result.
-/// </summary>
-internal interface IPropertyChangeService
-{
-    List<KeyValueRpc_IdString> ToKeyValueList(Dictionary<string, string> values);
-    /// <summary>
-    /// Returns per-change results through the out parameter as well as an overall pass/fail.
-    /// </summary>
-    bool Validate(List<PluginWeb_PropertyChanges> changes, out List<ValidationResult> results);
-    Dictionary<string, string> ToDictionary(List<KeyValueRpc_IdString> values);
-    List<PropertyValueForFile> ToFilePropertyValues(List<PluginWeb_PropertyChanges> changes);
-    bool AreEquivalent(Dictionary<string, string> first, Dictionary<string, string> second);
-    List<Identifier2> FindChanges(Dictionary<string, string> original, Dictionary<string, string> current);
-    List<KeyValueRpc_IdString> ToKeyValueListFromItems(List<BoxProperty> items);
-    List<Identifier2> FindRemovals(Dictionary<string, string> original, Dictionary<string, string> current);
-}
 
 
 /// <summary>
@@ -90,15 +71,6 @@ internal interface IPermissionProvider : IModelSource, IItemProvider
 }
 
 
-/// <summary>
-/// BuildPropertyDropdown takes a nullable id, so a dropdown can be built with no item selected.
-/// </summary>
-internal interface IFileMappingService
-{
-    List<PluginWeb_FileMappingData> GetFileMappings(FileMappingBundle bundle);
-    SourceDescriptor MapFile(PluginWeb_FileMappingData mapping);
-    BoxPropertyDropdown BuildPropertyDropdown(NameRegistry registry, FileMappingIndex index, string name, long? id, List<ICalbedexUser> users);
-}
 
 internal interface IEntityConverter
 {

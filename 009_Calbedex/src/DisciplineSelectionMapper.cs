@@ -8,7 +8,7 @@ using Calbedex.Plugins.Core.Upload.RPC.Models;
 /// </summary>
 internal sealed class DisciplineSelectionMapper : IDisciplineSelectionUpdater
 {
-    public PluginWeb_DisciplineSelection UpdateDisciplines(PluginWeb_DisciplineSelection update,
+    public PluginWeb_DisciplineSelection UpdateSelection(PluginWeb_DisciplineSelection update,
         List<PluginWeb_PropertyChanges> receivedChanges, List<KeyValueRpc_IdString> projectPresetDisciplines)
     {
         var discipline = projectPresetDisciplines.Find(e => (long)e.Key == DisciplineKeys.igq);

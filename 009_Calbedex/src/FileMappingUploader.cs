@@ -26,7 +26,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
     this.mappingService = mappingService;
   }
 
-  public RenderOptions CreateRenderOptions()
+  public RenderOptions GetRenderOptions()
   {
     RenderOptions options = new RenderOptions();
     options.SetName(StringTable.Get(1874098020));
@@ -60,7 +60,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
 
   public void SubmitRequest()
   {
-    var options = this.CreateRenderOptions();
+    var options = this.GetRenderOptions();
     IPluginContext context = this.plugin.GetCommandRegistry().RunCommands<RenderOptions>(options);
     this.plugin.GetCommandRegistry().RegisterContext(context);
   }

@@ -17,7 +17,7 @@ internal sealed class FmBuildingCommand : BuildingSyncBase<PluginWeb_FMBuilding>
         _plugin = plugin;
     }
 
-    public override RenderOptions GetModalDialogArgs()
+    public override RenderOptions GetRenderOptions()
     {
         var settings = new RenderOptions();
         settings.SetName("Select Building");

@@ -19,7 +19,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
         this._chosenLevelGuids = chosenLevelGuids;
     }
 
-    public RenderOptions GetPluginRPCModule()
+    public RenderOptions GetRenderOptions()
     {
         RenderOptions nbLevelsRPCHandler = new RenderOptions();
         nbLevelsRPCHandler.SetName(StringTable.kjf(1874097466));

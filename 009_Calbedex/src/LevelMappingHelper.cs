@@ -15,7 +15,7 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
     /// Builds one mapping row per Revit level, in the same order as revitLevels, and gives each row
     /// a dropdown of the given platform levels.
     /// </summary>
-    public List<PluginWeb_LevelMapping> UpdateAvailableLevelsDropdowns(List<CopiedRecord> revitLevels, List<TaskRecord> calbedexLevels)
+    public List<PluginWeb_LevelMapping> BuildLevelMappings(List<CopiedRecord> revitLevels, List<TaskRecord> calbedexLevels)
     {
       // Update dropdown options for selectedBuildingLevels in the LevelMapping dialog.
       // Existing mapping settings from a previous sync are restored.

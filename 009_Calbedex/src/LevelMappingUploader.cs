@@ -45,7 +45,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
     /// The window address joins the session id and a fixed path; this uploader itself is registered
     /// as the command layer.
     /// </summary>
-    public RenderOptions CreateWindowOptions()
+    public RenderOptions GetRenderOptions()
     {
         var options = new RenderOptions();
         options.SetName(StringTable.GetString(1874097074));

@@ -95,6 +95,23 @@ internal static class StoreProvider
 		return ReadStore(store => store.GetState().GetSource(), null, null);
 	}
 
+	/// <summary>
+	/// The current store's workspace (its project services); null while there is no store.
+	/// </summary>
+	public static IWorkspace GetCurrentToolbar()
+	{
+		return ReadStore(store => store.GetToolbar(), null, null);
+	}
+
+	/// <summary>
+	/// The current project's building id (the project's second id); null while there is no store or
+	/// project.
+	/// </summary>
+	public static Identifier2? GetBuildingId()
+	{
+		return ReadStore(store => store.GetState().GetIdentifier(), null, null);
+	}
+
 	public static string GetProjectName()
 	{
 		return ReadStore(store => store.GetState().GetTitle(), null, null);

@@ -115,10 +115,10 @@ internal sealed class UploadLayoutBuilder
 		layoutContext = LayoutContext.Create();
 		// The box column mapper runs before the added contributors, so its columns win any
 		// PropertyDefinitionMasterId clash.
-		new BoxColumnMapper().__n3adce3b32709077718552371(layoutContext, plugin, properties);
+		new BoxColumnMapper().Configure(layoutContext, plugin, properties);
 		foreach (IUploadService item in contributors)
 		{
-			item.__n3adce3b32709077718552371(layoutContext, plugin, properties);
+			item.Configure(layoutContext, plugin, properties);
 		}
 		// OrderBy is a stable sort, so equal priorities keep the order in which they were added.
 		layoutContext.Layout.CustomColumns = layoutContext.Layout.CustomColumns.OrderBy((PluginWeb_CustomColumn r) => r.SortPriority).ToList();

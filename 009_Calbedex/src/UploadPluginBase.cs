@@ -158,7 +158,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             return false;
         }
 
-        List<ValidationResult> validationResultSupportedFileType = ValidatorExtensions.ValidateAll<PluginWeb_File>(new PluginWebFileValidator(this), filesToExport);
+        List<ValidationResult> validationResultSupportedFileType = ValidatorExtensions.ValidateAll<PluginWeb_File>(new PluginWebFileValidator(), filesToExport);
         if (ValidatorExtensions.HasFailures(validationResultSupportedFileType))
         {
             List<MessageCatalog.IMessage> overlayMessages = new List<MessageCatalog.IMessage>
@@ -250,7 +250,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
     {
         // Records are matched against the rules loaded for the current project and session; only
         // records touching the files being exported are validated.
-        PropertyMatcher matcher = new PropertyMatcher(ComparisonHelpers.LoadUploadModel(GetSession().GetToolbar().GetProjectApi(), UploadModel()).GetRules());
+        PropertyMatcher matcher = new PropertyMatcher(ComparisonHelpers.LoadUploadModel(GetSession().GetToolbar().GetDocument(), UploadModel()).GetRules());
         List<CopiedRecord> records = LevelMappingUploader.GetCopiedRecords(UploadModel())
             .Where(x => FileExclusionHelper.ContainsExcludedFile(x, UploadModel(), GetSession2(), filesToExport))
             .ToList();
@@ -348,10 +348,10 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         IDisplayOptions currentNode = null;
         if (GetItemState().IsActive())
         {
-            currentNode = GetSession().GetToolbar().GetDataSource().FindNode(GetItemState().ItemKey);
+            currentNode = GetSession().GetToolbar().GetProjectData().GetDisplayOptions(GetItemState().ItemKey);
 
             // A missing project id is checked as zero.
-            if (!new NodeLookup(GetItemState().ProjectId ?? (Identifier2)0L).Validate(currentNode).IsValid)
+            if (!new NodeLookup(GetItemState().Key ?? (Identifier2)0L).Validate(currentNode).IsValid)
             {
                 FileLogger.Fatal(StringTable.Get(1874083814));
                 settings.SetIsLoaded(false);
@@ -359,7 +359,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             }
         }
 
-        LayoutOptions buildingInfo = GetSession()?.GetToolbar().GetProjectApi().GetBuildingInfo(UploadModel().Target.SecondStamp, UploadModel().Target.GetCount());
+        LayoutOptions buildingInfo = GetSession()?.GetToolbar().GetDocument().GetBuildingInfo(UploadModel().Target.SecondStamp, UploadModel().Target.GetCount());
         if (buildingInfo == null)
         {
             FileLogger.Fatal(StringTable.Get(1874083754));
@@ -595,7 +595,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
     private void LoadDisciplines(UploadSession session, ConfigSnapshot snapshot, ImportResult importResult)
     {
-        session.LoadDisciplineRows(StoreProvider.GetCurrentToolbar().GetProjectApi(), snapshot.FirstStamp, snapshot.SecondStamp, importResult);
+        session.LoadDisciplineRows(StoreProvider.GetCurrentToolbar().GetDocument(), snapshot.FirstStamp, snapshot.SecondStamp, importResult);
     }
 
     protected virtual ValidationRules CreateLayoutSettings() => new ValidationRules(StoreProvider.UsesBuildingSelection());
@@ -654,7 +654,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         IViewHost host = GetSession();
         ArgumentGuard.RequireNotNull(host, StringTable.Get(1874121383), StringTable.Get(1874082895));
 
-        if (!host.CanWrite() || !StoreProvider.IsFeatureEnabled(PluginFeature.Upload, true))
+        if (!host.CanWrite() || !StoreProvider.HasModule(PluginFeature.Upload, true))
         {
             return false;
         }
@@ -670,7 +670,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
         // The progress window stays open through import, building selection and session setup;
         // CheckModel runs after it has closed.
-        using (MessageBoxService.GetService().ShowProgress(MessageCatalog.CreateFromObject(CadSession.GetProgramType())))
+        using (MessageBoxService.GetService().GetSetting(MessageCatalog.CreateFromObject(CadSession.GetProgramType())))
         {
             SetSession2(ImportResult.Load(FileStore()));
 
@@ -687,7 +687,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
                 return false;
             }
 
-            MessageBoxService.GetService().UpdateProgress(MessageCatalog.MessageTemplate029);
+            MessageBoxService.GetService().SetSetting(MessageCatalog.MessageTemplate029);
             RunBuildingSelection(session, true);
 
             // A null target means no building was chosen, so loading is abandoned without a
@@ -697,7 +697,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
                 return false;
             }
 
-            MessageBoxService.GetService().UpdateProgress(MessageCatalog.MessageTemplate030);
+            MessageBoxService.GetService().SetSetting(MessageCatalog.MessageTemplate030);
 
             if (!InitializeSession(session))
             {
@@ -728,7 +728,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         try
         {
             // A missing project id is passed on as zero.
-            Identifier2 projectId = GetItemState().ProjectId ?? (Identifier2)0L;
+            Identifier2 projectId = GetItemState().Key ?? (Identifier2)0L;
             session.InitializeExporter(projectId);
 
             if (!TryRunUpload(session))
@@ -738,7 +738,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
             if (StoreProvider.UsesBuildingSelection())
             {
-                IProjectDataSource dataSource = StoreProvider.GetCurrentToolbar().GetDataSource();
+                IProjectDataSource dataSource = StoreProvider.GetCurrentToolbar().GetProjectData();
                 // With building selection on, a missing building id aborts setup.
                 if (!StoreProvider.GetBuildingId().HasValue)
                 {
@@ -789,14 +789,14 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         // returns.
         ThreadHelper.Send(() =>
         {
-            if (StoreProvider.IsFmProject())
+            if (StoreProvider.ihi())
             {
                 FmBuildingCommand command = new FmBuildingCommand(this, session);
                 // With force set, a successful automatic sync skips the dialog; without force the
                 // dialog is always shown.
                 if (!force || !command.TrySyncBuilding())
                 {
-                    RenderOptions options = command.CreateRenderOptions();
+                    RenderOptions options = command.GetRenderOptions();
                     ArgumentGuard.RequireNotNull(options, StringTable.Get(1874076193), string.Empty);
                     IPluginContext context = GetCommandRegistry().RunCommands<RenderOptions>(options);
                     using (new DisposableGuard())
@@ -810,7 +810,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
                 BuildingSelectorHost selector = new BuildingSelectorHost(this, session);
                 if (!force || !selector.TrySyncBuilding())
                 {
-                    RenderOptions options = selector.CreateRenderOptions();
+                    RenderOptions options = selector.GetRenderOptions();
                     ArgumentGuard.RequireNotNull(options, StringTable.Get(1874076193), string.Empty);
                     IPluginContext context = GetCommandRegistry().RunCommands<RenderOptions>(options);
                     using (new DisposableGuard())
@@ -900,11 +900,11 @@ internal abstract class UploadPluginBase : WebViewPluginBase
     {
         ArgumentGuard.RequireNotNull(GetSession(), StringTable.Get(1874121383), StringTable.Get(1874082452));
 
-        List<FolderRecord> folders = GetSession().GetToolbar().GetDataSource().GetTags();
+        List<FolderRecord> folders = GetSession().GetToolbar().GetProjectData().GetTags();
 
         // Grouping by parent id lets each level be read in one lookup; the tree starts from the
         // folders whose parent is null.
-        return GetFoldersFrom(folders.ToLookup(p => p.GetParentID()), null);
+        return GetFoldersFrom(folders.ToLookup(p => p.GetParentId()), null);
     }
 
     public List<Attachment> GetFoldersByParent(long fileId)
@@ -912,7 +912,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         IViewHost host = GetSession();
         ArgumentGuard.RequireNotNull(host, StringTable.Get(1874121383), StringTable.Get(1874082452));
 
-        return host.GetToolbar().GetDataSource().GetComments(fileId);
+        return host.GetToolbar().GetProjectData().GetComments(fileId);
     }
 
     public virtual bool AllowsFileMerge() => false;
@@ -928,7 +928,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         foreach (var folder in foldersInside)
         {
             var webFolder = PluginWeb_Folder.CreatePluginFolderFromBoxFolder(folder);
-            webFolder.Children = GetFoldersFrom(folders, folder.GetID());
+            webFolder.Children = GetFoldersFrom(folders, folder.GetId());
             webFolders.Add(webFolder);
         }
 
@@ -1005,8 +1005,8 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
         try
         {
-            IProjectDataSource dataSource = GetSession().GetToolbar().GetDataSource();
-            Identifier2 projectId = GetItemState()?.ProjectId ?? (Identifier2)0L;
+            IProjectDataSource dataSource = GetSession().GetToolbar().GetProjectData();
+            Identifier2 projectId = GetItemState()?.Key ?? (Identifier2)0L;
 
             return dataSource.GetIssueHistory(projectId, pluginIssues);
         }
@@ -1404,7 +1404,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
         // Throws if the session, target or building info is null; the result is the building's
         // locked flag.
-        return app.GetSession().GetToolbar().GetProjectApi().GetBuildingInfo(secondStamp, count).GetIsLocked();
+        return app.GetSession().GetToolbar().GetDocument().GetBuildingInfo(secondStamp, count).GetIsLocked();
     }
 
     private void ReloadFilesFromImport()
@@ -1415,7 +1415,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
     private void ShowIfcExportSettings()
     {
         IfcUploadController controller = new IfcUploadController(this);
-        RenderOptions options = controller.CreateRenderOptions();
+        RenderOptions options = controller.GetRenderOptions();
         IPluginContext context = GetCommandRegistry().RunCommands<RenderOptions>(options);
         // The IFC settings context is registered right after the commands run.
         GetCommandRegistry().RegisterContext(context);

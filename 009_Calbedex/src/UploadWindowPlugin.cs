@@ -14,7 +14,7 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 	protected override void OnCreated()
 	{
 		base.OnCreated();
-		layoutBuilder.lqe(new HandlerConfigurator());
+		layoutBuilder.AddContributor(new HandlerConfigurator());
 	}
 
 	protected override IPluginContext CreatePluginContext()

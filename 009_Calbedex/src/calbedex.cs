@@ -38,10 +38,6 @@ internal sealed class StringPair2
     public string First;
     public string Second;
 }
-internal interface IUserSessionProvider
-{
-    RenderOptions GetRenderOptions();
-}
 internal sealed class ProjectAccessList : FileOperationResult
 {
     public List<UserAccount> AccessibleProjects;

@@ -16,7 +16,7 @@ internal sealed class DisciplineMapper(UploadPluginBase main) : IUserSessionProv
     private readonly DisciplineSelectionMapper _selectionMapper = new();
 
 
-    public RenderOptions Execute()
+    public RenderOptions GetRenderOptions()
     {
         RenderOptions info = new RenderOptions();
         info.SetName(SolteNex.Language.KeyLabel.PluginConstants.PluginName);

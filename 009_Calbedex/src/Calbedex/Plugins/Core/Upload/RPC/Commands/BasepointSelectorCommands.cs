@@ -4,7 +4,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Commands
 
     using Calbedex.Plugins.Core.Upload.RPC.Models;
 
-    using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+    using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 
     /// <summary>
     /// Represent the basepoint commands.
@@ -64,10 +64,10 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Commands
                     // blocks until the user answers.
                     MessageBoxResult2? result = MessageBoxService.QueryChoice(
                         string.Empty,
-                        MessageCatalog.MessageTemplate003.GetMessage(),
-                        MessageCatalog.MessageTemplate114.GetMessage(),
-                        MessageCatalog.MessageTemplate022.GetButtonText(),
-                        MessageCatalog.MessageTemplate023.GetButtonText());
+                        MessageCatalog.MessageTemplate003.Render(),
+                        MessageCatalog.MessageTemplate114.Render(),
+                        MessageCatalog.MessageTemplate022.Render(),
+                        MessageCatalog.MessageTemplate023.Render());
                     // A closed dialog with no result counts as cancel, so the selection is kept.
                     if (!result.HasValue || result.Value == MessageBoxResult2.Cancel)
                     {

@@ -139,7 +139,7 @@ internal class UploadServiceCommands : AbstractServiceCommand, IUploadCommands
     {
         FileLogger.Debug("ServiceCommand invoked: " + MethodBase.GetCurrentMethod()?.Name, null);
         // Keys come from the static property mapper, not from the host.
-        return UploadPropertyMapper.GetAll().Select(e => e.Key).ToList();
+        return UploadPropertyMapper.GetReadonlyProperties().Select(e => e.Key).ToList();
     }
 
     public void UpdateVisibilityForColumns(List<Identifier2> propertyIds, bool shouldColumnBeVisible)

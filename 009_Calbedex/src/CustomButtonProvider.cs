@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
+using FluentValidation;
+using FluentValidation.Validators;
+using Newtonsoft.Json.Linq;
+
+internal sealed class CustomButtonProvider : PluginBase
+{
+    public override void Execute(UploadPluginBase data, List<string> hashes)
+    {
+        LevelMappingUploader uploader = new LevelMappingUploader(data, hashes);
+        RenderOptions options = uploader.__n4dc5b5fef43f341dfcee5e47();
+        IPluginContext context = data.GetCommandRegistry().RunCommands<RenderOptions>(options);
+        data.GetCommandRegistry().__na075896e99be0c3e18096774(context);
+    }
+
+    public override PluginWeb_CustomButton GetButton()
+    {
+        PluginWeb_CustomButton button = new PluginWeb_CustomButton
+        {
+            Id = StringTable.kjf(1874073452),
+            Icon = StringTable.kjf(1874073465),
+            SortPriority = 1
+        };
+        button.Name = MessageCatalog.MessageTemplate020.Render();
+        // The default ButtonPlacement value is used.
+        button.Placement = default(ButtonPlacement);
+        return button;
+    }
+}
