@@ -16,56 +16,6 @@ using Autodesk.Revit.UI;
 
 using EntryDialogs;
 
-internal sealed class LogForwarder
-{
-    private static bool _enabled;
-
-    public static bool GetEnabled()
-    {
-        return _enabled;
-    }
-
-    public static void SetEnabled(bool enabled)
-    {
-        _enabled = enabled;
-    }
-
-    public static void WriteInfo(string value)
-    {
-        PageExporter.SetToolPath(value);
-    }
-
-    public static void WriteWarning(string value)
-    {
-        PageExporter.SetDataFolder(value);
-    }
-
-    public static void SetLogHandler(Action<MethodBase, string> handler)
-    {
-        PageExporter.SetLogger(handler);
-    }
-
-    public static void Export(string source, string outputPath, Dictionary<string, string[]> entries, ViewerSettings settings)
-    {
-        // Each export builds its own UploadSettings, so no entries carry over between calls.
-        UploadSettings uploadSettings = new UploadSettings();
-        DataExtensions.ReplaceParsedEntries(uploadSettings, source, entries);
-        PrintLayout.CreatePrintJob(settings, uploadSettings, outputPath, false);
-    }
-
-    public static void Export(List<ShapeBase> shapes, List<DrawingIo.BlockRecord> blocks, string outputPath, ViewerSettings settings)
-    {
-        UploadSettings uploadSettings = new UploadSettings();
-        DataExtensions.ReplaceEntries(uploadSettings, shapes, blocks);
-        PrintLayout.CreatePrintJob(settings, uploadSettings, outputPath, false);
-    }
-
-    public static bool Validate(string path, List<ShapeBase> shapes)
-    {
-        return ImageProcessor.ReplaceDuplicateImages(path, shapes);
-    }
-}
-
 internal sealed partial class RetryPolicy
 {
     [StructLayout(LayoutKind.Auto)]
@@ -307,30 +257,6 @@ internal sealed class DefaultRegistry : ValidatorBase<TraceRecord>
 {
 }
 
-internal static class UniqueIdParser
-{
-    public static string ReadFileText(string path)
-    {
-        // The value returned is an id computed from the file's contents. The stream is closed
-        // after hashing, even if hashing throws.
-        using (FileStream stream = File.OpenRead(path))
-        {
-            return HashUtility.ComputeIdFromStream(stream);
-        }
-    }
-
-    public static string ExtractId(string fileName)
-    {
-        // The name must have more than 36 characters with '_' at index 36, or this throws. For
-        // example, a 36-character id followed by "_sheet.pdf" returns only those first 36
-        // characters.
-        if (fileName.Length <= 36 || fileName[36] != '_')
-        {
-            throw new Exception(StringTable.Get(1874124097) + fileName + StringTable.Get(1874124144));
-        }
-        return fileName.Substring(0, 36);
-    }
-}
 
 
 
