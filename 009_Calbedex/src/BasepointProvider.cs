@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Calbedex.Plugins.Core.Upload.RPC.Commands;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 /// <summary>
 /// Backs the base-point picking dialog, supplying its window options and the base-point list from
@@ -63,7 +64,7 @@ internal sealed class BasepointProvider : IUserSessionProvider
     public List<PluginWeb_Basepoint> GetAll()
     {
         List<PluginWeb_Basepoint> exportLocalBasepoint = [];
-        var localBasepoints = m_plugin.GetSession2().joz();
+        var localBasepoints = m_plugin.GetSession2().GetSections();
         foreach (var localBasepoint in localBasepoints)
         {
             // Null entries in the session list are skipped rather than wrapped.
@@ -85,7 +86,7 @@ internal sealed class BasepointProvider : IUserSessionProvider
     /// </summary>
     public LinkedPluginData? FindBasepoint(PluginWeb_Basepoint basepoint)
     {
-        var list = m_plugin.GetSession2().joz();
+        var list = m_plugin.GetSession2().GetSections();
         return list.Find((LinkedPluginData item) => item != null && item.Guid == basepoint.Id);
     }
     /// <summary>

@@ -14,9 +14,9 @@ internal sealed class CustomButtonProvider : PluginBase
     public override void Execute(UploadPluginBase data, List<string> hashes)
     {
         LevelMappingUploader uploader = new LevelMappingUploader(data, hashes);
-        RenderOptions options = uploader.__n4dc5b5fef43f341dfcee5e47();
+        RenderOptions options = uploader.GetRenderOptions();
         IPluginContext context = data.GetCommandRegistry().RunCommands<RenderOptions>(options);
-        data.GetCommandRegistry().__na075896e99be0c3e18096774(context);
+        data.GetCommandRegistry().RegisterContext(context);
     }
 
     public override PluginWeb_CustomButton GetButton()

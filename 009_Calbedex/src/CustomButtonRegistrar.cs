@@ -12,7 +12,7 @@ sealed class CustomButtonRegistrar : PluginBase
         var provider = new BasepointProvider(plugin, selection);
         RenderOptions options = provider.GetRenderOptions();
         IPluginContext context = plugin.GetCommandRegistry().RunCommands<RenderOptions>(options);
-        plugin.GetCommandRegistry().Register(context);
+        plugin.GetCommandRegistry().RegisterContext(context);
     }
 
     /// <summary>

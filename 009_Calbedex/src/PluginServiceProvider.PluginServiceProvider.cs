@@ -8,11 +8,11 @@ internal sealed class CommentsWebPlugin : PluginBase
     public override void Execute(UploadPluginBase plugin, List<string> buttons)
     {
         DisciplineMapper ui = new DisciplineMapper(plugin);
-        RenderOptions uIExtension = ui.__n4dc5b5fef43f341dfcee5e47();
+        RenderOptions uIExtension = ui.GetRenderOptions();
         // Every change in the render options triggers the plugin's ReloadFiles.
         uIExtension.SetChanged(plugin.ReloadFiles);
         IPluginContext uIExtensionHandle = plugin.GetCommandRegistry().RunCommands<RenderOptions>(uIExtension);
-        plugin.GetCommandRegistry().__na075896e99be0c3e18096774(uIExtensionHandle);
+        plugin.GetCommandRegistry().RegisterContext(uIExtensionHandle);
     }
 
     /// <summary>

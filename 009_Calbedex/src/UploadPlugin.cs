@@ -4,9 +4,9 @@ using System.Linq;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 internal sealed class UploadPlugin:PluginBase {
 public override void Execute(UploadPluginBase dataCtx, List<string> INClist){
-LevelCreationUploader win = new LevelCreationUploader(dataCtx,INClist);RenderOptions childWin = win.__n4dc5b5fef43f341dfcee5e47();
+LevelCreationUploader win = new LevelCreationUploader(dataCtx,INClist);RenderOptions childWin = win.GetRenderOptions();
 IPluginContext context = dataCtx.GetCommandRegistry().RunCommands<RenderOptions>(childWin);
-dataCtx.GetCommandRegistry().__na075896e99be0c3e18096774(context);
+dataCtx.GetCommandRegistry().RegisterContext(context);
 }
 public override PluginWeb_CustomButton GetButton()
 {

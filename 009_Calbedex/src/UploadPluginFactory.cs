@@ -41,6 +41,6 @@ internal sealed class UploadPluginFactory : PluginBase
         RenderOptions options = uploader.GetRenderOptions();
         // The context is created with the options as they stand after mapping; later changes to
         // the uploader are not read here.
-        return plugin.GetCommandRegistry().Create<RenderOptions>(options);
+        return plugin.GetCommandRegistry().RunCommands<RenderOptions>(options);
     }
 }
