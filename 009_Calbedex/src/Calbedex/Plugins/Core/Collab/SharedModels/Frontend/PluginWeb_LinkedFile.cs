@@ -12,9 +12,9 @@ public class PluginWeb_LinkedFile
     public PluginWeb_LinkedFile(ValueBinding linkedFile)
     {
         _linkedFile = linkedFile;
-        // Missing-cloud status applies only when the model is linked in the project and its local
-        // file is not found; an unlinked file falls through to the sync check.
-        var isCloudFileMissing = _linkedFile.GetRecordBody().CanEdit() && !_linkedFile.GetRecordBody().CanView();
+        // Missing-cloud status applies only when the model's file is kept locally and not linked in
+        // the project; otherwise the sync check alone decides.
+        var isCloudFileMissing = _linkedFile.GetRecordBody().CanView() && !_linkedFile.GetRecordBody().CanEdit();
         // Four states come from two flags: missing cloud file plus record gives
         // SyncedCloudFileMissing, record alone gives Synced.
         Status = isCloudFileMissing

@@ -1,0 +1,386 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Calbedex.Plugins.Core.Collab.Delivery.Frontend;
+using Calbedex.Plugins.Core.Collab.Share.Frontend;
+using Calbedex.Plugins.Core.Collab.SharedModels.Frontend;
+using Calbedex.Tests.Start;
+using Calbedex.Tests.WebBridge;
+using Newtonsoft.Json.Linq;
+using TalbeZa.Core.SharedCommands;
+using Xunit;
+
+namespace Calbedex.Tests.Folder009
+{
+    /// <summary>
+    /// The collaboration pages: their calls routed to the command groups their hosts register, the
+    /// shared models' status and actions on a Revit model (the stand-in), and the share and
+    /// delivery commits. The hosts are made the way the Collab button makes its window (CreateTool
+    /// on a session), with a session and a platform standing in; their WPF windows are not.
+    /// </summary>
+    [Collection("Dialogs")]
+    public class CollabCommandsTests
+    {
+        static CollabCommandsTests()
+        {
+            // Revit calls go through the context ThreadHelper captured (Revit's own, in the host).
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            ThreadHelper.CaptureSyncContext();
+            SynchronizationContext.SetSynchronizationContext(previous);
+        }
+
+        private sealed class Session : IViewHost
+        {
+            public UploadItem Project;
+            public ModuleRegistry GetViewModel() => null;
+            public IWorkspace GetToolbar() => null;
+            public BuildConfiguration GetPanel() => null;
+            public ProjectAccessor GetState() => new ProjectAccessor(Project);
+            public void AddActivated(EventHandler<ActivationArgs> handler) { }
+            public void RemoveActivated(EventHandler<ActivationArgs> handler) { }
+            public void AddLoaded(EventHandler<EventArgs> handler) { }
+            public void RemoveLoaded(EventHandler<EventArgs> handler) { }
+            public void AddClosed(EventHandler<ItemEventArgs> handler) { }
+            public void RemoveClosed(EventHandler<ItemEventArgs> handler) { }
+            public void Show() { }
+            public void AddChild(UploadItem item) { }
+            public void RemoveChild(UploadItem item) { }
+            public void Refresh() { }
+            public string GetRootPath() => string.Empty;
+            public DeploymentEnvironment GetOwner() => default;
+            public bool CanRead() => true;
+            public bool CanWrite() => true;
+            public bool CanDelete() => false;
+            public bool CheckAccess(PluginFeature feature, bool defaultValue) => defaultValue;
+            public string GetDisplayName() => string.Empty;
+            public string GetDescription() => string.Empty;
+        }
+
+        private sealed class Views : IViewFactory
+        {
+            public IViewHost View;
+            public IViewHost CreateView(IClientServiceHost host) => View;
+        }
+
+        /// <summary>The platform's side: its shared models, their hashes and their download.</summary>
+        private sealed class Platform : IProjectDataService
+        {
+            public readonly Dictionary<Identifier, string> Hashes = new Dictionary<Identifier, string>();
+            public List<ValueBinding> Shared = new List<ValueBinding>();
+            public List<FileSource> Local = new List<FileSource>();
+            public Func<Identifier, OperationResult2> Download = id => new OperationResult2(id.ToString(), true);
+            public Result2<string> GetDisplayName(Identifier identifier) => Hashes[identifier];
+            public Result2<string> GetNameByKey(string key) => Result2<string>.CreateMissing(key);
+            public Result2<List<ValueBinding>> GetAllCategories() => Shared;
+            public Result2<List<FileSource>> GetAllLevels() => Local;
+            public OperationResult2 GetDetails(Identifier identifier) => Download(identifier);
+            public OperationResult2 UploadFile(IUploadTarget target) => new OperationResult2(target.GetTargetName(), true);
+            public Identifier CreateEntry(string name, long parentId) => default;
+        }
+
+        private sealed class Dialogs : IDialogBridge
+        {
+            public DialogChoice Answer = DialogChoice.No;
+            public int Asked;
+            public void RegisterHostCallback(string name, Func<string, object[], string> callback, Action<Action> dispatcher) { }
+            public void ResetHostState() { }
+            public void ShowMessageBox(string title, string message, MessageBoxCommands.MessageBoxIconType2 icon, Action onClose, MessageBoxCommands.MessageBoxCommandData[] commands) { }
+            public void ShowMessageBox(DialogOptions options) { }
+            public void ShowMessageBoxDeferred(string title, string message, MessageBoxCommands.MessageBoxIconType2 icon, Action onClose, MessageBoxCommands.MessageBoxCommandData[] commands) { }
+            public MessageBoxCommands.MessageBoxResult2? PromptChoice(string title, string message, string firstOption, string secondOption, string thirdOption) => null;
+            public IDocumentSession GetSetting(MessageCatalog.FormattedMessage message) => null;
+            public void SetSetting(MessageCatalog.FormattedMessage message) { }
+            public void SetBusyState(bool busy, bool blocking) { }
+            public void RefreshView() { }
+            public DialogChoice OpenWindow(string title, string message, MessageButtons buttons, MessageIcon icon)
+            {
+                Asked++;
+                return Answer;
+            }
+            public IRemoteConnection GetConnection() => null;
+        }
+
+        internal sealed class SharedModelsHost : CollabHost
+        {
+            public List<PluginCommands> Commands;
+            public SharedModelsHost(IProjectDataService client) => Client = client;
+            protected override void AddCommands2(ref List<PluginCommands> commands)
+            {
+                base.AddCommands2(ref commands);
+                Commands = commands;
+            }
+            protected override IPluginContext CreateSessionState() => null;
+            protected override void OpenWindow() { }
+            protected override void OnSessionEnding() { }
+        }
+
+        internal sealed class ShareHost : CollabSharePlugin
+        {
+            public List<PluginCommands> Commands;
+            public SaveStatus State;
+            public int Ended;
+            public ShareHost(IProjectDataService client, SaveStatus state)
+            {
+                shareClient = client;
+                State = state;
+            }
+            protected override void AddCommands2(ref List<PluginCommands> commands)
+            {
+                base.AddCommands2(ref commands);
+                Commands = commands;
+            }
+            protected override IPluginContext CreateSessionState() => null;
+            protected override void OpenWindow() { }
+            protected override void OnSessionEnding() => Ended++;
+            protected override string GetDescription() => "project-guid";
+            protected override string GetTargetName() => "C:/models/Tower.rvt";
+            protected override string GetDisplayName() => "Tower";
+            protected override SaveStatus GetSaveState() => State;
+        }
+
+        internal sealed class DeliveryHost : DeliveryPluginBase
+        {
+            public List<PluginCommands> Commands;
+            public SaveStatus State;
+            public int Ended, Delivered;
+            public DeliveryHost(SaveStatus state) => State = state;
+            protected override void AddCommands2(ref List<PluginCommands> commands)
+            {
+                base.AddCommands2(ref commands);
+                Commands = commands;
+            }
+            protected override IPluginContext CreateSessionState() => null;
+            protected override void OpenWindow() { }
+            protected override void OnSessionEnding() => Ended++;
+            public override PluginWeb_DeliveryInitData CreateInitData() => new PluginWeb_DeliveryInitData();
+            protected override SaveStatus GetSaveState() => State;
+            protected override string GetDeliveryId() => (++Delivered).ToString();
+            protected override string _CancelChanges() => string.Empty;
+            protected override string GetDescription() => string.Empty;
+        }
+
+        private static T Open<T>(UploadItem project, params object[] args) where T : WebViewPluginBase
+        {
+            return WebViewPluginBase.CreateTool<T>(new ClientServiceHost(), new Views { View = new Session { Project = project } }, args);
+        }
+
+        private static UploadItem Project(params ApplicationCode[] licensed)
+        {
+            return new UploadItem(new UploadPayload { FileName = "Hospital", FileSize = 42, Parts = licensed.ToList() });
+        }
+
+        private static RemoteCallSerializer<PluginCommands, object> Page(List<PluginCommands> commands, Type group)
+        {
+            return SharedCommandsRoutingTests.Route(commands.Single(c => c.GetType() == group));
+        }
+
+        /// <summary>
+        /// A project with shared models A and B, A listed among the local files (kept when its
+        /// content is given). Models are linked into the active document through RevitLinkManager.
+        /// A kept file's hash is computed through hidden strings (no text here), so the cases below
+        /// compare none.
+        /// </summary>
+        private sealed class SharedProject
+        {
+            public readonly Platform Platform = new Platform();
+            public readonly UIApplication App = RevitModel.Open();
+            public readonly RevitLinkManager Links;
+            public readonly string Folder = Path.Combine(Path.GetTempPath(), "CalbedexCollab" + Guid.NewGuid().ToString("N"));
+            public readonly Identifier A = new Identifier(Guid.NewGuid()), B = new Identifier(Guid.NewGuid());
+
+            public SharedProject(string localA)
+            {
+                Directory.CreateDirectory(Folder);
+                Links = new RevitLinkManager(App);
+                Platform.Shared.Add(Model(A, "A.rvt", 7));
+                Platform.Shared.Add(Model(B, "B.rvt", 8));
+                Platform.Local.Add(Platform.Shared[0].GetRecordBody());
+                if (localA != null)
+                {
+                    File.WriteAllText(PathOf(A), localA);
+                }
+            }
+
+            public string PathOf(Identifier id) => Path.Combine(Folder, id + ".rvt");
+
+            private ValueBinding Model(Identifier id, string name, long discipline)
+            {
+                Platform.Hashes[id] = "hash-" + name;
+                var record = new ExportRecord(id, name, new DateTime(2024, 5, 1), Platform);
+                return new ValueBinding(record, new FileSource(id, name, PathOf(id), Links), discipline);
+            }
+        }
+
+        [Fact]
+        public void SharedModelsPage_ListsTheLocallyKeptSharedModels()
+        {
+            var project = new SharedProject(localA: null);
+            var host = Open<SharedModelsHost>(Project(), project.Platform);
+
+            var files = (List<PluginWeb_LinkedFile>)Page(host.Commands, typeof(CollabSharedModelsCommands)).Invoke("GetAllLocalFiles", new JObject());
+
+            Assert.Equal(project.A.ToString(), Assert.Single(files).FileId);
+            Assert.Equal("A.rvt", files[0].Name);
+            Assert.Equal("7", files[0].DisciplineId);
+            Assert.Contains(host.Commands, c => c is WebViewSharedCommands);
+        }
+
+        [Fact]
+        public void DownloadPage_ListsEveryModelButNoDisciplinesWithoutTheProjectService()
+        {
+            var project = new SharedProject(localA: null);
+            var host = Open<SharedModelsHost>(Project(), project.Platform);
+            var page = SharedCommandsRoutingTests.Route(new CollabDownloadAdapter(host).GetRenderOptions().GetLayers()
+                .Single(c => c is Calbedex.Plugins.Core.Collab.SharedModels.Download.Frontend.CollabDownloadCommands));
+
+            var files = (List<PluginWeb_LinkedFile>)page.Invoke("GetAllLinkedFiles", new JObject());
+            var disciplines = (List<PluginWeb_UserGroupInfo>)page.Invoke("GetAllCollabDisciplines", new JObject());
+
+            Assert.Equal(new[] { "A.rvt", "B.rvt" }, files.Select(f => f.Name));
+            Assert.Empty(disciplines);
+        }
+
+        [Fact]
+        public void SharePage_AndDeliveryPage_CloseTheirWindowThroughTheHost()
+        {
+            var share = Open<ShareHost>(Project(), new Platform(), SaveStatus.ReadyForUpload);
+            var delivery = Open<DeliveryHost>(Project(), SaveStatus.ReadyForUpload);
+
+            Page(share.Commands, typeof(CollabShareCommands)).Invoke("CloseMainWindow", new JObject());
+            Page(delivery.Commands, typeof(CollabDeliveryCommands)).Invoke("CloseMainWindow", new JObject());
+
+            Assert.Equal(1, share.Ended);
+            Assert.Equal(1, delivery.Ended);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SharedModelStatus_AModelNotKeptLocallyNeedsADownloadAndIsRemovableOnlyWhenLinked(bool linked)
+        {
+            var project = new SharedProject(localA: null);
+            if (linked)
+            {
+                project.Links.ResolvePath(project.PathOf(project.A));
+            }
+
+            var status = new PluginWeb_LinkedFile(project.Platform.Shared[0]);
+
+            Assert.Equal(LinkedFileStatus.Synced, status.Status);
+            Assert.Equal(linked, status.CanRemove);
+        }
+
+        [Fact]
+        public void DownloadAndLink_FetchesAMissingFileThenLinksIt()
+        {
+            var project = new SharedProject(localA: null);
+            int fetched = 0;
+            project.Platform.Download = id =>
+            {
+                fetched++;
+                File.WriteAllText(project.PathOf(id), "v1");
+                return new OperationResult2(id.ToString(), true);
+            };
+            var host = Open<SharedModelsHost>(Project(), project.Platform);
+            host.GetLinkedFiles();
+
+            OperationResult2 result = new CollabDownloadAdapter(host).LookupItem(project.A);
+
+            Assert.True(result.Success);
+            Assert.Equal(1, fetched);
+            Assert.True(project.Links.Exists(project.PathOf(project.A)));
+        }
+
+        [Fact]
+        public void DownloadAndLink_AFailedDownloadLinksNothing()
+        {
+            var project = new SharedProject(localA: null);
+            project.Platform.Download = id => new OperationResult2(id.ToString(), false, "offline");
+            var host = Open<SharedModelsHost>(Project(), project.Platform);
+            host.GetLinkedFiles();
+
+            OperationResult2 result = host.GetFileDetails(project.A);
+
+            Assert.Equal("offline", result.Message);
+            Assert.False(project.Links.Exists(project.PathOf(project.A)));
+        }
+
+        [Theory]
+        [InlineData(false, true)]
+        [InlineData(true, false)]
+        public void RemovingAModelFile_IsRefusedWhileAnotherProjectLinksIt(bool otherProject, bool removed)
+        {
+            var project = new SharedProject(localA: null);
+            string file = project.PathOf(project.A);
+            var store = new MetadataStore();
+            store.SetSetting(file, new ModelIdentity { FileId = project.A, Name = "A.rvt", Hash = "h" });
+            project.Links.ResolvePath(file);
+            if (otherProject)
+            {
+                ModelIdentity identity = store.GetSetting(file);
+                identity.LinkedModelGuids.Add("other-project");
+                store.SetSetting(file, identity);
+            }
+            var host = Open<SharedModelsHost>(Project(), project.Platform);
+            host.GetLinkedFiles();
+            File.WriteAllText(file, "v1");
+
+            OperationResult2 result = host.GetFileData(project.A);
+
+            Assert.Equal(removed, result.Success);
+            Assert.Equal(removed, !File.Exists(file));
+            Assert.Equal(removed, store.GetSetting(file) == null);
+            Assert.Equal(!removed, project.Links.Exists(file));
+        }
+
+        [Fact]
+        public void GetFileOutOfTheCache_IsAFailure()
+        {
+            var host = Open<SharedModelsHost>(Project(), new Platform());
+
+            Assert.False(host.GetFileInfo(new Identifier(Guid.NewGuid())).Success);
+        }
+
+        [Theory]
+        [InlineData(false, SaveStatus.ReadyForUpload, DialogChoice.Yes, false, true, 0)]   // no platform client
+        [InlineData(true, SaveStatus.UnsavedChanges, DialogChoice.No, false, false, 1)]    // the user keeps editing
+        [InlineData(true, SaveStatus.UnsavedChanges, DialogChoice.Yes, false, true, 1)]    // the user's discipline is unreachable
+        [InlineData(true, SaveStatus.ReadyForUpload, DialogChoice.Yes, false, true, 0)]
+        public void ShareCommit_StopsAtTheFirstFailedCondition(bool client, SaveStatus state, DialogChoice answer, bool success, bool critical, int asked)
+        {
+            var dialogs = new Dialogs { Answer = answer };
+            MessageBoxService.SetService(dialogs);
+            var host = Open<ShareHost>(Project(), client ? new Platform() : null, state);
+
+            PluginWeb_ShareCommitResult result = host.CommitShare();
+
+            Assert.Equal(success, result.CommitSuccess);
+            Assert.Equal(critical, result.ShowGenericError);
+            Assert.Equal(asked, dialogs.Asked);
+        }
+
+        [Theory]
+        [InlineData(new ApplicationCode[0], SaveStatus.ReadyForUpload, DialogChoice.Yes, false, 0, 0)] // no licence to upload
+        [InlineData(new[] { ApplicationCode.Transfer }, SaveStatus.UnsavedChanges, DialogChoice.No, false, 1, 0)]
+        [InlineData(new[] { ApplicationCode.Transfer }, SaveStatus.UnsavedChanges, DialogChoice.Yes, true, 1, 1)]
+        [InlineData(new[] { ApplicationCode.Tasks }, SaveStatus.ReadyForUpload, DialogChoice.No, true, 0, 1)]
+        public void DeliveryCommit_NeedsTheProjectsLicenceAndASavedModel(ApplicationCode[] licensed, SaveStatus state, DialogChoice answer, bool success, int asked, int delivered)
+        {
+            var dialogs = new Dialogs { Answer = answer };
+            MessageBoxService.SetService(dialogs);
+            var host = Open<DeliveryHost>(Project(licensed), state);
+
+            PluginWeb_DeliveryCommitResult result = host.CommitDelivery(new PluginWeb_DeliveryCommitData { DeliveryName = "Issue 1" });
+
+            Assert.Equal(success, result.CommitSuccess);
+            Assert.False(result.ShowGenericError);
+            Assert.Equal(asked, dialogs.Asked);
+            Assert.Equal(delivered, host.Delivered);
+        }
+    }
+}
