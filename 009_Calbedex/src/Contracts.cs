@@ -46,11 +46,6 @@ internal interface IPropertyChangeService
     List<Identifier2> FindRemovals(Dictionary<string, string> original, Dictionary<string, string> current);
 }
 
-internal interface IIdListConverter
-{
-    ExportResult ConvertToResult(List<ItemGroup2> groups);
-    ResultCode ConvertIds(List<long> ids);
-}
 
 /// <summary>
 /// The new GetState hides the inherited one with a typed result, so callers holding only
@@ -141,36 +136,12 @@ internal interface IRequestBuilder
     ExportResult2 BuildRequest(UploadContext context, List<ExportPackage> packages);
 }
 
-internal interface IDataProvider
-{
-    List<ProjectInfo> GetItemsA();
-    List<PluginData> GetPluginData();
-    List<PluginConfig> GetItemsC();
-    List<LinkedPluginData> GetItemsD();
-    List<ViewOptions2> GetItemsE();
-    List<ProjectDataRecord> GetProjectDataRecords();
-    string GetName();
-    List<string> GetNames();
-    string GetValue(string section, string key);
-    Dictionary<string, string> GetValues(string section);
-    byte[] GetBytes(string name);
-    List<ProjectInfo> GetItemsByNames(List<string> names);
-    string GetSingleValue(string name);
-    Dictionary<Plugin_AbstractData, string> GetLookup();
-}
 
 internal interface IRecordSource
 {
     IStateHolder GetRecord();
 }
 
-internal interface IDocumentItem : INamedItem
-{
-    Vector32 GetCreatedAt();
-    Vector32 GetUpdatedAt();
-    double GetSize();
-    bool IsActive();
-}
 
 internal interface IChangeSink
 {
@@ -192,10 +163,6 @@ internal interface IAsyncProvider<T>
 
 
 
-internal interface IUploadService
-{
-    void Configure(IColumnConfigurator configurator, UploadPluginBase plugin, List<BoxProperty> properties);
-}
 
 internal interface IRefreshable
 {

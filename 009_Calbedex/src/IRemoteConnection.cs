@@ -13,4 +13,5 @@ public interface IRemoteConnection
     TextEventArgs Connect(string address, nint handle, BimSoftware software);
     void Disconnect();
     NetworkCredential GetCredentials();
+    UploadItem GetCurrentProject();
 }

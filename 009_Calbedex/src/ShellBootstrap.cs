@@ -78,6 +78,8 @@ public sealed class ShellBootstrap : IRemoteConnection
         return NativeCredentials.ReadCredential(Assembly.GetExecutingAssembly().Location, NativeCredentials.CredentialKind.Generic);
     }
 
+    public UploadItem GetCurrentProject() => StoreProvider.GetCurrentProject();
+
     internal static string ToDisplayText(string text)
     {
         return new BuildConfiguration(ModeParser.ParseMode(text)).GetDisplayName();
