@@ -21,11 +21,6 @@ public interface IUploadTarget
     void SetTargetGuid(string targetGuid);
 }
 
-internal interface IUserSessionProvider
-{
-    RenderOptions GetRenderOptions();
-}
-
 internal interface IItemProvider
 {
     OperationResult2 GetPrimaryItem();
