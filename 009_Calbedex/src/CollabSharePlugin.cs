@@ -20,9 +20,9 @@ internal abstract class CollabSharePlugin : CollabPluginBase
     /// (IProjectQueryService.GetFilterSets), whose client no folder declares; the lookup reports that
     /// it is missing.
     /// </summary>
-    private Result2<UserDisciplineResult> GetCurrentUser()
+    private Result2<FilterSet> GetCurrentUser()
     {
-        return Result2<UserDisciplineResult>.CreateMissing("No project-query service: the user's discipline cannot be reached.");
+        return Result2<FilterSet>.CreateMissing("No project-query service: the user's discipline cannot be reached.");
     }
 
     /// <summary>
@@ -31,7 +31,7 @@ internal abstract class CollabSharePlugin : CollabPluginBase
     /// </summary>
     public PluginWeb_ShareInitData Generate_PluginWeb_ShareInitData()
     {
-        Result2<UserDisciplineResult> userInfo = GetCurrentUser();
+        Result2<FilterSet> userInfo = GetCurrentUser();
         return new PluginWeb_ShareInitData
         {
             ModelName = GetDisplayName(),
@@ -93,7 +93,7 @@ internal abstract class CollabSharePlugin : CollabPluginBase
         var displayName = GetDisplayName();
         var targetName = GetTargetName();
 
-        Result2<UserDisciplineResult> userInfo = GetCurrentUser();
+        Result2<FilterSet> userInfo = GetCurrentUser();
         if (!userInfo.CheckValid())
         {
             FileLogger.Error(StringTable.Get(1874122614) + displayName + StringTable.Get(1874122521) + userInfo.ValueName, null);
