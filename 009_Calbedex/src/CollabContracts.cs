@@ -21,6 +21,11 @@ public interface IUploadTarget
     void SetTargetGuid(string targetGuid);
 }
 
+internal interface IUserSessionProvider
+{
+    RenderOptions GetRenderOptions();
+}
+
 internal interface IItemProvider
 {
     OperationResult2 GetPrimaryItem();
