@@ -180,10 +180,9 @@ namespace Calbedex.Tests.Folder009
         }
 
         /// <summary>
-        /// A project with shared models A and B, A listed among the local files (kept when its
-        /// content is given). Models are linked into the active document through RevitLinkManager.
-        /// A kept file's hash is computed through hidden strings (no text here), so the cases below
-        /// compare none.
+        /// A project with shared models A and B, A listed among the local files but not downloaded
+        /// yet. Models are linked into the active document through RevitLinkManager. A kept file's
+        /// hash is computed through hidden strings (no text here), so the cases below compare none.
         /// </summary>
         private sealed class SharedProject
         {
@@ -193,17 +192,13 @@ namespace Calbedex.Tests.Folder009
             public readonly string Folder = Path.Combine(Path.GetTempPath(), "CalbedexCollab" + Guid.NewGuid().ToString("N"));
             public readonly Identifier A = new Identifier(Guid.NewGuid()), B = new Identifier(Guid.NewGuid());
 
-            public SharedProject(string localA)
+            public SharedProject()
             {
                 Directory.CreateDirectory(Folder);
                 Links = new RevitLinkManager(App);
                 Platform.Shared.Add(Model(A, "A.rvt", 7));
                 Platform.Shared.Add(Model(B, "B.rvt", 8));
                 Platform.Local.Add(Platform.Shared[0].GetRecordBody());
-                if (localA != null)
-                {
-                    File.WriteAllText(PathOf(A), localA);
-                }
             }
 
             public string PathOf(Identifier id) => Path.Combine(Folder, id + ".rvt");
@@ -219,7 +214,7 @@ namespace Calbedex.Tests.Folder009
         [Fact]
         public void SharedModelsPage_ListsTheLocallyKeptSharedModels()
         {
-            var project = new SharedProject(localA: null);
+            var project = new SharedProject();
             var host = Open<SharedModelsHost>(Project(), project.Platform);
 
             var files = (List<PluginWeb_LinkedFile>)Page(host.Commands, typeof(CollabSharedModelsCommands)).Invoke("GetAllLocalFiles", new JObject());
@@ -233,7 +228,7 @@ namespace Calbedex.Tests.Folder009
         [Fact]
         public void DownloadPage_ListsEveryModelButNoDisciplinesWithoutTheProjectService()
         {
-            var project = new SharedProject(localA: null);
+            var project = new SharedProject();
             var host = Open<SharedModelsHost>(Project(), project.Platform);
             var page = SharedCommandsRoutingTests.Route(new CollabDownloadAdapter(host).GetRenderOptions().GetLayers()
                 .Single(c => c is Calbedex.Plugins.Core.Collab.SharedModels.Download.Frontend.CollabDownloadCommands));
@@ -263,7 +258,7 @@ namespace Calbedex.Tests.Folder009
         [InlineData(true)]
         public void SharedModelStatus_AModelNotKeptLocallyNeedsADownloadAndIsRemovableOnlyWhenLinked(bool linked)
         {
-            var project = new SharedProject(localA: null);
+            var project = new SharedProject();
             if (linked)
             {
                 project.Links.ResolvePath(project.PathOf(project.A));
@@ -278,7 +273,7 @@ namespace Calbedex.Tests.Folder009
         [Fact]
         public void DownloadAndLink_FetchesAMissingFileThenLinksIt()
         {
-            var project = new SharedProject(localA: null);
+            var project = new SharedProject();
             int fetched = 0;
             project.Platform.Download = id =>
             {
@@ -299,7 +294,7 @@ namespace Calbedex.Tests.Folder009
         [Fact]
         public void DownloadAndLink_AFailedDownloadLinksNothing()
         {
-            var project = new SharedProject(localA: null);
+            var project = new SharedProject();
             project.Platform.Download = id => new OperationResult2(id.ToString(), false, "offline");
             var host = Open<SharedModelsHost>(Project(), project.Platform);
             host.GetLinkedFiles();
@@ -315,7 +310,7 @@ namespace Calbedex.Tests.Folder009
         [InlineData(true, false)]
         public void RemovingAModelFile_IsRefusedWhileAnotherProjectLinksIt(bool otherProject, bool removed)
         {
-            var project = new SharedProject(localA: null);
+            var project = new SharedProject();
             string file = project.PathOf(project.A);
             var store = new MetadataStore();
             store.SetSetting(file, new ModelIdentity { FileId = project.A, Name = "A.rvt", Hash = "h" });
