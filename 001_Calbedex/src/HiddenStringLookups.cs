@@ -40,6 +40,11 @@ internal static class ash
     internal static string lkz(int id) => StringResolver.Resolve(id);
 }
 
+internal static class arv
+{
+    internal static string kwh(int id) => StringResolver.Resolve(id);
+}
+
 internal static class amk
 {
     internal static string kfk(int id) => StringResolver.Resolve(id);

@@ -10,7 +10,7 @@ internal sealed class DisciplineUploadMapper : IDisciplineResolver
     /// Only the first property change set is used. The discipline is applied first because the
     /// sub-discipline check below depends on its result.
     /// </summary>
-    public PluginWeb_DisciplineSelection HandleDisciplines(PluginWeb_DisciplineSelection disciplineSelection, List<PluginWeb_PropertyChanges> spaceObjectChanges, List<KeyValueRPC_IDString> uploadConfigs)
+    public PluginWeb_DisciplineSelection ResolveDiscipline(PluginWeb_DisciplineSelection disciplineSelection, List<PluginWeb_PropertyChanges> spaceObjectChanges, List<KeyValueRPC_IDString> uploadConfigs)
     {
         KeyValueRPC_IDString str = uploadConfigs.Find(to => (long) to.Key == DisciplineKeys.Discipline);
         KeyValueRPC_IDString str2 = uploadConfigs.Find(app => (long) app.Key == SubDisciplineKeys.SubDiscipline);

@@ -37,7 +37,7 @@ internal sealed class EnvironmentConfigFile : ICloneToken
         return key;
     }
 
-    public ICloneToken WithFallback(ICloneToken fallback)
+    public ICloneToken Merge(ICloneToken fallback)
     {
         // An empty fallback makes this return null instead of this instance, leaving any earlier
         // fallback set.

@@ -74,7 +74,7 @@ internal sealed class EnvironmentUrlResolver : ICloneToken
 	/// Returns this so chain calls can be written in a row; a refused token gives null and leaves
 	/// next unchanged.
 	/// </summary>
-	public ICloneToken SetNext(ICloneToken token)
+	public ICloneToken Merge(ICloneToken token)
 	{
 		if (token.IsEmpty())
 		{
