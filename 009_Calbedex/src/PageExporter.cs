@@ -231,8 +231,8 @@ internal sealed class PageExporter
     /// <summary>
     /// Registers the fonts of the models' text before any page is drawn: the embedded file that a
     /// glyph names by its label is opened through the decoder (its flags as bold and italic) and
-    /// written once per font key with the characters of that key's text; text whose font is not
-    /// embedded, or does not open, is written with the fallback font.
+    /// written once per font key with the characters of that key's text; then the fallback font is
+    /// registered, which writes the text whose font is not embedded or does not open.
     /// </summary>
     internal void fnr(List<ShapeBase> models)
     {
@@ -271,10 +271,11 @@ internal sealed class PageExporter
             }
             unresolved.Add(group);
         }
-        if (unresolved.Count > 0)
+        if (glyphs.Count > 0)
         {
-            RegisterFallbackFont(unresolved.SelectMany(group => group).ToList());
-            // The suppressed flag is set only once the fallback font is registered.
+            // The fallback carries every character of the text, since after a FreeType timeout all
+            // text is written with it; the suppressed flag is set only once it is registered.
+            RegisterFallbackFont(glyphs);
             foreach (IGrouping<string, Glyph> group in unresolved.Where(group => UiConstants.IsSuppressed()))
             {
                 fontIds[group.Key] = UiConstants.MaxBatchSize;
