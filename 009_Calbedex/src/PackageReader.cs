@@ -87,6 +87,14 @@ internal sealed class PackageReader
                     unitName = line.Substring(line.IndexOf('=') + 1);
                 }
             }
+            else if (schema == ResourceStringLoader.LookupString(1372481272))
+            {
+                // Scene settings: their units element may name the page too.
+                foreach (XElement element in XDocument.Load(resourceFile).Root.Elements().Where(e => e.Name.LocalName == ResourceStringLoader.LookupString(1372477561) && e.Attribute(ResourceStringLoader.LookupString(1372535611)) != null))
+                {
+                    unitName = element.Attribute(ResourceStringLoader.LookupString(1372535611)).Value;
+                }
+            }
             else if (schema == ResourceStringLoader.LookupString(1372481123))
             {
                 files.AddRange(LoadPackageFiles(resourceFile, rootPath));
