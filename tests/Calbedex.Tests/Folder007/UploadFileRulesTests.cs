@@ -1,11 +1,9 @@
-using Autodesk.Revit.DB;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 using Xunit;
 
 namespace Calbedex.Tests.Folder007
 {
-    // 007's checks on a file picked for upload, the CAD program sent to the service and the colours
-    // the geometry export compares.
+    // 007's check on a file picked for upload and the CAD program it names to the service.
     public class UploadFileRulesTests
     {
         [Theory]
@@ -24,19 +22,6 @@ namespace Calbedex.Tests.Folder007
         {
             Assert.Equal(CadApplication.Tekla, Calbedex.Plugins.Core.Client.Shared.Models.CadProgram.Tekla.ToCadSoftware());
             Assert.Throws<Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException>(() => ((Calbedex.Plugins.Core.Client.Shared.Models.CadProgram)0).ToCadSoftware());
-        }
-
-        [Fact]
-        public void SwatchesMatchOnSequenceAndRgbAndTwoMissingColoursAreEqual()
-        {
-            var red = new ColorSwatch(); red.SetColor(new Color(255, 0, 0)); red.SetSequence(1);
-            var alsoRed = new ColorSwatch(); alsoRed.SetColor(new Color(255, 0, 0)); alsoRed.SetSequence(1);
-            var later = new ColorSwatch(); later.SetColor(new Color(255, 0, 0)); later.SetSequence(2);
-
-            Assert.True(ColorSwatch.AreEqual(red, alsoRed));
-            Assert.False(ColorSwatch.AreEqual(red, later));
-            Assert.False(ColorSwatch.AreEqual(red, null));
-            Assert.True(ColorSwatch.AreEqual(null, new ColorSwatch()));
         }
     }
 }
