@@ -125,6 +125,13 @@ public class Document : IDisposable
         return setting;
     }
 
+    internal ViewSheetSet AddViewSheetSet(string name)
+    {
+        ViewSheetSet set = new ViewSheetSet(this, new ElementId(nextId++)) { Name = name };
+        elements.Add(set);
+        return set;
+    }
+
     /// <summary>Writes the image of the view to the options' file path (here an empty file).</summary>
     public void ExportImage(ImageExportOptions options)
     {

@@ -6,7 +6,12 @@ public class PrintManager
     internal PrintManager(Document document)
     {
         PrintSetup = new PrintSetup(document);
+        ViewSheetSetting = new ViewSheetSetting(document);
     }
+
+    public PrintRange PrintRange { get; set; }
+
+    public ViewSheetSetting ViewSheetSetting { get; }
 
     public PrintSetup PrintSetup { get; }
 

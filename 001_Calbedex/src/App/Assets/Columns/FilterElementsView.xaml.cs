@@ -35,7 +35,7 @@ namespace App.Assets.Columns
             // Index 0 is the placeholder for a new set, so existing set names begin at index 1 and
             // follow the order in which they were collected.
             mylist.Add("<New...>");
-            mylist.AddRange(RevitElementHelpers.GetViewSheetSets(doc).Select(ss => ((Element)ss).Name));
+            mylist.AddRange(RevitDocumentHelpers.GetViewSheetSets(doc).Select(ss => ((Element)ss).Name));
             GetViewModel().CurrentSheetSets = mylist;
         }
 
