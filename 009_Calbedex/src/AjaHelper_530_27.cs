@@ -17,11 +17,6 @@ internal sealed class LabelProvider : ApiClientBase, IEntityConverter
 
 // ─────────────────────────────────────────────────────────────────────────────
 
-internal sealed class ConfigKeys : ConstantsBase
-{
-	private static readonly string configKey = StringTable.kjf(1874134928);
-}
-
 internal sealed class FlagProvider : Marker
 {
 	public override string KindName() => StringTable.kjf(1874176799);
@@ -43,17 +38,6 @@ internal static class ViewCaptureExtensions
 	}
 }
 
-internal sealed class PluginSettings : Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData
-{
-	private string name;
-	private string description;
-
-	public string GetName() { return name; }
-	public void SetName(string value) { name = value; }
-
-	public string GetDescription() { return description; }
-	public void SetDescription(string value) { description = value; }
-}
 
 internal static class ListExtensions
 {

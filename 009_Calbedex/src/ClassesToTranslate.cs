@@ -9,87 +9,6 @@ using FluentValidation;
 using FluentValidation.Validators;
 using Newtonsoft.Json.Linq;
 
-public sealed class FileSource : IPermissionProvider, IModelSource, IItemProvider
-{
-    private readonly Identifier _id;
-    private readonly string _hash;
-    private readonly string _path;
-    private readonly IPathResolver _resolver;
-
-    public FileSource(Identifier id, string hash, string path, IPathResolver resolver)
-    {
-        _id = id;
-        _hash = hash;
-        _path = path;
-        _resolver = resolver;
-    }
-
-    public Identifier GetIdentifier()
-    {
-        return _id;
-    }
-
-    public string GetHash()
-    {
-        return _hash;
-    }
-
-    public string GetPath()
-    {
-        // Returns an empty string when the file at the stored path is absent, so callers cannot
-        // tell a missing file from an empty one.
-        if (!CanView())
-        {
-            return string.Empty;
-        }
-        return UniqueIdParser.ReadFileText(GetRole());
-    }
-
-    public string GetRole()
-    {
-        return _path;
-    }
-
-    public bool CanView()
-    {
-        // CanView checks the local file system, while CanEdit asks the resolver; the two can
-        // disagree for the same path.
-        return File.Exists(GetRole());
-    }
-
-    public bool CanEdit()
-    {
-        return _resolver.Exists(GetRole());
-    }
-
-    public bool HasValidExtensions()
-    {
-        List<string> entries = _resolver.ListEntries(GetRole());
-        return entries.All(MatchesOutputPath);
-    }
-
-    public OperationResult2 GetPrimaryItem()
-    {
-        return _resolver.ResolvePath(GetRole());
-    }
-
-    public OperationResult2 GetSecondaryItem()
-    {
-        return _resolver.ResolveFolder(GetRole());
-    }
-
-    public OperationResult2 GetTertiaryItem()
-    {
-        return _resolver.ResolveTemp(GetRole());
-    }
-
-    private bool MatchesOutputPath(string entry)
-    {
-        // An entry matches only on exact, case-sensitive string equality with the resolver's
-        // output path.
-        return entry == _resolver.GetOutputPath();
-    }
-}
 
 [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 [TypeBinding(typeof(Attribute))]
@@ -207,11 +126,6 @@ internal sealed class PluginFileValidator : AbstractValidator<PluginWeb_File>
 }
 
 
-internal sealed class ConstantsHolder : ConstantsBase
-{
-    private static readonly string Key = StringTable.kjf(1874134557);
-}
-
 internal sealed class UploadSubmission : FileOperationResult
 {
     public bool StatusRequired { get; set; }
@@ -227,76 +141,6 @@ internal sealed class UploadSubmission : FileOperationResult
     public List<ModelDescriptor> Files { get; set; }
 }
 
-internal sealed class ViewportState
-{
-    public Vector2 MinCorner { get; set; } = Vector2.Zero();
-
-    public Vector2 MaxCorner { get; set; } = Vector2.Zero();
-
-    public BoundingBox Panel { get; set; }
-
-    public Matrix2D Transform { get; set; } = new Matrix2D();
-
-    public int Revision { get; set; }
-
-    public void Translate(Vector2 offset)
-    {
-        MinCorner = MinCorner + offset;
-        MaxCorner = MaxCorner + offset;
-        // The corners, transform and optional panel are all shifted by the same offset so they
-        // stay consistent with each other.
-        Transform.MultiplyBy(Matrix2D.CreateTranslation(offset.X, offset.Y));
-        // Panel may be unset; in that case only the corners and transform move.
-        if (Panel != null)
-        {
-            Panel.Min += offset;
-            Panel.Max += offset;
-        }
-    }
-}
-
-internal static class UiConstants
-{
-    public static readonly string PrimaryLabel = StringTable.kjf(1874178343);
-    public static readonly string SecondaryLabel = StringTable.kjf(1874170631);
-    public static readonly int MaxBatchSize = 1000;
-    public static readonly string TitleLabel = StringTable.kjf(1874178263);
-
-    /// <summary>
-    /// Static and shared across all callers in the process; it starts unsuppressed.
-    /// </summary>
-    private static bool _suppressed = false;
-
-    public static bool IsSuppressed()
-    {
-        return _suppressed;
-    }
-
-    public static void SetSuppressed(bool value)
-    {
-        _suppressed = value;
-    }
-}
-
-internal abstract class ItemContainer
-{
-    private List<BoxProperty> _items;
-
-    protected List<BoxProperty> GetItems()
-    {
-        return _items;
-    }
-
-    protected void SetItems(List<BoxProperty> items)
-    {
-        _items = items;
-    }
-
-    public List<BoxProperty> ReadItems()
-    {
-        return GetItems();
-    }
-}
 
 internal sealed class FixedLabelProvider : FileReference2
 {
