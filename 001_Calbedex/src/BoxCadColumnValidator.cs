@@ -7,7 +7,7 @@ using FluentValidation;
 internal sealed class BoxCadColumnValidator : ValidatorBase<BoxCADColumn>
 {
 	/// <summary>
-	/// Each column needs a positive width, a positive property definition master ID, a non-zero
+	/// Each column needs a positive width, a set (non-empty) property definition master ID, a non-zero
 	/// value type and a non-empty name.
 	/// </summary>
 	public BoxCadColumnValidator()
@@ -18,7 +18,7 @@ internal sealed class BoxCadColumnValidator : ValidatorBase<BoxCADColumn>
 		});
 		this.RuleFor(box => box.PropertyDefinitionMasterID).Must(id =>
 		{
-			return id > 0;
+			return id != System.Guid.Empty;
 		});
 		this.RuleFor(box => box.ValueType).Must(valueType =>
 		{
