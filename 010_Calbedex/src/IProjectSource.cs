@@ -1,3 +1,4 @@
+using BuildingModelId = Identifier2;
 using System.Collections.Generic;
 
 /// <summary>

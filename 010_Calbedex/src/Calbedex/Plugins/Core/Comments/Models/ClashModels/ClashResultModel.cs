@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.Client.Build.Models.BoxCad;
+using WeavyIntegrationClashStatus = Calbedex.Plugins.Core.Comments.Models.ClashResultStatus;
 
 namespace Calbedex.Plugins.Core.Comments.Models.ClashModels
 {
