@@ -11,7 +11,7 @@ internal interface IUpdateClient
 
 internal interface IEntityMapper
 {
-    UploadSettings MapSummary(SiteRightsState source);
+    ProjectUploadSettings MapSummary(SiteRightsState source);
 
     ProjectAccessList MapDetail(DetailRequest source);
 

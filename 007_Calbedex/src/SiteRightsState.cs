@@ -1,7 +1,7 @@
 /// <summary>
 /// Entity state that pairs upload settings with the site rights ID it applies to.
 /// </summary>
-sealed class SiteRightsState : EntityBase<UploadSettings>
+sealed class SiteRightsState : EntityBase<ProjectUploadSettings>
 {
 	public long SiteRightsID { get; set; }
 }

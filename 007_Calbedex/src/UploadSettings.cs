@@ -1,7 +1,7 @@
 /// <summary>
 /// The extension arrays stay null and ProjectID stays 0 until they are assigned.
 /// </summary>
-internal sealed class UploadSettings : FileOperationResult
+internal sealed class ProjectUploadSettings : FileOperationResult
 {
     public long ProjectID
     {

@@ -21,7 +21,7 @@ internal static class UploadSettingsExtensions
     /// <summary>
     /// Maps upload settings to build options; a null input gives null.
     /// </summary>
-    internal static IToggleSettings ToUploadSettings(this UploadSettings settings)
+    internal static IToggleSettings ToUploadSettings(this ProjectUploadSettings settings)
     {
         if (settings == null)
         {

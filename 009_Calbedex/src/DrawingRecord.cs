@@ -3,4 +3,6 @@
 /// </summary>
 internal sealed class DrawingRecord : FileOperationResult
 {
+    public long? FolderID;
+    public System.Collections.Generic.List<SolteNex.ModelDescriptor> Files;
 }

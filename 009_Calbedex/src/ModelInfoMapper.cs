@@ -6,7 +6,7 @@ internal static class ModelInfoMapper
     /// A null descriptor maps to null. A missing MasterID becomes the default value and a missing
     /// FolderID becomes -1.
     /// </summary>
-    internal static Attachment ToModelInfo(this ModelDescriptor descriptor)
+    internal static Attachment ToModelInfo(this SolteNex.ModelDescriptor descriptor)
     {
         if (descriptor == null)
         {

@@ -3,15 +3,6 @@ using System.Collections.Generic;
 using Plugin_AbstractData = Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData;
 
 
-/// <summary>
-/// Request for the contents of one folder; both IDs are needed to address it, since FolderID is
-/// scoped by ProjectID.
-/// </summary>
-internal sealed class ProjectFolderRequest : EntityBase<FolderContents>
-{
-    public long ProjectID;
-    public long FolderID;
-}
 
 /// <summary>
 /// Rectangle in view coordinates. IsClipped records whether the bounds were cut to a crop region
@@ -72,10 +63,6 @@ internal sealed class ListSet<T>
     public List<T> Removals;
 }
 
-internal sealed class ProjectContext : FileOperationResult
-{
-    public UserAccount Project;
-}
 
 internal sealed class Margins
 {
@@ -91,24 +78,7 @@ internal sealed class ChangeEventArgs : EventArgs
     public bool IsLastChange;
 }
 
-/// <summary>
-/// Identifies a file by name and GUID within the folder given by FolderID.
-/// </summary>
-internal sealed class FileRecord
-{
-    public string FileName;
-    public string GUID;
-    public long FolderID;
-}
 
-/// <summary>
-/// Both members are nullable; null means no project has been recorded yet.
-/// </summary>
-internal sealed class UserPreferences : FileOperationResult
-{
-    public long? LatestProjectID;
-    public DateTime? LastLogProjectOpen;
-}
 
 /// <summary>
 /// Position of one item in a grid layout. Row and Column give the cell, Width and Height its size,
@@ -135,16 +105,8 @@ internal sealed class LayoutDefinition
     public LayoutOptions Options;
 }
 
-internal sealed class ResponseContext : FileOperationResult
-{
-    public LegacyStatus ResponseEnum;
-}
 
 
-internal sealed class ProjectRequest2 : EntityBase<FolderTree>
-{
-    public long ProjectID;
-}
 
 /// <summary>
 /// The Min/Max limits are nullable; a null limit means that axis is unbounded. There is no MinZ.
@@ -170,12 +132,6 @@ public struct Vector2D3
     public double Y;
 }
 
-internal sealed class LanguageSettings : FileOperationResult
-{
-    public string LanguageID;
-    public string LanguageValue;
-    public Dictionary<string, string> Translations;
-}
 
 internal sealed class ExportOptions3
 {

@@ -3,4 +3,5 @@
 /// </summary>
 internal sealed class ReportRequest : EntityBase<ReportRecord>
 {
+    public long ProjectID;
 }

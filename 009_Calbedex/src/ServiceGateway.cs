@@ -98,7 +98,7 @@ internal sealed class ServiceGateway : IProjectApiService
     /// <summary>
     /// A null building id is passed through to the client as is.
     /// </summary>
-    public ItemListStore GetLevelMapping(long projectId, string buildingId = null)
+    public ItemListStore GetItemList(long projectId, string buildingId = null)
     {
         return LevelMappingExtensions.ToMappingModel(_cloudLogic.GetLevelMapping(projectId, buildingId));
     }
@@ -109,6 +109,19 @@ internal sealed class ServiceGateway : IProjectApiService
     public void DeleteSession(string sessionId)
     {
         _cloudLogic.CancelUpload(sessionId);
+    }
+
+    /// <summary>
+    /// Later requests carry the new token.
+    /// </summary>
+    public void SetToken(string token)
+    {
+        _cloudLogic.SetAccessToken(token);
+    }
+
+    public void Log(string message)
+    {
+        _cloudLogic.SendMessage(message);
     }
 
     public List<UploadPayload> GetAccessibleProjects()

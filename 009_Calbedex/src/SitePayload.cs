@@ -3,4 +3,5 @@
 /// </summary>
 internal sealed class SitePayload : EntityBase<LanguageSettings>
 {
+    public long ProjectID;
 }

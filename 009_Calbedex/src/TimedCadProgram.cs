@@ -14,6 +14,20 @@ internal sealed class TimedCadProgram : BimApiClient
         }
     }
 
+    public void SetAccessToken(string token)
+    {
+        AccessToken = token;
+    }
+
+    /// <summary>
+    /// Sends one line to the document service and ignores the reply (the command and key of the
+    /// older document client's SendMessage).
+    /// </summary>
+    public void SendMessage(string message)
+    {
+        ExecuteRequest(CreateRequest(ash.lkz(1842201858)).AddAttribute(ash.lkz(1842201887), message));
+    }
+
     /// <summary>
     /// Known codes become typed exceptions; any other code returns false.
     /// </summary>

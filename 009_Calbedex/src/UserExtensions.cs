@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ModuleRecord = Calbedex.Plugins.Core.RPC.CADModulesEnum;
 
 internal static class UserExtensions
 {
@@ -12,10 +13,10 @@ internal static class UserExtensions
             return null;
         }
 
-        var record = new UploadRecord();
+        var record = new IssueRecord();
         record.SetIssueId((Identifier2)user.Id);
         record.SetId(user.Name);
-        record.__nbd2ccaba5d6a82f4b8c50e52(user.PhotoURL);
+        record.SetTitle(user.PhotoURL);
         record.SetClosed(user.IsStared);
         record.SetLocked(user.IsBlocked);
         record.SetArchived(user.IsMFARequired);
@@ -29,8 +30,8 @@ internal static class UserExtensions
             : null;
         record.SetTypes(features);
         record.IsPending(user.BoxFolderRequired);
-        record.__nfaafbd8407bdf0fffaa238ef(new long?(user.SiteID));
-        record.__naccada384d1ea3a856ddaf79(user.HasBoxFolders);
+        record.SetParentId(new long?(user.SiteID));
+        record.SetPinned(user.HasBoxFolders);
         return record;
     }
 }

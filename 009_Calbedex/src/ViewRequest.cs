@@ -3,4 +3,6 @@
 /// </summary>
 internal sealed class ViewRequest : EntityBase<ValidationCollector>
 {
+    public long ProjectID;
+    public System.Collections.Generic.List<RequestFileRecord> Files;
 }

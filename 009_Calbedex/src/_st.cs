@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Calbedex.Plugins.Core.Client.Shared.Models;
+using ModuleRecord = Calbedex.Plugins.Core.RPC.CADModulesEnum;
 
 /// <summary>
 /// Class for converting types.
@@ -124,7 +125,7 @@ internal static class UploadSettingsMapper
     /// <summary>
     /// A null settings object yields null, so callers must check the result.
     /// </summary>
-    internal static IDisplayOptions ToUploadSettings(this ProjectSettings settings)
+    internal static IDisplayOptions ToUploadSettings(this ProjectUploadSettings settings)
     {
         if (settings == null)
         {
@@ -132,14 +133,14 @@ internal static class UploadSettingsMapper
         }
 
         ClientOptions2 options = new ClientOptions2();
-        options.SetProjectId((Identifier2)settings.ProjectID);
+        options.Source = (Identifier2)settings.ProjectID;
         // Drawing extensions go to Includes and model extensions to Excludes; both lists are
         // copied, and a null source collection throws.
         options.Includes = settings.AllowedDrawingExtension.ToList();
         options.Excludes = settings.AllowedModelExtension.ToList();
         options.SetShowHidden(settings.BoxUploadRequired);
         options.SetShowGrid(settings.HasBoxPage);
-        options.SetUploadAllHidden(settings.UploadAllHiddden);
+        options.SetShowLabels(settings.UploadAllHiddden);
         return options;
     }
 }

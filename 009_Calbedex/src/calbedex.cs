@@ -4,18 +4,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 
-internal sealed class FolderTree : FileOperationResult
-{
-    public List<global::FolderNode> Folders;
-}
 internal sealed class StringPair2
 {
     public string First;
     public string Second;
-}
-internal sealed class ProjectAccessList : FileOperationResult
-{
-    public List<UserAccount> AccessibleProjects;
 }
 [System.CodeDom.Compiler.GeneratedCode("NSwag", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
 internal interface IListClient
@@ -28,29 +20,6 @@ internal interface IListClient
     Task<ICollection<SiteRight>> GetItemsByIdsAsync(string id, IEnumerable<string> ids, CancellationToken cancellationToken);
     Item GetItem(string id);
     Task<Item> GetItemAsync(string id, CancellationToken cancellationToken);
-}
-internal interface ICoreMapper
-{
-    ProjectSettings ConvertToRecord1(SiteRightsRecord source);
-    ProjectAccessList ConvertToRecord2(ProjectRequest5 source);
-    ProjectHolder ConvertToRecord3(ProfileRequest source);
-    FolderTree ConvertToRecord4(ProjectRequest2 source);
-    LanguageSettings ConvertToRecord5(SitePayload source);
-    ProjectKey ConvertToRecord6(ProjectRecord source);
-    UserPreferences ConvertToRecord7(LevelRequest source);
-    UploadLogEntry ConvertToRecord8(ProjectNotice source);
-    UploadSubmission ConvertToRecord9(UploadDataRequest source);
-    ReportRecord ConvertToRecord10(ReportRequest source);
-    ProjectContext ConvertToRecord11(ProjectRequest4 source);
-    ValidationReport ConvertToRecord12(ProjectRecord2 source);
-    FlowSettings ConvertToRecord13(ProjectHolder2 source);
-    ValidationCollector ConvertToRecord14(ViewRequest source);
-    ResponseContext ConvertToRecord15(BuildingModelRequest source);
-    DrawingRecord ConvertToRecord16(ProjectFolderRequest source);
-}
-internal sealed class ProjectRequest4 : EntityBase<ProjectContext>
-{
-    public long ProjectID;
 }
 internal interface IPagedCollection<T>: IRecordSource
 {
@@ -178,11 +147,6 @@ internal interface IValueHolder
 {
     object GetValue();
     void SetValue(object value);
-}
-internal sealed class BuildingModelRequest: EntityBase<ResponseContext>
-{
-    public long ProjectID;
-    public List<long> BuildingModelIds;
 }
 internal abstract class ComponentStore
 {
