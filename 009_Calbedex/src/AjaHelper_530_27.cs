@@ -24,19 +24,6 @@ internal sealed class FlagProvider : Marker
 }
 
 
-internal static class ViewCaptureExtensions
-{
-	public static FileMeta ToCaptureGroup(this BimApiClient.ViewCaptureGroup e)
-	{
-		if (e == null) return null;
-
-		FileMeta meta = new FileMeta();
-		meta.SetSize(e.ID);
-		meta.SetName(e.Name);
-
-		return meta;
-	}
-}
 
 
 internal static class ListExtensions

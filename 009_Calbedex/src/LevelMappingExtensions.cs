@@ -9,7 +9,7 @@ internal static class LevelMappingExtensions {
 
         ItemListStore result = new ItemListStore();
         result.SetPrimaryItems(mapping.Levels?.ConvertAll(level => ViewLevelExtensions.ToViewLevelModel(level)));
-        result.SetSecondaryItems(mapping.ElevationMappings?.ConvertAll(elevation => ElevationMappingExtensions.ToElevationMappingModel(elevation)));
+        result.SetSecondaryItems(mapping.ElevationMappings?.ConvertAll(elevation => ElevationMappingExtensions.ToElevation(elevation)));
         return result;
     }
 }

@@ -19,7 +19,7 @@ internal static class LevelInfoExtensions
         levelInfo.Has3D = annotation.HasThreeD();
         levelInfo.DefaultDrawingExternalID = annotation.GetDefaultDrawingExternalId();
         // The annotation's user type is converted to the client's own type.
-        levelInfo.UserType = UserTypeConverter.Convert(annotation.GetUserType());
+        levelInfo.UserType = UserTypeConverter.ToUserType(annotation.GetUserType());
         return levelInfo;
     }
 }
