@@ -41,7 +41,7 @@ internal sealed class UserSessionHandler : IWorkspace
 
         var serviceHost = appOnStartup.GetPanel().GetHostUrl();
 
-        userService = new ServiceChannel("https://" + serviceHost, null, appOnStartup.GetPanel().jzv());
+        userService = new ServiceChannel("https://" + serviceHost, null, appOnStartup.GetPanel().GetServiceUrl());
 
         FileLogger.Debug("Acc Auth - Requesting Session Claims", null);
 
@@ -84,7 +84,7 @@ internal sealed class UserSessionHandler : IWorkspace
         if (!success)
         {
             // A missing value becomes company 0 rather than null.
-            var company = (Identifier2)(appOnStartup.GetState().qiy()?.FileSize ?? 0L);
+            var company = (Identifier2)(appOnStartup.GetState().GetSource()?.FileSize ?? 0L);
             channel = appOnStartup.GetPanel().CurrentTrack;
             var connectUrl = channel.GetTitle();
             ConnectDataSource(rootPath, company, connectUrl, programType);
@@ -183,7 +183,7 @@ internal sealed class UserSessionHandler : IWorkspace
         FileLogger.Debug(string.Format("{0}: {1}", MethodBase.GetCurrentMethod()?.Name, company), null);
 
         var rootPath = myHost.GetRootPath();
-        var connectUrl = myHost.GetPanel().kar();
+        var connectUrl = myHost.GetPanel().GetApiBaseUrl();
         var programType = CadSession.GetProgramType();
 
         FileLogger.Debug(string.Format("Fetching Config from {0} for {1}", connectUrl, programType), null);

@@ -8,4 +8,21 @@ public interface ConfigProvider
     string __nd25c00d578e2c4ef91e77370();
 
     string __n0bc33e1f15813e4c479e151c();
+
+    /// <summary>
+    /// The data source of the user's current project on the user's server, or null when there is
+    /// none.
+    /// </summary>
+    IProjectDataSource LoadCurrentProject();
+
+    /// <summary>
+    /// Switches to the server of the given category (the key the linked issues are listed under).
+    /// </summary>
+    void Load(string category);
+
+    /// <summary>
+    /// The issues of every server, each under its server's key; loaded is false when no server
+    /// answered.
+    /// </summary>
+    System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, IIssueRecord>> GetLinkedIssues(out bool loaded);
 }

@@ -359,7 +359,7 @@ internal sealed class EntryLoader
     public RenderOptions CreateWebView(Action<UploadItem> onEntrySelected)
     {
         List<UploadItem> list = LoadAllEntries();
-        string companyId = viewHost.GetPanel().GetSelectedCompanyId();
+        string companyId = viewHost.GetPanel().BuildApiUrl();
         ProjectSelectorAdapter val = new ProjectSelectorAdapter(onEntrySelected, list, companyId);
         RenderOptions renderOptions = val.GetRenderOptions();
         // The layers list is created when absent so the shared and session commands can always be

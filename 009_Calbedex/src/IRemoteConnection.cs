@@ -14,4 +14,6 @@ public interface IRemoteConnection
     void Disconnect();
     NetworkCredential GetCredentials();
     UploadItem GetCurrentProject();
+    void AddSessionExpired(EventHandler<bool> handler);
+    void RemoveSessionExpired(EventHandler<bool> handler);
 }

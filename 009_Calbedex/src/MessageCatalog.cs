@@ -402,6 +402,14 @@ public sealed class MessageCatalog
         return new CompositeMessage(StringTable.kjf(1874120541), messages);
     }
 
+    /// <summary>
+    /// Messages of the validation rules (FluentValidation placeholders).
+    /// </summary>
+    public static class ErrorMessages
+    {
+        public static string TooManyElements() => "'{PropertyName}' has too many elements.";
+    }
+
     public interface IMessage
     {
         string Render();

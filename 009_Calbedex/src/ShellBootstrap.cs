@@ -9,6 +9,15 @@ public sealed class ShellBootstrap : IRemoteConnection
     public event EventHandler<bool> BusyChanged;
 
     /// <summary>
+    /// Raised when the stored login is dropped, which ends the session that stands on it.
+    /// </summary>
+    private event EventHandler<bool> SessionExpired;
+
+    public void AddSessionExpired(EventHandler<bool> handler) => SessionExpired += handler;
+
+    public void RemoveSessionExpired(EventHandler<bool> handler) => SessionExpired -= handler;
+
+    /// <summary>
     /// Routes the login window's static callbacks into logging and into this instance's events. A
     /// newer instance replaces the error and status callbacks.
     /// </summary>
@@ -70,6 +79,7 @@ public sealed class ShellBootstrap : IRemoteConnection
     public void Disconnect()
     {
         LoginWindow.Initialize(Assembly.GetExecutingAssembly());
+        SessionExpired?.Invoke(this, true);
     }
 
     public System.Net.NetworkCredential GetCredentials()

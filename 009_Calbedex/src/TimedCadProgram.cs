@@ -39,7 +39,7 @@ internal sealed class TimedCadProgram : BimApiClient
         }
         if (code == StringTable.kjf(1874117638))
         {
-            throw new ProgramException(message, response, request);
+            throw new UsageException(message, response, request);
         }
         if (code == StringTable.kjf(1874117683))
         {

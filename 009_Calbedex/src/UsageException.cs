@@ -1,9 +1,9 @@
 /// <summary>
 /// A document service answer whose code TimedCadProgram.ValidateResponse maps to this failure.
 /// </summary>
-internal sealed class ProgramException : XmlApiClientBase.ApiExceptionBase
+internal sealed class UsageException : XmlApiClientBase.ApiExceptionBase
 {
-    public ProgramException(string message, System.Xml.Linq.XElement response, string request)
+    public UsageException(string message, System.Xml.Linq.XElement response, string request)
         : base(message, request)
     {
     }
