@@ -17,7 +17,7 @@ internal static class CaptureElementTypeMapper
             case CaptureType.Image2D:
                 return BimApiClient.CaptureElementTypeEnum.Image2D;
             default:
-                throw new UnsupportedEnumException(type);
+                throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(type);
         }
     }
 }

@@ -17,6 +17,6 @@ internal static class DrawingTypeMapper
             ViewCategory.Section => BimApiClient.DrawingTypeEnum.Section,
             ViewCategory.Sheet => BimApiClient.DrawingTypeEnum.Sheet,
             ViewCategory.Document => BimApiClient.DrawingTypeEnum.Document,
-            _ => throw new UnsupportedEnumException(value),
+            _ => throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownEnumMappingException(value),
         };
 }
