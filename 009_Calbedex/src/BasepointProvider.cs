@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Calbedex.Plugins.Core.Upload.RPC.Commands;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
 /// <summary>
 /// Backs the base-point picking dialog, supplying its window options and the base-point list from
 /// the session.
@@ -14,7 +16,7 @@ internal sealed class BasepointProvider : IUserSessionProvider
         m_selection = selection;
     }
 
-    public RenderOptions __n4dc5b5fef43f341dfcee5e47()
+    public RenderOptions GetRenderOptions()
     {
         var options = new RenderOptions();
         options.SetName("Basepoints");
@@ -62,7 +64,7 @@ internal sealed class BasepointProvider : IUserSessionProvider
     public List<PluginWeb_Basepoint> GetAll()
     {
         List<PluginWeb_Basepoint> exportLocalBasepoint = [];
-        var localBasepoints = m_plugin.GetSession2().joz();
+        var localBasepoints = m_plugin.GetSession2().GetSections();
         foreach (var localBasepoint in localBasepoints)
         {
             // Null entries in the session list are skipped rather than wrapped.
@@ -84,7 +86,7 @@ internal sealed class BasepointProvider : IUserSessionProvider
     /// </summary>
     public LinkedPluginData? FindBasepoint(PluginWeb_Basepoint basepoint)
     {
-        var list = m_plugin.GetSession2().joz();
+        var list = m_plugin.GetSession2().GetSections();
         return list.Find((LinkedPluginData item) => item != null && item.Guid == basepoint.Id);
     }
     /// <summary>

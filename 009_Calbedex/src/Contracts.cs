@@ -26,31 +26,7 @@ internal interface IDisciplineSelectionUpdater
     PluginWeb_DisciplineSelection UpdateDisciplines(PluginWeb_DisciplineSelection selection, List<PluginWeb_PropertyChanges> changes, List<KeyValueRpc_IdString> values);
 }
 
-/// <summary>
-/// Converts between dictionary and key/value forms of file properties and compares them.
-/// FindChanges and FindRemovals both take the original first and the current second; swapping them
-/// reverses the result.
-/// </summary>
-internal interface IPropertyChangeService
-{
-    List<KeyValueRpc_IdString> ToKeyValueList(Dictionary<string, string> values);
-    /// <summary>
-    /// Returns per-change results through the out parameter as well as an overall pass/fail.
-    /// </summary>
-    bool Validate(List<PluginWeb_PropertyChanges> changes, out List<ValidationResult> results);
-    Dictionary<string, string> ToDictionary(List<KeyValueRpc_IdString> values);
-    List<PropertyValueForFile> ToFilePropertyValues(List<PluginWeb_PropertyChanges> changes);
-    bool AreEquivalent(Dictionary<string, string> first, Dictionary<string, string> second);
-    List<Identifier2> FindChanges(Dictionary<string, string> original, Dictionary<string, string> current);
-    List<KeyValueRpc_IdString> ToKeyValueListFromItems(List<BoxProperty> items);
-    List<Identifier2> FindRemovals(Dictionary<string, string> original, Dictionary<string, string> current);
-}
 
-internal interface IIdListConverter
-{
-    ExportResult ConvertToResult(List<ItemGroup2> groups);
-    ResultCode ConvertIds(List<long> ids);
-}
 
 /// <summary>
 /// The new GetState hides the inherited one with a typed result, so callers holding only
@@ -86,24 +62,8 @@ internal interface IValueSetter
     void SetValue(string value);
 }
 
-internal interface IPermissionProvider : IModelSource, IItemProvider
-{
-    string GetRole();
-    bool CanView();
-    bool CanEdit();
-    bool CanDelete();
-}
 
 
-/// <summary>
-/// BuildPropertyDropdown takes a nullable id, so a dropdown can be built with no item selected.
-/// </summary>
-internal interface IFileMappingService
-{
-    List<PluginWeb_FileMappingData> GetFileMappings(FileMappingBundle bundle);
-    SourceDescriptor MapFile(PluginWeb_FileMappingData mapping);
-    BoxPropertyDropdown BuildPropertyDropdown(NameRegistry registry, FileMappingIndex index, string name, long? id, List<ICalbedexUser> users);
-}
 
 internal interface IEntityConverter
 {
@@ -141,12 +101,6 @@ public interface IDocumentExporter
 
 
 
-internal interface IModelSource
-{
-    Identifier GetIdentifier();
-    string GetId();
-    string GetPath();
-}
 
 
 internal interface IRequestBuilder
@@ -167,28 +121,7 @@ internal interface IChangeSink
     void SetChangeKey(string key);
 }
 
-public interface IPathResolver
-{
-    string GetRootPath();
-    string GetBasePath();
-    string GetTempPath();
-    string GetOutputPath();
-    bool IsRooted();
-    bool IsValid();
-    OperationResult2 ResolvePath(string path);
-    OperationResult2 ResolveFolder(string path);
-    OperationResult2 ResolveTemp(string path);
-    bool Exists(string path);
-    List<string> ListEntries(string path);
-}
 
-internal interface IRecordReader : IOutputProvider
-{
-    ExportRecord GetRecordInfo();
-    FileSource GetRecordBody();
-    bool HasRecord();
-    long GetRecordId();
-}
 
 internal interface IIdentified
 {
@@ -202,10 +135,6 @@ internal interface IAsyncProvider<T>
 
 
 
-internal interface IUploadService
-{
-    void Configure(IColumnConfigurator configurator, UploadPluginBase plugin, List<BoxProperty> properties);
-}
 
 internal interface IRefreshable
 {
@@ -214,17 +143,7 @@ internal interface IRefreshable
 
 
 
-internal interface ISettingsStore
-{
-    void SetSetting(string key, ModelIdentity value);
-    ModelIdentity GetSetting(string key);
-    void RemoveSetting(string key);
-}
 
-internal interface IDocumentLookup
-{
-    Identifier FindDocument(string name, long projectId);
-}
 
 internal interface INamedItem
 {
@@ -264,11 +183,4 @@ internal interface IActionQueue
     void Flush();
 }
 
-internal interface IOutputProvider
-{
-    OperationResult2 GetOutputA();
-    OperationResult2 GetOutputB();
-    OperationResult2 GetOutputC();
-    OperationResult2 GetOutputD();
-}
 
