@@ -21,15 +21,15 @@ internal sealed class TimedCadProgram : BimApiClient
     {
         if (code == StringTable.kjf(1874117730))
         {
-            throw new AuthenticationException(message, response, request);
+            throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownAuthenticationException(message, response, request);
         }
         if (code == StringTable.kjf(1874117638))
         {
-            throw new ProgramException(message, response, request);
+            throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.InvalidInputException(message, response, request);
         }
         if (code == StringTable.kjf(1874117683))
         {
-            throw new DataValidationException(message, response, request);
+            throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.InvalidUserInputException(message, response, request);
         }
         return false;
     }
