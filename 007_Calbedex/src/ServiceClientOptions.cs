@@ -116,7 +116,7 @@ internal sealed class ServiceClientOptions
     private void Fail(string reason)
     {
         string message = ResourceStringLoader.LookupString(1372535819) + reason + ResourceStringLoader.LookupString(1372536807);
-        var exception = new ApiException(message);
+        var exception = new AppException(message);
         GetErrorLogger()?.Invoke(message, exception);
         throw exception;
     }
