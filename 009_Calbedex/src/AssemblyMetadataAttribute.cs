@@ -14,7 +14,7 @@ public sealed class AssemblyMetadataAttribute : Attribute
 	public string Key =>
 		_addInId;
 
-	[Browsable]
+	[MarkerAttribute3]
 	public string Value =>
 		_fullClassName;
 

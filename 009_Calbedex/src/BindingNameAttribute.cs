@@ -14,7 +14,7 @@ public sealed class BindingNameAttribute : Attribute
         this.lookupName = lookupName;
     }
 
-    [Browsable]
+    [MarkerAttribute3]
     public string LookupName
     {
         get

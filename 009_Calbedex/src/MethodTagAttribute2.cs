@@ -20,7 +20,7 @@ public sealed class MethodTagAttribute2 : Attribute {
         _tag = tag;
     }
 
-    [Browsable]
+    [MarkerAttribute3]
     public string Tag => _tag;
 
     #endregion

@@ -5,11 +5,11 @@
 [System.AttributeUsage(System.AttributeTargets.Method | System.AttributeTargets.Parameter, AllowMultiple = true)]
 public sealed class OptionAttribute : System.Attribute
 {
-	[Browsable]
+	[MarkerAttribute3]
 	public string Label { get; set; }
 
 	public int Priority { get; set; }
 
-	[Browsable]
+	[MarkerAttribute3]
 	public string Hint { get; set; }
 }

@@ -6,6 +6,6 @@ public sealed class ParameterLabelAttribute(
     string label
 ) : Attribute
 {
-    [Browsable]
+    [MarkerAttribute3]
     public string Label => label;
 }

@@ -11,7 +11,7 @@ public sealed class TextAttribute : System.Attribute
         this.text = text;
     }
 
-    [Browsable]
+    [MarkerAttribute3]
     public string Text
     {
         get { return text; }
