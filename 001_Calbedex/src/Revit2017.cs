@@ -31,16 +31,6 @@ public enum SourceFormat
     CalbedexBIM = 11
 }
 
-public struct ServiceEndpoint
-{
-    public Action<string, Exception> OnError;
-    /// <summary>
-    /// Null leaves the choice of secure transport unspecified.
-    /// </summary>
-    public bool? UseSecure;
-    public Uri Address;
-}
-
 internal enum ImageFitMode : int
 {
     Letterbox = 0,
@@ -59,16 +49,6 @@ public enum ContentKind
     Image2D = 3
 }
 
-sealed class SheetBundle
-{
-    public string Title;
-    public List<ComponentDescriptor> Items;
-    public bool IsVisible;
-    public bool IsLocked;
-    public ComponentDescriptor Header;
-    public string Notes;
-}
-
 sealed class ExportJob
 {
     public string SourceName;
@@ -76,24 +56,6 @@ sealed class ExportJob
     public string OutputPath;
     public SheetBounds Bounds;
     public NamedStringList Settings;
-}
-
-sealed class SheetBounds
-{
-    public string SheetName;
-    public string SheetId;
-    public double MinX;
-    public double MinY;
-    public double MaxX;
-    public double MaxY;
-    /// <summary>
-    /// The elevation and offset values are optional and stay null when unknown.
-    /// </summary>
-    public Nullable<double> ElevationMin;
-    public Nullable<double> ElevationMax;
-    public Nullable<double> OffsetX;
-    public Nullable<double> OffsetY;
-    public Nullable<double> OffsetZ;
 }
 
 sealed class ImageBundle

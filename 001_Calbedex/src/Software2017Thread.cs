@@ -36,7 +36,3 @@ internal sealed class SessionState
         Resources.Clear();
     }
 }
-
-internal sealed class CommandAttributeFilter : EmptyStringContractResolver
-{
-}
