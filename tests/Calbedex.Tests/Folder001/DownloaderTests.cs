@@ -8,15 +8,16 @@ using Xunit;
 
 namespace Calbedex.Tests.Folder001
 {
-    // 001's HTTP downloader against a local listener: a batch keeps URL order, one failed request
+    // The HTTP downloader (002's ContentDownloader; 001's HttpDownloader is the same class under
+    // another name) against a local listener: a batch keeps URL order, one failed request
     // fails the batch once, and a stream request is tried again only when its callback asks so.
-    public class HttpDownloaderTests : IDisposable
+    public class DownloaderTests : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly string root;
         private int requests;
 
-        public HttpDownloaderTests()
+        public DownloaderTests()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -47,9 +48,9 @@ namespace Calbedex.Tests.Folder001
         [Fact]
         public void ABatchKeepsTheOrderOfItsUrls()
         {
-            using var downloader = new HttpDownloader();
+            using var downloader = new ContentDownloader();
             string[] got = null;
-            WaitHandle done = downloader.DownloadAll(new[] { root + "a", root + "b" }, true,
+            WaitHandle done = downloader.DownloadBatch(new[] { root + "a", root + "b" }, true,
                 streams => got = Array.ConvertAll(streams, s => Encoding.ASCII.GetString(s.ToArray())), ex => throw ex);
             Assert.True(done.WaitOne(10000));
             Assert.Equal(new[] { "a", "b" }, got);
@@ -58,10 +59,10 @@ namespace Calbedex.Tests.Folder001
         [Fact]
         public void OneFailedRequestFailsTheBatchOnce()
         {
-            using var downloader = new HttpDownloader();
+            using var downloader = new ContentDownloader();
             int failures = 0;
             bool completed = false;
-            WaitHandle done = downloader.DownloadAll(new[] { root + "missing", root + "a" }, true,
+            WaitHandle done = downloader.DownloadBatch(new[] { root + "missing", root + "a" }, true,
                 streams => completed = true, ex => Interlocked.Increment(ref failures));
             Assert.True(done.WaitOne(10000));
             Assert.Equal(1, failures);
@@ -73,7 +74,7 @@ namespace Calbedex.Tests.Folder001
         [InlineData(false, 1, true)]
         public void AStreamIsRequestedAgainOnlyWhenItsCallbackAborts(bool abort, int expectedRequests, bool expectError)
         {
-            using var downloader = new HttpDownloader();
+            using var downloader = new ContentDownloader();
             var finished = new ManualResetEventSlim();
             bool errored = false;
             int calls = 0;
@@ -81,7 +82,7 @@ namespace Calbedex.Tests.Folder001
             {
                 if (Interlocked.Increment(ref calls) == 1)
                 {
-                    if (abort) throw new HttpDownloader.AbortRetryException();
+                    if (abort) throw new RetryableException();
                     throw new InvalidDataException();
                 }
                 finished.Set();
