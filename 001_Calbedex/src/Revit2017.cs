@@ -31,6 +31,16 @@ public enum SourceFormat
     CalbedexBIM = 11
 }
 
+public struct ServiceEndpoint
+{
+    public Action<string, Exception> OnError;
+    /// <summary>
+    /// Null leaves the choice of secure transport unspecified.
+    /// </summary>
+    public bool? UseSecure;
+    public Uri Address;
+}
+
 internal enum ImageFitMode : int
 {
     Letterbox = 0,
