@@ -6,7 +6,7 @@ internal static class ViewBuildingMapper
 	/// Copies the same five fields as the other overload; both ViewBuilding types map to Metadata2
 	/// in the same way.
 	/// </summary>
-	public static Metadata2 ToModel(this BimApiClient.ViewBuilding building)
+	public static Metadata2 ToModel(this AppModels.ViewBuilding building)
 	{
 		if (building == null)
 			return null;
@@ -14,8 +14,8 @@ internal static class ViewBuildingMapper
 		var model = new Metadata2();
 		// BuildingID goes to the major slot and BaseID to the minor slot, and the reverse mappings
 		// read them back the same way round.
-		model.SetMajor((int)building.BuildingID);
-		model.SetMinor((int)building.BaseID);
+		model.SetMajor(building.BuildingID);
+		model.SetMinor(building.BaseID);
 		model.Name = building.Name;
 		// CachePath is stored as the label and Tag as the note, so a round trip through Metadata2
 		// keeps all five fields.
@@ -38,12 +38,12 @@ internal static class ViewBuildingMapper
 		return model;
 	}
 
-	public static BimApiClient.ViewBuilding ToViewBuilding(this Metadata2 model)
+	public static AppModels.ViewBuilding ToViewBuilding(this Metadata2 model)
 	{
 		if (model == null)
 			return null;
 
-		var building = new BimApiClient.ViewBuilding();
+		var building = new AppModels.ViewBuilding();
 		building.BuildingID = model.GetMajor();
 		building.BaseID = model.GetMinor();
 		building.Name = model.Name;
