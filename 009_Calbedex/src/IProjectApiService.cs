@@ -7,11 +7,11 @@ using Calbedex.Plugins.Core.Upload.RPC.Models;
 public interface IProjectApiService
 {
     List<string> GetDisciplineNames(long projectId, ValueBox filter);
-    ItemListStore GetLevelMapping(long projectId, string name);
+    ItemListStore GetItemList(long projectId, string name);
     List<ExportOptions4> GetItemsForProject(long projectId);
     LayoutOptions GetBuildingInfo(long projectId, long? buildingId);
     List<UploadPayload> GetAccessibleProjects();
-    void DeleteSession(string sessionId);
+    void SetToken(string token);
     void UpdateUploadRecord(string fileId, long projectId, string name, CaptureType captureType, DateTime date, Statistics statistics);
     FileMeta GetFileVersion(long projectId, string fileId);
     List<FileMeta> GetFileVersions(long projectId);

@@ -52,10 +52,10 @@ namespace Calbedex.Tests.Folder007
             }
 
             public List<string> GetDisciplineNames(long projectId, ValueBox filter) => throw new NotSupportedException();
-            public ItemListStore GetLevelMapping(long projectId, string name) => throw new NotSupportedException();
+            public ItemListStore GetItemList(long projectId, string name) => throw new NotSupportedException();
             public List<ExportOptions4> GetItemsForProject(long projectId) => throw new NotSupportedException();
             public List<UploadPayload> GetAccessibleProjects() => throw new NotSupportedException();
-            public void DeleteSession(string sessionId) => throw new NotSupportedException();
+            public void SetToken(string token) => throw new NotSupportedException();
             public void UpdateUploadRecord(string fileId, long projectId, string name, CaptureType captureType, DateTime date, Statistics statistics) => throw new NotSupportedException();
             public FileMeta GetFileVersion(long projectId, string fileId) => throw new NotSupportedException();
             public List<FileMeta> GetFileVersions(long projectId) => throw new NotSupportedException();
