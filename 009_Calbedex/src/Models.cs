@@ -63,7 +63,6 @@ internal sealed class ListSet<T>
     public List<T> Removals;
 }
 
-
 internal sealed class Margins
 {
     public double Top;
@@ -79,8 +78,6 @@ internal sealed class ChangeEventArgs : EventArgs
 }
 
 
-
-/// <summary>
 /// Position of one item in a grid layout. Row and Column give the cell, Width and Height its size,
 /// and the offsets shift it within the cell.
 /// </summary>
@@ -103,8 +100,6 @@ internal sealed class LayoutDefinition
     public string Description;
     public List<PlacementInfo> Placements;
     public LayoutOptions Options;
-}
-
 
 
 
@@ -131,7 +126,6 @@ public struct Vector2D3
     public double X;
     public double Y;
 }
-
 
 internal sealed class ExportOptions3
 {
