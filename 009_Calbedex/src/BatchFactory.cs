@@ -6,7 +6,7 @@ using System.Linq;
 /// </summary>
 internal sealed class BatchFactory : Renderer
 {
-    public DocumentBuilder CreateBatch(TextReplacer replacer, List<ProjectDetails> projects, List<ItemInfo> items, int indentSize)
+    public DocumentBuilder CreateBuilder(TextReplacer replacer, List<ProjectDetails> projects, List<ItemInfo> items, int indentSize)
     {
         // Copies the list, so later changes to the caller's list do not reach the generator. The
         // items list is passed as is.

@@ -6,7 +6,7 @@ using System;
 internal sealed class CacheKey : IEquatable<CacheKey>
 {
     private readonly string m__name;
-    private readonly UnitSystem m__scope;
+    private readonly ObjectKind m__scope;
     /// <summary>
     /// The owner is kept only for GetOwner and takes no part in equality, so two different geometry
     /// types with the same name and units are equal keys.
@@ -39,7 +39,7 @@ internal sealed class CacheKey : IEquatable<CacheKey>
     /// Unit system of the geometry type
     /// </summary>
     /// <returns></returns>
-    public UnitSystem GetScope()
+    public ObjectKind GetScope()
     {
         return m__scope;
     }

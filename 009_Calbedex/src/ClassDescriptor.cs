@@ -7,7 +7,7 @@ internal sealed class ClassDescriptor : GeometryTypeBase
   public ColumnDescriptor[] Components;
   public System.Collections.Generic.List<CacheKey> Attributes;
 
-  public override string Name => this.name;
+  public override string GetName() => this.name;
 
   /// <summary>
   /// The name is the first tag of the plain-style contract for the type. This throws if the
@@ -24,5 +24,5 @@ internal sealed class ClassDescriptor : GeometryTypeBase
 
   public bool IsSpecial() => this.isSpecial;
 
-  public override UnitSystem GetUnits() => UnitSystem.Class;
+  public override ObjectKind GetUnits() => ObjectKind.Class;
 }

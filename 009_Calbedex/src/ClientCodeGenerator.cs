@@ -204,7 +204,7 @@ internal sealed class ClientCodeGenerator : DocumentBuilder
             sb.AppendLine(StringTable.Get(1874158410));
             properties.ForEach(item => sb.AppendLine(
                 StringTable.Get(1874161265) + item.Label + StringTable.Get(1874129550)
-                + ContractFactory.CreateContract(item.Source.GetSourceType(), NameStyle.Declaration).GetTypeName()
+                + ContractFactory.CreateContract(item.Source.GetSourceType(), NameStyle.Declaration).GetName()
                 + StringTable.Get(1874082313)));
             sb.AppendLine(StringTable.Get(1874158364));
         }
@@ -223,7 +223,7 @@ internal sealed class ClientCodeGenerator : DocumentBuilder
             .Select(item => string.Format(
                 StringTable.Get(1874098171),
                 ContractFactory.ToCamelCaseSegment(item.Label, false),
-                ContractFactory.CreateContract(item.Source.GetSourceType(), NameStyle.Declaration).GetTypeName()))
+                ContractFactory.CreateContract(item.Source.GetSourceType(), NameStyle.Declaration).GetName()))
             .ToList();
 
         string prefix = StringTable.Get(1874158300);
@@ -350,7 +350,7 @@ internal sealed class ClientCodeGenerator : DocumentBuilder
                     StringTable.Get(1874165599),
                     methodName,
                     parameters,
-                    ContractFactory.CreateMemberContract(project.Settings, NameStyle.ReturnValue).GetTypeName(),
+                    ContractFactory.CreateMemberContract(project.Settings, NameStyle.ReturnValue).GetName(),
                     '{'));
             }
 
@@ -433,7 +433,7 @@ internal sealed class ClientCodeGenerator : DocumentBuilder
 
         foreach (ItemInfo item in items)
         {
-            string typeName = ContractFactory.CreateMemberContract(item.Source, NameStyle.Parameter).GetTypeName();
+            string typeName = ContractFactory.CreateMemberContract(item.Source, NameStyle.Parameter).GetName();
             string name = ContractFactory.ToCamelCaseSegment(item.Label, false);
 
             // Only hidden items get a default value, so a visible item after a hidden one is
@@ -476,7 +476,7 @@ internal sealed class ClientCodeGenerator : DocumentBuilder
         // case.
         if (type.IsEnum)
         {
-            string enumName = ContractFactory.CreateContract(type, NameStyle.Declaration).GetTypeName();
+            string enumName = ContractFactory.CreateContract(type, NameStyle.Declaration).GetName();
             string memberName = ContractFactory.ToCamelCaseSegment(item.Payload.ToString(), false);
             return enumName + StringTable.Get(1874128287) + memberName;
         }

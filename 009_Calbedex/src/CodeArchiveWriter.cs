@@ -47,7 +47,7 @@ sealed class CodeArchiveWriter : SchemaWriterBase
         _documentBuilder = _renderer.CreateBuilder(_textReplacer, projects.ToList(), items, SchemaVersion);
     }
 
-    public override void addExportType(Type type)
+    public override void WriteType(Type type)
     {
         _typeList.Add(type);
     }
@@ -56,7 +56,7 @@ sealed class CodeArchiveWriter : SchemaWriterBase
     /// Each call replaces the parameter map, so only the last one passed reaches the generator; the
     /// one-argument overload leaves it unchanged.
     /// </summary>
-    public override void addExportType(Type type, Dictionary<string, string> paramList = null)
+    public override void WriteType(Type type, Dictionary<string, string> paramList = null)
     {
         _typeList.Add(type);
         _paramList = paramList;
@@ -67,14 +67,14 @@ sealed class CodeArchiveWriter : SchemaWriterBase
     /// </summary>
     /// <param name="member"></param>
     /// <returns>True if yes</returns>
-    protected override bool isInternalMemberInfo(MemberInfo member)
+    protected override bool IsIgnored(MemberInfo member)
     {
         if (hasSwizzleAttribute(member))
         {
             return true;
         }
 
-        return base.isInternalMemberInfo(member);
+        return base.IsIgnored(member);
     }
 
     static bool hasSwizzleAttribute(MemberInfo member)

@@ -56,7 +56,7 @@ internal abstract class DocumentBuilder
                 // For pair descriptors the dictionary's value type is described, not the
                 // dictionary itself.
                 Type type = descriptor.IsPair ? SchemaWriterBase.UnwrapDictionaryValue(descriptor.GetSourceType()) : descriptor.GetSourceType();
-                foreach (string name in ContractFactory.CreateContract(type, NameStyle.CamelCase).GetMemberNames().Where(IsAllowedName).ToList())
+                foreach (string name in ContractFactory.CreateContract(type, NameStyle.CamelCase).GetTags().Where(IsAllowedName).ToList())
                 {
                     AddLine(seen, name, type, output.lines);
                 }

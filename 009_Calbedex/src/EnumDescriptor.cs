@@ -19,15 +19,15 @@ internal sealed class EnumDescriptor : GeometryTypeBase
     #endregion Constructors
 
     #region Methods
-    public override string GetTypeName()
+    public override string GetName()
     {
         return m_typeName;
     }//GetTypeName()
 
-    public override UnitSystem GetUnits()
+    public override ObjectKind GetUnits()
     {
         // Always reports enum units, whatever the wrapped type.
-        return UnitSystem.Enum;
+        return ObjectKind.Enum;
     }//GetUnits()
     #endregion Methods
 }//EnumDescriptor

@@ -25,7 +25,7 @@ internal abstract class GeometryTypeBase
 		return GetTargetType().FullName;
 	}
 
-	public abstract UnitSystem GetUnits();
+	public abstract ObjectKind GetUnits();
 
-	public abstract string GetIdentifier();
+	public abstract string GetName();
 }

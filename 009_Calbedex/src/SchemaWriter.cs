@@ -29,13 +29,13 @@ internal sealed class SchemaWriter
         // Ordering by name keeps the output stable across runs regardless of discovery order.
         foreach (Type contractType in contractTypes.OrderBy(t => t.Name))
         {
-            writer.__naa25c4ceddade4475a166e24(contractType, typeMap);
+            writer.WriteType(contractType, typeMap);
         }
 
         // Enum types are written after all contracts, also sorted by name.
         foreach (Type enumType in writer.EnumTypes.OrderBy(t => t.Name))
         {
-            writer.__n5acbe01211b84e2df26ee36c(enumType);
+            writer.WriteType(enumType);
         }
 
         // Finish must come last, after every contract and enum has been written.

@@ -449,7 +449,7 @@ sealed class TypeScriptGenerator
 					stringBuilder.AppendLine(StringTable.kjf(1874165643));
 				}
 
-				stringBuilder.AppendLine(StringTable.kjf(1874175438) + ContractFactory.ToCamelCaseSegment(prop.Name, true) + StringTable.kjf(1874129550) + ContractFactory.CreateContract(prop.ValueType, NameStyle.Qualified).GetTypeName() + (prop.IsRequired() ? StringTable.kjf(1874163918) : string.Empty) + StringTable.kjf(1874072389));
+				stringBuilder.AppendLine(StringTable.kjf(1874175438) + ContractFactory.ToCamelCaseSegment(prop.Name, true) + StringTable.kjf(1874129550) + ContractFactory.CreateContract(prop.ValueType, NameStyle.Qualified).GetName() + (prop.IsRequired() ? StringTable.kjf(1874163918) : string.Empty) + StringTable.kjf(1874072389));
 			}
 
 			stringBuilder.AppendLine(string.Format(StringTable.kjf(1874077142), '}'));
