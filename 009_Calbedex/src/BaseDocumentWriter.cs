@@ -8,6 +8,10 @@ using System.Text;
 /// </summary>
 internal sealed class BaseDocumentWriter : DocumentBuilder
 {
+    public BaseDocumentWriter(TextReplacer owner, List<ProjectDetails> groups) : base(owner, groups, new List<ItemInfo>())
+    {
+    }
+
     protected override StringBuilder BuildHeader(bool checkForGeneralErrors)
     {
         StringBuilder rows = new();
@@ -44,12 +48,12 @@ internal sealed class BaseDocumentWriter : DocumentBuilder
         sb.AppendLine(StringTable.kjf(1874163643));
         // The brace is passed as a format argument, so the format string needs no escaped braces.
         // The closing brace below is written the same way.
-        sb.AppendLine(string.Format(StringTable.kjf(1874163537), GetOwner().oho(), '{'));
+        sb.AppendLine(string.Format(StringTable.kjf(1874163537), GetOwner().GetLanguageCode(), '{'));
         // The extra line appears only when the owner value is non-empty.
-        if (!string.IsNullOrEmpty(GetOwner().ohi))
+        if (!string.IsNullOrEmpty(GetOwner().header))
         {
             sb.AppendLine();
-            sb.AppendLine(StringTable.kjf(1874163477) + GetOwner().ohi + StringTable.kjf(1874158373));
+            sb.AppendLine(StringTable.kjf(1874163477) + GetOwner().header + StringTable.kjf(1874158373));
             sb.AppendLine();
         }
         var rowsToAdd = GetRowsToAdd();
@@ -75,11 +79,11 @@ internal sealed class BaseDocumentWriter : DocumentBuilder
             sb.AppendLine(StringTable.kjf(1874157708) + group.Name);
             // The decimal line is added when the group settings have a decimal type. The next
             // check adds a line when any single item does.
-            if (ContractFactory.IsDecimalType(group.Settings.rws()))
+            if (ContractFactory.IsDecimalType(group.Settings.GetSourceType()))
             {
                 sb.AppendLine(StringTable.kjf(1874157697));
             }
-            if (group.Items.Any(item => ContractFactory.IsDecimalType(item.Source.rws())))
+            if (group.Items.Any(item => ContractFactory.IsDecimalType(item.Source.GetSourceType())))
             {
                 sb.AppendLine(StringTable.kjf(1874157574));
             }
@@ -87,13 +91,13 @@ internal sealed class BaseDocumentWriter : DocumentBuilder
 
             string name = ContractFactory.ToCamelCaseSegment(group.Name, false);
             var restString = string.Join(StringTable.kjf(1874131710), group.Items
-                .Select(item => ContractFactory.ToCamelCaseSegment(item.Label, false) + StringTable.kjf(1874129550) + ContractFactory.CreateMemberContract(item.Source, NameStyle.None).__n4179030c33129b8b0bea82ac()));
+                .Select(item => ContractFactory.ToCamelCaseSegment(item.Label, false) + StringTable.kjf(1874129550) + ContractFactory.CreateMemberContract(item.Source, NameStyle.None).GetName()));
             // Locked groups end without the settings contract. Unlocked groups append the contract
             // built from their settings.
             if (group.IsLocked)
                 sb.AppendLine(StringTable.kjf(1874163504) + name + StringTable.kjf(1874086975) + restString + StringTable.kjf(1874163416));
             else
-                sb.AppendLine(StringTable.kjf(1874163504) + name + StringTable.kjf(1874086975) + restString + StringTable.kjf(1874163401) + ContractFactory.CreateContract(group.Settings.rws(), NameStyle.Full).__n4179030c33129b8b0bea82ac() + StringTable.kjf(1874163447));
+                sb.AppendLine(StringTable.kjf(1874163504) + name + StringTable.kjf(1874086975) + restString + StringTable.kjf(1874163401) + ContractFactory.CreateContract(group.Settings.GetSourceType(), NameStyle.Full).GetName() + StringTable.kjf(1874163447));
             rows.Add(sb.ToString());
         }
         return rows;

@@ -6,8 +6,8 @@ internal sealed class ModelFactory : Renderer
 	/// Only the crop shape and the files are used; the subscription data and the folder id are
 	/// ignored.
 	/// </summary>
-	public DocumentBuilder CreateModel(TextReplacer cropShape, List<ProjectDetails> uploadFiles, List<ItemInfo> userSubscriptionData, int actualProjectFolderId)
+	public DocumentBuilder CreateBuilder(TextReplacer cropShape, List<ProjectDetails> uploadFiles, List<ItemInfo> userSubscriptionData, int actualProjectFolderId)
 	{
-		return new ModelDocumentBuilder(cropShape, uploadFiles);
+		return new BaseDocumentWriter(cropShape, uploadFiles);
 	}
 }
