@@ -9,8 +9,8 @@ using Xunit;
 namespace Calbedex.Tests.Folder001
 {
     // The HTTP downloader (002's ContentDownloader; 001's HttpDownloader is the same class under
-    // another name) against a local listener: a batch keeps URL order, one failed request
-    // fails the batch once, and a stream request is tried again only when its callback asks so.
+    // another name) against a local listener: a stream request is tried again only when its
+    // callback asks so (the batch rules are in Folder002/ContentDownloaderTests).
     public class DownloaderTests : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
@@ -44,30 +44,6 @@ namespace Calbedex.Tests.Folder001
         }
 
         public void Dispose() => listener.Close();
-
-        [Fact]
-        public void ABatchKeepsTheOrderOfItsUrls()
-        {
-            using var downloader = new ContentDownloader();
-            string[] got = null;
-            WaitHandle done = downloader.DownloadBatch(new[] { root + "a", root + "b" }, true,
-                streams => got = Array.ConvertAll(streams, s => Encoding.ASCII.GetString(s.ToArray())), ex => throw ex);
-            Assert.True(done.WaitOne(10000));
-            Assert.Equal(new[] { "a", "b" }, got);
-        }
-
-        [Fact]
-        public void OneFailedRequestFailsTheBatchOnce()
-        {
-            using var downloader = new ContentDownloader();
-            int failures = 0;
-            bool completed = false;
-            WaitHandle done = downloader.DownloadBatch(new[] { root + "missing", root + "a" }, true,
-                streams => completed = true, ex => Interlocked.Increment(ref failures));
-            Assert.True(done.WaitOne(10000));
-            Assert.Equal(1, failures);
-            Assert.False(completed);
-        }
 
         [Theory]
         [InlineData(true, 2, false)]
