@@ -3,15 +3,6 @@ using System.Collections.Generic;
 using Plugin_AbstractData = Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData;
 
 
-/// <summary>
-/// Request for the contents of one folder; both IDs are needed to address it, since FolderID is
-/// scoped by ProjectID.
-/// </summary>
-internal sealed class ProjectFolderRequest : EntityBase<FolderContents>
-{
-    public long ProjectID;
-    public long FolderID;
-}
 
 /// <summary>
 /// Rectangle in view coordinates. IsClipped records whether the bounds were cut to a crop region
@@ -86,17 +77,7 @@ internal sealed class ChangeEventArgs : EventArgs
     public bool IsLastChange;
 }
 
-/// <summary>
-/// Identifies a file by name and GUID within the folder given by FolderID.
-/// </summary>
-internal sealed class FileRecord
-{
-    public string FileName;
-    public string GUID;
-    public long FolderID;
-}
 
-/// <summary>
 /// Position of one item in a grid layout. Row and Column give the cell, Width and Height its size,
 /// and the offsets shift it within the cell.
 /// </summary>
@@ -119,13 +100,8 @@ internal sealed class LayoutDefinition
     public string Description;
     public List<PlacementInfo> Placements;
     public LayoutOptions Options;
-}
 
 
-internal sealed class ProjectRequest2 : EntityBase<FolderTree>
-{
-    public long ProjectID;
-}
 
 /// <summary>
 /// The Min/Max limits are nullable; a null limit means that axis is unbounded. There is no MinZ.
