@@ -12,7 +12,7 @@ namespace App.FolderPicker
         {
             // The constructor never calls InitializeComponent, so HostGrid is filled only by that
             // call.
-            abm.hyl(this, StringDecoder.huy(-1556198551));
+            XamlLoader.LoadEmbeddedXaml(this, StringDecoder.huy(-1556198551));
         }
         public void AddChild(UIElement fgd)
         {
