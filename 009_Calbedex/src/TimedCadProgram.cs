@@ -14,6 +14,20 @@ internal sealed class TimedCadProgram : BimApiClient
         }
     }
 
+    public void SetAccessToken(string token)
+    {
+        AccessToken = token;
+    }
+
+    /// <summary>
+    /// Sends one line to the document service and ignores the reply (the command and key of the
+    /// older document client's SendMessage).
+    /// </summary>
+    public void SendMessage(string message)
+    {
+        ExecuteRequest(CreateRequest(ash.lkz(1842201858)).AddAttribute(ash.lkz(1842201887), message));
+    }
+
     /// <summary>
     /// Known codes become typed exceptions; any other code returns false.
     /// </summary>
@@ -21,15 +35,15 @@ internal sealed class TimedCadProgram : BimApiClient
     {
         if (code == StringTable.kjf(1874117730))
         {
-            throw new AuthenticationException(message, response, request);
+            throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.UnknownAuthenticationException(message, response, request);
         }
         if (code == StringTable.kjf(1874117638))
         {
-            throw new ProgramException(message, response, request);
+            throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.InvalidInputException(message, response, request);
         }
         if (code == StringTable.kjf(1874117683))
         {
-            throw new DataValidationException(message, response, request);
+            throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.InvalidUserInputException(message, response, request);
         }
         return false;
     }
