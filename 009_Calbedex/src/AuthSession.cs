@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using NordeBex.ClientLib.UserService;
+using UsageException = Calbedex.Plugins.Core.Client.Shared.Exceptions.InvalidInputException;
 
 /// <summary>
 /// Process-wide session singleton. The instance lives in a Lazy that is dropped on sign-out or
