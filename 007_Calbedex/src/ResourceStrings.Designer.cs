@@ -25,4 +25,6 @@ internal sealed class ResourceStrings {
     internal static string Get(int id) => StringResolver.Resolve(id);
 
     internal static string oyp(int id) => StringResolver.Resolve(id);
+
+    internal static string pjw(int id) => StringResolver.Resolve(id);
 }

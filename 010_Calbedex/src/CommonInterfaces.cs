@@ -52,28 +52,6 @@ internal interface IValueStore
     void RemoveValue(string key);
 }
 
-internal interface IDrawingElement : INamedGuidItem
-{
-    Point3 GetStartPoint();
-
-    Point3 GetEndPoint();
-
-    double GetLength();
-
-    bool IsHidden();
-}
-
-/// <summary>
-/// T must be a reference type with a public parameterless constructor that itself implements
-/// IMergeable&lt;T&gt;.
-/// </summary>
-internal interface IMergeable<T> where T : class, IMergeable<T>, new()
-{
-    void Merge(RepositoryBase source);
-
-    void Combine(RepositoryBase source);
-}
-
 public interface IDeliveryDetails
 {
     string DeliveryId { get; set; }

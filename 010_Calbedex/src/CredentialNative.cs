@@ -1,3 +1,4 @@
+using CredUIReturnCode = CredentialNativeMethods.CredentialParseResult;
 using System;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;

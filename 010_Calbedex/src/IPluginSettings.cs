@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Check HasKey before GetValues or section lookups.
 /// </summary>
-public interface IPluginSettings
+internal interface IPluginSettings
 {
     string GetTitle();
     string GetDescription();

@@ -1,3 +1,4 @@
+using BuildingModelId = EntityId;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 
 /// <summary>

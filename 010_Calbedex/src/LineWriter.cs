@@ -1,3 +1,5 @@
+using Point2 = Vector2;
+using StyleSettings = Matrix2D;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,12 +81,12 @@ internal sealed class LineWriter
 
 	public LineWriter Write(StyleSettings e)
 	{
-		Write(e.rcl());
-		Write(e.rcn());
-		Write(e.rcp());
-		Write(e.rcr());
-		Write(e.rct());
-		Write(e.rcv());
+		Write(e.GetM11());
+		Write(e.GetM12());
+		Write(e.GetM21());
+		Write(e.GetM22());
+		Write(e.GetOffsetX());
+		Write(e.GetOffsetY());
 		return this;
 	}
 

@@ -44,17 +44,17 @@ struct Result<T0,T1>
         // value type.
         return new Result<R, T1>(default, Error(), false);
     }
-    public Option<T1> Bind(Func<T0,Option<T1>> func)
+    public Optional<T1> Bind(Func<T0,Optional<T1>> func)
     {
         if(_isSuccess) return func(Value());
 
-        return new Option<T1>(Error(),false);
+        return new Optional<T1>(Error(),false);
     }
 
     /// <summary>
     /// The error is carried into the Option only on failure; success gives default with true.
     /// </summary>
-    public Option<T1> ToOption()=>_isSuccess? new Option<T1>(default,true): new Option<T1>(Error(), false);
+    public Optional<T1> ToOption()=>_isSuccess? new Optional<T1>(default,true): new Optional<T1>(Error(), false);
 
     public static implicit operator Result<T0, T1>(T0 value) => Success(value);
     /// <summary>

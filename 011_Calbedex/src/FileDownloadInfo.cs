@@ -1,3 +1,4 @@
+using bit = OperationResult;
 /// <summary>
 /// Data needed to download one file, with a checksum to verify it.
 /// </summary>

@@ -1,3 +1,5 @@
+using IPlugin_Context = ArticleRecord;
+using Node_AbstractData = ICalbedexUser;
 using Calbedex.Plugins.Core.Shared.Models;
 
 internal sealed class PluginDescriptor

@@ -1,3 +1,4 @@
+using aib = FileOperationResult;
 using System;
 
 /// <summary>

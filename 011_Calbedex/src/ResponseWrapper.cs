@@ -1,3 +1,5 @@
+using aib = FileOperationResult;
+using ccz = LegacyStatus;
 /// <summary>
 /// Wraps a response enum value.
 /// </summary>

@@ -1,3 +1,4 @@
+using Module_ModulesR4 = Calbedex.Plugins.Core.RPC.CADModulesEnum;
 using System;
 using System.Collections.Generic;
 
