@@ -1,3 +1,7 @@
+using MeshHeader = CompareKind;
+using MeshVertex = BoundingBox;
+using Point2 = Vector2;
+using MeshEntry = Glyph;
 using System.Collections.Generic;
 
 /// <summary>

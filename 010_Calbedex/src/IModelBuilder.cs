@@ -1,3 +1,7 @@
+using ModelPoint = LabelPair;
+using ModelVertex = StringTuple;
+using ModelTriangle = ItemSlotHolder;
+using Point2 = Vector2;
 using System.Collections.Generic;
 
 /// <summary>
@@ -22,7 +26,7 @@ public interface IModelBuilder
     void AddSurface(string name, List<ModelVertex> vertices, List<ModelTriangle> triangles);
     void AddSurfaceWithHoles(string name, List<ModelVertex> vertices, List<List<Point2>> holes, double height);
     void AddPolygon(string name, List<ModelVertex> vertices, List<List<Point2>> holes);
-    BoundingBox3 GetBounds();
-    BoundingBox3 GetOrigin();
+    AreaMode GetBounds();
+    AreaMode GetOrigin();
     void SetName(string name);
 }

@@ -1,3 +1,7 @@
+using gd = CompareKind;
+using bjs = BoundingBox;
+using bpf = Vector2;
+using acx = Glyph;
 using System.Collections.Generic;
 
 /// <summary>
