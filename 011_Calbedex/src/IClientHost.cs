@@ -1,3 +1,4 @@
+using cbw = IClientSession;
 using System;
 using System.Collections.Generic;
 

@@ -1,3 +1,4 @@
+using dy = VersionFlagPair;
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.Config;
 

@@ -1,3 +1,4 @@
+using azz = Identifier;
 /// <summary>
 /// Resolves an identity from a name and a numeric id.
 /// </summary>

@@ -1,3 +1,4 @@
+using btq = PluginFeature;
 /// <summary>
 /// Environment, connection and authentication queries for the running plugin.
 /// </summary>

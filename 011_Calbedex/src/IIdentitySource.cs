@@ -1,3 +1,4 @@
+using azz = Identifier;
 /// <summary>
 /// Identity plus text to display for it.
 /// </summary>

@@ -1,3 +1,4 @@
+using bvx = IItemProvider;
 /// <summary>
 /// Identity with sign-in, expiry and validity checks.
 /// </summary>

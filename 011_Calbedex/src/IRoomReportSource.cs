@@ -1,3 +1,8 @@
+using wg = TextPair;
+using bhx = ServiceInfo;
+using bzb = SlotHolder2;
+using bpf = Vector2;
+using we = ExportMode;
 using System.Collections.Generic;
 
 /// <summary>

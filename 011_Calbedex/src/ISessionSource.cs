@@ -1,3 +1,4 @@
+using hs = OperationResult2;
 /// <summary>
 /// Exposes the current session status.
 /// </summary>

@@ -1,3 +1,4 @@
+using hs = OperationResult2;
 /// <summary>
 /// Provides one status value for each outcome: pending, success, failure, warning.
 /// </summary>

@@ -1,3 +1,4 @@
+using btq = PluginFeature;
 using System.Collections.Generic;
 
 /// <summary>
