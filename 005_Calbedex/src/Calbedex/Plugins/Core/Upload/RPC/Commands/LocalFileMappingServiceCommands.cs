@@ -1,16 +1,13 @@
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 using System.Collections.Generic;
-using Calbedex.Plugins.Core.Web.WeakJsonRPCLibrary;
-using Calbedex.Plugins.Core.Web.WeakJsonRPCLibrary.Models;
-using Calbedex.Plugins.Core.Client.Shared.Utils;
 
 namespace Calbedex.Plugins.Core.Upload.RPC.Commands
 {
     /// <summary>
     /// A collection of JsonRPCService functions in PluginWeb. 
     /// </summary>
-    [RpcTargetCamelCase]
-    internal class LocalFileMappingServiceCommands : JsonRpcClassBase, IMappingServiceCommands<List<PluginWeb_LocalFileMappingData>, List<PluginWeb_LocalFileMappingData>>
+    [RpcCommand]
+    internal class LocalFileMappingServiceCommands : PluginCommands, ICommittable<List<PluginWeb_LocalFileMappingData>, List<PluginWeb_LocalFileMappingData>>
     {
 		/// <summary>
 		/// Every command forwards to this instance, so it must be non-null before any RPC call
