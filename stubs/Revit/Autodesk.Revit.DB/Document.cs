@@ -73,6 +73,8 @@ public class Document : IDisposable
 
     public Element GetElement(ElementId id) => elements.FirstOrDefault(element => element.Id == id);
 
+    public Element GetElement(string uniqueId) => elements.FirstOrDefault(element => element.UniqueId == uniqueId);
+
     public Units GetUnits() => new Units(UnitSystem.Metric);
 
     public ElementId GetDefaultElementTypeId(ElementTypeGroup group)

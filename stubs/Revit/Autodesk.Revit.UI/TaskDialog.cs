@@ -19,5 +19,12 @@ public class TaskDialog
         }
         return TaskDialogResult.None;
     }
+
+    /// <summary>The dialog with only its close button: written to the console and closed.</summary>
+    public static TaskDialogResult Show(string title, string mainInstruction)
+    {
+        Console.WriteLine("[TaskDialog] " + title + ": " + mainInstruction);
+        return TaskDialogResult.Close;
+    }
 }
 }

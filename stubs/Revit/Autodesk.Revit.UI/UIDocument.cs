@@ -43,5 +43,19 @@ public class UIDocument
     {
         activeView = view;
     }
+
+    /// <summary>Zooms the view to the elements; with no window here, nothing changes.</summary>
+    public void ShowElements(ICollection<ElementId> elementIds)
+    {
+    }
+
+    public void ShowElements(ElementId elementId)
+    {
+    }
+
+    /// <summary>Redraws the active view; with no window here, nothing changes.</summary>
+    public void RefreshActiveView()
+    {
+    }
 }
 }
