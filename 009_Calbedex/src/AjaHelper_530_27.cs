@@ -10,10 +10,6 @@ using Element = Autodesk.Revit.DB.Element;
 
 // ─────────────────────────────────────────────────────────────────────────────
 
-internal sealed class LabelProvider : ApiClientBase, IEntityConverter
-{
-	public override string GetRoute() => StringTable.kjf(1874133366);
-}
 
 // ─────────────────────────────────────────────────────────────────────────────
 

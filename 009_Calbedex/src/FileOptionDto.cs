@@ -3,4 +3,8 @@
 /// </summary>
 internal sealed class FileOptionDto : EntityBase<FileOptionSetting>
 {
+    public long ProjectId;
+    public string FileId;
+    public string FileName;
+    public long DisciplineId;
 }

@@ -24,7 +24,7 @@ internal sealed class SourceAdapter : IViewNavigator
             Identifier2? id = _host.GetState().GetSource()?.Key;
             if (id.HasValue)
             {
-                return new ProjectFileService(_host.GetPanel().kad(), _host.GetRootPath(), id.Value);
+                return new ProjectFileService(_host.GetPanel().GetApiBaseUrl(), _host.GetRootPath(), id.Value);
             }
         }
 

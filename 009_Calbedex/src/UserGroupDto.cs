@@ -3,4 +3,5 @@
 /// </summary>
 internal sealed class UserGroupDto : EntityBase<UserGroupInfo>
 {
+    public long ProjectId;
 }
