@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Calbedex.Plugins.Core.Upload.RPC.Models;
 using System.Net;
 using Xunit;
 
@@ -15,9 +18,10 @@ namespace Calbedex.Tests.Folder009
         private sealed class Session : IViewHost
         {
             public bool SignedInWithMfa;
+            public IWorkspace Workspace;
             public ModuleRegistry GetViewModel() => null;
-            public IWorkspace GetToolbar() => null;
-            public BuildConfiguration GetPanel() => null;
+            public IWorkspace GetToolbar() => Workspace;
+            public BuildConfiguration GetPanel() => new BuildConfiguration(DeploymentEnvironment.Dev);
             public ProjectAccessor GetState() => new ProjectAccessor(null);
             public void AddActivated(EventHandler<ActivationArgs> handler) { }
             public void RemoveActivated(EventHandler<ActivationArgs> handler) { }
@@ -37,6 +41,79 @@ namespace Calbedex.Tests.Folder009
             public bool CheckAccess(PluginFeature feature, bool defaultValue) => false;
             public string GetDisplayName() => string.Empty;
             public string GetDescription() => string.Empty;
+        }
+
+        /// <summary>The platform as the picker asks it: the user's sites and projects.</summary>
+        private sealed class Platform : IWorkspace, IProjectApiService, IProjectDataSource
+        {
+            public List<UploadPayload> Sites = new List<UploadPayload>();
+            public List<IIssueRecord> Projects = new List<IIssueRecord>();
+            public IProjectApiService GetDocument() => this;
+            public IProjectDataSource GetProjectData() => this;
+            public ServerErrorHandler GetSettings() => null;
+            public ConfigProvider GetLogger() => null;
+            public IProjectApiService OpenDocument(BimSoftware software, string path) => this;
+            public List<UploadPayload> GetAccessibleProjects() => Sites;
+            public List<IIssueRecord> GetIssues() => Projects;
+            public List<string> GetDisciplineNames(long projectId, ValueBox filter) => null;
+            public ItemListStore GetItemList(long projectId, string name) => null;
+            public List<ExportOptions4> GetItemsForProject(long projectId) => null;
+            public LayoutOptions GetBuildingInfo(long projectId, long? buildingId) => null;
+            public void SetToken(string token) { }
+            public void UpdateUploadRecord(string fileId, long projectId, string name, CaptureType captureType, DateTime date, Statistics statistics) { }
+            public FileMeta GetFileVersion(long projectId, string fileId) => null;
+            public List<FileMeta> GetFileVersions(long projectId) => null;
+            public List<ExportOptions4> GetModelFilesByName(long projectId, string name) => null;
+            public List<TaskRecord> GetMappedEntries(long projectId, List<Annotation> annotations) => null;
+            public ElementGroups CreateUploadSession(string name, List<string> fileNames, string description, long projectId, bool overwrite) => null;
+            public UploadRecord3 GetCustomColumn(long projectId, string name) => null;
+            public List<UploadRecord3> GetCustomColumns(long projectId, string name) => null;
+            public ByteRange CreateFolder(long projectId, ElementProperties properties, string name) => null;
+            public ByteRange CreateFolderFromSource(long projectId, SelectionState selection) => null;
+            public List<RecordInfo2> GetFolderTree(long projectId) => null;
+            public void Log(string message) { }
+            public IIssueRecord GetIssue(Identifier2 id) => null;
+            public List<FolderRecord> GetTags() => null;
+            public List<Attachment> GetComments(long issueId) => null;
+            public IDisplayOptions GetDisplayOptions(long projectId) => null;
+            public ConversionOptions GetCurrentUser() => null;
+            public IIssueRecord GetSelectedIssue() => null;
+            public SyncState GetFilter() => null;
+            public Identifier2 CreateIssue(Identifier2 id, string title) => id;
+            public void DeleteIssue(Identifier2 id) { }
+            public SolteNex.ItemCollectionHolder GetItemCollection(long projectId, List<ExportOptions2> options) => null;
+            public ItemGroup GetPriorities(long projectId, List<ExportRequest> requests) => null;
+            public void UpdateIssue(Identifier2 id, ViewFlags flags, List<TraceRecord> records, long projectId) { }
+            public ReportOptions GetIssueHistory(Identifier2 id, List<ExportOptions> options) => null;
+            public ExportResultCode GetRelatedIssues(Identifier2 id, List<long> ids) => ExportResultCode.Unknown;
+        }
+
+        private static IIssueRecord Project(long id, string title, long site, bool favorite)
+        {
+            var project = new IssueRecord();
+            project.SetIssueId(id);
+            project.SetTitle(title);
+            project.SetAssigneeId(site);
+            project.SetClosed(favorite);
+            project.SetTypes(new List<PluginFeature>());
+            return project;
+        }
+
+        [Fact]
+        public void PickerList_JoinsProjectsToTheirSites_FavoritesFirstThenByName()
+        {
+            var platform = new Platform();
+            platform.Sites.Add(new UploadPayload { FileName = "Zeta", FileSize = 1, Timestamp = 7, Parts = new List<ApplicationCode> { ApplicationCode.Transfer } });
+            platform.Sites.Add(new UploadPayload { FileName = "Alpha", FileSize = 2, Timestamp = 8, Parts = new List<ApplicationCode> { ApplicationCode.Transfer } });
+            platform.Projects.Add(Project(100, "Alpha", 8, true));   // joins the site it is assigned to
+            platform.Projects.Add(Project(200, "Mid", 99, false));   // no site of its own: an entry of its own
+
+            List<UploadItem> entries = new EntryLoader(new Session { Workspace = platform }).LoadAllEntries();
+
+            Assert.Equal(new[] { "Alpha", "Mid", "Zeta" }, entries.Select(e => e.FileName));
+            Assert.Equal(new Identifier2(100), entries[0].Key);
+            Assert.True(entries[0].IsFavorite());
+            Assert.Null(entries[2].Key);
         }
 
         [Theory]
