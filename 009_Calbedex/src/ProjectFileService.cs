@@ -11,9 +11,13 @@ internal sealed class ProjectFileService : IProjectQueryService
     private readonly IEntityConverter _client;
     private readonly Identifier2 _projectId;
 
+    /// <summary>
+    /// As the older version's file service: the client reports Revit and keeps the default timeout
+    /// for every request.
+    /// </summary>
     public ProjectFileService(string domain, string subDomain, Identifier2 projectId)
     {
-        _client = new LabelProvider(domain, subDomain, StringTable.Get(1874117494), CadSession.GetProgramType().ToHostApplication(), new Dictionary<Type, TimeSpan>());
+        _client = new LabelProvider(domain, subDomain, StringTable.Get(1874117494), CadApplication.Revit, new Dictionary<Type, TimeSpan>());
         _projectId = projectId;
     }
 
