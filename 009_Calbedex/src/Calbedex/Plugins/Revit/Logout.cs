@@ -15,7 +15,7 @@ namespace Calbedex.Plugins.Revit
             ref string message,
             ElementSet elements)
         {
-            MessageBoxService.GetInfo().Logout();
+            MessageBoxService.GetInfo().Disconnect();
             return Result.Succeeded;
         }
     }
@@ -27,7 +27,7 @@ namespace Calbedex.Plugins.Revit
         {
             try
             {
-                return MessageBoxService.GetInfo().GetCurrentUser() != null;
+                return MessageBoxService.GetInfo().GetCredentials() != null;
             }
             catch
             {
