@@ -115,6 +115,27 @@ namespace Calbedex.Tests.Folder009
             Assert.Same(before, active.GetOrientation());
         }
 
+        // The Comments button refuses the development and staging platforms (the first three
+        // letters of CALBEDEX_ENV count).
+        [Theory]
+        [InlineData(null, true)]
+        [InlineData("production", true)]
+        [InlineData("develop", false)]
+        [InlineData("STAGING", false)]
+        public void CommentsButton_RefusesTheDevelopmentAndStagingPlatforms(string platform, bool allowed)
+        {
+            string before = System.Environment.GetEnvironmentVariable("CALBEDEX_ENV");
+            try
+            {
+                System.Environment.SetEnvironmentVariable("CALBEDEX_ENV", platform);
+                Assert.Equal(allowed, new Calbedex.Plugins.Revit.BoxComments().IsCorrectEnvironment());
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("CALBEDEX_ENV", before);
+            }
+        }
+
         // Only six planes close a box; anything else leaves the section box off.
         [Theory]
         [InlineData(6, true)]

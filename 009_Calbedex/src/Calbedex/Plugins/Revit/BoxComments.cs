@@ -82,7 +82,7 @@ namespace Calbedex.Plugins.Revit {
 				return Result.Succeeded;
 			}
 
-			IPanelAdapter boxPanel = BoxPanelView.Open(BoxPanelView.TAB_COMMENTS, Resources.DockablePaneTitleComments).panelAdapter;
+			IPanelAdapter boxPanel = BoxPanelView.Open(BoxPanelView.TAB_COMMENTS, Resources.DockablePaneTitleComments, commandData.Application).panelAdapter;
 			WindowInteropHelper windowInteropHelper = new WindowInteropHelper(boxPanel.parent);
 			// Making the host main window the owner keeps the pane window above the host and
 			// closes it with the host.

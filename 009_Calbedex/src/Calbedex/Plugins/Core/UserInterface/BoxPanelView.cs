@@ -22,9 +22,11 @@ namespace Calbedex.Plugins.Core.UserInterface {
 
 		/// <summary>
 		/// Opens the tab's panel on the session (signing in and choosing a project first when
-		/// needed) in a window with the given title. Without a session the view has no window.
+		/// needed): the comments tab loads the comments tool on the host (its access checks, then its
+		/// panel in the comments pane); the view's window is the pane's. Without a session the view
+		/// has no window.
 		/// </summary>
-		public static BoxPanelView Open(string tab, string title) {
+		public static BoxPanelView Open(string tab, string title, Autodesk.Revit.UI.UIApplication application) {
 			BoxPanelView view = new BoxPanelView();
 			if(tab != TAB_COMMENTS) {
 				return view;
@@ -35,11 +37,11 @@ namespace Calbedex.Plugins.Core.UserInterface {
 				return view;
 			}
 
-			comments.ShowCommentPanel();
-			// The panel's window is the registry's newest context.
-			view.parent = comments.GetCommandRegistry().CreateContext() as Window;
-			if(view.parent != null) {
-				view.parent.Title = title;
+			comments.Initialize(application);
+			// The panel's window is the window that holds the registry's newest context (the pane's
+			// panel).
+			if(comments.GetCommandRegistry().CreateContext() is DependencyObject panel) {
+				view.parent = Window.GetWindow(panel);
 			}
 			return view;
 		}
