@@ -2,7 +2,8 @@ using System;
 using EntryDialogs;
 
 /// <summary>
-/// The collaboration window: a web window owned by the host's main window.
+/// The collaboration pages' window (shared models, delivery): a web window owned by the host's main
+/// window.
 /// </summary>
 public sealed class HostWindow2 : BrowserWindow
 {
