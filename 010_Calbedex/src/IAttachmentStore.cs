@@ -1,3 +1,4 @@
+using AttachmentOwner = CollectionContext;
 using System.Collections.Generic;
 
 /// <summary>

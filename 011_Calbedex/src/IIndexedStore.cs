@@ -7,7 +7,7 @@ internal interface IIndexedStore<TKey, TItem>
 {
     TKey GetCurrent();
 
-    void Put(TKey p0, abt<TItem> p1);
+    void Put(TKey p0, ItemsChangedEventArgs<TItem> p1);
 
     void PutAll(ICollection<TItem> p0);
 
