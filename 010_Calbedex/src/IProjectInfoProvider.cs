@@ -1,9 +1,10 @@
+using BuildingInfo = FileSource;
 /// <summary>
 /// Check HasBuilding before calling GetBuilding.
 /// </summary>
 internal interface IProjectInfoProvider : IFolderLinkProvider
 {
-    ProjectInfo GetProject();
+    ExportRecord GetProject();
     BuildingInfo GetBuilding();
     bool HasBuilding();
     long GetProjectId();

@@ -1,3 +1,4 @@
+using bzk = ExportRecord;
 /// <summary>
 /// Extends the status sources with readiness and the record id.
 /// </summary>
@@ -5,7 +6,7 @@ internal interface IProjectStatus : IStatusSource
 {
     bzk GetSettings();
 
-    UploadItem GetDescriptor();
+    FileSource GetDescriptor();
 
     bool IsReady();
 
