@@ -5,7 +5,7 @@ using System;
 /// </summary>
 public interface IBusyScope : IDisposable
 {
-    void Dismiss(zl.zp p0);
+    void Dismiss(MessageCatalog.FormattedMessage p0);
 
     void SetMessage(string p0);
 

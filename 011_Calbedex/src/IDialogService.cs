@@ -1,5 +1,12 @@
 using System;
-using TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using cfp = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIconType2;
+using cfo = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxCommandData;
+using cfq = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxResult2;
+using atx = DialogOptions;
+using bgm = DialogChoice;
+using bak = MessageIcon;
+using bgh = IRemoteConnection;
 
 /// <summary>
 /// Dialogs, scripts and busy state for the embedded client.
@@ -24,9 +31,9 @@ internal interface IDialogService
     /// <summary>
     /// Returns a scope; dispose it to end the busy state.
     /// </summary>
-    IBusyScope BeginBusy(zl.zp p0);
+    IBusyScope BeginBusy(MessageCatalog.FormattedMessage p0);
 
-    void Dismiss(zl.zp p0);
+    void Dismiss(MessageCatalog.FormattedMessage p0);
 
     void SetInteractive(bool p0, bool p1);
 
