@@ -87,17 +87,6 @@ public interface IModelLoader
     IPluginController CreateController(IPluginRpcSession session);
 }
 
-public interface IProgressScope : IDisposable
-{
-    void SetMessage(MessageCatalog.Message message);
-
-    void SetMessage(string message);
-
-    void Complete();
-
-    void SetCancelable(bool isCancelable);
-}
-
 internal interface ILogSink
 {
     void Write(string message);
