@@ -1,7 +1,7 @@
 /// <summary>
 /// Request for one folder within a project.
 /// </summary>
-internal sealed class FolderRequest : aee<bge>
+internal sealed class FolderRequest : EntityBase<DrawingRecord>
 {
     public long ProjectID;
     public long FolderID;
