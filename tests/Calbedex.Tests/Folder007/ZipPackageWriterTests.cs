@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Calbedex.Tests.Folder007
 {
-    // 007's package writer: files go into a zip that the upload sends.
+    // The package writer (009's ZipArchiveWriter2; 007's ZipPackageWriter is its copy): files go into a zip that the upload sends.
     public class ZipPackageWriterTests
     {
         [Theory]
@@ -20,11 +20,11 @@ namespace Calbedex.Tests.Folder007
                 string source = Path.Combine(dir, "source.txt");
                 File.WriteAllText(source, "model");
                 string package = Path.Combine(dir, "package.zip");
-                var first = new ZipPackageWriter(package, false);
+                var first = new ZipArchiveWriter2(package, false);
                 first.AddFile(source, "old.txt");
                 first.Close();
 
-                var second = new ZipPackageWriter(package, overwrite);
+                var second = new ZipArchiveWriter2(package, overwrite);
                 second.AddFile(source, "new.txt");
                 second.Close();
 
