@@ -14,7 +14,7 @@ internal sealed class FileCacheLayer : IMergeable
 	public FileCacheLayer(Calbedex.Plugins.Core.RPC.Environment environment)
 	{
 		string fileName = environment.ToString().ToLowerInvariant() + StringResolver.Resolve(539595363);
-		cachePath = Path.Combine(AppUtilities.GetCacheFolder(), fileName);
+		cachePath = Path.Combine(AppUtilities.GetDataSubFolder(), fileName);
 	}
 
 	public string GetIdentifier()

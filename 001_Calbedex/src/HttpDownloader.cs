@@ -369,11 +369,11 @@ internal sealed partial class HttpDownloader : IDisposable
                 stream = task.Result;
                 try {
                     // Once the stream has been handed over, errors from OnStream do not trigger a
-                    // retry unless it throws AbortRetryException.
+                    // retry unless it throws RetryableException.
                     retry = false;
                     OnStream.Invoke(stream);
                 }
-                catch (HttpDownloader.AbortRetryException) {
+                catch (RetryableException) {
                     retry = true;
                     throw;
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using Calbedex.Plugins.Core.Client.Shared.Models;
+using ProgressEventArgs2 = TextEventArgs;
 
 public interface IAuthenticationService
 {
