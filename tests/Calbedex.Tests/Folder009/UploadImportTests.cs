@@ -54,6 +54,25 @@ namespace Calbedex.Tests.Folder009
             Assert.Null(import.GetIdentifier());
         }
 
+        private sealed class Building : ArticleRecord
+        {
+        }
+
+        [Fact]
+        public void AFileWhoseIdMatchesNoPlatformItemIsNotFoundAndABlankIdIsRefused()
+        {
+            var building = new Building();
+            building.SetLocation("other-guid");
+            var data = new ProjectInfo { Guid = "model-guid", Name = "Tower" };
+
+            FolderCollection<Building> match = ItemLookup.Resolve(data, new[] { building });
+
+            Assert.Equal(MappingStatus.NotFound, match.sfp());
+            Assert.Empty(match.sfq());
+            Assert.Null(match.sfs());
+            Assert.Throws<System.ArgumentException>(() => ItemLookup.Resolve(new ProjectInfo { Guid = " " }, new[] { building }));
+        }
+
         [Fact]
         public void TheStoreOffersTheModelsParametersAsTextPropertiesAndReadsTheirValuesPerView()
         {
