@@ -10,10 +10,6 @@ using Element = Autodesk.Revit.DB.Element;
 
 // ─────────────────────────────────────────────────────────────────────────────
 
-internal sealed class LabelProvider : ApiClientBase, IEntityConverter
-{
-	public override string GetRoute() => StringTable.kjf(1874133366);
-}
 
 // ─────────────────────────────────────────────────────────────────────────────
 
@@ -24,19 +20,6 @@ internal sealed class FlagProvider : Marker
 }
 
 
-internal static class ViewCaptureExtensions
-{
-	public static FileMeta ToCaptureGroup(this BimApiClient.ViewCaptureGroup e)
-	{
-		if (e == null) return null;
-
-		FileMeta meta = new FileMeta();
-		meta.SetSize(e.ID);
-		meta.SetName(e.Name);
-
-		return meta;
-	}
-}
 
 
 internal static class ListExtensions

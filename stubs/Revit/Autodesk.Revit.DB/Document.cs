@@ -73,6 +73,8 @@ public class Document : IDisposable
 
     public Element GetElement(ElementId id) => elements.FirstOrDefault(element => element.Id == id);
 
+    public Element GetElement(string uniqueId) => elements.FirstOrDefault(element => element.UniqueId == uniqueId);
+
     public Units GetUnits() => new Units(UnitSystem.Metric);
 
     public ElementId GetDefaultElementTypeId(ElementTypeGroup group)
@@ -123,6 +125,13 @@ public class Document : IDisposable
         PrintSetting setting = new PrintSetting(this, new ElementId(nextId++), name);
         elements.Add(setting);
         return setting;
+    }
+
+    internal ViewSheetSet AddViewSheetSet(string name)
+    {
+        ViewSheetSet set = new ViewSheetSet(this, new ElementId(nextId++)) { Name = name };
+        elements.Add(set);
+        return set;
     }
 
     /// <summary>Writes the image of the view to the options' file path (here an empty file).</summary>
