@@ -14,6 +14,8 @@ public interface IRemoteConnection
     void Disconnect();
     NetworkCredential GetCredentials();
     UploadItem GetCurrentProject();
+    /// <summary>The signed-in user (the session's e-mail); null while signed out.</summary>
+    string GetCurrentUser();
     void AddSessionExpired(EventHandler<bool> handler);
     void RemoveSessionExpired(EventHandler<bool> handler);
 }

@@ -15,7 +15,7 @@ internal static class ModelMerger
         // Source items are appended to the target's own lists, so the returned value is the
         // mutated target, not a new model.
         CollectionExtensions3.AddDistinctBy(target.Shapes, source.Shapes, shape => shape.ProjectKey);
-        CollectionExtensions3.AddDistinctBy(target.GetConnectors(), source.GetConnectors(), connector => connector.GetKey());
+        CollectionExtensions3.AddDistinctBy(target.GetConnectors(), source.GetConnectors(), connector => connector.GetId());
         CollectionExtensions3.AddDistinctBy(target.Frames, source.Frames, frame => frame.GetUserSiteId());
 
         return target;

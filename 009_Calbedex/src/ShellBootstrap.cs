@@ -90,6 +90,8 @@ public sealed class ShellBootstrap : IRemoteConnection
 
     public UploadItem GetCurrentProject() => StoreProvider.GetCurrentProject();
 
+    public string GetCurrentUser() => StoreProvider.GetUserEmail();
+
     internal static string ToDisplayText(string text)
     {
         return new BuildConfiguration(ModeParser.ParseMode(text)).GetDisplayName();

@@ -167,8 +167,8 @@ internal sealed class Triangulation
 
                     // The header counts decide both copy lengths; the coordinate data starts after
                     // 8 header bytes plus 4 bytes per index, e.g. 6 indices put it at byte 32.
-                    int polyIndexesSize = BitConverter.ToInt32(inData.Take(4).ToArray());
-                    int pushPinsSize = BitConverter.ToInt32(inData.Skip(4).Take(4).ToArray());
+                    int polyIndexesSize = BitConverter.ToInt32(inData.Take(4).ToArray(), 0);
+                    int pushPinsSize = BitConverter.ToInt32(inData.Skip(4).Take(4).ToArray(), 0);
 
                     var polyIndexesData = new byte[4 * polyIndexesSize];
                     System.Array.Copy(inData, 8, polyIndexesData, 0, 4 * polyIndexesSize);

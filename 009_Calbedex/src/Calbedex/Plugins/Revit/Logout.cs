@@ -15,7 +15,7 @@ namespace Calbedex.Plugins.Revit
             ref string message,
             ElementSet elements)
         {
-            MessageBoxService.GetInfo().Logout();
+            MessageBoxService.GetInfo().Disconnect();
             return Result.Succeeded;
         }
     }
