@@ -57,10 +57,6 @@ internal interface IClientFactory
     IEntityClient CreateFifthClient(AuthenticationScheme scheme);
 }
 
-internal interface IValueSetter
-{
-    void SetValue(string value);
-}
 
 
 

@@ -112,6 +112,14 @@ internal static class StoreProvider
 		return ReadStore(store => store.GetState().GetIdentifier(), null, null);
 	}
 
+	/// <summary>
+	/// Whether the add-in runs on macOS.
+	/// </summary>
+	public static bool IsMacOs()
+	{
+		return System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.OSX);
+	}
+
 	public static string GetProjectName()
 	{
 		return ReadStore(store => store.GetState().GetTitle(), null, null);

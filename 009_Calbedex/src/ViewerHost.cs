@@ -57,7 +57,7 @@ internal abstract class ViewerHost : WebViewPluginBase
             return false;
         }
 
-        if (!StoreProvider.PerformModelValidation(PluginFeature.ModelValidation, true))
+        if (!StoreProvider.HasModule(PluginFeature.ModelValidation, true))
         {
             Close2();
             return false;
@@ -199,12 +199,12 @@ internal abstract class ViewerHost : WebViewPluginBase
         // The viewer gets the session token, followed by this process id, so it can identify the
         // plugin host.
         String json = jsonFile + apiCommand + pid.ToString();
-        Identifier2? selectedId = GetItemState().SelectedId;
+        Identifier2? selectedId = GetItemState().Key;
         string uniqueSelectedNativGuids = selectedId.ToString();
         // The editor argument template takes {0} as the selected id, {1} as the token/pid text and
         // {2} as the pipe id. A template missing one of these simply leaves that value out.
         string reportCommand =
-            String.Format(GetSession().GetPanel().GetEditorArguments() + " ",
+            String.Format(GetSession().GetPanel().GetApiUrlTemplate() + " ",
                 uniqueSelectedNativGuids, json, _pipeId);
 
         FileLogger.Info(SolteNex.Language.KeyLabel.SharedErrorLog.PluginError_Unknown_ShowRevitPlugin_StartingTaskEditorCommand + reportCommand, null);
@@ -259,7 +259,7 @@ internal abstract class ViewerHost : WebViewPluginBase
     protected override void OnNavigating(ActivationArgs args)
     {
         base.OnNavigating(args);
-        if (StoreProvider.PerformModelValidation(PluginFeature.ModelValidation, true))
+        if (StoreProvider.HasModule(PluginFeature.ModelValidation, true))
         {
             RePaintWebView();
         }

@@ -7,7 +7,7 @@ using System.Linq;
 namespace Autodesk.Revit.DB
 {
 /// <summary>The elements of a document (or of one of its views) that pass the filters applied so far.</summary>
-public class FilteredElementCollector : IEnumerable<Element>
+public class FilteredElementCollector : IEnumerable<Element>, IDisposable
 {
     private IEnumerable<Element> elements;
 
@@ -31,7 +31,7 @@ public class FilteredElementCollector : IEnumerable<Element>
 
     public FilteredElementCollector WhereElementIsNotElementType()
     {
-        elements = elements.Where(element => !(element is ViewFamilyType)).ToList();
+        elements = elements.Where(element => !(element is ElementType)).ToList();
         return this;
     }
 
@@ -48,5 +48,9 @@ public class FilteredElementCollector : IEnumerable<Element>
     public IEnumerator<Element> GetEnumerator() => elements.GetEnumerator();
 
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+    public void Dispose()
+    {
+    }
 }
 }

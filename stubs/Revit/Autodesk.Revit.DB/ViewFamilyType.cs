@@ -1,7 +1,7 @@
 // Stand-in for Revit's API: only the members that the add-in calls.
 namespace Autodesk.Revit.DB
 {
-public class ViewFamilyType : Element
+public class ViewFamilyType : ElementType
 {
     public ViewFamilyType(Document document, ElementId id)
         : base(document, id)

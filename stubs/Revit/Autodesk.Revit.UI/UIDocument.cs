@@ -39,6 +39,11 @@ public class UIDocument
         return new List<UIView> { openView };
     }
 
+    /// <summary>Zooms the active view to the elements; the stand-in has no window to zoom.</summary>
+    public void ShowElements(ICollection<ElementId> elementIds)
+    {
+    }
+
     public void RequestViewChange(View view)
     {
         activeView = view;

@@ -1,0 +1,4 @@
+internal interface IValueSetter
+{
+    void SetValue(string value);
+}

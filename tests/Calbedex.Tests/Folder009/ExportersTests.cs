@@ -1,0 +1,100 @@
+using System;
+using System.Net;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Calbedex.Plugins.Revit;
+using Calbedex.Tests.Start;
+using TalbeZa.Core.SharedCommands;
+using Xunit;
+
+namespace Calbedex.Tests.Folder009
+{
+    /// <summary>
+    /// 009's commands without a button (Logout, the model-validation viewer's availability) and the
+    /// exporters, run on the Revit stand-in.
+    /// </summary>
+    [Collection("Dialogs")]
+    public class ExportersTests
+    {
+        private sealed class Connection : IRemoteConnection
+        {
+            public string User;
+            public bool Throws;
+            public int Disconnected;
+            public TextEventArgs Connect(string address, nint handle) => null;
+            public TextEventArgs Connect(string address, nint handle, BimSoftware software) => null;
+            public void Disconnect() => Disconnected++;
+            public NetworkCredential GetCredentials() => null;
+            public UploadItem GetCurrentProject() => null;
+            public string GetCurrentUser() => Throws ? throw new InvalidOperationException() : User;
+            public void AddSessionExpired(EventHandler<bool> handler) { }
+            public void RemoveSessionExpired(EventHandler<bool> handler) { }
+        }
+
+        private sealed class Dialogs(IRemoteConnection connection) : IDialogBridge
+        {
+            public void RegisterHostCallback(string name, Func<string, object[], string> callback, Action<Action> dispatcher) { }
+            public void ResetHostState() { }
+            public void ShowMessageBox(string title, string message, MessageBoxCommands.MessageBoxIconType2 icon, Action onClose, MessageBoxCommands.MessageBoxCommandData[] commands) { }
+            public void ShowMessageBox(DialogOptions options) { }
+            public void ShowMessageBoxDeferred(string title, string message, MessageBoxCommands.MessageBoxIconType2 icon, Action onClose, MessageBoxCommands.MessageBoxCommandData[] commands) { }
+            public MessageBoxCommands.MessageBoxResult2? PromptChoice(string title, string message, string firstOption, string secondOption, string thirdOption) => null;
+            public IDocumentSession GetSetting(MessageCatalog.FormattedMessage message) => null;
+            public void SetSetting(MessageCatalog.FormattedMessage message) { }
+            public void SetBusyState(bool busy, bool blocking) { }
+            public void RefreshView() { }
+            public DialogChoice OpenWindow(string title, string message, MessageButtons buttons, MessageIcon icon) => DialogChoice.No;
+            public IRemoteConnection GetConnection() => connection;
+        }
+
+        [Fact]
+        public void Logout_DisconnectsTheSession()
+        {
+            var connection = new Connection { User = "user@example.com" };
+            MessageBoxService.SetService(new Dialogs(connection));
+            string message = null;
+
+            Result result = new Logout().Execute(null, ref message, new ElementSet());
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(1, connection.Disconnected);
+        }
+
+        [Theory]
+        [InlineData("user@example.com", false, true)]
+        [InlineData(null, false, false)]
+        [InlineData(null, true, true)] // a failing connection leaves the command available
+        public void LogoutAvailability_FollowsTheSignedInUser(string user, bool throws, bool available)
+        {
+            MessageBoxService.SetService(new Dialogs(new Connection { User = user, Throws = throws }));
+
+            Assert.Equal(available, new LogoutAvailability().IsCommandAvailable(RevitModel.Open(), new CategorySet()));
+        }
+
+        [Fact]
+        public void ModelValidation_IsBlockedWhileTheViewerHostRuns()
+        {
+            var availability = new ModelValidationAvailability();
+            try
+            {
+                ApplicationHost.isRunning = true;
+                Assert.False(availability.IsCommandAvailable(null, new CategorySet()));
+            }
+            finally
+            {
+                ApplicationHost.isRunning = false;
+            }
+            Assert.True(availability.IsCommandAvailable(null, new CategorySet()));
+        }
+
+        [Theory]
+        [InlineData(DeploymentEnvironment.Prod, "Prod")]
+        [InlineData(DeploymentEnvironment.Stage, "Prod")]
+        [InlineData(DeploymentEnvironment.DevSds, "Dev")]
+        [InlineData(DeploymentEnvironment.Hotfix, "Local")]
+        public void ViewerHost_StartsTheViewerOfItsEnvironment(DeploymentEnvironment environment, string target)
+        {
+            Assert.Equal(target, EnvironmentLauncher.MapEnvironment(environment).ToString());
+        }
+    }
+}
