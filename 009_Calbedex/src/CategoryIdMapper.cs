@@ -8,6 +8,6 @@ if (!entries.ContainsKey(id)) {int type = 0;Category cat = e.Category;if (cat is
 // gives 5 | 2<<24 = 33554437.
 if (lower.Contains("floor")) type = 1;if (lower.Contains("room")) type = 2;}entries[id] = nextId++ & 0xFFFFFF | type << 24;}
 // Without graphicsStyle the type byte is masked off, leaving only the sequential id.
-if (graphicsStyle) return entries[id];return entries[id] & 0xFFFFFF; }public override int sqh(long nientId,bool graph){
+if (graphicsStyle) return entries[id];return entries[id] & 0xFFFFFF; }public override int GetOrAddId(long nientId,bool graph){
 throw new NotSupportedException("");
 }}

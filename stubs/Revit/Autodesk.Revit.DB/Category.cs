@@ -12,5 +12,13 @@ public class Category
     public ElementId Id { get; }
 
     public string Name { get; }
+
+    public Material Material { get; set; }
+
+    public Color LineColor { get; set; } = Color.InvalidColorValue;
+
+    public bool IsVisibleInUI { get; set; } = true;
+
+    public bool get_AllowsVisibilityControl(View view) => true;
 }
 }

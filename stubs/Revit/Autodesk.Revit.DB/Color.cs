@@ -12,6 +12,12 @@ public class Color
         IsValid = true;
     }
 
+    private Color()
+    {
+    }
+
+    public static Color InvalidColorValue => new Color();
+
     public byte Red { get; }
 
     public byte Green { get; }

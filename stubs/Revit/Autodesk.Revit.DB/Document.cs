@@ -71,6 +71,19 @@ public class Document : IDisposable
         return new Document(application, Path.GetFullPath(fileName), values);
     }
 
+    /// <summary>Saves the model under another name: writes its model file there.</summary>
+    public void SaveAs(string filepath, SaveAsOptions options)
+    {
+        if (File.Exists(filepath) && !options.OverwriteExistingFile)
+            throw new Autodesk.Revit.Exceptions.InvalidOperationException("The file exists: " + filepath);
+        File.WriteAllText(filepath, "Title: " + Title + "\nFamily: " + IsFamilyDocument + "\n");
+    }
+
+    /// <summary>Updates the model after changes; the stand-in's model has nothing to recompute.</summary>
+    public void Regenerate()
+    {
+    }
+
     public Element GetElement(ElementId id) => elements.FirstOrDefault(element => element.Id == id);
 
     public Units GetUnits() => new Units(UnitSystem.Metric);

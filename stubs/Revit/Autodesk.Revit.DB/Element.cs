@@ -31,7 +31,17 @@ public class Element : IDisposable
     /// <summary>A model element can be hidden in a view; a view itself cannot.</summary>
     public bool CanBeHidden(View view) => !(this is View);
 
-    public GeometryElement get_Geometry(Options options) => null;
+    /// <summary>The element's geometry; null for an element that has none.</summary>
+    public GeometryElement get_Geometry(Options options) => Geometry;
+
+    internal GeometryElement Geometry { get; set; }
+
+    public Location Location { get; set; }
+
+    public ParameterSet Parameters => new ParameterSet(parameters.Values);
+
+    /// <summary>The element's parameters by their names.</summary>
+    public ParameterMap ParametersMap => new ParameterMap(parameters.Values);
 
     /// <summary>The element's built-in parameter, or null when the element has none of that kind.</summary>
     public Parameter get_Parameter(BuiltInParameter parameterId) => parameters.TryGetValue(parameterId, out Parameter parameter) ? parameter : null;

@@ -15,6 +15,8 @@ public class Face : GeometryObject
 
     public bool IsTwoSided { get; set; }
 
+    public ElementId MaterialElementId { get; set; } = ElementId.InvalidElementId;
+
     public Mesh Triangulate() => Mesh;
 
     public Mesh Triangulate(double levelOfDetail) => Mesh;

@@ -35,6 +35,18 @@ public class FilteredElementCollector : IEnumerable<Element>, IDisposable
         return this;
     }
 
+    public FilteredElementCollector WhereElementIsElementType()
+    {
+        elements = elements.Where(element => element is ElementType).ToList();
+        return this;
+    }
+
+    public FilteredElementCollector UnionWith(FilteredElementCollector other)
+    {
+        elements = elements.Union(other.elements).ToList();
+        return this;
+    }
+
     public FilteredElementCollector WhereElementIsViewIndependent() => this;
 
     public FilteredElementCollector WherePasses(ElementFilter filter)

@@ -3,5 +3,12 @@ namespace Autodesk.Revit.DB
 {
 public class GeometryObject
 {
+    private static int nextId;
+
+    public int Id { get; } = ++nextId;
+
+    public ElementId GraphicsStyleId { get; set; } = ElementId.InvalidElementId;
+
+    public Visibility Visibility { get; set; } = Visibility.Visible;
 }
 }

@@ -17,6 +17,8 @@ public class Mesh : GeometryObject
 
     public IList<XYZ> Vertices { get; }
 
+    public ElementId MaterialElementId { get; set; } = ElementId.InvalidElementId;
+
     public int NumTriangles => triangles.Count;
 
     public MeshTriangle get_Triangle(int index) => triangles[index];

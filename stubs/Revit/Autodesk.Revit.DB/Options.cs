@@ -7,5 +7,7 @@ public class Options
     public View View { get; set; }
 
     public bool ComputeReferences { get; set; }
+
+    public bool IncludeNonVisibleObjects { get; set; }
 }
 }

@@ -6,7 +6,12 @@ namespace Autodesk.Revit.DB
 {
 public class ParameterSet : IEnumerable
 {
-    private readonly List<Parameter> items = new List<Parameter>();
+    private readonly List<Parameter> items;
+
+    internal ParameterSet(IEnumerable<Parameter> parameters)
+    {
+        items = new List<Parameter>(parameters);
+    }
 
     public bool IsEmpty => items.Count == 0;
 

@@ -11,6 +11,14 @@ public class Plane
         Normal = xVec.CrossProduct(yVec);
     }
 
+    public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin)
+    {
+        XYZ xVec = normal.CrossProduct(new XYZ(0, 0, 1));
+        if (xVec.GetLength() < 1e-9) xVec = normal.CrossProduct(new XYZ(1, 0, 0));
+        xVec = xVec.Normalize();
+        return new Plane(origin, xVec, normal.CrossProduct(xVec).Normalize());
+    }
+
     public XYZ Origin { get; }
 
     public XYZ XVec { get; }

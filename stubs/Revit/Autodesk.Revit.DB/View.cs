@@ -59,6 +59,16 @@ public class View : Element
         return true;
     }
 
+    /// <summary>The view's overrides of an element; the stand-in's views override nothing.</summary>
+    public OverrideGraphicSettings GetElementOverrides(ElementId elementId) => new OverrideGraphicSettings();
+
+    public OverrideGraphicSettings GetCategoryOverrides(ElementId categoryId) => new OverrideGraphicSettings();
+
+    public OverrideGraphicSettings GetFilterOverrides(ElementId filterElementId) => new OverrideGraphicSettings();
+
+    /// <summary>The view's filters in their order; the stand-in's views have none.</summary>
+    public ICollection<ElementId> GetOrderedFilters() => new List<ElementId>();
+
     public bool GetCategoryHidden(ElementId categoryId) => hiddenCategories.Contains(categoryId);
 
     public void SetCategoryHidden(ElementId categoryId, bool hide)

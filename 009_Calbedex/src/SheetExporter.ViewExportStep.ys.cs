@@ -1,0 +1,18 @@
+using System;
+
+internal sealed partial class SheetExporter
+{
+    public sealed partial class ViewExportStep
+    {
+        /// <summary>
+        /// Thrown by the geometry export when an element cannot be read (its id and the failure in
+        /// the message).
+        /// </summary>
+        internal sealed class ys : Exception
+        {
+            public ys(string message) : base(message)
+            {
+            }
+        }
+    }
+}

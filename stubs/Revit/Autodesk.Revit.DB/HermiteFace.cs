@@ -1,0 +1,11 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.DB
+{
+public class HermiteFace : Face
+{
+    public HermiteFace(Mesh mesh, BoundingBoxUV boundingBox)
+        : base(mesh, boundingBox)
+    {
+    }
+}
+}

@@ -1,0 +1,13 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.DB
+{
+public class LocationPoint : Location
+{
+    public LocationPoint(XYZ point)
+    {
+        Point = point;
+    }
+
+    public XYZ Point { get; }
+}
+}
