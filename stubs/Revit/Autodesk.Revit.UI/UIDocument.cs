@@ -39,14 +39,23 @@ public class UIDocument
         return new List<UIView> { openView };
     }
 
-    /// <summary>Zooms the active view to the elements; the stand-in has no window to zoom.</summary>
+    public void RequestViewChange(View view)
+    {
+        activeView = view;
+    }
+
+    /// <summary>Zooms the view to the elements; with no window here, nothing changes.</summary>
     public void ShowElements(ICollection<ElementId> elementIds)
     {
     }
 
-    public void RequestViewChange(View view)
+    public void ShowElements(ElementId elementId)
     {
-        activeView = view;
+    }
+
+    /// <summary>Redraws the active view; with no window here, nothing changes.</summary>
+    public void RefreshActiveView()
+    {
     }
 }
 }

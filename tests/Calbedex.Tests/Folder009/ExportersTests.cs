@@ -24,9 +24,8 @@ namespace Calbedex.Tests.Folder009
             public TextEventArgs Connect(string address, nint handle) => null;
             public TextEventArgs Connect(string address, nint handle, BimSoftware software) => null;
             public void Disconnect() => Disconnected++;
-            public NetworkCredential GetCredentials() => null;
+            public NetworkCredential GetCredentials() => Throws ? throw new InvalidOperationException() : User == null ? null : new NetworkCredential(User, "token");
             public UploadItem GetCurrentProject() => null;
-            public string GetCurrentUser() => Throws ? throw new InvalidOperationException() : User;
             public void AddSessionExpired(EventHandler<bool> handler) { }
             public void RemoveSessionExpired(EventHandler<bool> handler) { }
         }
@@ -64,7 +63,7 @@ namespace Calbedex.Tests.Folder009
         [InlineData("user@example.com", false, true)]
         [InlineData(null, false, false)]
         [InlineData(null, true, true)] // a failing connection leaves the command available
-        public void LogoutAvailability_FollowsTheSignedInUser(string user, bool throws, bool available)
+        public void LogoutAvailability_FollowsTheStoredLogin(string user, bool throws, bool available)
         {
             MessageBoxService.SetService(new Dialogs(new Connection { User = user, Throws = throws }));
 

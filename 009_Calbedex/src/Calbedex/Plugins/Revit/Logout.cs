@@ -27,7 +27,7 @@ namespace Calbedex.Plugins.Revit
         {
             try
             {
-                return MessageBoxService.GetInfo().GetCurrentUser() != null;
+                return MessageBoxService.GetInfo().GetCredentials() != null;
             }
             catch
             {
