@@ -95,5 +95,47 @@ namespace Calbedex.Tests.Folder009
         {
             Assert.Equal(target, EnvironmentLauncher.MapEnvironment(environment).ToString());
         }
+        private static Material PaintedMaterial(int transparency)
+        {
+            return new Material(null, new ElementId(7L)) { Color = new Color(10, 20, 30), Transparency = transparency };
+        }
+
+        private static ColorRecord Record(Color color, int transparency)
+        {
+            var record = new ColorRecord();
+            record.SetColor(color);
+            record.SetTransparency(transparency);
+            return record;
+        }
+
+        [Fact]
+        public void GeometryStyle_RecordColourBeatsMaterialAndTransparenciesStack()
+        {
+            // 30 % and 50 % transparency stacked: 0.7 * 0.5 = 0.35 opacity, so 65 %.
+            Assert.Equal(new GeometryExporter.RenderStyle(1, 2, 3, 65), GraphicsOverrideHelper.GetMaterialColor(PaintedMaterial(30), Record(new Color(1, 2, 3), 50)));
+            // A record without a colour keeps the material's; either transparency alone stands.
+            Assert.Equal(new GeometryExporter.RenderStyle(10, 20, 30, 30), GraphicsOverrideHelper.GetMaterialColor(PaintedMaterial(30), Record(null, 0)));
+            Assert.Equal(new GeometryExporter.RenderStyle(10, 20, 30, 40), GraphicsOverrideHelper.GetMaterialColor(null, Record(new Color(10, 20, 30), 40)));
+        }
+
+        [Fact]
+        public void GeometryStyle_FallsBackToBlackAndIsUnstyledWithNothing()
+        {
+            var unpainted = new Material(null, new ElementId(8L)) { Transparency = 20 };
+
+            Assert.Equal(new GeometryExporter.RenderStyle(0, 0, 0, 20), GraphicsOverrideHelper.GetMaterialColor(unpainted, null));
+            Assert.Equal(GeometryExporter.RenderStyle.Unstyled, GraphicsOverrideHelper.GetMaterialColor(null, null));
+        }
+
+        [Fact]
+        public void LineColour_WithoutOverridesIsTheCategorysOwnOrNone()
+        {
+            Document document = RevitModel.Open().ActiveUIDocument.Document;
+            var line = new ModelLine(document, new ElementId(9L)) { Category = new Category(new ElementId(-2000051L), "Lines") { LineColor = new Color(200, 0, 0) } };
+
+            Assert.Equal(200, GraphicsOverrideHelper.GetLineColorOverride(document, document.ActiveView, line).GetColor().Red);
+            line.Category = new Category(new ElementId(-2000051L), "Lines");
+            Assert.Null(GraphicsOverrideHelper.GetLineColorOverride(document, document.ActiveView, line));
+        }
     }
 }
