@@ -34,7 +34,7 @@ public sealed class FamilyCurveExporter
       new XElement(StringTable.kjf(1874183848));
 
     List<View> floorPlans =
-      RevitDocumentHelpers.CollectViews(document,ViewType.FloorPlan);
+      RevitDocumentHelpers.CollectViews<View, Autodesk.Revit.DB.ViewType>(document,Autodesk.Revit.DB.ViewType.FloorPlan);
 
     foreach(FamilyInstance instance in instances)
     {

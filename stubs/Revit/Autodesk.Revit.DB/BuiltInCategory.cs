@@ -5,6 +5,7 @@ public enum BuiltInCategory
 {
     INVALID = -1,
     OST_Toposolid = -2000545,
+    OST_Doors = -2000023,
     OST_Views = -2000279
 }
 }

@@ -38,6 +38,9 @@ public class Element : IDisposable
 
     public Location Location { get; set; }
 
+    /// <summary>The box around the element's geometry; null for an element without geometry.</summary>
+    public BoundingBoxXYZ get_BoundingBox(View view) => Geometry?.GetBoundingBox();
+
     public ParameterSet Parameters => new ParameterSet(parameters.Values);
 
     /// <summary>The element's parameters by their names.</summary>

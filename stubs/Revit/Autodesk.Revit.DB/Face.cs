@@ -9,7 +9,14 @@ public class Face : GeometryObject
         BoundingBox = boundingBox;
     }
 
-    private Mesh Mesh { get; }
+    private Mesh Mesh { get; set; }
+
+    internal Face Transformed(Transform transform)
+    {
+        Face face = (Face)MemberwiseClone();
+        face.Mesh = Mesh.Transformed(transform);
+        return face;
+    }
 
     private BoundingBoxUV BoundingBox { get; }
 

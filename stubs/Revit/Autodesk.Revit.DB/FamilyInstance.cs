@@ -9,5 +9,14 @@ public class FamilyInstance : Instance
     }
 
     public MEPModel MEPModel { get; set; }
+
+    public bool Invisible { get; set; }
+
+    public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
+
+    public Transform Transform { get; set; } = Transform.Identity;
+
+    /// <summary>The placement of the instance's symbol in the model.</summary>
+    public Transform GetTransform() => Transform;
 }
 }

@@ -40,6 +40,17 @@ public class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
         };
     }
 
+    internal GeometryElement Transformed(Transform transform)
+    {
+        return new GeometryElement(objects.Select(item => item switch
+        {
+            Mesh mesh => mesh.Transformed(transform),
+            Solid solid => solid.Transformed(transform),
+            GeometryInstance instance => new GeometryInstance(instance.SymbolGeometry, transform.Multiply(instance.Transform)),
+            _ => item
+        })) { MaterialElement = MaterialElement };
+    }
+
     public IEnumerator<GeometryObject> GetEnumerator() => objects.GetEnumerator();
 
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

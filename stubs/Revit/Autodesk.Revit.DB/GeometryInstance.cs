@@ -1,17 +1,21 @@
 // Stand-in for Revit's API: only the members that the add-in calls.
 namespace Autodesk.Revit.DB
 {
-/// <summary>An instance of a symbol's geometry. The stand-in's instance holds its geometry already
-/// placed, at every transform asked for.</summary>
+/// <summary>An instance of a symbol's geometry, placed by its transform.</summary>
 public class GeometryInstance : GeometryObject
 {
-    private readonly GeometryElement geometry;
-
-    public GeometryInstance(GeometryElement geometry)
+    public GeometryInstance(GeometryElement symbolGeometry, Transform transform)
     {
-        this.geometry = geometry;
+        SymbolGeometry = symbolGeometry;
+        Transform = transform;
     }
 
-    public GeometryElement GetInstanceGeometry(Transform coordinateSystem) => geometry;
+    public GeometryElement SymbolGeometry { get; }
+
+    public Transform Transform { get; }
+
+    /// <summary>The symbol's geometry placed by the instance's transform and then by the given one;
+    /// the stand-in moves the vertices of meshes and of solids' faces.</summary>
+    public GeometryElement GetInstanceGeometry(Transform coordinateSystem) => SymbolGeometry.Transformed(coordinateSystem.Multiply(Transform));
 }
 }

@@ -3,14 +3,13 @@ namespace Autodesk.Revit.DB
 {
 public class Line : Curve
 {
-    public Line(XYZ origin, XYZ direction)
+    public Line(XYZ start, XYZ end)
+        : base(start, end)
     {
-        Origin = origin;
-        Direction = direction;
     }
 
-    public XYZ Origin { get; }
+    public XYZ Origin => GetEndPoint(0);
 
-    public XYZ Direction { get; }
+    public XYZ Direction => (GetEndPoint(1) - GetEndPoint(0)).Normalize();
 }
 }

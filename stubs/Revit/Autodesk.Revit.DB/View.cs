@@ -20,6 +20,9 @@ public class View : Element
 
     public bool IsTemplate { get; set; }
 
+    /// <summary>The level of a plan view; null for other views.</summary>
+    public Level GenLevel { get; set; }
+
     public XYZ RightDirection { get; set; } = new XYZ(1, 0, 0);
 
     public XYZ UpDirection { get; set; } = new XYZ(0, 0, 1);
