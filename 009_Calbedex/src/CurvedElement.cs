@@ -7,6 +7,12 @@ public sealed class CurvedElement : RangeXmlWriter
     public readonly byte[] payload;
     public string label;
     public List<SheetViewportExport.ViewportPlacement> entries = new List<SheetViewportExport.ViewportPlacement>();
+    // Set by the constructor and the sheet export; ToXml writes none of them.
+    public string MapProjPre;
+    public bool prjPropagate;
+    public bool IncludeSheet;
+    public string SheetName;
+    public string ViewName;
     public CurvedElement(string Crs, string RefLatitude, BoundingBoxUV Extents, XYZ Eastings, XYZ Northings, XYZ N, double? angle, byte[] XRef, string RevitReferenceName)
             : base(Crs, RefLatitude, Extents, Eastings, Northings, N, angle)
     {

@@ -1,3 +1,7 @@
+using System.Globalization;
+using System.Xml.Linq;
+using SolteNex;
+
 /// <summary>
 /// Placement of a model element written out as XML attributes, with planar projection helpers and a
 /// one-time scale step.

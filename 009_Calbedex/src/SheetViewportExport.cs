@@ -10,7 +10,7 @@ public sealed class SheetViewportExport
     {
         if (v.ViewDirection.Z > 0.99 && v.GenLevel != null)
             return true; // normal 2D floor plan
-        return (v.ViewType == ViewType.Elevation || v.ViewType == ViewType.Section || v.ViewType == ViewType.Detail);
+        return (v.ViewType == Autodesk.Revit.DB.ViewType.Elevation || v.ViewType == Autodesk.Revit.DB.ViewType.Section || v.ViewType == Autodesk.Revit.DB.ViewType.Detail);
     }
 
     public static List<ViewportInfo> GetViewportInfos(ViewSheet sheet, bool sortBySize)
@@ -239,7 +239,7 @@ public sealed class SheetViewportExport
             origin, right, up,
             elevation,
             data, TextSanitizer.Scrub(sheet.SheetNumber, StringTable.kjf(1874120541)))
-        { Viewports = placements, IncludeSheet = true, SheetName = TextSanitizer.Scrub(sheet.Name, StringTable.kjf(1874120541)), ViewName = viewName };
+        { entries = placements, IncludeSheet = true, SheetName = TextSanitizer.Scrub(sheet.Name, StringTable.kjf(1874120541)), ViewName = viewName };
     }
 
     /// <summary>

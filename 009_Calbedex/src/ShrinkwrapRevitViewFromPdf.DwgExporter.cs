@@ -19,17 +19,17 @@ public sealed class DwgExporter
             var customElevation = UnitConversion.FeetToMeters(view.GenLevel.ProjectElevation);
             if (useOffset)
             {
-                if (view.ViewType == ViewType.FloorPlan)
+                if (view.ViewType == Autodesk.Revit.DB.ViewType.FloorPlan)
                 {
                     // Plan offsets are in meters above the level: 1.5 for floor and ceiling plans,
                     // 1.7 for engineering plans. With a level at 3.0 m a floor plan gives 4.5.
                     customElevation += 1.5;
                 }
-                else if (view.ViewType == ViewType.CeilingPlan)
+                else if (view.ViewType == Autodesk.Revit.DB.ViewType.CeilingPlan)
                 {
                     customElevation += 1.5;
                 }
-                else if (view.ViewType == ViewType.EngineeringPlan)
+                else if (view.ViewType == Autodesk.Revit.DB.ViewType.EngineeringPlan)
                 {
                     customElevation += 1.7;
                 }

@@ -47,7 +47,7 @@ public static class ViewExportHelper
 
 	/// <summary>
 	/// Tries the export twice. If both attempts return false, it logs diagnostics and throws
-	/// ExportException3. An unsupported options type throws NotImplementedException from the first
+	/// ExportException2. An unsupported options type throws NotImplementedException from the first
 	/// attempt, so it gets no retry and no diagnostics.
 	/// </summary>
 	public static void ExportView(Document document, string folder, string name, View view, object options)
@@ -67,7 +67,7 @@ public static class ViewExportHelper
 		string diagnostics = BuildDiagnostics(document, folder, name, view, options);
 		FileLogger.Warn(StringTable.kjf(1874169707) + Environment.NewLine + diagnostics, null);
 		string message = StringTable.kjf(1874169601) + view?.Name + StringTable.kjf(1874169773) + folder + StringTable.kjf(1874124105);
-		throw new ExportException3(message);
+		throw new ExportException2(message);
 	}
 
 	/// <summary>

@@ -147,6 +147,25 @@ public class Document : IDisposable
         return set;
     }
 
+    public bool IsWorkshared { get; set; }
+
+    public bool IsModifiable { get; set; }
+
+    /// <summary>Exports the views to folder/name.dwg (here an empty file per call); false when the folder is missing.</summary>
+    public bool Export(string folder, string name, ICollection<ElementId> views, DWGExportOptions options) => WriteExport(folder, name + ".dwg");
+
+    public bool Export(string folder, string name, ViewSet views, DWFXExportOptions options) => WriteExport(folder, name + ".dwfx");
+
+    public bool Export(string folder, string name, ViewSet views, DWFExportOptions options) => WriteExport(folder, name + ".dwf");
+
+    private static bool WriteExport(string folder, string fileName)
+    {
+        if (!Directory.Exists(folder))
+            return false;
+        File.WriteAllBytes(Path.Combine(folder, fileName), new byte[0]);
+        return true;
+    }
+
     /// <summary>Writes the image of the view to the options' file path (here an empty file).</summary>
     public void ExportImage(ImageExportOptions options)
     {

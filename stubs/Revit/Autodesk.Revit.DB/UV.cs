@@ -25,6 +25,12 @@ public class UV
 
     public UV Multiply(double factor) => new UV(U * factor, V * factor);
 
+    public static UV operator +(UV a, UV b) => a.Add(b);
+
+    public static UV operator *(UV a, double factor) => a.Multiply(factor);
+
+    public static UV operator -(UV a, UV b) => a.Subtract(b);
+
     public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0}, {1})", U, V);
 
     public double this[int index] => index == 0 ? U : V;

@@ -20,6 +20,15 @@ public class View : Element
 
     public bool IsTemplate { get; set; }
 
+    public bool CanBePrinted { get; set; } = true;
+
+    public DisplayStyle DisplayStyle { get; set; }
+
+    public XYZ Origin { get; set; } = XYZ.Zero;
+
+    /// <summary>The view's extent on paper (feet).</summary>
+    public BoundingBoxUV Outline { get; set; } = new BoundingBoxUV();
+
     /// <summary>The level of a plan view; null for other views.</summary>
     public Level GenLevel { get; set; }
 

@@ -1,5 +1,6 @@
 // Stand-in for Revit's API: only the members that the add-in calls.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -14,5 +15,10 @@ public class ViewSheet : View
     }
 
     public ISet<ElementId> GetAllPlacedViews() => placedViews;
+
+    public string SheetNumber { get; set; }
+
+    /// <summary>The viewports on the sheet: the stand-in's viewport elements that show one of its placed views.</summary>
+    public ICollection<ElementId> GetAllViewports() => Document.GetElements().OfType<Viewport>().Where(viewport => placedViews.Contains(viewport.ViewId)).Select(viewport => viewport.Id).ToList();
 }
 }

@@ -1,0 +1,9 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.DB
+{
+public enum DisplayStyle
+{
+    Realistic = 6,
+    RealisticWithEdges = 7
+}
+}
