@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -9,6 +10,8 @@ using Xunit;
 
 namespace Calbedex.Tests.Folder009
 {
+    using ViewType = Autodesk.Revit.DB.ViewType;
+
     /// <summary>
     /// 009's commands without a button (Logout, the model-validation viewer's availability) and the
     /// exporters, run on the Revit stand-in.
@@ -136,6 +139,30 @@ namespace Calbedex.Tests.Folder009
             Assert.Equal(200, GraphicsOverrideHelper.GetLineColorOverride(document, document.ActiveView, line).GetColor().Red);
             line.Category = new Category(new ElementId(-2000051L), "Lines");
             Assert.Null(GraphicsOverrideHelper.GetLineColorOverride(document, document.ActiveView, line));
+        }
+        [Theory]
+        [InlineData(ViewType.FloorPlan, true, true)]
+        [InlineData(ViewType.FloorPlan, false, false)] // looking down without a level
+        [InlineData(ViewType.Section, false, true)]
+        [InlineData(ViewType.ThreeD, false, false)]
+        public void SheetExport_PlacesPlansSectionsAndElevations(ViewType viewType, bool levelled, bool planLike)
+        {
+            Document document = RevitModel.Open().ActiveUIDocument.Document;
+            var view = new View(document, new ElementId(42L), "View", viewType) { ViewDirection = new XYZ(0, 0, 1) };
+            if (levelled)
+                view.GenLevel = new Level(document, new ElementId(43L), 10.0);
+
+            Assert.Equal(planLike, SheetViewportExport.IsPlanView(view));
+        }
+
+        [Fact]
+        public void ViewExport_FailsWithTheViewExportErrorWhenRevitExportsNothing()
+        {
+            Document document = RevitModel.Open().ActiveUIDocument.Document;
+            string missing = Path.Combine(Path.GetTempPath(), "CalbedexMissing" + Guid.NewGuid().ToString("N"));
+
+            Assert.Throws<ExportException2>(() => ViewExportHelper.ExportView(document, missing, "view", document.ActiveView, new DWFXExportOptions()));
+            Assert.Throws<NotImplementedException>(() => ViewExportHelper.ExportView(document, missing, "view", document.ActiveView, new object()));
         }
     }
 }
