@@ -1,7 +1,3 @@
-public sealed class RoomFace
-{
-    public global::Point2D[] Slots = new global::Point2D[3];
-}
 
 internal static class ProjectStore
 {

@@ -90,9 +90,9 @@ internal sealed class RoomExporter
 
     private static double CCWTriangleArea(RoomFace triangle)
     {
-        var a = triangle.orn[0];
-        var b = triangle.orn[1];
-        var c = triangle.orn[2];
+        var a = triangle.Slots[0];
+        var b = triangle.Slots[1];
+        var c = triangle.Slots[2];
 
         // This is the shoelace formula. It is positive for counter-clockwise order. For example,
         // (0,0), (1,0), (0,1) gives 0.5, and the reversed order gives -0.5.
@@ -140,8 +140,8 @@ internal sealed class RoomExporter
                         pt += new Vector32(transformationVector.X, transformationVector.Y, transformationVector.Z);
                         // The point is projected onto the placement's Dimensions and Resolution
                         // axes to get 2D plan coordinates. Height is dropped at this step.
-                        triangle.orn[i].X = placement.Dimensions.Dot(pt);
-                        triangle.orn[i].Y = placement.Resolution.Dot(pt);
+                        triangle.Slots[i].X = placement.Dimensions.Dot(pt);
+                        triangle.Slots[i].Y = placement.Resolution.Dot(pt);
                     }
                     floorTriangles.Add(triangle);
                 }
@@ -168,8 +168,8 @@ internal sealed class RoomExporter
                     pt -= placement.origin;
                     pt += new Vector32(transformationVector.X, transformationVector.Y, transformationVector.Z);
                     
-                    triangle.orn[i].X = placement.Dimensions.Dot(pt);
-                    triangle.orn[i].Y = placement.Resolution.Dot(pt);
+                    triangle.Slots[i].X = placement.Dimensions.Dot(pt);
+                    triangle.Slots[i].Y = placement.Resolution.Dot(pt);
                 }
 
                 floorPolygon.Add(triangle);
@@ -662,8 +662,8 @@ internal sealed class RoomExporter
             {
                 for (var i = 0; i < 3; i++)
                 {
-                    var x = triangle.orn[i].X;
-                    var y = triangle.orn[i].Y;
+                    var x = triangle.Slots[i].X;
+                    var y = triangle.Slots[i].Y;
                     // Each vertex is written as x, then a separator, then y, then a terminator, in
                     // invariant culture. Three vertices are written per triangle.
                     builder.Append(x.ToString(StringTable.kjf(1874093207), CultureInfo.InvariantCulture) + StringTable.kjf(1874082313) +

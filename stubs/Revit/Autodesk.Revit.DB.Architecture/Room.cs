@@ -7,5 +7,14 @@ public class Room : SpatialElement
         : base(document, id)
     {
     }
+
+    /// <summary>The room's closed shell; null while its boundary does not close.</summary>
+    public GeometryElement ClosedShell { get; set; }
+
+    /// <summary>The height of the room's floor above its level (feet).</summary>
+    public double BaseOffset { get; set; }
+
+    /// <summary>The room's height up to its upper limit (feet).</summary>
+    public double UnboundedHeight { get; set; }
 }
 }

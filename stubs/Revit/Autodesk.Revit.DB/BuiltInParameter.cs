@@ -4,6 +4,9 @@ namespace Autodesk.Revit.DB
 public enum BuiltInParameter
 {
     INVALID = -1,
+    ROOM_AREA = -1006902,
+    ROOM_PHASE_ID = -1006930,
+    DESIGN_OPTION_ID = -1002102,
     IFC_GUID = -1019000,
     IFC_TYPE_GUID = -1019001,
     DEFAULT_VIEW_TEMPLATE_ID = -1018105,

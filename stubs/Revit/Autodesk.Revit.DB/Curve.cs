@@ -1,4 +1,6 @@
 // Stand-in for Revit's API: only the members that the add-in calls.
+using System.Collections.Generic;
+
 namespace Autodesk.Revit.DB
 {
 /// <summary>A bounded curve between its two end points.</summary>
@@ -15,5 +17,8 @@ public abstract class Curve : GeometryObject
     public XYZ GetEndPoint(int index) => endPoints[index];
 
     public bool IsBound => true;
+
+    /// <summary>Points along the curve from start to end; a line gives its two end points.</summary>
+    public virtual IList<XYZ> Tessellate() => new List<XYZ>(endPoints);
 }
 }

@@ -38,6 +38,8 @@ public class Element : IDisposable
 
     public Location Location { get; set; }
 
+    public DesignOption DesignOption { get; set; }
+
     /// <summary>The box around the element's geometry; null for an element without geometry.</summary>
     public BoundingBoxXYZ get_BoundingBox(View view) => Geometry?.GetBoundingBox();
 

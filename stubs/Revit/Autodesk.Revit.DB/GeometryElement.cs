@@ -40,7 +40,7 @@ public class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
         };
     }
 
-    internal GeometryElement Transformed(Transform transform)
+    public GeometryElement GetTransformed(Transform transform)
     {
         return new GeometryElement(objects.Select(item => item switch
         {

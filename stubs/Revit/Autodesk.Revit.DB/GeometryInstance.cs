@@ -16,6 +16,6 @@ public class GeometryInstance : GeometryObject
 
     /// <summary>The symbol's geometry placed by the instance's transform and then by the given one;
     /// the stand-in moves the vertices of meshes and of solids' faces.</summary>
-    public GeometryElement GetInstanceGeometry(Transform coordinateSystem) => SymbolGeometry.Transformed(coordinateSystem.Multiply(Transform));
+    public GeometryElement GetInstanceGeometry(Transform coordinateSystem) => SymbolGeometry.GetTransformed(coordinateSystem.Multiply(Transform));
 }
 }

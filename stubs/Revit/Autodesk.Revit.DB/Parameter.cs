@@ -18,6 +18,9 @@ public class Parameter
 
     public Definition Definition { get; }
 
+    /// <summary>A built-in parameter's id is its built-in value; a shared or project parameter has its own element.</summary>
+    public ElementId Id => Definition is InternalDefinition builtIn ? new ElementId((long)builtIn.BuiltInParameter) : ElementId.InvalidElementId;
+
     public StorageType StorageType { get; }
 
     private ForgeTypeId UnitTypeId { get; }

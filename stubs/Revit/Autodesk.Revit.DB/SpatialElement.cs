@@ -1,4 +1,6 @@
 // Stand-in for Revit's API: only the members that the add-in calls.
+using System.Collections.Generic;
+
 namespace Autodesk.Revit.DB
 {
 public class SpatialElement : Element
@@ -7,5 +9,18 @@ public class SpatialElement : Element
         : base(document, id)
     {
     }
+
+    /// <summary>The floor area (square feet).</summary>
+    public double Area { get; set; }
+
+    public Level Level { get; set; }
+
+    /// <summary>The boundary loops, each a list of segments.</summary>
+    public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options) => Boundary;
+
+    internal IList<IList<BoundarySegment>> Boundary { get; set; } = new List<IList<BoundarySegment>>();
+
+    /// <summary>The solid its boundaries enclose (the stand-in's rooms are given theirs).</summary>
+    internal Solid BoundedSolid { get; set; }
 }
 }

@@ -1,0 +1,4 @@
+public sealed class RoomFace
+{
+    public global::Point2D[] Slots = new global::Point2D[3];
+}

@@ -1,0 +1,8 @@
+// Stand-in for Revit's API: only the members that the add-in calls.
+namespace Autodesk.Revit.DB
+{
+public class SpatialElementBoundaryOptions
+{
+    public bool StoreFreeBoundaryFaces { get; set; }
+}
+}
