@@ -3,20 +3,6 @@ using System.Collections.Generic;
 using Plugin_AbstractData = Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData;
 
 
-
-/// <summary>
-/// Rectangle in view coordinates. IsClipped records whether the bounds were cut to a crop region
-/// rather than taken from the full extent.
-/// </summary>
-internal sealed class ViewBounds
-{
-    public double Left;
-    public double Top;
-    public double Right;
-    public double Bottom;
-    public bool IsClipped;
-}
-
 internal sealed class ExportSettings
 {
     public string Title;

@@ -83,7 +83,7 @@ internal sealed partial class ProjectedLayer
 
 	public Vector32 ProjectPoints(double x, double y)
 	{
-		return ProjectPoints(new Vector2(x, y));
+		return ProjectPoints(new List<Vector2> { new Vector2(x, y) })[0];
 	}
 
 	public List<Vector32> ProjectPoints(List<Vector2> points)
