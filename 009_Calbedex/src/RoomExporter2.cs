@@ -237,8 +237,8 @@ internal sealed partial class RoomExporter2
 						// origin is removed and the point is projected onto BasisX/BasisY.
 						xyz5 = new XYZ(xyz5.Y, xyz5.Z, xyz5.X);
 						xyz5 -= writer.Origin;
-						itemSlotHolder.Slots[j].kua = writer.BasisX.DotProduct(xyz5);
-						itemSlotHolder.Slots[j].kub = writer.BasisY.DotProduct(xyz5);
+						itemSlotHolder.Slots[j].Width = writer.BasisX.DotProduct(xyz5);
+						itemSlotHolder.Slots[j].Height = writer.BasisY.DotProduct(xyz5);
 					}
 					triangles.Add(itemSlotHolder);
 				}
@@ -440,6 +440,8 @@ internal sealed partial class RoomExporter2
 		text = text.Replace(StringTable.kjf(1874119858), string.Empty);
 		return XmlConvert.VerifyXmlChars(text);
 	}
+
+	private enum Winding { CounterClockwise }
 
 	/// <summary>
 	/// Moves the shared corners of current onto the 2D intersections with the last segment of

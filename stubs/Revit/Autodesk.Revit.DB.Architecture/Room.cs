@@ -8,6 +8,8 @@ public class Room : SpatialElement
     {
     }
 
+    public string Number { get; set; }
+
     /// <summary>The room's closed shell; null while its boundary does not close.</summary>
     public GeometryElement ClosedShell { get; set; }
 

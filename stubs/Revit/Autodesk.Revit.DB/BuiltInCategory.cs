@@ -6,6 +6,7 @@ public enum BuiltInCategory
     INVALID = -1,
     OST_Toposolid = -2000545,
     OST_Doors = -2000023,
+    OST_Rooms = -2000160,
     OST_TitleBlocks = -2000280,
     OST_Views = -2000279
 }
