@@ -5,16 +5,19 @@ namespace Autodesk.Revit.DB
 {
 public class ParameterFilterElement : FilterElement
 {
-    public ParameterFilterElement(Document document, ElementId id)
+    private readonly ICollection<ElementId> categories;
+    private readonly ElementFilter elementFilter;
+
+    public ParameterFilterElement(Document document, ElementId id, ICollection<ElementId> categories, ElementFilter elementFilter)
         : base(document, id)
     {
+        this.categories = categories;
+        this.elementFilter = elementFilter;
     }
-
-    private readonly ICollection<ElementId> categories = new List<ElementId>();
 
     public ICollection<ElementId> GetCategories() => categories;
 
     /// <summary>The filter's rules; null when it has none (it takes every element of its categories).</summary>
-    public ElementFilter GetElementFilter() => null;
+    public ElementFilter GetElementFilter() => elementFilter;
 }
 }
