@@ -93,11 +93,6 @@ internal sealed class ElementDescriptor
     public GeometryTypeBase Parent;
     public string Key;
 }
-internal interface IRegistrable<T> where T: class, IRegistrable<T>, new()
-{
-    void Attach(ComponentStore store);
-    void Detach(ComponentStore store);
-}
 internal sealed class UploadedFileInfo : OperationResult
 {
     public string FileId;
@@ -147,12 +142,6 @@ internal interface IValueHolder
 {
     object GetValue();
     void SetValue(object value);
-}
-internal abstract class ComponentStore
-{
-    public abstract void Subscribe<T>(IValueHolder holder) where T: class, IRegistrable<T>, new();
-    public abstract T GetValue<T>() where T: class, IRegistrable<T>, new();
-    public abstract void SetValue<T>(ref T value) where T: class, IRegistrable<T>, new();
 }
 internal interface IStateHolder
 {

@@ -1,0 +1,5 @@
+internal interface IRegistrable<T> where T: class, IRegistrable<T>, new()
+{
+    void Attach(ComponentStore store);
+    void Detach(ComponentStore store);
+}
