@@ -15,11 +15,11 @@ internal sealed class FileTransferService : IBlobUploader
 
 	public void UploadBlob(byte[] data, string location, string fileName, string contentType)
 	{
-		transfer.hdq(data, location, fileName, contentType);
+		transfer.AddFile(data, location, fileName, contentType);
 	}
 
 	public void UploadChunk(byte[] data, string location, string fileName, long offset, long totalLength, string contentType)
 	{
-		transfer.hds(data, location, fileName, offset, totalLength, contentType);
+		transfer.AddChunkedFileWithId(data, location, fileName, offset, totalLength, contentType);
 	}
 }

@@ -1,6 +1,8 @@
 using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;
+using AuthenticationScheme = CredentialType;
+using ConfigurationException2 = AppException;
 
 
 /// <summary>

@@ -28,7 +28,7 @@ internal sealed class TimedElementRule : FormRequestBuilder
 	{
 		if (code == StringTable.Get(1874117638))
 		{
-			throw new ProgramException(message, element, details);
+			throw new Calbedex.Plugins.Core.Client.Shared.Exceptions.InvalidInputException(message, element, details);
 		}
 		return false;
 	}
