@@ -20,8 +20,8 @@ using Calbedex.Plugins.Core.Upload.RPC.Models;
                 .IsInEnum()
                 .NotEqual(ModelType.None).WithMessage(e => e.NativeFileGuid + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate091.Render());
 
-            // The When clause here applies only to NotEmpty; NotNull still runs for every asset
-            // type.
+            // The When clause applies to both NotNull and NotEmpty (FluentValidation's default),
+            // so only IFC files need a configuration.
             RuleFor(e => e.IFCConfiguration)
               .NotNull()
               .NotEmpty().When(e => e.FileAssetType == ModelType.IFC).WithMessage(e => e.NativeFileGuid + StringTable.kjf(1874120500) + MessageCatalog.MessageTemplate094.Render());
