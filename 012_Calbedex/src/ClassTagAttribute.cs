@@ -10,11 +10,11 @@ public sealed class ClassTagAttribute : Attribute
 {
     private readonly string _value;
 
-    public ClassTagAttribute([Tag] string assemblyName)
+    public ClassTagAttribute([MarkerAttribute3] string assemblyName)
     {
         _value = assemblyName;
     }
 
-    [Tag]
+    [MarkerAttribute3]
     public string Value => _value;
 }

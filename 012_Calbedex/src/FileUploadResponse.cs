@@ -1,3 +1,5 @@
+using FileEntryBase = ItemBase;
+using FileRevision = FileRecord2;
 internal sealed class FileUploadResponse : FileEntryBase
 {
     public List<FileRevision> FileResponses;

@@ -1,3 +1,4 @@
+using StoredDocument = ExportSettings;
 internal interface IDocumentStore
 {
     void SaveDocument(string key, StoredDocument document);

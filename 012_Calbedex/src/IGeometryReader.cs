@@ -1,3 +1,6 @@
+using GeometryHeader = CompareKind;
+using Line2D = BoundingBox;
+using ParseSource = Glyph;
 /// <summary>
 /// Indices are uint, so casting -1 to uint gives 4294967295 rather than failing.
 /// </summary>
@@ -13,7 +16,7 @@ public interface IGeometryReader
     uint GetCode(char character);
     double GetDistance(uint first, uint second);
     double GetLength(uint index);
-    List<List<GeoPoint>> GetGrid(uint index);
+    List<List<Vector2>> GetGrid(uint index);
     bool TryParse(ParseSource source, bool strict, out string error);
     /// <summary>
     /// Both TryParse overloads must assign error before returning, whatever the result.

@@ -1,3 +1,4 @@
+using Schema = WebViewOptions;
 internal interface ISchemaSource
 {
     Schema GetSchema();

@@ -11,11 +11,11 @@ public sealed class MemberTagAttribute : Attribute
 {
     private readonly string _value;
 
-    public MemberTagAttribute([Tag] string version)
+    public MemberTagAttribute([MarkerAttribute3] string version)
     {
         _value = version;
     }
 
-    [Tag]
+    [MarkerAttribute3]
     public string Value => _value;
 }

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 /// Each member is a required data member, so serialization fails if any value is missing rather
 /// than sending a partial file record.
 /// </summary>
-internal sealed class ProjectFileData : ProjectCommandBase<FileEntity>
+internal sealed class ProjectFileData : EntityBase<ProjectFileInfo>
 {
     [DataMember(IsRequired = true)]
     public long ProjectId { get; set; }

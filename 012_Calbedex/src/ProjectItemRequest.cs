@@ -1,7 +1,7 @@
 /// <summary>
 /// The type argument matches the ProjectRequest2 that IServiceFactory.CreateK returns.
 /// </summary>
-internal sealed class ProjectItemRequest : ProjectCommandBase<ProjectRequest2>
+internal sealed class ProjectItemRequest : EntityBase<ProjectContext>
 {
     public long ProjectID;
 }

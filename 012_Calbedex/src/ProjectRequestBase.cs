@@ -1,7 +1,7 @@
 /// <summary>
 /// The type argument matches the ProjectResponse that IServiceFactory.CreateJ returns.
 /// </summary>
-internal sealed class ProjectRequestBase : ProjectCommandBase<ProjectResponse>
+internal sealed class ProjectRequestBase : EntityBase<ReportRecord>
 {
     public long ProjectID;
 }

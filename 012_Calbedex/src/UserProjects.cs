@@ -1,7 +1,8 @@
+using ResponseBase = FileOperationResult;
 internal sealed class UserProjects : ResponseBase
 {
     /// <summary>
     /// The list is null, not empty, until assigned.
     /// </summary>
-    public List<ProjectData> AccessibleProjects;
+    public List<UserAccount> AccessibleProjects;
 }

@@ -1,4 +1,5 @@
 using System.Xml.Linq;
+using XmlNodeBase = ElementNode;
 
 internal sealed class XmlElementNode : XmlNodeBase
 {
@@ -10,8 +11,8 @@ internal sealed class XmlElementNode : XmlNodeBase
 		return ResourceStrings.Get(1900349501);
 	}
 
-	public override XElement CreateElement()
+	public override XElement ToXml()
 	{
-		return base.CreateElement();
+		return base.ToXml();
 	}
 }

@@ -4,6 +4,8 @@ using System.Globalization;
 using System.Net;
 using System.Runtime.InteropServices;
 using System.Text;
+using Point3D = Autodesk.Revit.DB.XYZ;
+using Line2D = BoundingBox;
 
 internal static class UnitConverter
 {
@@ -51,7 +53,7 @@ internal static class UnitConverter
     }
 
     // --- Format System XY Point ---
-    public static string FormatPoint2D(GeoPoint pntValue)
+    public static string FormatPoint2D(Vector2 pntValue)
     {
         return pntValue.X.ToString(ResourceStrings.oyp(1900350628), NumberFormat) + ResourceStrings.oyp(1900384769) +
                pntValue.Y.ToString(ResourceStrings.oyp(1900350628), NumberFormat);
@@ -99,15 +101,15 @@ internal static class UnitConverter
     // --- Scale Convert UV ---
     public static Line2D FeetToMeters(Line2D uvValue)
     {
-        // Only drx and dry are converted; any other members of the new value keep their defaults.
+        // Only Min and Max are converted; any other members of the new value keep their defaults.
         var uvValue2 = new Line2D();
-        uvValue2.drx = FeetToMeters(uvValue.drx);
-        uvValue2.dry = FeetToMeters(uvValue.dry);
+        uvValue2.Min = FeetToMeters(uvValue.Min);
+        uvValue2.Max = FeetToMeters(uvValue.Max);
         return uvValue2;
     }
 
     // --- Scale Convert XYZ ---
-    public static GeoPoint FeetToMeters(GeoPoint pntValue)
+    public static Vector2 FeetToMeters(Vector2 pntValue)
     {
         return pntValue * 0.3048;
     }
