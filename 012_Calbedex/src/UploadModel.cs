@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using Calbedex.Plugins.Core.Shared.Models;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
+using Point3D = Vector32;
+using UploadSource = PluginConfig;
 
 /// <summary>
 /// Upload payload built from a model source plus the service file it targets, if any.
@@ -30,16 +32,16 @@ internal sealed class UploadModel : Plugin_AbstractData
 		UploadModel uploadModel = new UploadModel();
 		uploadModel.Guid = source.Guid;
 		uploadModel.Name = source.Name;
-		uploadModel.SetSourcePath(source.SourcePath);
+		uploadModel.SetSourcePath(source.DisplayName);
 		// The source's element list is shared, not copied, so later changes to either are seen by
 		// both.
-		uploadModel.SetElements(source.Elements);
-		uploadModel.Bounds = source.GetBounds();
+		uploadModel.SetElements(source.ExtraElements);
+		uploadModel.Bounds = source.GetConfiguration();
 		uploadModel.Placement = placement;
 		uploadModel.Elevation = elevation;
 		// A missing file gives an empty external id and an id of 0 rather than null.
 		uploadModel.SetBuildingModelExternalId(file?.BuildingModelExternalId ?? string.Empty);
-		uploadModel.SetBuildingModelId((long)(file?.BuildingModelId ?? (EntityId)0L));
+		uploadModel.SetBuildingModelId((long)(file?.BuildingModelId ?? (Identifier2)0L));
 		return uploadModel;
 	}
 
