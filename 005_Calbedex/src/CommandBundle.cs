@@ -1,3 +1,4 @@
+using HostTarget = WebViewOptions;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,3 +1,5 @@
+using BaseEntity = FileOperationResult;
+using ResponseKind = LegacyStatus;
 /// <summary>
 /// Entity that carries one response kind.
 /// </summary>

@@ -1,3 +1,4 @@
+using HostTarget = WebViewOptions;
 /// <summary>
 /// Gives the host target.
 /// </summary>

@@ -1,7 +1,7 @@
 /// <summary>
 /// Query tied to a single project id.
 /// </summary>
-internal sealed class ProjectScopedQuery : ContractBase<FolderContainer>
+internal sealed class ProjectScopedQuery : EntityBase<FolderContainer>
 {
     public long ProjectID;
 }
