@@ -1,3 +1,4 @@
+using ApiResult = Item;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.Threading;

@@ -1,3 +1,4 @@
+using BoxPropertyDefinition = UploadItem;
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Upload.RPC.Models;

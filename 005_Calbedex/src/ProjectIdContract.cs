@@ -1,7 +1,8 @@
+using WallMapping = FileListResponse;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 
-internal sealed class ProjectIdContract : ContractBase<WallMapping>
+internal sealed class ProjectIdContract : EntityBase<WallMapping>
 {
     /// <summary>
     /// IsRequired makes deserialization fail when ProjectId is absent from the incoming message.
