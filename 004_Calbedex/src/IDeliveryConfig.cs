@@ -1,3 +1,4 @@
+using ModelLink = OperationResult2;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
