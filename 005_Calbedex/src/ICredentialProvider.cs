@@ -1,3 +1,4 @@
+using AuthResult = TextEventArgs;
 using System;
 using System.Net;
 

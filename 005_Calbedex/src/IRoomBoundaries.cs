@@ -1,3 +1,4 @@
+using System.Windows.Media.Media3D;
 /// <summary>
 /// Named box with minimum and maximum corner points.
 /// </summary>
