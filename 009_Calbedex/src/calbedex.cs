@@ -93,11 +93,6 @@ internal sealed class ElementDescriptor
     public GeometryTypeBase Parent;
     public string Key;
 }
-internal interface IRegistrable<T> where T: class, IRegistrable<T>, new()
-{
-    void Attach(ComponentStore store);
-    void Detach(ComponentStore store);
-}
 internal sealed class UploadedFileInfo : OperationResult
 {
     public string FileId;
@@ -120,20 +115,6 @@ public sealed class PluginSettings2
     public string Tertiary;
     public string Quaternary;
 }
-public interface ISpaceExporter
-{
-    double GetTolerance();
-    string GetLog();
-    void SetProperty(string name, string value);
-    StringPair CreateParameter(string name, double value);
-    void ExportRoom(Autodesk.Revit.DB.Architecture.Room room, string name, List<StringPair> parameters, List<ParameterMapping> mappings, List<RoomFace> faces, double elevation, double height, double scale);
-    void ExportRoom(string name, List<StringPair> parameters, List<ParameterMapping> mappings, List<List<Vector2>> outlines, double elevation);
-    void ExportSheet(string name, List<ParameterMapping> mappings, List<List<Vector2>> outlines, double elevation);
-    void ExportSheet(string name, string id, long number, double elevation, List<ParameterMapping> mappings, List<RoomFace> faces);
-    ExportMode GetPrimaryGeometry();
-    ExportMode GetSecondaryGeometry();
-    void RenameTarget(string name);
-}
 internal sealed class FolderNode
 {
     public long ID;
@@ -147,12 +128,6 @@ internal interface IValueHolder
 {
     object GetValue();
     void SetValue(object value);
-}
-internal abstract class ComponentStore
-{
-    public abstract void Subscribe<T>(IValueHolder holder) where T: class, IRegistrable<T>, new();
-    public abstract T GetValue<T>() where T: class, IRegistrable<T>, new();
-    public abstract void SetValue<T>(ref T value) where T: class, IRegistrable<T>, new();
 }
 internal interface IStateHolder
 {
