@@ -14,7 +14,7 @@ internal static class FolderPathResolver
     /// Depth-first search from the given folder; returns the first match or null when no node in
     /// the subtree has the id.
     /// </summary>
-    public static PluginWeb_Folder FindFolderById(PluginWeb_Folder folder, EntityId folderId)
+    public static PluginWeb_Folder FindFolderById(PluginWeb_Folder folder, Identifier2 folderId)
     {
         PluginWeb_Folder result = null;
         if ((long)folder.ID == (long)folderId)
@@ -33,7 +33,7 @@ internal static class FolderPathResolver
         return result;
     }
 
-    public static string BuildPathById(EntityId? folderId, List<PluginWeb_Folder> folders)
+    public static string BuildPathById(Identifier2? folderId, List<PluginWeb_Folder> folders)
     {
         if (!folderId.HasValue)
         {
@@ -67,7 +67,7 @@ internal static class FolderPathResolver
         List<string> names = new List<string> {
             folder.Name
         };
-        EntityId? parentID = folder.ParentID;
+        Identifier2? parentID = folder.ParentID;
         if (parentID.HasValue)
         {
             PluginWeb_Folder root = folders.Single<PluginWeb_Folder>();

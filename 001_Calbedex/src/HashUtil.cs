@@ -10,14 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 
-internal struct IntMask
-{
-	internal int Value;
-
-	public static readonly int MaxValue = 268435455;
-
-}
-
 internal static class HashUtil
 {
 	private static string ToUrlSafe(string a)
