@@ -9,14 +9,14 @@ using Autodesk.Revit.DB.Events;
 namespace Autodesk.Revit.DB
 {
 /// <summary>An open model. The stand-in reads a plain text model file: one "Key: value" line each
-/// (Title, Family, ActiveView); lines starting with # are comments. The model holds its active 3D
-/// view.</summary>
+/// (Title, Family, ActiveView, and a Room line per room); lines starting with # are comments. The
+/// model holds its active 3D view.</summary>
 public class Document : IDisposable
 {
     private readonly List<Element> elements = new List<Element>();
     private long nextId = 1000;
 
-    private Document(Application application, string pathName, Dictionary<string, string> values)
+    private Document(Application application, string pathName, Dictionary<string, string> values, List<string> rooms)
     {
         Application = application;
         PathName = pathName;
@@ -29,6 +29,26 @@ public class Document : IDisposable
         PrintManager = new PrintManager(this);
         ProjectInformation = new ProjectInfo(this, new ElementId(nextId++));
         elements.Add(ProjectInformation);
+        foreach (string room in rooms)
+            AddRoom(room);
+    }
+
+    /// <summary>A room line: its name, then "@" and its level's elevation in feet when it stands on a level.</summary>
+    private void AddRoom(string line)
+    {
+        string[] parts = line.Split('@');
+        Autodesk.Revit.DB.Architecture.Room room = new Autodesk.Revit.DB.Architecture.Room(this, new ElementId(nextId++))
+        {
+            Name = parts[0].Trim(),
+            Category = new Category(new ElementId(BuiltInCategory.OST_Rooms), "Rooms")
+        };
+        if (parts.Length > 1)
+        {
+            Level level = new Level(this, new ElementId(nextId++), double.Parse(parts[1].Trim(), System.Globalization.CultureInfo.InvariantCulture));
+            elements.Add(level);
+            room.Level = level;
+        }
+        elements.Add(room);
     }
 
     public Application Application { get; }
@@ -59,6 +79,7 @@ public class Document : IDisposable
     internal static Document Open(Application application, string fileName)
     {
         Dictionary<string, string> values = new Dictionary<string, string>();
+        List<string> rooms = new List<string>();
         foreach (string line in File.ReadAllLines(fileName))
         {
             int colon = line.IndexOf(':');
@@ -66,9 +87,13 @@ public class Document : IDisposable
             {
                 continue;
             }
-            values[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+            string key = line.Substring(0, colon).Trim();
+            if (key == "Room")
+                rooms.Add(line.Substring(colon + 1));
+            else
+                values[key] = line.Substring(colon + 1).Trim();
         }
-        return new Document(application, Path.GetFullPath(fileName), values);
+        return new Document(application, Path.GetFullPath(fileName), values, rooms);
     }
 
     /// <summary>Saves the model under another name: writes its model file there.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -164,5 +165,21 @@ namespace Calbedex.Tests.Folder009
             Assert.Throws<ExportException2>(() => ViewExportHelper.ExportView(document, missing, "view", document.ActiveView, new DWFXExportOptions()));
             Assert.Throws<NotImplementedException>(() => ViewExportHelper.ExportView(document, missing, "view", document.ActiveView, new object()));
         }
+        [Fact]
+        public void RoomExport_PairsEachRoomWithItsLevel()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "CalbedexRooms" + Guid.NewGuid().ToString("N") + ".model");
+            File.WriteAllText(path, "Title: Rooms\nRoom: Office @ 10\nRoom: Shaft\nRoom: Lab @ 20\n");
+            UIApplication app = new UIApplication(new Autodesk.Revit.ApplicationServices.Application("Autodesk Revit 2021", "2021", "1", Autodesk.Revit.ApplicationServices.LanguageType.English_USA, Autodesk.Revit.ApplicationServices.ProductType.Revit));
+            app.OpenAndActivateDocument(path);
+            Document document = app.ActiveUIDocument.Document;
+
+            var pairs = new RoomExporter2().CollectRoomLevelIds(document);
+
+            // The room without a level is left out.
+            Assert.Equal(2, pairs.Count);
+            Assert.All(pairs, pair => Assert.IsType<Level>(new FilteredElementCollector(document).First(element => element.UniqueId == pair.Item2)));
+        }
+
     }
 }
