@@ -29,7 +29,7 @@ internal sealed class ServiceContainer : ComponentStore
         {
             throw new InvalidOperationException(StringTable.kjf(1874134572));
         }
-        value.__nba363c995ade568a3c599f71(this);
+        value.Attach(this);
         return value;
     }
 
@@ -41,7 +41,7 @@ internal sealed class ServiceContainer : ComponentStore
         }
         // The value is handed back to the holder, and the caller's reference is cleared so it is
         // not used afterwards.
-        value.__n764eeac297d9713591ae78d1(this);
+        value.Detach(this);
         IValueHolder holder;
         // With no holder for T, the value is dropped, though the caller's reference is still
         // cleared.

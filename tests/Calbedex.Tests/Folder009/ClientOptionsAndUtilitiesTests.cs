@@ -7,7 +7,7 @@ namespace Calbedex.Tests.Folder009
 {
     /// <summary>
     /// The web clients' settings (ClientOptions), the viewer host's environment choice
-    /// (EnvironmentLauncher) and the small containers (Either, ObjectPool, ItemCollection).
+    /// (EnvironmentLauncher) and the small containers (Either, the pooling store ServiceContainer over ObjectPool, ItemCollection).
     /// </summary>
     public class ClientOptionsAndUtilitiesTests
     {
@@ -86,19 +86,33 @@ namespace Calbedex.Tests.Folder009
 
         private sealed class Pooled : IRegistrable<Pooled>
         {
-            public void Attach(ComponentStore store) { }
-            public void Detach(ComponentStore store) { }
+            public ComponentStore Store;
+            public void Attach(ComponentStore store) => Store = store;
+            public void Detach(ComponentStore store) => Store = null;
         }
 
         [Fact]
-        public void ThePoolHandsBackWhatWasReturnedBeforeMakingNew()
+        public void TheStoreLendsPooledObjectsAndTakesThemBack()
         {
-            var pool = new ObjectPool<Pooled>();
-            var first = (Pooled)pool.GetValue();
-            pool.SetValue(first);
+            var store = new ServiceContainer();
+            store.Subscribe<Pooled>(new ObjectPool<Pooled>());
 
-            Assert.Same(first, pool.GetValue());
-            Assert.NotSame(first, pool.GetValue());
+            var first = store.GetValue<Pooled>();
+            Assert.Same(store, first.Store);
+            var returned = first;
+            store.SetValue(ref returned);
+
+            // The caller's reference is cleared, the object detached and lent out again.
+            Assert.Null(returned);
+            Assert.Null(first.Store);
+            Assert.Same(first, store.GetValue<Pooled>());
+            Assert.NotSame(first, store.GetValue<Pooled>());
+        }
+
+        [Fact]
+        public void TheStoreRefusesATypeWithNoPool()
+        {
+            Assert.Throws<InvalidOperationException>(() => new ServiceContainer().GetValue<Pooled>());
         }
 
         [Fact]
