@@ -11,6 +11,6 @@ public sealed class LabelAttribute : Attribute
         _label = label;
     }
 
-    [BrowsableAttribute]
+    [MarkerAttribute3]
     public string Label => _label;
 }
