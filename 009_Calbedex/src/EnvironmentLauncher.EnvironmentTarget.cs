@@ -1,8 +1,8 @@
 internal sealed partial class EnvironmentLauncher
 {
     /// <summary>
-    /// The environment whose editor the viewer host starts (ViewerHost names it
-    /// EnvironmentLauncher.EnvironmentTarget); MapEnvironment folds the deployments onto these.
+    /// The viewer installation an environment starts: Stage shares Prod's, DevSds shares Dev's,
+    /// every other one takes the local one.
     /// </summary>
     internal enum EnvironmentTarget
     {

@@ -11,6 +11,6 @@ public sealed class LabelAttribute : Attribute
         _label = label;
     }
 
-    [MarkerAttribute3]
+    [BrowsableAttribute]
     public string Label => _label;
 }

@@ -71,6 +71,19 @@ public class Document : IDisposable
         return new Document(application, Path.GetFullPath(fileName), values);
     }
 
+    /// <summary>Saves the model under another name: writes its model file there.</summary>
+    public void SaveAs(string filepath, SaveAsOptions options)
+    {
+        if (File.Exists(filepath) && !options.OverwriteExistingFile)
+            throw new Autodesk.Revit.Exceptions.InvalidOperationException("The file exists: " + filepath);
+        File.WriteAllText(filepath, "Title: " + Title + "\nFamily: " + IsFamilyDocument + "\n");
+    }
+
+    /// <summary>Updates the model after changes; the stand-in's model has nothing to recompute.</summary>
+    public void Regenerate()
+    {
+    }
+
     public Element GetElement(ElementId id) => elements.FirstOrDefault(element => element.Id == id);
 
     public Element GetElement(string uniqueId) => elements.FirstOrDefault(element => element.UniqueId == uniqueId);
@@ -132,6 +145,25 @@ public class Document : IDisposable
         ViewSheetSet set = new ViewSheetSet(this, new ElementId(nextId++)) { Name = name };
         elements.Add(set);
         return set;
+    }
+
+    public bool IsWorkshared { get; set; }
+
+    public bool IsModifiable { get; set; }
+
+    /// <summary>Exports the views to folder/name.dwg (here an empty file per call); false when the folder is missing.</summary>
+    public bool Export(string folder, string name, ICollection<ElementId> views, DWGExportOptions options) => WriteExport(folder, name + ".dwg");
+
+    public bool Export(string folder, string name, ViewSet views, DWFXExportOptions options) => WriteExport(folder, name + ".dwfx");
+
+    public bool Export(string folder, string name, ViewSet views, DWFExportOptions options) => WriteExport(folder, name + ".dwf");
+
+    private static bool WriteExport(string folder, string fileName)
+    {
+        if (!Directory.Exists(folder))
+            return false;
+        File.WriteAllBytes(Path.Combine(folder, fileName), new byte[0]);
+        return true;
     }
 
     /// <summary>Writes the image of the view to the options' file path (here an empty file).</summary>
