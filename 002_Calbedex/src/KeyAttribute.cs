@@ -3,7 +3,7 @@ public sealed class KeyAttribute : System.Attribute
 {
     private readonly string value;
 
-    public KeyAttribute([Annotation] string value)
+    public KeyAttribute([MarkerAttribute3] string value)
     {
         this.value = value;
     }
@@ -11,5 +11,5 @@ public sealed class KeyAttribute : System.Attribute
     /// <summary>
     /// Exposes the string passed at construction unchanged.
     /// </summary>
-    [PublicApi] public string Value => value;
+    [MarkerAttribute3] public string Value => value;
 }

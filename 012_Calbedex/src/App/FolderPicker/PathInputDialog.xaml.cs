@@ -3,6 +3,7 @@ using System.Reflection.Emit;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using OwnerContext = ElementSelector;
 
 namespace App.FolderPicker
 {
@@ -41,10 +42,10 @@ namespace App.FolderPicker
                 switch (textbox.Name)
                 {
                     case "TbPrefix":
-                        GetOwner().PrefixList((SplitString(textbox.Text)));
+                        GetOwner().SelectByIds((SplitString(textbox.Text)));
                         break;
                     case "TbSuffix":
-                        GetOwner().SuffixList((SplitString(textbox.Text)));
+                        GetOwner().ActivateOrShow((SplitString(textbox.Text)));
 
                         break;
                     // Only the first part is used, and empty input leaves the length unchanged.
@@ -52,7 +53,7 @@ namespace App.FolderPicker
                         var parts = SplitString(textbox.Text);
                         if (parts.Length > 0)
                         {
-                            GetOwner().SetLength(parts[0]);
+                            GetOwner().SelectByGuid(parts[0]);
                         }
                         break;
                     default:
