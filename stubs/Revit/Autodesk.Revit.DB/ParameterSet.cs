@@ -4,21 +4,17 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-/// <summary>A set of parameters.</summary>
 public class ParameterSet : IEnumerable
 {
-    internal List<Parameter> Items { get; } = new List<Parameter>();
+    private readonly List<Parameter> items;
 
-    public bool IsEmpty => Items.Count == 0;
-
-    public bool Insert(Parameter item)
+    internal ParameterSet(IEnumerable<Parameter> parameters)
     {
-        if (Items.Contains(item))
-            return false;
-        Items.Add(item);
-        return true;
+        items = new List<Parameter>(parameters);
     }
 
-    public IEnumerator GetEnumerator() => Items.GetEnumerator();
+    public bool IsEmpty => items.Count == 0;
+
+    public IEnumerator GetEnumerator() => items.GetEnumerator();
 }
 }
