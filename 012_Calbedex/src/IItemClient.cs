@@ -1,5 +1,4 @@
 using System.CodeDom.Compiler;
-using ApiResult = Item;
 
 [GeneratedCode("NSwag", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
 internal interface IItemClient
