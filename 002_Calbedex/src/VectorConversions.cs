@@ -7,6 +7,6 @@ internal static class VectorConversions
     /// </summary>
     public static Point2D2 ToPoint(this FTVector vector)
     {
-        return new Point2D2(vector.X.ToDouble(), vector.Y.ToDouble());
+        return new Point2D2 { X = vector.X.ToDouble(), Y = vector.Y.ToDouble() };
     }
 }
