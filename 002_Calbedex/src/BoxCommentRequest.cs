@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.RPC;
+using xk = ModelRecord;
 
 /// <summary>
 /// Data contract for a box comment with its location, entries and status.
