@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 
-internal sealed class AccessibleProjectsHolder : FileOperationResult
-{
-    public List<ProjectAccess> AccessibleProjects;
-}
-
 internal sealed class FileRecord
 {
     public string FileName;

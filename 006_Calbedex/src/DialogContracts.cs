@@ -87,12 +87,6 @@ public interface IWorkSession : IDisposable
     void SetBusyState(bool busy);
 }
 
-internal sealed class DialogClosedEventArgs : EventArgs
-{
-    public bool Accepted;
-    public bool Cancelled;
-}
-
 /// <summary>
 /// Succeeded and Cancelled are separate flags, so a cancelled export is not reported as a plain
 /// failure.
@@ -103,13 +97,4 @@ public sealed class ExportCompletedEventArgs : EventArgs
     public bool Cancelled;
     public ExportOutcome Outcome;
     public string Message;
-}
-
-internal interface ICommentLocationPicker
-{
-    void SelectFile(string fileId);
-    void SelectModel(Calbedex.Plugins.Core.Comments.Models.BoxCommentLocationModel model);
-    Calbedex.Plugins.Core.Comments.Models.BoxCommentLocationModel GetModel();
-    string GetScreenShot();
-    bool CanCreate();
 }

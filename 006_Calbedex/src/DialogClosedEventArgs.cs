@@ -1,0 +1,7 @@
+using System;
+
+internal sealed class DialogClosedEventArgs : EventArgs
+{
+    public bool Accepted;
+    public bool Cancelled;
+}
