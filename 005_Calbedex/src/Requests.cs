@@ -15,12 +15,6 @@ internal sealed class FolderScopedRequest : EntityBase<FolderPayload>
     public long FolderID;
 }
 
-internal sealed class BuildingModelsRequest : EntityBase<EnumResponse>
-{
-    public long ProjectID;
-    public List<long> BuildingModelIds;
-}
-
 internal interface IRecordFactory
 {
     PropertyMapper CreatePropertyMapper(PropertyMappingSource source);

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+internal sealed class BuildingModelsRequest : EntityBase<EnumResponse>
+{
+    public long ProjectID;
+    public List<long> BuildingModelIds;
+}
