@@ -18,17 +18,6 @@ internal interface IItemsApiClient
 }
 
 [System.CodeDom.Compiler.GeneratedCode("NSwag", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
-internal interface IDocumentApiClient
-{
-    ICollection<DocumentRecord> GetDocumentsPage(string projectId, int? offset, int? limit);
-    Task<ICollection<DocumentRecord>> GetDocumentsPageAsync(string projectId, int? offset, int? limit, CancellationToken cancellationToken);
-    ICollection<DocumentRecord> UpdateDocuments(string projectId, IEnumerable<DocumentRecord> documents, bool? overwrite);
-    Task<ICollection<DocumentRecord>> UpdateDocumentsAsync(string projectId, IEnumerable<DocumentRecord> documents, bool? overwrite, CancellationToken cancellationToken);
-    ApiResult GetDocumentResult(string projectId);
-    Task<ApiResult> GetDocumentResultAsync(string projectId, CancellationToken cancellationToken);
-}
-
-[System.CodeDom.Compiler.GeneratedCode("NSwag", "14.0.2.0 (NJsonSchema v11.0.0.0 (Newtonsoft.Json v13.0.0.0))")]
 internal interface ITransformClient
 {
     TransformPayload Transform(TransformPayload payload);
