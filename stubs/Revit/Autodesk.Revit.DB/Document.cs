@@ -9,14 +9,14 @@ using Autodesk.Revit.DB.Events;
 namespace Autodesk.Revit.DB
 {
 /// <summary>An open model. The stand-in reads a plain text model file: one "Key: value" line each
-/// (Title, Family, ActiveView); lines starting with # are comments. The model holds its active 3D
-/// view.</summary>
+/// (Title, Family, ActiveView, and a Room line per room); lines starting with # are comments. The
+/// model holds its active 3D view.</summary>
 public class Document : IDisposable
 {
     private readonly List<Element> elements = new List<Element>();
     private long nextId = 1000;
 
-    private Document(Application application, string pathName, Dictionary<string, string> values)
+    private Document(Application application, string pathName, Dictionary<string, string> values, List<string> rooms)
     {
         Application = application;
         PathName = pathName;
@@ -29,6 +29,26 @@ public class Document : IDisposable
         PrintManager = new PrintManager(this);
         ProjectInformation = new ProjectInfo(this, new ElementId(nextId++));
         elements.Add(ProjectInformation);
+        foreach (string room in rooms)
+            AddRoom(room);
+    }
+
+    /// <summary>A room line: its name, then "@" and its level's elevation in feet when it stands on a level.</summary>
+    private void AddRoom(string line)
+    {
+        string[] parts = line.Split('@');
+        Autodesk.Revit.DB.Architecture.Room room = new Autodesk.Revit.DB.Architecture.Room(this, new ElementId(nextId++))
+        {
+            Name = parts[0].Trim(),
+            Category = new Category(new ElementId(BuiltInCategory.OST_Rooms), "Rooms")
+        };
+        if (parts.Length > 1)
+        {
+            Level level = new Level(this, new ElementId(nextId++), double.Parse(parts[1].Trim(), System.Globalization.CultureInfo.InvariantCulture));
+            elements.Add(level);
+            room.Level = level;
+        }
+        elements.Add(room);
     }
 
     public Application Application { get; }
@@ -59,6 +79,7 @@ public class Document : IDisposable
     internal static Document Open(Application application, string fileName)
     {
         Dictionary<string, string> values = new Dictionary<string, string>();
+        List<string> rooms = new List<string>();
         foreach (string line in File.ReadAllLines(fileName))
         {
             int colon = line.IndexOf(':');
@@ -66,9 +87,26 @@ public class Document : IDisposable
             {
                 continue;
             }
-            values[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+            string key = line.Substring(0, colon).Trim();
+            if (key == "Room")
+                rooms.Add(line.Substring(colon + 1));
+            else
+                values[key] = line.Substring(colon + 1).Trim();
         }
-        return new Document(application, Path.GetFullPath(fileName), values);
+        return new Document(application, Path.GetFullPath(fileName), values, rooms);
+    }
+
+    /// <summary>Saves the model under another name: writes its model file there.</summary>
+    public void SaveAs(string filepath, SaveAsOptions options)
+    {
+        if (File.Exists(filepath) && !options.OverwriteExistingFile)
+            throw new Autodesk.Revit.Exceptions.InvalidOperationException("The file exists: " + filepath);
+        File.WriteAllText(filepath, "Title: " + Title + "\nFamily: " + IsFamilyDocument + "\n");
+    }
+
+    /// <summary>Updates the model after changes; the stand-in's model has nothing to recompute.</summary>
+    public void Regenerate()
+    {
     }
 
     public Element GetElement(ElementId id) => elements.FirstOrDefault(element => element.Id == id);
@@ -132,6 +170,25 @@ public class Document : IDisposable
         ViewSheetSet set = new ViewSheetSet(this, new ElementId(nextId++)) { Name = name };
         elements.Add(set);
         return set;
+    }
+
+    public bool IsWorkshared { get; set; }
+
+    public bool IsModifiable { get; set; }
+
+    /// <summary>Exports the views to folder/name.dwg (here an empty file per call); false when the folder is missing.</summary>
+    public bool Export(string folder, string name, ICollection<ElementId> views, DWGExportOptions options) => WriteExport(folder, name + ".dwg");
+
+    public bool Export(string folder, string name, ViewSet views, DWFXExportOptions options) => WriteExport(folder, name + ".dwfx");
+
+    public bool Export(string folder, string name, ViewSet views, DWFExportOptions options) => WriteExport(folder, name + ".dwf");
+
+    private static bool WriteExport(string folder, string fileName)
+    {
+        if (!Directory.Exists(folder))
+            return false;
+        File.WriteAllBytes(Path.Combine(folder, fileName), new byte[0]);
+        return true;
     }
 
     /// <summary>Writes the image of the view to the options' file path (here an empty file).</summary>

@@ -9,11 +9,20 @@ public class Face : GeometryObject
         BoundingBox = boundingBox;
     }
 
-    private Mesh Mesh { get; }
+    private Mesh Mesh { get; set; }
+
+    internal Face Transformed(Transform transform)
+    {
+        Face face = (Face)MemberwiseClone();
+        face.Mesh = Mesh.Transformed(transform);
+        return face;
+    }
 
     private BoundingBoxUV BoundingBox { get; }
 
     public bool IsTwoSided { get; set; }
+
+    public ElementId MaterialElementId { get; set; } = ElementId.InvalidElementId;
 
     public Mesh Triangulate() => Mesh;
 

@@ -7,7 +7,7 @@ using System.Linq;
 namespace Autodesk.Revit.DB
 {
 /// <summary>The elements of a document (or of one of its views) that pass the filters applied so far.</summary>
-public class FilteredElementCollector : IEnumerable<Element>
+public class FilteredElementCollector : IEnumerable<Element>, IDisposable
 {
     private IEnumerable<Element> elements;
 
@@ -31,7 +31,19 @@ public class FilteredElementCollector : IEnumerable<Element>
 
     public FilteredElementCollector WhereElementIsNotElementType()
     {
-        elements = elements.Where(element => !(element is ViewFamilyType)).ToList();
+        elements = elements.Where(element => !(element is ElementType)).ToList();
+        return this;
+    }
+
+    public FilteredElementCollector WhereElementIsElementType()
+    {
+        elements = elements.Where(element => element is ElementType).ToList();
+        return this;
+    }
+
+    public FilteredElementCollector UnionWith(FilteredElementCollector other)
+    {
+        elements = elements.Union(other.elements).ToList();
         return this;
     }
 
@@ -48,5 +60,9 @@ public class FilteredElementCollector : IEnumerable<Element>
     public IEnumerator<Element> GetEnumerator() => elements.GetEnumerator();
 
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+    public void Dispose()
+    {
+    }
 }
 }

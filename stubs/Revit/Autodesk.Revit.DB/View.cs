@@ -20,6 +20,18 @@ public class View : Element
 
     public bool IsTemplate { get; set; }
 
+    public bool CanBePrinted { get; set; } = true;
+
+    public DisplayStyle DisplayStyle { get; set; }
+
+    public XYZ Origin { get; set; } = XYZ.Zero;
+
+    /// <summary>The view's extent on paper (feet).</summary>
+    public BoundingBoxUV Outline { get; set; } = new BoundingBoxUV();
+
+    /// <summary>The level of a plan view; null for other views.</summary>
+    public Level GenLevel { get; set; }
+
     public XYZ RightDirection { get; set; } = new XYZ(1, 0, 0);
 
     public XYZ UpDirection { get; set; } = new XYZ(0, 0, 1);
@@ -58,6 +70,16 @@ public class View : Element
         temporaryViewPropertiesTemplate = templateId;
         return true;
     }
+
+    /// <summary>The view's overrides of an element; the stand-in's views override nothing.</summary>
+    public OverrideGraphicSettings GetElementOverrides(ElementId elementId) => new OverrideGraphicSettings();
+
+    public OverrideGraphicSettings GetCategoryOverrides(ElementId categoryId) => new OverrideGraphicSettings();
+
+    public OverrideGraphicSettings GetFilterOverrides(ElementId filterElementId) => new OverrideGraphicSettings();
+
+    /// <summary>The view's filters in their order; the stand-in's views have none.</summary>
+    public ICollection<ElementId> GetOrderedFilters() => new List<ElementId>();
 
     public bool GetCategoryHidden(ElementId categoryId) => hiddenCategories.Contains(categoryId);
 
