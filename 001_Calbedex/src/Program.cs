@@ -5,6 +5,8 @@ using System.Text;
 using App.Assets.Columns;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using API_method = App.Assets.Columns.ElementIdInputWindow;
+using DialogHost = WindowManager;
 
 public sealed class PaletteColor
 {
