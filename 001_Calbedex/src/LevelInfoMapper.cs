@@ -1,3 +1,4 @@
+using AppDtoModels = App.Assets.Columns;
 /// <summary>
 /// The two source shapes map field by field onto the same entry, so a field added to one mapping
 /// must be added to all four.
