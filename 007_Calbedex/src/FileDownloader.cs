@@ -1,3 +1,4 @@
+using RetriableException = RetryableException;
 using System;
 using System.IO;
 using System.Linq;

@@ -54,7 +54,7 @@ internal static class FolderPathBuilder
 	{
 		List<string> list = new List<string>();
 		list.Add(folder.Name);
-		EntityId? parentId = folder.ParentID;
+		EntityId? parentId = (long?)folder.ParentID;
 		if (!parentId.HasValue)
 		{
 			return list;

@@ -10,7 +10,7 @@ internal sealed class GenericActivator : EntityProvider
     {
         T instance = Activator.CreateInstance<T>();
         var syncable = (ISyncable<T>)instance;
-        syncable.Bind(this);
+        syncable.Attach(this);
         return instance;
     }
 

@@ -55,7 +55,7 @@ internal sealed class LineEquation
 
     public double SignedDistance(Vector32 p)
     {
-        return normal.DotProduct(p) - Offset;
+        return normal.Dot(p) - Offset;
     }
 
     public double AbsoluteDistance(Vector32 p)

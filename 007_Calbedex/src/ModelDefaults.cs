@@ -6,8 +6,8 @@ internal sealed class ModelDefaults
     public static string DisplayName = ResourceStringLoader.LookupString(1372503329);
     public static string Prefix = string.Empty;
 
-    public static ApiClient2 CreateModel()
+    public static ServiceChannel CreateModel()
     {
-        return new ApiClient2(Prefix, null, DisplayName);
+        return new ServiceChannel(Prefix, null, DisplayName);
     }
 }

@@ -14,6 +14,6 @@ sealed class ServiceAccessor
 
 	public string ReadServiceName()
 	{
-		return dataProvider.GetFileName();
+		return dataProvider.GetName();
 	}
 }

@@ -16,7 +16,7 @@ internal sealed class SuppressionScope : IDisposable
         {
             if (disposing)
             {
-                DialogServiceProxy.GetService().Restore(true, false);
+                MessageBoxService.GetService().SetBusyState(true, false);
             }
             disposed = true;
         }

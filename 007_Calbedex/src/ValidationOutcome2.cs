@@ -60,7 +60,7 @@ internal sealed class ValidationOutcome2
 
     public static ValidationOutcome2 CreateError()
     {
-        return new ValidationOutcome2(ValidationStatus.Error, null, string.Empty, string.Empty);
+        return new ValidationOutcome2(ValidationStatus.Failure, null, string.Empty, string.Empty);
     }
 
     public static ValidationOutcome2 FromValidationResult(ValidationResult validationResult)
@@ -70,6 +70,6 @@ internal sealed class ValidationOutcome2
 
     public static ValidationOutcome2 FromMessages(string primaryText, string secondaryText)
     {
-        return new ValidationOutcome2(ValidationStatus.Custom, null, primaryText, secondaryText);
+        return new ValidationOutcome2(ValidationStatus.Error, null, primaryText, secondaryText);
     }
 }
