@@ -1,3 +1,4 @@
+using CadProgram = BimSoftware;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Validation.VersionValidation;
 using System;

@@ -2,24 +2,24 @@ using Calbedex.Plugins.Core.Shared.Models;
 
 public sealed class ModeData : Plugin_AbstractData
 {
-    private ViewCategory mode;
+    private AccessLevel mode;
 
-    public ViewCategory GetMode()
+    public AccessLevel GetMode()
     {
         return mode;
     }
 
-    public void SetMode(ViewCategory value)
+    public void SetMode(AccessLevel value)
     {
         mode = value;
     }
 
     public bool IsActiveMode()
     {
-        if (GetMode() == ViewCategory.Standard)
+        if (GetMode() == AccessLevel.Write)
         {
             return true;
         }
-        return GetMode() == ViewCategory.Extended;
+        return GetMode() == AccessLevel.Admin;
     }
 }
