@@ -1,3 +1,4 @@
+using ApiException = AppException;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,6 @@
+using ahe = RootNode;
+using gv = PlaceholderPlugin;
+using cbx = NodeDescriptor;
 using System;
 using System.Collections.Generic;
 using System.Linq;

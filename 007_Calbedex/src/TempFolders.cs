@@ -1,3 +1,4 @@
+using CadProgram = BimSoftware;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
