@@ -21,7 +21,7 @@ public struct EndpointInfo : IEquatable<EndpointInfo>
         Lookup(1372551957),
         Lookup(1372551913),
         Lookup(1372551858),
-        AppUtilities.JoinWithSlashes(Lookup(1372551913), new string[] { Lookup(1372551828) }),
+        AppUtilities.JoinUrlPath(Lookup(1372551913), new string[] { Lookup(1372551828) }),
         Lookup(1372551821),
         Lookup(1372551756));
 
@@ -29,7 +29,7 @@ public struct EndpointInfo : IEquatable<EndpointInfo>
         Lookup(1372552698),
         Lookup(1372552626),
         Lookup(1372552620),
-        AppUtilities.JoinWithSlashes(Lookup(1372552626), new string[] { Lookup(1372551828) }),
+        AppUtilities.JoinUrlPath(Lookup(1372552626), new string[] { Lookup(1372551828) }),
         Lookup(1372552591),
         Lookup(1372552520));
 
@@ -41,7 +41,7 @@ public struct EndpointInfo : IEquatable<EndpointInfo>
         Lookup(1372552698),
         Lookup(1372552460),
         Lookup(1372552620),
-        AppUtilities.JoinWithSlashes(Lookup(1372552460), new string[] { Lookup(1372552396) }),
+        AppUtilities.JoinUrlPath(Lookup(1372552460), new string[] { Lookup(1372552396) }),
         Lookup(1372552591),
         Lookup(1372552344));
 
@@ -49,7 +49,7 @@ public struct EndpointInfo : IEquatable<EndpointInfo>
         Lookup(1372551957),
         Lookup(1372551913),
         Lookup(1372552620),
-        AppUtilities.JoinWithSlashes(Lookup(1372551913), new string[] { Lookup(1372551828) }),
+        AppUtilities.JoinUrlPath(Lookup(1372551913), new string[] { Lookup(1372551828) }),
         Lookup(1372551821),
         Lookup(1372551756));
 
@@ -57,7 +57,7 @@ public struct EndpointInfo : IEquatable<EndpointInfo>
         Lookup(1372552263),
         Lookup(1372551913),
         Lookup(1372552620),
-        AppUtilities.JoinWithSlashes(Lookup(1372551913), new string[] { Lookup(1372551828) }),
+        AppUtilities.JoinUrlPath(Lookup(1372551913), new string[] { Lookup(1372551828) }),
         Lookup(1372552214),
         Lookup(1372551756));
 
@@ -65,7 +65,7 @@ public struct EndpointInfo : IEquatable<EndpointInfo>
         Lookup(1372552698),
         Lookup(1372552460),
         Lookup(1372553168),
-        AppUtilities.JoinWithSlashes(Lookup(1372552460), new string[] { Lookup(1372552396) }),
+        AppUtilities.JoinUrlPath(Lookup(1372552460), new string[] { Lookup(1372552396) }),
         Lookup(1372552591),
         Lookup(1372552344));
 
@@ -73,7 +73,7 @@ public struct EndpointInfo : IEquatable<EndpointInfo>
         Lookup(1372552263),
         Lookup(1372551913),
         Lookup(1372551858),
-        AppUtilities.JoinWithSlashes(Lookup(1372551913), new string[] { Lookup(1372551828) }),
+        AppUtilities.JoinUrlPath(Lookup(1372551913), new string[] { Lookup(1372551828) }),
         Lookup(1372552214),
         Lookup(1372551756));
 
@@ -93,7 +93,7 @@ public struct EndpointInfo : IEquatable<EndpointInfo>
         Lookup(1372552698),
         Lookup(1372552920),
         Lookup(1372552877),
-        AppUtilities.JoinWithSlashes(Lookup(1372552920), new string[] { Lookup(1372551828) }),
+        AppUtilities.JoinUrlPath(Lookup(1372552920), new string[] { Lookup(1372551828) }),
         Lookup(1372552591),
         null);
 

@@ -122,9 +122,9 @@ public sealed class GeometryKeyBuilder
 		var axisBoundingBoxUv = face.GetBoundingBox();
 		var start = axisBoundingBoxUv.Min[1];
 		var num = axisBoundingBoxUv.Max[1];
-		var xyzToTransform = UnitConverter.Convert(transform.OfPoint(face.Origin + face.Axis * start));
-		var xyzToTransform2 = UnitConverter.Convert(transform.OfPoint(face.Origin + face.Axis * num));
-		var radius = UnitConverter.Convert(transform.OfPoint(face.get_Radius(0)).GetLength());
+		var xyzToTransform = UnitConversion.FeetToMeters(transform.OfPoint(face.Origin + face.Axis * start));
+		var xyzToTransform2 = UnitConversion.FeetToMeters(transform.OfPoint(face.Origin + face.Axis * num));
+		var radius = UnitConversion.FeetToMeters(transform.OfPoint(face.get_Radius(0)).GetLength());
 		// Axes are reordered to Y, Z, X before the offset is added; keys from other code must use
 		// the same order.
 		var xyz3 = new XYZ(xyzToTransform.Y, xyzToTransform.Z, xyzToTransform.X) + _offset;
@@ -148,12 +148,12 @@ public sealed class GeometryKeyBuilder
 					if (face is PlanarFace)
 					{
 						var planarFace = face as PlanarFace;
-						startPoints.Add(UnitConverter.Convert(transform.OfPoint(planarFace.Origin)));
+						startPoints.Add(UnitConversion.FeetToMeters(transform.OfPoint(planarFace.Origin)));
 					}
 					else if (face is CylindricalFace cylindricalFace)
 					{
 						circularFaces.Add(cylindricalFace);
-						radii.Add(UnitConverter.Convert(transform.OfPoint(cylindricalFace.get_Radius(0))).GetLength());
+						radii.Add(UnitConversion.FeetToMeters(transform.OfPoint(cylindricalFace.get_Radius(0))).GetLength());
 					}
 					else
 					{
