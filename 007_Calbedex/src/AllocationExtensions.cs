@@ -1,3 +1,4 @@
+using ViewModels = BimApiClient;
 /// <summary>
 /// Extension methods for allocations returned by the server.
 /// </summary>

@@ -1,3 +1,4 @@
+using VersionStatus = StateKind;
 internal struct StateWrapper
 {
     private VersionStatus state;
