@@ -1,3 +1,4 @@
+using OwnerInfo = DataTypeDescriptor;
 /// <summary>
 /// Mutable per-request state. IsActive starts true, while IsCompleted and IsFailed start false.
 /// </summary>

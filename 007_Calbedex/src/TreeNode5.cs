@@ -1,3 +1,4 @@
+using ContourChain = ItemList;
 using System;
 using System.Collections;
 using System.Collections.Generic;
