@@ -36,10 +36,10 @@ namespace App.WebView
 
                 var textBoxName = textBox.Name;
                 if (textBoxName == ResourceStringLoader.LookupString(1372487618))
-                    GetElementSelector().SelectElementsFromIds(guids);
+                    GetElementSelector().SelectByIds(guids);
                 else if (textBoxName == ResourceStringLoader.LookupString(1372487602))
-                    GetElementSelector().OpenOrSelectElements(guids);
-                else if (textBoxName == ResourceStringLoader.LookupString(1372487587) && guids.Length > 0) GetElementSelector().SelectElementByGuid(guids[0]);
+                    GetElementSelector().ActivateOrShow(guids);
+                else if (textBoxName == ResourceStringLoader.LookupString(1372487587) && guids.Length > 0) GetElementSelector().SelectByGuid(guids[0]);
 
                 Close();
             }
