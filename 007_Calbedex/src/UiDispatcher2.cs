@@ -99,7 +99,7 @@ internal sealed class UiDispatcher2 : ISubscriptionHub
 		}
 	}
 
-	public void Shutdown()
+	public void UnsubscribeAll()
 	{
 		ShutdownDispatcher();
 	}
