@@ -15,7 +15,7 @@ internal sealed class ContentChainLink : IRecord
         // The file name comes from the environment name, so each environment has its own cache
         // file.
         string fileName = environment.ToString().ToLowerInvariant() + ResourceStringLoader.LookupString(1372528532);
-        _cachePath = Path.Combine(AppUtilities.GetCacheFolder(), fileName);
+        _cachePath = Path.Combine(AppUtilities.GetDataSubFolder(), fileName);
     }
 
     public string ReadContent()
@@ -49,7 +49,7 @@ internal sealed class ContentChainLink : IRecord
     /// Refuses a next link that already has a successor, which keeps the chain at most two links
     /// long. It returns null instead of this on refusal.
     /// </summary>
-    public IRecord SetNext(IRecord next)
+    public IRecord Append(IRecord next)
     {
         if (next.HasNext())
         {
