@@ -26,6 +26,6 @@ internal sealed class BatchCollector
     /// </summary>
     public void Collect(JoinedItemList model, PolyType task, bool mergeModels)
     {
-        ayn.nqi(model, task, mergeModels, this.primaryItems, this.secondaryItems);
+        LoopBuilder.BuildLoops(model, task, mergeModels, this.primaryItems, this.secondaryItems);
     }
 }

@@ -1,5 +1,7 @@
 public sealed class DefaultNameProvider : ReferenceElement
 {
+	public DefaultNameProvider(string path) : base(path) { }
+
 	/// <summary>
 	/// The XML name and the node name are the same string.
 	/// </summary>

@@ -3,6 +3,8 @@
 /// </summary>
 internal class DisplayNameProvider : FileReference2
 {
+    public DisplayNameProvider(string path) : base(path) { }
+
     public override string GetXmlName()
     {
         return StringTable.Get(1874088058);

@@ -5,6 +5,8 @@ using System.Xml.Linq;
 /// </summary>
 internal sealed class ElementWrapper : HashedFileElement
 {
+    public ElementWrapper(string path) : base(path) { }
+
     #region Class - Override Methods
 
     #region Class - Override Methods - GetElementName

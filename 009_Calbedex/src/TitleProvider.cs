@@ -3,6 +3,8 @@
 /// </summary>
 internal sealed class TitleProvider : HashedFileElement
 {
+    public TitleProvider(string path) : base(path) { }
+
     public override string GetElementName()
     {
         return StringTable.Get(1874088011);

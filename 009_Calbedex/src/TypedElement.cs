@@ -3,6 +3,8 @@
 /// </summary>
 public sealed class TypedElement : ReferenceElement
 {
+    public TypedElement(string path) : base(path) { }
+
     public override string GetXmlName()
     {
         return "ff";
