@@ -1,3 +1,5 @@
+using AuthenticationScheme = CredentialType;
+
 /// <summary>
 /// This is a mutable struct, so setters change only the copy they are called on. A value read from
 /// a collection or property must be written back.
