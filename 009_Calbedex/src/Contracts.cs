@@ -57,36 +57,12 @@ internal interface IClientFactory
     IEntityClient CreateFifthClient(AuthenticationScheme scheme);
 }
 
-internal interface IValueSetter
-{
-    void SetValue(string value);
-}
 
 
 
 
 
 
-public interface IDocumentExporter
-{
-    double GetScale();
-    string GetName();
-    Dictionary<string, object> GetProperties();
-    LabelPair AddValue(string name, double value);
-    LabelPair AddMeasure(string name, double value);
-    /// <summary>
-    /// Two overloads: one places labels through item slots with an X/Y offset, the other draws raw
-    /// outlines at the given scale.
-    /// </summary>
-    void ExportSheet(string name, List<LabelPair> labels, List<StringTuple> values, List<ItemSlotHolder> slots, double scale, double offsetX, double offsetY);
-    void ExportSheet(string name, List<LabelPair> labels, List<StringTuple> values, List<List<Vector2>> outlines, double scale);
-    void ExportLayers(string name, List<StringTuple> values, List<ItemSlotHolder> slots);
-    void ExportLayers(string name, List<StringTuple> values, List<List<Vector2>> outlines, double scale);
-    void ExportGroups(string name, List<StringTuple> values, List<List<Vector2>> outlines);
-    AreaMode GetFirstOptions();
-    AreaMode GetSecondOptions();
-    void SetOutputPath(string path);
-}
 
 
 
@@ -142,15 +118,6 @@ internal interface INamedItem
 }
 
 
-/// <summary>
-/// UploadChunk sends part of a larger blob. The offset is where this chunk starts and totalLength
-/// is the size of the whole blob, so the chunks have to cover it without gaps.
-/// </summary>
-internal interface IBlobUploader
-{
-    void UploadBlob(byte[] data, string container, string name, string contentType);
-    void UploadChunk(byte[] data, string container, string name, long offset, long totalLength, string contentType);
-}
 
 public interface IDeliveryInfo
 {
