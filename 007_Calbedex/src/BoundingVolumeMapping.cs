@@ -1,3 +1,4 @@
+using ViewModels = BimApiClient;
 internal static class BoundingVolumeMapping
 {
 	public static CheckpointInfo ToBoundingVolumeModel(this ViewModels.BoundingVolumeForModel model)

@@ -1,3 +1,5 @@
+using ContourChain = ItemList;
+using NodeValue = IntPoint;
 using System;
 
 internal struct LongRect

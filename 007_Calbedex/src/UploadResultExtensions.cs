@@ -1,3 +1,4 @@
+using ViewModels = BimApiClient;
 internal static class UploadResultExtensions
 {
     /// <summary>
