@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using ViewModels;
+using ViewModels = BimApiClient;
 
 public static class OrderingExtensions {
     public static IEnumerable<Autodesk.Revit.DB.Parameter> OrderParametersDescending<TKey>(this ParameterSet parameterSet, Func<Parameter, TKey> order) {
