@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using CompletionHandler = ItemPropertyChangedHandler;
+using CompletionArgs = PropertyChangedArgs;
 
 /// <summary>
 /// Class to simplify the user interface logic.
