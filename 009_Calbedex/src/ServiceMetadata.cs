@@ -1,5 +1,6 @@
 internal sealed class ServiceMetadata : FileReference2
 {
+    public ServiceMetadata(string path) : base(path) { }
     #region methods
     /// <summary>
     /// The XML and path element names are fixed for every instance.
