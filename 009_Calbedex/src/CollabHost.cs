@@ -89,13 +89,15 @@ public abstract class CollabHost : CollabPluginBase
 	}
 
 	/// <summary>
-	/// The project's user groups (disciplines) are the project-query service's
-	/// (IProjectQueryService.GetProjects), whose client no folder declares; the lookup reports that
-	/// it is missing.
+	/// The project's user groups (disciplines), asked of the session's project-query service;
+	/// missing while the session has no project.
 	/// </summary>
 	public Result2<List<PluginWeb_UserGroupInfo>> GetUserGroups()
 	{
-		return Result2<List<PluginWeb_UserGroupInfo>>.CreateMissing( "No project-query service: the project's user groups cannot be reached." );
+		Result2<UserGroupInfo> groups = GetSession().GetViewModel()?.GetProjectQueryService()?.GetProjects() ?? Result2<UserGroupInfo>.CreateMissing( "No project-query service: the session has no project." );
+		if ( groups.CheckValid() == false )
+			return Result2<List<PluginWeb_UserGroupInfo>>.CreateMissing( groups.ValueName );
+		return ( groups.RequireValue().UserGroups ?? new List<ModelRef>() ).Select( x => new PluginWeb_UserGroupInfo( x ) ).ToList();
 	}
 
 	public void RegisterLink()

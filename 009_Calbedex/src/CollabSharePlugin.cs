@@ -16,13 +16,12 @@ internal abstract class CollabSharePlugin : CollabPluginBase
     protected abstract SaveStatus GetSaveState();
 
     /// <summary>
-    /// The user's discipline in the project is the project-query service's
-    /// (IProjectQueryService.GetFilterSets), whose client no folder declares; the lookup reports that
-    /// it is missing.
+    /// The user's discipline in the project, asked of the session's project-query service; missing
+    /// while the session has no project.
     /// </summary>
     private Result2<FilterSet> GetCurrentUser()
     {
-        return Result2<FilterSet>.CreateMissing("No project-query service: the user's discipline cannot be reached.");
+        return GetSession().GetViewModel()?.GetProjectQueryService()?.GetFilterSets() ?? Result2<FilterSet>.CreateMissing("No project-query service: the session has no project.");
     }
 
     /// <summary>

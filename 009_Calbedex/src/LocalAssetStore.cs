@@ -83,18 +83,22 @@ public sealed class LocalAssetStore : IProjectDataService
     public Identifier CreateEntry(string path, long size)
     {
          return documentLookup.FindDocument(path, size); }
-    // The platform's side of the shared models (the project's shared files and their hashes, a
-    // file's download, the upload of this model) is the project-query service's
-    // (IProjectQueryService), whose client no folder declares and which nothing here reaches; these
-    // answer that it is missing.
+    // The project's shared files and their hashes are asked of the session's project-query
+    // service (missing while the session has no project). A file's download and the upload of this
+    // model have no request of that service (its file answer holds no content, and nothing gives
+    // the binary slot an upload needs); these answer that they cannot be reached.
     private const string NoProjectService = "No project-query service: the platform's shared models cannot be reached.";
+    private IProjectQueryService? GetProjectQueryService() => viewHost?.GetViewModel()?.GetProjectQueryService();
     public Result2<string> GetDisplayName(Identifier identifier)
     {
-        return Result2<string>.CreateMissing(NoProjectService);
+        return GetProjectQueryService()?.GetDisplayName(identifier) ?? Result2<string>.CreateMissing(NoProjectService);
     }
     public Result2<List<ValueBinding>> GetAllCategories()
     {
-        return Result2<List<ValueBinding>>.CreateMissing(NoProjectService);
+        Result2<List<StoredItem>>? files = GetProjectQueryService()?.GetCategories();
+        if (files == null || !files.CheckValid())
+            return Result2<List<ValueBinding>>.CreateMissing(files?.ValueName ?? NoProjectService);
+        return files.RequireValue().Select(CreateValueBinding).ToList();
     }
     public OperationResult2 GetDetails(Identifier identifier)
     {

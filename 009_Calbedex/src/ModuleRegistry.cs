@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// The session's modules. Module types are registered once at startup; each session makes its own
@@ -31,6 +32,12 @@ public sealed class ModuleRegistry
 			}
 		}
 	}
+
+	/// <summary>
+	/// The project-query service of the session's project-query module (null without one).
+	/// </summary>
+	internal IProjectQueryService? GetProjectQueryService() =>
+		modules.OfType<SourceAdapter>().FirstOrDefault()?.CreateResult();
 
 	public void ShutdownModules()
 	{

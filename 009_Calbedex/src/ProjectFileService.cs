@@ -82,7 +82,7 @@ internal sealed class ProjectFileService : IProjectQueryService
     {
         try
         {
-            return new Result2<T>(request());
+            return request();
         }
         catch (Exception e) when (ApiCacheClient.IsClientError<FileOperationResult>(e))
         {
