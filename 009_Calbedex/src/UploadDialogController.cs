@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using Calbedex.Plugins.Core.Collab.Delivery.Frontend;
 using MessageBoxCommands = TalbeZa.Core.SharedCommands.MessageBoxCommands;
 
@@ -100,16 +101,21 @@ public sealed class UploadDialogController : DeliveryPluginBase
     }
 
     /// <summary>
-    /// The delivery page's start data: the model as the host knows it. The project's disciplines
-    /// and the user's are the project-query service's, which nothing here reaches, so they stay
-    /// empty.
+    /// The delivery page's start data: the model as the host knows it, and the project's
+    /// disciplines and the user's (by name) as the session's project-query service answers them;
+    /// they stay empty where it cannot.
     /// </summary>
     public override PluginWeb_DeliveryInitData CreateInitData()
     {
+        IProjectQueryService? service = GetSession()?.GetViewModel()?.GetProjectQueryService();
+        Result2<UserGroupInfo>? groups = service?.GetProjects();
+        Result2<FilterSet>? user = service?.GetFilterSets();
         return new PluginWeb_DeliveryInitData
         {
             ModelName = GetDescription(),
-            ModelPath = _CancelChanges()
+            ModelPath = _CancelChanges(),
+            Disciplines = groups != null && groups.CheckValid() ? (groups.RequireValue().UserGroups ?? new List<ModelRef>()).Select(x => x.Name).ToList() : new List<string>(),
+            UserDiscipline = user != null && user.CheckValid() ? user.RequireValue().UserDiscipline?.Name : null
         };
     }
 
