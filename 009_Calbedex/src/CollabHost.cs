@@ -94,7 +94,7 @@ public abstract class CollabHost : CollabPluginBase
 	/// </summary>
 	public Result2<List<PluginWeb_UserGroupInfo>> GetUserGroups()
 	{
-		Result2<UserGroupInfo> groups = GetSession().GetViewModel()?.GetProjectQueryService()?.GetProjects() ?? Result2<UserGroupInfo>.CreateMissing( "No project-query service: the session has no project." );
+		Result2<UserGroupInfo> groups = GetSession()?.GetViewModel()?.GetProjectQueryService()?.GetProjects() ?? Result2<UserGroupInfo>.CreateMissing( "No project-query service: the session has no project." );
 		if ( groups.CheckValid() == false )
 			return Result2<List<PluginWeb_UserGroupInfo>>.CreateMissing( groups.ValueName );
 		return ( groups.RequireValue().UserGroups ?? new List<ModelRef>() ).Select( x => new PluginWeb_UserGroupInfo( x ) ).ToList();

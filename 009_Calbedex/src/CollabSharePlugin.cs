@@ -21,7 +21,7 @@ internal abstract class CollabSharePlugin : CollabPluginBase
     /// </summary>
     private Result2<FilterSet> GetCurrentUser()
     {
-        return GetSession().GetViewModel()?.GetProjectQueryService()?.GetFilterSets() ?? Result2<FilterSet>.CreateMissing("No project-query service: the session has no project.");
+        return GetSession()?.GetViewModel()?.GetProjectQueryService()?.GetFilterSets() ?? Result2<FilterSet>.CreateMissing("No project-query service: the session has no project.");
     }
 
     /// <summary>
