@@ -2,6 +2,7 @@ using System.Xml.Linq;
 
 internal sealed class NamedXmlElement : FileReference2
 {
+    public NamedXmlElement(string path) : base(path) { }
     
     public string Category;
     
