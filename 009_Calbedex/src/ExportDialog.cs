@@ -15,7 +15,7 @@ internal sealed class ExportDialog : PluginUploadContext
 	public ExportDialog(PluginFileUpload fileUpload, ExportPackage exportPackage, string appCode, string displayTitle)
 		: base(fileUpload, exportPackage)
 	{
-		UploadDescriptor descriptor = GetSession().GetDescriptor();
+		UploadDescriptor descriptor = GetSession().GetContent();
 		// Every owner field used below needs the descriptor's Owner, so the check comes before any
 		// of them is read.
 		ArgumentGuard.RequireNotNull<UploadSettings2>(descriptor.Owner, StringTable.Get(1874091029), StringTable.Get(1874091015));
@@ -63,6 +63,6 @@ internal sealed class ExportDialog : PluginUploadContext
 		ArgumentGuard.RequireNotNull<UploadRequest>(Document.Placement, StringTable.Get(1874090953), StringTable.Get(1874091000));
 		// Refreshes only the title from the current descriptor; the other request fields keep the
 		// values taken at construction.
-		Document.Placement.Title = GetSession().GetDescriptor().Tag;
+		Document.Placement.Title = GetSession().GetContent().Tag;
 	}
 }

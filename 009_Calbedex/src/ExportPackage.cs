@@ -287,12 +287,12 @@ internal sealed class ExportPackage : IDisposable
             {
                 XElement markers = new XElement(StringTable.kjf(1874088215));
                 model.Add(markers);
-                markers.SetAttributeValue(StringTable.kjf(1874118021), annotation.cmn().Replace('\u001f', ' '));
-                markers.SetAttributeValue(StringTable.kjf(1874088203), annotation.cmr().ToString());
-                markers.SetAttributeValue(StringTable.kjf(1874088942), annotation.cml());
+                markers.SetAttributeValue(StringTable.kjf(1874118021), annotation.GetName().Replace('\u001f', ' '));
+                markers.SetAttributeValue(StringTable.kjf(1874088203), annotation.HasThreeD().ToString());
+                markers.SetAttributeValue(StringTable.kjf(1874088942), annotation.GetExternalId());
                 // Marker heights are written relative to the Y coordinate of the uncorrected
                 // project origin, not the corrected one.
-                markers.SetAttributeValue(StringTable.kjf(1874088255), (annotation.cmp() - ProjectOrigin.Y).ToString(CultureInfo.InvariantCulture));
+                markers.SetAttributeValue(StringTable.kjf(1874088255), (annotation.GetElevation() - ProjectOrigin.Y).ToString(CultureInfo.InvariantCulture));
             }
         }
         
@@ -432,9 +432,9 @@ internal sealed class ExportPackage : IDisposable
             foreach (var annotation in Annotations)
             {
                 var marker = new XElement(StringTable.kjf(1874088085));
-                marker.SetAttributeValue(StringTable.kjf(1874118021), annotation.cmn().Replace('\u001f', ' '));
-                marker.SetAttributeValue(StringTable.kjf(1874088152), annotation.cml());
-                marker.SetAttributeValue(StringTable.kjf(1874088255), (annotation.cmp() - ProjectOrigin.Y).ToString(CultureInfo.InvariantCulture));
+                marker.SetAttributeValue(StringTable.kjf(1874118021), annotation.GetName().Replace('\u001f', ' '));
+                marker.SetAttributeValue(StringTable.kjf(1874088152), annotation.GetExternalId());
+                marker.SetAttributeValue(StringTable.kjf(1874088255), (annotation.GetElevation() - ProjectOrigin.Y).ToString(CultureInfo.InvariantCulture));
                 markers.Add(marker);
             }
             root.Add(markers);

@@ -45,7 +45,7 @@ internal sealed class FileCacheEntry
         byte[] data;
         try
         {
-            data = File.ReadAllBytes(package.dje_zC2SSERVU_dortatix);
+            data = File.ReadAllBytes(package.PackagePath);
             // Integer division, so a 1500-byte file logs as 1 KB.
             int sizeInKb = data.Length / 1024;
             FileLogger.Debug(StringTable.kjf(1874091199) + sizeInKb.ToString() + StringTable.kjf(1874091179), null);
@@ -61,7 +61,7 @@ internal sealed class FileCacheEntry
         {
             // The source file is deleted once its bytes are held; a failed delete is ignored and
             // does not stop packaging.
-            File.Delete(package.dje_zC2SSERVU_dortatix);
+            File.Delete(package.PackagePath);
         }
         catch (Exception)
         {
@@ -70,7 +70,7 @@ internal sealed class FileCacheEntry
         // At most one item may use its file name only; more than one throws.
         if (package.Items.Count(item => item.UseFileNameOnly) > 1)
         {
-            throw new gn(StringTable.kjf(1874091134) + package.DocumentName);
+            throw new ExportException(StringTable.kjf(1874091134) + package.DocumentName);
         }
 
         UploadDescriptor descriptor = new UploadDescriptor

@@ -40,11 +40,11 @@ internal sealed class ItemGroup2
     /// </summary>
     public List<FileCacheEntry> ToBugs()
     {
-        List<FileCacheEntry> list = GetItems()?.Select((ExportDialog x) => x.mxw()).ToList<FileCacheEntry>() ?? new List<FileCacheEntry>();
-        bool flag = GetOwner()?.mxw() != null;
+        List<FileCacheEntry> list = GetItems()?.Select((ExportDialog x) => x.GetSession()).ToList<FileCacheEntry>() ?? new List<FileCacheEntry>();
+        bool flag = GetOwner()?.GetSession() != null;
         if (flag)
         {
-            list.Add(GetOwner().mxw());
+            list.Add(GetOwner().GetSession());
         }
         return list;
     }

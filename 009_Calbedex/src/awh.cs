@@ -21,13 +21,13 @@ internal sealed class ThemedView : PluginUploadContext
         };
         // The token, signature and payload are copied from the session when the view is
         // constructed, so later changes to the session are not picked up.
-        request.SetToken(GetSession().ryy().uvx);
-        request.SetSignature(GetSession().ryy().uvy);
-        request.SetPayload(GetSession().ryy().uvw);
+        request.SetToken(GetSession().GetContent().ContentType);
+        request.SetSignature(GetSession().GetContent().Label);
+        request.SetPayload(GetSession().GetContent().Data);
         selection.Source = request;
-        selection.SetStartIndex(GetSession().ryy().uwa);
-        selection.SetEndIndex(GetSession().ryy().uvz);
-        selection.SetStep(GetSession().ryy().uvz);
+        selection.SetStartIndex(GetSession().GetContent().Height);
+        selection.SetEndIndex(GetSession().GetContent().Width);
+        selection.SetStep(GetSession().GetContent().Width);
         _settings = selection;
     }
 
@@ -46,7 +46,7 @@ internal sealed class ThemedView : PluginUploadContext
             Settings2.Source,
             StringTable.kjf(1874090953),
             StringTable.kjf(1874090169));
-        Settings2.Source.Title = GetSession().ryy().uwc;
+        Settings2.Source.Title = GetSession().GetContent().Tag;
     }
 }
 
