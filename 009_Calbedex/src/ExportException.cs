@@ -9,4 +9,8 @@ public class ExportException : Exception
     public ExportException(string message) : base(message)
     {
     }
+
+    public ExportException(string message, Exception innerException) : base(message, innerException)
+    {
+    }
 }

@@ -17,6 +17,8 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 {
 	private Document doc = doc;
 	private readonly object modelViewsLock = new(), viewSheetSetsLock = new();
+	private List<View> modelViewsCache;
+	private List<ViewSheetSet> viewSheetSetsCache;
 
 	/// <summary>
 	/// Gets the list of Views.
@@ -33,13 +35,13 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 				// The list is built lazily on first access and then cached for the exporter's
 				// lifetime. The lock keeps concurrent first calls from building it twice. Views
 				// added to the document later are not picked up.
-				if (field is null)
+				if (modelViewsCache is null)
 				{
 					FileLogger.Debug(StringTable.Get(1874172799), null);
-					field = RevitDocumentHelpers.GetViews(doc, true, true).ToList();
+					modelViewsCache = RevitDocumentHelpers.GetAllDrawings(doc, true, true).ToList();
 				}
 
-				return field;
+				return modelViewsCache;
 			}
 		}
 	}
@@ -58,13 +60,13 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 			{
 				// This cache is built on first use and held under its own lock, like the view
 				// list.
-				if (field is null)
+				if (viewSheetSetsCache is null)
 				{
 					FileLogger.Debug(StringTable.Get(1874172676), null);
-					field = RevitDocumentHelpers.GetViewSheetSets(doc).ToList();
+					viewSheetSetsCache = RevitDocumentHelpers.GetViewSheetSets(doc).ToList();
 				}
 
-				return field;
+				return viewSheetSetsCache;
 			}
 		}
 	}
@@ -193,14 +195,14 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 				entries = [];
 				// Only plan viewports become entries. A sheet with none still gets an empty list,
 				// while non-sheet views get a null list and a null category.
-				foreach (SheetExporter.ViewportCollector.ViewportEntry record in SheetExporter.ViewportCollector.GetViewportRecords(sheet, false))
+				foreach (SheetViewportExport.ViewportInfo record in SheetViewportExport.GetViewportInfos(sheet, false))
 				{
-					if (record.IsPlanView)
+					if (record.IsPlanLike)
 					{
-						PluginEntry entry = new PluginEntry { Name = record.ViewElement.Name, ItemName = record.ViewElement.UniqueId };
-						entry.ItemCode = record.ViewElement.GenLevel?.UniqueId;
-						entry.SetLabel(record.ViewportId.ToString());
-						entry.Guid = record.ViewportElement.UniqueId;
+						PluginEntry entry = new PluginEntry { Name = record.View.Name, ItemName = record.View.UniqueId };
+						entry.ItemCode = record.View.GenLevel?.UniqueId;
+						entry.SetLabel(record.ViewportElementId.ToString());
+						entry.Guid = record.Viewport.UniqueId;
 						entries.Add(entry);
 					}
 				}
@@ -463,7 +465,7 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 			};
 			roomData.SetTitle((room.Level is null) ? null : room.Level.UniqueId);
 			// The phase is sent as the text form of its element id.
-			roomData.SetCode(room.CreatedPhaseId.ToString());
+			roomData.SetDescription(room.CreatedPhaseId.ToString());
 			rooms.Add(roomData);
 		}
 		return rooms;
@@ -517,7 +519,7 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 			HLRandWFViewsFileType = ImageFileType.PNG,
 			ShadowViewsFileType = ImageFileType.PNG,
 			ImageResolution = ImageResolution.DPI_600,
-			ExportRange = ExportRange.SetOfViews
+			ExportRange = Autodesk.Revit.DB.ExportRange.SetOfViews
 		};
 		options.SetViewsAndSheets(new List<ElementId> { view.Id });
 		string fileName = ImageExportOptions.GetFileName(doc, view.Id);
@@ -709,11 +711,11 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 	/// Project browser and section views count as Plan, along with floor plans and elevations. Any
 	/// unlisted view type maps to Other.
 	/// </summary>
-	static AccessLevel InferViewType(ViewType viewType) => viewType switch
+	static AccessLevel InferViewType(Autodesk.Revit.DB.ViewType viewType) => viewType switch
 	{
-		ViewType.FloorPlan or ViewType.Elevation or ViewType.ProjectBrowser or ViewType.Section => AccessLevel.Plan,
-		ViewType.DraftingView => AccessLevel.Drawing,
-		ViewType.ThreeD => AccessLevel.Model,
+		Autodesk.Revit.DB.ViewType.FloorPlan or Autodesk.Revit.DB.ViewType.Elevation or Autodesk.Revit.DB.ViewType.ProjectBrowser or Autodesk.Revit.DB.ViewType.Section => AccessLevel.Plan,
+		Autodesk.Revit.DB.ViewType.DraftingView => AccessLevel.Drawing,
+		Autodesk.Revit.DB.ViewType.ThreeD => AccessLevel.Model,
 		_ => AccessLevel.Other,
 	};
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
 
 /// <summary>
 /// Collects the names of parameters that can be used to build exported file names from a set of

@@ -59,6 +59,8 @@ public class Document : IDisposable
 
     public bool IsFamilyDocument { get; }
 
+    public BindingMap ParameterBindings { get; } = new BindingMap();
+
     public bool IsReadOnly { get; set; }
 
     /// <summary>True for a model with no file of its own (opened detached from its central model).</summary>
@@ -194,7 +196,13 @@ public class Document : IDisposable
     /// <summary>Writes the image of the view to the options' file path (here an empty file).</summary>
     public void ExportImage(ImageExportOptions options)
     {
-        System.IO.File.WriteAllBytes(options.FilePath, new byte[0]);
+        if (options.ExportRange != ExportRange.SetOfViews)
+        {
+            System.IO.File.WriteAllBytes(options.FilePath, new byte[0]);
+            return;
+        }
+        foreach (ElementId viewId in options.GetViewsAndSheets())
+            System.IO.File.WriteAllBytes(Path.Combine(Path.GetDirectoryName(options.FilePath), Path.GetFileNameWithoutExtension(options.FilePath) + ImageExportOptions.GetFileName(this, viewId) + Path.GetExtension(options.FilePath)), new byte[0]);
     }
 
     /// <summary>Releases the API object; the model stays open in the host.</summary>

@@ -26,6 +26,8 @@ public class Element : IDisposable
 
     public virtual string Name { get; set; }
 
+    public ElementId CreatedPhaseId { get; set; } = ElementId.InvalidElementId;
+
     public bool IsHidden(View view) => false;
 
     /// <summary>A model element can be hidden in a view; a view itself cannot.</summary>

@@ -5,7 +5,7 @@ using System.Globalization;
 namespace Autodesk.Revit.DB
 {
 /// <summary>A value of an element, stored as a string, an integer, a double or an element id.</summary>
-public class Parameter
+public class Parameter : APIObject
 {
     private object value;
 
@@ -26,8 +26,6 @@ public class Parameter
     private ForgeTypeId UnitTypeId { get; }
 
     public bool HasValue => value != null;
-
-    public bool IsReadOnly { get; set; }
 
     public ForgeTypeId GetUnitTypeId() => UnitTypeId;
 

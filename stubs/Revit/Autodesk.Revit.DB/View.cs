@@ -18,6 +18,11 @@ public class View : Element
 
     public ViewType ViewType { get; }
 
+    /// <summary>The view's type and name, as shown in the title bar.</summary>
+    public string Title => ViewType + ": " + Name;
+
+    public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Coarse;
+
     public bool IsTemplate { get; set; }
 
     public bool CanBePrinted { get; set; } = true;

@@ -1,10 +1,11 @@
 // Stand-in for Revit's API: only the members that the add-in calls.
+using System.Collections;
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
 /// <summary>A set of views.</summary>
-public class ViewSet
+public class ViewSet : IEnumerable
 {
     internal List<View> Items { get; } = new List<View>();
 
@@ -15,5 +16,7 @@ public class ViewSet
         Items.Add(item);
         return true;
     }
+
+    public IEnumerator GetEnumerator() => Items.GetEnumerator();
 }
 }

@@ -10,6 +10,7 @@ public enum ViewType
     ThreeD = 4,
     Schedule = 5,
     DrawingSheet = 6,
+    ProjectBrowser = 7,
     Report = 8,
     DraftingView = 10,
     Legend = 11,
