@@ -304,15 +304,15 @@ internal class UploadContext
     {
         OwnerName = host.GetRootPath();
         Header = host.GetPanel();
-        SetRevision(host.GetState().GetProject().Revision);
-        SetIncludeHidden(host.GetState().GetProject().IncludesHidden());
-        SourceName = host.GetState().GetProject().Name;
+        SetRevision(host.GetState().GetSource().FileSize);
+        SetIncludeHidden(host.GetState().GetSource().HasFreeAccess());
+        SourceName = host.GetState().GetTitle();
         Options = displayOptions;
         SetFilter(layout);
         SetKey(session.GetUploadName());
         SetDisciplineSource(session.Disciplines);
-        RangeEnd = session.Target.End;
-        RangeStart = session.Target.Start;
+        RangeEnd = session.Target.SecondStamp;
+        RangeStart = session.Target.FirstStamp;
         source = session.Exporter;
         // Models load before drawings; CollectEntries and FindEntry read Result and Grouping, so
         // both must be set before either is called.
