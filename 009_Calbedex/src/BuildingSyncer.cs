@@ -121,7 +121,7 @@ internal sealed class BuildingSyncer
     {
         // Sheet ids must be converted successfully before a sheet session is opened.
         List<long> sheetIds = sheets.Select(sheet => sheet.GetItemId()).ToList();
-        ResultCode code = idConverter.__nfc69ea4aad41fed22159ccaf(sheetIds);
+        ResultCode code = idConverter.ConvertIds(sheetIds);
         if (code != ResultCode.Success)
         {
             FileLogger.Error(StringTable.kjf(1874089571), null);

@@ -57,7 +57,7 @@ internal sealed class ExportJob(IProjectDataSource projectDataSource, Identifier
     /// Maps the related-issue lookup onto a result code; lookup failures are rethrown wrapped in
     /// KeyBuilder with the cause kept.
     /// </summary>
-    public ResultCode __nfc69ea4aad41fed22159ccaf(List<long> ids)
+    public ResultCode ConvertIds(List<long> ids)
     {
         ExportResultCode code;
         FileLogger.Debug(string.Format(StringTable.kjf(1874084058), ids.Count), null);

@@ -43,7 +43,7 @@ internal sealed class FmUploader : IIdListConverter
                 var status = _fmUploadApiService.UploadFmData(d);
 
                 // Sending stops at the first failed chunk, and chunks sent before it stay on the
-                // server unless RollbackUpload is called.
+                // server unless ConvertIds is called.
                 if (!status)
                 {
                     FileLogger.Error("Uploading data failed, could not continue handling other chunks!");
@@ -87,7 +87,7 @@ internal sealed class FmUploader : IIdListConverter
     /// Maps the server's rollback answer to a result code. An exception while sending the request
     /// is rethrown wrapped, not returned as ERROR.
     /// </summary>
-    public ResultCode RollbackUpload(List<long> uploadedChunksIds)
+    public ResultCode ConvertIds(List<long> uploadedChunksIds)
     {
         FileLogger.Debug($"Deleting uploaded chunks on Calbedex:  Amount {uploadedChunksIds.Count}");
         RollbackResponseEnum status;

@@ -1,7 +1,16 @@
+using System;
 using System.Collections.Generic;
 
-internal sealed class KeyBuilder : lg
+internal sealed class KeyBuilder : Exception
 {
+    public KeyBuilder(string prefix, List<long> ids) : base(BuildKey(prefix, ids))
+    {
+    }
+
+    public KeyBuilder(string message, Exception innerException) : base(message, innerException)
+    {
+    }
+
     private static string BuildKey(string prefix, List<long> ids)
     {
         // Builds prefix, separator, then the ids joined between fixed delimiters; an empty list

@@ -449,7 +449,7 @@ internal sealed class UploadSession
         }
         // Ok returns the records unchanged. Only the converter's side effects count here; the list
         // itself is not altered.
-        switch (converter.ResolveIds(ids))
+        switch (converter.ConvertIds(ids))
         {
             case ResultCode.Ok:
                 return records;
