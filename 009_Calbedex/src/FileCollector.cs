@@ -47,7 +47,7 @@ internal sealed partial class FileCollector
     /// <returns>The resolved user for auto-mapped files, otherwise null.</returns>
     private static ICalbedexUser ResolveFileMapping<TSourceData, TBimData>(PluginWeb_File file, FileUploadMapper<TSourceData, TBimData> mapper, FolderCollection<TBimData> pluginBimDataInterface, IHostServices validatedParameters, System.Nullable<Identifier2> folderGuid) where TBimData : ArticleRecord
     {
-        var isLoggedInToCalbedex = StoreProvider.ihl();
+        var isLoggedInToCalbedex = StoreProvider.IsLoggedIn();
         // This result decides the mapping state; any value other than AutoMapped or Unresolved is
         // treated as a new file.
         var resolved = pluginBimDataInterface.sfp();

@@ -24,17 +24,17 @@ internal sealed class PropertyMatcher : ValidatorBase<CopiedRecord>
 		{
 			// A null result becomes an empty key, so records without a usable name share the key
 			// "".
-			return (MessageCatalog.CreateFromStringD(record.Name) ?? "").Trim();
+			return (MessageCatalog.CreateFromStringD(record.Name).Render() ?? "").Trim();
 		}
 
 		internal string SelectUpperKey(CopiedRecord record)
 		{
-			return (MessageCatalog.CreateFromStringE(record.Name) ?? "").Trim();
+			return (MessageCatalog.CreateFromStringE(record.Name).Render() ?? "").Trim();
 		}
 
 		internal string SelectLowerKey(CopiedRecord record)
 		{
-			return (MessageCatalog.CreateFromStringF(record.Name) ?? "").Trim();
+			return (MessageCatalog.CreateFromStringF(record.Name).Render() ?? "").Trim();
 		}
 	}
 

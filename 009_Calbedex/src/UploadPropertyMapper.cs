@@ -5,6 +5,7 @@ using System.Reflection;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Upload.Dialog.Properties;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
+using CustomPropertyId = Calbedex.Plugins.Core.Upload.Dialog.Properties.CustomPropertyId;
 
 // Disable warning..
 #pragma warning disable IDE1006 //Disable warning..

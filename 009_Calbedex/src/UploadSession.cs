@@ -314,7 +314,7 @@ internal sealed class UploadSession
         {
             // Definitions the host cannot place get index 100, which puts them after any placed
             // ones.
-            int index = hostServices.GetIndex(definition.GetIdentifier());
+            int index = hostServices.GetIndex(definition.GetId());
             if (index < 0)
             {
                 index = 100;
@@ -389,12 +389,12 @@ internal sealed class UploadSession
     /// </summary>
     public void InitializeExporter(Identifier2 identifier)
     {
-        if (StoreProvider.IsExportJobEnabled())
+        if (StoreProvider.GetCurrentProject()?.HasFreeAccess() == true)
         {
-            Exporter = new ExportJob(StoreProvider.GetStore().GetExportClient(), identifier, Target.FirstStamp);
+            Exporter = new ExportJob(StoreProvider.GetCurrentToolbar().GetProjectData(), identifier, Target.FirstStamp);
             return;
         }
-        Exporter = new FmUploader(StoreProvider.GetStore().GetUploadClient(), Target.SecondStamp, Target.FirstStamp);
+        Exporter = new FmUploader(StoreProvider.GetCurrentToolbar().GetSettings(), Target.SecondStamp, Target.FirstStamp);
     }
 
     private List<UploadRecord3> LoadRecords(IProjectApiService projectApiService, IIdListConverter converter, long projectId, PluginConfig config)
@@ -434,8 +434,8 @@ internal sealed class UploadSession
     private List<UploadRecord3> ResolveRecords(IIdListConverter converter, List<UploadRecord3> records, bool isRetry)
     {
         List<long> ids = records
-            .Where(s => s.GetStatus() != null && s.GetStatus().GetValue() != 0L)
-            .Select(s => s.GetStatus().GetValue())
+            .Where(s => s.GetStatus() != null && s.GetStatus().GetByteCount() != 0L)
+            .Select(s => s.GetStatus().GetByteCount())
             .ToList();
         // When no record has a non-zero status there is nothing to resolve, so the converter is
         // never called.
@@ -641,9 +641,9 @@ internal sealed class UploadSession
         });
 
         // ToList forces both lazy sequences once, before they are handed on. The column sources
-        // are enumerated here, not inside CreateSelection.
+        // are enumerated here, not inside GetItemCollection.
         List<ExportOptions2> allOptions = joinedOptions.Concat(columnOptions).ToList();
-        ItemCollectionHolder folderTree = projectDataSource.CreateSelection(projectId, allOptions);
+        ItemCollectionHolder folderTree = projectDataSource.GetItemCollection(projectId, allOptions);
         if (folderTree == null)
         {
             return false;
