@@ -24,7 +24,7 @@ internal static class FileExclusionHelper
             // the row is missing, the null-conditional lookup gives no match.
             if (entryId != null)
             {
-                PluginEntry? entry = importResult.FindRow(file.NativeFileGuid)?.fvm().Find(item => item.Guid == entryId);
+                PluginEntry? entry = importResult.FindRow(file.NativeFileGuid)?.GetItems().Find(item => item.Guid == entryId);
                 if (entry != null && entry.ItemCode == record.Guid)
                     return true;
             }
@@ -35,7 +35,7 @@ internal static class FileExclusionHelper
 
     public static List<Annotation> CollectElements(UploadSession session, ImportResult importResult, out Dictionary<long, string> keysById, out Dictionary<string, string> itemsByGuid)
     {
-        List<CopiedRecord> records = LevelMappingUploader.mcl(session);
+        List<CopiedRecord> records = LevelMappingUploader.GetLevelRecords(session);
         List<Annotation> annotations = new List<Annotation>();
         keysById = new Dictionary<long, string>();
         itemsByGuid = new Dictionary<string, string>();
@@ -55,18 +55,18 @@ internal static class FileExclusionHelper
                 {
                     Annotation annotation = new Annotation();
                     annotation.SetExternalId(key);
-                    annotation.SetName(record.ResolvedItem.gni());
-                    annotation.SetElevation(record.ResolvedItem.gnm().Value);
+                    annotation.SetName(record.ResolvedItem.GetTitle());
+                    annotation.SetElevation(record.ResolvedItem.GetAmount().Value);
                     annotation.SetHasThreeD(true);
-                    annotation.SetDefaultDrawingExternalId(record.ResolvedItem.gnq());
-                    annotation.SetUserType(record.ResolvedItem.gns());
+                    annotation.SetDefaultDrawingExternalId(record.ResolvedItem.GetUnit());
+                    annotation.SetUserType(record.ResolvedItem.GetOwnerRecord());
                     annotations.Add(annotation);
                 }
 
                 // A later record with the same GetSize value replaces the earlier key.
                 // itemsByGuid.Add throws if two matched records share a GUID.
                 keysById[record.GetSize()] = key;
-                itemsByGuid.Add(record.Guid, record.ResolvedItem.gnk());
+                itemsByGuid.Add(record.Guid, record.ResolvedItem.GetCode());
             }
         }
 
