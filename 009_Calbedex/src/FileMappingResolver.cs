@@ -18,7 +18,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
     /// entry keys against it, so it must stay distinct from every append and overwrite key.
     /// </summary>
     internal static string NewEntryKey =
-        MessageCatalog.MessageTemplate067.__nd373e41db58128bdacfae406().GetHashCode().ToString();
+        MessageCatalog.MessageTemplate067.ToText().GetHashCode().ToString();
 
     internal static BoxPropertyDropdownEntry NewEntry =
         new BoxPropertyDropdownEntry
@@ -70,7 +70,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
     public List<PluginWeb_FileMappingData> GetFileMappings(FileMappingBundle e)
     {
         var boxIndex = e.GetPendingBoxes()
-            .ToLookup(b => b.__n247fa0d9cdcf98bbcf2ab42c());
+            .ToLookup(b => ((Attachment)b).GetExternalId());
 
         var uploadEntries = BuildFileItems(
             e.GetDocuments().Cast<Plugin_AbstractData>().ToList(),
@@ -290,7 +290,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
         Dictionary<Identifier2, List<ICalbedexUser>> usersByFolder = bundle.GetBoxesByProject();
         // -1 is the folder id meaning no folder; rows without box data fall back to it and get the
         // users stored under that key, if any.
-        Identifier2 folderKey = boxData?.FolderId ?? (Identifier2)(-1L);
+        Identifier2 folderKey = (Identifier2)(long)(boxData?.FolderId ?? -1L);
         List<ICalbedexUser> users = usersByFolder.TryGetValue(folderKey, out var folderUsers)
             ? folderUsers
             : new List<ICalbedexUser>();
@@ -314,7 +314,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
             NativeFileGuid = localItem.rqh().Guid,
             SheetNumber = projectInfo?.Category ?? string.Empty,
             IsModel = projectInfo == null,
-            FolderId = boxData?.FolderId ?? (Identifier2)(-1L),
+            FolderId = (Identifier2)(long)(boxData?.FolderId ?? -1L),
             FolderPath = boxData?.Path ?? string.Empty,
             CalbedexFiles = dropdown
         };
@@ -342,7 +342,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
             .Where(d => d.GetLabel() != null && d.GetContext() != null)
             .Select(by => (
                 by.GetLabel(),
-                by.GetContext().__n26e025c554a5457fc020cded()))
+                by.GetContext().GetOrganizationId()))
             .Where(p => p.Item2.HasValue)
             .ToDictionary(p => p.Item1, p =>
             {
