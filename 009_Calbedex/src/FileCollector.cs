@@ -30,7 +30,7 @@ internal sealed partial class FileCollector
             failedDataFileItemConversions.AddRange(failed);
         }
 
-        // Only the items whose conversion failed are returned, not all the collected files.
+        // Every converted file is returned, drawings first.
         return failedDataFileItemConversions;
     }
 

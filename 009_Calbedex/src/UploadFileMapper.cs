@@ -23,9 +23,9 @@ internal sealed class UploadFileMapper : FileUploadMapper<ProjectInfo, RecordSum
         lPluginWeb_File.DrawingExternalId = Guid.NewGuid().ToString();
         // An empty parent guid marks the file as top level until a parent is assigned.
         lPluginWeb_File.ParentGuid = string.Empty;
-        // A selection whose GetItems() returns null is typed as web-interoperable; any non-null
-        // result, even an empty one, is typed as native.
-        lPluginWeb_File.FileAssetType = selection.GetItems() == null ? ModelType.WebInteroperable : ModelType.Native;
+        // A selection whose GetItems() returns null is typed as a view; any non-null
+        // result, even an empty one, is typed as a drawing.
+        lPluginWeb_File.FileAssetType = selection.GetItems() == null ? ModelType.View : ModelType.Drawing;
         lPluginWeb_File.SheetNumber = selection.Category;
         lPluginWeb_File.PreviewSelections = new System.Collections.Generic.List<PluginWeb_PreviewSelection>();
         return lPluginWeb_File;
