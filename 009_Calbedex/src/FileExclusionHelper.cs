@@ -35,7 +35,7 @@ internal static class FileExclusionHelper
 
     public static List<Annotation> CollectElements(UploadSession session, ImportResult importResult, out Dictionary<long, string> keysById, out Dictionary<string, string> itemsByGuid)
     {
-        List<CopiedRecord> records = LevelMappingUploader.mcl(session);
+        List<CopiedRecord> records = LevelMappingUploader.GetLevelRecords(session);
         List<Annotation> annotations = new List<Annotation>();
         keysById = new Dictionary<long, string>();
         itemsByGuid = new Dictionary<string, string>();

@@ -63,6 +63,12 @@ internal sealed partial class UploadConfiguration
         __subd = value;
     }
 
+    /// <summary>The discipline read from the extraction data becomes the selection written back.</summary>
+    private void UpdateDisciplineState()
+    {
+        SetActiveSelection(Discipline);
+    }
+
     private Dictionary<string, string> ExtendedProps { get => __extendedProps; set => __extendedProps = value; }
 
     private Dictionary<string, string> ChangedParamValue { get => __changedParamValue; set => __changedParamValue = value; }

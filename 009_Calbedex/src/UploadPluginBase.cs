@@ -250,8 +250,8 @@ internal abstract class UploadPluginBase : WebViewPluginBase
     {
         // Records are matched against the rules loaded for the current project and session; only
         // records touching the files being exported are validated.
-        PropertyMatcher matcher = new PropertyMatcher(ComparisonHelpers.LoadUploadModel(GetSession().GetToolbar().GetDocument(), UploadModel()).GetRules());
-        List<CopiedRecord> records = LevelMappingUploader.GetCopiedRecords(UploadModel())
+        PropertyMatcher matcher = new PropertyMatcher(ComparisonHelpers.LoadUploadModel(GetSession().GetToolbar().GetDocument(), UploadModel()).GetPrimaryItems());
+        List<CopiedRecord> records = LevelMappingUploader.GetLevelRecords(UploadModel())
             .Where(x => FileExclusionHelper.ContainsExcludedFile(x, UploadModel(), GetSession2(), filesToExport))
             .ToList();
         return ValidatorExtensions.ValidateAll<CopiedRecord>(matcher, records);
@@ -346,12 +346,11 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         }
 
         IDisplayOptions currentNode = null;
-        if (GetItemState().IsActive())
+        if (GetItemState().Key.HasValue)
         {
-            currentNode = GetSession().GetToolbar().GetProjectData().GetDisplayOptions(GetItemState().ItemKey);
+            currentNode = GetSession().GetToolbar().GetProjectData().GetDisplayOptions(GetItemState().Key.Value);
 
-            // A missing project id is checked as zero.
-            if (!new NodeLookup(GetItemState().Key ?? (Identifier2)0L).Validate(currentNode).IsValid)
+            if (!new NodeLookup().Validate(currentNode).IsValid)
             {
                 FileLogger.Fatal(StringTable.Get(1874083814));
                 settings.SetIsLoaded(false);
@@ -1320,7 +1319,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         {
             new KeyValueStringString(MessageCatalog.MessageTemplate062.Render(), file.NativeCadName),
             new KeyValueStringString(MessageCatalog.MessageTemplate061.Render(), string.IsNullOrWhiteSpace(file.LastUpload) ? string.Empty : file.LastUpload),
-            new KeyValueStringString(MessageCatalog.MessageTemplate060.Render(), GetItemState().IsActive() ? file.BoxData.Version : null)
+            new KeyValueStringString(MessageCatalog.MessageTemplate060.Render(), GetItemState().Key.HasValue ? file.BoxData.Version : null)
         };
 
         return keyvalues;
