@@ -96,7 +96,7 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 	{
 		PluginWeb_UploadSideBar sideBar = new PluginWeb_UploadSideBar();
 		// Copied into a set so each tree item's selection check is a constant-time lookup.
-		HashSet<string> selectedIds = new HashSet<string>(UploadModel().qkz);
+		HashSet<string> selectedIds = new HashSet<string>(UploadModel().PendingNames);
 		// The file tree is added before the model tree, so it is the first root in the sidebar.
 		AddFileTree(ref sideBar, selectedIds);
 		AddModelTree(ref sideBar, selectedIds);
@@ -109,15 +109,15 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 		// between refreshes.
 		string id = Guid.NewGuid().ToString();
 		List<PluginWeb_TreeItem> children = BuildFileItems(id, selectedIds);
-		PluginWeb_TreeItem item = new TreeItemBuilder().WithIsNotExpandable(true).WithId(id).WithLabel(MessageCatalog.MessageTemplate065.Render()).WithChildren(children).RefreshState().Build();
+		PluginWeb_TreeItem item = new TreeItemBuilder().WithNotExpandable(true).WithId(id).WithLabel(MessageCatalog.MessageTemplate065.Render()).WithChildren(children).Refresh().Build();
 		sideBar.TreeItems.Add(item);
 	}
 
 	private void AddModelTree(ref PluginWeb_UploadSideBar sideBar, HashSet<string> selectedIds)
 	{
 		string id = Guid.NewGuid().ToString();
-		List<PluginWeb_TreeItem> children = hoo(id, selectedIds);
-		PluginWeb_TreeItem item = new TreeItemBuilder().WithStartExpanded(true).WithNotSelectable(true).WithId(id).WithLabel(MessageCatalog.MessageTemplate143.Render()).WithIconClass(TreeItemBuilder.ConfigKeyFive).WithChildren(children).Build();
+		List<PluginWeb_TreeItem> children = BuildModelItems(id, selectedIds);
+		PluginWeb_TreeItem item = new TreeItemBuilder().WithStartExpanded(true).WithNotSelectable(true).WithId(id).WithLabel(MessageCatalog.MessageTemplate143.Render()).WithIconClass(TreeItemBuilder.TreeFileKey).WithChildren(children).Build();
 		sideBar.TreeItems.Add(item);
 	}
 
@@ -126,20 +126,32 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 		FileBuildState state = new FileBuildState();
 		state.selectedIds = selectedIds;
 		state.parentId = parentId;
-		return UploadModel().dje_z5L7VBR8BH93F6MQ_dortatix.Select(new Func<PluginWeb_File, PluginWeb_TreeItem>(state.CreateFileItem)).ToList();
+		return UploadModel().Files.Select(new Func<PluginWeb_File, PluginWeb_TreeItem>(state.CreateFileItem)).ToList();
+	}
+
+	private List<PluginWeb_TreeItem> BuildModelItems(string parentId, HashSet<string> selectedIds)
+	{
+		// The model tree lists the model's view sheet sets; views found in more than one set are marked.
+		List<FilteredPluginData> sets = GetStoreAs<RevitProjectExporter>().GetSheetSetItems() ?? new List<FilteredPluginData>();
+		TreeBuildState state = new TreeBuildState();
+		state.owner = this;
+		state.selectedIds = selectedIds;
+		state.label = parentId;
+		state.ids = sets.SelectMany(DelegateCache.Instance.GetChildren).GroupBy(DelegateCache.Instance.PassThrough).Where(DelegateCache.Instance.HasMultiple).Select(DelegateCache.Instance.GetGroupGuid);
+		return sets.Select(state.BuildTreeItem).ToList();
 	}
 
 	private PluginWeb_TreeItem BuildChildItem(AccessData item, string parentId, HashSet<string> selectedIds)
 	{
 		// Selection is restored only when the item's Guid is in the selected set; other children
 		// start unselected.
-		return new TreeItemBuilder(item.Guid, item.Name).WithIsHidden(true).WithIsSelected(selectedIds.Contains(item.Guid)).WithParentId(parentId).WithIconClass(TreeItemBuilder.ConfigKeyThree).Build();
+		return new TreeItemBuilder(item.Guid, item.Name).WithHidden(true).WithSelected(selectedIds.Contains(item.Guid)).WithParentId(parentId).WithIconClass(TreeItemBuilder.TreeIconKey).Build();
 	}
 
 	public override void OnFileUpdated(PluginWeb_File file)
 	{
 		// An updated file goes through the same path as an added one, with no extra argument.
-		OnFileAdded(file, Identifier2.Updated, null);
+		OnFileAdded(file, (Identifier2)(-997L), null);
 	}
 
 	public bool ValidateDocument(Document document)
@@ -234,7 +246,7 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 			List<PluginWeb_TreeItem> children = childState.node.GetVisibleItems().Select(new Func<AccessData, PluginWeb_TreeItem>(childState.CreateChildItem)).ToList();
 			// Children whose id is in ids get the extra icon and message; the set is rebuilt from
 			// ids on each call.
-			return new TreeItemBuilder(childState.node.Guid, childState.node.Name).WithIsNotExpandable(true).WithParentId(label).WithIconClass(TreeItemBuilder.ConfigKeyFour).WithChildren(children).RefreshState().ApplyIconToMatchingChildren(new HashSet<string>(ids), TreeItemBuilder.pay, new MessageCatalog.FormattedMessage(TreeItemBuilder.ConfigKeyOne, Array.Empty<object>()).Render()).Build();
+			return new TreeItemBuilder(childState.node.Guid, childState.node.Name).WithNotExpandable(true).WithParentId(label).WithIconClass(TreeItemBuilder.TreeFolderKey).WithChildren(children).Refresh().WithRightSideIconIfSelected(new HashSet<string>(ids), TreeItemBuilder.TreeSubtitleKey, new MessageCatalog.FormattedMessage(TreeItemBuilder.TreeTitleKey, Array.Empty<object>()).Render()).Build();
 		}
 	}
 
@@ -258,7 +270,7 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 
 		internal PluginWeb_TreeItem CreateFileItem(PluginWeb_File file)
 		{
-			return new TreeItemBuilder(file.NativeFileGuid, file.FileName).WithIsSelected(selectedIds.Contains(file.NativeFileGuid)).WithIsHidden(true).WithParentId(parentId).WithIconClass(TreeItemBuilder.ConfigKeyThree).Build();
+			return new TreeItemBuilder(file.NativeFileGuid, file.FileName).WithSelected(selectedIds.Contains(file.NativeFileGuid)).WithHidden(true).WithParentId(parentId).WithIconClass(TreeItemBuilder.TreeIconKey).Build();
 		}
 	}
 
