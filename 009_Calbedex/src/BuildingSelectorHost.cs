@@ -21,7 +21,7 @@ internal sealed class BuildingSelectorHost : BuildingSyncBase<PluginWeb_Building
         configRequest.SetHeight(500);
         configRequest.SetTop(600);
         configRequest.SetHandle(_plugin.GetWindowHandle());
-        string RedirectUrl = _plugin.ContainerUrl() + @"/Redirect";
+        string RedirectUrl = _plugin.GetSessionId() + @"/Redirect";
         var options = new List<PluginCommands>();
         options.Add(new BuildingSelectorCommands(this));
         // The description is the redirect URL joined with a further segment and passed through
@@ -34,9 +34,9 @@ internal sealed class BuildingSelectorHost : BuildingSyncBase<PluginWeb_Building
 
     public List<PluginWeb_Building> GetBuildings()
     {
-        IProjectApiService buildingsApi = _plugin.CalbedexIntegration.CalbedexBuildings().GetBuildingAdmins();
+        IProjectApiService buildingsApi = _plugin.GetSession().GetToolbar().GetDocument();
         // With no current project the request is still sent, using project id 0.
-        long projectId = _plugin.CurrentProject()?.Id ?? 0L;
+        long projectId = _plugin.GetItemState()?.FileSize ?? 0L;
         try
         {
             return buildingsApi.GetItemsForProject(projectId).Select(PluginWeb_Building.From).ToList();

@@ -14,7 +14,7 @@ internal abstract class BuildingSyncBase<T_Form> : IUserSessionProvider
     {
         m_Context = context;
         m_Form = form;
-        m_RevitLevels_BeforeExport = m_Context.FileStore().GetProjects();
+        m_RevitLevels_BeforeExport = m_Context.FileStore().GetRecords();
     }
 
     public void SaveBuilding(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Building b)
@@ -77,7 +77,7 @@ internal abstract class BuildingSyncBase<T_Form> : IUserSessionProvider
 
     private Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Building QueryBuilding()
     {
-        IProjectApiService webServiceConsumerPortal = m_Context.GetSession().GetServices().GetProjectApi();
+        IProjectApiService webServiceConsumerPortal = m_Context.GetSession().GetToolbar().GetDocument();
 
         UploadItem userInfo = m_Context.GetItemState();
         // With no item state the id falls back to 0, and the lookup still runs with that id.
@@ -85,7 +85,7 @@ internal abstract class BuildingSyncBase<T_Form> : IUserSessionProvider
 
         FileLogger.Debug(StringTable.Get(1874069890) + m_Context.GetItemState()?.FileName + StringTable.Get(1874128287), null);
 
-        var projects = m_Context.FileStore().GetProjects();
+        var projects = m_Context.FileStore().GetRecords();
         string projectId = projects.FirstOrDefault()?.Guid;
 
         List<ExportOptions4> projectBuildings = webServiceConsumerPortal.GetItemsForProject(userId);

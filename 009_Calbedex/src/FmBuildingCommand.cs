@@ -26,7 +26,7 @@ internal sealed class FmBuildingCommand : BuildingSyncBase<PluginWeb_FMBuilding>
         settings.SetHeight(500);
         settings.SetTop(600);
 
-        string url = _plugin.GetWebRoot() + "/Upload/webpage_harsep.index.html";
+        string url = _plugin.GetSessionId() + "/Upload/webpage_harsep.index.html";
 
         List<PluginCommands> commands = new List<PluginCommands>();
         commands.Add(new BuildingSelectorFMCommands(this));
@@ -42,16 +42,16 @@ internal sealed class FmBuildingCommand : BuildingSyncBase<PluginWeb_FMBuilding>
 
     public List<PluginWeb_FMBuilding> GetBuildings()
     {
-        ServerErrorHandler buildingClient = _plugin.GetClient().GetServices().GetBuildingClient();
+        ServerErrorHandler buildingClient = _plugin.GetSession().GetToolbar().GetSettings();
         try {
             // A null reply from the server is treated as no buildings.
-            var fmBuildings = buildingClient.GetBuildings() ?? new List<FmBuildingInfo>(); //Call Server
+            var fmBuildings = buildingClient.GetBuildingInfos() ?? new List<FmBuildingInfo>(); //Call Server
             return fmBuildings.Select(PluginWeb_FMBuilding.From).ToList();
         }
         catch (Exception e) {
             // Failures are shown to the user and logged. Callers then get an empty list, which
             // looks the same as having no buildings.
-            _plugin.MessageRouter().ReportWithKind(MessageKind.danger);
+            _plugin.MessageRouter().ReportWithKind(MessageNotifier.MessageKind.danger);
             FileLogger.Error("Could not get FM Buildings", e);
         }
 
@@ -62,16 +62,16 @@ internal sealed class FmBuildingCommand : BuildingSyncBase<PluginWeb_FMBuilding>
     {
         try
         {
-            IProjectApiService projectApi = _plugin.GetClient().GetServices().GetProjectApi();
-            UploadItem item = _plugin.GetCurrentItem();
+            IProjectApiService projectApi = _plugin.GetSession().GetToolbar().GetDocument();
+            UploadItem item = _plugin.GetItemState();
             // With no current item, project 0 is queried.
-            long projectId = item == null ? 0L : item.ProjectId;
+            long projectId = item == null ? 0L : item.FileSize;
             // Find returns null when no item matches the given id.
             return PluginWeb_Building.From(projectApi.GetItemsForProject(projectId).Find(x => x.GetEndOffset() == fmBuildingId));
         }
         catch (Exception e) {
-            _plugin.MessageRouter().ReportWithKind(MessageKind.danger);
-            FileLogger.Error(string.Format("Could not get building Id: {0}, From Project: {1}", fmBuildingId, _plugin.GetCurrentItem()?.ProjectId ?? 0L), e);
+            _plugin.MessageRouter().ReportWithKind(MessageNotifier.MessageKind.danger);
+            FileLogger.Error(string.Format("Could not get building Id: {0}, From Project: {1}", fmBuildingId, _plugin.GetItemState()?.FileSize ?? 0L), e);
         }
 
         return null;
@@ -81,14 +81,14 @@ internal sealed class FmBuildingCommand : BuildingSyncBase<PluginWeb_FMBuilding>
     {
         try
         {
-            ServerErrorHandler buildingClient = _plugin.GetClient().GetServices().GetBuildingClient();
-            buildingClient.LoadMaster(masterId);
-            FmBuildingInfo building = buildingClient.GetBuildings().Find(x => x.MasterId == masterId);
+            ServerErrorHandler buildingClient = _plugin.GetSession().GetToolbar().GetSettings();
+            buildingClient.SendInt(masterId);
+            FmBuildingInfo building = buildingClient.GetBuildingInfos().Find(x => x.MasterId == masterId);
             // Null means either that the lookup failed or that no building has this MasterId.
             return building?.BimBuildingBaseId;
         }
         catch (Exception e) {
-            _plugin.MessageRouter().ReportWithKind(MessageKind.danger);
+            _plugin.MessageRouter().ReportWithKind(MessageNotifier.MessageKind.danger);
             FileLogger.Error("Could not get FM Buildings", e);
             return null;
         }
