@@ -116,6 +116,6 @@ internal abstract class BuildingSyncBase<T_Form> : IUserSessionProvider
     public bool IsValidBuilding(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Building building)
     {
         var interactionWithBuilding = new BuildingValidator();
-        return interactionWithBuilding.Validate(building, DialogOptions.Primary).IsValid;
+        return interactionWithBuilding.ValidateAndReport(building, DialogOptions.Primary).IsValid;
     }
 }
