@@ -23,7 +23,7 @@ internal sealed class CustomButtonHandler : PluginBase
         {
             Id = StringTable.Get(1874073369),
             Icon = StringTable.Get(1874073347),
-            Name = MessageCatalog.MessageTemplate021.Format(),
+            Name = MessageCatalog.MessageTemplate021.Render(),
             Placement = ButtonPlacement.Toolbar,
             SortPriority = 2
         };

@@ -79,6 +79,6 @@ internal sealed class IfcUploadController : IUserSessionProvider
 
     public string GetCurrentName()
     {
-        return _rpcBase.UploadModel().Disciplines.fkx();
+        return _rpcBase.UploadModel().Disciplines.GetSource();
     }
 }
