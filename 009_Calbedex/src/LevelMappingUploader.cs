@@ -72,7 +72,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
     public List<PluginWeb_LevelMapping> LoadLevelMappings()
     {
         List<CopiedRecord> records = GetLevelRecords(_plugin.UploadModel());
-        _itemStore = ComparisonHelpers.LoadUploadModel(_plugin.GetSession().GetContext().GetClient(), _plugin.UploadModel());
+        _itemStore = ComparisonHelpers.LoadUploadModel(_plugin.GetSession().GetToolbar().GetDocument(), _plugin.UploadModel());
         List<PluginWeb_LevelMapping> mappings = _mappingBuilder.BuildLevelMappings(records, _itemStore.GetPrimaryItems());
         EnableMappingsForSelection(mappings);
         return mappings;
@@ -87,7 +87,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
         var unmatched = new List<KeyValuePair<string, double>>();
         // Reloaded rather than reused so validation sees the current online items, not those from
         // LoadLevelMappings.
-        _itemStore = ComparisonHelpers.LoadUploadModel(_plugin.GetSession().GetContext().GetClient(), _plugin.UploadModel());
+        _itemStore = ComparisonHelpers.LoadUploadModel(_plugin.GetSession().GetToolbar().GetDocument(), _plugin.UploadModel());
         List<TaskRecord> items = _itemStore.GetPrimaryItems();
         StringBuilder report = _mappingBuilder.BuildUnmappedLevelReport(mappings, items, unmatched);
         if (report.Length <= 0)
@@ -139,7 +139,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
     private void ApplyMapping(PluginWeb_LevelMapping mapping, CopiedRecord record)
     {
         BoxPropertyDropdownEntry selectedEntry = mapping.CalbedexLevels.SelectedEntry;
-        _plugin.UploadModel().Disciplines.Remove(record.Guid);
+        _plugin.UploadModel().Disciplines.Lookup.Remove(record.Guid);
         record.SetIsDirty(false);
 
         // Both "new" and "replace" create a custom task keyed by the record's Guid, carrying the
@@ -163,7 +163,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
             {
                 record.SetIsDirty(true);
                 record.SetIsVisible(false);
-                _plugin.UploadModel().Disciplines.Add(record.Guid);
+                _plugin.UploadModel().Disciplines.Lookup.Add(record.Guid, record);
                 return;
             }
         }
@@ -188,7 +188,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
         List<PluginWeb_File> files = _plugin.UploadModel().Files.FindAll(f => f.FileAssetType == ModelType.View || f.FileAssetType == ModelType.Drawing);
         // Property definition -995 is the level property; the code assumes it exists and does not
         // check for null, unlike SyncProjectLevels.
-        BoxProperty levelProperty = _plugin.UploadModel().FindCustomProperty(p => p.GetPropertyDefinitionId() == -995);
+        BoxProperty levelProperty = _plugin.UploadModel().FindCustomProperty(p => p.GetId() == -995);
 
         foreach (var file in files)
         {
@@ -206,7 +206,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
                 }
                 else
                 {
-                    ProjectInfo projectInfo = _plugin.GetSession2().FindProjectInfo(file.NativeFileGuid);
+                    ProjectInfo projectInfo = _plugin.GetSession2().FindRow(file.NativeFileGuid);
                     if (projectInfo?.GetItems() == null || projectInfo?.GetItems().Count == 0)
                     {
                         continue;
@@ -247,7 +247,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
         // ToList snapshots the filtered files before mappings are mutated.
         foreach (var file in _plugin.UploadModel().Files.Where(IsSelectedModel).ToList())
         {
-            ProjectInfo projectFile = _plugin.GetSession2().FindProjectInfo(file.NativeFileGuid);
+            ProjectInfo projectFile = _plugin.GetSession2().FindRow(file.NativeFileGuid);
             PluginWeb_LevelMapping mapping = null;
             if (projectFile == null)
             {
@@ -278,7 +278,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
     /// </summary>
     public bool SyncProjectLevels()
     {
-        BoxProperty levelProperty = _plugin?.UploadModel().FindCustomProperty(p => p.GetPropertyDefinitionId() == -995);
+        BoxProperty levelProperty = _plugin?.UploadModel().FindCustomProperty(p => p.GetId() == -995);
         if (levelProperty == null)
         {
             return false;
@@ -289,7 +289,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
 
         // Copies each stored discipline's scale, lookup key and flags back onto the matching level
         // record before collecting files.
-        foreach (var entry in _plugin.UploadModel().Disciplines.Entries)
+        foreach (var entry in _plugin.UploadModel().Disciplines.Lookup)
         {
             CopiedRecord record = records.Find(r => r.Guid == entry.Key);
             if (record != null)
