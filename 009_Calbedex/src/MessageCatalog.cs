@@ -468,6 +468,8 @@ public sealed class MessageCatalog
             return Format(key, arguments);
         }
 
+        public string GetId() => key;
+
         public string ToText()
         {
             // ToText never goes through Localizer. It swaps a line-break marker in the raw key for
