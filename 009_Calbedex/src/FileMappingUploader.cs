@@ -321,7 +321,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
 
     // Without a stored external id, BuildingModelId is left as it was; the other three values are
     // always overwritten, even with empty values.
-    long? fileExternalId = persistentData.GetFileExternalId();
+    long? fileExternalId = persistentData.GetBuildingModelId();
     if (fileExternalId.HasValue)
     {
       file.BuildingModelId = (Identifier2)fileExternalId.Value;
@@ -329,7 +329,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
 
     file.DrawingExternalId = persistentData.GetDrawingExternalId();
     file.BuildingModelExternalId = persistentData.GetBuildingModelExternalId();
-    file.BoxData.Version = persistentData.GetTargetBoxFileVersion();
+    file.BoxData.Version = persistentData.GetVersion();
   }
 
   private void RunBox360VersionPreprocessor(PluginWeb_File revitFile, PluginWeb_FileMappingData data)
@@ -364,8 +364,8 @@ internal sealed class FileMappingUploader : IUserSessionProvider
   private FileMappingBundle GetFileMappingPreprocessorData(UploadPluginBase uploadPlugin, HashSet<string> nativeFileGuids)
   {
     bool shouldFilter = !EnumHelpers.IsEmptyOrNull(nativeFileGuids);
-    var bim = uploadPlugin.GetSession2().GetBuildingModels().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
-    var drawings = uploadPlugin.GetSession2().GetDrawings().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
+    var bim = uploadPlugin.GetSession2().GetRecords().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
+    var drawings = uploadPlugin.GetSession2().GetRows().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
     var files = uploadPlugin.UploadModel().Files.Where(f => !shouldFilter || nativeFileGuids.Contains(f.NativeFileGuid)).ToList();
 
     // Throws if two upload files share a NativeFileGuid.
