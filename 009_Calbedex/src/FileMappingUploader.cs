@@ -334,7 +334,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
 
   private void RunBox360VersionPreprocessor(PluginWeb_File revitFile, PluginWeb_FileMappingData data)
   {
-    revitFile.BoxData.FolderId = data.FolderId;
+    revitFile.BoxData.FolderId = (EntityId?)(long?)data.FolderId;
     revitFile.BoxData.Path = data.FolderPath;
 
     var propIfExists = revitFile.GetPropertyIfExists((Identifier2)FolderPathPropertyId);
@@ -404,7 +404,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
         continue;
       }
 
-      Identifier2? folderId = file.BoxData.FolderId;
+      Identifier2? folderId = (Identifier2?)(long?)file.BoxData.FolderId;
       if (!folderId.HasValue)
       {
         continue;
