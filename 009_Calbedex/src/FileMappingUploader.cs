@@ -131,7 +131,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
 
     var metaDataByFileGuid = files.ToDictionary(data => data.NativeFileGuid);
 
-    // The list is built before SaveFileMappingData runs, so the comparison sees the tracker's
+    // The list is built before LoadMappings runs, so the comparison sees the tracker's
     // export model ids as they stood before this batch was saved.
     var changedFiles = this.plugin.UploadModel().Files.Where(
       (pw_File) => metaDataByFileGuid.ContainsKey(pw_File.NativeFileGuid)
@@ -141,7 +141,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
 
     // Every submitted entry is saved, including ones whose file is unchanged or absent from the
     // upload model; only changedFiles get the further steps below.
-    this.plugin.UploadModel().GetChangeTracker().SaveFileMappingData(files);
+    this.plugin.UploadModel().GetChangeTracker().LoadMappings(files);
 
     foreach (var file in changedFiles)
     {
@@ -177,7 +177,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
     }
 
     return (dataServiceState.State != FileMappingState.New)
-      ? this.plugin.UploadModel().GetChangeTracker().GetExportModelIdForCurrentContext(file.NativeFileGuid) ==
+      ? this.plugin.UploadModel().GetChangeTracker().GetMappedKey(file.NativeFileGuid) ==
         dataServiceState.CalbedexFiles?.SelectedEntry?.Key
       : true;
   }
