@@ -90,7 +90,7 @@ internal static class ComparisonHelpers
 		{
 			// With no model file the guid stays null and is still passed to the service.
 			candidateGuid = selection.Files.FirstOrDefault((PluginWeb_File fi) => fi.IsModel())?.NativeFileGuid;
-			ItemListStore checkRoomElevationsCandidateData2 = application.GetElevationCandidateData(selection.Target.ProjectId, candidateGuid);
+			ItemListStore checkRoomElevationsCandidateData2 = application.GetItemList(selection.Target.FirstStamp, candidateGuid);
 			checkRoomElevationsCandidateData2.SetSecondaryItems(checkRoomElevationsCandidateData2.GetSecondaryItems() ?? new List<ValueBox2>());
 			checkRoomElevationsCandidateData2.SetPrimaryItems(checkRoomElevationsCandidateData2.GetPrimaryItems() ?? new List<TaskRecord>());
 			candidateData = checkRoomElevationsCandidateData2;
