@@ -30,6 +30,21 @@ internal abstract class BoxProperty
 
     public virtual string GetDefaultTitle() => string.Empty;
 
+    /// <summary>
+    /// A required property must have a value on the file.
+    /// </summary>
+    public virtual bool TryValidateValue(PluginWeb_File file, PluginWeb_Property property, out string message)
+    {
+        if (property.IsRequired && string.IsNullOrEmpty(GetDisplayValue(file)))
+        {
+            message = string.Concat(ResourceStringLoader.LookupString(1372538356), GetPropertyName());
+            return false;
+        }
+
+        message = string.Empty;
+        return true;
+    }
+
     public virtual bool IsReadOnly() => false;
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
-using CalbedexCore.Plugin.TestAutomation.Resources;
 
 sealed class FieldKeys : BoxProperty
 {
@@ -12,28 +11,28 @@ sealed class FieldKeys : BoxProperty
     
     public override string GetPropertyName() => GetSubDisciplineLabel();
 
-    public override Identifier2 GetPropertyDefinitionId() => DefinitionId;
+    public override Identifier2 GetMasterId() => DefinitionId;
     public override List<ModelType> GetRequiredForAssetTypes()
         => new() { ModelType.Drawing, ModelType.View };
 
     public override int GetMaxLength() => 100;
 
-    public override int GetSortOrder() => 20;
+    public override int GetMinCount() => 20;
 
-    public override bool CanOverwrite => true;
+    public override bool IsEditable() => true;
 
-    public override PropertyDataType PropertyType => PropertyDataType.Text;
+    public override PropertyDataType GetPropertyType() => PropertyDataType.Text;
 
-    public override string GetPropertyGroup() => MessageCatalog.MessageTemplate160.Render();
+    public override string GetDefaultTitle() => MessageCatalog.MessageTemplate160.Render();
     
-    public override PluginWeb_Property CreateProperty()
+    public override PluginWeb_Property CreatePropertyDefinition()
     {
         var p = new PluginWeb_Property
         {
             PropertyName = GetPropertyName(),
             RequiredForAssetTypes = GetRequiredForAssetTypes(),
-            PropertyDefinitionMasterID = GetPropertyDefinitionId(),
-            PropertyType = PropertyType,
+            PropertyDefinitionMasterID = GetMasterId(),
+            PropertyType = GetPropertyType(),
             TextValue = null,
             DropdownValue = null,
         };
@@ -46,7 +45,7 @@ sealed class FieldKeys : BoxProperty
         return fileProperty?.TextValue;
     }
 
-    public override bool TryGetFileError(
+    public override bool TryGetDisplayText(
         UploadPluginBase context,
         PluginWeb_File file,
         out string errorMessage)
@@ -55,18 +54,18 @@ sealed class FieldKeys : BoxProperty
         return false;
     }
 
-    public override bool IsFileAcceptedInFolders(
+    public override bool CanAssignToFolder(
         List<PluginWeb_Folder> folders,
         PluginWeb_File file)
     {
         return false;
     }
 
-    public override bool IsApplicable(UploadPluginBase context)
+    public override bool IsAvailable(UploadPluginBase context)
     {
         foreach (var file in context.UploadModel().Files)
         {
-            var property = file.GetPropertyIfExists(GetPropertyDefinitionId());
+            var property = file.GetPropertyIfExists(GetMasterId());
             if (property == null) continue;
             if (!string.IsNullOrWhiteSpace(property.TextValue))
             {
@@ -77,7 +76,7 @@ sealed class FieldKeys : BoxProperty
         return false;
     }
 
-    public override void FillPropertyValues(
+    public override void UpdateFiles(
         UploadPluginBase context,
         List<PluginWeb_File> propertyChangeFiles)
     {
@@ -86,7 +85,7 @@ sealed class FieldKeys : BoxProperty
 
         foreach (var f in propertyChangeFiles)
         {
-            var property = GetValueProperty(f);
+            var property = gzx(f);
             if (property == null) continue;
             if (disciplineSelection.ConstantSubDiscipline)
             {
@@ -100,7 +99,7 @@ sealed class FieldKeys : BoxProperty
         }
     }
 
-    protected override bool SetPropertyValue(
+    protected override bool TrySetValue(
         UploadPluginBase context,
         PluginWeb_File file,
         PluginWeb_Property
@@ -110,10 +109,7 @@ sealed class FieldKeys : BoxProperty
     {
         if (appProperty is null)
         {
-            errorMessage = CalbedexCore.Plugin.TestAutomation.Resources.S
-                .CalbedexCore_Common_Error_SetDrawingStateError2 + file.NativeCadName +
-                           CalbedexCore.Plugin.TestAutomation.Resources.S
-                               .CalbedexCore_Common_Error_SetDrawingStateError2End;
+            errorMessage = ResourceStringLoader.LookupString(1372559679) + file.NativeCadName + ResourceStringLoader.LookupString(1372577237);
             return false;
         }
 
@@ -121,13 +117,13 @@ sealed class FieldKeys : BoxProperty
         return true;
     }
 
-    public override string GetPropertyTextValueForFile(PluginWeb_File file)
+    public override string GetDisplayValue(PluginWeb_File file)
     {
-        var property = GetValueProperty(file);
+        var property = gzx(file);
         return property?.TextValue;
     }
 
-    public override bool CanApplyToFolders(
+    public override bool ValidateFiles(
         UploadPluginBase context,
         List<PluginWeb_File> files) => true;
 }

@@ -37,7 +37,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// Get the Id of the property definition. This should be a Dropdown.
     /// </summary>
     /// <returns>Definition id for the property.</returns>
-    public override Identifier2 GetPropertyDefinitionId()
+    public override Identifier2 GetMasterId()
     {
         return MaterialPropertyDefinitionId;
     }
@@ -45,7 +45,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// <summary>
     ///     Gets the asset types the property is required for.
     /// </summary>
-    public override List<ModelType> GetRequiredAssetTypes()
+    public override List<ModelType> GetRequiredForAssetTypes()
     {
         return new List<ModelType>()
         {
@@ -58,7 +58,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// <summary>
     /// Get the maximum text length.
     /// </summary>
-    public override int GetMaxTextLength()
+    public override int GetMaxLength()
     {
         return 150;
     }
@@ -66,7 +66,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// <summary>
     /// Get the priority of the property.
     /// </summary>
-    public override int GetPriority()
+    public override int GetMinCount()
     {
         return 10;
     }
@@ -74,7 +74,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// <summary>
     ///     Get whether the controller should try to update certificate states.
     /// </summary>
-    public override bool GetControllerTryUpdateCertificationState()
+    public override bool IsEditable()
     {
         return true;
     }
@@ -82,7 +82,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// <summary>
     ///     Get the dialog behaviour.
     /// </summary>
-    public override PropertyDataType GetDialogBehaviour()
+    public override PropertyDataType GetPropertyType()
     {
         return PropertyDataType.List;
     }
@@ -95,16 +95,16 @@ internal sealed class FileMappingProvider : BoxProperty
         var property = new PluginWeb_Property
         {
             PropertyName = GetPropertyName(),
-            RequiredForAssetTypes = GetRequiredAssetTypes(),
-            PropertyDefinitionMasterID = GetPropertyDefinitionId(),
-            PropertyType = GetDialogBehaviour(),
+            RequiredForAssetTypes = GetRequiredForAssetTypes(),
+            PropertyDefinitionMasterID = GetMasterId(),
+            PropertyType = GetPropertyType(),
             DropdownValue = null,
             TextValue = null
         };
         return property;
     }
 
-    public override bool TryGetErrorMessage(UploadPluginBase uiContext, PluginWeb_File file, out string errorMessage)
+    public override bool TryGetDisplayText(UploadPluginBase uiContext, PluginWeb_File file, out string errorMessage)
     {
         errorMessage = string.Empty;
 
@@ -117,7 +117,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// <param name="folders">Selection of folders.</param>
     /// <param name="file">File to update.</param>
     /// <returns>True if file can be updated, False if not.</returns>
-    public override bool IsFileEligible(List<PluginWeb_Folder> folders, PluginWeb_File file)
+    public override bool CanAssignToFolder(List<PluginWeb_Folder> folders, PluginWeb_File file)
     {
         // Only files for which IsModel holds are eligible; a null file is not.
         if (file != null && file.IsModel())
@@ -127,7 +127,7 @@ internal sealed class FileMappingProvider : BoxProperty
         return false;
     }
 
-    public override bool CanRun(UploadPluginBase uiContext)
+    public override bool IsAvailable(UploadPluginBase uiContext)
     {
         return true;
     }
@@ -181,7 +181,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// </summary>
     /// <param name="uiContext">The context of the inteface.</param>
     /// <param name="files">The files the changes need to be made to.</param>
-    public override void ApplyFileMappings(UploadPluginBase uiContext, List<PluginWeb_File> files)
+    public override void UpdateFiles(UploadPluginBase uiContext, List<PluginWeb_File> files)
     {
         foreach (var file in files)
         {
@@ -454,12 +454,12 @@ internal sealed class FileMappingProvider : BoxProperty
     /// <summary>
     ///     Gets the displayed value of the property for a file.
     /// </summary>
-    public override string GetBuildingPropertyValue(PluginWeb_File file)
+    public override string GetDisplayValue(PluginWeb_File file)
     {
         return GetSelectedDisplayValue(file);
     }
 
-    public override bool CanApplyToFiles(UploadPluginBase uiContext, List<PluginWeb_File> files)
+    public override bool ValidateFiles(UploadPluginBase uiContext, List<PluginWeb_File> files)
     {
         return true;
     }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Calbedex.Plugins.Core.Upload.Dialog.Properties;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
-using CalbedexCore.Plugin.TestAutomation.Resources;
+using CustomPropertyId = Calbedex.Plugins.Core.Upload.Dialog.Properties.CustomPropertyId;
 
 sealed class GpsSyncedDateProperty : BoxProperty
 {
@@ -23,17 +23,17 @@ sealed class GpsSyncedDateProperty : BoxProperty
     
     public override string GetPropertyName() => displayName;
 
-    public override Identifier2 GetPropertyDefinitionId() => Identifier2.SyncedDate;
+    public override Identifier2 GetMasterId() => Identifier2.SyncedDate;
     public override List<ModelType> GetRequiredForAssetTypes()
         => new() { ModelType.Drawing, ModelType.View };
 
     public override int GetMaxLength() => 125;
 
-    public override int GetSortOrder() => 11;
+    public override int GetMinCount() => 11;
 
-    public override bool CanOverwrite => true;
+    public override bool IsEditable() => true;
 
-    public override PropertyDataType PropertyType => PropertyDataType.Text;
+    public override PropertyDataType GetPropertyType() => PropertyDataType.Text;
 
     public List<CopiedRecord> GetItems() => items;
 
@@ -42,16 +42,16 @@ sealed class GpsSyncedDateProperty : BoxProperty
         items = value;
     }
 
-    public override string GetPropertyGroup() => MessageCatalog.MessageTemplate161.Render();
+    public override string GetDefaultTitle() => MessageCatalog.MessageTemplate161.Render();
     
-    public override PluginWeb_Property CreateProperty()
+    public override PluginWeb_Property CreatePropertyDefinition()
     {
         var p = new PluginWeb_Property
         {
             PropertyName = GetPropertyName(),
             RequiredForAssetTypes = GetRequiredForAssetTypes(),
-            PropertyDefinitionMasterID = GetPropertyDefinitionId(),
-            PropertyType = PropertyType,
+            PropertyDefinitionMasterID = GetMasterId(),
+            PropertyType = GetPropertyType(),
             TextValue = null,
             DropdownValue = null,
             AdditionalText = null,
@@ -59,7 +59,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         return p;
     }
     
-    public override bool TryGetFileError(
+    public override bool TryGetDisplayText(
         UploadPluginBase context,
         PluginWeb_File file,
         out string errorMessage)
@@ -68,19 +68,19 @@ sealed class GpsSyncedDateProperty : BoxProperty
         return false;
     }
 
-    public override bool IsFileAcceptedInFolders(
+    public override bool CanAssignToFolder(
         List<PluginWeb_Folder> folders,
         PluginWeb_File file)
     {
         return false;
     }
 
-    public override bool IsApplicable(UploadPluginBase context) => true;
+    public override bool IsAvailable(UploadPluginBase context) => true;
 
     public override List<CustomPropertyId> GetCustomPropertyIds()
         => new() { CustomPropertyId.ActiveViewPropertyId };
 
-    public override void FillPropertyValues(
+    public override void UpdateFiles(
         UploadPluginBase context,
         List<PluginWeb_File> propertyChangeFiles)
     {
@@ -111,7 +111,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
                 GetItems());
 
             if (syncDate == null) continue;
-            var property = GetValueProperty(file);
+            var property = gzx(file);
             if (property == null) continue;
 
             if (syncDate.GetIsVisible())
@@ -133,7 +133,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         }
     }
 
-    protected override bool SetPropertyValue(
+    protected override bool TrySetValue(
         UploadPluginBase context,
         PluginWeb_File file,
         PluginWeb_Property appProperty,
@@ -177,7 +177,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         return true;
     }
 
-    protected override void ApplyNativeFileProperty(
+    protected override void OnChildChanged(
         UploadPluginBase context,
         BoxProperty sourceProperty,
         PluginWeb_File webFile,
@@ -203,7 +203,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         }
 
         var message = string.Empty;
-        if (!TryApplyValue(context, webFile, setActiveValue, ref message))
+        if (!TrySetValue(context, webFile, setActiveValue, ref message))
         {
             FileLogger.Warn(
                 $"{IFCResources.PreparationTools_SetSyncDateValueForActiveViewFailedError}{message}",
@@ -211,13 +211,13 @@ sealed class GpsSyncedDateProperty : BoxProperty
         }
     }
 
-    public override string GetPropertyTextValueForFile(PluginWeb_File file)
+    public override string GetDisplayValue(PluginWeb_File file)
     {
-        var property = GetValueProperty(file);
+        var property = gzx(file);
         return property == null ? string.Empty : property.TextValue;
     }
 
-    public override bool CanApplyToFolders(
+    public override bool ValidateFiles(
         UploadPluginBase context,
         List<PluginWeb_File> files) => true;
 }

@@ -24,23 +24,23 @@ internal sealed class BoxFolderProperty : BoxProperty
         this.sortOrder = order;
     }
     
-    public override string Name() => source.__n3af982edab6c46c7cd47e240();
-    public override Identifier2 Id() => source.GetId();
-    public override List<ModelType> AssetTypes() => source.__n1287fa3f92143f67e1f5623d();
-    public override int SortOrder() => sortOrder;
-    public override int Priority() => defaultPriority;
-    public override bool __ncd273bace3125196ff02f265() => IsSupportedType(source);
-    public override PropertyDataType __n70ae8e7cddf9dcab09e22120() => source.__n54419a7e1b3f49dbe5549cc1();
+    public override string GetPropertyName() => source.__n3af982edab6c46c7cd47e240();
+    public override Identifier2 GetMasterId() => source.GetId();
+    public override List<ModelType> GetRequiredForAssetTypes() => source.__n1287fa3f92143f67e1f5623d();
+    public override int GetMaxLength() => sortOrder;
+    public override int GetMinCount() => defaultPriority;
+    public override bool IsEditable() => IsSupportedType(source);
+    public override PropertyDataType GetPropertyType() => source.__n54419a7e1b3f49dbe5549cc1();
     
-    public override PluginWeb_Property? CreateProperty() => PluginWeb_Property.From(source);
+    public override PluginWeb_Property? CreatePropertyDefinition() => PluginWeb_Property.From(source);
 
     /// <summary>
     /// A stored value without the marker text yields a message built from the current program type
     /// and that value, and returns false whatever the definition says.
     /// </summary>
-    public override bool TryGetFileValue(UploadPluginBase e, PluginWeb_File o, out string? result)
+    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string? result)
         {
-            string propertyGuid = CollectionExtensions2.ToKeyString(Id());
+            string propertyGuid = CollectionExtensions2.ToKeyString(GetMasterId());
             
             
             if (e.UploadModel().uxf.flh(propertyGuid, out string? value))
@@ -65,7 +65,7 @@ internal sealed class BoxFolderProperty : BoxProperty
     /// Searches only from the first folder in the list. Returns false when the file has no folder
     /// id, the list is null or empty, or the folder is not found under that root.
     /// </summary>
-    public override bool IsRequiredForFolder(List<PluginWeb_Folder>? e, PluginWeb_File o)
+    public override bool CanAssignToFolder(List<PluginWeb_Folder>? e, PluginWeb_File o)
     {
         if (o?.BoxData?.FolderId == null || e == null || e.Count <= 0)
         {
@@ -83,15 +83,15 @@ internal sealed class BoxFolderProperty : BoxProperty
         
         // Drawings and views check the folder's drawing list and models check the model list. Any
         // other asset type is never required.
-        bool isInDrawingFolder = (o.FileAssetType == ModelType.Drawing || o.FileAssetType == ModelType.View) && foundFolder.RequiredDrawingMetaData.Contains(Id());
-        bool isInModelFolder = o.FileAssetType == ModelType.Model && foundFolder.RequiredModelMetaData.Contains(Id());
+        bool isInDrawingFolder = (o.FileAssetType == ModelType.Drawing || o.FileAssetType == ModelType.View) && foundFolder.RequiredDrawingMetaData.Contains(GetMasterId());
+        bool isInModelFolder = o.FileAssetType == ModelType.Model && foundFolder.RequiredModelMetaData.Contains(GetMasterId());
         return isInDrawingFolder || isInModelFolder;
     }
 
-    public override bool IsApplicable(UploadPluginBase e) => true;
-    public override void PopulateValues(UploadPluginBase e, List<PluginWeb_File>? o)
+    public override bool IsAvailable(UploadPluginBase e) => true;
+    public override void UpdateFiles(UploadPluginBase e, List<PluginWeb_File>? o)
     {
-        string propertyGuid = CollectionExtensions2.ToKeyString(Id());
+        string propertyGuid = CollectionExtensions2.ToKeyString(GetMasterId());
 
         // Without a stored category nothing is populated, and existing property values stay
         // untouched.
@@ -169,7 +169,7 @@ internal sealed class BoxFolderProperty : BoxProperty
         return [CustomPropertyId.BoxFolderPropertyConfig];
     }
 
-    protected override void UpdateRequiredFlag(UploadPluginBase e, BoxProperty currentUpdate, PluginWeb_File nativeFile,
+    protected override void OnChildChanged(UploadPluginBase e, BoxProperty currentUpdate, PluginWeb_File nativeFile,
         object value)
     {
         // Only a change of the file-category property recomputes IsRequired. Other updates leave
@@ -180,7 +180,7 @@ internal sealed class BoxFolderProperty : BoxProperty
             PluginWeb_Property? property = gzx(nativeFile);
             if (property != null)
             {
-                property.IsRequired = IsRequiredForFolder(e?.UploadModel()?.qma(), nativeFile);
+                property.IsRequired = CanAssignToFolder(e?.UploadModel()?.qma(), nativeFile);
             }   
         }
     }
@@ -299,7 +299,7 @@ internal sealed class BoxFolderProperty : BoxProperty
     /// Dates are written with the invariant culture, unlike parsing, which uses the current
     /// culture. A missing property gives an empty string, but a null value can still be returned.
     /// </summary>
-    public override string? __nfffce1b001503446bae21a3f(PluginWeb_File e)
+    public override string? GetDisplayValue(PluginWeb_File e)
     {
         PluginWeb_Property? property = gzx(e);
         if (property == null)
@@ -324,7 +324,7 @@ internal sealed class BoxFolderProperty : BoxProperty
         }
     }
 
-    public override bool ShouldPopulate(UploadPluginBase e, List<PluginWeb_File> o) => true;
+    public override bool ValidateFiles(UploadPluginBase e, List<PluginWeb_File> o) => true;
 
     private static bool IsSupportedType(PropertyDefinition definition)
     {
@@ -374,38 +374,38 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
     /// <summary>
     /// Applies only to model assets and is never required for a folder.
     /// </summary>
-    public override string Name() => MessageCatalog.MessageTemplate157.Render();
-    public override Identifier2 Id() => Identifier2.pog;
-    public override List<ModelType> AssetTypes() => new List<ModelType>{ ModelType.Model };
-    public override int SortOrder() => 200;
-    public override int Priority() => 3;
-    public override bool __ncd273bace3125196ff02f265() => true;
-    public override PropertyDataType __n70ae8e7cddf9dcab09e22120() => PropertyDataType.Text;
+    public override string GetPropertyName() => MessageCatalog.MessageTemplate157.Render();
+    public override Identifier2 GetMasterId() => Identifier2.pog;
+    public override List<ModelType> GetRequiredForAssetTypes() => new List<ModelType>{ ModelType.Model };
+    public override int GetMaxLength() => 200;
+    public override int GetMinCount() => 3;
+    public override bool IsEditable() => true;
+    public override PropertyDataType GetPropertyType() => PropertyDataType.Text;
     
     public List<ElementProperty>? GetProperties() => propertyEntries;
     public void SetProperties(List<ElementProperty> value) => propertyEntries = value;
 
-    public override string Caption() => MessageCatalog.MessageTemplate162.Render();
+    public override string GetDefaultTitle() => MessageCatalog.MessageTemplate162.Render();
 
-    public override PluginWeb_Property? CreateProperty() => new()
+    public override PluginWeb_Property? CreatePropertyDefinition() => new()
     {
-        PropertyName = Name(),
-        PropertyDefinitionMasterID = Id(),
-        PropertyType = __n70ae8e7cddf9dcab09e22120(),
-        RequiredForAssetTypes = AssetTypes(),
+        PropertyName = GetPropertyName(),
+        PropertyDefinitionMasterID = GetMasterId(),
+        PropertyType = GetPropertyType(),
+        RequiredForAssetTypes = GetRequiredForAssetTypes(),
         TextValue = null,
         DropdownValue = null,
         AdditionalText = null,
     };
 
-    public override bool TryGetFileValue(UploadPluginBase e, PluginWeb_File o, out string? result)
+    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string? result)
     {
         result = string.Empty;
         return false;
     }
-    public override bool IsRequiredForFolder(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
-    public override bool IsApplicable(UploadPluginBase e) => true;
-    public override void PopulateValues(UploadPluginBase e, List<PluginWeb_File>? o)
+    public override bool CanAssignToFolder(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
+    public override bool IsAvailable(UploadPluginBase e) => true;
+    public override void UpdateFiles(UploadPluginBase e, List<PluginWeb_File>? o)
     {
         // The element list is loaded only while it is null or empty, so later population calls
         // keep the first list.
@@ -423,7 +423,7 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
         return true;
     }
 
-    public override string? __nfffce1b001503446bae21a3f(PluginWeb_File e)
+    public override string? GetDisplayValue(PluginWeb_File e)
     {
         PluginWeb_Property? property = gzx(e);
 
@@ -435,32 +435,32 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
         return string.Empty;
     }
 
-    public override bool ShouldPopulate(UploadPluginBase e, List<PluginWeb_File> o) => true;
+    public override bool ValidateFiles(UploadPluginBase e, List<PluginWeb_File> o) => true;
 }
 
 internal sealed class IfcPropertyDefinition : BoxProperty
 {
-    public override string Name() => MessageCatalog.MessageTemplate166.Render();
-    public override Identifier2 Id() => Identifier2.Calbedex_FileName;
-    public override List<ModelType> AssetTypes() => new List<ModelType>{ ModelType.IFC };
-    public override int SortOrder() => 0;
-    public override int Priority() => 0;
-    public override bool __ncd273bace3125196ff02f265() => false;
-    public override PropertyDataType __n70ae8e7cddf9dcab09e22120() => PropertyDataType.Text;
+    public override string GetPropertyName() => MessageCatalog.MessageTemplate166.Render();
+    public override Identifier2 GetMasterId() => Identifier2.Calbedex_FileName;
+    public override List<ModelType> GetRequiredForAssetTypes() => new List<ModelType>{ ModelType.IFC };
+    public override int GetMaxLength() => 0;
+    public override int GetMinCount() => 0;
+    public override bool IsEditable() => false;
+    public override PropertyDataType GetPropertyType() => PropertyDataType.Text;
 
-    public override string Caption() => MessageCatalog.MessageTemplate163.Render();
+    public override string GetDefaultTitle() => MessageCatalog.MessageTemplate163.Render();
 
-    public override PluginWeb_Property? CreateProperty() => new()
+    public override PluginWeb_Property? CreatePropertyDefinition() => new()
     {
-        PropertyName = Name(),
-        PropertyDefinitionMasterID = Id(),
-        PropertyType = __n70ae8e7cddf9dcab09e22120(),
+        PropertyName = GetPropertyName(),
+        PropertyDefinitionMasterID = GetMasterId(),
+        PropertyType = GetPropertyType(),
         TextValue = null,
-        RequiredForAssetTypes = AssetTypes(),
+        RequiredForAssetTypes = GetRequiredForAssetTypes(),
         DropdownValue = null,
     };
 
-    public override void PopulateValues(UploadPluginBase e, List<PluginWeb_File>? o)
+    public override void UpdateFiles(UploadPluginBase e, List<PluginWeb_File>? o)
     {
         // Callers must pass a non-null list, because it is enumerated without a check.
         foreach (PluginWeb_File pluginWeb_File in o!)
@@ -479,13 +479,13 @@ internal sealed class IfcPropertyDefinition : BoxProperty
         }
     }
 
-    public override bool TryGetFileValue(UploadPluginBase e, PluginWeb_File o, out string? result)
+    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string? result)
     {
         result = string.Empty;
         return false;
     }
-    public override bool IsRequiredForFolder(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
-    public override bool IsApplicable(UploadPluginBase e) => false;
+    public override bool CanAssignToFolder(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
+    public override bool IsAvailable(UploadPluginBase e) => false;
     protected override bool TrySetValue(UploadPluginBase e, PluginWeb_File o, PluginWeb_Property? property, object value,
         ref string? error)
     {
@@ -500,11 +500,11 @@ internal sealed class IfcPropertyDefinition : BoxProperty
         return false;
     }
 
-    public override string? __nfffce1b001503446bae21a3f(PluginWeb_File e)
+    public override string? GetDisplayValue(PluginWeb_File e)
     {
         PluginWeb_Property? property = gzx(e);
         return property?.TextValue;
     }
 
-    public override bool ShouldPopulate(UploadPluginBase e, List<PluginWeb_File> o) => true;
+    public override bool ValidateFiles(UploadPluginBase e, List<PluginWeb_File> o) => true;
 }

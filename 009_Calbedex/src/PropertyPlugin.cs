@@ -7,6 +7,10 @@ using System.Linq;
 
 internal sealed partial class PropertyPlugin : BoxProperty
 {
+    private static readonly Identifier2 ftz;
+    private readonly string fty;
+    private readonly List<BoxPropertyDropdownEntry> fua;
+
     /// <summary>
     /// Status dropdown property. Entries come from the definition's key/value list, each with Key
     /// reused as Id, so a selected key and its entry's Id always match.
@@ -14,7 +18,7 @@ internal sealed partial class PropertyPlugin : BoxProperty
     public PropertyPlugin(PropertyDefinition e)
     {
         fty = MessageCatalog.MessageTemplate156.Render();
-        List<KeyValueStringString> collection = e.__n36ec81c65914fe5784e9b8f9();
+        List<KeyValueStringString> collection = e.ReadDropdownPairs();
         fua = (from item in collection
                select new BoxPropertyDropdownEntry
                {
@@ -96,7 +100,8 @@ internal sealed partial class PropertyPlugin : BoxProperty
                 // Status ids are matched as strings, so the dropdown key must equal
                 // SelectedStatusId.ToString() exactly; for example, id 12 matches key "12" but not
                 // "012".
-                BoxPropertyDropdownEntry boxPropertyDropdownEntry = file.BoxData.StatusDropdown?.Entries.Find((BoxPropertyDropdownEntry entry) => entry.Key == file.BoxData.SelectedStatusId.Value.ToString());
+                string statusKey = file.BoxData.StatusDropdown?.Entries.Find(entry => entry.Key == file.BoxData.SelectedStatusId.Value.ToString())?.Key;
+                BoxPropertyDropdownEntry boxPropertyDropdownEntry = statusKey == null ? null : pluginWeb_Property.DropdownValue?.Entries?.Find(entry => entry.Key == statusKey);
                 if (boxPropertyDropdownEntry != null)
                 {
                     // SelectedEntry, SelectedKey and TextValue are set together so the dropdown

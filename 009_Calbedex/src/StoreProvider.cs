@@ -168,4 +168,13 @@ internal static class StoreProvider
 	{
 		return ReadStore(store => store.GetState().HasTags(), false, null);
 	}
+
+	/// <summary>
+	/// Whether the current project belongs to the Box application; false while there is no store
+	/// or project.
+	/// </summary>
+	public static bool ihj()
+	{
+		return ReadStore(store => store.GetState().GetSource()?.Parts?.Contains(ApplicationCode.Box) ?? false, false, null);
+	}
 }

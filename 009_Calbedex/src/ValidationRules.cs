@@ -10,15 +10,15 @@ internal class ValidationRules : ItemContainer
     {
         SetItems(new List<BoxProperty>
         {
-            new CreateRenderMaterialProxies(),
-            new CreateLayerCategories(),
+            new FileMappingProvider(),
+            new ModelPropertyDefinition(),
             new DisciplineKeys(),
             new FieldKeys(),
             new IfcPropertyDefinition()
         });
         if (includeFinishSchedules)
         {
-            GetItems().Add(new ApplyFinishSchedulesToRooms());
+            GetItems().Add(new GpsSyncedDateProperty());
             GetItems().Add(new FolderPropertyProvider());
             GetItems().Add(new FileNameProperty());
         }

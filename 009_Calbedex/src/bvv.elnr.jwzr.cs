@@ -9,9 +9,9 @@ using System.Linq;
 /// </summary>
 internal sealed class FolderPropertyProvider : BoxProperty
 {
-	public override string PropertyName() => MessageCatalog.MessageTemplate154.Render();
+	public override string GetPropertyName() => MessageCatalog.MessageTemplate154.Render();
 
-	public override Identifier2 GetDefinitionMasterId()
+	public override Identifier2 GetMasterId()
 	{
 		// Fixed definition id. It is not resolved from the property name, unlike
 		// TextPropertyProvider.
@@ -34,29 +34,29 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return 350;
 	}
 
-	public override int GetDisplayOrder()
+	public override int GetMinCount()
 	{
 		return 3;
 	}
 
-	public override bool IsVisible()
+	public override bool IsEditable()
 	{
 		return true;
 	}
 
-	public override PropertyDataType GetDataType()
+	public override PropertyDataType GetPropertyType()
 	{
 		return PropertyDataType.Folder;
 	}
 
-	public override string GetCategory() => MessageCatalog.MessageTemplate155.Render();
+	public override string GetDefaultTitle() => MessageCatalog.MessageTemplate155.Render();
 
-	public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property CreateProperty()
+	public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property CreatePropertyDefinition()
 	{
 		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property();
-		pluginWeb_Property.PropertyName = this.PropertyName();
-		pluginWeb_Property.PropertyDefinitionMasterID = this.GetDefinitionMasterId();
-		pluginWeb_Property.PropertyType = this.GetDataType();
+		pluginWeb_Property.PropertyName = this.GetPropertyName();
+		pluginWeb_Property.PropertyDefinitionMasterID = this.GetMasterId();
+		pluginWeb_Property.PropertyType = this.GetPropertyType();
 		// No text value until a folder is validated or a stored path is copied in by
 		// ApplyProperties.
 		pluginWeb_Property.TextValue = null;
@@ -65,7 +65,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return pluginWeb_Property;
 	}
 
-	public override void ApplyProperties(UploadPluginBase g, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> web_Files)
+	public override void UpdateFiles(UploadPluginBase g, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> web_Files)
 	{
 		foreach (Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File item in web_Files)
 		{
@@ -92,7 +92,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		}
 	}
 
-	public override bool CanEdit(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File f, out string messageOut)
+	public override bool TryGetDisplayText(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File f, out string messageOut)
 	{
 		messageOut = string.Empty;
 		// An unavailable store blocks editing for every file, whatever flag the property carries.
@@ -111,17 +111,17 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return property.IsEditable;
 	}
 
-	public override bool IsFolderValid(List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Folder> f, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File w)
+	public override bool CanAssignToFolder(List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Folder> f, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File w)
 	{
 		return true;
 	}
 
-	public override bool IsEnabled(UploadPluginBase r)
+	public override bool IsAvailable(UploadPluginBase r)
 	{
 		return StoreProvider.IsAvailable();
 	}
 
-	protected override bool ValidateValue(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property, object sv, ref string er)
+	protected override bool TrySetValue(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property, object sv, ref string er)
 	{
 		if (pluginWeb_Property == null)
 		{
@@ -159,7 +159,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return true;
 	}
 
-	public override string GetValue(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb)
+	public override string GetDisplayValue(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb)
 	{
 		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.GetFileProperty(fileWeb);
 		if (pluginWeb_Property != null)
@@ -169,7 +169,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return string.Empty;
 	}
 
-	public override bool ImportFiles(UploadPluginBase g, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> lsa)
+	public override bool ValidateFiles(UploadPluginBase g, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> lsa)
 	{
 		// Select is lazy. The foreach and the ToList below each build a fresh set of ExportOptions
 		// from the same files.

@@ -31,14 +31,14 @@ internal sealed class TextPropertyProvider : BoxProperty
 		this.shouldRefresh = true;
 	}
 
-	public override string PropertyName() => this.propertyName;
+	public override string GetPropertyName() => this.propertyName;
 
-	public override Identifier2 GetDefinitionMasterId()
+	public override Identifier2 GetMasterId()
 	{
 		return this.definitionMasterId;
 	}
 
-	public override PropertyDataType GetDataType()
+	public override PropertyDataType GetPropertyType()
 	{
 		return this.dataType;
 	}
@@ -53,12 +53,12 @@ internal sealed class TextPropertyProvider : BoxProperty
 		return this.maxLength;
 	}
 
-	public override int GetDisplayOrder()
+	public override int GetMinCount()
 	{
 		return this.displayOrder;
 	}
 
-	public override bool IsVisible()
+	public override bool IsEditable()
 	{
 		return this.visible;
 	}
@@ -68,32 +68,32 @@ internal sealed class TextPropertyProvider : BoxProperty
 		return this.shouldRefresh;
 	}
 
-	public override bool IsSupported()
+	public override bool IsReadOnly()
 	{
 		return true;
 	}
 
-	public override string GetCategory() => MessageCatalog.MessageTemplate169.Render();
+	public override string GetDefaultTitle() => MessageCatalog.MessageTemplate169.Render();
 
-	public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property CreateProperty()
+	public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property CreatePropertyDefinition()
 	{
 		return new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property
 		{
-			PropertyName = this.PropertyName(),
-			PropertyDefinitionMasterID = this.GetDefinitionMasterId(),
+			PropertyName = this.GetPropertyName(),
+			PropertyDefinitionMasterID = this.GetMasterId(),
 			RequiredForAssetTypes = this.GetRequiredForAssetTypes(),
-			PropertyType = this.GetDataType(),
+			PropertyType = this.GetPropertyType(),
 			IsFontSubtle = true
 		};
 	}
 
-	public override void ApplyProperties(UploadPluginBase y, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> web_Files)
+	public override void UpdateFiles(UploadPluginBase y, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> web_Files)
 	{
 		// Stored values are copied into the files only on the first pass. Later calls skip the
 		// store read once the provider is marked loaded.
 		if (!this.IsLoaded())
 		{
-			Dictionary<string, string> y2 = y.FileStore().GetValues(this.PropertyName());
+			Dictionary<string, string> y2 = y.FileStore().GetValues(this.GetPropertyName());
 			foreach (Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb in web_Files)
 			{
 				string text2;
@@ -104,14 +104,14 @@ internal sealed class TextPropertyProvider : BoxProperty
 				{
 					// An existing property is overwritten. Otherwise a new one is created, so each
 					// file holds at most one property with this definition id.
-					Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = fileWeb.GetPropertyIfExists(this.GetDefinitionMasterId());
+					Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = fileWeb.GetPropertyIfExists(this.GetMasterId());
 					if (pluginWeb_Property != null)
 					{
 						pluginWeb_Property.TextValue = text2;
 					}
 					else
 					{
-						Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property2 = this.CreateProperty();
+						Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property2 = this.CreatePropertyDefinition();
 						pluginWeb_Property2.TextValue = text2;
 						fileWeb.Properties.Add(pluginWeb_Property2);
 					}
@@ -126,17 +126,17 @@ internal sealed class TextPropertyProvider : BoxProperty
 		}
 	}
 
-	protected override bool ValidateValue(UploadPluginBase y, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property, object sv, ref string er)
+	protected override bool TrySetValue(UploadPluginBase y, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property, object sv, ref string er)
 	{
 		throw new NotImplementedException(StringTable.Get(1874077815));
 	}
 
-	public override bool ImportFiles(UploadPluginBase y, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> lsa)
+	public override bool ValidateFiles(UploadPluginBase y, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> lsa)
 	{
 		throw new NotImplementedException(StringTable.Get(1874077815));
 	}
 
-	public override string GetValue(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb)
+	public override string GetDisplayValue(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb)
 	{
 		// Reading a value before ApplyProperties has run throws, because no file has been filled
 		// from the store yet.
@@ -144,7 +144,7 @@ internal sealed class TextPropertyProvider : BoxProperty
 		{
 			throw new PropertyStateException(StringTable.Get(1874077755));
 		}
-		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = fileWeb.GetPropertyIfExists(this.GetDefinitionMasterId());
+		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = fileWeb.GetPropertyIfExists(this.GetMasterId());
 		if (pluginWeb_Property != null)
 		{
 			return pluginWeb_Property.TextValue;
@@ -153,25 +153,25 @@ internal sealed class TextPropertyProvider : BoxProperty
 		return string.Empty;
 	}
 
-	public override bool IsEnabled(UploadPluginBase y)
+	public override bool IsAvailable(UploadPluginBase y)
 	{
 		// The property is disabled, cannot be edited and accepts no folder. Saving always passes
 		// because the user never changes the value.
 		return false;
 	}
 
-	public override bool CanEdit(UploadPluginBase y, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, out string messageOut)
+	public override bool TryGetDisplayText(UploadPluginBase y, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, out string messageOut)
 	{
 		messageOut = string.Empty;
 		return false;
 	}
 
-	public override bool IsFolderValid(List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Folder> lfs, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File w)
+	public override bool CanAssignToFolder(List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Folder> lfs, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File w)
 	{
 		return false;
 	}
 
-	public override bool CanSave(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property f, out string messageOut)
+	public override bool TryValidateValue(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property f, out string messageOut)
 	{
 		messageOut = string.Empty;
 		return true;
