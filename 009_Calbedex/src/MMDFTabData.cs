@@ -6,6 +6,7 @@ using Calbedex.Plugins.Core.Client.Build.Models.BoxCad;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Upload.Dialog.Properties;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
+using CustomPropertyId = Calbedex.Plugins.Core.Upload.Dialog.Properties.CustomPropertyId;
 
 /// <summary>
 /// Name, id, asset types and data type come from the wrapped definition. Priority and sort order
