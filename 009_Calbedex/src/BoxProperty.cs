@@ -11,6 +11,7 @@ using CustomPropertyId = Calbedex.Plugins.Core.Upload.Dialog.Properties.CustomPr
 internal abstract class BoxProperty
 {
     private readonly List<Identifier2> _parentIds = new List<Identifier2>();
+    private bool _loaded;
 
     public abstract string GetPropertyName();
     public abstract Identifier2 GetMasterId();
@@ -46,6 +47,10 @@ internal abstract class BoxProperty
     }
 
     public virtual bool IsReadOnly() => false;
+
+    protected bool IsLoaded() => _loaded;
+
+    protected void SetLoaded(bool value) => _loaded = value;
 
     /// <summary>
     /// Puts the file's value back to its default after an empty input.

@@ -80,7 +80,7 @@ sealed class FieldKeys : BoxProperty
         UploadPluginBase context,
         List<PluginWeb_File> propertyChangeFiles)
     {
-        var disciplineSelection = context.UploadModel().Configuration.GetDisciplineSelection();
+        var disciplineSelection = context.UploadModel().Disciplines?.GetActiveSelection();
         if (disciplineSelection == null) return;
 
         foreach (var f in propertyChangeFiles)
@@ -93,8 +93,8 @@ sealed class FieldKeys : BoxProperty
             }
             else if (!string.IsNullOrWhiteSpace(disciplineSelection.SubDiscipline))
             {
-                property.TextValue = context.FileStore()
-                    .FindValueForSubDiscipline(f.NativeFileGuid, disciplineSelection.SubDiscipline);
+                context.FileStore().GetValues(disciplineSelection.SubDiscipline).TryGetValue(f.NativeFileGuid, out string value);
+                property.TextValue = value;
             }
         }
     }

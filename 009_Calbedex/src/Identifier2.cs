@@ -8,6 +8,15 @@ public struct Identifier2 : IEquatable<Identifier2>, IComparable<Identifier2>, I
 {
     private long value;
 
+    // Ids of the upload window's own properties (see CustomPropertyId).
+    public static readonly Identifier2 pog = -998L;
+    public static readonly Identifier2 ActiveView = -997L;
+    public static readonly Identifier2 Boxxe_FileCategory = -996L;
+    public static readonly Identifier2 SyncedDate = -995L;
+    public static readonly Identifier2 Discipline = -994L;
+    public static readonly Identifier2 SubDiscipline = -993L;
+    public static readonly Identifier2 Calbedex_FileName = -991L;
+
     public Identifier2(long value)
     {
         this.value = value;

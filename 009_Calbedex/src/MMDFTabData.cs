@@ -175,13 +175,13 @@ internal sealed class BoxFolderProperty : BoxProperty
     {
         // Only a change of the file-category property recomputes IsRequired. Other updates leave
         // it as it was.
-        if (currentUpdate != null && Identifier2.Boxxe_FileCategory == currentUpdate.Id())
+        if (currentUpdate != null && Identifier2.Boxxe_FileCategory == currentUpdate.GetMasterId())
         {
             // Update isRequired when Category has changed
             PluginWeb_Property? property = gzx(nativeFile);
             if (property != null)
             {
-                property.IsRequired = CanAssignToFolder(e?.UploadModel()?.qma(), nativeFile);
+                property.IsRequired = CanAssignToFolder(e?.UploadModel()?.GetFolders(), nativeFile);
             }   
         }
     }
