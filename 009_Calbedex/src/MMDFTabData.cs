@@ -25,15 +25,15 @@ internal sealed class BoxFolderProperty : BoxProperty
         this.sortOrder = order;
     }
     
-    public override string GetPropertyName() => source.__n3af982edab6c46c7cd47e240();
+    public override string GetPropertyName() => source.GetName();
     public override Identifier2 GetMasterId() => source.GetId();
-    public override List<ModelType> GetRequiredForAssetTypes() => source.__n1287fa3f92143f67e1f5623d();
+    public override List<ModelType> GetRequiredForAssetTypes() => source.ReadItems();
     public override int GetMaxLength() => sortOrder;
     public override int GetMinCount() => defaultPriority;
     public override bool IsEditable() => IsSupportedType(source);
-    public override PropertyDataType GetPropertyType() => source.__n54419a7e1b3f49dbe5549cc1();
+    public override PropertyDataType GetPropertyType() => source.ReadValueKind();
     
-    public override PluginWeb_Property? CreatePropertyDefinition() => PluginWeb_Property.From(source);
+    public override PluginWeb_Property? CreatePropertyDefinition() => PluginWeb_Property.From(source, null);
 
     /// <summary>
     /// A stored value without the marker text yields a message built from the current program type
@@ -58,8 +58,8 @@ internal sealed class BoxFolderProperty : BoxProperty
 
             // The result and the return value follow the same definition flag: true gives an empty
             // result, false gives a fixed text.
-            result = source.__ne78879f5c14f47f357412bb1() ? string.Empty : StringTable.kjf(1874072428);
-            return source.__ne78879f5c14f47f357412bb1();
+            result = source.ReadFlag() ? string.Empty : StringTable.kjf(1874072428);
+            return source.ReadFlag();
         }
 
     /// <summary>
@@ -194,7 +194,7 @@ internal sealed class BoxFolderProperty : BoxProperty
     {
         try
         {
-            switch (source.__n54419a7e1b3f49dbe5549cc1())
+            switch (source.ReadValueKind())
             {
                 case PropertyDataType.Text:
                     property.TextValue = Convert.ToString(value);
@@ -209,7 +209,7 @@ internal sealed class BoxFolderProperty : BoxProperty
                     break;
 
                 default:
-                    FileLogger.Warn(string.Format(StringTable.kjf(1874072292), source.__n54419a7e1b3f49dbe5549cc1()));
+                    FileLogger.Warn(string.Format(StringTable.kjf(1874072292), source.ReadValueKind()));
                     break;
             }
         }
@@ -308,7 +308,7 @@ internal sealed class BoxFolderProperty : BoxProperty
             return string.Empty;
         }
 
-        switch (source.__n54419a7e1b3f49dbe5549cc1())
+        switch (source.ReadValueKind())
         {
             case PropertyDataType.Text:
                 return property.TextValue;
@@ -320,7 +320,7 @@ internal sealed class BoxFolderProperty : BoxProperty
                 return property.DropdownValue?.SelectedEntry?.DisplayValue;
 
             default:
-                FileLogger.Warn(string.Format(StringTable.kjf(1874072292), source.__n54419a7e1b3f49dbe5549cc1()));
+                FileLogger.Warn(string.Format(StringTable.kjf(1874072292), source.ReadValueKind()));
                 return string.Empty;
         }
     }
@@ -329,7 +329,7 @@ internal sealed class BoxFolderProperty : BoxProperty
 
     private static bool IsSupportedType(PropertyDefinition definition)
     {
-        switch (definition.__n54419a7e1b3f49dbe5549cc1())
+        switch (definition.ReadValueKind())
         {
             case PropertyDataType.Text:
             case PropertyDataType.Date:

@@ -91,7 +91,7 @@ internal sealed class TitleProperty : BoxProperty
 
     public override void UpdateFiles(UploadPluginBase e, List<PluginWeb_File> o)
     {
-        List<KeyValueStringString> fileNames = DropdownBuilder.qae(e, GetMasterId(), o);
+        List<KeyValueStringString> fileNames = DropdownBuilder.BuildCustomMappingValues(e, GetMasterId(), o);
         foreach (PluginWeb_File file in o)
         {
             PluginWeb_Property pluginWeb_Property = gzx(file);

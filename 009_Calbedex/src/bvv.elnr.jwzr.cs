@@ -69,16 +69,16 @@ internal sealed class FolderPropertyProvider : BoxProperty
 	{
 		foreach (Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File item in web_Files)
 		{
-			Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.GetFileProperty(item);
+			Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.gzx(item);
 			if (pluginWeb_Property == null)
 			{
 				continue;
 			}
 			// A file stays editable only while the store is reachable and the file's mapping state
 			// is unset or New. Every other case falls through and gets locked.
-			if (StoreProvider.IsAvailable())
+			if (StoreProvider.HasStore())
 			{
-				Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState fileMappingState = item.FileMappingState;
+				Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState fileMappingState = item.FileMappingState.GetValueOrDefault();
 				if (fileMappingState == default(Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState) || fileMappingState == Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState.New)
 				{
 					pluginWeb_Property.IsEditable = true;
@@ -97,12 +97,12 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		messageOut = string.Empty;
 		// An unavailable store blocks editing for every file, whatever flag the property carries.
 		// The caller receives the reason in messageOut.
-		if (!StoreProvider.IsAvailable())
+		if (!StoreProvider.HasStore())
 		{
 			messageOut += StringTable.Get(1874079233);
 			return false;
 		}
-		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property property = this.GetFileProperty(f);
+		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property property = this.gzx(f);
 		// A file without this property cannot be edited.
 		if (property == null)
 		{
@@ -118,7 +118,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 
 	public override bool IsAvailable(UploadPluginBase r)
 	{
-		return StoreProvider.IsAvailable();
+		return StoreProvider.HasStore();
 	}
 
 	protected override bool TrySetValue(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property, object sv, ref string er)
@@ -153,7 +153,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		}
 		// FolderId, Path and the displayed TextValue are updated together, so the file's target
 		// and the visible path stay in step.
-		fileWeb.BoxData.FolderId = new Identifier2?(value);
+		fileWeb.BoxData.FolderId = (long)value;
 		fileWeb.BoxData.Path = text;
 		pluginWeb_Property.TextValue = text;
 		return true;
@@ -161,7 +161,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 
 	public override string GetDisplayValue(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb)
 	{
-		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.GetFileProperty(fileWeb);
+		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.gzx(fileWeb);
 		if (pluginWeb_Property != null)
 		{
 			return pluginWeb_Property.TextValue;
@@ -180,7 +180,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 			// The size slot carries the chosen folder id, or -1 when no folder is set. The
 			// description slot carries the file GUID, which is the key that the per-file messages
 			// use.
-			exportOptions.SetSize((long)(file.BoxData.FolderId ?? (Identifier2)(-1L)));
+			exportOptions.SetSize((long)(file.BoxData.FolderId ?? (EntityId)(-1L)));
 			exportOptions.SetDescription(file.NativeFileGuid);
 			return exportOptions;
 		});
