@@ -4,6 +4,7 @@ using System.Linq;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Upload.Dialog.Components.PropertyMapping;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
+using CustomMappingPropertyId = Calbedex.Plugins.Core.Upload.Dialog.Components.PropertyMapping.CustomMappingPropertyId;
 
 internal static class DropdownBuilder
 {
@@ -14,13 +15,13 @@ internal static class DropdownBuilder
     public static List<KeyValueStringString> BuildKeyValues(List<string> documentationViews, string documentationViewNativeGuid, Identifier2 propertyId, UploadPluginBase plugin)
     {
         List<KeyValueStringString> model = new List<KeyValueStringString>();
-        if (propertyId.Equals(Identifier2.CustomProperty))
+        if (propertyId.Equals((Identifier2)(long)CustomMappingPropertyId.UserInput))
         {
             documentationViews.ForEach(documentationView =>
             {
                 PluginWeb_File file = plugin.UploadModel().FindFileByNativeGuid(documentationView);
                 // When no custom property matches, the value is null.
-                model.Add(new KeyValueStringString(documentationView, plugin.UploadModel().FindCustomProperty(property => (long)property.__nbb811dc6282628cde152c30b() == (long)propertyId)?.__nfffce1b001503446bae21a3f(file)));
+                model.Add(new KeyValueStringString(documentationView, plugin.UploadModel().FindCustomProperty(property => (long)property.GetMasterId() == (long)propertyId)?.GetDisplayValue(file)));
             });
             return model;
         }
@@ -33,7 +34,7 @@ internal static class DropdownBuilder
             });
             return model;
         }
-        Dictionary<string, string> dependencies = plugin.FileStore().kfl(documentationViewNativeGuid);
+        Dictionary<string, string> dependencies = plugin.FileStore().GetValues(documentationViewNativeGuid);
         // Views missing from the stored dependencies get an empty string.
         documentationViews.ForEach(documentationView => model.Add(new KeyValueStringString(documentationView, dependencies.TryGetValue(documentationView, out string result) ? result : String.Empty)));
         return model;
@@ -44,7 +45,7 @@ internal static class DropdownBuilder
         KeyValueRpc_IdString? matchingEntry = null;
         bool found = false;
         // If several disciplines match, the last one wins.
-        foreach (KeyValuePair<string, string> discipline in plugin.UploadModel().Disciplines.flg().Where(pair => (long)CollectionExtensions2.ParseKey(pair.Key) == (long)propertyId))
+        foreach (KeyValuePair<string, string> discipline in plugin.UploadModel().Disciplines.ExtendedProps.Where(pair => (long)CollectionExtensions2.ParseKey(pair.Key) == (long)propertyId))
         {
             matchingEntry = new KeyValueRpc_IdString(propertyId, discipline.Value);
             found = true;
@@ -54,7 +55,7 @@ internal static class DropdownBuilder
             return new List<KeyValueStringString>();
         }
 
-        List<KeyValueRpc_IdString> storedValues = UploadPropertyMapper.nag();
+        List<KeyValueRpc_IdString> storedValues = UploadPropertyMapper.GetReadonlyProperties();
         Identifier2 storedKey = default;
         if (storedValues.Exists(entry => entry.Value == matchingEntry?.Value))
         {
@@ -85,15 +86,15 @@ internal static class DropdownBuilder
     /// </summary>
     private static int GetVariantIndex(Identifier2 propertyId)
     {
-        switch (propertyId)
+        switch ((CustomMappingPropertyId)(long)propertyId)
         {
-            case Identifier2.FileName:
+            case CustomMappingPropertyId.NameFormat0:
                 return 0;
-            case Identifier2.SheetNumber:
+            case CustomMappingPropertyId.NameFormat1:
                 return 1;
-            case Identifier2.SheetNumberAndName:
+            case CustomMappingPropertyId.NameFormat2:
                 return 2;
-            case Identifier2.NameAndSheetNumber:
+            case CustomMappingPropertyId.NameFormat3:
                 return 3;
         }
         return 0;
@@ -105,7 +106,7 @@ internal static class DropdownBuilder
     /// </summary>
     private static bool IsSheetNameProperty(Identifier2 propertyId)
     {
-        return propertyId >= Identifier2.NameAndSheetNumber && propertyId <= Identifier2.FileName;
+        return propertyId >= (long)CustomMappingPropertyId.NameFormat3 && propertyId <= (long)CustomMappingPropertyId.NameFormat0;
     }
 
     /// <summary>

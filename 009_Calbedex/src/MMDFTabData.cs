@@ -75,7 +75,7 @@ internal sealed class BoxFolderProperty : BoxProperty
         
         PluginWeb_Folder rootFolder = e[0];
         
-        PluginWeb_Folder? foundFolder = FolderPath.FindFolder(rootFolder, o.BoxData.FolderId.Value);
+        PluginWeb_Folder? foundFolder = FolderPath.FindFolder(rootFolder, (long)o.BoxData.FolderId.Value);
         
         if (foundFolder == null)
         {
@@ -108,7 +108,7 @@ internal sealed class BoxFolderProperty : BoxProperty
         }
 
         // Find metadata id in pairs
-        Identifier2? metadataTemplateId = UploadPropertyMapper.nag().Find(pair => pair.Value == boxFileCategoryString)?.Key;
+        Identifier2? metadataTemplateId = UploadPropertyMapper.GetReadonlyProperties().Find(pair => pair.Value == boxFileCategoryString)?.Key;
 
         // Find existing metadata on the Box
         Dictionary<string, string> existingMetadata = new Dictionary<string, string>();
@@ -119,7 +119,7 @@ internal sealed class BoxFolderProperty : BoxProperty
         if (!metadataTemplateId.HasValue)
         {
             FileLogger.Debug($"{StringTable.kjf(1874072371)}{propertyGuid}{StringTable.kjf(1874072304)}{boxFileCategoryString}");
-            existingMetadata = e.FileStore().kfl(boxFileCategoryString);
+            existingMetadata = e.FileStore().GetValues(boxFileCategoryString);
         }
         
         // Callers must pass a non-null list, because it is enumerated without a check.
@@ -372,6 +372,8 @@ internal sealed class BoxFolderProperty : BoxProperty
 
 internal sealed partial class ModelPropertyDefinition : BoxProperty
 {
+    private List<ElementProperty>? propertyEntries;
+
     /// <summary>
     /// Applies only to model assets and is never required for a folder.
     /// </summary>

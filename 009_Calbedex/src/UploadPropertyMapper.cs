@@ -5,6 +5,7 @@ using System.Reflection;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Upload.Dialog.Properties;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
+using CustomPropertyId = Calbedex.Plugins.Core.Upload.Dialog.Properties.CustomPropertyId;
 
 // Disable warning..
 #pragma warning disable IDE1006 //Disable warning..
@@ -170,7 +171,7 @@ internal sealed class UploadPropertyMapper : IPropertyChangeService
 
         foreach (BoxProperty control in items.FindAll(item => IsSupportedProperty(item)))
         {
-            result.Add(new KeyValueRpc_IdString(control.__nbb811dc6282628cde152c30b(), control.__n767bc07588c4227f3bd1e801()));
+            result.Add(new KeyValueRpc_IdString(control.GetMasterId(), control.GetPropertyName()));
         }
 
         return result;
@@ -179,7 +180,7 @@ internal sealed class UploadPropertyMapper : IPropertyChangeService
     private static bool IsSupportedProperty(BoxProperty control)
     {
         if (control != null && CollectionExtensions2.HasValue(control) &&
-            (control.__n70ae8e7cddf9dcab09e22120() == PropertyDataType.Text || control.__n70ae8e7cddf9dcab09e22120() == PropertyDataType.List || control.__n70ae8e7cddf9dcab09e22120() == PropertyDataType.Date))
+            (control.GetPropertyType() == PropertyDataType.Text || control.GetPropertyType() == PropertyDataType.List || control.GetPropertyType() == PropertyDataType.Date))
         {
             return true;
         }
