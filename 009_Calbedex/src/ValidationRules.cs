@@ -10,7 +10,7 @@ internal class ValidationRules : ItemContainer
     {
         SetItems(new List<BoxProperty>
         {
-            new CreateRenderMaterialProxies(),
+            new FileMappingProvider(),
             new CreateLayerCategories(),
             new DisciplineKeys(),
             new FieldKeys(),

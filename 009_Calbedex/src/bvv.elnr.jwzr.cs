@@ -9,9 +9,9 @@ using System.Linq;
 /// </summary>
 internal sealed class FolderPropertyProvider : BoxProperty
 {
-	public override string PropertyName() => MessageCatalog.MessageTemplate154.Render();
+	public override string GetPropertyName() => MessageCatalog.MessageTemplate154.Render();
 
-	public override Identifier2 GetDefinitionMasterId()
+	public override Identifier2 GetMasterId()
 	{
 		// Fixed definition id. It is not resolved from the property name, unlike
 		// TextPropertyProvider.
@@ -34,29 +34,29 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return 350;
 	}
 
-	public override int GetDisplayOrder()
+	public override int GetMinCount()
 	{
 		return 3;
 	}
 
-	public override bool IsVisible()
+	public override bool IsEditable()
 	{
 		return true;
 	}
 
-	public override PropertyDataType GetDataType()
+	public override PropertyDataType GetPropertyType()
 	{
 		return PropertyDataType.Folder;
 	}
 
-	public override string GetCategory() => MessageCatalog.MessageTemplate155.Render();
+	public override string GetDefaultTitle() => MessageCatalog.MessageTemplate155.Render();
 
-	public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property CreateProperty()
+	public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property CreatePropertyDefinition()
 	{
 		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property();
-		pluginWeb_Property.PropertyName = this.PropertyName();
-		pluginWeb_Property.PropertyDefinitionMasterID = this.GetDefinitionMasterId();
-		pluginWeb_Property.PropertyType = this.GetDataType();
+		pluginWeb_Property.PropertyName = this.GetPropertyName();
+		pluginWeb_Property.PropertyDefinitionMasterID = this.GetMasterId();
+		pluginWeb_Property.PropertyType = this.GetPropertyType();
 		// No text value until a folder is validated or a stored path is copied in by
 		// ApplyProperties.
 		pluginWeb_Property.TextValue = null;
@@ -65,20 +65,20 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return pluginWeb_Property;
 	}
 
-	public override void ApplyProperties(UploadPluginBase g, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> web_Files)
+	public override void UpdateFiles(UploadPluginBase g, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> web_Files)
 	{
 		foreach (Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File item in web_Files)
 		{
-			Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.GetFileProperty(item);
+			Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.gzx(item);
 			if (pluginWeb_Property == null)
 			{
 				continue;
 			}
 			// A file stays editable only while the store is reachable and the file's mapping state
 			// is unset or New. Every other case falls through and gets locked.
-			if (StoreProvider.IsAvailable())
+			if (StoreProvider.HasStore())
 			{
-				Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState fileMappingState = item.FileMappingState;
+				Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState fileMappingState = item.FileMappingState.GetValueOrDefault();
 				if (fileMappingState == default(Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState) || fileMappingState == Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState.New)
 				{
 					pluginWeb_Property.IsEditable = true;
@@ -92,17 +92,17 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		}
 	}
 
-	public override bool CanEdit(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File f, out string messageOut)
+	public override bool TryGetDisplayText(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File f, out string messageOut)
 	{
 		messageOut = string.Empty;
 		// An unavailable store blocks editing for every file, whatever flag the property carries.
 		// The caller receives the reason in messageOut.
-		if (!StoreProvider.IsAvailable())
+		if (!StoreProvider.HasStore())
 		{
 			messageOut += StringTable.Get(1874079233);
 			return false;
 		}
-		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property property = this.GetFileProperty(f);
+		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property property = this.gzx(f);
 		// A file without this property cannot be edited.
 		if (property == null)
 		{
@@ -111,17 +111,17 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return property.IsEditable;
 	}
 
-	public override bool IsFolderValid(List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Folder> f, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File w)
+	public override bool CanAssignToFolder(List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Folder> f, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File w)
 	{
 		return true;
 	}
 
-	public override bool IsEnabled(UploadPluginBase r)
+	public override bool IsAvailable(UploadPluginBase r)
 	{
-		return StoreProvider.IsAvailable();
+		return StoreProvider.HasStore();
 	}
 
-	protected override bool ValidateValue(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property, object sv, ref string er)
+	protected override bool TrySetValue(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property, object sv, ref string er)
 	{
 		if (pluginWeb_Property == null)
 		{
@@ -153,15 +153,15 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		}
 		// FolderId, Path and the displayed TextValue are updated together, so the file's target
 		// and the visible path stay in step.
-		fileWeb.BoxData.FolderId = new Identifier2?(value);
+		fileWeb.BoxData.FolderId = (long)value;
 		fileWeb.BoxData.Path = text;
 		pluginWeb_Property.TextValue = text;
 		return true;
 	}
 
-	public override string GetValue(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb)
+	public override string GetDisplayValue(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb)
 	{
-		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.GetFileProperty(fileWeb);
+		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.gzx(fileWeb);
 		if (pluginWeb_Property != null)
 		{
 			return pluginWeb_Property.TextValue;
@@ -169,7 +169,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return string.Empty;
 	}
 
-	public override bool ImportFiles(UploadPluginBase g, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> lsa)
+	public override bool ValidateFiles(UploadPluginBase g, List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> lsa)
 	{
 		// Select is lazy. The foreach and the ToList below each build a fresh set of ExportOptions
 		// from the same files.
@@ -180,7 +180,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 			// The size slot carries the chosen folder id, or -1 when no folder is set. The
 			// description slot carries the file GUID, which is the key that the per-file messages
 			// use.
-			exportOptions.SetSize((long)(file.BoxData.FolderId ?? (Identifier2)(-1L)));
+			exportOptions.SetSize((long)(file.BoxData.FolderId ?? (EntityId)(-1L)));
 			exportOptions.SetDescription(file.NativeFileGuid);
 			return exportOptions;
 		});
