@@ -11,6 +11,7 @@ using CustomPropertyId = Calbedex.Plugins.Core.Upload.Dialog.Properties.CustomPr
 internal abstract class BoxProperty
 {
     private readonly List<Identifier2> _parentIds = new List<Identifier2>();
+    private bool _loaded;
 
     public abstract string GetPropertyName();
     public abstract Identifier2 GetMasterId();
@@ -30,7 +31,26 @@ internal abstract class BoxProperty
 
     public virtual string GetDefaultTitle() => string.Empty;
 
+    /// <summary>
+    /// A required property must have a value on the file.
+    /// </summary>
+    public virtual bool TryValidateValue(PluginWeb_File file, PluginWeb_Property property, out string message)
+    {
+        if (property.IsRequired && string.IsNullOrEmpty(GetDisplayValue(file)))
+        {
+            message = string.Concat(ResourceStringLoader.LookupString(1372538356), GetPropertyName());
+            return false;
+        }
+
+        message = string.Empty;
+        return true;
+    }
+
     public virtual bool IsReadOnly() => false;
+
+    protected bool IsLoaded() => _loaded;
+
+    protected void SetLoaded(bool value) => _loaded = value;
 
     /// <summary>
     /// Puts the file's value back to its default after an empty input.

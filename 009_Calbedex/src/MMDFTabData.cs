@@ -6,6 +6,7 @@ using Calbedex.Plugins.Core.Client.Build.Models.BoxCad;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Upload.Dialog.Properties;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
+using CustomPropertyId = Calbedex.Plugins.Core.Upload.Dialog.Properties.CustomPropertyId;
 
 /// <summary>
 /// Name, id, asset types and data type come from the wrapped definition. Priority and sort order
@@ -24,23 +25,23 @@ internal sealed class BoxFolderProperty : BoxProperty
         this.sortOrder = order;
     }
     
-    public override string Name() => source.__n3af982edab6c46c7cd47e240();
-    public override Identifier2 Id() => source.GetId();
-    public override List<ModelType> AssetTypes() => source.__n1287fa3f92143f67e1f5623d();
-    public override int SortOrder() => sortOrder;
-    public override int Priority() => defaultPriority;
-    public override bool __ncd273bace3125196ff02f265() => IsSupportedType(source);
-    public override PropertyDataType __n70ae8e7cddf9dcab09e22120() => source.__n54419a7e1b3f49dbe5549cc1();
+    public override string GetPropertyName() => source.GetName();
+    public override Identifier2 GetMasterId() => source.GetId();
+    public override List<ModelType> GetRequiredForAssetTypes() => source.ReadItems();
+    public override int GetMaxLength() => sortOrder;
+    public override int GetMinCount() => defaultPriority;
+    public override bool IsEditable() => IsSupportedType(source);
+    public override PropertyDataType GetPropertyType() => source.ReadValueKind();
     
-    public override PluginWeb_Property? CreateProperty() => PluginWeb_Property.From(source);
+    public override PluginWeb_Property? CreatePropertyDefinition() => PluginWeb_Property.From(source, null);
 
     /// <summary>
     /// A stored value without the marker text yields a message built from the current program type
     /// and that value, and returns false whatever the definition says.
     /// </summary>
-    public override bool TryGetFileValue(UploadPluginBase e, PluginWeb_File o, out string? result)
+    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string? result)
         {
-            string propertyGuid = CollectionExtensions2.ToKeyString(Id());
+            string propertyGuid = CollectionExtensions2.ToKeyString(GetMasterId());
             
             
             if (e.UploadModel().uxf.flh(propertyGuid, out string? value))
@@ -57,15 +58,15 @@ internal sealed class BoxFolderProperty : BoxProperty
 
             // The result and the return value follow the same definition flag: true gives an empty
             // result, false gives a fixed text.
-            result = source.__ne78879f5c14f47f357412bb1() ? string.Empty : StringTable.kjf(1874072428);
-            return source.__ne78879f5c14f47f357412bb1();
+            result = source.ReadFlag() ? string.Empty : StringTable.kjf(1874072428);
+            return source.ReadFlag();
         }
 
     /// <summary>
     /// Searches only from the first folder in the list. Returns false when the file has no folder
     /// id, the list is null or empty, or the folder is not found under that root.
     /// </summary>
-    public override bool IsRequiredForFolder(List<PluginWeb_Folder>? e, PluginWeb_File o)
+    public override bool CanAssignToFolder(List<PluginWeb_Folder>? e, PluginWeb_File o)
     {
         if (o?.BoxData?.FolderId == null || e == null || e.Count <= 0)
         {
@@ -74,7 +75,7 @@ internal sealed class BoxFolderProperty : BoxProperty
         
         PluginWeb_Folder rootFolder = e[0];
         
-        PluginWeb_Folder? foundFolder = FolderPath.FindFolder(rootFolder, o.BoxData.FolderId.Value);
+        PluginWeb_Folder? foundFolder = FolderPath.FindFolder(rootFolder, (long)o.BoxData.FolderId.Value);
         
         if (foundFolder == null)
         {
@@ -83,15 +84,15 @@ internal sealed class BoxFolderProperty : BoxProperty
         
         // Drawings and views check the folder's drawing list and models check the model list. Any
         // other asset type is never required.
-        bool isInDrawingFolder = (o.FileAssetType == ModelType.Drawing || o.FileAssetType == ModelType.View) && foundFolder.RequiredDrawingMetaData.Contains(Id());
-        bool isInModelFolder = o.FileAssetType == ModelType.Model && foundFolder.RequiredModelMetaData.Contains(Id());
+        bool isInDrawingFolder = (o.FileAssetType == ModelType.Drawing || o.FileAssetType == ModelType.View) && foundFolder.RequiredDrawingMetaData.Contains(GetMasterId());
+        bool isInModelFolder = o.FileAssetType == ModelType.Model && foundFolder.RequiredModelMetaData.Contains(GetMasterId());
         return isInDrawingFolder || isInModelFolder;
     }
 
-    public override bool IsApplicable(UploadPluginBase e) => true;
-    public override void PopulateValues(UploadPluginBase e, List<PluginWeb_File>? o)
+    public override bool IsAvailable(UploadPluginBase e) => true;
+    public override void UpdateFiles(UploadPluginBase e, List<PluginWeb_File>? o)
     {
-        string propertyGuid = CollectionExtensions2.ToKeyString(Id());
+        string propertyGuid = CollectionExtensions2.ToKeyString(GetMasterId());
 
         // Without a stored category nothing is populated, and existing property values stay
         // untouched.
@@ -107,7 +108,7 @@ internal sealed class BoxFolderProperty : BoxProperty
         }
 
         // Find metadata id in pairs
-        Identifier2? metadataTemplateId = UploadPropertyMapper.nag().Find(pair => pair.Value == boxFileCategoryString)?.Key;
+        Identifier2? metadataTemplateId = UploadPropertyMapper.GetReadonlyProperties().Find(pair => pair.Value == boxFileCategoryString)?.Key;
 
         // Find existing metadata on the Box
         Dictionary<string, string> existingMetadata = new Dictionary<string, string>();
@@ -118,7 +119,7 @@ internal sealed class BoxFolderProperty : BoxProperty
         if (!metadataTemplateId.HasValue)
         {
             FileLogger.Debug($"{StringTable.kjf(1874072371)}{propertyGuid}{StringTable.kjf(1874072304)}{boxFileCategoryString}");
-            existingMetadata = e.FileStore().kfl(boxFileCategoryString);
+            existingMetadata = e.FileStore().GetValues(boxFileCategoryString);
         }
         
         // Callers must pass a non-null list, because it is enumerated without a check.
@@ -169,18 +170,18 @@ internal sealed class BoxFolderProperty : BoxProperty
         return [CustomPropertyId.BoxFolderPropertyConfig];
     }
 
-    protected override void UpdateRequiredFlag(UploadPluginBase e, BoxProperty currentUpdate, PluginWeb_File nativeFile,
+    protected override void OnChildChanged(UploadPluginBase e, BoxProperty currentUpdate, PluginWeb_File nativeFile,
         object value)
     {
         // Only a change of the file-category property recomputes IsRequired. Other updates leave
         // it as it was.
-        if (currentUpdate != null && Identifier2.Boxxe_FileCategory == currentUpdate.Id())
+        if (currentUpdate != null && Identifier2.Boxxe_FileCategory == currentUpdate.GetMasterId())
         {
             // Update isRequired when Category has changed
             PluginWeb_Property? property = gzx(nativeFile);
             if (property != null)
             {
-                property.IsRequired = IsRequiredForFolder(e?.UploadModel()?.qma(), nativeFile);
+                property.IsRequired = CanAssignToFolder(e?.UploadModel()?.GetFolders(), nativeFile);
             }   
         }
     }
@@ -193,7 +194,7 @@ internal sealed class BoxFolderProperty : BoxProperty
     {
         try
         {
-            switch (source.__n54419a7e1b3f49dbe5549cc1())
+            switch (source.ReadValueKind())
             {
                 case PropertyDataType.Text:
                     property.TextValue = Convert.ToString(value);
@@ -208,7 +209,7 @@ internal sealed class BoxFolderProperty : BoxProperty
                     break;
 
                 default:
-                    FileLogger.Warn(string.Format(StringTable.kjf(1874072292), source.__n54419a7e1b3f49dbe5549cc1()));
+                    FileLogger.Warn(string.Format(StringTable.kjf(1874072292), source.ReadValueKind()));
                     break;
             }
         }
@@ -299,7 +300,7 @@ internal sealed class BoxFolderProperty : BoxProperty
     /// Dates are written with the invariant culture, unlike parsing, which uses the current
     /// culture. A missing property gives an empty string, but a null value can still be returned.
     /// </summary>
-    public override string? __nfffce1b001503446bae21a3f(PluginWeb_File e)
+    public override string? GetDisplayValue(PluginWeb_File e)
     {
         PluginWeb_Property? property = gzx(e);
         if (property == null)
@@ -307,7 +308,7 @@ internal sealed class BoxFolderProperty : BoxProperty
             return string.Empty;
         }
 
-        switch (source.__n54419a7e1b3f49dbe5549cc1())
+        switch (source.ReadValueKind())
         {
             case PropertyDataType.Text:
                 return property.TextValue;
@@ -319,16 +320,16 @@ internal sealed class BoxFolderProperty : BoxProperty
                 return property.DropdownValue?.SelectedEntry?.DisplayValue;
 
             default:
-                FileLogger.Warn(string.Format(StringTable.kjf(1874072292), source.__n54419a7e1b3f49dbe5549cc1()));
+                FileLogger.Warn(string.Format(StringTable.kjf(1874072292), source.ReadValueKind()));
                 return string.Empty;
         }
     }
 
-    public override bool ShouldPopulate(UploadPluginBase e, List<PluginWeb_File> o) => true;
+    public override bool ValidateFiles(UploadPluginBase e, List<PluginWeb_File> o) => true;
 
     private static bool IsSupportedType(PropertyDefinition definition)
     {
-        switch (definition.__n54419a7e1b3f49dbe5549cc1())
+        switch (definition.ReadValueKind())
         {
             case PropertyDataType.Text:
             case PropertyDataType.Date:
@@ -371,41 +372,43 @@ internal sealed class BoxFolderProperty : BoxProperty
 
 internal sealed partial class ModelPropertyDefinition : BoxProperty
 {
+    private List<ElementProperty>? propertyEntries;
+
     /// <summary>
     /// Applies only to model assets and is never required for a folder.
     /// </summary>
-    public override string Name() => MessageCatalog.MessageTemplate157.Render();
-    public override Identifier2 Id() => Identifier2.pog;
-    public override List<ModelType> AssetTypes() => new List<ModelType>{ ModelType.Model };
-    public override int SortOrder() => 200;
-    public override int Priority() => 3;
-    public override bool __ncd273bace3125196ff02f265() => true;
-    public override PropertyDataType __n70ae8e7cddf9dcab09e22120() => PropertyDataType.Text;
+    public override string GetPropertyName() => MessageCatalog.MessageTemplate157.Render();
+    public override Identifier2 GetMasterId() => Identifier2.pog;
+    public override List<ModelType> GetRequiredForAssetTypes() => new List<ModelType>{ ModelType.Model };
+    public override int GetMaxLength() => 200;
+    public override int GetMinCount() => 3;
+    public override bool IsEditable() => true;
+    public override PropertyDataType GetPropertyType() => PropertyDataType.Text;
     
     public List<ElementProperty>? GetProperties() => propertyEntries;
     public void SetProperties(List<ElementProperty> value) => propertyEntries = value;
 
-    public override string Caption() => MessageCatalog.MessageTemplate162.Render();
+    public override string GetDefaultTitle() => MessageCatalog.MessageTemplate162.Render();
 
-    public override PluginWeb_Property? CreateProperty() => new()
+    public override PluginWeb_Property? CreatePropertyDefinition() => new()
     {
-        PropertyName = Name(),
-        PropertyDefinitionMasterID = Id(),
-        PropertyType = __n70ae8e7cddf9dcab09e22120(),
-        RequiredForAssetTypes = AssetTypes(),
+        PropertyName = GetPropertyName(),
+        PropertyDefinitionMasterID = GetMasterId(),
+        PropertyType = GetPropertyType(),
+        RequiredForAssetTypes = GetRequiredForAssetTypes(),
         TextValue = null,
         DropdownValue = null,
         AdditionalText = null,
     };
 
-    public override bool TryGetFileValue(UploadPluginBase e, PluginWeb_File o, out string? result)
+    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string? result)
     {
         result = string.Empty;
         return false;
     }
-    public override bool IsRequiredForFolder(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
-    public override bool IsApplicable(UploadPluginBase e) => true;
-    public override void PopulateValues(UploadPluginBase e, List<PluginWeb_File>? o)
+    public override bool CanAssignToFolder(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
+    public override bool IsAvailable(UploadPluginBase e) => true;
+    public override void UpdateFiles(UploadPluginBase e, List<PluginWeb_File>? o)
     {
         // The element list is loaded only while it is null or empty, so later population calls
         // keep the first list.
@@ -423,7 +426,7 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
         return true;
     }
 
-    public override string? __nfffce1b001503446bae21a3f(PluginWeb_File e)
+    public override string? GetDisplayValue(PluginWeb_File e)
     {
         PluginWeb_Property? property = gzx(e);
 
@@ -435,32 +438,32 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
         return string.Empty;
     }
 
-    public override bool ShouldPopulate(UploadPluginBase e, List<PluginWeb_File> o) => true;
+    public override bool ValidateFiles(UploadPluginBase e, List<PluginWeb_File> o) => true;
 }
 
 internal sealed class IfcPropertyDefinition : BoxProperty
 {
-    public override string Name() => MessageCatalog.MessageTemplate166.Render();
-    public override Identifier2 Id() => Identifier2.Calbedex_FileName;
-    public override List<ModelType> AssetTypes() => new List<ModelType>{ ModelType.IFC };
-    public override int SortOrder() => 0;
-    public override int Priority() => 0;
-    public override bool __ncd273bace3125196ff02f265() => false;
-    public override PropertyDataType __n70ae8e7cddf9dcab09e22120() => PropertyDataType.Text;
+    public override string GetPropertyName() => MessageCatalog.MessageTemplate166.Render();
+    public override Identifier2 GetMasterId() => Identifier2.Calbedex_FileName;
+    public override List<ModelType> GetRequiredForAssetTypes() => new List<ModelType>{ ModelType.IFC };
+    public override int GetMaxLength() => 0;
+    public override int GetMinCount() => 0;
+    public override bool IsEditable() => false;
+    public override PropertyDataType GetPropertyType() => PropertyDataType.Text;
 
-    public override string Caption() => MessageCatalog.MessageTemplate163.Render();
+    public override string GetDefaultTitle() => MessageCatalog.MessageTemplate163.Render();
 
-    public override PluginWeb_Property? CreateProperty() => new()
+    public override PluginWeb_Property? CreatePropertyDefinition() => new()
     {
-        PropertyName = Name(),
-        PropertyDefinitionMasterID = Id(),
-        PropertyType = __n70ae8e7cddf9dcab09e22120(),
+        PropertyName = GetPropertyName(),
+        PropertyDefinitionMasterID = GetMasterId(),
+        PropertyType = GetPropertyType(),
         TextValue = null,
-        RequiredForAssetTypes = AssetTypes(),
+        RequiredForAssetTypes = GetRequiredForAssetTypes(),
         DropdownValue = null,
     };
 
-    public override void PopulateValues(UploadPluginBase e, List<PluginWeb_File>? o)
+    public override void UpdateFiles(UploadPluginBase e, List<PluginWeb_File>? o)
     {
         // Callers must pass a non-null list, because it is enumerated without a check.
         foreach (PluginWeb_File pluginWeb_File in o!)
@@ -479,13 +482,13 @@ internal sealed class IfcPropertyDefinition : BoxProperty
         }
     }
 
-    public override bool TryGetFileValue(UploadPluginBase e, PluginWeb_File o, out string? result)
+    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string? result)
     {
         result = string.Empty;
         return false;
     }
-    public override bool IsRequiredForFolder(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
-    public override bool IsApplicable(UploadPluginBase e) => false;
+    public override bool CanAssignToFolder(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
+    public override bool IsAvailable(UploadPluginBase e) => false;
     protected override bool TrySetValue(UploadPluginBase e, PluginWeb_File o, PluginWeb_Property? property, object value,
         ref string? error)
     {
@@ -500,11 +503,11 @@ internal sealed class IfcPropertyDefinition : BoxProperty
         return false;
     }
 
-    public override string? __nfffce1b001503446bae21a3f(PluginWeb_File e)
+    public override string? GetDisplayValue(PluginWeb_File e)
     {
         PluginWeb_Property? property = gzx(e);
         return property?.TextValue;
     }
 
-    public override bool ShouldPopulate(UploadPluginBase e, List<PluginWeb_File> o) => true;
+    public override bool ValidateFiles(UploadPluginBase e, List<PluginWeb_File> o) => true;
 }

@@ -63,7 +63,13 @@ internal sealed partial class UploadConfiguration
         __subd = value;
     }
 
-    private Dictionary<string, string> ExtendedProps { get => __extendedProps; set => __extendedProps = value; }
+    /// <summary>The discipline read from the extraction data becomes the selection written back.</summary>
+    private void UpdateDisciplineState()
+    {
+        SetActiveSelection(Discipline);
+    }
+
+    internal Dictionary<string, string> ExtendedProps { get => __extendedProps; set => __extendedProps = value; }
 
     private Dictionary<string, string> ChangedParamValue { get => __changedParamValue; set => __changedParamValue = value; }
 
