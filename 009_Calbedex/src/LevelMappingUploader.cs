@@ -26,10 +26,6 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
     }
 
     /// <summary>
-    /// Key is the hash of the message id, so it is stable within a process but never a real level
-    /// id; Id is null so it cannot match any item code.
-    /// </summary>
-    /// <summary>
     /// The session's level records, as the level property (the active-view column) holds them;
     /// empty while that property is absent or has none.
     /// </summary>
@@ -39,6 +35,10 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
         return levelProperty?.GetItems() ?? new List<CopiedRecord>();
     }
 
+    /// <summary>
+    /// Key is the hash of the message id, so it is stable within a process but never a real level
+    /// id; Id is null so it cannot match any item code.
+    /// </summary>
     public static BoxPropertyDropdownEntry NewLevelOption()
     {
         var entry = new BoxPropertyDropdownEntry { DisplayValue = MessageCatalog.MessageTemplate075.Render(), Key = MessageCatalog.MessageTemplate075.GetId().GetHashCode().ToString(), Id = null };
