@@ -21,9 +21,9 @@ internal sealed class ExportJob(IProjectDataSource projectDataSource, Identifier
         // rolled back.
         foreach (var context in contexts)
         {
-            // The batch label depends only on whether the settings carry a uor value; it is used
+            // The batch label depends only on whether the settings carry a target; it is used
             // for logging alone.
-            var batchType = context.Settings?.uor == null ? StringTable.kjf(1874084245) : StringTable.kjf(1874084253);
+            var batchType = context.Settings?.Target == null ? StringTable.kjf(1874084245) : StringTable.kjf(1874084253);
             FileLogger.Debug(string.Format(StringTable.kjf(1874084237), batchType, context.Elements.Count), null);
             try
             {
@@ -42,7 +42,7 @@ internal sealed class ExportJob(IProjectDataSource projectDataSource, Identifier
 
     private static bool ValidateContexts(List<SpatialContext> contexts)
     {
-        var validator = new ItemValidator4();
+        var validator = new SolteNex.ItemValidator4();
         foreach (var context in contexts)
             if (!validator.Validate(context).IsValid)
             {

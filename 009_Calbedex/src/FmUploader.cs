@@ -61,7 +61,7 @@ internal sealed class FmUploader : IIdListConverter
 
         // Success is returned only after every chunk has been sent without a false status or an
         // exception.
-        return new ExportResult(ErrorDescription: null, ExportStatus.SUCCESS);
+        return new ExportResult(null, ExportStatus.SUCCESS);
     }
 
     /// <summary>
@@ -130,15 +130,15 @@ internal sealed class FmUploader : IIdListConverter
 
         return new FmUploadData()
         {
-            BuildingModelIds = chunkData.GetItems()?.Select(e => e.Result.model_id).ToList(),
+            BuildingModelIds = chunkData.GetItems()?.Select(e => e.Result.Start).ToList(),
             BuildingBaseId = baseBuildingBaseId,
-            BaseBuildingModelId = chunkData.GetOwner()?.Result.base_model_id ?? 0L,
+            BaseBuildingModelId = chunkData.GetOwner()?.Result.End ?? 0L,
 
             // Add geometry collected into the data
-            RoomLevelMappings = chunkData.GetOwner()?.Settings.roomLevelMappings ?? [],
+            RoomLevelMappings = chunkData.GetOwner()?.Settings.RoomLevelMappings ?? [],
             BIMData = chunkData.GetOwner() != null ? new Commit3dFM()
             {
-                ModelId = chunkData.GetOwner().Result.model_id,
+                ModelId = chunkData.GetOwner().Result.Start,
                 BuildingId = baseVersionId, //BASE ID to keep reference to original model post commit
                 Surroundings = false,
                 Gridlines = false,

@@ -50,13 +50,13 @@ internal sealed class SpatialContext
   private static TraceRecord CreateRecord(PluginUploadContext context)
   {
     TraceRecord record = new TraceRecord();
-    record.StartTicks = context.Result.uoz;
-    record.EndTicks = context.Result.upa;
+    record.StartTicks = context.Result.Start;
+    record.EndTicks = context.Result.End;
     // Missing elapsed ticks and thread id become zero.
-    record.ElapsedTicks = context.Options.ikx().GetValueOrDefault();
-    record.ThreadId = context.Options.ikz().GetValueOrDefault();
-    record.Label = context.Options.ilb();
-    record.SetItems(context.Options.ild());
+    record.ElapsedTicks = context.Options.GetFromId().GetValueOrDefault();
+    record.ThreadId = context.Options.GetToId().GetValueOrDefault();
+    record.Label = context.Options.GetLabel();
+    record.SetItems(context.Options.GetParts());
 
     return record;
   }
