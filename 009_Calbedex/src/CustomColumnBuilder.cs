@@ -1,3 +1,5 @@
+using System.Linq;
+
 internal static class CustomColumnBuilder
 {
     /// <summary>
