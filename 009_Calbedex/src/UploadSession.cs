@@ -559,9 +559,10 @@ internal sealed class UploadSession
                     }
                 }
             }
-            // Folder property providers are applied according to the global folder-editing switch.
+            // Folder property providers are applied while there is a store, the gate their own
+            // editing uses.
             // All other properties decide for themselves.
-            if (property is FolderPropertyProvider ? StoreProvider.IsFolderEditingEnabled() : property.CanApplyToFiles())
+            if (property is FolderPropertyProvider ? StoreProvider.HasStore() : property.CanApplyToFiles())
             {
                 property.ApplyToFiles(plugin, propertyFiles);
             }
