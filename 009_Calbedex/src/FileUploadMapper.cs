@@ -63,14 +63,14 @@ internal abstract class FileUploadMapper<TModel, TModelGroup>
     )
     {
         var f = site?.GetTypes()
-            ?.FirstOrDefault(t => (long?)t.GetFolderId() > -1L);
+            ?.FirstOrDefault(t => (long?)t.GetOrganizationId() > -1L);
 
         if (f == null)
         {
             return;
         }
 
-        a.BoxData.FolderId = f.GetFolderId();
+        a.BoxData.FolderId = f.GetOrganizationId();
         a.BoxData.Path = f.GetDisplayName();
     }
 

@@ -12,7 +12,7 @@ namespace Calbedex.Tests.Folder007
         [InlineData("model.rvt", null, false)]
         public void AFileNeedsANameAndAFolder(string name, long? folderId, bool valid)
         {
-            var file = new PluginWeb_File { FileName = name, BoxData = new PluginWeb_BoxData { FolderId = (EntityId?)folderId } };
+            var file = new PluginWeb_File { FileName = name, BoxData = new PluginWeb_BoxData { FolderId = (Identifier2?)folderId } };
 
             Assert.Equal(valid, new FileUploadValidator().Validate(file).IsValid);
         }

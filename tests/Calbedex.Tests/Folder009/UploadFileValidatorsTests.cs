@@ -50,7 +50,7 @@ namespace Calbedex.Tests.Folder009
         public void TheDefaultCheckWantsAFolder()
         {
             var withFolder = File();
-            withFolder.BoxData = new PluginWeb_BoxData { FolderId = (EntityId)5L };
+            withFolder.BoxData = new PluginWeb_BoxData { FolderId = (Identifier2)5L };
             var withoutFolder = File();
             withoutFolder.BoxData = new PluginWeb_BoxData { FolderId = null };
 

@@ -62,7 +62,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
             // permission entry with the same id. A missing attachment, host or entry leaves these
             // null.
             PropertyDefinition statusDefinition = boxData?.GetItems()?.FirstOrDefault((PropertyDefinition e) => ((long?)e?.GetId()) == -988L);
-            IFileInfo statusFile = boxFile?.GetPermissions()?.FirstOrDefault((IFileInfo e) => ((long?)e?.GetId()) == ((long?)statusDefinition?.GetId()));
+            IFileInfo statusFile = boxFile?.GetPermissions()?.FirstOrDefault((IFileInfo e) => ((long?)e?.GetSiteUserId()) == ((long?)statusDefinition?.GetId()));
             PluginWeb_BoxData pluginWeb_BoxData = new PluginWeb_BoxData { BoxName = (boxFile?.GetName() ?? string.Empty) };
             pluginWeb_BoxData.FolderId = (Identifier2)(boxFile?.GetFolderId() ?? -1L);
             // A null attachment gives a null Path, folder id -1 gives the string-table path, and
