@@ -45,7 +45,7 @@ internal static class DropdownBuilder
         KeyValueRpc_IdString? matchingEntry = null;
         bool found = false;
         // If several disciplines match, the last one wins.
-        foreach (KeyValuePair<string, string> discipline in plugin.UploadModel().Disciplines.ExtendedProps.Where(pair => (long)CollectionExtensions2.ParseKey(pair.Key) == (long)propertyId))
+        foreach (KeyValuePair<string, string> discipline in plugin.UploadModel().Disciplines.CloneValues().Where(pair => (long)CollectionExtensions2.ParseKey(pair.Key) == (long)propertyId))
         {
             matchingEntry = new KeyValueRpc_IdString(propertyId, discipline.Value);
             found = true;

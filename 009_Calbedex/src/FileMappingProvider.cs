@@ -197,7 +197,7 @@ internal sealed class FileMappingProvider : BoxProperty
             {
                 // A null result here is passed to RequireNotNull; SetBuildingPropertyValue would
                 // fail on it anyway when it reads the entries.
-                PluginConfig BfFile = uiContext.GetSession2().GetFile(file2.NativeFileGuid);
+                PluginConfig BfFile = uiContext.GetSession2().FindRecord(file2.NativeFileGuid);
                 ArgumentGuard.RequireNotNull(BfFile, "BfFile typically not null", string.Empty);
 
                 SetBuildingPropertyValue(propertyValue, BfFile, GetFolderNameFromBuildingModel(GetFolderForModel(uiContext, file2)));
@@ -210,7 +210,7 @@ internal sealed class FileMappingProvider : BoxProperty
                 var parentFile = uiContext.UploadModel().Files.Find(x => x.FileAssetType == ModelType.Model);
                 if (parentFile != null)
                 {
-                    PluginConfig BFfile = uiContext.GetSession2().GetFile(parentFile.NativeFileGuid);
+                    PluginConfig BFfile = uiContext.GetSession2().FindRecord(parentFile.NativeFileGuid);
 
                     ArgumentGuard.RequireNotNull(BFfile, "BfFile typically not null", string.Empty);
 
@@ -223,7 +223,7 @@ internal sealed class FileMappingProvider : BoxProperty
             }
             else if (file2.FileAssetType == ModelType.Drawing)
             {
-                ProjectInfo DrawingFile = uiContext.GetSession2().GetDrawing(file2.NativeFileGuid);
+                ProjectInfo DrawingFile = uiContext.GetSession2().FindRow(file2.NativeFileGuid);
                 ArgumentGuard.RequireNotNull(DrawingFile, "DrawingFile typically not null", string.Empty);
 
                 RecordSummary folderForDrawing = GetFolderForDrawing(uiContext, file2);
@@ -253,12 +253,12 @@ internal sealed class FileMappingProvider : BoxProperty
         // source model or native file id.
         if (!string.IsNullOrEmpty(modelFile.BuildingModelExternalId))
         {
-            var modelSource = uiContext.UploadModel().GetModelSources().FirstOrDefault(u => u.GetTitle() == modelFile.BuildingModelExternalId);
+            var modelSource = uiContext.UploadModel().GetRows().FirstOrDefault(u => u.GetTitle() == modelFile.BuildingModelExternalId);
             if (modelSource != null)
                 return modelSource;
         }
 
-        return uiContext.UploadModel().GetModelSources().FirstOrDefault(u => u.GetLocation() == modelFile.SourceModelGuid || u.GetLocation() == modelFile.NativeFileGuid);
+        return uiContext.UploadModel().GetRows().FirstOrDefault(u => u.GetLocation() == modelFile.SourceModelGuid || u.GetLocation() == modelFile.NativeFileGuid);
     }
 
 
@@ -269,7 +269,7 @@ internal sealed class FileMappingProvider : BoxProperty
 
         if (!string.IsNullOrEmpty(drawingFile.DrawingExternalId))
         {
-            var drawingSource = uiContext.UploadModel().GetDrawingSources().FirstOrDefault(u => u.GetSecondaryCode() == drawingFile.DrawingExternalId);
+            var drawingSource = uiContext.UploadModel().GetChanges().FirstOrDefault(u => u.GetSecondaryCode() == drawingFile.DrawingExternalId);
             if (drawingSource != null)
                 return drawingSource;
         }
@@ -281,7 +281,7 @@ internal sealed class FileMappingProvider : BoxProperty
             return null;
         }
 
-        return uiContext.UploadModel().GetDrawingSources().FirstOrDefault(u => u.GetLocation() == drawingFile.NativeFileGuid);
+        return uiContext.UploadModel().GetChanges().FirstOrDefault(u => u.GetLocation() == drawingFile.NativeFileGuid);
     }
 
     private static bool IsNewOrOverwrite(PluginWeb_File file)

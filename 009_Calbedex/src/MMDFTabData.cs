@@ -44,7 +44,7 @@ internal sealed class BoxFolderProperty : BoxProperty
             string propertyGuid = CollectionExtensions2.ToKeyString(GetMasterId());
             
             
-            if (e.UploadModel().uxf.flh(propertyGuid, out string? value))
+            if (e.UploadModel().Disciplines.TryLookupValue(propertyGuid, out string? value))
             {
                 
                 
@@ -96,7 +96,7 @@ internal sealed class BoxFolderProperty : BoxProperty
 
         // Without a stored category nothing is populated, and existing property values stay
         // untouched.
-        if (!e.UploadModel().uxf.flh(propertyGuid, out string boxFileCategoryString))
+        if (!e.UploadModel().Disciplines.TryLookupValue(propertyGuid, out string boxFileCategoryString))
         {
             return;
         }
@@ -414,7 +414,7 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
         // keep the first list.
         if (EnumHelpers.IsEmptyOrNull(GetProperties()))
         {
-            List<ViewOptions2> viewOptions = e.GetSession2().jph();
+            List<ViewOptions2> viewOptions = e.GetSession2().GetMessages();
             SetProperties(viewOptions.Select(viewOption => new ElementProperty(viewOption)).ToList());
         }
     }

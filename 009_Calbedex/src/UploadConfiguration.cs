@@ -63,7 +63,7 @@ internal sealed partial class UploadConfiguration
         __subd = value;
     }
 
-    internal Dictionary<string, string> ExtendedProps { get => __extendedProps; set => __extendedProps = value; }
+    private Dictionary<string, string> ExtendedProps { get => __extendedProps; set => __extendedProps = value; }
 
     private Dictionary<string, string> ChangedParamValue { get => __changedParamValue; set => __changedParamValue = value; }
 
