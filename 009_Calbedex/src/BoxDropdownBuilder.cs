@@ -27,7 +27,7 @@ internal static class BoxDropdownBuilder
             entries.Add(CustomColumnBuilder.CreateDropdownEntry(project.GetHashCode().ToString(), project, null, project, 0, null));
         }
         BoxPropertyDropdown outputDropdown = new BoxPropertyDropdown();
-        DropdownPopulator.djw(outputDropdown, entries);
+        BoxDropdownExtensions.PopulateEntries(outputDropdown, entries);
         // Keeps any selection the populator set, otherwise falls back to the first entry, or null
         // when the list is empty.
         outputDropdown.SelectedEntry = outputDropdown.SelectedEntry ?? entries.FirstOrDefault();
@@ -53,7 +53,7 @@ internal static class BoxDropdownBuilder
 
 
         BoxPropertyDropdown outputDropdown = new BoxPropertyDropdown();
-        DropdownPopulator.djw(outputDropdown, entries);
+        BoxDropdownExtensions.PopulateEntries(outputDropdown, entries);
         outputDropdown.SelectedEntry = outputDropdown.SelectedEntry ?? entries.FirstOrDefault();
         return outputDropdown;
     }
@@ -71,7 +71,7 @@ internal static class BoxDropdownBuilder
         }
 
         BoxPropertyDropdown itemDropdown = new BoxPropertyDropdown();
-        DropdownPopulator.djw(itemDropdown, itemEntries);
+        BoxDropdownExtensions.PopulateEntries(itemDropdown, itemEntries);
         itemDropdown.SelectedEntry = itemDropdown.SelectedEntry ?? itemEntries.FirstOrDefault();
         return itemDropdown;
     }
@@ -90,7 +90,7 @@ internal static class BoxDropdownBuilder
         }
 
         BoxPropertyDropdown measurementDropdown = new BoxPropertyDropdown();
-        DropdownPopulator.djw(measurementDropdown, measurementEntries);
+        BoxDropdownExtensions.PopulateEntries(measurementDropdown, measurementEntries);
         measurementDropdown.SelectedEntry = measurementDropdown.SelectedEntry ?? measurementEntries.FirstOrDefault();
         return measurementDropdown;
     }

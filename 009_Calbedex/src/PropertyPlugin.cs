@@ -28,6 +28,15 @@ internal sealed partial class PropertyPlugin : BoxProperty
                }).ToList();
     }
 
+    /// <summary>
+    /// Status dropdown property on entries that are already built (the host's locked frame).
+    /// </summary>
+    public PropertyPlugin(List<BoxPropertyDropdownEntry> entries)
+    {
+        fty = MessageCatalog.MessageTemplate156.Render();
+        fua = entries;
+    }
+
     static PropertyPlugin()
     {
         // All status lookups share this id, so it must stay the same as the one written into the
