@@ -1,3 +1,4 @@
+using System.Linq;
 internal static class CustomColumnBuilder
 {
     /// <summary>

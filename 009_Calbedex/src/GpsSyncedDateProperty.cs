@@ -91,7 +91,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
 
         if (EnumHelpers.IsEmptyOrNull(GetItems()))
         {
-            var viewOptions = context.GetSession2().GetViewOptions();
+            var viewOptions = context.GetSession2().GetMessages();
             SetItems(viewOptions.Select(o => new CopiedRecord(o)).ToList());
         }
         
@@ -99,7 +99,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         {
             LevelMappingHelper.ProcessFile(
                 context.GetSession2(),
-                context.UploadModel().Configuration,
+                context.UploadModel().Disciplines,
                 file,
                 itemStore.GetPrimaryItems(),
                 itemStore.GetSecondaryItems(),
@@ -183,7 +183,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         PluginWeb_File webFile,
         object value)
     {
-        if (sourceProperty.GetPropertyDefinitionId() != Identifier2.ActiveView || webFile.IsModel()) return;
+        if (sourceProperty.GetMasterId() != Identifier2.ActiveView || webFile.IsModel()) return;
 
         var setActiveValue = string.Empty;
 

@@ -11,14 +11,14 @@ internal class ValidationRules : ItemContainer
         SetItems(new List<BoxProperty>
         {
             new FileMappingProvider(),
-            new CreateLayerCategories(),
+            new ModelPropertyDefinition(),
             new DisciplineKeys(),
             new FieldKeys(),
             new IfcPropertyDefinition()
         });
         if (includeFinishSchedules)
         {
-            GetItems().Add(new ApplyFinishSchedulesToRooms());
+            GetItems().Add(new GpsSyncedDateProperty());
             GetItems().Add(new FolderPropertyProvider());
             GetItems().Add(new FileNameProperty());
         }
