@@ -85,7 +85,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         List<PluginWeb_File> propertyChangeFiles)
     {
         var itemStore = ComparisonHelpers.LoadUploadModel(
-            context.GetSession().GetSettings().GetConfig(),
+            context.GetSession().GetToolbar().GetDocument(),
             context.UploadModel());
         LevelMappingHelper.RegisterEntries(itemStore.GetPrimaryItems());
 
@@ -127,8 +127,8 @@ sealed class GpsSyncedDateProperty : BoxProperty
             else
             {
                 property.TextValue = BoxDropdownBuilder.FormatValueWithUnit(
-                    syncDate.ResolvedItem.GetLabel(),
-                    syncDate.ResolvedItem.GetNumericValue().Value);
+                    syncDate.ResolvedItem.GetTitle(),
+                    syncDate.ResolvedItem.GetAmount().Value);
             }
         }
     }
@@ -166,8 +166,8 @@ sealed class GpsSyncedDateProperty : BoxProperty
         }
 
         appProperty.TextValue = BoxDropdownBuilder.FormatValueWithUnit(
-            record.ResolvedItem.GetLabel(),
-            record.ResolvedItem.GetNumericValue().GetValueOrDefault());
+            record.ResolvedItem.GetTitle(),
+            record.ResolvedItem.GetAmount().GetValueOrDefault());
 
         if (record.GetIsVisible())
         {
@@ -194,7 +194,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         else
         {
             var selectedId = FileMappingProvider.GetSelectedEntryId(webFile);
-            var options = context.GetSession2().GetCustomProperty(webFile.NativeFileGuid)?.GetOptions();
+            var options = context.GetSession2().FindRow(webFile.NativeFileGuid)?.GetItems();
             var option = options?.Find(o => o.Guid == selectedId);
             if (option != null)
             {
