@@ -10,10 +10,10 @@ internal sealed class BoxColumnMapper : IUploadService
             PluginWeb_CustomColumn column = PluginWeb_CustomColumn.PluginColumnFromBoxProperty(e);
             // A column is only visible when the property applies to a family type present in the
             // project.
-            column.IsVisible = e.ContainsFamilyType(project);
+            column.IsVisible = e.IsAvailable(project);
             target.AddCustomColumn(column);
         });
         // The button factory is set once, after every custom column has been added.
-        target.SetButtonFactory(new CustomButtonFactory());
+        target.SetPlugin(new CustomButtonFactory());
     }
 }

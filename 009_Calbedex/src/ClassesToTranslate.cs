@@ -43,19 +43,6 @@ internal sealed class PluginFileValidator : AbstractValidator<PluginWeb_File>
 
 
 
-internal sealed class FixedLabelProvider : FileReference2
-{
-    public override string GetXmlName()
-    {
-        return StringTable.kjf(1874088975);
-    }
-
-    public override string GetFileElementName()
-    {
-        return StringTable.kjf(1874088975);
-    }
-}
-
 internal sealed class ContractValidator : ValidatorBase<UploadContext>
 {
     private bool HasModels(UploadContext context)
