@@ -541,7 +541,7 @@ internal sealed class UploadSession
             .SelectMany(s => s.Properties)
             .Select(s => s.PropertyDefinitionMasterID));
 
-        foreach (BoxProperty property in plugin.UploadModel().FindAllCustomProperties(s => masterIds.Contains(s.GetId()) && !(s is ComputedProperty)))
+        foreach (BoxProperty property in plugin.UploadModel().FindAllCustomProperties(s => masterIds.Contains(s.GetId()) && !(s is GpsSyncedDateProperty)))
         {
             List<PluginWeb_File> propertyFiles = property.FilterFiles(files);
             property.UpdateFiles(plugin, propertyFiles);
