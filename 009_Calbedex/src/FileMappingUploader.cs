@@ -131,7 +131,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
 
     var metaDataByFileGuid = files.ToDictionary(data => data.NativeFileGuid);
 
-    // The list is built before SaveFileMappingData runs, so the comparison sees the tracker's
+    // The list is built before LoadMappings runs, so the comparison sees the tracker's
     // export model ids as they stood before this batch was saved.
     var changedFiles = this.plugin.UploadModel().Files.Where(
       (pw_File) => metaDataByFileGuid.ContainsKey(pw_File.NativeFileGuid)
@@ -141,7 +141,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
 
     // Every submitted entry is saved, including ones whose file is unchanged or absent from the
     // upload model; only changedFiles get the further steps below.
-    this.plugin.UploadModel().GetChangeTracker().SaveFileMappingData(files);
+    this.plugin.UploadModel().GetChangeTracker().LoadMappings(files);
 
     foreach (var file in changedFiles)
     {
@@ -177,7 +177,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
     }
 
     return (dataServiceState.State != FileMappingState.New)
-      ? this.plugin.UploadModel().GetChangeTracker().GetExportModelIdForCurrentContext(file.NativeFileGuid) ==
+      ? this.plugin.UploadModel().GetChangeTracker().GetMappedKey(file.NativeFileGuid) ==
         dataServiceState.CalbedexFiles?.SelectedEntry?.Key
       : true;
   }
@@ -321,7 +321,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
 
     // Without a stored external id, BuildingModelId is left as it was; the other three values are
     // always overwritten, even with empty values.
-    long? fileExternalId = persistentData.GetFileExternalId();
+    long? fileExternalId = persistentData.GetBuildingModelId();
     if (fileExternalId.HasValue)
     {
       file.BuildingModelId = (Identifier2)fileExternalId.Value;
@@ -329,12 +329,12 @@ internal sealed class FileMappingUploader : IUserSessionProvider
 
     file.DrawingExternalId = persistentData.GetDrawingExternalId();
     file.BuildingModelExternalId = persistentData.GetBuildingModelExternalId();
-    file.BoxData.Version = persistentData.GetTargetBoxFileVersion();
+    file.BoxData.Version = persistentData.GetVersion();
   }
 
   private void RunBox360VersionPreprocessor(PluginWeb_File revitFile, PluginWeb_FileMappingData data)
   {
-    revitFile.BoxData.FolderId = data.FolderId;
+    revitFile.BoxData.FolderId = (EntityId?)(long?)data.FolderId;
     revitFile.BoxData.Path = data.FolderPath;
 
     var propIfExists = revitFile.GetPropertyIfExists((Identifier2)FolderPathPropertyId);
@@ -364,8 +364,8 @@ internal sealed class FileMappingUploader : IUserSessionProvider
   private FileMappingBundle GetFileMappingPreprocessorData(UploadPluginBase uploadPlugin, HashSet<string> nativeFileGuids)
   {
     bool shouldFilter = !EnumHelpers.IsEmptyOrNull(nativeFileGuids);
-    var bim = uploadPlugin.GetSession2().GetBuildingModels().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
-    var drawings = uploadPlugin.GetSession2().GetDrawings().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
+    var bim = uploadPlugin.GetSession2().GetRecords().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
+    var drawings = uploadPlugin.GetSession2().GetRows().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
     var files = uploadPlugin.UploadModel().Files.Where(f => !shouldFilter || nativeFileGuids.Contains(f.NativeFileGuid)).ToList();
 
     // Throws if two upload files share a NativeFileGuid.
@@ -404,7 +404,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
         continue;
       }
 
-      Identifier2? folderId = file.BoxData.FolderId;
+      Identifier2? folderId = (Identifier2?)(long?)file.BoxData.FolderId;
       if (!folderId.HasValue)
       {
         continue;

@@ -171,7 +171,7 @@ internal sealed class UploadPropertyMapper : IPropertyChangeService
 
         foreach (BoxProperty control in items.FindAll(item => IsSupportedProperty(item)))
         {
-            result.Add(new KeyValueRpc_IdString(control.GetMasterId(), control.GetPropertyName()));
+            result.Add(new KeyValueRpc_IdString(control.GetId(), control.GetPropertyName()));
         }
 
         return result;
