@@ -272,6 +272,23 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
       }
     }
 
+    /// <summary>
+    /// A level the user mapped before (kept in the configuration's lookup by its guid) takes back
+    /// that mapping's elevation, lookup key and flags.
+    /// </summary>
+    private static void MatchWithUpdatedCache(Dictionary<string, CopiedRecord> lookup, CopiedRecord level)
+    {
+      if (level == null || lookup == null || !lookup.TryGetValue(level.Guid, out CopiedRecord stored))
+      {
+        return;
+      }
+      level.SetScale(stored.GetScale());
+      level.SetLookupKey(stored.GetLookupKey());
+      level.SetIsLocked(stored.GetIsLocked());
+      level.SetIsDirty(stored.GetIsDirty());
+      level.SetIsVisible(stored.GetIsVisible());
+    }
+
     protected internal static void RegisterEntries(List<TaskRecord> alreadyMatchedWrappers)
     {
       // Clearing first drops levels that were deleted since the last registration. Entries with an
