@@ -43,7 +43,6 @@ internal sealed class PluginFileValidator : AbstractValidator<PluginWeb_File>
 
 
 
-
 internal sealed class ContractValidator : ValidatorBase<UploadContext>
 {
     private bool HasModels(UploadContext context)

@@ -1,6 +1,10 @@
+using SolteNex;
+
 internal sealed class FixedLabelProvider : FileReference2
 {
-    public FixedLabelProvider(string path) : base(path) { }
+    public FixedLabelProvider(string path) : base(path)
+    {
+    }
 
     public override string GetXmlName()
     {

@@ -85,13 +85,13 @@ sealed class GpsSyncedDateProperty : BoxProperty
         List<PluginWeb_File> propertyChangeFiles)
     {
         var itemStore = ComparisonHelpers.LoadUploadModel(
-            context.GetSession().GetSettings().GetConfig(),
+            context.GetSession().GetToolbar().GetDocument(),
             context.UploadModel());
         LevelMappingHelper.RegisterEntries(itemStore.GetPrimaryItems());
 
         if (EnumHelpers.IsEmptyOrNull(GetItems()))
         {
-            var viewOptions = context.GetSession2().GetViewOptions();
+            var viewOptions = context.GetSession2().GetMessages();
             SetItems(viewOptions.Select(o => new CopiedRecord(o)).ToList());
         }
         
@@ -99,7 +99,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         {
             LevelMappingHelper.ProcessFile(
                 context.GetSession2(),
-                context.UploadModel().Configuration,
+                context.UploadModel().Disciplines,
                 file,
                 itemStore.GetPrimaryItems(),
                 itemStore.GetSecondaryItems(),
@@ -127,8 +127,8 @@ sealed class GpsSyncedDateProperty : BoxProperty
             else
             {
                 property.TextValue = BoxDropdownBuilder.FormatValueWithUnit(
-                    syncDate.ResolvedItem.GetLabel(),
-                    syncDate.ResolvedItem.GetNumericValue().Value);
+                    syncDate.ResolvedItem.GetTitle(),
+                    syncDate.ResolvedItem.GetAmount().Value);
             }
         }
     }
@@ -166,8 +166,8 @@ sealed class GpsSyncedDateProperty : BoxProperty
         }
 
         appProperty.TextValue = BoxDropdownBuilder.FormatValueWithUnit(
-            record.ResolvedItem.GetLabel(),
-            record.ResolvedItem.GetNumericValue().GetValueOrDefault());
+            record.ResolvedItem.GetTitle(),
+            record.ResolvedItem.GetAmount().GetValueOrDefault());
 
         if (record.GetIsVisible())
         {
@@ -183,7 +183,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         PluginWeb_File webFile,
         object value)
     {
-        if (sourceProperty.GetPropertyDefinitionId() != Identifier2.ActiveView || webFile.IsModel()) return;
+        if (sourceProperty.GetMasterId() != Identifier2.ActiveView || webFile.IsModel()) return;
 
         var setActiveValue = string.Empty;
 
@@ -194,7 +194,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         else
         {
             var selectedId = FileMappingProvider.GetSelectedEntryId(webFile);
-            var options = context.GetSession2().GetCustomProperty(webFile.NativeFileGuid)?.GetOptions();
+            var options = context.GetSession2().FindRow(webFile.NativeFileGuid)?.GetItems();
             var option = options?.Find(o => o.Guid == selectedId);
             if (option != null)
             {

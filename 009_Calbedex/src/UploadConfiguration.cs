@@ -69,7 +69,7 @@ internal sealed partial class UploadConfiguration
         SetActiveSelection(Discipline);
     }
 
-    internal Dictionary<string, string> ExtendedProps { get => __extendedProps; set => __extendedProps = value; }
+    private Dictionary<string, string> ExtendedProps { get => __extendedProps; set => __extendedProps = value; }
 
     private Dictionary<string, string> ChangedParamValue { get => __changedParamValue; set => __changedParamValue = value; }
 
