@@ -1,4 +1,4 @@
-internal sealed class ExportedXmlElement : ReferenceElement
+internal sealed class XmlElementWriter : FileReference2
 {
 	private readonly int firstValue;
 
@@ -15,18 +15,18 @@ internal sealed class ExportedXmlElement : ReferenceElement
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	public override string GetRootName()
+	public override string GetPathElementName()
 	{
 		return StringTable.kjf(1874089090);
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	public override string GetNodeName()
+	public override string GetFileElementName()
 	{
 		return StringTable.kjf(1874089205);
 	}
 
-	public ExportedXmlElement(string name, int firstValue, int secondValue, double numericValue, string childXml = null)
+	public XmlElementWriter(string name, int firstValue, int secondValue, double numericValue, string childXml = null)
 		: base(name)
 	{
 		this.firstValue = firstValue;
@@ -54,9 +54,9 @@ internal sealed class ExportedXmlElement : ReferenceElement
 		return element;
 	}
 
-	public override System.Xml.Linq.XElement ToXmlWithValue(string value)
+	public override System.Xml.Linq.XElement ToXmlWithAttribute(string value)
 	{
-		System.Xml.Linq.XElement element = base.ToXmlWithValue(value);
+		System.Xml.Linq.XElement element = base.ToXmlWithAttribute(value);
 		element.SetAttributeValue(StringTable.kjf(1874089139), firstValue);
 		element.SetAttributeValue(StringTable.kjf(1874089127), secondValue);
 		element.SetAttributeValue(StringTable.kjf(1874089047), numericValue.ToString(StringTable.kjf(1874089025), System.Globalization.CultureInfo.InvariantCulture));
