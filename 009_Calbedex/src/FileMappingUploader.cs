@@ -334,7 +334,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
 
   private void RunBox360VersionPreprocessor(PluginWeb_File revitFile, PluginWeb_FileMappingData data)
   {
-    revitFile.BoxData.FolderId = (EntityId?)(long?)data.FolderId;
+    revitFile.BoxData.FolderId = data.FolderId;
     revitFile.BoxData.Path = data.FolderPath;
 
     var propIfExists = revitFile.GetPropertyIfExists((Identifier2)FolderPathPropertyId);

@@ -2,18 +2,32 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// The upload session's record of the platform's model files, keyed by the native file id they
-/// were exported from (their external id). Registering a file with a key already held replaces it.
+/// The upload session's stored file links: for each native file (by its guid) the key (master id)
+/// of the platform file it overwrites, and the platform files met so far, by that key.
 /// </summary>
 internal sealed class NameRegistry
 {
+    private readonly Dictionary<string, string> m_links = new Dictionary<string, string>();
     private readonly Dictionary<string, Attachment> m_items = new Dictionary<string, Attachment>();
 
+    public void SetEntry(string fileGuid, string key)
+    {
+        m_links[fileGuid] = key;
+    }
+
+    public void RemoveEntry(string fileGuid)
+    {
+        m_links.Remove(fileGuid);
+    }
+
+    /// <summary>
+    /// Registering a platform file whose key is already held replaces it.
+    /// </summary>
     public void RegisterItems(IEnumerable<Attachment> items)
     {
         foreach (Attachment item in items)
         {
-            string key = item?.GetExternalId();
+            string key = item?.GetUserSiteId()?.ToString();
             if (key != null)
             {
                 m_items[key] = item;
@@ -21,10 +35,13 @@ internal sealed class NameRegistry
         }
     }
 
-    /// <summary>The file registered for the native file id, or null when none is.</summary>
-    public Attachment FindItem(string key)
+    /// <summary>
+    /// The platform file the native file is linked to, or null when it has no link or the linked
+    /// file was not registered.
+    /// </summary>
+    public Attachment FindItem(string fileGuid)
     {
-        if (key == null)
+        if (fileGuid == null || !m_links.TryGetValue(fileGuid, out string key) || key == null)
         {
             return null;
         }
@@ -33,11 +50,10 @@ internal sealed class NameRegistry
     }
 
     /// <summary>
-    /// True when the platform file with the given master id is already held by a native file other
-    /// than fileKey.
+    /// True when a native file other than fileGuid is linked to the platform file with this key.
     /// </summary>
-    public bool ContainsPair(string fileKey, string masterId)
+    public bool ContainsPair(string fileGuid, string key)
     {
-        return m_items.Any(pair => pair.Key != fileKey && pair.Value.GetUserSiteId()?.ToString() == masterId);
+        return m_links.Any(link => link.Key != fileGuid && link.Value == key);
     }
 }

@@ -122,11 +122,11 @@ internal static class UploadMapper
         }
 
         BoxPropertyFilter fileExtraArgs = new BoxPropertyFilter();
-        fileExtraArgs.ReviewDate = (Identifier2?)(long?)file.BoxData.FolderId;
+        fileExtraArgs.ReviewDate = file.BoxData.FolderId;
         fileExtraArgs.Title = uploadedFile.DisplayName;
         fileExtraArgs.SetCode(file.BoxData.BoxName);
         fileExtraArgs.Description = file.DrawingExternalId;
-        fileExtraArgs.SetUserSiteId((Identifier2?)(long?)file.BoxData.MasterId);
+        fileExtraArgs.SetUserSiteId(file.BoxData.MasterId);
         fileExtraArgs.SetNotes(file.BoxData.Version);
         fileExtraArgs.SetReference(file.BoxData.Path);
         // Archived is true only for Model and IFC asset types.

@@ -180,7 +180,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 			// The size slot carries the chosen folder id, or -1 when no folder is set. The
 			// description slot carries the file GUID, which is the key that the per-file messages
 			// use.
-			exportOptions.SetSize((long)(file.BoxData.FolderId ?? (EntityId)(-1L)));
+			exportOptions.SetSize((long)(file.BoxData.FolderId ?? (Identifier2)(-1L)));
 			exportOptions.SetDescription(file.NativeFileGuid);
 			return exportOptions;
 		});
