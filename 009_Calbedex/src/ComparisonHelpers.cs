@@ -112,7 +112,7 @@ internal static class ComparisonHelpers
 	/// </summary>
 	public static string FindEntryName(ProjectInfo ifcBuildingResults, PluginWeb_File selectedFile)
 	{
-		PluginWeb_Property propertyIfExists = selectedFile.GetPropertyIfExists(Identifier2.Discipline);
+		PluginWeb_Property propertyIfExists = selectedFile.GetPropertyIfExists((Identifier2)(long)Calbedex.Plugins.Core.Upload.Dialog.Properties.CustomPropertyId.Discipline);
 		if (propertyIfExists == null)
 		{
 			return null;
