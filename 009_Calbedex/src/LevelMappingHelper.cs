@@ -147,19 +147,6 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
       }
     }
 
-  /// <summary>
-  /// Records the level, now matched against the updated cache, in the upload's lookup under its
-  /// guid; a missing level is skipped.
-  /// </summary>
-  private static void MatchWithUpdatedCache(Dictionary<string, CopiedRecord> lookup, CopiedRecord level)
-    {
-      if (level == null || lookup == null)
-      {
-        return;
-      }
-      lookup[level.Guid] = level;
-    }
-
   private static void SetDrawingLevels(UploadConfiguration opt, CopiedRecord bimLevel, List<TaskRecord> calbedexLevels, List<ValueBox2> allLevels)
     {
       if (bimLevel == null || bimLevel.ResolvedItem != null)
