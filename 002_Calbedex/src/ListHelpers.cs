@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// List merging by key, for data gathered from several sources.
@@ -18,13 +17,6 @@ internal static class ListHelpers
             return;
         }
 
-        var known = new HashSet<TKey>(target.Select(key));
-        foreach (T item in source)
-        {
-            if (known.Add(key(item)))
-            {
-                target.Add(item);
-            }
-        }
+        CollectionExtensions3.AddDistinctBy(target, source, key);
     }
 }
