@@ -74,7 +74,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
   {
     return new PluginWeb_FileMappingContext()
     {
-      HasFolderAccess = StoreProvider.IsConnectedToFolder(),
+      HasFolderAccess = StoreProvider.HasFolders(),
       ShowSheetNumberColumn = this.serviceFiles?.Any(data => !string.IsNullOrEmpty(data.SheetNumber)) == true,
       Files = this.serviceFiles,
     };
@@ -272,7 +272,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
     // The cast throws if the mapped entry's provider is not the mapper's TBimData type.
     mapper.ApplyMetadata(file, (TBimData)calbedexEntry.GetProvider());
 
-    if (!StoreProvider.IsInDistributionMode())
+    if (!StoreProvider.ihi())
     {
       mapper.ApplySource(
         file,
@@ -295,7 +295,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
     FileUploadMapper<TSourceData, TBimData> mapper)
     where TBimData : ArticleRecord
   {
-    bool hasFolderAccess = StoreProvider.IsConnectedToFolder();
+    bool hasFolderAccess = StoreProvider.HasFolders();
 
     if (file.FileMappingState != FileMappingState.New || data.State != FileMappingState.New)
     {
@@ -350,7 +350,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
   /// </summary>
   private List<Attachment> FetchExistingCalbedexFolderEntriesForCurrentBoxBranch(long folderIdLong)
   {
-    if (!StoreProvider.CanFetchFolderEntries()) return new List<Attachment>();
+    if (!StoreProvider.UsesBuildingSelection()) return new List<Attachment>();
 
     List<Attachment> entries = this.plugin.GetFoldersByParent(folderIdLong) ?? new List<Attachment>();
     this.plugin.UploadModel().GetState()?.RegisterItems(entries);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
+using FluentValidation;
 
 /// <summary>
 /// Checks CopiedRecord items against rules that pair a title with an optional numeric amount.
@@ -114,6 +115,24 @@ internal sealed class PropertyMatcher : ValidatorBase<CopiedRecord>
 			}
 			return false;
 		}
+	}
+
+	/// <summary>
+	/// A visible record (a level to be created) that matches no rule by name and amount must
+	/// resolve to an item whose title no rule uses and whose amount is not within tolerance of any
+	/// rule's amount. Validation stops at the first failing rule.
+	/// </summary>
+	public PropertyMatcher(List<TaskRecord> rules)
+	{
+		FilterGroup group = new FilterGroup();
+		group.Filters = rules;
+		ClassLevelCascadeMode = CascadeMode.Stop;
+		RuleFor(record => record.ResolvedItem).NotNull().When(group.NoneMatchCriteria)
+			.WithMessage(NameSelectors.NameSelectorA ?? (NameSelectors.NameSelectorA = NameSelectors.Instance.SelectNameKey));
+		RuleFor(record => record.ResolvedItem).Must(group.AllNamesExcluded).When(group.NoneMatchCriteria)
+			.WithMessage(NameSelectors.NameSelectorB ?? (NameSelectors.NameSelectorB = NameSelectors.Instance.SelectUpperKey));
+		RuleFor(record => record.ResolvedItem).Must(group.AllValuesExcluded).When(group.NoneMatchValues)
+			.WithMessage(NameSelectors.NameSelectorC ?? (NameSelectors.NameSelectorC = NameSelectors.Instance.SelectLowerKey));
 	}
 
 	private static bool MatchesAnyRule(CopiedRecord clazz, List<TaskRecord> rules)

@@ -177,4 +177,22 @@ internal static class StoreProvider
 	{
 		return ReadStore(store => store.GetState().GetSource()?.Parts?.Contains(ApplicationCode.Box) ?? false, false, null);
 	}
+
+	/// <summary>
+	/// Whether the current project has folder access (a folder tree to upload into): never for a
+	/// read-only or facility project; false while there is no store or project.
+	/// </summary>
+	public static bool HasFolders()
+	{
+		return ReadStore(store => store.GetState().CanAccess(), false, null);
+	}
+
+	/// <summary>
+	/// Whether the current project uploads through the building selection (an uploadable project);
+	/// false while there is no store or project.
+	/// </summary>
+	public static bool UsesBuildingSelection()
+	{
+		return ReadStore(store => store.GetState().IsRestricted(), false, null);
+	}
 }

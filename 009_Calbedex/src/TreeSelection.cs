@@ -10,6 +10,7 @@ internal sealed class TreeSelection
     private LinkedPluginData item;
     private LinkedPluginData matchedItem;
     private bool hasGuid;
+    private string summary;
     private EventHandler<MessageEventArgs> selectionChanged;
 
     /// <summary>
@@ -147,5 +148,22 @@ internal sealed class TreeSelection
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// Takes the summary that the file preview shows from the item chosen now (its name, or the
+    /// default name while there is none).
+    /// </summary>
+    public void UpdateSpaceInfoForFiles()
+    {
+        summary = GetName();
+    }
+
+    /// <summary>
+    /// The summary as of the last UpdateSpaceInfoForFiles; null before the first.
+    /// </summary>
+    public string GetCountOfSpaces()
+    {
+        return summary;
     }
 }

@@ -658,7 +658,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             return false;
         }
 
-        if (GetItemState().SessionId == 0L)
+        if (GetItemState().FileSize == 0L)
         {
             FileLogger.Error(string.Format(StringTable.Get(1874082827), GetItemState()));
             MessageBoxService.ShowDefaultMessage();
