@@ -74,9 +74,9 @@ internal sealed class FolderPropertyProvider : BoxProperty
 			{
 				continue;
 			}
-			// A file stays editable only while the store is reachable and the file's mapping state
+			// A file stays editable only while the project has folder access and the file's mapping state
 			// is unset or New. Every other case falls through and gets locked.
-			if (StoreProvider.HasStore())
+			if (StoreProvider.HasFolders())
 			{
 				Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState fileMappingState = item.FileMappingState.GetValueOrDefault();
 				if (fileMappingState == default(Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState) || fileMappingState == Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState.New)
@@ -95,9 +95,9 @@ internal sealed class FolderPropertyProvider : BoxProperty
 	public override bool TryGetDisplayText(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File f, out string messageOut)
 	{
 		messageOut = string.Empty;
-		// An unavailable store blocks editing for every file, whatever flag the property carries.
+		// Without folder access editing is blocked for every file, whatever flag the property carries.
 		// The caller receives the reason in messageOut.
-		if (!StoreProvider.HasStore())
+		if (!StoreProvider.HasFolders())
 		{
 			messageOut += StringTable.Get(1874079233);
 			return false;
@@ -118,7 +118,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 
 	public override bool IsAvailable(UploadPluginBase r)
 	{
-		return StoreProvider.HasStore();
+		return StoreProvider.HasFolders();
 	}
 
 	protected override bool TrySetValue(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property, object sv, ref string er)
