@@ -94,4 +94,10 @@ internal sealed class ExportOptions6 : IDisplayOptions
     {
         tags = value;
     }
+
+    Identifier2 IDisplayOptions.Source => model;
+
+    List<string> IDisplayOptions.Includes => names;
+
+    List<string> IDisplayOptions.Excludes => tags;
 }

@@ -350,7 +350,8 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         {
             currentNode = GetSession().GetToolbar().GetProjectData().GetDisplayOptions(GetItemState().Key.Value);
 
-            if (!new NodeLookup().Validate(currentNode).IsValid)
+            // A missing project id is checked as zero.
+            if (!new NodeLookup(GetItemState().Key ?? (Identifier2)0L).Validate(currentNode).IsValid)
             {
                 FileLogger.Fatal(StringTable.Get(1874083814));
                 settings.SetIsLoaded(false);
