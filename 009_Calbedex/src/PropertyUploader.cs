@@ -40,7 +40,7 @@ internal sealed class PropertyUploader : IUserSessionProvider {
     public List<PluginWeb_File> GetFiles() => parent.UploadModel().Files;
 
     public List<KeyValueRpc_IdString> GetIdOptions() {
-        List<BoxProperty> parameterList = parent.UploadModel().GetProperties();
+        List<BoxProperty> parameterList = parent.UploadModel().GetCustomProperties();
         List<KeyValueRpc_IdString> types = utilsPropertyMapping.ToKeyValueListFromItems(parameterList);
         // With meta models enabled, only the model's own properties are offered, without the two
         // synthetic entries below.
@@ -56,16 +56,15 @@ internal sealed class PropertyUploader : IUserSessionProvider {
     public List<KeyValueRpc_IdString> GetNameOptions() {
         List<KeyValueRpc_IdString> idStrings = new List<KeyValueRpc_IdString>();
         if (!parent.HasOption(HostOptions.HasMetaModels))
-            idStrings = UploadPropertyMapper.GetMetadataFieldOptions();
-        // When the item state reports project property names, the project fields from the file
-        // store are not appended.
-        if (parent.GetItemState().HasProjectPropertyNames())
+            idStrings = UploadPropertyMapper.GetReadonlyProperties();
+        // A free-access (catalog) item is not offered the project fields from the file store.
+        if (parent.GetItemState().HasFreeAccess())
             return idStrings;
-        // Project property fields get consecutive decreasing ids starting from GetFirstFieldId.
+        // Project property fields get consecutive decreasing ids starting from GetMinimumPropertyIndex.
         // For example, a start of -1000 with three fields gives -1000, -999 is not used, and the
         // ids are -1000, -1001, -1002.
-        int num = DropdownBuilder.GetFirstFieldId();
-        foreach (string projectPropertyField in parent.FileStore().ListPropertyFields()) {
+        int num = DropdownBuilder.GetMinimumPropertyIndex();
+        foreach (string projectPropertyField in parent.FileStore().GetTextPropertyNames()) {
             idStrings.Add(new KeyValueRpc_IdString((Identifier2)(long)num, projectPropertyField));
             --num;
         }
@@ -75,12 +74,12 @@ internal sealed class PropertyUploader : IUserSessionProvider {
     public bool ApplyMappings() {
         if (parent == null)
             return false;
-        Dictionary<string, string> propertyMapping1 = parent.UploadModel().MappingData.GetPropertyMapping();
+        Dictionary<string, string> propertyMapping1 = parent.UploadModel().Disciplines.CloneValues();
         // The mapping is captured before and after this reload so both snapshots can be compared
         // and diffed below.
-        parent.UploadModel().MappingData.ReadMappings();
-        Dictionary<string, string> propertyMapping2 = parent.UploadModel().MappingData.GetPropertyMapping();
-        // Continues only when AreEquivalent reports the mapping read before and after ReadMappings
+        parent.UploadModel().Disciplines.ReplaceValuesWithBindings();
+        Dictionary<string, string> propertyMapping2 = parent.UploadModel().Disciplines.CloneValues();
+        // Continues only when AreEquivalent reports the mapping read before and after ReplaceValuesWithBindings
         // as equivalent; otherwise it logs and returns false without touching any file or editable
         // flag.
         if (!utilsPropertyMapping.AreEquivalent(propertyMapping1, propertyMapping2)) {
@@ -89,7 +88,7 @@ internal sealed class PropertyUploader : IUserSessionProvider {
         }
         List<Identifier2> mappingKeywordIndexes = utilsPropertyMapping.FindChanges(propertyMapping1, propertyMapping2);
         foreach (Identifier2 key in mappingKeywordIndexes) {
-            BoxProperty property = parent.UploadModel().FindProperty(x => (long)x.Id() == (long)key);
+            BoxProperty property = parent.UploadModel().FindCustomProperty(x => (long)x.GetId() == (long)key);
             if (property == null) {
                 FileLogger.Debug(string.Format(StringTable.Get(1874070770), key), null);
                 continue;
@@ -97,7 +96,7 @@ internal sealed class PropertyUploader : IUserSessionProvider {
             // Positive ids are ordinary model properties and are repopulated for every file at
             // once; negative ids are the synthetic entries added in GetIdOptions.
             if ((long)key > 0L) {
-                property.PopulateValues(parent, parent.UploadModel().Files);
+                property.UpdateFiles(parent, parent.UploadModel().Files);
             }
             else if ((long)key == -991L || (long)key == -987L) {
                 foreach (PluginWeb_File projectWebFile in parent.UploadModel().Files) {
@@ -111,16 +110,16 @@ internal sealed class PropertyUploader : IUserSessionProvider {
                         if (boxData == null)
                             continue;
                         value = boxData.BoxName;
-                        flag = property.SetMetadataValue(parent, projectWebFile, boxData.BoxName, ref metaData);
+                        flag = property.TrySetValue(parent, projectWebFile, boxData.BoxName, ref metaData);
                     }
                     else if ((long)key == -987L) {
                         // Null when no summary has a location equal to the file's NativeFileGuid;
-                        // that null is still passed to SetMetadataValue.
-                        value = parent.UploadModel().GetSummaries().FirstOrDefault(x => x.GetLocation() == projectWebFile.NativeFileGuid)?.GetDescription();
-                        flag = property.SetMetadataValue(parent, projectWebFile, (object) value, ref metaData);
+                        // that null is still passed to TrySetValue.
+                        value = parent.UploadModel().GetChanges().FirstOrDefault(x => x.GetLocation() == projectWebFile.NativeFileGuid)?.GetDescription();
+                        flag = property.TrySetValue(parent, projectWebFile, (object) value, ref metaData);
                     }
                     if (!flag) {
-                        FileLogger.Debug(StringTable.Get(1874070706) + property.Name() + StringTable.Get(1874070609) + projectWebFile.NativeCadName + StringTable.Get(1874070593) + value + StringTable.Get(1874070634) + metaData, null);
+                        FileLogger.Debug(StringTable.Get(1874070706) + property.GetPropertyName() + StringTable.Get(1874070609) + projectWebFile.NativeCadName + StringTable.Get(1874070593) + value + StringTable.Get(1874070634) + metaData, null);
                     }
                 }
             }
@@ -133,12 +132,16 @@ internal sealed class PropertyUploader : IUserSessionProvider {
     }
 
     public List<KeyValueRpc_IdString> GetStoredMappings() {
-        Dictionary<string, string> propertyMapping = parent.UploadModel().MappingData.GetPropertyMapping();
+        Dictionary<string, string> propertyMapping = parent.UploadModel().Disciplines.CloneValues();
         return utilsPropertyMapping.ToKeyValueList(propertyMapping);
     }
 
     public List<KeyValueRpc_IdString> GetEmptyOptions() {
         return new List<KeyValueRpc_IdString>();
+    }
+
+    public List<KeyValueStringString> GetPropertyValuesOnFiles(List<string> fileGuids, string propertyName, Identifier2 propertyId) {
+        return DropdownBuilder.BuildKeyValues(fileGuids, propertyName, propertyId, parent);
     }
 
     public bool SaveChanges(
@@ -152,14 +155,14 @@ internal sealed class PropertyUploader : IUserSessionProvider {
             FileLogger.Error(StringTable.Get(1874070561), null);
             return false;
         }
-        // The date and list conversion check runs only when the store is not hosted; the hosted
-        // path saves the values unconverted.
-        if (!StoreProvider.IsHosted()) {
+        // The date and list conversion check runs only when the project is not a facility-management
+        // one; that path saves the values unconverted.
+        if (!StoreProvider.ihi()) {
             // This call also rewrites the change values in place, so the conversions it makes are
             // what SetFileMetaData later stores.
-            List<Identifier2> metadataAspect = GetModelMetadataAspect(ref propertyChanges, parent.UploadModel().GetDefinitionSet().GetDefinitions()).ToList();
+            List<Identifier2> metadataAspect = GetModelMetadataAspect(ref propertyChanges, parent.UploadModel().GetFolderTree().GetItems()).ToList();
             if (metadataAspect.Count != 0) {
-                IEnumerable<string> array = parent.UploadModel().GetProperties().Where(x => metadataAspect.Contains(x.Id())).Select(x => x.Name());
+                IEnumerable<string> array = parent.UploadModel().GetCustomProperties().Where(x => metadataAspect.Contains(x.GetId())).Select(x => x.GetPropertyName());
                 string text = string.Join(StringTable.Get(1874120541), array);
                 MessageBoxCommandData okButton = new MessageBoxCommandData {
                     ButtonType2 = MessageBoxButtonType.Ok,
@@ -207,14 +210,14 @@ internal sealed class PropertyUploader : IUserSessionProvider {
                     dictionary[parameterIndex] = definition;
                 }
                 if (definition != null) {
-                    PropertyDataType dataType = definition.GetDataType();
+                    PropertyDataType dataType = definition.ReadValueKind();
                     if (dataType == PropertyDataType.Date) {
                         keyValueRpcIdObject.Value = BoxFolderProperty.ParseDate(keyValueRpcIdObject.Value);
                     }
                     else if (dataType == PropertyDataType.List) {
                         // List values are stored by option key; text that matches no option's
                         // value becomes null.
-                        keyValueRpcIdObject.Value = definition.GetOptions().FirstOrDefault(x => x.Value == value)?.Key;
+                        keyValueRpcIdObject.Value = definition.ReadDropdownPairs().FirstOrDefault(x => x.Value == value)?.Key;
                     }
                     // A null after conversion, including a null value on a non-date, non-list
                     // definition, marks the key as unusable.
@@ -227,12 +230,12 @@ internal sealed class PropertyUploader : IUserSessionProvider {
     }
 
     private List<Identifier2> ConvertKeyValueRpcIdStringToKeyValueString(ref List<KeyValueRpc_IdString> parameterTypes) {
-        Dictionary<string, string> propertyMapping = parent.UploadModel().MappingData.GetPropertyMapping();
+        Dictionary<string, string> propertyMapping = parent.UploadModel().Disciplines.CloneValues();
         Dictionary<string, string> incomingMappingsApplicableForModel = utilsPropertyMapping.ToDictionary(parameterTypes);
         List<Identifier2> propertyMapping1 = utilsPropertyMapping.FindRemovals(propertyMapping, incomingMappingsApplicableForModel);
         // The mapping is overwritten before file values are written, so it changes even if some
         // files are not updated.
-        parent.UploadModel().MappingData.SetPropertyMapping(incomingMappingsApplicableForModel);
+        parent.UploadModel().Disciplines.LoadValues(incomingMappingsApplicableForModel);
         FileLogger.Debug(StringTable.Get(1874070423) + string.Join<Identifier2>(StringTable.Get(1874131710), propertyMapping1), null);
         return propertyMapping1;
     }

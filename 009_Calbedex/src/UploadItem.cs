@@ -166,6 +166,9 @@ public sealed class UploadItem : UploadPayload
   /// <summary>Check whether the item has free access.</summary>
   public bool HasFreeAccess() => this.Parts.Contains(ApplicationCode.Catalog);
 
+  /// <summary>Check whether the item belongs to the Box application, whose files carry a Box name.</summary>
+  public bool SupportsAreaLinks() => this.Parts.Contains(ApplicationCode.Box);
+
   /// <summary>Replace the actions and set whether blocked.</summary>
   public void ReplaceActions(List<PluginFeature> newActions, bool blocked)
   {
