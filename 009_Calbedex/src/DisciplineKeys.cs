@@ -8,6 +8,10 @@ using Calbedex.Plugins.Core.Upload.RPC.Models;
 /// </summary>
 sealed class DisciplineKeys : BoxProperty
 {
+    public static readonly int Discipline = (int)(long)Identifier2.Discipline;
+
+    public static string GetDisciplineLabel() => MessageCatalog.MessageTemplate168.Render();
+
     public override string GetPropertyName() => MessageCatalog.MessageTemplate168.Render();
 
     public override Identifier2 GetMasterId() => Identifier2.Discipline;

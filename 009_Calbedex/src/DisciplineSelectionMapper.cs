@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Calbedex.Plugins.Core.Client.Shared.Models;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 
@@ -11,12 +13,12 @@ internal sealed class DisciplineSelectionMapper : IDisciplineSelectionUpdater
     public PluginWeb_DisciplineSelection UpdateSelection(PluginWeb_DisciplineSelection update,
         List<PluginWeb_PropertyChanges> receivedChanges, List<KeyValueRpc_IdString> projectPresetDisciplines)
     {
-        var discipline = projectPresetDisciplines.Find(e => (long)e.Key == DisciplineKeys.igq);
-        var subDiscipline = projectPresetDisciplines.Find(e => (long)e.Key == FieldKeys.kfa);
+        var discipline = projectPresetDisciplines.Find(e => (long)e.Key == DisciplineKeys.Discipline);
+        var subDiscipline = projectPresetDisciplines.Find(e => (long)e.Key == FieldKeys.SubDiscipline);
 
         // Only the first received change is read; later entries in the list are ignored.
         var firstChange = receivedChanges.FirstOrDefault();
-        var disciplineValue = firstChange?.Changes.Find(e => (long)e.Key == DisciplineKeys.igq);
+        var disciplineValue = firstChange?.Changes.Find(e => (long)e.Key == DisciplineKeys.Discipline);
         SetActual(disciplineValue, discipline, ref update.Discipline, ref update.ConstantDiscipline, ref update.ConstantValueDiscipline);
 
         // A sub-discipline is kept only when some discipline is present, through the preset, a
@@ -24,7 +26,7 @@ internal sealed class DisciplineSelectionMapper : IDisciplineSelectionUpdater
         // cleared.
         if ((discipline != null || !string.IsNullOrEmpty(update.Discipline) || update.ConstantDiscipline) && subDiscipline != null)
         {
-            var subValue = firstChange?.Changes.Find(e => (long)e.Key == FieldKeys.kfa);
+            var subValue = firstChange?.Changes.Find(e => (long)e.Key == FieldKeys.SubDiscipline);
             SetActual(subValue, subDiscipline, ref update.SubDiscipline, ref update.ConstantSubDiscipline, ref update.ConstantValueSubDiscipline);
         }
         else

@@ -6,6 +6,8 @@ sealed class FieldKeys : BoxProperty
 {
     private static readonly Identifier2 DefinitionId = Identifier2.SubDiscipline;
 
+    public static readonly int SubDiscipline = (int)(long)DefinitionId;
+
     public static string GetSubDisciplineLabel()
         => MessageCatalog.MessageTemplate167.Render();
     

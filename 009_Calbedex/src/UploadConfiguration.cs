@@ -64,7 +64,7 @@ internal sealed partial class UploadConfiguration
     }
 
     /// <summary>The discipline read from the extraction data becomes the selection written back.</summary>
-    private void UpdateDisciplineState()
+    public void UpdateDisciplineState()
     {
         SetActiveSelection(Discipline);
     }

@@ -43,7 +43,7 @@ internal sealed class DisciplineMapper(UploadPluginBase main) : IUserSessionProv
 
     public PluginWeb_DisciplineSelection GetDisciplineSelection()
     {
-        return _main.UploadModel().Disciplines.GetDisciplineOptions();
+        return _main.UploadModel().Disciplines.GetActiveSelection();
     }
 
     public List<PluginWeb_File> GetDrawingFiles()
@@ -67,8 +67,8 @@ internal sealed class DisciplineMapper(UploadPluginBase main) : IUserSessionProv
         // with a first index of -100 and two field names they get -100 and -101, and they never
         // collide with -1 as long as that index stays below -1.
         List<KeyValueRpc_IdString> fieldTypeOptions = new List<KeyValueRpc_IdString>() { new((Identifier2)(-1L), SolteNex.Language.KeyLabel.PluginConstants.None) };
-        int index = DropdownBuilder.GetFirstFieldIndex();
-        foreach (string fieldName in _main.FileStore().GetAggregatedFieldNames())
+        int index = DropdownBuilder.GetMinimumPropertyIndex();
+        foreach (string fieldName in _main.FileStore().GetDisciplineNames())
         {
             fieldTypeOptions.Add(new((Identifier2)index, fieldName));
             index--;
@@ -159,7 +159,7 @@ internal sealed class DisciplineMapper(UploadPluginBase main) : IUserSessionProv
     {
         // The sequence is lazy, so Files is read while the loop runs, not when this line runs.
         IEnumerable<string?> selectedFilesNativeGuids = _main.UploadModel().Files.Where(x => x.IsDrawing()).Select(x => x.NativeFileGuid);
-        Dictionary<string?, string?> fieldToValue = _main.FileStore().GetModelGuidToValueDictionary(property);
+        Dictionary<string?, string?> fieldToValue = _main.FileStore().GetValues(property);
         foreach (string? fileGuid in selectedFilesNativeGuids)
         {
             // A constant value overrides the per-model lookup. A model with neither gets an empty
@@ -188,12 +188,34 @@ internal sealed class DisciplineMapper(UploadPluginBase main) : IUserSessionProv
         if (_main == null) { return false; }
         // Selections are reset before both parameters are rewritten, so the values applied next
         // come only from the current discipline options.
-        _main.UploadModel().Disciplines.ResetSelectedDisciplines();
-        UpdateRevitParameter(_main.UploadModel().Disciplines.GetDisciplineOptions().Discipline, DisciplineKeys.Discipline, _main.UploadModel().Disciplines.GetDisciplineOptions().ConstantValueDiscipline, true);
-        UpdateRevitParameter(_main.UploadModel().Disciplines.GetDisciplineOptions().SubDiscipline, FieldKeys.SubDiscipline, _main.UploadModel().Disciplines.GetDisciplineOptions().ConstantValueSubDiscipline, true);
+        _main.UploadModel().Disciplines.UpdateDisciplineState();
+        UpdateRevitParameter(_main.UploadModel().Disciplines.GetActiveSelection().Discipline, DisciplineKeys.Discipline, _main.UploadModel().Disciplines.GetActiveSelection().ConstantValueDiscipline, true);
+        UpdateRevitParameter(_main.UploadModel().Disciplines.GetActiveSelection().SubDiscipline, FieldKeys.SubDiscipline, _main.UploadModel().Disciplines.GetActiveSelection().ConstantValueSubDiscipline, true);
         _main.RefreshFiles();
         return true;
     }
+
+    /// <summary>
+    /// The page's mapping replaces the discipline selection (a "None" key takes its constant from
+    /// the first change set) and the values it gives are written onto the drawing files.
+    /// </summary>
+    public bool CommitDisciplineMapping(List<PluginWeb_PropertyChanges> propertyChanges, List<KeyValueRpc_IdString> mappings)
+    {
+        if (!PropertyValuesAreValid(propertyChanges, mappings, out string invalidPropertyName))
+        {
+            FileLogger.Debug(invalidPropertyName, null);
+            return false;
+        }
+        PluginWeb_DisciplineSelection selection = _selectionMapper.UpdateSelection(GetDisciplineSelection(), propertyChanges, mappings);
+        _main.UploadModel().ApplyDisciplineSelection(selection);
+        UpdateRevitParameter(selection.Discipline, DisciplineKeys.Discipline, selection.ConstantValueDiscipline, true);
+        UpdateRevitParameter(selection.SubDiscipline, FieldKeys.SubDiscipline, selection.ConstantValueSubDiscipline, true);
+        _main.RefreshFiles();
+        return true;
+    }
+
+    public List<KeyValueStringString> GetPropertyValuesOnFiles(List<string> fileGuids, string propertyName, Identifier2 propertyId)
+        => DropdownBuilder.BuildKeyValues(fileGuids, propertyName, propertyId, _main);
 
     private bool GetDisciplineValue(List<PluginWeb_PropertyChanges> requestArgs, List<KeyValueRpc_IdString> currentDisciplineValues)
     {

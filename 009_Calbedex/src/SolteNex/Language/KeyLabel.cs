@@ -1,8 +1,8 @@
 namespace SolteNex.Language
 {
     /// <summary>
-    /// The label keys that the viewer host names (log lines, the viewer's pipe and message). Each
-    /// key stands for itself: the keys' texts are not in the tree.
+    /// The label keys that the viewer host (log lines, the viewer's pipe and message) and the
+    /// discipline-mapping page name. Each key stands for itself: the keys' texts are not in the tree.
     /// </summary>
     internal static class KeyLabel
     {
@@ -35,6 +35,20 @@ namespace SolteNex.Language
         internal static class Validation
         {
             public const string Requirements = nameof(Requirements);
+        }
+
+        internal static class PluginConstants
+        {
+            public const string Delimiter = nameof(Delimiter);
+            public const string None = nameof(None);
+            public const string PluginName = nameof(PluginName);
+            public const string PluginWebPage = nameof(PluginWebPage);
+            public const string PluginWebPath = nameof(PluginWebPath);
+        }
+
+        internal static class SetDiscipline
+        {
+            public const string PluginView_DisciplineMapping_Error_MustHaveDisicipline = nameof(PluginView_DisciplineMapping_Error_MustHaveDisicipline);
         }
     }
 }
