@@ -2,7 +2,8 @@ namespace SolteNex.Language
 {
     /// <summary>
     /// The label keys that the viewer host (log lines, the viewer's pipe and message) and the
-    /// discipline-mapping page name. Each key stands for itself: the keys' texts are not in the tree.
+    /// discipline-mapping page name. Each key stands for itself (the keys' texts are not in the tree),
+    /// save the page constants that other pages read as hidden strings.
     /// </summary>
     internal static class KeyLabel
     {
@@ -37,12 +38,16 @@ namespace SolteNex.Language
             public const string Requirements = nameof(Requirements);
         }
 
+        /// <summary>
+        /// The page address parts and the "none" choice are the hidden strings that the other
+        /// mapping pages and the discipline selection mapper use for them.
+        /// </summary>
         internal static class PluginConstants
         {
-            public const string Delimiter = nameof(Delimiter);
-            public const string None = nameof(None);
+            public static readonly string Delimiter = StringTable.Get(1874119644);
+            public static readonly string None = StringTable.kjf(1874071299);
             public const string PluginName = nameof(PluginName);
-            public const string PluginWebPage = nameof(PluginWebPage);
+            public static readonly string PluginWebPage = StringTable.Get(1874121952);
             public const string PluginWebPath = nameof(PluginWebPath);
         }
 
