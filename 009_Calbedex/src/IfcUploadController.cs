@@ -55,7 +55,7 @@ internal sealed class IfcUploadController : IUserSessionProvider
             {
                 _rpcBase.SendFilesUpdate(new List<PluginWeb_File> { pluginFile });
                 _rpcBase.UploadModel().ApplyDisciplineName(ifcConfiguration);
-                _rpcBase.GetCommandRegistry().__n6bfae213eebccfcc8d43f8df();
+                _rpcBase.GetCommandRegistry().Start();
                 return;
             }
         }
@@ -73,7 +73,7 @@ internal sealed class IfcUploadController : IUserSessionProvider
 
     public List<string> GetAssetNames()
     {
-        var records = _rpcBase.GetSession2().jpf();
+        var records = _rpcBase.GetSession2().GetWarnings();
         return records.Select(record => record.Name).ToList();
     }
 

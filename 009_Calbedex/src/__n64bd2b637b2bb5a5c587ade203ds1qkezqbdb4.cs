@@ -80,9 +80,6 @@ internal sealed partial class RetryPolicy
 
 
 
-internal sealed class DefaultRegistry : ValidatorBase<TraceRecord>
-{
-}
 
 
 
