@@ -14,6 +14,7 @@ internal sealed class HandlerConfigurator : IUploadService
         columns.SetPlugin(new CustomButtonHandler());
         columns.SetPlugin(new CommentsWebPlugin());
         columns.SetPlugin(new UploadPluginFactory());
+        columns.SetPlugin(new UploadPlugin());
         // Columns are made visible after all handlers are registered.
         columns.SetColumnsVisible(true);
     }

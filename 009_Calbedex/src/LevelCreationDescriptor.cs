@@ -2,6 +2,8 @@ using System.Xml.Linq;
 
 internal sealed class LevelCreationDescriptor : HashedFileElement
 {
+    public LevelCreationDescriptor(string path) : base(path) { }
+
     public override string GetElementName()
     {
         return StringTable.kjf(1874087989);

@@ -52,25 +52,25 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
     {
         List<PluginWeb_LevelCreation> levelCreationList = new List<PluginWeb_LevelCreation>();
 
-        List<ElementProperty> existingExportGroups = this.GetSortedLevels(this._pluginContext.UploadModel());
-        List<ElementProperty> markerElevationLevels = existingExportGroups.Where(s => s.GetIsChosenForExport()).ToList();
+        List<ElementProperty> existingExportGroups = GetSortedLevels(this._pluginContext.UploadModel());
+        List<ElementProperty> markerElevationLevels = existingExportGroups.Where(s => s.GetCopyFlag()).ToList();
 
         List<TaskRecord> newLevelGroups;
 
         // The last scan's level records; used both to flag clashes with existing levels and to
         // append scanned levels missing from the list.
-        newLevelGroups = ComparisonHelpers.LoadUploadModel(this._pluginContext.GetSession().GetScanMatrixContainter().GetLastScan(), this._pluginContext.UploadModel()).GetLevelRecords();
+        newLevelGroups = ComparisonHelpers.LoadUploadModel(this._pluginContext.GetSession().GetToolbar().GetDocument(), this._pluginContext.UploadModel()).GetPrimaryItems();
 
         foreach (var matchedLevel in existingExportGroups)
         {
             var levelCreationData = new PluginWeb_LevelCreation
             {
-                Elevation = matchedLevel.GetElevation(),
+                Elevation = matchedLevel.GetScale(),
                 Name = matchedLevel.Name,
                 Guid = matchedLevel.Guid,
-                SourceModelFileName = matchedLevel.GetSourceRevitFileName(),
-                SourceGuids = matchedLevel.ChoosenLevelGuids,
-                IsChosenForExport = matchedLevel.GetIsChosenForExport(),
+                SourceModelFileName = matchedLevel.GetLabel(),
+                SourceGuids = matchedLevel.Tags,
+                IsChosenForExport = matchedLevel.GetCopyFlag(),
                 IsEnabled = true,
                 IsExisting = false
             };
@@ -80,11 +80,11 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
             foreach (TaskRecord newLevel in newLevelGroups)
             {
                 // Check for new levels with the same elevation
-                if (ComparisonHelpers.IsWithinTolerance(matchedLevel.GetElevation(), newLevel.GetAmount().Value))
+                if (ComparisonHelpers.IsWithinTolerance(matchedLevel.GetScale(), newLevel.GetAmount().Value))
                 {
                     levelCreationData.IsEnabled = false;
                     // Check if a level with the same elevation and name was matched
-                    if (ComparisonHelpers.MatchesKeyAndValue(matchedLevel.Name, matchedLevel.GetElevation(), newLevel.GetTitle(), newLevel.GetAmount().Value))
+                    if (ComparisonHelpers.MatchesKeyAndValue(matchedLevel.Name, matchedLevel.GetScale(), newLevel.GetTitle(), newLevel.GetAmount().Value))
                     {
                         levelCreationData.IsExisting = true;
                         levelCreationData.IsChosenForExport = false;
@@ -94,7 +94,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
             }
 
             // If the available level is not in current selection, skip it unless it is chosen for export, then disable it
-            if (this._chosenLevelGuids.Count > 0 && !this._chosenLevelGuids.Contains(matchedLevel.ChoosenLevelGuids.FirstOrDefault()) && !levelCreationData.IsExisting)
+            if (this._chosenLevelGuids.Count > 0 && !this._chosenLevelGuids.Contains(matchedLevel.Tags.FirstOrDefault()) && !levelCreationData.IsExisting)
             {
                 if (!levelCreationData.IsChosenForExport)
                 {
@@ -107,7 +107,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
             // two chosen levels cannot share an elevation.
             foreach (ElementProperty levelGroup in markerElevationLevels)
             {
-                if (levelGroup.Guid != matchedLevel.Guid && ComparisonHelpers.IsWithinTolerance(matchedLevel.GetElevation(), levelGroup.GetElevation()))
+                if (levelGroup.Guid != matchedLevel.Guid && ComparisonHelpers.IsWithinTolerance(matchedLevel.GetScale(), levelGroup.GetScale()))
                 {
                     levelCreationData.IsEnabled = false;
                     break;
@@ -147,7 +147,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
     {
         StringBuilder forbiddenValues = new StringBuilder();
         List<KeyValuePair<string, double>> cachedLevelData = new List<KeyValuePair<string, double>>();
-        List<TaskRecord> existingRevitLevels = ComparisonHelpers.LoadUploadModel(this._pluginContext.GetSession().GetScanMatrixContainter().GetLastScan(), this._pluginContext.UploadModel()).GetLevelRecords();
+        List<TaskRecord> existingRevitLevels = ComparisonHelpers.LoadUploadModel(this._pluginContext.GetSession().GetToolbar().GetDocument(), this._pluginContext.UploadModel()).GetPrimaryItems();
 
         // Check for special characters and identical levels
         foreach (PluginWeb_LevelCreation levelCreationData in matchedLevels.Where(l => !l.IsExisting && l.IsEnabled && l.IsChosenForExport))
@@ -181,7 +181,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
     /// <param name="matchedLevels"></param>
     public void ApplyChosenState(List<PluginWeb_LevelCreation> matchedLevels)
     {
-        List<ElementProperty> levels = this.GetSortedLevels(this._pluginContext.UploadModel());
+        List<ElementProperty> levels = GetSortedLevels(this._pluginContext.UploadModel());
 
         HashSet<string> uniqueIds = new HashSet<string>();
         foreach (var levelCreationData in matchedLevels)
@@ -189,13 +189,13 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
             var levelGuid = levelCreationData.SourceGuids?.FirstOrDefault();
             // A level is matched by both its Guid and the first source guid, since one Guid may
             // appear under more than one source.
-            ElementProperty level = levels.Find(l => l.Guid == levelCreationData.Guid && l.ChoosenLevelGuids.FirstOrDefault() == levelGuid);
+            ElementProperty level = levels.Find(l => l.Guid == levelCreationData.Guid && l.Tags.FirstOrDefault() == levelGuid);
             // Only changed choices are collected, so unchanged levels do not trigger a file
             // update.
-            if (level != null && levelCreationData.IsChosenForExport != level.GetIsChosenForExport())
+            if (level != null && levelCreationData.IsChosenForExport != level.GetCopyFlag())
             {
-                level.SetIsChosenForExport(levelCreationData.IsChosenForExport);
-                uniqueIds.Add(level.ChoosenLevelGuids.FirstOrDefault());
+                level.SetCopyFlag(levelCreationData.IsChosenForExport);
+                uniqueIds.Add(level.Tags.FirstOrDefault());
             }
         }
         // Called even with an empty set; then no files are sent.
@@ -208,19 +208,19 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
     /// <returns>Always True.</returns>
     public bool ClearSelections()
     {
-        List<ElementProperty> levels = this.GetSortedLevels(this._pluginContext.UploadModel());
+        List<ElementProperty> levels = GetSortedLevels(this._pluginContext.UploadModel());
 
         HashSet<string> uniqueIds = new HashSet<string>();
         foreach (ElementProperty level in levels)
         {
             // Only levels currently chosen are reset and collected for the file update.
-            if (!level.GetIsChosenForExport())
+            if (!level.GetCopyFlag())
             {
                 continue;
             }
 
-            level.SetIsChosenForExport(false);
-            uniqueIds.Add(level.ChoosenLevelGuids.FirstOrDefault());
+            level.SetCopyFlag(false);
+            uniqueIds.Add(level.Tags.FirstOrDefault());
         }
         this.SetAutomaticallyChoosenLevelAndCategories(uniqueIds);
 
@@ -236,13 +236,13 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
     private void SetAutomaticallyChoosenLevelAndCategories(HashSet<string> levelGuids)
     {
         List<PluginWeb_File> mappedCategories = new List<PluginWeb_File>();
-        List<ElementProperty> levels = this.GetSortedLevels(this._pluginContext.UploadModel());
+        List<ElementProperty> levels = GetSortedLevels(this._pluginContext.UploadModel());
 
         // Each guid is the first source guid of a changed level; guids without a matching model
         // export file are skipped.
         foreach (var levelGuid in levelGuids)
         {
-            PluginWeb_File getFieldFile = this._pluginContext.UploadModel().ExportFiles.Find(
+            PluginWeb_File getFieldFile = this._pluginContext.UploadModel().Files.Find(
                m => m.IsModel() && levelGuid == m.NativeFileGuid);
 
             if (getFieldFile is null)
@@ -250,10 +250,9 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
                 continue;
             }
             var targetLevelName = FindExportLevelNamesBasedOnLevelGuids(levels, levelGuid);
-            // Looks up the level category whose category type is -986.
-            BoxProperty modelLevelCategory = this._pluginContext.UploadModel().FindLevelCategory(p => (long)p.GetCategoryType() == -986);
+            BoxProperty modelLevelCategory = this._pluginContext.UploadModel().FindCustomProperty(p => p is ModelPropertyDefinition);
             string logMessage = string.Empty;
-            if (modelLevelCategory.FilterForRevitCategories(this._pluginContext, getFieldFile, targetLevelName, ref logMessage))
+            if (modelLevelCategory.TrySetValue(this._pluginContext, getFieldFile, targetLevelName, ref logMessage))
             {
                 mappedCategories.Add(getFieldFile);
             }
@@ -285,9 +284,9 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
         // Selects levels by first source guid, then keeps only chosen ones, joined with ", " with
         // elevations rounded to two places (for example 3.14159 becomes 3.14). No chosen levels
         // gives an empty string.
-        List<ElementProperty> exportLevels = levels.Where(l => l.ChoosenLevelGuids.FirstOrDefault() == guid).ToList();
+        List<ElementProperty> exportLevels = levels.Where(l => l.Tags.FirstOrDefault() == guid).ToList();
         //There could be levels with same GUID, so setting the filter based it
-        return string.Join(", ", exportLevels.Where(exportLevel => exportLevel.GetIsChosenForExport()).Select(i => string.Format(StringTable.kjf(1874097420), i.Name, Math.Round(i.GetElevation(), 2))));
+        return string.Join(", ", exportLevels.Where(exportLevel => exportLevel.GetCopyFlag()).Select(i => string.Format(StringTable.kjf(1874097420), i.Name, Math.Round(i.GetScale(), 2))));
     }
     #endregion
 }

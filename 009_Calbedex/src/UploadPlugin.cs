@@ -22,7 +22,7 @@ public static void ValidateUploadFiles(UploadPluginBase pdTool){
 // Skips the check when any upload file is not a Revit file, or when the session has no messages.
 if(pdTool.UploadModel().Files.Exists(e => e.BoxData.Version != "Revit"))return;
 if(EnumHelpers.IsEmptyOrNull<ViewOptions2>(pdTool.GetSession2().GetMessages()))return;
-var version = pdTool.GetSession().__nd9046487000c0548c77da92d().__naa80b7e8276e009b87b4842d().__nc9b84b3672d97cdbe84f5074(pdTool.UploadModel().Target.utb, null);
+var version = pdTool.GetSession().GetToolbar().GetDocument().GetItemList(pdTool.UploadModel().Target.FirstStamp, null);
 bool cij = version?.GetPrimaryItems()?.Any(e=>e.GetAmount().HasValue)??false;
 bool dtt = version?.GetSecondaryItems()?.Any()??false;
 // The command runs only when the target version has no primary item with an amount and no
@@ -33,12 +33,12 @@ List<string> data = [];
 pdTool.TryRunCommand("411ED3CE5AEC4C879479C35FADBC5CBC",data);
 }
 public static List<Annotation> BuildUploadItems(UploadSession pagedModel,ImportResult folder,out Dictionary<long,string> tmap){
-var revitFiles = LevelCreationUploader.kdd(pagedModel);List<Annotation> files = [];tmap = [];
+var revitFiles = LevelCreationUploader.GetSortedLevels(pagedModel);List<Annotation> files = [];tmap = [];
 if(!revitFiles.Any()) return files;
 var dtmm = pagedModel.SelectedFiles.Where(f=>f.IsModel()).ToList();
 foreach(var revitFile in revitFiles) {
-// Only files passing nqk whose first tag matches a selected model's native file guid are used.
-if(!revitFile.nqk() ||dtmm.All(db=>db.NativeFileGuid != revitFile.Tags.FirstOrDefault()))continue;
+// Only levels chosen for export whose first tag matches a selected model's native file guid are used.
+if(!revitFile.GetCopyFlag() ||dtmm.All(db=>db.NativeFileGuid != revitFile.Tags.FirstOrDefault()))continue;
 // One annotation per file guid, even if a file appears twice.
 if(!files.Exists(hg=>hg.GetExternalId() == revitFile.Guid)){
 	Annotation item = new Annotation();item.SetExternalId(revitFile.Guid);
