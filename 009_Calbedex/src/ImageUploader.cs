@@ -22,7 +22,7 @@ internal sealed class ImageUploader
         // upload.
         int uploadCount = packages.Count(p => p.Items.Any(x => x.UseFileNameOnly) || p.GetUseLegacyLayout());
         List<string> names = GetDisciplineNames(_context.GetRevision(), uploadCount);
-        ReleaseChannel channel = _context.Header.Channel;
+        ReleaseChannel channel = _context.Header.CurrentTrack;
         FileTransferService transferService = new FileTransferService(channel.GetEndpoint(), TimeSpan.FromMinutes(20d));
         int nameIndex = 0;
         for (int i = 0; i < descriptors.Count; i++)
@@ -45,7 +45,7 @@ internal sealed class ImageUploader
 
     private List<string> GetDisciplineNames(long revision, int count)
     {
-        IProjectApiService projectApi = StoreProvider.GetInstance().GetProjectApi();
+        IProjectApiService projectApi = StoreProvider.GetCurrentToolbar().GetDocument();
         return projectApi.GetDisciplineNames(revision, new ValueBox(count));
     }
 }

@@ -1,5 +1,7 @@
 internal class LabelProvider3 : ReferenceElement
 {
+    public LabelProvider3(string path) : base(path) { }
+
     /// <summary>
     /// Gives the XML element name used for this reference type.
     /// </summary>
