@@ -3,4 +3,7 @@
 /// </summary>
 internal sealed class ChangeSetValidator : ValidatorBase<ExportDialog>
 {
+    public ChangeSetValidator(bool includeHidden)
+    {
+    }
 }

@@ -10,6 +10,14 @@ using FluentValidation;
 /// </summary>
 sealed class ConfigFileValidator : ValidatorBase<ExportPackage>
 {
+    /// <summary>
+    /// The config file is checked where the export wrote one.
+    /// </summary>
+    public ConfigFileValidator()
+    {
+        RuleFor(package => package.WorkDirectory).Custom(BasicXmlValidation).When(package => IsDotnetStarterFile(package.WorkDirectory));
+    }
+
     static bool IsDotnetStarterFile(string file)
     {
         var configFiles = Directory.GetFiles(file);
@@ -34,7 +42,7 @@ sealed class ConfigFileValidator : ValidatorBase<ExportPackage>
         // The file is chosen by substring match on the full path, and only the first match is
         // used.
         var filePath = Directory.GetFiles(path)
-            .FirstOrDefault(f => f.Contains(".json") && !f.Contains(""));
+            .FirstOrDefault(f => f.Contains(".json"));
 
         if (filePath == null)
         {

@@ -6,6 +6,19 @@ using FluentValidation;
 
 internal sealed class EntityValidator : ValidatorBase<PluginWebFileModel>
 {
+    /// <summary>
+    /// File checks always run; the model extension rule only when the flag is set.
+    /// </summary>
+    public EntityValidator(IDisplayOptions mapper, bool isRequired)
+    {
+        ValidationRuleSet rules = new ValidationRuleSet { IsRequired = isRequired, Mapper = mapper };
+        RuleFor(file => file).SetInheritanceValidator(rules.AddEntityRule);
+        if (isRequired)
+        {
+            RuleFor(file => file.GetFileName()).SetInheritanceValidator(rules.AddNameRule);
+        }
+    }
+
     private sealed class ValidationRuleSet
     {
         public bool IsRequired;
@@ -18,7 +31,7 @@ internal sealed class EntityValidator : ValidatorBase<PluginWebFileModel>
         /// </summary>
         internal void AddEntityRule(FluentValidation.Validators.PolymorphicValidator<PluginWebFileModel, PluginWebFileModel> validator)
         {
-            validator.Add(new ItemValidator3(IsRequired));
+            validator.Add<PluginWebFileModel>(new ItemValidator3(IsRequired));
         }
 
         /// <summary>
@@ -26,7 +39,7 @@ internal sealed class EntityValidator : ValidatorBase<PluginWebFileModel>
         /// </summary>
         internal void AddNameRule(FluentValidation.Validators.PolymorphicValidator<PluginWebFileModel, string> validator)
         {
-            validator.Add(new StringValidator(Mapper.ute));
+            validator.Add(new StringValidator(Mapper.Excludes));
         }
     }
 

@@ -3,4 +3,7 @@
 /// </summary>
 internal sealed class ItemValidator3 : ValidatorBase<UploadedFileBase>
 {
+    public ItemValidator3(bool isRequired)
+    {
+    }
 }

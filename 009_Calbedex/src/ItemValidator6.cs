@@ -1,8 +1,15 @@
 using System;
+using FluentValidation;
 using FluentValidation.Validators;
 
 internal sealed class ItemValidator6 : ValidatorBase<ThemedView>
 {
+	public ItemValidator6(bool isRequired)
+	{
+		ValidatorRegistrar registrar = new ValidatorRegistrar { isRequired = isRequired };
+		RuleFor(view => view).SetInheritanceValidator(registrar.RegisterValidator).WithName(LabelCache.Instance.FormatLabel);
+	}
+
 	private sealed class ValidatorRegistrar
 	{
 		public bool isRequired;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using FluentValidation;
 
 /// <summary>
 /// Each check below walks every item without stopping early, so a single failing item makes the
@@ -9,6 +10,22 @@ using System.Linq;
 /// </summary>
 internal sealed class PackageFileValidator : ValidatorBase<ExportPackage>
 {
+    /// <summary>
+    /// The rules in the order their messages stand below; the first failing rule ends the check.
+    /// </summary>
+    public PackageFileValidator()
+    {
+        ClassLevelCascadeMode = CascadeMode.Stop;
+        RuleFor(package => package.WorkDirectory).NotEmpty().WithMessage(FormatMissingFolder);
+        RuleFor(package => package.PackageFileName).NotEmpty().WithMessage(FormatMissingFile);
+        // The package file is there only where an item is written by its file name alone.
+        When(package => AnyFlagged(package.Items), () => RuleFor(package => package).Must(ValidatePackageFileExisted).WithMessage(FormatInvalidFolder));
+        RuleForEach(package => package.Items).Must(HasFileName).WithMessage(FormatBadProject);
+        RuleFor(package => package).Must(ValidateTrackerExisted).WithMessage(FormatFullPath);
+        RuleFor(package => package).Must(ValidateTrackerFileSize).WithMessage(FormatCombinedPath);
+        RuleFor(package => package.Items).Must(CheckFileNameDuplicated).WithMessage(FormatMissingItem);
+    }
+
     private bool CheckTrackerExisted(List<FileReference2> dataList, string outputFolder)
     {
         FileReference2 fileReportFile = default(FileReference2);

@@ -6,4 +6,8 @@ using System.Collections.Generic;
 internal sealed class RuleValidator : ValidatorBase<ExportDialog>
 {
     private readonly List<string> _messages;
+
+    public RuleValidator(bool includeHidden)
+    {
+    }
 }

@@ -10,10 +10,10 @@ internal static class UploadRuleExtensions
             foreach (var prop in file.Properties)
             {
                 // Properties with no matching definition are skipped and never fail.
-                var targetValidator = validator.UploadModel().FindDefinition(o => o.GetMasterID() == prop.PropertyDefinitionMasterID);
+                var targetValidator = validator.UploadModel().FindCustomProperty(o => o.GetMasterId() == prop.PropertyDefinitionMasterID);
                 if (targetValidator != null)
                 {
-                    if (!targetValidator.IsValid(file, prop, out var invalidReason))
+                    if (!targetValidator.TryValidateValue(file, prop, out var invalidReason))
                     {
                         // Each failing property adds its own failure as
                         // "guid:masterId:name:reason", plus one log line.

@@ -8,6 +8,16 @@ using FluentValidation.Validators;
 /// </summary>
 internal sealed class ValidatorRegistry : ValidatorBase<PluginFileUpload>
 {
+    public ValidatorRegistry(IDisplayOptions options, bool enabled)
+    {
+        RuleContext rules = new RuleContext { enabled = enabled, options = options };
+        RuleFor(file => file).SetInheritanceValidator(rules.AddBoolRule).WithMessage(MessageSelectors.Instance.BuildMessage);
+        if (enabled)
+        {
+            RuleFor(file => file.GetFileName()).SetInheritanceValidator(rules.AddOptionsRule).WithMessage(MessageSelectors.Instance.BuildDetailedMessage);
+        }
+    }
+
     private sealed class RuleContext
     {
         public bool enabled;
@@ -24,7 +34,7 @@ internal sealed class ValidatorRegistry : ValidatorBase<PluginFileUpload>
         {
             // Options must be set before this call, otherwise reading utd throws a
             // NullReferenceException.
-            validator.Add<string>(new StringValidator(this.options.utd));
+            validator.Add<string>(new StringValidator(this.options.Includes));
         }
     }
 
