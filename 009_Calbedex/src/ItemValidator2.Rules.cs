@@ -2,8 +2,8 @@ using FluentValidation;
 
 /// <summary>
 /// The rule sets of ItemValidator2, from the checks its counterpart in 007 (ItemValidator, on the
-/// same descriptor under other names) keeps: the payload, the content type and the label, as
-/// FileCacheEntry fills them from the package.
+/// same descriptor under other names) keeps, as FileCacheEntry fills the descriptor from the
+/// package: the payload, and the label (the package's XML reference data, ExportTag).
 /// </summary>
 internal sealed partial class ItemValidator2
 {
@@ -12,12 +12,12 @@ internal sealed partial class ItemValidator2
 		RuleFor((UploadDescriptor e) => e.Data).NotNull();
 		// Strictly more than 8 bytes, so a payload of exactly 8 bytes fails.
 		RuleFor((UploadDescriptor e) => e.Data).Must(data => data.Length > 8);
-		RuleFor((UploadDescriptor e) => e.ContentType).NotNull();
 	}
 
 	private void ConfigureMissingOwnerRules()
 	{
-		RuleFor((UploadDescriptor e) => e.Label).NotEmpty();
+		// A label is checked only where there is one.
+		RuleFor((UploadDescriptor e) => e.Label).Must(IsRoomFile).When((UploadDescriptor e) => !string.IsNullOrEmpty(e.Label));
 	}
 
 	/// <summary>

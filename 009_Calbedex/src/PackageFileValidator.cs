@@ -17,9 +17,13 @@ internal sealed class PackageFileValidator : ValidatorBase<ExportPackage>
     {
         ClassLevelCascadeMode = CascadeMode.Stop;
         RuleFor(package => package.WorkDirectory).NotEmpty().WithMessage(FormatMissingFolder);
-        RuleFor(package => package.PackageFileName).NotEmpty().WithMessage(FormatMissingFile);
-        // The package file is there only where an item is written by its file name alone.
-        When(package => AnyFlagged(package.Items), () => RuleFor(package => package).Must(ValidatePackageFileExisted).WithMessage(FormatInvalidFolder));
+        // Before the export only a package with an item written by its file name alone names its
+        // package file (the sheet exporter sets it).
+        When(package => AnyFlagged(package.Items), () =>
+        {
+            RuleFor(package => package.PackageFileName).NotEmpty().WithMessage(FormatMissingFile);
+            RuleFor(package => package).Must(ValidatePackageFileExisted).WithMessage(FormatInvalidFolder);
+        });
         RuleForEach(package => package.Items).Must(HasFileName).WithMessage(FormatBadProject);
         RuleFor(package => package).Must(ValidateTrackerExisted).WithMessage(FormatFullPath);
         RuleFor(package => package).Must(ValidateTrackerFileSize).WithMessage(FormatCombinedPath);

@@ -23,7 +23,7 @@ namespace Calbedex.Tests.Folder009
         // the items given (a leading '*' marks an item written by its file name alone).
         private ExportPackage Package(string files, string items)
         {
-            var package = new ExportPackage(Path.Combine(_root, "p")) { PackageFileName = "pack.zip", DocumentName = "Doc" };
+            var package = new ExportPackage(Path.Combine(_root, "p")) { DocumentName = "Doc" };
             foreach (string file in files.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string[] parts = file.Split('=');
@@ -31,6 +31,9 @@ namespace Calbedex.Tests.Folder009
             }
             foreach (string item in items.Split(','))
                 package.Items.Add(new NamedXmlElement(item.TrimStart('*')) { UseFileNameOnly = item.StartsWith("*") });
+            // As the sheet exporter does: only such a package names its package file before export.
+            if (items.Contains("*"))
+                package.PackageFileName = "pack.zip";
             return package;
         }
 
@@ -66,15 +69,15 @@ namespace Calbedex.Tests.Folder009
         }
 
         [Theory]
-        [InlineData(9, "t", "l", true, true)]
-        [InlineData(8, "t", "l", true, false)]      // a payload must exceed 8 bytes
-        [InlineData(-1, "t", "l", true, false)]     // no payload fails, it doesn't throw
-        [InlineData(9, null, "l", true, false)]
-        [InlineData(0, "t", "l", false, true)]      // only enabled items carry a payload
-        [InlineData(9, "t", "", true, false)]       // an item with no owner needs its label
-        public void AnUploadDescriptorNeedsItsPayloadAndLabel(int bytes, string contentType, string label, bool enabled, bool valid)
+        [InlineData(9, null, true, true)]
+        [InlineData(8, null, true, false)]          // a payload must exceed 8 bytes
+        [InlineData(-1, null, true, false)]         // no payload fails, it doesn't throw
+        [InlineData(0, null, false, true)]          // only enabled items carry a payload
+        [InlineData(0, "<box size=\"1\"/>", false, true)]
+        [InlineData(0, "box size=1", false, false)] // a label is the package's XML reference data
+        public void AnUploadDescriptorNeedsItsPayloadAndReadableReferenceData(int bytes, string label, bool enabled, bool valid)
         {
-            var descriptor = new UploadDescriptor { Data = bytes < 0 ? null : new byte[bytes], ContentType = contentType, Label = label };
+            var descriptor = new UploadDescriptor { Data = bytes < 0 ? null : new byte[bytes], Label = label };
             descriptor.SetEnabled(enabled);
 
             Assert.Equal(valid, new ItemValidator2().Validate(descriptor).IsValid);
