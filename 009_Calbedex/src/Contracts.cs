@@ -69,10 +69,6 @@ internal interface IClientFactory
 
 
 
-internal interface IRequestBuilder
-{
-    ExportResult2 BuildRequest(UploadContext context, List<ExportPackage> packages);
-}
 
 
 internal interface IRecordSource
