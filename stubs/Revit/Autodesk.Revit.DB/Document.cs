@@ -9,14 +9,14 @@ using Autodesk.Revit.DB.Events;
 namespace Autodesk.Revit.DB
 {
 /// <summary>An open model. The stand-in reads a plain text model file: one "Key: value" line each
-/// (Title, Family, ActiveView, and a Room line per room); lines starting with # are comments. The
-/// model holds its active 3D view.</summary>
+/// (Title, Family, ActiveView, a Room line per room, a View, Template or Sheet line per view); lines
+/// starting with # are comments. The model holds its active 3D view.</summary>
 public class Document : IDisposable
 {
     private readonly List<Element> elements = new List<Element>();
     private long nextId = 1000;
 
-    private Document(Application application, string pathName, Dictionary<string, string> values, List<string> rooms)
+    private Document(Application application, string pathName, Dictionary<string, string> values, List<string> rooms, List<KeyValuePair<string, string>> views)
     {
         Application = application;
         PathName = pathName;
@@ -31,6 +31,33 @@ public class Document : IDisposable
         elements.Add(ProjectInformation);
         foreach (string room in rooms)
             AddRoom(room);
+        foreach (KeyValuePair<string, string> line in views)
+            AddView(line.Key, line.Value);
+    }
+
+    /// <summary>A View or Template line: its view type and name, then "@" and its level's elevation in
+    /// feet when it stands on a level (views at one elevation share the level); a Sheet line: its
+    /// number and name.</summary>
+    private void AddView(string kind, string line)
+    {
+        string[] parts = line.Split('@');
+        string[] words = parts[0].Trim().Split(new[] { ' ' }, 2);
+        ViewType viewType = kind == "Sheet" ? ViewType.DrawingSheet : (ViewType)Enum.Parse(typeof(ViewType), words[0]);
+        View view = viewType == ViewType.DrawingSheet ? new ViewSheet(this, new ElementId(nextId++), words[1]) { SheetNumber = words[0] }
+            : viewType == ViewType.ThreeD ? new View3D(this, new ElementId(nextId++), words[1], false)
+            : new View(this, new ElementId(nextId++), words[1], viewType);
+        view.IsTemplate = kind == "Template";
+        if (parts.Length > 1)
+        {
+            double elevation = double.Parse(parts[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+            view.GenLevel = elements.OfType<Level>().FirstOrDefault(level => level.Elevation == elevation);
+            if (view.GenLevel == null)
+            {
+                view.GenLevel = new Level(this, new ElementId(nextId++), elevation);
+                elements.Add(view.GenLevel);
+            }
+        }
+        elements.Add(view);
     }
 
     /// <summary>A room line: its name, then "@" and its level's elevation in feet when it stands on a level.</summary>
@@ -82,6 +109,7 @@ public class Document : IDisposable
     {
         Dictionary<string, string> values = new Dictionary<string, string>();
         List<string> rooms = new List<string>();
+        List<KeyValuePair<string, string>> views = new List<KeyValuePair<string, string>>();
         foreach (string line in File.ReadAllLines(fileName))
         {
             int colon = line.IndexOf(':');
@@ -92,10 +120,12 @@ public class Document : IDisposable
             string key = line.Substring(0, colon).Trim();
             if (key == "Room")
                 rooms.Add(line.Substring(colon + 1));
+            else if (key == "View" || key == "Template" || key == "Sheet")
+                views.Add(new KeyValuePair<string, string>(key, line.Substring(colon + 1)));
             else
                 values[key] = line.Substring(colon + 1).Trim();
         }
-        return new Document(application, Path.GetFullPath(fileName), values, rooms);
+        return new Document(application, Path.GetFullPath(fileName), values, rooms, views);
     }
 
     /// <summary>Saves the model under another name: writes its model file there.</summary>

@@ -14,6 +14,7 @@ public class View : Element
     {
         Name = name;
         ViewType = viewType;
+        Category = new Category(new ElementId(BuiltInCategory.OST_Views), "Views");
     }
 
     public ViewType ViewType { get; }
