@@ -9,7 +9,7 @@ using Autodesk.Revit.DB.Events;
 namespace Autodesk.Revit.DB
 {
 /// <summary>An open model. The stand-in reads a plain text model file: one "Key: value" line each
-/// (Title, Family, ActiveView, a Room line per room, a View, Template or Sheet line per view); lines
+/// (Title, Family, ActiveView, a Room line per room, a View, Template, Sheet or Viewport line per view); lines
 /// starting with # are comments. The model holds its active 3D view.</summary>
 public class Document : IDisposable
 {
@@ -37,14 +37,22 @@ public class Document : IDisposable
 
     /// <summary>A View or Template line: its view type and name, then "@" and its level's elevation in
     /// feet when it stands on a level (views at one elevation share the level); a Sheet line: its
-    /// number and name.</summary>
+    /// number and name; a Viewport line: a sheet's number and the name of the view placed on it.</summary>
     private void AddView(string kind, string line)
     {
         string[] parts = line.Split('@');
         string[] words = parts[0].Trim().Split(new[] { ' ' }, 2);
+        if (kind == "Viewport")
+        {
+            View placed = elements.OfType<View>().First(element => element.Name == words[1]);
+            elements.OfType<ViewSheet>().First(sheet => sheet.SheetNumber == words[0]).GetAllPlacedViews().Add(placed.Id);
+            elements.Add(new Viewport(this, new ElementId(nextId++), placed.Id, new Outline(XYZ.Zero, XYZ.Zero)));
+            return;
+        }
         ViewType viewType = kind == "Sheet" ? ViewType.DrawingSheet : (ViewType)Enum.Parse(typeof(ViewType), words[0]);
         View view = viewType == ViewType.DrawingSheet ? new ViewSheet(this, new ElementId(nextId++), words[1]) { SheetNumber = words[0] }
             : viewType == ViewType.ThreeD ? new View3D(this, new ElementId(nextId++), words[1], false)
+            : viewType == ViewType.FloorPlan ? new ViewPlan(this, new ElementId(nextId++), words[1])
             : new View(this, new ElementId(nextId++), words[1], viewType);
         view.IsTemplate = kind == "Template";
         if (parts.Length > 1)
@@ -120,7 +128,7 @@ public class Document : IDisposable
             string key = line.Substring(0, colon).Trim();
             if (key == "Room")
                 rooms.Add(line.Substring(colon + 1));
-            else if (key == "View" || key == "Template" || key == "Sheet")
+            else if (key == "View" || key == "Template" || key == "Sheet" || key == "Viewport")
                 views.Add(new KeyValuePair<string, string>(key, line.Substring(colon + 1)));
             else
                 values[key] = line.Substring(colon + 1).Trim();

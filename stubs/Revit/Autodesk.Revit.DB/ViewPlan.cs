@@ -8,6 +8,7 @@ public class ViewPlan : View
     public ViewPlan(Document document, ElementId id, string name)
         : base(document, id, name, ViewType.FloorPlan)
     {
+        ViewDirection = new XYZ(0, 0, 1);
     }
 
     public PlanViewRange GetViewRange() => viewRange;

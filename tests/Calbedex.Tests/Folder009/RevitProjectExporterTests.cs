@@ -28,19 +28,22 @@ namespace Calbedex.Tests.Folder009
         private static View ViewNamed(Document doc, string name) => new FilteredElementCollector(doc).OfClass(typeof(View)).Cast<View>().First(view => view.Name == name);
 
         [Fact]
-        public void TheUploadWindowListsTheModelsViewsAndSheets()
+        public void TheUploadWindowListsTheModelsViewsAndSheetsWithTheSheetsPlans()
         {
-            Document doc = Model("View: FloorPlan Ground @ 0", "Sheet: A101 Plans");
+            Document doc = Model("View: FloorPlan Ground @ 0", "View: ThreeD Facade", "Sheet: A101 Plans", "Viewport: A101 Ground", "Viewport: A101 Facade");
 
             List<global::ProjectInfo> items = new RevitProjectExporter(doc).GetItemsA();
 
-            Assert.Equal(new[] { "{3D}", "Ground", "Plans" }, items.Select(item => item.Name));
+            Assert.Equal(new[] { "{3D}", "Ground", "Facade", "Plans" }, items.Select(item => item.Name));
             Assert.All(items, item => Assert.Equal(doc.ProjectInformation.UniqueId, item.Reference));
-            global::ProjectInfo sheet = items[2];
-            Assert.Equal("A101", sheet.Category);
-            Assert.Empty(sheet.GetItems());
             Assert.Null(items[1].Category);
             Assert.Null(items[1].GetItems());
+            // Of the sheet's viewports only the plan's becomes an entry, with the plan's level.
+            Assert.Equal("A101", items[3].Category);
+            View ground = ViewNamed(doc, "Ground");
+            PluginEntry entry = Assert.Single(items[3].GetItems());
+            Assert.Equal(ground.UniqueId, entry.ItemName);
+            Assert.Equal(ground.GenLevel.UniqueId, entry.ItemCode);
         }
 
         [Theory]
@@ -135,6 +138,32 @@ namespace Calbedex.Tests.Folder009
             List<global::ProjectInfo> items = new RevitProjectExporter(doc).GetItemsByNames(new List<string> { ViewNamed(doc, "First").UniqueId, "missing", ViewNamed(doc, "Ground").UniqueId });
 
             Assert.Equal(new[] { "First", "Ground" }, items.Select(item => item.Name));
+        }
+        [Fact]
+        public void ParameterValues_ComeFromTheViewsThatHoldTheParameter()
+        {
+            Document doc = Model("View: ThreeD Facade", "View: FloorPlan Ground @ 0");
+            View facade = ViewNamed(doc, "Facade");
+            facade.get_Parameter(BuiltInParameter.VIEW_DETAIL_LEVEL).Set(3);
+            var exporter = new RevitProjectExporter(doc);
+
+            Dictionary<string, string> values = exporter.GetParameterValues("VIEW_DETAIL_LEVEL");
+
+            Assert.Equal(new[] { doc.ActiveView.UniqueId, facade.UniqueId }, values.Keys);
+            Assert.Equal("3", values[facade.UniqueId]);
+            Assert.Equal("3", exporter.GetParameterValue(facade.UniqueId, "VIEW_DETAIL_LEVEL"));
+            Assert.Equal(string.Empty, exporter.GetParameterValue(ViewNamed(doc, "Ground").UniqueId, "VIEW_DETAIL_LEVEL"));
+        }
+
+        [Fact]
+        public void ViewImage_IsReadFromTheFileRevitExportsForTheViewAndNullForAnUnknownView()
+        {
+            Document doc = Model();
+            var exporter = new RevitProjectExporter(doc);
+
+            // Revit names the file after the view; the stand-in's image is empty.
+            Assert.Empty(exporter.GetBytes(doc.ActiveView.UniqueId));
+            Assert.Null(exporter.GetBytes("missing"));
         }
     }
 }
