@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Calbedex.Tests.Exporters
 {
+    [Collection("PrintSettingsHelper")] // its previous setting is one static field
     public class PrintSettingsHelperTests
     {
         [Fact]

@@ -9,6 +9,7 @@ using Xunit;
 namespace Calbedex.Tests.Start
 {
     /// <summary>The Upload model button (BexExport) as far as it runs under Mono: up to the upload window.</summary>
+    [Collection("PrintSettingsHelper")]
     public class UploadModelCommandTests
     {
         [Fact]
