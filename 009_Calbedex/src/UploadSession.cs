@@ -389,7 +389,7 @@ internal sealed class UploadSession
     /// </summary>
     public void InitializeExporter(Identifier2 identifier)
     {
-        if (StoreProvider.GetCurrentProject()?.HasFreeAccess() == true)
+        if (StoreProvider.UsesBuildingSelection())
         {
             Exporter = new ExportJob(StoreProvider.GetCurrentToolbar().GetProjectData(), identifier, Target.FirstStamp);
             return;
@@ -559,10 +559,10 @@ internal sealed class UploadSession
                     }
                 }
             }
-            // Folder property providers are applied while there is a store, the gate their own
-            // editing uses.
+            // Folder property providers are applied while the project has folder access, the gate
+            // their own editing uses.
             // All other properties decide for themselves.
-            if (property is FolderPropertyProvider ? StoreProvider.HasStore() : property.CanApplyToFiles())
+            if (property is FolderPropertyProvider ? StoreProvider.HasFolders() : property.CanApplyToFiles())
             {
                 property.ApplyToFiles(plugin, propertyFiles);
             }
