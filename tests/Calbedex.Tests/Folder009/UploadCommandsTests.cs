@@ -101,6 +101,73 @@ namespace Calbedex.Tests.Folder009
             Assert.Equal((List<Identifier2>)Call(f.UploadPage(), "GetNameFormatKeys"), targets.Take(4).Select(t => t.Key));
             Assert.Equal(fieldsOffered ? new[] { "Discipline", "Phase" } : new string[0], targets.Skip(4).Select(t => t.Value));
         }
+
+        [Fact]
+        public void UploadPage_GetFolders_NestsTheProjectsFoldersAndKeepsThemOnTheSession()
+        {
+            var f = new UploadWindowFixture(ApplicationCode.Box);
+            var host = f.Open();
+            f.Store.Toolbar.Data.Folders2 = new List<FolderRecord> { Folder(1, null, "Plans"), Folder(2, 1, "Level 1"), Folder(3, null, "Models") };
+
+            var folders = (List<PluginWeb_Folder>)Call(f.UploadPage(), "GetFolders");
+
+            Assert.Equal(new[] { "Plans", "Models" }, folders.Select(x => x.Name));
+            Assert.Equal("Level 1", Assert.Single(folders[0].Children).Name);
+            Assert.Same(folders, host.UploadModel().GetFolders());
+        }
+
+        private static FolderRecord Folder(long id, long? parent, string name)
+        {
+            var folder = new FolderRecord();
+            folder.SetId(new Identifier2(id));
+            folder.SetParentId(parent.HasValue ? new Identifier2(parent.Value) : (Identifier2?)null);
+            folder.SetName(name);
+            return folder;
+        }
+
+        [Fact]
+        public void IfcPage_ShowsTheSessionsConfigurationAndCommitsOnlyANamedOne()
+        {
+            var f = new UploadWindowFixture(ApplicationCode.Box);
+            var host = f.Open();
+            host.UploadModel().TryLoadSnapshot();
+            host.UploadModel().ApplyDisciplineName("Coordination view");
+            var page = Page<IFCConfigurationServiceCommands>(new IfcUploadController(host).GetRenderOptions());
+
+            Assert.Equal("Coordination view", Call(page, "GetCurrentlySelectedIFCConfig"));
+            Assert.Equal(false, Call(page, "CanCommit", "{\"obj\": \"\"}"));
+            Assert.Equal(true, Call(page, "CanCommit", "{\"obj\": \"Reference view\"}"));
+        }
+
+        [Fact]
+        public void LevelPage_OffersTheProjectsLevelsAndKeepsASyncedLevelsChoice()
+        {
+            var f = new UploadWindowFixture(ApplicationCode.Box);
+            var host = f.Open();
+            UploadSession session = host.UploadModel();
+            session.Initialize(new ConfigSnapshot { FirstStamp = 12, SecondStamp = 11 }, "Main building");
+            session.BuildCustomProperties(new ValidationRules(true), null, host.FileStore());
+            var level = new CopiedRecord(new ViewOptions2 { Guid = "l2", Name = "Level 2" });
+            level.SetScale(3.0);
+            ((GpsSyncedDateProperty)session.FindCustomProperty(p => p is GpsSyncedDateProperty)).SetItems(new List<CopiedRecord> { level });
+            var projectLevel = new TaskRecord();
+            projectLevel.SetTitle("Level 2");
+            projectLevel.SetAmount(3.0);
+            projectLevel.SetCode("p2");
+            // Synced before to the project's Level 2 (new and replace options are offered only to
+            // unsynced levels; their keys are hidden strings, so here they cannot be made).
+            level.SetIsLocked(true);
+            LevelMappingHelper.SetEntry("p2", projectLevel);
+            level.SetLookupKey("p2");
+            f.Store.Toolbar.Api.Levels.SetPrimaryItems(new List<TaskRecord> { projectLevel });
+            var page = Page<LevelMappingServiceCommands>(new LevelMappingUploader(host, new List<string>()).GetRenderOptions());
+
+            var mappings = (List<PluginWeb_LevelMapping>)Call(page, "Initialize");
+
+            Assert.Equal("l2", Assert.Single(mappings).Guid);
+            Assert.Equal(3.0, mappings[0].Elevation);
+            Assert.Equal("p2", mappings[0].CalbedexLevels.SelectedEntry.Id);
+        }
     }
 }
 
@@ -143,8 +210,9 @@ namespace Calbedex.Tests.Folder009
             public List<ExportOptions4> Buildings = new List<ExportOptions4>();
             public List<UploadRecord3> Records = new List<UploadRecord3>();
             public LayoutOptions BuildingInfo = new LayoutOptions();
+            public ItemListStore Levels = new ItemListStore();
             public List<string> GetDisciplineNames(long projectId, ValueBox filter) => new List<string>();
-            public ItemListStore GetItemList(long projectId, string name) => null;
+            public ItemListStore GetItemList(long projectId, string name) => Levels;
             public List<ExportOptions4> GetItemsForProject(long projectId) => Buildings;
             public LayoutOptions GetBuildingInfo(long projectId, long? buildingId) => BuildingInfo;
             public List<UploadPayload> GetAccessibleProjects() => new List<UploadPayload>();
@@ -169,9 +237,10 @@ namespace Calbedex.Tests.Folder009
             public ExportResultCode Related = ExportResultCode.Unavailable;
             public int Asked;
             public ItemCollectionHolder Folders;
+            public List<FolderRecord> Folders2 = new List<FolderRecord>();
             public List<IIssueRecord> GetIssues() => new List<IIssueRecord>();
             public IIssueRecord GetIssue(Identifier2 id) => null;
-            public List<FolderRecord> GetTags() => new List<FolderRecord>();
+            public List<FolderRecord> GetTags() => Folders2;
             public List<Attachment> GetComments(long issueId) => new List<Attachment>();
             public IDisplayOptions GetDisplayOptions(long projectId) => null;
             public ConversionOptions GetCurrentUser() => null;
