@@ -11,7 +11,6 @@ using SolteNex;
 using Xunit;
 using static Calbedex.Tests.Folder009.UploadWindowFixture;
 
-
 namespace Calbedex.Tests.Folder009
 {
     /// <summary>
@@ -37,13 +36,6 @@ namespace Calbedex.Tests.Folder009
         public UploadCommandsTests() => Localizer.SetErrorHandler((m, e) => FileLogger.Error(m, e));
 
         public void Dispose() => StoreProvider.SetStoreFactory(null);
-
-        private static LinkedPluginData ActiveView()
-        {
-            var view = new LinkedPluginData { Guid = "v1" };
-            view.SetIsEnabled(true);
-            return view;
-        }
 
         [Fact]
         public void BuildingPage_ListsTheProjectsBuildingsAndItsCommitIsTheUploadPagesBuilding()
@@ -107,7 +99,7 @@ namespace Calbedex.Tests.Folder009
         {
             var f = new UploadWindowFixture(ApplicationCode.Box);
             var host = f.Open();
-            f.Store.Toolbar.Data.Folders2 = new List<FolderRecord> { Folder(1, null, "Plans"), Folder(2, 1, "Level 1"), Folder(3, null, "Models") };
+            f.Store.Toolbar.Data.Folders = new List<FolderRecord> { Folder(1, null, "Plans"), Folder(2, 1, "Level 1"), Folder(3, null, "Models") };
 
             var folders = (List<PluginWeb_Folder>)Call(f.UploadPage(), "GetFolders");
 
@@ -184,14 +176,13 @@ namespace Calbedex.Tests.Folder009
         internal sealed class Model : IDataProvider
         {
             public List<PluginConfig> Records = new List<PluginConfig> { new PluginConfig { Guid = "m1", DisplayName = "Tower" } };
-            public List<LinkedPluginData> Sections = new List<LinkedPluginData>();
             public List<string> Names = new List<string> { "Discipline", "Phase" };
             /// <summary>Per parameter name: the value on each view or sheet, by its guid.</summary>
             public Dictionary<string, Dictionary<string, string>> Parameters = new Dictionary<string, Dictionary<string, string>>();
             public List<ProjectInfo> GetItemsA() => new List<ProjectInfo>();
             public List<PluginData> Get3DViews() => new List<PluginData>();
             public List<PluginConfig> GetItemsC() => Records;
-            public List<LinkedPluginData> GetItemsD() => Sections;
+            public List<LinkedPluginData> GetItemsD() => new List<LinkedPluginData>();
             public List<ViewOptions2> GetItemsE() => new List<ViewOptions2>();
             public List<ProjectDataRecord> GetProjectDataRecords() => new List<ProjectDataRecord>();
             public string GetName() => "Tower.rvt";
@@ -231,16 +222,13 @@ namespace Calbedex.Tests.Folder009
             public void Log(string message) { }
         }
 
-        /// <summary>The project data source: here only its answer on stored records (GetRelatedIssues).</summary>
+        /// <summary>The project data source: here its folders.</summary>
         internal sealed class Data : IProjectDataSource
         {
-            public ExportResultCode Related = ExportResultCode.Unavailable;
-            public int Asked;
-            public ItemCollectionHolder Folders;
-            public List<FolderRecord> Folders2 = new List<FolderRecord>();
+            public List<FolderRecord> Folders = new List<FolderRecord>();
             public List<IIssueRecord> GetIssues() => new List<IIssueRecord>();
             public IIssueRecord GetIssue(Identifier2 id) => null;
-            public List<FolderRecord> GetTags() => Folders2;
+            public List<FolderRecord> GetTags() => Folders;
             public List<Attachment> GetComments(long issueId) => new List<Attachment>();
             public IDisplayOptions GetDisplayOptions(long projectId) => null;
             public ConversionOptions GetCurrentUser() => null;
@@ -248,15 +236,11 @@ namespace Calbedex.Tests.Folder009
             public SyncState GetFilter() => null;
             public Identifier2 CreateIssue(Identifier2 id, string title) => id;
             public void DeleteIssue(Identifier2 id) { }
-            public ItemCollectionHolder GetItemCollection(long projectId, List<ExportOptions2> options) => Folders;
+            public ItemCollectionHolder GetItemCollection(long projectId, List<ExportOptions2> options) => null;
             public ItemGroup GetPriorities(long projectId, List<ExportRequest> requests) => null;
             public void UpdateIssue(Identifier2 id, ViewFlags flags, List<TraceRecord> records, long projectId) { }
             public ReportOptions GetIssueHistory(Identifier2 id, List<ExportOptions> options) => null;
-            public ExportResultCode GetRelatedIssues(Identifier2 id, List<long> ids)
-            {
-                Asked++;
-                return Related;
-            }
+            public ExportResultCode GetRelatedIssues(Identifier2 id, List<long> ids) => ExportResultCode.Unknown;
         }
 
         internal sealed class Workspace : IWorkspace
@@ -308,10 +292,9 @@ namespace Calbedex.Tests.Folder009
         /// <summary>UploadWindowPlugin's base with no window: the pages are served from a fixed address.</summary>
         internal sealed class Host : UploadPluginBase
         {
-            public int Opened;
             public Host(IDataProvider model) : base(model) { }
             protected override IPluginContext CreatePluginContext() => null;
-            protected override void OpenWindow() => Opened++;
+            protected override void OpenWindow() { }
             protected override void OnSessionEnding() { }
             public override string GetSessionId() => "https://pages.example.org";
         }

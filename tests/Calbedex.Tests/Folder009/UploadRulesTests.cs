@@ -19,7 +19,8 @@ namespace Calbedex.Tests.Folder009
 
         public void Dispose() => StoreProvider.SetStoreFactory(null);
 
-        private static UploadSession Session(UploadWindowFixture f)
+        /// <summary>A session on the building, its exporter chosen for the store's project.</summary>
+        private static UploadSession Session()
         {
             var session = new UploadSession();
             session.Initialize(new ConfigSnapshot { FirstStamp = 12, SecondStamp = 11 }, "Main building");
@@ -34,13 +35,15 @@ namespace Calbedex.Tests.Folder009
         [InlineData(ApplicationCode.Catalog, typeof(FmUploader))]
         public void Exporter_FollowsTheProjectsBuildingSelection(ApplicationCode kind, Type exporter)
         {
-            Assert.IsType(exporter, Session(new UploadWindowFixture(kind)).Exporter);
+            new UploadWindowFixture(kind);
+
+            Assert.IsType(exporter, Session().Exporter);
         }
 
         /// <summary>
-        /// The exporter's answer on stored records that carry an upload state. ExportJob and
-        /// FmUploader log through hidden format strings before they answer (null here), so the
-        /// answer is given by a converter standing in for them.
+        /// The exporter's answer on stored records that carry an upload state. ExportJob logs
+        /// through a hidden format string before it answers (null here) and FmUploader asks the FM
+        /// RPC service, so the answer is given by a converter standing in for them.
         /// </summary>
         private sealed class Answer : IIdListConverter
         {
@@ -67,7 +70,7 @@ namespace Calbedex.Tests.Folder009
             record.SetStatus(state);
             f.Store.Toolbar.Api.Records.Add(record);
             var answer = new Answer { Code = code };
-            UploadSession session = Session(f);
+            UploadSession session = Session();
             session.Exporter = answer;
 
             // Past the check the records become rows, which here stops at the hidden marker of
