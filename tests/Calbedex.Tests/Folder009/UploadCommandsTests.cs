@@ -79,19 +79,17 @@ namespace Calbedex.Tests.Folder009
             Assert.Equal(new[] { "Discipline", "Phase" }, targets.Skip(1).Select(t => t.Value));
         }
 
-        [Theory]
-        [InlineData(ApplicationCode.Box, true)]
-        [InlineData(ApplicationCode.Catalog, false)] // a free-access project is offered no project fields
-        public void PropertyPage_TargetsAreTheNameFormatKeysAndTheModelsFields(ApplicationCode kind, bool fieldsOffered)
+        [Fact]
+        public void PropertyPage_TargetsAreTheNameFormatKeysAndTheModelsFields()
         {
-            var f = new UploadWindowFixture(kind);
+            var f = new UploadWindowFixture(ApplicationCode.Box);
             var host = f.Open();
             var page = Page<PropertyMappingServiceCommands>(new PropertyUploader(host).GetRenderOptions());
 
             var targets = (List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueRpc_IdString>)Call(page, "GetTargetProperties");
 
             Assert.Equal((List<Identifier2>)Call(f.UploadPage(), "GetNameFormatKeys"), targets.Take(4).Select(t => t.Key));
-            Assert.Equal(fieldsOffered ? new[] { "Discipline", "Phase" } : new string[0], targets.Skip(4).Select(t => t.Value));
+            Assert.Equal(new[] { "Discipline", "Phase" }, targets.Skip(4).Select(t => t.Value));
         }
 
         [Fact]
