@@ -6,8 +6,7 @@ internal sealed partial class CodeScorer
     
     public CodeScorer(int guidVersion, int version)
     {
-        // Base score weights guidVersion by 38 and version by 9; for example 1 and 2 give 56. It
-        // is not used by GetScore.
+        // Base score weights guidVersion by 38 and version by 9; for example 1 and 2 give 56.
         baseScore = 38 * guidVersion + 9 * version;
     }
 
@@ -33,6 +32,15 @@ internal sealed partial class CodeScorer
 
         // Types not listed score the same as Generic.
         return 0;
+    }
+
+    /// <summary>
+    /// The part of the range that the files done make of all files: a model (a hit) weighs 38 and
+    /// a drawing (a miss) 9, as the base score counts them.
+    /// </summary>
+    private int ook(mg stage, int range)
+    {
+        return baseScore > 0 ? range * (38 * hits + 9 * misses) / baseScore : 0;
     }
 
     public void IncrementHits()

@@ -33,7 +33,7 @@ internal sealed class UploadExporter : IRequestBuilder
         FileLogger.Info(StringTable.Get(1874092812) + modelType + StringTable.Get(1874128287), null);
     }
 
-    public ExportResult2 Upload(UploadContext uploadContext, List<ExportPackage> packages)
+    public ExportResult2 BuildRequest(UploadContext uploadContext, List<ExportPackage> packages)
     {
         ExportResult uploadCallResult;
 

@@ -165,6 +165,128 @@ internal abstract class UploadProcessor<T> where T : UploadContext
     }
 
     /// <summary>
+    /// Runs the upload of the context: loads it, checks it, exports each model and drawing into a
+    /// package of the batch, validates and exports the packages, and sends them. A check or step
+    /// that gives a result stops the upload with that result, and the batch is cleared.
+    /// </summary>
+    public ExportResult2 Process(T context)
+    {
+        CodeScorer scorer = new CodeScorer(context.Result.Items.Count, context.Grouping.Items.Count);
+        ExportResult2 result;
+        try
+        {
+            result = PrepareBatch(context, scorer);
+        }
+        catch
+        {
+            Reset();
+            throw;
+        }
+
+        if (result == null)
+        {
+            return Upload(context, scorer);
+        }
+
+        Reset();
+        return result;
+    }
+
+    /// <returns>Null when the batch is ready to send.</returns>
+    ExportResult2 PrepareBatch(T context, CodeScorer scorer)
+    {
+        OnItemLoaded(context);
+        ExportResult2 result = GetItemResult(context);
+        if (result != null)
+        {
+            return result;
+        }
+
+        if (!CanProceed(context, out MessageCatalog.FormattedMessage reason))
+        {
+            return ExportResult2.CreateWithFlag(ExportStatus.FAILED, reason, false, string.Empty);
+        }
+
+        result = RunPreUploadChecks(context);
+        if (result != null)
+        {
+            return result;
+        }
+
+        foreach (PluginWebFileModel file in context.Result.Items)
+        {
+            PluginFileEntry entry = context.Entries.Find(e => e.Guid == file.GetNativeFileGuid());
+            ExportPackage package = AddPackage(context, entry);
+            // A file with an IFC configuration is exported with it.
+            string ifcConfiguration = file.GetIfcConfiguration();
+            result = string.IsNullOrEmpty(ifcConfiguration)
+                ? ProcessItem(package, context, file, entry)
+                : ProcessItemNamed(package, context, ifcConfiguration, file, entry);
+            if (result != null)
+            {
+                return result;
+            }
+
+            PrepareItem(package, context, file, entry);
+            ValidateItem(package, context, file);
+            FinishItem(package, context, file, entry);
+            CleanupItem(package, context, file, entry);
+            package.ProjectOffset = entry.Extents;
+            scorer.IncrementHits();
+        }
+
+        foreach (PluginFileUpload upload in context.Grouping.Items)
+        {
+            PluginFileEntry entry = context.Entries.Find(e => e.Guid == upload.SourceModelGuid);
+            ExportPackage package = AddPackage(context, entry);
+            result = ProcessRelatedItem(package, context, upload, entry);
+            if (result != null)
+            {
+                return result;
+            }
+
+            scorer.IncrementMisses();
+            // An empty view is left out (ProcessRelatedItem records it in the batch and sets no
+            // viewport record); ConfirmPropertyChanges asks about it.
+            if (package.Project == null)
+            {
+                batch.Handles.Remove(package);
+                package.Dispose();
+                continue;
+            }
+
+            UpdatePlaceholderValue(package, context);
+            CompleteRelatedItem(package, context, upload);
+            package.ProjectOffset = entry.Extents;
+        }
+
+        if (!PrepareAndValidate(context))
+        {
+            return ExportResult2.CreateWithFlag(ExportStatus.FAILED, MessageCatalog.MessageTemplate048, false, string.Empty);
+        }
+
+        return ConfirmPropertyChanges();
+    }
+
+    /// <summary>
+    /// Adds a package for one file of the model entry to the batch.
+    /// </summary>
+    ExportPackage AddPackage(UploadContext context, PluginFileEntry entry)
+    {
+        ExportPackage package = new ExportPackage
+        {
+            ProjectTitle = context.SourceName,
+            HouseModelName = entry.Name,
+            ProjectOrigin = entry.Location,
+            Angle = entry.Rotation,
+            Annotations = context.outputs
+        };
+        package.ExtraElements.AddRange(entry.GetXmlElements());
+        batch.Handles.Add(package);
+        return package;
+    }
+
+    /// <summary>
     /// Sends the exported packages to the server.
     /// </summary>
     public virtual ExportResult2 Upload(UploadContext context, CodeScorer scorer)
@@ -172,12 +294,12 @@ internal abstract class UploadProcessor<T> where T : UploadContext
         ExportResult2 result;
         // The exporter is built before the try block, so a failure while constructing it is not
         // turned into a connection error and Reset is not run.
-        IRequestBuilder builder = new UploadExporter(StoreProvider.iho().__naa80b7e8276e009b87b4842d(), context);
+        IRequestBuilder builder = new UploadExporter(StoreProvider.GetCurrentToolbar().GetDocument(), context);
         try
         {
             FileLogger.Debug(StringTable.kjf(1874116531), null);
             ReportProgress(MessageCatalog.MessageTemplate128, scorer.GetScore(mg.Upload));
-            result = builder.__n6883e778a9f2b85b532cedae(context, batch.Handles);
+            result = builder.BuildRequest(context, batch.Handles);
         }
         catch (Exception ex)
         {
@@ -453,7 +575,7 @@ internal abstract class UploadProcessor<T> where T : UploadContext
 
     ExportResult2 CheckServerRules(UploadContext export)
     {
-        IProjectDataSource source = StoreProvider.iho().__n2db12ca4d4d8bdd7a9724ab7();
+        IProjectDataSource source = StoreProvider.GetCurrentToolbar().GetProjectData();
         List<UploadedFileBase> files = export.CollectEntries();
         List<ExportRequest> requests = ToExportRequests(files);
         ItemGroup group = source.GetPriorities(export.RangeStart, requests);
@@ -641,7 +763,7 @@ internal abstract class UploadProcessor<T> where T : UploadContext
                 key = string.Empty;
             }
 
-            IProjectDataSource source = StoreProvider.iho().__n2db12ca4d4d8bdd7a9724ab7();
+            IProjectDataSource source = StoreProvider.GetCurrentToolbar().GetProjectData();
             // Requires context.Options to be non-null. A null there throws inside the try block
             // and comes back as the generic error.
             return new Tuple<Identifier2?, string>(source.CreateIssue(context.Options.utc, key), null);
