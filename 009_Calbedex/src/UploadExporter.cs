@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Calbedex.Plugins.Core.Client.Shared.Exceptions;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
+using static MessageCatalog;
 
 /// <summary>
 /// Runs one upload as an ordered pipeline of validation and remote steps. Each step stops the
@@ -23,9 +24,9 @@ internal sealed class UploadExporter : IRequestBuilder
         this.projectApiService = projectApiService;
         this.rangeEnd = uploadContext.RangeEnd;
         this.revision = uploadContext.GetRevision();
-        // One transfer service, with its session token and a twenty-minute timeout, is shared by
-        // every file upload in this exporter's lifetime.
-        this.fileTransferService = new FileTransferService(uploadContext.Header.Session.GetToken(), TimeSpan.FromMinutes(20));
+        // One transfer service, on the release track's endpoint with a twenty-minute timeout, is
+        // shared by every file upload in this exporter's lifetime.
+        this.fileTransferService = new FileTransferService(uploadContext.Header.CurrentTrack.GetEndpoint(), TimeSpan.FromMinutes(20));
         this.includeHidden = uploadContext.GetIncludeHidden();
 
         string modelType = includeHidden ? StringTable.Get(1874092824) : StringTable.Get(1874092897);
@@ -456,19 +457,19 @@ internal sealed class UploadExporter : IRequestBuilder
         IMessage message;
         ExportStatus status;
 
-        if (exception is ProgramException)
+        if (exception is InvalidInputException)
         {
             message = MessageCatalog.CreateFromMessagesArray(new IMessage[] { MessageCatalog.MessageTemplate039, MessageCatalog.MessageTemplate049, MessageCatalog.MessageTemplate007 });
             status = ExportStatus.FAILED;
             FileLogger.Error(message.ToText(), exception);
         }
-        else if (exception is AuthenticationException)
+        else if (exception is UnknownAuthenticationException)
         {
             message = MessageCatalog.CreateFromMessagesArray(new IMessage[] { MessageCatalog.MessageTemplate044, MessageCatalog.MessageTemplate007 });
             status = ExportStatus.SERVER_REJECTED_AUTHENTICATION;
             FileLogger.Error(message.ToText(), exception);
         }
-        else if (exception is DataValidationException)
+        else if (exception is InvalidUserInputException)
         {
             message = MessageCatalog.CreateFromMessagesArray(new IMessage[] { MessageCatalog.MessageTemplate045, MessageCatalog.MessageTemplate007 });
             status = ExportStatus.FAILED;

@@ -386,7 +386,7 @@ internal abstract class UploadProcessor<T> where T : UploadContext
 
         // This check runs before settings validation, so a header refusal is reported even when
         // settings would also fail.
-        if (element.Header.kai())
+        if (element.Header.IsRegression())
         {
             reason = MessageCatalog.MessageTemplate034;
             FileLogger.Debug(reason.ToText(), null);
@@ -459,19 +459,19 @@ internal abstract class UploadProcessor<T> where T : UploadContext
     void UpdatePlaceholderValue(ExportPackage element, UploadContext o)
     {
         // A package with no placeholder is left untouched.
-        if (element.Project.uob == null)
+        if (element.Project.Description == null)
         {
             return;
         }
 
-        string key = element.Project.uob;
+        string key = element.Project.Description;
 
         // If the alias is missing, TryGetValue leaves value null, so the placeholder is replaced
         // with null and the debug log shows an empty alias.
         o.aliases.TryGetValue(key, out string value);
 
-        element.Project.uob = value;
-        FileLogger.Debug(StringTable.kjf(1874094541) + key + StringTable.kjf(1874094571) + value + StringTable.kjf(1874094494) + element.Project.uoa, null);
+        element.Project.Description = value;
+        FileLogger.Debug(StringTable.kjf(1874094541) + key + StringTable.kjf(1874094571) + value + StringTable.kjf(1874094494) + element.Project.Subtitle, null);
     }
 
     bool PrepareAndValidate(UploadContext element)
@@ -695,11 +695,11 @@ internal abstract class UploadProcessor<T> where T : UploadContext
         LayoutOptions filter = context.GetFilter();
         // Counts the uploads whose drawing id is not yet in the grouping map, meaning new
         // drawings. Example: 5 uploads with 3 ids known gives missing = 2.
-        int missing = context.Grouping.usp
+        int missing = context.Grouping.Items
             .Select(upload => upload.DrawingExternalId)
             .ToList()
-            .Count(key => !context.Grouping.kio().ContainsKey(key));
-        int total = context.Grouping.kio().Count;
+            .Count(key => !context.Grouping.GetChangeLookup().ContainsKey(key));
+        int total = context.Grouping.GetChangeLookup().Count;
 
         errorMessage = new MessageCatalog.FormattedMessage(string.Empty, Array.Empty<object>());
         // A spacing of zero or less disables the limit. Example: spacing 10, padding 9 and missing
@@ -766,14 +766,14 @@ internal abstract class UploadProcessor<T> where T : UploadContext
             IProjectDataSource source = StoreProvider.GetCurrentToolbar().GetProjectData();
             // Requires context.Options to be non-null. A null there throws inside the try block
             // and comes back as the generic error.
-            return new Tuple<Identifier2?, string>(source.CreateIssue(context.Options.utc, key), null);
+            return new Tuple<Identifier2?, string>(source.CreateIssue(context.Options.Source, key), null);
         }
         catch (Exception ex)
         {
             string error;
             // Only these two exception types expose their own message to the user; any other
             // exception gets a generic text.
-            if (ex is DataValidationException || ex is UsageException)
+            if (ex is Calbedex.Plugins.Core.Client.Shared.Exceptions.InvalidUserInputException || ex is Calbedex.Plugins.Core.Client.Shared.Exceptions.InvalidInputException)
             {
                 error = StringTable.kjf(1874093926) + ex.Message;
             }
