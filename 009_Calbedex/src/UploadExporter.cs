@@ -110,7 +110,7 @@ internal sealed class UploadExporter : IRequestBuilder
 
             // Commit is the only step called outside this class and is the last one, so nothing is
             // committed unless every earlier step succeeded.
-            uploadCallResult = uploadContext.source.Commit(groups);
+            uploadCallResult = uploadContext.source.ConvertToResult(groups);
             if (uploadCallResult.GetStatus() != ExportStatus.SUCCESS)
             {
                 return ToExportResult(uploadCallResult);
@@ -326,7 +326,7 @@ internal sealed class UploadExporter : IRequestBuilder
             return;
         }
 
-        FileLogger.Debug(StringTable.Get(1874100065) + owner.Settings2?.Placement?.Name + StringTable.Get(1874099972) + owner.SourcePath + StringTable.Get(1874128287), null);
+        FileLogger.Debug(StringTable.Get(1874100065) + owner.Settings2?.Source?.Title + StringTable.Get(1874099972) + owner.SourcePath + StringTable.Get(1874128287), null);
         ByteRange range = projectApiService.CreateFolderFromSource(owner.UploadId, owner.Settings2);
         FileLogger.Debug(StringTable.Get(1874100020), null);
         owner.SetResult(range);
@@ -336,7 +336,7 @@ internal sealed class UploadExporter : IRequestBuilder
     {
         foreach (ExportDialog item in items)
         {
-            FileLogger.Debug(StringTable.Get(1874100065) + item.Document?.Placement?.Name + StringTable.Get(1874099972) + item.SourcePath + StringTable.Get(1874128287), null);
+            FileLogger.Debug(StringTable.Get(1874100065) + item.Document?.Placement?.Title + StringTable.Get(1874099972) + item.SourcePath + StringTable.Get(1874128287), null);
             ByteRange range = projectApiService.CreateFolder(item.UploadId, item.Document, item.GetCaption());
             FileLogger.Debug(StringTable.Get(1874099922), null);
             item.SetResult(range);
@@ -427,7 +427,7 @@ internal sealed class UploadExporter : IRequestBuilder
         {
             if (group.GetOwner() != null && !validator.Validate(group.GetOwner()).IsValid)
             {
-                FileLogger.Error(StringTable.Get(1874099771) + group.GetOwner().Settings2?.Placement?.Name + StringTable.Get(1874099972) + group.GetOwner().SourcePath + StringTable.Get(1874099744), null);
+                FileLogger.Error(StringTable.Get(1874099771) + group.GetOwner().Settings2?.Source?.Title + StringTable.Get(1874099972) + group.GetOwner().SourcePath + StringTable.Get(1874099744), null);
                 return false;
             }
 
