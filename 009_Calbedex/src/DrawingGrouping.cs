@@ -9,8 +9,23 @@ internal sealed class DrawingGrouping
     private Dictionary<string, string> m_changeLookup = new Dictionary<string, string>();
     private TitleSubtitlePair m_discipline;
     private TitleSubtitlePair m_subDiscipline;
+    private DictionaryHolder m_fileOwningFolders;
 
     public List<PluginFileUpload> Items { get; set; } = new List<PluginFileUpload>();
+
+    /// <summary>
+    /// The uploaded sheets' drawing ids by native guid (primary) and the hashed viewport ids of
+    /// the views placed on them (secondary); set by the presenter before the export.
+    /// </summary>
+    public DictionaryHolder GetFileOwningFolders()
+    {
+        return m_fileOwningFolders;
+    }
+
+    public void AdjustFileOwningFolders(DictionaryHolder fileOwningFolders)
+    {
+        m_fileOwningFolders = fileOwningFolders;
+    }
 
     public Dictionary<string, string> GetChangeLookup()
     {

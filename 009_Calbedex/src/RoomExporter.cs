@@ -26,6 +26,17 @@ internal sealed class RoomExporter
         spatialGeomCalculator = null;
     }
 
+    /// <summary>
+    /// The room export's entry: the areas of every area plan go through the main loop, laid out
+    /// in plan as the grids are (Revit Y first, then minus X, both in metres and moved by origin).
+    /// </summary>
+    public static void ExportAreaPlans(Document document, ISpaceExporter writer, XYZ origin)
+    {
+        var placement = new ElementPlacement(string.Empty, null, null, Vector32.Zero(), new Vector32(1, 0, 0), new Vector32(0, 0, -1), null);
+        foreach (ViewPlan plan in new FilteredElementCollector(document).OfClass(typeof(ViewPlan)).Cast<ViewPlan>().Where(plan => !plan.IsTemplate).ToList())
+            processElementsMainLoop(writer, " (" + plan.Name + ")", placement, new FilteredElementCollector(document, plan.Id).OfCategory(BuiltInCategory.OST_Areas), plan, origin);
+    }
+
     private static void processElementsMainLoop(ISpaceExporter writer, string logText, ElementPlacement placement, IEnumerable<Element> elements, ViewPlan currentViewPlan, XYZ transformationVector)
     {
         foreach (Element currentElement in elements)

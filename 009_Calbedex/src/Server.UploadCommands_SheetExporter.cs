@@ -4,6 +4,10 @@ internal sealed partial class SheetExporter
 {
 	public sealed partial class ViewExportStep : UploadProcessor<ModelFilter>
 	{
+		private Autodesk.Revit.DB.Document document;
+		private System.Threading.Thread ownerThread;
+		private CategoryIdMapper exportSettings;
+		private CylinderKeyCache progressTracker;
 		public ViewExportStep(Autodesk.Revit.DB.Document revitDocument) : base(CadSession.GetCadVersion(), CadSession.GetPluginVersionString())
 		{
 			LogForwarder.SetLogHandler(FileLogger.RecordEntry);
@@ -35,7 +39,7 @@ internal sealed partial class SheetExporter
 		public override void ValidateItem(ExportPackage package, ModelFilter filter, PluginWebFileModel file)
 		{
 			// The schedule XML is only added when the package already holds the geometry item (an
-			// XmlElementWriter), which is added in __n6f05780fcd721de93fb7dbef.
+			// XmlElementWriter), which is added in ProcessItem.
 			if (!package.Items.Exists(ExportFilters.ViewItemFilter ?? (ExportFilters.ViewItemFilter = ExportFilters.Instance2.IsViewItem)))
 			{
 				return;
@@ -96,7 +100,7 @@ internal sealed partial class SheetExporter
 				}
 			}
 		}
-		public override void __n925d505f45e798bd050decd5(ExportPackage package, ModelFilter filter, PluginWebFileModel file, PluginFileEntry entry)
+		public override void FinishItem(ExportPackage package, ModelFilter filter, PluginWebFileModel file, PluginFileEntry entry)
 		{
 			// Any failure while exporting grids and levels is logged and swallowed, so the upload
 			// continues without that item.
@@ -164,7 +168,7 @@ internal sealed partial class SheetExporter
 			RecordElementWriter writer = SheetExporter.RunExportJob(GetDocument(), package.WorkDirectory, filter.GetCode(), filter.namesById, filter.GetDescription(), out var fileWidth, out var viewName, out var viewCount, out var layerCount, location);
 			package.Items.Add(writer);
 			// View names are appended to the batch text, not replaced.
-			batch.nfy += viewName;
+			batch.Message += viewName;
 			package.ViewCount = viewCount;
 			package.LayerCount = layerCount;
 		}
@@ -201,7 +205,7 @@ internal sealed partial class SheetExporter
 			string jsonModelReferenceData = string.Empty;
 			ExportSheet(upload, package, filter, ref jsonModelReferenceData, entry);
 			// A view already recorded as empty by IsEmptyOutput leaves the package fields unset.
-			if (batch.nfw.ContainsKey(upload.GetNativeFileGuid()))
+			if (batch.Properties.ContainsKey(upload.GetNativeFileGuid()))
 			{
 				return null;
 			}
@@ -252,7 +256,7 @@ internal sealed partial class SheetExporter
 			}
 			return null;
 		}
-		public override ExportResult2 ExportViewToResult(ExportPackage package, ModelFilter filter, string source, PluginWebFileModel file, PluginFileEntry entry) => ExportViewToResult(package, (UploadContext)filter, source);
+		public override ExportResult2 ProcessItemNamed(ExportPackage package, ModelFilter filter, string source, PluginWebFileModel file, PluginFileEntry entry) => ExportViewToResult(package, (UploadContext)filter, source);
 		/// <summary>
 		/// Estimates a model origin from the centers of up to 50 element bounding boxes closest to
 		/// the origin in plan. The result is converted to meters and swapped to Y-up, with X and Z
@@ -295,7 +299,7 @@ internal sealed partial class SheetExporter
 			result.Z = System.Math.Truncate(result.Z / 100d) * 100d;
 			return result;
 		}
-		public override ExportResult2 __n6f05780fcd721de93fb7dbef(ExportPackage package, ModelFilter filter, PluginWebFileModel file, PluginFileEntry entry)
+		public override ExportResult2 ProcessItem(ExportPackage package, ModelFilter filter, PluginWebFileModel file, PluginFileEntry entry)
 		{
 			package.SetProgramType(BimSoftware.Revit);
 			string jsonModelReferenceData = null;
@@ -337,7 +341,7 @@ internal sealed partial class SheetExporter
 				FileLogger.Debug(StringTable.kjf(1874173916), null);
 				int overlapping = 0;
 				int separate = 0;
-				foreach (RecordInfo2 record in StoreProvider.iho().__naa80b7e8276e009b87b4842d().__n2d10ae4f10c4bb70600f4100(filter.RangeEnd))
+				foreach (RecordInfo2 record in StoreProvider.GetCurrentToolbar().GetDocument().GetFolderTree(filter.RangeEnd))
 				{
 					// Skips this building model's own earlier record and records without a box;
 					// unparsable boxes are ignored.
@@ -519,7 +523,7 @@ internal sealed partial class SheetExporter
 			Autodesk.Revit.DB.View view = GetDocument().GetElement(ElementIdExtensions.ToElementId(viewId)) as Autodesk.Revit.DB.View;
 			// The level is only used when the filter's dvp flag is set; an exported sheet may
 			// replace it through ResolveSheetItem.
-			Autodesk.Revit.DB.Level level = filter.GetFilter().dvp() ? view?.GenLevel : null;
+			Autodesk.Revit.DB.Level level = filter.GetFilter().GetIsLocked() ? view?.GenLevel : null;
 			FileLogger.Debug(view?.Name ?? string.Empty, null);
 			Autodesk.Revit.DB.ViewSheet sheet = view as Autodesk.Revit.DB.ViewSheet;
 			ElementPlacement placement = ResolveSheetItem(upload, package, filter, sheet, view, ref level);
@@ -589,7 +593,7 @@ internal sealed partial class SheetExporter
 					package.Items.Add(outputLabel);
 					package.PackageFileName = outputLabel.FilePath;
 				}
-				ApplyLabels(placement, view, filter.Grouping.kiq(), filter.Grouping.kis());
+				ApplyLabels(placement, view, filter.Grouping.GetDiscipline(), filter.Grouping.GetSubDiscipline());
 				UploadSettings2 viewportRecord = SheetExporter.CreateViewportRecord(upload, filter, location, rotation, sheet, view, transform, placement, level);
 				package.Project = viewportRecord;
 				filter.messages.Add(viewportRecord);
@@ -619,7 +623,7 @@ internal sealed partial class SheetExporter
 			{
 				return SheetExporter.ExportViewToDwfx(GetDocument(), package.WorkDirectory, view, context);
 			}
-			return SheetExporter.ExportSheet(GetDocument(), package.WorkDirectory, sheet, upload.GetSortOrder(), SheetExporter.ComposeName(upload.DisplayName, upload.GetSheetNumber(), context.GetDisciplineSource().fkj()), out level, context);
+			return SheetExporter.ExportSheet(GetDocument(), package.WorkDirectory, sheet, upload.GetSortOrder(), SheetExporter.ComposeName(upload.DisplayName, upload.GetSheetNumber(), context.GetDisciplineSource().GetMaxCount()), out level, context);
 		}
 		/// <summary>
 		/// The secondary label is only applied when the primary produced text. A fixed subtitle
@@ -683,7 +687,7 @@ internal sealed partial class SheetExporter
 			{
 				result = true;
 				FileLogger.Debug(string.Concat(StringTable.kjf(1874173629), (sheet != null) ? StringTable.kjf(1874173606) : StringTable.kjf(1874165993), StringTable.kjf(1874129550), view.Name), null);
-				batch.nfw[upload.GetNativeFileGuid()] = view.Name;
+				batch.Properties[upload.GetNativeFileGuid()] = view.Name;
 				try
 				{
 					System.IO.File.Delete(placement.FilePath);
@@ -702,7 +706,7 @@ internal sealed partial class SheetExporter
 			int scale = 1;
 			if (sheet == null)
 			{
-				if (context.GetDisciplineSource().fkz().HasFlag(ViewOptions.UnScaledViews))
+				if (context.GetDisciplineSource().GetImportMode().HasFlag(ViewOptions.UnScaledViews))
 				{
 					placement.Apply();
 				}

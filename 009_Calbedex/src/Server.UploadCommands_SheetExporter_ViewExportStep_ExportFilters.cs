@@ -2,6 +2,21 @@ internal sealed partial class SheetExporter {
     public sealed partial class ViewExportStep {
         [System.Serializable]
         internal sealed partial class ExportFilters {
+            public static readonly SheetExporter.ViewExportStep.ExportFilters Instance2;
+            public static System.Predicate<FileReference2> ViewItemFilter;
+            public static System.Func<FileReference2, bool> SheetItemFilter;
+            public static System.Predicate<FileReference2> RoomLevelFilter;
+            public static System.Predicate<FileReference2> ViewItemExportFilter;
+            public static System.Func<Autodesk.Revit.DB.Element, bool> RoomElementFilter;
+            public static System.Func<Autodesk.Revit.DB.Element, Autodesk.Revit.DB.Architecture.Room> RoomSelector;
+            public static System.Func<Autodesk.Revit.DB.Architecture.Room, PluginSettings> RoomRecordSelector;
+            public static System.Func<FileReference2, bool> ExportedItemFilter;
+            public static System.Func<FileReference2, bool> FirstExportedItemSelector;
+            public static System.Func<Autodesk.Revit.DB.Element, Autodesk.Revit.DB.BoundingBoxXYZ> BoundingBoxSelector;
+            public static System.Func<Autodesk.Revit.DB.BoundingBoxXYZ, bool> BoundingBoxFilter;
+            public static System.Func<Autodesk.Revit.DB.BoundingBoxXYZ, Autodesk.Revit.DB.XYZ> BoxCenterSelector;
+            public static System.Func<Autodesk.Revit.DB.XYZ, double> XCoordinateKey;
+            public static System.Func<FileReference2, bool> htc;
             /// <summary>
             /// One shared instance backs all the cached delegates held in the static fields used by
             /// ViewExportStep.

@@ -1,6 +1,7 @@
 internal sealed partial class SheetExporter {
     public sealed partial class ViewExportStep {
         internal sealed partial class FileNameMatcher {
+            public string fileName;
             /// <summary>
             /// Case-insensitive match; fileName must already be lowercased.
             /// </summary>

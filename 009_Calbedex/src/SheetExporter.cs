@@ -89,25 +89,25 @@ internal sealed partial class SheetExporter
 		{
 			switch (view.ViewType)
 			{
-			case ViewType.FloorPlan:
+			case Autodesk.Revit.DB.ViewType.FloorPlan:
 				category = ViewCategory.FloorPlan;
 				break;
-			case ViewType.CeilingPlan:
+			case Autodesk.Revit.DB.ViewType.CeilingPlan:
 				category = ViewCategory.CeilingPlan;
 				break;
-			case ViewType.Elevation:
+			case Autodesk.Revit.DB.ViewType.Elevation:
 				category = ViewCategory.Elevation;
 				break;
-			case ViewType.EngineeringPlan:
+			case Autodesk.Revit.DB.ViewType.EngineeringPlan:
 				category = ViewCategory.EngineeringPlan;
 				break;
-			case ViewType.AreaPlan:
+			case Autodesk.Revit.DB.ViewType.AreaPlan:
 				category = ViewCategory.AreaPlan;
 				break;
-			case ViewType.Section:
+			case Autodesk.Revit.DB.ViewType.Section:
 				category = ViewCategory.Section;
 				break;
-			case ViewType.Detail:
+			case Autodesk.Revit.DB.ViewType.Detail:
 				category = ViewCategory.Detail;
 				break;
 			default:
@@ -201,7 +201,7 @@ internal sealed partial class SheetExporter
 	{
 		string fileName = SheetExporter.CreateUniqueFileName(sheet, folder, StringTable.kjf(1874089276));
 		ProjectedCurve result = SheetExporter.ViewportCollector.BuildSheetExport(document, folder, fileName, sheet, viewportId, sheetLabel, out level, context);
-		SheetExporter.ExportNestedViews(result, document, sheet, context.Grouping.kiu());
+		SheetExporter.ExportNestedViews(result, document, sheet, context.Grouping.GetFileOwningFolders());
 		return result;
 	}
 
@@ -209,7 +209,7 @@ internal sealed partial class SheetExporter
 	{
 		string text = SheetExporter.CreateUniqueFileName(view, folder, StringTable.kjf(1874173689));
 		ElementPlacement obj = SheetExporter.ExportOptionsFactory.CreateDwgExport(document, folder, text, view);
-		SheetExporter.ExportNestedViews(obj, document, view, context.Grouping.kiu());
+		SheetExporter.ExportNestedViews(obj, document, view, context.Grouping.GetFileOwningFolders());
 		return obj;
 	}
 
@@ -239,7 +239,7 @@ internal sealed partial class SheetExporter
 		{
 		}
 		ElementPlacement obj = SheetExporter.ExportOptionsFactory.ExportViewWithOptions(document, folder, fileName, view, dWFXExportOptions);
-		SheetExporter.ExportNestedViews(obj, document, view, context.Grouping.kiu());
+		SheetExporter.ExportNestedViews(obj, document, view, context.Grouping.GetFileOwningFolders());
 		return obj;
 	}
 
@@ -295,6 +295,32 @@ internal sealed partial class SheetExporter
 		}
 	}
 
+	/// <summary>
+	/// Marks on the placement where the view shows the marker of another view (section, elevation,
+	/// callout: a viewer named as its view), projected through the view's viewport; the link is
+	/// the hashed viewport id of that view on an uploaded sheet, else the uploaded view's drawing id.
+	/// </summary>
+	private static void ExportNestedViews(ElementPlacement placement, Document document, View sheetView, View view, DictionaryHolder holder)
+	{
+		Dictionary<string, View> views = new FilteredElementCollector(document).OfClass(typeof(View)).Cast<View>().Where((View candidate) => !candidate.IsTemplate).GroupBy((View candidate) => candidate.Name).ToDictionary((IGrouping<string, View> group) => group.Key, (IGrouping<string, View> group) => group.First());
+		foreach (Element marker in new FilteredElementCollector(document, view.Id).OfCategory(BuiltInCategory.OST_Viewers))
+		{
+			BoundingBoxXYZ box = marker.get_BoundingBox(view);
+			if (box == null || !views.TryGetValue(marker.Name, out View target) || target.Id == view.Id)
+			{
+				continue;
+			}
+			XYZ center = (box.Min + box.Max) / 2.0;
+			Vector2 point = SheetExporter.ProjectPointToSheet(new Vector32(center.X, center.Y, center.Z), placement, sheetView);
+			string link = null;
+			if (holder?.GetSecondary()?.TryGetValue(target.UniqueId, out link) != true)
+			{
+				holder?.GetPrimary()?.TryGetValue(target.UniqueId, out link);
+			}
+			placement.Annotations.Add(new ElementPlacement.Annotation { X = point.X, Y = point.Y, Label = target.Name, Caption = link });
+		}
+	}
+
 	private static Vector2 ProjectPointToSheet(Vector32 point, ElementPlacement placement, View view)
 	{
 		Vector2 result = placement.ToPlanar(point);
@@ -320,7 +346,7 @@ internal sealed partial class SheetExporter
 			.OfType<FamilyInstance>()
 			.Where((FamilyInstance instance) => !instance.Invisible);
 		XElement content = new XElement(StringTable.kjf(1874183848));
-		List<View> floorPlans = RevitDocumentHelpers.CollectViews(document, ViewType.FloorPlan);
+		List<View> floorPlans = RevitDocumentHelpers.CollectViews<View, Autodesk.Revit.DB.ViewType>(document, Autodesk.Revit.DB.ViewType.FloorPlan);
 		foreach (FamilyInstance item in enumerable.ToList())
 		{
 			try
@@ -581,10 +607,10 @@ internal sealed partial class SheetExporter
 	{
 		RoomExporter.XmlRoomWriter writer = new RoomExporter.XmlRoomWriter(folder, StringTable.kjf(1874173038), fileName, names, label);
 		RoomExporter.Initialize(document);
-		RoomExporter.ssd(document, (ISpaceExporter)writer, origin);
+		RoomExporter.ExportAreaPlans(document, (ISpaceExporter)writer, origin);
 		RoomExporter.Release();
 		tolerance = writer.GetTolerance();
-		summary = writer.__neff99b4de82739221cd28585();
+		summary = writer.GetLog();
 		roomCount = writer.RoomCount;
 		elementCount = writer.GetElementCount();
 		return writer.Save();
@@ -684,13 +710,13 @@ internal sealed partial class SheetExporter
 			{
 				return true;
 			}
-			if (view.ViewType == ViewType.Elevation)
+			if (view.ViewType == Autodesk.Revit.DB.ViewType.Elevation)
 			{
 				return true;
 			}
-			if (view.ViewType != ViewType.Section)
+			if (view.ViewType != Autodesk.Revit.DB.ViewType.Section)
 			{
-				return view.ViewType == ViewType.Detail;
+				return view.ViewType == Autodesk.Revit.DB.ViewType.Detail;
 			}
 			return true;
 		}
@@ -824,7 +850,7 @@ internal sealed partial class SheetExporter
 					MaxCorner = max,
 					OwnerView = view,
 					ViewportElement = viewport,
-					ViewportUniqueId = HashHelper.HashWithKey(holder.GetPrimary()[sheet.UniqueId], viewport.UniqueId)
+					ViewportUniqueId = HashUtilities.ComputeHash(holder.GetPrimary()[sheet.UniqueId], viewport.UniqueId)
 				};
 				list.Add(item);
 				found = true;
@@ -841,7 +867,7 @@ internal sealed partial class SheetExporter
 		public static ProjectedCurve BuildSheetExport(Document document, string folder, string fileName, ViewSheet sheet, int? viewportId, string sheetLabel, out Level level, UploadContext context)
 		{
 			level = null;
-			List<ViewportInfo> viewports = SheetExporter.ViewportCollector.GetViewportInfos(sheet, context.Grouping.kiu(), null);
+			List<ViewportInfo> viewports = SheetExporter.ViewportCollector.GetViewportInfos(sheet, context.Grouping.GetFileOwningFolders(), null);
 			SheetExporter.ViewportCollector.ReportViewports(document, viewports);
 			FilteredElementCollector titleBlocks = new FilteredElementCollector(document, sheet.Id).OfCategory(BuiltInCategory.OST_TitleBlocks).OfClass(typeof(FamilyInstance));
 			BoundingBoxUV bounds = new BoundingBoxUV(float.MaxValue, float.MaxValue, -float.MaxValue, -float.MaxValue);
@@ -916,8 +942,8 @@ internal sealed partial class SheetExporter
 					origin = selected.Origin;
 					axisU = selected.RightDirection;
 					axisV = selected.UpDirection;
-					elevation = (selected.OwnerView.GenLevel == null || !context.GetFilter().dvp()) ? null : new double?(UnitConversion.FeetToMeters(selected.OwnerView.GenLevel.ProjectElevation));
-					level = context.GetFilter().dvp() ? selected.OwnerView.GenLevel : null;
+					elevation = (selected.OwnerView.GenLevel == null || !context.GetFilter().GetIsLocked()) ? null : new double?(UnitConversion.FeetToMeters(selected.OwnerView.GenLevel.ProjectElevation));
+					level = context.GetFilter().GetIsLocked() ? selected.OwnerView.GenLevel : null;
 					// Marks the viewport that drives the sheet transform; ToSheetViewport copies
 					// this flag into the mapping entry.
 					selected.IsIncluded = true;
@@ -980,17 +1006,17 @@ internal sealed partial class SheetExporter
 				double num2 = UnitConversion.FeetToMeters(view.GenLevel.ProjectElevation);
 				if (addCutHeight)
 				{
-					if (view.ViewType == ViewType.FloorPlan)
+					if (view.ViewType == Autodesk.Revit.DB.ViewType.FloorPlan)
 					{
 						// Fixed cut heights in metres above the level: 1.5 for floor and ceiling
 						// plans, 1.7 for engineering plans.
 						num2 += 1.5;
 					}
-					else if (view.ViewType == ViewType.CeilingPlan)
+					else if (view.ViewType == Autodesk.Revit.DB.ViewType.CeilingPlan)
 					{
 						num2 += 1.5;
 					}
-					else if (view.ViewType == ViewType.EngineeringPlan)
+					else if (view.ViewType == Autodesk.Revit.DB.ViewType.EngineeringPlan)
 					{
 						num2 += 1.7;
 					}

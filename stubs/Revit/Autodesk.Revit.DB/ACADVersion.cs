@@ -3,6 +3,7 @@ namespace Autodesk.Revit.DB
 {
 public enum ACADVersion
 {
-    R2007
+    R2007,
+    R2018
 }
 }

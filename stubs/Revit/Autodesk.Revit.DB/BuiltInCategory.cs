@@ -8,6 +8,8 @@ public enum BuiltInCategory
     OST_Doors = -2000023,
     OST_Rooms = -2000160,
     OST_TitleBlocks = -2000280,
-    OST_Views = -2000279
+    OST_Views = -2000279,
+    OST_Areas = -2003200,
+    OST_Viewers = -2000278
 }
 }

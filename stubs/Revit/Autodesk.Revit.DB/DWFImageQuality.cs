@@ -3,6 +3,7 @@ namespace Autodesk.Revit.DB
 {
 public enum DWFImageQuality
 {
-    Max
+    Max,
+    High
 }
 }

@@ -14,5 +14,9 @@ public abstract class Definition
     private ForgeTypeId DataType { get; }
 
     public ForgeTypeId GetDataType() => DataType;
+
+    public ForgeTypeId GroupTypeId { private get; set; } = new ForgeTypeId(string.Empty);
+
+    public ForgeTypeId GetGroupTypeId() => GroupTypeId;
 }
 }

@@ -4,6 +4,8 @@ namespace Autodesk.Revit.DB
 public enum DisplayStyle
 {
     Realistic = 6,
-    RealisticWithEdges = 7
+    RealisticWithEdges = 7,
+    Rendering = 4,
+    FlatColors = 8
 }
 }

@@ -28,6 +28,12 @@ public class Element : IDisposable
 
     public ElementId CreatedPhaseId { get; set; } = ElementId.InvalidElementId;
 
+    private ElementId typeId = ElementId.InvalidElementId;
+
+    public ElementId GetTypeId() => typeId;
+
+    public void ChangeTypeId(ElementId typeId) => this.typeId = typeId;
+
     public bool IsHidden(View view) => false;
 
     /// <summary>A model element can be hidden in a view; a view itself cannot.</summary>

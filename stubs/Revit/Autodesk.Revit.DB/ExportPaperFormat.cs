@@ -3,6 +3,8 @@ namespace Autodesk.Revit.DB
 {
 public enum ExportPaperFormat
 {
-    Default
+    Default,
+    ISO_A1,
+    ISO_A0
 }
 }

@@ -11,5 +11,7 @@ public class InternalDefinition : Definition
     }
 
     public BuiltInParameter BuiltInParameter { get; }
+
+    public bool Visible { get; set; } = true;
 }
 }

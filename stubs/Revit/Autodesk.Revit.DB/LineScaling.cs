@@ -3,6 +3,7 @@ namespace Autodesk.Revit.DB
 {
 public enum LineScaling
 {
-    ViewScale
+    ViewScale,
+    ModelSpace
 }
 }
