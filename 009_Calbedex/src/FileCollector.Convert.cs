@@ -13,11 +13,24 @@ internal sealed partial class FileCollector
     }
 
     /// <summary>
-    /// One upload file per model, matched against the existing records.
+    /// One upload file per model, matched against the existing records; with IFC export on, each
+    /// is followed by its IFC file (as 002's PluginFileBuilder does).
     /// </summary>
-    private static List<PluginWeb_File> ConvertDataFileItems(List<PluginConfig> items, IHostServices hostServices, ConfigSnapshot snapshot, List<ProjectInfoRecord> records)
+    private List<PluginWeb_File> ConvertDataFileItems(List<PluginConfig> items, IHostServices hostServices, ConfigSnapshot snapshot, List<ProjectInfoRecord> records)
     {
-        return Convert(items, new PluginFileMapper2(), records, hostServices, snapshot);
+        List<PluginWeb_File> files = Convert(items, new PluginFileMapper2(), records, hostServices, snapshot);
+        if (ConfigCache.GetBool(Calbedex.Plugins.Core.Config.PluginConfigKey.EnableIFCExport))
+        {
+            PluginFileMapper ifcMapper = new PluginFileMapper();
+            for (int i = items.Count - 1; i >= 0; i--)
+            {
+                PluginWeb_File ifcFile = ifcMapper.CreateFile(items[i]);
+                ifcMapper.ApplyConfiguration(files[i], uploadConfiguration);
+                ifcFile.ParentGuid = files[i].NativeFileGuid;
+                files.Insert(i + 1, ifcFile);
+            }
+        }
+        return files;
     }
 
     /// <summary>
