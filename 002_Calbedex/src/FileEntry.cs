@@ -1,7 +1,7 @@
 #pragma warning disable
 #nullable disable
 
-internal sealed class FileEntry {
+internal sealed partial class FileEntry {
     public string Name;
     public string Path;
 }

@@ -1,7 +1,7 @@
 /// <summary>
 /// Plain holder that ties a catalog message to the label and detail text shown for it.
 /// </summary>
-internal sealed class FileEntry
+internal sealed partial class FileEntry
 {
     public MessageCatalog.IMessage Source;
     public string Label;
