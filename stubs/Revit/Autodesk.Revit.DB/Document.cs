@@ -9,7 +9,7 @@ using Autodesk.Revit.DB.Events;
 namespace Autodesk.Revit.DB
 {
 /// <summary>An open model. The stand-in reads a plain text model file: one "Key: value" line each
-/// (Title, Family, ActiveView, a Room line per room, a View, Template, Sheet or Viewport line per view); lines
+/// (Title, Family, ActiveView, a Room line per room, a View, Template, Sheet or Viewport line per view, an Area line per area); lines
 /// starting with # are comments. The model holds its active 3D view.</summary>
 public class Document : IDisposable
 {
@@ -37,11 +37,17 @@ public class Document : IDisposable
 
     /// <summary>A View or Template line: its view type and name, then "@" and its level's elevation in
     /// feet when it stands on a level (views at one elevation share the level); a Sheet line: its
-    /// number and name; a Viewport line: a sheet's number and the name of the view placed on it.</summary>
+    /// number and name; a Viewport line: a sheet's number and the name of the view placed on it; an Area
+    /// line: the name of an area (of zero area).</summary>
     private void AddView(string kind, string line)
     {
         string[] parts = line.Split('@');
         string[] words = parts[0].Trim().Split(new[] { ' ' }, 2);
+        if (kind == "Area")
+        {
+            elements.Add(new Area(this, new ElementId(nextId++)) { Name = line.Trim(), Category = new Category(new ElementId(BuiltInCategory.OST_Areas), "Areas") });
+            return;
+        }
         if (kind == "Viewport")
         {
             View placed = elements.OfType<View>().First(element => element.Name == words[1]);
@@ -128,7 +134,7 @@ public class Document : IDisposable
             string key = line.Substring(0, colon).Trim();
             if (key == "Room")
                 rooms.Add(line.Substring(colon + 1));
-            else if (key == "View" || key == "Template" || key == "Sheet" || key == "Viewport")
+            else if (key == "View" || key == "Template" || key == "Sheet" || key == "Viewport" || key == "Area")
                 views.Add(new KeyValuePair<string, string>(key, line.Substring(colon + 1)));
             else
                 values[key] = line.Substring(colon + 1).Trim();
