@@ -9,6 +9,7 @@ internal sealed class DrawingGrouping
     private Dictionary<string, string> m_changeLookup = new Dictionary<string, string>();
     private TitleSubtitlePair m_discipline;
     private TitleSubtitlePair m_subDiscipline;
+    private DictionaryHolder m_owningFolders;
 
     public List<PluginFileUpload> Items { get; set; } = new List<PluginFileUpload>();
 
@@ -41,5 +42,19 @@ internal sealed class DrawingGrouping
     public void SetSubDiscipline(TitleSubtitlePair subDiscipline)
     {
         m_subDiscipline = subDiscipline;
+    }
+
+    /// <summary>
+    /// The drawings' id map that the sheet export reads: native file guid -> drawing id, and item
+    /// name -> hashed id; null until the upload presenter sets it.
+    /// </summary>
+    public DictionaryHolder GetFileOwningFolders()
+    {
+        return m_owningFolders;
+    }
+
+    public void AdjustFileOwningFolders(DictionaryHolder owningFolders)
+    {
+        m_owningFolders = owningFolders;
     }
 }

@@ -87,6 +87,48 @@ internal abstract partial class UploadPresenterBase<TPipelineActions> where TPip
     }
 
     /// <summary>
+    /// Builds the upload context, asks about low disk space and overwrites, maps the uploaded
+    /// files, and runs the processor with its events forwarded to the plugin.
+    /// </summary>
+    private ExportResult2 RunExport()
+    {
+        // A context that did not load fails the run; the error is empty unless validation failed.
+        var context = _plugin!.PrepareUploadContext<TPipelineActions>(out var error);
+        if (!context.GetIsLoaded())
+        {
+            var failed = ExportResult2.CreateWithFlag(ExportStatus.FAILED, error, false, string.Empty);
+            OnFailed(failed);
+            return failed;
+        }
+
+        // A refusal in either dialog goes back to the options without exporting.
+        if (!HasEnoughDiskSpace() || !ConfirmOverwrite())
+        {
+            return ExportResult2.CreateWithFlag(ExportStatus.REFILL_OPTIONS, new MessageCatalog.FormattedMessage(string.Empty), false, string.Empty);
+        }
+
+        // The sheet export reads the drawing ids mapped here, so they are set before it runs.
+        MapUploadedFiles(context);
+        SubscribeProcessorEvents();
+        ExportResult2 result;
+        try
+        {
+            result = _processor!.Export(context);
+        }
+        finally
+        {
+            UnsubscribeProcessorEvents();
+        }
+
+        if (result?.Status is ExportStatus.FAILED or ExportStatus.CRITICAL_FAILURE or ExportStatus.CONNECTION_ERROR or ExportStatus.SERVER_REJECTED_AUTHENTICATION)
+        {
+            OnFailed(result);
+        }
+
+        return result;
+    }
+
+    /// <summary>
     /// Maps uploaded native files to their external ids.
     /// </summary>
     private void MapUploadedFiles(TPipelineActions pipelineActions)
@@ -95,28 +137,28 @@ internal abstract partial class UploadPresenterBase<TPipelineActions> where TPip
 
         // Only drawings that have a building model id are seeded; a repeated native guid makes
         // ToDictionary throw.
-        var nativeFiles = _plugin!.UploadModel().UploadFiles
+        var nativeFiles = _plugin!.UploadModel().Files
             .Where(file => file.IsDrawing() && !string.IsNullOrWhiteSpace(file.BuildingModelExternalId))
             .ToDictionary(file => file.NativeFileGuid, file => file.DrawingExternalId);
         idMap.SetPrimary(nativeFiles);
         idMap.SetSecondary(new Dictionary<string, string>());
 
         // Entries from the current grouping overwrite seeded ids with the same native guid.
-        foreach (var upload in pipelineActions.Grouping.FileUploads)
+        foreach (var upload in pipelineActions.Grouping.Items)
         {
             idMap.GetPrimary()[upload.GetNativeFileGuid()] = upload.DrawingExternalId;
         }
 
         // Only projects whose guid is in the primary map and that have items contribute secondary
         // entries.
-        foreach (var project in _plugin.GetSession2().GetProjects().Where(x => idMap.GetPrimary().ContainsKey(x.Guid) && x.GetItems() != null).ToList())
+        foreach (var project in _plugin.GetSession2().GetRows().Where(x => idMap.GetPrimary().ContainsKey(x.Guid) && x.GetItems() != null).ToList())
         {
             foreach (var item in project.GetItems())
             {
                 if (item.ItemName != null)
                 {
                     // A later item with the same name replaces the earlier hash.
-                    idMap.GetSecondary()[item.ItemName] = HashHelper.HashWithKey(idMap.GetPrimary()[project.Guid], item.Guid);
+                    idMap.GetSecondary()[item.ItemName] = HashHelper.HashWithSalt(item.Guid, System.Text.Encoding.UTF8.GetBytes(idMap.GetPrimary()[project.Guid]));
                 }
             }
         }
@@ -156,8 +198,8 @@ internal abstract partial class UploadPresenterBase<TPipelineActions> where TPip
     /// </summary>
     private bool ConfirmOverwrite()
     {
-        var overwriteGuids = (_plugin!.UploadModel().PluginFiles.Select((PluginWeb_File file) => file.NativeFileGuid).ToList()) ?? new List<string>();
-        if (_plugin!.UploadModel().GetUploadHistory().OverwritesExisting(overwriteGuids))
+        var overwriteGuids = (_plugin!.UploadModel().SelectedFiles.Select((PluginWeb_File file) => file.NativeFileGuid).ToList()) ?? new List<string>();
+        if (_plugin!.UploadModel().PendingNames.Intersect(overwriteGuids).Any())
         {
             var result = MessageBoxService.QueryChoice(StringTable.Get(1874128295), MessageCatalog.MessageTemplate003.Render(), MessageCatalog.MessageTemplate074.Render(), MessageCatalog.MessageTemplate024.ToText(), MessageCatalog.MessageTemplate023.ToText());
             // A dismissed dialog with no result counts as a cancel.
