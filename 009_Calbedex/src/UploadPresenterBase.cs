@@ -113,7 +113,7 @@ internal abstract partial class UploadPresenterBase<TPipelineActions> where TPip
         ExportResult2 result;
         try
         {
-            result = _processor!.Export(context);
+            result = _processor!.Process(context);
         }
         finally
         {
