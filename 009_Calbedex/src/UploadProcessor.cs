@@ -217,6 +217,8 @@ internal abstract class UploadProcessor<T> where T : UploadContext
         {
             PluginFileEntry entry = context.Entries.Find(e => e.Guid == file.GetNativeFileGuid());
             ExportPackage package = AddPackage(context, entry);
+            // The model's rooms by level go with it (the facility upload sends them).
+            file.SetMetadata(new RoomLevelMapper(GetItemColumns()));
             // A file with an IFC configuration is exported with it.
             string ifcConfiguration = file.GetIfcConfiguration();
             result = string.IsNullOrEmpty(ifcConfiguration)
