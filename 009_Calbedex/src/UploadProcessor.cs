@@ -217,8 +217,10 @@ internal abstract class UploadProcessor<T> where T : UploadContext
         {
             PluginFileEntry entry = context.Entries.Find(e => e.Guid == file.GetNativeFileGuid());
             ExportPackage package = AddPackage(context, entry);
-            // The model's rooms by level go with it (the facility upload sends them).
+            // The model's rooms by level go with it (the facility upload sends them), and its
+            // record with the upload's identifier that the pre-upload checks set.
             file.SetMetadata(new RoomLevelMapper(GetItemColumns()));
+            file.SetSource(new ElementRecord(context, file));
             // A file with an IFC configuration is exported with it.
             string ifcConfiguration = file.GetIfcConfiguration();
             result = string.IsNullOrEmpty(ifcConfiguration)
@@ -241,6 +243,7 @@ internal abstract class UploadProcessor<T> where T : UploadContext
         {
             PluginFileEntry entry = context.Entries.Find(e => e.Guid == upload.SourceModelGuid);
             ExportPackage package = AddPackage(context, entry);
+            upload.SetSource(new ElementRecord(context, upload));
             result = ProcessRelatedItem(package, context, upload, entry);
             if (result != null)
             {
