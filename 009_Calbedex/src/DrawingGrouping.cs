@@ -9,9 +9,23 @@ internal sealed class DrawingGrouping
     private Dictionary<string, string> m_changeLookup = new Dictionary<string, string>();
     private TitleSubtitlePair m_discipline;
     private TitleSubtitlePair m_subDiscipline;
-    private DictionaryHolder m_owningFolders;
+    private DictionaryHolder m_fileOwningFolders;
 
     public List<PluginFileUpload> Items { get; set; } = new List<PluginFileUpload>();
+
+    /// <summary>
+    /// The uploaded sheets' drawing ids by native guid (primary) and the hashed viewport ids of
+    /// the views placed on them (secondary); set by the presenter before the export.
+    /// </summary>
+    public DictionaryHolder GetFileOwningFolders()
+    {
+        return m_fileOwningFolders;
+    }
+
+    public void AdjustFileOwningFolders(DictionaryHolder fileOwningFolders)
+    {
+        m_fileOwningFolders = fileOwningFolders;
+    }
 
     public Dictionary<string, string> GetChangeLookup()
     {
@@ -42,19 +56,5 @@ internal sealed class DrawingGrouping
     public void SetSubDiscipline(TitleSubtitlePair subDiscipline)
     {
         m_subDiscipline = subDiscipline;
-    }
-
-    /// <summary>
-    /// The drawings' id map that the sheet export reads: native file guid -> drawing id, and item
-    /// name -> hashed id; null until the upload presenter sets it.
-    /// </summary>
-    public DictionaryHolder GetFileOwningFolders()
-    {
-        return m_owningFolders;
-    }
-
-    public void AdjustFileOwningFolders(DictionaryHolder owningFolders)
-    {
-        m_owningFolders = owningFolders;
     }
 }
