@@ -231,7 +231,12 @@ internal abstract class UploadProcessor<T> where T : UploadContext
                 return result;
             }
 
-            PrepareItem(package, context, file, entry);
+            // The rooms are exported only when the user chose them for the file (RoomsExport).
+            if (file.GetIsProcessed())
+            {
+                PrepareItem(package, context, file, entry);
+            }
+
             ValidateItem(package, context, file);
             FinishItem(package, context, file, entry);
             CleanupItem(package, context, file, entry);
