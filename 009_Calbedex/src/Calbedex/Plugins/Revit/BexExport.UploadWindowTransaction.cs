@@ -18,7 +18,7 @@ namespace Calbedex.Plugins.Revit {
 				return Result.Failed;
 			}
 
-			uploadWindow.TryLoad();
+			new ElementLoader(doc, uploadWindow, new SheetExporter.ViewExportStep(doc)).Run();
 			return Result.Succeeded;
 		}
 	}
