@@ -130,7 +130,9 @@ namespace Calbedex.Tests.Folder009
         [Theory]
         [InlineData(false, "Discipline", true, "Architecture")] // mapped to the model's parameter: its value per drawing
         [InlineData(true, "", false, null)] // a constant with no value is refused, nothing written
-        public void DisciplineCommit_WritesTheMappedValuesOntoTheDrawings(bool constant, string change, bool committed, string written)
+        [InlineData(false, "Arch\u0007itecture", false, null)] // a value with a control character is refused
+        [InlineData(false, 256, false, null)] // so is a value of more than 255 characters
+        public void DisciplineCommit_WritesTheMappedValuesOntoTheDrawings(bool constant, object change, bool committed, string written)
         {
             var f = new UploadWindowFixture(ApplicationCode.Box);
             f.Models.Parameters["Discipline"] = new Dictionary<string, string> { { "d1", "Architecture" } };
@@ -145,7 +147,7 @@ namespace Calbedex.Tests.Folder009
             drawing.Properties = new List<PluginWeb_Property> { new DisciplineKeys().CreatePropertyDefinition(), new FieldKeys().CreatePropertyDefinition() };
             session.Files.Add(drawing);
             var mapping = new KeyValueRpc_IdString(key, constant ? SolteNex.Language.KeyLabel.PluginConstants.None : "Discipline");
-            var changes = new PluginWeb_PropertyChanges { Guid = "d1", Changes = new List<KeyValueRpc_IdObject> { new KeyValueRpc_IdObject { Key = key, Value = change } } };
+            var changes = new PluginWeb_PropertyChanges { Guid = "d1", Changes = new List<KeyValueRpc_IdObject> { new KeyValueRpc_IdObject { Key = key, Value = change as string ?? new string('a', (int)change) } } };
 
             bool result = new DisciplineMapper(host).CommitDisciplineMapping(new List<PluginWeb_PropertyChanges> { changes }, new List<KeyValueRpc_IdString> { mapping });
 
