@@ -274,7 +274,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
     }
 
     /// <summary>
-    /// Find the distinct export levels based on guid. The mapped categories has sent selected export level guid, its required to find the available export level for FilterForRevitCategories usage.
+    /// Find the distinct export levels based on guid. The mapped categories has sent selected export level guid, its required to find the available export level for TrySetValue usage.
     /// </summary>
     /// <param name="levels">All available export levels</param>
     /// <param name="guid">Guid</param>

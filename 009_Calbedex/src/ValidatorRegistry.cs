@@ -32,7 +32,7 @@ internal sealed class ValidatorRegistry : ValidatorBase<PluginFileUpload>
 
         internal void AddOptionsRule(PolymorphicValidator<PluginFileUpload, string> validator)
         {
-            // Options must be set before this call, otherwise reading utd throws a
+            // Options must be set before this call, otherwise reading Includes throws a
             // NullReferenceException.
             validator.Add<string>(new StringValidator(this.options.Includes));
         }
