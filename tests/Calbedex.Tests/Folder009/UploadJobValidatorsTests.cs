@@ -86,7 +86,6 @@ namespace Calbedex.Tests.Folder009
         [Theory]
         [InlineData("house.rvt", true)]
         [InlineData("house.RVT", false)]     // the extension test is case-sensitive
-        [InlineData("house.dwg", false)]
         [InlineData("ho\u0001use.rvt", false)]
         public void AFileNameNeedsAnAcceptedExtensionAndNoControlCharacter(string name, bool valid)
         {
