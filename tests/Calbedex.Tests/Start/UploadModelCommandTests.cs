@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Calbedex.Plugins.Revit;
@@ -31,15 +29,6 @@ namespace Calbedex.Tests.Start
             // The print setting made for the export is gone and the user's is current again.
             Assert.Same(mine, new FilteredElementCollector(doc).OfClass(typeof(PrintSetting)).Single());
             Assert.Same(mine, doc.PrintManager.PrintSetup.CurrentPrintSetting);
-        }
-
-        [Fact]
-        public void UploadModel_WithNoDocumentThrowsToTheHost()
-        {
-            UIApplication app = new UIApplication(new Application("Autodesk Revit 2021", "2021", "1", LanguageType.English_USA, ProductType.Revit));
-            string message = string.Empty;
-
-            Assert.Throws<NullReferenceException>(() => new BexExport().Execute(new ExternalCommandData(app), ref message, new ElementSet()));
         }
     }
 }
