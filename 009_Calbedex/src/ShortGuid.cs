@@ -14,8 +14,8 @@ static class ShortGuid
     /// these characters changes every encoded string.
     /// </summary>
     static string Base64Chars = "0123456789" +
-     "ABCDEFGHIJKLMNOPQRSTUVWXYZ_abcdefgh" +
-     "ijklmnopqrstuvwxyz$";
+     "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghi" +
+     "jklmnopqrstuvwxyz_$";
 
     public static Guid ParseShortGuid(string ID)
     {
