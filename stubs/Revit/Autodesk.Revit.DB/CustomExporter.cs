@@ -19,13 +19,24 @@ public class CustomExporter : IDisposable
 
     public bool ShouldStopOnError { get; set; }
 
-    /// <summary>The stand-in's view holds no elements: the walk starts and finishes.</summary>
+    /// <summary>Walks the view: its elements that have geometry and are not hidden in it, unless the
+    /// context skips the view.</summary>
     public void Export(View view)
     {
-        if (context.Start())
+        if (!context.Start())
+            return;
+        if (context.OnViewBegin(new ViewNode()) != RenderNodeAction.Skip)
         {
-            context.Finish();
+            foreach (Element element in new System.Collections.Generic.List<Element>(document.GetElements()))
+            {
+                if (element.get_Geometry(null) == null || !view.IsElementVisibleInTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate, element.Id))
+                    continue;
+                context.OnElementBegin(element.Id);
+                context.OnElementEnd(element.Id);
+            }
+            context.OnViewEnd(view.Id);
         }
+        context.Finish();
     }
 
     public void Dispose()

@@ -9,7 +9,7 @@ using Autodesk.Revit.DB.Events;
 namespace Autodesk.Revit.DB
 {
 /// <summary>An open model. The stand-in reads a plain text model file: one "Key: value" line each
-/// (Title, Family, ActiveView, a Room line per room, a View, Template, Sheet or Viewport line per view, an Area line per area); lines
+/// (Title, Family, ActiveView, a Room line per room, a View, Template, Sheet or Viewport line per view, an Area line per area, a Wall line per wall); lines
 /// starting with # are comments. The model holds its active 3D view.</summary>
 public class Document : IDisposable
 {
@@ -38,7 +38,7 @@ public class Document : IDisposable
     /// <summary>A View or Template line: its view type and name, then "@" and its level's elevation in
     /// feet when it stands on a level (views at one elevation share the level); a Sheet line: its
     /// number and name; a Viewport line: a sheet's number and the name of the view placed on it; an Area
-    /// line: the name of an area (of zero area).</summary>
+    /// line: the name of an area (of zero area); a Wall line: the name of a wall (its geometry one triangle).</summary>
     private void AddView(string kind, string line)
     {
         string[] parts = line.Split('@');
@@ -46,6 +46,12 @@ public class Document : IDisposable
         if (kind == "Area")
         {
             elements.Add(new Area(this, new ElementId(nextId++)) { Name = line.Trim(), Category = new Category(new ElementId(BuiltInCategory.OST_Areas), "Areas") });
+            return;
+        }
+        if (kind == "Wall")
+        {
+            var triangle = new Mesh(new List<XYZ> { XYZ.Zero, new XYZ(1, 0, 0), new XYZ(0, 0, 1) }, new[] { 0, 1, 2 });
+            elements.Add(new HostObject(this, new ElementId(nextId++)) { Name = line.Trim(), Geometry = new GeometryElement(new GeometryObject[] { triangle }) });
             return;
         }
         if (kind == "Viewport")
@@ -134,7 +140,7 @@ public class Document : IDisposable
             string key = line.Substring(0, colon).Trim();
             if (key == "Room")
                 rooms.Add(line.Substring(colon + 1));
-            else if (key == "View" || key == "Template" || key == "Sheet" || key == "Viewport" || key == "Area")
+            else if (key == "View" || key == "Template" || key == "Sheet" || key == "Viewport" || key == "Area" || key == "Wall")
                 views.Add(new KeyValuePair<string, string>(key, line.Substring(colon + 1)));
             else
                 values[key] = line.Substring(colon + 1).Trim();

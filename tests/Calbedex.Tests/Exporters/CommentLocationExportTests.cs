@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Calbedex.Plugins.Revit.Comments;
@@ -14,21 +15,26 @@ namespace Calbedex.Tests.Exporters
     /// </summary>
     public class CommentLocationExportTests
     {
+        // The smaller group is sent: with one wall shown and one hidden, the hidden wall is peeled
+        // and elements are shown by default; the selection is reported as it stands.
         [Fact]
-        public void CommentsExportContext_ReportsTheSelectionAndNothingHidden()
+        public void CommentsExportContext_PeelsTheWallHiddenInTheView_AndReportsTheSelection()
         {
-            UIDocument uidoc = RevitModel.Open().ActiveUIDocument;
+            UIDocument uidoc = RevitModel.Open(false, "Wall: Shown", "Wall: Hidden").ActiveUIDocument;
             Document document = uidoc.Document;
-            uidoc.Selection.SetElementIds(new[] { document.ProjectInformation.Id });
+            Element shown = new FilteredElementCollector(document).First(element => element.Name == "Shown");
+            Element hidden = new FilteredElementCollector(document).First(element => element.Name == "Hidden");
+            uidoc.ActiveView.HideElementsTemporary(new[] { hidden.Id });
+            uidoc.Selection.SetElementIds(new[] { shown.Id });
             var context = new RevitCommentsExportContext(uidoc);
 
-            new CustomExporter(document, context) { IncludeGeometricObjects = false, ShouldStopOnError = true }.Export(uidoc.ActiveView);
+            new CustomExporter(document, context).Export(uidoc.ActiveView);
 
-            var selected = Assert.Single(context.SelectedElements);
-            Assert.Equal(document.ProjectInformation.Id.ToString(), selected.AuthoringToolID);
-            Assert.Equal(22, selected.IfcGuid.Length);
-            Assert.Empty(context.PeelingElements);
             Assert.False(context.ElementsDefaultHidden);
+            Assert.Equal(hidden.Id.ToString(), Assert.Single(context.PeelingElements).AuthoringToolID);
+            var selected = Assert.Single(context.SelectedElements);
+            Assert.Equal(shown.Id.ToString(), selected.AuthoringToolID);
+            Assert.Equal(22, selected.IfcGuid.Length);
         }
 
         // Each max face lies its box extent (10, 20, 30 ft, in metres) beyond the min face, along

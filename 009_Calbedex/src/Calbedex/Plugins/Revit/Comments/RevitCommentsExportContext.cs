@@ -205,11 +205,11 @@ namespace Calbedex.Plugins.Revit.Comments
         }
 
         /// <summary>
-        /// Skipping the view node stops the walk before any elements of that view are visited.
+        /// Proceeding into the view lets the walk visit its elements.
         /// </summary>
         public RenderNodeAction OnViewBegin(ViewNode node)
         {
-            return RenderNodeAction.Skip;
+            return RenderNodeAction.Proceed;
         }
 
         public void OnViewEnd(ElementId elementId)
