@@ -158,7 +158,7 @@ internal abstract partial class UploadPresenterBase<TPipelineActions> where TPip
                 if (item.ItemName != null)
                 {
                     // A later item with the same name replaces the earlier hash.
-                    idMap.GetSecondary()[item.ItemName] = HashHelper.HashWithSalt(item.Guid, System.Text.Encoding.UTF8.GetBytes(idMap.GetPrimary()[project.Guid]));
+                    idMap.GetSecondary()[item.ItemName] = HashUtilities.ComputeHash(idMap.GetPrimary()[project.Guid], item.Guid);
                 }
             }
         }
