@@ -19,19 +19,9 @@ internal sealed class ModelFilter : UploadContext
         return index;
     }
 
-    public void SetIndex(int? value)
-    {
-        index = value;
-    }
-
     public string GetTitle()
     {
         return title;
-    }
-
-    public void SetTitle(string value)
-    {
-        title = value;
     }
 
     public string GetCode()
@@ -39,19 +29,9 @@ internal sealed class ModelFilter : UploadContext
         return code;
     }
 
-    public void SetCode(string value)
-    {
-        code = value;
-    }
-
     public string GetDescription()
     {
         return description;
-    }
-
-    public void SetDescription(string value)
-    {
-        description = value;
     }
 
     /// <summary>
@@ -63,8 +43,8 @@ internal sealed class ModelFilter : UploadContext
         PluginWebFileModel upload = Result.Items.Find(candidate => candidate.FileAssetType == ModelType.Model);
         if (upload != null)
         {
-            SetTitle(upload.GetFileGuid());
-            SetIndex(upload.GetSortOrder());
+            title = upload.GetFileGuid();
+            index = upload.GetSortOrder();
         }
     }
 }
