@@ -23,26 +23,22 @@ namespace Calbedex.Plugins.Core.UserInterface {
 		/// <summary>
 		/// Opens the tab's panel on the session (signing in and choosing a project first when
 		/// needed): the comments tab loads the comments tool on the host (its access checks, then its
-		/// panel in the comments pane); the view's window is the pane's. Without a session the view
-		/// has no window.
+		/// panel in the comments pane); the view's window is the pane's. Where no panel loads (no
+		/// session, no write access or module, a facility-management project) the view keeps a
+		/// window of its own under the title, not shown.
 		/// </summary>
 		public static BoxPanelView Open(string tab, string title, Autodesk.Revit.UI.UIApplication application) {
 			BoxPanelView view = new BoxPanelView();
-			if(tab != TAB_COMMENTS) {
-				return view;
+			RevitCommentsApplication comments = tab == TAB_COMMENTS ? WebViewPluginBase.CreateTool<RevitCommentsApplication>(new ClientServiceHost(), ConfigurableResolver.WithFallback) : null;
+			if(comments != null) {
+				comments.Initialize(application);
+				// The panel's window is the window that holds the registry's newest context (the
+				// pane's panel).
+				if(comments.GetCommandRegistry().CreateContext() is DependencyObject panel) {
+					view.parent = Window.GetWindow(panel);
+				}
 			}
-
-			RevitCommentsApplication comments = WebViewPluginBase.CreateTool<RevitCommentsApplication>(new ClientServiceHost(), ConfigurableResolver.WithFallback);
-			if(comments == null) {
-				return view;
-			}
-
-			comments.Initialize(application);
-			// The panel's window is the window that holds the registry's newest context (the pane's
-			// panel).
-			if(comments.GetCommandRegistry().CreateContext() is DependencyObject panel) {
-				view.parent = Window.GetWindow(panel);
-			}
+			view.parent ??= new Window { Title = title };
 			return view;
 		}
 	}
