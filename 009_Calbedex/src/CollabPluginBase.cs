@@ -35,7 +35,7 @@ public abstract partial class CollabPluginBase : WebViewPluginBase
         AddCommands2(ref commands);
         IPluginContext context = CreateSessionState();
         WebViewSharedCommands sharedCommands = new WebViewSharedCommands();
-        sharedCommands.WebViewSharedCommandsBehaviour = new ResizeBehaviour();
+        sharedCommands.WebViewSharedCommandsBehaviour = new ResizeBehaviour { CloseWindow = GetCommandRegistry().Start };
         commands.Add(sharedCommands);
         commands.Add(new SessionCommands());
         configuration.Commands = commands;

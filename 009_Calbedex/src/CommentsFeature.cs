@@ -44,7 +44,8 @@ internal abstract class CommentsFeature : WebViewPluginBase
         IPluginContext context = CreateCommands(ref commands);
 
         WebViewSharedCommands sharedCommands = new WebViewSharedCommands();
-        sharedCommands.WebViewSharedCommandsBehaviour = new ResizeBehaviour();
+        // The pane's page closes the pane (the tool's end, on the UI thread).
+        sharedCommands.WebViewSharedCommandsBehaviour = new ResizeBehaviour { CloseWindow = () => ThreadHelper.Send(OnSessionEnding, null) };
         commands.Add(sharedCommands);
         commands.Add(new SessionCommands());
 
@@ -154,7 +155,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
         List<PluginCommands> commands = new List<PluginCommands>();
         // The dialog gets shared and session commands but not the comment commands that the panel
         // gets.
-        commands.Add(new WebViewSharedCommands { WebViewSharedCommandsBehaviour = new ResizeBehaviour() });
+        commands.Add(new WebViewSharedCommands { WebViewSharedCommandsBehaviour = new ResizeBehaviour { CloseWindow = GetCommandRegistry().Start } });
         commands.Add(new SessionCommands());
         options.SetLayers(commands);
 
@@ -187,7 +188,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
             + StringTable.kjf(1874121155)).ToString());
 
         List<PluginCommands> commands = new List<PluginCommands>();
-        commands.Add(new WebViewSharedCommands { WebViewSharedCommandsBehaviour = new ResizeBehaviour() });
+        commands.Add(new WebViewSharedCommands { WebViewSharedCommandsBehaviour = new ResizeBehaviour { CloseWindow = GetCommandRegistry().Start } });
         commands.Add(new SessionCommands());
         commands.Add(commentCommands);
         options.SetLayers(commands);

@@ -338,7 +338,7 @@ internal sealed class EntryLoader
                 selectedEntry = entry;
                 serviceHost.Start();
             }
-        });
+        }, serviceHost.Start);
         IPluginContext val = serviceHost.RunCommands<RenderOptions>(behaviour);
         if (val == null)
         {
@@ -354,9 +354,10 @@ internal sealed class EntryLoader
     }
 
     /// <summary>
-    /// Loads every entry up front, so opening the page waits for all remote calls.
+    /// Loads every entry up front, so opening the page waits for all remote calls. The page's close
+    /// request calls closeWindow.
     /// </summary>
-    public RenderOptions CreateWebView(Action<UploadItem> onEntrySelected)
+    public RenderOptions CreateWebView(Action<UploadItem> onEntrySelected, Action closeWindow)
     {
         List<UploadItem> list = LoadAllEntries();
         string companyId = viewHost.GetPanel().BuildApiUrl();
@@ -366,7 +367,7 @@ internal sealed class EntryLoader
         // appended.
         renderOptions.SetLayers(renderOptions.GetLayers() ?? new List<PluginCommands>());
         WebViewSharedCommands webViewSharedCommands = new WebViewSharedCommands();
-        webViewSharedCommands.WebViewSharedCommandsBehaviour = new ResizeBehaviour();
+        webViewSharedCommands.WebViewSharedCommandsBehaviour = new ResizeBehaviour { CloseWindow = closeWindow };
         renderOptions.GetLayers().Add(webViewSharedCommands);
         renderOptions.GetLayers().Add(new SessionCommands());
         return renderOptions;

@@ -66,6 +66,8 @@ public sealed class HostWindow : BrowserWindow, IWindowHost
         // The minimum height of 200 and the default of 400 are passed to the base constructor as
         // startup width and height.
         var calbedexM3Window = new HostWindow(calbedexWebViewWindow, _defaultMinimumHeight, _defaultHeight);
+        // The page's close request closes this window, on the UI thread as the resize is.
+        webViewSharedCommandsBehaviour.CloseWindow = () => ThreadHelper.Send(calbedexM3Window.Close, null);
         // The WebView is attached before the window is registered, so registered windows always
         // carry their view.
         calbedexM3Window.AttachWebView(calbedexWebViewWindow);

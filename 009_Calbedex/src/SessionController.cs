@@ -26,7 +26,7 @@ internal sealed partial class SessionController : WebViewPluginBase
         // The using block holds the service scope only while the web view settings are built.
         using (MessageBoxService.GetService().GetSetting(MessageCatalog.MessageTemplate027))
         {
-            RenderOptions options = GetEntryLoader().CreateWebView(new Action<UploadItem>(OnUpload));
+            RenderOptions options = GetEntryLoader().CreateWebView(new Action<UploadItem>(OnUpload), GetCommandRegistry().Start);
             result = default(PluginContext);
             result.Settings = options;
         }

@@ -403,7 +403,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         configuration.Context = _pluginContext;
 
         List<PluginCommands> commands = new List<PluginCommands>();
-        commands.Add(new WebViewSharedCommands { WebViewSharedCommandsBehaviour = new ResizeBehaviour() });
+        commands.Add(new WebViewSharedCommands { WebViewSharedCommandsBehaviour = new ResizeBehaviour { CloseWindow = GetCommandRegistry().Start } });
         commands.Add(new SessionCommands());
         // Kept in a field because AddCommands appends the same instance again.
         _uploadServiceCommands = new UploadServiceCommands(this);

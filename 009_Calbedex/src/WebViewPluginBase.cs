@@ -275,7 +275,7 @@ public abstract class WebViewPluginBase : IDisposable
   {
     TalbeZa.Core.SharedCommands.WebViewSharedCommands viewSharedCommands = new TalbeZa.Core.SharedCommands.WebViewSharedCommands()
     {
-      WebViewSharedCommandsBehaviour = new ResizeBehaviour()
+      WebViewSharedCommandsBehaviour = new ResizeBehaviour { CloseWindow = this.GetCommandRegistry().Start }
     };
     // Shared commands go in before SessionCommands; overrides that call the base keep this order.
     commands.Add((PluginCommands) viewSharedCommands);

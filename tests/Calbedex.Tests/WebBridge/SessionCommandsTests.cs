@@ -98,15 +98,19 @@ namespace Calbedex.Tests.WebBridge
         }
 
         [Fact]
-        public void SharedCommands_WithTheWindowsBehaviour_AnswerTheSessionsProjectAndSignIn()
+        public void SharedCommands_WithTheWindowsBehaviour_AnswerTheSessionsProjectAndSignInAndClose()
         {
             var project = Project(false);
             project.Key = new Identifier2(42);
             StoreProvider.SetStoreFactory(() => new Session { Readable = true, State = new ProjectAccessor(project) });
-            var route = SharedCommandsRoutingTests.Route(new TalbeZa.Core.SharedCommands.WebViewSharedCommands { WebViewSharedCommandsBehaviour = new ResizeBehaviour() });
+            bool closed = false;
+            var route = SharedCommandsRoutingTests.Route(new TalbeZa.Core.SharedCommands.WebViewSharedCommands { WebViewSharedCommandsBehaviour = new ResizeBehaviour { CloseWindow = () => closed = true } });
 
             Assert.Equal(new Identifier2(42), route.Invoke("GetProjectID", new JObject()));
             Assert.Equal(true, route.Invoke("IsLoggedIn", new JObject()));
+            // The page's close request reaches the close its host handed in.
+            route.Invoke("CloseProgram", new JObject());
+            Assert.True(closed);
             StoreProvider.SetStoreFactory(null);
             Assert.Null(route.Invoke("GetProjectID", new JObject()));
             Assert.Null(route.Invoke("GetAuth", new JObject()));
