@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Reflection;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -21,6 +24,27 @@ namespace Calbedex.Tests.Start
             Assert.StartsWith("CalbedexPrintSettings", setting.Name);
             Assert.Equal(PaperPlacementType.LowerLeft, setting.PrintParameters.PaperPlacement);
             Assert.Equal(ZoomType.Zoom, setting.PrintParameters.ZoomType);
+        }
+
+        /// <summary>The host example finds the add-in through Calbedex.addin; the ribbon holds no button for the command (under Mono none at all), so its class runs as a command entry on Sample.model.</summary>
+        [Fact]
+        public void TheHostExampleRunsTheCommandWithoutAButtonThroughTheManifest()
+        {
+            StringWriter output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            int exitCode;
+            try
+            {
+                exitCode = (int)Assembly.Load("RevitHost").EntryPoint.Invoke(null, new object[] { new[] { nameof(ADSetPrintsettings) } });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("Command " + typeof(ADSetPrintsettings).FullName + Environment.NewLine + "Result: Succeeded", output.ToString());
         }
 
         [Fact]
