@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.Windows;
 
 /// <summary>
-/// The add-in's one registry of shown tool windows: a window is shown once (a second Show brings
-/// it forward), optionally over an owner and with a handler for its closing; Hide keeps it for the
-/// next Show, and a closed window leaves the registry.
+/// The add-in's one registry of shown tool windows: a window is shown as a dialog (Show returns
+/// when it is closed or hidden), optionally over an owner and with a handler for its closing; a
+/// window already shown is brought forward; Hide keeps it for the next Show, and a closed window
+/// leaves the registry.
 /// </summary>
 public sealed class WindowManager
 {
@@ -30,13 +31,17 @@ public sealed class WindowManager
             {
                 window.Closed += closed;
             }
-            if (owner != null)
-            {
-                window.Owner = owner;
-            }
         }
-        window.Show();
-        window.Activate();
+        if (window.IsVisible)
+        {
+            window.Activate();
+            return;
+        }
+        if (owner != null)
+        {
+            window.Owner = owner;
+        }
+        window.ShowDialog();
     }
 
     /// <summary>
