@@ -65,10 +65,11 @@ internal abstract partial class UploadPresenterBase<TPipelineActions> where TPip
 
                 ExportResult2? result = null;
                 // Any exception becomes a FAILED result, so the plugin always receives a result
-                // and the flag is cleared.
+                // and the flag is cleared. The page's call arrives on a worker thread; the export
+                // reads the model, so it runs on Revit's thread (the one ThreadHelper captured).
                 try
                 {
-                    result = RunExport();
+                    result = ThreadHelper.Send(RunExport);
                 }
                 catch (Exception ex)
                 {

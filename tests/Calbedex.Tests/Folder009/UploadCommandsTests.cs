@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Calbedex.Plugins.Core.Shared.Models;
 using Calbedex.Plugins.Core.Upload.RPC.Commands;
@@ -23,11 +24,13 @@ namespace Calbedex.Tests.Folder009
     [Collection("StoreProvider")]
     public class UploadCommandsTests : IDisposable
     {
-        static UploadCommandsTests()
+        // The host's Revit-side steps go through the context ThreadHelper captured (Revit's own).
+        static UploadCommandsTests() => Capture(new SynchronizationContext());
+
+        private static void Capture(SynchronizationContext revit)
         {
-            // The host's Revit-side steps go through the context ThreadHelper captured (Revit's own).
             SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+            SynchronizationContext.SetSynchronizationContext(revit);
             ThreadHelper.CaptureSyncContext();
             SynchronizationContext.SetSynchronizationContext(previous);
         }
@@ -36,6 +39,57 @@ namespace Calbedex.Tests.Folder009
         public UploadCommandsTests() => Localizer.SetErrorHandler((m, e) => FileLogger.Error(m, e));
 
         public void Dispose() => StoreProvider.SetStoreFactory(null);
+
+        /// <summary>Revit's thread: what is sent to it runs on a thread of its own.</summary>
+        private sealed class RevitThread : SynchronizationContext
+        {
+            public readonly List<int> Threads = new List<int>();
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                var thread = new Thread(() => d(state));
+                thread.Start();
+                Threads.Add(thread.ManagedThreadId);
+                thread.Join();
+            }
+        }
+
+        /// <summary>The Upload model button's presenter (ElementLoader's base) with its failure and end seen.</summary>
+        private sealed class Presenter : UploadPresenterBase<ModelFilter>
+        {
+            public int FailedOn;
+            public ExportResult2 Result;
+            public Presenter(UploadPluginBase plugin) : base(plugin, new SheetExporter.ViewExportStep(null)) { }
+            protected override bool CheckPreconditions(out string message) { message = null; return true; }
+            protected override void OnFailed(ExportResult2 result) => FailedOn = Thread.CurrentThread.ManagedThreadId;
+            protected override void OnCompleted(ExportResult2 result) => Result = result;
+        }
+
+        [Fact]
+        public void UploadPage_TheExportRunsOnRevitsThread()
+        {
+            var f = new UploadWindowFixture(ApplicationCode.Box);
+            // Without the upload grant the load stops before the window (WPF); Run still hooks the export to the page's Upload.
+            f.Store.Project.Actions = new List<PluginFeature>();
+            var presenter = new Presenter(f.Open());
+            presenter.Run();
+            var revit = new RevitThread();
+            Capture(revit);
+            try
+            {
+                // The page's Upload (StartExport, which first logs through a hidden format) ends in the export-completed event.
+                var completed = (EventHandler)typeof(UploadPluginBase).GetField("_exportCompleted", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f.Window);
+                completed(f.Window, EventArgs.Empty);
+            }
+            finally
+            {
+                Capture(new SynchronizationContext());
+            }
+
+            // Nothing was selected, so the context does not load and the export fails, on Revit's thread.
+            Assert.Equal(ExportStatus.FAILED, presenter.Result.Status);
+            Assert.Contains(presenter.FailedOn, revit.Threads);
+        }
 
         [Fact]
         public void BuildingPage_ListsTheProjectsBuildingsAndItsCommitIsTheUploadPagesBuilding()
