@@ -95,6 +95,31 @@ namespace Calbedex.Tests.Folder009
             Assert.IsType<TitleProperty>(columns.Last());
         }
 
+        /// <summary>The upload window's layout, as far as the buttons registered in it.</summary>
+        private sealed class Buttons : IColumnConfigurator
+        {
+            public readonly List<Type> Registered = new List<Type>();
+            public void AddCustomColumn(PluginWeb_CustomColumn column) { }
+            public void SetPlugin(PluginBase plugin) => Registered.Add(plugin.GetType());
+            public void SetColumnsVisible(bool visible) { }
+        }
+
+        [Theory]
+        [InlineData(false, new[] { typeof(CustomButtonHandler), typeof(CommentsWebPlugin), typeof(UploadPluginFactory) })] // no level-creation button
+        [InlineData(true, new[] { typeof(CustomButtonProvider), typeof(CustomButtonHandler), typeof(CommentsWebPlugin), typeof(UploadPluginFactory) })]
+        public void UploadWindowButtons_TheLevelMappingButtonOnlyForALockedBuilding(bool locked, Type[] buttons)
+        {
+            var f = new UploadWindowFixture(ApplicationCode.Box);
+            var host = f.Open();
+            host.UploadModel().Initialize(new ConfigSnapshot { FirstStamp = 12, SecondStamp = 11 }, "Main building");
+            f.Store.Toolbar.Api.BuildingInfo.SetIsLocked(locked);
+            var layout = new Buttons();
+
+            new HandlerConfigurator().Configure(layout, host, new List<BoxProperty>());
+
+            Assert.Equal(buttons, layout.Registered);
+        }
+
         private static TaskRecord Level(string title, double? elevation)
         {
             var level = new TaskRecord();
