@@ -154,6 +154,18 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 		OnFileAdded(file, (Identifier2)(-997L), null);
 	}
 
+	public override void OnFileAdded(PluginWeb_File file, Identifier2 propertyId, object originalValues)
+	{
+		FileUploadState state = new FileUploadState();
+		state.action = propertyId;
+		state.file = file;
+		state.owner = this;
+		state.service = GetStoreAs<RevitProjectExporter>();
+		// The check reads the model's views, so it runs on Revit's thread; the page's call arrives
+		// on a worker thread.
+		ThreadHelper.Send(new Action(state.RunFileUpload), null);
+	}
+
 	public bool ValidateDocument(Document document)
 	{
 		// Family documents are refused; the user gets a warning with a single OK button and false
