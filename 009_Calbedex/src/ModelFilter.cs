@@ -2,7 +2,8 @@ using Calbedex.Plugins.Core.Upload.RPC.Models;
 
 /// <summary>
 /// The model upload's context: the 3D view (index) and name (title) of the first model upload, and
-/// the room export's file name (code) and label (description).
+/// the names of the phase (code) and design option (description) the room export keeps its rooms to
+/// (null: any).
 /// </summary>
 internal sealed class ModelFilter : UploadContext
 {
