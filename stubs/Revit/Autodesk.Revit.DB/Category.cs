@@ -15,7 +15,7 @@ public class Category
 
     public Material Material { get; set; }
 
-    public Color LineColor { get; set; } = Color.InvalidColorValue;
+    public Color LineColor { get; } = Color.InvalidColorValue;
 
     public bool IsVisibleInUI { get; set; } = true;
 

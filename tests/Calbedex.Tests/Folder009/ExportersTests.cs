@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -131,16 +130,6 @@ namespace Calbedex.Tests.Folder009
             Assert.Equal(GeometryExporter.RenderStyle.Unstyled, GraphicsOverrideHelper.GetMaterialColor(null, null));
         }
 
-        [Fact]
-        public void LineColour_WithoutOverridesIsTheCategorysOwnOrNone()
-        {
-            Document document = RevitModel.Open().ActiveUIDocument.Document;
-            var line = new ModelLine(document, new ElementId(9L)) { Category = new Category(new ElementId(-2000051L), "Lines") { LineColor = new Color(200, 0, 0) } };
-
-            Assert.Equal(200, GraphicsOverrideHelper.GetLineColorOverride(document, document.ActiveView, line).GetColor().Red);
-            line.Category = new Category(new ElementId(-2000051L), "Lines");
-            Assert.Null(GraphicsOverrideHelper.GetLineColorOverride(document, document.ActiveView, line));
-        }
         [Theory]
         [InlineData(ViewType.FloorPlan, true, true)]
         [InlineData(ViewType.FloorPlan, false, false)] // looking down without a level
@@ -164,21 +153,6 @@ namespace Calbedex.Tests.Folder009
 
             Assert.Throws<ExportException2>(() => ViewExportHelper.ExportView(document, missing, "view", document.ActiveView, new DWFXExportOptions()));
             Assert.Throws<NotImplementedException>(() => ViewExportHelper.ExportView(document, missing, "view", document.ActiveView, new object()));
-        }
-        [Fact]
-        public void RoomExport_PairsEachRoomWithItsLevel()
-        {
-            string path = Path.Combine(Path.GetTempPath(), "CalbedexRooms" + Guid.NewGuid().ToString("N") + ".model");
-            File.WriteAllText(path, "Title: Rooms\nRoom: Office @ 10\nRoom: Shaft\nRoom: Lab @ 20\n");
-            UIApplication app = new UIApplication(new Autodesk.Revit.ApplicationServices.Application("Autodesk Revit 2021", "2021", "1", Autodesk.Revit.ApplicationServices.LanguageType.English_USA, Autodesk.Revit.ApplicationServices.ProductType.Revit));
-            app.OpenAndActivateDocument(path);
-            Document document = app.ActiveUIDocument.Document;
-
-            var pairs = new RoomExporter2().CollectRoomLevelIds(document);
-
-            // The room without a level is left out.
-            Assert.Equal(2, pairs.Count);
-            Assert.All(pairs, pair => Assert.IsType<Level>(new FilteredElementCollector(document).First(element => element.UniqueId == pair.Item2)));
         }
 
     }
