@@ -20,8 +20,13 @@ public class Transaction : IDisposable
 
     public TransactionStatus GetStatus() => status;
 
+    /// <summary>As in Revit, no transaction starts in a read-only document.</summary>
     public TransactionStatus Start()
     {
+        if (Document.IsReadOnly)
+        {
+            throw new Autodesk.Revit.Exceptions.InvalidOperationException("The document is read-only: no transaction can be started.");
+        }
         if (status == TransactionStatus.Started)
         {
             throw new Autodesk.Revit.Exceptions.InvalidOperationException("The transaction has already been started.");

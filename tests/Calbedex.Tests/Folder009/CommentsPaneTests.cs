@@ -95,16 +95,13 @@ namespace Calbedex.Tests.Folder009
             Assert.True(active.IsElementVisibleInTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate, otherView.Id));
         }
 
-        // A locked view or a read-only model is never changed: the viewpoint opens in a new 3D view.
-        [Theory]
-        [InlineData(true, false)]
-        [InlineData(false, true)]
-        public void SelectModel_KeepsALockedOrReadOnlyView_AndOpensANewOne(bool locked, bool readOnly)
+        // A locked view is never changed: the viewpoint opens in a new 3D view.
+        [Fact]
+        public void SelectModel_KeepsALockedView_AndOpensANewOne()
         {
             UIApplication app = RevitModel.Open();
             View3D active = (View3D)app.ActiveUIDocument.ActiveView;
-            active.IsLocked = locked;
-            app.ActiveUIDocument.Document.IsReadOnly = readOnly;
+            active.IsLocked = true;
             var before = active.GetOrientation();
 
             RunWhenIdle(app, Viewpoint(true));
@@ -113,6 +110,25 @@ namespace Calbedex.Tests.Folder009
             Assert.NotSame(active, opened);
             Assert.True(opened.IsPerspective);
             Assert.Same(before, active.GetOrientation());
+        }
+
+        // Revit starts no transaction in a read-only model: the viewpoint is not restored, no view
+        // is made and the failure ends in the log, not in Revit.
+        [Fact]
+        public void SelectModel_InAReadOnlyModel_ChangesNothing()
+        {
+            UIApplication app = RevitModel.Open();
+            Document doc = app.ActiveUIDocument.Document;
+            View3D active = (View3D)app.ActiveUIDocument.ActiveView;
+            doc.IsReadOnly = true;
+            var before = active.GetOrientation();
+            int views = RevitDocumentHelpers.GetNonTemplate3DViews(doc).Count;
+
+            RunWhenIdle(app, Viewpoint(true));
+
+            Assert.Same(active, app.ActiveUIDocument.ActiveView);
+            Assert.Same(before, active.GetOrientation());
+            Assert.Equal(views, RevitDocumentHelpers.GetNonTemplate3DViews(doc).Count);
         }
 
         // The Comments button refuses the development and staging platforms (the first three
