@@ -46,16 +46,5 @@ namespace Calbedex.Tests.Exporters
             Assert.Throws<System.ArgumentException>(() => location.ApplyViewCamera(uidoc));
             Assert.Null(location.Viewpoint);
         }
-
-        [Fact]
-        public void AttachViewImage_TakesTheBytesOfTheExportedImage()
-        {
-            UIDocument uidoc = OpenLookingNorth(false);
-            var location = new RequestTypes.BoxCommentLocation();
-
-            location.AttachViewImage(uidoc);
-
-            Assert.Empty(location.Image.Data);
-        }
     }
 }

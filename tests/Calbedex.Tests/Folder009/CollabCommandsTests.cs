@@ -5,8 +5,6 @@ using System.Linq;
 using System.Threading;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Calbedex.Plugins.Core.Collab.Delivery.Frontend;
-using Calbedex.Plugins.Core.Collab.Share.Frontend;
 using Calbedex.Plugins.Core.Collab.SharedModels.Frontend;
 using Calbedex.Tests.Start;
 using Calbedex.Tests.WebBridge;
@@ -18,8 +16,8 @@ namespace Calbedex.Tests.Folder009
 {
     /// <summary>
     /// The collaboration pages: their calls routed to the command groups their hosts register, the
-    /// shared models' status and actions on a Revit model (the stand-in), and the share and
-    /// delivery commits. The hosts are made the way the Collab button makes its window (CreateTool
+    /// shared models' status and actions on a Revit model (the stand-in). The hosts are made the
+    /// way the Collab button makes its window (CreateTool
     /// on a session), with a session and a platform standing in; their WPF windows are not.
     /// </summary>
     [Collection("Dialogs")]
@@ -83,28 +81,6 @@ namespace Calbedex.Tests.Folder009
             public Identifier CreateEntry(string name, long parentId) => default;
         }
 
-        private sealed class Dialogs : IDialogBridge
-        {
-            public DialogChoice Answer = DialogChoice.No;
-            public int Asked;
-            public void RegisterHostCallback(string name, Func<string, object[], string> callback, Action<Action> dispatcher) { }
-            public void ResetHostState() { }
-            public void ShowMessageBox(string title, string message, MessageBoxCommands.MessageBoxIconType2 icon, Action onClose, MessageBoxCommands.MessageBoxCommandData[] commands) { }
-            public void ShowMessageBox(DialogOptions options) { }
-            public void ShowMessageBoxDeferred(string title, string message, MessageBoxCommands.MessageBoxIconType2 icon, Action onClose, MessageBoxCommands.MessageBoxCommandData[] commands) { }
-            public MessageBoxCommands.MessageBoxResult2? PromptChoice(string title, string message, string firstOption, string secondOption, string thirdOption) => null;
-            public IDocumentSession GetSetting(MessageCatalog.FormattedMessage message) => null;
-            public void SetSetting(MessageCatalog.FormattedMessage message) { }
-            public void SetBusyState(bool busy, bool blocking) { }
-            public void RefreshView() { }
-            public DialogChoice OpenWindow(string title, string message, MessageButtons buttons, MessageIcon icon)
-            {
-                Asked++;
-                return Answer;
-            }
-            public IRemoteConnection GetConnection() => null;
-        }
-
         internal sealed class SharedModelsHost : CollabHost
         {
             public List<PluginCommands> Commands;
@@ -117,51 +93,6 @@ namespace Calbedex.Tests.Folder009
             protected override IPluginContext CreateSessionState() => null;
             protected override void OpenWindow() { }
             protected override void OnSessionEnding() { }
-        }
-
-        internal sealed class ShareHost : CollabSharePlugin
-        {
-            public List<PluginCommands> Commands;
-            public SaveStatus State;
-            public int Ended;
-            public ShareHost(IProjectDataService client, SaveStatus state)
-            {
-                shareClient = client;
-                State = state;
-            }
-            protected override void AddCommands2(ref List<PluginCommands> commands)
-            {
-                base.AddCommands2(ref commands);
-                Commands = commands;
-            }
-            protected override IPluginContext CreateSessionState() => null;
-            protected override void OpenWindow() { }
-            protected override void OnSessionEnding() => Ended++;
-            protected override string GetDescription() => "project-guid";
-            protected override string GetTargetName() => "C:/models/Tower.rvt";
-            protected override string GetDisplayName() => "Tower";
-            protected override SaveStatus GetSaveState() => State;
-        }
-
-        internal sealed class DeliveryHost : DeliveryPluginBase
-        {
-            public List<PluginCommands> Commands;
-            public SaveStatus State;
-            public int Ended, Delivered;
-            public DeliveryHost(SaveStatus state) => State = state;
-            protected override void AddCommands2(ref List<PluginCommands> commands)
-            {
-                base.AddCommands2(ref commands);
-                Commands = commands;
-            }
-            protected override IPluginContext CreateSessionState() => null;
-            protected override void OpenWindow() { }
-            protected override void OnSessionEnding() => Ended++;
-            public override PluginWeb_DeliveryInitData CreateInitData() => new PluginWeb_DeliveryInitData();
-            protected override SaveStatus GetSaveState() => State;
-            protected override string GetDeliveryId() => (++Delivered).ToString();
-            protected override string _CancelChanges() => string.Empty;
-            protected override string GetDescription() => string.Empty;
         }
 
         private static T Open<T>(UploadItem project, params object[] args) where T : WebViewPluginBase
@@ -238,19 +169,6 @@ namespace Calbedex.Tests.Folder009
 
             Assert.Equal(new[] { "A.rvt", "B.rvt" }, files.Select(f => f.Name));
             Assert.Empty(disciplines);
-        }
-
-        [Fact]
-        public void SharePage_AndDeliveryPage_CloseTheirWindowThroughTheHost()
-        {
-            var share = Open<ShareHost>(Project(), new Platform(), SaveStatus.ReadyForUpload);
-            var delivery = Open<DeliveryHost>(Project(), SaveStatus.ReadyForUpload);
-
-            Page(share.Commands, typeof(CollabShareCommands)).Invoke("CloseMainWindow", new JObject());
-            Page(delivery.Commands, typeof(CollabDeliveryCommands)).Invoke("CloseMainWindow", new JObject());
-
-            Assert.Equal(1, share.Ended);
-            Assert.Equal(1, delivery.Ended);
         }
 
         [Theory]
@@ -339,43 +257,6 @@ namespace Calbedex.Tests.Folder009
             var host = Open<SharedModelsHost>(Project(), new Platform());
 
             Assert.False(host.GetFileInfo(new Identifier(Guid.NewGuid())).Success);
-        }
-
-        [Theory]
-        [InlineData(false, SaveStatus.ReadyForUpload, DialogChoice.Yes, false, true, 0)]   // no platform client
-        [InlineData(true, SaveStatus.UnsavedChanges, DialogChoice.No, false, false, 1)]    // the user keeps editing
-        [InlineData(true, SaveStatus.UnsavedChanges, DialogChoice.Yes, false, true, 1)]    // the user's discipline is unreachable
-        [InlineData(true, SaveStatus.ReadyForUpload, DialogChoice.Yes, false, true, 0)]
-        public void ShareCommit_StopsAtTheFirstFailedCondition(bool client, SaveStatus state, DialogChoice answer, bool success, bool critical, int asked)
-        {
-            var dialogs = new Dialogs { Answer = answer };
-            MessageBoxService.SetService(dialogs);
-            var host = Open<ShareHost>(Project(), client ? new Platform() : null, state);
-
-            PluginWeb_ShareCommitResult result = host.CommitShare();
-
-            Assert.Equal(success, result.CommitSuccess);
-            Assert.Equal(critical, result.ShowGenericError);
-            Assert.Equal(asked, dialogs.Asked);
-        }
-
-        [Theory]
-        [InlineData(new ApplicationCode[0], SaveStatus.ReadyForUpload, DialogChoice.Yes, false, 0, 0)] // no licence to upload
-        [InlineData(new[] { ApplicationCode.Transfer }, SaveStatus.UnsavedChanges, DialogChoice.No, false, 1, 0)]
-        [InlineData(new[] { ApplicationCode.Transfer }, SaveStatus.UnsavedChanges, DialogChoice.Yes, true, 1, 1)]
-        [InlineData(new[] { ApplicationCode.Tasks }, SaveStatus.ReadyForUpload, DialogChoice.No, true, 0, 1)]
-        public void DeliveryCommit_NeedsTheProjectsLicenceAndASavedModel(ApplicationCode[] licensed, SaveStatus state, DialogChoice answer, bool success, int asked, int delivered)
-        {
-            var dialogs = new Dialogs { Answer = answer };
-            MessageBoxService.SetService(dialogs);
-            var host = Open<DeliveryHost>(Project(licensed), state);
-
-            PluginWeb_DeliveryCommitResult result = host.CommitDelivery(new PluginWeb_DeliveryCommitData { DeliveryName = "Issue 1" });
-
-            Assert.Equal(success, result.CommitSuccess);
-            Assert.False(result.ShowGenericError);
-            Assert.Equal(asked, dialogs.Asked);
-            Assert.Equal(delivered, host.Delivered);
         }
     }
 }

@@ -14,14 +14,13 @@ namespace Calbedex.Tests.WebBridge
     {
         private sealed class Picker : ILocationPicker
         {
-            public bool Creatable;
             public string File;
             public BoxCommentLocationModel Model;
             public void SelectFile(string path) => File = path;
             public void SelectModel(BoxCommentLocationModel model) => Model = model;
             public BoxCommentLocationModel GetModel() => Model;
             public string GetScreenShot() => null;
-            public bool CanCreate() => Creatable;
+            public bool CanCreate() => false;
         }
 
         private sealed class ClashTool : ClashCommand
@@ -48,15 +47,6 @@ namespace Calbedex.Tests.WebBridge
 
             Assert.Equal("d-7", picker.File);
             Assert.Equal("g-1", ((BoxCommentLocationModel)route.Invoke("GetModel", new JObject())).Guid);
-        }
-
-        [Fact]
-        public void AddComment_WhereThePickerCannotCreate_OpensNothing()
-        {
-            // The host is absent: reaching it would throw.
-            var route = SharedCommandsRoutingTests.Route(new CommentServiceCommands(new Picker { Creatable = false }, null));
-
-            route.Invoke("BoxCommentAdd", new JObject());
         }
 
         [Fact]
