@@ -15,7 +15,7 @@ public abstract class Definition
 
     public ForgeTypeId GetDataType() => DataType;
 
-    public ForgeTypeId GroupTypeId { private get; set; } = new ForgeTypeId(string.Empty);
+    private ForgeTypeId GroupTypeId { get; } = new ForgeTypeId(string.Empty);
 
     public ForgeTypeId GetGroupTypeId() => GroupTypeId;
 }

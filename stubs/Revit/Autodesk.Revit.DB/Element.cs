@@ -28,11 +28,8 @@ public class Element : IDisposable
 
     public ElementId CreatedPhaseId { get; set; } = ElementId.InvalidElementId;
 
-    private ElementId typeId = ElementId.InvalidElementId;
-
-    public ElementId GetTypeId() => typeId;
-
-    public void ChangeTypeId(ElementId typeId) => this.typeId = typeId;
+    /// <summary>The stand-in's elements have no type.</summary>
+    public ElementId GetTypeId() => ElementId.InvalidElementId;
 
     public bool IsHidden(View view) => false;
 

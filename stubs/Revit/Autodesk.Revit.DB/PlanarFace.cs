@@ -3,14 +3,11 @@ namespace Autodesk.Revit.DB
 {
 public class PlanarFace : Face
 {
-    public PlanarFace(Mesh mesh, BoundingBoxUV boundingBox, XYZ origin, XYZ faceNormal) : base(mesh, boundingBox)
+    public PlanarFace(Mesh mesh, BoundingBoxUV boundingBox, XYZ origin) : base(mesh, boundingBox)
     {
         Origin = origin;
-        FaceNormal = faceNormal;
     }
 
     public XYZ Origin { get; }
-
-    public XYZ FaceNormal { get; }
 }
 }

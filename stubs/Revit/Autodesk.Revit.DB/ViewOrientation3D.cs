@@ -3,14 +3,12 @@ namespace Autodesk.Revit.DB
 {
 public class ViewOrientation3D
 {
+    /// <summary>Nothing reads the eye position back, so it is not kept.</summary>
     public ViewOrientation3D(XYZ eyePosition, XYZ upDirection, XYZ forwardDirection)
     {
-        EyePosition = eyePosition;
         UpDirection = upDirection;
         ForwardDirection = forwardDirection;
     }
-
-    public XYZ EyePosition { get; }
 
     public XYZ UpDirection { get; }
 

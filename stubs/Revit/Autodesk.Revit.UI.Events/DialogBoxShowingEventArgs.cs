@@ -13,13 +13,9 @@ public class DialogBoxShowingEventArgs : EventArgs
 
     public string DialogId { get; }
 
-    public bool OverrideResult(int resultCode)
+    /// <summary>The stand-in shows no dialogs, so nothing takes the answer.</summary>
+    public void OverrideResult(int resultCode)
     {
-        OverriddenResult = resultCode;
-        return true;
     }
-
-    /// <summary>The answer a handler gave, or null when the user is to answer.</summary>
-    public int? OverriddenResult { get; private set; }
 }
 }

@@ -6,13 +6,10 @@ public class PushButton : RibbonItem
     internal PushButton(PushButtonData data)
         : base(data)
     {
-        ItemText = data.Text;
         AssemblyName = data.AssemblyName;
         ClassName = data.ClassName;
         AvailabilityClassName = data.AvailabilityClassName;
     }
-
-    public string ItemText { get; set; }
 
     public string AssemblyName { get; }
 

@@ -3,18 +3,15 @@ using System.Windows.Media;
 
 namespace Autodesk.Revit.UI
 {
-/// <summary>What a ribbon push button is made from: name, text, assembly path and command class.</summary>
+/// <summary>What a ribbon push button is made from: name, assembly path and command class (its text is not kept: nothing reads it).</summary>
 public class PushButtonData : RibbonItemData
 {
     public PushButtonData(string name, string text, string assemblyName, string className)
         : base(name)
     {
-        Text = text;
         AssemblyName = assemblyName;
         ClassName = className;
     }
-
-    public string Text { get; set; }
 
     public string AssemblyName { get; set; }
 
