@@ -7,13 +7,11 @@ public class AddInId
 {
     private readonly string name;
 
+    /// <summary>The manifest entry's AddInId and Name; the add-in reads only the name.</summary>
     public AddInId(Guid guid, string name)
     {
-        GetGUID = guid;
         this.name = name;
     }
-
-    public Guid GetGUID { get; }
 
     /// <summary>The Name of the add-in's manifest entry.</summary>
     public string GetAddInName() => name;
