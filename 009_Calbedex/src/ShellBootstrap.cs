@@ -9,9 +9,11 @@ public sealed class ShellBootstrap : IRemoteConnection
     public event EventHandler<bool> BusyChanged;
 
     /// <summary>
-    /// Raised when the stored login is dropped, which ends the session that stands on it.
+    /// Raised when the stored login is dropped, which ends the session that stands on it. Static, as
+    /// the login window's events are: the session subscribes on one connection and the dialog
+    /// service puts a new one in its place, whose Disconnect reaches it all the same.
     /// </summary>
-    private event EventHandler<bool> SessionExpired;
+    private static event EventHandler<bool> SessionExpired;
 
     public void AddSessionExpired(EventHandler<bool> handler) => SessionExpired += handler;
 

@@ -17,7 +17,7 @@ namespace Calbedex.Plugins.Revit {
 			}
 
 			ProjectAccessor project = session.GetState();
-			string projectName = project.HasSource() ? project.GetName() : "none selected";
+			string projectName = project.HasSource() ? project.GetTitle() : "none selected";
 			string access = project.HasTags() ? string.Join(", ", project.GetTags().Select(feature => feature.ToString())) : "none";
 			TaskDialog.Show(Resources.AddIn_name, $"User: {session.GetDisplayName()} ({session.GetDescription()})\nProject: {projectName}\nAccess: {access}", TaskDialogCommonButtons.Ok);
 			return Result.Succeeded;
