@@ -4,15 +4,7 @@
 internal sealed class FileListResponse : FileOperationResult
 {
     /// <summary>
-    /// The project's files, each as StoredItem holds it.
+    /// The project's files (as 006's answer of the same name and 007's FileBatchResponse have them).
     /// </summary>
-    public System.Collections.Generic.List<FileEntry> Files;
-
-    internal sealed class FileEntry
-    {
-        public System.Guid Info;
-        public string Key;
-        public System.DateTime Created;
-        public long Length;
-    }
+    public System.Collections.Generic.List<FileUpdateInfo> FileResponses;
 }

@@ -41,7 +41,7 @@ internal sealed class ProjectFileService : IProjectQueryService
     /// The project's files.
     /// </summary>
     public Result2<List<StoredItem>> GetCategories() =>
-        Ask(() => (_client.ConvertFifth(new ProjectRequest { ProjectId = _projectId }).Files ?? new List<FileListResponse.FileEntry>()).Select(ToStoredItem).ToList());
+        Ask(() => (_client.ConvertFifth(new ProjectRequest { ProjectId = _projectId }).FileResponses ?? new List<FileUpdateInfo>()).Select(ToStoredItem).ToList());
 
     public Result2<ModelSet> GetDetails(Identifier identifier) =>
         Ask(() => _client.ConvertSeventh(new FileReference { FileId = identifier.ToString(), ProjectId = _projectId }));
@@ -90,13 +90,18 @@ internal sealed class ProjectFileService : IProjectQueryService
         }
     }
 
-    private static StoredItem ToStoredItem(FileListResponse.FileEntry entry)
+    /// <summary>
+    /// A file of the list as the shared models read it: its id, name, last update and (in the
+    /// length) the discipline that shared it.
+    /// </summary>
+    private static StoredItem ToStoredItem(FileUpdateInfo entry)
     {
         StoredItem item = new StoredItem();
-        item.SetInfo(new Identifier(entry.Info));
-        item.SetKey(entry.Key);
-        item.SetCreated(entry.Created);
-        item.SetLength(entry.Length);
+        Identifier.TryParse(entry.FileId, out Identifier id);
+        item.SetInfo(id);
+        item.SetKey(entry.FileName);
+        item.SetCreated(entry.UpdatedDate);
+        item.SetLength(entry.DisciplineId);
         return item;
     }
 }

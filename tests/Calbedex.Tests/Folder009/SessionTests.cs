@@ -4,6 +4,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 using System.Net;
+using System.Reflection;
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Calbedex.Tests.Folder009
@@ -11,7 +14,7 @@ namespace Calbedex.Tests.Folder009
     /// <summary>
     /// The session's project data source (ApiCacheClient): which failures of the platform's API
     /// count as the client's own error; the project picker's check of a picked project
-    /// (EntryLoader).
+    /// (EntryLoader); the project's file list as the project-query service reads it.
     /// </summary>
     public class SessionTests
     {
@@ -137,6 +140,35 @@ namespace Calbedex.Tests.Folder009
         public void StatusErrorIsTheClientsOnlyFrom400To499(HttpStatusCode status, bool clientError)
         {
             Assert.Equal(clientError, ApiCacheClient.IsClientError<ProjectKey>(new HttpStatusException("failed", status)));
+        }
+
+        /// <summary>The project-query service's client, answering the file list with the platform's reply read as ApiClientBase reads one.</summary>
+        private sealed class FileListReply(string json) : IEntityConverter
+        {
+            public FileListResponse ConvertFifth(ProjectRequest source) => JsonConvert.DeserializeObject<FileListResponse>(json);
+            public UserGroupInfo ConvertFirst(UserGroupDto source) => throw new NotSupportedException();
+            public FilterSet ConvertSecond(ProjectRequest3 source) => throw new NotSupportedException();
+            public ProjectFileInfo ConvertThird(ProjectFile source) => throw new NotSupportedException();
+            public FileOptionSetting ConvertFourth(FileOptionDto source) => throw new NotSupportedException();
+            public FileHashRecord ConvertSixth(FileLink source) => throw new NotSupportedException();
+            public ModelSet ConvertSeventh(FileReference source) => throw new NotSupportedException();
+        }
+
+        [Fact]
+        public void ProjectFiles_AreReadFromTheListAsThePlatformAnswersIt()
+        {
+            // The service's own client is made from hidden strings (absent here), so the service is
+            // made without its constructor and given the client.
+            var service = (ProjectFileService)FormatterServices.GetUninitializedObject(typeof(ProjectFileService));
+            typeof(ProjectFileService).GetField("_client", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(service, new FileListReply(
+                "{\"FileResponses\": [{\"FileId\": \"6f9619ff-8b86-d011-b42d-00cf4fc964ff\", \"FileName\": \"A.rvt\", \"UpdatedDate\": \"2024-05-01T00:00:00\", \"DisciplineId\": 7}]}"));
+
+            StoredItem file = Assert.Single(service.GetCategories().RequireValue());
+
+            Assert.Equal("6f9619ff-8b86-d011-b42d-00cf4fc964ff", file.GetInfo().ToString());
+            Assert.Equal("A.rvt", file.GetKey());
+            Assert.Equal(new DateTime(2024, 5, 1), file.GetCreated());
+            Assert.Equal(7, file.GetLength()); // the discipline that shared it
         }
 
         [Fact]
