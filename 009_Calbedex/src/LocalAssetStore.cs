@@ -83,10 +83,10 @@ public sealed class LocalAssetStore : IProjectDataService
     public Identifier CreateEntry(string path, long size)
     {
          return documentLookup.FindDocument(path, size); }
-    // The project's shared files and their hashes are asked of the session's project-query
-    // service (missing while the session has no project). A file's download and the upload of this
-    // model have no request of that service (its file answer holds no content, and nothing gives
-    // the binary slot an upload needs); these answer that they cannot be reached.
+    // The project's shared files, their hashes and a file's download are asked of the session's
+    // project-query service (missing while the session has no project). The upload of this model
+    // has no request of that service (nothing gives the binary slot an upload needs); it answers
+    // that it cannot be reached.
     private const string NoProjectService = "No project-query service: the platform's shared models cannot be reached.";
     private IProjectQueryService? GetProjectQueryService() => viewHost?.GetViewModel()?.GetProjectQueryService();
     public Result2<string> GetDisplayName(Identifier identifier)
@@ -100,9 +100,20 @@ public sealed class LocalAssetStore : IProjectDataService
             return Result2<List<ValueBinding>>.CreateMissing(files?.ValueName ?? NoProjectService);
         return files.RequireValue().Select(CreateValueBinding).ToList();
     }
+    /// <summary>
+    /// Fetches the file where the project's file list keeps it (its id and extension) and stores
+    /// the identity the platform gives with it, so GetAllLevels lists it.
+    /// </summary>
     public OperationResult2 GetDetails(Identifier identifier)
     {
-        return new OperationResult2(identifier.ToString(), false, NoProjectService);
+        Result2<ModelSet>? details = GetProjectQueryService()?.GetDetails(identifier);
+        if (details == null || !details.CheckValid())
+            return new OperationResult2(identifier.ToString(), false, details?.ValueName ?? NoProjectService);
+        ModelSet file = details.RequireValue();
+        string path = Path.Combine(GetStorageDirectory(), identifier.ToString() + Path.GetExtension(file.FileName));
+        new ApiClient2().DownloadFile(file.DownloadUrl, path);
+        settingsStore.SetSetting(path, new ModelIdentity { FileId = identifier, NativeId = file.NativeId, Name = file.FileName, DisciplineId = file.DisciplineId, Hash = file.CheckSum });
+        return new OperationResult2(identifier.ToString(), true);
     }
     public OperationResult2 UploadFile(IUploadTarget target)
     {
