@@ -33,7 +33,7 @@ internal sealed class RemoteCallSerializer<T0, T1> {
             Error = OnSerializationError,
             ContractResolver = new DataMemberContractResolver(),
             MaxDepth = 128,
-            Converters = new List<JsonConverter> { new TextParser(), new NullableValueParser() }
+            Converters = new List<JsonConverter> { new TextParser(), new NullableValueParser(), new IdentifierParser() }
         };
     }
 

@@ -271,24 +271,26 @@ namespace Calbedex.Tests.Folder009
         }
 
         [Fact]
-        public void DownloadAndLink_FetchesAMissingFileThenLinksIt()
+        public void DownloadPage_FetchesTheChosenMissingFilesThenLinksThem()
         {
             var project = new SharedProject();
-            int fetched = 0;
             project.Platform.Download = id =>
             {
-                fetched++;
                 File.WriteAllText(project.PathOf(id), "v1");
                 return new OperationResult2(id.ToString(), true);
             };
             var host = Open<SharedModelsHost>(Project(), project.Platform);
             host.GetLinkedFiles();
+            var page = SharedCommandsRoutingTests.Route(new CollabDownloadAdapter(host).GetRenderOptions().GetLayers()
+                .Single(c => c is Calbedex.Plugins.Core.Collab.SharedModels.Download.Frontend.CollabDownloadCommands));
 
-            OperationResult2 result = new CollabDownloadAdapter(host).LookupItem(project.A);
+            var one = (OperationResult2)page.Invoke("DownloadFileFromProjectFileBrowser", new JObject { ["fileKey"] = project.A.ToString() });
+            var all = (Dictionary<Identifier, OperationResult2>)page.Invoke("DownloadFilesFromProjectFileBrowser", new JObject { ["fileKeys"] = new JArray(project.B.ToString()) });
 
-            Assert.True(result.Success);
-            Assert.Equal(1, fetched);
+            Assert.True(one.Success);
+            Assert.True(all[project.B].Success);
             Assert.True(project.Links.Exists(project.PathOf(project.A)));
+            Assert.True(project.Links.Exists(project.PathOf(project.B)));
         }
 
         [Fact]

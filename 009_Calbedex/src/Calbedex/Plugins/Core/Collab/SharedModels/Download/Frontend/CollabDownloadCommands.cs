@@ -63,5 +63,13 @@ namespace Calbedex.Plugins.Core.Collab.SharedModels.Download.Frontend
 			}
 			return webClientResult.RequireValue();
 		}
+
+		/// <summary>
+		/// Downloads the chosen models where needed and links them, each answered under its id. No
+		/// error handling here, so exceptions from the adapter reach the caller.
+		/// </summary>
+		public Dictionary<Identifier, OperationResult2> DownloadFilesFromProjectFileBrowser(List<Identifier> fileKeys) => _handler.BuildEntryMap(fileKeys);
+
+		public OperationResult2 DownloadFileFromProjectFileBrowser(Identifier fileKey) => _handler.LookupItem(fileKey);
 	}
 }
