@@ -12,7 +12,7 @@ public class Application : ControlledApplication
     public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
 
     /// <summary>The user signed in to the host.</summary>
-    public string Username { get; set; } = System.Environment.UserName;
+    public string Username { get; } = System.Environment.UserName;
 
     /// <summary>Releases API objects the add-in no longer holds; the stand-in holds none.</summary>
     /// <summary>The content libraries by name; the stand-in's host has none set.</summary>

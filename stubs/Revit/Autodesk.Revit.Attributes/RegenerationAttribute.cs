@@ -8,9 +8,6 @@ public sealed class RegenerationAttribute : Attribute
 {
     public RegenerationAttribute(RegenerationOption option)
     {
-        Option = option;
     }
-
-    public RegenerationOption Option { get; }
 }
 }

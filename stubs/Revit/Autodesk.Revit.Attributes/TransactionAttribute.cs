@@ -8,9 +8,6 @@ public sealed class TransactionAttribute : Attribute
 {
     public TransactionAttribute(TransactionMode mode)
     {
-        Mode = mode;
     }
-
-    public TransactionMode Mode { get; }
 }
 }

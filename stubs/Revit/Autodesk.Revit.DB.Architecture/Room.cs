@@ -8,15 +8,15 @@ public class Room : SpatialElement
     {
     }
 
-    public string Number { get; set; }
+    public string Number { get; }
 
     /// <summary>The room's closed shell; null while its boundary does not close.</summary>
-    public GeometryElement ClosedShell { get; set; }
+    public GeometryElement ClosedShell { get; }
 
     /// <summary>The height of the room's floor above its level (feet).</summary>
-    public double BaseOffset { get; set; }
+    public double BaseOffset { get; }
 
     /// <summary>The room's height up to its upper limit (feet).</summary>
-    public double UnboundedHeight { get; set; }
+    public double UnboundedHeight { get; }
 }
 }

@@ -5,11 +5,5 @@ namespace Autodesk.Revit.DB.Events
 {
 public class DocumentClosingEventArgs : EventArgs
 {
-    public DocumentClosingEventArgs(Document document)
-    {
-        Document = document;
-    }
-
-    public Document Document { get; }
 }
 }

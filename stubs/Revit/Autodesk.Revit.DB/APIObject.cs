@@ -4,6 +4,6 @@ namespace Autodesk.Revit.DB
 /// <summary>The base of the API's objects.</summary>
 public class APIObject
 {
-    public bool IsReadOnly { get; set; }
+    public bool IsReadOnly { get; }
 }
 }

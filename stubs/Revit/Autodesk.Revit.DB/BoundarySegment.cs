@@ -6,11 +6,6 @@ public class BoundarySegment
 {
     private readonly Curve curve;
 
-    public BoundarySegment(Curve curve)
-    {
-        this.curve = curve;
-    }
-
     public Curve GetCurve() => curve;
 }
 }

@@ -8,7 +8,5 @@ public class BoundingBoxXYZ
     public XYZ Max { get; set; } = XYZ.Zero;
 
     public Transform Transform { get; set; } = Transform.Identity;
-
-    public bool Enabled { get; set; } = true;
 }
 }

@@ -13,11 +13,11 @@ public class Category
 
     public string Name { get; }
 
-    public Material Material { get; set; }
+    public Material Material { get; }
 
     public Color LineColor { get; } = Color.InvalidColorValue;
 
-    public bool IsVisibleInUI { get; set; } = true;
+    public bool IsVisibleInUI { get; } = true;
 
     public bool get_AllowsVisibilityControl(View view) => true;
 }

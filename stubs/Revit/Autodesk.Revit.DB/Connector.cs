@@ -3,6 +3,6 @@ namespace Autodesk.Revit.DB
 {
 public class Connector
 {
-    public MEPSystem MEPSystem { get; set; }
+    public MEPSystem MEPSystem { get; }
 }
 }

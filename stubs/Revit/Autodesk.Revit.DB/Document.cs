@@ -111,7 +111,7 @@ public class Document : IDisposable
     public bool IsReadOnly { get; set; }
 
     /// <summary>True for a model with no file of its own (opened detached from its central model).</summary>
-    public bool IsDetached { get; set; }
+    public bool IsDetached { get; }
 
     public bool IsModified { get; set; }
 
@@ -224,9 +224,9 @@ public class Document : IDisposable
         return set;
     }
 
-    public bool IsWorkshared { get; set; }
+    public bool IsWorkshared { get; }
 
-    public bool IsModifiable { get; set; }
+    public bool IsModifiable { get; }
 
     /// <summary>Exports the views to folder/name.dwg (here an empty file per call); false when the folder is missing.</summary>
     public bool Export(string folder, string name, ICollection<ElementId> views, DWGExportOptions options) => WriteExport(folder, name + ".dwg");

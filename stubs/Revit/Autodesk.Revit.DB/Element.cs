@@ -26,7 +26,7 @@ public class Element : IDisposable
 
     public virtual string Name { get; set; }
 
-    public ElementId CreatedPhaseId { get; set; } = ElementId.InvalidElementId;
+    public ElementId CreatedPhaseId { get; } = ElementId.InvalidElementId;
 
     /// <summary>The stand-in's elements have no type.</summary>
     public ElementId GetTypeId() => ElementId.InvalidElementId;
@@ -41,9 +41,9 @@ public class Element : IDisposable
 
     internal GeometryElement Geometry { get; set; }
 
-    public Location Location { get; set; }
+    public Location Location { get; }
 
-    public DesignOption DesignOption { get; set; }
+    public DesignOption DesignOption { get; }
 
     /// <summary>The box around the element's geometry; null for an element without geometry.</summary>
     public BoundingBoxXYZ get_BoundingBox(View view) => Geometry?.GetBoundingBox();

@@ -20,9 +20,9 @@ public class Face : GeometryObject
 
     private BoundingBoxUV BoundingBox { get; }
 
-    public bool IsTwoSided { get; set; }
+    public bool IsTwoSided { get; }
 
-    public ElementId MaterialElementId { get; set; } = ElementId.InvalidElementId;
+    public ElementId MaterialElementId { get; } = ElementId.InvalidElementId;
 
     public Mesh Triangulate() => Mesh;
 

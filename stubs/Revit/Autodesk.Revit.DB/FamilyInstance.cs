@@ -8,13 +8,13 @@ public class FamilyInstance : Instance
     {
     }
 
-    public MEPModel MEPModel { get; set; }
+    public MEPModel MEPModel { get; }
 
-    public bool Invisible { get; set; }
+    public bool Invisible { get; }
 
-    public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
+    public ElementId LevelId { get; } = ElementId.InvalidElementId;
 
-    public Transform Transform { get; set; } = Transform.Identity;
+    public Transform Transform { get; } = Transform.Identity;
 
     /// <summary>The placement of the instance's symbol in the model.</summary>
     public Transform GetTransform() => Transform;

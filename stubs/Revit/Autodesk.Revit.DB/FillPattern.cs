@@ -3,6 +3,6 @@ namespace Autodesk.Revit.DB
 {
 public class FillPattern
 {
-    public bool IsSolidFill { get; set; }
+    public bool IsSolidFill { get; }
 }
 }

@@ -8,7 +8,7 @@ public class FillPatternElement : Element
     {
     }
 
-    public FillPattern Pattern { get; set; } = new FillPattern();
+    public FillPattern Pattern { get; } = new FillPattern();
 
     public FillPattern GetFillPattern() => Pattern;
 }

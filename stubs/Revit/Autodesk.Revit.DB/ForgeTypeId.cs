@@ -18,8 +18,6 @@ public class ForgeTypeId : IEquatable<ForgeTypeId>
 
     public string TypeId { get; }
 
-    public bool Empty() => string.IsNullOrEmpty(TypeId);
-
     public bool Equals(ForgeTypeId other) => other is object && other.TypeId == TypeId;
 
     public override bool Equals(object obj) => Equals(obj as ForgeTypeId);

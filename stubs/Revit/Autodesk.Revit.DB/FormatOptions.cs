@@ -11,10 +11,7 @@ public class FormatOptions
 
     public FormatOptions(ForgeTypeId unitTypeId)
     {
-        UnitTypeId = unitTypeId;
     }
-
-    public ForgeTypeId UnitTypeId { get; }
 
     public bool UseDefault { get; set; }
 

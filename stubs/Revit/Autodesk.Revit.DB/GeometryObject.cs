@@ -7,8 +7,8 @@ public class GeometryObject
 
     public int Id { get; } = ++nextId;
 
-    public ElementId GraphicsStyleId { get; set; } = ElementId.InvalidElementId;
+    public ElementId GraphicsStyleId { get; } = ElementId.InvalidElementId;
 
-    public Visibility Visibility { get; set; } = Visibility.Visible;
+    public Visibility Visibility { get; } = Visibility.Visible;
 }
 }

@@ -8,6 +8,6 @@ public class GraphicsStyle : Element
     {
     }
 
-    public Category GraphicsStyleCategory { get; set; }
+    public Category GraphicsStyleCategory { get; }
 }
 }

@@ -12,6 +12,6 @@ public class InternalDefinition : Definition
 
     public BuiltInParameter BuiltInParameter { get; }
 
-    public bool Visible { get; set; } = true;
+    public bool Visible { get; } = true;
 }
 }

@@ -3,11 +3,6 @@ namespace Autodesk.Revit.DB
 {
 public class LocationPoint : Location
 {
-    public LocationPoint(XYZ point)
-    {
-        Point = point;
-    }
-
     public XYZ Point { get; }
 }
 }

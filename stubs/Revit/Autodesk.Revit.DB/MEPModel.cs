@@ -3,6 +3,6 @@ namespace Autodesk.Revit.DB
 {
 public class MEPModel
 {
-    public ConnectorManager ConnectorManager { get; set; }
+    public ConnectorManager ConnectorManager { get; }
 }
 }

@@ -8,8 +8,8 @@ public class MEPSystemType : ElementType
     {
     }
 
-    public Color LineColor { get; set; } = Color.InvalidColorValue;
+    public Color LineColor { get; } = Color.InvalidColorValue;
 
-    public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
+    public ElementId MaterialId { get; } = ElementId.InvalidElementId;
 }
 }

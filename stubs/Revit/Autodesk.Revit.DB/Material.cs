@@ -12,8 +12,8 @@ public class Material : Element
 
     public int Transparency { get; set; }
 
-    public int Shininess { get; set; }
+    public int Shininess { get; }
 
-    public int Smoothness { get; set; }
+    public int Smoothness { get; }
 }
 }

@@ -12,12 +12,12 @@ public class ProjectPosition
         Angle = angle;
     }
 
-    public double EastWest { get; set; }
+    public double EastWest { get; }
 
-    public double NorthSouth { get; set; }
+    public double NorthSouth { get; }
 
-    public double Elevation { get; set; }
+    public double Elevation { get; }
 
-    public double Angle { get; set; }
+    public double Angle { get; }
 }
 }

@@ -7,11 +7,8 @@ public class RevitLinkType : Element
     internal RevitLinkType(Document document, ElementId id, ModelPath path)
         : base(document, id)
     {
-        Path = path;
         Name = System.IO.Path.GetFileName(path.UserVisiblePath);
     }
-
-    internal ModelPath Path { get; }
 
     public static LinkLoadResult Create(Document document, ModelPath path, RevitLinkOptions options) => new LinkLoadResult(document.AddLinkType(path).Id);
 

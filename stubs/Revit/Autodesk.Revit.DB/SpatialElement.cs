@@ -11,16 +11,16 @@ public class SpatialElement : Element
     }
 
     /// <summary>The floor area (square feet).</summary>
-    public double Area { get; set; }
+    public double Area { get; }
 
     public Level Level { get; set; }
 
     /// <summary>The boundary loops, each a list of segments.</summary>
     public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options) => Boundary;
 
-    internal IList<IList<BoundarySegment>> Boundary { get; set; } = new List<IList<BoundarySegment>>();
+    internal IList<IList<BoundarySegment>> Boundary { get; } = new List<IList<BoundarySegment>>();
 
-    /// <summary>The solid its boundaries enclose (the stand-in's rooms are given theirs).</summary>
-    internal Solid BoundedSolid { get; set; }
+    /// <summary>The solid its boundaries enclose; none for the stand-in's rooms, whose boundaries the model file does not give.</summary>
+    internal Solid BoundedSolid { get; }
 }
 }

@@ -11,14 +11,9 @@ public class Transaction : IDisposable
     public Transaction(Document document, string name)
     {
         Document = document;
-        Name = name;
     }
 
     public Document Document { get; }
-
-    public string Name { get; }
-
-    public TransactionStatus GetStatus() => status;
 
     /// <summary>As in Revit, no transaction starts in a read-only document.</summary>
     public TransactionStatus Start()

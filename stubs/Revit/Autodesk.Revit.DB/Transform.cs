@@ -34,7 +34,5 @@ public class Transform
     public XYZ OfPoint(XYZ point) => Origin + OfVector(point);
 
     public Transform Multiply(Transform right) => new Transform { Origin = OfPoint(right.Origin), BasisX = OfVector(right.BasisX), BasisY = OfVector(right.BasisY), BasisZ = OfVector(right.BasisZ) };
-
-    public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
 }
 }

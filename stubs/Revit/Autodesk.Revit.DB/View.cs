@@ -7,7 +7,6 @@ public class View : Element
 {
     private readonly HashSet<ElementId> hiddenCategories = new HashSet<ElementId>();
     private readonly HashSet<ElementId> temporarilyHidden = new HashSet<ElementId>();
-    private ElementId temporaryViewPropertiesTemplate = ElementId.InvalidElementId;
 
     public View(Document document, ElementId id, string name, ViewType viewType)
         : base(document, id)
@@ -26,21 +25,21 @@ public class View : Element
 
     public bool IsTemplate { get; set; }
 
-    public bool CanBePrinted { get; set; } = true;
+    public bool CanBePrinted { get; } = true;
 
-    public DisplayStyle DisplayStyle { get; set; }
+    public DisplayStyle DisplayStyle { get; }
 
-    public XYZ Origin { get; set; } = XYZ.Zero;
+    public XYZ Origin { get; } = XYZ.Zero;
 
     /// <summary>The view's extent on paper (feet).</summary>
-    public BoundingBoxUV Outline { get; set; } = new BoundingBoxUV();
+    public BoundingBoxUV Outline { get; } = new BoundingBoxUV();
 
     /// <summary>The level of a plan view; null for other views.</summary>
     public Level GenLevel { get; set; }
 
-    public XYZ RightDirection { get; set; } = new XYZ(1, 0, 0);
+    public XYZ RightDirection { get; } = new XYZ(1, 0, 0);
 
-    public XYZ UpDirection { get; set; } = new XYZ(0, 0, 1);
+    public XYZ UpDirection { get; } = new XYZ(0, 0, 1);
 
     public XYZ ViewDirection { get; set; } = new XYZ(0, -1, 0);
 
@@ -65,17 +64,9 @@ public class View : Element
         {
             temporarilyHidden.Clear();
         }
-        else if (mode == TemporaryViewMode.TemporaryViewProperties)
-        {
-            temporaryViewPropertiesTemplate = ElementId.InvalidElementId;
-        }
     }
 
-    public bool EnableTemporaryViewPropertiesMode(ElementId templateId)
-    {
-        temporaryViewPropertiesTemplate = templateId;
-        return true;
-    }
+    public bool EnableTemporaryViewPropertiesMode(ElementId templateId) => true;
 
     /// <summary>The view's overrides of an element; the stand-in's views override nothing.</summary>
     public OverrideGraphicSettings GetElementOverrides(ElementId elementId) => new OverrideGraphicSettings();

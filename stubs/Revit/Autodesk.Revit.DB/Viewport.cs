@@ -15,7 +15,7 @@ public class Viewport : Element
 
     public ElementId ViewId { get; }
 
-    public ViewportRotation Rotation { get; set; }
+    public ViewportRotation Rotation { get; }
 
     public Outline GetBoxOutline() => boxOutline;
 }

@@ -6,11 +6,6 @@ namespace Autodesk.Revit.UI.Events
 /// <summary>Raised before the host shows one of its dialogs; a handler may answer it instead of the user.</summary>
 public class DialogBoxShowingEventArgs : EventArgs
 {
-    public DialogBoxShowingEventArgs(string dialogId)
-    {
-        DialogId = dialogId;
-    }
-
     public string DialogId { get; }
 
     /// <summary>The stand-in shows no dialogs, so nothing takes the answer.</summary>

@@ -3,12 +3,6 @@ namespace Autodesk.Revit.UI.Events
 {
 public class TaskDialogShowingEventArgs : DialogBoxShowingEventArgs
 {
-    public TaskDialogShowingEventArgs(string dialogId, string message)
-        : base(dialogId)
-    {
-        Message = message;
-    }
-
     public string Message { get; }
 }
 }

@@ -6,12 +6,6 @@ namespace Autodesk.Revit.UI.Events
 {
 public class ViewActivatingEventArgs : EventArgs
 {
-    public ViewActivatingEventArgs(View currentActiveView, View newActiveView)
-    {
-        CurrentActiveView = currentActiveView;
-        NewActiveView = newActiveView;
-    }
-
     public View CurrentActiveView { get; }
 
     public View NewActiveView { get; }

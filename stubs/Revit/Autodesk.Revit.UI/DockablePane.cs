@@ -11,18 +11,12 @@ public class DockablePane : IDisposable
 
     private bool shown;
 
-    internal DockablePane(DockablePaneId id, string title, IDockablePaneProvider provider)
+    internal DockablePane(DockablePaneId id)
     {
         Id = id;
-        Title = title;
-        Provider = provider;
     }
 
     public DockablePaneId Id { get; }
-
-    public string Title { get; }
-
-    internal IDockablePaneProvider Provider { get; }
 
     internal event Action<DockablePane, bool> VisibilityChanged;
 
@@ -34,7 +28,7 @@ public class DockablePane : IDisposable
         }
     }
 
-    internal static void Register(DockablePaneId id, string title, IDockablePaneProvider provider)
+    internal static void Register(DockablePaneId id)
     {
         lock (Registered)
         {
@@ -42,7 +36,7 @@ public class DockablePane : IDisposable
             {
                 throw new Autodesk.Revit.Exceptions.ArgumentException("A dockable pane with id " + id + " is already registered.");
             }
-            Registered.Add(id, new DockablePane(id, title, provider));
+            Registered.Add(id, new DockablePane(id));
         }
     }
 

@@ -5,22 +5,15 @@ using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI
 {
-/// <summary>A WPF control that shows a live preview of one view of a document.</summary>
+/// <summary>The WPF control that shows a live preview of one view of a document; the stand-in's is empty.</summary>
 public class PreviewControl : UserControl, IDisposable
 {
-    private Document document;
-
-    private readonly ElementId viewId;
-
     public PreviewControl(Document document, ElementId viewId)
     {
-        this.document = document;
-        this.viewId = viewId;
     }
 
     public void Dispose()
     {
-        document = null;
     }
 }
 }

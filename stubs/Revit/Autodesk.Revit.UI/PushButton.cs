@@ -6,15 +6,12 @@ public class PushButton : RibbonItem
     internal PushButton(PushButtonData data)
         : base(data)
     {
-        AssemblyName = data.AssemblyName;
         ClassName = data.ClassName;
         AvailabilityClassName = data.AvailabilityClassName;
     }
 
-    public string AssemblyName { get; }
-
     public string ClassName { get; }
 
-    public string AvailabilityClassName { get; set; }
+    public string AvailabilityClassName { get; }
 }
 }

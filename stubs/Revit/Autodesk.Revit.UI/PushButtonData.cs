@@ -3,19 +3,16 @@ using System.Windows.Media;
 
 namespace Autodesk.Revit.UI
 {
-/// <summary>What a ribbon push button is made from: name, assembly path and command class (its text is not kept: nothing reads it).</summary>
+/// <summary>What a ribbon push button is made from: name and command class (its text and assembly path are not kept: nothing reads them).</summary>
 public class PushButtonData : RibbonItemData
 {
     public PushButtonData(string name, string text, string assemblyName, string className)
         : base(name)
     {
-        AssemblyName = assemblyName;
         ClassName = className;
     }
 
-    public string AssemblyName { get; set; }
-
-    public string ClassName { get; set; }
+    public string ClassName { get; }
 
     public string AvailabilityClassName { get; set; }
 

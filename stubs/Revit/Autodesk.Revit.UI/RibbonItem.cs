@@ -6,11 +6,8 @@ public abstract class RibbonItem
     protected RibbonItem(RibbonItemData data)
     {
         Name = data.Name;
-        ToolTip = data.ToolTip;
     }
 
     public string Name { get; }
-
-    public string ToolTip { get; set; }
 }
 }

@@ -12,7 +12,7 @@ public class RibbonPanel
         Name = name;
     }
 
-    public string Name { get; set; }
+    public string Name { get; }
 
     public RibbonItem AddItem(RibbonItemData itemData)
     {

@@ -57,7 +57,7 @@ public class UIControlledApplication
 
     public void RegisterDockablePane(DockablePaneId id, string windowTitle, IDockablePaneProvider provider)
     {
-        DockablePane.Register(id, windowTitle, provider);
+        DockablePane.Register(id);
         DockablePane.Get(id).VisibilityChanged += (pane, shown) => DockableFrameVisibilityChanged?.Invoke(this, new DockableFrameVisibilityChangedEventArgs(pane.Id, shown));
         provider.SetupDockablePane(new DockablePaneProviderData());
     }
