@@ -8,8 +8,6 @@ public interface IExportContext
 
     void Finish();
 
-    bool IsCanceled();
-
     RenderNodeAction OnViewBegin(ViewNode node);
 
     void OnViewEnd(ElementId elementId);
@@ -17,25 +15,5 @@ public interface IExportContext
     RenderNodeAction OnElementBegin(ElementId elementId);
 
     void OnElementEnd(ElementId elementId);
-
-    RenderNodeAction OnInstanceBegin(InstanceNode node);
-
-    void OnInstanceEnd(InstanceNode node);
-
-    RenderNodeAction OnLinkBegin(LinkNode node);
-
-    void OnLinkEnd(LinkNode node);
-
-    RenderNodeAction OnFaceBegin(FaceNode node);
-
-    void OnFaceEnd(FaceNode node);
-
-    void OnRPC(RPCNode node);
-
-    void OnLight(LightNode node);
-
-    void OnMaterial(MaterialNode node);
-
-    void OnPolymesh(PolymeshTopology node);
 }
 }
