@@ -43,11 +43,7 @@ public class Parameter : APIObject
         ? UnitFormatUtils.Format(new Units(UnitSystem.Metric), Definition.GetDataType(), AsDouble(), false, WithOptions(options))
         : AsValueString();
 
-    public bool Set(double number) => Store(StorageType.Double, number);
-
     public bool Set(int number) => Store(StorageType.Integer, number);
-
-    public bool Set(string text) => Store(StorageType.String, text);
 
     public bool Set(ElementId id) => Store(StorageType.ElementId, id);
 

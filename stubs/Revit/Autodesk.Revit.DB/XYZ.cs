@@ -8,11 +8,6 @@ public class XYZ
 {
     public static readonly XYZ Zero = new XYZ(0, 0, 0);
 
-    public XYZ()
-        : this(0, 0, 0)
-    {
-    }
-
     public XYZ(double x, double y, double z)
     {
         X = x;
