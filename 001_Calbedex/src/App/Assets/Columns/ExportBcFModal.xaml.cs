@@ -94,9 +94,9 @@ namespace App.Assets.Columns
 
                 ViewModel vm = GetViewModel();
                 UploadSession options = GetOptions();
-                options.includeSheets = vm.ViewsChecked;
+                options.includeSheets = vm.SheetsChecked;
                 options.autoCreateFolders = vm.BasicsChecked;
-                options.includeViews = vm.SheetsChecked;
+                options.includeViews = vm.ViewsChecked;
                 // Sheet set names are sent only when both sheets and sheet sets are checked.
                 // Otherwise the list is null rather than empty.
                 options.warnings = null;
