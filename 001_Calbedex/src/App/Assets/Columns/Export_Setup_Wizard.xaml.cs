@@ -157,12 +157,14 @@ namespace App.Assets.Columns
         public WizardViewModel GetViewModel() => (WizardViewModel)this.DataContext;
 
         /// <summary>
-        /// The new model does not get the NotifyModel handler added in the constructor, so
-        /// ModelChanged stops following page changes unless that is wired again.
+        /// The NotifyModel handler is moved from the previous model to the new one, so
+        /// ModelChanged keeps following page changes.
         /// </summary>
         public void SetViewModel(WizardViewModel model)
         {
+            (this.DataContext as WizardViewModel)?.RemoveChanged(this.NotifyModel);
             this.DataContext = model;
+            model?.AddChanged(this.NotifyModel);
         }
 
         /// <summary>
