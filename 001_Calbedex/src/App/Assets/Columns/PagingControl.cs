@@ -30,9 +30,8 @@ namespace App.Assets.Columns
         }
 
         /// <summary>
-        /// The registered dependency properties are separate from the bool fields. The CLR
-        /// properties below never read or write them, so their values stay independent of the bound
-        /// state.
+        /// The registered dependency properties hold the bound state. The CLR properties below
+        /// read and write them, so bindings and code see the same value.
         /// </summary>
         public static readonly DependencyProperty NextEnabledProperty = DependencyProperty.Register(StringResolver.Resolve(539586394), typeof(bool), typeof(PagingControl), new PropertyMetadata(false));
 
@@ -120,17 +119,18 @@ namespace App.Assets.Columns
         {
             get
             {
-                return this.nextEnabled;
+                return (bool)GetValue(NextEnabledProperty);
             }
             set
             {
                 // An unchanged value returns early, so bindings are notified only on a real
                 // change.
-                if (nextEnabled == value)
+                if (NextEnabled == value)
                 {
                     return;
                 }
                 nextEnabled = value;
+                SetValue(NextEnabledProperty, value);
                 OnPropertyChanged(StringResolver.Resolve(539586394));
             }
         }
@@ -138,15 +138,16 @@ namespace App.Assets.Columns
         {
             get
             {
-                return this.previousEnabled;
+                return (bool)GetValue(PreviousEnabledProperty);
             }
             set
             {
-                if (previousEnabled == value)
+                if (PreviousEnabled == value)
                 {
                     return;
                 }
                 previousEnabled = value;
+                SetValue(PreviousEnabledProperty, value);
                 OnPropertyChanged(StringResolver.Resolve(539590266));
             }
         }
