@@ -782,7 +782,7 @@ namespace App.Assets.Columns
             {
                 get
                 {
-                    return false;
+                    return !sheetMode;
                 }
             }
 
@@ -894,7 +894,7 @@ namespace App.Assets.Columns
                     {
                         constantDisciplineVisible = value;
                         OnPropertyChanged("ConstantDisciplineVisible");
-                        OnPropertyChanged("ConstantDisciplineVisible");
+                        OnPropertyChanged("DisciplineVisible");
                     }
                 }
             }
