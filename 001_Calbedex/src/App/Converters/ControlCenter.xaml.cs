@@ -161,7 +161,7 @@ namespace App.Converters
                 // Width is read before it is set to 250 on the next line, so it is still the
                 // column default. The header width therefore comes from the 100 floor, not from
                 // 250.
-                dataGridColumn.Header = CreateHeaderTemplate("Name", Math.Max(100, (int)dataGridColumn.Width.Value));
+                dataGridColumn.HeaderTemplate = CreateHeaderTemplate("Name", Math.Max(100, (int)dataGridColumn.Width.Value));
                 dataGridColumn.Width = 250;
 
 
