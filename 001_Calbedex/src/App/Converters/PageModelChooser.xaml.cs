@@ -276,7 +276,7 @@ namespace App.Converters
 			// when hvf returns a non-blank value.
 			if (GetOptions().oih)
 			{
-				if (siteId == 1344 || siteId == 1345)
+				if (adminSiteRightsId == 1344 || adminSiteRightsId == 1345)
 				{
 					GetOptions().oid = ResourceStrings.jrj(874439173);
 				}
@@ -422,9 +422,9 @@ namespace App.Converters
 			DialogService.giv().gjc(dialog, null, null);
 			if (modelItem != null)
 			{
-				// Any closing that sets a dialog result applies the edited name and surroundings.
+				// Only a confirmed dialog applies the edited name and surroundings.
 				// The true argument strips the old name suffix before adding the new one.
-				if (dialog.DialogResult.HasValue)
+				if (dialog.DialogResult == true)
 				{
 					modelItem.ModelName = dialog.ModelName;
 					modelItem.Surroundings = dialog.Surroundings;
@@ -889,9 +889,15 @@ namespace App.Converters
 				{
 					list = null;
 				}
-				// Levels allowed are fetched even when the model list failed, and a failure here
-				// is not caught.
-				this.Options.oiy = api.dyt(selectedBuilding.BuildingID, null).LevelsAllowed;
+				// Levels allowed are fetched even when the model list failed; a failure here keeps
+				// the previous value.
+				try
+				{
+					this.Options.oiy = api.dyt(selectedBuilding.BuildingID, null).LevelsAllowed;
+				}
+				catch
+				{
+				}
 				List<object> list2 = new List<object>();
 				object item = null;
 				if (list == null)
