@@ -211,7 +211,7 @@ internal static class AppUtilities
         return string.Join(StringResolver.Resolve(539581898), array.Select<Assembly, string>((Assembly a) => {
             string[] array2 = a.FullName.Split(new char[] { ',' });
             string text = array2[0] + StringResolver.Resolve(539609530) + array2[1];
-            return text + StringResolver.Resolve(539582155) + (a.IsDynamic ? string.Empty : a.Location) + StringResolver.Resolve(539609530) + (a.IsDynamic ? string.Empty : StringResolver.Resolve(539582012) + FileVersionInfo.GetVersionInfo(a.Location).FileVersion);
+            return text + StringResolver.Resolve(539582155) + (a.IsDynamic ? string.Empty : a.Location) + StringResolver.Resolve(539609530) + (a.IsDynamic || string.IsNullOrEmpty(a.Location) ? string.Empty : StringResolver.Resolve(539582012) + FileVersionInfo.GetVersionInfo(a.Location).FileVersion);
         }).Distinct().OrderBy(delegate (string a) {
             string a2 = a;
             return a2.ToString();
