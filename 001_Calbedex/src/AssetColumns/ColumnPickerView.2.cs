@@ -199,7 +199,7 @@ namespace AssetColumns
             public static DataGridColumn CreateButtonColumn(RoutedEventHandler deleteHandler)
             {
                 var column = new DataGridTemplateColumn();
-                column.Header = CreateHeaderTemplate("Name", Math.Max(100, (int)column.Width.Value), default(StatusCode), false, null, null, 0, 0);
+                column.HeaderTemplate = CreateHeaderTemplate("Name", Math.Max(100, (int)column.Width.Value), default(StatusCode), false, null, null, 0, 0);
                 column.Width = 250.0;
                 var cellTemplate = new DataTemplate();
                 var grid = new FrameworkElementFactory(typeof(Grid));
