@@ -185,9 +185,10 @@ namespace AssetColumns
                 {
                     if (hasSheetsOrViews)
                     {
-                        // Sheets and Views are both non-empty or null-safe here only because
-                        // hasSheetsOrViews was true; Concat throws if Sheets is null.
-                        string[] externalIds = drawingSettings.Sheets.Concat<ViewFragment>(drawingSettings.Views)
+                        // Either list may be null even though hasSheetsOrViews was true, so a null
+                        // list is treated as empty.
+                        string[] externalIds = ((IEnumerable<ViewFragment>)drawingSettings.Sheets ?? Enumerable.Empty<ViewFragment>())
+                            .Concat<ViewFragment>((IEnumerable<ViewFragment>)drawingSettings.Views ?? Enumerable.Empty<ViewFragment>())
                             .Select(fragment => fragment.ExternalID)
                             .ToArray();
                         foreach (Autodesk.Revit.DB.View view in ViewCollector.lps(GetOptions().ozq(), true, true))
@@ -273,7 +274,7 @@ namespace AssetColumns
             {
                 // These two site rights ids get their proxy URL replaced with a fixed localized
                 // value. The same rule is applied in LoadBuildings, so keep both places in step.
-                if (siteId == 1344 || siteId == 1345)
+                if (adminSiteRightsId == 1344 || adminSiteRightsId == 1345)
                 {
                     options.oyi = Localizer.iib(-1995023125);
                 }
@@ -1173,7 +1174,11 @@ namespace AssetColumns
                     arr = null;
                 }
                 // The levels allowed for the selected building are stored in the options.
-                Options.ozd = aasRequest.kzw(sBuild.BuildingID, null).LevelsAllowed;
+                try
+                {
+                    Options.ozd = aasRequest.kzw(sBuild.BuildingID, null).LevelsAllowed;
+                }
+                catch{ }
                 List<Object> m_Models = new List<Object>();
                 
                 
