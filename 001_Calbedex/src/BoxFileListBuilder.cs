@@ -134,8 +134,7 @@ internal sealed class BoxFileListBuilder
                 PluginWeb_File ifcFile = webFileMapper.GetFile(cadFile);
                 if (uploadModel != null)
                 {
-                    // These calls write to webFile, the native entry, not ifcFile; ifcFile only
-                    // receives ParentGuid.
+                    // These calls write to webFile, the native entry, not ifcFile.
                     webFileMapper.SetFile(webFile, uploadModel);
                     EntityId? resolvedMasterId = null;
                     node.GetMasterIds()?.TryGetValue(cadFile.Guid, out resolvedMasterId);
@@ -145,7 +144,7 @@ internal sealed class BoxFileListBuilder
                         webFileMapper.SetBoxFile(webFile, resolvedBoxFile);
                     }
                 }
-                webFileMapper.MapIfcConfiguration(webFile, _manifest);
+                webFileMapper.MapIfcConfiguration(ifcFile, _manifest);
                 ifcFile.ParentGuid = webFile.NativeFileGuid;
                 exportModels.Add(ifcFile);
             }
