@@ -245,7 +245,7 @@ internal sealed class CacheManager
                     foreach (string ext in suffixes)
                     {
                         string filenameWithExtension = Path.GetFileNameWithoutExtension(file.Tag) + ext + StringResolver.Resolve(539548874);
-                        string entryPath = Path.Combine(Path.GetDirectoryName(entry.FullName), filenameWithExtension);
+                        string entryPath = Path.Combine(Path.GetDirectoryName(entry.FullName), filenameWithExtension).Replace('\\', '/');
                         // An empty suffix reuses the existing entry. Other suffixes create new
                         // entries, and ZipArchive allows duplicate names, so repeated runs can add
                         // duplicates.
