@@ -63,7 +63,7 @@ public abstract class CacheStore
     {
         foreach (IGeometryReader value in Fonts.Values)
         {
-            value.Clear();
+            value?.Clear();
         }
         if (!fontLibrary.IsDisposed)
         {
