@@ -181,10 +181,11 @@ internal sealed class CadBoxPropertyHandler : FileUploadHandler
             switch (propertyType)
             {
                 case PropertyTypeEnum.Date:
-                    // A raw value that is not a DateTime leaves DateTimeValue null. The .Value
-                    // read then throws, and the catch below logs it without setting TextValue.
-                    p.DateTimeValue = raw as DateTime?;
-                    p.TextValue = p.DateTimeValue.Value.ToLongDateString();
+                    // A raw value that is neither a DateTime nor date text leaves DateTimeValue
+                    // null and TextValue empty.
+                    DateTime parsedDate;
+                    p.DateTimeValue = raw as DateTime? ?? (DateTime.TryParse(Convert.ToString(raw), out parsedDate) ? parsedDate : (DateTime?)null);
+                    p.TextValue = p.DateTimeValue.HasValue ? p.DateTimeValue.Value.ToLongDateString() : string.Empty;
                     break;
                 case PropertyTypeEnum.Enum:
                     // Enum properties without dropdown entries are logged and left unchanged.
