@@ -91,12 +91,12 @@ internal sealed class CommentsApplication : CommentsFeature
 
 
     /// <summary>
-    /// Assumes the pane view was created by CreatePageState; otherwise the field is still null
+    /// The pane view exists only if CreatePageState created it; otherwise the field is still null
     /// here.
     /// </summary>
     public void Shutdown ( )
     {
-        this._commentsPane.Dispose( );
+        this._commentsPane?.Dispose( );
 
         DisposePane( );
     } // Shutdown
