@@ -72,7 +72,7 @@ namespace Calbedex.Plugins.Revit.Comments
             SelectedElements = GetSelectedElements(w);
 
             // Get all pealing elements
-            ExclusionFilter exclusionFilter = new ExclusionFilter(visibleIds);
+            ElementFilter exclusionFilter = visibleIds.Count > 0 ? (ElementFilter)new ExclusionFilter(visibleIds) : new ElementIsElementTypeFilter(true);
 
             // Collects instance elements not already seen during traversal that are hidden in the
             // view or hidden by temporary hide/isolate, keeping only those with view geometry.
