@@ -45,23 +45,23 @@ internal class CurveItem : LayoutElement
 			StringResolver.Resolve(539593378),
 			Name,
 			StringResolver.Resolve(539593378),
-			Position.X.ToString(),
+			Position.X.ToString(Cultures.Invariant),
 			StringResolver.Resolve(539593378),
-			Position.Y.ToString(),
+			Position.Y.ToString(Cultures.Invariant),
 			StringResolver.Resolve(539593378),
 			enabled.ToString(),
 			StringResolver.Resolve(539593378),
-			StartPoint.X.ToString(),
+			StartPoint.X.ToString(Cultures.Invariant),
 			StringResolver.Resolve(539574497),
-			StartPoint.Y.ToString(),
+			StartPoint.Y.ToString(Cultures.Invariant),
 			StringResolver.Resolve(539574497),
-			StartPoint.Z.ToString(),
+			StartPoint.Z.ToString(Cultures.Invariant),
 			StringResolver.Resolve(539593378),
-			EndPoint.X.ToString(),
+			EndPoint.X.ToString(Cultures.Invariant),
 			StringResolver.Resolve(539574497),
-			EndPoint.Y.ToString(),
+			EndPoint.Y.ToString(Cultures.Invariant),
 			StringResolver.Resolve(539574497),
-			EndPoint.Z.ToString()
+			EndPoint.Z.ToString(Cultures.Invariant)
 		};
 		return string.Concat(obj);
 	}
