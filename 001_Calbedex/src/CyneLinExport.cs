@@ -469,9 +469,10 @@ public sealed partial class CyneLinExport
         System.Timers.Timer timer = DialogHost.GetInstance().StartProgressTimer(DelegateCache.Instance.HasPrefix);
         var publicSendToFMData = source(lastCoordinateLocation);
         // Returns when the flag is false, ending the export before anything is sent; the progress
-        // timer started above is not stopped on this path.
+        // timer started above is stopped first.
         if (!publicSendToFMData.isReadOnly)
         {
+            timer.Stop();
             return null;
         }
 
@@ -489,6 +490,7 @@ public sealed partial class CyneLinExport
             publicSendToFMData = extraSource();
             if (publicSendToFMData == null || !publicSendToFMData.isReadOnly)
             {
+                timer.Stop();
                 return null;
             }
 
