@@ -250,8 +250,12 @@ sealed class DisciplineUploadService : IRevisionProvider
         // Previous changes are cleared first so the two FormatAndSave calls below start from an
         // empty set.
         m_ExternalEvent.GetSettingsVM().Service.ClearAll();
-        // Not checked for null here, unlike the Get*KeyValues methods.
+        // Checked for null here, like the Get*KeyValues methods.
         PluginWeb_DisciplineSelection temp = GetDisciplineSelection();
+        if (temp == null)
+        {
+            return false;
+        }
 
         FormatAndSave(temp.Discipline, DisciplineKeys.Id, temp.ConstantValueDiscipline, true);
         FormatAndSave(temp.SubDiscipline, SubDisciplineKeys.Id, temp.ConstantValueSubDiscipline, true);
