@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 
 using SharpFont;
 
@@ -367,7 +368,7 @@ internal sealed class DrawingExporter
       imageData = imageBuf;
     }
 
-    string filename = GetSettings().token ?? Path.GetRandomFileName();
+    string filename = (GetSettings().token ?? Path.GetRandomFileName()) + nextImageId.ToString();
 
     string fullPath = Path.Combine(GetSettings().userName, filename);
     File.WriteAllBytes(fullPath, imageData);
@@ -1029,8 +1030,9 @@ internal sealed class DrawingExporter
 
       // Both streams are read to their end before waiting, so the 600000 ms (ten minute) limit
       // counts only after the tool has closed them.
+      Task<string> outputTask = process.StandardOutput.ReadToEndAsync();
       string error = process.StandardError.ReadToEnd();
-      string output = process.StandardOutput.ReadToEnd();
+      string output = outputTask.Result;
       if (!process.WaitForExit(600000))
       {
         throw new blz();
