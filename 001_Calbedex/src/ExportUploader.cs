@@ -263,9 +263,9 @@ internal sealed class ExportUploader : IRequestFactory
         foreach (SearchCriteria criterion in criteria)
         {
             string description;
-            // TryGetValue throws on a null key, so a criterion with null notes ends the step with
-            // an exception.
-            if (!descriptions.TryGetValue(criterion.GetNotes(), out description))
+            // TryGetValue throws on a null key, so a criterion with null notes is skipped and keeps
+            // its notes.
+            if (criterion.GetNotes() == null || !descriptions.TryGetValue(criterion.GetNotes(), out description))
             {
                 continue;
             }
