@@ -39,9 +39,10 @@ public abstract class ExportedFile
         var element = new XElement(CreateElementName());
         bool isSiteDrawing = SessionManager.IsSiteProject() && GetType() != typeof(Panel) && GetType() == typeof(DrawingElement);
         var pdfState = (TriState)PluginConfigCache.GetInt(PluginConfigKey.PurePdfState);
+        bool embed = IsEmbedded;
         if ((pdfState == TriState.Forced || pdfState == TriState.Enabled) && !isSiteDrawing)
         {
-            bool embed = IsEmbedded || Path.GetExtension(FilePath) == StringResolver.Resolve(539622815);
+            embed = IsEmbedded || Path.GetExtension(FilePath) == StringResolver.Resolve(539622815);
             element.SetAttributeValue(StringResolver.Resolve(539622803), embed ? StringResolver.Resolve(539622788) : FilePath);
         }
         else
@@ -51,7 +52,7 @@ public abstract class ExportedFile
 
         // The file name is added only for embedded files, since the path attribute then holds a
         // fixed marker instead of the path.
-        if (IsEmbedded)
+        if (embed)
         {
             element.SetAttributeValue(StringResolver.Resolve(539622895), Path.GetFileName(FilePath));
         }
