@@ -173,9 +173,9 @@ public sealed class FamilyInstanceExporter
         var startPoint = arc.GetEndPoint(0);
         var endPoint = arc.GetEndPoint(1);
 
-        // When the arc's normal points down, the ends are swapped so the written arc always runs
-        // counter-clockwise in plan.
-        if (arc.Normal.Z < 0)
+        // When the arc's normal, taken after the transform and any reflection, points down, the
+        // ends are swapped so the written arc always runs counter-clockwise in plan.
+        if ((transform.HasReflection ? -1 : 1) * transform.OfVector(arc.Normal).Z < 0)
         {
             var temp = endPoint;
             endPoint = startPoint;
