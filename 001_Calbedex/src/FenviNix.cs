@@ -138,6 +138,7 @@ internal sealed class ShapeFile
 					if (other.GetPaths().Count != 0 && other.GetPaths()[0].Count != 0 && item != other && ContainsAll(other.GetPaths()[0], item.GetPaths()[0]))
 					{
 						collector.Results.Add(item);
+						break;
 					}
 				}
 			}
@@ -156,6 +157,10 @@ internal sealed class ShapeFile
 		{
 			hole = item;
 			flag = false;
+			if (hole.GetPaths().Count == 0)
+			{
+				continue;
+			}
 			foreach (Feature unique in list)
 			{
 				PolygonShape shape = new PolygonShape(hole.GetPaths()[0]);
@@ -273,7 +278,7 @@ internal sealed class ShapeFile
 		foreach (Feature item in features)
 		{
 			feature = item;
-			paths = feature.GetPaths();
+			paths = new System.Collections.Generic.List<System.Collections.Generic.List<Point2D>>(feature.GetPaths());
 			foreach (Feature cutter in cutters)
 			{
 				foreach (System.Collections.Generic.List<Point2D> cutPath in cutter.GetPaths())
@@ -475,7 +480,7 @@ internal sealed class ShapeFile
 								string value = string.Empty;
 								if (array.Count() > 2)
 								{
-									value = text.Substring(text.LastIndexOf(array[2]));
+									value = text.Substring(text.IndexOf(array[2], text.IndexOf(array[1], text.IndexOf(array[0]) + array[0].Length) + array[1].Length));
 								}
 								current.GetAttributes().Add(new KeyValue(array[1], value));
 								continue;
@@ -554,6 +559,10 @@ internal sealed class ShapeFile
 								{
 									outline.Add(points[j]);
 								}
+							}
+							if (outline.Count == 0)
+							{
+								continue;
 							}
 							cleaned = new System.Collections.Generic.List<Point2D>();
 							first = outline[0];
