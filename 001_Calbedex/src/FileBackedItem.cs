@@ -42,9 +42,14 @@ internal abstract class FileBackedItem : ElementNode
         using (MD5 md5 = MD5.Create())
         using (FileStream stream = File.OpenRead(path))
         {
-            md5.ComputeHash(stream);
+            byte[] buffer = new byte[4096];
+            int read;
+            while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                md5.TransformBlock(buffer, 0, read, null, 0);
+            }
             md5.TransformFinalBlock(checksumSalt, 0, checksumSalt.Length);
-            return HashHelper.ToHexString(md5.ComputeHash(stream));
+            return HashHelper.ToHexString(md5.Hash);
         }
     }
 }
