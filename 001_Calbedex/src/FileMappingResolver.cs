@@ -19,7 +19,7 @@ internal static class FileMappingResolver
         var propertyValues = new List<KeyValueStringString>();
 
         // Special case for UserInput
-        if (propertyId.Equals(CustomMappingPropertyId.UserInput))
+        if ((long)propertyId == (long)CustomMappingPropertyId.UserInput)
         {
             nativeCadIds.ForEach(id =>
             {
