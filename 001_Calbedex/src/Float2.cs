@@ -301,7 +301,7 @@ public struct Float2
         Float2 x2 = Normalized(c - b);
         // Rounding can push the dot of two unit vectors slightly past ±1, where Acos returns NaN.
         // A zero-length segment normalises to (0,0), giving dot 0 and an angle of π/2.
-        float num = (float)Math.Acos((double)x.Dot(x2));
+        float num = (float)Math.Acos(Math.Max(-1.0, Math.Min(1.0, (double)x.Dot(x2))));
         if (!(Cross(x, x2) < 0f))
         {
             return num;
