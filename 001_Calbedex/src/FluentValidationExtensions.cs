@@ -244,9 +244,9 @@ internal static class ValidationExtensions2
     {
         return fluentValidatorRuleBuilder.Custom((item, context) =>
         {
-            if (collection.Contains(item))
+            if (!collection.Contains(item))
             {
-                context.AddFailure($"Item '{item}' is already in the collection");
+                context.AddFailure($"Item '{item}' is not in the collection");
             }
         });
     }
@@ -255,9 +255,9 @@ internal static class ValidationExtensions2
     {
         return fluentValidatorRuleBuilder.Custom((item, context) =>
         {
-            if (!collection.Contains(item))
+            if (collection.Contains(item))
             {
-                context.AddFailure($"Item '{item}' is not in the collection");
+                context.AddFailure($"Item '{item}' is already in the collection");
             }
         });
     }
