@@ -14,6 +14,8 @@ public sealed class FontFace : IGeometryReader, IDisposable
 {
     private GlyphTypeface typeface;
 
+    private FontPackageWriter packageWriter;
+
     internal FontFace(GlyphTypeface typeface)
     {
         this.typeface = typeface;
@@ -26,17 +28,16 @@ public sealed class FontFace : IGeometryReader, IDisposable
 
     /// <summary>
     /// The typeface is built from a pack URI that points into a temporary in-memory package. The
-    /// part is deleted right after construction, and disposing the writer removes the package from
-    /// PackageStore.
+    /// part and the package stay available until this face is disposed, which deletes the part and
+    /// removes the package from PackageStore.
     /// </summary>
     internal FontFace(byte[] data, FontFlags flags)
     {
-        using (FontPackageWriter writer = new FontPackageWriter())
+        packageWriter = new FontPackageWriter();
         using (MemoryStream stream = new MemoryStream(data))
         {
-            Uri fontUri = writer.WritePart(stream);
+            Uri fontUri = packageWriter.WritePart(stream);
             typeface = new GlyphTypeface(fontUri, (StyleSimulations)flags);
-            writer.DeletePart(fontUri);
         }
     }
 
@@ -48,6 +49,12 @@ public sealed class FontFace : IGeometryReader, IDisposable
     public void Dispose()
     {
         typeface.GetFontStream()?.Dispose();
+        if (packageWriter != null)
+        {
+            packageWriter.DeletePart(typeface.FontUri);
+            packageWriter.Dispose();
+            packageWriter = null;
+        }
     }
 
     public void Clear()
