@@ -238,8 +238,7 @@ internal sealed class FormatTemplate
         {
             // Skips a five-character date prefix; the last character is the closing marker.
             int startIndex = 5;
-            // Parsing uses the invariant culture, but Encode formats with the current culture, so
-            // the two can disagree.
+            // Parsing uses the invariant culture, as Encode does when formatting.
             return System.DateTime.ParseExact(text.Substring(startIndex, text.Length - 1 - startIndex), StringResolver.Resolve(539597866), System.Globalization.CultureInfo.InvariantCulture);
         }
         throw new System.NotImplementedException();
@@ -265,7 +264,7 @@ internal sealed class FormatTemplate
 
     private static string Encode(System.DateTime value)
     {
-        string text = value.ToString(StringResolver.Resolve(539597866));
+        string text = value.ToString(StringResolver.Resolve(539597866), System.Globalization.CultureInfo.InvariantCulture);
 
         return StringResolver.Resolve(539554587) + text + StringResolver.Resolve(539592916);
     }
