@@ -200,9 +200,22 @@ internal sealed class GeoXmlReader
             return result;
         }
         KeyValueItem link = BuildBaseLink(root, plan, path);
+        if (link.Key == null)
+        {
+            result.Value = link.Value;
+            return result;
+        }
         // The layers element is passed through without a null check, so a plan that lacks it makes
-        // AppendLayerParameter throw. Nothing here catches that.
-        AppendLayerParameter(plan.Element(DefaultNamespace + StringResolver.Resolve(539547513)), ref link);
+        // AppendLayerParameter throw. That message comes back in Value.
+        try
+        {
+            AppendLayerParameter(plan.Element(DefaultNamespace + StringResolver.Resolve(539547513)), ref link);
+        }
+        catch (Exception ex)
+        {
+            result.Value = ex.Message;
+            return result;
+        }
         // The base link and the layer parameter are built on a separate item, and only its Key is
         // copied into the result.
         result.Key = link.Key + StringResolver.Resolve(539557505) + name;
@@ -509,8 +522,8 @@ internal sealed class GeoXmlReader
             SheetName = sheetName,
             MinX = bounds.GetMinX(),
             MinY = bounds.GetMinY(),
-            MaxY = bounds.GetMaxX(),
-            MaxX = bounds.GetMaxY(),
+            MaxY = bounds.GetMaxY(),
+            MaxX = bounds.GetMaxX(),
             OffsetZ = elevation
         };
         XElement offset = element.Element(DefaultNamespace + StringResolver.Resolve(539622724));
@@ -572,9 +585,9 @@ internal sealed class GeoXmlReader
         // Math.Min and Math.Max make the result independent of which corner is listed first. For
         // example, first X 10 and second X 2 give 2 for the minimum.
         bounds.SetMinX(Math.Min(firstX, secondX));
-        bounds.SetMinY(Math.Max(firstX, secondX));
-        bounds.SetMaxX(Math.Max(firstY, secondY));
-        bounds.SetMaxY(Math.Min(firstY, secondY));
+        bounds.SetMinY(Math.Min(firstY, secondY));
+        bounds.SetMaxX(Math.Max(firstX, secondX));
+        bounds.SetMaxY(Math.Max(firstY, secondY));
         return bounds;
     }
 
