@@ -212,7 +212,7 @@ sealed internal partial class GeometryBuilders
             for (int i = 0; i < boxes.Count; i++)
             {
                 bool found = false;
-                // A path can join every group its box touches, so it may be added more than once,
+                // A path joins only the first group its box touches, so it is added once,
                 // and groups that later overlap are not merged.
                 for (int e = 0; e < groups.Count; e++)
                 {
@@ -224,6 +224,7 @@ sealed internal partial class GeometryBuilders
                         groups[e].Bounds.Include(boxes[i].Min);
                         groups[e].Bounds.Include(boxes[i].Max);
                         groups[e].Paths.Add(polylines[i]);
+                        break;
                     }
                 }
                 if (!found)
