@@ -105,11 +105,19 @@ internal sealed partial class HttpDownloader : IDisposable
         ctx.Streams = new MemoryStream[length];
         ctx.SyncRoot = new object();
         ctx.Completed = false;
-        // With no URLs, Pending is 0 and no continuation ever runs, so the handle is never set and
-        // no callback fires.
+        // With no URLs, Pending is 0 and no continuation ever runs, so completion is signalled here.
         ctx.Pending = length;
         var tail = 0;
         ctx.DoneEvent = new System.Threading.EventWaitHandle(false, System.Threading.EventResetMode.ManualReset);
+        if (length == 0) {
+            try {
+                onAllComplete.Invoke(ctx.Streams);
+            }
+            catch (Exception exception) {
+                onFailure?.Invoke(exception.InnerException ?? exception);
+            }
+            ctx.DoneEvent.Set();
+        }
 
         // Request each item in turn.
         foreach (var item in urls) {
@@ -365,7 +373,7 @@ internal sealed partial class HttpDownloader : IDisposable
                     throw Owner.ReviseException(task.Exception);
                 }
 
-                // The stream is not disposed when OnStream throws.
+                // The stream is disposed after OnStream returns or throws.
                 stream = task.Result;
                 try {
                     // Once the stream has been handed over, errors from OnStream do not trigger a
@@ -382,6 +390,8 @@ internal sealed partial class HttpDownloader : IDisposable
             }
             catch (Exception exception) {
                 try {
+                    stream?.Dispose();
+
                     // Determine if recovery should be attempted.
                     if (this.RetriesLeft > 0 & retry) {
                         // Wait before retrying
