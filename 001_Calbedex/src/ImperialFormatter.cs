@@ -75,8 +75,8 @@ internal sealed class ImperialFormatter
             return FormatImperialLength(from) + StringResolver.Resolve(539609530) + FormatImperialLength(to);
         }
 
-        return Math.Round(KilometersToMiles(from)).ToString(format) + StringResolver.Resolve(539609530) +
-               Math.Round(KilometersToMiles(to)).ToString(format) + StringResolver.Resolve(539553978);
+        return Math.Round(KilometersToMiles(from / 1000d)).ToString(format) + StringResolver.Resolve(539609530) +
+               Math.Round(KilometersToMiles(to / 1000d)).ToString(format) + StringResolver.Resolve(539553978);
     }
 
     public static string FormatImperialLength(double meters)
@@ -118,7 +118,7 @@ internal sealed class ImperialFormatter
             return FormatFeetAndInches(value);
         }
 
-        return Math.Round(KilometersToMiles(value)).ToString(format) + StringResolver.Resolve(539553978);
+        return Math.Round(KilometersToMiles(value / 1000d)).ToString(format) + StringResolver.Resolve(539553978);
     }
 
     /// <summary>
