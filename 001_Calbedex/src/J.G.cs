@@ -538,6 +538,7 @@ internal class ProjectDataModel
         List<ComponentModel2> groups = controller.Groups;
         elementEntries = new List<LevelUserEntry>();
         elementNames = new Dictionary<long, string>();
+        guidRemap = new Dictionary<string, string>();
         foreach (ComponentModel2 item in groups)
         {
             if (!item.pau() && FileUtilities.HasMatchingFile(item, controller, report, null))
