@@ -161,8 +161,8 @@ internal sealed class LevelMapper : IRevisionProvider
 		FileUploadHandler handler = _coordinator.bvl().FindCandidate((FileUploadHandler candidate) => candidate.PropertyDefinition() == -995);
 		foreach (PluginWeb_File item in list)
 		{
-			// A file can be added once per matching guid in group.toa, so the list may hold the
-			// same file more than once.
+			// A view is added for its matching guid in group.toa; a drawing is checked only once,
+			// on the first guid.
 			foreach (string guid in group.toa)
 			{
 				string errorMessage = string.Empty;
@@ -173,7 +173,7 @@ internal sealed class LevelMapper : IRevisionProvider
 						files.Add(item);
 					}
 				}
-				else
+				else if (item.FileAssetType == DocumentKind.Drawing && guid == group.toa.First())
 				{
 					DrawingFile drawingFile = _coordinator.bvj().dcn(item.NativeFileGuid);
 					// Drawings with no entries, or with no resolvable entry id, cannot be tied to
@@ -188,8 +188,8 @@ internal sealed class LevelMapper : IRevisionProvider
 						continue;
 					}
 					// A drawing belongs to the group only if its entry's Description equals the
-					// group Guid; Find returning no entry throws here.
-					if (drawingFile.GetEntries().Find((PluginData pv) => pv.Guid == entryId).Description == group.Guid && handler.TryApplyValue(_coordinator, item, group.Guid, ref errorMessage))
+					// group Guid; a drawing whose entry is not found is skipped.
+					if (drawingFile.GetEntries().Find((PluginData pv) => pv.Guid == entryId)?.Description == group.Guid && handler.TryApplyValue(_coordinator, item, group.Guid, ref errorMessage))
 					{
 						files.Add(item);
 					}
