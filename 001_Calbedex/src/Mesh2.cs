@@ -86,12 +86,12 @@ internal sealed class Mesh2
     public static Mesh2 FromXml(XElement xe)
     {
         // Faces are not read back; a mesh from XML has an empty face list. Indices are split on a
-        // single space, so empty index text fails int.Parse.
+        // single space, and empty index or point text gives an empty list.
         Mesh2 gm = new Mesh2
         {
-            Indices = (from a in xe.Element(StringResolver.Resolve(539550898)).Value.Split(' ')
+            Indices = (from a in xe.Element(StringResolver.Resolve(539550898)).Value.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
                    select int.Parse(a)).ToList(),
-            Points = (from a in xe.Element(StringResolver.Resolve(539550884)).Value.Split(new string[] { StringResolver.Resolve(539574497) }, StringSplitOptions.None)
+            Points = (from a in xe.Element(StringResolver.Resolve(539550884)).Value.Split(new string[] { StringResolver.Resolve(539574497) }, StringSplitOptions.RemoveEmptyEntries)
                    select Point2D.cnu(a)).ToList()
         };
         return gm;
@@ -248,14 +248,14 @@ internal sealed class Mesh2
                 }
             }
 
-            // Polygons left with fewer than three points give no face, and their points do not
-            // advance unt or dv.
+            // Polygons left with fewer than three points give no face, but their points still
+            // advance unt and dv.
             if (neFc.Count > 2)
             {
                 fin.Add(neFc.ToArray());
-                unt += neFc.Count;
-                dv += polygons[i].Count;
             }
+            unt += neFc.Count;
+            dv += polygons[i].Count;
         }
 
         return fin;
