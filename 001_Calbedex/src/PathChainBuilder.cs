@@ -79,6 +79,7 @@ internal sealed class PathChainBuilder : ChainBuilderBase
             {
                 foreach (GridPoint point in path)
                     AddPoint(point, false);
+                return;
             }
 
             if (previous == Location.Inside)
