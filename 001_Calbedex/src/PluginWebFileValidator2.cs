@@ -6,7 +6,8 @@ internal sealed class PluginWebFileValidator2 : AbstractValidator<PluginWeb_File
     public PluginWebFileValidator2()
     {
         
-        // Only the folder id inside BoxData is checked.
-        RuleFor(x => x.BoxData.FolderId).NotNull();
+        // BoxData and the folder id inside it are checked.
+        RuleFor(x => x.BoxData).NotNull();
+        RuleFor(x => x.BoxData.FolderId).NotNull().When(x => x.BoxData != null);
     }
 }
