@@ -439,7 +439,7 @@ public struct Point2D : IComparable<Point2D>
         Point2D n1 = Normalized(b - c);
         Point2D n2 = Normalized(a - b);
 
-        double angle = Math.Acos(n1.Dot(n2));
+        double angle = Math.Acos(Math.Min(Math.Max(n1.Dot(n2), -1), 1));
 
         if (Cross(n1, n2) < 0)
             angle = -angle;
