@@ -100,8 +100,8 @@ public sealed class ElementSelector2
     /// </summary>
     public void ShowElementsByUniqueId(string[] item)
     {
-        // Unique ids that are not found give null entries, which reach the Id projection below.
-        var elem = item.Select(a => Doc.GetElement(a)).ToArray();
+        // Unique ids that are not found are left out, so only found elements are shown.
+        var elem = item.Select(a => Doc.GetElement(a)).Where(e => e != null).ToArray();
         if (elem == null || !CollectionHelpers.HasElements(elem))
         {
             throw new Exception(string.Format(StringResolver.Resolve(539543142), string.Join(", ", item)));
