@@ -31,7 +31,7 @@ internal sealed partial class ProjectLoader2 : DrawingLoader
             folder = ResolveProjectFile(path);
             elements = LoadDrawing(folder, out layers, options, cache);
 
-            if (onLoaded != null && onLoaded(folder, elements))
+            if (onLoaded != null && onLoaded(folder, elements) && folder != path)
             {
                 Repack(folder, path);
             }
