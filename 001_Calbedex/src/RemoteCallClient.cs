@@ -44,20 +44,23 @@ public abstract class RemoteCallClient
     {
         string sequenceGuid = GetSequenceGuid();
 
-        _outboundMessages.Add(new InvocationRecord()
-        {
-            ClassName = ClientServiceNamespace,
-            MethodName = sequenceGuid,
-            Method = method,
-            Arguments = parameters,
-            IsAsync = false
-        });
-
         ProjectIdentity responseMessage;
-        // Takes the next reply on the shared queue, whichever call it belongs to; a reply for
-        // another call ends in the guid mismatch error below.
-        if (!_inboundMessages.TryTake(out responseMessage, _timeout))
-            throw new TimeoutException(string.Format("The method call '{0}()' timed out after {1} seconds.", method.Name, _timeout.TotalSeconds));
+        lock (_inboundMessages)
+        {
+            _outboundMessages.Add(new InvocationRecord()
+            {
+                ClassName = ClientServiceNamespace,
+                MethodName = sequenceGuid,
+                Method = method,
+                Arguments = parameters,
+                IsAsync = false
+            });
+
+            // Takes the next reply on the shared queue; calls on the same queue run one at a time,
+            // so a reply for another call only arrives late and ends in the guid mismatch error below.
+            if (!_inboundMessages.TryTake(out responseMessage, _timeout))
+                throw new TimeoutException(string.Format("The method call '{0}()' timed out after {1} seconds.", method.Name, _timeout.TotalSeconds));
+        }
 
         // The reply JSON is parsed before the id is checked, so malformed JSON throws a parse
         // error even for a mismatched reply.
