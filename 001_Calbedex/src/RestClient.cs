@@ -129,10 +129,10 @@ internal sealed class RestClient
         {
             contentType = "application/x-www-form-urlencoded";
 
-            string s = nvc.ToString();
-            // NameValueCollection.ToString gives "{}" only for the base collection; an empty one
-            // is rejected instead of sending an empty body.
-            if (s == "{}")
+            string s = string.Join("&", nvc.AllKeys.SelectMany(k => (nvc.GetValues(k) ?? new string[0])
+                .Select(v => WebUtility.UrlEncode(k) + "=" + WebUtility.UrlEncode(v))));
+            // An empty collection is rejected instead of sending an empty body.
+            if (s.Length == 0)
             {
                 throw new ArgumentException("A NameValueCollection request body was specified without any parameters" + 
                     "that would produce an empty request body. This is not supported. Parameters: ", "body");
