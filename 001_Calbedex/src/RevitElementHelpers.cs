@@ -416,6 +416,8 @@ public sealed partial class RevitElementHelpers
         Guid definitionGUID)
     {
         DefinitionGroup dg;
+        string originalFileName = null;
+        string tempFile = null;
         if (useSharedParameterFile)
         {
             dg = uiapp.Application.OpenSharedParameterFile().Groups.get_Item(groupName);
@@ -427,10 +429,10 @@ public sealed partial class RevitElementHelpers
         else
         {
             // The application's shared parameter file is switched to a new empty temporary file
-            // just long enough to get the group. The original path is restored and the temporary
-            // file deleted before the definition is created in dg.
-            var originalFileName = uiapp.Application.SharedParametersFilename;
-            string tempFile = TempFiles.CreateTempFile() + ".txt";
+            // just long enough to create the definition. The original path is restored and the
+            // temporary file deleted after the definition is created in dg.
+            originalFileName = uiapp.Application.SharedParametersFilename;
+            tempFile = TempFiles.CreateTempFile() + ".txt";
             // File.Create leaves the file open, so the handle is disposed straight away, before
             // Revit opens the file.
             using (File.Create(tempFile))
@@ -442,8 +444,6 @@ public sealed partial class RevitElementHelpers
             {
                 dg = uiapp.Application.OpenSharedParameterFile().Groups.Create(groupName);
             }
-            uiapp.Application.SharedParametersFilename = originalFileName;
-            File.Delete(tempFile);
         }
         var opt1 = new ExternalDefinitionCreationOptions(name, type)
         {
@@ -456,6 +456,11 @@ public sealed partial class RevitElementHelpers
         }
     
         var def = dg.Definitions.Create(opt1) as ExternalDefinition;
+        if (!useSharedParameterFile)
+        {
+            uiapp.Application.SharedParametersFilename = originalFileName;
+            File.Delete(tempFile);
+        }
 
         // Use the application to create a new binding (used for linking the definition to a category)
         Binding binding;
@@ -726,13 +731,19 @@ public sealed partial class RevitElementHelpers
     {
         // EditFamily opens the family as a separate family document. The parameter returned
         // belongs to that document, not to doc.
-        FamilyManager familyManager = doc.EditFamily(family).FamilyManager;
+        Document familyDoc = doc.EditFamily(family);
+        FamilyManager familyManager = familyDoc.FamilyManager;
         FamilyParameter parameter = familyManager.get_Parameter(parameterName);
         if (parameter == null)
         {
             // Added only when no family parameter with this name exists. An existing one is
             // returned whatever its type or group.
-            parameter = familyManager.AddParameter(parameterName, propertiesGroup, parameterType, isInstanceParameter);
+            using (Transaction transaction = new Transaction(familyDoc, "Add family parameter"))
+            {
+                transaction.Start();
+                parameter = familyManager.AddParameter(parameterName, propertiesGroup, parameterType, isInstanceParameter);
+                transaction.Commit();
+            }
         }
         return parameter;
     }
