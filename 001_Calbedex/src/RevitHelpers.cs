@@ -142,7 +142,7 @@ internal sealed class RevitHelpers
             return null;
         }
 
-        MechanicalSystemType systemType = document.GetElement(system.GetTypeId()) as MechanicalSystemType;
+        MEPSystemType systemType = document.GetElement(system.GetTypeId()) as MEPSystemType;
         if (systemType == null)
         {
             return null;
