@@ -148,8 +148,8 @@ public sealed partial class SceneExporter
             {
                 int triangleCount = CollectGeometry(document, xdocument, options, root, streams, view, out transparentArea, pointCloud, pointScale, offset);
                 WriteStringTables(root, streams);
-                // The XML is written with ASCII encoding even though its declaration says utf-8.
-                XmlTextWriter writer = new XmlTextWriter(xmlStream, Encoding.ASCII);
+                // The XML is written as UTF-8, matching its declaration.
+                XmlTextWriter writer = new XmlTextWriter(xmlStream, new UTF8Encoding(false));
                 xdocument.Save(writer);
                 writer.Flush();
                 FileLogger.Info("R3D temp Xml file generated", null);
@@ -175,7 +175,7 @@ public sealed partial class SceneExporter
         FilteredElementCollector propertyCollector = new FilteredElementCollector(document);
         // Lighting fixtures, lighting devices and one more category have their properties recorded
         // from the whole document, independent of the view.
-        foreach (Element propertyElement in propertyCollector.OfCategory(BuiltInCategory.OST_LightingFixtures).UnionWith(propertyCollector.OfCategory(BuiltInCategory.OST_LightingDevices).UnionWith(propertyCollector.OfCategory((BuiltInCategory)(-2000520)))))
+        foreach (Element propertyElement in propertyCollector.OfCategory(BuiltInCategory.OST_LightingFixtures).UnionWith(new FilteredElementCollector(document).OfCategory(BuiltInCategory.OST_LightingDevices).UnionWith(new FilteredElementCollector(document).OfCategory((BuiltInCategory)(-2000520)))))
         {
             WriteObjectProperties(root, propertyElement);
         }
@@ -543,7 +543,7 @@ public sealed partial class SceneExporter
                     // An object is hidden only when its category allows visibility control in the
                     // export view and is hidden there. Objects without a style or category count
                     // as visible.
-                    result = graphicsStyle.GraphicsStyleCategory.get_AllowsVisibilityControl(exportView) & exportView.GetCategoryHidden(graphicsStyle.GraphicsStyleCategory.Id);
+                    result = exportView != null && (graphicsStyle.GraphicsStyleCategory.get_AllowsVisibilityControl(exportView) & exportView.GetCategoryHidden(graphicsStyle.GraphicsStyleCategory.Id));
                 }
             }
         }
