@@ -101,10 +101,10 @@ internal sealed class SessionPlugin : PluginBase
 
         foreach (var remoteModelSetting in remoteTypeModelSettings)
         {
-            // Find returns null when no entry has this site user id, and the chained call would
-            // then throw.
+            // Find returns null when no entry has this site user id, and that item is then
+            // skipped.
             dataToSend.Find(a => a.SiteRightId == remoteModelSetting.SiteUserId)
-                .ApplyProductItem(remoteModelSetting);
+                ?.ApplyProductItem(remoteModelSetting);
         }
 
         // Favorites come first, then entries are ordered by name.
