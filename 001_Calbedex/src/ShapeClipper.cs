@@ -102,11 +102,18 @@ internal static class ShapeClipper
         span.StartAngle = (Vector2.AngleBetween(reference, startDirection) + 360) % 360;
         span.EndAngle = (Vector2.AngleBetween(reference, endDirection) + 360) % 360;
         // Unwraps the span so the end angle is always greater than or equal to the start; for
-        // example, start 300 and end 30 become 300 to 390. Crossing angles stay in [0, 360), so
-        // crossings past 360 degrees on such an arc fail the span test.
+        // example, start 300 and end 30 become 300 to 390. Crossing angles below the start are
+        // moved up by 360 degrees on such an arc so they match the unwrapped span.
         if (span.EndAngle < span.StartAngle)
         {
             span.EndAngle = span.EndAngle + 360;
+            for (int angleIndex = 0; angleIndex < angles.Count; angleIndex++)
+            {
+                if (angles[angleIndex].Item1 < span.StartAngle)
+                {
+                    angles[angleIndex] = new System.Tuple<double, Point2D>(angles[angleIndex].Item1 + 360, angles[angleIndex].Item2);
+                }
+            }
         }
 
         // Keeps only boundary crossings whose angle lies between the start and end angles, then
@@ -266,7 +273,9 @@ internal static class ShapeClipper
                 // degenerate or lie fully outside add no contour.
                 if (contour.Count > 2)
                 {
-                    contours.Add(System.Linq.Enumerable.ToList(contour));
+                    double centreX = System.Linq.Enumerable.Average(contour, p => p.X);
+                    double centreY = System.Linq.Enumerable.Average(contour, p => p.Y);
+                    contours.Add(System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(contour, p => System.Math.Atan2(p.Y - centreY, p.X - centreX))));
                 }
             }
 
