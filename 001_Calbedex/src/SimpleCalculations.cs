@@ -319,14 +319,14 @@ internal sealed class CubicBezier : LayoutElement
     /// <summary>
     /// Roots of a*t^2 + b*t + c. The coefficients are first divided by the smallest nonzero
     /// magnitude, and terms below 1e-10 are then treated as zero. It throws when all coefficients
-    /// are (near) zero, or when a and b are both zero.
+    /// are (near) zero; when a and b are both zero it returns no roots.
     /// </summary>
     private List<double> DoTheMath(double a, double b, double c)
     {
         double num = Math.Abs(a);
-        if (num == 0.0 || Math.Abs(b) < num)
+        if (num == 0.0 || (b != 0.0 && Math.Abs(b) < num))
             num = Math.Abs(b);
-        if (num == 0.0 || Math.Abs(c) < num)
+        if (num == 0.0 || (c != 0.0 && Math.Abs(c) < num))
             num = Math.Abs(c);
         if (num < 1E-15)
             throw new Exception(StringResolver.Resolve(539552086));
@@ -343,7 +343,7 @@ internal sealed class CubicBezier : LayoutElement
         if (a == 0.0)
         {
             if (b == 0.0)
-                throw new Exception(StringResolver.Resolve(539551925));
+                return list;
             list.Add(-c / b);
             return list;
         }
