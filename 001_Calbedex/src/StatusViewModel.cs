@@ -88,9 +88,9 @@ public class StatusViewModel : INotifyPropertyChanged
                 return;
             _progressText = value;
 
-            // The event names "ProgressNotification" rather than ProcessingText, so a binding to
-            // ProcessingText is not told of this change.
-            OnPropertyChanged("ProgressNotification");
+            // The event names ProcessingText, so a binding to
+            // ProcessingText is told of this change.
+            OnPropertyChanged("ProcessingText");
         }
     }
 
