@@ -34,9 +34,15 @@ internal static class TaskSyncExtensions
 			}
 		}, null);
 		// Blocks until the completion item runs; rethrows a recorded error as AggregateException.
-		synch.RunMessageLoop();
-		// Not reached when the loop throws, so the previous context stays replaced in that case.
-		SynchronizationContext.SetSynchronizationContext(oldContext);
+		try
+		{
+			synch.RunMessageLoop();
+		}
+		finally
+		{
+			// Runs even when the loop throws, so the previous context is always restored.
+			SynchronizationContext.SetSynchronizationContext(oldContext);
+		}
 	}
 
 	public static T RunSynchronously<T>(this Task<T> task)
@@ -61,8 +67,14 @@ internal static class TaskSyncExtensions
 				synch.PostCompletion();
 			}
 		}, null);
-		synch.RunMessageLoop();
-		SynchronizationContext.SetSynchronizationContext(oldContext);
+		try
+		{
+			synch.RunMessageLoop();
+		}
+		finally
+		{
+			SynchronizationContext.SetSynchronizationContext(oldContext);
+		}
 		return ret;
 	}
 
