@@ -30,6 +30,8 @@ public sealed class TempFontProvider : CacheStore
 
         foreach (var path in tempFolders)
         {
+            if (!System.IO.Directory.Exists(path))
+                continue;
             foreach (var file in System.IO.Directory.GetFiles(path))
             {
                 try
