@@ -51,7 +51,7 @@ public sealed partial class TextLabel : LayoutElement
         Shear = shear;
     }
 
-    static Regex UnicodeEscapeRegex = new Regex("#U-(?<uid>[0-9a-f]{4,5})", RegexOptions.Compiled);
+    static Regex UnicodeEscapeRegex = new Regex("#U\\+(?<uid>[0-9a-f]{4,5})", RegexOptions.Compiled);
 
 
     public override string ToString()
@@ -282,7 +282,7 @@ public sealed partial class TextLabel : LayoutElement
             // only when UseCharCodes is set, which keeps the round trip symmetric.
             label.UseCharCodes = true;
             label.CharCodes = new List<int>();
-            var unicodes = code32.Value.Split(',');
+            var unicodes = code32.Value.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < unicodes.Length; i++)
             {
                 label.CharCodes.Add(Int32.Parse(unicodes[i]));
@@ -582,6 +582,7 @@ public sealed partial class TextLabel : LayoutElement
             // original positions.
             if (!crossesBoundary && hasOutside && !hasInside)
             {
+                startNew = true;
                 Point2D previous = corsor;
                 Vector3 advance = txt.dyd(new Vector3(advanceX, shearZ, 0f));
                 corsor = previous + advance.XY;
