@@ -31,9 +31,9 @@ internal sealed class TextSanitizer
 				return false;
 			}
 		}
-		// Uses the same pattern that Sanitize removes, so the result is true when that pattern is
+		// Uses the same pattern that Sanitize removes, so the result is false when that pattern is
 		// found.
-		return Regex.IsMatch(text, StringResolver.Resolve(539550320));
+		return !Regex.IsMatch(text, StringResolver.Resolve(539550320));
 	}
 
 	public static string Sanitize(string text, string substitute)
