@@ -93,7 +93,7 @@ internal sealed partial class ToolRunner : ProcessRunner
             // the tool starts. It is deleted afterwards whether the run succeeds or fails.
             WriteSheets(sheets, tempDirectory, forceOpaque);
             string categoryText = getGid(categories);
-            string arguments = StringResolver.Resolve(539512359) + location + StringResolver.Resolve(539593378) + tempDirectory + StringResolver.Resolve(539593378) + outputPath + StringResolver.Resolve(539593378) + value.ToString() + StringResolver.Resolve(539593378) + (flag ? 1 : 0).ToString() + StringResolver.Resolve(539593378) + categoryText;
+            string arguments = StringResolver.Resolve(539512359) + WrapWithSeparators(location) + StringResolver.Resolve(539593378) + WrapWithSeparators(tempDirectory) + StringResolver.Resolve(539593378) + WrapWithSeparators(outputPath) + StringResolver.Resolve(539593378) + value.ToString() + StringResolver.Resolve(539593378) + (flag ? 1 : 0).ToString() + StringResolver.Resolve(539593378) + categoryText;
             RunProcess(CreateStartInfo(arguments, workingDirectory ?? DefaultDirectory, StringResolver.Resolve(539552160)), limit, timeout, workingDirectory ?? DefaultDirectory);
             CheckOutputForError(outputPath);
         }
@@ -204,10 +204,10 @@ internal sealed partial class ToolRunner : ProcessRunner
 
     public static bool RunAndCheckSuccess(string location, int value, int limit, double timeout)
     {
-        location = WrapWithSeparators(location);
         // The result file sits next to the input. An empty result file makes the index 0 access
         // throw.
         string resultPath = Path.GetDirectoryName(location) + StringResolver.Resolve(539512434);
+        location = WrapWithSeparators(location);
         RunProcess(CreateStartInfo(StringResolver.Resolve(539512411) + location + StringResolver.Resolve(539593378) + resultPath + StringResolver.Resolve(539593378) + value.ToString(), DefaultDirectory, StringResolver.Resolve(539552160)), limit, timeout, DefaultDirectory);
         return File.ReadAllLines(resultPath)[0].Equals(StringResolver.Resolve(539619973));
     }
@@ -496,10 +496,9 @@ internal sealed partial class ToolRunner : ProcessRunner
                 writer.Write(string.Concat(StringResolver.Resolve(539512000), boundsToString, StringResolver.Resolve(539593378), path.FirstIndex.ToString(), StringResolver.Resolve(539593378), (path.ShowEnds ? 1 : 0).ToString(), StringResolver.Resolve(539593378), ((int)path.Mode).ToString(), StringResolver.Resolve(539593378), path.Thickness.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
                 for (int i = 0; i < path.Edges.Count; i += 2)
                 {
-                    // Edges come in start/end index pairs. A new record starts only when this
-                    // edge's start differs from the previous edge's end in both X and Y. Breaks
-                    // along a single axis stay in the same record.
-                    if (i > 0 && path.Points[path.Edges[i]].X != path.Points[path.Edges[i - 1]].X && path.Points[path.Edges[i]].Y != path.Points[path.Edges[i - 1]].Y)
+                    // Edges come in start/end index pairs. A new record starts when this
+                    // edge's start differs from the previous edge's end in X or in Y.
+                    if (i > 0 && (path.Points[path.Edges[i]].X != path.Points[path.Edges[i - 1]].X || path.Points[path.Edges[i]].Y != path.Points[path.Edges[i - 1]].Y))
                     {
                         writer.WriteLine(string.Empty, CultureInfo.InvariantCulture);
                         writer.Write(string.Concat(StringResolver.Resolve(539512000), boundsToString, StringResolver.Resolve(539593378), path.FirstIndex.ToString(), StringResolver.Resolve(539593378), (path.ShowEnds ? 1 : 0).ToString(), StringResolver.Resolve(539593378), ((int)path.Mode).ToString(), StringResolver.Resolve(539593378), path.Thickness.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
@@ -629,12 +628,13 @@ internal sealed partial class ToolRunner : ProcessRunner
     private static void ExtendOutlineBounds(Outline2 outline, Bounds bounds)
     {
         outline.Initialize(bounds);
-        // Thickness pads the whole bounds gathered so far, not just this outline's bounds, and
-        // only when the outline has edges.
+        // Thickness pads only this outline's own bounds, and only when the outline has edges.
         if (outline.Edges.Count > 0)
         {
-            Point2D min = new Point2D(bounds.Min.X - outline.Thickness, bounds.Min.Y - outline.Thickness);
-            Point2D max = new Point2D(bounds.Max.X + outline.Thickness, bounds.Max.Y + outline.Thickness);
+            Bounds outlineBounds = new Bounds();
+            outline.Initialize(outlineBounds);
+            Point2D min = new Point2D(outlineBounds.Min.X - outline.Thickness, outlineBounds.Min.Y - outline.Thickness);
+            Point2D max = new Point2D(outlineBounds.Max.X + outline.Thickness, outlineBounds.Max.Y + outline.Thickness);
             bounds.Add(min);
             bounds.Add(max);
         }
