@@ -145,6 +145,11 @@ internal sealed class TypeScriptGenerator
         if (NameSanitizer.IsCollectionType(realType))
         {
             realType = NameSanitizer.GetElementType(realType);
+
+            if (ifcTypesToBeDone.ContainsKey(realType.FullName))
+            {
+                return ifcTypesToBeDone[realType.FullName];
+            }
         }
 
         if (realType == typeof(LongKey))
