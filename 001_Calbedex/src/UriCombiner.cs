@@ -19,9 +19,9 @@ internal static class UriCombiner
 
 	public static string CombineUrlSegments(string baseUri, string[] relativeUris)
 	{
-		// Trailing slashes are trimmed from the base and from every segment, so each join puts
-		// exactly one slash between parts.
-		var uriCombine = baseUri.TrimEnd('/');
+		// The base ends with exactly one slash and slashes are trimmed from every segment, so each
+		// join puts exactly one slash between parts.
+		var uriCombine = baseUri.TrimEnd('/') + "/";
 		var s2 = relativeUris.Select(s => s.TrimStart('/').TrimEnd('/'));
 
 		// Aggregate without a seed throws on an empty segment array, so at least one segment is
