@@ -44,7 +44,7 @@ internal struct Vector2D
 
     public string FormatCoordinates(int decimals)
     {
-        string format = string.Format("({0}, {1})", decimals, decimals);
+        string format = string.Format("({{0:F{0}}}, {{1:F{0}}})", decimals);
         return string.Format(format, X, Y);
     }
 
