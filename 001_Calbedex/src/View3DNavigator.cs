@@ -84,7 +84,7 @@ internal sealed class View3DNavigator : ExternalEventHandlers.Handler<ItemSink<E
 		View activeView = document.ActiveView;
 		bool flag = false;
 		foreach (View item in RevitElementHelpers.GetViews(document, includeSheets: true, includeTemplates: false)) {
-			if ((item as ViewSheet).GetAllPlacedViews().Contains(activeView.Id)) {
+			if ((item as ViewSheet)?.GetAllPlacedViews().Contains(activeView.Id) == true) {
 				flag = true;
 				break;
 			}
@@ -166,7 +166,7 @@ internal sealed class View3DNavigator : ExternalEventHandlers.Handler<ItemSink<E
 					// the visible area.
 					view3D.Scale = 100;
 					view3D.SetOrientation(orientation);
-					XYZ rightDirection = uiDocument.ActiveView.RightDirection;
+					XYZ rightDirection = view3D.RightDirection;
 					XYZ min = position.GetFirst() + position.GetThird() * scale - rightDirection * scale;
 					XYZ max = position.GetFirst() - position.GetThird() * scale + rightDirection * scale;
 					UIView uIView2 = uiDocument.GetOpenUIViews().FirstOrDefault(openView => openView.ViewId == view3D.Id);
