@@ -152,6 +152,7 @@ internal static class ViewExportExtensions
         // position and translated. v2 and vertex3 are only rotated.
         var v1 = new Vector3(vertex1.X, vertex1.Z, -vertex1.Y);
         var v2 = new Vector3(vertex2.X, vertex2.Z, -vertex2.Y);
+        vertex3 = new Vector3(vertex3.X, vertex3.Z, -vertex3.Y);
 
         v1 = ToSharedCoordinates(v1, pp);
         v2 = UnrotatePoint(v2, pp.Angle);
