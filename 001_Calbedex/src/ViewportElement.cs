@@ -125,8 +125,8 @@ public class ViewportElement : FileReference
 		// positions still line up. scaleFactor must be non-zero.
 		this.AxisU *= (double)this.scaleFactor;
 		this.AxisV *= (double)this.scaleFactor;
-		// Throws if no offset was given, since only the eight-argument constructor sets it.
-		this.SetOffset(this.GetOffset() / (double)this.scaleFactor);
+		// The offset is left null if none was given, since only the eight-argument constructor sets it.
+		if (this.GetOffset() != null) this.SetOffset(this.GetOffset() / (double)this.scaleFactor);
 		this.OutlineUv = new BoundingBoxUV(this.OutlineUv.Min.U / (double)this.scaleFactor, this.OutlineUv.Min.V / (double)this.scaleFactor, this.OutlineUv.Max.U / (double)this.scaleFactor, this.OutlineUv.Max.V / (double)this.scaleFactor);
 		foreach (ViewportElement.ViewportAnnotation current in this.Labels)
 		{
