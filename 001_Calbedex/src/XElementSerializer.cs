@@ -188,9 +188,15 @@ public partial class XElementSerializer
 
     public DateTime? ReadOptionalUnixDate(XElement element, string name, DateTime? defaultValue)
     {
-        if (GetAttribute(element, name, false) == null)
+        XAttribute attribute = GetAttribute(element, name, false);
+        if (attribute == null)
         {
             return defaultValue;
+        }
+
+        if (attribute.Value == string.Empty)
+        {
+            return null;
         }
 
         long milliseconds = ReadLong(element, name, null);
