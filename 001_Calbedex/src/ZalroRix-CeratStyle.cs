@@ -41,9 +41,9 @@ internal sealed class ClashValidator
 				if (!CollectionHelpers.HasItems(list))
 				{
 					Logger.Info("Shard er tom eller findes ikke. Springer over.");
-					// An element with no unresolved files or sheets ends the whole check as
-					// successful, so later elements are not examined.
-					return true;
+					// An element with no unresolved files or sheets is skipped, and the check
+					// moves on to the next element.
+					continue;
 				}
 				if (!TryResolveMissingIds(list, matcher.sourceItem.Guid, retry: false))
 				{
