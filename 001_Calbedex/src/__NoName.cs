@@ -280,7 +280,15 @@ internal sealed partial class NodeList<T0> where T0 : class
 
 	public void Clear()
 	{
+		NodeList<T0>.Node node = this.head.Next;
+		while (node != this.head)
+		{
+			NodeList<T0>.Node next = node.Next;
+			this.loader.Restore<NodeList<T0>.Node>(ref node);
+			node = next;
+		}
 		this.loader.Restore<NodeList<T0>.Node>(ref this.head);
+		this.InitializeHead();
 	}
 
 	public NodeList<T0>.Node Find(T0 value)
