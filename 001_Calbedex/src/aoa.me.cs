@@ -46,9 +46,8 @@ internal sealed class PluginWebFileMapper : FileRepository<DrawingFile, ProjectF
 	{
 		// A null box file or null properties give an empty list rather than null.
 		pluginWebFile.Properties = (((boxFile?.Properties != null) ? PluginPropertyMapper.ToPluginProperties(boxFile.Properties) : null) ?? new List<PluginWeb_Property>());
-		// boxFile is dereferenced here without a null check, so a null box file that passed the
-		// line above still throws at this point.
-		pluginWebFile.FileName = (string.IsNullOrEmpty(boxFile.ExistingBoxName) ? pluginWebFile.FileName : boxFile.ExistingBoxName);
+		// A null box file keeps the file name built from the drawing.
+		pluginWebFile.FileName = (string.IsNullOrEmpty(boxFile?.ExistingBoxName) ? pluginWebFile.FileName : boxFile.ExistingBoxName);
 		pluginWebFile.BoxData = PluginWeb_BoxData.From(boxFile);
 	}
 
