@@ -139,6 +139,8 @@ internal sealed class Triangle : LayoutElement
     public override void AddItem(Point2D offset)
     {
         FirstPoint += offset;
+        SecondPoint += offset;
+        ThirdPoint += offset;
     }
     public override void SetScale(double scale)
     {
