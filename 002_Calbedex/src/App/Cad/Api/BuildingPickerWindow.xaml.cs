@@ -59,15 +59,15 @@ namespace App.Cad.Api
 
         /// <summary>
         /// Runs on every KeyUp in SearchBox. Matching is a case-insensitive substring test on Name,
-        /// Location, Estate or Address. A null in any of those fields throws. The query is lazy, so
+        /// Location, Estate or Address. A null Location, Estate or Address counts as empty. The query is lazy, so
         /// the grid runs it again on each enumeration.
         /// </summary>
         private void UpdateDataGrids(object sender, System.Windows.Input.KeyEventArgs e)
         {
             var test = Buildings.Where(i => ((i.Name.ToLower().Contains(SearchBox.Text.ToLower()) ||
-                                              i.Location.ToLower().Contains(SearchBox.Text.ToLower()) ||
-                                              i.Estate.ToLower().Contains(SearchBox.Text.ToLower()) ||
-                                              i.Address.ToLower().Contains(SearchBox.Text.ToLower()))));
+                                              (i.Location ?? string.Empty).ToLower().Contains(SearchBox.Text.ToLower()) ||
+                                              (i.Estate ?? string.Empty).ToLower().Contains(SearchBox.Text.ToLower()) ||
+                                              (i.Address ?? string.Empty).ToLower().Contains(SearchBox.Text.ToLower()))));
 
             BuildingGrid.ItemsSource = test;
         }
