@@ -63,10 +63,6 @@ namespace App.Cad.Api
               Value = NameBuilder.BuildName(andValuesItemRpc.Comment, andValuesItemRpc.Hash, this.Options.Version)
             });
         }
-        // Keys are change authors, so two changes with the same author make ToDictionary throw an
-        // ArgumentException. This line runs outside the try below, so that exception is not turned
-        // into a message box.
-        Dictionary<string, string> fetch = keyValueStringStringList.ToDictionary<KeyValueStringString, string, string>((Func<KeyValueStringString, string>) (vp => vp.Key), (Func<KeyValueStringString, string>) (vp => vp.Value));
         string title = Path.GetFileName(this.sourceFilePath).Replace(Resources2.ResolveString(-1736875752), string.Empty);
         if (!string.IsNullOrWhiteSpace(this.Options.Checksum))
         {
@@ -79,6 +75,10 @@ namespace App.Cad.Api
         bool nextEnabled = true;
         try
         {
+          // Keys are change authors, so two changes with the same author make ToDictionary throw an
+          // ArgumentException. This line runs inside the try, so that exception is turned into a
+          // message box.
+          Dictionary<string, string> fetch = keyValueStringStringList.ToDictionary<KeyValueStringString, string, string>((Func<KeyValueStringString, string>) (vp => vp.Key), (Func<KeyValueStringString, string>) (vp => vp.Value));
           // A failed count of zero is sent as null, not as 0.
           BoxCADUploadData boxCadUploadResponse = this.uploader.GetUploadData(keyValueStringStringList, this.Options.IsDirty, title, this.Options.FailedCount != 0 ? new int?(this.Options.FailedCount) : new int?(), this.Options.UploadedCount);
           this.folders = boxCadUploadResponse.Folders;
@@ -175,7 +175,7 @@ namespace App.Cad.Api
         // This is raised only after every field from the response is assigned, so listeners read a
         // complete state.
         if (this.propertyChanged != null)
-          this.propertyChanged(this, null);
+          this.propertyChanged(this, new PropertyChangedEventArgs(string.Empty));
         ObservableList<ItemModels.BoxFileEntry> list = this.List;
         // The old list is always cleared, but it is replaced only when there are entries. An empty
         // result therefore leaves the same, now empty, collection bound.
