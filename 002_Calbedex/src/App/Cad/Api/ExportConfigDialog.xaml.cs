@@ -174,10 +174,12 @@ namespace App.Cad.Api
                             previewArgs.PreviewReady = true;
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // Any exception ends polling for this row but leaves Processing true, and
-                        // ProcessingText keeps its last value.
+                        // Any exception ends polling for this row, clears Processing and shows
+                        // the error text.
+                        previewArgs.Processing = false;
+                        previewArgs.ProcessingText = StringResolver.ResolveString(-1736904346) + ex.Message;
                         previewArgs.PreviewReady = true;
                     }
                 }
