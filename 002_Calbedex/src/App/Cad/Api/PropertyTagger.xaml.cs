@@ -291,7 +291,7 @@ namespace App.Cad.Api
             public static DataGridColumn NameColumn(RoutedEventHandler OnButtonClicked)
             {
                 var col = new DataGridTemplateColumn();
-                col.Header = NameAndSizeTemplate("Name", (int)Math.Max(100, col.Width.Value), (StatusIdentifier)0L, false, null, null, 0, 0);
+                col.HeaderTemplate = NameAndSizeTemplate("Name", (int)Math.Max(100, col.Width.Value), (StatusIdentifier)0L, false, null, null, 0, 0);
                 // The cell width is fixed at 250.
                 col.Width = 250;
 
