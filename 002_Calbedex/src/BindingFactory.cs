@@ -36,8 +36,8 @@ public sealed class BindingFactory
     }
 
     /// <summary>
-    /// Received messages and reader quotas are unbounded (int.MaxValue), while the buffer is 1 MiB
-    /// (1048576 bytes). Every timeout is one minute.
+    /// Received messages, the buffer and reader quotas are unbounded (int.MaxValue), while the buffer
+    /// pool is 1 MiB (1048576 bytes). Every timeout is one minute.
     /// </summary>
     public static NetTcpBinding CreateNetTcpBinding()
     {
@@ -45,7 +45,7 @@ public sealed class BindingFactory
         {
             Security = {Mode = SecurityMode.None},
             TransferMode = TransferMode.Buffered,
-            MaxBufferSize = 1048576,
+            MaxBufferSize = int.MaxValue,
             MaxBufferPoolSize = 1048576,
             MaxReceivedMessageSize = int.MaxValue,
             ReaderQuotas =
