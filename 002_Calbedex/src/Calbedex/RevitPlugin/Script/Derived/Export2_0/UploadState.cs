@@ -116,6 +116,7 @@ namespace Calbedex.RevitPlugin.Script.Derived.Export2_0
 
             InvokePropertyChanged("NextEnabled");
             InvokePropertyChanged("SelectedIndex");
+            InvokePropertyChanged("FineWarningVisible");
           }
         }
       }
