@@ -311,9 +311,9 @@ internal sealed class ClientProxyWriter : ItemDescriber
         foreach (var item in type.GetMembers(
             BindingFlags.Public | BindingFlags.Static))
         {
-            // Each public static member is read back as an enum value and cast to int, so enums
-            // whose underlying type is not int will fail the cast.
-            int value = (int)Enum.Parse(type, item.Name);
+            // Each public static member is read back as an enum value and converted to the
+            // enumeration's underlying type.
+            object value = Convert.ChangeType(Enum.Parse(type, item.Name), Enum.GetUnderlyingType(type));
             evr.WriteLine(StringResolver.ResolveString(-1736955288) + item.Name + StringResolver.ResolveString(-1736957388) + value + StringResolver.ResolveString(-1736868622));
         }
 
