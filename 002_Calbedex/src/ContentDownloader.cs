@@ -144,6 +144,15 @@ internal sealed partial class ContentDownloader : IDisposable
                 }
             });
         }
+        if (totalRequests == 0) {
+            // No request will count down, so complete here.
+            try {
+                continuation(streams);
+            } catch (Exception ex) {
+                errorContinuation?.Invoke(ex.InnerException ?? ex);
+            }
+            notification.Set();
+        }
         return notification;
     }
 
