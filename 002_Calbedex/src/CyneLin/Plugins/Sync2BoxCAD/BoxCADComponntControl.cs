@@ -455,7 +455,7 @@ namespace CyneLin.Plugins.Sync2BoxCAD
                         if (this._Version != value)
                         {
                             this._Version = value;
-                            this.FirePropertyChanged("Number");
+                            this.FirePropertyChanged("Version");
                         }
                     }
                 }
