@@ -1282,7 +1282,7 @@ public class DrawingLoader
             BoundingBox3 box = ExpandEntities(entities, false, true, null);
             toret.Add(new XAttribute(StringResolver.ResolveString(-1736909233), box.dxv.X.ToString(fmt, NumberFormat.qfs) + StringResolver.ResolveString(-1736853839) + box.dxv.Y.ToString(fmt, NumberFormat.qfs)));
             toret.Add(new XAttribute(StringResolver.ResolveString(-1736909220), box.dxw.X.ToString(fmt, NumberFormat.qfs) + StringResolver.ResolveString(-1736853839) + box.dxw.Y.ToString(fmt, NumberFormat.qfs)));
-            foreach (var layer in layers)
+            foreach (var layer in layers ?? new List<LayerInfo>())
             {
                 toret.Add(layer.ToXml());
             }
