@@ -148,7 +148,7 @@ internal sealed partial class ExternalConverter : ProcessRunner
 		{
 			WriteDrawings(drawings, tempDirectory, opaque);
 			string groupText = FormatGroups(groups);
-			string arguments = StringResolver.ResolveString(-1736937178) + inputPath + Separator + tempDirectory + Separator + outputPath + Separator + mode.ToString() + Separator + (option ? 1 : 0).ToString() + Separator + groupText;
+			string arguments = StringResolver.ResolveString(-1736937178) + inputPath + Separator + WrapInQuotes(tempDirectory) + Separator + WrapInQuotes(outputPath) + Separator + mode.ToString() + Separator + (option ? 1 : 0).ToString() + Separator + groupText;
 			RunProcess(CreateStartInfo(arguments, workingDirectory ?? WorkingDirectory, ConverterExecutable), timeout, memoryLimit, workingDirectory ?? WorkingDirectory);
 			ThrowOnErrorFile(outputPath);
 		}
@@ -180,7 +180,7 @@ internal sealed partial class ExternalConverter : ProcessRunner
 		{
 			WriteDrawings(drawings, tempDirectory, opaque);
 			string groupText = FormatGroups(groups);
-			// Unlike ConvertLayers, this quotes the temp directory and output path here, so paths
+			// Like ConvertLayers, this quotes the temp directory and output path here, so paths
 			// containing spaces survive the argument split.
 			string arguments = StringResolver.ResolveString(-1736937178) + inputPath + Separator + WrapInQuotes(tempDirectory) + Separator + WrapInQuotes(outputPath) + Separator + mode.ToString() + Separator + (option ? 1 : 0).ToString() + Separator + groupText;
 			ProcessStartInfo startInfo = CreateStartInfo(arguments, workingDirectory ?? WorkingDirectory, ConverterExecutable);
@@ -291,9 +291,9 @@ internal sealed partial class ExternalConverter : ProcessRunner
 	public static bool ConvertAndVerify(string inputPath, int mode, int timeout, double memoryLimit)
 	{
 		inputPath = WrapInQuotes(inputPath);
-		// The result file is placed next to the input. Note that inputPath is already quoted at
-		// this point.
-		string resultPath = Path.GetDirectoryName(inputPath) + StringResolver.ResolveString(-1736937197);
+		// The result file is placed next to the input. The quotes around inputPath are stripped
+		// before its directory is taken.
+		string resultPath = Path.GetDirectoryName(inputPath.Trim('"')) + StringResolver.ResolveString(-1736937197);
 		RunProcess(CreateStartInfo(StringResolver.ResolveString(-1736937094) + inputPath + Separator + resultPath + Separator + mode.ToString(), WorkingDirectory, ConverterExecutable), timeout, memoryLimit, WorkingDirectory);
 		return File.ReadAllLines(resultPath)[0].Equals(StringResolver.ResolveString(-1736847722));
 	}
@@ -642,11 +642,11 @@ internal sealed partial class ExternalConverter : ProcessRunner
 				string header = FormatPathHeader(boundsText, path.plj.ToString(), path.emr ? 1 : 0, (int)path.ems, path.emq.ToString(CultureInfo.InvariantCulture));
 				writer.Write(header, CultureInfo.InvariantCulture);
 				// Segment indices come in pairs. A new header line is started when a segment's
-				// start differs from the previous segment's end in both X and Y. If the points
-				// share even one coordinate, the two segments stay on the same line.
+				// start differs from the previous segment's end in X or Y. Only when the points
+				// match in both coordinates do the two segments stay on the same line.
 				for (int i = 0; i < path.emm.Count; i += 2)
 				{
-					if (i > 0 && path.emk[path.emm[i]].X != path.emk[path.emm[i - 1]].X && path.emk[path.emm[i]].Y != path.emk[path.emm[i - 1]].Y)
+					if (i > 0 && (path.emk[path.emm[i]].X != path.emk[path.emm[i - 1]].X || path.emk[path.emm[i]].Y != path.emk[path.emm[i - 1]].Y))
 					{
 						writer.WriteLine(string.Empty, CultureInfo.InvariantCulture);
 						writer.Write(header, CultureInfo.InvariantCulture);
