@@ -260,9 +260,9 @@ namespace FenriTor.Windows
 
             if (GetOptions().IsRevitFM)
             {
-                // These site ids get a fixed proxy URL, overriding the one copied from the site
-                // above; LoadBuildings applies the same override keyed on AdminSiteRightsID.
-                if (siteId == 1344 || siteId == 1345)
+                // These admin site rights ids get a fixed proxy URL, overriding the one copied from
+                // the site above; LoadBuildings applies the same override keyed on AdminSiteRightsID.
+                if (adminSiteRightsId == 1344 || adminSiteRightsId == 1345)
                 {
                     GetOptions().ProxyUrl = "https://fm-proxy.example";
                 }
@@ -1152,9 +1152,15 @@ namespace FenriTor.Windows
                     buildingModels = null;
                 }
 
-                // Not guarded like the other server calls, so a failure here raises out of the
-                // pool thread.
-                Options.MaxFloors = login.GetBuilding(building.BuildingID, null).LevelsAllowed;
+                // Guarded like the other server calls; on failure MaxFloors keeps its previous value.
+                try
+                {
+                    Options.MaxFloors = login.GetBuilding(building.BuildingID, null).LevelsAllowed;
+                }
+                catch (Exception ex)
+                {
+                    Logger.Log("Error fetching building", ex);
+                }
 
                 var items = new List<object>();
 
