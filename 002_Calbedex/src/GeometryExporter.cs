@@ -177,7 +177,7 @@ public sealed partial class GeometryExporter
     FilteredElementCollector infoCollector = new FilteredElementCollector(document);
     // Elements of the three info categories become property records only; here they contribute no
     // geometry.
-    foreach (Element infoElement in infoCollector.OfCategory(InfoCategory1).UnionWith(infoCollector.OfCategory(InfoCategory2).UnionWith(infoCollector.OfCategory(InfoCategory3))))
+    foreach (Element infoElement in infoCollector.OfCategory(InfoCategory1).UnionWith(new FilteredElementCollector(document).OfCategory(InfoCategory2).UnionWith(new FilteredElementCollector(document).OfCategory(InfoCategory3))))
     {
       this.AddElementInfo(root, infoElement);
     }
@@ -525,8 +525,12 @@ public sealed partial class GeometryExporter
         return false;
       }
       // Hidden means the category allows visibility control in the view and is hidden there. Any
-      // lookup failure counts as hidden, so the object is skipped. This requires the view to be
-      // set.
+      // lookup failure counts as hidden, so the object is skipped. With no view, nothing is
+      // hidden.
+      if (this.view == null)
+      {
+        return false;
+      }
       return graphicStyle.GraphicsStyleCategory.get_AllowsVisibilityControl(this.view) & this.view.GetCategoryHidden(graphicStyle.GraphicsStyleCategory.Id);
     }
     catch (Autodesk.Revit.Exceptions.ArgumentException)
