@@ -36,20 +36,19 @@ internal sealed class LevelMapper : ILevelBuilder
                 dropdown.Entries.Insert(0, CommandBuilder.NoLevelMappingEntry());
                 dropdown.Entries.Insert(0, CommandBuilder.NewLevelEntry());
                 dropdown.SelectedEntry = levelData.NoLevelMappingSelected ? CommandBuilder.NoLevelMappingEntry() : CommandBuilder.NewLevelEntry();
-                // The proposed name of a new level starts from the name of the level already
-                // selected, so SelectedCalbedexLevel must not be null here.
-                levelData.NewLevelName = levelData.SelectedCalbedexLevel.Name;
+                // The proposed name of a new level starts from the name of the source level.
+                levelData.NewLevelName = levelData.Name;
             }
             // A platform level whose id matches the current selection overrides the entry picked
             // above, and if nothing matches that entry stays selected.
-            dropdown.SelectedEntry = dropdown.Entries.Find(entry => entry.Id == levelData.SelectedCalbedexLevel.GetId()) ?? dropdown.SelectedEntry;
+            dropdown.SelectedEntry = dropdown.Entries.Find(entry => entry.Id == levelData.SelectedCalbedexLevel?.GetId()) ?? dropdown.SelectedEntry;
             levelData.CalbedexLevels = dropdown;
         }
         catch (Exception ex)
         {
             // Errors are logged and swallowed, which leaves CalbedexLevels null on this row, and
-            // WriteLevelRows reads it without a null check.
-            Logger.Error(string.Format(StringResolver.ResolveString(-1736885316), levelData.Name, levelData.Elevation, levelData.SelectedCalbedexLevel.Name), ex);
+            // WriteLevelRows skips such rows.
+            Logger.Error(string.Format(StringResolver.ResolveString(-1736885316), levelData.Name, levelData.Elevation, levelData.SelectedCalbedexLevel?.Name), ex);
         }
     }
 
@@ -92,9 +91,9 @@ internal sealed class LevelMapper : ILevelBuilder
     /// </summary>
     public void WriteLevelRows(PluginWeb_LevelData levelData, List<CalbedexLevel> calbedexLevels, List<KeyValuePair<string, double>> newLevels, StringBuilder messages)
     {
-        // Rows set to no mapping create nothing and point at nothing, so there is nothing to
-        // check.
-        if (levelData.CalbedexLevels.SelectedEntry.Key == CommandBuilder.NoLevelMappingEntry().Key)
+        // Rows set to no mapping, or without a dropdown, create nothing and point at nothing, so
+        // there is nothing to check.
+        if (levelData.CalbedexLevels == null || levelData.CalbedexLevels.SelectedEntry.Key == CommandBuilder.NoLevelMappingEntry().Key)
         {
             return;
         }
