@@ -30,9 +30,9 @@ internal sealed class ModelLinker
                 if (!revitEntities.Any())
                 {
                     Logger.ibf("No elements with guid: {0} was found in this view", null);
-                    // Returning here skips every required item after the first one that has no
+                    // Continuing here moves on to the next required item when this one has no
                     // unprocessed entities.
-                    return true;
+                    continue;
                 }
 
                 if (!this.PostEntities(revitEntities, calbedexRequiredData.Guid, false))
