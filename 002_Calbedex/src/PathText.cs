@@ -209,7 +209,7 @@ public sealed partial class PathText : Element2
         if (element.Attribute(StringResolver.ResolveString(-1736912406)) != null)
             alignment = (ElementStyle)Int32.Parse(element.Attribute(StringResolver.ResolveString(-1736912406)).Value);
         else if (element.Attribute(StringResolver.ResolveString(-1736912390)) != null)
-            alignment = Boolean.Parse(element.Attribute(StringResolver.ResolveString(-1736912390)).Value) ? ElementStyle.Left : ElementStyle.Center;
+            alignment = Boolean.Parse(element.Attribute(StringResolver.ResolveString(-1736912390)).Value) ? ElementStyle.Center : ElementStyle.Left;
 
         int layer = 0;
         // If the layer is missing or does not parse, it stays 0.
@@ -497,7 +497,10 @@ public sealed partial class PathText : Element2
             // A glyph lying wholly outside only advances the offset. This leaves a gap, and the
             // next inside glyph then starts a new part.
             if (crosses == false && outside && inside == false)
+            {
                 offset += baseMatrix.Transform(new Vector3(advanceX, advanceY, 0)).XY;
+                split = true;
+            }
             else if (crosses == false)
             {
                 // A new part is started after a clipped glyph or when no part exists yet.
@@ -554,7 +557,7 @@ public sealed partial class PathText : Element2
                 }
                 // When nothing is left after clipping, a fixed resolved string is stored in place
                 // of encoded path data.
-                string data = clipped.Count > 0 ? TextCodec.Encode(FormatPathData(clipped)) : StringResolver.ResolveString(-1736912864);
+                string data = clipped.Count > 0 ? FormatPathData(clipped) : StringResolver.ResolveString(-1736912864);
                 part.Outline = new PathOutline(clipped, data);
                 part.ContourSet = ContourSet;
                 offset += baseMatrix.Transform(new Vector3(advanceX, advanceY, 0)).XY;
