@@ -129,13 +129,16 @@ internal sealed class PluginFileBuilder
                 var item = pluginWebConvert.ReadFile(revitItem);
                 if (foundElement != null)
                 {
-                    pluginWebConvert.WriteFile(pluginRevitFile, foundElement);
+                    pluginWebConvert.WriteFile(item, foundElement);
 
-                    model.GetViewNativeIds().TryGetValue(revitItem.Guid, out var viewNativeId);
-                    var foundNet = cad_ModelFiles.Find(nativeItem_0 => (long?)nativeItem_0.MasterID == (long?)viewNativeId);
+                    if (model.GetViewNativeIds() != null)
+                    {
+                        model.GetViewNativeIds().TryGetValue(revitItem.Guid, out var viewNativeId);
+                        var foundNet = cad_ModelFiles.Find(nativeItem_0 => (long?)nativeItem_0.MasterID == (long?)viewNativeId);
 
-                    if (foundNet != null)
-                        pluginWebConvert.ConvertFile(pluginRevitFile, foundNet);
+                        if (foundNet != null)
+                            pluginWebConvert.ConvertFile(item, foundNet);
+                    }
                 }
 
                 // The export configuration is applied to the file record, not to the export
