@@ -41,9 +41,9 @@ internal sealed class PluginFileMapper : FileAdapter<CadFileSource, BimModelInfo
         // A null server file or null properties gives an empty list.
         dtoFile.Properties = serverFile?.Properties != null ? Utils.ToList(serverFile.Properties) ?? new List<PluginWeb_Property>() : new List<PluginWeb_Property>();
         // A non-empty server name replaces the local file name.
-        dtoFile.FileName = !string.IsNullOrEmpty(serverFile.ExistingBoxName) ? serverFile.ExistingBoxName : dtoFile.FileName;
+        dtoFile.FileName = !string.IsNullOrEmpty(serverFile?.ExistingBoxName) ? serverFile.ExistingBoxName : dtoFile.FileName;
 
-        dtoFile.BoxData = PluginWeb_BoxData.From(serverFile);
+        dtoFile.BoxData = serverFile != null ? PluginWeb_BoxData.From(serverFile) : new PluginWeb_BoxData();
     }
 
     /// <summary>
