@@ -674,22 +674,22 @@ internal sealed class PluginSession
 			return true;
 		}
 
-		return GetInstance()?.GetSelection().idw() ?? true;
+		return GetInstance()?.GetSelection()?.idw() ?? true;
 	}
 
 	private static bool IsFreeBim()
 	{
-		return IsInitialized() && GetInstance().GetSelection().tnn.Contains(ApplicationType.CalbedexFreeBim);
+		return IsInitialized() && GetInstance().GetSelection()?.tnn.Contains(ApplicationType.CalbedexFreeBim) == true;
 	}
 
 	public static bool IsProjectSelected()
 	{
-		return IsInitialized() && GetInstance().GetSelection().iem();
+		return IsInitialized() && GetInstance().GetSelection()?.iem() == true;
 	}
 
 	public static bool IsSiteSelected()
 	{
-		return IsInitialized() && GetInstance().GetSelection().iel();
+		return IsInitialized() && GetInstance().GetSelection()?.iel() == true;
 	}
 
 	/// <summary>
@@ -722,7 +722,7 @@ internal sealed class PluginSession
 			return false;
 		}
 
-		return GetInstance().GetSelection().iec();
+		return GetInstance().GetSelection()?.iec() ?? false;
 	}
 
 	/// <summary>
