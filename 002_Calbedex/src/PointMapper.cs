@@ -266,9 +266,9 @@ internal sealed class PointMapper
                 cell.RowHigh = row;
             }
         }
-        // Row is compared against ColumnCount and col against RowCount here, unlike the bounds
+        // Row is compared against RowCount and col against ColumnCount here, like the bounds
         // used elsewhere.
-        if (row < grid.ColumnCount - 1)
+        if (row < grid.RowCount - 1)
         {
             neighbour = GetNode(grid, col, row + 1, inverse);
             if (node.Position.X >= x && x >= neighbour.Position.X || node.Position.X <= x && x <= neighbour.Position.X)
@@ -286,7 +286,7 @@ internal sealed class PointMapper
                 cell.ColHigh = col;
             }
         }
-        if (col < grid.RowCount - 1)
+        if (col < grid.ColumnCount - 1)
         {
             neighbour = GetNode(grid, col + 1, row, inverse);
             if (node.Position.Y >= y && y >= neighbour.Position.Y || node.Position.Y <= y && y <= neighbour.Position.Y)
