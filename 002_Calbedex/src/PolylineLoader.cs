@@ -40,7 +40,7 @@ internal sealed class PolylineLoader
             PolylineLoader.Trace match = null;
             foreach (PolylineLoader.Trace candidate in candidates)
             {
-                bool inside = true;
+                bool inside = candidate.GetSegments().Count > 0;
                 foreach (List<Point2D2> segment in candidate.GetSegments())
                 {
                     bool clockwise = GeometryHelper.IsClockwise(segment);
@@ -146,6 +146,10 @@ internal sealed class PolylineLoader
         List<PolylineLoader.Trace> unique = new List<PolylineLoader.Trace>();
         foreach (PolylineLoader.Trace hole in holes)
         {
+            if (hole.GetSegments().Count == 0)
+            {
+                continue;
+            }
             bool duplicate = false;
             foreach (PolylineLoader.Trace existing in unique)
             {
