@@ -421,7 +421,8 @@ internal sealed partial class ProjectLoader : DrawingLoader
                 string relativePath = basePath + suffix + extension;
                 string fileName = Path.GetFileName(relativePath);
                 string fullPath = Path.Combine(Path.GetDirectoryName(resourceUri), fileName);
-                if (File.Exists(Path.Combine(containingDir, relativePath)))
+                string containingBase = Path.GetFullPath(containingDir).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                if (Path.GetFullPath(Path.Combine(containingDir, relativePath)).StartsWith(containingBase, StringComparison.OrdinalIgnoreCase) && File.Exists(Path.Combine(containingDir, relativePath)))
                 {
                     byte[] content = File.ReadAllBytes(Path.Combine(containingDir, relativePath));
                     if (Path.GetExtension(resourceUri) == StringResolver.ResolveString(-1736911088))
@@ -761,6 +762,11 @@ internal sealed partial class ProjectLoader : DrawingLoader
     private static void ArchivePackage(string parentPath, string outputPath)
     {
         // Make sure we won't be an accomplice to the deletion of user assets.
+        if (Directory.Exists(outputPath))
+        {
+            return;
+        }
+
         CleanWorkingDirectory(outputPath);
 
         // Compress the package.
