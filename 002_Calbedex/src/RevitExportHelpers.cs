@@ -693,7 +693,7 @@ internal sealed partial class RevitExportHelpers
             fingerprint = RevitExportHelpers.ComputeFingerprint(filePath, layers, entities);
             // ValidateSheetBounds returns true when the drawing was skipped. Only drawings that
             // are kept get files and records.
-            if (!this.ValidateSheetBounds(item, viewSheet, view, entities, drawingItem))
+            if (!this.ValidateSheetBounds(item, viewSheet, view, entities, drawingItem, context.tgn))
             {
                 list.Add(item);
                 FileExportItem fileItem;
@@ -723,11 +723,11 @@ internal sealed partial class RevitExportHelpers
                         int sheetCounter = 0;
                         extension = StringResolver.ResolveString(-1736848579);
                         fileName = safeName + extension;
-                        // Collision check on name plus extension. Later tries use the raw view
+                        // Collision check on name plus extension. Later tries use the cleaned
                         // name with a counter.
-                        while (File.Exists(System.IO.Path.Combine(context.tgn, fileName + extension)))
+                        while (File.Exists(System.IO.Path.Combine(context.tgn, fileName)))
                         {
-                            fileName = view.Name + StringResolver.ResolveString(-1736874836) + sheetCounter++.ToString();
+                            fileName = safeName + StringResolver.ResolveString(-1736874836) + sheetCounter++.ToString() + extension;
                         }
                         WriteSheetPdf(System.IO.Path.Combine(context.tgn, fileName), viewSheet, item, entities, layers, request);
                     }
@@ -736,9 +736,9 @@ internal sealed partial class RevitExportHelpers
                         int viewCounter = 0;
                         extension = StringResolver.ResolveString(-1736923923);
                         fileName = safeName + extension;
-                        while (File.Exists(System.IO.Path.Combine(context.tgn, fileName + extension)))
+                        while (File.Exists(System.IO.Path.Combine(context.tgn, fileName)))
                         {
-                            fileName = view.Name + StringResolver.ResolveString(-1736874836) + viewCounter++.ToString();
+                            fileName = safeName + StringResolver.ResolveString(-1736874836) + viewCounter++.ToString() + extension;
                         }
                         WriteSheetPdf(System.IO.Path.Combine(context.tgn, fileName), null, item, entities, layers, request);
                         SheetFileHelper.ExportDwg(this.GetDocument(), context.tgn, fileName, view);
@@ -844,7 +844,7 @@ internal sealed partial class RevitExportHelpers
         /// not inside the sheet outline. The view name goes into batch.ojq, and the exported file
         /// is deleted on a best-effort basis.
         /// </summary>
-        private bool ValidateSheetBounds(ExportResult4 result, ViewSheet viewSheet, View view, List<Element2> entities, DrawingUploadItem drawingItem)
+        private bool ValidateSheetBounds(ExportResult4 result, ViewSheet viewSheet, View view, List<Element2> entities, DrawingUploadItem drawingItem, string folder)
         {
             bool skipped = false;
             bool outsideSheet = false;
@@ -862,7 +862,7 @@ internal sealed partial class RevitExportHelpers
                 batch.ojq[drawingItem.epi()] = view.Name;
                 try
                 {
-                    File.Delete(result.mtp);
+                    File.Delete(System.IO.Path.Combine(folder, result.mtp));
                 }
                 catch (Exception)
                 {
