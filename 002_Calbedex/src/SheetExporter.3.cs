@@ -310,7 +310,7 @@ public sealed partial class SheetExporter
             del[context.Request.RecordTitle] = context.SourceView.Name;
             try
             {
-                File.Delete(context.Bounds.FileName);
+                File.Delete(Path.Combine(file.GetRootPath(), context.Bounds.FileName));
             }
             catch (Exception e)
             {
@@ -325,7 +325,7 @@ public sealed partial class SheetExporter
             old.Add(context.Request.Author, context.Request.Comment);
             try
             {
-                File.Delete(context.Bounds.FileName);
+                File.Delete(Path.Combine(file.GetRootPath(), context.Bounds.FileName));
             }
             catch (Exception e)
             {
@@ -396,9 +396,9 @@ public sealed partial class SheetExporter
                     fileName = safeName + extension;
                     // The loop probes name plus extension and appends _0, _1 and so on until no
                     // such file exists in the root path.
-                    while (File.Exists(Path.Combine(file.GetRootPath(), fileName + extension)))
+                    while (File.Exists(Path.Combine(file.GetRootPath(), fileName)))
                     {
-                        fileName = context.SourceView.Name + "_" + (counter++).ToString();
+                        fileName = safeName + "_" + (counter++).ToString() + extension;
                     }
                     setFilename(Path.Combine(file.GetRootPath(), fileName));
                 }
@@ -407,9 +407,9 @@ public sealed partial class SheetExporter
                     int counter = 0;
                     string extension = StringResolver.ResolveString(-1736923923);
                     fileName = safeName + extension;
-                    while (File.Exists(Path.Combine(file.GetRootPath(), fileName + extension)))
+                    while (File.Exists(Path.Combine(file.GetRootPath(), fileName)))
                     {
-                        fileName = context.SourceView.Name + "_" + (counter++).ToString();
+                        fileName = safeName + "_" + (counter++).ToString() + extension;
                     }
                     setFilename(Path.Combine(file.GetRootPath(), fileName));
                     SheetCopier.Export(doc, file.GetRootPath(), fileName, context.SourceView, key);
