@@ -283,7 +283,7 @@ public sealed partial class SheetExporter
         }
 
         sum /= centres.Count;
-        Vector3 converted = XyzPointExtensions.ToPoint3D(UnitConverter.ToModelUnits(sum));
+        Vector3 converted = XyzPointExtensions.ToPoint3D(UnitConverter.ToModelUnits(new XYZ(sum.Y, sum.Z, sum.X)));
         Vector3 result = converted.Copy;
         // Y is zeroed after the axis swap. In this ordering Y holds elevation, so only the plan
         // position is kept.
