@@ -26,10 +26,18 @@ internal sealed class UploadExporter : ExportServiceBase
             List<Context> matches = contexts.FindAll(context => context.Guid == target.Guid || target.Guid == context.Identifier);
             int uploadedBytes = 0;
             // ToList forces CreatePayload to run for every match now, so uploadedBytes is complete
-            // before it is logged. Each source file is read and then deleted here, before any
-            // validation, so the files are gone even when validation fails. An ExportException2
-            // thrown from CreatePayload is outside the try below and leaves this method unmapped.
-            List<ExportContext2> payloads = matches.Select(context => CreatePayload(context, ref uploadedBytes)).ToList();
+            // before it is logged. Each source file is read here and deleted only after the record
+            // has been saved. An exception from CreatePayload is mapped to a failure result.
+            List<ExportContext2> payloads;
+            try
+            {
+                payloads = matches.Select(context => CreatePayload(context, ref uploadedBytes)).ToList();
+            }
+            catch (Exception exception)
+            {
+                (Messages.ErrorCode payloadError, ExportStatus payloadStatus) = MapException(exception);
+                return UploadResult.Failure(payloadStatus, payloadError, false, string.Empty);
+            }
             if (HasInvalidPayloads(payloads))
             {
                 return UploadResult.Failure(ExportStatus.FAILED, Messages.Combine(new Messages.ErrorCode[] { Messages.UploadFailed, Messages.ValidationFailed, Messages.ContactSupport }), false, string.Empty);
@@ -55,6 +63,17 @@ internal sealed class UploadExporter : ExportServiceBase
                 bool isShared = request.Details.Attachments.FirstOrDefault(attachment => attachment.GetGuid() == target.Guid)?.IsShared() ?? false;
                 // A new list is passed, so the repository does not hold the payloads list itself.
                 repository.SaveRoomRecord(request.Elements, payloads.ToList(), new List<string>(), request.Details.Settings.ProjectNumber, request.Details.Settings.FolderNumber, isShared, string.Empty, request.Details.ProjectName, request.Details.Settings.FolderName, request.SessionId);
+                foreach (Context context in matches)
+                {
+                    // A failed delete is ignored, and the file may stay on disk.
+                    try
+                    {
+                        File.Delete(context.FilePath);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
             }
             catch (Exception exception)
             {
@@ -76,21 +95,12 @@ internal sealed class UploadExporter : ExportServiceBase
 
     private static ExportContext2 CreatePayload(Context context, ref int uploadedBytes)
     {
-        // The bytes are read into memory before the delete, so the payload keeps its content after
-        // the file is removed.
+        // The bytes are read into memory, so the payload keeps its content after the file is
+        // removed.
         byte[] content = File.ReadAllBytes(context.FilePath);
         Logger.Info(StringResolver.ResolveString(-1736844791) + (content.Length / 1024).ToString() + StringResolver.ResolveString(-1736844605), null);
-        // A failed delete is ignored, and the file may stay on disk.
-        try
-        {
-            File.Delete(context.FilePath);
-        }
-        catch (Exception)
-        {
-        }
         uploadedBytes = uploadedBytes + content.Length;
-        // This check runs after the file has been deleted. A context with more than one active
-        // entry throws, and its file is already gone.
+        // A context with more than one active entry throws.
         if (context.Entries.Count(entry => entry.IsActive) > 1)
         {
             throw new ExportException2(StringResolver.ResolveString(-1736844779) + context.Identifier);
