@@ -417,7 +417,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
     {
         UploadResult processing = UploadResult.mcw(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.PROCESSING);
         processing.mcr = message;
-        statusChanged(this, new UploadEventArgs(processing));
+        statusChanged?.Invoke(this, new UploadEventArgs(processing));
     }
 
     protected void RaiseStatus(UploadEventArgs args)
@@ -431,12 +431,12 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
             Logger.ibf(string.Format(StringResolver.ResolveString(-1736887536), description, args.GetOwner().mco, detail));
         }
 
-        statusChanged(this, args);
+        statusChanged?.Invoke(this, args);
     }
 
     protected void RaiseProgress(ExportRecord2 record)
     {
-        progressChanged(this, record);
+        progressChanged?.Invoke(this, record);
     }
 
     private static bool ExceedsLimit(ExportRequest request, out Messages.ExportMessageArgs error)
