@@ -39,10 +39,10 @@ sealed class ZipFileHelper {
                 CompressionLevel compressionLevel)
         {
             using var fs = new FileStream(sourceFile, FileMode.Open, FileAccess.Read);
-            // The entry is named from the URI's absolute string, including its scheme. Closing the
+            // The entry is named from the URI's path, without its scheme or leading slash. Closing the
             // entry stream before the archive is disposed completes the entry.
             using var dest = zipArchive
-                    .CreateEntry(entryUri.AbsoluteUri, compressionLevel)
+                    .CreateEntry(Uri.UnescapeDataString(entryUri.AbsolutePath.TrimStart('/')), compressionLevel)
                     .Open();
 
             CopyStream(fs, dest);
