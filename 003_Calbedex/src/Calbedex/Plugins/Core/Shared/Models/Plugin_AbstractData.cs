@@ -24,13 +24,13 @@ namespace Calbedex.Plugins.Core.Shared.Models
         /// Anything that is not Plugin_AbstractData is compared as a null Guid, which sorts before
         /// any non-null Guid.
         /// </summary>
-        public int CompareTo(object obj) => Guid.CompareTo((obj as Plugin_AbstractData)?.Guid);
+        public int CompareTo(object obj) => string.Compare(Guid, (obj as Plugin_AbstractData)?.Guid);
 
         public override int GetHashCode()
         {
             var hashCode = -1407724873;
             // Hashes only the Guid, to stay consistent with Equals.
-            hashCode = hashCode * -1521134295 + Guid.GetHashCode();
+            hashCode = hashCode * -1521134295 + (Guid?.GetHashCode() ?? 0);
 
             return hashCode;
         }
