@@ -314,11 +314,11 @@ internal sealed class ClientCodeWriter : CodeWriterBase
         ifcFile.WriteLine(StringTable.Get(1859400229));
         ifcFile.WriteLine(StringTable.Get(1859400378) + GetTypeName(enumType) + StringTable.Get(1859400358));
 
-        // Public static members of an enum type are exactly its named constants. The value is cast
-        // to int, so enums with a different underlying type can fail here or lose range.
+        // Public static members of an enum type are exactly its named constants. The value is
+        // converted to long, so ulong values above the long range can fail here.
         foreach (var member in enumType.GetMembers(BindingFlags.Static | BindingFlags.Public))
         {
-            var value = (int)Enum.Parse(enumType, member.Name);
+            var value = Convert.ToInt64(Enum.Parse(enumType, member.Name));
             ifcFile.WriteLine(StringTable.Get(1859400408) + member.Name + StringTable.Get(1859402372) + value.ToString() + StringTable.Get(1859478594));
         }
 
