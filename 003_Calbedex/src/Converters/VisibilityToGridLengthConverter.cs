@@ -28,11 +28,11 @@ namespace Converters
             // Exact match is tested above, so a bare suffix never reaches here and parses an empty
             // prefix; the last character is dropped before parsing.
             if (length.EndsWith(Resources.fpy(733565086)))
-                return new GridLength(double.Parse(length.Substring(0, length.Length - 1)), GridUnitType.Star);
+                return new GridLength(double.Parse(length.Substring(0, length.Length - 1), CultureInfo.InvariantCulture), GridUnitType.Star);
 
-            // Uses the current thread culture, not the culture argument, and throws on non-numeric
+            // Uses the invariant culture, not the culture argument, and throws on non-numeric
             // text.
-            return new GridLength(double.Parse(length));
+            return new GridLength(double.Parse(length, CultureInfo.InvariantCulture));
         }
     }
 }
