@@ -27,7 +27,9 @@ internal sealed class HashUtil
         nameBytes.CopyTo(combinedBytes, bytes.Length);
 
         /// Compute the md5 hash
-        byte[] md5Bytes = Md5Hasher.ComputeHash(combinedBytes);
+        byte[] md5Bytes;
+        lock (Md5Hasher)
+            md5Bytes = Md5Hasher.ComputeHash(combinedBytes);
         // MD5 gives 16 bytes, which is 24 Base64 characters ending in "=="; trimming leaves 22.
         string md5String = Convert.ToBase64String(md5Bytes).TrimEnd('=');
         return md5String;
