@@ -49,9 +49,13 @@ internal sealed class ApiClient : ApiClientBase
       }
       catch (System.Net.WebException err)
       {
-         // The cast assumes that a WebException here always carries an HTTP response. If it does
-         // not, the response is null and reading its stream will throw.
+         // A WebException here may carry no HTTP response. If it does
+         // not, the response is null and the original exception is rethrown.
          var response = (System.Net.HttpWebResponse)err.Response;
+         if (response == null)
+         {
+            throw;
+         }
          using (response)
          using (var reader = new System.IO.StreamReader(response.GetResponseStream()))
          {
