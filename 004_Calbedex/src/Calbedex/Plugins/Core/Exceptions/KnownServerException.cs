@@ -25,7 +25,7 @@ namespace Calbedex.Plugins.Core.Exceptions
         };
 
         /// <summary>
-        /// Matching is exact and case-sensitive against the stripped message. The
+        /// Matching is exact and case-sensitive against the raw or the stripped message. The
         /// change-during-upload list is checked first, so it wins if a message appears in both
         /// lists. The method returns normally when nothing matches.
         /// </summary>
@@ -38,13 +38,13 @@ namespace Calbedex.Plugins.Core.Exceptions
 
         private static void CheckKnownChangeDuringUploadExceptions(string formattedMsg, string exceptionMsg, XElement command, string url)
         {
-            if (s_ChangesDuringUploadErrorMsgList.Contains(formattedMsg))
+            if (s_ChangesDuringUploadErrorMsgList.Contains(formattedMsg) || s_ChangesDuringUploadErrorMsgList.Contains(exceptionMsg))
                 throw new ChangeDuringUploadException(exceptionMsg, command, url);
         }
         
         private static void CheckKnownUploadInProgressExceptions(string formattedMsg, string exceptionMsg, XElement command, string url)
         {
-            if (s_UploadInProgressErrorMsgList.Contains(formattedMsg))
+            if (s_UploadInProgressErrorMsgList.Contains(formattedMsg) || s_UploadInProgressErrorMsgList.Contains(exceptionMsg))
                 throw new UploadInProgressException(exceptionMsg, command, url);
         }
     }
