@@ -39,7 +39,7 @@ namespace Calbedex.Plugins.Core.RPC
 
         private static void CheckKnownChangeDuringUploadExceptions(string formattedMsg, string exceptionMsg, XElement command, string url)
         {
-            if (s_ChangesDuringUploadErrorMsgList.Contains(formattedMsg))
+            if (s_ChangesDuringUploadErrorMsgList.Select(m => Regex.Replace(m, regex, string.Empty)).Contains(formattedMsg))
             {
                 // The thrown exception carries the unstripped message, the command and the url.
                 throw new ChangeDuringUploadException(exceptionMsg, command, url);
@@ -48,7 +48,7 @@ namespace Calbedex.Plugins.Core.RPC
 
         private static void CheckKnownUploadInProgressExceptions(string formattedMsg, string exceptionMsg, XElement command, string url)
         {
-            if (s_UploadInProgressErrorMsgList.Contains(formattedMsg))
+            if (s_UploadInProgressErrorMsgList.Select(m => Regex.Replace(m, regex, string.Empty)).Contains(formattedMsg))
             {
                 throw new UploadInProgressException(exceptionMsg, command, url);
             }
