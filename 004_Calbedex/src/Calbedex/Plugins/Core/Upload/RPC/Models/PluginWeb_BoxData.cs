@@ -52,7 +52,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
 			{
 				BoxName = boxFile.GetBoxName() ?? string.Empty,
 				FolderId = fileId ?? (EntityId)(-1L),
-				Path = (long?)fileId == -1 ? DirectoryNode.DefaultPath : boxFile.GetFolderPath(),
+				Path = fileId == null || (long?)fileId == -1 ? DirectoryNode.DefaultPath : boxFile.GetFolderPath(),
 				MasterId = boxFile.GetMasterId(),
 				Version = boxFile.GetVersion(),
 				SelectedStatusId = boxFile.GetSelectedBoxStatusGuid(),
