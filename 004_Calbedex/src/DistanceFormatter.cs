@@ -40,7 +40,7 @@ internal sealed class DistanceFormatter
 
     public static double MetersToMiles(double decimalMeters)
     {
-        return decimalMeters / 1.6093440055847168;
+        return decimalMeters / 1609.344;
     }
 
     public static string FormatDistance(bool isSizeTypeModel, double dObjectWidth, double dObjectHeight, string sNumberFormat)
@@ -68,8 +68,8 @@ internal sealed class DistanceFormatter
             }
             else
             {
-                sizeString = Math.Round(MetersToMiles(dObjectWidth)).ToString(sNumberFormat) + " x " +
-                             Math.Round(MetersToMiles(dObjectHeight)).ToString(sNumberFormat) + " ft";
+                sizeString = Math.Round(dObjectWidth / MetersPerFoot).ToString(sNumberFormat) + " x " +
+                             Math.Round(dObjectHeight / MetersPerFoot).ToString(sNumberFormat) + " ft";
             }
         }
 
@@ -114,7 +114,7 @@ internal sealed class DistanceFormatter
         {
             return value < 5000.0
                 ? FormatFeetInches(value)
-                : Math.Round(MetersToMiles(value)).ToString(sNumberFormat) + " ft";
+                : Math.Round(value / MetersPerFoot).ToString(sNumberFormat) + " ft";
         }
     }
 
