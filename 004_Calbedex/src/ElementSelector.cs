@@ -33,9 +33,8 @@ public sealed class ElementSelector
     }
     public void ActivateOrShowElements(string[] ids)
     {
-        // Lookups that miss yield null entries, so the array keeps one slot per id and is empty
-        // only when ids is empty.
-        Element[] elements = ids.Select(GetElementByUniqueId).ToArray();
+        // Lookups that miss are dropped, so the array is empty only when no id matches.
+        Element[] elements = ids.Select(GetElementByUniqueId).Where(e => e != null).ToArray();
         if (elements == null || !elements.Any())
         {
             string message = "Could not find elements with one of the following ids: " + string.Join(", ", ids);
