@@ -10,9 +10,10 @@ internal sealed class FeedReader
     /// <summary>
     /// Every public entry point overwrites this with the root namespace of the document it loads.
     /// The private readers build element names from it, so it must be set before they run. Because
-    /// it is shared, loads that run at the same time in ProcessInParallel all write to this one
-    /// field.
+    /// is kept per thread, loads that run at the same time in ProcessInParallel each see only the
+    /// namespace of their own document.
     /// </summary>
+    [ThreadStatic]
     public static XNamespace CurrentNamespace = string.Empty;
 
     public static MappingBundle ParseFeed(string path)
@@ -266,8 +267,17 @@ internal sealed class FeedReader
             return result;
         }
         NameValuePair address = BuildAddress(root, source, path);
-        ApplyVendor(source.Element(CurrentNamespace + StringTable.qlt(-1170418535)), ref address);
-        // Only the address Name is used here, and an error stored in its Value is not propagated.
+        if (address.Name == null)
+        {
+            result.Value = address.Value;
+            return result;
+        }
+        XElement content = source.Element(CurrentNamespace + StringTable.qlt(-1170418535));
+        if (content != null)
+        {
+            ApplyVendor(content, ref address);
+        }
+        // Only the address Name is used here.
         result.Name = address.Name + StringTable.qlt(-1170407826) + suffix;
         return result;
     }
