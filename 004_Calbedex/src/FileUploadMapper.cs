@@ -98,10 +98,10 @@ internal abstract class FileUploadMapper<T, R> {
         if (!string.IsNullOrWhiteSpace(fn)) {
             e.FileName = fn;
         }
-        // The cast uses o even when only p matched. If o is then some other type, the cast throws.
-        if (o is BoxFolderSource ||  p is RecordCatalog) {
+        // When only p matches, o is cast only if it is null, so the cast cannot throw.
+        if (o is BoxFolderSource || (p is RecordCatalog && o is null)) {
             e.BoxData = PluginWeb_BoxData.From((BoxFolderSource)o);
-        } else if (o is DirectoryNode || p is FileNode  ) {
+        } else if (o is DirectoryNode || (p is FileNode && o is null)) {
             e.BoxData = PluginWeb_BoxData.From((DirectoryNode)o, p);
         }
     }
