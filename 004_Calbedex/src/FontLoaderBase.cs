@@ -53,9 +53,8 @@ public abstract class FontLoaderBase
     {
         foreach (var font in loadedFonts.Values)
         {
-            // Entries may be null when the fallback load returned null, which makes Clear throw
-            // here.
-            font.Clear();
+            // Entries may be null when the fallback load returned null; those are skipped.
+            font?.Clear();
         }
 
         if (!fontLibrary.IsDisposed)
