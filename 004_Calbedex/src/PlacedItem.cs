@@ -43,23 +43,23 @@ internal class PlacedItem : Element2
 			StringTable.qlt(-1170372156),
 			Name,
 			StringTable.qlt(-1170372156),
-			Position.X.ToString(),
+			Position.X.ToString((System.IFormatProvider)Formats.eqt),
 			StringTable.qlt(-1170372156),
-			Position.Y.ToString(),
+			Position.Y.ToString((System.IFormatProvider)Formats.eqt),
 			StringTable.qlt(-1170372156),
 			(IsMirrored ? 1 : 0).ToString(),
 			StringTable.qlt(-1170372156),
-			StartPoint.X.ToString(),
+			StartPoint.X.ToString((System.IFormatProvider)Formats.eqt),
 			StringTable.qlt(-1170375431),
-			StartPoint.Y.ToString(),
+			StartPoint.Y.ToString((System.IFormatProvider)Formats.eqt),
 			StringTable.qlt(-1170375431),
-			StartPoint.Z.ToString(),
+			StartPoint.Z.ToString((System.IFormatProvider)Formats.eqt),
 			StringTable.qlt(-1170372156),
-			EndPoint.X.ToString(),
+			EndPoint.X.ToString((System.IFormatProvider)Formats.eqt),
 			StringTable.qlt(-1170375431),
-			EndPoint.Y.ToString(),
+			EndPoint.Y.ToString((System.IFormatProvider)Formats.eqt),
 			StringTable.qlt(-1170375431),
-			EndPoint.Z.ToString()
+			EndPoint.Z.ToString((System.IFormatProvider)Formats.eqt)
 		};
 		return string.Concat(obj);
 	}
