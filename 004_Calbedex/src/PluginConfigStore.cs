@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using global::Calbedex.Plugins.Core.Config;
 using global::Calbedex.Plugins.Core.Validation.VersionValidation;
@@ -90,8 +91,8 @@ internal sealed class PluginConfigStore : IPluginConfigReader
         return return_value;
     }
     /// <summary>
-    /// Parsing uses the current culture, so a value like "1.5" can fail and read as 0 where the
-    /// comma is the decimal separator.
+    /// Parsing uses the invariant culture, so the dot is always the decimal separator; blank or
+    /// unparsable text reads as 0.
     /// </summary>
     public double ReadDouble(PluginConfigKey for_separation)
     {
@@ -100,7 +101,7 @@ internal sealed class PluginConfigStore : IPluginConfigReader
 
         if (!string.IsNullOrWhiteSpace(str_value))
         {
-            double.TryParse(str_value, out return_value);
+            double.TryParse(str_value, NumberStyles.Float, CultureInfo.InvariantCulture, out return_value);
         }
 
         return return_value;
