@@ -160,7 +160,7 @@ public static class PrintSettingsHelper
     /// </summary>
     public static void EnableHiddenLines(Autodesk.Revit.DB.Document document)
     {
-        PrintManager printmanager = GetPrintManager(document);
+        PrintManager printmanager = document.PrintManager;
         if (printmanager == null)
             return;
 
@@ -181,7 +181,7 @@ public static class PrintSettingsHelper
     /// </summary>
     public static void DisableHiddenLines(Autodesk.Revit.DB.Document document)
     {
-        PrintManager printmanager = GetPrintManager(document);
+        PrintManager printmanager = document.PrintManager;
         if (printmanager == null)
             return;
 
