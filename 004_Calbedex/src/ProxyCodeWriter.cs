@@ -378,9 +378,9 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 		str.WriteLine(StringTable.qlt(-1170462529) + sug(type) + StringTable.qlt(-1170462581));
 		foreach (MemberInfo field in type.GetMembers(BindingFlags.Static | BindingFlags.Public))
 		{
-			// This cast to int assumes every public static member is an enum value whose
-			// underlying value fits in an int.
-			int num = (int)Enum.Parse(type, field.Name);
+			// This assumes every public static member is an enum value. The value is written
+			// in the enum's underlying type.
+			object num = Convert.ChangeType(Enum.Parse(type, field.Name), Enum.GetUnderlyingType(type));
 			str.WriteLine(StringTable.qlt(-1170462591) + field.Name + StringTable.qlt(-1170466819) + num + StringTable.qlt(-1170375431));
 		}
 		str.WriteLine(StringTable.qlt(-1170462568));
