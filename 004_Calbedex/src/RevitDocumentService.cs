@@ -120,7 +120,10 @@ public ModelLink GetPath(string path) {
 
     /// <inheritdoc />
     public ModelLink GetTempPath(string path) {
-        GetBackupPath(path);
+        var unloadRes = GetBackupPath(path);
+        if (!unloadRes.success && HasLink(path)) {
+            return unloadRes;
+        }
         
         // Handle deleting the referenced files.
         var extStorePath = _settingsStore.LoadSetting(path);
