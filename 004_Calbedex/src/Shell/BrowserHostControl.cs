@@ -125,6 +125,7 @@ namespace Shell
                 }
             }
             HostGrid.Children.Clear();
+            _browser = null;
         }
 
         public void Navigate(EntityId entityId, string baseAddress, string page)
