@@ -107,9 +107,9 @@ public sealed class SolidFaceIndex {
 		double endParam = bounds.Max.V;
 		RevitDB.XYZ start = UnitConverter.FeetToMeters(transform.OfPoint(face.Origin + face.Axis * startParam));
 		RevitDB.XYZ end = UnitConverter.FeetToMeters(transform.OfPoint(face.Origin + face.Axis * endParam));
-		// The radius vector is transformed as a point, so a transform with translation changes its
+		// The radius vector is transformed as a vector, so a transform with translation keeps its
 		// length.
-		double radius = UnitConverter.FeetToMeters(transform.OfPoint(face.get_Radius(0)).GetLength());
+		double radius = UnitConverter.FeetToMeters(transform.OfVector(face.get_Radius(0)).GetLength());
 		RevitDB.XYZ p0 = new RevitDB.XYZ(start.Y, start.Z, start.X) + offset;
 		RevitDB.XYZ p1 = new RevitDB.XYZ(end.Y, end.Z, end.X) + offset;
 		return string.Join(StringTable.Get(-1170372156), new string[] {
@@ -138,7 +138,7 @@ public sealed class SolidFaceIndex {
 						planeOrigins.Add(UnitConverter.FeetToMeters(transform.OfPoint(planar.Origin)));
 					} else if (face is RevitDB.CylindricalFace cylinder) {
 						cylinders.Add(cylinder);
-						radii.Add(UnitConverter.FeetToMeters(transform.OfPoint(cylinder.get_Radius(0))).GetLength());
+						radii.Add(UnitConverter.FeetToMeters(transform.OfVector(cylinder.get_Radius(0))).GetLength());
 					} else {
 						return null;
 					}
