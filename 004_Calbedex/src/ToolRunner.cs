@@ -69,7 +69,7 @@ internal sealed partial class ToolRunner : ToolHost {
 		dataPath = ToolHost.Quote(dataPath);
 		string pages = FormatPageGroups(pageGroups);
 		string tool = toolPath ?? ToolPath;
-		ToolHost.RunProcess(ToolHost.CreateStartInfo(StringTable.Get(-1170455984) + sourcePath + separator + dataPath + separator + outputPath + separator + mode.ToString() + separator + (option ? 1 : 0).ToString() + separator + pages, tool, StringTable.Get(-1170412951)), retries, timeout, tool);
+		ToolHost.RunProcess(ToolHost.CreateStartInfo(StringTable.Get(-1170455984) + sourcePath + separator + dataPath + separator + ToolHost.Quote(outputPath) + separator + mode.ToString() + separator + (option ? 1 : 0).ToString() + separator + pages, tool, StringTable.Get(-1170412951)), retries, timeout, tool);
 		CheckResultFile(outputPath);
 	}
 
@@ -85,7 +85,7 @@ internal sealed partial class ToolRunner : ToolHost {
 		try {
 			WriteShapes(shapes, tempDirectory, forceOpaque);
 			string pages = FormatPageGroups(pageGroups);
-			string arguments = StringTable.Get(-1170455902) + sourcePath + separator + tempDirectory + separator + outputPath + separator + mode.ToString() + separator + (option ? 1 : 0).ToString() + separator + pages;
+			string arguments = StringTable.Get(-1170455902) + sourcePath + separator + ToolHost.Quote(tempDirectory) + separator + ToolHost.Quote(outputPath) + separator + mode.ToString() + separator + (option ? 1 : 0).ToString() + separator + pages;
 			string tool = toolPath ?? ToolPath;
 			ToolHost.RunProcess(ToolHost.CreateStartInfo(arguments, tool, StringTable.Get(-1170412951)), retries, timeout, tool);
 			CheckResultFile(outputPath);
@@ -126,7 +126,7 @@ internal sealed partial class ToolRunner : ToolHost {
 		string separator = StringTable.Get(-1170372156);
 		inputPath = ToolHost.Quote(inputPath);
 		string tool = toolPath ?? ToolPath;
-		ToolHost.RunProcess(ToolHost.CreateStartInfo(StringTable.Get(-1170455887) + inputPath + separator + outputPath + separator + mode.ToString(), tool, StringTable.Get(-1170412951)), retries, timeout, tool);
+		ToolHost.RunProcess(ToolHost.CreateStartInfo(StringTable.Get(-1170455887) + inputPath + separator + ToolHost.Quote(outputPath) + separator + mode.ToString(), tool, StringTable.Get(-1170412951)), retries, timeout, tool);
 		CheckResultFile(outputPath);
 	}
 
@@ -175,8 +175,8 @@ internal sealed partial class ToolRunner : ToolHost {
 
 	public static bool RunAndCheckFirstLine(string inputPath, int mode, int retries, double timeout) {
 		string separator = StringTable.Get(-1170372156);
-		inputPath = ToolHost.Quote(inputPath);
 		string resultPath = Path.GetDirectoryName(inputPath) + StringTable.Get(-1170455827);
+		inputPath = ToolHost.Quote(inputPath);
 		ToolHost.RunProcess(ToolHost.CreateStartInfo(StringTable.Get(-1170455818) + inputPath + separator + ToolHost.Quote(resultPath) + separator + mode.ToString(), ToolPath, StringTable.Get(-1170412951)), retries, timeout, ToolPath);
 		return File.ReadAllLines(resultPath)[0].Equals(StringTable.Get(-1170405523));
 	}
@@ -343,13 +343,13 @@ internal sealed partial class ToolRunner : ToolHost {
 			using (StreamWriter writer = File.AppendText(directory + StringTable.Get(-1170455532) + index.ToString())) {
 				writer.WriteLine(StringTable.Get(-1170455448) + pageBounds.Min.X.ToString(CultureInfo.InvariantCulture) + coordinateSeparator + pageBounds.Min.Y.ToString(CultureInfo.InvariantCulture) + separator + pageBounds.Max.X.ToString(CultureInfo.InvariantCulture) + coordinateSeparator + pageBounds.Max.Y.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 				foreach (Element2 element in shapes[index].Elements) {
-					WriteElement(element, writer, directory, index.ToString(), forceOpaque, pageBounds, imageIndex);
+					WriteElement(element, writer, directory, index.ToString(), forceOpaque, pageBounds, ref imageIndex);
 				}
 			}
 		}
 	}
 
-	private static void WriteElement(Element2 element, StreamWriter writer, string directory, string pageName, bool forceOpaque, BoundingBox2 pageBounds, int imageIndex) {
+	private static void WriteElement(Element2 element, StreamWriter writer, string directory, string pageName, bool forceOpaque, BoundingBox2 pageBounds, ref int imageIndex) {
 		string separator = StringTable.Get(-1170372156);
 		string coordinateSeparator = StringTable.Get(-1170375431);
 		if (forceOpaque && (int)((element.Color & 4278190080L) >> 24) == 0) {
@@ -363,7 +363,7 @@ internal sealed partial class ToolRunner : ToolHost {
 			writer.Write(StringTable.Get(-1170455428) + boundsText);
 			writer.WriteLine(string.Empty);
 			foreach (Element2 child in group.Children) {
-				WriteElement(child, writer, directory, pageName, forceOpaque, pageBounds, imageIndex);
+				WriteElement(child, writer, directory, pageName, forceOpaque, pageBounds, ref imageIndex);
 			}
 			writer.Write(StringTable.Get(-1170455478));
 			writer.WriteLine(string.Empty);
@@ -383,7 +383,7 @@ internal sealed partial class ToolRunner : ToolHost {
 				string header = StringTable.Get(-1170455461) + boundsText + separator + path.Color.ToString() + separator + (path.IsClosed ? 1 : 0).ToString() + separator + ((int)path.LineCap).ToString() + separator + path.LineWidth.ToString(CultureInfo.InvariantCulture);
 				writer.Write(header, CultureInfo.InvariantCulture);
 				for (int i = 0; i < path.LineIndices.Count; i += 2) {
-					if (i > 0 && path.Points[path.LineIndices[i]].X != path.Points[path.LineIndices[i - 1]].X && path.Points[path.LineIndices[i]].Y != path.Points[path.LineIndices[i - 1]].Y) {
+					if (i > 0 && (path.Points[path.LineIndices[i]].X != path.Points[path.LineIndices[i - 1]].X || path.Points[path.LineIndices[i]].Y != path.Points[path.LineIndices[i - 1]].Y)) {
 						writer.WriteLine(string.Empty, CultureInfo.InvariantCulture);
 						writer.Write(header, CultureInfo.InvariantCulture);
 					}
@@ -419,6 +419,7 @@ internal sealed partial class ToolRunner : ToolHost {
 					throw new Exception(StringTable.Get(-1170455411));
 				}
 				string fileName = StringTable.Get(-1170455345) + pageName + StringTable.Get(-1170355844) + imageIndex.ToString();
+				imageIndex++;
 				File.WriteAllBytes(directory + StringTable.Get(-1170372559) + fileName, path.ImageData);
 				writer.Write(StringTable.Get(-1170455332) + boundsText + separator + elementBounds.GetCenter().X.ToString(CultureInfo.InvariantCulture) + coordinateSeparator + elementBounds.GetCenter().Y.ToString(CultureInfo.InvariantCulture));
 				writer.Write(separator + fileName);
