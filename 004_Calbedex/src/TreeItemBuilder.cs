@@ -262,7 +262,7 @@ internal sealed class TreeItemBuilder
     {
         // The label is left alone when no child is selected, so a value set earlier stays. For
         // example, 3 of 5 selected children gives "3".
-        int nChildren = _treeItem.Children.Count(i => i.IsSelected);
+        int nChildren = _treeItem.Children?.Count(i => i.IsSelected) ?? 0;
         if (nChildren > 0)
         {
             _treeItem.RightSideLabel = nChildren.ToString();
@@ -292,7 +292,7 @@ internal sealed class TreeItemBuilder
 
     private bool HasFiles()
     {
-        return _treeItem.FileCount > 0;
+        return _treeItem.Children != null && _treeItem.FileCount > 0;
     }
 
     /// <summary>
@@ -301,6 +301,6 @@ internal sealed class TreeItemBuilder
     /// </summary>
     private int CountSelectedChildren()
     {
-        return _treeItem.Children.Count(i => i.IsSelected);
+        return _treeItem.Children?.Count(i => i.IsSelected) ?? 0;
     }
 }
