@@ -93,7 +93,7 @@ where TExporter : IPresentationPluginExporter
         var drawingFiles = _context.GetExportSettings().DrawingFiles;
         // ToDictionary throws if two drawing files share a NativeFileGuid.
         linkMap.SetFileIds(drawingFiles
-            .Where(file => file.IsDrawing() && !string.IsNullOrWhiteSpace(file.BuildingModelExternalId))
+            .Where(file => file.IsDrawing() && !string.IsNullOrWhiteSpace(file.BuildingModelExternalId) && !string.IsNullOrWhiteSpace(file.DrawingExternalId))
             .ToDictionary(file => file.NativeFileGuid, file => file.DrawingExternalId));
         linkMap.SetElementIds(new Dictionary<string, string>());
 
