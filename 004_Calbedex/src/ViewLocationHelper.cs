@@ -98,10 +98,11 @@ internal static class ViewLocationHelper
 
     public static PointTriple ProjectPointTriple(Vector3 location, Vector3 axisX, Vector3 axisY, ProjectPosition projectInfo)
     {
-        // Converts a Z-up input to Y-up by mapping (x, y, z) to (x, z, -y). Only location and
-        // axisX are converted this way, and axisY is passed to RotateBack as given.
+        // Converts a Z-up input to Y-up by mapping (x, y, z) to (x, z, -y). Location, axisX and
+        // axisY are all converted this way.
         location = new Vector3(location.X, location.Z, -location.Y);
         axisX = new Vector3(axisX.X, axisX.Z, -axisX.Y);
+        axisY = new Vector3(axisY.X, axisY.Z, -axisY.Y);
 
         location = ToProjectLocal(location, projectInfo);
         axisX = RotateBack(axisX, projectInfo.Angle);
