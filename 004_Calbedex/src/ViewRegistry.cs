@@ -96,7 +96,7 @@ public sealed class ViewRegistry : IPluginHost, IDisposable
 
     public void Remove(IClientSession session)
     {
-        // The flag blocks a re-entrant Remove while Attach runs; it is not reset if Attach throws.
+        // The flag blocks a re-entrant Remove while SetName runs; it is not reset if SetName throws.
         if (_isRemoving)
         {
             DiagnosticLogger.LogWarning("A session is already being removed.", null);
@@ -104,7 +104,10 @@ public sealed class ViewRegistry : IPluginHost, IDisposable
         }
 
         _isRemoving = true;
-        Attach(session);
+        if (session != null)
+        {
+            SetName(session.GetToken());
+        }
         _isRemoving = false;
     }
 
