@@ -208,9 +208,9 @@ internal sealed class ViewRequestCommand : ExternalEventDispatcher.RequestHandle
 					double extent = (request.Location as OrthographicViewData).Extent;
 					view3D.Scale = 100;
 					view3D.SetOrientation(orientation);
-					// The right direction comes from the active UI view, not from view3D, so the
-					// rectangle follows whatever view is active when this runs.
-					XYZ rightDirection = uiDocument.ActiveView.RightDirection;
+					// The right direction is taken from the orientation just applied to view3D, so
+					// the rectangle follows that view's axes.
+					XYZ rightDirection = orientation.ForwardDirection.CrossProduct(orientation.UpDirection);
 					// The zoom rectangle runs extent units along up and right from the eye. For
 					// example, with extent 10 the corners are eye+10·up−10·right and
 					// eye−10·up+10·right.
