@@ -43,10 +43,11 @@ namespace Calbedex.Plugins.Core.RPC.Commands
 
         public bool IsModulePermittedForProject(string module)
         {
-            // If the module string doesn't parse, TryParse leaves the enum's default value, and
-            // that value gets checked instead. parseSuccess is never read.
+            // If the module string doesn't parse, the module is reported as not permitted.
             ModuleFeature administrationPermissionModule;
             bool parseSuccess = System.Enum.TryParse(module, out administrationPermissionModule);
+            if (!parseSuccess)
+                return false;
             ModuleFeature moduleToCheck = administrationPermissionModule;
             return SessionContext.IsModulePermittedForProject(moduleToCheck, false);
         }
