@@ -65,12 +65,12 @@ public class PluginWeb_Property
     IProjectDetails propertyDefinition,
     IProjectSummary propertyValue)
   {
-    // IsEditable takes the result of IsLocked, and is true when there is no definition; IsRequired
+    // IsEditable is true when the definition is not locked or there is no definition; IsRequired
     // always starts false.
     return new PluginWeb_Property()
     {
       PropertyName = propertyDefinition?.GetProjectId(),
-      IsEditable = propertyDefinition == null || propertyDefinition.IsLocked(),
+      IsEditable = propertyDefinition == null || !propertyDefinition.IsLocked(),
       PropertyDefinitionMasterID = propertyDefinition != null ? propertyDefinition.GetCurrentUserId() : default (EntityId),
       PropertyType = propertyDefinition != null ? (PropertyDataType) propertyDefinition.GetPermissions() : PropertyDataType.Text,
       TextValue = propertyValue?.GetProjectName(),
