@@ -90,6 +90,7 @@ internal sealed class PolygonMerger : MergerBase
                 {
                     kfx(point, false);
                 }
+                return;
             }
             if (fancySplineSpaceMode == MergerBase.akn.Inside)
             {
