@@ -104,12 +104,12 @@ namespace Calbedex.Plugins.Revit.Dbe
                 }
 
                 // Non-plan views (false) sort before plan views; among views of the same kind,
-                // larger areas come first. The two comparisons are summed, so when they disagree
-                // the sum can be zero and the pair counts as equal.
+                // larger areas come first. The area is only compared when the kinds are equal.
                 viewPorts.Sort((a, b) => {
                     int compare = 0;
                     compare += a.IsPlan.CompareTo(b.IsPlan);
-                    compare += b.Area.CompareTo(a.Area);
+                    if (compare == 0)
+                        compare = b.Area.CompareTo(a.Area);
                     return compare;
                 });
             }
