@@ -156,9 +156,10 @@ internal sealed class RestClient
 
         public string ReadContent()
         {
-            // A 204 reply returns null without reading or closing the response stream.
+            // A 204 reply closes the response and returns null without reading the response stream.
             if (webResponse.StatusCode == HttpStatusCode.NoContent)
             {
+                webResponse.Close();
                 return null;
             }
             string content;
