@@ -40,7 +40,7 @@ public sealed class ColorValue
 		{
 			return false;
 		}
-		bool sameColor = first.GetColor().Red == second.GetColor().Red
+		bool sameColor = !first.GetColor().IsValid || first.GetColor().Red == second.GetColor().Red
 			&& first.GetColor().Green == second.GetColor().Green
 			&& first.GetColor().Blue == second.GetColor().Blue;
 		return first.GetIndex() == second.GetIndex() && sameColor;
