@@ -100,13 +100,13 @@ internal abstract class FileMapper<T0, T1>
             file.FileName = fileName;
         }
 
-        if (settings is CadBoxFilter || collector is ReportDataSource)
+        if (settings is CadBoxFilter cadBoxFilter)
         {
-            file.BoxData = PluginWeb_BoxData.From((CadBoxFilter)settings);
+            file.BoxData = PluginWeb_BoxData.From(cadBoxFilter);
         }
         else if (settings is BoxPropertyValue || collector is FilterState)
         {
-            file.BoxData = PluginWeb_BoxData.From((BoxPropertyValue)settings, collector);
+            file.BoxData = PluginWeb_BoxData.From(settings as BoxPropertyValue, collector);
         }
     }
 
