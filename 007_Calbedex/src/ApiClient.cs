@@ -128,10 +128,10 @@ internal sealed class ApiClient
 
         if (secTimeout.HasValue)
         {
-            // HttpWebRequest reads both timeouts in milliseconds and the value is passed
-            // unchanged, so 30 gives a 30 ms limit, not 30 seconds.
-            request.Timeout = secTimeout.Value;
-            request.ReadWriteTimeout = secTimeout.Value;
+            // HttpWebRequest reads both timeouts in milliseconds, so the value in seconds is
+            // converted, and 30 gives a 30 second limit.
+            request.Timeout = secTimeout.Value * 1000;
+            request.ReadWriteTimeout = secTimeout.Value * 1000;
         }
 
         // The Authorization header is added only when one has been set; null means the request
@@ -204,7 +204,7 @@ internal sealed class ApiClient
 
             var data = paramCollection.ToString();
 
-            if (data == "application/x-www-form-urlencoded")
+            if (data == "System.Collections.Specialized.NameValueCollection")
             {
                 throw new ArgumentException(
                     "Something of bad type was passed.",
