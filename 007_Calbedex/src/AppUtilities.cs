@@ -114,7 +114,7 @@ internal static class AppUtilities
         var match = Regex.Match(input, "\\d+_\\d+");
         if (match.Success)
         {
-            id = match.Groups[1].Value;
+            id = match.Value;
             return input.Remove(match.Index, match.Length);
         }
 
@@ -213,7 +213,7 @@ internal static class AppUtilities
         var source = AppDomain.CurrentDomain.GetAssemblies().Select(_ =>
         {
             var strArray = _.FullName.Split(',');
-            return strArray[0] + "," + strArray[1] + " (path: \"" + (_.IsDynamic ? string.Empty : _.Location) + "," + (_.IsDynamic ? string.Empty : ", v: " + FileVersionInfo.GetVersionInfo(_.Location).FileVersion);
+            return strArray[0] + "," + strArray[1] + " (path: \"" + (_.IsDynamic ? string.Empty : _.Location) + "," + (_.IsDynamic || string.IsNullOrEmpty(_.Location) ? string.Empty : ", v: " + FileVersionInfo.GetVersionInfo(_.Location).FileVersion);
         });
         return string.Join("\n", source.Distinct().OrderBy(_ => _).ToList());
     }
