@@ -284,7 +284,7 @@ namespace App.FolderPicker {
 
 			public static DataGridColumn CreateButtonColumn(RoutedEventHandler clickHandler) {
 				DataGridTemplateColumn dataGridTemplateColumn = new DataGridTemplateColumn();
-				((DataGridColumn)dataGridTemplateColumn).Header = CreateHeaderTemplate("エレメントの数", Math.Max(100, (int)((DataGridColumn)dataGridTemplateColumn).Width.Value), (FolderKey)0L, false, null, null, 0, 0);
+				((DataGridColumn)dataGridTemplateColumn).HeaderTemplate = CreateHeaderTemplate("エレメントの数", Math.Max(100, (int)((DataGridColumn)dataGridTemplateColumn).Width.Value), (FolderKey)0L, false, null, null, 0, 0);
 				((DataGridColumn)dataGridTemplateColumn).Width = 250.0;
 				DataTemplate dataTemplate = new DataTemplate();
 				FrameworkElementFactory frameworkElementFactory = new FrameworkElementFactory(typeof(Grid));
