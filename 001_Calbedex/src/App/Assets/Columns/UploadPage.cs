@@ -223,9 +223,9 @@ namespace App.Assets.Columns
                 string refreshToken = CyneLinExport.GetRefreshToken();
                 if (session.isPublished)
                 {
-                    // These two site ids swap the model name for a fixed resource string.
+                    // These two project ids swap the model name for a fixed resource string.
                     // RefreshBuildings makes the same swap when it tests ProjectId.
-                    if (siteId == 1344 || siteId == 1345)
+                    if (projectId == 1344 || projectId == 1345)
                     {
                         session.modelName = StringResolver.Resolve(539583876);
                     }
@@ -353,9 +353,9 @@ namespace App.Assets.Columns
             DialogHost.GetInstance().ShowDialog(dialog, null, null);
             if (item != null)
             {
-                // Any closing result, OK or cancel, copies the dialog values back, and the file
-                // name suffix is rebuilt from the new model name.
-                if (dialog.DialogResult.HasValue)
+                // Only a confirmed dialog copies the dialog values back, and the file name
+                // suffix is rebuilt from the new model name.
+                if (dialog.DialogResult == true)
                 {
                     item.ModelName = dialog.ModelName;
                     item.Surroundings = dialog.Surroundings;
