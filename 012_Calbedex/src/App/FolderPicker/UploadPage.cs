@@ -305,7 +305,7 @@ namespace App.FolderPicker
                 {
                     // For these two site ids the site name is replaced, matching the same rule
                     // applied in LoadBuildings.
-                    if (projectID == 1344 || projectID == 1345)
+                    if (revitSiteID == 1344 || revitSiteID == 1345)
                     {
                         GetUploadOptions().SiteName = "original";
                     }
