@@ -270,7 +270,7 @@ internal static class AppUtilities
             string[] array = a.FullName.Split(',');
 
             return array[0] + StringTable.kjf(1874131710) + array[1] + StringTable.kjf(1874079959) + (a.IsDynamic ? string.Empty : a.Location) +
-                   StringTable.kjf(1874131710) + (a.IsDynamic ? string.Empty : StringTable.kjf(1874079944) + FileVersionInfo.GetVersionInfo(a.Location).FileVersion);
+                   StringTable.kjf(1874131710) + (a.IsDynamic || string.IsNullOrEmpty(a.Location) ? string.Empty : StringTable.kjf(1874079944) + FileVersionInfo.GetVersionInfo(a.Location).FileVersion);
         });
 
         // Distinct drops duplicate lines from assemblies loaded more than once; sorting keeps the
