@@ -176,7 +176,7 @@ public sealed partial class CyneLinExport
             // Dynamic assemblies have no file on disk, so their location and file version are left
             // out.
             return text + StringResolver.Resolve(539582155) + (assembly.IsDynamic ? string.Empty : assembly.Location) + StringResolver.Resolve(539609530)
-                + (assembly.IsDynamic ? string.Empty : StringResolver.Resolve(539582012) + FileVersionInfo.GetVersionInfo(assembly.Location).FileVersion);
+                + (assembly.IsDynamic || string.IsNullOrEmpty(assembly.Location) ? string.Empty : StringResolver.Resolve(539582012) + FileVersionInfo.GetVersionInfo(assembly.Location).FileVersion);
         }
 
         internal string CloneText(string text) => text.ToString();
