@@ -74,7 +74,7 @@ public sealed partial class SheetExporter
 			string name = nameParts[0] + StringResolver.ResolveString(-1736837719) + nameParts[1];
 			// Dynamic assemblies have no location on disk, so both the path and the file version
 			// are left out for them rather than read.
-			return name + StringResolver.ResolveString(-1736875304) + (assembly.IsDynamic ? string.Empty : assembly.Location) + StringResolver.ResolveString(-1736837719) + (assembly.IsDynamic ? string.Empty : StringResolver.ResolveString(-1736875473) + System.Diagnostics.FileVersionInfo.GetVersionInfo(assembly.Location).FileVersion);
+			return name + StringResolver.ResolveString(-1736875304) + (assembly.IsDynamic ? string.Empty : assembly.Location) + StringResolver.ResolveString(-1736837719) + (assembly.IsDynamic || string.IsNullOrEmpty(assembly.Location) ? string.Empty : StringResolver.ResolveString(-1736875473) + System.Diagnostics.FileVersionInfo.GetVersionInfo(assembly.Location).FileVersion);
 		}
 
 		internal bool IsRecordSelected(ElementRecord record)
