@@ -198,9 +198,9 @@ namespace App.Converters
 					// earlier export had neither.
 					if (ListHelper.drq<ViewFragment>(drawingSettings.Sheets) || ListHelper.drq<ViewFragment>(drawingSettings.Views))
 					{
-						// Concat needs both lists to be non-null here, even when only one of them
-						// passed the check above.
-						string[] fragmentIds = Enumerable.Concat<ViewFragment>(drawingSettings.Sheets, drawingSettings.Views).Select(fragment => fragment.ExternalID).ToArray();
+						// Either list may be null even when the other passed the check above, so a
+						// null list is treated as empty.
+						string[] fragmentIds = Enumerable.Concat<ViewFragment>((IEnumerable<ViewFragment>)drawingSettings.Sheets ?? Enumerable.Empty<ViewFragment>(), (IEnumerable<ViewFragment>)drawingSettings.Views ?? Enumerable.Empty<ViewFragment>()).Select(fragment => fragment.ExternalID).ToArray();
 						foreach (View view in ElementHelper.csn(GetOptions().ojl(), true, true))
 						{
 							string hashedId = ElementHelper.ctn(view.UniqueId, uniqueIdBytes);
