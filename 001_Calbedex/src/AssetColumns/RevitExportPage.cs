@@ -408,9 +408,8 @@ namespace AssetColumns
 
             if (entry != null)
             {
-                // Any result, including false, applies the dialog values; only a dialog closed
-                // without a result is ignored.
-                if (dialog.DialogResult.HasValue)
+                // Only a confirmed dialog applies the dialog values.
+                if (dialog.DialogResult == true)
                 {
                     entry.ModelName = dialog.ModelName;
                     entry.Surroundings = dialog.Surroundings;
