@@ -217,7 +217,7 @@ internal sealed class DocumentPackager
                     foreach (string suffix in suffixes)
                     {
                         string fileName = Path.GetFileNameWithoutExtension(resource.Description) + suffix + ResourceStringLoader.LookupString(1372483036);
-                        string entryPath = Path.Combine(Path.GetDirectoryName(entry.FullName), fileName);
+                        string entryPath = Path.Combine(Path.GetDirectoryName(entry.FullName), fileName).Replace('\\', '/');
 
                         // The empty suffix rewrites the entry that was found. Every other suffix
                         // creates a new entry in the same archive folder as that entry.
