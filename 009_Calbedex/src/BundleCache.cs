@@ -178,7 +178,7 @@ internal sealed class BundleCache {
                 foreach(var suffix in suffixes) {
                     var newFileName = Path.GetFileNameWithoutExtension(entity.Comment) + suffix +
                                       StringTable.kjf(1874172958);
-                    string fileEntryPath = Path.Combine(Path.GetDirectoryName(entry.FullName), newFileName);
+                    string fileEntryPath = Path.Combine(Path.GetDirectoryName(entry.FullName), newFileName).Replace('\\', '/');
                     //overwrite the existing entry, add the others
                     if(suffix != string.Empty) entry = extractedZip.CreateEntry(fileEntryPath);
                     using StreamWriter writer = new StreamWriter(entry.Open());
