@@ -197,10 +197,11 @@ internal sealed class BoxCustomProperty : PluginPropertyBase
 				property.TextValue = Convert.ToString(value);
 				break;
 			case PropertyTypeEnum.Date:
-				// A value that is not a DateTime makes .Value throw; the catch below logs it and
-				// TextValue keeps its old value.
-				property.DateTimeValue = value as DateTime?;
-				property.TextValue = property.DateTimeValue.Value.ToLongDateString();
+				// A value that is neither a DateTime nor date text leaves DateTimeValue null and
+				// TextValue empty.
+				DateTime parsedDate;
+				property.DateTimeValue = value as DateTime? ?? (DateTime.TryParse(Convert.ToString(value), out parsedDate) ? parsedDate : (DateTime?)null);
+				property.TextValue = property.DateTimeValue.HasValue ? property.DateTimeValue.Value.ToLongDateString() : string.Empty;
 				break;
 			case PropertyTypeEnum.Enum:
 			{
