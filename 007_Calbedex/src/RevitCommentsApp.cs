@@ -71,7 +71,7 @@ internal sealed class RevitCommentsApp : CommentsPluginBase
 
     public void Shutdown()
     {
-        _panel.Dispose();
+        _panel?.Dispose();
         DisposePane();
     }
 
