@@ -67,7 +67,7 @@ namespace Calbedex.Plugins.Revit.Comments
             this.SelectedElements = GetSelectedElements(warning);
             // Elements already seen in the view are excluded, so the collector only keeps elements
             // hidden outright or by temporary hide/isolate.
-            ElementFilter filter = new ExclusionFilter(visibleIds);
+            ElementFilter filter = visibleIds.Count > 0 ? (ElementFilter)new ExclusionFilter(visibleIds) : new ElementIsElementTypeFilter(true);
 
             var allElements = new FilteredElementCollector(doc).WhereElementIsNotElementType()
                 .WhereElementIsViewIndependent().WherePasses(filter)
