@@ -178,8 +178,10 @@ internal sealed class DisciplineSyncHandler : IValueSourceProvider
 
         // Runs before the writes, which then read the selection again.
         _calbedexCore.GetSession2().Selection.ndh();
+        if (GetDisciplineSelection() == null)
+            return false;
 
-        // The selection is fetched again for each argument; a null selection throws here.
+        // The selection is fetched again for each argument.
         InsertValuesToFile(GetDisciplineSelection().Discipline, GridStage.mns, GetDisciplineSelection().ConstantValueDiscipline, true);
         InsertValuesToFile(GetDisciplineSelection().SubDiscipline, DisciplinePropertyPlugin.FallbackMasterId, GetDisciplineSelection().ConstantValueSubDiscipline, true);
 
