@@ -283,7 +283,7 @@ internal sealed class ExportUploader : IResultBuilder
         {
             // The revision in each file is used as the lookup key. Files whose revision is not an
             // old link code keep their revision.
-            if (!revisions.TryGetValue(file.GetRevision(), out string revision))
+            if (file.GetRevision() == null || !revisions.TryGetValue(file.GetRevision(), out string revision))
             {
                 continue;
             }
