@@ -41,9 +41,14 @@ internal abstract class HashedFileElement : TreeNode
         using (MD5 m = MD5.Create())
         using (FileStream deux = File.OpenRead(e))
         {
-            m.ComputeHash(deux);
+            byte[] buffer = new byte[4096];
+            int read;
+            while ((read = deux.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                m.TransformBlock(buffer, 0, read, null, 0);
+            }
             m.TransformFinalBlock(DigestSalt, 0, DigestSalt.Length);
-            return HashUtilities.ToHexString(m.ComputeHash(deux));
+            return HashUtilities.ToHexString(m.Hash);
         }
     }
 }
