@@ -278,7 +278,7 @@ public struct Float2
         Float2 rd2 = Normalized(B - A);
 
         // Rounding can push the dot product slightly past ±1, where Acos returns NaN.
-        float f = (float)Math.Acos((double)rd1.Dot(rd2));
+        float f = (float)Math.Acos(Math.Max(-1.0, Math.Min(1.0, (double)rd1.Dot(rd2))));
 
         // Cross of zero or positive keeps the angle positive, so a straight or left turn is never
         // negative.
