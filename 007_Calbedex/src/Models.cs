@@ -231,7 +231,7 @@ public struct Float2
     {
         Float2 vs=Normalized(a-so);
         Float2 va=Normalized(b-a);
-        float angle=(float) Math.Acos(vs.Dot(va));
+        float angle=(float) Math.Acos(Math.Max(-1.0, Math.Min(1.0, vs.Dot(va))));
         float res=Cross(vs, va)<0f?-angle:angle;
         return res;
     }
