@@ -71,7 +71,7 @@ if (ooo is DateTime) return FormatValue((DateTime)ooo);
 // Only strings and DateTime can be written; any other type throws, and null throws
 // ArgumentNullException.
 throw new NotSupportedException();}static string FormatValue(DateTime on) {
-string str = on.ToString("yyyy-MM-dd'T'HH:mm:ss");return "t" + str + "u";}
+string str = on.ToString("yyyy-MM-dd'T'HH:mm:ss",System.Globalization.CultureInfo.InvariantCulture);return "t" + str + "u";}
 static string FormatValue(string sn) { var tring = Escape(sn);return "'" +  "" + tring + "'";}
 static string Escape(string v) {string tts = v.Replace("" +  "",""+ "").Replace("",""+ "");
 return tts;}
