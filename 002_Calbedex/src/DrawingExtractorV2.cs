@@ -257,7 +257,7 @@ internal sealed partial class DrawingExtractorV2
             for (int i = 0; i < boxes.Count; i++)
             {
                 bool merged = false;
-                // A box joins every existing group it overlaps and grows each of those groups.
+                // A box joins the first existing group it overlaps and grows that group.
                 // Groups are never merged with each other afterwards, so the result depends on
                 // contour order.
                 for (int j = 0; j < groups.Count; j++)
@@ -268,6 +268,7 @@ internal sealed partial class DrawingExtractorV2
                         groups[j].Bounds.dye(boxes[i].dxv);
                         groups[j].Bounds.dye(boxes[i].dxw);
                         groups[j].Contours.Add(contours[i]);
+                        break;
                     }
                 }
                 if (!merged)
