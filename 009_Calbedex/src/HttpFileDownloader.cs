@@ -85,13 +85,25 @@ internal sealed partial class HttpFileDownloader : IDisposable
         int count = urls.Count();
 
         // Results are indexed by position in urls, so their order matches the input whatever the
-        // completion order. With no urls nothing is started, so the handle is never set.
+        // completion order. With no urls nothing is started, so completion is signalled here.
         request.Results = new MemoryStream[count];
         request.Gate = new object();
         request.HasFailed = false;
         request.PendingCount = count;
         int i = 0;
         request.CompletionEvent = new EventWaitHandle(false, EventResetMode.ManualReset);
+        if (count == 0)
+        {
+            try
+            {
+                onSuccess(request.Results);
+            }
+            catch (Exception exc2)
+            {
+                onError?.Invoke(exc2.InnerException ?? exc2);
+            }
+            request.CompletionEvent.Set();
+        }
         foreach (string url in urls)
         {
             ByteArrayCompletion answer = new();
@@ -175,13 +187,15 @@ internal sealed partial class HttpFileDownloader : IDisposable
                     throw;
                 }
 
-                // The stream is disposed only when the callback returns normally.
+                // The stream is disposed after the callback returns or throws.
                 stream.Dispose();
             }
             catch (Exception innerException)
             {
                 try
                 {
+                    stream?.Dispose();
+
                     //Calbedex : Retry to get data
                     if (RetriesLeft > 0 && allowRetry)
                     {
