@@ -63,7 +63,7 @@ internal sealed partial class FileDownloader : IDisposable
     }
 
     // The sequence is enumerated twice, so it must give the same items each time. An empty list
-    // never sets the handle, because no continuation runs.
+    // runs no continuation, so completion is signalled here.
     var count = uriList.Count();
     var results = new System.IO.MemoryStream[count];
     var resultsLock = new object();
@@ -71,6 +71,18 @@ internal sealed partial class FileDownloader : IDisposable
     int downloadingCount = count;
     int i = 0;
     System.Threading.EventWaitHandle wh = new System.Threading.EventWaitHandle(false, System.Threading.EventResetMode.ManualReset);
+    if (count == 0)
+    {
+      try
+      {
+        callback(results);
+      }
+      catch (Exception ex)
+      {
+        errorCallback?.Invoke(ex.InnerException ?? ex);
+      }
+      wh.Set();
+    }
     foreach (var uri in uriList)
     {
       // Each loop pass copies the index and uri into locals so the continuation sees its own
@@ -188,6 +200,8 @@ internal sealed partial class FileDownloader : IDisposable
       {
         try
         {
+          stream?.Dispose();
+
           if (maxAttempts > 0 && retryable)
           {
             Task.Delay(1000).Wait();
