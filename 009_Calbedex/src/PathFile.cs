@@ -148,9 +148,9 @@ internal sealed class PathFile
                 {
                     if (other.GetStrokes().Count != 0 && other.GetStrokes()[0].Count != 0 && entry != other && ContainsAll(other.GetStrokes()[0], entry.GetStrokes()[0]))
                     {
-                        // An entry inside another is added once for each container, so it can
-                        // appear in outers more than once.
+                        // An entry inside another is added once, for its first container.
                         outers.Add(entry);
+                        break;
                     }
                 }
             }
@@ -171,6 +171,10 @@ internal sealed class PathFile
         foreach (PathEntry source in sources)
         {
             bool duplicate = false;
+            if (source.GetStrokes().Count == 0)
+            {
+                continue;
+            }
             foreach (PathEntry existing in unique)
             {
                 Polygon sourcePolygon = new Polygon(source.GetStrokes()[0]);
@@ -551,9 +555,12 @@ internal sealed class PathFile
                             }
                         }
 
+                        // A path is empty when no shape yielded at least two points; it is skipped.
+                        if (path.Count == 0)
+                        {
+                            continue;
+                        }
                         List<Vector2> cleaned = new List<Vector2>();
-                        // Throws if no shape yielded at least two points, since the path is then
-                        // empty.
                         Vector2 previousPoint = path[0];
                         cleaned.Add(previousPoint);
                         for (int k = 1; k < path.Count; k++)
@@ -605,9 +612,9 @@ internal sealed class PathFile
                             string value = string.Empty;
                             if (parts.Count() > 2)
                             {
-                                // The value is the line from the last occurrence of the third
-                                // token's text, so values with spaces are kept whole.
-                                value = line.Substring(line.LastIndexOf(parts[2]));
+                                // The value is the line from the third token on, so values with
+                                // spaces are kept whole.
+                                value = line.Substring(line.IndexOf(parts[2], line.IndexOf(parts[1], line.IndexOf(parts[0]) + parts[0].Length) + parts[1].Length));
                             }
 
                             current.GetTags().Add(new PathTag(parts[1], value));
