@@ -125,8 +125,9 @@ foreach (var other in groups)
 {
 if (other.GetPaths().Count != 0 && other.GetPaths()[0].Count != 0 && inner != other && ContainsAll(other.GetPaths()[0], inner.GetPaths()[0]))
 {
-// This can add the same group once per container, so outer may hold duplicates.
+// A group is added once, for its first container.
 outer.Add(inner);
+break;
 }
 }
 }
@@ -141,6 +142,10 @@ System.Collections.Generic.List<StrokeProcessor.StrokeGroup> unique = new System
 foreach (var group in inner)
 {
 bool duplicate = false;
+if (group.GetPaths().Count == 0)
+{
+continue;
+}
 foreach (var existing in unique)
 {
 Polygon first = new Polygon(group.GetPaths()[0]);
@@ -480,7 +485,11 @@ ring.Add(segment[i]);
 }
 }
 System.Collections.Generic.List<Vector2> cleaned = new System.Collections.Generic.List<Vector2>();
-// This line throws when the boundary produced no usable element, because the ring is then empty.
+// A boundary that produced no usable element gives an empty ring, which is skipped.
+if (ring.Count == 0)
+{
+continue;
+}
 Vector2 previousPoint = ring[0];
 cleaned.Add(previousPoint);
 for (int i = 1; i < ring.Count; i++)
@@ -525,9 +534,9 @@ if (current != null)
 string value = string.Empty;
 if (System.Linq.Enumerable.Count(parts) > 2)
 {
-// The value runs from the last occurrence of the third token to the end of the line, so values
-// with spaces or commas stay whole.
-value = line.Substring(line.LastIndexOf(parts[2]));
+// The value runs from the third token to the end of the line, so values with spaces or commas stay
+// whole.
+value = line.Substring(line.IndexOf(parts[2], line.IndexOf(parts[1], line.IndexOf(parts[0]) + parts[0].Length) + parts[1].Length));
 }
 current.GetTags().Add(new StrokeProcessor.Tag(parts[1], value));
 }
