@@ -420,9 +420,9 @@ internal sealed partial class RevitViewExporter
         XYZ center = arc.Center;
         XYZ endPoint1 = arc.GetEndPoint(0);
         XYZ endPoint2 = arc.GetEndPoint(1);
-        // When the arc's normal points down, its ends are swapped so the exported arc always runs
-        // counter-clockwise seen from above.
-        if (arc.Normal.Z < 0.0)
+        // When the arc's normal, taken after the transform and any reflection, points down, its ends
+        // are swapped so the exported arc always runs counter-clockwise seen from above.
+        if ((transform.HasReflection ? -1 : 1) * transform.OfVector(arc.Normal).Z < 0.0)
         {
             XYZ xyz = endPoint1;
             endPoint1 = endPoint2;
