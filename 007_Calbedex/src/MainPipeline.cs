@@ -131,9 +131,9 @@ public sealed class LinkExporter
 		XYZ center = curve.Center;
 		XYZ start = curve.GetEndPoint(0);
 		XYZ end = curve.GetEndPoint(1);
-		// A downward normal means the arc runs clockwise in plan, so the ends are swapped to give
-		// an arc that runs counterclockwise from start to end.
-		if (curve.Normal.Z < 0.0)
+		// A downward normal, taken after the transform and any reflection, means the arc runs
+		// clockwise in plan, so the ends are swapped to give an arc that runs counterclockwise.
+		if ((trans.HasReflection ? -1 : 1) * trans.OfVector(curve.Normal).Z < 0.0)
 		{
 			XYZ swap = end;
 			end = start;
