@@ -205,9 +205,9 @@ public sealed class FamilyCurveExporter
     XYZ start = arc.GetEndPoint(0);
     XYZ end = arc.GetEndPoint(1);
 
-    // A downward normal means the arc runs clockwise seen from above; swapping its ends keeps the
-    // exported arc counter-clockwise in plan.
-    if(arc.Normal.Z < 0d)
+    // A downward normal, taken after the transform and any reflection, means the arc runs clockwise
+    // seen from above; swapping its ends keeps the exported arc counter-clockwise in plan.
+    if((transform.HasReflection ? -1 : 1) * transform.OfVector(arc.Normal).Z < 0d)
     {
       XYZ swap = end;
       end = start;

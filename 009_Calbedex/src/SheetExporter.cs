@@ -461,9 +461,9 @@ internal sealed partial class SheetExporter
 		XYZ center = arc.Center;
 		XYZ xYZ = arc.GetEndPoint(0);
 		XYZ xYZ2 = arc.GetEndPoint(1);
-		// A downward normal means the arc runs clockwise in plan, so its ends are swapped to keep
-		// the written arc counterclockwise.
-		if (arc.Normal.Z < 0.0)
+		// A downward normal, taken after the transform and any reflection, means the arc runs
+		// clockwise in plan, so its ends are swapped to keep the written arc counterclockwise.
+		if ((transform.HasReflection ? -1 : 1) * transform.OfVector(arc.Normal).Z < 0.0)
 		{
 			XYZ xYZ3 = xYZ;
 			xYZ = xYZ2;

@@ -27,6 +27,8 @@ public class Transform
 
     public double Scale => BasisX.GetLength();
 
+    public bool HasReflection => BasisX.CrossProduct(BasisY).DotProduct(BasisZ) < 0;
+
     public Transform ScaleBasis(double scale) => new Transform { Origin = Origin, BasisX = BasisX * scale, BasisY = BasisY * scale, BasisZ = BasisZ * scale };
 
     public XYZ OfVector(XYZ vector) => BasisX * vector.X + BasisY * vector.Y + BasisZ * vector.Z;
