@@ -333,9 +333,8 @@ internal sealed class PageExporter
 
             imageData = converted;
         }
-        // When options.source is set every image gets that same file name, so a later image
-        // overwrites the earlier file on disk.
-        string fileName = GetOptions().source ?? Path.GetRandomFileName();
+        // The image id is appended, so each image gets its own file even when options.source is set.
+        string fileName = (GetOptions().source ?? Path.GetRandomFileName()) + nextImageId.ToString();
         string imagePath = Path.Combine(GetOptions().path, fileName);
         File.WriteAllBytes(imagePath, imageData);
         int imageId = nextImageId;
@@ -1014,10 +1013,11 @@ internal sealed class PageExporter
             startInfo.RedirectStandardOutput = true;
             process.StartInfo = startInfo;
             process.Start();
-            // Standard error is read to the end before standard output; if the tool fills the
-            // output pipe first, both sides can wait on each other.
+            // Standard output is read in the background while standard error is read to the end,
+            // so a full output pipe cannot block the tool.
+            var outputTask = process.StandardOutput.ReadToEndAsync();
             string errorOutput = process.StandardError.ReadToEnd();
-            string output = process.StandardOutput.ReadToEnd();
+            string output = outputTask.Result;
             // Waits at most 600000 ms, that is ten minutes, before treating the run as hung.
             if (!process.WaitForExit(600000))
             {
