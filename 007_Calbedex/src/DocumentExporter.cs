@@ -272,7 +272,7 @@ internal sealed class DocumentExporter
             data = imageBytes;
         }
         // The image file name comes from the options when set, otherwise a random name.
-        string fileName = GetOptions().nfv ?? System.IO.Path.GetRandomFileName();
+        string fileName = (GetOptions().nfv ?? System.IO.Path.GetRandomFileName()) + imageCount.ToString();
         string imagePath = System.IO.Path.Combine(GetOptions().nfu, fileName);
 
         System.IO.File.WriteAllBytes(imagePath, data);
@@ -952,8 +952,9 @@ internal sealed class DocumentExporter
             process.Start();
             // stderr is read fully before stdout. Both streams are redirected, and the timeout of
             // 600000 ms (10 minutes) starts only after both streams reach end of file.
+            var outputTask = process.StandardOutput.ReadToEndAsync();
             string errorOutput = process.StandardError.ReadToEnd();
-            string standardOutput = process.StandardOutput.ReadToEnd();
+            string standardOutput = outputTask.Result;
             if (!process.WaitForExit(600000))
             {
                 throw new UploadConstants();
