@@ -10,6 +10,8 @@ public sealed class GlyphFace : IStreamReader, IDisposable
 {
     private GlyphTypeface _glyphTypeface;
 
+    private FontPackageLoader _packageLoader;
+
     internal GlyphFace(GlyphTypeface glyphTf)
     {
         this._glyphTypeface = glyphTf;
@@ -23,14 +25,13 @@ public sealed class GlyphFace : IStreamReader, IDisposable
     internal GlyphFace(byte[] fileContents, DecodeOptions faceIndex)
     {
         // The font bytes are copied into a temporary in-memory package so GlyphTypeface can load
-        // them through a pack URI. The part is deleted right after construction, and disposing the
-        // loader unregisters and closes the package.
-        using (var packageLoader = new FontPackageLoader())
+        // them through a pack URI. The part and the package stay available until this face is
+        // disposed, which deletes the part and unregisters and closes the package.
+        this._packageLoader = new FontPackageLoader();
         using (var memoryStream = new MemoryStream(fileContents))
         {
-            var fontUri = packageLoader.AddPart(memoryStream);
+            var fontUri = this._packageLoader.AddPart(memoryStream);
             this._glyphTypeface = new GlyphTypeface(fontUri, (StyleSimulations)faceIndex);
-            packageLoader.RemovePart(fontUri);
         }
     }
 
@@ -43,6 +44,12 @@ public sealed class GlyphFace : IStreamReader, IDisposable
     {
         var fontStream = this._glyphTypeface.GetFontStream();
         fontStream?.Dispose();
+        if (this._packageLoader != null)
+        {
+            this._packageLoader.RemovePart(this._glyphTypeface.FontUri);
+            this._packageLoader.Dispose();
+            this._packageLoader = null;
+        }
     }
 
     public void Reset()
