@@ -14,6 +14,8 @@ public sealed class GlyphFontFace : IFontMetrics, IDisposable
 {
     private GlyphTypeface _glyphTypeface;
 
+    private TemporaryFontPackage _fontPackage;
+
     internal GlyphFontFace(GlyphTypeface glyphTypeface)
     {
         _glyphTypeface = glyphTypeface;
@@ -26,18 +28,15 @@ public sealed class GlyphFontFace : IFontMetrics, IDisposable
 
     /// <summary>
     /// The bytes are copied into a part of an in-memory package so GlyphTypeface can open them
-    /// through a pack URI; the part is deleted and the package closed once the typeface is built.
+    /// through a pack URI; the part is deleted and the package closed when this face is disposed.
     /// </summary>
     internal GlyphFontFace(byte[] fontBytes, LoadFlags styleSimulation)
     {
-        using (var packageFontsCollection = new TemporaryFontPackage())
+        _fontPackage = new TemporaryFontPackage();
+        using (var ms = new MemoryStream(fontBytes))
         {
-            using (var ms = new MemoryStream(fontBytes))
-            {
-                var fontUri = packageFontsCollection.WritePart(ms);
-                _glyphTypeface = new GlyphTypeface(fontUri, (StyleSimulations)styleSimulation);
-                packageFontsCollection.DeletePart(fontUri);
-            }
+            var fontUri = _fontPackage.WritePart(ms);
+            _glyphTypeface = new GlyphTypeface(fontUri, (StyleSimulations)styleSimulation);
         }
     }
 
@@ -49,6 +48,12 @@ public sealed class GlyphFontFace : IFontMetrics, IDisposable
     public void Dispose()
     {
         _glyphTypeface.GetFontStream()?.Dispose();
+        if (_fontPackage != null)
+        {
+            _fontPackage.DeletePart(_glyphTypeface.FontUri);
+            _fontPackage.Dispose();
+            _fontPackage = null;
+        }
     }
 
     public void Reset()
