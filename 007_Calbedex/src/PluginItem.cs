@@ -42,12 +42,13 @@ public abstract class PluginItem
                         GetType() != typeof(LayoutGroup) &&
                         GetType() == typeof(SheetElement);
         var state = (PurePdfMode)PluginSettings2.GetInt(PluginConfigKey.PurePdfState);
+        var isPdf = IsEmbedded;
         if ((state == PurePdfMode.Pure || state == PurePdfMode.PureOptional) &&
             !pureExcel)
         {
             // In the pure modes, a path ending in ".xlsx" is also replaced by the marker. The
             // comparison is case-sensitive, so ".XLSX" keeps the full path.
-            var isPdf = IsEmbedded || System.IO.Path.GetExtension(FilePath) == ".xlsx";
+            isPdf = IsEmbedded || System.IO.Path.GetExtension(FilePath) == ".xlsx";
             element.SetAttributeValue(ResourceStringLoader.LookupString(1372562232), isPdf ? "calbedex_api" : FilePath);
         }
         else
@@ -57,7 +58,7 @@ public abstract class PluginItem
 
         // Only embedded items get the file-name attribute, and it holds the name without its
         // directory.
-        if (IsEmbedded)
+        if (isPdf)
         element.SetAttributeValue(ResourceStringLoader.LookupString(1372562204), System.IO.Path.GetFileName(FilePath));
             
 
