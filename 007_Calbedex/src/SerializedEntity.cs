@@ -46,7 +46,7 @@ internal class SerializedEntity : ElementBase
 			string coordinateSeparator = ResourceStringLoader.LookupString(1372572720);
 			// Field order here is tag, Id, Location X and Y, enabled as 1 or 0, Origin XYZ,
 			// Destination XYZ; FromStrings reads the same slots, s[0] through s[10].
-			return GetTypeTag() + separator + Id + separator + Location.X + separator + Location.Y + separator + (IsEnabled ? 1 : 0) + separator + Origin.X + coordinateSeparator + Origin.Y + coordinateSeparator + Origin.Z + separator + Destination.X + coordinateSeparator + Destination.Y + coordinateSeparator + Destination.Z;
+			return GetTypeTag() + separator + Id + separator + Location.X.ToString(Cultures.hag) + separator + Location.Y.ToString(Cultures.hag) + separator + (IsEnabled ? 1 : 0) + separator + Origin.X.ToString(Cultures.hag) + coordinateSeparator + Origin.Y.ToString(Cultures.hag) + coordinateSeparator + Origin.Z.ToString(Cultures.hag) + separator + Destination.X.ToString(Cultures.hag) + coordinateSeparator + Destination.Y.ToString(Cultures.hag) + coordinateSeparator + Destination.Z.ToString(Cultures.hag);
 		}
 
 		/// <summary>
