@@ -55,9 +55,9 @@ internal sealed class DistanceFormatter
 			}
 			else
 			{
-				// ToMiles divides by kilometres per mile; 8046.72 gives about 5000 before
-				// rounding.
-				double mi = Math.Round(ToMiles(m)), mi2 = Math.Round(ToMiles(m2));
+				// The metres are turned into kilometres first, since ToMiles divides by kilometres
+				// per mile; 8046.72 gives about 5.
+				double mi = Math.Round(ToMiles(m / 1000)), mi2 = Math.Round(ToMiles(m2 / 1000));
 				string pairOut = mi.ToString(cropFormat) + " x " + mi2.ToString(cropFormat) + @"″";
 				return pairOut;
 			}
@@ -104,7 +104,7 @@ internal sealed class DistanceFormatter
 			}
 			else
 			{
-				return Math.Round(ToMiles(m)).ToString(prespec) + "″";
+				return Math.Round(ToMiles(m / 1000)).ToString(prespec) + "″";
 			}
 		}
 	}
