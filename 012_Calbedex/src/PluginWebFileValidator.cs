@@ -7,6 +7,7 @@ internal sealed class PluginWebFileValidator : AbstractValidator<PluginWeb_File>
 	{
 		// An upload needs a target folder; this rule only checks the id is present, not that it
 		// exists.
-		RuleFor((PluginWeb_File e) => e.BoxData.FolderId).NotNull();
+		RuleFor((PluginWeb_File e) => e.BoxData).NotNull();
+		RuleFor((PluginWeb_File e) => e.BoxData.FolderId).NotNull().When((PluginWeb_File e) => e.BoxData != null);
 	}
 }
