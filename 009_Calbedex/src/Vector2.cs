@@ -613,10 +613,10 @@ public struct Vector2 : IComparable<Vector2>
         var centerToStart = Normalized(center - starting);
         var centerToEnd = Normalized(destination - center);
 
-        // The dot product of two unit vectors is passed straight to Acos, so rounding that pushes
-        // it just past ±1 yields NaN. If either vector has zero length, Normalized returns (0,0),
-        // the dot is 0 and the angle comes out as π/2.
-        var angle = Math.Acos(centerToStart.Dot(centerToEnd));
+        // The dot product of two unit vectors is clamped to [-1, 1] before Acos, so rounding that
+        // pushes it just past ±1 cannot yield NaN. If either vector has zero length, Normalized
+        // returns (0,0), the dot is 0 and the angle comes out as π/2.
+        var angle = Math.Acos(Math.Min(Math.Max(centerToStart.Dot(centerToEnd), -1), 1));
         var determinant = Vector2.Cross(centerToStart, centerToEnd);
 
         // The sign of the cross product gives the handedness: a counterclockwise turn is positive
