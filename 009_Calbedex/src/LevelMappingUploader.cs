@@ -191,7 +191,8 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
     }
 
     /// <summary>
-    /// A file can be added once per matching tag; duplicates in changedFiles are not removed here.
+    /// A view is added for its matching tag; a drawing is checked only once, on the first tag.
+    /// Duplicates in changedFiles are not removed here.
     /// </summary>
     private void CollectAffectedFiles(CopiedRecord record, List<PluginWeb_File> changedFiles)
     {
@@ -205,8 +206,8 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
             foreach (string tag in record.Tags)
             {
                 string error = string.Empty;
-                // Views match directly on a tag equal to their native Guid; everything else goes
-                // through the project info's item list.
+                // Views match directly on a tag equal to their native Guid; drawings go through the
+                // project info's item list.
                 if (file.FileAssetType == ModelType.View && file.NativeFileGuid == tag)
                 {
                     if (levelProperty.TrySetValue(_plugin, file, record.Guid, ref error))
@@ -214,7 +215,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
                         changedFiles.Add(file);
                     }
                 }
-                else
+                else if (file.FileAssetType == ModelType.Drawing && tag == record.Tags.First())
                 {
                     ProjectInfo projectInfo = _plugin.GetSession2().FindRow(file.NativeFileGuid);
                     if (projectInfo?.GetItems() == null || projectInfo?.GetItems().Count == 0)
@@ -228,9 +229,9 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
                         continue;
                     }
 
-                    // Find can return null if the selected entry id is not among the items, which
-                    // would throw here.
-                    if (projectInfo.GetItems().Find(i => i.Guid == fileGuid).ItemCode == record.Guid && levelProperty.TrySetValue(_plugin, file, record.Guid, ref error))
+                    // Find can return null if the selected entry id is not among the items; such a
+                    // drawing is skipped.
+                    if (projectInfo.GetItems().Find(i => i.Guid == fileGuid)?.ItemCode == record.Guid && levelProperty.TrySetValue(_plugin, file, record.Guid, ref error))
                     {
                         changedFiles.Add(file);
                     }
