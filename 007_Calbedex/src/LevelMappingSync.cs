@@ -191,8 +191,8 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 			foreach (string sourceId in item.uti)
 			{
 				string error = string.Empty;
-				// A view matches one source id directly. Every other combination, including a view
-				// whose id differs, falls through to the drawing lookup.
+				// A view matches one source id directly. A drawing goes to the drawing lookup once,
+				// on the first source id.
 				if (file.FileAssetType == ViewFileType.View && file.NativeFileGuid == sourceId)
 				{
 					if (levelProperty.ApplyToFile(controller, file, item.Guid, ref error))
@@ -200,7 +200,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 						changedFiles.Add(file);
 					}
 				}
-				else
+				else if (file.FileAssetType == ViewFileType.Drawing && sourceId == item.uti.First())
 				{
 					ProjectDetails details = controller.GetUploadModel().pvp(file.NativeFileGuid);
 					// Native files with no dropdown entries cannot point at a storey and are
