@@ -92,6 +92,7 @@ internal sealed class RingExtractor : RectClipper
                 {
                     Add(point, false);
                 }
+                return;
             }
             if (prev == Location.Inside)
             {
