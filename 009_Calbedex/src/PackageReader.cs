@@ -27,7 +27,7 @@ internal sealed class PackageReader
         {
             workPath = ResolvePackagePath(sourcePath);
             entities.AddRange(LoadEntries(workPath, ref unitName));
-            if (onLoaded != null && onLoaded(workPath, entities))
+            if (onLoaded != null && onLoaded(workPath, entities) && workPath != sourcePath)
             {
                 DeletePath(sourcePath);
                 ZipFile.CreateFromDirectory(workPath, sourcePath, CompressionLevel.Optimal, false);
