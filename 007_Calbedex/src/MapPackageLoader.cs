@@ -91,7 +91,7 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 
 			if (onLoaded != null)
 			{
-				if (onLoaded(workPath, entities))
+				if (onLoaded(workPath, entities) && workPath != sourcePath)
 				{
 					Compress(workPath, sourcePath);
 				}
