@@ -48,21 +48,25 @@ public abstract class ServiceClientBase
     {
         var id = RequestId();
 
-        _pluginRequests.Add(new MethodInvocation
+        ConnectionInfo response;
+        lock (_pluginResponse)
         {
-            TypeName = ClientServiceNamespace,
-            MethodName = id,
-            Method = requestMethod,
-            Arguments = args,
-            IsAsync = false
-        });
+            _pluginRequests.Add(new MethodInvocation
+            {
+                TypeName = ClientServiceNamespace,
+                MethodName = id,
+                Method = requestMethod,
+                Arguments = args,
+                IsAsync = false
+            });
 
-        // TryTake takes whatever response is next, so any answer out of order fails the id check
-        // below.
-        if (!_pluginResponse.TryTake(out var response, _timeout))
-        {
-            throw new TimeoutException(
-                $"CourierTimeoutException: {requestMethod.Name} call timed out in {_timeout.TotalSeconds} seconds.");
+            // TryTake takes whatever response is next; calls on the same queue run one at a time,
+            // so an answer for another call only arrives late and fails the id check below.
+            if (!_pluginResponse.TryTake(out response, _timeout))
+            {
+                throw new TimeoutException(
+                    $"CourierTimeoutException: {requestMethod.Name} call timed out in {_timeout.TotalSeconds} seconds.");
+            }
         }
 
         // The payload is parsed before the id is compared, so malformed JSON throws before a
