@@ -48,21 +48,28 @@ public abstract class ServiceClientBase
     protected ReturnType SendRequest<ReturnType>(MethodBase method, object[] args)
     {
         string reqId = NewRequestId();
-        // Handled = false marks that a reply is expected, unlike notifications.
-        _serviceRequestBlockingCollection.Add(new InvocationInfo
+        PropertyValue resp;
+        bool received;
+        lock (_serviceResponseBlockingCollection)
         {
-            Category = ClientServiceNamespace,
-            Message = reqId,
-            Method = method,
-            Arguments = args,
-            Handled = false
-        });
+            // Handled = false marks that a reply is expected, unlike notifications.
+            _serviceRequestBlockingCollection.Add(new InvocationInfo
+            {
+                Category = ClientServiceNamespace,
+                Message = reqId,
+                Method = method,
+                Arguments = args,
+                Handled = false
+            });
 
-        // Wait for the next response
-        if (_serviceResponseBlockingCollection.TryTake(out PropertyValue resp, _requestTimeoutDuration))
+            // Wait for the next response
+            received = _serviceResponseBlockingCollection.TryTake(out resp, _requestTimeoutDuration);
+        }
+
+        if (received)
         {
-            // TryTake takes whatever reply is next on the shared queue, so the id check below
-            // rejects a reply belonging to another request.
+            // TryTake takes whatever reply is next on the shared queue; requests on it run one at
+            // a time, so the id check below rejects only a reply that arrived late.
             var respObj = Newtonsoft.Json.Linq.JObject.Parse(resp.Unit);
 
             if (reqId != resp.Value)
