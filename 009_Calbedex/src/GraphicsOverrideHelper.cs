@@ -93,7 +93,7 @@ internal sealed class GraphicsOverrideHelper
     public static ColorRecord GetSystemColor(Document document, MEPSystem system)
     {
         if (system == null) return null;
-        if (document.GetElement(system.GetTypeId()) is not MechanicalSystemType systemType) return null;
+        if (document.GetElement(system.GetTypeId()) is not MEPSystemType systemType) return null;
         ColorRecord color = new ColorRecord();
         color.SetColor(systemType.LineColor);
         return color;
