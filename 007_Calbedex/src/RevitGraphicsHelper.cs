@@ -188,8 +188,8 @@ internal sealed class RevitGraphicsHelper
             return null;
         }
         
-        // Only mechanical system types are read; other system types such as piping give null.
-        MechanicalSystemType systemType = doc.GetElement(mepSystem.GetTypeId()) as MechanicalSystemType;
+        // Every system type, mechanical or piping, carries a line colour.
+        MEPSystemType systemType = doc.GetElement(mepSystem.GetTypeId()) as MEPSystemType;
 
         if (systemType == null)
         {
