@@ -129,7 +129,7 @@ public sealed class GeometryExporter
 				// view elements and rewrites index buffers in place.
 				GeometryExporter.WriteBufferViews(root, writers);
 				// The XML is built fully in memory before the package is written.
-				XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.ASCII);
+				XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, new UTF8Encoding(false));
 				xdocument.Save(xmlTextWriter);
 				xmlTextWriter.Flush();
 				FileLogger.Debug(StringTable.kjf(1874187784), null);
@@ -516,8 +516,8 @@ public sealed class GeometryExporter
 				}
 				else
 				{
-					bool hidden = graphicsStyle.GraphicsStyleCategory.get_AllowsVisibilityControl(this.view);
-					hidden &= this.view.GetCategoryHidden(graphicsStyle.GraphicsStyleCategory.Id);
+					bool hidden = this.view != null && graphicsStyle.GraphicsStyleCategory.get_AllowsVisibilityControl(this.view);
+					hidden = hidden && this.view.GetCategoryHidden(graphicsStyle.GraphicsStyleCategory.Id);
 					// Treated as hidden when the category is not visible in the UI, or when it
 					// allows visibility control and is hidden in the view. A failed lookup is also
 					// treated as hidden.
