@@ -131,9 +131,8 @@ public sealed partial class RevitGeometryExporter {
             {
                 elementCount = CreateXMLDocument(doc, options, WorkModelDefinition, buildingPieceBufferStorage, csViewFilter, out completeFaceArea, csVertices, optimizeShortCoordinates, boundingBoxCenterOffset);
                 FinalizeBufferStorage(buildingPieceBufferStorage, WorkModelDefinition);
-                // The XML is saved as ASCII, so characters outside ASCII are written as character
-                // references or replaced, depending on the writer.
-                XmlTextWriter xtw = new XmlTextWriter(memoryStream, Encoding.ASCII);
+                // The XML is saved as UTF-8, so characters outside ASCII are kept.
+                XmlTextWriter xtw = new XmlTextWriter(memoryStream, new UTF8Encoding(false));
                 xdoc.Save(xtw);
                 xtw.Flush();
                 Logger.LogDebug(ResourceStringLoader.LookupString(1372464023), null);
@@ -158,7 +157,7 @@ public sealed partial class RevitGeometryExporter {
         FilteredElementCollector beamSystems = new FilteredElementCollector(doc);
         // Elements of these three categories are exported as metadata only, from the whole
         // document regardless of the view filter.
-        foreach(Element e3 in beamSystems.OfCategory((BuiltInCategory)(-2001120)).UnionWith(beamSystems.OfCategory((BuiltInCategory)(-2008087)).UnionWith(beamSystems.OfCategory((BuiltInCategory)(-2000520)))))
+        foreach(Element e3 in beamSystems.OfCategory((BuiltInCategory)(-2001120)).UnionWith(new FilteredElementCollector(doc).OfCategory((BuiltInCategory)(-2008087)).UnionWith(new FilteredElementCollector(doc).OfCategory((BuiltInCategory)(-2000520)))))
         {
             AddElementWithParameters(WorkModelDefinition, e3);
         }
@@ -501,9 +500,9 @@ public sealed partial class RevitGeometryExporter {
             if (category == null || graphicsStyle.GraphicsStyleCategory.Id == ElementId.InvalidElementId)
                 return false;
 
-            // This reads viewFilter even when it is null. Any exception makes the geometry count
-            // as hidden.
-            bool useView = graphicsStyle.GraphicsStyleCategory.get_AllowsVisibilityControl(viewFilter);
+            // With no viewFilter only the UI visibility counts. Any exception makes the geometry
+            // count as hidden.
+            bool useView = viewFilter != null && graphicsStyle.GraphicsStyleCategory.get_AllowsVisibilityControl(viewFilter);
             useView = useView && viewFilter.GetCategoryHidden(graphicsStyle.GraphicsStyleCategory.Id);
             return !graphicsStyle.GraphicsStyleCategory.IsVisibleInUI || useView;
         }
