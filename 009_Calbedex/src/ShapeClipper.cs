@@ -111,10 +111,11 @@ internal static class ShapeClipper
         double startAngle = (Vector2D2.AngleBetween(reference, startDirection) + 360d) % 360d;
         double endAngle = (Vector2D2.AngleBetween(reference, endDirection) + 360d) % 360d;
         // This keeps the sweep increasing from start to end. For example, start 300 and end 30
-        // becomes start 300 and end 390.
+        // becomes start 300 and end 390, and crossings below the start move up by 360 to match.
         if (endAngle < startAngle)
         {
             endAngle = endAngle + 360d;
+            hits = hits.Select(hit => hit.Item1 < startAngle ? new Tuple<double, Vector2>(hit.Item1 + 360d, hit.Item2) : hit).ToList();
         }
 
         // Only crossings inside the sweep are kept, sorted by angle so that consecutive entries
@@ -246,7 +247,9 @@ internal static class ShapeClipper
                 // discarded.
                 if (polygon.Count > 2)
                 {
-                    polygons.Add(polygon.ToList());
+                    double centreX = polygon.Average(p => p.X);
+                    double centreY = polygon.Average(p => p.Y);
+                    polygons.Add(polygon.OrderBy(p => Math.Atan2(p.Y - centreY, p.X - centreX)).ToList());
                 }
             }
             if (polygons.Count > 0)
