@@ -125,10 +125,11 @@ internal static class ShapeLoader
         var endAngle = (Vector2D.jho(reference, endDirection) + 360d) % 360d;
 
         // Unwraps an arc crossing 0 degrees, e.g. start 300 and end 30 becomes 300 to 390.
-        // Intersection angles are not unwrapped, so a hit at 10 degrees is still rejected.
+        // Intersection angles below the start are unwrapped too, so a hit at 10 degrees becomes 370.
         if (endAngle < startAngle)
         {
             endAngle += 360d;
+            intersections = intersections.Select(e1 => e1.Item1 < startAngle ? new Tuple<double, Vector2>(e1.Item1 + 360d, e1.Item2) : e1).ToList();
         }
 
         var intersectionsInArcFilter = intersections
@@ -308,7 +309,9 @@ internal static class ShapeLoader
                 // Fewer than three distinct points cannot make a face, so the triangle is dropped.
                 if (newFaceVertices.Count > 2)
                 {
-                    brepFaces.Add(newFaceVertices.ToList());
+                    double centreX = newFaceVertices.Average(p => p.X);
+                    double centreY = newFaceVertices.Average(p => p.Y);
+                    brepFaces.Add(newFaceVertices.OrderBy(p => Math.Atan2(p.Y - centreY, p.X - centreX)).ToList());
                 }
             }
 
