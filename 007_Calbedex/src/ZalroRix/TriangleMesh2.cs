@@ -88,8 +88,8 @@ namespace ZalroRix
 		}
 
 		/// <summary>
-		/// Indices are split on a single space, and points on the same separator that ToXml writes.
-		/// Cycles are not read back, so they are empty.
+		/// Indices are split on a single space, and points on the same separator that ToXml writes;
+		/// empty text gives an empty list. Cycles are not read back, so they are empty.
 		/// </summary>
 		public static TriangleMesh2 FromXml(XElement element)
 		{
@@ -98,12 +98,12 @@ namespace ZalroRix
 				Indices = (from text in element.Element(ResourceStringLoader.LookupString(1372473573)).Value.Split(new char[]
 				{
 					' '
-				})
+				}, StringSplitOptions.RemoveEmptyEntries)
 					   select int.Parse(text)).ToList(),
 				Points = (from text in element.Element(ResourceStringLoader.LookupString(1372473559)).Value.Split(new string[]
 				{
 					ResourceStringLoader.LookupString(1372572720)
-				}, StringSplitOptions.None)
+				}, StringSplitOptions.RemoveEmptyEntries)
 					   select Vector2.Parse(text)).ToList()
 			};
 		}
