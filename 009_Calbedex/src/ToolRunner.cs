@@ -109,7 +109,7 @@ internal sealed partial class ToolRunner : ProcessHelper
         {
             WriteSheets(sheets, directory, forceOpaque);
             string groups = JoinGroups(pageGroups);
-            arguments = StringTable.Get(1874134098) + inputPath + StringTable.Get(1874120500) + directory + StringTable.Get(1874120500) + resultPath + StringTable.Get(1874120500) + mode.ToString() + StringTable.Get(1874120500) + (flag ? 1 : 0).ToString() + StringTable.Get(1874120500) + groups;
+            arguments = StringTable.Get(1874134098) + ProcessHelper.Quote(inputPath) + StringTable.Get(1874120500) + ProcessHelper.Quote(directory) + StringTable.Get(1874120500) + ProcessHelper.Quote(resultPath) + StringTable.Get(1874120500) + mode.ToString() + StringTable.Get(1874120500) + (flag ? 1 : 0).ToString() + StringTable.Get(1874120500) + groups;
             ProcessHelper.RunProcess(ProcessHelper.CreateStartInfo(arguments, workingDirectory ?? DefaultWorkingDir, StringTable.Get(1874177177)), timeoutMs, memoryLimit, workingDirectory ?? DefaultWorkingDir);
             ThrowOnErrorFile(resultPath);
         }
@@ -227,8 +227,8 @@ internal sealed partial class ToolRunner : ProcessHelper
     }
     public static bool RunAndCheckSuccess(string inputPath, int mode, int timeoutMs, double memoryLimit)
     {
-        inputPath = ProcessHelper.Quote(inputPath);
         string statusPath = System.IO.Path.GetDirectoryName(inputPath) + StringTable.Get(1874134045);
+        inputPath = ProcessHelper.Quote(inputPath);
         ProcessHelper.RunProcess(ProcessHelper.CreateStartInfo(StringTable.Get(1874134022) + inputPath + StringTable.Get(1874120500) + ProcessHelper.Quote(statusPath) + StringTable.Get(1874120500) + mode.ToString(), DefaultWorkingDir, StringTable.Get(1874177177)), timeoutMs, memoryLimit, DefaultWorkingDir);
         // Success means the first line of the status file equals the expected word. An empty
         // status file throws.
@@ -589,14 +589,14 @@ internal sealed partial class ToolRunner : ProcessHelper
                 {
                     writer.Write(StringTable.Get(1874133675) + text + StringTable.Get(1874120500) + mesh.Row.ToString() + StringTable.Get(1874120500) + (mesh.IsEnabled ? 1 : 0).ToString() + StringTable.Get(1874120500) + ((int)mesh.Closure).ToString() + StringTable.Get(1874120500) + mesh.Width.ToString(), CultureInfo.InvariantCulture);
                     // Edges are index pairs, each pair being one segment. A new output line with
-                    // the same header is started only when a segment's start differs from the
-                    // previous segment's end in both X and Y. Otherwise the points are appended to
+                    // the same header is started when a segment's start differs from the
+                    // previous segment's end in X or in Y. Otherwise the points are appended to
                     // the current line.
                     for (int i = 0; i < mesh.Edges.Count; i += 2)
                     {
                         if (i > 0)
                         {
-                            if (mesh.Vertices[mesh.Edges[i]].X != mesh.Vertices[mesh.Edges[i - 1]].X && mesh.Vertices[mesh.Edges[i]].Y != mesh.Vertices[mesh.Edges[i - 1]].Y)
+                            if (mesh.Vertices[mesh.Edges[i]].X != mesh.Vertices[mesh.Edges[i - 1]].X || mesh.Vertices[mesh.Edges[i]].Y != mesh.Vertices[mesh.Edges[i - 1]].Y)
                             {
                                 writer.WriteLine(string.Empty, CultureInfo.InvariantCulture);
                                 writer.Write(StringTable.Get(1874133675) + text + StringTable.Get(1874120500) + mesh.Row.ToString() + StringTable.Get(1874120500) + (mesh.IsEnabled ? 1 : 0).ToString() + StringTable.Get(1874120500) + ((int)mesh.Closure).ToString() + StringTable.Get(1874120500) + mesh.Width.ToString(), CultureInfo.InvariantCulture);
@@ -783,8 +783,10 @@ internal sealed partial class ToolRunner : ProcessHelper
         mesh.InitializeContext(bounds);
         if (mesh.Edges.Count > 0)
         {
-            Vector2 min = new Vector2(bounds.Min.X - mesh.Width, bounds.Min.Y - mesh.Width);
-            Vector2 max = new Vector2(bounds.Max.X + mesh.Width, bounds.Max.Y + mesh.Width);
+            BoundingBox meshBounds = new BoundingBox();
+            mesh.InitializeContext(meshBounds);
+            Vector2 min = new Vector2(meshBounds.Min.X - mesh.Width, meshBounds.Min.Y - mesh.Width);
+            Vector2 max = new Vector2(meshBounds.Max.X + mesh.Width, meshBounds.Max.Y + mesh.Width);
             bounds.Expand(min);
             bounds.Expand(max);
         }
