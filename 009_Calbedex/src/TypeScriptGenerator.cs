@@ -140,6 +140,11 @@ sealed class TypeScriptGenerator
 		if (ContractFactory.IsCollectionType(objType))
 		{
 			objType = ContractFactory.GetCollectionItemType(objType);
+
+			if (allClassDefs.ContainsKey(objType.FullName))
+			{
+				return allClassDefs[objType.FullName];
+			}
 		}
 
 		if (objType == typeof(Identifier2))
