@@ -182,9 +182,9 @@ internal sealed class ViewRestorer : RequestTypes.ExternalRequestHandler<ItemsCh
                     double factor = (request.source as ScaledMeasure).Factor;
                     view3D.Scale = 100;
                     view3D.SetOrientation(orientation);
-                    // The right direction is read from the active view after SetOrientation, so it
+                    // The right direction is read from this view after SetOrientation, so it
                     // follows the restored camera.
-                    XYZ rightDirection = uiDocument.ActiveView.RightDirection;
+                    XYZ rightDirection = view3D.RightDirection;
                     // In isometric mode the saved factor is half the width and height of the
                     // visible area: with a factor of 10 the rectangle spans 10 units each way from
                     // the eye point along the up and right directions.
