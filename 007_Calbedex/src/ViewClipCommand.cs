@@ -179,7 +179,7 @@ internal sealed class ViewClipCommand : RevitExtensionHost.RequestHandlerBase<It
 					double size = (args.Source as PositiveValueItem).MinimumValue;
 					view3D.Scale = 100;
 					view3D.SetOrientation(orientation);
-					XYZ rightDirection = uidoc.ActiveView.RightDirection;
+					XYZ rightDirection = view3D.RightDirection;
 					// The two corners lie size units along the up and right directions from the
 					// camera point, so the zoom rectangle is 2*size on each side.
 					XYZ firstCorner = axes.GetAxisX() + axes.GetAxisZ() * size - rightDirection * size;
