@@ -132,9 +132,10 @@ internal static class ViewCameraExporter
     public static PointTriple ConvertPointTriple(Vector32 position, Vector32 direction, Vector32 up, ProjectPosition projectPosition)
     {
         // Swaps Y and Z and negates the new Z, turning the viewer's Y-up axes back into Z-up ones.
-        // Only position and direction are swapped; up is rotated as given.
+        // Position, direction and up are all swapped.
         position = new Vector32(position.X, position.Z, -position.Y);
         direction = new Vector32(direction.X, direction.Z, -direction.Y);
+        up = new Vector32(up.X, up.Z, -up.Y);
         position = TransformToProjectFrame(position, projectPosition);
         direction = RotatePointAngle(direction, projectPosition.Angle);
         up = RotatePointAngle(up, projectPosition.Angle);
