@@ -78,6 +78,7 @@ internal static class RevitViewExtensions
     {
         e = new Vector32(e.X, e.Z, -e.Y);
         o = new Vector32(o.X, o.Z, -o.Y);
+        x = new Vector32(x.X, x.Z, -x.Y);
         e = ToShiftedPoint(e, y);
         o = RotateBackToNorth(o, y.Angle);
         x = RotateBackToNorth(x, y.Angle);
