@@ -106,9 +106,9 @@ public class ScalableViewport : ReferenceElement
         BasisX *= (double)Scale;
         BasisY *= (double)Scale;
 
-        // Reads the offset, so the constructor without an offset leaves it null before this
-        // division.
-        SetOffset(GetOffset() / (double)Scale);
+        // The offset stays null when the constructor without an offset was used.
+        if (GetOffset() != null)
+            SetOffset(GetOffset() / (double)Scale);
 
         // Integer Scale is promoted to double here, so fractional results are kept.
         CropBox = new BoundingBoxUV(CropBox.Min.U / Scale, CropBox.Min.V / Scale, CropBox.Max.U / Scale,
