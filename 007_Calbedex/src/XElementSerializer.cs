@@ -182,9 +182,14 @@ public partial class XElementSerializer
 
 	public DateTime? ReadUnixDateTime(XElement parent, string name, DateTime? defaultValue)
 	{
-		if (GetAttribute(parent, name, required: false) == null)
+		XAttribute attribute = GetAttribute(parent, name, required: false);
+		if (attribute == null)
 		{
 			return defaultValue;
+		}
+		if (attribute.Value == string.Empty)
+		{
+			return null;
 		}
 		long num = ReadInt64(parent, name, null);
 		// A stored 0 stands for "no date" and reads back as null rather than as the epoch itself.
