@@ -23,9 +23,16 @@ internal sealed partial class NodeList<T0> where T0 : class
 
     public void Clear()
     {
-        // Hands the head to the state handler instead of relinking it, so the list's later state
-        // depends on what Hydrate does with it.
+        // Every node and then the head go back to the state handler, and a new empty ring is made.
+        ListNode node = head.Next;
+        while (node != head)
+        {
+            ListNode next = node.Next;
+            stateHandler.Hydrate(ref node);
+            node = next;
+        }
         stateHandler.Hydrate(ref head);
+        CreateList();
     }
 
     public ListNode Find(T0 item)
