@@ -26,9 +26,16 @@ internal sealed partial class LinkedNodeList<T> where T : class
 
     public void Clear()
     {
-        // Clear hands only the head back to the repository; the other nodes are not unlinked one
-        // by one.
+        // Every node and then the head go back to the repository, and a new empty ring is made.
+        var node = head.next;
+        while (node != head)
+        {
+            var next = node.next;
+            repository.Populate<Node>(ref node);
+            node = next;
+        }
         repository.Populate<Node>(ref head);
+        Initialize();
     }
 
     public Node Find(T item)
