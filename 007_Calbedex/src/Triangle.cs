@@ -35,6 +35,8 @@ internal sealed class Triangle : ElementBase
 	public override void AddPoint(Vector2 offset)
 	{
 		FirstPoint += offset;
+		SecondPoint += offset;
+		ThirdPoint += offset;
 	}
 
 	public override void SetScale(double scale)
