@@ -62,17 +62,17 @@ internal sealed class CubicBezier : ElementBase
 
 	/// <summary>
 	/// Solves a*t^2 + b*t + c = 0 after scaling by the smallest nonzero coefficient magnitude, so
-	/// the 1E-10 cutoffs are relative. Throws if all three are zero, or if a and b both vanish
-	/// after scaling.
+	/// the 1E-10 cutoffs are relative. Throws if all three are zero; if a and b both vanish
+	/// after scaling there are no roots.
 	/// </summary>
 	private List<double> SolveQuadratic(double a, double b, double c)
 	{
 		double num = Math.Abs(a);
-		if (num == 0.0 || Math.Abs(b) < num)
+		if (num == 0.0 || (b != 0.0 && Math.Abs(b) < num))
 		{
 			num = Math.Abs(b);
 		}
-		if (num == 0.0 || Math.Abs(c) < num)
+		if (num == 0.0 || (c != 0.0 && Math.Abs(c) < num))
 		{
 			num = Math.Abs(c);
 		}
@@ -100,7 +100,7 @@ internal sealed class CubicBezier : ElementBase
 		{
 			if (b == 0.0)
 			{
-				throw new Exception("Zero quadratic parameters[SolveQuadratic]");
+				return list;
 			}
 			list.Add(-c / b);
 			return list;
