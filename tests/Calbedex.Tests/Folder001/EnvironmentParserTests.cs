@@ -17,5 +17,13 @@ namespace Calbedex.Tests.Folder001
         {
             Assert.Equal(expected, EnvironmentParser.ParseEnvironment(text));
         }
+
+        // The environment's config address is built below the base address, keeping its path.
+        [Fact]
+        public void TheConfigAddressKeepsTheBasePath()
+        {
+            Assert.Equal("https://config.example.com/plugin/dev/settings.json",
+                UriCombiner.CombineUrlSegments("https://config.example.com/plugin", new[] { "dev", "settings.json" }));
+        }
     }
 }
