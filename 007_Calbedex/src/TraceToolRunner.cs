@@ -107,7 +107,7 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 		{
 			WritePages(pages, tempDirectory, forceOpaque);
 			string groupText = FormatPageGroups(pageGroups);
-			string arguments = ResourceStringLoader.LookupString(1372517859) + sourcePath + ResourceStringLoader.LookupString(1372535064) + ProcessRunner.WrapValue(tempDirectory) + ResourceStringLoader.LookupString(1372535064) + ProcessRunner.WrapValue(resultPath) + ResourceStringLoader.LookupString(1372535064) + precision + ResourceStringLoader.LookupString(1372535064) + (optionFlag ? 1 : 0) + ResourceStringLoader.LookupString(1372535064) + groupText;
+			string arguments = ResourceStringLoader.LookupString(1372517859) + ProcessRunner.WrapValue(sourcePath) + ResourceStringLoader.LookupString(1372535064) + ProcessRunner.WrapValue(tempDirectory) + ResourceStringLoader.LookupString(1372535064) + ProcessRunner.WrapValue(resultPath) + ResourceStringLoader.LookupString(1372535064) + precision + ResourceStringLoader.LookupString(1372535064) + (optionFlag ? 1 : 0) + ResourceStringLoader.LookupString(1372535064) + groupText;
 			ProcessRunner.RunProcess(ProcessRunner.CreateStartInfo(arguments, toolName ?? ToolFileName, ResourceStringLoader.LookupString(1372478044)), timeout, memoryLimit, toolName ?? ToolFileName);
 			CheckLogForErrors(resultPath);
 		}
@@ -227,8 +227,8 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 
 	public static bool IsValidOutput(string imagePath, int level, int timeout, double memoryLimit)
 	{
-		imagePath = ProcessRunner.WrapValue(imagePath);
 		string path = System.IO.Path.GetDirectoryName(imagePath) + ResourceStringLoader.LookupString(1372517814);
+		imagePath = ProcessRunner.WrapValue(imagePath);
 		ProcessRunner.RunProcess(ProcessRunner.CreateStartInfo(ResourceStringLoader.LookupString(1372517807) + imagePath + ResourceStringLoader.LookupString(1372535064) + ProcessRunner.WrapValue(path) + ResourceStringLoader.LookupString(1372535064) + level, ToolFileName, ResourceStringLoader.LookupString(1372478044)), timeout, memoryLimit, ToolFileName);
 		// Success means the first line of the written file equals the expected token. An empty
 		// file throws rather than returning false.
@@ -540,12 +540,11 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 					{
 						writer.Write(ResourceStringLoader.LookupString(1372517380) + text + ResourceStringLoader.LookupString(1372535064) + pathShape.depth + ResourceStringLoader.LookupString(1372535064) + (pathShape.Enabled ? 1 : 0) + ResourceStringLoader.LookupString(1372535064) + (int)pathShape.Kind + ResourceStringLoader.LookupString(1372535064) + pathShape.Thickness, System.Globalization.CultureInfo.InvariantCulture);
 						// Edges holds pairs of point indices, and each pair is written as a start
-						// and end point. A new record line starts only when this segment's start
-						// differs from the previous segment's end in both X and Y. A shared X or a
-						// shared Y keeps the same run.
+						// and end point. A new record line starts when this segment's start
+						// differs from the previous segment's end in X or in Y.
 						for (int i = 0; i < pathShape.Edges.Count; i += 2)
 						{
-							if (i > 0 && pathShape.Points[pathShape.Edges[i]].X != pathShape.Points[pathShape.Edges[i - 1]].X && pathShape.Points[pathShape.Edges[i]].Y != pathShape.Points[pathShape.Edges[i - 1]].Y)
+							if (i > 0 && (pathShape.Points[pathShape.Edges[i]].X != pathShape.Points[pathShape.Edges[i - 1]].X || pathShape.Points[pathShape.Edges[i]].Y != pathShape.Points[pathShape.Edges[i - 1]].Y))
 							{
 								writer.WriteLine(string.Empty, System.Globalization.CultureInfo.InvariantCulture);
 								writer.Write(ResourceStringLoader.LookupString(1372517380) + text + ResourceStringLoader.LookupString(1372535064) + pathShape.depth + ResourceStringLoader.LookupString(1372535064) + (pathShape.Enabled ? 1 : 0) + ResourceStringLoader.LookupString(1372535064) + (int)pathShape.Kind + ResourceStringLoader.LookupString(1372535064) + pathShape.Thickness, System.Globalization.CultureInfo.InvariantCulture);
@@ -693,11 +692,12 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 		shape.InitStyle(bounds);
 		if (shape.Edges.Count > 0)
 		{
-			// After InitStyle has grown the bounds, they are widened by the thickness on every
-			// side when the shape has edges. For example, a box from 0 to 10 with thickness 2
-			// becomes −2 to 12.
-			Vector2 min = new Vector2(bounds.Min.X - shape.Thickness, bounds.Min.Y - shape.Thickness);
-			Vector2 max = new Vector2(bounds.Max.X + shape.Thickness, bounds.Max.Y + shape.Thickness);
+			// The shape's own bounds are widened by the thickness on every side when the shape has
+			// edges. For example, a box from 0 to 10 with thickness 2 becomes −2 to 12.
+			BoundingBox2 shapeBounds = new BoundingBox2();
+			shape.InitStyle(shapeBounds);
+			Vector2 min = new Vector2(shapeBounds.Min.X - shape.Thickness, shapeBounds.Min.Y - shape.Thickness);
+			Vector2 max = new Vector2(shapeBounds.Max.X + shape.Thickness, shapeBounds.Max.Y + shape.Thickness);
 			bounds.Include(min);
 			bounds.Include(max);
 		}
