@@ -240,6 +240,11 @@ internal sealed class TypeScriptDefinitionBuilder
         if (ClrTypeHelper.nmi(current))
         {
             current = ClrTypeHelper.nml(current);
+
+            if (classes.ContainsKey(current.FullName))
+            {
+                return classes[current.FullName];
+            }
         }
 
         if (current == typeof(EntityId))
