@@ -103,8 +103,8 @@ internal sealed class BezierCurve : ShapeBase
         // thresholds below act on relative sizes.
         double norm = System.Math.Abs(cx);
 
-        if (norm == 0 || System.Math.Abs(cy) < norm) norm = System.Math.Abs(cy);
-        if (norm == 0 || System.Math.Abs(cz) < norm) norm = System.Math.Abs(cz);
+        if (norm == 0 || (cy != 0 && System.Math.Abs(cy) < norm)) norm = System.Math.Abs(cy);
+        if (norm == 0 || (cz != 0 && System.Math.Abs(cz) < norm)) norm = System.Math.Abs(cz);
         // All coefficients are zero when the derivative vanishes on this axis, for example when
         // all control points share the same coordinate, and that case throws here.
         if (norm < 1e-15)
@@ -121,9 +121,9 @@ internal sealed class BezierCurve : ShapeBase
         //   Linear equation if a = 0
         if (cx == 0.0)
         {
-            // A degree drop with a zero linear term throws instead of returning an empty list.
+            // A degree drop with a zero linear term has no roots.
             if (cy == 0)
-                throw new System.Exception(StringTable.kjf(1874176896));
+                return list;
             else
                 list.Add(-cz / cy);
 
