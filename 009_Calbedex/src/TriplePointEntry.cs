@@ -42,11 +42,13 @@ internal sealed class TriplePointEntry : ShapeBase
     }
 
     /// <summary>
-    /// Only Start moves with the offset, and scaling leaves all points as they are.
+    /// All three points move with the offset, and scaling leaves all points as they are.
     /// </summary>
     public override void WriteElement(Vector2 offset)
     {
         Start += offset;
+        Control += offset;
+        End += offset;
     }
 
     public override void WriteNumber(double scale)
