@@ -33,6 +33,8 @@ public sealed class TempFileResourceProvider : ObjectStoreBase
 		}
 		foreach (string directory in createdDirectories)
 		{
+			if (!Directory.Exists(directory))
+				continue;
 			foreach (string file in Directory.GetFiles(directory))
 			{
 				try
