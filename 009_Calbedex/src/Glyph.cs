@@ -263,7 +263,7 @@ public sealed class Glyph : ShapeBase
             _glyph.UsesCodes = true;
             _glyph.Codes = new List<int>();
             // Codes are comma-separated integers. Any entry that is not a number throws.
-            string[] _parts = _attribute.Value.Split(new char[] { ',' });
+            string[] _parts = _attribute.Value.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < _parts.Length; i++)
                 _glyph.Codes.Add(int.Parse(_parts[i]));
         }
@@ -564,6 +564,7 @@ public sealed class Glyph : ShapeBase
             // pieces keep their positions.
             if (!_crosses & _outside && !_inside)
             {
+                _startNew = true;
                 _offset += _baseMatrix.TransformPoint(new Vector32(_addX, _addY, 0)).XY;
             }
             else if (!_crosses)
