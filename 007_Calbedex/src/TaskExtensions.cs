@@ -33,10 +33,15 @@ internal static class TaskExtensions
                 exSyncContext.PostQuit();
             }
         }, null);
-        exSyncContext.RunMessageLoop();
-        // Not reached if the loop throws, so on a faulted task the temporary context stays
-        // installed on this thread.
-        SynchronizationContext.SetSynchronizationContext(oldContext);
+        try
+        {
+            exSyncContext.RunMessageLoop();
+        }
+        finally
+        {
+            // Runs even when the loop throws, so the previous context is always restored.
+            SynchronizationContext.SetSynchronizationContext(oldContext);
+        }
     }
 
     /// <summary> Waits for the task to complete and returns its result.</summary>
@@ -64,9 +69,14 @@ internal static class TaskExtensions
                 exSyncContext.PostQuit();
             }
         }, null);
-        exSyncContext.RunMessageLoop();
-
-        SynchronizationContext.SetSynchronizationContext(oldContext);
+        try
+        {
+            exSyncContext.RunMessageLoop();
+        }
+        finally
+        {
+            SynchronizationContext.SetSynchronizationContext(oldContext);
+        }
         return ret;
     }
 
