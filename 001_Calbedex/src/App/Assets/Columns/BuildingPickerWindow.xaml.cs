@@ -124,11 +124,10 @@ namespace App.Assets.Columns {
         }
 
         private bool MatchesSearch(FmBuildingInfo building) {
-            // The comparison ignores case; a null Name, Location, Estate or Address throws here
-            // instead of failing to match.
-            return (building.Name.ToLower().Contains(searchBox.Text.ToLower()) || building.Location.ToLower().Contains(searchBox.Text.ToLower()))
-                   || building.Estate.ToLower().Contains(searchBox.Text.ToLower()) ||
-                   building.Address.ToLower().Contains(searchBox.Text.ToLower());
+            // The comparison ignores case; a null Location, Estate or Address counts as empty.
+            return (building.Name.ToLower().Contains(searchBox.Text.ToLower()) || (building.Location ?? string.Empty).ToLower().Contains(searchBox.Text.ToLower()))
+                   || (building.Estate ?? string.Empty).ToLower().Contains(searchBox.Text.ToLower()) ||
+                   (building.Address ?? string.Empty).ToLower().Contains(searchBox.Text.ToLower());
         }
     }
 }
