@@ -48,13 +48,13 @@ namespace Calbedex.AuthenticationHandler.UI {
 
         private void FilterBuildings(object sender, KeyEventArgs e) {
             // The filter text is matched case-insensitively as a substring against four fields,
-            // and an empty filter keeps every building. A null Name, Location, Estate or Address
-            // throws here.
+            // and an empty filter keeps every building. A null Location, Estate or Address counts
+            // as empty.
             IEnumerable<FmBuildingInfo> filteredList = Buildings.Where(
                 it => it.Name.ToLower().Contains(this.filterTextBox.Text.ToLower()) ||
-                      it.Location.ToLower().Contains(this.filterTextBox.Text.ToLower()) ||
-                      it.Estate.ToLower().Contains(this.filterTextBox.Text.ToLower()) ||
-                      it.Address.ToLower().Contains(this.filterTextBox.Text.ToLower())
+                      (it.Location ?? string.Empty).ToLower().Contains(this.filterTextBox.Text.ToLower()) ||
+                      (it.Estate ?? string.Empty).ToLower().Contains(this.filterTextBox.Text.ToLower()) ||
+                      (it.Address ?? string.Empty).ToLower().Contains(this.filterTextBox.Text.ToLower())
             );
 
             // The query is lazy, so the grid enumerates it when it binds; each key press replaces
