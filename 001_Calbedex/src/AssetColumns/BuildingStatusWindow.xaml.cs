@@ -157,10 +157,12 @@ namespace AssetColumns
                                 currentItem.PreviewReady = true;
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-                            // A failed request also ends polling for this row. Processing stays
-                            // true and ProcessingText keeps whatever it held before.
+                            // A failed request also ends polling for this row, clears Processing
+                            // and shows the error text.
+                            currentItem.Processing = false;
+                            currentItem.ProcessingText = "No preview available. " + ex.Message;
                             currentItem.PreviewReady = true;
                         }
                     }
