@@ -153,10 +153,13 @@ namespace App.Assets.Columns
                                 exportModel.PreviewReady = true;
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
                             // A failed request also marks the preview ready, so one error stops
-                            // polling for this model without retries, and Processing stays true.
+                            // polling for this model without retries; Processing is cleared and
+                            // the error shown.
+                            exportModel.Processing = false;
+                            exportModel.ProcessingText = " Failed: " + ex.Message;
                             exportModel.PreviewReady = true;
                         }
                     }
