@@ -150,10 +150,12 @@ namespace App.Assets.Columns
                         // next tick polls again.
                         return;
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // Any failure in the server call enables Preview and ends polling, but
-                        // Processing stays true with the last text shown.
+                        // Any failure in the server call enables Preview, ends polling, clears
+                        // Processing and shows the error text.
+                        this.GetViewModel().Processing = false;
+                        this.GetViewModel().ProcessingText = "Processing failed: " + ex.Message;
                         this.GetViewModel().PreviewReady = true;
                     }
                 }
