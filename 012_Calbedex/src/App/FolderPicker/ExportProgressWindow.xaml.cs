@@ -135,10 +135,12 @@ namespace App.FolderPicker
                         // previous tick's stage.
                         _modelState = client.Status;
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
                         // A failed lookup also ends polling and enables Open, so a broken request
-                        // is not retried every five seconds.
+                        // is not retried every five seconds; Processing is cleared and the error shown.
+                        GetViewModel().Processing = false;
+                        GetViewModel().ProcessingText = StringDecoder.huy(-1556126474) + ex.Message;
                         GetViewModel().PreviewReady = true;
                     }
                 }
