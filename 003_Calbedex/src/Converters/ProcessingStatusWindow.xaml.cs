@@ -158,10 +158,12 @@ namespace Converters
                         // against the previous tick's status.
                         this.lastStatus = buildingStatus.Status;
                     }
-                    catch (System.Exception)
+                    catch (System.Exception ex)
                     {
                         // Any failure of the status call marks the preview ready, which also ends
-                        // polling. The error is not shown.
+                        // polling, clears Processing and shows the error text.
+                        this.GetViewModel().Processing = false;
+                        this.GetViewModel().ProcessingText = global::Resources.fpy(733565952) + ex.Message;
                         this.GetViewModel().PreviewReady = true;
                     }
                 }
