@@ -55,7 +55,7 @@ public sealed class BindingFactory {
         Mode = SecurityMode.None
       },
       TransferMode = TransferMode.Buffered,
-      MaxBufferSize = 1048576, // 1MB
+      MaxBufferSize = int.MaxValue,
       MaxBufferPoolSize = 1048576, // 1MB
       MaxReceivedMessageSize = 2147483647, // 2048MB
       ReaderQuotas = {
