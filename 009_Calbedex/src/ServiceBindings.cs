@@ -44,8 +44,7 @@ public sealed class ServiceBindings
 
     public static ServiceModel.NetTcpBinding CreateNetTcpBinding()
     {
-       // Buffered mode with MaxBufferSize 1 MB caps messages at 1 MB even though
-       // MaxReceivedMessageSize is int.MaxValue.
+       // Buffered mode needs MaxBufferSize equal to MaxReceivedMessageSize, so both are int.MaxValue.
        ServiceModel.NetTcpBinding binding = new ServiceModel.NetTcpBinding
         {
             Security =
@@ -53,7 +52,7 @@ public sealed class ServiceBindings
                 Mode = ServiceModel.SecurityMode.None
             },
             TransferMode = ServiceModel.TransferMode.Buffered,
-            MaxBufferSize = 1024*1024,
+            MaxBufferSize = int.MaxValue,
             MaxBufferPoolSize = 1024 * 1024,
             MaxReceivedMessageSize = int.MaxValue,
             ReaderQuotas =
