@@ -247,10 +247,10 @@ internal sealed class TypeReportWriter : NameFormatter
         this.imi.WriteLine(StringResolver.Resolve(539498449));
         this.imi.WriteLine(StringResolver.Resolve(539498340) + this.imx(type) + StringResolver.Resolve(539498320));
         // Public static members of an enum type are its named values; each one is written with its
-        // integer value, so the cast to int assumes an int-compatible underlying type.
+        // value converted to the enumeration's underlying type.
         foreach (MemberInfo member in type.GetMembers(BindingFlags.Public | BindingFlags.Static))
         {
-            int result = (int)Enum.Parse(type, member.Name);
+            object result = Convert.ChangeType(Enum.Parse(type, member.Name), Enum.GetUnderlyingType(type));
             this.imi.WriteLine(StringResolver.Resolve(539498310) + member.Name + StringResolver.Resolve(539500402) + result.ToString() + StringResolver.Resolve(539574497));
         }
         this.imi.WriteLine(StringResolver.Resolve(539498173));
