@@ -391,9 +391,8 @@ internal sealed class ClientCodeWriter : SerializationHelpers
         writer.WriteLine(ResourceStringLoader.LookupString(1372494834) + GetEnumTypeName(enumType) + ResourceStringLoader.LookupString(1372494822));
         foreach (MemberInfo member in enumType.GetMembers(BindingFlags.Static | BindingFlags.Public))
         {
-            // Values are written by casting to int, so enums whose underlying type does not unbox
-            // to int throw here.
-            int value = (int)Enum.Parse(enumType, member.Name);
+            // Values are written converted to the enumeration's underlying type.
+            object value = Convert.ChangeType(Enum.Parse(enumType, member.Name), Enum.GetUnderlyingType(enumType));
             writer.WriteLine(ResourceStringLoader.LookupString(1372494828) + member.Name + ResourceStringLoader.LookupString(1372497584) + value.ToString() + ResourceStringLoader.LookupString(1372572720));
         }
         writer.WriteLine(ResourceStringLoader.LookupString(1372494811));
