@@ -416,9 +416,9 @@ internal sealed class ApiDocumentWriter : SchemaWriterBase
 
         foreach (MemberInfo member in type.GetMembers(BindingFlags.Static | BindingFlags.Public))
         {
-            // Each public static member of an enum type is a value; the cast to int assumes an
-            // int-compatible underlying type.
-            int value = (int)Enum.Parse(type, member.Name);
+            // Each public static member of an enum type is a value, converted to the enumeration's
+            // underlying type.
+            object value = Convert.ChangeType(Enum.Parse(type, member.Name), Enum.GetUnderlyingType(type));
             TextWriter.WriteLine(StringTable.kjf(1874161265) + member.Name + StringTable.kjf(1874153741) + value.ToString() + StringTable.kjf(1874082313));
         }
 
