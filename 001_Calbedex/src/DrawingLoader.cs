@@ -1336,7 +1336,7 @@ public class DrawingLoader
         Bounds size = CollectEntities(picture, false, true, null);
         rootItem.Add(new XAttribute("d:min", size.iee.X.ToString(format, Culture.InvariantCulture2) + "," + size.iee.Y.ToString(format, Culture.InvariantCulture2)));
         rootItem.Add(new XAttribute("d:max", size.ief.X.ToString(format, Culture.InvariantCulture2) + "," + size.ief.Y.ToString(format, Culture.InvariantCulture2)));
-        foreach (LayerInfo layer in layers)
+        foreach (LayerInfo layer in layers ?? new List<LayerInfo>())
         {
             rootItem.Add(layer.ToXml());
         }
