@@ -1346,7 +1346,7 @@ public class DrawingConverter
             BoundingBox2 bounds = BuildEntityBounds(entities, false, true, null);
             xElement.Add(new XAttribute("ll", bounds.Min.X.ToString(format, Cultures.hag) + "," + bounds.Min.Y.ToString(format, Cultures.hag)));
             xElement.Add(new XAttribute("ur", bounds.Max.X.ToString(format, Cultures.hag) + "," + bounds.Max.Y.ToString(format, Cultures.hag)));
-            foreach (PageMarker marker in markers)
+            foreach (PageMarker marker in markers ?? new List<PageMarker>())
             {
                 xElement.Add(marker.ToXElement());
             }
