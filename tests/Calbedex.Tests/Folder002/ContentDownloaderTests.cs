@@ -71,5 +71,17 @@ namespace Calbedex.Tests.Folder002
                 Assert.False(handedOver);
             }
         }
+
+        [Fact]
+        public void AnEmptyBatchIsHandedOverAtOnce()
+        {
+            using (var downloader = new ContentDownloader())
+            {
+                MemoryStream[] handedOver = null;
+                WaitHandle done = downloader.DownloadBatch(new string[0], true, streams => handedOver = streams, null);
+                Assert.True(done.WaitOne(10000));
+                Assert.Empty(handedOver);
+            }
+        }
     }
 }
