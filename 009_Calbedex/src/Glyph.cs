@@ -237,7 +237,7 @@ public sealed class Glyph : ShapeBase
         if (_element.Attribute(StringTable.kjf(1874176378)) != null)
             _anchor = (TextAlign)int.Parse(_element.Attribute(StringTable.kjf(1874176378)).Value);
         else if (_element.Attribute(StringTable.kjf(1874176362)) != null)
-            _anchor = bool.Parse(_element.Attribute(StringTable.kjf(1874176362)).Value) ? TextAlign.Left : TextAlign.Center;
+            _anchor = bool.Parse(_element.Attribute(StringTable.kjf(1874176362)).Value) ? TextAlign.Center : TextAlign.Left;
 
         int _row = 0;
         if (_element.Attribute(StringTable.kjf(1874176985)) != null)
@@ -561,16 +561,17 @@ public sealed class Glyph : ShapeBase
             }
 
             // Characters wholly outside produce no piece, but the offset still advances so later
-            // pieces keep their positions.
+            // pieces keep their positions, and the next inside character starts a fresh piece.
             if (!_crosses & _outside && !_inside)
             {
                 _startNew = true;
                 _offset += _baseMatrix.TransformPoint(new Vector32(_addX, _addY, 0)).XY;
+                _startNew = true;
             }
             else if (!_crosses)
             {
                 // Consecutive inside characters are appended to one piece. A new piece starts at
-                // the beginning, or right after a crossing character.
+                // the beginning, or right after a crossing or outside character.
                 if (_startNew || _pieces.Count <= 0)
                 {
                     Glyph _piece = new Glyph(Position + _offset, Rotation, Size, Anchor, Row, string.Empty, Column, Label, IsLocked, IsHidden, UsesCodes, IsClosed, Advance, Shear, Slant, new List<int>());
