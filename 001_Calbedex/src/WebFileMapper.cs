@@ -28,10 +28,9 @@ internal sealed class WebFileMapper : FileRepository<CadFile, FileUploadModel>
         var boxProperties = boxFile?.Properties;
         // Missing box properties give an empty list, never null.
         file.Properties = (boxProperties != null ? PluginPropertyMapper.ToPluginProperties(boxProperties) : null) ?? new List<PluginWeb_Property>();
-        // boxFile is dereferenced here without a null check, unlike the line above, so callers
-        // must pass a non-null box.
-        file.FileName = !string.IsNullOrEmpty(boxFile.ExistingBoxName) ? boxFile.ExistingBoxName : file.FileName;
-        file.BoxData = PluginWeb_BoxData.From(boxFile);
+        // A null box keeps the file name and gets default box data.
+        file.FileName = !string.IsNullOrEmpty(boxFile?.ExistingBoxName) ? boxFile.ExistingBoxName : file.FileName;
+        file.BoxData = boxFile != null ? PluginWeb_BoxData.From(boxFile) : new PluginWeb_BoxData();
     }
 
     public override void SetFile(PluginWeb_File file, FileUploadModel uploadModel)
