@@ -19,8 +19,8 @@ internal sealed class BoxFileMapper : FileRepository<CadFile, FileUploadModel> {
             properties = new System.Collections.Generic.List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property>();
         }
         file.Properties = properties;
-        file.FileName = !string.IsNullOrEmpty(boxFile.ExistingBoxName) ? GetBoxFileName(boxFile.ExistingBoxName, file.FileName) : file.FileName;
-        file.BoxData = Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BoxData.From(boxFile);
+        file.FileName = !string.IsNullOrEmpty(boxFile?.ExistingBoxName) ? GetBoxFileName(boxFile.ExistingBoxName, file.FileName) : file.FileName;
+        file.BoxData = boxFile != null ? Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BoxData.From(boxFile) : new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BoxData();
     }
     public override void SetFile(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File file, FileUploadModel upload) {
         file.BuildingModelExternalId = upload.GetPath();
