@@ -265,7 +265,7 @@ public sealed partial class PathLabel : ElementBase
         }
         else if (element.Attribute(ResourceStringLoader.LookupString(1372479213)) != null)
         {
-            alignment = bool.Parse(element.Attribute(ResourceStringLoader.LookupString(1372479213)).Value) ? Alignment2.Left : Alignment2.Center;
+            alignment = bool.Parse(element.Attribute(ResourceStringLoader.LookupString(1372479213)).Value) ? Alignment2.Center : Alignment2.Left;
         }
 
         int depth = 0;
@@ -604,15 +604,16 @@ public sealed partial class PathLabel : ElementBase
             }
 
             // Every contour classified -1 drops the glyph. The pen still advances so the glyphs
-            // after it keep their positions.
+            // after it keep their positions, and the next whole glyph starts a new piece.
             if (!flag2 && flag3 && !flag4)
             {
                 sc += ut.TransformPoint(new Vector32(num2, num3, 0.0)).uro;
+                flag = true;
             }
             else if (!flag2)
             {
                 // A whole glyph joins the current piece. A new piece starts only when none exists
-                // yet or when the previous glyph was cut, since a cut glyph always stands alone.
+                // yet or when the previous glyph was cut or dropped, since a cut glyph always stands alone.
                 if (flag || list2.Count <= 0)
                 {
                     list2.Add(new PathLabel(Position + sc, Angle, Size, Alignment, depth, string.Empty, index, FontName, IsVisible, IsLocked, UsesCodes, IsReversed, Scale2, Skew, Offset, new List<int>())
