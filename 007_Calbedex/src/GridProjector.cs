@@ -271,7 +271,7 @@ internal sealed class GridProjector
             }
         }
 
-        if (col < grid.startRow - 1)
+        if (col < grid.endRow - 1)
         {
             point2 = GetNode(grid, row, col + 1, useRight);
             if ((point.Location.X >= x && x >= point2.Location.X) || (point.Location.X <= x && x <= point2.Location.X))
@@ -291,7 +291,7 @@ internal sealed class GridProjector
             }
         }
 
-        if (row < grid.endRow - 1)
+        if (row < grid.startRow - 1)
         {
             point2 = GetNode(grid, row + 1, col, useRight);
             if ((point.Location.Y >= y && y >= point2.Location.Y) || (point.Location.Y <= y && y <= point2.Location.Y))
