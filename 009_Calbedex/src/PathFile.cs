@@ -52,7 +52,7 @@ internal sealed class PathFile
             {
                 // A point is inside only if it lies within every counter-clockwise ring and
                 // outside every clockwise ring (a hole).
-                bool inside = true;
+                bool inside = region.GetStrokes().Count > 0;
                 foreach (List<Vector2> ring in region.GetStrokes())
                 {
                     bool counterClockwise = Geometry2D.IsPolygonCounterClockwise(ring);
@@ -170,6 +170,11 @@ internal sealed class PathFile
         List<PathEntry> unique = new List<PathEntry>();
         foreach (PathEntry source in sources)
         {
+            if (source.GetStrokes().Count == 0)
+            {
+                continue;
+            }
+
             bool duplicate = false;
             if (source.GetStrokes().Count == 0)
             {
