@@ -39,7 +39,7 @@ continue;
 StrokeProcessor.StrokeGroup match = null;
 foreach (var candidate in candidates)
 {
-bool inside = true;
+bool inside = candidate.GetPaths().Count > 0;
 foreach (var path in candidate.GetPaths())
 {
 bool positive = PolygonGeometry.HasPositiveArea(path);
@@ -91,7 +91,7 @@ System.Collections.Generic.List<StrokeProcessor.StrokeGroup> outer = new System.
 foreach (var group in groups)
 {
 // Groups with no paths are skipped here and never land in the outer list, but they stay in groups
-// and reach AttachInnerPaths, whose GetPaths()[0] indexing needs at least one path.
+// and reach AttachInnerPaths, which skips them too.
 if (group.GetPaths().Count == 0)
 {
 continue;
@@ -141,6 +141,10 @@ private static void AttachInnerPaths(System.Collections.Generic.List<StrokeProce
 System.Collections.Generic.List<StrokeProcessor.StrokeGroup> unique = new System.Collections.Generic.List<StrokeProcessor.StrokeGroup>();
 foreach (var group in inner)
 {
+if (group.GetPaths().Count == 0)
+{
+continue;
+}
 bool duplicate = false;
 if (group.GetPaths().Count == 0)
 {
