@@ -122,7 +122,7 @@ internal sealed class PackageReader
             foreach (string suffix in new[] { string.Empty, ResourceStringLoader.LookupString(1372482925), ResourceStringLoader.LookupString(1372482911), ResourceStringLoader.LookupString(1372482891) })
             {
                 string relativePath = basePath + suffix + extension;
-                if (!File.Exists(Path.Combine(rootPath, relativePath)))
+                if (!Path.GetFullPath(Path.Combine(rootPath, relativePath)).StartsWith(Path.GetFullPath(rootPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase) || !File.Exists(Path.Combine(rootPath, relativePath)))
                 {
                     continue;
                 }
