@@ -425,7 +425,8 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 				string relativePath = basePath + suffix + extension;
 				string entryName = Path.GetFileName(relativePath);
 				string entryPath = Path.Combine(Path.GetDirectoryName(href), entryName);
-				if (File.Exists(Path.Combine(rootPath, relativePath)))
+				string rootBase = Path.GetFullPath(rootPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+				if (Path.GetFullPath(Path.Combine(rootPath, relativePath)).StartsWith(rootBase, StringComparison.OrdinalIgnoreCase) && File.Exists(Path.Combine(rootPath, relativePath)))
 				{
 					byte[] data = File.ReadAllBytes(Path.Combine(rootPath, relativePath));
 					if (Path.GetExtension(element.Attribute(ResourceStringLoader.LookupString(1372481318)).Value) == ResourceStringLoader.LookupString(1372477607))
@@ -770,6 +771,11 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 	/// </summary>
 	private static void Compress(string sourcePath, string destPath)
 	{
+		if (Directory.Exists(destPath))
+		{
+			return;
+		}
+
 		DeletePath(destPath);
 		ZipFile.CreateFromDirectory(sourcePath, destPath, CompressionLevel.Optimal, false);
 	}
