@@ -603,7 +603,7 @@ internal sealed partial class SheetExporter
 
             pdfInfo = SheetExporter.BuildPdfInfo(pdfPath, pageInfos, pages);
 
-            if (!IsEmptyOutput(viewItem, sheet, view, pages, command))
+            if (!IsEmptyOutput(viewItem, sheet, view, pages, command, state.Folder))
             {
                 viewItems.Add(viewItem);
 
@@ -631,12 +631,11 @@ internal sealed partial class SheetExporter
                         int index = 0;
                         string extension = StringTable.Get(-1738761115);
                         fileName = baseName + extension;
-                        // The loop checks the name with the extension added a second time while
-                        // printing uses the name as it stands, and a renamed candidate uses the
-                        // raw view name and drops the extension.
-                        while (File.Exists(Path.Combine(state.Folder, fileName + extension)))
+                        // The loop checks the name as it is printed, and a renamed candidate uses
+                        // the cleaned name with a counter and the extension.
+                        while (File.Exists(Path.Combine(state.Folder, fileName)))
                         {
-                            fileName = view.Name + StringTable.Get(-1738753744) + (index++).ToString();
+                            fileName = baseName + StringTable.Get(-1738753744) + (index++).ToString() + extension;
                         }
                         PrintPdf(Path.Combine(state.Folder, fileName), sheet, viewItem, pages, pageInfos, context);
                     }
@@ -645,9 +644,9 @@ internal sealed partial class SheetExporter
                         int index = 0;
                         string extension = StringTable.Get(-1738707081);
                         fileName = baseName + extension;
-                        while (File.Exists(Path.Combine(state.Folder, fileName + extension)))
+                        while (File.Exists(Path.Combine(state.Folder, fileName)))
                         {
-                            fileName = view.Name + StringTable.Get(-1738753744) + (index++).ToString();
+                            fileName = baseName + StringTable.Get(-1738753744) + (index++).ToString() + extension;
                         }
                         PrintPdf(Path.Combine(state.Folder, fileName), null, viewItem, pages, pageInfos, context);
                         SheetExporter.ViewDataWriter.Write(GetDocument(), state.Folder, fileName, view);
@@ -738,7 +737,7 @@ internal sealed partial class SheetExporter
             }
         }
 
-        private bool IsEmptyOutput(ViewItem item, ViewSheet sheet, View view, List<PdfPage> pages, SheetCommand command)
+        private bool IsEmptyOutput(ViewItem item, ViewSheet sheet, View view, List<PdfPage> pages, SheetCommand command, string folder)
         {
             bool isEmpty = false;
             bool outsideSheet = false;
@@ -760,7 +759,7 @@ internal sealed partial class SheetExporter
                 SessionState.SkippedViews[command.GetId()] = view.Name;
                 try
                 {
-                    File.Delete(item.FileName);
+                    File.Delete(Path.Combine(folder, item.FileName));
                 }
                 catch (Exception)
                 {
