@@ -600,7 +600,7 @@ internal sealed partial class ExportGenerators
             fontFixer.RestoreFonts(pdfPath, fontData);
             pageContent = ExportGenerators.SerializePageContent(pdfPath, texts, primitives);
 
-            if (!IsEmptyExport(sheetFile, sheet, view, primitives, item))
+            if (!IsEmptyExport(sheetFile, sheet, view, primitives, item, c.TempFolderPath))
             {
                 sheetFiles.Add(sheetFile);
                 if (req.IsCombinedPdf())
@@ -627,11 +627,11 @@ internal sealed partial class ExportGenerators
                         int index = 0;
                         string extension = StringTable.Get(-1556196935);
                         fileName = safeName + extension;
-                        // The loop tests the name with the extension added a second time, and the
-                        // names built inside it have no extension.
-                        while (File.Exists(Path.Combine(c.TempFolderPath, fileName + extension)))
+                        // The loop tests the name as it is written, and the names built inside it
+                        // use the cleaned name with a counter and the extension.
+                        while (File.Exists(Path.Combine(c.TempFolderPath, fileName)))
                         {
-                            fileName = view.Name + StringTable.Get(-1556201084) + (index++).ToString();
+                            fileName = safeName + StringTable.Get(-1556201084) + (index++).ToString() + extension;
                         }
 
                         WritePdf(Path.Combine(c.TempFolderPath, fileName), sheet, sheetFile, primitives, texts, req);
@@ -641,9 +641,9 @@ internal sealed partial class ExportGenerators
                         int index = 0;
                         string extension = StringTable.Get(-1556136064);
                         fileName = safeName + extension;
-                        while (File.Exists(Path.Combine(c.TempFolderPath, fileName + extension)))
+                        while (File.Exists(Path.Combine(c.TempFolderPath, fileName)))
                         {
-                            fileName = view.Name + StringTable.Get(-1556201084) + (index++).ToString();
+                            fileName = safeName + StringTable.Get(-1556201084) + (index++).ToString() + extension;
                         }
 
                         WritePdf(Path.Combine(c.TempFolderPath, fileName), null, sheetFile, primitives, texts, req);
@@ -739,7 +739,7 @@ internal sealed partial class ExportGenerators
             return null;
         }
 
-        private bool IsEmptyExport(SheetFile file, ViewSheet sheet, View view, List<DrawingPrimitive> primitives, SheetExportItem item)
+        private bool IsEmptyExport(SheetFile file, ViewSheet sheet, View view, List<DrawingPrimitive> primitives, SheetExportItem item, string folder)
         {
             bool skipped = false;
             bool outsideSheet = false;
@@ -761,7 +761,7 @@ internal sealed partial class ExportGenerators
                 try
                 {
                     // Deletion failures are ignored. The skip is still recorded.
-                    File.Delete(file.FileName);
+                    File.Delete(Path.Combine(folder, file.FileName));
                 }
                 catch (Exception)
                 {
