@@ -541,7 +541,7 @@ internal sealed partial class SheetExporter
 			System.Collections.Generic.List<ShapeBase> entities = drawingSheets[0].Entities;
 			cache.RemoveFromArchive(drawingPath, streamsData);
 			modelReference = SheetExporter.ComputeContentHash(drawingPath, records, entities);
-			if (!IsEmptyOutput(placement, sheet, view, entities, upload))
+			if (!IsEmptyOutput(placement, sheet, view, entities, upload, package.WorkDirectory))
 			{
 				placements.Add(placement);
 				if (filter.GetIncludeHidden())
@@ -567,12 +567,11 @@ internal sealed partial class SheetExporter
 						int counter = 0;
 						string extension = StringTable.kjf(1874095767);
 						outputName = safeName + extension;
-						// This checks name plus extension again, though outputName already ends in
-						// the extension, and retry names use the unsanitized view name without an
-						// extension.
-						while (System.IO.File.Exists(System.IO.Path.Combine(package.WorkDirectory, outputName + extension)))
+						// This checks the name as written; retry names use the cleaned view name,
+						// a counter and the extension.
+						while (System.IO.File.Exists(System.IO.Path.Combine(package.WorkDirectory, outputName)))
 						{
-							outputName = view.Name + StringTable.kjf(1874085065) + counter++;
+							outputName = safeName + StringTable.kjf(1874085065) + counter++ + extension;
 						}
 						WritePdf(System.IO.Path.Combine(package.WorkDirectory, outputName), sheet, placement, entities, records, filter);
 					}
@@ -581,9 +580,9 @@ internal sealed partial class SheetExporter
 						int counter = 0;
 						string extension = StringTable.kjf(1874173689);
 						outputName = safeName + extension;
-						while (System.IO.File.Exists(System.IO.Path.Combine(package.WorkDirectory, outputName + extension)))
+						while (System.IO.File.Exists(System.IO.Path.Combine(package.WorkDirectory, outputName)))
 						{
-							outputName = view.Name + StringTable.kjf(1874085065) + counter++;
+							outputName = safeName + StringTable.kjf(1874085065) + counter++ + extension;
 						}
 						WritePdf(System.IO.Path.Combine(package.WorkDirectory, outputName), null, placement, entities, records, filter);
 						SheetExporter.ExportOptionsFactory.CreateDwgExport(GetDocument(), package.WorkDirectory, outputName, view);
@@ -672,7 +671,7 @@ internal sealed partial class SheetExporter
 		/// outside the outline. Empty views are recorded in the batch by native GUID, and their
 		/// drawing file is deleted on a best-effort basis.
 		/// </summary>
-		private bool IsEmptyOutput(ElementPlacement placement, Autodesk.Revit.DB.ViewSheet sheet, Autodesk.Revit.DB.View view, System.Collections.Generic.List<ShapeBase> entities, PluginFileUpload upload)
+		private bool IsEmptyOutput(ElementPlacement placement, Autodesk.Revit.DB.ViewSheet sheet, Autodesk.Revit.DB.View view, System.Collections.Generic.List<ShapeBase> entities, PluginFileUpload upload, string folder)
 		{
 			bool result = false;
 			bool outsideSheet = false;
@@ -690,7 +689,7 @@ internal sealed partial class SheetExporter
 				batch.Properties[upload.GetNativeFileGuid()] = view.Name;
 				try
 				{
-					System.IO.File.Delete(placement.FilePath);
+					System.IO.File.Delete(System.IO.Path.Combine(folder, placement.FilePath));
 				}
 				catch (System.Exception)
 				{
