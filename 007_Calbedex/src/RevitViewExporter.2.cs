@@ -563,7 +563,7 @@ internal sealed partial class RevitViewExporter
 
             // Empty or off-sheet output is dropped. No PDF, page options or sheet element are then
             // added, but the folder scan below still runs.
-            if (!RejectOversizedSheet(sheetElement, sheet, view, entities, sheetItem))
+            if (!RejectOversizedSheet(sheetElement, sheet, view, entities, sheetItem, record.OutputFolder))
             {
                 exportItems.Add(sheetElement);
 
@@ -591,15 +591,15 @@ internal sealed partial class RevitViewExporter
                     string safeName = string.Join(separator, view.Name.Split(Path.GetInvalidFileNameChars()));
 
                     // The name is made unique by checking the output folder; the first candidate
-                    // keeps the cleaned name. In the retry name, the suffix counts from 0 and uses
-                    // the raw view name.
+                    // keeps the cleaned name. In the retry name, the suffix counts from 0 and
+                    // follows the cleaned name.
                     if (sheet != null)
                     {
                         int suffix = 0;
                         string extension = ResourceStringLoader.LookupString(1372559575);
                         fileBase = safeName + extension;
-                        while (File.Exists(Path.Combine(record.OutputFolder, fileBase + extension)))
-                            fileBase = view.Name + separator + (suffix++).ToString();
+                        while (File.Exists(Path.Combine(record.OutputFolder, fileBase)))
+                            fileBase = safeName + separator + (suffix++).ToString() + extension;
 
                         WritePdfFile(Path.Combine(record.OutputFolder, fileBase), sheet, sheetElement, entities, markers, request);
                     }
@@ -608,8 +608,8 @@ internal sealed partial class RevitViewExporter
                         int suffix = 0;
                         string extension = ResourceStringLoader.LookupString(1372481639);
                         fileBase = safeName + extension;
-                        while (File.Exists(Path.Combine(record.OutputFolder, fileBase + extension)))
-                            fileBase = view.Name + separator + (suffix++).ToString();
+                        while (File.Exists(Path.Combine(record.OutputFolder, fileBase)))
+                            fileBase = safeName + separator + (suffix++).ToString() + extension;
 
                         WritePdfFile(Path.Combine(record.OutputFolder, fileBase), null, sheetElement, entities, markers, request);
                         // Plain views get a DWG export next to the PDF, under the same base name.
@@ -702,7 +702,7 @@ internal sealed partial class RevitViewExporter
         /// outline. Rejected views are recorded in SkippedViews and their file is deleted if
         /// possible.
         /// </summary>
-        private bool RejectOversizedSheet(SheetElement element, ViewSheet sheet, View view, List<ElementBase> entities, SheetItem sheetItem)
+        private bool RejectOversizedSheet(SheetElement element, ViewSheet sheet, View view, List<ElementBase> entities, SheetItem sheetItem, string folder)
         {
             bool rejected = false;
             bool outside = false;
@@ -724,7 +724,7 @@ internal sealed partial class RevitViewExporter
                 session.SkippedViews[sheetItem.GetId()] = view.Name;
                 try
                 {
-                    File.Delete(element.FilePath);
+                    File.Delete(Path.Combine(folder, element.FilePath));
                 }
                 catch (Exception)
                 {
