@@ -539,7 +539,7 @@ internal sealed partial class asd
 			List<bem> fontUsage = obj[0].ugb;
 			resourceRestoration.ezy(path, resources);
 			text = asd.lzw(path, xmlChanges, fontUsage);
-			if (!mdf(pdf, viewSheet, view, fontUsage, viewItem))
+			if (!mdf(pdf, viewSheet, view, fontUsage, viewItem, job.vvo))
 			{
 				list.Add(pdf);
 				if (options.sck())
@@ -567,11 +567,11 @@ internal sealed partial class asd
 						string extension = ajn.jse(1955674770);
 						fileName = safeName + extension;
 						int num = 0;
-						// The existence check appends the extension a second time. The renamed
-						// candidates also use the raw view.Name, not safeName.
-						while (File.Exists(Path.Combine(job.vvo, fileName + extension)))
+						// The existence check uses the name as written. The renamed candidates use
+						// safeName with a counter and the extension.
+						while (File.Exists(Path.Combine(job.vvo, fileName)))
 						{
-							fileName = view.Name + ajn.jse(1955686083) + num++;
+							fileName = safeName + ajn.jse(1955686083) + num++ + extension;
 						}
 						mdg(Path.Combine(job.vvo, fileName), viewSheet, pdf, fontUsage, xmlChanges, options);
 					}
@@ -580,9 +580,9 @@ internal sealed partial class asd
 						string extension2 = ajn.jse(1955645516);
 						fileName = safeName + extension2;
 						int num2 = 0;
-						while (File.Exists(Path.Combine(job.vvo, fileName + extension2)))
+						while (File.Exists(Path.Combine(job.vvo, fileName)))
 						{
-							fileName = view.Name + ajn.jse(1955686083) + num2++;
+							fileName = safeName + ajn.jse(1955686083) + num2++ + extension2;
 						}
 						mdg(Path.Combine(job.vvo, fileName), null, pdf, fontUsage, xmlChanges, options);
 						asd.asm.mco(mcw(), job.vvo, fileName, view);
@@ -671,7 +671,7 @@ internal sealed partial class asd
 			return null;
 		}
 
-		private bool mdf(aiy pdf, ViewSheet viewSheet, View view, List<bem> fontUsage, cdn viewItem)
+		private bool mdf(aiy pdf, ViewSheet viewSheet, View view, List<bem> fontUsage, cdn viewItem, string folder)
 		{
 			bool skipped = false;
 			bool isOutOfSheetCropBox = false;
@@ -692,7 +692,7 @@ internal sealed partial class asd
 				qft.cna[viewItem.lwn()] = view.Name;
 				try
 				{
-					File.Delete(pdf.sfx);
+					File.Delete(Path.Combine(folder, pdf.sfx));
 				}
 				catch (Exception)
 				{
