@@ -595,7 +595,7 @@ internal sealed partial class ExportHelper
 			List<LayoutElement> activeRevisionOps = sheets[0].Entities;
 			cache.RemoveZipEntries(text, data);
 			abortId = ExportHelper.ComputeFingerprint(text, layers, activeRevisionOps);
-			if (!RemoveEmptyExport(detail, pdf3, pdf, activeRevisionOps, loc))
+			if (!RemoveEmptyExport(detail, pdf3, pdf, activeRevisionOps, loc, context.WorkDirectory))
 			{
 				list.Add(detail);
 				if (pcd.GetIncludeHidden())
@@ -622,9 +622,9 @@ internal sealed partial class ExportHelper
 					{
 						int num2 = 0;
 						string text5 = StringResolver.Resolve(539621166);
-						// Counts up from 0 until there is no clash. Note that later attempts use
-						// the raw view name, not the cleaned name text4.
-						for (text3 = text4 + text5; File.Exists(Path.Combine(context.WorkDirectory, text3 + text5)); text3 = pdf.Name + StringResolver.Resolve(539580607) + num2++)
+						// Counts up from 0 until there is no clash. Later attempts use the cleaned
+						// name text4.
+						for (text3 = text4 + text5; File.Exists(Path.Combine(context.WorkDirectory, text3)); text3 = text4 + StringResolver.Resolve(539580607) + num2++ + text5)
 						{
 						}
 						ExportToFile(Path.Combine(context.WorkDirectory, text3), pdf3, detail, activeRevisionOps, layers, pcd);
@@ -633,7 +633,7 @@ internal sealed partial class ExportHelper
 					{
 						int num3 = 0;
 						string text6 = StringResolver.Resolve(539531721);
-						for (text3 = text4 + text6; File.Exists(Path.Combine(context.WorkDirectory, text3 + text6)); text3 = pdf.Name + StringResolver.Resolve(539580607) + num3++)
+						for (text3 = text4 + text6; File.Exists(Path.Combine(context.WorkDirectory, text3)); text3 = text4 + StringResolver.Resolve(539580607) + num3++ + text6)
 						{
 						}
 						ExportToFile(Path.Combine(context.WorkDirectory, text3), null, detail, activeRevisionOps, layers, pcd);
@@ -726,7 +726,7 @@ internal sealed partial class ExportHelper
 		/// the sheet outline (converted from feet to metres). Empty ones are recorded and their
 		/// file deleted, with delete errors ignored.
 		/// </summary>
-		private bool RemoveEmptyExport(DrawingElement detail_data, ViewSheet sheet, Autodesk.Revit.DB.View viewElement, List<LayoutElement> activeRevisionOps, SheetRecord loc)
+		private bool RemoveEmptyExport(DrawingElement detail_data, ViewSheet sheet, Autodesk.Revit.DB.View viewElement, List<LayoutElement> activeRevisionOps, SheetRecord loc, string folder)
 		{
 			bool flag = false;
 			bool isOutsideSheet = false;
@@ -744,7 +744,7 @@ internal sealed partial class ExportHelper
 				PendingBatch.egx[loc.GetNativeFileGuid()] = viewElement.Name;
 				try
 				{
-					File.Delete(detail_data.FilePath);
+					File.Delete(Path.Combine(folder, detail_data.FilePath));
 				}
 				catch (Exception)
 				{
