@@ -403,9 +403,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
     {
         ExportResult result = ExportResult.FromStatus(ExportStatus.PROCESSING);
         result.Detail = text;
-        // At least one status handler must be registered before progress or status is reported.
-        // The event is invoked without a null check, so with no handler it throws.
-        StatusChanged(this, new FileEventArgs(result, string.Empty, string.Empty));
+        StatusChanged?.Invoke(this, new FileEventArgs(result, string.Empty, string.Empty));
     }
 
     protected void RaiseStatus(FileEventArgs args)
@@ -425,13 +423,12 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
             FileLogger.Warn(string.Format(StringResolver.Resolve(539561731), value, args.GetFile().Status, reason), null);
         }
 
-        StatusChanged(this, args);
+        StatusChanged?.Invoke(this, args);
     }
 
     protected void RaiseLog(FileMapping mapping)
     {
-        // At least one log handler must be registered before RaiseLog is called.
-        LogWritten(this, mapping);
+        LogWritten?.Invoke(this, mapping);
     }
 
     private static bool ExceedsBatchLimit(ProjectDataModel model, out ErrorCatalog.Message2 message)
