@@ -34,8 +34,8 @@ internal static class ZipHelper
     {
         using (FileStream source = new FileStream(filePath, FileMode.Open, FileAccess.Read))
         {
-            // The entry name is the full absolute URI string, scheme included.
-            using (Stream target = archive.CreateEntry(entryUri.AbsoluteUri, level).Open())
+            // The entry name is the URI's path, without its scheme or leading slash.
+            using (Stream target = archive.CreateEntry(Uri.UnescapeDataString(entryUri.AbsolutePath.TrimStart('/')), level).Open())
             {
                 CopyStream(source, target);
             }
