@@ -33,9 +33,9 @@ internal sealed class ZipPackager
     {
         using (FileStream fileStream = new FileStream(localFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read))
         {
-            // The entry name is the URI's AbsoluteUri, so the caller must pass an absolute URI
-            // despite the parameter name.
-            using (Stream stream = za.CreateEntry(relativeUri.AbsoluteUri, level).Open())
+            // The entry name is the URI's path without its scheme or leading slash, so the caller
+            // must pass an absolute URI despite the parameter name.
+            using (Stream stream = za.CreateEntry(System.Uri.UnescapeDataString(relativeUri.AbsolutePath.TrimStart('/')), level).Open())
             {
                 CopyStream(fileStream, stream);
             }
