@@ -15,15 +15,15 @@ namespace Calbedex.Plugins.Core.Shared.Models
             => Guid == (obj as Plugin_AbstractData)?.Guid;
 
         /// <summary>
-        /// Throws if this Guid is null; a non-matching object compares against null.
+        /// A null Guid sorts first; a non-matching object compares against null.
         /// </summary>
         public int CompareTo(object obj)
-            => Guid.CompareTo((obj as Plugin_AbstractData)?.Guid);
+            => string.Compare(Guid, (obj as Plugin_AbstractData)?.Guid);
 
         /// <summary>
-        /// Also throws on a null Guid, while Equals treats two null Guids as equal.
+        /// A null Guid hashes as 0, as Equals treats two null Guids as equal.
         /// </summary>
-        public override int GetHashCode() => 1653244495 + Guid.GetHashCode();
+        public override int GetHashCode() => 1653244495 + (Guid?.GetHashCode() ?? 0);
         public override string ToString() => $"{Name} [{Guid}";
     }
 }
