@@ -16,15 +16,14 @@ namespace Calbedex.Plugins.Core.Shared.Models
 
         public int CompareTo(object obj)
         {
-            // Throws when this Guid is null. A null or other-typed obj compares as greater-than.
-            return this.Guid.CompareTo((obj as Plugin_AbstractData)?.Guid);
+            // A null Guid sorts first. A null or other-typed obj compares as a null Guid.
+            return string.Compare(this.Guid, (obj as Plugin_AbstractData)?.Guid);
         }
 
         public override int GetHashCode()
         {
-            // Uses only the Guid, which keeps it consistent with Equals. Throws when the Guid is
-            // null.
-            return unchecked(-1407724873 * -1521134295) + this.Guid.GetHashCode();
+            // Uses only the Guid, which keeps it consistent with Equals.
+            return unchecked(-1407724873 * -1521134295) + (this.Guid?.GetHashCode() ?? 0);
         }
 
         public override string ToString()
