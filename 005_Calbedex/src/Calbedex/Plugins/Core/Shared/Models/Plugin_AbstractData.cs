@@ -32,15 +32,14 @@ namespace Calbedex.Plugins.Core.Shared.Models
         /// <inheritdoc />
         public int CompareTo(object obj)
         {
-            // A null Guid on this instance makes CompareTo throw; a null argument Guid sorts
-            // before any non-null value.
+            // A null Guid sorts before any non-null value.
             string guid = this.Guid;
 
             var data = obj as Plugin_AbstractData;
 
             var compareGuid = data?.Guid;
 
-            return guid.CompareTo(compareGuid);
+            return string.Compare(guid, compareGuid);
         }
 
         /// <inheritdoc />
