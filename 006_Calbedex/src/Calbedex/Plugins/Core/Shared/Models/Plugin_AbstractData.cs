@@ -10,7 +10,7 @@ namespace Calbedex.Plugins.Core.Shared.Models
         /// </summary>
         /// <param name="obj">The object to compare with the current object.</param>
         /// <returns>A signed integer that indicates the relative order of the comparison.</returns>
-        public int CompareTo(object obj) => this.Guid.CompareTo((obj as Plugin_AbstractData)?.Guid);
+        public int CompareTo(object obj) => string.Compare(this.Guid, (obj as Plugin_AbstractData)?.Guid);
 
         /// <summary>
         ///     Serves as the default hash function.
