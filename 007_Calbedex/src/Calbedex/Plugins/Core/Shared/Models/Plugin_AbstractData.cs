@@ -25,8 +25,8 @@ namespace Calbedex.Plugins.Core.Shared.Models
         public int CompareTo(object obj)
         {
             var objGuid = obj is Plugin_AbstractData model ? model.Guid : null;
-            // Throws when this Guid is null; a non-matching obj compares as null and sorts first.
-            return Guid.CompareTo(objGuid);
+            // A null Guid sorts first; a non-matching obj compares as null.
+            return string.Compare(Guid, objGuid);
         }
 
         public override int GetHashCode()
