@@ -32,9 +32,8 @@ namespace Calbedex.Plugins.Core.Shared.Models
         public int CompareTo(object? obj)
         {
             string? guid = (obj as Plugin_AbstractData)?.Guid;
-            // Throws when this Guid is null; a null or foreign argument compares as greater-than
-            // because any string sorts after null.
-            return Guid.CompareTo(guid);
+            // A null or foreign argument compares as a null Guid, and a null Guid sorts first.
+            return string.Compare(Guid, guid);
         }
 
         /// <inheritdoc/>
