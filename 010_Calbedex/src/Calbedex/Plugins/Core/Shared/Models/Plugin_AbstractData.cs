@@ -19,7 +19,7 @@ namespace Calbedex.Plugins.Core.Shared.Models
         {
             // Orders by Guid with ordinal-insensitive string comparison; a non-Plugin_AbstractData
             // argument compares against null.
-            return Guid.CompareTo((obj as Plugin_AbstractData)?.Guid);
+            return string.Compare(Guid, (obj as Plugin_AbstractData)?.Guid);
         }
 
         public override int GetHashCode()
