@@ -14,9 +14,8 @@ namespace Calbedex.Plugins.Core.Shared.Models
 
       public int CompareTo(object obj)
       {
-         // Throws NullReferenceException when this instance's Guid is null; a null or non-matching
-         // argument sorts before any non-null Guid.
-         return Guid.CompareTo((obj as Plugin_AbstractData)?.Guid);
+         // A null Guid, or a null or non-matching argument, sorts before any non-null Guid.
+         return string.Compare(Guid, (obj as Plugin_AbstractData)?.Guid);
       }
 
       public override int GetHashCode()
