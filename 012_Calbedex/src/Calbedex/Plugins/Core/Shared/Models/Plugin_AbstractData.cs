@@ -19,7 +19,7 @@ namespace Calbedex.Plugins.Core.Shared.Models
 
         public int CompareTo(object obj)
         {
-            return Guid.CompareTo((obj as Plugin_AbstractData)?.Guid);
+            return string.Compare(Guid, (obj as Plugin_AbstractData)?.Guid);
         }
 
         public override int GetHashCode()
