@@ -367,10 +367,9 @@ internal sealed class TypeScriptDefinitionBuilder
             return enums[type.FullName];
         }
 
-        // The public static members of an enumeration are its values. Unboxing the parsed value to
-        // int only works when the underlying type of the enumeration is int. Any other underlying
-        // type throws here.
-        var values = type.GetMembers(BindingFlags.Static | BindingFlags.Public).Select(member => new IndexedText(member.Name, (int)Enum.Parse(type, member.Name))).ToArray();
+        // The public static members of an enumeration are its values. They are converted to int
+        // whatever the underlying type; only a value outside the int range throws here.
+        var values = type.GetMembers(BindingFlags.Static | BindingFlags.Public).Select(member => new IndexedText(member.Name, Convert.ToInt32(Enum.Parse(type, member.Name)))).ToArray();
         var mapping = new EnumTypeMapping(type, values);
         enums.Add(type.FullName, mapping);
         return mapping;
