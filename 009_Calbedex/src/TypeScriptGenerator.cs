@@ -244,7 +244,7 @@ sealed class TypeScriptGenerator
 			return allEnumDefs[enumType.FullName];
 		}
 
-		LabeledCode[] enumValues = enumType.GetMembers(BindingFlags.Static | BindingFlags.Public).Select(e => new LabeledCode(e.Name, (int)Enum.Parse(enumType, e.Name))).ToArray();
+		LabeledCode[] enumValues = enumType.GetMembers(BindingFlags.Static | BindingFlags.Public).Select(e => new LabeledCode(e.Name, Convert.ToInt32(Enum.Parse(enumType, e.Name)))).ToArray();
 		EnumDescriptor enumDef = new EnumDescriptor(enumType, enumValues);
 		allEnumDefs.Add(enumType.FullName, enumDef);
 		return enumDef;
