@@ -32,11 +32,11 @@ namespace App.Cad.Api
 			// and gets stripped.
 			if (text.EndsWith(StringResolver.ResolveString(-1736857625)))
 			{
-				return new GridLength(double.Parse(text.Substring(0, text.Length - 1)), GridUnitType.Star);
+				return new GridLength(double.Parse(text.Substring(0, text.Length - 1), CultureInfo.InvariantCulture), GridUnitType.Star);
 			}
-			// Any other text is read as a pixel width; parsing uses the current culture and throws
+			// Any other text is read as a pixel width; parsing uses the invariant culture and throws
 			// on bad input.
-			return new GridLength(double.Parse(text));
+			return new GridLength(double.Parse(text, CultureInfo.InvariantCulture));
 		}
 	}
 }
