@@ -22,9 +22,9 @@ namespace App.FolderPicker
             if (spec.Equals(StringDecoder.huy(-1556202155))) return new Gl(1, Gt.Star);
             // A trailing marker means a star share of the leading number; a malformed number makes
             // double.Parse throw.
-            if (spec.EndsWith(StringDecoder.huy(-1556202155))) return new Gl(double.Parse(spec.Substring(0, spec.Length-1)), Gt.Star);
+            if (spec.EndsWith(StringDecoder.huy(-1556202155))) return new Gl(double.Parse(spec.Substring(0, spec.Length-1), System.Globalization.CultureInfo.InvariantCulture), Gt.Star);
             // Any other parameter is parsed as a fixed pixel size.
-            return new Gl(double.Parse(spec));
+            return new Gl(double.Parse(spec, System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 }
