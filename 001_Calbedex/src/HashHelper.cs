@@ -22,9 +22,11 @@ internal sealed class HashHelper
             byte[] combined = new byte[salt.Length + textBytes.Length];
             salt.CopyTo(combined, 0);
             textBytes.CopyTo(combined, salt.Length);
-            // The MD5 instance is shared and static, so concurrent calls from several threads are
-            // not guarded here.
-            result = Convert.ToBase64String(HashHelper.md5.ComputeHash(combined)).TrimEnd(new char[]
+            // The MD5 instance is shared and static, so concurrent calls take turns on it.
+            byte[] hash;
+            lock (HashHelper.md5)
+                hash = HashHelper.md5.ComputeHash(combined);
+            result = Convert.ToBase64String(hash).TrimEnd(new char[]
             {
                 '='
             });
