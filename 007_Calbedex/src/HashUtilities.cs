@@ -23,7 +23,10 @@ internal static class HashUtilities
         nameBytes.CopyTo(b, 0);
         bytes.CopyTo(b, nameBytes.Length);
 
-        return Convert.ToBase64String(_hashAlg.ComputeHash(b)).TrimEnd('=');
+        byte[] hash;
+        lock (_hashAlg)
+            hash = _hashAlg.ComputeHash(b);
+        return Convert.ToBase64String(hash).TrimEnd('=');
     }
 
     /// <summary>
