@@ -57,8 +57,10 @@ internal sealed class ShardDiscoveryClient : ShardClient
 		}
 		catch( WebException ex )
 		{
-			// ex.Response is null when no response was received, so this path expects an HTTP
-			// error reply.
+			// ex.Response is null when no response was received; the original exception is then
+			// rethrown.
+			if( ex.Response == null )
+				throw;
 			using( HttpWebResponse response = (HttpWebResponse)ex.Response )
 			using( var responseReader = new StreamReader( response.GetResponseStream() ) )
 			{
