@@ -60,6 +60,10 @@ sealed class RestApiClient : ApiClientBase2
 		}
 		catch (WebException ex)
 		{
+			if (ex.Response == null)
+			{
+				throw;
+			}
 			using HttpWebResponse response = (HttpWebResponse)ex.Response;
 			using StreamReader reader = new(response.GetResponseStream());
 			var json = reader.ReadToEnd();
