@@ -72,7 +72,11 @@ internal sealed class ApiClient3 : ApiClient4
         }
         catch (WebException ex)
         {
-            // The cast assumes the failure carried an HTTP response.
+            // A failure without an HTTP response is rethrown as it is.
+            if (ex.Response == null)
+            {
+                throw;
+            }
             httpWebResponse = (HttpWebResponse)ex.Response;
             try
             {
