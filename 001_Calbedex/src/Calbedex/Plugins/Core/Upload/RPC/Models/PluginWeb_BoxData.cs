@@ -49,7 +49,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
         {
             BoxName = boxFile.ExistingBoxName ?? String.Empty,
             FolderId = boxFile.FolderID ?? (LongKey)(-1L),
-            Path = (long?)boxFile.FolderID == -1L ? "" : boxFile.Path,
+            Path = boxFile.FolderID == null || (long?)boxFile.FolderID == -1L ? "" : boxFile.Path,
             MasterId = boxFile.MasterID ?? null,
             DrawingExternalId = boxFile.ExternalID,
             Version = boxFile.Version,
