@@ -31,7 +31,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
             {
                 BoxName = boxFile.ExistingBoxName ?? string.Empty,
                 FolderId = boxFile.FolderID ?? (EntityId)(-1),
-                Path = boxFile.FolderID == (EntityId)(-1) ? "root" : boxFile.Path,
+                Path = boxFile.FolderID == null || boxFile.FolderID == (EntityId)(-1) ? "root" : boxFile.Path,
                 MasterId = boxFile.MasterID,
                 DrawingExternalId = boxFile.ExternalID,
                 Version = boxFile.Version,
