@@ -44,7 +44,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
             {
                 BoxName = boxFile.GetDescription() ?? string.Empty,
                 FolderId = folderId,
-                Path = (long?)boxFile.Deadline == -1L ? ResourceStringLoader.LookupString(1372573737) : boxFile.GetTag(),
+                Path = (long?)folderId == -1L ? ResourceStringLoader.LookupString(1372573737) : boxFile.GetTag(),
                 MasterId = boxFile.GetStartDate(),
                 Version = boxFile.GetOwner(),
                 SelectedStatusId = boxFile.GetReviewDate(),
