@@ -43,11 +43,11 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
             {
                 BoxName = (boxFile.GetCode() ?? string.Empty)
             };
-            // ReviewDate supplies the folder id. A null value gives FolderId -1 but still takes
-            // Path from GetReference(); only an explicit -1 switches to the string-table path.
+            // ReviewDate supplies the folder id. A null value gives FolderId -1 and, like an
+            // explicit -1, the string-table path.
             Identifier2? reviewDate = boxFile.ReviewDate;
             pluginWeb_BoxData.FolderId = reviewDate ?? (Identifier2)(-1L);
-            pluginWeb_BoxData.Path = (reviewDate.HasValue && (long)reviewDate.Value == -1L) ? StringTable.GetString(1874077234) : boxFile.GetReference();
+            pluginWeb_BoxData.Path = (!reviewDate.HasValue || (long)reviewDate.Value == -1L) ? StringTable.GetString(1874077234) : boxFile.GetReference();
             pluginWeb_BoxData.MasterId = boxFile.GetUserSiteId();
             pluginWeb_BoxData.Version = boxFile.GetNotes();
             pluginWeb_BoxData.SelectedStatusId = boxFile.GetParentId();
