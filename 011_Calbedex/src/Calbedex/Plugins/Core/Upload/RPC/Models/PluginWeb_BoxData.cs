@@ -110,7 +110,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
             {
                 BoxName = boxFile.UploadFileName() ?? string.Empty,
                 FolderId = boxFile.ParentFolderId ?? (EntityId)(-1L),
-                Path = (long?)boxFile.ParentFolderId == -1L ? "" : boxFile.GetNamedPath(),
+                Path = boxFile.ParentFolderId == null || (long?)boxFile.ParentFolderId == -1L ? "" : boxFile.GetNamedPath(),
 
                 MasterId = boxFile.UploadFileMasterId(),
                 Version = boxFile.UploadFileVersion(),
