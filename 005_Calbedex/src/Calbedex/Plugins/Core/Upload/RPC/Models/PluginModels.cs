@@ -31,7 +31,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
             {
                 BoxName = boxFile.GetName() ?? string.Empty,
                 FolderId = boxFile.ParentFolderId ?? (EntityId)(-1L),
-                Path = (long?)boxFile.ParentFolderId == -1 ? string.Empty : boxFile.GetPath(),
+                Path = boxFile.ParentFolderId == null || (long?)boxFile.ParentFolderId == -1 ? string.Empty : boxFile.GetPath(),
                 MasterId = boxFile.GetMasterID(),
                 Version = boxFile.GetVersion(),
                 SelectedStatusId = boxFile.GetStatusListSelectedItem(),
