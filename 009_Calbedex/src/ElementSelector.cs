@@ -41,7 +41,7 @@ public sealed class ElementSelector
 
     public void ActivateOrShow(string[] uniqueIds)
     {
-        Element[] elements = uniqueIds.Select(GetElement).ToArray();
+        Element[] elements = uniqueIds.Select(GetElement).Where(element => element != null).ToArray();
         if (elements == null || !elements.Any())
         {
             throw new Exception(StringTable.Get(1874168491) + uniqueIds);
