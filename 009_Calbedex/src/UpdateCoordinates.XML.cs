@@ -12,10 +12,10 @@ using System.Xml.Linq;
 internal sealed class CatalogXmlReader
 {
     /// <summary>
-    /// Shared mutable state. Every loader overwrites it with the namespace of the root it just
-    /// opened, so parallel loads in LoadAllDocuments write it concurrently and a reader may see
-    /// another document's namespace.
+    /// Kept per thread. Every loader overwrites it with the namespace of the root it just opened,
+    /// so parallel loads in LoadAllDocuments each see their own document's namespace.
     /// </summary>
+    [ThreadStatic]
     public static XNamespace DefaultNamespace = string.Empty;
 
     /// <summary>
@@ -252,10 +252,17 @@ internal sealed class CatalogXmlReader
             return result;
         }
 
-        // Any error message in Second from BuildBaseUrl is not copied into result. A link is still
-        // built from a null First.
+        // An error message in Second from BuildBaseUrl is copied into result, and no link is built.
         StringPair2 baseUrl = BuildBaseUrl(root, sections, fileName);
-        AppendSection(sections.Element(DefaultNamespace + StringTable.Get(1874170473)), ref baseUrl);
+        if (baseUrl.First == null)
+        {
+            result.Second = baseUrl.Second;
+            return result;
+        }
+
+        XElement section = sections.Element(DefaultNamespace + StringTable.Get(1874170473));
+        if (section != null)
+            AppendSection(section, ref baseUrl);
         // The link is the base URL, plus the section value appended by AppendSection, plus a
         // separator, plus itemName.
         result.First = baseUrl.First + StringTable.Get(1874180254) + itemName;
