@@ -114,13 +114,13 @@ internal abstract class FileUploadMapper<TModel, TModelGroup>
             element.FileName = model_group_original_name;
         }
 
-        if (element_metadata is BoxPropertyFilter || site is SlideContent)
+        if (element_metadata is BoxPropertyFilter || (site is SlideContent && element_metadata is null))
         {
             element.BoxData = PluginWeb_BoxData.From((BoxPropertyFilter)element_metadata);
             return;
         }
 
-        if (element_metadata is Attachment || site is ItemCollectionHolder)
+        if (element_metadata is Attachment || (site is ItemCollectionHolder && element_metadata is null))
         {
             element.BoxData = PluginWeb_BoxData.From(
                 (Attachment)element_metadata, site
