@@ -44,7 +44,7 @@ public abstract class ObjectStoreBase
     {
         foreach (var d in LoadedStores.Values)
         {
-            d.Reset();
+            d?.Reset();
         }
 
         // Guarded so a second call does not dispose the library twice.
