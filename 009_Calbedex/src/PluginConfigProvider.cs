@@ -68,9 +68,9 @@ internal sealed class PluginConfigProvider : IPluginConfig {
         double result = 0d;
         string value = GetString(key);
         if (!string.IsNullOrWhiteSpace(value)) {
-            // Parses with the current culture, so the decimal separator depends on the machine. A
+            // Parses with the invariant culture, so the dot is always the decimal separator. A
             // value that does not parse gives 0.
-            double.TryParse(value, out result);
+            double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result);
         }
 
         return result;
