@@ -96,9 +96,9 @@ internal sealed class PluginSettings : IPluginConfig
 
         if (!string.IsNullOrWhiteSpace(customValue))
         {
-            // Parsing uses the current culture, so a decimal separator that differs from it fails
-            // and yields 0.
-            double.TryParse(customValue, out value);
+            // Parsing uses the invariant culture, so the dot is always the decimal separator; a
+            // value that does not parse yields 0.
+            double.TryParse(customValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
         }
 
         return value;
