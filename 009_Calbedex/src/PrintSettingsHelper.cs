@@ -142,8 +142,7 @@ public static class PrintSettingsHelper
         try
         {
             PrintManager printManager = document.PrintManager;
-            // Records the setting that is current before any change. This includes calls from the
-            // hidden-line methods, which overwrite the value stored by ConfigurePrintSettings.
+            // Records the setting that is current before any change.
             if (printManager != null)
                 s_previousPrintSetting = printManager.PrintSetup.CurrentPrintSetting;
 
@@ -158,7 +157,7 @@ public static class PrintSettingsHelper
 
     public static void EnableHiddenLines(Document document)
     {
-        PrintManager? printManager = GetPrintManager(document);
+        PrintManager? printManager = document.PrintManager;
         if (printManager == null)
             return;
 
@@ -176,7 +175,7 @@ public static class PrintSettingsHelper
 
     public static void DisableHiddenLines(Document document)
     {
-        PrintManager? printManager = GetPrintManager(document);
+        PrintManager? printManager = document.PrintManager;
         if (printManager == null)
             return;
 

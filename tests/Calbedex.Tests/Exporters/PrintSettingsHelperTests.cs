@@ -24,11 +24,11 @@ namespace Calbedex.Tests.Exporters
             PrintSettingsHelper.EnableHiddenLines(document);
             Assert.Equal(HiddenLineViewsType.RasterProcessing, p.HiddenLineViews);
 
-            // The hidden-line call recorded the saved setting as "previous", so restoring deletes
-            // it and then makes the deleted setting current again (the last GetPrintManager wins).
+            // The hidden-line call leaves the recorded setting alone, so restoring deletes the saved
+            // setting and makes the one current before ConfigurePrintSettings current again.
             PrintSettingsHelper.RestorePrintSetting(document);
             Assert.Null(PrintSettingsHelper.FindPrintSetting(document, setting.Name));
-            Assert.NotSame(before, setup.CurrentPrintSetting);
+            Assert.Same(before, setup.CurrentPrintSetting);
         }
     }
 }
