@@ -175,7 +175,7 @@ public static class PrintSettingManager
     /// </summary>
     public static void EnableHiddenLines(Document doc)
     {
-        PrintManager printManager = GetPrintManager(doc);
+        PrintManager printManager = doc.PrintManager;
         if (printManager == null)
         {
             return;
@@ -195,7 +195,7 @@ public static class PrintSettingManager
 
     public static void DisableHiddenLines(Document doc)
     {
-        PrintManager printManager = GetPrintManager(doc);
+        PrintManager printManager = doc.PrintManager;
         if (printManager == null)
         {
             return;
