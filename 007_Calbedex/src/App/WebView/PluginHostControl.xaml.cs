@@ -105,6 +105,7 @@ namespace App.WebView
                     item.Dispose();
 
             webViewGrid.Children.Clear();
+            pluginHost = null;
         }
 
 
