@@ -85,6 +85,7 @@ namespace c {
                 }
             }
             RootGrid.Children.Clear();
+            _browser = null;
         }
 
         public void OpenPage(EntityId entityId, string baseAddress, string suffix) {
