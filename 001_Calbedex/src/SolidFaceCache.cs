@@ -101,7 +101,7 @@ public sealed class SolidFaceCache
         double vMax = boundingBox.Max[1];
         XYZ start = GeometryConversion.ConvertFeetToMetres(transform.OfPoint(face.Origin + face.Axis * vMin));
         XYZ end = GeometryConversion.ConvertFeetToMetres(transform.OfPoint(face.Origin + face.Axis * vMax));
-        double radius = GeometryConversion.ConvertFeetToMetres(transform.OfPoint(face.get_Radius(0)).GetLength());
+        double radius = GeometryConversion.ConvertFeetToMetres(transform.OfVector(face.get_Radius(0)).GetLength());
         // Axes are rotated so that Y, Z, X becomes X, Y, Z before the offset is added; 1, 2, 3
         // becomes 2, 3, 1 plus offset.
         XYZ shiftedStart = new XYZ(start.Y, start.Z, start.X) + this.m_SurfaceOffset;
@@ -139,7 +139,7 @@ public sealed class SolidFaceCache
                 {
                     CylindricalFace cylindricalFace = face as CylindricalFace;
                     cylFaces.Add(cylindricalFace);
-                    cylinderRadius.Add(GeometryConversion.ConvertFeetToMetres(transform.OfPoint(cylindricalFace.get_Radius(0))).GetLength());
+                    cylinderRadius.Add(GeometryConversion.ConvertFeetToMetres(transform.OfVector(cylindricalFace.get_Radius(0))).GetLength());
                 }
                 else
                     return null;
