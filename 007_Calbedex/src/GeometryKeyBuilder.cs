@@ -124,7 +124,7 @@ public sealed class GeometryKeyBuilder
 		var num = axisBoundingBoxUv.Max[1];
 		var xyzToTransform = UnitConversion.FeetToMeters(transform.OfPoint(face.Origin + face.Axis * start));
 		var xyzToTransform2 = UnitConversion.FeetToMeters(transform.OfPoint(face.Origin + face.Axis * num));
-		var radius = UnitConversion.FeetToMeters(transform.OfPoint(face.get_Radius(0)).GetLength());
+		var radius = UnitConversion.FeetToMeters(transform.OfVector(face.get_Radius(0)).GetLength());
 		// Axes are reordered to Y, Z, X before the offset is added; keys from other code must use
 		// the same order.
 		var xyz3 = new XYZ(xyzToTransform.Y, xyzToTransform.Z, xyzToTransform.X) + _offset;
@@ -153,7 +153,7 @@ public sealed class GeometryKeyBuilder
 					else if (face is CylindricalFace cylindricalFace)
 					{
 						circularFaces.Add(cylindricalFace);
-						radii.Add(UnitConversion.FeetToMeters(transform.OfPoint(cylindricalFace.get_Radius(0))).GetLength());
+						radii.Add(UnitConversion.FeetToMeters(transform.OfVector(cylindricalFace.get_Radius(0))).GetLength());
 					}
 					else
 					{
