@@ -88,7 +88,7 @@ internal sealed partial class ToolRunner : ProcessHelper
         inputPath = ProcessHelper.Quote(inputPath);
         sourcePath = ProcessHelper.Quote(sourcePath);
         string groups = JoinGroups(pageGroups);
-        ProcessHelper.RunProcess(ProcessHelper.CreateStartInfo(StringTable.Get(1874134176) + inputPath + StringTable.Get(1874120500) + sourcePath + StringTable.Get(1874120500) + resultPath + StringTable.Get(1874120500) + mode.ToString() + StringTable.Get(1874120500) + (flag ? 1 : 0).ToString() + StringTable.Get(1874120500) + groups, workingDirectory ?? DefaultWorkingDir, StringTable.Get(1874177177)), timeoutMs, memoryLimit, workingDirectory ?? DefaultWorkingDir);
+        ProcessHelper.RunProcess(ProcessHelper.CreateStartInfo(StringTable.Get(1874134176) + inputPath + StringTable.Get(1874120500) + sourcePath + StringTable.Get(1874120500) + ProcessHelper.Quote(resultPath) + StringTable.Get(1874120500) + mode.ToString() + StringTable.Get(1874120500) + (flag ? 1 : 0).ToString() + StringTable.Get(1874120500) + groups, workingDirectory ?? DefaultWorkingDir, StringTable.Get(1874177177)), timeoutMs, memoryLimit, workingDirectory ?? DefaultWorkingDir);
         ThrowOnErrorFile(resultPath);
     }
     public static Task RunShapesAsync(string inputPath, string drawingPath, string resultPath, int mode, bool flag, bool forceOpaque, List<List<int>> pageGroups, int timeoutMs, double memoryLimit, string workingDirectory)
@@ -165,7 +165,7 @@ internal sealed partial class ToolRunner : ProcessHelper
     public static void RunWithInput(string inputPath, string resultPath, int mode, int timeoutMs, double memoryLimit, string workingDirectory)
     {
         inputPath = ProcessHelper.Quote(inputPath);
-        ProcessHelper.RunProcess(ProcessHelper.CreateStartInfo(StringTable.Get(1874134081) + inputPath + StringTable.Get(1874120500) + resultPath + StringTable.Get(1874120500) + mode.ToString(), workingDirectory ?? DefaultWorkingDir, StringTable.Get(1874177177)), timeoutMs, memoryLimit, workingDirectory ?? DefaultWorkingDir);
+        ProcessHelper.RunProcess(ProcessHelper.CreateStartInfo(StringTable.Get(1874134081) + inputPath + StringTable.Get(1874120500) + ProcessHelper.Quote(resultPath) + StringTable.Get(1874120500) + mode.ToString(), workingDirectory ?? DefaultWorkingDir, StringTable.Get(1874177177)), timeoutMs, memoryLimit, workingDirectory ?? DefaultWorkingDir);
         ThrowOnErrorFile(resultPath);
     }
     private static string GetOutputPath(string fileName)
@@ -534,7 +534,7 @@ internal sealed partial class ToolRunner : ProcessHelper
                 streamWriter.WriteLine(StringTable.Get(1874133656) + bounds.Min.X.ToString(CultureInfo.InvariantCulture) + StringTable.Get(1874082313) + bounds.Min.Y.ToString(CultureInfo.InvariantCulture) + StringTable.Get(1874120500) + bounds.Max.X.ToString(CultureInfo.InvariantCulture) + StringTable.Get(1874082313) + bounds.Max.Y.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
                 foreach (ShapeBase shape in sheets[i].Entities)
                 {
-                    WriteShape(shape, streamWriter, directory, i.ToString(), forceOpaque, bounds, imageIndex);
+                    WriteShape(shape, streamWriter, directory, i.ToString(), forceOpaque, bounds, ref imageIndex);
                 }
             }
         }
@@ -544,7 +544,7 @@ internal sealed partial class ToolRunner : ProcessHelper
     /// line, their children and a close line, with children using the same sheet bounds. An
     /// unsupported shape type throws.
     /// </summary>
-    private static void WriteShape(ShapeBase shape, System.IO.StreamWriter writer, string directory, string sheetName, bool forceOpaque, BoundingBox sheetBounds, int imageIndex)
+    private static void WriteShape(ShapeBase shape, System.IO.StreamWriter writer, string directory, string sheetName, bool forceOpaque, BoundingBox sheetBounds, ref int imageIndex)
     {
         // The top byte of Row is treated as alpha. When forceOpaque is set and alpha is 0, it is
         // raised to 0xFF and the low 24 bits are kept. For example, 0x00336699 becomes 0xFF336699.
@@ -564,7 +564,7 @@ internal sealed partial class ToolRunner : ProcessHelper
             writer.WriteLine(string.Empty);
             foreach (ShapeBase child in group.Children)
             {
-                WriteShape(child, writer, directory, sheetName, forceOpaque, sheetBounds, imageIndex);
+                WriteShape(child, writer, directory, sheetName, forceOpaque, sheetBounds, ref imageIndex);
             }
 
             writer.Write(StringTable.Get(1874133690));
@@ -652,6 +652,7 @@ internal sealed partial class ToolRunner : ProcessHelper
                     // Image files are named from the sheet index and imageIndex, and are written
                     // next to the sheet files in the temporary directory.
                     string fileName = StringTable.Get(1874133567) + sheetName + StringTable.Get(1874104204) + imageIndex.ToString();
+                    imageIndex++;
                     System.IO.File.WriteAllBytes(directory + StringTable.Get(1874120385) + fileName, mesh.Payload);
                     // An image record carries the element box, its size as X and Y, and the file
                     // name the tool reads back.
