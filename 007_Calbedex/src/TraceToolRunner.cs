@@ -489,13 +489,13 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 				while (enumerator2.MoveNext())
 				{
 					ElementBase current2 = enumerator2.Current;
-					WriteElement(current2, streamWriter, directory, i.ToString(), forceOpaque, pageBounds, num);
+					WriteElement(current2, streamWriter, directory, i.ToString(), forceOpaque, pageBounds, ref num);
 				}
 			}
 		}
 	}
 
-	private static void WriteElement(ElementBase element, System.IO.StreamWriter writer, string directory, string pageName, bool forceOpaque, BoundingBox2 pageBounds, int index)
+	private static void WriteElement(ElementBase element, System.IO.StreamWriter writer, string directory, string pageName, bool forceOpaque, BoundingBox2 pageBounds, ref int index)
 	{
 		// When forceOpaque is set and the top byte of depth is zero, that byte is set to 0xFF and
 		// the lower 24 bits are kept, so 0x00123456 becomes 0xFF123456. The element is changed in
@@ -516,7 +516,7 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 			while (enumerator.MoveNext())
 			{
 				ElementBase current = enumerator.Current;
-				WriteElement(current, writer, directory, pageName, forceOpaque, pageBounds, index);
+				WriteElement(current, writer, directory, pageName, forceOpaque, pageBounds, ref index);
 			}
 			writer.Write(ResourceStringLoader.LookupString(1372517403));
 			writer.WriteLine(string.Empty);
@@ -591,6 +591,7 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 							throw new Exception(ResourceStringLoader.LookupString(1372518358));
 						}
 						string text2 = ResourceStringLoader.LookupString(1372518288) + pageName + ResourceStringLoader.LookupString(1372551311) + index;
+						index++;
 						System.IO.File.WriteAllBytes(directory + ResourceStringLoader.LookupString(1372535021) + text2, pathShape.Payload);
 						writer.Write(ResourceStringLoader.LookupString(1372518277) + text + ResourceStringLoader.LookupString(1372535064) + elementBounds.GetCenter().X.ToString(System.Globalization.CultureInfo.InvariantCulture) + ResourceStringLoader.LookupString(1372572720) + elementBounds.GetCenter().Y.ToString(System.Globalization.CultureInfo.InvariantCulture));
 						writer.Write(ResourceStringLoader.LookupString(1372535064) + text2);
