@@ -155,7 +155,7 @@ internal sealed class TreeItemBuilder
 	{
 		// The label is written only when at least one child is selected. With none, the earlier
 		// label stays.
-		int selectedCount = item.Children.Count(child => child.IsSelected);
+		int selectedCount = item.Children?.Count(child => child.IsSelected) ?? 0;
 		if (selectedCount > 0)
 		{
 			item.RightSideLabel = selectedCount.ToString();
@@ -180,11 +180,11 @@ internal sealed class TreeItemBuilder
 
 	private bool HasFiles()
 	{
-		return item.FileCount > 0;
+		return item.Children != null && item.FileCount > 0;
 	}
 
 	private int CountSelectedChildren()
 	{
-		return item.Children.Count(child => child.IsSelected);
+		return item.Children?.Count(child => child.IsSelected) ?? 0;
 	}
 }
