@@ -150,7 +150,7 @@ internal sealed class TreeItemBuilder
 	private TreeItemBuilder SetTotalChildItemsSelectedData()
 	{
 		// Leaves any existing right-side label as is when no child is selected.
-		int selectedCount = treeItem.Children.Count((PluginWeb_TreeItem t) => t.IsSelected);
+		int selectedCount = treeItem.Children?.Count((PluginWeb_TreeItem t) => t.IsSelected) ?? 0;
 		if (selectedCount > 0)
 		{
 			treeItem.RightSideLabel = selectedCount.ToString();
@@ -180,11 +180,11 @@ internal sealed class TreeItemBuilder
 	/// </summary>
 	private bool IsAnyItemSelected()
 	{
-		return treeItem.FileCount > 0;
+		return treeItem.Children != null && treeItem.FileCount > 0;
 	}
 
 	private int TotalChildItemsSelectedCount()
 	{
-		return treeItem.Children.Count((PluginWeb_TreeItem t) => t.IsSelected);
+		return treeItem.Children?.Count((PluginWeb_TreeItem t) => t.IsSelected) ?? 0;
 	}
 }
