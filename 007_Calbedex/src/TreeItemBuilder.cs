@@ -267,7 +267,7 @@ internal sealed class TreeItemBuilder
 	{
 		// Counts direct children only, so a folder child counts as one however many files it
 		// holds.
-		int count = item.Children.Count(arg => arg.IsSelected);
+		int count = item.Children?.Count(arg => arg.IsSelected) ?? 0;
 		if (count > 0)
 		{
 			item.RightSideLabel = count.ToString();
@@ -291,13 +291,13 @@ internal sealed class TreeItemBuilder
 	/// Has any FileCount
 	/// </summary>
 	/// <returns></returns>
-	private bool HasFiles() => item.FileCount > 0;
+	private bool HasFiles() => item.Children != null && item.FileCount > 0;
 
 	/// <summary>
 	/// Number of children selected.
 	/// </summary>
 	/// <returns></returns>
-	private int CountSelectedChildren() => item.Children.Count(arg => arg.IsSelected);
+	private int CountSelectedChildren() => item.Children?.Count(arg => arg.IsSelected) ?? 0;
 
 	#endregion
 }
