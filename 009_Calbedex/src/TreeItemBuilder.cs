@@ -156,7 +156,7 @@ internal sealed class TreeItemBuilder
     /// </summary>
     private TreeItemBuilder SetChildCount()
     {
-        var countSelectedChildren = treeItem.Children.Count(e => e.IsSelected);
+        var countSelectedChildren = treeItem.Children?.Count(e => e.IsSelected) ?? 0;
         if (countSelectedChildren > 0)
         {
             treeItem.RightSideLabel = countSelectedChildren.ToString();
@@ -194,11 +194,11 @@ internal sealed class TreeItemBuilder
     
     private bool HasFiles()
     {
-        return treeItem.FileCount > 0;
+        return treeItem.Children != null && treeItem.FileCount > 0;
     }
 
     private int GetCountOfSelectedChildren()
     {
-        return treeItem.Children.Count(e => e.IsSelected);
+        return treeItem.Children?.Count(e => e.IsSelected) ?? 0;
     }
 }
