@@ -171,7 +171,7 @@ internal sealed class TreeItemBuilder
     private TreeItemBuilder UpdateParentCounter()
     {
         var count =
-            _item.Children.Count(i => i.IsSelected);
+            _item.Children?.Count(i => i.IsSelected) ?? 0;
 
         if (count > 0)
         {
@@ -207,11 +207,11 @@ internal sealed class TreeItemBuilder
 
     private bool HandleObjectSelection()
     {
-        return _item.FileCount > 0;
+        return _item.Children != null && _item.FileCount > 0;
     }
 
     private int CountSelectedChildren()
     {
-        return _item.Children.Count(i => i.IsSelected);
+        return _item.Children?.Count(i => i.IsSelected) ?? 0;
     }
 }
