@@ -153,7 +153,7 @@ internal sealed class TreeItemBuilder
     private TreeItemBuilder SetChildrenCountInLabel()
     {
         // Counts direct children only, so a folder with 3 of 5 selected children shows "3".
-        int count = _item.Children.Count(c => c.IsSelected == true);
+        int count = _item.Children?.Count(c => c.IsSelected == true) ?? 0;
 
         if (count > 0)
         {
@@ -188,11 +188,11 @@ internal sealed class TreeItemBuilder
     /// </summary>
     private bool IsAnyFileLeafs()
     {
-        return _item.FileCount > 0;
+        return _item.Children != null && _item.FileCount > 0;
     }
 
     private int GetNoOfChildrenSelected()
     {
-        return _item.Children.Count(i => i.IsSelected);
+        return _item.Children?.Count(i => i.IsSelected) ?? 0;
     }
 }
