@@ -156,7 +156,7 @@ internal sealed class TreeItemBuilder
     /// </summary>
     TreeItemBuilder WithFileCountRightSideLabel()
     {
-        var totalChildItemsCount = _calbedexNode.Children.Count(x => x.IsSelected);
+        var totalChildItemsCount = _calbedexNode.Children?.Count(x => x.IsSelected) ?? 0;
 
         if (totalChildItemsCount > 0)
         {
@@ -185,11 +185,11 @@ internal sealed class TreeItemBuilder
 
     bool HasFiles()
     {
-        return _calbedexNode.FileCount > 0;
+        return _calbedexNode.Children != null && _calbedexNode.FileCount > 0;
     }
 
     int ChildrenSelected()
     {
-        return _calbedexNode.Children.Count(x => x.IsSelected);
+        return _calbedexNode.Children?.Count(x => x.IsSelected) ?? 0;
     }
 }
