@@ -136,10 +136,10 @@ internal abstract partial class UploadPresenterBase<TPipelineActions> where TPip
     {
         var idMap = new DictionaryHolder();
 
-        // Only drawings that have a building model id are seeded; a repeated native guid makes
-        // ToDictionary throw.
+        // Only drawings that have a building model id and a drawing id are seeded; a repeated
+        // native guid makes ToDictionary throw.
         var nativeFiles = _plugin!.UploadModel().Files
-            .Where(file => file.IsDrawing() && !string.IsNullOrWhiteSpace(file.BuildingModelExternalId))
+            .Where(file => file.IsDrawing() && !string.IsNullOrWhiteSpace(file.BuildingModelExternalId) && !string.IsNullOrWhiteSpace(file.DrawingExternalId))
             .ToDictionary(file => file.NativeFileGuid, file => file.DrawingExternalId);
         idMap.SetPrimary(nativeFiles);
         idMap.SetSecondary(new Dictionary<string, string>());
