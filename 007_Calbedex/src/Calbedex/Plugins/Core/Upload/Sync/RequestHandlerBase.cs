@@ -88,7 +88,7 @@ internal abstract partial class RequestHandlerBase<T> where T : UploadItem
 	private void MapDrawings(T rpcDetails)
 	{
 		DictionaryHolder holder = new DictionaryHolder();
-		holder.SetPrimaryValues(controller.GetSession2().Files.Where((PluginWeb_File file) => file.IsDrawing() && !string.IsNullOrWhiteSpace(file.BuildingModelExternalId)).ToDictionary((PluginWeb_File file) => file.NativeFileGuid, (PluginWeb_File file) => file.DrawingExternalId));
+		holder.SetPrimaryValues(controller.GetSession2().Files.Where((PluginWeb_File file) => file.IsDrawing() && !string.IsNullOrWhiteSpace(file.BuildingModelExternalId) && !string.IsNullOrWhiteSpace(file.DrawingExternalId)).ToDictionary((PluginWeb_File file) => file.NativeFileGuid, (PluginWeb_File file) => file.DrawingExternalId));
 		holder.SetSecondaryValues(new Dictionary<string, string>());
 		DictionaryHolder mapping = holder;
 		foreach (SheetItem sheet in rpcDetails.ViewFilter.Sheets)
