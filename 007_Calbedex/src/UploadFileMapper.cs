@@ -46,11 +46,9 @@ internal sealed class UploadFileMapper : FileMapper<CadModel2, LayoutRecord>
             ? settings?.GetDescriptionText()
             : file.FileName;
 
-        // When only the collector matches the type test, the cast of settings yields null and
-        // BoxData.From receives null.
-        if (settings is CadBoxFilter || collector is ReportDataSource)
+        if (settings is CadBoxFilter cadBoxFilter)
         {
-            file.BoxData = PluginWeb_BoxData.From((CadBoxFilter)settings);
+            file.BoxData = PluginWeb_BoxData.From(cadBoxFilter);
             return;
         }
 
@@ -58,7 +56,7 @@ internal sealed class UploadFileMapper : FileMapper<CadModel2, LayoutRecord>
         // never both apply.
         if (settings is BoxPropertyValue || collector is FilterState)
         {
-            file.BoxData = PluginWeb_BoxData.From((BoxPropertyValue)settings, collector);
+            file.BoxData = PluginWeb_BoxData.From(settings as BoxPropertyValue, collector);
         }
     }
 
