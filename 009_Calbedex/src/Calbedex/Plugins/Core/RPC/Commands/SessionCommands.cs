@@ -63,9 +63,9 @@ namespace Calbedex.Plugins.Core.RPC.Commands
         /// <returns>True if module Is permitted otherwise false.</returns>
         public bool IsModulePermittedForProject(string module)
         {
-            // The parse result is discarded; an unknown or null name leaves enumModule at its
-            // default value, which is then checked instead.
-            var _ = Enum.TryParse(module, out PluginFeature enumModule);
+            // An unknown or null name is reported as not permitted.
+            if (!Enum.TryParse(module, out PluginFeature enumModule))
+                return false;
             // The second argument is passed as false for every module queried from the page.
             return StoreProvider.HasModule(enumModule, false);
         }
