@@ -114,9 +114,9 @@ public sealed class DbeSheetFileFactory
         // Squared diagonal length, used only for ordering.
         item.Area = xYZ.X * xYZ.X + xYZ.Y * xYZ.Y;
       }
-      // Detailed-style views sort first, then larger areas. Both comparisons are summed, so a
-      // difference in one can be cancelled by the other.
-      list.Sort((ViewportCandidate a, ViewportCandidate b) => b.HasDetailedStyle.CompareTo(a.HasDetailedStyle) + b.Area.CompareTo(a.Area));
+      // Detailed-style views sort first, then larger areas; the area is only compared when the
+      // styles are equal.
+      list.Sort((ViewportCandidate a, ViewportCandidate b) => a.HasDetailedStyle != b.HasDetailedStyle ? b.HasDetailedStyle.CompareTo(a.HasDetailedStyle) : b.Area.CompareTo(a.Area));
     }
     return list;
   }
