@@ -201,7 +201,11 @@ internal sealed class RestClient
         /// </summary>
         public string ReadContent()
         {
-            if (_response.StatusCode == HttpStatusCode.NoContent) return null;
+            if (_response.StatusCode == HttpStatusCode.NoContent)
+            {
+                _response.Close();
+                return null;
+            }
 
             string response = null;
 
