@@ -168,6 +168,7 @@ internal sealed class HttpApiClient
             // A 204 response returns null without touching the stream.
             if (response.StatusCode == HttpStatusCode.NoContent)
             {
+                response.Close();
                 return null;
             }
 
