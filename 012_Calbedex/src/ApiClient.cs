@@ -32,6 +32,7 @@ internal sealed class ApiClient
 			// A 204 returns null before the success check or reading the body.
 			if (webResult.StatusCode == HttpStatusCode.NoContent)
 			{
+				webResult.Close();
 				return null;
 			}
 			string text = null;
