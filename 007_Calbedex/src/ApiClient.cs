@@ -268,7 +268,10 @@ internal sealed class ApiClient
         {
             // A 204 response returns null without opening the stream and without throwing.
             if (_response.StatusCode == HttpStatusCode.NoContent)
+            {
+                _response.Close();
                 return null;
+            }
 
             string result;
             using (var s = _response.GetResponseStream())
