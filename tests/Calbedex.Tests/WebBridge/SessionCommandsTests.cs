@@ -80,13 +80,21 @@ namespace Calbedex.Tests.WebBridge
         [Theory]
         [InlineData("Upload", true)]
         [InlineData("Comments", false)]
-        [InlineData("NoSuchModule", false)] // an unknown name checks the enum's default value
+        [InlineData("NoSuchModule", false)]
         public void ModulePermission_FollowsTheProjectsModules(string module, bool expected)
         {
             var session = new Session { State = new ProjectAccessor(Project(true, PluginFeature.Upload)) };
             StoreProvider.SetStoreFactory(() => session);
 
             Assert.Equal(expected, Ask("IsModulePermittedForProject", "{\"module\": \"" + module + "\"}"));
+        }
+
+        [Fact]
+        public void AnUnknownModuleName_IsNotPermitted_WhereTheProjectHoldsTheDefaultModule()
+        {
+            StoreProvider.SetStoreFactory(() => new Session { State = new ProjectAccessor(Project(false, PluginFeature.Unknown)) });
+
+            Assert.Equal(false, Ask("IsModulePermittedForProject", "{\"module\": \"NoSuchModule\"}"));
         }
 
         [Fact]
