@@ -49,13 +49,15 @@ namespace Calbedex.Plugins.Core.RPC.Commands
 		}
 		
 		/// <summary>
-		/// An unparsable or null module name leaves the enum at its default value, and access is
-		/// then checked for that default module.
+		/// An unparsable or null module name is reported as not permitted.
 		/// </summary>
 		public bool IsModulePermittedForProject(string module)
 		{
 			CADModulesEnum cADModulesEnum;
-			Enum.TryParse<CADModulesEnum>(module, out cADModulesEnum);
+			if (!Enum.TryParse<CADModulesEnum>(module, out cADModulesEnum))
+			{
+				return false;
+			}
 			return SessionManager.CheckCadModuleAccess(cADModulesEnum, false);
 		}
 		
