@@ -42,12 +42,12 @@ namespace Calbedex.Plugins.Core.RPC.Commands
         }
 
         /// <summary>
-        /// The parse result is ignored. An unrecognized or null name leaves parsedModule at the
-        /// enum's zero value, and matching is case-sensitive.
+        /// An unrecognized or null name is reported as not permitted, and matching is case-sensitive.
         /// </summary>
         public bool IsModulePermittedForProject(string module)
         {
-            Enum.TryParse(module, out CADModulesEnum parsedModule);
+            if (!Enum.TryParse(module, out CADModulesEnum parsedModule))
+                return false;
             return PluginSession.RequireCadModule(parsedModule, false);
         }
 
