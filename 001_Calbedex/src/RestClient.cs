@@ -184,6 +184,7 @@ internal sealed class RestClient
             // result.
             if (_resp.StatusCode == HttpStatusCode.NoContent)
             {
+                _resp.Close();
                 return null;
             }
 
