@@ -438,7 +438,7 @@ namespace FenriTor.Windows
 
             if (item != null)
             {
-                if (dialog.DialogResult.HasValue)
+                if (dialog.DialogResult == true)
                 {
                     item.ModelName = dialog.ModelName;
                     item.Surroundings = dialog.Surroundings;
