@@ -141,9 +141,8 @@ internal sealed class PluginFileBuilder
                     }
                 }
 
-                // The export configuration is applied to the file record, not to the export
-                // record.
-                pluginWebConvert.SetIfcConfiguration(pluginRevitFile, exportConfig);
+                // The export configuration is applied to the export record.
+                pluginWebConvert.SetIfcConfiguration(item, exportConfig);
 
                 // ParentGuid links the export record to the native file record added just before
                 // it.
