@@ -261,11 +261,10 @@ internal sealed class TypeScriptGenerator
             return enumsToBeDone[type.FullName];
         }
 
-        // Public static members of an enum type are its named values. The cast to int assumes the
-        // underlying type fits in an int. A value outside int range, such as one from a long or
-        // uint enum, throws InvalidCastException.
+        // Public static members of an enum type are its named values. Each value is converted to
+        // int whatever the underlying type; a value outside int range throws OverflowException.
         EnumValue[] enumValues = type.GetMembers(BindingFlags.Static | BindingFlags.Public)
-            .Select(x => new EnumValue(x.Name, (int)Enum.Parse(type, x.Name)))
+            .Select(x => new EnumValue(x.Name, Convert.ToInt32(Enum.Parse(type, x.Name))))
             .ToArray();
 
         EnumDescriptor enumDescriptor = new EnumDescriptor(type, enumValues);
