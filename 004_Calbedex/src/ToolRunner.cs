@@ -484,8 +484,10 @@ internal sealed partial class ToolRunner : ToolHost {
 	private static void AddPathBounds(PathElement path, BoundingBox2 bounds) {
 		path.AddToBounds(bounds);
 		if (path.LineIndices.Count > 0) {
-			Point2D3 min = new Point2D3(bounds.Min.X - path.LineWidth, bounds.Min.Y - path.LineWidth);
-			Point2D3 max = new Point2D3(bounds.Max.X + path.LineWidth, bounds.Max.Y + path.LineWidth);
+			BoundingBox2 pathBounds = new BoundingBox2();
+			path.AddToBounds(pathBounds);
+			Point2D3 min = new Point2D3(pathBounds.Min.X - path.LineWidth, pathBounds.Min.Y - path.LineWidth);
+			Point2D3 max = new Point2D3(pathBounds.Max.X + path.LineWidth, pathBounds.Max.Y + path.LineWidth);
 			bounds.Add(min);
 			bounds.Add(max);
 		}
