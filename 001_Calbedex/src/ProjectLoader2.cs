@@ -377,7 +377,7 @@ internal sealed partial class ProjectLoader2 : DrawingLoader
                 string relativePath = basePath + suffix + extension;
                 string fileName = Path.GetFileName(relativePath);
                 string fullPath = Path.Combine(Path.GetDirectoryName(source), fileName);
-                if (File.Exists(Path.Combine(folder, relativePath)))
+                if (IsInsideFolder(Path.Combine(folder, relativePath), folder) && File.Exists(Path.Combine(folder, relativePath)))
                 {
                     byte[] data = File.ReadAllBytes(Path.Combine(folder, relativePath));
                     if (Path.GetExtension(item.Attribute(StringResolver.Resolve(539547341)).Value)
