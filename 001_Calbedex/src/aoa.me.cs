@@ -48,7 +48,7 @@ internal sealed class PluginWebFileMapper : FileRepository<DrawingFile, ProjectF
 		pluginWebFile.Properties = (((boxFile?.Properties != null) ? PluginPropertyMapper.ToPluginProperties(boxFile.Properties) : null) ?? new List<PluginWeb_Property>());
 		// A null box file keeps the file name built from the drawing.
 		pluginWebFile.FileName = (string.IsNullOrEmpty(boxFile?.ExistingBoxName) ? pluginWebFile.FileName : boxFile.ExistingBoxName);
-		pluginWebFile.BoxData = PluginWeb_BoxData.From(boxFile);
+		pluginWebFile.BoxData = boxFile != null ? PluginWeb_BoxData.From(boxFile) : new PluginWeb_BoxData();
 	}
 
 	private string BuildFileName(string name)
@@ -141,7 +141,8 @@ internal sealed class PluginWebFileValidator : AbstractValidator<PluginWeb_File>
     private void AddFolderRule() {
         // BoxData is read through to FolderId, so the validator expects SetBoxFile to have run
         // first.
-        RuleFor(r => r.BoxData.FolderId).NotNull();
+        RuleFor(r => r.BoxData).NotNull();
+        RuleFor(r => r.BoxData.FolderId).NotNull().When(r => r.BoxData != null);
     }
 }
 internal sealed class LinkedStack<T> : LinkedList<T> {
