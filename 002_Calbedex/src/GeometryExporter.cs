@@ -148,9 +148,9 @@ public sealed partial class GeometryExporter
         // WriteBufferList must come after ExportElements (all data written) and before saving the
         // XML, which includes the buffer list.
         GeometryExporter.WriteBufferList(xelement, buffers);
-        // XML is written as ASCII into memory so it can be copied into the package after the
+        // XML is written as UTF-8 into memory so it can be copied into the package after the
         // buffers are finalized.
-        System.Xml.XmlTextWriter xmlTextWriter = new System.Xml.XmlTextWriter(memoryStream, System.Text.Encoding.ASCII);
+        System.Xml.XmlTextWriter xmlTextWriter = new System.Xml.XmlTextWriter(memoryStream, new System.Text.UTF8Encoding(false));
         xdocument.Save(xmlTextWriter);
         xmlTextWriter.Flush();
         Logger.ibe(StringResolver.ResolveString(-1736922952), null);
