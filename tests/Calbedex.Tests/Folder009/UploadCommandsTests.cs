@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using Calbedex.Plugins.Core.Client.Build.Models.BoxCad;
 using Calbedex.Plugins.Core.Shared.Models;
 using Calbedex.Plugins.Core.Upload.RPC.Commands;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
@@ -212,6 +213,32 @@ namespace Calbedex.Tests.Folder009
             Assert.Equal(3.0, mappings[0].Elevation);
             Assert.Equal("p2", mappings[0].CalbedexLevels.SelectedEntry.Id);
         }
+
+        // The page's revert syncs the levels onto the drawings; a drawing whose chosen view is no
+        // longer among its model view's items is left as it is.
+        [Fact]
+        public void LevelPage_RevertSkipsADrawingWhoseChosenViewIsGone()
+        {
+            var f = new UploadWindowFixture(ApplicationCode.Box);
+            var row = new ProjectInfo { Guid = "d1", Name = "Ground floor" };
+            row.SetItems(new List<PluginEntry> { new PluginEntry { Guid = "e1", Name = "Plan", ItemCode = "l2" } });
+            f.Models.Rows.Add(row);
+            var host = f.Open();
+            // The model's import, as the load takes it before its building selection (WPF).
+            typeof(UploadPluginBase).GetField("_importResult", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(host, ImportResult.Load(host.FileStore()));
+            UploadSession session = host.UploadModel();
+            session.TryLoadSnapshot();
+            session.BuildCustomProperties(new ValidationRules(true), null, host.FileStore());
+            var level = new CopiedRecord(new ViewOptions2 { Guid = "l2", Name = "Level 2", Tags = new List<string> { "t1" } });
+            ((GpsSyncedDateProperty)session.FindCustomProperty(p => p is GpsSyncedDateProperty)).SetItems(new List<CopiedRecord> { level });
+            session.Disciplines.Lookup.Add("l2", level);
+            var drawing = new PluginWeb_File { NativeFileGuid = "d1", FileAssetType = ModelType.Drawing };
+            drawing.Properties.Add(new PluginWeb_Property { PropertyDefinitionMasterID = -997L, DropdownValue = new BoxPropertyDropdown { SelectedEntry = new BoxPropertyDropdownEntry { Id = "gone" } } });
+            session.Files.Add(drawing);
+            var page = Page<LevelMappingServiceCommands>(new LevelMappingUploader(host, new List<string>()).GetRenderOptions());
+
+            Assert.Equal(true, Call(page, "RevertLevelMappingToLastUploadedState"));
+        }
     }
 }
 
@@ -231,7 +258,8 @@ namespace Calbedex.Tests.Folder009
             public List<string> Names = new List<string> { "Discipline", "Phase" };
             /// <summary>Per parameter name: the value on each view or sheet, by its guid.</summary>
             public Dictionary<string, Dictionary<string, string>> Parameters = new Dictionary<string, Dictionary<string, string>>();
-            public List<ProjectInfo> GetItemsA() => new List<ProjectInfo>();
+            public List<ProjectInfo> Rows = new List<ProjectInfo>();
+            public List<ProjectInfo> GetItemsA() => Rows;
             public List<PluginData> Get3DViews() => new List<PluginData>();
             public List<PluginConfig> GetItemsC() => Records;
             public List<LinkedPluginData> GetItemsD() => new List<LinkedPluginData>();
