@@ -114,11 +114,12 @@ internal sealed class PluginFileBuilder
 
             // Without a view id map no box file is linked. When the map has no entry for the guid,
             // viewNativeId keeps its default and is still compared against MasterID.
+            CAD_BoxFile foundNet = null;
             if (model.GetViewNativeIds() != null)
             {
                 model.GetViewNativeIds().TryGetValue(revitItem.Guid, out var viewNativeId);
 
-                var foundNet = cad_ModelFiles.Find(nativeItem_0 => (long?)nativeItem_0.MasterID == (long?)viewNativeId);
+                foundNet = cad_ModelFiles.Find(nativeItem_0 => (long?)nativeItem_0.MasterID == (long?)viewNativeId);
                 if (foundNet != null)
                     conversionHelper.ConvertFile(pluginRevitFile, foundNet);
             }
@@ -131,14 +132,9 @@ internal sealed class PluginFileBuilder
                 {
                     pluginWebConvert.WriteFile(item, foundElement);
 
-                    if (model.GetViewNativeIds() != null)
-                    {
-                        model.GetViewNativeIds().TryGetValue(revitItem.Guid, out var viewNativeId);
-                        var foundNet = cad_ModelFiles.Find(nativeItem_0 => (long?)nativeItem_0.MasterID == (long?)viewNativeId);
-
-                        if (foundNet != null)
-                            pluginWebConvert.ConvertFile(item, foundNet);
-                    }
+                    // The box file found for the native record above.
+                    if (foundNet != null)
+                        pluginWebConvert.ConvertFile(item, foundNet);
                 }
 
                 // The export configuration is applied to the export record.
