@@ -15,6 +15,7 @@ namespace Calbedex.Plugins.Revit
 		/// The field layout must match the native version structure, including the 128-character
 		/// service pack buffer.
 		/// </summary>
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
 		internal struct OsVersionInfo
 		{
 			internal int InfoSize;
