@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 
 /// <summary>
-/// All methods share the static ServiceNamespace. Each load overwrites it, and the read helpers use
+/// All methods share the per-thread static ServiceNamespace. Each load overwrites it, and the read helpers use
 /// it afterwards, so a document must be read right after it is loaded.
 /// </summary>
 internal sealed class CapabilitiesParser
@@ -16,6 +16,7 @@ internal sealed class CapabilitiesParser
     //--------
 
     //XML namespace of the loaded document
+    [ThreadStatic]
     public static XNamespace ServiceNamespace = string.Empty;
 
     //Read the xml-file and create the item and configuration lists
@@ -310,11 +311,18 @@ internal sealed class CapabilitiesParser
         // The request link is built from the root and its named-values element, with the file path
         // as the fallback base.
         NameValue res = BuildRequestUrl(xk, namedValues, e);
+        if (res.Name is null)
+        {
+            v.Value = res.Value;
+            return v;
+        }
         // Adds the format parameter to res.Name when one is found.
-        AppendFormat(namedValues.Element(ServiceNamespace + ResourceStringLoader.LookupString(1372481516)), ref res);
+        XElement formatSource = namedValues.Element(ServiceNamespace + ResourceStringLoader.LookupString(1372481516));
+        if (formatSource != null)
+            AppendFormat(formatSource, ref res);
 
         // The result link is the request link, then a separator, then the requested name o. Errors
-        // from BuildRequestUrl in res.Value are not copied.
+        // from BuildRequestUrl are returned in Value above.
         v.Name = res.Name + ResourceStringLoader.LookupString(1372474944) + o;
 
         return v;
@@ -750,11 +758,11 @@ internal sealed class CapabilitiesParser
 
         Margins wk = new Margins();
         // Min and Max put each pair in order even if the document swaps them. For example, 5 and 2
-        // give left 2 and top 5.
+        // give left 2 and bottom 5.
         wk.SetLeft(Math.Min(longMin, longMax));
-        wk.SetTop(Math.Max(longMin, longMax));
+        wk.SetTop(Math.Min(latMax, latMin));
         wk.SetRight(Math.Max(latMax, latMin));
-        wk.SetBottom(Math.Min(latMax, latMin));
+        wk.SetBottom(Math.Max(longMin, longMax));
         return wk;
     }
 
