@@ -21,8 +21,8 @@ internal sealed class CaseInsensitiveDictionary<T0> : Dictionary<string, T0> {
             if (left.Count != right.Count) {
                 return false;
             }
-            // Values are compared with Equals on left's value, so a null value in left throws.
-            return left.Keys.All((key) => right.TryGetValue(key, out T0 value) && left[key].Equals(value));
+            // Values are compared with the default equality comparer, which accepts null values.
+            return left.Keys.All((key) => right.TryGetValue(key, out T0 value) && EqualityComparer<T0>.Default.Equals(left[key], value));
         }
         public int GetHashCode(CaseInsensitiveDictionary<T0> dictionary) {
             int num = 17;
@@ -33,7 +33,7 @@ internal sealed class CaseInsensitiveDictionary<T0> : Dictionary<string, T0> {
                 // Lowercasing keys makes the hash match for dictionaries whose keys differ only in
                 // case.
                 num = num * 31 + item.ToLowerInvariant().GetHashCode();
-                num = num * 31 + dictionary[item].GetHashCode();
+                num = num * 31 + EqualityComparer<T0>.Default.GetHashCode(dictionary[item]);
             }
             return num;
         }
