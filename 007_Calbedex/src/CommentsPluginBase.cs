@@ -64,7 +64,7 @@ internal abstract class CommentsPluginBase : PluginBase
         commands.Add(_commentServiceCommands);
 
         setup.Session = requestRoot;
-        setup.CommandExecutors = commands;
+        setup.Modules = commands;
         return setup;
     }
 
