@@ -98,9 +98,9 @@ internal sealed class CompositeNode : ElementBase
 
     internal static CompositeNode FromXml(XElement element, int indexPreIgnore)
     {
-        // Descendants() returns all nested levels, not only direct children, so nested elements
-        // are flattened into this one list.
-        var descendents = element.Descendants().ToList();
+        // Elements() returns only direct children; nested composites parse their own children
+        // into their own lists.
+        var descendents = element.Elements().ToList();
         var newList = new List<ElementBase>();
 
         foreach (XElement descendent in descendents)
