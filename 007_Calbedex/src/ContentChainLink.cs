@@ -35,7 +35,11 @@ internal sealed class ContentChainLink : IRecord
                 return null;
             }
         }
-        // The file is read again after a possible refill. A missing file here would throw.
+        // The file is read again after a possible refill. A file that is still missing returns null.
+        if (!File.Exists(_cachePath))
+        {
+            return null;
+        }
         string content = File.ReadAllText(_cachePath);
         if (string.IsNullOrWhiteSpace(content))
         {
