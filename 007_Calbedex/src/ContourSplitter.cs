@@ -89,6 +89,7 @@ internal sealed class ContourSplitter : PolygonBuilderBase
                 {
                     AddBlockPoint(point, false);
                 }
+                return;
             }
             if (relation == PdfGlyphPointRelation.Inside)
                 startPoint = PdfGlyphPointRelation.Inside;
