@@ -7,6 +7,8 @@ internal sealed class DialogServiceProxy
 
 	private static bool initialized = false;
 
+	private static IDocumentView settingsView;
+
 	public static void Initialize(IDocumentView pluginSettings)
 	{
 		// Only the first call subscribes handlers; later calls are ignored until the view is
@@ -14,6 +16,7 @@ internal sealed class DialogServiceProxy
 		if (!initialized)
 		{
 			initialized = true;
+			settingsView = pluginSettings;
 			ApplyTheme(pluginSettings.GetSettings().GetTheme());
 			// Theme changes from settings are re-applied to the current service.
 			pluginSettings.AddSettingsChangedHandler(OnSettingsChanged);
@@ -23,7 +26,7 @@ internal sealed class DialogServiceProxy
 
 	private static void OnSettingsChanged(object pluginSettings, EnvironmentEventArgs pluginSettingsChangedEventArgs)
 	{
-		ApplyTheme(pluginSettingsChangedEventArgs.GetKey());
+		ApplyTheme(settingsView.GetSettings().GetTheme());
 	}
 
 	private static void OnClosed(object sender, EventArgs args)
