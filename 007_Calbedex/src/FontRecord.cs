@@ -69,8 +69,8 @@ internal sealed class FontRecord
                     // Metres per foot, from the international foot.
                     return 0.3048;
                 case "cm":
-                    // Metres per US survey foot, 1200/3937.
-                    return 0.3048006096012192;
+                    // Centimetres per foot, from the international foot.
+                    return 30.48;
             }
         }
         var matchMultiplier = Regex.Match(blockText, "%M\\(([^)]*)\\)");
