@@ -293,7 +293,7 @@ public sealed class GlyphFontFace : IFontMetrics, IDisposable
             _requestCount++;
             // Each part gets a running number, so several fonts written to one package never share
             // a URI.
-            var uri = new Uri(@"\" + _requestCount, UriKind.Relative);
+            var uri = new Uri(@"/" + _requestCount, UriKind.Relative);
             using (var part = _package.CreatePart(uri, fontMimeType).GetStream())
             {
                 _CopyStream(fontStream, part);
