@@ -170,9 +170,13 @@ internal sealed partial class ImageCompressor
         try
         {
             SKSizeI size = new SKSizeI(width, height);
-            var d = SKBitmap.Decode(data);
-            var final = d.Resize(size, SKFilterQuality.High).Encode(format, 1).ToArray();
-            encoded = final;
+            using (var d = SKBitmap.Decode(data))
+            using (var resized = d.Resize(size, SKFilterQuality.High))
+            using (var encodedData = resized.Encode(format, 1))
+            {
+                var final = encodedData.ToArray();
+                encoded = final;
+            }
         }
         catch
         {
