@@ -45,7 +45,7 @@ internal sealed class ExportQuotaTracker
         // Any drop in the site's reported usage since construction is counted as released space
         // and taken off the projected total.
         int num = api.GetSiteRestrictions(projectId, referenceId).GetUsedSize();
-        releasedSize += initialUsedSize - num;
+        releasedSize = initialUsedSize - num;
         exportedSize += fileSize;
         // Example: maximum 1000, initial 800, released 0 and exported 300 give 1100. That is over
         // the limit.
