@@ -26,9 +26,9 @@ internal sealed class ManifestAttributesWriter : ManifestEntry
 
     public override string Xmlns => ResourceStringLoader.LookupString(1372562136);
 
-    public override string ElementName => ResourceStringLoader.LookupString(1372562122);
+    public override string ElementName() => ResourceStringLoader.LookupString(1372562122);
 
-    public override string SecondaryElementName => ResourceStringLoader.LookupString(1372562165);
+    public override string SecondaryElementName() => ResourceStringLoader.LookupString(1372562165);
 
     public override XElement CreateManifest(Vector32 origin)
     {
