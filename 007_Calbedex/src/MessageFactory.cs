@@ -377,7 +377,7 @@ public sealed class MessageFactory {
         }
 
         public static implicit operator FormattedMessage((string format, List<object> args) data) {
-            return new FormattedMessage(data.format, data.args);
+            return new FormattedMessage(data.format, data.args.ToArray());
         }
 
         public string ToLocalizedText() {
