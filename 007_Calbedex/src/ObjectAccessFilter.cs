@@ -14,9 +14,9 @@ internal sealed class ObjectAccessFilter : ValidatorBase<AccessItem>
             ApplicationInfo.ChiefArchitect
         };
 
-        // SingleOrDefault throws if roles holds more than one entry; an empty list yields the
+        // More than one entry maps to Unknown; an empty list yields the
         // default value, which then has to pass the Unknown check.
-        var role = roles.SingleOrDefault();
+        var role = roles.Count > 1 ? ApplicationInfo.Unknown : roles.SingleOrDefault();
 
         // A user counts as architect only with exactly one role that is one of the three architect
         // roles.
