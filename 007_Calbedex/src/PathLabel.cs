@@ -624,7 +624,7 @@ public sealed partial class PathLabel : ElementBase
 
                 flag = false;
                 // Text and the glyph list are read by the same index j.
-                list2[list2.Count - 1].Text = list2[list2.Count - 1].Text + Text[j].ToString();
+                list2[list2.Count - 1].Text = list2[list2.Count - 1].Text + (j < Text.Length ? Text[j].ToString() : string.Empty);
                 if (CodePoints != null && CodePoints.Count > 0)
                 {
                     list2[list2.Count - 1].CodePoints.Add((int)source[j]);
@@ -637,14 +637,14 @@ public sealed partial class PathLabel : ElementBase
             else
             {
                 // A cut glyph becomes its own one-character label. It carries the clipped outline
-                // and shares the original Layout reference.
+                // and carries its own copy of the original Layout.
                 flag = true;
                 PathLabel awa = new PathLabel(Position + sc, Angle, Size, Alignment, depth, string.Empty, index, FontName, IsVisible, IsLocked, UsesCodes, IsReversed, Scale2, Skew, Offset, new List<int>())
                 {
                     IsFixed = IsFixed
                 };
                 list2.Add(awa);
-                list2[list2.Count - 1].Text = list2[list2.Count - 1].Text + Text[j].ToString();
+                list2[list2.Count - 1].Text = list2[list2.Count - 1].Text + (j < Text.Length ? Text[j].ToString() : string.Empty);
                 if (CodePoints != null && CodePoints.Count > 0)
                 {
                     list2[list2.Count - 1].CodePoints.Add((int)source[j]);
@@ -679,7 +679,7 @@ public sealed partial class PathLabel : ElementBase
                 // key instead.
                 string text = list4.Count > 0 ? TokenHashing.ComputeHash(SerializePoints(list4)) : ResourceStringLoader.LookupString(1372475815);
                 awa.Outline = new OutlineData(list4, text);
-                awa.Layout = Layout;
+                awa.Layout = Layout != null ? new PathGroup(Layout.Paths, Layout.Index) : null;
                 sc += ut.TransformPoint(new Vector32(num2, num3, 0.0)).uro;
             }
         }
