@@ -64,7 +64,9 @@ internal sealed class PluginSettings2
         // An expired cache is dropped so that the config is fetched again below.
         if (IsExpired())
         {
+            Func<Environment> provider = Instance().EnvGetter;
             Reinitialize(ResourceStringLoader.LookupString(1372528093));
+            Instance().EnvGetter = provider;
         }
 
         if (IsLoaded())
