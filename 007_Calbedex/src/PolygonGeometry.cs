@@ -74,7 +74,7 @@ internal sealed class PolygonGeometry
 		}
 		else
 		{
-			if (num + maxError > 0.0 || num < num3 + maxError)
+			if (num3 == 0.0 || num + maxError > 0.0 || num < num3 + maxError)
 			{
 				Vector2? result = default(Vector2?);
 				return result;
