@@ -157,7 +157,12 @@ public static class PrintSettingManager
             PrintManager printManager = doc.PrintManager;
             if (printManager != null)
             {
-                previousPrintSetting = printManager.PrintSetup.CurrentPrintSetting;
+                IPrintSetting currentSetting = printManager.PrintSetup.CurrentPrintSetting;
+                PrintSetting namedSetting = currentSetting as PrintSetting;
+                if (namedSetting == null || namedSetting.Name != "CALBEDEX_DEV")
+                {
+                    previousPrintSetting = currentSetting;
+                }
             }
 
             return printManager;
