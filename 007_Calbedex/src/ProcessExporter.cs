@@ -15,7 +15,6 @@ internal sealed class ProcessExporter : ProcessRunner
     /// </summary>
     public static byte[] ExportBytes(string filePath)
     {
-        filePath = ProcessRunner.WrapValue(filePath);
 
         // Both wrappers use 1200 as the writer speed and 2e10 as the timeout.
         return RunExportForBytes(filePath, true, 1200, 2e+10);
@@ -23,7 +22,6 @@ internal sealed class ProcessExporter : ProcessRunner
 
     public static byte[] ExportBytesDefault(string filePath)
     {
-        filePath = ProcessRunner.WrapValue(filePath);
 
         return RunExportForBytes(
             filePath,
@@ -166,8 +164,8 @@ internal sealed class ProcessExporter : ProcessRunner
     }
 
     /// <summary>
-    /// Three flags come before the number. value is formatted with the current culture, so its
-    /// decimal separator follows the machine's settings.
+    /// Three flags come before the number. value is formatted with the invariant culture, so its
+    /// decimal separator does not depend on the machine's settings.
     /// </summary>
     public static ProcessRunner.TempDirectoryReader ExportWithMetadata(string filePath, bool option1, bool option2, bool option3, double value, int writerSpeed, double branchTimeoutMs)
     {
@@ -182,7 +180,7 @@ internal sealed class ProcessExporter : ProcessRunner
                 + (option1 ? 1 : 0).ToString() + ResourceStringLoader.LookupString(1372535064)
                 + (option2 ? 1 : 0).ToString() + ResourceStringLoader.LookupString(1372535064)
                 + (option3 ? 1 : 0).ToString() + ResourceStringLoader.LookupString(1372535064)
-                + value.ToString()
+                + value.ToString(System.Globalization.CultureInfo.InvariantCulture)
                 , _uploadItemSocketLogPosition, ResourceStringLoader.LookupString(1372478044));
 
         try
@@ -222,7 +220,7 @@ internal sealed class ProcessExporter : ProcessRunner
                 + (option1 ? 1 : 0).ToString() + ResourceStringLoader.LookupString(1372535064)
                 + (option2 ? 1 : 0).ToString() + ResourceStringLoader.LookupString(1372535064)
                 + (option3 ? 1 : 0).ToString() + ResourceStringLoader.LookupString(1372535064)
-                + value.ToString()
+                + value.ToString(System.Globalization.CultureInfo.InvariantCulture)
                 , _uploadItemSocketLogPosition, ResourceStringLoader.LookupString(1372478044));
 
         try
