@@ -113,7 +113,7 @@ internal sealed class PropertyDefinitionPlugin : PluginPropertyHandler
         {
             throw new PluginException(ResourceStringLoader.LookupString(1372577314));
         }
-        return file.GetPropertyIfExists(this.GetDefinitionId()).TextValue;
+        return file.GetPropertyIfExists(this.GetDefinitionId())?.TextValue;
     }
 
     public override bool IsAvailable(UploadControllerBase pipeline) => false;
