@@ -63,7 +63,7 @@ internal sealed class ReflectiveInvoker<THandler, TId>
 	{
 		// Message format is id@method@json; the json part may itself contain '@' because the split
 		// stops at three parts.
-		return message.Split(separator, 3)[1];
+		return SplitMessage(message)[2];
 	}
 
 	public T ReadField<T>(string message, string fieldName)
