@@ -13,14 +13,13 @@ internal static class AabbExtensions {
             return null;
         }
 
-        // Each field is filled in the order min X, Y, Z then max X, Y, Z. It is not filled axis by
-        // axis.
+        // Each field is filled axis by axis, min then max for X, Y and Z.
         AppAABB appBoundingBox = new AppAABB {
             XMin = boundingBox.GetMinX(),
-            XMax = boundingBox.GetMinY(),
-            YMin = boundingBox.GetMinZ(),
-            YMax = boundingBox.GetMaxX(),
-            ZMin = boundingBox.GetMaxY(),
+            XMax = boundingBox.GetMaxX(),
+            YMin = boundingBox.GetMinY(),
+            YMax = boundingBox.GetMaxY(),
+            ZMin = boundingBox.GetMinZ(),
             ZMax = boundingBox.GetMaxZ()
         };
         return appBoundingBox;
