@@ -37,9 +37,9 @@ internal sealed class RevitGraphicsHelper
     /// <param name="fileName">File name to save to</param>
     public static void SaveDocumentAs(Document document, string fileName, bool overwrite)
     {
-        // The overwrite argument is not consulted; an existing file at fileName is always
+        // The overwrite argument decides whether an existing file at fileName may be
         // overwritten.
-        document.SaveAs(fileName, new SaveAsOptions {OverwriteExistingFile = true});
+        document.SaveAs(fileName, new SaveAsOptions {OverwriteExistingFile = overwrite});
     }
 
     /// <summary>
