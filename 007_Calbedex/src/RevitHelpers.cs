@@ -238,7 +238,12 @@ public static partial class RevitHelpers
 		{
 			return null;
 		}
-		return ComputeSaltedHash(document.GetElement(ElementIdExtensions.ToElementId(elementId)).UniqueId, salt);
+		Element element = document.GetElement(ElementIdExtensions.ToElementId(elementId));
+		if (element == null)
+		{
+			return null;
+		}
+		return ComputeSaltedHash(element.UniqueId, salt);
 	}
 
 	public static string HashIfMarked(string value, byte[] salt)
