@@ -119,7 +119,8 @@ public sealed class ServiceHost : IClientSessionManager, IDisposable
     {
         if (xpluginState == null) { return; }
 
-        // Attaching the same session twice puts it in the deque twice.
+        // Attaching a session already in the deque moves it to the front.
+        m_activePluginState.Remove(xpluginState);
         m_activePluginState.PushFront(xpluginState);
 
         WebViewWindow xview = xpluginState as WebViewWindow;
