@@ -125,7 +125,7 @@ internal sealed partial class SketchPrimitives
             // added.
             int sign = Math.Sign(end - start);
             double inc = 0.15 * sign;
-            while (sign == Math.Sign(end - start))
+            while (sign != 0 && sign == Math.Sign(end - start))
             {
                 if (!o) e.Add(Center + p);
                 o = true;
