@@ -70,16 +70,16 @@ internal sealed class TextLabel : ElementBase
         // prefix stands in for field 0, which ParseFields never reads.
         return ResourceStringLoader.LookupString(1372475764) +
             this.Text + ResourceStringLoader.LookupString(1372535064) +
-            this.Origin.X.ToString() + ResourceStringLoader.LookupString(1372535064) +
-            this.Origin.Y.ToString() + ResourceStringLoader.LookupString(1372535064) +
-            this.FontSize.ToString() + ResourceStringLoader.LookupString(1372535064) +
+            this.Origin.X.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372535064) +
+            this.Origin.Y.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372535064) +
+            this.FontSize.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372535064) +
             this.TextAlignment.ToString() + ResourceStringLoader.LookupString(1372535064) +
-            this.StartPoint.X.ToString() + ResourceStringLoader.LookupString(1372572720) +
-            this.StartPoint.Y.ToString() + ResourceStringLoader.LookupString(1372572720) +
-            this.StartPoint.Z.ToString() + ResourceStringLoader.LookupString(1372535064) +
-            this.EndPoint.X.ToString() + ResourceStringLoader.LookupString(1372572720) +
-            this.EndPoint.Y.ToString() + ResourceStringLoader.LookupString(1372572720) +
-            this.EndPoint.Z.ToString();
+            this.StartPoint.X.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372572720) +
+            this.StartPoint.Y.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372572720) +
+            this.StartPoint.Z.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372535064) +
+            this.EndPoint.X.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372572720) +
+            this.EndPoint.Y.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372572720) +
+            this.EndPoint.Z.ToString(Cultures.hag);
     }
 
     /// <summary>
