@@ -173,9 +173,9 @@ internal sealed class TsvWriter
 
     public TsvWriter EndLine()
     {
-        // TrimEnd with an empty array strips trailing whitespace, which removes the tab left after
-        // the last field.
-        lines.Add(currentLine.ToString().TrimEnd(new char[0]));
+        // Only the tab left after the last field is removed; trailing empty fields and whitespace
+        // inside fields are kept.
+        lines.Add(currentLine.Length > 0 && currentLine[currentLine.Length - 1] == '\t' ? currentLine.ToString(0, currentLine.Length - 1) : currentLine.ToString());
         currentLine.Clear();
         return this;
     }
