@@ -489,7 +489,7 @@ internal sealed class UploadController
     public bool RefreshPropertyCache()
     {
         // Create property dictionary
-        SetPropertyLookup(GetElements().ToDictionary(propertyName => propertyName.GetRevision(), propertyValue => propertyValue.GetPath()));
+        SetPropertyLookup(GetElements().GroupBy(propertyName => propertyName.GetRevision()).ToDictionary(group => group.Key, group => group.First().GetPath()));
 
         List<FileRecord> allRecords = new List<FileRecord>();
         allRecords.AddRange(GetElements());
