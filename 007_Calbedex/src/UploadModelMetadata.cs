@@ -315,8 +315,8 @@ internal sealed partial class OtpGenerator : IDisposable
 
     public static OtpGenerator CreateDefault()
     {
-        // This passes an empty array rather than null, so no random key is generated.
-        return new OtpGenerator(agv.Time, OtpAlgorithm.SHA1, EmptyKey());
+        // This passes null, so a fresh random key is generated.
+        return new OtpGenerator(agv.Time, OtpAlgorithm.SHA1, null);
     }
 
     public static byte[] EmptyKey()
