@@ -163,7 +163,7 @@ internal sealed class UploadPropertyPlugin : PluginPropertyHandler
                     }
                     else
                     {
-                        drawingProperty.TextValue = DropdownBuilder.FormatEntryLabel(item.Resource.GetFileName(), item.Resource.GetViewId().Value);
+                        drawingProperty.TextValue = DropdownBuilder.FormatEntryLabel(item.Resource.GetFileName(), item.Resource.GetViewId().GetValueOrDefault());
                     }
                 }
             }
@@ -203,8 +203,8 @@ internal sealed class UploadPropertyPlugin : PluginPropertyHandler
             return true;
         }
 
-        // GetValueOrDefault keeps a missing view id from throwing here, unlike the .Value used
-        // when filling drawings in bulk.
+        // GetValueOrDefault keeps a missing view id from throwing here, as when filling drawings
+        // in bulk.
         currentProperty.TextValue = DropdownBuilder.FormatEntryLabel(value.Resource.GetFileName(), value.Resource.GetViewId().GetValueOrDefault());
 
         if (value.GetIsEnabled())
