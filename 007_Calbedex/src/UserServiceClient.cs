@@ -122,7 +122,7 @@ internal sealed partial class UserServiceClient {
                     // into the salted, iterated hash from BuildLoginKey. Other code types are
                     // passed on as given.
                     if (input.CodeType == UserAuthenticationInputTypeEnum.HashedPassword) {
-                        code = BuildLoginKey(nordeBexentity, login, input.Code).Hash;
+                        code = BuildLoginKey(nordeBexentity, login ?? user.Value, input.Code).Hash;
                     }
                     // Every code, including the password hash, is hashed again with the
                     // per-session salt before it is sent to the service.
