@@ -104,7 +104,7 @@ internal static partial class ValidationLogger
     public static bool IsTrueValue(string value)
     {
         // Comparison lowercases with the current culture before matching.
-        if (value.ToLower() == "loading...") return true;
+        if (value.ToLower() == "true") return true;
         return false;
     }
 
