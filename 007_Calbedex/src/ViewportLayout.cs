@@ -110,7 +110,10 @@ public class ViewportLayout : ManifestEntry
         }
         axisU *= this.scale;
         axisV *= this.scale;
-        SetNormal(GetNormal() / this.scale);
+        if (GetNormal() != null)
+        {
+            SetNormal(GetNormal() / this.scale);
+        }
         this.uvBounds = new BoundingBoxUV(
             this.uvBounds.Min.U / this.scale,
             this.uvBounds.Min.V / this.scale,
