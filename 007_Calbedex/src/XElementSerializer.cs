@@ -154,10 +154,10 @@ public partial class XElementSerializer
 		int? result = null;
 		try
 		{
-			int num = int.Parse(GetStringValue(parent, name, null, required: true));
-			// Zero and negative values both read as null, so "0" and "-3" give null while "7"
-			// gives 7.
-			result = ((num > 0) ? new int?(num) : ((int?)null));
+			string text = GetStringValue(parent, name, null, required: true);
+			// An empty value reads as null, and any other text is parsed, so "0" gives 0, "-3"
+			// gives -3 and "7" gives 7.
+			result = (string.IsNullOrEmpty(text) ? ((int?)null) : new int?(int.Parse(text)));
 		}
 		catch (FormatException ex)
 		{
@@ -532,7 +532,7 @@ public partial class XElementSerializer
 		XmlReaderSettings settings = new XmlReaderSettings
 		{
 			CheckCharacters = false,
-			DtdProcessing = DtdProcessing.Parse,
+			DtdProcessing = DtdProcessing.Ignore,
 			XmlResolver = null
 		};
 		// Disposing the XmlReader here is fine, because the loaded XElement no longer needs it.
