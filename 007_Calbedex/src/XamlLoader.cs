@@ -12,9 +12,9 @@ public static class XamlLoader
 {
 	public static void LoadComponent(this FrameworkElement where, string component)
 	{
-		// The name is lower-cased with the current culture, so the built resource path is always
+		// The name is lower-cased with the invariant culture, so the built resource path is always
 		// lower case.
-		string lowerInvariant = component.ToLower();
+		string lowerInvariant = component.ToLowerInvariant();
 		AssemblyName name = Assembly.GetExecutingAssembly().GetName();
 		string text = ResourceStringLoader.LookupString(1372536304) + name.Name + ResourceStringLoader.LookupString(1372568661) + lowerInvariant + ResourceStringLoader.LookupString(1372568651);
 		try
