@@ -86,7 +86,7 @@ internal sealed class ApiClient2
 
     /// <summary>
     /// Any status outside 2xx becomes a WebException carrying only the status code. The response is
-    /// not disposed.
+    /// disposed before that exception is thrown.
     /// </summary>
     public HttpResponseMessage SendChecked(HttpRequestMessage httpRequestMessage)
     {
@@ -94,6 +94,7 @@ internal sealed class ApiClient2
 
         if (httpResponseMessage.IsSuccessStatusCode == false)
         {
+            httpResponseMessage.Dispose();
             throw new WebException("Web response reponded with error status code " + httpResponseMessage.StatusCode.ToString());
         }
 
