@@ -169,7 +169,7 @@ internal class BimApiClient : XmlApiClientBase
 
     public PluginUploadResult Upload2dModel(long siteId, BuildingModel2dUpload buildingModel2dUpload, string geometryVisibility)
     {
-        XElement xml = ExecuteRequest(CreateRequest("buildingModel2dUploadExtract").AddAttribute("siteID", siteId).AddObject("buildingModel2dUpload", buildingModel2dUpload).AddAttribute("appName", geometryVisibility));
+        XElement xml = ExecuteRequest(CreateRequest("buildingModel2dUploadExtract").AddAttribute("siteID", siteId).AddObject("buildingModel2dUpload", buildingModel2dUpload).AddAttribute("geometryVisibility", geometryVisibility));
         return (PluginUploadResult)Serializer.ReadMember(typeof(PluginUploadResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
@@ -294,7 +294,7 @@ internal class BimApiClient : XmlApiClientBase
 
     public async Task<PluginUploadResult> Upload2dModelAsync(long siteId, BuildingModel2dUpload buildingModel2dUpload, string geometryVisibility)
     {
-        XElement xml = await ExecuteAsync(CreateRequest("buildingModel2dUploadExtract").AddAttribute("siteID", siteId).AddObject("buildingModel2dUpload", buildingModel2dUpload).AddAttribute("appName", geometryVisibility));
+        XElement xml = await ExecuteAsync(CreateRequest("buildingModel2dUploadExtract").AddAttribute("siteID", siteId).AddObject("buildingModel2dUpload", buildingModel2dUpload).AddAttribute("geometryVisibility", geometryVisibility));
         return (PluginUploadResult)Serializer.ReadMember(typeof(PluginUploadResult), StringTable.Get(1874118549), XmlDataSerializer.NullValue(), xml, StringTable.Get(1874118537), null);
     }
 
