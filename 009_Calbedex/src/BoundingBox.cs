@@ -23,7 +23,7 @@ public sealed class BoundingBox : ICloneable, IEquatable<BoundingBox>
     /// </summary>
     public BoundingBox(string text)
     {
-        string[] parts = text.Split(new char[] { ' ', ',' });
+        string[] parts = text.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
         Min.X = double.Parse(parts[0], Cultures.hag);
         Min.Y = double.Parse(parts[1], Cultures.hag);
         Max.X = double.Parse(parts[2], Cultures.hag);
