@@ -63,6 +63,14 @@ internal sealed class BoundingCircle
             return;
         }
 
+        if (!isInitialized)
+        {
+            SetCenter(other.GetCenter());
+            SetRadius(other.GetRadius());
+            isInitialized = other.isInitialized;
+            return;
+        }
+
         Vector2 offset = other.GetCenter() - GetCenter();
         double distance = offset.Length();
         double ownRadius = GetRadius();
@@ -97,13 +105,7 @@ internal sealed class BoundingCircle
             isInitialized = true;
         }
 
-        (Vector2 min, Vector2 max) = GetBounds();
-        min.X = Math.Min(min.X, point.X);
-        min.Y = Math.Min(min.Y, point.Y);
-        max.X = Math.Max(max.X, point.X);
-        max.Y = Math.Max(max.Y, point.Y);
-        SetCenter(Vector2.Lerp(min, max, 0.5));
-        SetRadius(Vector2.Distance(min, max) / 2d);
+        Merge(Create(point, 0d));
     }
 
     public (Vector2, Vector2) GetBounds()
