@@ -194,7 +194,14 @@ public sealed partial class BridgeWebView : WebView2
     /// </summary>
     protected override async void Dispose(bool disposing)
     {
-        await initializationTask;
+        try
+        {
+            await initializationTask;
+        }
+        catch (Exception)
+        {
+        }
+
         StopRequestProcessing();
         StopLogDispatching();
         base.Dispose(disposing);
@@ -241,7 +248,7 @@ public sealed partial class BridgeWebView : WebView2
                 };
                 // Blocks the message handler while the slot's single-capacity request queue is
                 // full.
-                slot.requests.Add(item);
+                slot.requests?.Add(item);
             }
         }
         else if (parts[0].Equals("Unknown"))
