@@ -20,7 +20,7 @@ namespace Calbedex.Plugins.Core.Exceptions
         {
             // Stripped from the message before the lists are matched, so per-event suffixes do not
             // block an exact match.
-            regex = "(\r)[Event Id: [a-z0-9]{32}]*";
+            regex = "(\r?\n?)\\[Event Id: [a-z0-9]{32}\\]";
             // Matching is exact and case-sensitive against the whole stripped message; a partial
             // match is ignored.
             s_ChangesDuringUploadErrorMsgList = new List<string>
