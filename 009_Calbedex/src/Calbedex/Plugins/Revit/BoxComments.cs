@@ -13,7 +13,7 @@ namespace Calbedex.Plugins.Revit {
 	[Regeneration(RegenerationOption.Manual), Transaction(TransactionMode.Manual)]
 	public class BoxComments : IExternalCommand {
 
-		[StructLayout(LayoutKind.Sequential)]
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
 		internal struct OsVersionInfo {
 			internal int OsVersionInfoSize;
 			internal int MajorVersion;
