@@ -16,6 +16,7 @@ namespace Calbedex.Plugins.Revit.Comments
         }
 
         private static Dictionary<ElementId, string> _ElementCache = new Dictionary<ElementId, string>();
+        private static Document? _ElementCacheDocument;
         public bool CanCreate()
         {
             return true;
@@ -214,6 +215,11 @@ namespace Calbedex.Plugins.Revit.Comments
 
         private static void CacheElements(Document doc)
         {
+            if (_ElementCacheDocument == null || !_ElementCacheDocument.IsValidObject || !_ElementCacheDocument.Equals(doc))
+            {
+                _ElementCache = new Dictionary<ElementId, string>();
+                _ElementCacheDocument = doc;
+            }
             var collector = new LogicalOrFilter(new ElementIsElementTypeFilter(false), new ElementIsElementTypeFilter(true));
 
             var elements = new FilteredElementCollector(doc)
