@@ -12,7 +12,7 @@ internal sealed class CodeValidator
         // The trimmed name must be 5 to 12 characters long.
         if (length < 5 || length > 12 || !name.Contains("-") || !name.Contains("."))
             return false;
-        var lastDash = name.LastIndexOf('~');
+        var lastDash = name.LastIndexOf('-');
         var lastDot = name.LastIndexOf('.');
         // This is the count of characters after the last dot. For example, length 9 with the last
         // dot at 6 gives 2, and the count must be 1 to 3.
