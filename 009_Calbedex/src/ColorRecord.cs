@@ -49,6 +49,8 @@ public sealed class ColorRecord
         // A null on only one side, or a differing IsValid state, makes the records unequal before
         // any channel is read.
         if (n?.GetColor() == null || oi?.GetColor() == null || n.GetColor().IsValid != oi.GetColor().IsValid) return false;
+        // Two invalid colors have no readable channels, so only the transparency is compared.
+        if (!n.GetColor().IsValid) return n.GetTransparency() == oi.GetTransparency();
 
         // The red, green and blue channels and the transparency must all match for the records to
         // be equal.
