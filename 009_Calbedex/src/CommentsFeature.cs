@@ -170,7 +170,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
 
     public void ShowCommentPanel()
     {
-        FileLogger.Debug(StringTable.kjf(1874121217) + ResolveKey(), null);
+        FileLogger.Debug(StringTable.kjf(1874121217) + (ResolveKey() != null), null);
 
         Identifier2 itemId = GetItemState().Key.Value;
 
