@@ -337,13 +337,13 @@ internal static class ContractFactory
                         }
                         break;
                     }
-                    // Otherwise the full target namespace is appended, and the loop continues
-                    // toward the root.
+                    // Otherwise the full target namespace is appended and the walk ends.
                     builder.Append(StringTable.Get(1874164430));
                     foreach (NamespaceNode node in targetNodes)
                     {
                         builder.Append(ToCamelCaseSegment(node.GetName(), false) + StringTable.Get(1874119644));
                     }
+                    break;
                 }
             }
         }
