@@ -19,6 +19,6 @@ internal static class DateTimeHelpers {
 
     public static string FormatUtc(DateTime input)
     {
-        return input.ToUniversalTime().ToString("yyyy -MM -dd'T'HH:mm:ss.fffffffK", System.Globalization.DateTimeFormatInfo.InvariantInfo);
+        return input.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss.fffffffK", System.Globalization.DateTimeFormatInfo.InvariantInfo);
     }
 }
