@@ -90,7 +90,7 @@ internal sealed class DocumentFileStore : ILogService
                 streamWriter.WriteLine(entry.Name);
                 // The value is written last because the reader takes everything after the name
                 // line as the value, so values may span lines.
-                streamWriter.WriteLine(entry.Value);
+                streamWriter.Write(entry.Value);
                 LogInfo(StringTable.kjf(1874162590) + name + StringTable.kjf(1874162620));
             }
             else
