@@ -26,7 +26,7 @@ public class DrawingIo
         foreach (ShapeBase entity in entities)
         {
             Glyph glyph = entity as Glyph;
-            if (glyph == null || glyph.Text == null || glyph.Text == string.Empty || glyph.Column < 0 || records[glyph.Column].IsHidden)
+            if (glyph == null || glyph.Text == null || glyph.Text == string.Empty || glyph.Column < 0 || records[glyph.Column] == null || records[glyph.Column].IsHidden)
             {
                 continue;
             }
@@ -1280,7 +1280,7 @@ public class DrawingIo
         writer.WriteAttributeString(StringTable.Get(1874170488), format.ToString());
         foreach (BlockRecord record in records)
         {
-            record.ToXElement().WriteTo(writer);
+            (record ?? new BlockRecord { Content = string.Empty, IsHidden = true }).ToXElement().WriteTo(writer);
         }
         foreach (ShapeBase entity in entities)
         {
@@ -1308,7 +1308,7 @@ public class DrawingIo
             {
                 foreach (BlockRecord record in records)
                 {
-                    root.Add(record.ToXElement());
+                    root.Add((record ?? new BlockRecord { Content = string.Empty, IsHidden = true }).ToXElement());
                 }
             }
             foreach (ShapeBase entity in entities)
