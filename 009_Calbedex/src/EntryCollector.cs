@@ -29,6 +29,6 @@ internal sealed class EntryCollector : IFolderService
 
     public bool FolderExists(string folder)
     {
-        return !entries.Contains(folder);
+        return entries.Contains(folder);
     }
 }
