@@ -409,11 +409,11 @@ namespace EntryDialogs
         }
 
         /// <summary>
-        /// The segments are joined with '&amp;' in the given order, so ("a", "b", "c") gives
-        /// "a&amp;b&amp;c".
+        /// The segments are joined with '/' in the given order after trimming their outer
+        /// slashes, so ("a", "b", "c") gives "a/b/c".
         /// </summary>
         protected static string JoinPathSegments(string[] segments) =>
-            string.Join("&", segments);
+            string.Join("/", Array.ConvertAll(segments, s => (s ?? string.Empty).Trim('/')));
 
         /// <summary>
         /// This is idempotent through isDisposed. Handlers are detached before Dispose2, because
