@@ -33,10 +33,9 @@ internal sealed class EntryLoader
             return FindLastSelectedEntry();
         }
 
-        // The sync time is read before syncState is null-checked, so a null filter throws here
-        // rather than reaching the check below.
+        // The sync time is read before syncState is null-checked; a null filter gives no sync time.
         SyncState syncState = GetWorkspace().GetProjectData().GetFilter();
-        DateTime? val = syncState.GetSyncTime();
+        DateTime? val = syncState?.GetSyncTime();
         bool isNewer = val.HasValue && val.GetValueOrDefault() >= productItem.LastUseDate;
         bool hasSyncTime = syncState != null && syncState.GetSyncTime().HasValue;
         // When the last sync is at or after the product item's last use, the selected issue is
