@@ -15,7 +15,7 @@ internal static class ExceptionExtensions
         // Only the top frame of the exception's trace is used, so the method named is the one that
         // threw, not the caller that logged it.
         var progressivePointOfOrigin = ToProgressivePointOfOrigin(e, out StackFrame origin);
-        var method = origin.GetMethod();
+        var method = origin?.GetMethod();
         var methodName = string.Empty;
 
         if (method != null)
@@ -38,9 +38,9 @@ internal static class ExceptionExtensions
     {
         var stackTrace = new StackTrace(e, true);
 
-        // The frame can be null when the exception was never thrown and so has no trace; this
-        // method does not check for that.
+        // The frame can be null when the exception was never thrown and so has no trace; the
+        // row is then 0.
         origin = stackTrace.GetFrame(0);
-        return origin.GetFileLineNumber();
+        return origin?.GetFileLineNumber() ?? 0;
     }
 }
