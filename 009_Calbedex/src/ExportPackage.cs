@@ -164,10 +164,13 @@ internal sealed class ExportPackage : IDisposable
         GeneratePdfModelXml(cadVersion, currentFullName);
         PackagePath = Path.ChangeExtension(Path.Combine(WorkDirectory, Path.GetRandomFileName()), StringTable.kjf(1874088557));
         var zip = new ZipArchiveWriter2(PackagePath, true);
-        // Find returns null if no item has this path, and the next line then dereferences it. The
-        // legacy path checks for null instead.
+        // Find returns null if no item has this path, and the file is then left out, as in the
+        // legacy path.
         var fileType = Items.Find(ft => ft.FilePath == StringTable.kjf(1874088697));
-        zip.AddFile(Path.Combine(WorkDirectory, fileType.FilePath), fileType.FilePath);
+        if (fileType != null)
+        {
+            zip.AddFile(Path.Combine(WorkDirectory, fileType.FilePath), fileType.FilePath);
+        }
         zip.AddFile(Path.Combine(WorkDirectory, StringTable.kjf(1874088512)), StringTable.kjf(1874088512));
         var pdfPath = Path.ChangeExtension(Path.Combine(WorkDirectory, Path.GetRandomFileName()), StringTable.kjf(1874088547));
         var pdfZip = new ZipArchiveWriter2(pdfPath, true); 
