@@ -218,22 +218,32 @@ internal sealed class FileLogger
 
     private void WriteToLiveLog(LogEntry logLine)
     {
-        _inProcessLog.Enqueue(logLine);
-        if (_inProcessLog.Count >= 1000)
-            _inProcessLog.Dequeue();
+        lock (_inProcessLog)
+        {
+            _inProcessLog.Enqueue(logLine);
+            if (_inProcessLog.Count >= 1000)
+                _inProcessLog.Dequeue();
+        }
 
         if (!ConfigCache.IsLoaded())
             return;
 
         if (!IsDocumentLoggingEnabled())
         {
-            _inProcessLog.Clear();
+            lock (_inProcessLog)
+                _inProcessLog.Clear();
             return;
         }
 
-        while (_inProcessLog.Count > 0)
+        while (true)
         {
-            var item = _inProcessLog.Dequeue();
+            LogEntry item;
+            lock (_inProcessLog)
+            {
+                if (_inProcessLog.Count == 0)
+                    break;
+                item = _inProcessLog.Dequeue();
+            }
             try
             {
                 _documentLogger?.Log(StripFormatting(item.Format(true)));
