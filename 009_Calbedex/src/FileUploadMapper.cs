@@ -116,7 +116,7 @@ internal abstract class FileUploadMapper<TModel, TModelGroup>
 
         if (element_metadata is BoxPropertyFilter || (site is SlideContent && element_metadata is null))
         {
-            element.BoxData = PluginWeb_BoxData.From((BoxPropertyFilter)element_metadata);
+            element.BoxData = element_metadata is BoxPropertyFilter boxPropertyFilter ? PluginWeb_BoxData.From(boxPropertyFilter) : new PluginWeb_BoxData();
             return;
         }
 
