@@ -9,8 +9,9 @@ internal sealed class FileValidator : AbstractValidator<PluginWeb_File>
 {
     public FileValidator()
     {
-        // Only FolderId is checked, so a file whose BoxData is null fails when this rule reads the
-        // property instead of producing a validation failure.
-        RuleFor(file => file.BoxData.FolderId).NotNull();
+        // BoxData must be set, and FolderId is checked only when BoxData is present, so a file whose
+        // BoxData is null produces a validation failure.
+        RuleFor(file => file.BoxData).NotNull();
+        RuleFor(file => file.BoxData.FolderId).NotNull().When(file => file.BoxData != null);
     }
 }
