@@ -34,7 +34,7 @@ internal sealed class FmUploader : IIdListConverter
             // A non-zero base model id counts as one regular model and the rest are joined with
             // the base; with three ids and a base, the log shows 1/2.
             var regular = d.BaseBuildingModelId != 0 ? 1 : 0;
-            var joinedWithBase = d.BuildingModelIds.Count - regular;
+            var joinedWithBase = (d.BuildingModelIds?.Count ?? 0) - regular;
 
             FileLogger.Debug($"Sending {regular}/{joinedWithBase} chunk data");
 
