@@ -155,8 +155,8 @@ internal sealed class FreeTypeGlyphSource : IStreamReader
 
   public double ReadScaledAt(uint code)
   {
-    // Reads the glyph slot, so it reflects whichever glyph was loaded last, not the glyph for
-    // code.
+    // Loads the glyph for code into the slot, then reads its metrics from the slot.
+    this._face.LoadGlyph(code, SharpFont.LoadFlags.Default, SharpFont.LoadTarget.Normal);
     return (double) (this._face.Glyph.Metrics.Height - this._face.Glyph.Metrics.HorizontalBearingY) / (1024.0 * this._capHeight);
   }
 
