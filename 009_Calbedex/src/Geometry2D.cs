@@ -461,7 +461,7 @@ internal sealed class Geometry2D
     {
         for (int i = points.Count - 1; i >= 0; i--)
         {
-            if (points[i].DistanceTo(points[(i + 1) % points.Count]) < minDistance)
+            if (points.Count > 1 && points[i].DistanceTo(points[(i + 1) % points.Count]) < minDistance)
             {
                 points.RemoveAt((i + 1) % points.Count);
             }
