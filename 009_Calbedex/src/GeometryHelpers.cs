@@ -36,6 +36,11 @@ internal sealed class GeometryHelpers
 
     public static BoundingBox TransformRectangle(BoundingBox box, Matrix2D matrix)
     {
-        return new BoundingBox(matrix.Transform(box.Min), matrix.Transform(box.Max));
+        BoundingBox result = new BoundingBox();
+        result.Expand(matrix.Transform(box.Min));
+        result.Expand(matrix.Transform(box.Max));
+        result.Expand(matrix.Transform(new Vector2(box.Min.X, box.Max.Y)));
+        result.Expand(matrix.Transform(new Vector2(box.Max.X, box.Min.Y)));
+        return result;
     }
 }
