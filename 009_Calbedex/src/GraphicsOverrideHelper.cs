@@ -109,8 +109,8 @@ internal sealed class GraphicsOverrideHelper
             return elementColor;
         }
 
-        // Category overrides are looked up here with the line's element id, not its category id.
-        var categoryOverrides = view.GetCategoryOverrides(line.Id);
+        // Category overrides are looked up here with the line's category id.
+        var categoryOverrides = view.GetCategoryOverrides(line.Category.Id);
         if (categoryOverrides.ProjectionLineColor != null && categoryOverrides.ProjectionLineColor.IsValid)
         {
             ColorRecord categoryColor = new ColorRecord();
