@@ -59,7 +59,7 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
           dropdown.SelectedEntry = !levelMapping.IsChosenForExport ? LevelMappingUploader.ReplaceLevelOption() : LevelMappingUploader.NewLevelOption();
           // Save level name for import within CalbedexBIM.
 
-          levelMapping.NewLevelName = levelMapping.SelectedCalbedexLevel?.GetTitle();
+          levelMapping.NewLevelName = levelMapping.SelectedCalbedexLevel?.GetTitle() ?? levelMapping.Name;
         }
 
         // A previously selected platform level found in the dropdown wins over the default chosen
