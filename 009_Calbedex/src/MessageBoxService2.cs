@@ -140,7 +140,7 @@ public static class MessageBoxService2
         {
             // The whole window lifetime runs inside the dispatcher call, so it happens on the UI
             // thread.
-            IWindowHost window = CreateWindow(windowName, width, height, onClose);
+            IWindowHost window = CreateWindow(windowName, height, width, onClose);
             MessageBoxCommands commands = new MessageBoxCommands();
             Dictionary<int, Action> buttonActions = new Dictionary<int, Action>();
             List<MessageBoxCommands.MessageBoxComponentButtonInfo> buttonInfos = new List<MessageBoxCommands.MessageBoxComponentButtonInfo>();
