@@ -477,8 +477,8 @@ public sealed class MessageCatalog
             // unformatted, so literal braces in it cannot make string.Format throw. When arguments
             // are present, a placeholder index at or beyond arguments.Length throws
             // FormatException.
-            var resultKey = key.Replace(StringTable.kjf(1874105648), Environment.NewLine);
-            return arguments.Length > 0
+            var resultKey = (key ?? string.Empty).Replace(StringTable.kjf(1874105648), Environment.NewLine);
+            return arguments?.Length > 0
                 ? string.Format(resultKey, arguments)
                 : resultKey;
         }
