@@ -25,18 +25,18 @@ public sealed class NumericPairAttribute : Attribute
     }
 
     /// <summary>
-    /// Single-value form sets the first value to a boxed int 0, not a long or ulong 0, so unboxing
-    /// it as long fails.
+    /// Single-value form sets the first value to a zero of the same type as the second value, so
+    /// both unbox to the type that was passed in.
     /// </summary>
     public NumericPairAttribute(long maxAcceptedRange)
     {
-        _minAcceptedRange = 0;
+        _minAcceptedRange = 0L;
         _maxAcceptedRange = maxAcceptedRange;
     }
 
     public NumericPairAttribute(ulong maxAcceptedRange)
     {
-        _minAcceptedRange = 0;
+        _minAcceptedRange = 0UL;
         _maxAcceptedRange = maxAcceptedRange;
     }
 
