@@ -354,11 +354,11 @@ public abstract class ObjectStoreBase
         // Nothing is cached for text that held only removed control characters.
         if (element.Text.Length <= 0) return;
         IStreamReader dElement;
-        // Unlike the other paths, the result of CreateFromName is stored even if it is null.
+        // Unlike the other paths, the result of CreateFromName is kept in SecondaryStores even if it is null.
         if (!SecondaryStores.TryGetValue(key, out dElement) || dElement == null)
         {
             dElement = CreateFromName("0_TextOutLined", element.IsHidden, element.IsLocked);
-            LoadedStores[key] = dElement;
+            if (dElement != null) LoadedStores[key] = dElement;
             SecondaryStores[key] = dElement;
             ResolvedFlags[key] = false;
         }
