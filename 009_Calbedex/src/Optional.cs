@@ -6,6 +6,7 @@ using System;
 /// </summary>
 internal struct Optional<T0>
 {
+    // Set for an empty optional: Empty() and Either pass true here when there is no value.
     private readonly bool _hasValue;
     private readonly T0 _value;
 
@@ -25,12 +26,12 @@ internal struct Optional<T0>
 
     public bool HasValue()
     {
-        return _hasValue;
+        return !_hasValue;
     }
 
     public bool IsEmpty()
     {
-        return !_hasValue;
+        return _hasValue;
     }
 
     public static Optional<T0> Empty()
