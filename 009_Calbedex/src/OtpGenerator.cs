@@ -95,9 +95,9 @@ sealed partial class OtpGenerator : IDisposable
 
     private bool IsOtpValid(string otp, byte[] secretKey, int counterWindow, int driftWindow)
     {
-        // Fails fast on a wrong length. When a replay protector is set, the code must already be
-        // known to it through FolderExists, or it is rejected before any hashing.
-        if (string.IsNullOrEmpty(otp) || otp.Length != GetDigits() || (_nonceReplayProtector != null && !_nonceReplayProtector.FolderExists(otp)))
+        // Fails fast on a wrong length. When a replay protector is set and the code is already
+        // known to it through FolderExists, it is rejected before any hashing.
+        if (string.IsNullOrEmpty(otp) || otp.Length != GetDigits() || (_nonceReplayProtector != null && _nonceReplayProtector.FolderExists(otp)))
             return false;
 
         // Starts the search driftWindow steps before the current counter. The loop then covers
@@ -129,7 +129,7 @@ sealed partial class OtpGenerator : IDisposable
         if (Math.Abs(GetTimeOffset()) > 900) return false;
 
         if (string.IsNullOrEmpty(uraLastHash) ||
-            _nonceReplayProtector != null && !_nonceReplayProtector.FolderExists(uraLastHash)) return false;
+            _nonceReplayProtector != null && _nonceReplayProtector.FolderExists(uraLastHash)) return false;
 
         var driftedCounter = GetDriftedCounter(-otherDeviceDefaultTimestep);
         for (var i = 0; i <= validWindow + otherDeviceDefaultTimestep; i++)
@@ -149,7 +149,7 @@ sealed partial class OtpGenerator : IDisposable
 
     public static OtpGenerator CreateDefault()
     {
-        return new OtpGenerator(CollectionContext.TOTP, HashAlgorithm.SHA1, CreateEmptyKey());
+        return new OtpGenerator(CollectionContext.TOTP, HashAlgorithm.SHA1, GenerateKeyForAlgorithm(HashAlgorithm.SHA1));
     }
 
     public static byte[] CreateEmptyKey()
