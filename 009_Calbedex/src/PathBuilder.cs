@@ -84,7 +84,7 @@ internal sealed class PathBuilder {
         var bb = new BoundingBox();
         int startPointIdx = 0;
         int i;
-        for (i = 1; i < intersections.Count; i++) {
+        for (i = 0; i < intersections.Count; i++) {
             bb.Expand(intersections[i]);
             if (intersections[i].Y < intersections[startPointIdx].Y) {
                 startPointIdx = i;
