@@ -91,7 +91,7 @@ internal static class PathHelper
         var xmlSerializer = new XmlSerializer(typeof(T));
 
         // A missing file throws; the stream is closed even when deserializing fails.
-        using (Stream fileStream = new FileStream(absolutePath, FileMode.Open))
+        using (Stream fileStream = new FileStream(absolutePath, FileMode.Open, FileAccess.Read, FileShare.Read))
         {
             answer = (T)xmlSerializer.Deserialize(fileStream)!;
         }
