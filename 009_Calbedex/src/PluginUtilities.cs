@@ -72,12 +72,12 @@ internal sealed class PluginUtilities
         var y = Math.Abs(pt0.Y - pt1.Y) / 2;
         var z = Math.Abs(pt0.Z - pt1.Z) / 2;
 
-        var ptX0 = new Vector32(center.X - x, 0, 0);
-        var ptX1 = new Vector32(center.X + x, 0, 0);
-        var ptY0 = new Vector32(0, center.Y - y, 0);
-        var ptY1 = new Vector32(0, center.Y + y, 0);
-        var ptZ0 = new Vector32(0, 0, center.Z - z);
-        var ptZ1 = new Vector32(0, 0, center.Z + z);
+        var ptX0 = new Vector32(center.X - x, center.Y, center.Z);
+        var ptX1 = new Vector32(center.X + x, center.Y, center.Z);
+        var ptY0 = new Vector32(center.X, center.Y - y, center.Z);
+        var ptY1 = new Vector32(center.X, center.Y + y, center.Z);
+        var ptZ0 = new Vector32(center.X, center.Y, center.Z - z);
+        var ptZ1 = new Vector32(center.X, center.Y, center.Z + z);
         return [ptX0, ptX1, ptY0, ptY1, ptZ0, ptZ1];
     }
 
