@@ -155,9 +155,8 @@ internal partial class ProcessHelper
         // message after "Arguments used:".
         string processInfo = GetProcessInfo(tempFilePath, output);
         TimeSpan cpu = process.TotalProcessorTime;
-        // This takes TimeSpan.Seconds, the seconds part only (0 to 59), not the total, so a run of
-        // 75.4 s of CPU gives 15.
-        long milliseconds = cpu.Seconds;
+        // This takes the whole-second total of the CPU time, so a run of 75.4 s of CPU gives 75.
+        long milliseconds = (long)cpu.TotalSeconds;
         return new ProcessException(context + processInfo, milliseconds);
     }
 
