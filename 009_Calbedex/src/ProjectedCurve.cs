@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
+using System.Xml.Schema;
 
 /// <summary>
 /// Sheet mapping element whose segments are written as child elements after the base attributes.
@@ -51,7 +52,7 @@ internal sealed class ProjectedCurve : ElementPlacement
     {
         XElement xelement = base.ToXml(projectPoint);
 
-        xelement.SetAttributeValue("xsi:type", "ProjectTranslation");
+        xelement.SetAttributeValue(XNamespace.Get(XmlSchema.InstanceNamespace) + "type", "ProjectTranslation");
 
         xelement.SetAttributeValue("preferredOption", TextSanitizer.Scrub(sheetName, ""));
 
@@ -211,7 +212,8 @@ internal sealed class ProjectedCurve : ElementPlacement
 
             MappingEntry keySorter = new()
             {
-                Id = keySorterElement.Attribute("type")?.Value ?? keySorterElement.Attribute("type").Value,
+                Id = keySorterElement.Attribute("type")?.Value,
+                Comment = keySorterElement.Attribute("elementId")?.Value,
                 IsHidden = keySorterElement.Attribute("isAbove") != null,
                 Start = start,
                 End = end,
