@@ -4,10 +4,11 @@ internal sealed class ReleaseVersion : IComparable
 {
     private string label;
     private int number;
+    private int minor;
 
     /// <summary>
-    /// Accepts exactly one dot; the parts are joined as digits, so "1.10" gives 110 and "11.0" also
-    /// gives 110.
+    /// Accepts exactly one dot; the parts are read as the major and the minor number, which are
+    /// compared in that order.
     /// </summary>
     public ReleaseVersion(string text)
     {
@@ -19,7 +20,8 @@ internal sealed class ReleaseVersion : IComparable
                 throw new ArgumentException();
             }
 
-            number = int.Parse(parts[0] + parts[1]);
+            number = int.Parse(parts[0]);
+            minor = int.Parse(parts[1]);
             label = text;
         }
         catch
@@ -30,24 +32,31 @@ internal sealed class ReleaseVersion : IComparable
         }
     }
 
+    private static int Compare(ReleaseVersion left, ReleaseVersion right)
+    {
+        return left.number != right.number
+            ? left.number.CompareTo(right.number)
+            : left.minor.CompareTo(right.minor);
+    }
+
     public static bool operator <(ReleaseVersion left, ReleaseVersion right)
     {
-        return left.number < right.number;
+        return Compare(left, right) < 0;
     }
 
     public static bool operator >(ReleaseVersion left, ReleaseVersion right)
     {
-        return left.number > right.number;
+        return Compare(left, right) > 0;
     }
 
     public static bool operator <=(ReleaseVersion left, ReleaseVersion right)
     {
-        return left.number <= right.number;
+        return Compare(left, right) <= 0;
     }
 
     public static bool operator >=(ReleaseVersion left, ReleaseVersion right)
     {
-        return left.number >= right.number;
+        return Compare(left, right) >= 0;
     }
 
     public string GetLabel()
@@ -59,7 +68,7 @@ internal sealed class ReleaseVersion : IComparable
     {
         ReleaseVersion other = obj as ReleaseVersion;
         // A null or non-ReleaseVersion argument throws a NullReferenceException here.
-        return number.CompareTo(other.number);
+        return Compare(this, other);
     }
 
     /// <summary>
