@@ -114,6 +114,7 @@ internal sealed class RemoteCallSerializer<T0, T1> {
             }
             result = converter.Deserialize(ex);
         }
+        errorMessages.Clear();
         string json = string.Empty;
         try {
             json = JsonConvert.SerializeObject(new ValueResultPair<object, ResponseStatus>(result, status), settings);
