@@ -366,7 +366,7 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 				if (hasAngle)
 					rotation = -angle;
 
-				offset = PointExtensions.ToPoint(position);
+				offset = PointExtensions.ToPoint(new XYZ(position.Y, position.Z, position.X));
 				// Subtract the centre point rotated by the model rotation, then turn the result a
 				// quarter turn about Y. If the order changes, the offset comes out in the wrong
 				// frame.
