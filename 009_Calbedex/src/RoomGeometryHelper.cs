@@ -53,9 +53,9 @@ public static class RoomGeometryHelper
                     {
                         List<ItemHolder> triangles = GetAreaTriangles(vp, a, frame, offset, exporter, out double minZ, out double maxZ);
                         Level level = a.Level;
-                        // First throws if the descriptor list has no entry with this parameter id,
-                        // for example when the property filter leaves it out.
-                        string areaText = parameters.First(x => (long)x.ParameterId == -1006902L).Label;
+                        // The descriptor list may have no entry with this parameter id, for
+                        // example when the property filter leaves it out; the text is then null.
+                        string areaText = parameters.FirstOrDefault(x => (long)x.ParameterId == -1006902L).Label;
                         if (!double.TryParse(areaText, out double areaValue))
                             FileLogger.Warn($"{StringTable.Get(1874167744)}{vp.Name}{StringTable.Get(1874167783)}{areaText}{StringTable.Get(1874128287)}", null);
                         else if (!MatchesArea(triangles, areaValue))
