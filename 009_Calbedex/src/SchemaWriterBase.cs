@@ -583,7 +583,7 @@ internal abstract partial class SchemaWriterBase
                 Source = descriptor,
                 Description = propertyInfo.GetCustomAttributes(typeof(MemberOptionsAttribute), inherit: true).Select((object attribute) => ((MemberOptionsAttribute)attribute).Alias).FirstOrDefault(),
                 IsEnabled = propertyInfo.GetCustomAttributes(typeof(MemberOptionsAttribute), inherit: true).Select((object attribute) => ((MemberOptionsAttribute)attribute).IsHidden).FirstOrDefault(),
-                IsVisible = !flag && dataMemberAttribute != null ? dataMemberAttribute.IsRequired : true
+                IsVisible = dataMemberAttribute == null || dataMemberAttribute.IsRequired
             });
         }
         FieldInfo[] fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public);
