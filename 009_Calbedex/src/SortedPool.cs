@@ -239,7 +239,7 @@ internal sealed class SortedPool<T> where T : class
 
         index = -(index + 1);
         items[index] = null;
-        while (count > 0 && (object)items[order[count - 1]] == null)
+        while (sorted && count > 0 && (object)items[order[count - 1]] == null)
         {
             count--;
         }
