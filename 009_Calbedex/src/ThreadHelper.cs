@@ -19,9 +19,13 @@ internal static class ThreadHelper
 
     public static void RunExclusive()
     {
-        // The release runs on the captured context's thread, so it only succeeds if that thread
-        // owns the mutex.
-        Send(() => Mutex.ReleaseMutex(), null);
+        // The mutex is taken and released on the captured context's thread, which so owns it
+        // when it releases it.
+        Send(() =>
+        {
+            Mutex.WaitOne();
+            Mutex.ReleaseMutex();
+        }, null);
     }
 
     public static void Send(Action action, object? state)
