@@ -78,7 +78,7 @@ internal class TypeNameNode : NamedEntity
 		{
 			int index = text.IndexOf('`');
 			// Drops the backtick and arity, so "Dictionary`2" becomes "Dictionary".
-			text = type.Name.Substring(0, index);
+			text = index < 0 ? text : type.Name.Substring(0, index);
 		}
 		return text;
 	}
