@@ -38,10 +38,10 @@ internal sealed class ExportQuotaTracker {
         }
 
         int num = apiService.GetBuildingInfo(projectId, version).GetRows();
-        // Accumulates on every call, comparing fresh usage against the figure read at
+        // Recomputed on every call, comparing fresh usage against the figure read at
         // construction, not against the previous call. If usage drops from 500 to 450 and stays
-        // there, each further call adds another 50.
-        freedSinceStart += initialUsage - num;
+        // there, the freed amount stays at 50.
+        freedSinceStart = initialUsage - num;
         reservedTotal += bytes;
         // Projected usage: starting usage plus everything reserved so far, minus what the backend
         // reports as freed. A value above quotaLimit refuses the export.
