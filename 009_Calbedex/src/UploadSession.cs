@@ -616,8 +616,8 @@ internal sealed class UploadSession
         IEnumerable<(string, string, bool)> columns, IEnumerable<(long, string, bool)> existingColumns)
     {
         // This inner join emits one option per matching column and existing pair, and each one
-        // carries the existing max size. The Concat below then adds every column again with a null
-        // max size, so a matched column appears at least twice in the selection.
+        // carries the existing max size. The Concat below then adds each column with no matching
+        // existing entry, with a null max size.
         IEnumerable<ExportOptions2> joinedOptions = columns.Join(existingColumns,
             column => column.Item1,
             existing => existing.Item2,
@@ -631,7 +631,7 @@ internal sealed class UploadSession
                 return options;
             });
 
-        IEnumerable<ExportOptions2> columnOptions = columns.Select(column =>
+        IEnumerable<ExportOptions2> columnOptions = columns.Where(column => !existingColumns.Any(existing => existing.Item2 == column.Item1)).Select(column =>
         {
             ExportOptions2 options = new ExportOptions2();
             options.SetTitle(column.Item2);
