@@ -158,8 +158,8 @@ internal static class ValidatorExtensions
 	{
 		return source.Must((list) =>
 		{
-			// Strict less-than: with maxCount 5, a list of 4 passes and a list of 5 fails.
-			var result = list.Count < maxCount;
+			// Inclusive limit: with maxCount 5, a list of 5 passes and a list of 6 fails.
+			var result = list.Count <= maxCount;
 			return result;
 		})
 		.WithMessage(MessageCatalog.ErrorMessages.TooManyElements());
@@ -173,7 +173,7 @@ internal static class ValidatorExtensions
 			{
 				// EndsWith with no comparison argument is culture-sensitive and case-sensitive; an
 				// empty states list always fails.
-				var result = states.Any(state => input.EndsWith(state));
+				var result = input != null && states.Any(state => input.EndsWith(state));
 
 				if (!result)
 				{
