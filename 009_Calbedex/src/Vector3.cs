@@ -635,9 +635,9 @@ public struct Vector3
 
     public bool HasInvalidComponent()
     {
-        // Returns true only when every component is finite, so a NaN or infinite component gives
-        // false.
-        return !(float.IsNaN(this.X) || float.IsInfinity(this.X) || (float.IsNaN(this.Y) || float.IsInfinity(this.Y)) || (float.IsNaN(this.Z) || float.IsInfinity(this.Z)));
+        // Returns true when any component is NaN or infinite, so a vector of finite components
+        // gives false.
+        return float.IsNaN(this.X) || float.IsInfinity(this.X) || (float.IsNaN(this.Y) || float.IsInfinity(this.Y)) || (float.IsNaN(this.Z) || float.IsInfinity(this.Z));
     }
 
     public static Vector3 Parse(string s)
