@@ -1,4 +1,5 @@
 using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.ComponentModel;
@@ -80,9 +81,9 @@ internal abstract class ViewerHost : WebViewPluginBase
         }
 
         _editorProcess = null;
+        _disposed = true;
         _pipe?.Dispose();
         _pipe = null;
-        _disposed = true;
         base.Release(true);
     }
 
@@ -168,6 +169,10 @@ internal abstract class ViewerHost : WebViewPluginBase
         string messageString = streamReader.ReadLine();
         previousNamedPipeServerStream.Disconnect();
         previousNamedPipeServerStream.BeginWaitForConnection(new AsyncCallback(this.PipeServerConnection), previousNamedPipeServerStream);
+        if (messageString == null)
+        {
+            return;
+        }
 
         // A zero-timeout probe. While ProcessMessage holds the lock the message is dropped, not
         // queued. The lock is released at once, and the real work is posted to the UI thread.
@@ -216,9 +221,19 @@ internal abstract class ViewerHost : WebViewPluginBase
     {
         lock (_sendProgressLocker)
         {
-            // Parse throws on malformed JSON or a missing action field. Only a matching action is
+            // Malformed JSON or a missing action field counts as no match. Only a matching action is
             // forwarded and the window raised, and anything else shows the info dialog.
-            if (JObject.Parse(messageString)[SolteNex.Language.KeyLabel.SharedErrorLog.PluginError_Unknown_EditorBridge_Action].Value<string>() == SolteNex.Language.KeyLabel.Label.MainLabelError)
+            JObject message;
+            try
+            {
+                message = JObject.Parse(messageString);
+            }
+            catch (JsonReaderException)
+            {
+                EnvironmentLauncher.ShowInfoDialog();
+                return;
+            }
+            if ((message[SolteNex.Language.KeyLabel.SharedErrorLog.PluginError_Unknown_EditorBridge_Action] as JValue)?.Value<string>() == SolteNex.Language.KeyLabel.Label.MainLabelError)
             {
                 CreateMessageHandler().SetValue(messageString);
                 BringToForeground();
