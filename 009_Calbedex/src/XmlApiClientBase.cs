@@ -395,14 +395,11 @@ public abstract partial class XmlApiClientBase
         System.Xml.Linq.XElement result = null;
         try
         {
-            System.Net.WebRequest webRequest = CreateRequest(request);
             if (IsHttpClientEnabled())
             {
-                // The HttpClient branch uses only the URI of the prepared request and
-                // re-serializes the request document itself as a string body.
-                string body = request.Element.Document.ToString();
-                var httpRequestMessage = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, webRequest.RequestUri);
-                httpRequestMessage.Content = new System.Net.Http.StringContent(body, System.Text.Encoding.UTF8, StringTable.Get(1874156075));
+                // The HttpClient branch builds its own message, including any attachments as
+                // multipart content.
+                var httpRequestMessage = CreateHttpRequestMessage(request);
                 using (System.IO.Stream stream = new ApiClient2().SendChecked(httpRequestMessage).Content.ReadAsStreamAsync().GetAwaiter()
                            .GetResult())
                 {
@@ -411,6 +408,7 @@ public abstract partial class XmlApiClientBase
             }
             else
             {
+                System.Net.WebRequest webRequest = CreateRequest(request);
                 using (System.Net.WebResponse webResponse = webRequest.GetResponse())
                 {
                     using (System.IO.Stream stream2 = webResponse.GetResponseStream())
