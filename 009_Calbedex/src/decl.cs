@@ -258,15 +258,15 @@ internal sealed class PluginFileMapper : FileUploadMapper<PluginConfig, ProjectI
         }
         // GetEmail is called again here instead of reusing the value checked just before.
         file.FileName = !string.IsNullOrWhiteSpace(user?.GetEmail()) ? user?.GetEmail() : file.FileName;
-        if (user is BoxPropertyFilter || services is SlideContent)
+        if (user is BoxPropertyFilter boxFilter)
         {
-            file.BoxData = PluginWeb_BoxData.From((BoxPropertyFilter)user);
+            file.BoxData = PluginWeb_BoxData.From(boxFilter);
         }
         else
         {
-            if (user is Attachment || services is ItemCollectionHolder)
+            if (user is Attachment || (services is ItemCollectionHolder && user == null))
             {
-                file.BoxData = PluginWeb_BoxData.From((Attachment)user, services);
+                file.BoxData = PluginWeb_BoxData.From(user as Attachment, services);
             }
         }
     }
