@@ -115,6 +115,9 @@ public class Document : IDisposable
 
     public bool IsModified { get; set; }
 
+    /// <summary>A stand-in document stays valid: it is never closed.</summary>
+    public bool IsValidObject => true;
+
     public ProjectInfo ProjectInformation { get; }
 
     public View ActiveView { get; }
