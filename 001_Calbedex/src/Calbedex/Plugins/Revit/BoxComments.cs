@@ -67,6 +67,7 @@ namespace Calbedex.Plugins.Revit
             return true;
         }
 
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         internal struct OsVersionInfo
         {
             // The Size field must be set to Marshal.SizeOf(typeof(OsVersionInfo))
