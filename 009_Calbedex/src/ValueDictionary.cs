@@ -23,8 +23,8 @@ internal sealed class ValueDictionary<T0> : Dictionary<string, T0>
                 return false;
             }
 
-            // Values are compared with Equals, so a null value in left throws here.
-            return left.Keys.All(key => right.TryGetValue(key, out T0 value) && left[key].Equals(value));
+            // Values are compared with the default equality comparer, which accepts null values.
+            return left.Keys.All(key => right.TryGetValue(key, out T0 value) && EqualityComparer<T0>.Default.Equals(left[key], value));
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ internal sealed class ValueDictionary<T0> : Dictionary<string, T0>
                 // Lower-casing keys only makes hashes coarser, since equal dictionaries have
                 // identical keys; it never separates equal ones.
                 hash = hash * 31 + key.ToLowerInvariant().GetHashCode();
-                hash = hash * 31 + dictionary[key].GetHashCode();
+                hash = hash * 31 + EqualityComparer<T0>.Default.GetHashCode(dictionary[key]);
             }
 
             return hash;
