@@ -38,8 +38,8 @@ sealed class ComparableDictionary<T0>
                 T0 val;
                 if (y.TryGetValue(key, out val))
                 {
-                    // Calls Equals on x's value, so a null value stored in x throws here.
-                    return x[key].Equals(val);
+                    // Compared with the default equality comparer, which accepts null values.
+                    return EqualityComparer<T0>.Default.Equals(x[key], val);
                 }
                 else
                 {
@@ -62,7 +62,7 @@ sealed class ComparableDictionary<T0>
                     // Lower-casing the key only merges hash buckets, while Equals still compares
                     // keys exactly.
                     hash = hash * 31 + key.ToLowerInvariant().GetHashCode();
-                    hash = hash * 31 + obj[key].GetHashCode();
+                    hash = hash * 31 + EqualityComparer<T0>.Default.GetHashCode(obj[key]);
                 }
 
                 // finalized hash
