@@ -153,13 +153,16 @@ internal sealed class ClientCodeWriter : SerializationHelpers
                 arguments.Append(ResourceStringLoader.LookupString(1372496490));
                 // The overlay parameter's text depends on isFirst, because it is either the only
                 // parameter or follows others.
-                syncMethods.Append(isFirst ? ResourceStringLoader.LookupString(1372496401) : ResourceStringLoader.LookupString(1372496438));
+                string overlayParameter = isFirst ? ResourceStringLoader.LookupString(1372496401) : ResourceStringLoader.LookupString(1372496438);
+                syncMethods.Append(overlayParameter);
+                asyncMethods.Append(overlayParameter);
+                callbackMethods.Append(overlayParameter);
             }
             syncMethods.AppendLine(ResourceStringLoader.LookupString(1372496398));
             asyncMethods.AppendLine(ResourceStringLoader.LookupString(1372496398));
             // The callback parameter always comes last, so a separator is needed only when
             // parameters came before it.
-            if (!isFirst)
+            if (!isFirst || operation.EnableOverlay)
             {
                 callbackMethods.Append(ResourceStringLoader.LookupString(1372523730));
             }
