@@ -162,7 +162,10 @@ internal sealed class ApiDocumentWriter : SchemaWriterBase
                 if (service.IsDeleted)
                 {
                     callArguments.Append(StringTable.kjf(1874154743));
-                    fullBlock.Append(first ? StringTable.kjf(1874154670) : StringTable.kjf(1874154635));
+                    var deletedParameter = first ? StringTable.kjf(1874154670) : StringTable.kjf(1874154635);
+                    fullBlock.Append(deletedParameter);
+                    extendedBlock.Append(deletedParameter);
+                    compactBlock.Append(deletedParameter);
                 }
 
                 fullBlock.AppendLine(StringTable.kjf(1874154579));
@@ -170,7 +173,7 @@ internal sealed class ApiDocumentWriter : SchemaWriterBase
 
                 // Compact form always adds one more trailing parameter, so a separator is needed
                 // whenever earlier parameters exist.
-                if (!first)
+                if (!first || service.IsDeleted)
                 {
                     compactBlock.Append(StringTable.kjf(1874131710));
                 }
