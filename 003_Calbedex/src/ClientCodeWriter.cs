@@ -213,7 +213,10 @@ internal sealed class ClientCodeWriter : CodeWriterBase
             if (method.IsShared)
             {
                 arguments.Append(StringTable.Get(1859401458));
-                syncMethods.Append(first ? StringTable.Get(1859401003) : StringTable.Get(1859400966));
+                var sharedParameter = first ? StringTable.Get(1859401003) : StringTable.Get(1859400966);
+                syncMethods.Append(sharedParameter);
+                asyncMethods.Append(sharedParameter);
+                callbackMethods.Append(sharedParameter);
             }
 
             syncMethods.AppendLine(StringTable.Get(1859401038));
@@ -221,7 +224,7 @@ internal sealed class ClientCodeWriter : CodeWriterBase
 
             // The callback parameter always comes last, so a separator is needed only when
             // ordinary parameters come before it.
-            if (!first)
+            if (!first || method.IsShared)
             {
                 callbackMethods.Append(StringTable.Get(1859513625));
             }
