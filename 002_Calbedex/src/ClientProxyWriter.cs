@@ -206,14 +206,17 @@ internal sealed class ClientProxyWriter : ItemDescriber
                     if (node.IncludeLinks)
                     {
                         parameterBuilder.Append(StringResolver.ResolveString(-1736954302));
-                        typeReferenceBuilder.Append(first ? StringResolver.ResolveString(-1736954469) : StringResolver.ResolveString(-1736954442));
+                        string linkParameter = first ? StringResolver.ResolveString(-1736954469) : StringResolver.ResolveString(-1736954442);
+                        typeReferenceBuilder.Append(linkParameter);
+                        typedNodes.Append(linkParameter);
+                        decoratedNodes.Append(linkParameter);
                     }
                     typeReferenceBuilder.AppendLine(StringResolver.ResolveString(-1736954370));
                     typedNodes.AppendLine(StringResolver.ResolveString(-1736954370));
 
                     // The decorated signature gets a trailing separator only when it has
                     // parameters, because the return part is appended right after.
-                    if (!first)
+                    if (!first || node.IncludeLinks)
                     {
                         decoratedNodes.Append(StringResolver.ResolveString(-1736837719));
                     }
