@@ -108,9 +108,9 @@ internal sealed class ElementGroup : ShapeBase
     internal static ElementGroup FromXml(XElement element, int column)
     {
         List<ShapeBase> children = new List<ShapeBase>();
-        // Descendants walks the whole subtree, not just direct children, so nested elements are
-        // parsed too; elements the parser rejects are skipped.
-        foreach (XElement descendant in element.Descendants().ToList())
+        // Elements returns only direct children; nested groups parse their own children. Elements
+        // the parser rejects are skipped.
+        foreach (XElement descendant in element.Elements().ToList())
         {
             ShapeBase child = ShapeBase.ParseElement(descendant, column);
             if (child == null)
