@@ -88,9 +88,9 @@ internal sealed class ShapeGroup : LayoutElement
     internal static ShapeGroup FromXml(XElement element, int index)
     {
         List<LayoutElement> children = new List<LayoutElement>();
-        // Descendants walks every nested level, not only direct children; elements that Parse
-        // returns null for are skipped.
-        foreach (XElement descendant in element.Descendants().ToList())
+        // Elements returns only direct children, since nested groups parse their own; elements
+        // that Parse returns null for are skipped.
+        foreach (XElement descendant in element.Elements().ToList())
         {
             LayoutElement child = LayoutElement.Parse(descendant, index);
             if (child == null)
