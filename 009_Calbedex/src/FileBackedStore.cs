@@ -36,7 +36,12 @@ internal sealed class FileBackedStore : IHierarchyNode
         }
 
         // The file is read again so that freshly saved state is returned; if the child also
-        // produced blank text, the method still returns null.
+        // produced blank text or the save failed, the method still returns null.
+        if (!File.Exists(_stateFilePath))
+        {
+            return null;
+        }
+
         string json = File.ReadAllText(_stateFilePath);
 
         if (string.IsNullOrWhiteSpace(json))
