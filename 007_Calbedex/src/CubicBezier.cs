@@ -62,8 +62,8 @@ internal sealed class CubicBezier : ElementBase
 
 	/// <summary>
 	/// Solves a*t^2 + b*t + c = 0 after scaling by the smallest nonzero coefficient magnitude, so
-	/// the 1E-10 cutoffs are relative. Throws if all three are zero; if a and b both vanish
-	/// after scaling there are no roots.
+	/// the 1E-10 cutoffs are relative. Returns no roots if all three are zero, or if a and b both
+	/// vanish after scaling.
 	/// </summary>
 	private List<double> SolveQuadratic(double a, double b, double c)
 	{
@@ -78,7 +78,7 @@ internal sealed class CubicBezier : ElementBase
 		}
 		if (num < 1E-15)
 		{
-			throw new Exception("Zero cubic parameters[SolveQuadratic]");
+			return new List<double>();
 		}
 		a /= num;
 		if (Math.Abs(a) < 1E-10)
