@@ -318,8 +318,8 @@ internal sealed class CubicBezier : LayoutElement
 
     /// <summary>
     /// Roots of a*t^2 + b*t + c. The coefficients are first divided by the smallest nonzero
-    /// magnitude, and terms below 1e-10 are then treated as zero. It throws when all coefficients
-    /// are (near) zero; when a and b are both zero it returns no roots.
+    /// magnitude, and terms below 1e-10 are then treated as zero. It returns no roots when all
+    /// coefficients are (near) zero, or when a and b are both zero.
     /// </summary>
     private List<double> DoTheMath(double a, double b, double c)
     {
@@ -329,7 +329,7 @@ internal sealed class CubicBezier : LayoutElement
         if (num == 0.0 || (c != 0.0 && Math.Abs(c) < num))
             num = Math.Abs(c);
         if (num < 1E-15)
-            throw new Exception(StringResolver.Resolve(539552086));
+            return new List<double>();
         a /= num;
         if (Math.Abs(a) < 1E-10)
             a = 0.0;
