@@ -352,6 +352,7 @@ internal sealed class DocumentExporter
         // page number twice would throw on the duplicate key.
         properties.Add(string.Format(ResourceStringLoader.LookupString(1372502126), pageNumber), offsetX.ToString());
         properties.Add(string.Format(ResourceStringLoader.LookupString(1372502080), pageNumber), offsetY.ToString());
+        pageNumber++;
         writer.Write(ResourceStringLoader.LookupString(1372502074)).Write(page.GetStartPoint()).Write(page.GetEndPoint()).Write(state).Write(GetDocument().qma()).Write(history).Write(hasClipBox).Write(clipBoxMin).Write(clipBoxMax).EndLine();
         pageOpen = true;
     }
