@@ -1317,14 +1317,14 @@ public class DrawingConverter
     {
         BoundingBox2 bounds = BuildEntityBounds(entities, false, true, null);
         writer.WriteRaw("<!-- Product version of this file is:  -->\n");
-        writer.WriteStartElement("dvg");
+        writer.WriteStartElement("dvg", "http://www.calbedex.com/dvgv1");
         writer.WriteAttributeString("xmlns", "http://www.calbedex.com/dvgv1");
         writer.WriteAttributeString("ll", bounds.Min.X.ToString(Cultures.hag) + "," + bounds.Min.Y.ToString(Cultures.hag));
         writer.WriteAttributeString("ur", bounds.Max.X.ToString(Cultures.hag) + "," + bounds.Max.Y.ToString(Cultures.hag));
         writer.WriteAttributeString("filetype", fileType.ToString());
         foreach (PageMarker marker in markers)
         {
-            marker.ToXElement().WriteTo(writer);
+            (marker ?? new PageMarker { Name = string.Empty, IsHidden = true }).ToXElement().WriteTo(writer);
         }
 
         foreach (ElementBase entity in entities)
@@ -1338,7 +1338,7 @@ public class DrawingConverter
 
     public static XElement BuildDrawingXml(List<ElementBase> entities, List<PageMarker> markers, int precision)
     {
-        XElement xElement = new XElement("dvg");
+        XElement xElement = new XElement(XName.Get("dvg", "http://www.calbedex.com/dvgv1"));
         xElement.Add(new XAttribute("xmlns", "http://www.calbedex.com/dvgv1"));
         if (entities != null)
         {
@@ -1348,7 +1348,7 @@ public class DrawingConverter
             xElement.Add(new XAttribute("ur", bounds.Max.X.ToString(format, Cultures.hag) + "," + bounds.Max.Y.ToString(format, Cultures.hag)));
             foreach (PageMarker marker in markers ?? new List<PageMarker>())
             {
-                xElement.Add(marker.ToXElement());
+                xElement.Add((marker ?? new PageMarker { Name = string.Empty, IsHidden = true }).ToXElement());
             }
 
             foreach (ElementBase entity in entities)
