@@ -126,7 +126,7 @@ internal sealed class GridProjector
     public static Vector2 ToLocalPoint(FontRecord model, Vector2 point, Func<double[], string, string, double[]> calcElevations)
     {
         #pragma warning disable format
-        var rotated1 = ApplyFlip(model, point);
+        var rotated1 = ApplyFlip(model, point * (1d / model.ScaleFactor));
         var addedSubtracted = RotateBack(model, rotated1) * (1d/(model.Metrics?.Width ?? 1)) - new Vector2(model.Metrics?.Left ?? 0, model.Metrics?.Top ?? 0);
         var line = GetGridOffset(model.Alignment, addedSubtracted, false);
         var resp = addedSubtracted - line;
