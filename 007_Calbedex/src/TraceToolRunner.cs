@@ -78,7 +78,7 @@ internal sealed partial class TraceToolRunner : ProcessRunner
 		// The quoted paths are joined into one argument. The tool's result is then checked through
 		// the log written at resultPath.
 		string joinedPaths = string.Join(ResourceStringLoader.LookupString(1372480798), paths);
-		ProcessRunner.RunProcess(ProcessRunner.CreateStartInfo(ResourceStringLoader.LookupString(1372516864) + joinedPaths + ResourceStringLoader.LookupString(1372535064) + resultPath, ToolFileName, ResourceStringLoader.LookupString(1372478044)), timeout, memoryLimit, ToolFileName);
+		ProcessRunner.RunProcess(ProcessRunner.CreateStartInfo(ResourceStringLoader.LookupString(1372516864) + joinedPaths + ResourceStringLoader.LookupString(1372535064) + ProcessRunner.WrapValue(resultPath), ToolFileName, ResourceStringLoader.LookupString(1372478044)), timeout, memoryLimit, ToolFileName);
 		CheckLogForErrors(resultPath);
 	}
 
