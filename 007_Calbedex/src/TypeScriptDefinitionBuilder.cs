@@ -561,7 +561,7 @@ internal sealed class TypeScriptDefinitionBuilder
                             {
                                 // When aliases are off, a reference whose model has the same name
                                 // as this class is skipped.
-                                if (GetEmitAliases() || !definition.__n851149818c968f40c1794003().Equals(reference))
+                                if (GetEmitAliases() || !definition.__n851149818c968f40c1794003().Equals(modelName))
                                 {
                                     string path = ClrTypeHelper.nmr(definition.mta(), reference.GetSource().mta(), GetNameResolver()) + ResourceStringLoader.LookupString(1372536304) + ClrTypeHelper.nmp(modelName, false);
                                     // Paths that match a key of the resolver get an extra prefix
