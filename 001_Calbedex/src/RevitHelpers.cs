@@ -16,8 +16,8 @@ internal sealed class RevitHelpers
 
     public static void SaveCopy(Document document, string documentSavePath, bool overwrite)
     {
-        // The overwrite argument is ignored; existing files are always overwritten.
-        document.SaveAs(documentSavePath, new SaveAsOptions { OverwriteExistingFile = true });
+        // The overwrite argument decides whether an existing file may be overwritten.
+        document.SaveAs(documentSavePath, new SaveAsOptions { OverwriteExistingFile = overwrite });
     }
 
     public static bool MirrorFamilyInstance(Document document, FamilyInstance elementInstance, Line symmetryLine)
