@@ -240,7 +240,8 @@ public static class RevitDocumentHelpers
 		}
 		else
 		{
-			return ComputeSaltedHash(doc.GetElement(ElementIdExtensions.ToElementId(elementId)).UniqueId, viewId);
+			Element element = doc.GetElement(ElementIdExtensions.ToElementId(elementId));
+			return element == null ? null : ComputeSaltedHash(element.UniqueId, viewId);
 		}
 
 	}
