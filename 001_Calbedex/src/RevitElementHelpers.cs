@@ -821,7 +821,8 @@ public sealed partial class RevitElementHelpers
         {
             return null;
         }
-        return ComputeSaltedHash(doc.GetElement(elementID.ToElementId()).UniqueId, salt);
+        Element element = doc.GetElement(elementID.ToElementId());
+        return element == null ? null : ComputeSaltedHash(element.UniqueId, salt);
     }
 
     public static string HashWhenContainsMarker(string uniqueId, byte[] salt)
