@@ -63,7 +63,7 @@ internal sealed partial class OtpGenerator : System.IDisposable {
         return false;
     }
     public static OtpGenerator Create() {
-        return new OtpGenerator(MappingContext.Time, Calbedex.Shared.Util.OtpAlgorithm.SHA1, EmptySecret());
+        return new OtpGenerator(MappingContext.Time, Calbedex.Shared.Util.OtpAlgorithm.SHA1, null);
     }
     public static byte[] EmptySecret() {
         return new byte[0];
