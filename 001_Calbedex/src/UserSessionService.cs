@@ -122,7 +122,7 @@ internal sealed partial class UserSessionService
 					// Code against that login's salt.
 					if (current.CodeType == UserAuthenticationInputTypeEnum.HashedPassword)
 					{
-						text = UserSessionService.GetPasswordHashes(client, plainPassword, current.Code).PasswordHash;
+						text = UserSessionService.GetPasswordHashes(client, plainPassword ?? identity.Value, current.Code).PasswordHash;
 					}
 					// Every code is salted with the same nonce that is sent alongside in
 					// LoginSessionCreate, so the nonce must be created before this loop and reused
