@@ -141,12 +141,11 @@ internal sealed partial class AuthService
 				foreach (UserAuthenticationInput item in userAuthCodes)
 				{
 					string itemCode = item.Code;
-					// HashedPassword entries are first reduced to the salted password hash. This
-					// calls login.Trim(), so these entries need a non-null login, or the error
-					// surfaces as UserAuthException.
+					// HashedPassword entries are first reduced to the salted password hash. With no
+					// login, the identity's value stands in for it.
 					if (item.CodeType == UserAuthenticationInputTypeEnum.HashedPassword)
 					{
-						itemCode = BuildCredential(svc, login, item.Code).Hash;
+						itemCode = BuildCredential(svc, login ?? userID.Value, item.Code).Hash;
 					}
 					string saltedCode = OtpGenerator.HashWithSalt(itemCode, tokenStr);
 					// The original code type is kept; only the code is replaced.
@@ -223,7 +222,7 @@ internal sealed partial class AuthService
 			UserAuthenticationInput[] userAuthCodes)
 	{
 		ServiceChannel svc = Defaults2.CreateDefault();
-		// Passes no login, so any HashedPassword entry here ends in UserAuthException.
+		// Passes no login, so any HashedPassword entry here is hashed against the identity's value.
 		return CreateSession(svc, userID, null, userAuthCodes, apiCode);
 	}
 
