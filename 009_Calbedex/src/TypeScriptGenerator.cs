@@ -404,7 +404,7 @@ sealed class TypeScriptGenerator
 						hashSet.Add(referenceName);
 						if (!(propDef.GetTargetType() == item.GetOwner().GetTargetType()))
 						{
-							if (GetEmitKeys() || !propDef.GetName().Equals(item))
+							if (GetEmitKeys() || !propDef.GetName().Equals(referenceName))
 							{
 								string text = ContractFactory.GetRelativeNamespacePath(propDef.GetTargetType(), item.GetOwner().GetTargetType(), GetOptions()) + StringTable.kjf(1874119644) + ContractFactory.ToCamelCaseSegment(referenceName, false);
 								if (GetOptions().ContainsKeyIn(text))
