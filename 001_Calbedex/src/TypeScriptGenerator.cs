@@ -441,7 +441,7 @@ internal sealed class TypeScriptGenerator
                     if (ifcClass.GetSourceType() == reference.GetOwner().GetSourceType())
                         continue;
 
-                    if (GetEmitAliasTypes() || !ifcClass.Name.Equals(reference))
+                    if (GetEmitAliasTypes() || !ifcClass.Name.Equals(referenceName))
                     {
                         string importPath = NameSanitizer.GetRelativePath(ifcClass.GetSourceType(), reference.GetOwner().GetSourceType(), GetOptions())
                             + StringResolver.Resolve(539594735)
