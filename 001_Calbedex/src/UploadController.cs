@@ -524,15 +524,15 @@ internal sealed class UploadController
 
     public bool RefreshFromServer()
     {
-        // ToDictionary throws on a duplicate key, so items must have unique prefixes in admin
-        // projects and unique comments otherwise.
+        // Items sharing a prefix (admin projects) or comments (otherwise) keep the title of the
+        // first one.
         if (SessionManager.IsAdminProject())
         {
-            SetLookup(GetItems().ToDictionary(i => i.GetPrefix(), i => i.Title));
+            SetLookup(GetItems().GroupBy(i => i.GetPrefix()).ToDictionary(g => g.Key, g => g.First().Title));
         }
         else
         {
-            SetLookup(GetItems().ToDictionary(i => i.GetComments(), i => i.Title));
+            SetLookup(GetItems().GroupBy(i => i.GetComments()).ToDictionary(g => g.Key, g => g.First().Title));
         }
         List<ReportEntryBase> entries = new List<ReportEntryBase>();
         entries.AddRange(GetItems());
