@@ -176,9 +176,9 @@ internal sealed class TabbedWriter
 
     public TabbedWriter EndLine()
     {
-        // Trimming drops the trailing tab left by the last Append4; InsertLine does not trim, so
-        // lines it adds keep that tab.
-        lines.Add(builder.ToString().TrimEnd(Array.Empty<char>()));
+        // Only the tab left by the last Append4 is removed, so trailing empty fields stay;
+        // InsertLine does not trim, so lines it adds keep that tab.
+        lines.Add(builder.Length > 0 && builder[builder.Length - 1] == '\t' ? builder.ToString(0, builder.Length - 1) : builder.ToString());
         builder.Clear();
         return this;
     }
