@@ -168,9 +168,9 @@ internal sealed class RowWriter
 
 	public RowWriter EndRow()
 	{
-		// Trimming with an empty array removes all trailing whitespace, including the final tab
-		// and any whitespace ending the last value.
-		rows.Add(current.ToString().TrimEnd(Array.Empty<char>()));
+		// Only the tab left after the last field is removed; trailing empty fields and whitespace
+		// inside fields are kept.
+		rows.Add(current.Length > 0 && current[current.Length - 1] == '\t' ? current.ToString(0, current.Length - 1) : current.ToString());
 		current.Clear();
 		return this;
 	}
