@@ -173,9 +173,9 @@ internal sealed class LineWriter
 
 	public LineWriter EndLine()
 	{
-		// TrimEnd removes the final tab, and with it any other trailing whitespace in the last
-		// field.
-		lines.Add(buffer.ToString().TrimEnd());
+		// Only the tab left after the last field is removed; trailing empty fields and whitespace
+		// inside fields are kept.
+		lines.Add(buffer.Length > 0 && buffer[buffer.Length - 1] == '\t' ? buffer.ToString(0, buffer.Length - 1) : buffer.ToString());
 		buffer.Clear();
 		return this;
 	}
