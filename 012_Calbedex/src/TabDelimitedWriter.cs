@@ -169,8 +169,9 @@ internal sealed class TabDelimitedWriter
 
 	public TabDelimitedWriter EndLine()
 	{
-		// Trailing whitespace, including the final tab separator, is trimmed only here.
-		lines.Add(current.ToString().TrimEnd());
+		// Only the tab left after the last field is removed; trailing empty fields and whitespace
+		// inside fields are kept.
+		lines.Add(current.Length > 0 && current[current.Length - 1] == '\t' ? current.ToString(0, current.Length - 1) : current.ToString());
 		current.Clear();
 		return this;
 	}
