@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using Autodesk.Revit.DB;
@@ -143,6 +144,18 @@ namespace Calbedex.Tests.Folder009
                 view.GenLevel = new Level(document, new ElementId(43L), 10.0);
 
             Assert.Equal(planLike, SheetViewportExport.IsPlanView(view));
+        }
+
+        // The page exporter's lines keep an empty value at their end, so the map's count still
+        // matches the fields a reader finds.
+        [Fact]
+        public void PageLines_KeepAnEmptyLastField()
+        {
+            string[] fields = new TabbedWriter().Append4("props").AppendMap(new Dictionary<string, string> { { "Author", "" } }).EndLine().GetLines()[0].Split('\t');
+
+            Assert.Equal(4, fields.Length);
+            Assert.Equal("Author", fields[2]);
+            Assert.Equal("", fields[3]);
         }
 
         [Fact]
