@@ -160,10 +160,9 @@ public partial class XElementSerializer
     {
         try
         {
-            int value = int.Parse(GetRequiredAttributeValue(element, name));
-            // Zero and negative values are treated as absent, so a real 0 cannot be read through
-            // this method.
-            return value <= 0 ? (int?)null : value;
+            string text = GetRequiredAttributeValue(element, name);
+            // An empty value is treated as absent; any other text is parsed, so a real 0 reads as 0.
+            return string.IsNullOrEmpty(text) ? (int?)null : int.Parse(text);
         }
         catch (FormatException ex)
         {
@@ -569,11 +568,11 @@ public partial class XElementSerializer
     private static XElement LoadFromReader(TextReader textReader)
     {
         // CheckCharacters is off so input with characters invalid in XML still loads; DTDs are
-        // parsed but the null resolver stops external entities from being fetched.
+        // ignored and the null resolver stops external entities from being fetched.
         XmlReaderSettings settings = new XmlReaderSettings
         {
             CheckCharacters = false,
-            DtdProcessing = DtdProcessing.Parse,
+            DtdProcessing = DtdProcessing.Ignore,
             XmlResolver = null
         };
         using (XmlReader reader = XmlReader.Create(textReader, settings))
