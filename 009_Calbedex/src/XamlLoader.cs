@@ -14,7 +14,7 @@ public static class XamlLoader
     public static void LoadEmbeddedXaml(this FrameworkElement frameworkElement, string xamlFileName)
     {
         // The resource path is built in lower case, so callers may pass the file name in any case.
-        var fileName = xamlFileName.ToLower();
+        var fileName = xamlFileName.ToLowerInvariant();
         var assemblyName = Assembly.GetExecutingAssembly().GetName().Name;
         var path = StringTable.kjf(1874119644) + assemblyName + StringTable.kjf(1874086470) + fileName + StringTable.kjf(1874086516);
 
