@@ -18,7 +18,7 @@ public static class XamlLoader
     {
         // The resource path is built from the lowercased name, so callers may pass any casing of
         // the document name.
-        var name = documentName.ToLower();
+        var name = documentName.ToLowerInvariant();
         var assemblyName = Assembly.GetExecutingAssembly().GetName().Name;
         // For example, assembly "Foo" and document "Main" give
         // "/Foo;component/Resources/main.xaml".
