@@ -68,6 +68,13 @@ internal sealed class BoundingCircle
 		{
 			return;
 		}
+		if (!initialized)
+		{
+			SetCenter(other.GetCenter());
+			SetRadius(other.GetRadius());
+			initialized = other.initialized;
+			return;
+		}
 		Vector2 offset = other.GetCenter() - GetCenter();
 		double num = offset.Length();
 		double num2 = GetRadius();
@@ -99,8 +106,7 @@ internal sealed class BoundingCircle
 	}
 
 	/// <summary>
-	/// Grows the circle's axis-aligned square to take the point, then circumscribes that box. The
-	/// radius becomes half its diagonal, so repeated calls can grow past the tight bound.
+	/// Grows the circle just enough to take the point; a point already inside leaves it unchanged.
 	/// </summary>
 	public void Expand(Vector2 point)
 	{
@@ -109,15 +115,7 @@ internal sealed class BoundingCircle
 			SetCenter(point);
 			initialized = true;
 		}
-		(Vector2, Vector2) valueTuple = GetBoundsCorners();
-		Vector2 item = valueTuple.Item1;
-		Vector2 item2 = valueTuple.Item2;
-		item.X = Math.Min(item.X, point.X);
-		item.Y = Math.Min(item.Y, point.Y);
-		item2.X = Math.Max(item2.X, point.X);
-		item2.Y = Math.Max(item2.Y, point.Y);
-		SetCenter(Vector2.nfj(item, item2, 0.5));
-		SetRadius(Vector2.nex(item, item2) / 2.0);
+		MergeWith(Of(point, 0.0));
 	}
 
 	public (Vector2, Vector2) GetBoundsCorners()
