@@ -11,6 +11,7 @@ namespace Calbedex.Plugins.Revit
     public partial class BoxComments : IExternalCommand
     {
 
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         internal struct OsVersionInfoEx
         {
             internal int OsVersionInfoSize;
