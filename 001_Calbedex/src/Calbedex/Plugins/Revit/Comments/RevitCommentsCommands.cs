@@ -18,6 +18,7 @@ namespace Calbedex.Plugins.Revit.Comments
 	{
 		private readonly CommentsApplication _host;
 		private static Dictionary<ElementId, string> _ElementCache;
+		private static Document _ElementCacheDocument;
 
 		public RevitCommentsCommands(CommentsApplication host)
 		{
@@ -206,6 +207,11 @@ namespace Calbedex.Plugins.Revit.Comments
 
     private void CacheElements(Document doc)
     {
+      if (_ElementCacheDocument == null || !_ElementCacheDocument.IsValidObject || !_ElementCacheDocument.Equals(doc))
+      {
+        _ElementCache = new Dictionary<ElementId, string>();
+        _ElementCacheDocument = doc;
+      }
       LogicalOrFilter filterParentElements = new LogicalOrFilter(
         new ElementIsElementTypeFilter(inverted:false),
         new ElementIsElementTypeFilter(inverted:true));
