@@ -24,6 +24,7 @@ namespace Calbedex.Plugins.Revit.Comments
         /// keyed by ElementId with the formatted export guid as value.
         /// </summary>
         private static Dictionary<ElementId, string> _ElementCache = new();
+        private static Document _ElementCacheDocument;
 
         public bool CanCreate()
         {
@@ -227,6 +228,11 @@ namespace Calbedex.Plugins.Revit.Comments
 
         private static void CacheElements(Document doc)
         {
+            if (_ElementCacheDocument == null || !_ElementCacheDocument.IsValidObject || !_ElementCacheDocument.Equals(doc))
+            {
+                _ElementCache = new Dictionary<ElementId, string>();
+                _ElementCacheDocument = doc;
+            }
             // Element types OR non-types matches every element, so the cache covers types as well
             // as instances.
             var multiCatFilter = new LogicalOrFilter(
