@@ -557,6 +557,7 @@ internal sealed class HttpHelper
         if (!httpResponseMessage.IsSuccessStatusCode)
         {
             System.Net.HttpStatusCode statusCode = httpResponseMessage.StatusCode;
+            httpResponseMessage.Dispose();
             throw new System.Net.WebException(StringResolver.Resolve(539508682) + statusCode.ToString());
         }
         return httpResponseMessage;
