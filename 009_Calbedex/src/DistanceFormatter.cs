@@ -19,7 +19,7 @@ internal sealed class DistanceFormatter
 		// Always 0 to 7.
 		long designatorId = inches % 8;
 		string designator = _designators[designatorId];
-		return string.Format(@"{0}{1}{2}{3}", footInches < 0 ? "-" : string.Empty, feet, inchesOnly, designator);
+		return string.Format(@"{0}{1}'{2}{3}", footInches < 0 ? "-" : string.Empty, feet, inchesOnly, designator);
 	}
 
 	public static double ToMiles(double m)
