@@ -71,7 +71,7 @@ internal sealed class DocumentFileStore : ILocalizationService
                     // Line 1: hash, line 2: label, line 3 - n: content.
                     sr.ReadLine();
                     // Skips the hash line; ReadToEnd keeps any line breaks inside the content but
-                    // also returns the trailing newline that WriteLine added.
+                    // adds no trailing newline, since the content is written last without one.
                     content = new LabelPair { Label = sr.ReadLine(), Value = sr.ReadToEnd() };
                 }
             }
@@ -123,7 +123,7 @@ internal sealed class DocumentFileStore : ILocalizationService
                     // Line 1: hash, line 2: label, line 3 - n: content.
                     sw.WriteLine(newHash);
                     sw.WriteLine(currentContent.Label);
-                    sw.WriteLine(currentContent.Value);
+                    sw.Write(currentContent.Value);
                 }
 
                 LogMessage("Cached new value for Generic content for site right: " + id + ". No cached value was returned.");
