@@ -9,7 +9,7 @@ internal static class ExceptionExtensions
 	public static string DescribeSource(this Exception e)
 	{
 		int fileLineNumber = e.SourceStackFrame(out var stackFrame);
-		var methodInfo = stackFrame.GetMethod();
+		var methodInfo = stackFrame?.GetMethod();
 		string declaringTypeFullName = string.Empty;
 		// Some frames have no method, and the type name is left empty then; the line number is
 		// zero when no symbol file is present.
@@ -24,6 +24,6 @@ internal static class ExceptionExtensions
 		// Passing true asks for file and line data, and frame 0 is where the exception was thrown.
 		var st = new StackTrace(e, true);
 		sf = st.GetFrame(0);
-		return sf.GetFileLineNumber();
+		return sf?.GetFileLineNumber() ?? 0;
 	}
 }
