@@ -138,7 +138,8 @@ internal sealed class ExportPackage : IDisposable
         ZipArchiveWriter zipArc = new ZipArchiveWriter(this.MainArchivePath, true);
 
         ExportedFile planFile = this.Files.Find(f => f.FilePath == StringResolver.Resolve(539620330));
-        zipArc.AddFileEntry(Path.Combine(this.WorkDirectory, planFile.FilePath), planFile.FilePath);
+        if (planFile != null)
+            zipArc.AddFileEntry(Path.Combine(this.WorkDirectory, planFile.FilePath), planFile.FilePath);
         zipArc.AddFileEntry(Path.Combine(this.WorkDirectory, StringResolver.Resolve(539620209)), StringResolver.Resolve(539620209));
 
         string placementPath = Path.ChangeExtension(Path.Combine(this.WorkDirectory, Path.GetRandomFileName()), StringResolver.Resolve(539620180));
