@@ -319,11 +319,14 @@ internal sealed class DiagnosticLogger
     /// </summary>
     private void SendToLiveLog(LogEntry logEntry)
     {
-        LogsToSendToLiveLog.Enqueue(logEntry);
-        
-        if (LogsToSendToLiveLog.Count >= 1000)
+        lock (LogsToSendToLiveLog)
         {
-            LogsToSendToLiveLog.Dequeue(); 
+            LogsToSendToLiveLog.Enqueue(logEntry);
+        
+            if (LogsToSendToLiveLog.Count >= 1000)
+            {
+                LogsToSendToLiveLog.Dequeue(); 
+            }
         }
 
         if (!ConfigReader.IsLoaded())
@@ -333,13 +336,20 @@ internal sealed class DiagnosticLogger
 
         if (!ShouldLogToLiveLog())
         {
-            LogsToSendToLiveLog.Clear();
+            lock (LogsToSendToLiveLog)
+                LogsToSendToLiveLog.Clear();
             return;
         }
 
-        while (LogsToSendToLiveLog.Count > 0)
+        while (true)
         {
-            var l = LogsToSendToLiveLog.Dequeue();
+            LogEntry l;
+            lock (LogsToSendToLiveLog)
+            {
+                if (LogsToSendToLiveLog.Count == 0)
+                    break;
+                l = LogsToSendToLiveLog.Dequeue();
+            }
 
             try
             {
