@@ -287,12 +287,15 @@ internal sealed class Logger
 
     private void BufferForLiveLogging(LogEntry entry)
     {
-        _LoggingBuffer.Enqueue(entry);
-        // Keeps at most 999 entries waiting for live upload by dropping the oldest once the count
-        // reaches 1000.
-        if (_LoggingBuffer.Count >= 1000)
+        lock (_LoggingBuffer)
         {
-            _LoggingBuffer.Dequeue();
+            _LoggingBuffer.Enqueue(entry);
+            // Keeps at most 999 entries waiting for live upload by dropping the oldest once the
+            // count reaches 1000.
+            if (_LoggingBuffer.Count >= 1000)
+            {
+                _LoggingBuffer.Dequeue();
+            }
         }
 
         // While the settings are not loaded, entries stay buffered so they can be sent once live
@@ -305,13 +308,20 @@ internal sealed class Logger
         // With live logging disabled, the buffered entries are discarded rather than kept.
         if (!IsLiveLoggingEnabled())
         {
-            _LoggingBuffer.Clear();
+            lock (_LoggingBuffer)
+                _LoggingBuffer.Clear();
             return;
         }
 
-        while (_LoggingBuffer.Count > 0)
+        while (true)
         {
-            var bufferedEntry = _LoggingBuffer.Dequeue();
+            LogEntry bufferedEntry;
+            lock (_LoggingBuffer)
+            {
+                if (_LoggingBuffer.Count == 0)
+                    break;
+                bufferedEntry = _LoggingBuffer.Dequeue();
+            }
             try
             {
                 // Upload failures are swallowed per entry, and the buffer is emptied whatever the
