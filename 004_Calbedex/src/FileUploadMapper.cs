@@ -100,7 +100,7 @@ internal abstract class FileUploadMapper<T, R> {
         }
         // When only p matches, o is cast only if it is null, so the cast cannot throw.
         if (o is BoxFolderSource || (p is RecordCatalog && o is null)) {
-            e.BoxData = PluginWeb_BoxData.From((BoxFolderSource)o);
+            e.BoxData = o is BoxFolderSource b ? PluginWeb_BoxData.From(b) : new PluginWeb_BoxData();
         } else if (o is DirectoryNode || (p is FileNode && o is null)) {
             e.BoxData = PluginWeb_BoxData.From((DirectoryNode)o, p);
         }
