@@ -36,7 +36,8 @@ internal sealed class PluginFileValidator : AbstractValidator<PluginWeb_File>
         // A file needs a non-empty name and a folder id; BoxData itself must be non-null for the
         // folder rule to be evaluated.
         RuleFor(file => file.FileName).NotEmpty();
-        RuleFor(file => file.BoxData.FolderId).NotNull();
+        RuleFor(file => file.BoxData).NotNull();
+        RuleFor(file => file.BoxData.FolderId).NotNull().When(file => file.BoxData != null);
     }
 }
 
