@@ -414,8 +414,8 @@ internal sealed class FreeTypeFace : IGeometryReader
     /// </returns>
     public double GetLength(uint characterIndex)
     {
-        // This reads the glyph currently in FreeType's slot. The result depends on the last loaded
-        // glyph, not on characterIndex.
+        // Loads the glyph for characterIndex into FreeType's slot, then reads its metrics from it.
+        _freeTypeFace.LoadGlyph(characterIndex, LoadFlags.Default, LoadTarget.Normal);
         return (double)(_freeTypeFace.Glyph.Metrics.Height - _freeTypeFace.Glyph.Metrics.HorizontalBearingY) / (1024.0 * _lastPixelSize);
     }
 
