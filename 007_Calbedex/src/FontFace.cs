@@ -217,11 +217,11 @@ internal sealed class FontFace : IFontMetrics
     }
 
     /// <summary>
-    /// Reads the glyph slot left by the most recent load, not the glyph passed in, so it depends on
-    /// the call order.
+    /// Loads the glyph passed in into the slot, then reads its metrics from the slot.
     /// </summary>
     public double GetHeightAt(uint glyph)
     {
+        _face.LoadGlyph(glyph, SharpFont.LoadFlags.Default, LoadTarget.Normal);
         var r = _face.Glyph.Metrics.Height - _face.Glyph.Metrics.HorizontalBearingY;
         return (double)r / (GlyphSizeUnit * _scaleFactor);
     }
