@@ -488,7 +488,7 @@ internal sealed class GeometryUtils
         // remove index 0, shifting the list.
         for (int i = points.Count - 1; i >= 0; i--)
         {
-            if (points[i].cni(points[(i + 1) % points.Count]) < minDistance)
+            if (points.Count > 1 && points[i].cni(points[(i + 1) % points.Count]) < minDistance)
             {
                 points.RemoveAt((i + 1) % points.Count);
             }
