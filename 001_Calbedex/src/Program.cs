@@ -56,6 +56,8 @@ public sealed class PaletteColor
         // always differs from a missing one.
         if (a?.GetColor() == null && b?.GetColor() == null) return true;
         if (a?.GetColor() == null || b?.GetColor() == null || a.GetColor().IsValid != b.GetColor().IsValid) return false;
+        // Two invalid colours have no readable channels, so only the indexes are compared.
+        if (!a.GetColor().IsValid) return a.GetIndex() == b.GetIndex();
         // Two colours are equal only when they agree in validity, in all three RGB channels and in
         // their index.
         return a.GetColor().Red == b.GetColor().Red && a.GetColor().Green == b.GetColor().Green && a.GetColor().Blue == b.GetColor().Blue && a.GetIndex() == b.GetIndex();
