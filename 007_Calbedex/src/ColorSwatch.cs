@@ -39,6 +39,11 @@ public sealed class ColorSwatch
         {
             return false;
         }
+        // Two invalid colours have no readable channels, so only the sequences are compared.
+        if (!first.GetColor().IsValid)
+        {
+            return first.GetSequence() == second.GetSequence();
+        }
         bool sameRgb = first.GetColor().Red == second.GetColor().Red
             && first.GetColor().Green == second.GetColor().Green
             && first.GetColor().Blue == second.GetColor().Blue;
