@@ -130,7 +130,7 @@ public class DrawingLoader
             TextLabel label = entity as TextLabel;
             // Yields only labels with text that lie on a layer which is not off. Labels with
             // LastIndex -1 are left out. A null layer slot would throw here.
-            if (label != null && label.Text != null && label.Text != string.Empty && label.LastIndex >= 0 && !layers[label.LastIndex].IsOff)
+            if (label != null && label.Text != null && label.Text != string.Empty && label.LastIndex >= 0 && layers[label.LastIndex] != null && !layers[label.LastIndex].IsOff)
             {
                 yield return label;
             }
@@ -1313,7 +1313,7 @@ public class DrawingLoader
         writer.WriteAttributeString("d:type", type.ToString());
         foreach (LayerInfo layer in layers)
         {
-            layer.ToXml().WriteTo(writer);
+            (layer ?? new LayerInfo { LayerName = string.Empty, IsOff = true }).ToXml().WriteTo(writer);
         }
         foreach (LayoutElement member in picture)
         {
@@ -1338,7 +1338,7 @@ public class DrawingLoader
         rootItem.Add(new XAttribute("d:max", size.ief.X.ToString(format, Culture.InvariantCulture2) + "," + size.ief.Y.ToString(format, Culture.InvariantCulture2)));
         foreach (LayerInfo layer in layers ?? new List<LayerInfo>())
         {
-            rootItem.Add(layer.ToXml());
+            rootItem.Add((layer ?? new LayerInfo { LayerName = string.Empty, IsOff = true }).ToXml());
         }
         foreach (LayoutElement member in picture)
         {
