@@ -24,7 +24,7 @@ public class DrawingLoader
         foreach (Element2 entity in entities)
         {
             PathText text = entity as PathText;
-            if (text == null || text.Text == null || text.Text == string.Empty || text.plk < 0 || layers[text.plk].IsHidden)
+            if (text == null || text.Text == null || text.Text == string.Empty || text.plk < 0 || layers[text.plk] == null || layers[text.plk].IsHidden)
             {
                 continue;
             }
@@ -1258,7 +1258,7 @@ public class DrawingLoader
         writer.WriteAttributeString(StringResolver.ResolveString(-1736906194), type.ToString());
         foreach (var layer in layers)
         {
-            layer.ToXml().WriteTo(writer);
+            (layer ?? new LayerInfo { Name = string.Empty, IsHidden = true }).ToXml().WriteTo(writer);
         }
         foreach (Element2 entity in entities)
         {
@@ -1284,7 +1284,7 @@ public class DrawingLoader
             toret.Add(new XAttribute(StringResolver.ResolveString(-1736909220), box.dxw.X.ToString(fmt, NumberFormat.qfs) + StringResolver.ResolveString(-1736853839) + box.dxw.Y.ToString(fmt, NumberFormat.qfs)));
             foreach (var layer in layers ?? new List<LayerInfo>())
             {
-                toret.Add(layer.ToXml());
+                toret.Add((layer ?? new LayerInfo { Name = string.Empty, IsHidden = true }).ToXml());
             }
             foreach (Element2 entity in entities)
             {
