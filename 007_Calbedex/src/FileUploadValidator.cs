@@ -10,7 +10,9 @@ internal sealed class FileUploadValidator : AbstractValidator<PluginWeb_File>
     {
         // NotEmpty fails on null, on an empty string and on whitespace only.
         RuleFor(f => f.FileName).NotEmpty();
-        // Only the folder id is checked; a null BoxData makes this rule fail when it runs.
-        RuleFor(f => f.BoxData.FolderId).NotNull();
+        // BoxData must be set, and the folder id is checked only when it is, so a null BoxData
+        // produces a validation failure.
+        RuleFor(f => f.BoxData).NotNull();
+        RuleFor(f => f.BoxData.FolderId).NotNull().When(f => f.BoxData != null);
     }
 }
