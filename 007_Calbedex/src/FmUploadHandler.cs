@@ -34,7 +34,7 @@ internal sealed class FmUploadHandler : IModelConverter {
       // A nonzero base model id means one of the model ids counts as the base; the rest are logged
       // as other models.
       int baseModelCount = data.BaseBuildingModelId != 0L ? 1 : 0;
-      int otherModelCount = data.BuildingModelIds.Count - baseModelCount;
+      int otherModelCount = (data.BuildingModelIds?.Count ?? 0) - baseModelCount;
       Logger.LogDebug(string.Format(ResourceStringLoader.LookupString(1372567517), baseModelCount, otherModelCount), null);
 
       bool uploaded;
