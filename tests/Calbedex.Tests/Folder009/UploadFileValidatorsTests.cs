@@ -57,5 +57,14 @@ namespace Calbedex.Tests.Folder009
             Assert.True(new FileValidator().Validate(withFolder).IsValid);
             Assert.False(new FileValidator().Validate(withoutFolder).IsValid);
         }
+
+        [Fact]
+        public void TheDefaultCheckRefusesAFileWithoutBoxData()
+        {
+            var withoutBoxData = File();
+            withoutBoxData.BoxData = null;
+
+            Assert.False(new FileValidator().Validate(withoutBoxData).IsValid);
+        }
     }
 }
