@@ -506,6 +506,7 @@ internal static class ApiTypeMapper
                             completeNamespace.Append(ToJsonPropertyName(referenceNode.Name, false) + StringResolver.ResolveString(
                                 -1736854532));
                         }
+                        break;
                     }
                 }
             }
