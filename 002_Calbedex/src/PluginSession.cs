@@ -945,7 +945,7 @@ internal sealed class PluginSession
 		}
 
 		PluginUserData userData = GetContext().dtu().gam(GetUser()?.Guid);
-		DateTime? lastProjectOpen = userData.LastLogProjectOpen;
+		DateTime? lastProjectOpen = userData?.LastLogProjectOpen;
 		// Both flags must hold; the non-short-circuit & evaluates both sides, but both already
 		// test LastLogProjectOpen.
 		bool openedAfterProduct = lastProjectOpen.HasValue && lastProjectOpen.GetValueOrDefault() >= product.LastUseDate;
