@@ -7,8 +7,8 @@ internal struct Optional<T>
     private readonly T value;
 
     /// <summary>
-    /// Empty() stores true in flag and Of() stores false. HasValue, IsEmpty and the bool conversion
-    /// all read that flag directly.
+    /// Empty() stores true in flag and Of() stores false. IsEmpty and the bool conversion read that
+    /// flag directly; HasValue is its reverse.
     /// </summary>
     internal Optional(T value, bool flag)
     {
@@ -27,12 +27,12 @@ internal struct Optional<T>
 
     public bool HasValue()
     {
-        return flag;
+        return !flag;
     }
 
     public bool IsEmpty()
     {
-        return !flag;
+        return flag;
     }
 
     public static Optional<T> Empty()
