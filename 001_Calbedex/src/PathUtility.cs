@@ -92,7 +92,7 @@ internal static class PathUtility
         XmlSerializer x = new XmlSerializer(typeof(T));
         // FileMode.Open throws if the file is missing; the stream is disposed even when
         // deserialization throws.
-        using (Stream stream = new FileStream(modPath, FileMode.Open))
+        using (Stream stream = new FileStream(modPath, FileMode.Open, FileAccess.Read, FileShare.Read))
         {
             T settings = (T)x.Deserialize(stream);
             return settings;
