@@ -662,7 +662,7 @@ public sealed class GeometryExporter
 								{
 									BoundingBoxXYZ unscaledBox = unscaledGeometry.GetBoundingBox();
 									double length = (unscaledBox.Max - unscaledBox.Min).GetLength();
-									if (size * 10.0 > length)
+									if (transform.Scale < 20.0 && size * 10.0 > length)
 									{
 										instanceGeometry = unscaledGeometry;
 										childTransform = childTransform.ScaleBasis(0.04);
@@ -1067,6 +1067,7 @@ public sealed class GeometryExporter
 		{
 			GeometryExporter.GeometryExportException exception = new GeometryExporter.GeometryExportException(streams, xmlStream, StringTable.kjf(1874186665) + path + StringTable.kjf(1874128287), ex);
 			FileLogger.Error(StringTable.kjf(1874186561) + exception, exception);
+			throw exception;
 		}
 	}
 
