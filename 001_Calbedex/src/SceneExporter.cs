@@ -689,7 +689,7 @@ public sealed partial class SceneExporter
                                 {
                                     BoundingBoxXYZ unscaledBox = unscaledGeometry.GetBoundingBox();
                                     double unscaledLength = (unscaledBox.Max - unscaledBox.Min).GetLength();
-                                    if (scaledLength * 10.0 > unscaledLength)
+                                    if (transform.Scale < 20.0 && scaledLength * 10.0 > unscaledLength)
                                     {
                                         instanceGeometry = unscaledGeometry;
                                         childTransform = childTransform.ScaleBasis(0.04);
@@ -1203,10 +1203,10 @@ public sealed partial class SceneExporter
         }
         catch (Exception ex)
         {
-            // A packaging failure is logged together with every stream size and is not rethrown.
-            // ExportScene still returns its triangle count in that case.
+            // A packaging failure is logged together with every stream size and rethrown.
             StreamPackageException packageException = new StreamPackageException(binaryStreams, xmlStream, "Exception while encoding R3D to file \"" + filePath + "\"", ex);
             FileLogger.Error(string.Format("{0}", packageException), packageException);
+            throw packageException;
         }
     }
 
