@@ -667,7 +667,7 @@ public sealed partial class GeometryExporter
                 {
                   BoundingBoxXYZ boundingBox2 = instanceGeometry.GetBoundingBox();
                   double length2 = (boundingBox2.Max - boundingBox2.Min).GetLength();
-                  if (length * 10.0 > length2)
+                  if (transform.Scale < 20.0 && length * 10.0 > length2)
                   {
                     geometryElement = instanceGeometry;
                     instanceTransform = instanceTransform.ScaleBasis(0.04);
@@ -1168,6 +1168,7 @@ public sealed partial class GeometryExporter
     {
       ExportPackageException exception = new ExportPackageException(streams, xmlStream, StringResolver.ResolveString(-1736927972) + path + StringResolver.ResolveString(-1736859071), ex);
       Logger.ibh(string.Format(StringResolver.ResolveString(-1736927884), exception), exception);
+      throw exception;
     }
   }
 
