@@ -625,7 +625,7 @@ public sealed class Glyph : ShapeBase
                 // result gets a fixed key.
                 string _key = _clipped.Count > 0 ? Hashing.ComputeMd5Base64(FormatPoints(_clipped)) : StringTable.kjf(1874176052);
                 _piece.Path = new PathData(_clipped, _key);
-                _piece.Outline = Outline;
+                _piece.Outline = Outline != null ? new ContourSet(Outline.Contours, Outline.Origin) : null;
                 _offset += _baseMatrix.TransformPoint(new Vector32(_addX, _addY, 0)).XY;
             }
         }
