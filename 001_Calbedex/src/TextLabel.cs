@@ -642,8 +642,8 @@ public sealed partial class TextLabel : LayoutElement
                 // Anyone comparing keys must hash the same way.
                 string dataPoints = clipped.Count > 0 ? HashUtil.GetMd5OfText(SerializePoints(clipped)) : "no lines";
                 label.Layout = new LayoutCache(clipped, dataPoints);
-                // The piece shares the same PathSet reference, not a copy.
-                label.Outline = Outline;
+                // The piece gets its own copy of the PathSet.
+                label.Outline = Outline != null ? new PathSet(Outline.Paths, Outline.Index) : null;
 
                 Point2D previous = corsor;
                 Vector3 advance = txt.dyd(new Vector3(advanceX, shearZ, 0f));
