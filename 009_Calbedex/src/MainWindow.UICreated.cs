@@ -131,7 +131,7 @@ internal sealed class RingExtractor : RectClipper
             {
                 crossingLoc = lastLoc;
                 GetIntersection(rectPath, prevPoint, path[i], ref crossingLoc, out crossing);
-                Add(crossing, false);
+                Add(crossing, true);
                 Add(intersection, false);
             }
             else
