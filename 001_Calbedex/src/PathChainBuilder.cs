@@ -115,7 +115,7 @@ internal sealed class PathChainBuilder : ChainBuilderBase
                 crossing = previous;
                 GridPoint entry;
                 GetIntersection(boundary, prevPoint, path[i], ref crossing, out entry);
-                AddPoint(entry, false);
+                AddPoint(entry, true);
                 AddPoint(intersection, false);
             }
             else
