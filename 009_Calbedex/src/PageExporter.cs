@@ -412,10 +412,11 @@ internal sealed class PageExporter
         }
         int offsetX = (int)(origin.X * this.GetSettings().GetBaseAmount());
         int offsetY = (int)(origin.Y * this.GetSettings().GetBaseAmount());
-        // Dictionary.Add throws if the same page number is used twice, and pageNumber is never
-        // advanced here.
+        // Dictionary.Add throws if the same page number is used twice, so pageNumber is advanced
+        // after each page's keys are added.
         this.properties.Add(string.Format(StringTable.kjf(1874153204), (object)this.pageNumber), offsetX.ToString());
         this.properties.Add(string.Format(StringTable.kjf(1874153118), (object)this.pageNumber), offsetY.ToString());
+        this.pageNumber++;
         this.writer.Append4(StringTable.kjf(1874153096)).Append10(viewport.MinCorner).Append10(viewport.MaxCorner).Append5(revision).Append7(this.GetSettings().GetBaseAmount())
             .Append8(transform).Append11(hasPanel).Append10(panelMin).Append10(panelMax).EndLine();
         this.isPageOpen = true;
