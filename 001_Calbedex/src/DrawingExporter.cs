@@ -461,11 +461,12 @@ internal sealed class DrawingExporter
     }
 
     // The whole-metre origin times the view offset, truncated, becomes the replacement value for
-    // this glyph. Dictionary.Add throws if either key already exists.
+    // this glyph. glyphIndex is advanced after its keys are added, so each page gets its own keys.
     int offsetX = (int)(origin.X * GetViewSettings().GetOffset());
     int offsetY = (int)(origin.Y * GetViewSettings().GetOffset());
     replacements.Add(string.Format(StringResolver.Resolve(539554981), glyphIndex), offsetX.ToString());
     replacements.Add(string.Format(StringResolver.Resolve(539554959), glyphIndex), offsetY.ToString());
+    glyphIndex++;
 
     commands.Append4(StringResolver.Resolve(539555065)).Append8(shape.GetOffset()).Append8(shape.GetAnchor()).Append5(depth)
         .Append7(GetViewSettings().GetOffset()).Append11(path).Append10(hasShape).Append8(min).Append8(max).EndRow();
