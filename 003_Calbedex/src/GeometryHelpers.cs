@@ -46,6 +46,11 @@ internal sealed class GeometryHelpers
 
     public static Bounds2D TransformShape(Bounds2D bounds, Matrix2D matrix)
     {
-        return new Bounds2D(matrix.Transform(bounds.Min), matrix.Transform(bounds.Max));
+        Bounds2D result = new Bounds2D();
+        result.Include(matrix.Transform(bounds.Min));
+        result.Include(matrix.Transform(bounds.Max));
+        result.Include(matrix.Transform(new Point2D(bounds.Min.X, bounds.Max.Y)));
+        result.Include(matrix.Transform(new Point2D(bounds.Max.X, bounds.Min.Y)));
+        return result;
     }
 }
