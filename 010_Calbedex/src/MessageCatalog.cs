@@ -647,7 +647,7 @@ public sealed class MessageCatalog
       // The marker from resource -833965860 is turned into the platform newline before formatting.
       // Placeholders in the format are therefore numbered the same whether or not the marker
       // appears.
-      string str = this.format.Replace(ResourceStrings.Get(-833965860), Environment.NewLine ?? string.Empty);
+      string str = (this.format ?? string.Empty).Replace(ResourceStrings.Get(-833965860), Environment.NewLine ?? string.Empty);
       // string.Format runs only when there are arguments. A format with literal braces and no
       // arguments is returned as is instead of throwing FormatException. With arguments, every
       // brace must form a valid placeholder whose index is below args.Length, or string.Format
