@@ -52,16 +52,16 @@ internal sealed class LevelDataMapper : ILevelExporter
                     ? LevelMapper.RemoveLevelEntry()
                     : LevelMapper.NewLevelEntry();
 
-                // Set the new level name to the selected level name by default
-                // to avoid the name being blank and fail validation if the user doesn't change the name
-                levelData.NewLevelName = levelData.SelectedCalbedexLevel.Name;
+                // Set the new level name to the selected level name by default (the Revit level name
+                // when none is selected) to avoid the name being blank and fail validation if the user doesn't change the name
+                levelData.NewLevelName = levelData.SelectedCalbedexLevel?.Name ?? levelData.Name;
             }
 
             // Only a matching id replaces the default chosen above. If nothing matches, the
             // new-level or skip option stays selected, or the list's own default does for levels
             // that were linked at the start.
             calbedexLevelsDropdown.SelectedEntry = calbedexLevelsDropdown.Entries
-                .Find(l => l.Id == levelData.SelectedCalbedexLevel.GetDescription()) ?? calbedexLevelsDropdown.SelectedEntry;
+                .Find(l => l.Id == levelData.SelectedCalbedexLevel?.GetDescription()) ?? calbedexLevelsDropdown.SelectedEntry;
 
             levelData.CalbedexLevels = calbedexLevelsDropdown;
         }
