@@ -141,8 +141,8 @@ internal partial class ProcessRunner {
     protected static ProcessException BuildFailure(string message, string output, string fileName, Process process) {
         string text = FormatOutput(fileName, output);
         TimeSpan totalProcessorTime = process.TotalProcessorTime;
-        // Only the seconds part of the processor time is kept, so 1 min 5 s gives 5, not 65.
-        long cpuSeconds = totalProcessorTime.Seconds;
+        // The whole-second total of the processor time is kept, so 1 min 5 s gives 65.
+        long cpuSeconds = (long)totalProcessorTime.TotalSeconds;
         return new ProcessException(message + text, cpuSeconds);
     }
 
