@@ -315,9 +315,9 @@ internal class ProcessRunner
 	protected static ProcessRunner.ProcessException CreateException(string a, string b, string e, Process x)
 	{
 		string text = ProcessRunner.BuildDetails(e, b);
-		// Seconds is only the seconds part of the span (0 to 59), not the total, so 75 seconds of
-		// CPU time is reported as 15.
-		long num = (long)x.TotalProcessorTime.Seconds;
+		// The whole-second total of the CPU time is taken, so 75 seconds of CPU time is reported
+		// as 75.
+		long num = (long)x.TotalProcessorTime.TotalSeconds;
 		return new ProcessRunner.ProcessException(a + text, num);
 	}
 
