@@ -1,12 +1,13 @@
 using System;
 
 /// <summary>
-/// Two-part version compared by the integer formed from concatenating major and minor digits.
+/// Two-part version compared by the major and then the minor number.
 /// </summary>
 sealed class ReleaseVersion : IComparable
 {
     private string _version;
     private int _value;
+    private int _minor;
 
     public ReleaseVersion(string version)
     {
@@ -18,9 +19,9 @@ sealed class ReleaseVersion : IComparable
                 throw new ArgumentException();
             }
 
-            // Digits are joined, not weighted: "1.2" gives 12 and "1.10" gives 110, so "1.10"
-            // compares above "2.0" (20).
-            _value = int.Parse(parts[0] + parts[1]);
+            // The major and the minor number are kept apart, so "2.0" compares above "1.10".
+            _value = int.Parse(parts[0]);
+            _minor = int.Parse(parts[1]);
             _version = version;
         }
         catch
@@ -31,24 +32,29 @@ sealed class ReleaseVersion : IComparable
         }
     }
 
+    private static int Compare(ReleaseVersion a, ReleaseVersion b)
+    {
+        return a._value != b._value ? a._value.CompareTo(b._value) : a._minor.CompareTo(b._minor);
+    }
+
     public static bool operator <(ReleaseVersion a, ReleaseVersion b)
     {
-        return a._value < b._value;
+        return Compare(a, b) < 0;
     }
 
     public static bool operator >(ReleaseVersion a, ReleaseVersion b)
     {
-        return a._value > b._value;
+        return Compare(a, b) > 0;
     }
 
     public static bool operator <=(ReleaseVersion a, ReleaseVersion b)
     {
-        return a._value <= b._value;
+        return Compare(a, b) <= 0;
     }
 
     public static bool operator >=(ReleaseVersion a, ReleaseVersion b)
     {
-        return a._value >= b._value;
+        return Compare(a, b) >= 0;
     }
 
     public string GetText()
@@ -59,7 +65,7 @@ sealed class ReleaseVersion : IComparable
     public int CompareTo(object obj)
     {
         // Throws if obj is null or not a ReleaseVersion, because the cast yields null.
-        return _value.CompareTo((obj as ReleaseVersion)._value);
+        return Compare(this, obj as ReleaseVersion);
     }
 
     /// <summary>
