@@ -136,6 +136,7 @@ internal sealed class RemoteCallDispatcher<cmdTypes, cmdProducts>
             result = _failWith.Parse(e);
         }
 
+        _serializationErrorMessages.Clear();
         payload = string.Empty;
 
         try
