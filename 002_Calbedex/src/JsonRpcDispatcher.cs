@@ -121,6 +121,7 @@ internal sealed class JsonRpcDispatcher<T0, T1>
             resultData = converter.FromObject(argumentErrorException);
         }
 
+        ErrorMessages.Clear();
         string responseJson = string.Empty;
 
         try
