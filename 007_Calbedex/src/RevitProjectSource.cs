@@ -378,7 +378,7 @@ public sealed class RevitProjectSource : IDataProvider
                 {
                     n = 0.0 - angle;
                 }
-                point = PointConverter.ToPoint3D(item2);
+                point = PointConverter.ToPoint3D(new XYZ(item2.Y, item2.Z, item2.X));
                 // Subtracts the center, rotated by -angle about Y, from the parameter coordinates.
                 // The result is then rotated a further 90° about Y.
                 point = point - Matrix4.RotationY(n).TransformPoint(PointConverter.ToPoint3D(xyz));
