@@ -55,9 +55,9 @@ internal sealed partial class SpatialGeometryExporter
                 case ExportMode2.Room:
                     var footPrintPoligons = BuildFootprint(viewPlan, area, ifcPoints, origin, fileWriter, out var minZ, out var maxZ);
                     var level = area.Level;
-                    // First throws if the area has no parameter with this built-in id.
-                    // CollectParameters also drops parameters that have no value.
-                    var height = adminData.First(d => (int)d.BuiltInParameter == -1006902).Value;
+                    // The area may have no parameter with this built-in id, as CollectParameters
+                    // drops parameters that have no value; the text is then null.
+                    var height = adminData.Where(d => (int)d.BuiltInParameter == -1006902).Select(d => d.Value).FirstOrDefault();
                     double dHeight;
                     // Parsed with the current culture, so a display value with a different decimal
                     // separator only logs a warning and skips validation.
