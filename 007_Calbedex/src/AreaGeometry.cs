@@ -108,9 +108,9 @@ public sealed partial class AreaGeometry
                         out areaMaxZ);
 
                     Level level = area.Level;
-                    // First throws if the element has no parameter with this built-in id, for
-                    // example when the exporter's parameter filter left it out.
-                    string areaValueText = parametersAreaData.First(parameter => (int)parameter.BuiltInId == AreaParameterId).GroupName;
+                    // The element may have no parameter with this built-in id, for example when
+                    // the exporter's parameter filter left it out; the text is then null.
+                    string areaValueText = parametersAreaData.FirstOrDefault(parameter => (int)parameter.BuiltInId == AreaParameterId).GroupName;
                     double areaValue;
 
                     // An unparsable stored value only logs a warning; the room is still written,
