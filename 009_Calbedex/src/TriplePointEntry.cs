@@ -26,17 +26,17 @@ internal sealed class TriplePointEntry : ShapeBase
         string[] str = new string[12]
         {
             StringTable.kjf(1874175966),
-            Start.X.ToString(),
+            Start.X.ToString(Cultures.hag),
             StringTable.kjf(1874120500),
-            Start.Y.ToString(),
+            Start.Y.ToString(Cultures.hag),
             StringTable.kjf(1874120500),
-            Control.X.ToString(),
+            Control.X.ToString(Cultures.hag),
             StringTable.kjf(1874120500),
-            Control.Y.ToString(),
+            Control.Y.ToString(Cultures.hag),
             StringTable.kjf(1874120500),
-            End.X.ToString(),
+            End.X.ToString(Cultures.hag),
             StringTable.kjf(1874120500),
-            End.Y.ToString()
+            End.Y.ToString(Cultures.hag)
         };
         return string.Concat(str);
     }
