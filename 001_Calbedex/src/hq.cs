@@ -123,17 +123,17 @@ internal sealed class Triangle : LayoutElement
         // second X, second Y, third X, third Y.
         string[] parts = new string[12];
         parts[0] = StringResolver.Resolve(539553128);
-        parts[1] = FirstPoint.X.ToString();
+        parts[1] = FirstPoint.X.ToString(Culture.InvariantCulture2);
         parts[2] = StringResolver.Resolve(539593378);
-        parts[3] = FirstPoint.Y.ToString();
+        parts[3] = FirstPoint.Y.ToString(Culture.InvariantCulture2);
         parts[4] = StringResolver.Resolve(539593378);
-        parts[5] = SecondPoint.X.ToString();
+        parts[5] = SecondPoint.X.ToString(Culture.InvariantCulture2);
         parts[6] = StringResolver.Resolve(539593378);
-        parts[7] = SecondPoint.Y.ToString();
+        parts[7] = SecondPoint.Y.ToString(Culture.InvariantCulture2);
         parts[8] = StringResolver.Resolve(539593378);
-        parts[9] = ThirdPoint.X.ToString();
+        parts[9] = ThirdPoint.X.ToString(Culture.InvariantCulture2);
         parts[10] = StringResolver.Resolve(539593378);
-        parts[11] = ThirdPoint.Y.ToString();
+        parts[11] = ThirdPoint.Y.ToString(Culture.InvariantCulture2);
         return string.Concat(parts);
     }
     public override void AddItem(Point2D offset)
