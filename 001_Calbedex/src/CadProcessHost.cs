@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using Calbedex.Plugins.Core.RPC;
 using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 /// <summary>
@@ -103,11 +104,11 @@ internal abstract class CadProcessHost : PluginBase
 
         _rendererProcess = null;
 
+        _disposed = true;
+
         _pipeServerStream?.Dispose();
 
         _pipeServerStream = null;
-
-        _disposed = true;
 
         base.Dispose2(true);
     }
@@ -201,6 +202,8 @@ internal abstract class CadProcessHost : PluginBase
 
         pipe.BeginWaitForConnection(ManageClientMessages, pipe);
 
+        if (request == null) { return; }
+
         // Attempt to lock the Monitor; if the lock is held by another thread, return immediately
         if (!Monitor.TryEnter(_asyncLock, 0))
         {
@@ -250,9 +253,19 @@ internal abstract class CadProcessHost : PluginBase
         {
 
             // Only a message of the expected kind is forwarded and brings the host window forward;
-            // any other kind shows the crash dialog. An unparsable request or a missing key throws
-            // here.
-            if ((JObject.Parse(request)[StringResolver.Resolve(539602696)].Value<string>() == StringResolver.Resolve(539602810)))
+            // any other kind shows the crash dialog. An unparsable request or a missing key counts
+            // as another kind.
+            JObject message;
+            try
+            {
+                message = JObject.Parse(request);
+            }
+            catch (JsonReaderException)
+            {
+                RendererCache.ShowCrashMessage();
+                return;
+            }
+            if (((message[StringResolver.Resolve(539602696)] as JValue)?.Value<string>() == StringResolver.Resolve(539602810)))
             {
                 GetMessageHandler().Write(request);
                 BringToFront();
