@@ -26,6 +26,18 @@ namespace Calbedex.Tests.Folder007
         }
 
         [Fact]
+        public void SpaceFreedOnceIsNotCountedAgainOnLaterReservations()
+        {
+            var service = new QuotaService(limit: 1000, used: 800);
+            var tracker = new ExportQuotaTracker(service, 5);
+            service.Used = 750;
+
+            Assert.Null(tracker.ReserveExportBytes(100, 1));
+            // 800 at the start + 300 reserved - 50 freed = 1050, over the limit of 1000.
+            Assert.Equal(ExportStatus.FAILED, tracker.ReserveExportBytes(200, 1)?.Status);
+        }
+
+        [Fact]
         public void AnOversizedFileIsRefusedBeforeTheServiceIsAsked()
         {
             var service = new QuotaService(limit: int.MaxValue, used: 0);
