@@ -66,5 +66,15 @@ namespace Calbedex.Tests.Folder009
 
             Assert.False(new FileValidator().Validate(withoutBoxData).IsValid);
         }
+
+        [Fact]
+        public void AnIfcFileWithNoBoxEntryGetsNoBoxDataOnABoxProject()
+        {
+            var file = File("a.ifc", ModelType.IFC, "c");
+
+            new PluginFileMapper().ApplySource(file, null, new SlideContent());
+
+            Assert.Null(file.BoxData);
+        }
     }
 }
