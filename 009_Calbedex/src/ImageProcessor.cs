@@ -229,7 +229,12 @@ internal sealed partial class ImageProcessor
         try
         {
             SKSizeI size = new SKSizeI(width, height);
-            return SKBitmap.Decode(imageBytes).Resize(size, SKFilterQuality.High).Encode(format, 1).ToArray();
+            using (var decoded = SKBitmap.Decode(imageBytes))
+            using (var resized = decoded.Resize(size, SKFilterQuality.High))
+            using (var encoded = resized.Encode(format, 1))
+            {
+                return encoded.ToArray();
+            }
         }
         catch
         {
