@@ -155,8 +155,13 @@ internal sealed partial class ThumbnailHelper
         try
         {
             SKSizeI dimensions = new SKSizeI(width, height);
-            byte[] resized = SKBitmap.Decode(data).Resize(dimensions, SKFilterQuality.High).Encode(format, 1).ToArray();
-            result = resized;
+            using (var decoded = SKBitmap.Decode(data))
+            using (var scaled = decoded.Resize(dimensions, SKFilterQuality.High))
+            using (var encoded = scaled.Encode(format, 1))
+            {
+                byte[] resized = encoded.ToArray();
+                result = resized;
+            }
         }
         catch
         {
