@@ -401,15 +401,11 @@ public sealed class MessageFactory
     public static implicit operator FormattedMessage(string value) => new FormattedMessage(value, Array.Empty<object>());
 
     /// <summary>
-    /// The whole list goes in as a single argument, so {0} receives the List object itself, not its
-    /// elements, and {1} has nothing to fill it.
+    /// The list's items go in as the arguments, so {0}, {1} and on receive its elements.
     /// </summary>
     public static implicit operator FormattedMessage((string Key, List<object> Args) value)
     {
-      return new FormattedMessage(value.Key, new object[1]
-      {
-        value.Args
-      });
+      return new FormattedMessage(value.Key, value.Args.ToArray());
     }
 
     public string Render() => MessageFactory.Translate(this.m_Key, this.m_Args);
