@@ -632,12 +632,8 @@ public sealed class MessageCatalog
 
     public static implicit operator Message((string, List<object>) value)
     {
-      // The whole list becomes one format argument. Placeholder {0} receives the List object
-      // itself, not its elements, and no placeholder beyond {0} has a value.
-      return new Message(value.Item1, new object[1]
-      {
-        (object) value.Item2
-      });
+      // The list's items become the format arguments, so {0}, {1} and on receive its elements.
+      return new Message(value.Item1, value.Item2.ToArray());
     }
 
     public string Localize() => MessageCatalog.LocalizeFormat(this.format, this.args);
