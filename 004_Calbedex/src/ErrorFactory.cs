@@ -323,7 +323,7 @@ public sealed class ErrorFactory
         /// The whole list becomes a single argument, so placeholder {0} receives the List object
         /// itself rather than its elements.
         /// </summary>
-        public static implicit operator FormattedError((string, List<object>) value) => new FormattedError(value.Item1, new object[] { value.Item2 });
+        public static implicit operator FormattedError((string, List<object>) value) => new FormattedError(value.Item1, value.Item2.ToArray());
 
         public string Render() => Localize(_text, _args);
 
