@@ -65,7 +65,9 @@ internal sealed class ConfigCache
         // returned forever.
         if (IsExpired())
         {
+            System.Func<DeploymentEnvironment> provider = GetInstance()._environmentSource;
             Reset(StringTable.kjf(1874127857));
+            GetInstance()._environmentSource = provider;
         }
 
         if (IsLoaded())
