@@ -61,7 +61,9 @@ internal sealed class PluginConfigCache
     public static string GetString(PluginConfigKey key) {
         if (IsExpired())
         {
+            Func<global::Calbedex.Plugins.Core.RPC.Environment> provider = Instance()._environmentProvider;
             Reset();
+            Instance()._environmentProvider = provider;
         }
         if (_instance.IsValueCreated && Instance()._configReader != null)
         {
@@ -77,7 +79,9 @@ internal sealed class PluginConfigCache
     {
         if (IsExpired())
         {
+            Func<global::Calbedex.Plugins.Core.RPC.Environment> provider = Instance()._environmentProvider;
             Reset();
+            Instance()._environmentProvider = provider;
         }
         if (_instance.IsValueCreated && Instance()._configReader != null)
         {
@@ -91,7 +95,9 @@ internal sealed class PluginConfigCache
     }
     public static bool GetBool(PluginConfigKey key) {
         if (IsExpired()) {
+            Func<global::Calbedex.Plugins.Core.RPC.Environment> provider = Instance()._environmentProvider;
             Reset();
+            Instance()._environmentProvider = provider;
         }
         if (_instance.IsValueCreated && Instance()._configReader != null)
         {
@@ -106,7 +112,9 @@ internal sealed class PluginConfigCache
     public static double GetDouble(PluginConfigKey key) {
         if (IsExpired())
         {
+            Func<global::Calbedex.Plugins.Core.RPC.Environment> provider = Instance()._environmentProvider;
             Reset();
+            Instance()._environmentProvider = provider;
         }
         if (_instance.IsValueCreated && Instance()._configReader != null)
         {
@@ -122,7 +130,9 @@ internal sealed class PluginConfigCache
     {
         if (IsExpired())
         {
+            Func<global::Calbedex.Plugins.Core.RPC.Environment> provider = Instance()._environmentProvider;
             Reset();
+            Instance()._environmentProvider = provider;
         }
         if (_instance.IsValueCreated && Instance()._configReader != null)
         {
