@@ -132,7 +132,7 @@ public static class PrintSettingsHelper
 
     /// <summary>
     /// Besides returning the PrintManager, this overwrites previousPrintSetting each time it is
-    /// called. Calling it after the temporary setting is active makes restore target that setting.
+    /// called, unless the temporary setting is current, so restore never targets that setting.
     /// </summary>
     private static PrintManager GetPrintManager(Autodesk.Revit.DB.Document document)
     {
@@ -140,7 +140,7 @@ public static class PrintSettingsHelper
         {
             PrintManager pm = document.PrintManager;
 
-            if (pm != null)
+            if (pm != null && !(pm.PrintSetup.CurrentPrintSetting is PrintSetting current && current.Name == "X400dpi_CALBEDEXLayout"))
             {
                 previousPrintSetting = pm.PrintSetup.CurrentPrintSetting;
             }
