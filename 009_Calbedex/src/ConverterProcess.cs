@@ -16,21 +16,18 @@ internal sealed class ConverterProcess : ProcessHelper
 
     public static byte[] ExportBytesFast(string path)
     {
-        path = Quote(path);
         // 1200 is the timeout and 2e+10 the memory limit handed to RunProcess.
         return ExportBytesCore(path, true, 1200, 2e+10);
     }
 
     public static byte[] ExportBytes(string path)
     {
-        path = Quote(path);
         return ExportBytesCore(path, false, 1200, 2e+10);
     }
 
     public static byte[] ExportBytesCore(string path, bool fast, int timeout, double memoryLimit)
     {
-        // The path is quoted here as well, so callers of ExportBytesFast and ExportBytes pass a
-        // path quoted twice.
+        // The path is quoted here, so callers pass it unquoted.
         path = Quote(path);
         string outputPath = CreateTempFilePath();
         try
@@ -98,10 +95,9 @@ internal sealed class ConverterProcess : ProcessHelper
     {
         path = Quote(path);
         string outputPath = CreateTempFilePath();
-        // factor.ToString uses the current culture, so its decimal separator follows the machine
-        // settings.
+        // factor is written with the invariant culture, so its decimal separator is always a dot.
         string arguments = StringTable.Get(1874177051) + path + Separator + Quote(outputPath) + Separator + Flag(firstFlag)
-                           + Separator + Flag(secondFlag) + Separator + Flag(thirdFlag) + Separator + factor.ToString();
+                           + Separator + Flag(secondFlag) + Separator + Flag(thirdFlag) + Separator + factor.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
         return RunToReader(arguments, outputPath, timeout, memoryLimit);
     }
@@ -111,7 +107,7 @@ internal sealed class ConverterProcess : ProcessHelper
         path = Quote(path);
         string outputPath = CreateTempFilePath();
         string arguments = StringTable.Get(1874177037) + path + Separator + Quote(outputPath) + Separator + Flag(firstFlag)
-                           + Separator + Flag(secondFlag) + Separator + Flag(thirdFlag) + Separator + factor.ToString();
+                           + Separator + Flag(secondFlag) + Separator + Flag(thirdFlag) + Separator + factor.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
         return RunToReader(arguments, outputPath, timeout, memoryLimit);
     }
