@@ -18,13 +18,11 @@ internal sealed class ExternalConverter : ExternalToolBase
     /// </summary>
     public static byte[] ConvertToBytesBinary(string filePath)
     {
-        filePath = NormalizePath(filePath);
         return RunAndReadBytes(filePath, true, 1200, 2e+10);
     }
 
     public static byte[] ConvertToBytesAscii(string filePath)
     {
-        filePath = NormalizePath(filePath);
         return RunAndReadBytes(filePath, false, 1200, 2e+10);
     }
 
@@ -144,7 +142,7 @@ internal sealed class ExternalConverter : ExternalToolBase
             + ResourceStrings.Get(-833951040) + (firstOption ? 1 : 0).ToString()
             + ResourceStrings.Get(-833951040) + (secondOption ? 1 : 0).ToString()
             + ResourceStrings.Get(-833951040) + (thirdOption ? 1 : 0).ToString()
-            + ResourceStrings.Get(-833951040) + value.ToString();
+            + ResourceStrings.Get(-833951040) + value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         ProcessStartInfo startInfo = CreateStartInfo(arguments, AppPat, ResourceStrings.Get(-833910413));
 
         try
@@ -169,7 +167,7 @@ internal sealed class ExternalConverter : ExternalToolBase
             + ResourceStrings.Get(-833951040) + (firstOption ? 1 : 0).ToString()
             + ResourceStrings.Get(-833951040) + (secondOption ? 1 : 0).ToString()
             + ResourceStrings.Get(-833951040) + (thirdOption ? 1 : 0).ToString()
-            + ResourceStrings.Get(-833951040) + value.ToString();
+            + ResourceStrings.Get(-833951040) + value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         ProcessStartInfo startInfo = CreateStartInfo(arguments, AppPat, ResourceStrings.Get(-833910413));
 
         try
