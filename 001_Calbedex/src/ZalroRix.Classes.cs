@@ -3,14 +3,12 @@ internal sealed class CadConverter : ProcessRunner
     private static string toolName = StringResolver.Resolve(539552329);
     public static byte[] ConvertToPdfBytes(string file)
     {
-        file = WrapWithSeparators(file);
         // PDF output runs the converter with runQuietly set to true, a 1200 timeout and a 2e+10
         // memory limit. Both values are handed straight to RunProcess.
         return ConvertFileToBytes(file, true, 1200, 2e+10);
     } // Method ends
     public static byte[] ConvertToBytes(string file)
     {
-        file = WrapWithSeparators(file);
         // This is the same call as the PDF one except that runQuietly is false.
         return ConvertFileToBytes(file, false, 1200, 2e+10);
     } // Method ends
@@ -127,7 +125,7 @@ internal sealed class CadConverter : ProcessRunner
         file = WrapWithSeparators(file);
         string outFilePath = CreateTempFilePath();
         // The three find flags go out as 1 or 0, followed by deckMaxGap as text.
-        System.Diagnostics.ProcessStartInfo psi = CreateStartInfo(StringResolver.Resolve(539552034) + file + StringResolver.Resolve(539593378) + outFilePath + StringResolver.Resolve(539593378) + (findSpaces ? 1 : 0) + StringResolver.Resolve(539593378) + (findText ? 1 : 0) + StringResolver.Resolve(539593378) + (findDecks ? 1 : 0) + StringResolver.Resolve(539593378) + deckMaxGap.ToString(), toolName, StringResolver.Resolve(539552160));
+        System.Diagnostics.ProcessStartInfo psi = CreateStartInfo(StringResolver.Resolve(539552034) + file + StringResolver.Resolve(539593378) + outFilePath + StringResolver.Resolve(539593378) + (findSpaces ? 1 : 0) + StringResolver.Resolve(539593378) + (findText ? 1 : 0) + StringResolver.Resolve(539593378) + (findDecks ? 1 : 0) + StringResolver.Resolve(539593378) + deckMaxGap.ToString(System.Globalization.CultureInfo.InvariantCulture), toolName, StringResolver.Resolve(539552160));
         try
         {
             RunProcess(psi, deckMinSize, maxRotation, toolName);
@@ -149,7 +147,7 @@ internal sealed class CadConverter : ProcessRunner
     {
         file = WrapWithSeparators(file);
         string outFilePath = CreateTempFilePath();
-        System.Diagnostics.ProcessStartInfo psi = CreateStartInfo(StringResolver.Resolve(539552020) + file + StringResolver.Resolve(539593378) + outFilePath + StringResolver.Resolve(539593378) + (findSpaces ? 1 : 0) + StringResolver.Resolve(539593378) + (findText ? 1 : 0) + StringResolver.Resolve(539593378) + (findDecks ? 1 : 0) + StringResolver.Resolve(539593378) + deckMaxGap.ToString(), toolName, StringResolver.Resolve(539552160));
+        System.Diagnostics.ProcessStartInfo psi = CreateStartInfo(StringResolver.Resolve(539552020) + file + StringResolver.Resolve(539593378) + outFilePath + StringResolver.Resolve(539593378) + (findSpaces ? 1 : 0) + StringResolver.Resolve(539593378) + (findText ? 1 : 0) + StringResolver.Resolve(539593378) + (findDecks ? 1 : 0) + StringResolver.Resolve(539593378) + deckMaxGap.ToString(System.Globalization.CultureInfo.InvariantCulture), toolName, StringResolver.Resolve(539552160));
         try
         {
             RunProcess(psi, deckMinSize, maxRotation, toolName);
