@@ -505,6 +505,9 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 				{
 					key = layer.Attribute(ResourceStringLoader.LookupString(1372533177)).Value;
 				}
+				visible = false;
+				hidden = false;
+				readOnly = false;
 				var flags = element.Element(ResourceStringLoader.LookupString(1372478443));
 				if (flags != null)
 				{
