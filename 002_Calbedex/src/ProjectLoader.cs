@@ -510,6 +510,9 @@ internal sealed partial class ProjectLoader : DrawingLoader
                     field = fieldElement.Attribute(StringResolver.ResolveString(-1736854502)).Value;
                 }
 
+                visible = false;
+                bold = false;
+                hidden = false;
                 XElement flags = element.Element(StringResolver.ResolveString(-1736911151));
                 XAttribute value;
                 if (flags != null)
