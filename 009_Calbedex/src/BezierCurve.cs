@@ -106,9 +106,9 @@ internal sealed class BezierCurve : ShapeBase
         if (norm == 0 || (cy != 0 && System.Math.Abs(cy) < norm)) norm = System.Math.Abs(cy);
         if (norm == 0 || (cz != 0 && System.Math.Abs(cz) < norm)) norm = System.Math.Abs(cz);
         // All coefficients are zero when the derivative vanishes on this axis, for example when
-        // all control points share the same coordinate, and that case throws here.
+        // all control points share the same coordinate, and that case has no roots.
         if (norm < 1e-15)
-            throw new System.Exception(StringTable.kjf(1874176993));
+            return new List<double>();
 
         //   Normalize data
         cx /= norm; if (System.Math.Abs(cx) < 1e-10) cx = 0;
