@@ -65,5 +65,18 @@ namespace Calbedex.Tests.Folder009
             if (crosses)
                 Assert.Equal((2d, 2d), (point!.Value.X, point.Value.Y));
         }
+
+        [Fact]
+        public void AStraightBezierGetsTheBoundsOfItsEnds()
+        {
+            // DrawingIo expands a drawing's bounds by each shape; a curve whose control points share
+            // one coordinate has no extreme on that axis.
+            var curve = new BezierCurve(new Vector2(0, 1), new Vector2(1, 1), new Vector2(2, 1), new Vector2(3, 1), 0, 0, 0);
+            var bounds = new BoundingBox();
+
+            curve.InitializeContext(bounds);
+
+            Assert.Equal((0d, 1d, 3d, 1d), (bounds.Min.X, bounds.Min.Y, bounds.Max.X, bounds.Max.Y));
+        }
     }
 }
