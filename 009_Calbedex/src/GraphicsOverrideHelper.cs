@@ -14,8 +14,8 @@ internal sealed class GraphicsOverrideHelper
 
     public static IEnumerable<string> GetLibraryPaths(Document document) => document.Application.GetLibraryPaths().Keys;
 
-    public static void SaveDocumentAs(Document document, string path, bool _) =>
-        document.SaveAs(path, new SaveAsOptions { OverwriteExistingFile = true });
+    public static void SaveDocumentAs(Document document, string path, bool overwrite) =>
+        document.SaveAs(path, new SaveAsOptions { OverwriteExistingFile = overwrite });
 
     public static bool MirrorFamilyInstance(Document document, FamilyInstance instance, Line axis)
     {
