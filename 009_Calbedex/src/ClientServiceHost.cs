@@ -174,6 +174,7 @@ public sealed class ClientServiceHost : IClientServiceHost, IDisposable
 		{
 			return;
 		}
+		activeContexts.Remove(context);
 		activeContexts.Push(context);
 		request.document = context as BrowserWindow;
 		if (request.document == null)
