@@ -571,9 +571,9 @@ internal sealed class UploadSession
 
     public bool TryLoadSnapshot()
     {
-        // ToDictionary throws if two changes share the same secondary code. Calling this method
-        // again replaces the lookup rather than merging into it.
-        SetChangeLookup(GetChanges().ToDictionary(s => s.GetSecondaryCode(), s => s.GetDescription()));
+        // The first change with a given secondary code is kept. Calling this method again
+        // replaces the lookup rather than merging into it.
+        SetChangeLookup(GetChanges().GroupBy(s => s.GetSecondaryCode()).ToDictionary(group => group.Key, group => group.First().GetDescription()));
 
         List<ArticleRecord> records = new List<ArticleRecord>();
         records.AddRange(GetChanges());
