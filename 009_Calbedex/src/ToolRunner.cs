@@ -80,7 +80,7 @@ internal sealed partial class ToolRunner : ProcessHelper
         }
 
         string joined = string.Join(StringTable.Get(1874170715), arguments);
-        ProcessHelper.RunProcess(ProcessHelper.CreateStartInfo(StringTable.Get(1874134191) + joined + StringTable.Get(1874120500) + resultPath, DefaultWorkingDir, StringTable.Get(1874177177)), timeoutMs, memoryLimit, DefaultWorkingDir);
+        ProcessHelper.RunProcess(ProcessHelper.CreateStartInfo(StringTable.Get(1874134191) + joined + StringTable.Get(1874120500) + ProcessHelper.Quote(resultPath), DefaultWorkingDir, StringTable.Get(1874177177)), timeoutMs, memoryLimit, DefaultWorkingDir);
         ThrowOnErrorFile(resultPath);
     }
     public static void RunWithPath(string inputPath, string sourcePath, string resultPath, int mode, bool flag, List<List<int>> pageGroups, int timeoutMs, double memoryLimit, string workingDirectory)
