@@ -535,13 +535,12 @@ internal sealed class UploadController
         IEnumerable<(long, string, bool)> values)
     {
         // Each property gets one entry per value whose second item matches the property's first
-        // item. Every property also gets one entry with no limit, so a matched property appears at
-        // least twice.
+        // item. Every property with no matching value gets one entry with no limit.
         var new1 = from property in properties
             join value in values on property.Item1 equals value.Item2
             select CreateExportOptions(property, value.Item1);
 
-        var new2 = properties.Select(property => CreateExportOptions(property, null));
+        var new2 = properties.Where(property => !values.Any(value => value.Item2 == property.Item1)).Select(property => CreateExportOptions(property, null));
 
         List<ExportOptions3> fieldValues = new1.Concat(new2).ToList();
 
