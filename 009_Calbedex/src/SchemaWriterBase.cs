@@ -533,7 +533,7 @@ internal abstract partial class SchemaWriterBase
             {
                 // The name is cut at the backtick, then at the last dot, since FullName includes
                 // the namespace.
-                text = text.Substring(0, text.IndexOf('`'));
+                text = text.IndexOf('`') < 0 ? text : text.Substring(0, text.IndexOf('`'));
                 text = text.Substring(text.LastIndexOf('.') + 1);
                 Type[] genericArguments = type.GetGenericArguments();
                 foreach (Type argument in genericArguments)
