@@ -453,10 +453,7 @@ public sealed class MessageCatalog
 
         public static implicit operator FormattedMessage((string Key, List<object> Arguments) item)
         {
-            // The tuple's list becomes the single argument, not a spread of its items. Arguments
-            // therefore has length 1 and placeholder {0} receives the List object itself. A
-            // template with {1} or higher will not see the list's items.
-            return new FormattedMessage(item.Key, [item.Arguments]);
+            return new FormattedMessage(item.Key, item.Arguments.ToArray());
         }
 
         /// <summary>
