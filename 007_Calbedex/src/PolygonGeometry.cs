@@ -433,7 +433,7 @@ internal sealed class PolygonGeometry
 	{
 		for (int num = pts.Count - 1; num >= 0; num--)
 		{
-			if (pts[num].nez(pts[(num + 1) % pts.Count]) < min_dist)
+			if (pts.Count > 1 && pts[num].nez(pts[(num + 1) % pts.Count]) < min_dist)
 			{
 				pts.RemoveAt((num + 1) % pts.Count);
 			}
