@@ -26,7 +26,7 @@ public class DrawingConverter
     {
         foreach (ElementBase entity in entities)
         {
-            if (!(entity is PathLabel text) || string.IsNullOrEmpty(text.Text) || entity.index < 0 || markers[entity.index].IsHidden)
+            if (!(entity is PathLabel text) || string.IsNullOrEmpty(text.Text) || entity.index < 0 || markers[entity.index] == null || markers[entity.index].IsHidden)
             {
                 continue;
             }
