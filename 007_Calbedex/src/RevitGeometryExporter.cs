@@ -617,7 +617,7 @@ public sealed partial class RevitGeometryExporter {
                                 {
                                     var bbmygens = mygens.GetBoundingBox();
                                     var distgens = (bbmygens.Max - bbmygens.Min).GetLength();
-                                    if(dist*10.0 > distgens)
+                                    if(globalTransform.Scale < 20 && dist*10.0 > distgens)
                                     {
                                         myge = mygens;
                                         modifiedGlobalTransform = modifiedGlobalTransform.ScaleBasis(0.04);
@@ -989,8 +989,7 @@ public sealed partial class RevitGeometryExporter {
         memoryStream.Seek(0, SeekOrigin.Begin);
         try
         {
-            // Errors while writing the package are logged with the buffer sizes and not rethrown.
-            // The caller still receives the element count.
+            // Errors while writing the package are logged with the buffer sizes and rethrown.
             using (ZipPackage package = (ZipPackage)Package.Open(fileName, FileMode.Create))
             {
                 PackagePart modelPart = package.CreatePart(new Uri(ResourceStringLoader.LookupString(1372464980), UriKind.Relative), ResourceStringLoader.LookupString(1372464975), CompressionOption.Normal);
@@ -1007,6 +1006,7 @@ public sealed partial class RevitGeometryExporter {
         {
             PackageWriteException packageException = new PackageWriteException(buffers, memoryStream, ResourceStringLoader.LookupString(1372464896) + fileName + ResourceStringLoader.LookupString(1372527539), ex);
             Logger.LogError(string.Format(ResourceStringLoader.LookupString(1372464872), packageException), packageException);
+            throw packageException;
         }
     }
 
