@@ -142,6 +142,7 @@ internal sealed class ReflectiveInvoker<THandler, TId>
 			// error and the status.
 			result = idConverter.__n019966dc3948d35703fd26a9(ex2);
 		}
+		errorMessages.Clear();
 		string json = string.Empty;
 		try
 		{
@@ -154,8 +155,7 @@ internal sealed class ReflectiveInvoker<THandler, TId>
 				throw;
 			}
 			object error;
-			// Prefers the serializer's recorded message; an older message left on the stack may be
-			// popped instead.
+			// Prefers the serializer's recorded message.
 			if (errorMessages.Any())
 			{
 				error = errorMessages.Pop();
