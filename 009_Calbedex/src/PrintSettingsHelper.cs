@@ -4,8 +4,8 @@ using Autodesk.Revit.DB;
 
 /// <summary>
 /// The current setting is stored in one static field shared by all documents, so
-/// RestorePrintSetting can switch back. Each GetPrintManager call overwrites it, and the last call
-/// wins.
+/// RestorePrintSetting can switch back. Each GetPrintManager call overwrites it, unless the
+/// temporary setting is current.
 /// </summary>
 public static class PrintSettingsHelper
 {
@@ -143,7 +143,7 @@ public static class PrintSettingsHelper
         {
             PrintManager printManager = document.PrintManager;
             // Records the setting that is current before any change.
-            if (printManager != null)
+            if (printManager != null && !(printManager.PrintSetup.CurrentPrintSetting is PrintSetting current && current.Name == StringTable.kjf(1874168224)))
                 s_previousPrintSetting = printManager.PrintSetup.CurrentPrintSetting;
 
             return printManager;
