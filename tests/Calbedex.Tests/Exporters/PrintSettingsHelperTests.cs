@@ -30,5 +30,21 @@ namespace Calbedex.Tests.Exporters
             Assert.Null(PrintSettingsHelper.FindPrintSetting(document, setting.Name));
             Assert.Same(before, setup.CurrentPrintSetting);
         }
+
+        [Fact]
+        public void RestorePrintSetting_AfterASecondConfigure_MakesTheFirstSettingCurrentAgain()
+        {
+            Document document = RevitModel.Open().ActiveUIDocument.Document;
+            PrintSetup setup = document.PrintManager.PrintSetup;
+            IPrintSetting before = setup.CurrentPrintSetting;
+
+            Assert.True(PrintSettingsHelper.ConfigurePrintSettings(document));
+            string name = ((PrintSetting)setup.CurrentPrintSetting).Name;
+            Assert.True(PrintSettingsHelper.ConfigurePrintSettings(document));
+
+            PrintSettingsHelper.RestorePrintSetting(document);
+            Assert.Null(PrintSettingsHelper.FindPrintSetting(document, name));
+            Assert.Same(before, setup.CurrentPrintSetting);
+        }
     }
 }
