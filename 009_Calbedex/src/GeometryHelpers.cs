@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 internal sealed class GeometryHelpers
 {
@@ -37,10 +38,7 @@ internal sealed class GeometryHelpers
     public static BoundingBox TransformRectangle(BoundingBox box, Matrix2D matrix)
     {
         BoundingBox result = new BoundingBox();
-        result.Expand(matrix.Transform(box.Min));
-        result.Expand(matrix.Transform(box.Max));
-        result.Expand(matrix.Transform(new Vector2(box.Min.X, box.Max.Y)));
-        result.Expand(matrix.Transform(new Vector2(box.Max.X, box.Min.Y)));
+        result.Expand(matrix.Transform(box.Corners().ToArray()));
         return result;
     }
 }
