@@ -61,9 +61,7 @@ internal sealed class PluginConfigCache
     public static string GetString(PluginConfigKey key) {
         if (IsExpired())
         {
-            Func<global::Calbedex.Plugins.Core.RPC.Environment> provider = Instance()._environmentProvider;
-            Reset();
-            Instance()._environmentProvider = provider;
+            ResetExpired();
         }
         if (_instance.IsValueCreated && Instance()._configReader != null)
         {
@@ -79,9 +77,7 @@ internal sealed class PluginConfigCache
     {
         if (IsExpired())
         {
-            Func<global::Calbedex.Plugins.Core.RPC.Environment> provider = Instance()._environmentProvider;
-            Reset();
-            Instance()._environmentProvider = provider;
+            ResetExpired();
         }
         if (_instance.IsValueCreated && Instance()._configReader != null)
         {
@@ -95,9 +91,7 @@ internal sealed class PluginConfigCache
     }
     public static bool GetBool(PluginConfigKey key) {
         if (IsExpired()) {
-            Func<global::Calbedex.Plugins.Core.RPC.Environment> provider = Instance()._environmentProvider;
-            Reset();
-            Instance()._environmentProvider = provider;
+            ResetExpired();
         }
         if (_instance.IsValueCreated && Instance()._configReader != null)
         {
@@ -112,9 +106,7 @@ internal sealed class PluginConfigCache
     public static double GetDouble(PluginConfigKey key) {
         if (IsExpired())
         {
-            Func<global::Calbedex.Plugins.Core.RPC.Environment> provider = Instance()._environmentProvider;
-            Reset();
-            Instance()._environmentProvider = provider;
+            ResetExpired();
         }
         if (_instance.IsValueCreated && Instance()._configReader != null)
         {
@@ -130,9 +122,7 @@ internal sealed class PluginConfigCache
     {
         if (IsExpired())
         {
-            Func<global::Calbedex.Plugins.Core.RPC.Environment> provider = Instance()._environmentProvider;
-            Reset();
-            Instance()._environmentProvider = provider;
+            ResetExpired();
         }
         if (_instance.IsValueCreated && Instance()._configReader != null)
         {
@@ -151,6 +141,14 @@ internal sealed class PluginConfigCache
     public static void Reset() {
         FileLogger.Info(StringResolver.Resolve(539597858), null);
         _instance = new Lazy<PluginConfigCache>(Factory);
+    }
+    /// <summary>
+    /// Resets an expired instance, keeping the environment provider set on it.
+    /// </summary>
+    private static void ResetExpired() {
+        Func<global::Calbedex.Plugins.Core.RPC.Environment> provider = Instance()._environmentProvider;
+        Reset();
+        Instance()._environmentProvider = provider;
     }
     /// <summary>
     /// Sets the provider on the current instance only; a later Reset goes back to the session
