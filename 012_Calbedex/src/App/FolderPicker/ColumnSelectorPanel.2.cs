@@ -25,7 +25,7 @@ namespace App.FolderPicker
                 MessageBox.Show(StringDecoder.Decode(-1556166098));
                 return false;
             }
-            if (selectedFiles.Any((BoxCADFile dwgOrRvtFile) => dwgOrRvtFile.FolderID.HasValue))
+            if (selectedFiles.Any((BoxCADFile dwgOrRvtFile) => !dwgOrRvtFile.FolderID.HasValue))
             {
                 string[] array = (from dwgOrRvtFile in selectedFiles
                                   where !dwgOrRvtFile.FolderID.HasValue
