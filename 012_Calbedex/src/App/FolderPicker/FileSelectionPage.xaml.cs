@@ -223,6 +223,7 @@ namespace App.FolderPicker
                 // Exports is cleared before it is refilled, so calling Complete again does not
                 // keep export entries from an earlier call.
                 GetOptions().Exports.Clear();
+                GetOptions().FileCount = 0;
 
                 GetOptions().SiteId = siteId;
                 GetOptions().SiteURL = url;
