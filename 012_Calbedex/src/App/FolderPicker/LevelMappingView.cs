@@ -75,7 +75,15 @@ namespace App.FolderPicker {
             this.GetViewModel().IsRevitFM = this.GetOptions().IsRevitFM;
             // LoadLevels calls the cloud project on a pool thread so the UI stays responsive. The
             // dispatcher is passed as state so the grid can be built back on the UI thread.
-            global::System.Threading.ThreadPool.QueueUserWorkItem(new global::System.Threading.WaitCallback(this.GetViewModel().LoadLevels), this.Dispatcher);
+            LevelMappingView.LevelMappingViewModel viewModel = this.GetViewModel();
+            global::System.Threading.ThreadPool.QueueUserWorkItem(new global::System.Threading.WaitCallback((object state) => {
+                        try {
+                            viewModel.LoadLevels(state);
+                        }
+                        catch (global::System.Exception ex) {
+                            this.Dispatcher.BeginInvoke(new global::System.Action(() => global::System.Windows.MessageBox.Show(ex.Message)));
+                        }
+                    }), this.Dispatcher);
         }
         
         public LevelMappingView.LevelMappingViewModel GetViewModel() {
@@ -346,9 +354,9 @@ namespace App.FolderPicker {
                     }
                     item.OnPropertyChanged(StringDecoder.Get(-1556162470));
                 }
-                // For an index of 0 or below the index is forced to 0 and the shown text is left
-                // as it was.
-                if ((item.CalbedexLevelIndex > 0)) {
+                // For a negative index the index is forced to 0 and the shown text is left as it
+                // was.
+                if ((item.CalbedexLevelIndex >= 0)) {
                     item.CalbedexLevelText = item.CalbedexLevelList[item.CalbedexLevelIndex].Name;
                 }
                 else {
@@ -735,7 +743,10 @@ namespace App.FolderPicker {
                     if (this.owner.Options.IncludeSheets) {
                         foreach (var sheet in this.owner.Options.Sheets) {
                             if ((sheet.ViewportId.HasValue && (sheet.ViewportId.Value > ((long)(0))))) {
-                                views.Add((this.owner.Options.GetDocument().GetElement((this.owner.Options.GetDocument().GetElement(RevitIdConverter.ToElementId(sheet.ViewportId.Value)) as Autodesk.Revit.DB.Viewport).ViewId) as Autodesk.Revit.DB.View));
+                                Autodesk.Revit.DB.Viewport viewport = (this.owner.Options.GetDocument().GetElement(RevitIdConverter.ToElementId(sheet.ViewportId.Value)) as Autodesk.Revit.DB.Viewport);
+                                if ((viewport != null)) {
+                                    views.Add((this.owner.Options.GetDocument().GetElement(viewport.ViewId) as Autodesk.Revit.DB.View));
+                                }
                             }
                         }
                     }
