@@ -39,7 +39,7 @@ namespace App.FolderPicker
                     // The loop keeps the last match on a header, though each level adds at most
                     // one node per header text.
                     foreach (TreeViewItem tvi in top.Items)
-                        if (tvi.Header.ToString() == cd.Level1) Path = tvi;
+                        if (tvi.Header?.ToString() == cd.Level1) Path = tvi;
                     if (Path == null)
                     {
                         var newPath = new TreeViewItem
@@ -56,7 +56,7 @@ namespace App.FolderPicker
                 if (Category == null)
                 {
                     foreach (TreeViewItem tvi in Path.Items)
-                        if (tvi.Header.ToString() == cd.Level2) Category = tvi;
+                        if (tvi.Header?.ToString() == cd.Level2) Category = tvi;
                     if (Category == null)
                     {
                         var newCategory = new TreeViewItem
@@ -73,7 +73,7 @@ namespace App.FolderPicker
                 if (level == null)
                 {
                     foreach (TreeViewItem tvi in Category.Items)
-                        if (tvi.Header.ToString() == cd.Level3) level = tvi;
+                        if (tvi.Header?.ToString() == cd.Level3) level = tvi;
                     if (level == null)
                     {
                         var newName = new TreeViewItem
