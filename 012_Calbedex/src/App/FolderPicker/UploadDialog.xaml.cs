@@ -236,7 +236,7 @@ namespace App.FolderPicker
             public bool ShowUploadLogTextBox
             {
                 get { return isBusy; }
-                set { isBusy = value; RaisePropertyChanged(nameof(ShowUploadLogTextBox)); }
+                set { isBusy = value; RaisePropertyChanged(nameof(ShowUploadLogTextBox)); RaisePropertyChanged(nameof(ShowUploadLogTextBoxVisibility)); }
             }
 
             /// <summary>
@@ -264,7 +264,7 @@ namespace App.FolderPicker
             public bool ShowPackages
             {
                 get { return isReady; }
-                set { isReady = value; RaisePropertyChanged(nameof(ShowPackages)); }
+                set { isReady = value; RaisePropertyChanged(nameof(ShowPackages)); RaisePropertyChanged(nameof(ShowPackagesBoxVisibility)); }
             }
 
             public Visibility ShowPackagesBoxVisibility
