@@ -517,11 +517,11 @@ internal sealed class CustomTextProperty : PropertyProviderBase
         if (!HasBeenPopulated())
             throw new InvalidStateException(StringTable.Get(-1738746094));
 
-        // Assumes the file carries this property; a file skipped for a blank value makes
-        // GetPropertyIfExists return null here.
+        // A file skipped for a blank value has no such property, so GetPropertyIfExists
+        // returns null here and null is returned as the display value.
         return file
             .GetPropertyIfExists(GetPropertyDefinitionId())
-            .TextValue;
+            ?.TextValue;
     }
 
     /// <summary>
