@@ -250,7 +250,7 @@ internal sealed class AssetDropdownPlugin : PluginPropertyBase
 
     /// <summary>
     /// The value is matched against entry Key, not Id or display text. An unknown key fails without
-    /// setting an error. DropdownValue is assumed non-null whenever property is present.
+    /// setting an error. A missing DropdownValue fails the same way.
     /// </summary>
     protected override bool TrySetValue(
         UploadContext project, PluginWeb_File fileToAssign, PluginWeb_Property property, object value, ref string error)
@@ -259,7 +259,7 @@ internal sealed class AssetDropdownPlugin : PluginPropertyBase
         if (property != null)
         {
             string sValue = Convert.ToString(value);
-            CAD_DropdownEntry toSet = property.DropdownValue.Entries.Find(result => result.Key == sValue);
+            CAD_DropdownEntry toSet = property.DropdownValue?.Entries?.Find(result => result.Key == sValue);
             if (toSet == null) return false; // Return false if value is not found in the dropdown
             property.IsFontSubtle = string.IsNullOrEmpty(toSet.Id);
             property.DropdownValue.SelectedEntry = toSet;
