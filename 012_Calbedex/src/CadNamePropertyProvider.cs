@@ -107,6 +107,7 @@ internal sealed class CadNamePropertyProvider : PropertyProviderBase
 					// Only a stored server name renames the file, because the file name is already
 					// the fallback and rebuilding it would change nothing.
 					string text2 = NormalizeName(keyValueStringString.Value);
+					text = text2;
 					pluginWeb_Property.TextValue = text2;
 					file.FileName = BuildFileName(text2, file);
 				}
@@ -120,8 +121,8 @@ internal sealed class CadNamePropertyProvider : PropertyProviderBase
 			{
 				Logger.Error(StringTable.Get(-1738745047) + file.FileName, ex);
 			}
-			// After a stored name, text is still null, so the comparison uses the rebuilt file
-			// name. After an exception, it uses whatever file name was current.
+			// After a stored name, text holds the normalized stored name, so the comparison uses
+			// it. After an exception, it uses whatever file name was current.
 			pluginWeb_Property.AdditionalText = GetAdditionalText(text ?? file.FileName, file.NativeCadName);
 		}
 	}
