@@ -39,9 +39,9 @@ namespace Calbedex.Plugins.Core.Client.Shared.Exceptions
 		/// </summary>
 		public static void CheckKnownServerException(string exceptionMsg, XElement command, string url)
 		{
-			// Each run of digits becomes one "X", so "policy 12 missing 7" becomes "policy X
-			// missing X".
-			string formattedMsg = Regex.Replace(exceptionMsg, RegexPattern, "X");
+			// Each run of digits becomes one "x", so "policy 12 missing 7" becomes "policy x
+			// missing x".
+			string formattedMsg = Regex.Replace(exceptionMsg, RegexPattern, "x");
 
 			CheckKnownChangeDuringUploadExceptions(formattedMsg, exceptionMsg, command, url);
 			CheckKnownUploadInProgressExceptions(formattedMsg, exceptionMsg, command, url);
