@@ -18,7 +18,7 @@ namespace Calbedex.Plugins.Core.RPC
         /// </summary>
         private static readonly string regex = "(\\[[a-zA-Z0-9]*\\])-(\\d{4})-(.*)(-[a-zA-Z0-9]{8}-\\d{1,3})";
         /// <summary>
-        /// Entries are compared whole and case-sensitively against the normalised message, not
+        /// Entries are compared whole and case-sensitively against the normalised message and
         /// against the raw one.
         /// </summary>
         private static readonly List<string> s_ChangesDuringUploadErrorMsgList = new List<string>
@@ -60,7 +60,7 @@ namespace Calbedex.Plugins.Core.RPC
         /// <exception cref="ChangeDuringUploadException"></exception>
         private static void CheckKnownChangeDuringUploadExceptions(string formattedMsg, string exceptionMsg, XElement command, string url)
         {
-            if (s_ChangesDuringUploadErrorMsgList.Contains(formattedMsg))
+            if (s_ChangesDuringUploadErrorMsgList.Contains(formattedMsg) || s_ChangesDuringUploadErrorMsgList.Contains(exceptionMsg))
             {
                 throw new ChangeDuringUploadException(exceptionMsg, command, url);
             }
