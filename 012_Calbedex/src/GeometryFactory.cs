@@ -373,7 +373,7 @@ internal sealed partial class GeometryFactory
             // A step of 0.15 radians gives roughly 42 points per full turn. The last step snaps to
             // the end angle so the arc finishes exactly there.
             var step = 0.15 * direction;
-            while (direction == Math.Sign(angleLeftHand - angleRightHand))
+            while (direction != 0 && direction == Math.Sign(angleLeftHand - angleRightHand))
             {
                 // The start point is added only when the caller has not already supplied it, which
                 // avoids a duplicate where path segments join.
