@@ -123,13 +123,13 @@ internal sealed class SheetPagesProperty : PropertyProviderBase {
             }
 
             // Missing sheets show placeholder text in a subtle font. Otherwise the label is built
-            // from the name and number, and GetNumber().Value throws if the number has no value.
+            // from the name and number, and the number falls back to 0 if it has no value.
             if (sheet.IsMissing()) {
                 pluginWebProperty.TextValue = missingValueText;
                 pluginWebProperty.IsFontSubtle = true;
             }
             else {
-                pluginWebProperty.TextValue = DropdownFactory.CreateLabel(sheet.Sheet.GetName(), sheet.Sheet.GetNumber().Value);
+                pluginWebProperty.TextValue = DropdownFactory.CreateLabel(sheet.Sheet.GetName(), sheet.Sheet.GetNumber().GetValueOrDefault());
             }
         }
     }
@@ -165,8 +165,7 @@ internal sealed class SheetPagesProperty : PropertyProviderBase {
             return true;
         }
 
-        // GetValueOrDefault falls back to 0 when the sheet has no number, where FillValues would
-        // throw.
+        // GetValueOrDefault falls back to 0 when the sheet has no number, as in FillValues.
         pluginWebProperty.TextValue = DropdownFactory.CreateLabel(sheet.Sheet.GetName(), sheet.Sheet.GetNumber().GetValueOrDefault());
 
         if (sheet.HasWarning()) {
