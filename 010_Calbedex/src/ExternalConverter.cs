@@ -136,8 +136,8 @@ internal sealed class ExternalConverter : ExternalToolBase
         inputFilePath = NormalizePath(inputFilePath);
         string topDirectory = CreateTempOutputPath();
 
-        // value is formatted with the current culture, so a comma decimal separator can reach the
-        // tool.
+        // value is formatted with the invariant culture, so the tool always sees a period as the
+        // decimal separator.
         string arguments = ResourceStrings.Get(-833910275) + inputFilePath + ResourceStrings.Get(-833951040) + NormalizePath(topDirectory)
             + ResourceStrings.Get(-833951040) + (firstOption ? 1 : 0).ToString()
             + ResourceStrings.Get(-833951040) + (secondOption ? 1 : 0).ToString()
