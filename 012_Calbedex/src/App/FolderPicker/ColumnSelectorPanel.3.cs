@@ -118,6 +118,9 @@ namespace App.FolderPicker {
 				}
 				foreach (BoxCADColumn boxCadColumn in Model().Columns) {
 					DataGridColumn propertyColumn = CreatePropertyColumn(boxCadColumn);
+					if (propertyColumn == null) {
+						continue;
+					}
 					FileGrid.Columns.Add(propertyColumn);
 					addedColumns.Add(propertyColumn);
 				}
@@ -147,7 +150,7 @@ namespace App.FolderPicker {
 				break;
 			}
 			// Value types other than text, note, date and choice produce no column, and
-			// BuildColumns would then add null to the grid.
+			// BuildColumns skips them.
 			return null;
 		}
 
