@@ -470,6 +470,10 @@ namespace App.Converters
                 foreach (BoxCADColumn boxColumn in GetModel().BoxCadColumns)
                 {
                     DataGridColumn dataGridColumn = CreateColumn(boxColumn);
+                    if (dataGridColumn == null)
+                    {
+                        continue;
+                    }
                     ParameterGrid.Columns.Add(dataGridColumn);
                     dynamicColumns.Add(dataGridColumn);
                 }
