@@ -446,6 +446,9 @@ namespace App.Cad.Api {
                 }
                 foreach (Calbedex.Plugins.Core.RPC.BoxCADColumn column in this.GetItemModels().columns) {
                     System.Windows.Controls.DataGridColumn gridColumn = this.CreateColumn(column);
+                    if ((gridColumn == null)) {
+                        continue;
+                    }
                     this.dataGrid.Columns.Add(gridColumn);
                     this.addedColumns.Add(gridColumn);
                 }
