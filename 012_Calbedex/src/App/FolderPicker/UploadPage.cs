@@ -473,10 +473,10 @@ namespace App.FolderPicker
             WindowManager.GetInstance().ShowDialog(d);
 
             // With a model selected, its name and surroundings flag are updated only if the dialog
-            // returned a result; with none selected the model list is reloaded instead.
+            // was confirmed; with none selected the model list is reloaded instead.
             if (selectedItem != null)
             {
-                if (d.DialogResult != null)
+                if (d.DialogResult == true)
                 {
                     selectedItem.ModelName = d.ModelName;
                     selectedItem.HasSurroundings = d.Surroundings;
@@ -1218,8 +1218,15 @@ namespace App.FolderPicker
                 {
                     folders = null;
                 }
-                Options.ModelFiles = dataAccess.GetModelFiles(selectedBuilding.GetId())
-                    .ToFileList();
+                try
+                {
+                    Options.ModelFiles = dataAccess.GetModelFiles(selectedBuilding.GetId())
+                        .ToFileList();
+                }
+                catch
+                {
+                    folders = null;
+                }
 
                 List<object> lst = new List<object>();
 
@@ -1325,11 +1332,11 @@ namespace App.FolderPicker
 
             /// <summary>
             /// A folder counts as shared with this project when its file name equals the project
-            /// key.
+            /// key; the stored file name is used, as FileName carries the model-name suffix.
             /// </summary>
             private bool IsSharedWithProject(ModelItem item)
             {
-                return item.FileName == ProjectKey;
+                return item.Model?.GetFile()?.FileName == ProjectKey;
             }
 
             public class ModelItem
