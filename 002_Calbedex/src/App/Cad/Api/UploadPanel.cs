@@ -447,7 +447,7 @@ namespace App.Cad.Api {
             }
             ServiceLocator.GetInstance().ShowDialog(optionsWindow, default(System.Nullable<int>), default(System.Nullable<int>));
             if ((selectedItem != null)) {
-                if ((optionsWindow.DialogResult != null)) {
+                if ((optionsWindow.DialogResult == true)) {
                     selectedItem.ModelName = optionsWindow.ModelName;
                     selectedItem.surroundings = optionsWindow.Surroundings;
                     UploadViewModel.NormalizeFileName(selectedItem, true);
@@ -1140,8 +1140,12 @@ namespace App.Cad.Api {
                 catch {
                     models = null;
                 }
-                // This call is outside the try block, so a failure here is not caught.
-                this.Options.IsMerged = service.GetBuildingInfo(building.GetOrdinal(), default(System.Nullable<int>)).IsMerged();
+                try {
+                    this.Options.IsMerged = service.GetBuildingInfo(building.GetOrdinal(), default(System.Nullable<int>)).IsMerged();
+                }
+                catch {
+                    models = null;
+                }
                 System.Collections.Generic.List<object> modelEntries = new System.Collections.Generic.List<object>();
                 object selected = null;
                 if ((models == null)) {
