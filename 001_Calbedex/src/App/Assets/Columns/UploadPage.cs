@@ -992,9 +992,14 @@ namespace App.Assets.Columns
                 {
                     models = null;
                 }
-                // This call is not protected, so a failure here escapes the worker thread, unlike
-                // GetModels above.
-                Options.isIncluded = service.GetBuildingSettings(building.GetMajor(), null).IsIncluded();
+                try
+                {
+                    Options.isIncluded = service.GetBuildingSettings(building.GetMajor(), null).IsIncluded();
+                }
+                catch
+                {
+                    models = null;
+                }
 
                 var items = new List<object>();
                 object selected = null;
