@@ -428,7 +428,7 @@ internal sealed class FileMappingProvider : BoxProperty
             var ddValToSet = Convert.ToString(newValue);
             // The new value is matched on the entry key, not the id or display text; a value with
             // no matching key is rejected without an error message.
-            var entryToUse = editedProperty.DropdownValue.Entries.Find(e => e.Key == ddValToSet);
+            var entryToUse = editedProperty.DropdownValue?.Entries?.Find(e => e.Key == ddValToSet);
 
             // Invalid choice
             if (entryToUse == null)
