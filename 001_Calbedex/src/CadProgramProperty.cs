@@ -294,8 +294,7 @@ internal sealed class CadProgramProperty : FileUploadHandler
 
     /// <summary>
     /// The value is matched by entry Key, not Id; an unknown key returns false without setting an
-    /// error. Assumes DropdownValue was filled by ApplyToFiles, as it is null right after
-    /// CreateProperty.
+    /// error. A DropdownValue never filled by ApplyToFiles fails the same way.
     /// </summary>
     protected override bool TrySetValue(UploadCoordinator coordinator, PluginWeb_File file, PluginWeb_Property property, object value, ref string error)
     {
@@ -303,7 +302,7 @@ internal sealed class CadProgramProperty : FileUploadHandler
         if (property != null)
         {
             string key = Convert.ToString(value);
-            CAD_DropdownEntry entry = property.DropdownValue.Entries.Find(candidate => candidate.Key == key);
+            CAD_DropdownEntry entry = property.DropdownValue?.Entries?.Find(candidate => candidate.Key == key);
             if (entry == null)
             {
                 return false;
