@@ -296,9 +296,8 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
         {
             string setValueKey = Convert.ToString(setValue);
             // Matching is by Key, not Id, so callers must pass the key string; an unknown key
-            // returns false without touching the error message. DropdownValue is assumed non-null
-            // once prop exists.
-            Calbedex.Plugins.Core.Client.Build.Models.BoxCad.BoxPropertyDropdownEntry dropdownEntry = prop.DropdownValue.Entries.Find(e => e.Key == setValueKey);
+            // returns false without touching the error message, as does a missing DropdownValue.
+            Calbedex.Plugins.Core.Client.Build.Models.BoxCad.BoxPropertyDropdownEntry dropdownEntry = prop.DropdownValue?.Entries?.Find(e => e.Key == setValueKey);
             if (dropdownEntry == null)
                 return false;
             prop.IsFontSubtle = string.IsNullOrEmpty(dropdownEntry.Id);
