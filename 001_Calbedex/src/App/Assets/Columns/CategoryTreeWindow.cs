@@ -54,7 +54,7 @@ namespace App.Assets.Columns
                     // would win.
                     foreach (TreeViewItem node in root.Items)
                     {
-                        if (node.Header.ToString() == item.Category)
+                        if (node.Header?.ToString() == item.Category)
                         {
                             categoryNode = node;
                         }
@@ -76,7 +76,7 @@ namespace App.Assets.Columns
                 {
                     foreach (TreeViewItem node in categoryNode.Items)
                     {
-                        if (node.Header.ToString() == item.Group)
+                        if (node.Header?.ToString() == item.Group)
                         {
                             groupNode = node;
                         }
@@ -98,7 +98,7 @@ namespace App.Assets.Columns
                 {
                     foreach (TreeViewItem node in groupNode.Items)
                     {
-                        if (node.Header.ToString() == item.Subgroup)
+                        if (node.Header?.ToString() == item.Subgroup)
                         {
                             subgroupNode = node;
                         }
