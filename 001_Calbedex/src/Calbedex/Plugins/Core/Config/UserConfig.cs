@@ -26,7 +26,7 @@ namespace Calbedex.Plugins.Core.Config
         public enum UserConfigVersion
         {
             Initial = 0,
-            FMFixUseNewUploadDefault = 1, // done FMCC-393 Fix
+            FMFixUseNewUploadDefault = 1,
             VersionPlusOne = 2,
             /// <summary>
             /// LatestVersion aliases FMFixUseNewUploadDefault (1), not VersionPlusOne, so a stored
