@@ -6,7 +6,7 @@ using System.Windows.Controls;
 namespace App.Assets.Columns
 {
     /// <summary>
-    /// Interaction logic for dje_dortatix.xaml
+    /// Interaction logic for CategoryTreeWindow.xaml
     /// </summary>
     public sealed partial class CategoryTreeWindow : Window
     {

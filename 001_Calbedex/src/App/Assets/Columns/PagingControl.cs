@@ -7,7 +7,7 @@ using System.Threading;
 namespace App.Assets.Columns
 {
     /// <summary>
-    /// Interaction logic for dje_dortatix.xaml
+    /// Interaction logic for PagingControl.xaml
     /// </summary>
     public sealed partial class PagingControl : UserControl, INotifyPropertyChanged
     {
