@@ -15,15 +15,15 @@ using System.Text;
 using System.Threading;
 using System.Xml.Linq;
 
-internal sealed partial class asd
+internal sealed partial class SheetExporter
 {
-	public sealed partial class aso : blt<bam>
+	public sealed partial class ViewExportStep : blt<bam>
 	{
 		/// <summary>
 		/// Binds the instance to the constructing thread. From then on, mcw returns the document
 		/// only on that thread.
 		/// </summary>
-		public aso(Document document)
+		public ViewExportStep(Document document)
 			: base(asb.lzo(), asb.lzm())
 		{
 			er.dsa(fo.dwr);
@@ -69,7 +69,7 @@ internal sealed partial class asd
 			{
 				return;
 			}
-			bty value = asd.mal(mcw(), job.vvo, mct, view, mcu);
+			bty value = SheetExporter.mal(mcw(), job.vvo, mct, view, mcu);
 			job.dje_zYGMQ9WLV_dortatix.Add(value);
 		}
 
@@ -87,7 +87,7 @@ internal sealed partial class asd
 			}
 			if (viewSheet == null)
 			{
-				bty value = asd.mac(mcw(), view, pdf, job.vvo, null);
+				bty value = SheetExporter.mac(mcw(), view, pdf, job.vvo, null);
 				if (value != null)
 				{
 					job.dje_zYGMQ9WLV_dortatix.Add(value);
@@ -103,7 +103,7 @@ internal sealed partial class asd
 				}
 				Viewport viewport = (Viewport)mcw().GetElement(bvg.skl(viewItem.lwv().Value));
 				View placedView = (View)mcw().GetElement(viewport.ViewId);
-				oz placedAsset = asd.mac(mcw(), placedView, pdf, job.vvo, viewSheet);
+				oz placedAsset = SheetExporter.mac(mcw(), placedView, pdf, job.vvo, viewSheet);
 				if (placedAsset != null)
 				{
 					job.dje_zYGMQ9WLV_dortatix.Add((bty)placedAsset);
@@ -129,7 +129,7 @@ internal sealed partial class asd
 					return;
 				}
 				byte[] data = Encoding.UTF8.GetBytes(model.vqk);
-				cbp asset2 = asd.mai(mcw(), job.vvo, data, transform.vnl);
+				cbp asset2 = SheetExporter.mai(mcw(), job.vvo, data, transform.vnl);
 				if (asset2 != null)
 				{
 					job.dje_zYGMQ9WLV_dortatix.Add((bty)asset2);
@@ -156,7 +156,7 @@ internal sealed partial class asd
 			{
 				return;
 			}
-			bty value = asd.maf(mcw(), job.vvo, mct, view, transform.vnl, out int skipped);
+			bty value = SheetExporter.maf(mcw(), job.vvo, mct, view, transform.vnl, out int skipped);
 			if (skipped > 0)
 			{
 				fo.dwp(string.Format(ajn.jse(1955649324), skipped), null);
@@ -170,7 +170,7 @@ internal sealed partial class asd
 		public override void __n97b135ec4795e0bcee1ae797(cdo job, bam options, arv model, tu transform)
 		{
 			XYZ offset = new XYZ(transform.vnl.X, transform.vnl.Y, transform.vnl.Z);
-			zd value = asd.man(mcw(), job.vvo, options.nzy(), options.scd, options.oaa(), out double _, out string log, out int first, out int second, offset);
+			zd value = SheetExporter.man(mcw(), job.vvo, options.nzy(), options.scd, options.oaa(), out double _, out string log, out int first, out int second, offset);
 			job.dje_zYGMQ9WLV_dortatix.Add((bty)value);
 			qft.cnc += log;
 			job.tyo = first;
@@ -538,13 +538,13 @@ internal sealed partial class asd
 			List<cet.cev> xmlChanges = obj[0].uge;
 			List<bem> fontUsage = obj[0].ugb;
 			resourceRestoration.ezy(path, resources);
-			text = asd.lzw(path, xmlChanges, fontUsage);
+			text = SheetExporter.lzw(path, xmlChanges, fontUsage);
 			if (!mdf(pdf, viewSheet, view, fontUsage, viewItem, job.vvo))
 			{
 				list.Add(pdf);
 				if (options.sck())
 				{
-					job.tyv = asd.lzy(view, job.vvo, ajn.jse(1955674770));
+					job.tyv = SheetExporter.lzy(view, job.vvo, ajn.jse(1955674770));
 					mdg(Path.Combine(job.vvo, job.tyv), viewSheet, pdf, fontUsage, xmlChanges, options);
 					pdf.jpd = ajn.jse(1955661424);
 					bmk asset = new bmk(job.tyv)
@@ -585,7 +585,7 @@ internal sealed partial class asd
 							fileName = safeName + ajn.jse(1955686083) + num2++ + extension2;
 						}
 						mdg(Path.Combine(job.vvo, fileName), null, pdf, fontUsage, xmlChanges, options);
-						asd.asm.mco(mcw(), job.vvo, fileName, view);
+						SheetExporter.asm.mco(mcw(), job.vvo, fileName, view);
 					}
 					bmk asset2 = new bmk(fileName)
 					{
@@ -595,7 +595,7 @@ internal sealed partial class asd
 					job.dje_zJAPZXEZJ_dortatix = asset2.sfx;
 				}
 				mdd(pdf, view, options.vuw.sgq(), options.vuw.sgs());
-				aes value2 = asd.lzt(viewItem, options, vnj, vnk, viewSheet, view, placement, pdf, level);
+				aes value2 = SheetExporter.lzt(viewItem, options, vnj, vnk, viewSheet, view, placement, pdf, level);
 				job.tyw = value2;
 				options.scb.Add(value2);
 			}
@@ -619,12 +619,12 @@ internal sealed partial class asd
 			aiy result;
 			if (viewSheet != null)
 			{
-				string vnq = asd.lzu(viewItem.vqj, viewItem.txw(), options.sdb().dka());
-				result = asd.lzz(mcw(), job.vvo, viewSheet, viewItem.lwv(), vnq, out level, options);
+				string vnq = SheetExporter.lzu(viewItem.vqj, viewItem.txw(), options.sdb().dka());
+				result = SheetExporter.lzz(mcw(), job.vvo, viewSheet, viewItem.lwv(), vnq, out level, options);
 			}
 			else
 			{
-				result = asd.mab(mcw(), job.vvo, view, options);
+				result = SheetExporter.mab(mcw(), job.vvo, view, options);
 			}
 			return result;
 		}
