@@ -29,7 +29,7 @@ namespace c
         public dje_qLCKPWF7RWW82GPTP8X36KD65N6HVUPHBM2GF95DJRNVXW4YG57DZQWHW6S4JVF2LF9ZSTGGR6C4TA_dortatix()
         {
             InitializeComponent();
-            pfk(new bhu());
+            pfk(new ViewModel());
             pfj().PropertyChanged += delegate(object sender, PropertyChangedEventArgs e)
             {
                 if (e.PropertyName == arv.kwh(1375103332) || e.PropertyName == arv.kwh(1375103265) || e.PropertyName == arv.kwh(1375103324))
@@ -54,12 +54,12 @@ namespace c
 
         public string Title => arv.kwh(1375103407);
 
-        public bhu pfj()
+        public ViewModel pfj()
         {
-            return (bhu)base.DataContext;
+            return (ViewModel)base.DataContext;
         }
 
-        public void pfk(bhu model)
+        public void pfk(ViewModel model)
         {
             base.DataContext = model;
         }
@@ -207,7 +207,7 @@ namespace c
             }
         }
 
-        public sealed class bhu : INotifyPropertyChanged
+        public sealed class ViewModel : INotifyPropertyChanged
         {
             private PropertyChangedEventHandler propertyChanged;
 
