@@ -7,7 +7,7 @@ namespace c
 {
     public sealed partial class dje_qYSF7WDANMK65KP9E4SKX6TFLYJMKW38XRVA28K4A7DKNVRACGED6SZYT577QDMAQ9PX5SPVLBCFWE_dortatix : UserControl , System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector, cq
     {
-        public static partial class bsv
+        public static partial class ColumnFactory
         {
             /// <summary>
             /// Builds a column whose cells each hold a ComboBox bound to the row item; the header
