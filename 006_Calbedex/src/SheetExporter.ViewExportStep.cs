@@ -17,7 +17,7 @@ using System.Xml.Linq;
 
 internal sealed partial class SheetExporter
 {
-	public sealed partial class ViewExportStep : blt<bam>
+	public sealed partial class ViewExportStep : UploadProcessor<ModelFilter>
 	{
 		/// <summary>
 		/// Binds the instance to the constructing thread. From then on, mcw returns the document
@@ -49,12 +49,12 @@ internal sealed partial class SheetExporter
 			return mcr;
 		}
 
-		public override void __n550eb2df8aa86205e4a9c96b(bam options)
+		public override void __n550eb2df8aa86205e4a9c96b(ModelFilter options)
 		{
 			mcw().Regenerate();
 		}
 
-		public override void __n9952bfbdfa4bb5231aa5493c(cdo job, bam options, arv model)
+		public override void __n9952bfbdfa4bb5231aa5493c(ExportPackage job, ModelFilter options, arv model)
 		{
 			if (!job.dje_zYGMQ9WLV_dortatix.Exists(asset => asset is acm))
 			{
@@ -73,7 +73,7 @@ internal sealed partial class SheetExporter
 			job.dje_zYGMQ9WLV_dortatix.Add(value);
 		}
 
-		public override void __n7c70fabc8088c106045de090(cdo job, bam options, cdn viewItem)
+		public override void __n7c70fabc8088c106045de090(ExportPackage job, ModelFilter options, cdn viewItem)
 		{
 			// If parsing fails, result stays 0. GetElement then resolves whatever element id 0
 			// maps to, and the cast yields null for a non-view.
@@ -111,7 +111,7 @@ internal sealed partial class SheetExporter
 			}
 		}
 
-		public override void __n104ce66ecaaa8c2f4b6c4eac(cdo job, bam options, arv model, tu transform)
+		public override void __n104ce66ecaaa8c2f4b6c4eac(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
 			try
 			{
@@ -141,7 +141,7 @@ internal sealed partial class SheetExporter
 			}
 		}
 
-		public override void __n652e2f50f63868dc1267e51b(cdo job, bam options, arv model, tu transform)
+		public override void __n652e2f50f63868dc1267e51b(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
 			if (!job.dje_zYGMQ9WLV_dortatix.Exists(asset => asset is acm))
 			{
@@ -167,7 +167,7 @@ internal sealed partial class SheetExporter
 			}
 		}
 
-		public override void __n97b135ec4795e0bcee1ae797(cdo job, bam options, arv model, tu transform)
+		public override void __n97b135ec4795e0bcee1ae797(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
 			XYZ offset = new XYZ(transform.vnl.X, transform.vnl.Y, transform.vnl.Z);
 			zd value = SheetExporter.man(mcw(), job.vvo, options.nzy(), options.scd, options.oaa(), out double _, out string log, out int first, out int second, offset);
@@ -208,7 +208,7 @@ internal sealed partial class SheetExporter
 			}
 		}
 
-		public override alc __n6595edf011379fb79d3b5d23(cdo job, bam options, cdn viewItem, tu transform)
+		public override alc __n6595edf011379fb79d3b5d23(ExportPackage job, ModelFilter options, cdn viewItem, tu transform)
 		{
 			string text = string.Empty;
 			mdb(viewItem, job, options, ref text, transform);
@@ -234,9 +234,9 @@ internal sealed partial class SheetExporter
 			return false;
 		}
 
-		public alc mcy(cdo job, btc settings, string destination)
+		public alc mcy(ExportPackage job, btc settings, string destination)
 		{
-			bam options = (bam)settings;
+			ModelFilter options = (ModelFilter)settings;
 			if (!options.nzs().HasValue)
 			{
 				return null;
@@ -270,12 +270,12 @@ internal sealed partial class SheetExporter
 			return null;
 		}
 
-		public override alc mcy(cdo job, bam options, string destination, arv model, tu transform)
+		public override alc mcy(ExportPackage job, ModelFilter options, string destination, arv model, tu transform)
 		{
 			return mcy(job, options, destination);
 		}
 
-		public override alc __n781a0fbbf3cba11f2754da0d(cdo job, bam options, arv model, tu transform)
+		public override alc __n781a0fbbf3cba11f2754da0d(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
 			job.tzs(CadProgram.Revit);
 			string worldOutline = null;
@@ -512,7 +512,7 @@ internal sealed partial class SheetExporter
 			worldOutline = ajn.jse(1955645921) + center.jyx(ajn.jse(1955645445)) + ajn.jse(1955645449) + dimensions.jyx(ajn.jse(1955645445)) + ajn.jse(1955645502) + angle.ToString(ajn.jse(1955645445), CultureInfo.InvariantCulture) + ajn.jse(1955645483);
 		}
 
-		private void mdb(cdn viewItem, cdo job, bam options, ref string text, tu transform)
+		private void mdb(cdn viewItem, ExportPackage job, ModelFilter options, ref string text, tu transform)
 		{
 			double vnk = transform.vnk;
 			akr vnj = transform.vnj;
@@ -614,7 +614,7 @@ internal sealed partial class SheetExporter
 			}
 		}
 
-		private aiy mdc(cdn viewItem, cdo job, btc options, ViewSheet viewSheet, View view, ref Level level)
+		private aiy mdc(cdn viewItem, ExportPackage job, btc options, ViewSheet viewSheet, View view, ref Level level)
 		{
 			aiy result;
 			if (viewSheet != null)
