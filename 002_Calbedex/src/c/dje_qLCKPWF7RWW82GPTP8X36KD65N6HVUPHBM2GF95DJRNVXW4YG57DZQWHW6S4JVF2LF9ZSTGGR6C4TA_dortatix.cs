@@ -16,9 +16,9 @@ using MethodInvoker = System.Windows.Forms.MethodInvoker;
 
 namespace c
 {
-    public sealed class dje_qLCKPWF7RWW82GPTP8X36KD65N6HVUPHBM2GF95DJRNVXW4YG57DZQWHW6S4JVF2LF9ZSTGGR6C4TA_dortatix : UserControl, ty, IComponentConnector
+    public sealed class dje_qLCKPWF7RWW82GPTP8X36KD65N6HVUPHBM2GF95DJRNVXW4YG57DZQWHW6S4JVF2LF9ZSTGGR6C4TA_dortatix : UserControl, IExportView, IComponentConnector
     {
-        private wx optionsCommitted;
+        private ApplyRequestedHandler optionsCommitted;
 
         private EventHandler stateChanged;
 
@@ -73,28 +73,28 @@ namespace c
             ThreadPool.QueueUserWorkItem(pfj().pgl, Dispatcher);
         }
 
-        public event wx dje_qQJDZBJS8C377VFKL29Y75CSFAX_dortatix
+        public event ApplyRequestedHandler dje_qQJDZBJS8C377VFKL29Y75CSFAX_dortatix
         {
             add
             {
-                wx previous;
-                wx current = optionsCommitted;
+                ApplyRequestedHandler previous;
+                ApplyRequestedHandler current = optionsCommitted;
                 do
                 {
                     previous = current;
-                    wx combined = global::System.Delegate.Combine(previous, value) as wx;
+                    ApplyRequestedHandler combined = global::System.Delegate.Combine(previous, value) as ApplyRequestedHandler;
                     current = Interlocked.CompareExchange(ref optionsCommitted, combined, previous);
                 }
                 while ((object)current != previous);
             }
             remove
             {
-                wx previous;
-                wx current = optionsCommitted;
+                ApplyRequestedHandler previous;
+                ApplyRequestedHandler current = optionsCommitted;
                 do
                 {
                     previous = current;
-                    wx remaining = global::System.Delegate.Remove(previous, value) as wx;
+                    ApplyRequestedHandler remaining = global::System.Delegate.Remove(previous, value) as ApplyRequestedHandler;
                     current = Interlocked.CompareExchange(ref optionsCommitted, remaining, previous);
                 }
                 while ((object)current != previous);
