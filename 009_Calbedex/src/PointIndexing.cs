@@ -50,24 +50,24 @@ internal sealed class PointIndexing
         var set = BuildSet(triangles, out var origin, default(RouteGoal));
         // Placeholder leaves merged points with a null value, which the loop below then fills with
         // new indices.
-        set.lvz(compareKind, default(asq), maxVerticesPerFace, new ScriptInvoker(Placeholder), default(FloatVector3));
+        set.Tessellate(compareKind, default(TessellationOutput), maxVerticesPerFace, new ScriptInvoker(Placeholder), default(FloatVector3));
 
         var total = 0;
         triangles.ForEach(e => total += e.Count);
 
         result = new List<Vector32>();
         var added = 0;
-        for (var i = 0; i < set.lvi().Length; i++)
+        for (var i = 0; i < set.GetVertices().Length; i++)
         {
-            if (set.lvi()[i].Value == null)
+            if (set.GetVertices()[i].Value == null)
             {
-                ref var entry = ref set.lvi()[i];
+                ref var entry = ref set.GetVertices()[i];
                 // New indices start after every input vertex; with two triangles (6 vertices), the
                 // first new point gets 6 and the next 7.
                 entry.Value = total + added++;
                 // Stored keys are relative to the first vertex, so the origin is added back to get
                 // world coordinates.
-                result.Add(new Vector32(set.lvi()[i].Key.X, set.lvi()[i].Key.Y, set.lvi()[i].Key.Z) + origin);
+                result.Add(new Vector32(set.GetVertices()[i].Key.X, set.GetVertices()[i].Key.Y, set.GetVertices()[i].Key.Z) + origin);
             }
         }
 
@@ -78,13 +78,13 @@ internal sealed class PointIndexing
         CompareKind compareKind, RouteGoal goal)
     {
         var set = BuildSet(triangles, goal);
-        set.lvz(compareKind, default(asq), maxVerticesPerFace, new ScriptInvoker(Converter), default(FloatVector3));
+        set.Tessellate(compareKind, default(TessellationOutput), maxVerticesPerFace, new ScriptInvoker(Converter), default(FloatVector3));
         return ToIndices(set);
     }
 
-    private static aqa BuildSet(List<List<Vector32>> triangles, out Vector32 origin, RouteGoal goal)
+    private static Tessellator BuildSet(List<List<Vector32>> triangles, out Vector32 origin, RouteGoal goal)
     {
-        var set = new aqa();
+        var set = new Tessellator();
         var index = 0;
         var originSet = false;
         origin = Vector32.Zero();
@@ -108,31 +108,31 @@ internal sealed class PointIndexing
                 entries[i].Value = index++;
             }
 
-            set.lvx(entries, goal);
+            set.AddContour(entries, goal);
         }
 
         return set;
     }
 
-    private static aqa BuildSet(List<List<Vector32>> triangles, RouteGoal goal)
+    private static Tessellator BuildSet(List<List<Vector32>> triangles, RouteGoal goal)
     {
         return BuildSet(triangles, out _, goal);
     }
 
-    private static int[] ToIndices(aqa set)
+    private static int[] ToIndices(Tessellator set)
     {
-        if (set.lvl() == 0)
+        if (set.GetElementCount() == 0)
         {
             // An empty set gives an empty array instead of reading the tables.
             return new int[0];
         }
 
-        var indices = new int[set.lvk().Length];
-        for (var i = 0; i < set.lvk().Length; i++)
+        var indices = new int[set.GetElements().Length];
+        for (var i = 0; i < set.GetElements().Length; i++)
         {
-            var entry = set.lvk()[i];
+            var entry = set.GetElements()[i];
             // -1 entries pass through unchanged as "no point".
-            indices[i] = entry == -1 ? -1 : (int)set.lvi()[entry].Value;
+            indices[i] = entry == -1 ? -1 : (int)set.GetVertices()[entry].Value;
         }
 
         return indices;

@@ -13,35 +13,35 @@ internal enum RouteGoal
 /// <summary>
 /// The output of the tessellator (default: polygons of at most the given vertex count).
 /// </summary>
-internal enum asq
+internal enum TessellationOutput
 {
     Polygons,
 }
 
 /// <summary>
-/// Tessellates contours into triangles: contours are added with lvx, lvz fills the inside (contours
-/// nested an odd number of times are holes), lvi gives the merged vertices, lvk the vertex indices of
-/// each polygon (padded with -1 up to the polygon size) and lvl the polygon count.
+/// Tessellates contours into triangles: contours are added with AddContour, Tessellate fills the inside (contours
+/// nested an odd number of times are holes), GetVertices gives the merged vertices, GetElements the vertex indices of
+/// each polygon (padded with -1 up to the polygon size) and GetElementCount the polygon count.
 /// </summary>
-internal sealed class aqa
+internal sealed class Tessellator
 {
     private readonly List<LabeledValue[]> contours = new List<LabeledValue[]>();
     private LabeledValue[] vertices = new LabeledValue[0];
     private int[] elements = new int[0];
     private int elementCount;
 
-    public LabeledValue[] lvi() => vertices;
+    public LabeledValue[] GetVertices() => vertices;
 
-    public int[] lvk() => elements;
+    public int[] GetElements() => elements;
 
-    public int lvl() => elementCount;
+    public int GetElementCount() => elementCount;
 
-    public void lvx(LabeledValue[] contour, RouteGoal goal)
+    public void AddContour(LabeledValue[] contour, RouteGoal goal)
     {
         contours.Add((LabeledValue[])contour.Clone());
     }
 
-    public void lvz(CompareKind rule, asq type, int polySize, ScriptInvoker combine, FloatVector3 normal)
+    public void Tessellate(CompareKind rule, TessellationOutput type, int polySize, ScriptInvoker combine, FloatVector3 normal)
     {
         // Coincident points are merged into one vertex; the first one's value is kept.
         var merged = new List<LabeledValue>();
