@@ -52,7 +52,7 @@ internal partial class LayerNode : TreeNode
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
 	public double ComputeTotal()
 	{
-		double total = ((GetPayload() != null) ? MathHelpers.dwf(GetPayload()) : 0.0);
+		double total = ((GetPayload() != null) ? MathHelpers.Area(GetPayload()) : 0.0);
 		foreach (LayerNode child in children)
 		{
 			total += child.ComputeTotal();

@@ -7,7 +7,7 @@ internal static partial class MathHelpers
     /// <summary>
     /// Whether a ring runs counter-clockwise (its signed area is not negative).
     /// </summary>
-    public static bool dwh(ItemList path)
+    public static bool IsPositive(ItemList path)
     {
         return Clipper2Lib.Clipper.IsPositive(ToPath64(path));
     }
@@ -15,7 +15,7 @@ internal static partial class MathHelpers
     /// <summary>
     /// The ring with its points in reverse order.
     /// </summary>
-    public static ItemList dxc(ItemList path)
+    public static ItemList ReversePath(ItemList path)
     {
         ItemList reversed = new ItemList(path.Count);
         for (int i = path.Count - 1; i >= 0; i--)
@@ -28,7 +28,7 @@ internal static partial class MathHelpers
     /// <summary>
     /// The union of the rings, whose filled areas are chosen by the fill rule.
     /// </summary>
-    public static JoinedItemList dvw(JoinedItemList paths, FillRule fillRule)
+    public static JoinedItemList Union(JoinedItemList paths, FillRule fillRule)
     {
         Clipper2Lib.Paths64 source = new Clipper2Lib.Paths64(paths.Count);
         foreach (ItemList path in paths)
@@ -59,12 +59,12 @@ internal static partial class MathHelpers
     /// <summary>
     /// Integer rings to decimal rings, each coordinate multiplied by scale.
     /// </summary>
-    public static RowCollection dwv(JoinedItemList paths, double scale)
+    public static RowCollection ToDecimalPaths(JoinedItemList paths, double scale)
     {
         RowCollection result = new RowCollection(paths.Count);
         foreach (ItemList path in paths)
         {
-            result.Add(dwu(path, scale));
+            result.Add(ToDecimalPath(path, scale));
         }
         return result;
     }

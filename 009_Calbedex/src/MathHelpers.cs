@@ -7,7 +7,7 @@ internal static partial class MathHelpers
     /// <summary>
     /// Decimal path to integer path, each coordinate multiplied by scale and rounded.
     /// </summary>
-    public static ItemList dws(FormattedList path, double scale)
+    public static ItemList ToIntPath(FormattedList path, double scale)
     {
         ItemList result = new ItemList(path.Count);
         foreach (Vector2D point in path)
@@ -17,12 +17,12 @@ internal static partial class MathHelpers
         return result;
     }
 
-    public static JoinedItemList dwt(RowCollection paths, double scale)
+    public static JoinedItemList ToIntPaths(RowCollection paths, double scale)
     {
         JoinedItemList result = new JoinedItemList(paths.Count);
         foreach (FormattedList path in paths)
         {
-            result.Add(dws(path, scale));
+            result.Add(ToIntPath(path, scale));
         }
         return result;
     }
@@ -30,7 +30,7 @@ internal static partial class MathHelpers
     /// <summary>
     /// Integer path to decimal path, each coordinate multiplied by scale.
     /// </summary>
-    public static FormattedList dwu(ItemList path, double scale)
+    public static FormattedList ToDecimalPath(ItemList path, double scale)
     {
         FormattedList result = new FormattedList(path.Count);
         foreach (IntPoint point in path)
@@ -43,7 +43,7 @@ internal static partial class MathHelpers
     /// <summary>
     /// Signed area of a ring: positive when it runs counter-clockwise.
     /// </summary>
-    public static double dwf(FormattedList path)
+    public static double Area(FormattedList path)
     {
         return Clipper2Lib.Clipper.Area(ToPathD(path));
     }
@@ -52,7 +52,7 @@ internal static partial class MathHelpers
     /// Grows (positive delta) or shrinks every ring by delta, with mitred corners cut at miterLimit
     /// times delta, computed at precision decimals.
     /// </summary>
-    public static RowCollection dwa(RowCollection paths, double delta, OffsetJoinType joinType, CornerMode cornerMode, double miterLimit, int precision)
+    public static RowCollection InflatePaths(RowCollection paths, double delta, OffsetJoinType joinType, CornerMode cornerMode, double miterLimit, int precision)
     {
         Clipper2Lib.PathsD source = new Clipper2Lib.PathsD(paths.Count);
         foreach (FormattedList path in paths)

@@ -31,13 +31,13 @@ internal sealed class PolygonRounder : RounderBase
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AddPolygon(FormattedList polygon, PolyType polyType, bool closed)
     {
-        dcj(MathHelpers.dws(polygon, scale), polyType, closed);
+        dcj(MathHelpers.ToIntPath(polygon, scale), polyType, closed);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AddCurve(RowCollection polygons, PolyType polyType, bool closed)
     {
-        dck(MathHelpers.dwt(polygons, scale), polyType, closed);
+        dck(MathHelpers.ToIntPaths(polygons, scale), polyType, closed);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -107,12 +107,12 @@ internal sealed class PolygonRounder : RounderBase
         closedSolution.Capacity = closedPaths.Count;
         foreach (ItemList path in closedPaths)
         {
-            closedSolution.Add(MathHelpers.dwu(path, inverseScale));
+            closedSolution.Add(MathHelpers.ToDecimalPath(path, inverseScale));
         }
         openSolution.Capacity = openPaths.Count;
         foreach (ItemList path in openPaths)
         {
-            openSolution.Add(MathHelpers.dwu(path, inverseScale));
+            openSolution.Add(MathHelpers.ToDecimalPath(path, inverseScale));
         }
         return true;
     }
@@ -155,7 +155,7 @@ internal sealed class PolygonRounder : RounderBase
             openSolution.Capacity = openPaths.Count;
             foreach (ItemList path in openPaths)
             {
-                openSolution.Add(MathHelpers.dwu(path, inverseScale));
+                openSolution.Add(MathHelpers.ToDecimalPath(path, inverseScale));
             }
         }
         return true;

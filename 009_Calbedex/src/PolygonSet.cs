@@ -241,7 +241,7 @@ internal sealed class PolygonSet
         fd = LimitPrecision(this, fd);
         // The miter limit is fixed at 2.0, and the precision is capped by this set's own
         // magnitude.
-        return new PolygonSet(MathHelpers.dwa(paths, delta, joinType, cornerMode, 2.0, fd));
+        return new PolygonSet(MathHelpers.InflatePaths(paths, delta, joinType, cornerMode, 2.0, fd));
     }
 
     public PolygonSet ErodeRings(int fd)

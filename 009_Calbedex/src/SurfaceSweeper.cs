@@ -46,8 +46,8 @@ internal sealed class SurfaceSweeper
                     rows[rowIndex][column],
                     rows[previousRow][column]
                 };
-                if (!MathHelpers.dwh(quad))
-                    quads.Add(MathHelpers.dxc(quad));
+                if (!MathHelpers.IsPositive(quad))
+                    quads.Add(MathHelpers.ReversePath(quad));
                 else
                     quads.Add(quad);
                 // previousColumn is never reset, so the first column of each row joins to the last
@@ -61,7 +61,7 @@ internal sealed class SurfaceSweeper
 
     public static JoinedItemList CreateSweptSurface(ItemList pattern, ItemList path, bool isClosed)
     {
-        return MathHelpers.dvw(BuildQuads(pattern, path, true, isClosed), FillRule.NonZero);
+        return MathHelpers.Union(BuildQuads(pattern, path, true, isClosed), FillRule.NonZero);
     }
 
     public static RowCollection CreateSweptSurface(FormattedList pattern, FormattedList path, bool isClosed, int precision)
@@ -69,21 +69,21 @@ internal sealed class SurfaceSweeper
         // Doubles are scaled by 10^precision into integer points, then the result is scaled back
         // by the inverse.
         double scale = Math.Pow(10d, precision);
-        return MathHelpers.dwv(
-            MathHelpers.dvw(BuildQuads(MathHelpers.dws(pattern, scale), MathHelpers.dws(path, scale), true, isClosed), FillRule.NonZero),
+        return MathHelpers.ToDecimalPaths(
+            MathHelpers.Union(BuildQuads(MathHelpers.ToIntPath(pattern, scale), MathHelpers.ToIntPath(path, scale), true, isClosed), FillRule.NonZero),
             1d / scale);
     }
 
     public static JoinedItemList CreateOffsetSurface(ItemList pattern, ItemList path, bool isClosed)
     {
-        return MathHelpers.dvw(BuildQuads(pattern, path, false, isClosed), FillRule.NonZero);
+        return MathHelpers.Union(BuildQuads(pattern, path, false, isClosed), FillRule.NonZero);
     }
 
     public static RowCollection CreateOffsetSurface(FormattedList pattern, FormattedList path, bool isClosed, int precision)
     {
         double scale = Math.Pow(10d, precision);
-        return MathHelpers.dwv(
-            MathHelpers.dvw(BuildQuads(MathHelpers.dws(pattern, scale), MathHelpers.dws(path, scale), false, isClosed), FillRule.NonZero),
+        return MathHelpers.ToDecimalPaths(
+            MathHelpers.Union(BuildQuads(MathHelpers.ToIntPath(pattern, scale), MathHelpers.ToIntPath(path, scale), false, isClosed), FillRule.NonZero),
             1d / scale);
     }
 }

@@ -37,7 +37,7 @@ internal partial class WeightedNode : TreeNode
         node.SetRatio(GetRatio());
         // The child's source is the given items scaled by the reciprocal ratio, so a ratio of 4
         // scales them by 0.25; a zero ratio makes the factor infinite.
-        node.SetSource(MathHelpers.dwu(items, 1d / GetRatio()));
+        node.SetSource(MathHelpers.ToDecimalPath(items, 1d / GetRatio()));
         children.Add(node);
         return node;
     }
@@ -60,7 +60,7 @@ internal partial class WeightedNode : TreeNode
     public double TotalWeight()
     {
         // A node without a source adds zero, and its children still count.
-        double total = GetSource() == null ? 0d : MathHelpers.dwf(GetSource());
+        double total = GetSource() == null ? 0d : MathHelpers.Area(GetSource());
         foreach (WeightedNode child in children)
         {
             total += child.TotalWeight();
