@@ -5,7 +5,7 @@ internal sealed class PolygonClipper : RounderBase
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     internal void ApplyChange(ItemList path, PolyType polyType, bool closed)
     {
-        dcj(path, polyType, closed);
+        AddIntPath(path, polyType, closed);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -17,7 +17,7 @@ internal sealed class PolygonClipper : RounderBase
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     internal void ApplyTo(JoinedItemList paths, PolyType polyType, bool closed)
     {
-        dck(paths, polyType, closed);
+        AddIntPaths(paths, polyType, closed);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -49,16 +49,16 @@ internal sealed class PolygonClipper : RounderBase
         openSolution.Clear();
         try
         {
-            ddh(operation, fillRule);
-            det(solution, openSolution);
+            RunOperation(operation, fillRule);
+            ReadPaths(solution, openSolution);
         }
         catch
         {
-            dam = false;
+            runSucceeded = false;
         }
         // Runs after both success and failure, before the result flag is read.
-        dby();
-        return dam;
+        ClearSolution();
+        return runSucceeded;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -74,18 +74,18 @@ internal sealed class PolygonClipper : RounderBase
         // overload.
         tree.leo();
         openSolution.Clear();
-        dal = true;
+        usingTree = true;
         try
         {
-            ddh(operation, fillRule);
-            dex(tree, openSolution);
+            RunOperation(operation, fillRule);
+            ReadTree(tree, openSolution);
         }
         catch
         {
-            dam = false;
+            runSucceeded = false;
         }
-        dby();
-        return dam;
+        ClearSolution();
+        return runSucceeded;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

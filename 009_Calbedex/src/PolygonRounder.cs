@@ -31,13 +31,13 @@ internal sealed class PolygonRounder : RounderBase
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AddPolygon(FormattedList polygon, PolyType polyType, bool closed)
     {
-        dcj(MathHelpers.ToIntPath(polygon, scale), polyType, closed);
+        AddIntPath(MathHelpers.ToIntPath(polygon, scale), polyType, closed);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AddCurve(RowCollection polygons, PolyType polyType, bool closed)
     {
-        dck(MathHelpers.ToIntPaths(polygons, scale), polyType, closed);
+        AddIntPaths(MathHelpers.ToIntPaths(polygons, scale), polyType, closed);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -90,15 +90,15 @@ internal sealed class PolygonRounder : RounderBase
         try
         {
             // Any exception from the engine is reported as false rather than thrown.
-            ddh(operation, fillRule);
-            det(closedPaths, openPaths);
+            RunOperation(operation, fillRule);
+            ReadPaths(closedPaths, openPaths);
         }
         catch
         {
             succeeded = false;
         }
         // The engine is reset after every attempt, success or failure, before any result is read.
-        dby();
+        ClearSolution();
         if (!succeeded)
         {
             return false;
@@ -130,21 +130,21 @@ internal sealed class PolygonRounder : RounderBase
         // empty.
         tree.ClearChildren();
         openSolution.Clear();
-        dal = true;
+        usingTree = true;
         // The tree gets the forward scale so it can map its own points back to caller units.
         tree.SetRatio(scale);
         JoinedItemList openPaths = new JoinedItemList(0);
         bool succeeded = true;
         try
         {
-            ddh(operation, fillRule);
-            dex(tree, openPaths);
+            RunOperation(operation, fillRule);
+            ReadTree(tree, openPaths);
         }
         catch
         {
             succeeded = false;
         }
-        dby();
+        ClearSolution();
         if (!succeeded)
         {
             return false;

@@ -2,30 +2,30 @@
 /// The clipping engine under the project's clippers: integer paths go in as subject or clip
 /// (open or closed), a boolean operation runs under a fill rule, and the result is read either as
 /// closed and open paths or as a tree of nested rings. The sweep is the Clipper2 package's; the
-/// added paths stay for further runs, each run's result is dropped by dby.
+/// added paths stay for further runs, each run's result is dropped by ClearSolution.
 /// </summary>
 internal abstract class RounderBase : Clipper2Lib.Clipper64
 {
     /// <summary>
-    /// Set before a run whose result is read as a tree (dex) rather than as paths (det).
+    /// Set before a run whose result is read as a tree (ReadTree) rather than as paths (ReadPaths).
     /// </summary>
-    protected bool dal;
+    protected bool usingTree;
 
     /// <summary>
     /// Whether the last run succeeded.
     /// </summary>
-    protected bool dam;
+    protected bool runSucceeded;
 
     private readonly Clipper2Lib.Paths64 closedResult = new Clipper2Lib.Paths64();
     private readonly Clipper2Lib.Paths64 openResult = new Clipper2Lib.Paths64();
     private readonly Clipper2Lib.PolyTree64 treeResult = new Clipper2Lib.PolyTree64();
 
-    protected void dcj(ItemList path, PolyType polyType, bool isOpen)
+    protected void AddIntPath(ItemList path, PolyType polyType, bool isOpen)
     {
         AddPath(ToPath64(path), ToPathType(polyType), isOpen);
     }
 
-    protected void dck(JoinedItemList paths, PolyType polyType, bool isOpen)
+    protected void AddIntPaths(JoinedItemList paths, PolyType polyType, bool isOpen)
     {
         Clipper2Lib.Paths64 converted = new Clipper2Lib.Paths64(paths.Count);
         foreach (ItemList path in paths)
@@ -38,7 +38,7 @@ internal abstract class RounderBase : Clipper2Lib.Clipper64
     /// <summary>
     /// Runs the operation on the paths added so far.
     /// </summary>
-    protected void ddh(BooleanOp operation, FillRule fillRule)
+    protected void RunOperation(BooleanOp operation, FillRule fillRule)
     {
         Clipper2Lib.ClipType clipType = operation switch
         {
@@ -54,24 +54,24 @@ internal abstract class RounderBase : Clipper2Lib.Clipper64
             FillRule.Negative => Clipper2Lib.FillRule.Negative,
             _ => Clipper2Lib.FillRule.EvenOdd,
         };
-        dam = dal ? Execute(clipType, rule, treeResult, openResult) : Execute(clipType, rule, closedResult, openResult);
+        runSucceeded = usingTree ? Execute(clipType, rule, treeResult, openResult) : Execute(clipType, rule, closedResult, openResult);
     }
 
-    protected void det(JoinedItemList closedSolution, JoinedItemList openSolution)
+    protected void ReadPaths(JoinedItemList closedSolution, JoinedItemList openSolution)
     {
         CopyPaths(closedResult, closedSolution);
         CopyPaths(openResult, openSolution);
     }
 
-    protected void dex(TreeNode tree, JoinedItemList openSolution)
+    protected void ReadTree(TreeNode tree, JoinedItemList openSolution)
     {
         AddChildren(treeResult, tree);
         CopyPaths(openResult, openSolution);
     }
 
-    protected void dby()
+    protected void ClearSolution()
     {
-        dal = false;
+        usingTree = false;
         closedResult.Clear();
         openResult.Clear();
         treeResult.Clear();
