@@ -20,7 +20,7 @@ internal sealed class PolygonRounder : RounderBase
         // Precision is limited to -8..8 so the scale stays between 1e-8 and 1e8.
         if (precision < -8 || precision > 8)
         {
-            throw new bdh(rangeMessage);
+            throw new ClipperException(rangeMessage);
         }
         // For example, precision 2 gives scale 100 and inverseScale 0.01, so 1.234 becomes 123.4
         // going in.

@@ -4,9 +4,9 @@ using System;
 /// Thrown by the clippers when they are asked for what they cannot do, such as a precision out of
 /// range.
 /// </summary>
-internal sealed class bdh : Exception
+internal sealed class ClipperException : Exception
 {
-    public bdh(string message)
+    public ClipperException(string message)
         : base(message)
     {
     }
