@@ -15,7 +15,7 @@ internal sealed partial class CompositeNode2 : EquatableEntity
     IReadOnlyList<IValueKey> list = (IReadOnlyList<IValueKey>) ((IEnumerable<IValueKey>) items).Distinct<IValueKey>().ToList<IValueKey>();
     this.Items = list;
     if (list.Count < 2)
-      throw new bsm(this.Items.Count);
+      throw new TooFewNodesException(this.Items.Count);
   }
 
   public sealed override string GetKey()

@@ -12,7 +12,7 @@ internal sealed partial class CompositeItems : NamedEntity
         Items = nodes.Distinct().ToList();
         if (Items.Count < 2)
         {
-            throw new bsm(Items.Count);
+            throw new TooFewNodesException(Items.Count);
         }
     }
     public sealed override string GetName()
