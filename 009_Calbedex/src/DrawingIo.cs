@@ -1097,7 +1097,7 @@ public class DrawingIo
             {
                 style.Tolerance = margin;
                 PolygonSet clip = new PolygonSet(style.Paths);
-                style.CachedPaths = clip.Offset(margin, style.Segments, OffsetJoinType.Miter, CornerMode.ClosedPolygon).ToNestedPoints();
+                style.CachedPaths = clip.Offset(margin, style.Segments, Clipper2Lib.JoinType.Miter, Clipper2Lib.EndType.Polygon).ToNestedPoints();
             }
             int innerContainment = Geometry2D.ClassifyContainment(path.Vertices, style.CachedPaths, style.Repeat);
             if (innerContainment == -1)

@@ -294,7 +294,7 @@ internal sealed class FreeTypeGlyphSource : IStreamReader
         num = (int) result.ContourEnds[index] + 1;
       }
       if (this._isEmbolden)
-        regions = new PolygonSet(regions).Offset(0.01, 8, OffsetJoinType.Miter, CornerMode.ClosedPolygon).ToNestedPoints();
+        regions = new PolygonSet(regions).Offset(0.01, 8, Clipper2Lib.JoinType.Miter, Clipper2Lib.EndType.Polygon).ToNestedPoints();
     }
     return regions;
   }

@@ -52,14 +52,14 @@ internal static partial class MathHelpers
     /// Grows (positive delta) or shrinks every ring by delta, with mitred corners cut at miterLimit
     /// times delta, computed at precision decimals.
     /// </summary>
-    public static RowCollection InflatePaths(RowCollection paths, double delta, OffsetJoinType joinType, CornerMode cornerMode, double miterLimit, int precision)
+    public static RowCollection InflatePaths(RowCollection paths, double delta, Clipper2Lib.JoinType joinType, Clipper2Lib.EndType endType, double miterLimit, int precision)
     {
         Clipper2Lib.PathsD source = new Clipper2Lib.PathsD(paths.Count);
         foreach (FormattedList path in paths)
         {
             source.Add(ToPathD(path));
         }
-        Clipper2Lib.PathsD inflated = Clipper2Lib.Clipper.InflatePaths(source, delta, Clipper2Lib.JoinType.Miter, Clipper2Lib.EndType.Polygon, miterLimit, precision, 0.0);
+        Clipper2Lib.PathsD inflated = Clipper2Lib.Clipper.InflatePaths(source, delta, joinType, endType, miterLimit, precision, 0.0);
         RowCollection result = new RowCollection(inflated.Count);
         foreach (Clipper2Lib.PathD path in inflated)
         {

@@ -236,12 +236,12 @@ internal sealed class PolygonSet
     }
 
     // Offsets all rings by the given distance.
-    public PolygonSet Offset(double delta, int fd, OffsetJoinType joinType, CornerMode cornerMode)
+    public PolygonSet Offset(double delta, int fd, Clipper2Lib.JoinType joinType, Clipper2Lib.EndType endType)
     {
         fd = LimitPrecision(this, fd);
         // The miter limit is fixed at 2.0, and the precision is capped by this set's own
         // magnitude.
-        return new PolygonSet(MathHelpers.InflatePaths(paths, delta, joinType, cornerMode, 2.0, fd));
+        return new PolygonSet(MathHelpers.InflatePaths(paths, delta, joinType, endType, 2.0, fd));
     }
 
     public PolygonSet ErodeRings(int fd)

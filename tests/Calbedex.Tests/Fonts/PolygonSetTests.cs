@@ -18,7 +18,7 @@ namespace Calbedex.Tests.Fonts
         public void OffsetGrowsARingOnEverySideWithSquareCorners()
         {
             var grown = new PolygonSet(new List<List<Vector2>> { Square(0, 0, 10) })
-                .Offset(1, 8, OffsetJoinType.Miter, CornerMode.ClosedPolygon).ToNestedPoints();
+                .Offset(1, 8, Clipper2Lib.JoinType.Miter, Clipper2Lib.EndType.Polygon).ToNestedPoints();
 
             Assert.Single(grown);
             Assert.Equal((-1d, 11d), (grown[0].Min(p => p.X), grown[0].Max(p => p.X)));

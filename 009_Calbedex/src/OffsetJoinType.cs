@@ -1,7 +1,0 @@
-/// <summary>
-/// How the corners of an offset polygon are joined.
-/// </summary>
-public enum OffsetJoinType
-{
-    Miter,
-}
