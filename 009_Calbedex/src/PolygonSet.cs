@@ -148,11 +148,11 @@ internal sealed class PolygonSet
     }
 
     // Translates int to fill rule
-    private static FillRule ToFillRule(int et)
+    private static FillRule ToFillRule(int mode)
     {
-        if (et == 0) return FillRule.EvenOdd;
-        if (et == 1) return FillRule.EvenOdd;
-        if (et == 2) return FillRule.NonZero;
+        if (mode == 0) return FillRule.EvenOdd;
+        if (mode == 1) return FillRule.EvenOdd;
+        if (mode == 2) return FillRule.NonZero;
         return FillRule.EvenOdd;
     }
 
@@ -176,35 +176,35 @@ internal sealed class PolygonSet
     }
 
     // Boolean operation with the other set as subject and this set as clip.
-    private PolygonSet Combine(PolygonSet other, BooleanOp op, int fd, bool openSubject, int pd)
+    private PolygonSet Combine(PolygonSet other, BooleanOp op, int fillMode, bool openSubject, int precision)
     {
         RowCollection closedResult = new RowCollection(0);
         RowCollection openResult = new RowCollection(0);
-        pd = LimitPrecision(this, other, pd);
+        precision = LimitPrecision(this, other, precision);
 
-        PolygonRounder rounder = new PolygonRounder(pd);
+        PolygonRounder rounder = new PolygonRounder(precision);
         // The other set is the subject and this set is the clip. For Difference this means other
         // minus this.
         rounder.AddCurve(other.paths, PolyType.Subject, openSubject);
         rounder.AddCurve(paths, PolyType.Clip, false);
-        rounder.TryGetPairs(op, ToFillRule(fd), closedResult, openResult);
+        rounder.TryGetPairs(op, ToFillRule(fillMode), closedResult, openResult);
         // Only one result kind is returned: open paths when the subject is open, closed rings
         // otherwise. The returned set carries no Z values.
         if (!openSubject) return new PolygonSet(closedResult);
         else return new PolygonSet(openResult);
     }
 
-    public PolygonSet Intersect(PolygonSet other, int fd, bool openSubject, int pd)
+    public PolygonSet Intersect(PolygonSet other, int fillMode, bool openSubject, int precision)
     {
-        return Combine(other, BooleanOp.Intersection, fd, openSubject, pd);
+        return Combine(other, BooleanOp.Intersection, fillMode, openSubject, precision);
     }
 
-    public PolygonSet IntersectWithValues(PolygonSet other, int fd, int pd)
+    public PolygonSet IntersectWithValues(PolygonSet other, int fillMode, int precision)
     {
         PolygonSet self = this;
         // The intersection is always run with a closed subject, so every result path is a closed
         // ring that can take Z values.
-        PolygonSet resultSet = Combine(other, BooleanOp.Intersection, fd, false, pd);
+        PolygonSet resultSet = Combine(other, BooleanOp.Intersection, fillMode, false, precision);
         // Collects the Z-carrying edges of both inputs, then gives each result vertex the Z of
         // a matching input vertex, of the edge it lies on, or else of the nearest input vertex.
         var zTable = new System.Collections.Generic.List<(Vector2D pt, double z, Vector2D pt2, double z2)>();
@@ -225,28 +225,28 @@ internal sealed class PolygonSet
         return new PolygonSet(resultSet.paths, resultZ);
     }
 
-    public PolygonSet Difference(PolygonSet other, int fd, bool openSubject, int pd)
+    public PolygonSet Difference(PolygonSet other, int fillMode, bool openSubject, int precision)
     {
-        return Combine(other, BooleanOp.Difference, fd, openSubject, pd);
+        return Combine(other, BooleanOp.Difference, fillMode, openSubject, precision);
     }
 
-    public PolygonSet Union(PolygonSet other, int fd, bool openSubject, int pd)
+    public PolygonSet Union(PolygonSet other, int fillMode, bool openSubject, int precision)
     {
-        return Combine(other, BooleanOp.Union, fd, openSubject, pd);
+        return Combine(other, BooleanOp.Union, fillMode, openSubject, precision);
     }
 
     // Offsets all rings by the given distance.
-    public PolygonSet Offset(double delta, int fd, Clipper2Lib.JoinType joinType, Clipper2Lib.EndType endType)
+    public PolygonSet Offset(double delta, int precision, Clipper2Lib.JoinType joinType, Clipper2Lib.EndType endType)
     {
-        fd = LimitPrecision(this, fd);
+        precision = LimitPrecision(this, precision);
         // The miter limit is fixed at 2.0, and the precision is capped by this set's own
         // magnitude.
-        return new PolygonSet(MathHelpers.InflatePaths(paths, delta, joinType, endType, 2.0, fd));
+        return new PolygonSet(MathHelpers.InflatePaths(paths, delta, joinType, endType, 2.0, precision));
     }
 
-    public PolygonSet ErodeRings(int fd)
+    public PolygonSet ErodeRings(int precision)
     {
-        fd = LimitPrecision(this, fd);
+        precision = LimitPrecision(this, precision);
         var current = paths;
         // Repeatedly unites the rings until their count stops changing or a single ring remains.
         int previousCount;
@@ -255,7 +255,7 @@ internal sealed class PolygonSet
         do
         {
             previousCount = current.Count;
-            var rounder = new PolygonRounder(fd);
+            var rounder = new PolygonRounder(precision);
             rounder.AddCurve(current, PolyType.Subject, false);
             var united = new RowCollection(0);
             // The non-zero rule merges overlapping rings whatever their orientation.
