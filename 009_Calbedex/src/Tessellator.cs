@@ -19,9 +19,10 @@ internal enum TessellationOutput
 }
 
 /// <summary>
-/// Tessellates contours into triangles: contours are added with AddContour, Tessellate fills the inside (contours
-/// nested an odd number of times are holes), GetVertices gives the merged vertices, GetElements the vertex indices of
-/// each polygon (padded with -1 up to the polygon size) and GetElementCount the polygon count.
+/// Tessellates contours into triangles: contours are added with AddContour, Tessellate fills the
+/// inside (contours nested an odd number of times are holes), GetVertices gives the merged vertices,
+/// GetElements the vertex indices of each polygon (padded with -1 up to the polygon size) and
+/// GetElementCount the polygon count.
 /// </summary>
 internal sealed class Tessellator
 {
