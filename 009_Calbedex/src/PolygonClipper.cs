@@ -3,9 +3,9 @@ using System.Runtime.CompilerServices;
 internal sealed class PolygonClipper : RounderBase
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    internal void ApplyChange(ItemList path, PolyType polyType, bool closed)
+    internal void ApplyChange(ItemList path, PolyType polyType, bool isOpen)
     {
-        AddIntPath(path, polyType, closed);
+        AddIntPath(path, polyType, isOpen);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -15,9 +15,9 @@ internal sealed class PolygonClipper : RounderBase
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    internal void ApplyTo(JoinedItemList paths, PolyType polyType, bool closed)
+    internal void ApplyTo(JoinedItemList paths, PolyType polyType, bool isOpen)
     {
-        AddIntPaths(paths, polyType, closed);
+        AddIntPaths(paths, polyType, isOpen);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -29,21 +29,21 @@ internal sealed class PolygonRounder : RounderBase
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void AddPolygon(FormattedList polygon, PolyType polyType, bool closed)
+    public void AddPolygon(FormattedList polygon, PolyType polyType, bool isOpen)
     {
-        AddIntPath(MathHelpers.ToIntPath(polygon, scale), polyType, closed);
+        AddIntPath(MathHelpers.ToIntPath(polygon, scale), polyType, isOpen);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public void AddCurve(RowCollection polygons, PolyType polyType, bool closed)
+    public void AddCurve(RowCollection polygons, PolyType polyType, bool isOpen)
     {
-        AddIntPaths(MathHelpers.ToIntPaths(polygons, scale), polyType, closed);
+        AddIntPaths(MathHelpers.ToIntPaths(polygons, scale), polyType, isOpen);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void ToFloor(FormattedList polygon)
     {
-        // Floor variants add subject paths: plain ones as open paths, Exact ones as closed paths.
+        // Floor variants add subject paths: plain ones as closed paths, Exact ones as open paths.
         AddPolygon(polygon, PolyType.Subject, false);
     }
 
@@ -56,7 +56,7 @@ internal sealed class PolygonRounder : RounderBase
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void ToCeiling(FormattedList polygon)
     {
-        // Ceiling adds clip paths, always as open paths.
+        // Ceiling adds clip paths, always as closed paths.
         AddPolygon(polygon, PolyType.Clip, false);
     }
 
