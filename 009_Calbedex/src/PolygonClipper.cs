@@ -68,11 +68,11 @@ internal sealed class PolygonClipper : RounderBase
         return Execute(operation, fillRule, solution, new JoinedItemList(0));
     }
 
-    public bool Execute(BooleanOp operation, FillRule fillRule, wa tree, JoinedItemList openSolution)
+    public bool Execute(BooleanOp operation, FillRule fillRule, TreeNode tree, JoinedItemList openSolution)
     {
         // The tree is reset and the flag is set before clipping, in the same order as the list
         // overload.
-        tree.leo();
+        tree.ClearChildren();
         openSolution.Clear();
         usingTree = true;
         try
@@ -89,7 +89,7 @@ internal sealed class PolygonClipper : RounderBase
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool Execute(BooleanOp operation, FillRule fillRule, wa tree)
+    public bool Execute(BooleanOp operation, FillRule fillRule, TreeNode tree)
     {
         return Execute(operation, fillRule, tree, new JoinedItemList(0));
     }
