@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.RPC;
-using xk = ModelRecord;
 
 /// <summary>
 /// Data contract for a box comment with its location, entries and status.
@@ -12,6 +11,6 @@ internal sealed class BoxCommentRequest
     public string Text;
     public string Reference;
     public BoxCommentLocationModel Location;
-    public List<xk> Entries;
+    public List<ModelRecord> Entries;
     public string Status;
 }

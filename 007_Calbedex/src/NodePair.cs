@@ -1,6 +1,3 @@
-using ahe = RootNode;
-using gv = PlaceholderPlugin;
-using cbx = NodeDescriptor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -63,6 +60,6 @@ internal sealed class NodePair : EquatableEntity
     CompositeNode2 composite = key as CompositeNode2;
     if (composite != null)
       return composite.Items.Where<IValueKey>(item => !(item is EmptyRule)).All<IValueKey>(new Func<IValueKey, bool>(NodePair.IsSupported));
-    return key is ahe || key is gv || key is cbx || key is PluginDescriptor;
+    return key is RootNode || key is PlaceholderPlugin || key is NodeDescriptor || key is PluginDescriptor;
   }
 }

@@ -1,8 +1,7 @@
-using bit = OperationResult;
 /// <summary>
 /// Data needed to download one file, with a checksum to verify it.
 /// </summary>
-internal sealed class FileDownloadInfo : bit
+internal sealed class FileDownloadInfo : OperationResult
 {
     public string DownloadUrl;
     public string FileName;

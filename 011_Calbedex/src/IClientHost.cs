@@ -1,4 +1,3 @@
-using cbw = IClientSession;
 using System;
 using System.Collections.Generic;
 
@@ -7,31 +6,31 @@ using System.Collections.Generic;
 /// </summary>
 public interface IClientHost : IDisposable
 {
-    void Open(cbw p0);
+    void Open(IClientSession p0);
 
     void Shutdown();
 
     /// <summary>
     /// Command groups must derive from RpcCommandGroup; the Uri gives where they load from.
     /// </summary>
-    void LoadCommands<CommandType>(cbw p0, List<CommandType> p1, Uri p2) where CommandType : RpcCommandGroup;
+    void LoadCommands<CommandType>(IClientSession p0, List<CommandType> p1, Uri p2) where CommandType : RpcCommandGroup;
 
-    void Attach(cbw p0);
+    void Attach(IClientSession p0);
 
-    cbw GetSession(string p0);
+    IClientSession GetSession(string p0);
 
-    cbw GetCurrentSession();
+    IClientSession GetCurrentSession();
 
-    cbw GetDefaultSession();
+    IClientSession GetDefaultSession();
 
     void Initialize();
 
     /// <summary>
     /// The new() constraint lets the host create the service before passing it to the callback.
     /// </summary>
-    void UseService<ClientServiceType>(cbw p0, Action<ClientServiceType> p1) where ClientServiceType : Calbedex.Plugins.Core.Shared.Services.BaseClientService, new();
+    void UseService<ClientServiceType>(IClientSession p0, Action<ClientServiceType> p1) where ClientServiceType : Calbedex.Plugins.Core.Shared.Services.BaseClientService, new();
 
-    bool IsConnected(cbw p0);
+    bool IsConnected(IClientSession p0);
 
     void Navigate(string p0);
 

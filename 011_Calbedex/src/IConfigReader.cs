@@ -1,4 +1,3 @@
-using dy = VersionFlagPair;
 using System.Collections.Generic;
 using Calbedex.Plugins.Core.Config;
 
@@ -15,5 +14,5 @@ internal interface IConfigReader
 
     double GetDouble(PluginConfigKey p0);
 
-    IReadOnlyList<dy> GetProgramEntries(Calbedex.Plugins.Core.Client.Shared.Models.CadProgram p0);
+    IReadOnlyList<VersionFlagPair> GetProgramEntries(Calbedex.Plugins.Core.Client.Shared.Models.CadProgram p0);
 }

@@ -1,12 +1,5 @@
 using System;
 using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
-using cfp = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIconType2;
-using cfo = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxCommandData;
-using cfq = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxResult2;
-using atx = DialogOptions;
-using bgm = DialogChoice;
-using bak = MessageIcon;
-using bgh = IRemoteConnection;
 
 /// <summary>
 /// Dialogs, scripts and busy state for the embedded client.
@@ -17,16 +10,16 @@ internal interface IDialogService
 
     void ClearScripts();
 
-    void ShowMessageBox(string p0, string p1, cfp p2, Action p3, cfo[] p4);
+    void ShowMessageBox(string p0, string p1, MessageBoxIconType2 p2, Action p3, MessageBoxCommandData[] p4);
 
-    void ShowDialog(atx p0);
+    void ShowDialog(DialogOptions p0);
 
-    void ShowConfirm(string p0, string p1, cfp p2, Action p3, cfo[] p4);
+    void ShowConfirm(string p0, string p1, MessageBoxIconType2 p2, Action p3, MessageBoxCommandData[] p4);
 
     /// <summary>
     /// Nullable result: null means no choice was returned.
     /// </summary>
-    cfq? ShowChoice(string p0, string p1, string p2, string p3, string p4);
+    MessageBoxResult2? ShowChoice(string p0, string p1, string p2, string p3, string p4);
 
     /// <summary>
     /// Returns a scope; dispose it to end the busy state.
@@ -39,7 +32,7 @@ internal interface IDialogService
 
     void ResetState();
 
-    bgm ShowPrompt(string p0, string p1, MessageButtons p2, bak p3);
+    DialogChoice ShowPrompt(string p0, string p1, MessageButtons p2, MessageIcon p3);
 
-    bgh GetDialogHost();
+    IRemoteConnection GetDialogHost();
 }

@@ -1,4 +1,3 @@
-using btq = PluginFeature;
 /// <summary>
 /// Environment, connection and authentication queries for the running plugin.
 /// </summary>
@@ -17,7 +16,7 @@ public interface IEnvironmentInfo
     /// <summary>
     /// Access check for a tag; the bool tunes the check.
     /// </summary>
-    bool CanAccess(btq p0, bool p1);
+    bool CanAccess(PluginFeature p0, bool p1);
 
     string GetUserId();
 

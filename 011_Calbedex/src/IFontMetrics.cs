@@ -1,7 +1,3 @@
-using gd = CompareKind;
-using bjs = BoundingBox;
-using bpf = Vector2;
-using acx = Glyph;
 using System.Collections.Generic;
 
 /// <summary>
@@ -9,7 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 public interface IFontMetrics
 {
-    gd GetFontInfo();
+    CompareKind GetFontInfo();
 
     bool IsFixedWidth();
 
@@ -19,7 +15,7 @@ public interface IFontMetrics
 
     double GetCharWidth(uint p0);
 
-    bjs GetGlyph(uint p0);
+    BoundingBox GetGlyph(uint p0);
 
     char GetChar(uint p0);
 
@@ -33,12 +29,12 @@ public interface IFontMetrics
 
     double GetAdvance(uint p0);
 
-    List<List<bpf>> GetOutlines(uint p0);
+    List<List<Vector2>> GetOutlines(uint p0);
 
     /// <summary>
     /// Try pattern: the out string is meaningful only when the call returns true.
     /// </summary>
-    bool TryResolve(acx p0, bool p1, out string p2);
+    bool TryResolve(Glyph p0, bool p1, out string p2);
 
     bool TryResolve(string p0, out string p1);
 

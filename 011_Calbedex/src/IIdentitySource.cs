@@ -1,10 +1,9 @@
-using azz = Identifier;
 /// <summary>
 /// Identity plus text to display for it.
 /// </summary>
 internal interface IIdentitySource
 {
-    azz GetIdentity();
+    Identifier GetIdentity();
 
     string GetDisplayName();
 

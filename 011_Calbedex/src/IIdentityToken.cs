@@ -1,8 +1,7 @@
-using bvx = IItemProvider;
 /// <summary>
 /// Identity with sign-in, expiry and validity checks.
 /// </summary>
-internal interface IIdentityToken : IIdentitySource, bvx
+internal interface IIdentityToken : IIdentitySource, IItemProvider
 {
     string GetIdentityName();
 

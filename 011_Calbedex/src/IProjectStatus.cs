@@ -1,10 +1,9 @@
-using bzk = ExportRecord;
 /// <summary>
 /// Extends the status sources with readiness and the record id.
 /// </summary>
 internal interface IProjectStatus : IStatusSource
 {
-    bzk GetSettings();
+    ExportRecord GetSettings();
 
     FileSource GetDescriptor();
 

@@ -1,8 +1,3 @@
-using wg = TextPair;
-using bhx = ServiceInfo;
-using bzb = SlotHolder2;
-using bpf = Vector2;
-using we = ExportMode;
 using System.Collections.Generic;
 
 /// <summary>
@@ -19,23 +14,23 @@ public interface IRoomReportSource
     /// <summary>
     /// AddValue and CreateValue are separate members; their difference is up to the implementation.
     /// </summary>
-    wg AddValue(string p0, double p1);
+    TextPair AddValue(string p0, double p1);
 
-    wg CreateValue(string p0, double p1);
+    TextPair CreateValue(string p0, double p1);
 
-    void WriteRoom(string p0, List<wg> p1, List<bhx> p2, List<bzb> p3, double p4, double p5, double p6);
+    void WriteRoom(string p0, List<TextPair> p1, List<ServiceInfo> p2, List<SlotHolder2> p3, double p4, double p5, double p6);
 
-    void WriteRoom(string p0, List<wg> p1, List<bhx> p2, List<List<bpf>> p3, double p4);
+    void WriteRoom(string p0, List<TextPair> p1, List<ServiceInfo> p2, List<List<Vector2>> p3, double p4);
 
-    void WriteSection(string p0, List<bhx> p1, List<bzb> p2);
+    void WriteSection(string p0, List<ServiceInfo> p1, List<SlotHolder2> p2);
 
-    void WriteSection(string p0, List<bhx> p1, List<List<bpf>> p2, double p3);
+    void WriteSection(string p0, List<ServiceInfo> p1, List<List<Vector2>> p2, double p3);
 
-    void WriteOutline(string p0, List<bhx> p1, List<List<bpf>> p2);
+    void WriteOutline(string p0, List<ServiceInfo> p1, List<List<Vector2>> p2);
 
-    we GetSink();
+    ExportMode GetSink();
 
-    we CreateSink();
+    ExportMode CreateSink();
 
     void Export(string p0);
 }

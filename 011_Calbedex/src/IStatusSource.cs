@@ -1,14 +1,13 @@
-using hs = OperationResult2;
 /// <summary>
 /// Provides one status value for each outcome: pending, success, failure, warning.
 /// </summary>
 internal interface IStatusSource
 {
-    hs GetPendingStatus();
+    OperationResult2 GetPendingStatus();
 
-    hs GetSuccessStatus();
+    OperationResult2 GetSuccessStatus();
 
-    hs GetFailureStatus();
+    OperationResult2 GetFailureStatus();
 
-    hs GetWarningStatus();
+    OperationResult2 GetWarningStatus();
 }

@@ -1,4 +1,3 @@
-using btq = PluginFeature;
 using System.Collections.Generic;
 
 /// <summary>
@@ -37,9 +36,9 @@ public interface IViewSettings
 
     void SetStartOffset(long? p0);
 
-    List<btq> GetTags();
+    List<PluginFeature> GetTags();
 
-    void SetTags(List<btq> p0);
+    void SetTags(List<PluginFeature> p0);
 
     long? GetEndOffset();
 

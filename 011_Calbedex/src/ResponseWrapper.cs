@@ -1,9 +1,7 @@
-using aib = FileOperationResult;
-using ccz = LegacyStatus;
 /// <summary>
 /// Wraps a response enum value.
 /// </summary>
-internal sealed class ResponseWrapper : aib
+internal sealed class ResponseWrapper : FileOperationResult
 {
-    public ccz ResponseEnum;
+    public LegacyStatus ResponseEnum;
 }
