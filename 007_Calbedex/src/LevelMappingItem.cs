@@ -10,22 +10,22 @@ public sealed class LevelMappingItem
 
     private List<ValueBox2> elevationMappings;
 
-    public List<TitleBlock> onz()
+    public List<TitleBlock> GetLevels()
     {
         return levels;
     }
 
-    public void ooa(List<TitleBlock> value)
+    public void SetLevels(List<TitleBlock> value)
     {
         levels = value;
     }
 
-    public List<ValueBox2> oob()
+    public List<ValueBox2> GetElevationMappings()
     {
         return elevationMappings;
     }
 
-    public void ooc(List<ValueBox2> value)
+    public void SetElevationMappings(List<ValueBox2> value)
     {
         elevationMappings = value;
     }

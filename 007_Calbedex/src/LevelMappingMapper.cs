@@ -10,8 +10,8 @@ internal static class LevelMappingMapper
 
         LevelMappingItem levelMappingItem = new ();
         // Null Levels or ElevationMappings lists are passed on as null rather than as empty lists.
-        levelMappingItem.ooa(levelMapping.Levels?.ConvertAll(level => ViewLevelMapper.ToLevelModel(level)));
-        levelMappingItem.ooc(levelMapping.ElevationMappings?.ConvertAll(mapping => ElevationMappingExtensions.ToRecord(mapping)));
+        levelMappingItem.SetLevels(levelMapping.Levels?.ConvertAll(level => ViewLevelMapper.ToLevelModel(level)));
+        levelMappingItem.SetElevationMappings(levelMapping.ElevationMappings?.ConvertAll(mapping => ElevationMappingExtensions.ToRecord(mapping)));
 
         return levelMappingItem;
     }

@@ -81,7 +81,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 	{
 		List<LinkedItem> list = nav(controller.GetSession2());
 		levelInfo = ReportHelpers.BuildUploadResult(controller.GetSession().__n1069cf365768f388f22eb5e3().__n597bdfaa6796372a9176f234(), controller.GetSession2());
-		List<PluginWeb_LevelMapping> result = mappingBuilder.BuildMappings(list, levelInfo.onz());
+		List<PluginWeb_LevelMapping> result = mappingBuilder.BuildMappings(list, levelInfo.GetLevels());
 		EnableMappingsForSelectedFiles(result);
 		return result;
 	}
@@ -93,7 +93,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 	{
 		List<KeyValuePair<string, double>> elevations = new List<KeyValuePair<string, double>>();
 		levelInfo = ReportHelpers.BuildUploadResult(controller.GetSession().__n1069cf365768f388f22eb5e3().__n597bdfaa6796372a9176f234(), controller.GetSession2());
-		List<TitleBlock> levels = levelInfo.onz();
+		List<TitleBlock> levels = levelInfo.GetLevels();
 		StringBuilder report = mappingBuilder.BuildReport(entries, levels, elevations);
 		// Any report text means the mapping is rejected and shown to the user for ten seconds.
 		if (report.Length > 0)
@@ -172,7 +172,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 		{
 			// The existing storey is matched by code against the selected entry's Id. When nothing
 			// matches, the location is left as it was, but the item is still disabled.
-			TitleBlock existingLevel = levelInfo.onz().Find((TitleBlock obj) => obj.GetCode() == selectedEntry.Id);
+			TitleBlock existingLevel = levelInfo.GetLevels().Find((TitleBlock obj) => obj.GetCode() == selectedEntry.Id);
 			if (existingLevel != null)
 			{
 				item.SetLocation(existingLevel.GetCode());

@@ -78,8 +78,8 @@ internal static class ReportHelpers
     public static LevelMappingItem BuildUploadResult(ICalbedexApi api, UploadController controller)
     {
         LevelMappingItem emptyResult = new LevelMappingItem();
-        emptyResult.ooc(new List<Measurement>());
-        emptyResult.ooa(new List<TitleBlock>());
+        emptyResult.SetElevationMappings(new List<Measurement>());
+        emptyResult.SetLevels(new List<TitleBlock>());
         // Pre-filled empty lists so the catch path can return something callers can iterate
         // without null checks.
         LevelMappingItem result = emptyResult;
@@ -99,14 +99,14 @@ internal static class ReportHelpers
             // null.
             string nativeFileGuid = Enumerable.FirstOrDefault<PluginWeb_File>(files, modelFilter)?.NativeFileGuid;
             LevelMappingItem mapping = api.GetLevelMapping(controller.Session.ure, nativeFileGuid);
-            List<Measurement> measurements = mapping.oob();
+            List<Measurement> measurements = mapping.GetElevationMappings();
             if (measurements == null)
             {
                 measurements = new List<Measurement>();
             }
 
-            mapping.ooc(measurements);
-            mapping.ooa(mapping.onz() ?? new List<TitleBlock>());
+            mapping.SetElevationMappings(measurements);
+            mapping.SetLevels(mapping.GetLevels() ?? new List<TitleBlock>());
             result = mapping;
         }
         catch (Exception ex)
@@ -118,8 +118,8 @@ internal static class ReportHelpers
 
         // Drops null title blocks and those without a scale, so AppendEntryReport can read the
         // scale without checking.
-        result.ooa(result.onz() == null ? new List<TitleBlock>() : Enumerable.ToList<TitleBlock>(Enumerable.Where<TitleBlock>(result.onz(), FileFilters.HasValueFilter ?? (FileFilters.HasValueFilter = new Func<TitleBlock, bool>(FileFilters.Instance.HasNumericValue)))));
-        result.ooc(result.oob() ?? new List<Measurement>());
+        result.SetLevels(result.GetLevels() == null ? new List<TitleBlock>() : Enumerable.ToList<TitleBlock>(Enumerable.Where<TitleBlock>(result.GetLevels(), FileFilters.HasValueFilter ?? (FileFilters.HasValueFilter = new Func<TitleBlock, bool>(FileFilters.Instance.HasNumericValue)))));
+        result.SetElevationMappings(result.GetElevationMappings() ?? new List<Measurement>());
         return result;
     }
 

@@ -49,8 +49,8 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
         }
         LevelMappingItem mapping = controller.lkg().__n1069cf365768f388f22eb5e3().__n597bdfaa6796372a9176f234().__n7f133609f2d38840416eb6f7(controller.GetSession2().Session.BytesTotal, null);
         // A null mapping or a null collection counts as false here.
-        var hasScale = mapping?.onz()?.Any(block => block.GetScale().HasValue) ?? false;
-        var hasMeasurements = mapping?.oob()?.Any() ?? false;
+        var hasScale = mapping?.GetLevels()?.Any(block => block.GetScale().HasValue) ?? false;
+        var hasMeasurements = mapping?.GetElevationMappings()?.Any() ?? false;
         if (hasScale || hasMeasurements)
         {
             return;

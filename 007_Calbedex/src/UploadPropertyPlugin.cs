@@ -128,7 +128,7 @@ internal sealed class UploadPropertyPlugin : PluginPropertyHandler
 
         // Entries are cached before any drawing is mapped, so every file in the loop below sees
         // the same mapping.
-        LevelMappingService.CacheEntries(mapping.onz());
+        LevelMappingService.CacheEntries(mapping.GetLevels());
 
         // The item list is built from the upload model's levels once and then reused, so later
         // calls match against the same items and their Guids.
