@@ -5,7 +5,7 @@ using System.Security;
 
 sealed class ReplacementTable
 {
-    private static readonly KeyValuePair<string, string>[] lam = new[]{
+    private static readonly KeyValuePair<string, string>[] placeholders = new[]{
         new KeyValuePair<string, string>("[document name]", "Revit"),
         new KeyValuePair<string, string>("[<document name>]", "Revit"),
         new KeyValuePair<string, string>("[RevitServerDocumentName]", "Revit Server"),
@@ -21,23 +21,23 @@ sealed class ReplacementTable
     /// True only when no placeholder key appears and the text contains three adjacent angle-bracket
     /// groups, optionally wrapped in hyphens.
     /// </summary>
-    public static bool IsSafeText(string e) =>
-        lam.Any(f => e.Contains(f.Key)) is false
-        && Regex.IsMatch(e, "-*<[^<[]*><[^<[]*><[^<[]*>-*");
+    public static bool IsSafeText(string text) =>
+        placeholders.Any(placeholder => text.Contains(placeholder.Key)) is false
+        && Regex.IsMatch(text, "-*<[^<[]*><[^<[]*><[^<[]*>-*");
     /// <summary>
-    /// Null input is returned unchanged. Entries whose value is "Revit" take o instead when o is
+    /// Null input is returned unchanged. Entries whose value is "Revit" take documentName instead when it is
     /// non-null; every other key maps to its fixed value.
     /// </summary>
-    public static string ApplyReplacements(string e, string o)
+    public static string ApplyReplacements(string text, string documentName)
     {
-        if (e is null) return e;
-        e = lam.Aggregate(e, (p, f) => p.Replace(f.Key, o is { } g && f.Value == "Revit" ? g : f.Value));
+        if (text is null) return text;
+        text = placeholders.Aggregate(text, (result, placeholder) => result.Replace(placeholder.Key, documentName is { } name && placeholder.Value == "Revit" ? name : placeholder.Value));
         // Runs after key replacement, so it removes any three-bracket group with surrounding
         // hyphens that is left.
-        return Regex.Replace(e, "-*<[^<[]*><[^<[]*><[^<[]*>-*", string.Empty);
+        return Regex.Replace(text, "-*<[^<[]*><[^<[]*><[^<[]*>-*", string.Empty);
     }
     public static string GetDefaultValue() =>
         "How to resolve file name placeholders";
-    public static string EscapeXml(string e) =>
-        SecurityElement.Escape(e);
+    public static string EscapeXml(string text) =>
+        SecurityElement.Escape(text);
 }
