@@ -18,7 +18,7 @@ namespace Shell
             /// Runs on a worker thread: waits until the page has registered the service, then hands
             /// it to the callback.
             /// </summary>
-            internal void tts()
+            internal void Run()
             {
                 BridgeWebView browser = Owner._browser;
                 if (browser != null)
