@@ -14,10 +14,10 @@ namespace App.FolderPicker
             // call.
             XamlLoader.LoadEmbeddedXaml(this, StringDecoder.huy(-1556198551));
         }
-        public void AddChild(UIElement fgd)
+        public void AddChild(UIElement child)
         {
 
-            HostGrid.Children.Add(fgd);
+            HostGrid.Children.Add(child);
         }
 
         public void ClearChildren()
@@ -26,18 +26,18 @@ namespace App.FolderPicker
             // release its resources while still attached.
             foreach (var x in HostGrid.Children)
             {
-                if (x is IDisposable ab)
-                    ab.Dispose();
+                if (x is IDisposable disposable)
+                    disposable.Dispose();
             }
             HostGrid.Children.Clear();
         }
 
-        protected virtual void Dispose2(bool bbb)
+        protected virtual void Dispose2(bool disposing)
         {
             // The flag makes repeated Dispose calls do nothing after the first one.
             if (!_disposedValue)
             {
-                if (bbb == true)
+                if (disposing == true)
                 {
                     ClearChildren();
                 }
