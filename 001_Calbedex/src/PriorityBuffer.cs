@@ -40,7 +40,7 @@ internal sealed class PriorityBuffer<T> where T : class
         var stack = new Stack<SortRange>();
         // Fixed seed for a linear congruential generator, so pivot choice is the same on every run
         // for the same input.
-        var sizet = (uint)2016473283;
+        var randomState = 2016473283U;
         var start = 0;
         var end = m_Count - 1;
         // Sorting permutes these indices, never m_Items itself, so handles returned by Add stay
@@ -65,10 +65,10 @@ internal sealed class PriorityBuffer<T> where T : class
             // insertion sort below.
             while (end > start + 10)
             {
-                sizet = sizet * 1539415821U + 1U;
+                randomState = randomState * 1539415821U + 1U;
                 // Random pivot in [start, end], moved to start; index1 keeps the pivot's item
                 // index.
-                var randomIndex = start + (int)(sizet % (uint)(end - start + 1));
+                var randomIndex = start + (int)(randomState % (uint)(end - start + 1));
                 var index1 = m_ItemIndices[randomIndex];
                 m_ItemIndices[randomIndex] = m_ItemIndices[start];
                 m_ItemIndices[start] = index1;
