@@ -23,7 +23,7 @@ sealed class ZipFileHelper {
             }
         }
 
-    #region pzip
+    #region Zip archive
 
     internal static ZipArchive
         OpenZipArchive(string zipPath)
