@@ -6,10 +6,10 @@ using System.Xml.Linq;
 /// </summary>
 public interface IAttachmentReader
 {
-    byte[] ReadAttachment(XElement p0, string p1);
+    byte[] ReadAttachment(XElement element, string name);
 
     /// <summary>
     /// The caller owns the returned stream and must dispose it.
     /// </summary>
-    Stream OpenAttachment(XElement p0, string p1);
+    Stream OpenAttachment(XElement element, string name);
 }

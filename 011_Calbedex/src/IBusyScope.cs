@@ -5,11 +5,11 @@ using System;
 /// </summary>
 public interface IBusyScope : IDisposable
 {
-    void Dismiss(MessageCatalog.FormattedMessage p0);
+    void Dismiss(MessageCatalog.FormattedMessage message);
 
-    void SetMessage(string p0);
+    void SetMessage(string message);
 
     void ResetState();
 
-    void SetInteractive(bool p0);
+    void SetInteractive(bool value);
 }

@@ -6,13 +6,13 @@ using Calbedex.Plugins.Core.Config;
 /// </summary>
 internal interface IConfigReader
 {
-    string GetString(PluginConfigKey p0);
+    string GetString(PluginConfigKey key);
 
-    bool GetBool(PluginConfigKey p0);
+    bool GetBool(PluginConfigKey key);
 
-    int GetInt(PluginConfigKey p0);
+    int GetInt(PluginConfigKey key);
 
-    double GetDouble(PluginConfigKey p0);
+    double GetDouble(PluginConfigKey key);
 
-    IReadOnlyList<VersionFlagPair> GetProgramEntries(Calbedex.Plugins.Core.Client.Shared.Models.CadProgram p0);
+    IReadOnlyList<VersionFlagPair> GetProgramEntries(Calbedex.Plugins.Core.Client.Shared.Models.CadProgram program);
 }

@@ -3,7 +3,7 @@
 /// </summary>
 internal interface IConverter<T>
 {
-    string Serialize(T p0);
+    string Serialize(T value);
 
-    T Deserialize(object p0);
+    T Deserialize(object value);
 }

@@ -3,5 +3,5 @@
 /// </summary>
 internal interface IEntityFactory
 {
-    Identifier ResolveIdentity(string p0, long p1);
+    Identifier ResolveIdentity(string name, long id);
 }

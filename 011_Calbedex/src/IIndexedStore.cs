@@ -7,9 +7,9 @@ internal interface IIndexedStore<TKey, TItem>
 {
     TKey GetCurrent();
 
-    void Put(TKey p0, ItemsChangedEventArgs<TItem> p1);
+    void Put(TKey key, ItemsChangedEventArgs<TItem> change);
 
-    void PutAll(ICollection<TItem> p0);
+    void PutAll(ICollection<TItem> items);
 
-    void Remove(TKey p0);
+    void Remove(TKey key);
 }

@@ -7,22 +7,22 @@ internal interface ILogSink
 {
     Action<string, Exception> GetErrorHandler();
 
-    void SetErrorHandler(Action<string, Exception> p0);
+    void SetErrorHandler(Action<string, Exception> handler);
 
     Action<string> GetMessageHandler();
 
-    void SetMessageHandler(Action<string> p0);
+    void SetMessageHandler(Action<string> handler);
 
     string GetLogPath();
 
-    void SetLogPath(string p0);
+    void SetLogPath(string path);
 
-    NameValuePair CreateEntry(string p0);
+    NameValuePair CreateEntry(string text);
 
     /// <summary>
     /// Returns an existing entry or builds one with the given factory from the two strings.
     /// </summary>
-    NameValuePair GetOrCreateEntry(string p0, string p1, Func<string, string, NameValuePair> p2);
+    NameValuePair GetOrCreateEntry(string first, string second, Func<string, string, NameValuePair> merge);
 
-    string Format(NameValuePair p0);
+    string Format(NameValuePair entry);
 }

@@ -5,9 +5,9 @@ using System;
 /// </summary>
 internal interface IScheduler
 {
-    void Register(string p0, Action p1);
+    void Register(string name, Action action);
 
-    void Unregister(string p0, Action p1);
+    void Unregister(string name, Action action);
 
     void ClearAll();
 }

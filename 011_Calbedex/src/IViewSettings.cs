@@ -7,44 +7,44 @@ public interface IViewSettings
 {
     EntityId GetOwner();
 
-    void SetOwner(EntityId p0);
+    void SetOwner(EntityId value);
 
     string GetLabel();
 
-    void SetLabel(string p0);
+    void SetLabel(string value);
 
     string GetCaption();
 
-    void SetCaption(string p0);
+    void SetCaption(string value);
 
     bool IsActive();
 
-    void SetActive(bool p0);
+    void SetActive(bool value);
 
     bool IsLocked();
 
-    void SetLocked(bool p0);
+    void SetLocked(bool value);
 
     bool IsHidden();
 
-    void SetHidden(bool p0);
+    void SetHidden(bool value);
 
     /// <summary>
     /// Null start or end offset means the value is not set.
     /// </summary>
     long? GetStartOffset();
 
-    void SetStartOffset(long? p0);
+    void SetStartOffset(long? value);
 
     List<PluginFeature> GetTags();
 
-    void SetTags(List<PluginFeature> p0);
+    void SetTags(List<PluginFeature> value);
 
     long? GetEndOffset();
 
-    void SetEndOffset(long? p0);
+    void SetEndOffset(long? value);
 
     bool IsReadOnly();
 
-    void SetReadOnly(bool p0);
+    void SetReadOnly(bool value);
 }
