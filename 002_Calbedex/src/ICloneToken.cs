@@ -7,6 +7,6 @@ internal interface ICloneToken {
     /// Returns a token for the combined state. IsEmpty reports when a token has nothing to merge or
     /// apply.
     /// </summary>
-    ICloneToken Merge(ICloneToken p0);
+    ICloneToken Merge(ICloneToken token);
     bool IsEmpty();
 }

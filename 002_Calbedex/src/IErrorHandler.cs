@@ -3,12 +3,12 @@
 
 internal interface IErrorHandler {
     System.Action<string, System.Exception> GetErrorCallback();
-    void SetErrorCallback(System.Action<string, System.Exception> p0);
+    void SetErrorCallback(System.Action<string, System.Exception> callback);
     System.Action<string> GetMessageCallback();
-    void SetMessageCallback(System.Action<string> p0);
+    void SetMessageCallback(System.Action<string> callback);
     string GetLabel();
-    void SetLabel(string p0);
-    Endpoint GetEndpoint(string p0);
-    Endpoint CreateEndpoint(string p0, string p1, System.Func<string, string, Endpoint> p2);
-    string FormatEndpoint(Endpoint p0);
+    void SetLabel(string value);
+    Endpoint GetEndpoint(string text);
+    Endpoint CreateEndpoint(string first, string second, System.Func<string, string, Endpoint> merge);
+    string FormatEndpoint(Endpoint endpoint);
 }

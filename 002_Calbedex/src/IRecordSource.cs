@@ -5,6 +5,6 @@ internal interface IRecordSource {
     string GetName();
     EntityId? GetLinkedId();
     void Reset();
-    void SetScale(double p0);
+    void SetScale(double percent);
     bool HasValues();
 }

@@ -3,5 +3,5 @@
 
 internal interface IRenamable {
     string GetTitle();
-    void SetTitle(string p0);
+    void SetTitle(string value);
 }

@@ -6,6 +6,6 @@
 /// StateHandlerBase build and fill concrete handlers without casts.
 /// </summary>
 internal interface IStateHandler<T0> where T0 : class, IStateHandler<T0>, new() {
-    void Save(StateHandlerBase p0);
-    void Restore(StateHandlerBase p0);
+    void Save(StateHandlerBase handler);
+    void Restore(StateHandlerBase handler);
 }

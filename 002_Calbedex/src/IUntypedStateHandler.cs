@@ -3,5 +3,5 @@
 
 internal interface IUntypedStateHandler {
     object GetState();
-    void SetState(object p0);
+    void SetState(object value);
 }

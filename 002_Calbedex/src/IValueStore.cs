@@ -3,9 +3,9 @@
 
 public interface IValueStore {
     int GetRevision();
-    void SetRevision(int p0);
+    void SetRevision(int value);
     int? GetOptionalRevision();
-    void SetOptionalRevision(int? p0);
+    void SetOptionalRevision(int? value);
     System.DateTime GetTimestamp();
-    void SetTimestamp(System.DateTime p0);
+    void SetTimestamp(System.DateTime value);
 }

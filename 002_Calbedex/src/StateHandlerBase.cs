@@ -6,10 +6,10 @@ internal abstract class StateHandlerBase {
     /// The type parameter binds a typed handler type to an untyped handler for later Create and
     /// Hydrate calls.
     /// </summary>
-    public abstract void Register < T > (IUntypedStateHandler p0) where T : class, IStateHandler<T>, new();
+    public abstract void Register < T > (IUntypedStateHandler handler) where T : class, IStateHandler<T>, new();
     public abstract T Create < T > () where T : class, IStateHandler<T>, new();
     /// <summary>
     /// Takes the target by ref, so the method can fill the given instance or replace it.
     /// </summary>
-    public abstract void Hydrate < T > (ref T p0) where T : class, IStateHandler<T>, new();
+    public abstract void Hydrate < T > (ref T instance) where T : class, IStateHandler<T>, new();
 }
