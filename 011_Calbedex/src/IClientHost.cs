@@ -6,18 +6,18 @@ using System.Collections.Generic;
 /// </summary>
 public interface IClientHost : IDisposable
 {
-    void Open(IClientSession p0);
+    void Open(IClientSession session);
 
     void Shutdown();
 
     /// <summary>
     /// Command groups must derive from RpcCommandGroup; the Uri gives where they load from.
     /// </summary>
-    void LoadCommands<CommandType>(IClientSession p0, List<CommandType> p1, Uri p2) where CommandType : RpcCommandGroup;
+    void LoadCommands<CommandType>(IClientSession session, List<CommandType> commands, Uri baseUri) where CommandType : RpcCommandGroup;
 
-    void Attach(IClientSession p0);
+    void Attach(IClientSession session);
 
-    IClientSession GetSession(string p0);
+    IClientSession GetSession(string key);
 
     IClientSession GetCurrentSession();
 
@@ -28,11 +28,11 @@ public interface IClientHost : IDisposable
     /// <summary>
     /// The new() constraint lets the host create the service before passing it to the callback.
     /// </summary>
-    void UseService<ClientServiceType>(IClientSession p0, Action<ClientServiceType> p1) where ClientServiceType : Calbedex.Plugins.Core.Shared.Services.BaseClientService, new();
+    void UseService<ClientServiceType>(IClientSession session, Action<ClientServiceType> action) where ClientServiceType : Calbedex.Plugins.Core.Shared.Services.BaseClientService, new();
 
-    bool IsConnected(IClientSession p0);
+    bool IsConnected(IClientSession session);
 
-    void Navigate(string p0);
+    void Navigate(string url);
 
     /// <summary>
     /// Native window handle as a pointer-sized integer.

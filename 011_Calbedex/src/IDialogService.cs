@@ -6,15 +6,15 @@ using static TalbeZa.Core.SharedCommands.MessageBoxCommands;
 /// </summary>
 internal interface IDialogService
 {
-    void RegisterScript(string p0, Func<string, object[], string> p1, Action<Action> p2);
+    void RegisterScript(string name, Func<string, object[], string> handler, Action<Action> dispatcher);
 
     void ClearScripts();
 
-    void ShowMessageBox(string p0, string p1, MessageBoxIconType2 p2, Action p3, MessageBoxCommandData[] p4);
+    void ShowMessageBox(string title, string message, MessageBoxIconType2 icon, Action onClosed, MessageBoxCommandData[] actionButtons);
 
-    void ShowDialog(DialogOptions p0);
+    void ShowDialog(DialogOptions options);
 
-    void ShowConfirm(string p0, string p1, MessageBoxIconType2 p2, Action p3, MessageBoxCommandData[] p4);
+    void ShowConfirm(string title, string message, MessageBoxIconType2 icon, Action onConfirmed, MessageBoxCommandData[] actionButtons);
 
     /// <summary>
     /// Nullable result: null means no choice was returned.
@@ -24,15 +24,15 @@ internal interface IDialogService
     /// <summary>
     /// Returns a scope; dispose it to end the busy state.
     /// </summary>
-    IBusyScope BeginBusy(MessageCatalog.FormattedMessage p0);
+    IBusyScope BeginBusy(MessageCatalog.FormattedMessage message);
 
-    void Dismiss(MessageCatalog.FormattedMessage p0);
+    void Dismiss(MessageCatalog.FormattedMessage message);
 
     void SetInteractive(bool p0, bool p1);
 
     void ResetState();
 
-    DialogChoice ShowPrompt(string p0, string p1, MessageButtons p2, MessageIcon p3);
+    DialogChoice ShowPrompt(string title, string message, MessageButtons buttons, MessageIcon icon);
 
     IRemoteConnection GetDialogHost();
 }

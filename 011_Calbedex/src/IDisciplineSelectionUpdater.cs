@@ -3,5 +3,5 @@ internal interface IDisciplineSelectionUpdater
     /// <summary>
     /// Returns a discipline selection built from the given selection plus the two change lists.
     /// </summary>
-    Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection UpdateSelection(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection p0, System.Collections.Generic.List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_PropertyChanges> p1, System.Collections.Generic.List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueRpc_IdString> p2);
+    Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection UpdateSelection(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection update, System.Collections.Generic.List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_PropertyChanges> receivedChanges, System.Collections.Generic.List<Calbedex.Plugins.Core.Client.Shared.Models.KeyValueRpc_IdString> projectPresetDisciplines);
 }
