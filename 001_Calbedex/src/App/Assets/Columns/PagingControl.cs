@@ -39,63 +39,63 @@ namespace App.Assets.Columns
 
         public void AddNextHandler(RoutedEventHandler handler)
         {
-            RoutedEventHandler ref1;
-            RoutedEventHandler plus;
+            RoutedEventHandler current;
+            RoutedEventHandler combined;
 
             // Compare-and-swap loop: retries until no other thread replaced the delegate between
             // the read and the write, so concurrent adds are not lost. Delegates are immutable, so
             // each attempt builds a new list.
             do
             {
-                ref1 = nextHandler;
-                plus = (RoutedEventHandler)Delegate.Combine(ref1, handler);
+                current = nextHandler;
+                combined = (RoutedEventHandler)Delegate.Combine(current, handler);
             }
             while (!object.ReferenceEquals(Interlocked.CompareExchange(
-                ref nextHandler, plus, ref1), ref1));
+                ref nextHandler, combined, current), current));
         }
 
         public void RemoveNextHandler(RoutedEventHandler handler)
         {
-            RoutedEventHandler ref1;
-            RoutedEventHandler remove;
+            RoutedEventHandler current;
+            RoutedEventHandler remaining;
 
             do
             {
-                ref1 = nextHandler;
+                current = nextHandler;
                 // Removing a handler that was never added leaves the list unchanged. Removing the
                 // last one yields null.
-                remove = (RoutedEventHandler)Delegate.Remove(ref1, handler);
+                remaining = (RoutedEventHandler)Delegate.Remove(current, handler);
             }
             while (!object.ReferenceEquals(Interlocked.CompareExchange(
-                ref nextHandler, remove, ref1), ref1));
+                ref nextHandler, remaining, current), current));
         }
 
         public void AddPreviousHandler(RoutedEventHandler handler)
         {
-            RoutedEventHandler ref1;
-            RoutedEventHandler plus;
+            RoutedEventHandler current;
+            RoutedEventHandler combined;
 
             do
             {
-                ref1 = previousHandler;
-                plus = (RoutedEventHandler)Delegate.Combine(ref1, handler);
+                current = previousHandler;
+                combined = (RoutedEventHandler)Delegate.Combine(current, handler);
             }
             while (!object.ReferenceEquals(Interlocked.CompareExchange(
-                ref previousHandler, plus, ref1), ref1));
+                ref previousHandler, combined, current), current));
         }
 
         public void RemovePreviousHandler(RoutedEventHandler handler)
         {
-            RoutedEventHandler ref1;
-            RoutedEventHandler remove;
+            RoutedEventHandler current;
+            RoutedEventHandler remaining;
 
             do
             {
-                ref1 = previousHandler;
-                remove = (RoutedEventHandler)Delegate.Remove(ref1, handler);
+                current = previousHandler;
+                remaining = (RoutedEventHandler)Delegate.Remove(current, handler);
             }
             while (!object.ReferenceEquals(Interlocked.CompareExchange(
-                ref previousHandler, remove, ref1), ref1));
+                ref previousHandler, remaining, current), current));
         }
 
         private void OnNextClick(object sender, RoutedEventArgs e)
@@ -155,33 +155,33 @@ namespace App.Assets.Columns
         {
             add
             {
-                PropertyChangedEventHandler ref1;
-                PropertyChangedEventHandler plus;
+                PropertyChangedEventHandler current;
+                PropertyChangedEventHandler combined;
 
                 // Same lock-free pattern as the handler methods, so subscriptions from the binding
                 // engine and other threads do not overwrite each other.
                 do
                 {
-                    ref1 = this.propertyChanged;
-                    plus = (PropertyChangedEventHandler)
-                        Delegate.Combine(ref1, value);
+                    current = this.propertyChanged;
+                    combined = (PropertyChangedEventHandler)
+                        Delegate.Combine(current, value);
                 }
                 while (!object.ReferenceEquals(Interlocked.CompareExchange(
-                    ref this.propertyChanged, plus, ref1), ref1));
+                    ref this.propertyChanged, combined, current), current));
             }
             remove
             {
-                PropertyChangedEventHandler ref1;
-                PropertyChangedEventHandler remove;
+                PropertyChangedEventHandler current;
+                PropertyChangedEventHandler remaining;
 
                 do
                 {
-                    ref1 = this.propertyChanged;
-                    remove = (PropertyChangedEventHandler)
-                        Delegate.Remove(ref1, value);
+                    current = this.propertyChanged;
+                    remaining = (PropertyChangedEventHandler)
+                        Delegate.Remove(current, value);
                 }
                 while (!object.ReferenceEquals(Interlocked.CompareExchange(
-                    ref this.propertyChanged, remove, ref1), ref1));
+                    ref this.propertyChanged, remaining, current), current));
             }
         }
 
