@@ -14,23 +14,23 @@ public interface IRoomReportSource
     /// <summary>
     /// AddValue and CreateValue are separate members; their difference is up to the implementation.
     /// </summary>
-    TextPair AddValue(string p0, double p1);
+    TextPair AddValue(string name, double value);
 
-    TextPair CreateValue(string p0, double p1);
+    TextPair CreateValue(string name, double value);
 
-    void WriteRoom(string p0, List<TextPair> p1, List<ServiceInfo> p2, List<SlotHolder2> p3, double p4, double p5, double p6);
+    void WriteRoom(string name, List<TextPair> parameters, List<ServiceInfo> boundaries, List<SlotHolder2> openings, double height, double offset, double elevation);
 
-    void WriteRoom(string p0, List<TextPair> p1, List<ServiceInfo> p2, List<List<Vector2>> p3, double p4);
+    void WriteRoom(string name, List<TextPair> parameters, List<ServiceInfo> boundaries, List<List<Vector2>> lines, double height);
 
-    void WriteSection(string p0, List<ServiceInfo> p1, List<SlotHolder2> p2);
+    void WriteSection(string name, List<ServiceInfo> boundaries, List<SlotHolder2> openings);
 
-    void WriteSection(string p0, List<ServiceInfo> p1, List<List<Vector2>> p2, double p3);
+    void WriteSection(string name, List<ServiceInfo> boundaries, List<List<Vector2>> lines, double height);
 
-    void WriteOutline(string p0, List<ServiceInfo> p1, List<List<Vector2>> p2);
+    void WriteOutline(string name, List<ServiceInfo> boundaries, List<List<Vector2>> lines);
 
     ExportMode GetSink();
 
     ExportMode CreateSink();
 
-    void Export(string p0);
+    void Export(string name);
 }
