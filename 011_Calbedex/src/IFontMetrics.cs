@@ -13,34 +13,34 @@ public interface IFontMetrics
 
     double GetLineHeight();
 
-    double GetCharWidth(uint p0);
+    double GetCharWidth(uint glyph);
 
-    BoundingBox GetGlyph(uint p0);
+    BoundingBox GetGlyph(uint glyph);
 
-    char GetChar(uint p0);
+    char GetChar(uint glyph);
 
-    uint GetCodePoint(char p0);
+    uint GetCodePoint(char character);
 
     /// <summary>
     /// Kerning depends on the ordered pair, so swapping the two arguments may give a different
     /// value.
     /// </summary>
-    double GetKerning(uint p0, uint p1);
+    double GetKerning(uint left, uint right);
 
-    double GetAdvance(uint p0);
+    double GetAdvance(uint glyph);
 
-    List<List<Vector2>> GetOutlines(uint p0);
+    List<List<Vector2>> GetOutlines(uint glyph);
 
     /// <summary>
     /// Try pattern: the out string is meaningful only when the call returns true.
     /// </summary>
-    bool TryResolve(Glyph p0, bool p1, out string p2);
+    bool TryResolve(Glyph label, bool silent, out string error);
 
-    bool TryResolve(string p0, out string p1);
+    bool TryResolve(string text, out string error);
 
-    void SetClusters(uint p0, int[] p1);
+    void SetClusters(uint glyph, int[] counts);
 
-    uint GetGlyphIndex(uint p0);
+    uint GetGlyphIndex(uint glyph);
 
     void Reset();
 }
