@@ -47,7 +47,7 @@ namespace Shell
             // With no browser the runner is never scheduled, so the callback is never invoked.
             if (_browser != null)
             {
-                ThreadHelper.StartThread(new System.Action(runner.Run));
+                ThreadHelper.StartThread(runner.Run);
             }
         }
 
