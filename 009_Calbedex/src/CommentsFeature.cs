@@ -75,7 +75,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
 
         // When this condition holds the user sees a warning with a single OK button, the panel
         // closes and loading stops.
-        if (host.CanWrite() && StoreProvider.ihi())
+        if (host.CanWrite() && StoreProvider.IsFacilityProject())
         {
             string title = MessageCatalog.MessageTemplate103.Render();
             string message = MessageCatalog.MessageTemplate104.Render();
@@ -111,7 +111,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
     private bool EnsureAccess()
     {
         // Shows the session first when this check fails, before the comments access check.
-        if (!StoreProvider.ihn())
+        if (!StoreProvider.AreModulesLoaded())
         {
             GetSession().Show();
         }

@@ -138,7 +138,7 @@ internal sealed class ExportPackage : IDisposable
             var filename = fileType.FilePath;
             // Comparing exact types ignores subclasses of ElementPlacement. The ProjectedCurve
             // check can never fail once the type equals ElementPlacement.
-            bool isIfcModel = StoreProvider.ihi() && fileType.GetType() != typeof(ProjectedCurve) && fileType.GetType() == typeof(ElementPlacement);
+            bool isIfcModel = StoreProvider.IsFacilityProject() && fileType.GetType() != typeof(ProjectedCurve) && fileType.GetType() == typeof(ElementPlacement);
             // When the config value is 2, files with the matching extension are left out of the
             // zip. They are still listed in the model XML written earlier, because every item is
             // listed there.

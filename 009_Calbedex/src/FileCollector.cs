@@ -63,7 +63,7 @@ internal sealed partial class FileCollector
 
                     // The source and user are applied only when this check is false; otherwise the
                     // method falls through and returns null, even though the file is auto-mapped.
-                    if (!StoreProvider.ihi())
+                    if (!StoreProvider.IsFacilityProject())
                     {
                         var user = ItemLookup.FindItem(pluginBimDataInterface.sfs(), file.NativeFileGuid, validatedParameters?.GetTypes());
                         mapper.ApplySource(file, user, validatedParameters, folderGuid);

@@ -261,7 +261,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
         {
             // In this branch no lookup is made, and the label comes from the sheet length instead
             // of a site id.
-            if (StoreProvider.ihi())
+            if (StoreProvider.IsFacilityProject())
             {
                 return new SourceDescriptor(
                     topEntry, sheet, null, sheet.GetLength().ToString());

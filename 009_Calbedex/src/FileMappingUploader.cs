@@ -272,7 +272,7 @@ internal sealed class FileMappingUploader : IUserSessionProvider
     // The cast throws if the mapped entry's provider is not the mapper's TBimData type.
     mapper.ApplyMetadata(file, (TBimData)calbedexEntry.GetProvider());
 
-    if (!StoreProvider.ihi())
+    if (!StoreProvider.IsFacilityProject())
     {
       mapper.ApplySource(
         file,

@@ -18,9 +18,9 @@ internal sealed class PluginFileMapper2 : FileUploadMapper<PluginConfig, Project
 		pluginWeb_File.FileName = GetFileName(calbedex_BuildingModel.DisplayName);
 		pluginWeb_File.NativeFileGuid = calbedex_BuildingModel.Guid;
 		pluginWeb_File.FileAssetType = ModelType.Model;
-		// When ihi() is true rooms export is always on; otherwise it is on only if the model has
+		// When IsFacilityProject() is true rooms export is always on; otherwise it is on only if the model has
 		// tags. The count is passed either way.
-		pluginWeb_File.RoomsExport = (StoreProvider.ihi() ? new Calbedex.Plugins.Core.Client.Shared.Models.KeyValueBooleanNumber(true, calbedex_BuildingModel.GetTags().Count) : new Calbedex.Plugins.Core.Client.Shared.Models.KeyValueBooleanNumber(calbedex_BuildingModel.GetTags().Count > 0, calbedex_BuildingModel.GetTags().Count));
+		pluginWeb_File.RoomsExport = (StoreProvider.IsFacilityProject() ? new Calbedex.Plugins.Core.Client.Shared.Models.KeyValueBooleanNumber(true, calbedex_BuildingModel.GetTags().Count) : new Calbedex.Plugins.Core.Client.Shared.Models.KeyValueBooleanNumber(calbedex_BuildingModel.GetTags().Count > 0, calbedex_BuildingModel.GetTags().Count));
 		pluginWeb_File.PreviewSelections = CreatePreviewSelections(calbedex_BuildingModel);
 		return pluginWeb_File;
 	}
@@ -79,7 +79,7 @@ internal sealed class PluginFileMapper2 : FileUploadMapper<PluginConfig, Project
 		List<PluginWeb_PreviewSelection> list = new List<PluginWeb_PreviewSelection>();
 		// Same condition as RoomsExport, keeping the preview option consistent with it; otherwise
 		// the list is empty.
-		if (StoreProvider.ihi() || calbedex_BuildingModel.GetTags().Any())
+		if (StoreProvider.IsFacilityProject() || calbedex_BuildingModel.GetTags().Any())
 		{
 			list.Add(new PluginWeb_PreviewSelection
 			{

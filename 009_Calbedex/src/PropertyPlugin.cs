@@ -158,7 +158,7 @@ internal sealed partial class PropertyPlugin : BoxProperty
 
     public override bool IsAvailable(UploadPluginBase e)
     {
-        return StoreProvider.ihj();
+        return StoreProvider.IsBoxProject();
     }
 
     protected override bool TrySetValue(UploadPluginBase e, PluginWeb_File o, PluginWeb_Property p, object value, ref string text)

@@ -157,7 +157,7 @@ internal sealed class PropertyUploader : IUserSessionProvider {
         }
         // The date and list conversion check runs only when the project is not a facility-management
         // one; that path saves the values unconverted.
-        if (!StoreProvider.ihi()) {
+        if (!StoreProvider.IsFacilityProject()) {
             // This call also rewrites the change values in place, so the conversions it makes are
             // what SetFileMetaData later stores.
             List<Identifier2> metadataAspect = GetModelMetadataAspect(ref propertyChanges, parent.UploadModel().GetFolderTree().GetItems()).ToList();

@@ -4,12 +4,12 @@ internal sealed partial class ResizeBehaviour : global::WebViewCommandsBehaviour
 
     public string GetBuildLabel()
     {
-        return global::StoreProvider.igz();
+        return global::StoreProvider.GetSessionToken();
     }
 
     public global::System.Nullable<global::Identifier2> GetOptionalSeed()
     {
-        return global::StoreProvider.ihf();
+        return global::StoreProvider.GetProjectId();
     }
 
     public void ReportProgress(double arg)

@@ -74,7 +74,7 @@ internal static class StoreProvider
 	/// The signed-in session's token that the pages authenticate with (the secret of the stored
 	/// credential); null while there is no store.
 	/// </summary>
-	public static string igz()
+	public static string GetSessionToken()
 	{
 		return ReadStore(store => MessageBoxService.GetInfo()?.GetCredentials()?.Password, null, null);
 	}
@@ -82,7 +82,7 @@ internal static class StoreProvider
 	/// <summary>
 	/// The current project's id; null while there is no store or project.
 	/// </summary>
-	public static Identifier2? ihf()
+	public static Identifier2? GetProjectId()
 	{
 		return ReadStore(store => store.GetState().GetLevel(), null, null);
 	}
@@ -156,7 +156,7 @@ internal static class StoreProvider
 	/// Whether the current project belongs to the facility-management application; false while
 	/// there is no store or project.
 	/// </summary>
-	public static bool ihi()
+	public static bool IsFacilityProject()
 	{
 		return ReadStore(store => store.GetState().GetSource()?.Parts?.Contains(ApplicationCode.FM) ?? false, false, null);
 	}
@@ -164,7 +164,7 @@ internal static class StoreProvider
 	/// <summary>
 	/// Whether the current project's modules are loaded; false while there is no store.
 	/// </summary>
-	public static bool ihn()
+	public static bool AreModulesLoaded()
 	{
 		return ReadStore(store => store.GetState().HasTags(), false, null);
 	}
@@ -173,7 +173,7 @@ internal static class StoreProvider
 	/// Whether the current project belongs to the Box application; false while there is no store
 	/// or project.
 	/// </summary>
-	public static bool ihj()
+	public static bool IsBoxProject()
 	{
 		return ReadStore(store => store.GetState().GetSource()?.Parts?.Contains(ApplicationCode.Box) ?? false, false, null);
 	}

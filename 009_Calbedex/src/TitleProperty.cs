@@ -32,7 +32,7 @@ internal sealed class TitleProperty : BoxProperty
     {
         // The allowed title length depends on the store flag, 425 when it is set and 225 when it
         // is not.
-        if (!StoreProvider.ihi())
+        if (!StoreProvider.IsFacilityProject())
         {
             return 225;
         }

@@ -789,7 +789,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         // returns.
         ThreadHelper.Send(() =>
         {
-            if (StoreProvider.ihi())
+            if (StoreProvider.IsFacilityProject())
             {
                 FmBuildingCommand command = new FmBuildingCommand(this, session);
                 // With force set, a successful automatic sync skips the dialog; without force the

@@ -40,7 +40,7 @@ namespace SolteNex
             XElement xelement = new XElement(this.GetXmlName());
             // flag can be true only for an ElementPlacement instance. The ProjectedCurve test adds
             // nothing once the type equals ElementPlacement.
-            bool flag = StoreProvider.ihi() && GetType() != typeof(ProjectedCurve) && GetType() == typeof(ElementPlacement);
+            bool flag = StoreProvider.IsFacilityProject() && GetType() != typeof(ProjectedCurve) && GetType() == typeof(ElementPlacement);
             PurePdfState purePdfState = (PurePdfState)ConfigCache.GetInt(PluginConfigKey.PurePdfState);
             if ((purePdfState == PurePdfState.BothPdfAndRvt || purePdfState == PurePdfState.OnlyRvt) && !flag)
             {
