@@ -14,31 +14,31 @@ internal sealed partial class FileMappingResolver
         private readonly FolderCollection<ArticleRecord> match;
 
         /// <summary>The existing items, one per candidate of the match.</summary>
-        public readonly List<SourceDescriptor> rqf;
+        public readonly List<SourceDescriptor> ExistingItems;
 
         public FileItem(Plugin_AbstractData source, FolderCollection<ArticleRecord> match, List<SourceDescriptor> descriptors)
         {
             this.source = source;
             this.match = match;
-            rqf = descriptors;
+            ExistingItems = descriptors;
         }
 
         /// <summary>The file's key: its native file guid.</summary>
-        public string rqg() => source.Guid;
+        public string GetKey() => source.Guid;
 
-        public Plugin_AbstractData rqh() => source;
+        public Plugin_AbstractData GetSource() => source;
 
         /// <summary>Drawings come as project info; everything else is a model.</summary>
-        public bool rqi() => source is ProjectInfo;
+        public bool IsDrawing() => source is ProjectInfo;
 
-        public FolderCollection<ArticleRecord> rqk() => match;
+        public FolderCollection<ArticleRecord> GetMatch() => match;
     }
 
     /// <summary>
     /// Matches the plugin data against the platform's records and builds its descriptors from the
     /// given users.
     /// </summary>
-    private static FileItem nnw(Plugin_AbstractData data, List<ArticleRecord> records, List<ICalbedexUser> users)
+    private static FileItem CreateFileItem(Plugin_AbstractData data, List<ArticleRecord> records, List<ICalbedexUser> users)
     {
         FolderCollection<ArticleRecord> match = ItemLookup.Resolve(data, records);
         return new FileItem(data, match, BuildSourceDescriptors(data, match, users));

@@ -82,7 +82,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
             boxIndex);
 
         // Build lookup for reverse mapping (PluginWeb_FileMappingData → FileItem)
-        fileItemsByKey = uploadEntries.Concat(configEntries).ToDictionary(id => id.rqg());
+        fileItemsByKey = uploadEntries.Concat(configEntries).ToDictionary(id => id.GetKey());
 
         // Each list is walked once per status, so rows come out grouped ProcessOnly first, then
         // Upload, then ConfigOnly, with upload entries before config entries inside each group.
@@ -96,7 +96,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
             (uploadEntries, MappingStatus.ConfigOnly),
             (configEntries, MappingStatus.ConfigOnly)
         }
-        .SelectMany(group => group.items.Where(item => item.rqk().sfp() == group.status))
+        .SelectMany(group => group.items.Where(item => item.GetMatch().sfp() == group.status))
         .Select(item => BuildMappingData(e, item))
         .ToList();
     }
@@ -107,10 +107,10 @@ internal sealed partial class FileMappingResolver : IFileMappingService
         fileItemsByKey.TryGetValue(dedupKey, out var fileItem);
 
         // Append option
-        var allowAppend = fileItem?.rqk().sfp() == MappingStatus.ProcessOnly;
+        var allowAppend = fileItem?.GetMatch().sfp() == MappingStatus.ProcessOnly;
         // With no file item, doEnhance is false, so only the new entry and no overwrite entries
         // are offered.
-        var doEnhance = fileItem?.rqi() ?? false;
+        var doEnhance = fileItem?.IsDrawing() ?? false;
 
         var entries = new List<BoxPropertyDropdownEntry>
         {
@@ -120,7 +120,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
         // fileItem is non-null here because allowAppend can only be true when the lookup found an
         // item.
         if (allowAppend)
-            entries.AddRange(BuildAppendEntries(fileItem!.rqf));
+            entries.AddRange(BuildAppendEntries(fileItem!.ExistingItems));
 
         // Exclude when temporal model is "new" (folderId = -1), because there are no files in that new temporal model to pick
         if (getPossibleNews(preselectedFolderId, doEnhance))
@@ -251,7 +251,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
     {
         // Lookup indexing returns an empty sequence for an unknown Guid, so items with no pending
         // boxes still get built.
-        return exe.Select(e => nnw(e, records, boxIndex[e.Guid].ToList())).ToList();
+        return exe.Select(e => CreateFileItem(e, records, boxIndex[e.Guid].ToList())).ToList();
     }
 
     private static List<SourceDescriptor> BuildSourceDescriptors(
@@ -284,7 +284,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
         FileMappingBundle bundle,
         FileItem localItem)
     {
-        PluginWeb_BoxData? boxData = bundle.GetBoxDataByName().TryGetValue(localItem.rqg(), out var found)
+        PluginWeb_BoxData? boxData = bundle.GetBoxDataByName().TryGetValue(localItem.GetKey(), out var found)
             ? found
             : null;
         Dictionary<Identifier2, List<ICalbedexUser>> usersByFolder = bundle.GetBoxesByProject();
@@ -295,8 +295,8 @@ internal sealed partial class FileMappingResolver : IFileMappingService
             ? folderUsers
             : new List<ICalbedexUser>();
 
-        bool requiresResolution = localItem.rqk().sfp() == MappingStatus.ProcessOnly;
-        ProjectInfo? projectInfo = localItem.rqh() as ProjectInfo;
+        bool requiresResolution = localItem.GetMatch().sfp() == MappingStatus.ProcessOnly;
+        ProjectInfo? projectInfo = localItem.GetSource() as ProjectInfo;
         // This is null when there is no box data, which keeps overwrite entries out of the
         // dropdown.
         long? selectedFolderId = (long?)boxData?.FolderId;
@@ -304,14 +304,14 @@ internal sealed partial class FileMappingResolver : IFileMappingService
         var dropdown = BuildPropertyDropdown(
                 bundle.GetSession(),
                 bundle.GetWorkspace(),
-                localItem.rqg(),
+                localItem.GetKey(),
                 selectedFolderId,
                 users);
 
         var mappingData = new PluginWeb_FileMappingData
         {
-            LocalFileName = localItem.rqh().Name,
-            NativeFileGuid = localItem.rqh().Guid,
+            LocalFileName = localItem.GetSource().Name,
+            NativeFileGuid = localItem.GetSource().Guid,
             SheetNumber = projectInfo?.Category ?? string.Empty,
             IsModel = projectInfo == null,
             FolderId = (Identifier2)(long)(boxData?.FolderId ?? -1L),
@@ -325,7 +325,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
         // always come out AutoMapped.
         mappingData.State = ResolveState(
             dropdown.SelectedEntry,
-            localItem.rqk().sfp());
+            localItem.GetMatch().sfp());
         return mappingData;
     }
 
@@ -338,7 +338,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
         // Caching keeps repeated folder ids from rebuilding the same path, since many descriptors
         // share a folder.
         var dict = new Dictionary<Identifier2, string>();
-        return e.rqf
+        return e.ExistingItems
             .Where(d => d.GetLabel() != null && d.GetContext() != null)
             .Select(by => (
                 by.GetLabel(),
@@ -387,7 +387,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
 
         // The selected key is matched against descriptor labels, which are the keys given to the
         // append entries.
-        var node = fileItem?.rqf?.FirstOrDefault(f => f.GetLabel() == e.CalbedexFiles?.SelectedEntry?.Key);
+        var node = fileItem?.ExistingItems?.FirstOrDefault(f => f.GetLabel() == e.CalbedexFiles?.SelectedEntry?.Key);
         if (node == null)
         {
             throw new InvalidOperationException(
