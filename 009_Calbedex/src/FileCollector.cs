@@ -50,7 +50,7 @@ internal sealed partial class FileCollector
         var isLoggedInToCalbedex = StoreProvider.IsLoggedIn();
         // This result decides the mapping state; any value other than AutoMapped or Unresolved is
         // treated as a new file.
-        var resolved = pluginBimDataInterface.sfp();
+        var resolved = pluginBimDataInterface.GetStatus();
 
         switch (resolved)
         {
@@ -59,13 +59,13 @@ internal sealed partial class FileCollector
                     file.FileMappingState = Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState.AutoMapped;
                     // Metadata is applied to an auto-mapped file regardless of what the branch
                     // below decides.
-                    mapper.ApplyMetadata(file, pluginBimDataInterface.sfs());
+                    mapper.ApplyMetadata(file, pluginBimDataInterface.GetSelected());
 
                     // The source and user are applied only when this check is false; otherwise the
                     // method falls through and returns null, even though the file is auto-mapped.
                     if (!StoreProvider.IsFacilityProject())
                     {
-                        var user = ItemLookup.FindItem(pluginBimDataInterface.sfs(), file.NativeFileGuid, validatedParameters?.GetTypes());
+                        var user = ItemLookup.FindItem(pluginBimDataInterface.GetSelected(), file.NativeFileGuid, validatedParameters?.GetTypes());
                         mapper.ApplySource(file, user, validatedParameters, folderGuid);
                         return user;
                     }

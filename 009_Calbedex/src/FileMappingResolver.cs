@@ -96,7 +96,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
             (uploadEntries, MappingStatus.ConfigOnly),
             (configEntries, MappingStatus.ConfigOnly)
         }
-        .SelectMany(group => group.items.Where(item => item.GetMatch().sfp() == group.status))
+        .SelectMany(group => group.items.Where(item => item.GetMatch().GetStatus() == group.status))
         .Select(item => BuildMappingData(e, item))
         .ToList();
     }
@@ -107,7 +107,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
         fileItemsByKey.TryGetValue(dedupKey, out var fileItem);
 
         // Append option
-        var allowAppend = fileItem?.GetMatch().sfp() == MappingStatus.ProcessOnly;
+        var allowAppend = fileItem?.GetMatch().GetStatus() == MappingStatus.ProcessOnly;
         // With no file item, doEnhance is false, so only the new entry and no overwrite entries
         // are offered.
         var doEnhance = fileItem?.IsDrawing() ?? false;
@@ -257,7 +257,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
     private static List<SourceDescriptor> BuildSourceDescriptors(
         Plugin_AbstractData topEntry, FolderCollection<ArticleRecord> sheets, List<ICalbedexUser> usersToUse)
     {
-        return sheets.sfq().Select(sheet =>
+        return sheets.GetCandidates().Select(sheet =>
         {
             // In this branch no lookup is made, and the label comes from the sheet length instead
             // of a site id.
@@ -295,7 +295,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
             ? folderUsers
             : new List<ICalbedexUser>();
 
-        bool requiresResolution = localItem.GetMatch().sfp() == MappingStatus.ProcessOnly;
+        bool requiresResolution = localItem.GetMatch().GetStatus() == MappingStatus.ProcessOnly;
         ProjectInfo? projectInfo = localItem.GetSource() as ProjectInfo;
         // This is null when there is no box data, which keeps overwrite entries out of the
         // dropdown.
@@ -325,7 +325,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
         // always come out AutoMapped.
         mappingData.State = ResolveState(
             dropdown.SelectedEntry,
-            localItem.GetMatch().sfp());
+            localItem.GetMatch().GetStatus());
         return mappingData;
     }
 

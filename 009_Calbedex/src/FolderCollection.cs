@@ -43,12 +43,12 @@ internal sealed class FolderCollection<T>
         this.selected = selected;
     }
 
-    public MappingStatus sfp() => status;
+    public MappingStatus GetStatus() => status;
 
     /// <summary>
     /// The items whose id matched.
     /// </summary>
-    public List<T> sfq() => candidates;
+    public List<T> GetCandidates() => candidates;
 
-    public T sfs() => selected;
+    public T GetSelected() => selected;
 }

@@ -67,9 +67,9 @@ namespace Calbedex.Tests.Folder009
 
             FolderCollection<Building> match = ItemLookup.Resolve(data, new[] { building });
 
-            Assert.Equal(MappingStatus.NotFound, match.sfp());
-            Assert.Empty(match.sfq());
-            Assert.Null(match.sfs());
+            Assert.Equal(MappingStatus.NotFound, match.GetStatus());
+            Assert.Empty(match.GetCandidates());
+            Assert.Null(match.GetSelected());
             Assert.Throws<System.ArgumentException>(() => ItemLookup.Resolve(new ProjectInfo { Guid = " " }, new[] { building }));
         }
 
