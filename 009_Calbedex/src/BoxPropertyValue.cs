@@ -209,7 +209,7 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
     /// <summary>
     /// A stored value has no column place.
     /// </summary>
-    public override int? gzi()
+    public override int? GetColumnWidth()
     {
         return null;
     }

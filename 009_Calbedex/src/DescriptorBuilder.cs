@@ -15,17 +15,17 @@ internal sealed class DescriptorBuilder : PropertyDefinition
     private List<ModelType> _modelTypes;
     private int? _width;
 
-    public void gyz(Identifier2 id) => _id = id;
+    public void SetId(Identifier2 id) => _id = id;
 
-    public void gzb(string name) => _name = name;
+    public void SetName(string name) => _name = name;
 
-    public void gzf(List<KeyValueStringString> options) => _listOptions = options;
+    public void SetListOptions(List<KeyValueStringString> options) => _listOptions = options;
 
-    public void gzd(PropertyDataType kind) => _kind = kind;
+    public void SetKind(PropertyDataType kind) => _kind = kind;
 
-    public void gzh(List<ModelType> modelTypes) => _modelTypes = modelTypes;
+    public void SetModelTypes(List<ModelType> modelTypes) => _modelTypes = modelTypes;
 
-    public void gzj(int? width) => _width = width;
+    public void SetColumnWidth(int? width) => _width = width;
 
     public override Identifier2 GetSiteUserId() => _id;
 
@@ -39,5 +39,5 @@ internal sealed class DescriptorBuilder : PropertyDefinition
 
     public override bool ReadFlag() => true;
 
-    public override int? gzi() => _width;
+    public override int? GetColumnWidth() => _width;
 }

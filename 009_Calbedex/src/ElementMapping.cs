@@ -25,13 +25,13 @@ internal static class ElementMapping
             ret.Add(ModelType.IFC);
         }
         var descriptor = new DescriptorBuilder();
-        descriptor.gyz(e.Id);
-        descriptor.gzb(e.Name);
+        descriptor.SetId(e.Id);
+        descriptor.SetName(e.Name);
         // The null-conditional call passes null on when there are no list options.
-        descriptor.gzf(e.ListOptions?.ConvertAll<KeyValueStringString>(KeyValuePairConverter.ToKeyValueStringModel));
-        descriptor.gzd(FieldKindExtensions.ToFieldKind(e.MetadataType));
-        descriptor.gzh(ret);
-        descriptor.gzj(e.ColumnWidth);
+        descriptor.SetListOptions(e.ListOptions?.ConvertAll<KeyValueStringString>(KeyValuePairConverter.ToKeyValueStringModel));
+        descriptor.SetKind(FieldKindExtensions.ToFieldKind(e.MetadataType));
+        descriptor.SetModelTypes(ret);
+        descriptor.SetColumnWidth(e.ColumnWidth);
         return descriptor;
     }
 }

@@ -23,7 +23,7 @@ public abstract class PropertyDefinition : IHasSiteUserId
     public abstract bool ReadFlag();
 
     /// <summary>The column's place (width), or null when the property has none.</summary>
-    public abstract int? gzi();
+    public abstract int? GetColumnWidth();
 
     public Identifier2 GetId()
     {

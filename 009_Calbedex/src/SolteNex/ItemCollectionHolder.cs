@@ -50,7 +50,7 @@ namespace SolteNex
         public int GetIndex(Identifier2 id)
         {
             // Returns -1 when no item matches id. GetItems2() must not be null, or this throws.
-            return GetItems2().FirstOrDefault((PropertyDefinition model) => model.GetId() == id)?.gzi() ?? (-1);
+            return GetItems2().FirstOrDefault((PropertyDefinition model) => model.GetId() == id)?.GetColumnWidth() ?? (-1);
         }
 
         public bool IsAvailable()

@@ -53,7 +53,7 @@ namespace Calbedex.Tests.Folder009
             Assert.Equal(PropertyDataType.List, property.PropertyType);
             Assert.Equal("Open", Assert.Single(property.DropdownValue.Entries).DisplayValue);
             Assert.Equal(new List<ModelType> { ModelType.Drawing, ModelType.View }, property.RequiredForAssetTypes);
-            Assert.Equal(3, definition.gzi());
+            Assert.Equal(3, definition.GetColumnWidth());
         }
 
         [Theory]
@@ -75,7 +75,7 @@ namespace Calbedex.Tests.Folder009
             Assert.Equal("Floor", shown.PropertyName);
             Assert.Equal(7L, (long)shown.PropertyDefinitionMasterID);
             Assert.Equal("2", shown.TextValue);
-            Assert.Null(stored.gzi());
+            Assert.Null(stored.GetColumnWidth());
         }
     }
 }
