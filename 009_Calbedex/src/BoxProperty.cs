@@ -72,7 +72,7 @@ internal abstract class BoxProperty
     /// </summary>
     public bool TrySetValue(UploadPluginBase plugin, PluginWeb_File file, object value, ref string error)
     {
-        PluginWeb_Property property = gzx(file);
+        PluginWeb_Property property = GetFileProperty(file);
         if (property == null)
         {
             error = string.Concat(StringTable.Get(1874078415), file?.NativeCadName, StringTable.Get(1874078154), GetPropertyName());
@@ -152,7 +152,7 @@ internal abstract class BoxProperty
     /// <summary>
     /// The file's property of this definition (the first with its id), or null.
     /// </summary>
-    protected PluginWeb_Property gzx(PluginWeb_File file)
+    protected PluginWeb_Property GetFileProperty(PluginWeb_File file)
     {
         if (file == null)
         {

@@ -58,7 +58,7 @@ sealed class DisciplineKeys : BoxProperty
 
         foreach (var f in propertyChangeFiles)
         {
-            var property = gzx(f);
+            var property = GetFileProperty(f);
             if (property == null) continue;
             if (disciplineSelection.ConstantDiscipline)
             {
@@ -84,7 +84,7 @@ sealed class DisciplineKeys : BoxProperty
         return true;
     }
 
-    public override string GetDisplayValue(PluginWeb_File file) => gzx(file)?.TextValue;
+    public override string GetDisplayValue(PluginWeb_File file) => GetFileProperty(file)?.TextValue;
 
     public override bool ValidateFiles(UploadPluginBase context, List<PluginWeb_File> files) => true;
 }

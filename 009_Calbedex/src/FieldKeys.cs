@@ -87,7 +87,7 @@ sealed class FieldKeys : BoxProperty
 
         foreach (var f in propertyChangeFiles)
         {
-            var property = gzx(f);
+            var property = GetFileProperty(f);
             if (property == null) continue;
             if (disciplineSelection.ConstantSubDiscipline)
             {
@@ -121,7 +121,7 @@ sealed class FieldKeys : BoxProperty
 
     public override string GetDisplayValue(PluginWeb_File file)
     {
-        var property = gzx(file);
+        var property = GetFileProperty(file);
         return property?.TextValue;
     }
 

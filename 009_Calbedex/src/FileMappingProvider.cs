@@ -188,7 +188,7 @@ internal sealed class FileMappingProvider : BoxProperty
             var file2 = file;
             // A file without this property is skipped and keeps no dropdown value; it is also not
             // reported by the warning below.
-            var propertyValue = gzx(file2);
+            var propertyValue = GetFileProperty(file2);
 
             if (propertyValue == null)
                 continue;

@@ -87,7 +87,7 @@ internal sealed class FileNameProperty : BoxProperty
         List<KeyValueStringString> fileNames = DropdownBuilder.BuildCustomMappingValues(e, GetMasterId(), o);
         foreach (PluginWeb_File file in o)
         {
-            PluginWeb_Property pluginWeb_Property = gzx(file);
+            PluginWeb_Property pluginWeb_Property = GetFileProperty(file);
             if (pluginWeb_Property == null)
             {
                 continue;
@@ -136,7 +136,7 @@ internal sealed class FileNameProperty : BoxProperty
     protected override bool TrySetValue(UploadPluginBase e, PluginWeb_File o, PluginWeb_Property p, object value, ref string text)
     {
         string text2 = Convert.ToString(value);
-        PluginWeb_Property pluginWeb_Property = gzx(o);
+        PluginWeb_Property pluginWeb_Property = GetFileProperty(o);
         if (pluginWeb_Property == null)
         {
             return false;
@@ -188,7 +188,7 @@ internal sealed class FileNameProperty : BoxProperty
 
     public override string GetDisplayValue(PluginWeb_File e)
     {
-        PluginWeb_Property pluginWeb_Property = gzx(e);
+        PluginWeb_Property pluginWeb_Property = GetFileProperty(e);
         if (pluginWeb_Property != null)
         {
             return pluginWeb_Property.TextValue;

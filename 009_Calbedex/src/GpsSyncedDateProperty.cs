@@ -111,7 +111,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
                 GetItems());
 
             if (syncDate == null) continue;
-            var property = gzx(file);
+            var property = GetFileProperty(file);
             if (property == null) continue;
 
             if (syncDate.GetIsVisible())
@@ -213,7 +213,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
 
     public override string GetDisplayValue(PluginWeb_File file)
     {
-        var property = gzx(file);
+        var property = GetFileProperty(file);
         return property == null ? string.Empty : property.TextValue;
     }
 

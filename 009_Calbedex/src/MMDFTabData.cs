@@ -125,7 +125,7 @@ internal sealed class BoxFolderProperty : BoxProperty
         // Callers must pass a non-null list, because it is enumerated without a check.
         foreach (PluginWeb_File pluginWeb_File in o!)
         {
-            PluginWeb_Property? property = gzx(pluginWeb_File);
+            PluginWeb_Property? property = GetFileProperty(pluginWeb_File);
             
             if (property == null)
             {
@@ -178,7 +178,7 @@ internal sealed class BoxFolderProperty : BoxProperty
         if (currentUpdate != null && Identifier2.Boxxe_FileCategory == currentUpdate.GetMasterId())
         {
             // Update isRequired when Category has changed
-            PluginWeb_Property? property = gzx(nativeFile);
+            PluginWeb_Property? property = GetFileProperty(nativeFile);
             if (property != null)
             {
                 property.IsRequired = CanAssignToFolder(e?.UploadModel()?.GetFolders(), nativeFile);
@@ -302,7 +302,7 @@ internal sealed class BoxFolderProperty : BoxProperty
     /// </summary>
     public override string? GetDisplayValue(PluginWeb_File e)
     {
-        PluginWeb_Property? property = gzx(e);
+        PluginWeb_Property? property = GetFileProperty(e);
         if (property == null)
         {
             return string.Empty;
@@ -428,7 +428,7 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
 
     public override string? GetDisplayValue(PluginWeb_File e)
     {
-        PluginWeb_Property? property = gzx(e);
+        PluginWeb_Property? property = GetFileProperty(e);
 
         if (property != null)
         {
@@ -468,7 +468,7 @@ internal sealed class IfcPropertyDefinition : BoxProperty
         // Callers must pass a non-null list, because it is enumerated without a check.
         foreach (PluginWeb_File pluginWeb_File in o!)
         {
-            PluginWeb_Property? property = gzx(pluginWeb_File);
+            PluginWeb_Property? property = GetFileProperty(pluginWeb_File);
             if (property == null)
             {
                 continue;
@@ -505,7 +505,7 @@ internal sealed class IfcPropertyDefinition : BoxProperty
 
     public override string? GetDisplayValue(PluginWeb_File e)
     {
-        PluginWeb_Property? property = gzx(e);
+        PluginWeb_Property? property = GetFileProperty(e);
         return property?.TextValue;
     }
 

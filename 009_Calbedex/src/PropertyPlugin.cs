@@ -101,7 +101,7 @@ internal sealed partial class PropertyPlugin : BoxProperty
     {
         foreach (PluginWeb_File file in o)
         {
-            PluginWeb_Property pluginWeb_Property = gzx(file);
+            PluginWeb_Property pluginWeb_Property = GetFileProperty(file);
             // The HasValue check is repeated once the null-conditional result is known true, so
             // the later .Value read cannot throw.
             if (pluginWeb_Property != null && file.BoxData?.SelectedStatusId.HasValue == true && file.BoxData.SelectedStatusId.HasValue)

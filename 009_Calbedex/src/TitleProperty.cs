@@ -94,7 +94,7 @@ internal sealed class TitleProperty : BoxProperty
         List<KeyValueStringString> fileNames = DropdownBuilder.BuildCustomMappingValues(e, GetMasterId(), o);
         foreach (PluginWeb_File file in o)
         {
-            PluginWeb_Property pluginWeb_Property = gzx(file);
+            PluginWeb_Property pluginWeb_Property = GetFileProperty(file);
             if (pluginWeb_Property == null)
             {
                 continue;
@@ -136,7 +136,7 @@ internal sealed class TitleProperty : BoxProperty
         }
 
         string text2 = Convert.ToString(value);
-        PluginWeb_Property pluginWeb_Property = gzx(o);
+        PluginWeb_Property pluginWeb_Property = GetFileProperty(o);
         if (pluginWeb_Property == null)
         {
             return false;
@@ -168,7 +168,7 @@ internal sealed class TitleProperty : BoxProperty
 
     public override string GetDisplayValue(PluginWeb_File e)
     {
-        PluginWeb_Property pluginWeb_Property = gzx(e);
+        PluginWeb_Property pluginWeb_Property = GetFileProperty(e);
         if (pluginWeb_Property != null)
         {
             return pluginWeb_Property.TextValue;

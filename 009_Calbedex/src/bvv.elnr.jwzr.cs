@@ -69,7 +69,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 	{
 		foreach (Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File item in web_Files)
 		{
-			Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.gzx(item);
+			Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.GetFileProperty(item);
 			if (pluginWeb_Property == null)
 			{
 				continue;
@@ -102,7 +102,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 			messageOut += StringTable.Get(1874079233);
 			return false;
 		}
-		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property property = this.gzx(f);
+		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property property = this.GetFileProperty(f);
 		// A file without this property cannot be edited.
 		if (property == null)
 		{
@@ -161,7 +161,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 
 	public override string GetDisplayValue(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb)
 	{
-		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.gzx(fileWeb);
+		Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property pluginWeb_Property = this.GetFileProperty(fileWeb);
 		if (pluginWeb_Property != null)
 		{
 			return pluginWeb_Property.TextValue;
