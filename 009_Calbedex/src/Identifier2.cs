@@ -9,7 +9,7 @@ public struct Identifier2 : IEquatable<Identifier2>, IComparable<Identifier2>, I
     private long value;
 
     // Ids of the upload window's own properties (see CustomPropertyId).
-    public static readonly Identifier2 pog = -998L;
+    public static readonly Identifier2 IfcModelConfig = -998L;
     public static readonly Identifier2 ActiveView = -997L;
     public static readonly Identifier2 Boxxe_FileCategory = -996L;
     public static readonly Identifier2 SyncedDate = -995L;

@@ -378,7 +378,7 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
     /// Applies only to model assets and is never required for a folder.
     /// </summary>
     public override string GetPropertyName() => MessageCatalog.MessageTemplate157.Render();
-    public override Identifier2 GetMasterId() => Identifier2.pog;
+    public override Identifier2 GetMasterId() => Identifier2.IfcModelConfig;
     public override List<ModelType> GetRequiredForAssetTypes() => new List<ModelType>{ ModelType.Model };
     public override int GetMaxLength() => 200;
     public override int GetMinCount() => 3;

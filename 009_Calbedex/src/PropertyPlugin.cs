@@ -7,9 +7,9 @@ using System.Linq;
 
 internal sealed partial class PropertyPlugin : BoxProperty
 {
-    private static readonly Identifier2 ftz;
-    private readonly string fty;
-    private readonly List<BoxPropertyDropdownEntry> fua;
+    private static readonly Identifier2 StatusDefinitionId;
+    private readonly string propertyName;
+    private readonly List<BoxPropertyDropdownEntry> dropdownEntries;
 
     /// <summary>
     /// Status dropdown property. Entries come from the definition's key/value list, each with Key
@@ -17,9 +17,9 @@ internal sealed partial class PropertyPlugin : BoxProperty
     /// </summary>
     public PropertyPlugin(PropertyDefinition e)
     {
-        fty = MessageCatalog.MessageTemplate156.Render();
+        propertyName = MessageCatalog.MessageTemplate156.Render();
         List<KeyValueStringString> collection = e.ReadDropdownPairs();
-        fua = (from item in collection
+        dropdownEntries = (from item in collection
                select new BoxPropertyDropdownEntry
                {
                    Key = item.Key,
@@ -33,25 +33,25 @@ internal sealed partial class PropertyPlugin : BoxProperty
     /// </summary>
     public PropertyPlugin(List<BoxPropertyDropdownEntry> entries)
     {
-        fty = MessageCatalog.MessageTemplate156.Render();
-        fua = entries;
+        propertyName = MessageCatalog.MessageTemplate156.Render();
+        dropdownEntries = entries;
     }
 
     static PropertyPlugin()
     {
         // All status lookups share this id, so it must stay the same as the one written into the
         // property definition.
-        ftz = -988L;
+        StatusDefinitionId = -988L;
     }
 
     public override string GetPropertyName()
     {
-        return fty;
+        return propertyName;
     }
 
     public override Identifier2 GetMasterId()
     {
-        return ftz;
+        return StatusDefinitionId;
     }
 
     public override PropertyDataType GetPropertyType()
@@ -89,12 +89,12 @@ internal sealed partial class PropertyPlugin : BoxProperty
     {
         // Null on any missing link, from the file through to the selected entry, so callers get
         // null instead of an exception.
-        return e?.GetPropertyIfExists(ftz)?.DropdownValue?.SelectedEntry?.Key;
+        return e?.GetPropertyIfExists(StatusDefinitionId)?.DropdownValue?.SelectedEntry?.Key;
     }
 
     public static string GetStatusDisplayValue(PluginWeb_File e)
     {
-        return e?.GetPropertyIfExists(ftz)?.DropdownValue?.SelectedEntry?.DisplayValue;
+        return e?.GetPropertyIfExists(StatusDefinitionId)?.DropdownValue?.SelectedEntry?.DisplayValue;
     }
 
     public override void UpdateFiles(UploadPluginBase e, List<PluginWeb_File> o)
@@ -134,7 +134,7 @@ internal sealed partial class PropertyPlugin : BoxProperty
             PropertyType = GetPropertyType(),
             DropdownValue = new BoxPropertyDropdown
             {
-                Entries = fua
+                Entries = dropdownEntries
             },
             TextValue = null
         };
