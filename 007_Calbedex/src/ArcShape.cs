@@ -153,9 +153,9 @@ internal sealed class ArcShape : ElementBase
     public static ArcShape Parse(string[] s)
     {
         return new ArcShape(
-            new Vector2(double.Parse(s[1], Cultures.hag), double.Parse(s[2], Cultures.hag)),
-            new Vector2(double.Parse(s[3], Cultures.hag), double.Parse(s[4], Cultures.hag)),
-            new Vector2(double.Parse(s[5], Cultures.hag), double.Parse(s[6], Cultures.hag)),
+            new Vector2(double.Parse(s[1], Cultures.Numbers), double.Parse(s[2], Cultures.Numbers)),
+            new Vector2(double.Parse(s[3], Cultures.Numbers), double.Parse(s[4], Cultures.Numbers)),
+            new Vector2(double.Parse(s[5], Cultures.Numbers), double.Parse(s[6], Cultures.Numbers)),
             Int32.Parse(s[7]), Int32.Parse(s[8]), null
             );
     }

@@ -190,7 +190,7 @@ internal sealed class CapabilitiesParser
 
                 // Unlike the fields above, a missing or invalid scale makes double.Parse throw,
                 // and the whole load fails.
-                double nid = double.Parse(msg.Element(ServiceNamespace + ResourceStringLoader.LookupString(1372475111))?.Value, Cultures.hag);
+                double nid = double.Parse(msg.Element(ServiceNamespace + ResourceStringLoader.LookupString(1372475111))?.Value, Cultures.Numbers);
 
                 // Coordinates
                 var dd = ReadPoint(msg.Element(ServiceNamespace + ResourceStringLoader.LookupString(1372475096)));
@@ -216,7 +216,7 @@ internal sealed class CapabilitiesParser
     private static Vector2 ReadPoint(XElement e)
     {
         // At least two numbers are required, and only the first two are used. They are parsed with
-        // Cultures.hag, not the invariant culture used for extents.
+        // Cultures.Numbers, not the invariant culture used for extents.
         var bk = e.Value.Split(' ');
         double[] dk = Array.ConvertAll(bk, DelegateCache.ParseConverter ?? (DelegateCache.ParseConverter = new Converter<string, double>(DelegateCache.Shared.ParseLocal)));
         Vector2 point = new Vector2(dk[0], dk[1]);
@@ -691,10 +691,10 @@ internal sealed class CapabilitiesParser
         // double.Parse throws on null.
         if (xf != null)
         {
-            location.Rotation = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472259))?.Value, Cultures.hag);
-            location.Elevation = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472264))?.Value, Cultures.hag);
-            location.OffsetX = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472245))?.Value, Cultures.hag);
-            location.OffsetY = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472226))?.Value, Cultures.hag);
+            location.Rotation = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472259))?.Value, Cultures.Numbers);
+            location.Elevation = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472264))?.Value, Cultures.Numbers);
+            location.OffsetX = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472245))?.Value, Cultures.Numbers);
+            location.OffsetY = double.Parse(xf.Attribute(ResourceStringLoader.LookupString(1372472226))?.Value, Cultures.Numbers);
         }
 
         item.Location = location;
@@ -860,7 +860,7 @@ internal sealed class CapabilitiesParser
 
         internal double ParseLocal(string e)
         {
-            return double.Parse(e, Cultures.hag);
+            return double.Parse(e, Cultures.Numbers);
         }
 
         internal bool IsNamedLayer(XElement e)

@@ -190,7 +190,7 @@ internal sealed class CubicBezier : ElementBase
 		{
 			int.TryParse(element.Attribute("Color").Value, out result);
 		}
-		return new CubicBezier(Vector2.Parse(element.Attribute("Base0X").Value), Vector2.Parse(element.Attribute("Base1X").Value), Vector2.Parse(element.Attribute("Base2X").Value), Vector2.Parse(element.Attribute("Base3X").Value), result, seg, double.Parse(element.Attribute("MaxSize").Value, Cultures.hag));
+		return new CubicBezier(Vector2.Parse(element.Attribute("Base0X").Value), Vector2.Parse(element.Attribute("Base1X").Value), Vector2.Parse(element.Attribute("Base2X").Value), Vector2.Parse(element.Attribute("Base3X").Value), result, seg, double.Parse(element.Attribute("MaxSize").Value, Cultures.Numbers));
 	}
 
 	/// <summary>
@@ -199,13 +199,13 @@ internal sealed class CubicBezier : ElementBase
 	/// </summary>
 	public static CubicBezier FromStrings(string[] parts)
 	{
-		Vector2 start = new Vector2(double.Parse(parts[1], Cultures.hag), double.Parse(parts[2], Cultures.hag));
-		Vector2 control1 = new Vector2(double.Parse(parts[3], Cultures.hag), double.Parse(parts[4], Cultures.hag));
-		Vector2 control2 = new Vector2(double.Parse(parts[5], Cultures.hag), double.Parse(parts[6], Cultures.hag));
-		Vector2 end = new Vector2(double.Parse(parts[7], Cultures.hag), double.Parse(parts[8], Cultures.hag));
+		Vector2 start = new Vector2(double.Parse(parts[1], Cultures.Numbers), double.Parse(parts[2], Cultures.Numbers));
+		Vector2 control1 = new Vector2(double.Parse(parts[3], Cultures.Numbers), double.Parse(parts[4], Cultures.Numbers));
+		Vector2 control2 = new Vector2(double.Parse(parts[5], Cultures.Numbers), double.Parse(parts[6], Cultures.Numbers));
+		Vector2 end = new Vector2(double.Parse(parts[7], Cultures.Numbers), double.Parse(parts[8], Cultures.Numbers));
 		int color = int.Parse(parts[9]);
 		int seg = int.Parse(parts[10]);
-		double maxsize = double.Parse(parts[11], Cultures.hag);
+		double maxsize = double.Parse(parts[11], Cultures.Numbers);
 		return new CubicBezier(start, control1, control2, end, color, seg, maxsize);
 	}
 
@@ -218,7 +218,7 @@ internal sealed class CubicBezier : ElementBase
 		for (int i = 0; i < list.Count; i += 2)
 		{
 			// Relies on Collect adding points in pairs. Coordinates use the current culture here,
-			// not Cultures.hag.
+			// not Cultures.Numbers.
 			stringBuilder.Append("\t\t\t" + list[i].X.ToString() + ";" + list[i].Y.ToString() + ";" + list[i + 1].X.ToString() + ";" + list[i + 1].Y.ToString() + ";");
 		}
 		return stringBuilder.ToString();

@@ -220,13 +220,13 @@ public class DrawingConverter
                             break;
                         }
                     case "ARTBOX":
-                        page.Offset = new Vector2(double.Parse(parts[1], Cultures.hag), double.Parse(parts[2], Cultures.hag));
+                        page.Offset = new Vector2(double.Parse(parts[1], Cultures.Numbers), double.Parse(parts[2], Cultures.Numbers));
                         break;
                     case "TRUETEXT":
                         page.Entities.Add(Triangle.Parse(parts));
                         break;
                     case "PLOT_WIDTH":
-                        plotWidth = double.Parse(parts[1], Cultures.hag);
+                        plotWidth = double.Parse(parts[1], Cultures.Numbers);
                         if (plotWidth == 0.0)
                         {
                             break;
@@ -235,7 +235,7 @@ public class DrawingConverter
                         page.ViewSettings.Precision = Math.Min(8, 5 + (int)Math.Log10(plotWidth));
                         break;
                     case "PLOT_HEIGHTOLD":
-                        plotHeight = double.Parse(parts[1], Cultures.hag);
+                        plotHeight = double.Parse(parts[1], Cultures.Numbers);
                         if (plotHeight == 0.0)
                         {
                             break;
@@ -244,8 +244,8 @@ public class DrawingConverter
                         page.ViewSettings.Precision = Math.Min(8, 5 + (int)Math.Log10(plotHeight));
                         break;
                     case "BOUNDMIN":
-                        min = new Vector2(double.Parse(parts[1], Cultures.hag), double.Parse(parts[2], Cultures.hag));
-                        max = new Vector2(double.Parse(parts[3], Cultures.hag), double.Parse(parts[4], Cultures.hag));
+                        min = new Vector2(double.Parse(parts[1], Cultures.Numbers), double.Parse(parts[2], Cultures.Numbers));
+                        max = new Vector2(double.Parse(parts[3], Cultures.Numbers), double.Parse(parts[4], Cultures.Numbers));
                         min += (min - max) * 0.05;
                         max += (max - min) * 0.05;
                         break;
@@ -720,14 +720,14 @@ public class DrawingConverter
     private static void ParsePolyline(string[] parts, string line, List<ElementBase> entities)
     {
         string[] sections = line.Split(new char[1] { ';' }, StringSplitOptions.RemoveEmptyEntries);
-        PathShape shape = new PathShape(int.Parse(parts[2]), int.Parse(parts[2]), double.Parse(parts[3], Cultures.hag), int.Parse(parts[1]));
+        PathShape shape = new PathShape(int.Parse(parts[2]), int.Parse(parts[2]), double.Parse(parts[3], Cultures.Numbers), int.Parse(parts[1]));
         int firstIndex = 0;
         for (int i = 1; i < sections.Length; i++)
         {
             string[] values = sections[i].Split(new char[2] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (int j = 0; j < values.Length; j += 2)
             {
-                shape.Points.Add(new Vector2(double.Parse(values[j], Cultures.hag), double.Parse(values[j + 1], Cultures.hag)));
+                shape.Points.Add(new Vector2(double.Parse(values[j], Cultures.Numbers), double.Parse(values[j + 1], Cultures.Numbers)));
             }
 
             for (int k = firstIndex; k < shape.Points.Count - 1; k++)
@@ -770,7 +770,7 @@ public class DrawingConverter
     private static void ParseMultiPolygon(string[] parts, string line, ViewSettings settings, List<ElementBase> entities)
     {
         int colour = int.Parse(parts[2]);
-        double thickness = double.Parse(parts[3], Cultures.hag);
+        double thickness = double.Parse(parts[3], Cultures.Numbers);
         int layerIndex = int.Parse(parts[1]);
         int capStyle = int.Parse(parts[4]);
         string[] segments = line.Split(new char[1] { ':' }, StringSplitOptions.RemoveEmptyEntries);
@@ -780,7 +780,7 @@ public class DrawingConverter
         {
             string[] tokens = segment.Split(new char[2] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
             string command = tokens[0];
-            Vector2 point = new Vector2(double.Parse(tokens[1], Cultures.hag), double.Parse(tokens[2], Cultures.hag));
+            Vector2 point = new Vector2(double.Parse(tokens[1], Cultures.Numbers), double.Parse(tokens[2], Cultures.Numbers));
             bool startsNewPart = (command == "MOVETO" && current.Flagged) || (command == "ARCTO" && !current.Flagged);
             bool connected = current.Points.Count > 0 && current.Points[current.Points.Count - 1] == point;
             if (current.Points.Count > 0 && (startsNewPart || !connected))
@@ -813,15 +813,15 @@ public class DrawingConverter
                 current.Flagged = false;
                 for (int i = 3; i < tokens.Length; i += 2)
                 {
-                    current.Points.Add(new Vector2(double.Parse(tokens[i], Cultures.hag), double.Parse(tokens[i + 1], Cultures.hag)));
+                    current.Points.Add(new Vector2(double.Parse(tokens[i], Cultures.Numbers), double.Parse(tokens[i + 1], Cultures.Numbers)));
                 }
             }
             else if (command == "ARCTO")
             {
                 current.Flagged = true;
-                Vector2 control1 = new Vector2(double.Parse(tokens[3], Cultures.hag), double.Parse(tokens[4], Cultures.hag));
-                Vector2 control2 = new Vector2(double.Parse(tokens[5], Cultures.hag), double.Parse(tokens[6], Cultures.hag));
-                Vector2 end = new Vector2(double.Parse(tokens[7], Cultures.hag), double.Parse(tokens[8], Cultures.hag));
+                Vector2 control1 = new Vector2(double.Parse(tokens[3], Cultures.Numbers), double.Parse(tokens[4], Cultures.Numbers));
+                Vector2 control2 = new Vector2(double.Parse(tokens[5], Cultures.Numbers), double.Parse(tokens[6], Cultures.Numbers));
+                Vector2 end = new Vector2(double.Parse(tokens[7], Cultures.Numbers), double.Parse(tokens[8], Cultures.Numbers));
                 double dist = (point.LengthTo(end) + point.LengthTo(control1) + control1.LengthTo(control2) + control2.LengthTo(end)) / 2.0;
                 double tolerance = 0.01;
                 if (dist < 3.0)
@@ -875,7 +875,7 @@ public class DrawingConverter
             string[] values = sections[i].Split(new char[2] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (int j = 0; j < values.Length - 2; j += 2)
             {
-                LineSegment segment = new LineSegment(new Vector2(double.Parse(values[j], Cultures.hag), double.Parse(values[j + 1], Cultures.hag)), new Vector2(double.Parse(values[j + 2], Cultures.hag), double.Parse(values[j + 3], Cultures.hag)), int.Parse(parts[1]), int.Parse(parts[2]));
+                LineSegment segment = new LineSegment(new Vector2(double.Parse(values[j], Cultures.Numbers), double.Parse(values[j + 1], Cultures.Numbers)), new Vector2(double.Parse(values[j + 2], Cultures.Numbers), double.Parse(values[j + 3], Cultures.Numbers)), int.Parse(parts[1]), int.Parse(parts[2]));
                 entities.Add(segment);
             }
         }
@@ -884,7 +884,7 @@ public class DrawingConverter
     private static void ParseSpline(string[] parts, string line, List<ElementBase> entities)
     {
         string[] sections = line.Split(new char[1] { ';' }, StringSplitOptions.RemoveEmptyEntries);
-        PathShape shape = new PathShape(int.Parse(parts[1]), int.Parse(parts[2]), double.Parse(parts[3], Cultures.hag), int.Parse(parts[4]));
+        PathShape shape = new PathShape(int.Parse(parts[1]), int.Parse(parts[2]), double.Parse(parts[3], Cultures.Numbers), int.Parse(parts[4]));
         List<List<Vector2>> polygons = new List<List<Vector2>>();
         for (int i = 0; i < sections.Length; i++)
         {
@@ -894,7 +894,7 @@ public class DrawingConverter
             polygons.Add(new List<Vector2>());
             for (int j = 0; j < pointCount; j++)
             {
-                polygons[i].Add(new Vector2(double.Parse(values[countIndex + 2 + j * 2], Cultures.hag), double.Parse(values[countIndex + 3 + j * 2], Cultures.hag)));
+                polygons[i].Add(new Vector2(double.Parse(values[countIndex + 2 + j * 2], Cultures.Numbers), double.Parse(values[countIndex + 3 + j * 2], Cultures.Numbers)));
             }
         }
 
@@ -914,7 +914,7 @@ public class DrawingConverter
                 i++;
             }
 
-            settings.Regions[settings.Regions.Count - 1].Add(new Vector2(double.Parse(parts[2 + i], Cultures.hag), double.Parse(parts[2 + i + 1], Cultures.hag)));
+            settings.Regions[settings.Regions.Count - 1].Add(new Vector2(double.Parse(parts[2 + i], Cultures.Numbers), double.Parse(parts[2 + i + 1], Cultures.Numbers)));
         }
 
         return settings;
@@ -1155,9 +1155,9 @@ public class DrawingConverter
 
         XElement fileElement = new XElement("file");
         fileElement.SetAttributeValue("path", values[1]);
-        fileElement.SetAttributeValue("ox", double.Parse(values[2], Cultures.hag));
-        fileElement.SetAttributeValue("oy", double.Parse(values[3], Cultures.hag));
-        fileElement.SetAttributeValue("rot", double.Parse(values[4], Cultures.hag));
+        fileElement.SetAttributeValue("ox", double.Parse(values[2], Cultures.Numbers));
+        fileElement.SetAttributeValue("oy", double.Parse(values[3], Cultures.Numbers));
+        fileElement.SetAttributeValue("rot", double.Parse(values[4], Cultures.Numbers));
         int nameStart = segments[position].IndexOf(":") + 1;
         fileElement.SetAttributeValue("iname", segments[position].Substring(nameStart));
         int level = int.Parse(values[0]);
@@ -1236,7 +1236,7 @@ public class DrawingConverter
         {
             for (int i = 0; i < handleCount * 2; i += 2)
             {
-                shape.Handles.Add(new Vector2(double.Parse(parts[handleStart + i], Cultures.hag), double.Parse(parts[handleStart + i + 1], Cultures.hag)));
+                shape.Handles.Add(new Vector2(double.Parse(parts[handleStart + i], Cultures.Numbers), double.Parse(parts[handleStart + i + 1], Cultures.Numbers)));
             }
         }
 
@@ -1319,8 +1319,8 @@ public class DrawingConverter
         writer.WriteRaw("<!-- Product version of this file is:  -->\n");
         writer.WriteStartElement("dvg", "http://www.calbedex.com/dvgv1");
         writer.WriteAttributeString("xmlns", "http://www.calbedex.com/dvgv1");
-        writer.WriteAttributeString("ll", bounds.Min.X.ToString(Cultures.hag) + "," + bounds.Min.Y.ToString(Cultures.hag));
-        writer.WriteAttributeString("ur", bounds.Max.X.ToString(Cultures.hag) + "," + bounds.Max.Y.ToString(Cultures.hag));
+        writer.WriteAttributeString("ll", bounds.Min.X.ToString(Cultures.Numbers) + "," + bounds.Min.Y.ToString(Cultures.Numbers));
+        writer.WriteAttributeString("ur", bounds.Max.X.ToString(Cultures.Numbers) + "," + bounds.Max.Y.ToString(Cultures.Numbers));
         writer.WriteAttributeString("filetype", fileType.ToString());
         foreach (PageMarker marker in markers)
         {
@@ -1344,8 +1344,8 @@ public class DrawingConverter
         {
             string format = "0." + new string('0', precision);
             BoundingBox2 bounds = BuildEntityBounds(entities, false, true, null);
-            xElement.Add(new XAttribute("ll", bounds.Min.X.ToString(format, Cultures.hag) + "," + bounds.Min.Y.ToString(format, Cultures.hag)));
-            xElement.Add(new XAttribute("ur", bounds.Max.X.ToString(format, Cultures.hag) + "," + bounds.Max.Y.ToString(format, Cultures.hag)));
+            xElement.Add(new XAttribute("ll", bounds.Min.X.ToString(format, Cultures.Numbers) + "," + bounds.Min.Y.ToString(format, Cultures.Numbers)));
+            xElement.Add(new XAttribute("ur", bounds.Max.X.ToString(format, Cultures.Numbers) + "," + bounds.Max.Y.ToString(format, Cultures.Numbers)));
             foreach (PageMarker marker in markers ?? new List<PageMarker>())
             {
                 xElement.Add((marker ?? new PageMarker { Name = string.Empty, IsHidden = true }).ToXElement());
@@ -1473,8 +1473,8 @@ public class DrawingConverter
         {
             PageMarker marker = new PageMarker
             {
-                Index = int.Parse(parts[1], Cultures.hag),
-                IsHidden = int.Parse(parts[2], Cultures.hag) + int.Parse(parts[3], Cultures.hag) > 0,
+                Index = int.Parse(parts[1], Cultures.Numbers),
+                IsHidden = int.Parse(parts[2], Cultures.Numbers) + int.Parse(parts[3], Cultures.Numbers) > 0,
                 Name = line.Substring(line.IndexOf(":") + 1)
             };
             return marker;

@@ -40,12 +40,12 @@ internal sealed class EllipticalArc : ElementBase
     public static EllipticalArc Parse(string[] points)
     {
         // Field 0 is not read. Fields 1 to 9 must be present, or IndexOutOfRangeException is
-        // thrown. The decimals use Cultures.hag, while depth and index parse with the
+        // thrown. The decimals use Cultures.Numbers, while depth and index parse with the
         // current culture.
-        Vector2 center = new Vector2(double.Parse(points[1], Cultures.hag), double.Parse(points[2], Cultures.hag));
+        Vector2 center = new Vector2(double.Parse(points[1], Cultures.Numbers), double.Parse(points[2], Cultures.Numbers));
         // The argument order is rotation, RadiusX, RadiusY, which differs from the field order
         // used by the XML writer below.
-        return new EllipticalArc(center, double.Parse(points[3], Cultures.hag), double.Parse(points[4], Cultures.hag), double.Parse(points[5], Cultures.hag), double.Parse(points[6], Cultures.hag), double.Parse(points[7], Cultures.hag), int.Parse(points[8]), int.Parse(points[9]));
+        return new EllipticalArc(center, double.Parse(points[3], Cultures.Numbers), double.Parse(points[4], Cultures.Numbers), double.Parse(points[5], Cultures.Numbers), double.Parse(points[6], Cultures.Numbers), double.Parse(points[7], Cultures.Numbers), int.Parse(points[8]), int.Parse(points[9]));
     }
 
     public override string ToString()
@@ -176,11 +176,11 @@ internal sealed class EllipticalArc : ElementBase
         return new XElement(ResourceStringLoader.LookupString(1372478238), new object[]
         {
             new XAttribute(ResourceStringLoader.LookupString(1372557565), Center.nef(format)),
-            new XAttribute(ResourceStringLoader.LookupString(1372478663), RadiusX.ToString(Cultures.hag)),
-            new XAttribute(ResourceStringLoader.LookupString(1372478641), RadiusY.ToString(Cultures.hag)),
-            new XAttribute(ResourceStringLoader.LookupString(1372478627), Rotation.ToString(Cultures.hag)),
-            new XAttribute(ResourceStringLoader.LookupString(1372478637), StartAngle.ToString(Cultures.hag)),
-            new XAttribute(ResourceStringLoader.LookupString(1372478623), EndAngle.ToString(Cultures.hag)),
+            new XAttribute(ResourceStringLoader.LookupString(1372478663), RadiusX.ToString(Cultures.Numbers)),
+            new XAttribute(ResourceStringLoader.LookupString(1372478641), RadiusY.ToString(Cultures.Numbers)),
+            new XAttribute(ResourceStringLoader.LookupString(1372478627), Rotation.ToString(Cultures.Numbers)),
+            new XAttribute(ResourceStringLoader.LookupString(1372478637), StartAngle.ToString(Cultures.Numbers)),
+            new XAttribute(ResourceStringLoader.LookupString(1372478623), EndAngle.ToString(Cultures.Numbers)),
             new XAttribute(ResourceStringLoader.LookupString(1372478876), depth.ToString()),
             includeIndex ? new XAttribute(ResourceStringLoader.LookupString(1372481478), index.ToString()) : null
         });
@@ -197,11 +197,11 @@ internal sealed class EllipticalArc : ElementBase
         }
         return new EllipticalArc(
             Vector2.Parse(element.Attribute(ResourceStringLoader.LookupString(1372557565)).Value),
-            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478627)).Value, Cultures.hag),
-            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478663)).Value, Cultures.hag),
-            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478641)).Value, Cultures.hag),
-            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478637)).Value, Cultures.hag),
-            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478623)).Value, Cultures.hag),
+            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478627)).Value, Cultures.Numbers),
+            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478663)).Value, Cultures.Numbers),
+            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478641)).Value, Cultures.Numbers),
+            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478637)).Value, Cultures.Numbers),
+            double.Parse(element.Attribute(ResourceStringLoader.LookupString(1372478623)).Value, Cultures.Numbers),
             layerIndex,
             pointIndex);
     }

@@ -23,8 +23,8 @@ internal sealed class LinkAnnotation
             // A GoTo destination is expected as slash-separated parts with x at index 1 and y at
             // index 2, parsed in the decimal culture.
             string[] parts = destination.Split(new char[] { '/' });
-            double x = double.Parse(parts[1], Cultures.hag);
-            double y = double.Parse(parts[2], Cultures.hag);
+            double x = double.Parse(parts[1], Cultures.Numbers);
+            double y = double.Parse(parts[2], Cultures.Numbers);
             target = new Vector2(x, y);
         }
         this.destination = destination;
@@ -91,8 +91,8 @@ internal sealed class LinkAnnotation
             // Rewrites destination from the current target, so transforms are reflected in the
             // output; this changes the field itself, not just the XML.
             destination = parts[0]
-                + ResourceStringLoader.LookupString(1372536304) + target.X.ToString(format, Cultures.hag)
-                + ResourceStringLoader.LookupString(1372536304) + target.Y.ToString(format, Cultures.hag);
+                + ResourceStringLoader.LookupString(1372536304) + target.X.ToString(format, Cultures.Numbers)
+                + ResourceStringLoader.LookupString(1372536304) + target.Y.ToString(format, Cultures.Numbers);
         }
 
         XElement element = new XElement(ResourceStringLoader.LookupString(1372478837),

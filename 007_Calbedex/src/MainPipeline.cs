@@ -194,8 +194,8 @@ internal sealed class Hyperlink : ElementBase
 			// A GoTo target has the form "prefix/x/y". A target with fewer than three parts throws
 			// here.
 			string[] array = target.Split(new char[1] { '/' });
-			double x = double.Parse(array[1], Cultures.hag);
-			double y = double.Parse(array[2], Cultures.hag);
+			double x = double.Parse(array[1], Cultures.Numbers);
+			double y = double.Parse(array[2], Cultures.Numbers);
 			this.GoToPoint = new Vector2(x, y);
 		}
 		this.Target = target;
@@ -204,8 +204,8 @@ internal sealed class Hyperlink : ElementBase
 	internal static Hyperlink FromXml(XElement element)
 	{
 		Vector2 pos = Vector2.Parse(element.Attribute("pos").Value);
-		double width = double.Parse(element.Attribute("width").Value, Cultures.hag);
-		double height = double.Parse(element.Attribute("height").Value, Cultures.hag);
+		double width = double.Parse(element.Attribute("width").Value, Cultures.Numbers);
+		double height = double.Parse(element.Attribute("height").Value, Cultures.Numbers);
 		LinkType linkType = (LinkType)Enum.Parse(typeof(LinkType), element.Attribute("type").Value);
 		string linkTarget = element.Attribute("target").Value;
 		return new Hyperlink(pos, width, height, linkType, linkTarget);
@@ -224,7 +224,7 @@ internal sealed class Hyperlink : ElementBase
 		{
 			linkType = LinkType.Unsupported;
 		}
-		return new Hyperlink(new Vector2(double.Parse(parts[1], Cultures.hag), double.Parse(parts[2], Cultures.hag)), double.Parse(parts[3], Cultures.hag), double.Parse(parts[4], Cultures.hag), linkType, data);
+		return new Hyperlink(new Vector2(double.Parse(parts[1], Cultures.Numbers), double.Parse(parts[2], Cultures.Numbers)), double.Parse(parts[3], Cultures.Numbers), double.Parse(parts[4], Cultures.Numbers), linkType, data);
 	}
 
 	public override void AddPoint(Vector2 movement)
@@ -290,12 +290,12 @@ internal sealed class Hyperlink : ElementBase
 			// The target is rebuilt from GoToPoint, so moves, scaling and rotation are reflected
 			// in the output. This also mutates Target as a side effect of serialising.
 			string[] array = this.Target.Split(new char[1] { '/' });
-			this.Target = array[0] + "/" + this.GoToPoint.X.ToString(format, Cultures.hag) + "/" + this.GoToPoint.Y.ToString(format, Cultures.hag);
+			this.Target = array[0] + "/" + this.GoToPoint.X.ToString(format, Cultures.Numbers) + "/" + this.GoToPoint.Y.ToString(format, Cultures.Numbers);
 		}
 		XElement val = new XElement("link");
 		val.Add(new XAttribute("pos", this.Location.ToString(format)));
-		val.Add(new XAttribute("width", this.Width.ToString(format, Cultures.hag)));
-		val.Add(new XAttribute("height", this.Height.ToString(format, Cultures.hag)));
+		val.Add(new XAttribute("width", this.Width.ToString(format, Cultures.Numbers)));
+		val.Add(new XAttribute("height", this.Height.ToString(format, Cultures.Numbers)));
 		val.Add(new XAttribute("type", this.Kind.ToString()));
 		val.Add(new XAttribute("target", this.Target));
 		return val;

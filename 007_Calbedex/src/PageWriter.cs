@@ -234,7 +234,7 @@ internal sealed partial class PageWriter
 	{
 		int result;
 		// Missing or unparsable attributes give 0, which is indistinguishable from a stored 0.
-		if (int.TryParse(GetAttributeValue(temp, attribute), System.Globalization.NumberStyles.Integer, Cultures.hag, out result))
+		if (int.TryParse(GetAttributeValue(temp, attribute), System.Globalization.NumberStyles.Integer, Cultures.Numbers, out result))
 			return result;
 		return 0;
 	}

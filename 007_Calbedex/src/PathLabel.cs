@@ -178,9 +178,9 @@ public sealed partial class PathLabel : ElementBase
         if (extended)
         {
             isReversed = Convert.ToBoolean(int.Parse(fields[11]));
-            scale = float.Parse(fields[12], Cultures.hag);
-            skew = float.Parse(fields[13], Cultures.hag);
-            offset = float.Parse(fields[14], Cultures.hag);
+            scale = float.Parse(fields[12], Cultures.Numbers);
+            skew = float.Parse(fields[13], Cultures.Numbers);
+            offset = float.Parse(fields[14], Cultures.Numbers);
             // Field 16 holds the code count and the codes start at field 17. A count of 3 reads
             // fields 17 to 19.
             int codeCount = int.Parse(fields[16]);
@@ -200,9 +200,9 @@ public sealed partial class PathLabel : ElementBase
         }
 
         return new PathLabel(
-            new Vector2(double.Parse(fields[1], Cultures.hag), double.Parse(fields[2], Cultures.hag)),
-            float.Parse(fields[3], Cultures.hag),
-            float.Parse(fields[4], Cultures.hag),
+            new Vector2(double.Parse(fields[1], Cultures.Numbers), double.Parse(fields[2], Cultures.Numbers)),
+            float.Parse(fields[3], Cultures.Numbers),
+            float.Parse(fields[4], Cultures.Numbers),
             alignment,
             int.Parse(fields[6]),
             text,
@@ -223,8 +223,8 @@ public sealed partial class PathLabel : ElementBase
         string prefix = ElementBase.HashPrefix(precision);
         XElement element = new XElement(ResourceStringLoader.LookupString(1372477532),
             new XAttribute(ResourceStringLoader.LookupString(1372470754), Position.nef(prefix)),
-            new XAttribute(ResourceStringLoader.LookupString(1372479243), Angle.ToString(Cultures.hag)),
-            new XAttribute(ResourceStringLoader.LookupString(1372479217), Size.ToString(Cultures.hag)),
+            new XAttribute(ResourceStringLoader.LookupString(1372479243), Angle.ToString(Cultures.Numbers)),
+            new XAttribute(ResourceStringLoader.LookupString(1372479217), Size.ToString(Cultures.Numbers)),
             new XAttribute(ResourceStringLoader.LookupString(1372479229), ((int)Alignment).ToString()),
             new XAttribute(ResourceStringLoader.LookupString(1372479213), (Alignment == Alignment2.Center).ToString()),
             new XAttribute(ResourceStringLoader.LookupString(1372479193), FontName != null ? DrawingConverter.ReplaceByPattern(FontName, ResourceStringLoader.LookupString(1372551311)) : string.Empty),
@@ -232,9 +232,9 @@ public sealed partial class PathLabel : ElementBase
             new XAttribute(ResourceStringLoader.LookupString(1372479159), IsLocked.ToString()),
             new XAttribute(ResourceStringLoader.LookupString(1372479138), IsFixed.ToString()),
             new XAttribute(ResourceStringLoader.LookupString(1372478876), depth.ToString()),
-            Skew != 0f ? new XAttribute(ResourceStringLoader.LookupString(1372479122), Skew.ToString(Cultures.hag)) : null,
-            Offset != 0f ? new XAttribute(ResourceStringLoader.LookupString(1372479134), Offset.ToString(Cultures.hag)) : null,
-            Scale2 != 1f ? new XAttribute(ResourceStringLoader.LookupString(1372479114), Scale2.ToString(Cultures.hag)) : null,
+            Skew != 0f ? new XAttribute(ResourceStringLoader.LookupString(1372479122), Skew.ToString(Cultures.Numbers)) : null,
+            Offset != 0f ? new XAttribute(ResourceStringLoader.LookupString(1372479134), Offset.ToString(Cultures.Numbers)) : null,
+            Scale2 != 1f ? new XAttribute(ResourceStringLoader.LookupString(1372479114), Scale2.ToString(Cultures.Numbers)) : null,
             UsesCodes ? new XAttribute(ResourceStringLoader.LookupString(1372479092), string.Join(ResourceStringLoader.LookupString(1372572720), CodePoints)) : null,
             includeIndex ? new XAttribute(ResourceStringLoader.LookupString(1372481478), index.ToString()) : null,
             new XAttribute(ResourceStringLoader.LookupString(1372482350), DrawingConverter.ReplaceByPattern(Text, ResourceStringLoader.LookupString(1372535064))));
@@ -277,8 +277,8 @@ public sealed partial class PathLabel : ElementBase
 
         PathLabel label = new PathLabel(
             Vector2.Parse(element.Attribute(ResourceStringLoader.LookupString(1372470754)).Value),
-            float.Parse(element.Attribute(ResourceStringLoader.LookupString(1372479243)).Value, Cultures.hag),
-            float.Parse(element.Attribute(ResourceStringLoader.LookupString(1372479217)).Value, Cultures.hag),
+            float.Parse(element.Attribute(ResourceStringLoader.LookupString(1372479243)).Value, Cultures.Numbers),
+            float.Parse(element.Attribute(ResourceStringLoader.LookupString(1372479217)).Value, Cultures.Numbers),
             alignment,
             depth,
             element.Attribute(ResourceStringLoader.LookupString(1372482350)).Value,
@@ -328,19 +328,19 @@ public sealed partial class PathLabel : ElementBase
         attribute = element.Attribute(ResourceStringLoader.LookupString(1372479122));
         if (attribute != null)
         {
-            float.TryParse(attribute.Value, NumberStyles.Any, Cultures.hag, out label.Skew);
+            float.TryParse(attribute.Value, NumberStyles.Any, Cultures.Numbers, out label.Skew);
         }
 
         attribute = element.Attribute(ResourceStringLoader.LookupString(1372479134));
         if (attribute != null)
         {
-            float.TryParse(attribute.Value, NumberStyles.Any, Cultures.hag, out label.Offset);
+            float.TryParse(attribute.Value, NumberStyles.Any, Cultures.Numbers, out label.Offset);
         }
 
         attribute = element.Attribute(ResourceStringLoader.LookupString(1372479114));
         if (attribute != null)
         {
-            float.TryParse(attribute.Value, NumberStyles.Any, Cultures.hag, out label.Scale2);
+            float.TryParse(attribute.Value, NumberStyles.Any, Cultures.Numbers, out label.Scale2);
         }
 
         XElement layoutElement = element.Element(ResourceStringLoader.LookupString(1372479079));

@@ -137,7 +137,7 @@ internal sealed partial class PathShape : ElementBase
 	/// </summary>
 	public static PathShape Parse(string[] fields, bool highBits)
 	{
-		PathShape shape = new PathShape(int.Parse(fields[1]), int.Parse(fields[2]), double.Parse(fields[3], Cultures.hag), int.Parse(fields[4]), null, false, null);
+		PathShape shape = new PathShape(int.Parse(fields[1]), int.Parse(fields[2]), double.Parse(fields[3], Cultures.Numbers), int.Parse(fields[4]), null, false, null);
 		// Sets the top eight bits of depth and colour, e.g. colour 0x00112233 becomes 0xFF112233.
 		if (highBits)
 		{
@@ -150,7 +150,7 @@ internal sealed partial class PathShape : ElementBase
 		int num4 = int.Parse(fields[num2]);
 		for (int i = 0; i < num3; i++)
 		{
-			shape.Points.Add(new Vector2(double.Parse(fields[num + 2 + i * 2], Cultures.hag), double.Parse(fields[num + 3 + i * 2], Cultures.hag)));
+			shape.Points.Add(new Vector2(double.Parse(fields[num + 2 + i * 2], Cultures.Numbers), double.Parse(fields[num + 3 + i * 2], Cultures.Numbers)));
 		}
 		int num5 = 0;
 		// Index stream starts after field 6 and the point pairs; with 2 points that is field 11.

@@ -46,7 +46,7 @@ internal class SerializedEntity : ElementBase
 			string coordinateSeparator = ResourceStringLoader.LookupString(1372572720);
 			// Field order here is tag, Id, Location X and Y, enabled as 1 or 0, Origin XYZ,
 			// Destination XYZ; FromStrings reads the same slots, s[0] through s[10].
-			return GetTypeTag() + separator + Id + separator + Location.X.ToString(Cultures.hag) + separator + Location.Y.ToString(Cultures.hag) + separator + (IsEnabled ? 1 : 0) + separator + Origin.X.ToString(Cultures.hag) + coordinateSeparator + Origin.Y.ToString(Cultures.hag) + coordinateSeparator + Origin.Z.ToString(Cultures.hag) + separator + Destination.X.ToString(Cultures.hag) + coordinateSeparator + Destination.Y.ToString(Cultures.hag) + coordinateSeparator + Destination.Z.ToString(Cultures.hag);
+			return GetTypeTag() + separator + Id + separator + Location.X.ToString(Cultures.Numbers) + separator + Location.Y.ToString(Cultures.Numbers) + separator + (IsEnabled ? 1 : 0) + separator + Origin.X.ToString(Cultures.Numbers) + coordinateSeparator + Origin.Y.ToString(Cultures.Numbers) + coordinateSeparator + Origin.Z.ToString(Cultures.Numbers) + separator + Destination.X.ToString(Cultures.Numbers) + coordinateSeparator + Destination.Y.ToString(Cultures.Numbers) + coordinateSeparator + Destination.Z.ToString(Cultures.Numbers);
 		}
 
 		/// <summary>
@@ -110,10 +110,10 @@ internal class SerializedEntity : ElementBase
 			return new SerializedEntity
 			(
 				boxInUid: s[1],
-				startPoint: new Vector2((double)float.Parse(s[2], Cultures.hag), (double)float.Parse(s[3], Cultures.hag)),
+				startPoint: new Vector2((double)float.Parse(s[2], Cultures.Numbers), (double)float.Parse(s[3], Cultures.Numbers)),
 				selected: (int.Parse(s[4]) > 0),
-				topHeightsRes: new Vector32(double.Parse(s[5], Cultures.hag), double.Parse(s[6], Cultures.hag), double.Parse(s[7], Cultures.hag)),
-				bottomHeightsRes: new Vector32(double.Parse(s[8], Cultures.hag), double.Parse(s[9], Cultures.hag), double.Parse(s[10], Cultures.hag)),
+				topHeightsRes: new Vector32(double.Parse(s[5], Cultures.Numbers), double.Parse(s[6], Cultures.Numbers), double.Parse(s[7], Cultures.Numbers)),
+				bottomHeightsRes: new Vector32(double.Parse(s[8], Cultures.Numbers), double.Parse(s[9], Cultures.Numbers), double.Parse(s[10], Cultures.Numbers)),
 				typeHashCode: typeInt
 			);
 		}

@@ -357,7 +357,7 @@ if (!System.IO.File.Exists(filePath))
 return null;
 }
 System.Collections.Generic.List<StrokeProcessor.StrokeGroup> groups = new System.Collections.Generic.List<StrokeProcessor.StrokeGroup>();
-Cultures.haj();
+Cultures.SetInvariantThreadCulture();
 System.IO.StreamReader[] readers = new System.IO.StreamReader[50];
 // Only slot 0 is ever filled; the loop below skips the null slots.
 readers[0] = ProcessExporter.ExportPackage(filePath, layer, strict, detailed, 1200, 2E+10);
@@ -385,12 +385,12 @@ continue;
 string keyword = parts[0];
 if (keyword == "Baslat")
 {
-baseScale = double.Parse(parts[1], Cultures.hag);
+baseScale = double.Parse(parts[1], Cultures.Numbers);
 continue;
 }
 if (keyword == "Olcek")
 {
-scale = double.Parse(parts[1], Cultures.hag);
+scale = double.Parse(parts[1], Cultures.Numbers);
 // A zero scale falls back to the start scale, or to 0.001 when that is also zero, so coordinates
 // are never all collapsed to the origin.
 if (scale == 0.0)
@@ -407,7 +407,7 @@ if (parts.Length > 2)
 {
 // The anchor uses the scale in force when the element line is read, so an Olcek line must come
 // before the element it applies to.
-current.Anchor = new System.Nullable<Vector2>(new Vector2(double.Parse(parts[1], Cultures.hag) * scale, double.Parse(parts[2], Cultures.hag) * scale));
+current.Anchor = new System.Nullable<Vector2>(new Vector2(double.Parse(parts[1], Cultures.Numbers) * scale, double.Parse(parts[2], Cultures.Numbers) * scale));
 }
 continue;
 }
@@ -567,9 +567,9 @@ writer.WriteStartElement("Eleman");
 if (group.Anchor.HasValue)
 {
 Vector2 anchor = group.Anchor.Value;
-string x = anchor.X.ToString(Cultures.hag);
+string x = anchor.X.ToString(Cultures.Numbers);
 string separator = ResourceStringLoader.LookupString(1372535064);
-writer.WriteAttributeString("XY", x + separator + anchor.Y.ToString(Cultures.hag));
+writer.WriteAttributeString("XY", x + separator + anchor.Y.ToString(Cultures.Numbers));
 }
 foreach (var tag in group.GetTags())
 {
@@ -584,8 +584,8 @@ writer.WriteStartElement("CokluSinir");
 foreach (var point in ring)
 {
 writer.WriteStartElement("Nokta");
-writer.WriteAttributeString("X", point.X.ToString(Cultures.hag));
-writer.WriteAttributeString("Y", point.Y.ToString(Cultures.hag));
+writer.WriteAttributeString("X", point.X.ToString(Cultures.Numbers));
+writer.WriteAttributeString("Y", point.Y.ToString(Cultures.Numbers));
 writer.WriteEndElement();
 }
 writer.WriteEndElement();

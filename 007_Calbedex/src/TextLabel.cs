@@ -70,16 +70,16 @@ internal sealed class TextLabel : ElementBase
         // prefix stands in for field 0, which ParseFields never reads.
         return ResourceStringLoader.LookupString(1372475764) +
             this.Text + ResourceStringLoader.LookupString(1372535064) +
-            this.Origin.X.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372535064) +
-            this.Origin.Y.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372535064) +
-            this.FontSize.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372535064) +
+            this.Origin.X.ToString(Cultures.Numbers) + ResourceStringLoader.LookupString(1372535064) +
+            this.Origin.Y.ToString(Cultures.Numbers) + ResourceStringLoader.LookupString(1372535064) +
+            this.FontSize.ToString(Cultures.Numbers) + ResourceStringLoader.LookupString(1372535064) +
             this.TextAlignment.ToString() + ResourceStringLoader.LookupString(1372535064) +
-            this.StartPoint.X.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372572720) +
-            this.StartPoint.Y.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372572720) +
-            this.StartPoint.Z.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372535064) +
-            this.EndPoint.X.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372572720) +
-            this.EndPoint.Y.ToString(Cultures.hag) + ResourceStringLoader.LookupString(1372572720) +
-            this.EndPoint.Z.ToString(Cultures.hag);
+            this.StartPoint.X.ToString(Cultures.Numbers) + ResourceStringLoader.LookupString(1372572720) +
+            this.StartPoint.Y.ToString(Cultures.Numbers) + ResourceStringLoader.LookupString(1372572720) +
+            this.StartPoint.Z.ToString(Cultures.Numbers) + ResourceStringLoader.LookupString(1372535064) +
+            this.EndPoint.X.ToString(Cultures.Numbers) + ResourceStringLoader.LookupString(1372572720) +
+            this.EndPoint.Y.ToString(Cultures.Numbers) + ResourceStringLoader.LookupString(1372572720) +
+            this.EndPoint.Z.ToString(Cultures.Numbers);
     }
 
     /// <summary>
@@ -157,15 +157,15 @@ internal sealed class TextLabel : ElementBase
         // Needs at least 12 fields; a shorter array throws IndexOutOfRangeException, and an
         // unknown alignment name makes Enum.Parse throw.
         return new TextLabel(fields[1],
-            new Vector2(double.Parse(fields[2], Cultures.hag), double.Parse(fields[3], Cultures.hag)),
-            double.Parse(fields[4], Cultures.hag),
+            new Vector2(double.Parse(fields[2], Cultures.Numbers), double.Parse(fields[3], Cultures.Numbers)),
+            double.Parse(fields[4], Cultures.Numbers),
             (Alignment)Enum.Parse(typeof(Alignment), fields[5]),
-            new Vector32(double.Parse(fields[6], Cultures.hag),
-                double.Parse(fields[7], Cultures.hag),
-                double.Parse(fields[8], Cultures.hag)),
-            new Vector32(double.Parse(fields[9], Cultures.hag),
-                double.Parse(fields[10], Cultures.hag),
-                double.Parse(fields[11], Cultures.hag)),
+            new Vector32(double.Parse(fields[6], Cultures.Numbers),
+                double.Parse(fields[7], Cultures.Numbers),
+                double.Parse(fields[8], Cultures.Numbers)),
+            new Vector32(double.Parse(fields[9], Cultures.Numbers),
+                double.Parse(fields[10], Cultures.Numbers),
+                double.Parse(fields[11], Cultures.Numbers)),
             color);
     }
 
@@ -181,7 +181,7 @@ internal sealed class TextLabel : ElementBase
             new XAttribute(ResourceStringLoader.LookupString(1372482302), this.StartPoint.hhi(indent)),
             new XAttribute(ResourceStringLoader.LookupString(1372482282), this.EndPoint.hhi(indent)),
             new XAttribute(ResourceStringLoader.LookupString(1372557544), this.Origin.nef(indent)),
-            new XAttribute(ResourceStringLoader.LookupString(1372475757), this.FontSize.ToString(Cultures.hag)),
+            new XAttribute(ResourceStringLoader.LookupString(1372475757), this.FontSize.ToString(Cultures.Numbers)),
             new XAttribute(ResourceStringLoader.LookupString(1372479213), this.TextAlignment.ToString()),
             includeColor ? new XAttribute(ResourceStringLoader.LookupString(1372481478), this.index.ToString()) : null);
     }
@@ -202,7 +202,7 @@ internal sealed class TextLabel : ElementBase
         // Color is reset to 0 on load, since only the index, not the depth, is written to XML.
         var sample = new TextLabel(text,
             position,
-            double.Parse(sampleElement.Attribute(ResourceStringLoader.LookupString(1372475757)).Value, Cultures.hag),
+            double.Parse(sampleElement.Attribute(ResourceStringLoader.LookupString(1372475757)).Value, Cultures.Numbers),
             (Alignment)Enum.Parse(typeof(Alignment), sampleElement.Attribute(ResourceStringLoader.LookupString(1372479213)).Value),
             Vector32.Parse(sampleElement.Attribute(ResourceStringLoader.LookupString(1372482302)).Value),
             Vector32.Parse(sampleElement.Attribute(ResourceStringLoader.LookupString(1372482282)).Value),

@@ -65,7 +65,7 @@ internal sealed class Triangle : ElementBase
 	public static Triangle Parse(string[] parts)
 	{
 		string[] array = parts;
-		return new Triangle(new Vector2(double.Parse(array[1], Cultures.hag), double.Parse(parts[2], Cultures.hag)), new Vector2(double.Parse(parts[3], Cultures.hag), double.Parse(parts[4], Cultures.hag)), new Vector2(double.Parse(parts[5], Cultures.hag), double.Parse(parts[6], Cultures.hag)));
+		return new Triangle(new Vector2(double.Parse(array[1], Cultures.Numbers), double.Parse(parts[2], Cultures.Numbers)), new Vector2(double.Parse(parts[3], Cultures.Numbers), double.Parse(parts[4], Cultures.Numbers)), new Vector2(double.Parse(parts[5], Cultures.Numbers), double.Parse(parts[6], Cultures.Numbers)));
 	}
 
 	/// <summary>

@@ -163,9 +163,9 @@ internal sealed class LineSegment : ElementBase
     public static LineSegment Parse(string[] parts)
     {
         // Parts 1 to 6 must exist, and part 0 is never read. Coordinates parse with
-        // Cultures.hag, while the two integers use the current culture.
-        Vector2 start = new Vector2(double.Parse(parts[1], Cultures.hag), double.Parse(parts[2], Cultures.hag));
-        Vector2 end = new Vector2(double.Parse(parts[3], Cultures.hag), double.Parse(parts[4], Cultures.hag));
+        // Cultures.Numbers, while the two integers use the current culture.
+        Vector2 start = new Vector2(double.Parse(parts[1], Cultures.Numbers), double.Parse(parts[2], Cultures.Numbers));
+        Vector2 end = new Vector2(double.Parse(parts[3], Cultures.Numbers), double.Parse(parts[4], Cultures.Numbers));
         return new LineSegment(start, end, int.Parse(parts[5]), int.Parse(parts[6]), default(uint?));
     }
 

@@ -250,7 +250,7 @@ internal sealed class BezierCurve : ShapeBase
             Vector2.Parse(e.Attribute(StringTable.kjf(1874176854)).Value),
             Vector2.Parse(e.Attribute(StringTable.kjf(1874176841)).Value),
             Vector2.Parse(e.Attribute(StringTable.kjf(1874176892)).Value),
-            @as, o, double.Parse(e.Attribute(StringTable.kjf(1874176879)).Value, Cultures.hag)
+            @as, o, double.Parse(e.Attribute(StringTable.kjf(1874176879)).Value, Cultures.Numbers)
         );
     }
 
@@ -263,15 +263,15 @@ internal sealed class BezierCurve : ShapeBase
     public static BezierCurve Parse(string[] e)
     {
         // Index 0 is skipped; the input needs at least 12 entries.
-        Vector2 p0 = new Vector2(double.Parse(e[1], Cultures.hag), double.Parse(e[2], Cultures.hag));
-        Vector2 p1 = new Vector2(double.Parse(e[3], Cultures.hag), double.Parse(e[4], Cultures.hag));
-        Vector2 p2 = new Vector2(double.Parse(e[5], Cultures.hag), double.Parse(e[6], Cultures.hag));
-        Vector2 p3 = new Vector2(double.Parse(e[7], Cultures.hag), double.Parse(e[8], Cultures.hag));
+        Vector2 p0 = new Vector2(double.Parse(e[1], Cultures.Numbers), double.Parse(e[2], Cultures.Numbers));
+        Vector2 p1 = new Vector2(double.Parse(e[3], Cultures.Numbers), double.Parse(e[4], Cultures.Numbers));
+        Vector2 p2 = new Vector2(double.Parse(e[5], Cultures.Numbers), double.Parse(e[6], Cultures.Numbers));
+        Vector2 p3 = new Vector2(double.Parse(e[7], Cultures.Numbers), double.Parse(e[8], Cultures.Numbers));
 
         // Unlike the doubles, the integers are parsed with the current culture.
         int handle = int.Parse(e[9]);
         int pid = int.Parse(e[10]);
-        double p5 = double.Parse(e[11], Cultures.hag);
+        double p5 = double.Parse(e[11], Cultures.Numbers);
 
 
         return new BezierCurve(p0, p1, p2, p3, handle, pid, p5);

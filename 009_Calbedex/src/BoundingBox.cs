@@ -24,10 +24,10 @@ public sealed class BoundingBox : ICloneable, IEquatable<BoundingBox>
     public BoundingBox(string text)
     {
         string[] parts = text.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
-        Min.X = double.Parse(parts[0], Cultures.hag);
-        Min.Y = double.Parse(parts[1], Cultures.hag);
-        Max.X = double.Parse(parts[2], Cultures.hag);
-        Max.Y = double.Parse(parts[3], Cultures.hag);
+        Min.X = double.Parse(parts[0], Cultures.Numbers);
+        Min.Y = double.Parse(parts[1], Cultures.Numbers);
+        Max.X = double.Parse(parts[2], Cultures.Numbers);
+        Max.Y = double.Parse(parts[3], Cultures.Numbers);
     }
 
     public BoundingBox(Vector2 min, Vector2 max)
@@ -91,24 +91,24 @@ public sealed class BoundingBox : ICloneable, IEquatable<BoundingBox>
 
     public override string ToString()
     {
-        return Min.X.ToString(StringTable.kjf(1874174006), Cultures.hag)
+        return Min.X.ToString(StringTable.kjf(1874174006), Cultures.Numbers)
             + StringTable.kjf(1874082313)
-            + Min.Y.ToString(StringTable.kjf(1874174006), Cultures.hag)
+            + Min.Y.ToString(StringTable.kjf(1874174006), Cultures.Numbers)
             + StringTable.kjf(1874082313)
-            + Max.X.ToString(StringTable.kjf(1874174006), Cultures.hag)
+            + Max.X.ToString(StringTable.kjf(1874174006), Cultures.Numbers)
             + StringTable.kjf(1874082313)
-            + Max.Y.ToString(StringTable.kjf(1874174006), Cultures.hag);
+            + Max.Y.ToString(StringTable.kjf(1874174006), Cultures.Numbers);
     }
 
     public string ToInvariantString()
     {
-        return Min.X.ToString(StringTable.kjf(1874172443), Cultures.hag)
+        return Min.X.ToString(StringTable.kjf(1874172443), Cultures.Numbers)
             + StringTable.kjf(1874082313)
-            + Min.Y.ToString(StringTable.kjf(1874172443), Cultures.hag)
+            + Min.Y.ToString(StringTable.kjf(1874172443), Cultures.Numbers)
             + StringTable.kjf(1874082313)
-            + Max.X.ToString(StringTable.kjf(1874172443), Cultures.hag)
+            + Max.X.ToString(StringTable.kjf(1874172443), Cultures.Numbers)
             + StringTable.kjf(1874082313)
-            + Max.Y.ToString(StringTable.kjf(1874172443), Cultures.hag);
+            + Max.Y.ToString(StringTable.kjf(1874172443), Cultures.Numbers);
     }
 
     /// <summary>

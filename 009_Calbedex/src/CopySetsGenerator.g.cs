@@ -249,7 +249,7 @@ internal sealed class SampleXmlSerializer
 
     public static int ReadInt(global::System.Xml.XmlNode node, string text)
     {
-        if (int.TryParse(ReadAttribute(node, text), global::System.Globalization.NumberStyles.Integer, global::Cultures.hag, out var result))
+        if (int.TryParse(ReadAttribute(node, text), global::System.Globalization.NumberStyles.Integer, global::Cultures.Numbers, out var result))
         {
             return result;
         }

@@ -9,13 +9,13 @@ using System.Threading;
 internal static class Cultures
 {
     public static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
-    public static readonly CultureInfo hag = CultureInfo.InvariantCulture;
+    public static readonly CultureInfo Numbers = CultureInfo.InvariantCulture;
     public static readonly CultureInfo Default = CultureInfo.InvariantCulture;
 
     /// <summary>
     /// Sets the calling thread to the invariant culture before converter output is parsed.
     /// </summary>
-    public static void haj()
+    public static void SetInvariantThreadCulture()
     {
         Thread.CurrentThread.CurrentCulture = Invariant;
     }

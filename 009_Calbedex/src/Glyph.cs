@@ -162,9 +162,9 @@ public sealed class Glyph : ShapeBase
         if (_extended)
         {
             _isClosed = Convert.ToBoolean(int.Parse(_fields[11]));
-            _advance = float.Parse(_fields[12], Cultures.hag);
-            _shear = float.Parse(_fields[13], Cultures.hag);
-            _slant = float.Parse(_fields[14], Cultures.hag);
+            _advance = float.Parse(_fields[12], Cultures.Numbers);
+            _shear = float.Parse(_fields[13], Cultures.Numbers);
+            _slant = float.Parse(_fields[14], Cultures.Numbers);
             int _count = int.Parse(_fields[16]);
             _usesCodes = true;
             int _first = 17;
@@ -178,7 +178,7 @@ public sealed class Glyph : ShapeBase
             _text = Normalize(_line.Substring(_start), StringTable.kjf(1874176345));
         }
 
-        return new Glyph(new Vector2(double.Parse(_fields[1], Cultures.hag), double.Parse(_fields[2], Cultures.hag)), float.Parse(_fields[3], Cultures.hag), float.Parse(_fields[4], Cultures.hag), _anchor, int.Parse(_fields[6]), _text, int.Parse(_fields[7]), _label, Convert.ToBoolean(int.Parse(_fields[9])), Convert.ToBoolean(int.Parse(_fields[10])), _usesCodes, _isClosed, _advance, _shear, _slant, _codes);
+        return new Glyph(new Vector2(double.Parse(_fields[1], Cultures.Numbers), double.Parse(_fields[2], Cultures.Numbers)), float.Parse(_fields[3], Cultures.Numbers), float.Parse(_fields[4], Cultures.Numbers), _anchor, int.Parse(_fields[6]), _text, int.Parse(_fields[7]), _label, Convert.ToBoolean(int.Parse(_fields[9])), Convert.ToBoolean(int.Parse(_fields[10])), _usesCodes, _isClosed, _advance, _shear, _slant, _codes);
     }
 
     /// <summary>
@@ -192,8 +192,8 @@ public sealed class Glyph : ShapeBase
 
         XElement _element = new XElement(StringTable.kjf(1874177689),
             new XAttribute(StringTable.kjf(1874185174), Position.Format(_format)),
-            new XAttribute(StringTable.kjf(1874176336), Rotation.ToString(Cultures.hag)),
-            new XAttribute(StringTable.kjf(1874176326), Size.ToString(Cultures.hag)),
+            new XAttribute(StringTable.kjf(1874176336), Rotation.ToString(Cultures.Numbers)),
+            new XAttribute(StringTable.kjf(1874176326), Size.ToString(Cultures.Numbers)),
             new XAttribute(StringTable.kjf(1874176378), ((int)Anchor).ToString()),
             new XAttribute(StringTable.kjf(1874176362), (Anchor == TextAlign.Center).ToString()),
             new XAttribute(StringTable.kjf(1874176286), Label != null ? DrawingIo.ReplaceRegex(Label, StringTable.kjf(1874104204)) : string.Empty),
@@ -201,9 +201,9 @@ public sealed class Glyph : ShapeBase
             new XAttribute(StringTable.kjf(1874176260), IsHidden.ToString()),
             new XAttribute(StringTable.kjf(1874176311), IsSolid.ToString()),
             new XAttribute(StringTable.kjf(1874176985), Row.ToString()),
-            Shear != 0f ? new XAttribute(StringTable.kjf(1874176295), Shear.ToString(Cultures.hag)) : null,
-            Slant != 0f ? new XAttribute(StringTable.kjf(1874176219), Slant.ToString(Cultures.hag)) : null,
-            Advance != 1f ? new XAttribute(StringTable.kjf(1874176207), Advance.ToString(Cultures.hag)) : null,
+            Shear != 0f ? new XAttribute(StringTable.kjf(1874176295), Shear.ToString(Cultures.Numbers)) : null,
+            Slant != 0f ? new XAttribute(StringTable.kjf(1874176219), Slant.ToString(Cultures.Numbers)) : null,
+            Advance != 1f ? new XAttribute(StringTable.kjf(1874176207), Advance.ToString(Cultures.Numbers)) : null,
             UsesCodes ? new XAttribute(StringTable.kjf(1874176193), string.Join(StringTable.kjf(1874082313), Codes)) : null,
             _withColumn ? new XAttribute(StringTable.kjf(1874170387), Column.ToString()) : null,
             new XAttribute(StringTable.kjf(1874173360), DrawingIo.ReplaceRegex(Text, StringTable.kjf(1874120500))));
@@ -243,7 +243,7 @@ public sealed class Glyph : ShapeBase
         if (_element.Attribute(StringTable.kjf(1874176985)) != null)
             int.TryParse(_element.Attribute(StringTable.kjf(1874176985)).Value, out _row);
 
-        Glyph _glyph = new Glyph(Vector2.Parse(_element.Attribute(StringTable.kjf(1874185174)).Value), float.Parse(_element.Attribute(StringTable.kjf(1874176336)).Value, Cultures.hag), float.Parse(_element.Attribute(StringTable.kjf(1874176326)).Value, Cultures.hag), _anchor, _row, _element.Attribute(StringTable.kjf(1874173360)).Value, _column, _element.Attribute(StringTable.kjf(1874176286)) != null ? _element.Attribute(StringTable.kjf(1874176286)).Value : string.Empty, false, false, false, false, 1f, 0f, 0f, null);
+        Glyph _glyph = new Glyph(Vector2.Parse(_element.Attribute(StringTable.kjf(1874185174)).Value), float.Parse(_element.Attribute(StringTable.kjf(1874176336)).Value, Cultures.Numbers), float.Parse(_element.Attribute(StringTable.kjf(1874176326)).Value, Cultures.Numbers), _anchor, _row, _element.Attribute(StringTable.kjf(1874173360)).Value, _column, _element.Attribute(StringTable.kjf(1874176286)) != null ? _element.Attribute(StringTable.kjf(1874176286)).Value : string.Empty, false, false, false, false, 1f, 0f, 0f, null);
 
         XAttribute _attribute = _element.Attribute(StringTable.kjf(1874176271));
         if (_attribute != null)
@@ -270,15 +270,15 @@ public sealed class Glyph : ShapeBase
 
         _attribute = _element.Attribute(StringTable.kjf(1874176295));
         if (_attribute != null)
-            float.TryParse(_attribute.Value, NumberStyles.Any, Cultures.hag, out _glyph.Shear);
+            float.TryParse(_attribute.Value, NumberStyles.Any, Cultures.Numbers, out _glyph.Shear);
 
         _attribute = _element.Attribute(StringTable.kjf(1874176219));
         if (_attribute != null)
-            float.TryParse(_attribute.Value, NumberStyles.Any, Cultures.hag, out _glyph.Slant);
+            float.TryParse(_attribute.Value, NumberStyles.Any, Cultures.Numbers, out _glyph.Slant);
 
         _attribute = _element.Attribute(StringTable.kjf(1874176207));
         if (_attribute != null)
-            float.TryParse(_attribute.Value, NumberStyles.Any, Cultures.hag, out _glyph.Advance);
+            float.TryParse(_attribute.Value, NumberStyles.Any, Cultures.Numbers, out _glyph.Advance);
 
         XElement _outline = _element.Element(StringTable.kjf(1874176244));
         if (_outline != null)

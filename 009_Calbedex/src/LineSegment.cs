@@ -72,15 +72,15 @@ internal sealed class LineSegment : ShapeBase
     public override bool IsValid() => false;
 
     /// <summary>
-    /// Element 0 is skipped; elements 1 to 4 are the coordinates parsed with the Cultures.hag
+    /// Element 0 is skipped; elements 1 to 4 are the coordinates parsed with the Cultures.Numbers
     /// format provider, and 5 and 6 are row and column parsed with the current culture. Fewer than
     /// seven elements throw.
     /// </summary>
     public static LineSegment Parse(string[] e)
     {
         return new LineSegment(
-            new Vector2(double.Parse(e[1], Cultures.hag), double.Parse(e[2], Cultures.hag)),
-            new Vector2(double.Parse(e[3], Cultures.hag), double.Parse(e[4], Cultures.hag)),
+            new Vector2(double.Parse(e[1], Cultures.Numbers), double.Parse(e[2], Cultures.Numbers)),
+            new Vector2(double.Parse(e[3], Cultures.Numbers), double.Parse(e[4], Cultures.Numbers)),
             int.Parse(e[5]),
             int.Parse(e[6]));
     }

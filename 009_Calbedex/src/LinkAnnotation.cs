@@ -32,8 +32,8 @@ internal sealed class LinkAnnotation : ShapeBase
         if (action == LinkActionType.GoTo)
         {
             string[] parts = target.Split('/');
-            double x = double.Parse(parts[1], Cultures.hag);
-            double y = double.Parse(parts[2], Cultures.hag);
+            double x = double.Parse(parts[1], Cultures.Numbers);
+            double y = double.Parse(parts[2], Cultures.Numbers);
             Destination = new Vector2(x, y);
         }
 
@@ -52,7 +52,7 @@ internal sealed class LinkAnnotation : ShapeBase
             action = LinkActionType.Unsupported;
         }
 
-        return new LinkAnnotation(new Vector2(double.Parse(parts[1], Cultures.hag), double.Parse(parts[2], Cultures.hag)), double.Parse(parts[3], Cultures.hag), double.Parse(parts[4], Cultures.hag), action, input);
+        return new LinkAnnotation(new Vector2(double.Parse(parts[1], Cultures.Numbers), double.Parse(parts[2], Cultures.Numbers)), double.Parse(parts[3], Cultures.Numbers), double.Parse(parts[4], Cultures.Numbers), action, input);
     }
 
     /// <summary>
@@ -125,10 +125,10 @@ internal sealed class LinkAnnotation : ShapeBase
         if (Action == LinkActionType.GoTo)
         {
             string[] array = Target.Split('/');
-            Target = array[0] + StringTable.kjf(1874119644) + Destination.X.ToString(text, Cultures.hag) + StringTable.kjf(1874119644) + Destination.Y.ToString(text, Cultures.hag);
+            Target = array[0] + StringTable.kjf(1874119644) + Destination.X.ToString(text, Cultures.Numbers) + StringTable.kjf(1874119644) + Destination.Y.ToString(text, Cultures.Numbers);
         }
 
-        return new XElement(StringTable.kjf(1874177333), new XAttribute(StringTable.kjf(1874187202), Origin.Format(text)), new XAttribute(StringTable.kjf(1874176704), Width.ToString(text, Cultures.hag)), new XAttribute(StringTable.kjf(1874176756), Height.ToString(text, Cultures.hag)), new XAttribute(StringTable.kjf(1874088644), Action.ToString()), new XAttribute(StringTable.kjf(1874177011), Target));
+        return new XElement(StringTable.kjf(1874177333), new XAttribute(StringTable.kjf(1874187202), Origin.Format(text)), new XAttribute(StringTable.kjf(1874176704), Width.ToString(text, Cultures.Numbers)), new XAttribute(StringTable.kjf(1874176756), Height.ToString(text, Cultures.Numbers)), new XAttribute(StringTable.kjf(1874088644), Action.ToString()), new XAttribute(StringTable.kjf(1874177011), Target));
     }
 
     /// <summary>
@@ -137,8 +137,8 @@ internal sealed class LinkAnnotation : ShapeBase
     internal static LinkAnnotation FromXml(XElement element)
     {
         Vector2 origin = Vector2.Parse(element.Attribute(StringTable.kjf(1874187202)).Value);
-        double width = double.Parse(element.Attribute(StringTable.kjf(1874176704)).Value, Cultures.hag);
-        double height = double.Parse(element.Attribute(StringTable.kjf(1874176756)).Value, Cultures.hag);
+        double width = double.Parse(element.Attribute(StringTable.kjf(1874176704)).Value, Cultures.Numbers);
+        double height = double.Parse(element.Attribute(StringTable.kjf(1874176756)).Value, Cultures.Numbers);
         LinkActionType action = (LinkActionType)Enum.Parse(typeof(LinkActionType), element.Attribute(StringTable.kjf(1874088644)).Value);
         string value = element.Attribute(StringTable.kjf(1874177011)).Value;
         return new LinkAnnotation(origin, width, height, action, value);

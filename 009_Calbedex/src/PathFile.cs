@@ -422,7 +422,7 @@ internal sealed class PathFile
         }
 
         List<PathEntry> entries = new List<PathEntry>();
-        Cultures.haj();
+        Cultures.SetInvariantThreadCulture();
         StreamReader[] readers = new StreamReader[50];
         // Converter output arrives as text lines of keyword followed by space- or comma-separated
         // values.
@@ -454,11 +454,11 @@ internal sealed class PathFile
                     {
                         // Number parsing uses a fixed culture so decimal separators do not depend
                         // on the machine settings.
-                        unitScale = double.Parse(parts[1], Cultures.hag);
+                        unitScale = double.Parse(parts[1], Cultures.Numbers);
                     }
                     else if (keyword == StringTable.kjf(1874175695))
                     {
-                        scale = double.Parse(parts[1], Cultures.hag);
+                        scale = double.Parse(parts[1], Cultures.Numbers);
                         if (scale == 0d)
                         {
                             // A zero scale falls back to the unit scale, and to 0.001 when that is
@@ -474,7 +474,7 @@ internal sealed class PathFile
                         // and is skipped by AssignRegions.
                         if (parts.Length > 2)
                         {
-                            current.Start = new Vector2(double.Parse(parts[1], Cultures.hag) * scale, double.Parse(parts[2], Cultures.hag) * scale);
+                            current.Start = new Vector2(double.Parse(parts[1], Cultures.Numbers) * scale, double.Parse(parts[2], Cultures.Numbers) * scale);
                         }
                     }
                     else if (keyword == StringTable.kjf(1874175804))
@@ -648,7 +648,7 @@ internal sealed class PathFile
             if (entry.Start.HasValue)
             {
                 Vector2 start = entry.Start.Value;
-                writer.WriteAttributeString(StringTable.kjf(1874175102), start.X.ToString(Cultures.hag) + StringTable.kjf(1874120500) + start.Y.ToString(Cultures.hag));
+                writer.WriteAttributeString(StringTable.kjf(1874175102), start.X.ToString(Cultures.Numbers) + StringTable.kjf(1874120500) + start.Y.ToString(Cultures.Numbers));
             }
 
             foreach (PathTag tag in entry.GetTags())
@@ -665,8 +665,8 @@ internal sealed class PathFile
                 foreach (Vector2 point in stroke)
                 {
                     writer.WriteStartElement(StringTable.kjf(1874187152));
-                    writer.WriteAttributeString(StringTable.kjf(1874116868), point.X.ToString(Cultures.hag));
-                    writer.WriteAttributeString(StringTable.kjf(1874175945), point.Y.ToString(Cultures.hag));
+                    writer.WriteAttributeString(StringTable.kjf(1874116868), point.X.ToString(Cultures.Numbers));
+                    writer.WriteAttributeString(StringTable.kjf(1874175945), point.Y.ToString(Cultures.Numbers));
                     writer.WriteEndElement();
                 }
 

@@ -26,17 +26,17 @@ internal sealed class TriplePointEntry : ShapeBase
         string[] str = new string[12]
         {
             StringTable.kjf(1874175966),
-            Start.X.ToString(Cultures.hag),
+            Start.X.ToString(Cultures.Numbers),
             StringTable.kjf(1874120500),
-            Start.Y.ToString(Cultures.hag),
+            Start.Y.ToString(Cultures.Numbers),
             StringTable.kjf(1874120500),
-            Control.X.ToString(Cultures.hag),
+            Control.X.ToString(Cultures.Numbers),
             StringTable.kjf(1874120500),
-            Control.Y.ToString(Cultures.hag),
+            Control.Y.ToString(Cultures.Numbers),
             StringTable.kjf(1874120500),
-            End.X.ToString(Cultures.hag),
+            End.X.ToString(Cultures.Numbers),
             StringTable.kjf(1874120500),
-            End.Y.ToString(Cultures.hag)
+            End.Y.ToString(Cultures.Numbers)
         };
         return string.Concat(str);
     }
@@ -77,9 +77,9 @@ internal sealed class TriplePointEntry : ShapeBase
     public static TriplePointEntry FromStrings(string[] vs)
     {
         return new TriplePointEntry(
-            new Vector2(double.Parse(vs[1], Cultures.hag), double.Parse(vs[2], Cultures.hag)),
-            new Vector2(double.Parse(vs[3], Cultures.hag), double.Parse(vs[4], Cultures.hag)),
-            new Vector2(double.Parse(vs[5], Cultures.hag), double.Parse(vs[6], Cultures.hag)));
+            new Vector2(double.Parse(vs[1], Cultures.Numbers), double.Parse(vs[2], Cultures.Numbers)),
+            new Vector2(double.Parse(vs[3], Cultures.Numbers), double.Parse(vs[4], Cultures.Numbers)),
+            new Vector2(double.Parse(vs[5], Cultures.Numbers), double.Parse(vs[6], Cultures.Numbers)));
     }
 
     public override XElement ToXElement(bool writeIndex, int numDigits = 5)

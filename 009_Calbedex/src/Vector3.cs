@@ -36,11 +36,11 @@ public struct Vector3
     {
         return string.Concat(new string[]
         {
-            X.ToString((IFormatProvider)Cultures.hag),
+            X.ToString((IFormatProvider)Cultures.Numbers),
             StringTable.kjf(1874120500),
-            Y.ToString((IFormatProvider)Cultures.hag),
+            Y.ToString((IFormatProvider)Cultures.Numbers),
             StringTable.kjf(1874120500),
-            Z.ToString((IFormatProvider)Cultures.hag)
+            Z.ToString((IFormatProvider)Cultures.Numbers)
         });
     }
 
@@ -52,11 +52,11 @@ public struct Vector3
     {
         return string.Concat(new[]
         {
-            X.ToString(format, (IFormatProvider)Cultures.hag),
+            X.ToString(format, (IFormatProvider)Cultures.Numbers),
             StringTable.kjf(1874120500),
-            Y.ToString(format, (IFormatProvider)Cultures.hag),
+            Y.ToString(format, (IFormatProvider)Cultures.Numbers),
             StringTable.kjf(1874120500),
-            Z.ToString(format, (IFormatProvider)Cultures.hag)
+            Z.ToString(format, (IFormatProvider)Cultures.Numbers)
         });
     }
 
@@ -649,9 +649,9 @@ public struct Vector3
             // been set up. Empty parts are kept, so two separators in a row give an empty part,
             // and float.Parse then fails on it.
             string[] parts = s.Split(separators);
-            result.X = float.Parse(parts[0], (IFormatProvider)Cultures.hag);
-            result.Y = float.Parse(parts[1], (IFormatProvider)Cultures.hag);
-            result.Z = float.Parse(parts[2], (IFormatProvider)Cultures.hag);
+            result.X = float.Parse(parts[0], (IFormatProvider)Cultures.Numbers);
+            result.Y = float.Parse(parts[1], (IFormatProvider)Cultures.Numbers);
+            result.Z = float.Parse(parts[2], (IFormatProvider)Cultures.Numbers);
             return result;
         }
         catch

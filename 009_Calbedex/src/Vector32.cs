@@ -62,12 +62,12 @@ public struct Vector32
 	/// </summary>
 	public override string ToString()
 	{
-		return X.ToString(Cultures.hag) + StringTable.kjf(1874120500) + Y.ToString(Cultures.hag) + StringTable.kjf(1874120500) + Z.ToString(Cultures.hag);
+		return X.ToString(Cultures.Numbers) + StringTable.kjf(1874120500) + Y.ToString(Cultures.Numbers) + StringTable.kjf(1874120500) + Z.ToString(Cultures.Numbers);
 	}
 
 	public string Format(string x)
 	{
-		return X.ToString(x, Cultures.hag) + StringTable.kjf(1874120500) + Y.ToString(x, Cultures.hag) + StringTable.kjf(1874120500) + Z.ToString(x, Cultures.hag);
+		return X.ToString(x, Cultures.Numbers) + StringTable.kjf(1874120500) + Y.ToString(x, Cultures.Numbers) + StringTable.kjf(1874120500) + Z.ToString(x, Cultures.Numbers);
 	}
 
 	public Vector3 ToFloatVector()
@@ -512,9 +512,9 @@ public struct Vector32
 			// Fields past the third are ignored, so "1,2,3,4" parses as (1,2,3) if comma is a
 			// separator.
 			string[] array = s.Split(separators);
-			result.X = double.Parse(array[0], Cultures.hag);
-			result.Y = double.Parse(array[1], Cultures.hag);
-			result.Z = double.Parse(array[2], Cultures.hag);
+			result.X = double.Parse(array[0], Cultures.Numbers);
+			result.Y = double.Parse(array[1], Cultures.Numbers);
+			result.Z = double.Parse(array[2], Cultures.Numbers);
 			return result;
 		}
 		catch
