@@ -10,24 +10,24 @@ internal sealed partial class CodeScorer
         baseScore = 38 * guidVersion + 9 * version;
     }
 
-    public int GetScore(mg materialType)
+    public int GetScore(UploadStage stage)
     {
-        switch (materialType)
+        switch (stage)
         {
-            case mg.Generic: return 0;
+            case UploadStage.Generic: return 0;
             
-            case mg.Concrete: return 5;
+            case UploadStage.Concrete: return 5;
             
-            case mg.Metal:
-            case mg.Wood:
-            case mg.Masonry:
-            case mg.PrecastConcrete:
-            case mg.Aluminum:
-                // Structural types share a base of 10 plus a per-type part from ook with 75.
-                return 10 + ook(materialType, 75);
+            case UploadStage.Metal:
+            case UploadStage.Wood:
+            case UploadStage.Masonry:
+            case UploadStage.PrecastConcrete:
+            case UploadStage.Aluminum:
+                // Structural types share a base of 10 plus a per-type part from GetProgressShare with 75.
+                return 10 + GetProgressShare(stage, 75);
             
-            case mg.Glass: return 85;
-            case mg.Polymer: return 90;
+            case UploadStage.Glass: return 85;
+            case UploadStage.Polymer: return 90;
         }
 
         // Types not listed score the same as Generic.
@@ -38,7 +38,7 @@ internal sealed partial class CodeScorer
     /// The part of the range that the files done make of all files: a model (a hit) weighs 38 and
     /// a drawing (a miss) 9, as the base score counts them.
     /// </summary>
-    private int ook(mg stage, int range)
+    private int GetProgressShare(UploadStage stage, int range)
     {
         return baseScore > 0 ? range * (38 * hits + 9 * misses) / baseScore : 0;
     }

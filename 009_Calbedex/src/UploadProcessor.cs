@@ -308,7 +308,7 @@ internal abstract class UploadProcessor<T> where T : UploadContext
         try
         {
             FileLogger.Debug(StringTable.kjf(1874116531), null);
-            ReportProgress(MessageCatalog.MessageTemplate128, scorer.GetScore(mg.Upload));
+            ReportProgress(MessageCatalog.MessageTemplate128, scorer.GetScore(UploadStage.Upload));
             result = builder.BuildRequest(context, batch.Handles);
         }
         catch (Exception ex)

@@ -1,7 +1,7 @@
 /// <summary>
 /// The upload's progress stages as CodeScorer scores them; Upload is the last one, the send.
 /// </summary>
-internal enum mg
+internal enum UploadStage
 {
     Generic,
     Concrete,
