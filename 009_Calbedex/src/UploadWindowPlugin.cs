@@ -89,7 +89,7 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 	protected override ValidationRules CreateLayoutSettings()
 	{
 		// GetItemState is dereferenced without a null check, unlike in ShowUploadPage.
-		return new bkw(GetItemState().CanUpload(), UploadPluginBase.HasDuplicateFile(this));
+		return new ModelUploadRules(GetItemState().CanUpload(), UploadPluginBase.HasDuplicateFile(this));
 	}
 
 	public override PluginWeb_UploadSideBar CreateSideBar()

@@ -3,9 +3,9 @@
 /// when the target building is locked, because the locked building's level check
 /// (UploadPluginBase.ValidateFilesAgainstRules) reads its records from that property.
 /// </summary>
-internal sealed class bkw : ValidationRules
+internal sealed class ModelUploadRules : ValidationRules
 {
-    public bkw(bool includeFinishSchedules, bool buildingLocked)
+    public ModelUploadRules(bool includeFinishSchedules, bool buildingLocked)
         : base(includeFinishSchedules)
     {
         // With the flag set the base has added the level property already; it goes in before the

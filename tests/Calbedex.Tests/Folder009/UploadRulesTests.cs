@@ -88,7 +88,7 @@ namespace Calbedex.Tests.Folder009
         [InlineData(true, true, 1)]
         public void ModelWindowColumns_HoldTheLevelColumnOnceWhenUploadableOrLocked(bool uploadable, bool locked, int levelColumns)
         {
-            List<BoxProperty> columns = new bkw(uploadable, locked).ReadItems();
+            List<BoxProperty> columns = new ModelUploadRules(uploadable, locked).ReadItems();
 
             Assert.Equal(levelColumns, columns.Count(c => c is GpsSyncedDateProperty));
             Assert.Equal(uploadable, columns.Any(c => c is FolderPropertyProvider));
