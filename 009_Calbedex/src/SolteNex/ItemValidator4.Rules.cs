@@ -2,12 +2,12 @@ namespace SolteNex
 {
     internal sealed partial class ItemValidator4
     {
-        private void tcy()
+        private void ConfigureTargetRules()
         {
             RuleFor((SpatialContext m) => m.Settings.Target).SetValidator(new DefaultRegistry());
         }
 
-        private void tcz()
+        private void ConfigureElementRules()
         {
             RuleForEach((SpatialContext m) => m.Elements).SetValidator(new DefaultRegistry());
         }

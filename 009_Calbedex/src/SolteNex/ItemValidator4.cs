@@ -9,10 +9,10 @@ namespace SolteNex
         {
             // ClassLevelCascadeMode Stop ends validation after the first failing rule.
             ClassLevelCascadeMode = CascadeMode.Stop;
-            // Each rule group runs only when its guard holds: a non-null target setting for tcy,
-            // and non-empty elements for tcz.
-            When((SpatialContext m) => m.Settings?.Target != null, tcy);
-            When((SpatialContext m) => !EnumHelpers.IsEmptyOrNull(m.Elements), tcz);
+            // Each rule group runs only when its guard holds: a non-null target setting for ConfigureTargetRules,
+            // and non-empty elements for ConfigureElementRules.
+            When((SpatialContext m) => m.Settings?.Target != null, ConfigureTargetRules);
+            When((SpatialContext m) => !EnumHelpers.IsEmptyOrNull(m.Elements), ConfigureElementRules);
         }
     }
 }
