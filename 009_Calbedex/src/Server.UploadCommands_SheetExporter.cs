@@ -551,7 +551,7 @@ internal sealed partial class SheetExporter
 					placement.Comment = StringTable.kjf(1874088697);
 					FixedLabelProvider label = new FixedLabelProvider(package.Notes);
 					label.UseFileNameOnly = true;
-					if (package.Items.Any(ExportFilters.htc ?? (ExportFilters.htc = ExportFilters.Instance2.HasFlagNegative)))
+					if (package.Items.Any(ExportFilters.FileNameOnlyFilter ?? (ExportFilters.FileNameOnlyFilter = ExportFilters.Instance2.HasFlagNegative)))
 					{
 						throw new System.InvalidOperationException($"{StringTable.kjf(1874173752)}{package.DocumentName}{StringTable.kjf(1874173735)}{package.Items.First((FileReference2 item) => item.UseFileNameOnly).FilePath}{StringTable.kjf(1874166014)}{label.FilePath}");
 					}

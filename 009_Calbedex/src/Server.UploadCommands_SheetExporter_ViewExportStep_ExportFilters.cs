@@ -16,7 +16,7 @@ internal sealed partial class SheetExporter {
             public static System.Func<Autodesk.Revit.DB.BoundingBoxXYZ, bool> BoundingBoxFilter;
             public static System.Func<Autodesk.Revit.DB.BoundingBoxXYZ, Autodesk.Revit.DB.XYZ> BoxCenterSelector;
             public static System.Func<Autodesk.Revit.DB.XYZ, double> XCoordinateKey;
-            public static System.Func<FileReference2, bool> htc;
+            public static System.Func<FileReference2, bool> FileNameOnlyFilter;
             /// <summary>
             /// One shared instance backs all the cached delegates held in the static fields used by
             /// ViewExportStep.
