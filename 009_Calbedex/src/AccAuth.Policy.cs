@@ -47,7 +47,7 @@ internal sealed class UserSessionHandler : IWorkspace
 
         // The claims must be loaded before the cached sign-in below, because that sign-in is keyed
         // by the user's Guid.
-        ResponseSessionClaims getClaimsResponse = GetUserService().kzy(rootPath);
+        ResponseSessionClaims getClaimsResponse = GetUserService().LoginSessionGetClaims(rootPath);
 
         FileLogger.Debug(string.Format("result: {0}", getClaimsResponse.Result), null);
 

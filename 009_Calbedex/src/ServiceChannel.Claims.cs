@@ -10,7 +10,7 @@ internal static class ServiceChannelClaims
     /// and its parameter are named nowhere in the add-in, so the request cannot be sent: the
     /// answer is a failure without claims, which grants nothing (no user, no MFA).
     /// </summary>
-    public static ResponseSessionClaims kzy(this ServiceChannel channel, string sessionKey)
+    public static ResponseSessionClaims LoginSessionGetClaims(this ServiceChannel channel, string sessionKey)
     {
         return new ResponseSessionClaims { Result = RemoteResponseExecutionResultEnum.Fail };
     }
