@@ -427,7 +427,7 @@ internal sealed class RoomExporter
                 {
                     // A unit string is only set for double parameters with a real unit. If lookup
                     // fails, the unit stays null and the parameter is still exported.
-                    unit = UnitHelper.dnu(UnitUtils.GetTypeCatalogStringForUnit(p.GetUnitTypeId())).ToString();
+                    unit = UnitHelper.ParseCatalogString(UnitUtils.GetTypeCatalogStringForUnit(p.GetUnitTypeId())).ToString();
                 }
             }
             catch (Exception)

@@ -413,7 +413,7 @@ internal sealed partial class RoomExporter2
 					{
 						if (parameter.StorageType != StorageType.ElementId && parameter.StorageType != StorageType.String && UnitUtils.IsUnit(parameter.GetUnitTypeId()))
 						{
-							UnitHelper.DisplayUnitType displayUnitType = UnitHelper.dnu(UnitUtils.GetTypeCatalogStringForUnit(parameter.GetUnitTypeId()));
+							UnitHelper.DisplayUnitType displayUnitType = UnitHelper.ParseCatalogString(UnitUtils.GetTypeCatalogStringForUnit(parameter.GetUnitTypeId()));
 							value2 = ((displayUnitType != UnitHelper.DisplayUnitType.DUT_UNDEFINED) ? displayUnitType.ToString() : null);
 						}
 					}

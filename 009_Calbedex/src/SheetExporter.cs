@@ -1230,7 +1230,7 @@ internal sealed partial class SheetExporter
 							xElement2.Add(new XAttribute(StringTable.kjf(1874166608), GetStorageTypeIndex(parameter.StorageType)));
 							if (parameter.StorageType == StorageType.Double && UnitUtils.IsUnit(parameter.GetUnitTypeId()))
 							{
-								xElement2.Add(new XAttribute(StringTable.kjf(1874166596), GetUnitTypeIndex(UnitHelper.dnu(UnitUtils.GetTypeCatalogStringForUnit(parameter.GetUnitTypeId())))));
+								xElement2.Add(new XAttribute(StringTable.kjf(1874166596), GetUnitTypeIndex(UnitHelper.ParseCatalogString(UnitUtils.GetTypeCatalogStringForUnit(parameter.GetUnitTypeId())))));
 							}
 							string value = RevitDocumentHelpers.SanitizeXmlString(RevitDocumentHelpers.GetParameterDisplayValue(parameter, element.Document));
 							if (value == null)

@@ -15,7 +15,7 @@ internal static class UnitHelper
     }
 
     /// <summary>The display unit named by the catalog name; DUT_UNDEFINED for one it does not know.</summary>
-    internal static DisplayUnitType dnu(string catalogString)
+    internal static DisplayUnitType ParseCatalogString(string catalogString)
     {
         return Enum.TryParse("DUT_" + catalogString, out DisplayUnitType unit) ? unit : DisplayUnitType.DUT_UNDEFINED;
     }
