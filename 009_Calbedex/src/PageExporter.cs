@@ -234,7 +234,7 @@ internal sealed class PageExporter
     /// written once per font key with the characters of that key's text; then the fallback font is
     /// registered, which writes the text whose font is not embedded or does not open.
     /// </summary>
-    internal void fnr(List<ShapeBase> models)
+    internal void RegisterFonts(List<ShapeBase> models)
     {
         Dictionary<string, EmbeddedFile> files = new Dictionary<string, EmbeddedFile>();
         foreach (EmbeddedFile file in models.OfType<EmbeddedFile>().Where(file => !string.IsNullOrEmpty(file.FileName)))

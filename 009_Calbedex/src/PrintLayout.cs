@@ -36,7 +36,7 @@ internal static class PrintLayout
         calculationSettings.SetBaseAmount(upload.Options.GetSteps());
 
         PageExporter exporter = new PageExporter(calculationSettings, connectionOptions);
-        exporter.fnr(upload.Models);
+        exporter.RegisterFonts(upload.Models);
 
         ViewportState viewport = new ViewportState();
         // The viewport translation and corners both come from the page rectangle, so they always
