@@ -216,7 +216,7 @@ public sealed class GeometryExporter
 				}
 				catch (Exception ex)
 				{
-					throw new SheetExporter.ViewExportStep.ys(string.Concat(new string[]
+					throw new SheetExporter.ViewExportStep.ElementReadException(string.Concat(new string[]
 					{
 						StringTable.kjf(1874187761),
 						entry.Element?.Id?.ToString(),

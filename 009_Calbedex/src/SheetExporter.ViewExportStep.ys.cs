@@ -8,9 +8,9 @@ internal sealed partial class SheetExporter
         /// Thrown by the geometry export when an element cannot be read (its id and the failure in
         /// the message).
         /// </summary>
-        internal sealed class ys : Exception
+        internal sealed class ElementReadException : Exception
         {
-            public ys(string message) : base(message)
+            public ElementReadException(string message) : base(message)
             {
             }
         }
