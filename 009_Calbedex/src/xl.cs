@@ -376,56 +376,56 @@ internal sealed class MatrixFactory
     /// This is the inverse of ComputeFocalLength. A value of 1 gives 2*atan(1) = pi/2, a 90 degree
     /// field of view.
     /// </summary>
-    public static double ComputeFieldOfView(double dive)
+    public static double ComputeFieldOfView(double focalLength)
     {
-        return 2.0 * Math.Atan(1.0 / dive);
+        return 2.0 * Math.Atan(1.0 / focalLength);
     }
 
     /// <summary>
     /// This is the inverse of ComputeFieldOfView. An angle of pi/2 gives 1/tan(pi/4) = 1.
     /// </summary>
-    public static double ComputeFocalLength(double val)
+    public static double ComputeFocalLength(double angle)
     {
-        return 1.0 / Math.Tan(val * 0.5);
+        return 1.0 / Math.Tan(angle * 0.5);
     }
 
     /// <summary>
-    /// Symmetric right-handed perspective with w = -z. par1 scales the width relative to the
-    /// height, par2 divides the near distance, par3 is the near distance and par4 is the far
-    /// distance. For example, par1 = 2, par2 = 1, par3 = 1 and par4 = 3 give Element11 = 0.5 and
-    /// Element22 = 1.
+    /// Symmetric right-handed perspective with w = -z. aspectRatio scales the width relative to
+    /// the height, focalLength divides the near distance, near is the near distance and far is the
+    /// far distance. For example, aspectRatio = 2, focalLength = 1, near = 1 and far = 3 give
+    /// Element11 = 0.5 and Element22 = 1.
     /// </summary>
-    public static Matrix4x4 CreateFrustum(double par1, double par2, double par3, double par4)
+    public static Matrix4x4 CreateFrustum(double aspectRatio, double focalLength, double near, double far)
     {
         Matrix4x4 mat = Matrix4x4.Zero();
-        double dx = par3 * (1.0 / par2);
-        double dy = -dx;
-        double dz = dy * par1;
-        double dk = dx * par1;
-        double danm = (2.0 * par3) / (dk - dz);
-        double d2 = (2.0 * par3) / (dx - dy);
-        // dz = -dk and dy = -dx, so both off-centre terms are always 0.
-        double drm = (dk + dz) / (dk - dz);
-        double d2anm = (dx + dy) / (dx - dy);
-        // Maps view depth z = -par3 to 0 and z = -par4 to 1 after the divide by w. With near 1 and
+        double top = near * (1.0 / focalLength);
+        double bottom = -top;
+        double left = bottom * aspectRatio;
+        double right = top * aspectRatio;
+        double scaleX = (2.0 * near) / (right - left);
+        double scaleY = (2.0 * near) / (top - bottom);
+        // left = -right and bottom = -top, so both off-centre terms are always 0.
+        double offsetX = (right + left) / (right - left);
+        double offsetY = (top + bottom) / (top - bottom);
+        // Maps view depth z = -near to 0 and z = -far to 1 after the divide by w. With near 1 and
         // far 3: z = -1 gives 0/1 and z = -3 gives 3/3.
-        double dkm = -par4 / (par4 - par3);
-        double dpm = (-par4) * par3 / (par4 - par3);
-        mat.Element11 = danm;
+        double depthScale = -far / (far - near);
+        double depthOffset = (-far) * near / (far - near);
+        mat.Element11 = scaleX;
         mat.Element12 = 0.0;
-        mat.Element13 = drm;
+        mat.Element13 = offsetX;
         mat.Element14 = 0.0;
         mat.Element21 = 0.0;
-        mat.Element22 = d2;
-        mat.Element23 = d2anm;
+        mat.Element22 = scaleY;
+        mat.Element23 = offsetY;
         mat.Element24 = 0.0;
         mat.Element31 = 0.0;
         mat.Element32 = 0.0;
-        mat.Element33 = dkm;
+        mat.Element33 = depthScale;
         mat.Element34 = -1.0;
         mat.Element41 = 0.0;
         mat.Element42 = 0.0;
-        mat.Element43 = dpm;
+        mat.Element43 = depthOffset;
         mat.Element44 = 0.0;
         return mat;
     }
