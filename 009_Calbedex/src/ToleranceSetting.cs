@@ -23,7 +23,7 @@ internal sealed class ToleranceSetting : Measurement
     }
 
     [SpecialName]
-    protected override Measurement.MeasureKind CreateKind() => Measurement.MeasureKind.lnq;
+    protected override Measurement.MeasureKind CreateKind() => Measurement.MeasureKind.Perspective;
 
     [SpecialName]
     protected override string Describe()
