@@ -50,7 +50,7 @@ internal sealed class TimedCadProgram : BimApiClient
 
     protected override XElement ExecuteRequest(XmlApiClientBase.RequestBuilder request)
     {
-        // Wraps every request in ExceptionChecks.rsn with an argument of 2.
+        // Wraps every request in ExceptionChecks.Run with an argument of 2.
         return ExceptionChecks.Run(() => base.ExecuteRequest(request), 2);
     }
 }
