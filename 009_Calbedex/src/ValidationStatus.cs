@@ -1,5 +1,5 @@
 /// <summary>
-/// The status of a ValidationOutcome (named `byj` there): written from its factories and from
+/// The status of a ValidationOutcome: written from its factories and from
 /// EntryLoader.HandleValidation, which shows a message per status.
 /// </summary>
 internal enum ValidationStatus
