@@ -108,9 +108,9 @@ internal sealed partial class FileMappingResolver : IFileMappingService
 
         // Append option
         var allowAppend = fileItem?.GetMatch().GetStatus() == MappingStatus.ProcessOnly;
-        // With no file item, doEnhance is false, so only the new entry and no overwrite entries
+        // With no file item, isDrawing is false, so only the new entry and no overwrite entries
         // are offered.
-        var doEnhance = fileItem?.IsDrawing() ?? false;
+        var isDrawing = fileItem?.IsDrawing() ?? false;
 
         var entries = new List<BoxPropertyDropdownEntry>
         {
@@ -123,7 +123,7 @@ internal sealed partial class FileMappingResolver : IFileMappingService
             entries.AddRange(BuildAppendEntries(fileItem!.ExistingItems));
 
         // Exclude when temporal model is "new" (folderId = -1), because there are no files in that new temporal model to pick
-        if (getPossibleNews(preselectedFolderId, doEnhance))
+        if (OffersOverwrite(preselectedFolderId, isDrawing))
             entries.AddRange(BuildOverwriteEntries(dedupKey, boxUsers, registry));
 
         // A null registry yields a null attachment, which sends BuildDropdown to the stored
@@ -137,8 +137,8 @@ internal sealed partial class FileMappingResolver : IFileMappingService
     /// <summary>
     /// Example: a drawing with folder id 42 gets overwrite entries; a null id or -1 gets none.
     /// </summary>
-    private static bool getPossibleNews(long? preselectedFolderId, bool IsDrawing)
-        => IsDrawing && preselectedFolderId.HasValue && preselectedFolderId != -1;
+    private static bool OffersOverwrite(long? preselectedFolderId, bool isDrawing)
+        => isDrawing && preselectedFolderId.HasValue && preselectedFolderId != -1;
 
     /// <summary>
     /// Adds existing drawing entries to the dropdown.
