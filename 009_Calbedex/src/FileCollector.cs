@@ -41,16 +41,16 @@ internal sealed partial class FileCollector
     /// <typeparam name="TBimData">The type of the bim data.</typeparam>
     /// <param name="file">The file.</param>
     /// <param name="mapper">The mapper that applies the resolved data to the file.</param>
-    /// <param name="pluginBimDataInterface">The collection that provides the mapping state.</param>
+    /// <param name="match">The collection that provides the mapping state.</param>
     /// <param name="validatedParameters">The host services.</param>
     /// <param name="folderGuid">The folder identifier.</param>
     /// <returns>The resolved user for auto-mapped files, otherwise null.</returns>
-    private static ICalbedexUser ResolveFileMapping<TSourceData, TBimData>(PluginWeb_File file, FileUploadMapper<TSourceData, TBimData> mapper, FolderCollection<TBimData> pluginBimDataInterface, IHostServices validatedParameters, System.Nullable<Identifier2> folderGuid) where TBimData : ArticleRecord
+    private static ICalbedexUser ResolveFileMapping<TSourceData, TBimData>(PluginWeb_File file, FileUploadMapper<TSourceData, TBimData> mapper, FolderCollection<TBimData> match, IHostServices validatedParameters, System.Nullable<Identifier2> folderGuid) where TBimData : ArticleRecord
     {
         var isLoggedInToCalbedex = StoreProvider.IsLoggedIn();
         // This result decides the mapping state; any value other than AutoMapped or Unresolved is
         // treated as a new file.
-        var resolved = pluginBimDataInterface.GetStatus();
+        var resolved = match.GetStatus();
 
         switch (resolved)
         {
@@ -59,13 +59,13 @@ internal sealed partial class FileCollector
                     file.FileMappingState = Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState.AutoMapped;
                     // Metadata is applied to an auto-mapped file regardless of what the branch
                     // below decides.
-                    mapper.ApplyMetadata(file, pluginBimDataInterface.GetSelected());
+                    mapper.ApplyMetadata(file, match.GetSelected());
 
                     // The source and user are applied only when this check is false; otherwise the
                     // method falls through and returns null, even though the file is auto-mapped.
                     if (!StoreProvider.IsFacilityProject())
                     {
-                        var user = ItemLookup.FindItem(pluginBimDataInterface.GetSelected(), file.NativeFileGuid, validatedParameters?.GetTypes());
+                        var user = ItemLookup.FindItem(match.GetSelected(), file.NativeFileGuid, validatedParameters?.GetTypes());
                         mapper.ApplySource(file, user, validatedParameters, folderGuid);
                         return user;
                     }
