@@ -15,7 +15,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 	{
 		// Fixed definition id. It is not resolved from the property name, unlike
 		// TextPropertyProvider.
-		return (Identifier2)(-996L);
+		return Identifier2.Boxxe_FileCategory;
 	}
 
 	public override List<ModelType> GetRequiredForAssetTypes()

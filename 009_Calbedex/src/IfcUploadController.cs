@@ -51,7 +51,7 @@ internal sealed class IfcUploadController : IUserSessionProvider
 
             // Updates, discipline name and registry refresh follow only when AddFile returns true,
             // and any other outcome is logged as a failure.
-            if (_rpcBase.AddFile(pluginFile.NativeFileGuid, (Identifier2)(-998L), ifcConfiguration, false))
+            if (_rpcBase.AddFile(pluginFile.NativeFileGuid, Identifier2.IfcModelConfig, ifcConfiguration, false))
             {
                 _rpcBase.SendFilesUpdate(new List<PluginWeb_File> { pluginFile });
                 _rpcBase.UploadModel().ApplyDisciplineName(ifcConfiguration);
