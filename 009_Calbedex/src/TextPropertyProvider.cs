@@ -11,12 +11,12 @@ using System.Windows.Controls;
 /// </summary>
 internal sealed class TextPropertyProvider : BoxProperty
 {
-	public TextPropertyProvider(string fysu)
+	public TextPropertyProvider(string propertyName)
 	{
-		this.propertyName = fysu;
+		this.propertyName = propertyName;
 		// The definition id is resolved from the property name. Two providers built with the same
 		// name therefore share one id.
-		this.definitionMasterId = (Identifier2)(long)PropertyIdRegistry.ResolveId(fysu);
+		this.definitionMasterId = (Identifier2)(long)PropertyIdRegistry.ResolveId(propertyName);
 		this.dataType = PropertyDataType.Text;
 		this.requiredForAssetTypes = new List<ModelType>
 		{
