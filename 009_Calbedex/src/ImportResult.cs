@@ -26,34 +26,34 @@ internal sealed class ImportResult
     private ImportResult() { }
 
     /// <summary>Hydrate from a store adapter.</summary>
-    internal static ImportResult Load(StoreAdapter figg)
+    internal static ImportResult Load(StoreAdapter adapter)
     {
         var version = new ImportResult();
         // A null adapter gives a result whose lists are empty and whose identifier is null, so
         // callers never get null back.
-        if (figg == null) return version;
+        if (adapter == null) return version;
 
         // The adapter fills the failed list as it returns the passing rows, which is why both are
         // stored from the same call.
-        version.SetRows(figg.GetRows(out var failed));
+        version.SetRows(adapter.GetRows(out var failed));
         version.SetFailures(failed);
         // The two counts are separate, so with 8 passing and 2 failing the log shows 8 passed and
         // 2 failed.
         FileLogger.Debug($"Validation on renders complete. {version.GetRows().Count} renders passed. {failed.Count} renders failed.", null);
 
-        version.SetRecords(figg.GetRecords());
+        version.SetRecords(adapter.GetRecords());
         FileLogger.Debug($"Unpacked Layers. There are {version.GetRecords().Count} layers.", null);
 
-        version.SetSections(figg.GetSections());
+        version.SetSections(adapter.GetSections());
         FileLogger.Debug($"Unpacked categories. There are {version.GetSections().Count} categories.", null);
 
-        version.SetWarnings(figg.GetWarnings());
+        version.SetWarnings(adapter.GetWarnings());
         FileLogger.Debug($"Unpacked finish schedule hosts. There are {version.GetWarnings().Count} finish schedule hosts.", null);
 
         // These three values are stored without a count in the log.
-        version.SetMessages(figg.GetMessages());
-        version.SetIdentifier(figg.GetName());
-        version.SetNotes(figg.GetNotes());
+        version.SetMessages(adapter.GetMessages());
+        version.SetIdentifier(adapter.GetName());
+        version.SetNotes(adapter.GetNotes());
 
         return version;
     }
