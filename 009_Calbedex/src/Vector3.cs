@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 
 public struct Vector3
 {
@@ -68,10 +67,8 @@ public struct Vector3
     }
 
     /// <summary>
-    /// The indexer is exposed under the name urd to other .NET languages. Valid indices are only 0,
-    /// 1 and 2, and any other index throws.
+    /// Valid indices are only 0, 1 and 2, and any other index throws.
     /// </summary>
-    [IndexerName("urd")]
     public float this[int index]
     {
         get
