@@ -85,7 +85,7 @@ internal class PlacedItem : Element2
 	/// <summary>
 	/// Rotation about origin acts on both endpoints. Position does not change.
 	/// </summary>
-	public override void __nf9bd8ccedb206e7a1741a95f(double zAngle, Point2D3 origin)
+	public override void RotateAround(double zAngle, Point2D3 origin)
 	{
 		StartPoint.uvo = StartPoint.uvo.phz(zAngle, origin);
 		EndPoint.uvo = EndPoint.uvo.phz(zAngle, origin);

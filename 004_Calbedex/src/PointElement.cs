@@ -32,7 +32,7 @@ internal sealed class PointElement : Element2
 		Point *= scaleFactor;
 	}
 
-	public override void __nf9bd8ccedb206e7a1741a95f(double zAngle, Point2D3 origin)
+	public override void RotateAround(double zAngle, Point2D3 origin)
 	{
 		Point = Point.phz(zAngle, origin);
 	}

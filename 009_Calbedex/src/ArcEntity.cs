@@ -104,7 +104,7 @@ internal sealed class ArcEntity : ShapeBase
     /// <summary>
     /// Rotating all three points together keeps the arc's shape.
     /// </summary>
-    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 pivot)
+    public override void RotateAround(double angle, Vector2 pivot)
     {
         Start = Start.RotatedAround(angle, pivot);
         End = End.RotatedAround(angle, pivot);

@@ -77,7 +77,7 @@ internal sealed class BezierCurve : ShapeBase
     /// Rotate the points by v around vector u
     /// </summary>
     //==========================================================================================
-    public override void __nf9bd8ccedb206e7a1741a95f(double v, Vector2 u)
+    public override void RotateAround(double v, Vector2 u)
     {
         for (int k = 0; k < 4; k++)
             ControlPoints[k] = ControlPoints[k].RotatedAround(v, u);

@@ -40,7 +40,7 @@ internal sealed class CoordinateValue : ShapeBase
         this.Point *= factor;
     }
 
-    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
+    public override void RotateAround(double angle, Vector2 center)
     {
         this.Point = this.Point.RotatedAround(angle, center);
     }

@@ -29,7 +29,7 @@ internal sealed class DrawingGroup : ShapeBase
         }
     }
 
-    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
+    public override void RotateAround(double angle, Vector2 center)
     {
         foreach (DrawingElement item in children)
         {

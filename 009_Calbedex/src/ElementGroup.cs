@@ -45,11 +45,11 @@ internal sealed class ElementGroup : ShapeBase
         }
     }
 
-    public override void __nf9bd8ccedb206e7a1741a95f(double value, Vector2 point)
+    public override void RotateAround(double value, Vector2 point)
     {
         foreach (ShapeBase child in Children)
         {
-            child.__nf9bd8ccedb206e7a1741a95f(value, point);
+            child.RotateAround(value, point);
         }
     }
 

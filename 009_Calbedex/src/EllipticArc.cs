@@ -78,7 +78,7 @@ internal sealed class EllipticArc : ShapeBase
         this.RadiusY *= factor;
     }
 
-    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
+    public override void RotateAround(double angle, Vector2 center)
     {
         this.Origin = this.Origin.RotatedAround(angle, center);
         // Start and end angles rotate with the arc so the drawn span follows the rotated ellipse.

@@ -27,7 +27,7 @@ public sealed class EmbeddedFile : ShapeBase
     {
     }
 
-    public override void __nf9bd8ccedb206e7a1741a95f(double scale, Vector2 offset)
+    public override void RotateAround(double scale, Vector2 offset)
     {
     }
 

@@ -91,7 +91,7 @@ public sealed class Glyph : ShapeBase
                 _section[i] *= _scale;
 
     }
-    public override void __nf9bd8ccedb206e7a1741a95f(double _angle, Vector2 _center)
+    public override void RotateAround(double _angle, Vector2 _center)
     {
         Position = Position.RotatedAround(_angle, _center);
         Rotation += (float)_angle;

@@ -51,7 +51,7 @@ internal sealed class LineSegment : ShapeBase
         e.Expand(EndPoint);
     }
 
-    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
+    public override void RotateAround(double angle, Vector2 center)
     {
         StartPoint = StartPoint.RotatedAround(angle, center);
         EndPoint = EndPoint.RotatedAround(angle, center);

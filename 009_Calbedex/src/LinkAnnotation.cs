@@ -82,7 +82,7 @@ internal sealed class LinkAnnotation : ShapeBase
         Destination *= factor;
     }
 
-    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
+    public override void RotateAround(double angle, Vector2 center)
     {
         // Rotates all four corners and keeps their axis-aligned bounds, so the box grows at angles
         // other than right angles.

@@ -91,7 +91,7 @@ internal sealed class MarkerElement : ShapeBase
 		rotation *= factor;
 	}
 
-	public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
+	public override void RotateAround(double angle, Vector2 center)
 	{
 		// Only start and end turn about the center; position and rotation stay the same.
 		start.XY = start.XY.RotatedAround(angle, center);

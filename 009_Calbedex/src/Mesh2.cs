@@ -48,7 +48,7 @@ internal sealed partial class Mesh2 : ShapeBase
       this.Width *= percentage;
    }
 
-   public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
+   public override void RotateAround(double angle, Vector2 center)
    {
       for (int a = 0; a < Vertices.Count; a++)
          Vertices[a] = Vertices[a].RotatedAround(angle, center);

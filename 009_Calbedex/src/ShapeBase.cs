@@ -18,7 +18,7 @@ public abstract class ShapeBase
 
 	public abstract void WriteElement( Vector2 position );
 	public abstract void WriteNumber( double value );
-	public abstract void __nf9bd8ccedb206e7a1741a95f( double value, Vector2 position );
+	public abstract void RotateAround( double value, Vector2 position );
 	public abstract void InitializeContext( BoundingBox box );
 	public abstract void __nadd720af54d72d113effdef7( ref List<Vector2> points, ref List<int> indices, BoundingBox box );
 	public abstract XElement ToXElement( bool flag, int indent );

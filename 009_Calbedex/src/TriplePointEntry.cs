@@ -55,7 +55,7 @@ internal sealed class TriplePointEntry : ShapeBase
     {
     }
 
-    public override void __nf9bd8ccedb206e7a1741a95f(double angle, Vector2 center)
+    public override void RotateAround(double angle, Vector2 center)
     {
         Start = Start.RotatedAround(angle, center);
         Control = Control.RotatedAround(angle, center);
