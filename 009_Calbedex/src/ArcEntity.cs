@@ -123,7 +123,7 @@ internal sealed class ArcEntity : ShapeBase
     {
         List<Vector2> points = new List<Vector2>();
         List<int> rows = new List<int>();
-        __nadd720af54d72d113effdef7(ref points, ref rows, null);
+        Tessellate(ref points, ref rows, null);
 
         StringBuilder builder = new StringBuilder();
         for (int index = 0; index < points.Count; index += 2)
@@ -163,7 +163,7 @@ internal sealed class ArcEntity : ShapeBase
     /// Adds segments counterclockwise from start to end as point pairs, with one row entry per
     /// point so both lists stay the same length.
     /// </summary>
-    public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
+    public override void Tessellate(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
     {
         Vector2 startVector = Start - Center;
         Vector2 endVector = End - Center;

@@ -211,7 +211,7 @@ internal sealed class BezierCurve : ShapeBase
     /// Adds line segments approximating the curve from t = 0 to t = 1
     /// </summary>
     //==========================================================================================
-    public override void __nadd720af54d72d113effdef7(ref List<Vector2> e, ref List<int> o, BoundingBox @as)
+    public override void Tessellate(ref List<Vector2> e, ref List<int> o, BoundingBox @as)
     {
         // Fifty segments of 0.02 each; the half-step margin stops floating-point drift from adding
         // a 51st segment.
@@ -289,7 +289,7 @@ internal sealed class BezierCurve : ShapeBase
         List<int> list2 = new List<int>();
 
         // A null bounding box is passed, which the segment method does not read.
-        __nadd720af54d72d113effdef7(ref list, ref list2, null);
+        Tessellate(ref list, ref list2, null);
 
         System.Text.StringBuilder c6 = new System.Text.StringBuilder();
 

@@ -54,7 +54,7 @@ internal sealed class CoordinateValue : ShapeBase
         bounds.Expand(this.Point);
     }
 
-    public override void __nadd720af54d72d113effdef7(ref List<Vector2> vertices, ref List<int> indices, BoundingBox bounds)
+    public override void Tessellate(ref List<Vector2> vertices, ref List<int> indices, BoundingBox bounds)
     {
     }
 

@@ -42,7 +42,7 @@ internal sealed class DrawingGroup : ShapeBase
     {
     }
 
-    public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
+    public override void Tessellate(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
     {
     }
 

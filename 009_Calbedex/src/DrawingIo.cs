@@ -365,7 +365,7 @@ public class DrawingIo
                     EllipticArc arc = EllipticArc.FromStrings(parts);
                     List<Vector2> points = new List<Vector2>();
                     List<int> indices = new List<int>();
-                    arc.__nadd720af54d72d113effdef7(ref points, ref indices, null);
+                    arc.Tessellate(ref points, ref indices, null);
                     // Elliptic arcs and Béziers are kept if any tessellated point lies in the
                     // window. Lines and arcs require both ends to be inside.
                     foreach (Vector2 point in points)
@@ -393,7 +393,7 @@ public class DrawingIo
                     BezierCurve curve = BezierCurve.Parse(parts);
                     List<Vector2> points = new List<Vector2>();
                     List<int> indices = new List<int>();
-                    curve.__nadd720af54d72d113effdef7(ref points, ref indices, null);
+                    curve.Tessellate(ref points, ref indices, null);
                     foreach (Vector2 point in points)
                     {
                         if (IsInside(lowerBound, upperBound, point))
@@ -567,7 +567,7 @@ public class DrawingIo
             {
                 List<Vector2> points = new List<Vector2>();
                 List<int> indices = new List<int>();
-                arc.__nadd720af54d72d113effdef7(ref points, ref indices, null);
+                arc.Tessellate(ref points, ref indices, null);
                 if (points.Count == 0)
                 {
                     continue;

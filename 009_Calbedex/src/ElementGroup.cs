@@ -65,11 +65,11 @@ internal sealed class ElementGroup : ShapeBase
     /// The same point and index lists are passed by reference to each child, so children append in
     /// turn.
     /// </summary>
-    public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
+    public override void Tessellate(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
     {
         foreach (ShapeBase child in Children)
         {
-            child.__nadd720af54d72d113effdef7(ref points, ref indices, bounds);
+            child.Tessellate(ref points, ref indices, bounds);
         }
     }
 

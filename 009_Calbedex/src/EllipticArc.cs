@@ -44,7 +44,7 @@ internal sealed class EllipticArc : ShapeBase
         List<int> rows = new List<int>();
         // Tessellate emits points in pairs, so the loop below steps by two and reads i and i+1 as
         // the ends of one segment.
-        this.__nadd720af54d72d113effdef7(ref points, ref rows, null);
+        this.Tessellate(ref points, ref rows, null);
         StringBuilder builder = new StringBuilder();
         for (int i = 0; i < points.Count; i += 2)
         {
@@ -191,7 +191,7 @@ internal sealed class EllipticArc : ShapeBase
         return new EllipticArc(Vector2.Parse(element.Attribute(StringTable.Get(1874093805)).Value), double.Parse(element.Attribute(StringTable.Get(1874176824)).Value, Cultures.Invariant), double.Parse(element.Attribute(StringTable.Get(1874176788)).Value, Cultures.Invariant), double.Parse(element.Attribute(StringTable.Get(1874176774)).Value, Cultures.Invariant), double.Parse(element.Attribute(StringTable.Get(1874176810)).Value, Cultures.Invariant), double.Parse(element.Attribute(StringTable.Get(1874176732)).Value, Cultures.Invariant), row, column);
     }
 
-    public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
+    public override void Tessellate(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
     {
         // Angles are mirrored through π, so the walk runs from π minus EndAngle up to π minus
         // StartAngle.

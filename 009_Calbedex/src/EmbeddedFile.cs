@@ -35,7 +35,7 @@ public sealed class EmbeddedFile : ShapeBase
     {
     }
 
-    public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
+    public override void Tessellate(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
     {
     }
 

@@ -104,7 +104,7 @@ public sealed class Glyph : ShapeBase
                 _section[i] = _section[i].RotatedAround(_angle, _center);
     }
 
-    public override void __nadd720af54d72d113effdef7(ref List<Vector2> _crv, ref List<int> _flg, BoundingBox _bounds)
+    public override void Tessellate(ref List<Vector2> _crv, ref List<int> _flg, BoundingBox _bounds)
     {
     }
 

@@ -57,7 +57,7 @@ internal sealed class LineSegment : ShapeBase
         EndPoint = EndPoint.RotatedAround(angle, center);
     }
 
-    public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
+    public override void Tessellate(ref List<Vector2> points, ref List<int> rows, BoundingBox bounds)
     {
         points.Add(StartPoint);
         points.Add(EndPoint);

@@ -113,7 +113,7 @@ internal sealed class LinkAnnotation : ShapeBase
     {
     }
 
-    public override void __nadd720af54d72d113effdef7(ref List<Vector2> vertices, ref List<int> indices, BoundingBox bounds)
+    public override void Tessellate(ref List<Vector2> vertices, ref List<int> indices, BoundingBox bounds)
     {
     }
 

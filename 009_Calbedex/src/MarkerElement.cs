@@ -104,7 +104,7 @@ internal sealed class MarkerElement : ShapeBase
 		bounds.Expand(end.XY);
 	}
 
-	public override void __nadd720af54d72d113effdef7(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
+	public override void Tessellate(ref List<Vector2> points, ref List<int> indices, BoundingBox bounds)
 	{
 	}
 

@@ -69,7 +69,7 @@ internal sealed partial class Mesh2 : ShapeBase
       extents.Expand(extt);
    }
 
-   public override void __nadd720af54d72d113effdef7(ref List<Vector2> stack, ref List<int> _id, BoundingBox extents)
+   public override void Tessellate(ref List<Vector2> stack, ref List<int> _id, BoundingBox extents)
    {
       // Only vertices referenced by edges are added, once per edge end, each tagged with Row.
       foreach (int a in Edges)

@@ -499,7 +499,7 @@ internal sealed class PageExporter
         {
             List<Vector2> points = new List<Vector2> { };
             List<int> rows = new List<int> { };
-            ellipticArc.__nadd720af54d72d113effdef7(ref points, ref rows, new BoundingBox());
+            ellipticArc.Tessellate(ref points, ref rows, new BoundingBox());
             // The flattened points come in pairs, each pair making one line segment, so an odd
             // count would index past the end.
             for (int index = 0; index < points.Count; index += 2)

@@ -516,7 +516,7 @@ internal sealed class PathFile
                             if (segmentPoints.Count == 0)
                             {
                                 segmentPoints = new List<Vector2>();
-                                shape.__nadd720af54d72d113effdef7(ref segmentPoints, ref indices, null);
+                                shape.Tessellate(ref segmentPoints, ref indices, null);
                                 if (segmentPoints.Count < 2)
                                 {
                                     segmentPoints.Clear();
@@ -535,7 +535,7 @@ internal sealed class PathFile
                             {
                                 List<Vector2> previous = segmentPoints;
                                 segmentPoints = new List<Vector2>();
-                                shape.__nadd720af54d72d113effdef7(ref segmentPoints, ref indices, null);
+                                shape.Tessellate(ref segmentPoints, ref indices, null);
                                 if (segmentPoints.Count < 2)
                                 {
                                     segmentPoints = previous;

@@ -20,7 +20,7 @@ public abstract class ShapeBase
 	public abstract void WriteNumber( double value );
 	public abstract void RotateAround( double value, Vector2 position );
 	public abstract void InitializeContext( BoundingBox box );
-	public abstract void __nadd720af54d72d113effdef7( ref List<Vector2> points, ref List<int> indices, BoundingBox box );
+	public abstract void Tessellate( ref List<Vector2> points, ref List<int> indices, BoundingBox box );
 	public abstract XElement ToXElement( bool flag, int indent );
 	public abstract bool IsValid();
 

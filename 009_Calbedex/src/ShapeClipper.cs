@@ -316,7 +316,7 @@ internal static class ShapeClipper
     {
         var points = new List<Vector2>();
         var rows = new List<int>();
-        arc.__nadd720af54d72d113effdef7(ref points, ref rows, clipBox);
+        arc.Tessellate(ref points, ref rows, clipBox);
         var shapes = new List<ShapeBase>();
         for (int i = 0; i < points.Count - 1; i += 2)
         {

@@ -723,7 +723,7 @@ internal sealed partial class ToolRunner : ProcessHelper
                             list3 = new List<Vector2>();
                             // The arc is tessellated against the sheet bounds, and only every
                             // second point of the result is written.
-                            arc.__nadd720af54d72d113effdef7(ref list3, ref list2, sheetBounds);
+                            arc.Tessellate(ref list3, ref list2, sheetBounds);
                             writer.Write(StringTable.Get(1874133675) + text + StringTable.Get(1874120500) + arc.Row.ToString() + StringTable.Get(1874120500) + 0.ToString() + StringTable.Get(1874120500) + 0.ToString() + StringTable.Get(1874120500) + 0.ToString(), CultureInfo.InvariantCulture);
                             for (int l = 0; l < list3.Count; l += 2)
                             {
@@ -742,7 +742,7 @@ internal sealed partial class ToolRunner : ProcessHelper
 
                             list2 = new List<int>();
                             list3 = new List<Vector2>();
-                            ellipticArc.__nadd720af54d72d113effdef7(ref list3, ref list2, sheetBounds);
+                            ellipticArc.Tessellate(ref list3, ref list2, sheetBounds);
                             writer.Write(StringTable.Get(1874133675) + text + StringTable.Get(1874120500) + ellipticArc.Row.ToString() + StringTable.Get(1874120500) + 0.ToString() + StringTable.Get(1874120500) + 0.ToString() + StringTable.Get(1874120500) + 0.ToString(), CultureInfo.InvariantCulture);
                             for (int m = 0; m < list3.Count; m += 2)
                             {
