@@ -53,7 +53,7 @@ internal sealed partial class CompositeNode2 : EquatableEntity
   /// Appends a single EmptyRule only when none is present, so calling this twice adds no second
   /// one.
   /// </summary>
-  public sealed override IValueKey __n0af36c2edee2ff12b80959e8()
+  public sealed override IValueKey MakeNullable()
   {
     IValueKey[] items = new EmptyRule[1]{ new EmptyRule() };
     return !this.Items.Any<IValueKey>(item => item is EmptyRule) ? (IValueKey) new CompositeNode2(this.Items.Concat<IValueKey>((IEnumerable<IValueKey>) items).ToArray<IValueKey>()) : (IValueKey) this;

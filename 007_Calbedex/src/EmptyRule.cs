@@ -14,7 +14,7 @@ internal sealed class EmptyRule : EquatableEntity
     public sealed override IValueKey Normalize() =>
         throw new InvalidOperationException(ResourceStringLoader.LookupString(1372490573));
 
-    public sealed override IValueKey __n0af36c2edee2ff12b80959e8() => this;
+    public sealed override IValueKey MakeNullable() => this;
 
     public sealed override bool IsValid() => true;
 }

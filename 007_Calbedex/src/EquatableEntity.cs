@@ -28,9 +28,9 @@ internal abstract class EquatableEntity : IValueKey, System.IEquatable<IValueKey
 
     public abstract IValueKey Normalize();
 
-    public abstract IValueKey __n0af36c2edee2ff12b80959e8();
+    public abstract IValueKey MakeNullable();
 
-    IValueKey IValueKey.Clone() => __n0af36c2edee2ff12b80959e8();
+    IValueKey IValueKey.Clone() => MakeNullable();
 
     public abstract bool IsValid();
 }

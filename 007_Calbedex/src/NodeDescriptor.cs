@@ -17,7 +17,7 @@ internal sealed class NodeDescriptor : EquatableEntity
         return this;
     }
 
-    public override IValueKey __n0af36c2edee2ff12b80959e8()
+    public override IValueKey MakeNullable()
     {
         // Pairs this descriptor with an EmptyRule in a two-part composite.
         return new CompositeNode2(new IValueKey[2]

@@ -43,7 +43,7 @@ internal sealed class NodePair : EquatableEntity
   /// Wraps this pair with an EmptyRule. The two items differ, so the composite constructor's count
   /// check passes.
   /// </summary>
-  public sealed override IValueKey __n0af36c2edee2ff12b80959e8() => (IValueKey) new CompositeNode2(new IValueKey[2]
+  public sealed override IValueKey MakeNullable() => (IValueKey) new CompositeNode2(new IValueKey[2]
   {
     (IValueKey) this,
     (IValueKey) new EmptyRule()

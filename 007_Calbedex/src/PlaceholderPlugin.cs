@@ -18,7 +18,7 @@ internal sealed class PlaceholderPlugin : EquatableEntity
     /// <summary>
     /// Pairs this entry with an EmptyRule inside a CompositeNode2.
     /// </summary>
-    public sealed override IValueKey __n0af36c2edee2ff12b80959e8()
+    public sealed override IValueKey MakeNullable()
     {
         var commands = new IValueKey[2]
         {

@@ -22,7 +22,7 @@ internal sealed class PluginDescriptor : EquatableEntity
 		return this;
 	}
 
-	public sealed override IValueKey __n0af36c2edee2ff12b80959e8()
+	public sealed override IValueKey MakeNullable()
 	{
 		IValueKey[] array = new IValueKey[2];
 		array[0] = this;

@@ -23,7 +23,7 @@ internal sealed class RootNode : EquatableEntity
 	/// <summary>
 	/// Combines this node with an EmptyRule into a two-item composite.
 	/// </summary>
-	public sealed override IValueKey __n0af36c2edee2ff12b80959e8()
+	public sealed override IValueKey MakeNullable()
 	{
 		IValueKey[] values = new IValueKey[2] { this, new EmptyRule() };
 		return new CompositeNode2(values);
