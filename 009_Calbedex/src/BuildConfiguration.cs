@@ -278,7 +278,7 @@ public sealed class BuildConfiguration
             ConfigProvider provider = ConfigFactory();
             if (provider != null)
             {
-                string url = provider.__nd25c00d578e2c4ef91e77370();
+                string url = provider.GetServiceUrl();
                 if (!string.IsNullOrEmpty(url))
                 {
                     return url;
@@ -323,7 +323,7 @@ public sealed class BuildConfiguration
             ConfigProvider provider = ConfigFactory();
             if (provider != null)
             {
-                string hash = provider.__n0bc33e1f15813e4c479e151c();
+                string hash = provider.GetBuildHash();
                 if (!string.IsNullOrEmpty(hash))
                 {
                     return hash;

@@ -5,9 +5,9 @@
 /// </summary>
 public interface ConfigProvider
 {
-    string __nd25c00d578e2c4ef91e77370();
+    string GetServiceUrl();
 
-    string __n0bc33e1f15813e4c479e151c();
+    string GetBuildHash();
 
     /// <summary>
     /// The data source of the user's current project on the user's server, or null when there is
