@@ -46,7 +46,7 @@ public class ParameterValueConverter : XmlDataSerializer
     /// <summary>
     /// Replaces nullable and date types by plain types and fills in values for nulls.
     /// </summary>
-    public override void __n3c39e2caac428d40960701d0(ref Type e, ref object o)
+    public override void PrepareValue(ref Type e, ref object o)
     {
         if (e == typeof(string))
         {

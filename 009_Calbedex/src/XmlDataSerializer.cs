@@ -37,7 +37,7 @@ public partial class XmlDataSerializer
     /// <summary>
     /// Applied to every value before it is written; overrides may change both type and value.
     /// </summary>
-    public virtual void __n3c39e2caac428d40960701d0(ref Type e, ref object o)
+    public virtual void PrepareValue(ref Type e, ref object o)
     {
     }
 
@@ -53,7 +53,7 @@ public partial class XmlDataSerializer
             type = value.GetType();
         }
 
-        __n3c39e2caac428d40960701d0(ref type, ref value);
+        PrepareValue(ref type, ref value);
         Type plain = Nullable.GetUnderlyingType(type) ?? type;
         if (plain == typeof(byte[]))
         {
