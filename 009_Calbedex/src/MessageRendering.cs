@@ -4,7 +4,7 @@
 /// </summary>
 internal static class MessageRendering
 {
-    public static string __n9d5c12c5c74aad3832486654(this MessageCatalog.IMessage message)
+    public static string GetDisplayText(this MessageCatalog.IMessage message)
     {
         return message.Render();
     }
