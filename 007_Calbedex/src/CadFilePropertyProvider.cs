@@ -5,7 +5,7 @@ using System.Linq;
 internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
     private static BoxPropertyInfo CreateDefaultEntryInfo() {
         BoxPropertyInfo info = new BoxPropertyInfo {
-            Name = MessageFactory.tit.__na2363d55c367d021a4b87fa2(),
+            Name = MessageFactory.tit.ToLocalizedText(),
             Guid = string.Empty
         };
         info.mnb(ResourceStringLoader.LookupString(1372567509));
@@ -13,7 +13,7 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
     }
 
     public override string GetHandlerName() {
-        return MessageFactory.tiu.__na2363d55c367d021a4b87fa2();
+        return MessageFactory.tiu.ToLocalizedText();
     }
 
     public override EntityId GetDefinitionId() {
@@ -332,7 +332,7 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
         // Any base failure is replaced by this handler's single message, discarding the base
         // reason.
         if (!flag)
-            propertyErrorReason = MessageFactory.tiv.__na2363d55c367d021a4b87fa2();
+            propertyErrorReason = MessageFactory.tiv.ToLocalizedText();
         return flag;
     }
 }

@@ -27,7 +27,7 @@ internal sealed class CustomButtonPlugin : ICustomButtonProvider
         pluginWeb_CustomButton.Icon = ResourceStringLoader.LookupString(1372578144);
         // Fixed priority 1 places this button against other custom buttons by sort order.
         pluginWeb_CustomButton.SortPriority = 1;
-        pluginWeb_CustomButton.Name = MessageFactory.tds.__na2363d55c367d021a4b87fa2();
+        pluginWeb_CustomButton.Name = MessageFactory.tds.ToLocalizedText();
         pluginWeb_CustomButton.Placement = ButtonPlacement.Default;
         return pluginWeb_CustomButton;
     }

@@ -17,7 +17,7 @@ internal sealed class CustomButtonProvider : ICustomButtonProvider
         // The id, icon and placement are fixed. A sort priority of 10 orders this button among the
         // other custom buttons.
         pluginWeb_CustomButton.Id = ResourceStringLoader.LookupString(1372578284);
-        pluginWeb_CustomButton.Name = MessageFactory.tfz.__na2363d55c367d021a4b87fa2();
+        pluginWeb_CustomButton.Name = MessageFactory.tfz.ToLocalizedText();
         pluginWeb_CustomButton.Placement = ButtonPlacement.jw;
         pluginWeb_CustomButton.Icon = ResourceStringLoader.LookupString(1372583873);
         pluginWeb_CustomButton.SortPriority = 10;

@@ -128,7 +128,7 @@ internal sealed class DisciplineSyncHandler : IValueSourceProvider
         {
             message = ResourceStringLoader.LookupString(1372584073);
             var toSend = MessageBoxOptions.Cancel;
-            toSend.SetDetails(MessageFactory.tga.__na2363d55c367d021a4b87fa2());
+            toSend.SetDetails(MessageFactory.tga.ToLocalizedText());
             DialogServiceProxy.ShowMessage(toSend);
             return false;
         }

@@ -13,14 +13,14 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
     {
     }
 
-    internal static string newEntryKey = MessageFactory.tfn.__n99fb9bd43b6d50f1eea21db8().GetHashCode().ToString();
+    internal static string newEntryKey = MessageFactory.tfn.ToDisplayText().GetHashCode().ToString();
     internal static BoxPropertyDropdownEntry newEntry = new BoxPropertyDropdownEntry
     {
         Id = ResourceStringLoader.LookupString(1372556804),
         Key = newEntryKey,
-        DisplayValue = MessageFactory.tfn.__na2363d55c367d021a4b87fa2(),
+        DisplayValue = MessageFactory.tfn.ToLocalizedText(),
         HeadlineGroupId = 2,
-        HeadlineGroupName = MessageFactory.tfs.__na2363d55c367d021a4b87fa2()
+        HeadlineGroupName = MessageFactory.tfs.ToLocalizedText()
     };
 
     internal static FileMappingState GetMappingState(BoxPropertyDropdownEntry e, MappingKind packageType)
@@ -135,7 +135,7 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
                 string.Format(ResourceStringLoader.LookupString(1372553715), file.GetCategory(), file.GetModifiedAt()),
                 boxFolderData.mch(),
                 1,
-                MessageFactory.tfp.__na2363d55c367d021a4b87fa2());
+                MessageFactory.tfp.ToLocalizedText());
             entries.Add(entry);
         }
         return entries;
@@ -158,9 +158,9 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
                 Key = value,
                 DisplayValue = boxData.GetDescriptionText(),
                 HeadlineGroupId = 3,
-                HeadlineGroupName = MessageFactory.tfq.__na2363d55c367d021a4b87fa2(),
+                HeadlineGroupName = MessageFactory.tfq.ToLocalizedText(),
                 IsDisabled = isDisabled,
-                Details = isDisabled ? MessageFactory.tft.__na2363d55c367d021a4b87fa2() : MessageFactory.tfr.__na2363d55c367d021a4b87fa2()
+                Details = isDisabled ? MessageFactory.tft.ToLocalizedText() : MessageFactory.tfr.ToLocalizedText()
             };
             return entry;
         }).ToList();

@@ -82,7 +82,7 @@ internal sealed partial class LevelMappingService : ILevelMappingBuilder
             }
             else if (!levels.Exists(level => level.GetCode() == mapping.CalbedexLevels.SelectedEntry.Id))
             {
-                report.AppendLine(MessageFactory.FromStringTwo(mapping.CalbedexLevels.SelectedEntry.DisplayValue).__na2363d55c367d021a4b87fa2());
+                report.AppendLine(MessageFactory.FromStringTwo(mapping.CalbedexLevels.SelectedEntry.DisplayValue).ToLocalizedText());
             }
         }
         return report;

@@ -31,10 +31,10 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 	{
 		// The key is the hash code of a message string, so it holds only within one process run.
 		// Compare keys only against keys made in the same session, never against stored ones.
-		int key = MessageFactory.tfv.__n99fb9bd43b6d50f1eea21db8().GetHashCode();
+		int key = MessageFactory.tfv.ToDisplayText().GetHashCode();
 		BoxPropertyDropdownEntry entry = new BoxPropertyDropdownEntry
 		{
-			DisplayValue = MessageFactory.tfv.__na2363d55c367d021a4b87fa2(),
+			DisplayValue = MessageFactory.tfv.ToLocalizedText(),
 			Key = key.ToString(),
 			Id = null
 		};
@@ -43,10 +43,10 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 
 	public static BoxPropertyDropdownEntry CreateNewLevelEntry()
 	{
-		int key = MessageFactory.tfw.__n99fb9bd43b6d50f1eea21db8().GetHashCode();
+		int key = MessageFactory.tfw.ToDisplayText().GetHashCode();
 		BoxPropertyDropdownEntry entry = new BoxPropertyDropdownEntry
 		{
-			DisplayValue = MessageFactory.tfw.__na2363d55c367d021a4b87fa2(),
+			DisplayValue = MessageFactory.tfw.ToLocalizedText(),
 			Key = key.ToString(),
 			Id = null
 		};

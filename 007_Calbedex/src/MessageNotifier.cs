@@ -18,27 +18,27 @@ public sealed class MessageNotifier
   public void ReportAlpha()
   {
     // 10000 is passed as the duration argument in every preset report.
-    this.notify(MessageFactory.tgt.__na2363d55c367d021a4b87fa2(), MessageNotifier.NotificationLevel.info, 10000);
+    this.notify(MessageFactory.tgt.ToLocalizedText(), MessageNotifier.NotificationLevel.info, 10000);
   }
 
   public void ReportBeta()
   {
-    this.notify(MessageFactory.tgu.__na2363d55c367d021a4b87fa2(), MessageNotifier.NotificationLevel.info, 10000);
+    this.notify(MessageFactory.tgu.ToLocalizedText(), MessageNotifier.NotificationLevel.info, 10000);
   }
 
   public void ReportWithLevel(MessageNotifier.NotificationLevel level)
   {
-    this.notify(MessageFactory.tdd.__na2363d55c367d021a4b87fa2(), level, 10000);
+    this.notify(MessageFactory.tdd.ToLocalizedText(), level, 10000);
   }
 
   public void ReportGamma()
   {
-    this.notify(MessageFactory.tgv.__na2363d55c367d021a4b87fa2(), MessageNotifier.NotificationLevel.info, 10000);
+    this.notify(MessageFactory.tgv.ToLocalizedText(), MessageNotifier.NotificationLevel.info, 10000);
   }
 
   public void ReportDelta()
   {
-    this.notify(MessageFactory.tgw.__na2363d55c367d021a4b87fa2(), MessageNotifier.NotificationLevel.info, 10000);
+    this.notify(MessageFactory.tgw.ToLocalizedText(), MessageNotifier.NotificationLevel.info, 10000);
   }
 
   public enum NotificationLevel

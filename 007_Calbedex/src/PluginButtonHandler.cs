@@ -19,7 +19,7 @@ internal sealed class PluginButtonHandler : ICustomButtonProvider
         var button = new PluginWeb_CustomButton();
         button.Id = ResourceStringLoader.LookupString(1372578245);
         button.Icon = ResourceStringLoader.LookupString(1372578237);
-        button.Name = MessageFactory.tdr.__na2363d55c367d021a4b87fa2();
+        button.Name = MessageFactory.tdr.ToLocalizedText();
         button.Placement = ButtonPlacement.ClientInfo;
         // Orders this button among the other client info buttons.
         button.SortPriority = 3;

@@ -141,7 +141,7 @@ internal abstract class PluginPropertyHandler
     {
         if (property.IsRequired && string.IsNullOrEmpty(GetFileValue(file)))
         {
-            message = MessageFactory.FromStringSlotOne(GetHandlerName()).__na2363d55c367d021a4b87fa2();
+            message = MessageFactory.FromStringSlotOne(GetHandlerName()).ToLocalizedText();
             return false;
         }
 

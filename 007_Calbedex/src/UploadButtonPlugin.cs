@@ -32,7 +32,7 @@ internal sealed class UploadButtonPlugin : ICustomButtonProvider
 		return new PluginWeb_CustomButton
 		{
 			Id = ResourceStringLoader.LookupString(1372581383),
-			Name = MessageFactory.Resources2.__na2363d55c367d021a4b87fa2(),
+			Name = MessageFactory.Resources2.ToLocalizedText(),
 			Icon = ResourceStringLoader.LookupString(1372578303),
 			Placement = ButtonPlacement.ObjectMenu,
 			SortPriority = 5

@@ -49,7 +49,7 @@ public sealed class UploadDialogPresenter : PresenterBase
             MessageBoxButton2 okButton = new MessageBoxButton2
             {
                 uni = default(ButtonType),
-                unh = MessageFactory.Current2.__na2363d55c367d021a4b87fa2(),
+                unh = MessageFactory.Current2.ToLocalizedText(),
                 unj = () => { }
             };
             DialogServiceProxy.ShowMessage(

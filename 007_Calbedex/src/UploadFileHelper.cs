@@ -23,7 +23,7 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
         Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton button = new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton() {
             Id = ResourceStringLoader.LookupString(1372578188),
             Icon = ResourceStringLoader.LookupString(1372578144),
-            Name = MessageFactory.tds.__na2363d55c367d021a4b87fa2(),
+            Name = MessageFactory.tds.ToLocalizedText(),
             Placement = ButtonPlacement.DataCard,
             SortPriority = 1
         };

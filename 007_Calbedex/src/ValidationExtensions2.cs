@@ -190,7 +190,7 @@ internal static class ValidationExtensions2
     {
         // A null list throws here. Example: with minAmount 2, a list of 2 passes and a list of 1
         // fails.
-        return ruleBuilder.Must(list => list.Count >= minAmount).WithMessage(MessageFactory.Templates.__na2363d55c367d021a4b87fa2());
+        return ruleBuilder.Must(list => list.Count >= minAmount).WithMessage(MessageFactory.Templates.ToLocalizedText());
     }
 
     /// <summary>

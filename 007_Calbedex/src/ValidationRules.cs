@@ -112,17 +112,17 @@ internal sealed class ValidationRules : ValidatorBase<LinkedItem>
         {
             // The three keys apply different MessageFactory slot conversions to the same item
             // name.
-            return MessageFactory.FromStringSlotTwo(item.Name).__na2363d55c367d021a4b87fa2();
+            return MessageFactory.FromStringSlotTwo(item.Name).ToLocalizedText();
         }
 
         internal string ToFirstKey(LinkedItem item)
         {
-            return MessageFactory.FromStringSlotThree(item.Name).__na2363d55c367d021a4b87fa2();
+            return MessageFactory.FromStringSlotThree(item.Name).ToLocalizedText();
         }
 
         internal string ToSecondKey(LinkedItem item)
         {
-            return MessageFactory.FromStringSlotFour(item.Name).__na2363d55c367d021a4b87fa2();
+            return MessageFactory.FromStringSlotFour(item.Name).ToLocalizedText();
         }
     }
 
