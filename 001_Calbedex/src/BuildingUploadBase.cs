@@ -280,12 +280,12 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
 
     private static string tc_gbc()
     {
-        return ErrorCatalog.gbc.__n69870cf9a9fb0678198a5ad2();
+        return ErrorCatalog.gbc.Render();
     }
 
     private static string tc_gbb()
     {
-        return ErrorCatalog.gbb.__n69870cf9a9fb0678198a5ad2();
+        return ErrorCatalog.gbb.Render();
     }
 
     protected Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BuildingModel CreateInitialModel()

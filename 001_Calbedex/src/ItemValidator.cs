@@ -33,12 +33,12 @@ internal sealed class ItemValidator : ValidatorBase<DrawingFile>
 
 		internal string GetDisplayName(DrawingFile file)
 		{
-			return ErrorCatalog.gbo.__n69870cf9a9fb0678198a5ad2();
+			return ErrorCatalog.gbo.Render();
 		}
 
 		internal string GetErrorMessage(DrawingFile file)
 		{
-			return ErrorCatalog.gbo.__n69870cf9a9fb0678198a5ad2();
+			return ErrorCatalog.gbo.Render();
 		}
 
 		internal bool IsNotEmptyString(string text)
@@ -57,7 +57,7 @@ internal sealed class ItemValidator : ValidatorBase<DrawingFile>
 		{
 			// The message carries both the file name and its category.
 			string name = file.Name;
-			return ErrorCatalog.gcs(name, file.Category).__n69870cf9a9fb0678198a5ad2();
+			return ErrorCatalog.gcs(name, file.Category).Render();
 		}
 	}
 }

@@ -28,10 +28,10 @@ internal sealed class LevelMapper : IRevisionProvider
 
 	public static CAD_DropdownEntry NewLevelEntry()
 	{
-		int key_new = ErrorCatalog.gaz.__n2dff32ebb8c2c223c5db24a8().GetHashCode();
+		int key_new = ErrorCatalog.gaz.ToText().GetHashCode();
 		return new CAD_DropdownEntry
 		{
-			DisplayValue = ErrorCatalog.gaz.__n69870cf9a9fb0678198a5ad2(),
+			DisplayValue = ErrorCatalog.gaz.Render(),
 			Key = key_new.ToString(),
 			Id = null
 		};
@@ -39,10 +39,10 @@ internal sealed class LevelMapper : IRevisionProvider
 
 	public static CAD_DropdownEntry RemoveLevelEntry()
 	{
-		int key_newEntity = ErrorCatalog.gba.__n2dff32ebb8c2c223c5db24a8().GetHashCode();
+		int key_newEntity = ErrorCatalog.gba.ToText().GetHashCode();
 		return new CAD_DropdownEntry
 		{
-			DisplayValue = ErrorCatalog.gba.__n69870cf9a9fb0678198a5ad2(),
+			DisplayValue = ErrorCatalog.gba.Render(),
 			Key = key_newEntity.ToString(),
 			Id = null
 		};

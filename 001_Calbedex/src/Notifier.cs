@@ -30,12 +30,12 @@ public sealed class Notifier
 
 	public void ShowDefaultInfo()
 	{
-		notify(ErrorCatalog.gbv.__n69870cf9a9fb0678198a5ad2(), NotificationKind.info, 10000);
+		notify(ErrorCatalog.gbv.Render(), NotificationKind.info, 10000);
 	}
 
 	public void ShowSecondaryInfo()
 	{
-		notify(ErrorCatalog.gbw.__n69870cf9a9fb0678198a5ad2(), NotificationKind.info, 10000);
+		notify(ErrorCatalog.gbw.Render(), NotificationKind.info, 10000);
 	}
 
 	/// <summary>
@@ -44,16 +44,16 @@ public sealed class Notifier
 	/// </summary>
 	public void ShowWithKind(NotificationKind kind)
 	{
-		notify(ErrorCatalog.fzo.__n69870cf9a9fb0678198a5ad2(), kind, 10000);
+		notify(ErrorCatalog.fzo.Render(), kind, 10000);
 	}
 
 	public void ShowThirdInfo()
 	{
-		notify(ErrorCatalog.gbx.__n69870cf9a9fb0678198a5ad2(), NotificationKind.info, 10000);
+		notify(ErrorCatalog.gbx.Render(), NotificationKind.info, 10000);
 	}
 
 	public void ShowFourthInfo()
 	{
-		notify(ErrorCatalog.gby.__n69870cf9a9fb0678198a5ad2(), NotificationKind.info, 10000);
+		notify(ErrorCatalog.gby.Render(), NotificationKind.info, 10000);
 	}
 }

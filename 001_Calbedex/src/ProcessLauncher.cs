@@ -31,8 +31,8 @@ internal static class ProcessLauncher
             // A deprecated version still runs unless the user accepts the update, since opening
             // the link is the only path that returns false here.
             case VersionStatus.Deprecated:
-                string caption = ErrorCatalog.gdc(ErrorCatalog.gbj, ErrorCatalog.gbl).__n69870cf9a9fb0678198a5ad2();
-                string text = ErrorCatalog.gbk.__n69870cf9a9fb0678198a5ad2();
+                string caption = ErrorCatalog.gdc(ErrorCatalog.gbj, ErrorCatalog.gbl).Render();
+                string text = ErrorCatalog.gbk.Render();
                 var dialogResult = StoreGateway.QueryValue(caption, text, MessageButtons.OKCancel, MessageIcon.Exclamation);
                 if (!dialogResult.Equals(DialogResult2.OK) || string.IsNullOrEmpty(downloadUrl))
                 {
@@ -44,8 +44,8 @@ internal static class ProcessLauncher
             // the link.
             case VersionStatus.Unsupported:
                 {
-                    string caption5 = ErrorCatalog.gdc(ErrorCatalog.gcn(version), ErrorCatalog.gbl).__n69870cf9a9fb0678198a5ad2();
-                    string text5 = ErrorCatalog.gbm.__n69870cf9a9fb0678198a5ad2();
+                    string caption5 = ErrorCatalog.gdc(ErrorCatalog.gcn(version), ErrorCatalog.gbl).Render();
+                    string text5 = ErrorCatalog.gbm.Render();
                     var dialogResult5 = StoreGateway.QueryValue(caption5, text5, MessageButtons.OKCancel, MessageIcon.Exclamation);
                     if (dialogResult5.Equals(DialogResult2.OK) && !string.IsNullOrEmpty(downloadUrl))
                     {
@@ -57,8 +57,8 @@ internal static class ProcessLauncher
             // the add-in stops.
             case VersionStatus.NoConfig:
                 {
-                    string text6 = ErrorCatalog.gbn.__n69870cf9a9fb0678198a5ad2();
-                    string caption6 = ErrorCatalog.fzq.__n69870cf9a9fb0678198a5ad2();
+                    string text6 = ErrorCatalog.gbn.Render();
+                    string caption6 = ErrorCatalog.fzq.Render();
                     StoreGateway.QueryValue(text6, caption6, MessageButtons.OK, MessageIcon.Exclamation);
                     return false;
                 }

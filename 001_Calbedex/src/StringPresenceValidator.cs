@@ -11,6 +11,6 @@ internal sealed class StringPresenceValidator : ValidatorBase<string>
 
     private static string Normalize(string message)
     {
-        return ErrorCatalog.gda(message).__n69870cf9a9fb0678198a5ad2();
+        return ErrorCatalog.gda(message).Render();
     }
 }

@@ -646,38 +646,38 @@ internal sealed class UploadController
         }
         catch (XmlApiClientBase.CancelError ex)
         {
-            FileLogger.Error(ErrorCatalog.gac.__n2dff32ebb8c2c223c5db24a8(), ex);
+            FileLogger.Error(ErrorCatalog.gac.ToText(), ex);
             MessageBoxCommands.MessageBoxButtonDefinition okButton = new MessageBoxCommands.MessageBoxButtonDefinition()
             {
                 ButtonKind = MessageBoxCommands.MessageBoxButtons2.Primary,
                 ButtonLabel = Localizer.Translate(StringResolver.Resolve(539597087)),
                 ClickAction = () => { }
             };
-            StoreGateway.ShowMessage(ErrorCatalog.fzp.__n69870cf9a9fb0678198a5ad2(), ErrorCatalog.gac.__n2dff32ebb8c2c223c5db24a8(), MessageBoxCommands.MessageBoxButtons.Error, () => { }, new MessageBoxCommands.MessageBoxButtonDefinition[] { okButton });
+            StoreGateway.ShowMessage(ErrorCatalog.fzp.Render(), ErrorCatalog.gac.ToText(), MessageBoxCommands.MessageBoxButtons.Error, () => { }, new MessageBoxCommands.MessageBoxButtonDefinition[] { okButton });
             return false;
         }
         catch (XmlApiClientBase.NetworkFault ex)
         {
-            FileLogger.Error(ErrorCatalog.gae.__n2dff32ebb8c2c223c5db24a8(), ex);
+            FileLogger.Error(ErrorCatalog.gae.ToText(), ex);
             MessageBoxCommands.MessageBoxButtonDefinition okButton = new MessageBoxCommands.MessageBoxButtonDefinition()
             {
                 ButtonKind = MessageBoxCommands.MessageBoxButtons2.Primary,
                 ButtonLabel = Localizer.Translate(StringResolver.Resolve(539597087)),
                 ClickAction = () => { }
             };
-            StoreGateway.ShowMessage(ErrorCatalog.fzp.__n69870cf9a9fb0678198a5ad2(), ErrorCatalog.gae.__n2dff32ebb8c2c223c5db24a8(), MessageBoxCommands.MessageBoxButtons.Error, () => { }, new MessageBoxCommands.MessageBoxButtonDefinition[] { okButton });
+            StoreGateway.ShowMessage(ErrorCatalog.fzp.Render(), ErrorCatalog.gae.ToText(), MessageBoxCommands.MessageBoxButtons.Error, () => { }, new MessageBoxCommands.MessageBoxButtonDefinition[] { okButton });
             return false;
         }
         catch (XmlApiClientBase.ValidationException2 ex)
         {
-            FileLogger.Error(ErrorCatalog.gad.__n2dff32ebb8c2c223c5db24a8(), ex);
+            FileLogger.Error(ErrorCatalog.gad.ToText(), ex);
             MessageBoxCommands.MessageBoxButtonDefinition okButton = new MessageBoxCommands.MessageBoxButtonDefinition()
             {
                 ButtonKind = MessageBoxCommands.MessageBoxButtons2.Primary,
                 ButtonLabel = Localizer.Translate(StringResolver.Resolve(539597087)),
                 ClickAction = () => { }
             };
-            StoreGateway.ShowMessage(ErrorCatalog.fzp.__n69870cf9a9fb0678198a5ad2(), ErrorCatalog.gad.__n2dff32ebb8c2c223c5db24a8(), MessageBoxCommands.MessageBoxButtons.Error, () => { }, new MessageBoxCommands.MessageBoxButtonDefinition[] { okButton });
+            StoreGateway.ShowMessage(ErrorCatalog.fzp.Render(), ErrorCatalog.gad.ToText(), MessageBoxCommands.MessageBoxButtons.Error, () => { }, new MessageBoxCommands.MessageBoxButtonDefinition[] { okButton });
             return false;
         }
         catch (Exception ex)
@@ -689,7 +689,7 @@ internal sealed class UploadController
                 ButtonLabel = Localizer.Translate(StringResolver.Resolve(539597087)),
                 ClickAction = () => { }
             };
-            StoreGateway.ShowMessage(ErrorCatalog.fzp.__n69870cf9a9fb0678198a5ad2(), ErrorCatalog.fzq.__n2dff32ebb8c2c223c5db24a8(), MessageBoxCommands.MessageBoxButtons.Error, () => { }, new MessageBoxCommands.MessageBoxButtonDefinition[] { okButton });
+            StoreGateway.ShowMessage(ErrorCatalog.fzp.Render(), ErrorCatalog.fzq.ToText(), MessageBoxCommands.MessageBoxButtons.Error, () => { }, new MessageBoxCommands.MessageBoxButtonDefinition[] { okButton });
             return false;
         }
         FileLogger.Info(StringResolver.Resolve(539564181), null);
