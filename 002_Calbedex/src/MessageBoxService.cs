@@ -133,7 +133,7 @@ internal sealed class MessageBoxService
         _btl.Label = Localizer.fqo(StringResolver.ResolveString(-1736841632));
 
         _btl.ClickHandler = () => { };
-        client.__nc8998506d8927e8869dc578d(string.Empty, Messages.hnd.__n444b2af4c9212d9a9a7cabf4(), MessageBoxIcon.Information, () => { }, new MessageBoxButtonBinding[] { _btl });
+        client.__nc8998506d8927e8869dc578d(string.Empty, Messages.hnd.Render(), MessageBoxIcon.Information, () => { }, new MessageBoxButtonBinding[] { _btl });
     }
 
 

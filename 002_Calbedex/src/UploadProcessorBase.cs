@@ -121,7 +121,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         if (current.tge.lbq())
         {
             error = Messages.hnm;
-            Logger.ibe(error.__n58eeda11a42902bb0be120a7());
+            Logger.ibe(error.ToText());
             return false;
         }
 
@@ -427,7 +427,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
             // Failed results append their message to the file name in the log line; other results
             // log the file name alone.
             string description = ((args.GetOwner().mco == Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED) ? (args.FileName + StringResolver.ResolveString(-1736853839) + args.GetOwner().mcq) : args.FileName);
-            string detail = (string.IsNullOrEmpty(args.GetOwner().mcp.__n58eeda11a42902bb0be120a7()) ? string.Empty : (StringResolver.ResolveString(-1736887463) + args.GetOwner().mcp.__n58eeda11a42902bb0be120a7()));
+            string detail = (string.IsNullOrEmpty(args.GetOwner().mcp.ToText()) ? string.Empty : (StringResolver.ResolveString(-1736887463) + args.GetOwner().mcp.ToText()));
             Logger.ibf(string.Format(StringResolver.ResolveString(-1736887536), description, args.GetOwner().mco, detail));
         }
 
@@ -492,7 +492,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
             return null;
         }
 
-        btk? choice = MessageBoxService.PromptChoice(StringResolver.ResolveString(-1736862349), Messages.hnz.__n444b2af4c9212d9a9a7cabf4(), Messages.hqb(string.Join(StringResolver.ResolveString(-1736887642), batch.ojq.Values)).__n444b2af4c9212d9a9a7cabf4());
+        btk? choice = MessageBoxService.PromptChoice(StringResolver.ResolveString(-1736862349), Messages.hnz.Render(), Messages.hqb(string.Join(StringResolver.ResolveString(-1736887642), batch.ojq.Values)).Render());
         // The default choice lets the upload continue: pending files get a non-failed status and
         // null is returned. Any other choice marks each pending file failed and fails the whole
         // upload.

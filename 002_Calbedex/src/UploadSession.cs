@@ -649,14 +649,14 @@ internal sealed class UploadSession
         }
         catch (ApiClientBase.ServiceException ex)
         {
-            Logger.ibh(Messages.hnr.__n58eeda11a42902bb0be120a7(), ex);
+            Logger.ibh(Messages.hnr.ToText(), ex);
             TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding button = new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding
             {
                 Kind = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonType.Primary,
                 Label = Localizer.fqo(StringResolver.ResolveString(-1736858356)),
                 ClickHandler = () => { }
             };
-            MessageBoxService.ShowMessage(Messages.hne.__n444b2af4c9212d9a9a7cabf4(), Messages.hnr.__n58eeda11a42902bb0be120a7(), TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIcon.Error, () => { }, new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding[]
+            MessageBoxService.ShowMessage(Messages.hne.Render(), Messages.hnr.ToText(), TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIcon.Error, () => { }, new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding[]
             {
                 button
             });
@@ -664,14 +664,14 @@ internal sealed class UploadSession
         }
         catch (ApiClientBase.NetworkException ex)
         {
-            Logger.ibh(Messages.hnt.__n58eeda11a42902bb0be120a7(), ex);
+            Logger.ibh(Messages.hnt.ToText(), ex);
             TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding button = new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding
             {
                 Kind = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonType.Primary,
                 Label = Localizer.fqo(StringResolver.ResolveString(-1736858356)),
                 ClickHandler = () => { }
             };
-            MessageBoxService.ShowMessage(Messages.hne.__n444b2af4c9212d9a9a7cabf4(), Messages.hnt.__n58eeda11a42902bb0be120a7(), TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIcon.Error, () => { }, new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding[]
+            MessageBoxService.ShowMessage(Messages.hne.Render(), Messages.hnt.ToText(), TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIcon.Error, () => { }, new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding[]
             {
                 button
             });
@@ -679,14 +679,14 @@ internal sealed class UploadSession
         }
         catch (ApiClientBase.AccessException ex)
         {
-            Logger.ibh(Messages.hns.__n58eeda11a42902bb0be120a7(), ex);
+            Logger.ibh(Messages.hns.ToText(), ex);
             TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding button = new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding
             {
                 Kind = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonType.Primary,
                 Label = Localizer.fqo(StringResolver.ResolveString(-1736858356)),
                 ClickHandler = () => { }
             };
-            MessageBoxService.ShowMessage(Messages.hne.__n444b2af4c9212d9a9a7cabf4(), Messages.hns.__n58eeda11a42902bb0be120a7(), TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIcon.Error, () => { }, new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding[]
+            MessageBoxService.ShowMessage(Messages.hne.Render(), Messages.hns.ToText(), TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIcon.Error, () => { }, new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding[]
             {
                 button
             });
@@ -701,7 +701,7 @@ internal sealed class UploadSession
                 Label = Localizer.fqo(StringResolver.ResolveString(-1736858356)),
                 ClickHandler = () => { }
             };
-            MessageBoxService.ShowMessage(Messages.hne.__n444b2af4c9212d9a9a7cabf4(), Messages.hnf.__n58eeda11a42902bb0be120a7(), TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIcon.Error, () => { }, new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding[]
+            MessageBoxService.ShowMessage(Messages.hne.Render(), Messages.hnf.ToText(), TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIcon.Error, () => { }, new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding[]
             {
                 button
             });

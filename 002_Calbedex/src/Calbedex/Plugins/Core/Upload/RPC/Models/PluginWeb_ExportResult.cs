@@ -20,7 +20,7 @@ internal class PluginWeb_ExportResult
 	public PluginWeb_ExportResult(UploadResult result)
 	{
 		Status = result.mco;
-		Message = result.mcp.__n444b2af4c9212d9a9a7cabf4();
+		Message = result.mcp.Render();
 		FileID = result.mcq;
 		ProcessingInfoText = result.mcr;
 		ProcessingFile = result.mcs;
