@@ -25,7 +25,7 @@ internal sealed class TreeCustomizer : ICustomButtonProvider
         {
             Id = ResourceStrings.pjw(-833998284),
             Icon = ResourceStrings.pjw(-834001895),
-            Name = MessageCatalog.jae.__n2e1ad45190e7a8ab8b44940c(),
+            Name = MessageCatalog.jae.Localize(),
             Placement = ButtonPlacement.LeftMenu,
             SortPriority = 10
         };
