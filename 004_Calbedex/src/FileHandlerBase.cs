@@ -159,7 +159,7 @@ internal abstract class FileHandlerBase
 	{
 		if (option.IsRequired && string.IsNullOrEmpty(GetFileIdentity(fileRevision)))
 		{
-			error = ErrorFactory.ErrorWithStringArgC(GetTitle()).__nc6e1f44e66d5915b4e839d66();
+			error = ErrorFactory.ErrorWithStringArgC(GetTitle()).Render();
 			return false;
 		}
 

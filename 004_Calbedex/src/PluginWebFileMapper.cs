@@ -89,7 +89,7 @@ internal sealed class PluginWebFileMapper : FileUploadMapper<SourceFile, BimMode
 			PluginWeb_PreviewSelection previewSelection = new PluginWeb_PreviewSelection();
 			previewSelection.Id = (PreviewSelectionId)1;
 			previewSelection.IsEnabled = true;
-			previewSelection.DisplayText = ErrorFactory.ErrorMessage147.__nc6e1f44e66d5915b4e839d66();
+			previewSelection.DisplayText = ErrorFactory.ErrorMessage147.Render();
 			previewSelection.Selected = true;
 			list.Add(previewSelection);
 		}
