@@ -8,7 +8,7 @@ namespace c
 {
 /// <summary>
 /// Client for the construction-management service's command API. Every call is built by
-/// CreateCommand, sent through the inherited __n313cf0c79238ad8d6e5527fd, and its XML reply is
+/// CreateCommand, sent through the inherited ExecuteRequest, and its XML reply is
 /// turned into the declared return type.
 /// </summary>
 internal class CadServiceClient : bmx
@@ -61,7 +61,7 @@ internal class CadServiceClient : bmx
         // The enum, the DateTime and the AppAABB box go through qag, and the plain ids and names
         // through qah. Throughout this file, qag is used for nullable, enum, list and object
         // arguments.
-        this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("AddViewCapture/").qah("jlsid", siteId).qah("capid", captureId).qah("capname", captureName).qag("captype", captureType).qag("captime", captureTime).qag("boundbox", boundingBox));
+        this.ExecuteRequest(this.CreateCommand("AddViewCapture/").qah("jlsid", siteId).qah("capid", captureId).qah("capname", captureName).qag("captype", captureType).qag("captime", captureTime).qag("boundbox", boundingBox));
     }
     /// <summary>
     /// Looks up one capture group by name within a site. The reply is mapped with the
@@ -69,14 +69,14 @@ internal class CadServiceClient : bmx
     /// </summary>
     public ViewCaptureGroup GetViewCapture(int siteId, string captureName)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetViewCapture/").qah("jlsid", siteId).qah("capname", captureName));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetViewCapture/").qah("jlsid", siteId).qah("capname", captureName));
         // The empty string and the null final argument are passed identically by every read call
         // in this class. Keeping them the same keeps all replies mapped the same way.
         return ((ViewCaptureGroup)pxk.chv(typeof(ViewCaptureGroup), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     public List<ViewCaptureGroup> GetViewCaptureGroupList(int siteId)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetViewCaptureGroupList/").qah("jlsid", siteId));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetViewCaptureGroupList/").qah("jlsid", siteId));
         return ((List<ViewCaptureGroup>)pxk.chv(typeof(List<ViewCaptureGroup>), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
@@ -85,17 +85,17 @@ internal class CadServiceClient : bmx
     /// </summary>
     public List<string> GetViewCaptureNameList(int siteId, int type)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetViewCaptureNameList/").qah("jlsid", siteId).qah("type", type));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetViewCaptureNameList/").qah("jlsid", siteId).qah("type", type));
         return ((List<string>)pxk.chv(typeof(List<string>), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     public List<ViewBuildingModel> GetBuildingModels(int buildingId)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetBuildingModels/").qah("buildingid", buildingId));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetBuildingModels/").qah("buildingid", buildingId));
         return ((List<ViewBuildingModel>)pxk.chv(typeof(List<ViewBuildingModel>), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     public BuildingStatus GetBuildingStatus(int buildingId)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetBuildingStatus/").qah("buildingid", buildingId));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetBuildingStatus/").qah("buildingid", buildingId));
         return ((BuildingStatus)pxk.chv(typeof(BuildingStatus), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
@@ -103,7 +103,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public DrawingExportSettings GetBuildingIfcExportSettings(int buildingId, int? modelId)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetBuildingIFCExportSettings/").qah("buildingid", buildingId).qag("modelid", modelId));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetBuildingIFCExportSettings/").qah("buildingid", buildingId).qag("modelid", modelId));
         return ((DrawingExportSettings)pxk.chv(typeof(DrawingExportSettings), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
@@ -112,7 +112,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public ExportSettings GetExportSettings(int siteId, string buildingTag, string buildingName, int activeModelId)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetExportSettings/").qah("jlsid", siteId).qah("buildingtag", buildingTag).qah("buildingname", buildingName).qah("modelid", activeModelId));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetExportSettings/").qah("jlsid", siteId).qah("buildingtag", buildingTag).qah("buildingname", buildingName).qah("modelid", activeModelId));
         return ((ExportSettings)pxk.chv(typeof(ExportSettings), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
@@ -121,7 +121,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public LevelMapping GetLevels(int buildingId, int? modelId)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetLevels/").qah("buildingid", buildingId).qag("modelid", modelId));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetLevels/").qah("buildingid", buildingId).qag("modelid", modelId));
         return ((LevelMapping)pxk.chv(typeof(LevelMapping), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
@@ -129,12 +129,12 @@ internal class CadServiceClient : bmx
     /// </summary>
     public DrawingModelData GetIfcData(int siteId, string apiLevelId)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetIFCData/").qah("jlsid", siteId).qah("apilvlid", apiLevelId));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetIFCData/").qah("jlsid", siteId).qah("apilvlid", apiLevelId));
         return ((DrawingModelData)pxk.chv(typeof(DrawingModelData), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     public List<ViewBuilding> GetJlsBuildings(int siteId)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetJlsBuildings/").qah("jlsid", siteId));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetJlsBuildings/").qah("jlsid", siteId));
         return ((List<ViewBuilding>)pxk.chv(typeof(List<ViewBuilding>), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
@@ -143,7 +143,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public SiteRestrictions GetJlsSiteRestrictions(int buildingId, int? restrictionBuildingId)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetJlsSiteRestrictions/").qah("buildingid", buildingId).qag("buildingid", restrictionBuildingId));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetJlsSiteRestrictions/").qah("buildingid", buildingId).qag("buildingid", restrictionBuildingId));
         return ((SiteRestrictions)pxk.chv(typeof(SiteRestrictions), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
@@ -152,7 +152,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public List<ViewSite> GetSites()
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("GetSites/"));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetSites/"));
         return ((List<ViewSite>)pxk.chv(typeof(List<ViewSite>), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
@@ -161,7 +161,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public void PingJlsToken(string siteId)
     {
-        this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("PingJlsToken/").qah("jlsid", siteId));
+        this.ExecuteRequest(this.CreateCommand("PingJlsToken/").qah("jlsid", siteId));
     }
     /// <summary>
     /// CreateCommand has already added "rvtid" with this client's id. The token id to check is
@@ -169,7 +169,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public void PingRvtToken(string tokenRevitId)
     {
-        this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("PingRvtToken/").qah("rvtid", tokenRevitId));
+        this.ExecuteRequest(this.CreateCommand("PingRvtToken/").qah("rvtid", tokenRevitId));
     }
     /// <summary>
     /// Uploads levels and model fragments, including raw file bytes, in one request, so the request
@@ -181,7 +181,7 @@ internal class CadServiceClient : bmx
         // The lists go through qag, and scalar strings and the bool through qah. uploadGuid ties
         // the request to one upload. The UploadResult maps drawing external ids to the ids the
         // service assigns.
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("PostRevitImportIFCSimple/").qag("levelsinfo", levels).qag("fragmentsinfo", fragments).qag("deletedlevels", deletedLevels).qah("jlsid", siteId).qag("buildingid", buildingId).qah("hetpostisreplace", isReplace).qah("uploadguid", uploadGuid).qah("sourcefilename", sourceFileName).qah("sourcefilelocation", sourceFileLocation).qah("rvtlogin", revitLogin));
+        XElement response = this.ExecuteRequest(this.CreateCommand("PostRevitImportIFCSimple/").qag("levelsinfo", levels).qag("fragmentsinfo", fragments).qag("deletedlevels", deletedLevels).qah("jlsid", siteId).qag("buildingid", buildingId).qah("hetpostisreplace", isReplace).qah("uploadguid", uploadGuid).qah("sourcefilename", sourceFileName).qah("sourcefilelocation", sourceFileLocation).qah("rvtlogin", revitLogin));
         return ((UploadResult)pxk.chv(typeof(UploadResult), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
@@ -190,7 +190,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public BuildingModelSelection SelectActiveBuildingModel(int siteId, int buildingId, int? modelId, string buildingTag, string buildingName)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("SelectActiveBuildingModel/").qah("jlsid", siteId).qah("buildingid", buildingId).qag("modelid", modelId).qah("buildingtag", buildingTag).qah("buildingname", buildingName));
+        XElement response = this.ExecuteRequest(this.CreateCommand("SelectActiveBuildingModel/").qah("jlsid", siteId).qah("buildingid", buildingId).qag("modelid", modelId).qah("buildingtag", buildingTag).qah("buildingname", buildingName));
         return ((BuildingModelSelection)pxk.chv(typeof(BuildingModelSelection), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
@@ -199,7 +199,7 @@ internal class CadServiceClient : bmx
     public void SetBuildingIfcExportSettings()
     {
         XElement response;
-        response = this.__n313cf0c79238ad8d6e5527fd(this.CreateCommand("SetBuildingIFCExportSettings/"));
+        response = this.ExecuteRequest(this.CreateCommand("SetBuildingIFCExportSettings/"));
     }
     /// <summary>
     /// Changes the service endpoint address used by the service and returns its boolean reply. The
@@ -207,7 +207,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public bool SetHetApiUrl(string url)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd((this.CreateCommand("SetHETAPIURL/").qah("hetapiurl", url)));
+        XElement response = this.ExecuteRequest((this.CreateCommand("SetHETAPIURL/").qah("hetapiurl", url)));
         return ((bool)pxk.chv(typeof(bool), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
@@ -216,7 +216,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public ResponseVersionInfo VersionCheck(string version)
     {
-        XElement response = this.__n313cf0c79238ad8d6e5527fd((this.CreateCommand("VersionCheck/").qah("version", version)));
+        XElement response = this.ExecuteRequest((this.CreateCommand("VersionCheck/").qah("version", version)));
         return ((ResponseVersionInfo)pxk.chv(typeof(ResponseVersionInfo), "", bs.chc(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
