@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 namespace App.FolderPicker {
     /// <summary>
     /// Client for the project service. Every public call builds one request with BuildRequest,
-    /// sends it through __n13f5dcef48c7f259c297dea2, and for calls with a result, turns the
+    /// sends it through ExecuteRequest, and for calls with a result, turns the
     /// returned XElement into the requested type through SerializationHelper.ngv. No call here
     /// keeps state between requests beyond the three fields below, so one instance can be reused
     /// for many calls.
@@ -65,7 +65,7 @@ namespace App.FolderPicker {
             AppAABB boundingBox) {
             // The response is not read. Whatever the call reports beyond its return value is lost
             // here.
-            __n13f5dcef48c7f259c297dea2(
+            ExecuteRequest(
                 BuildRequest(StringDecoder.huy(-1556208577)).cop(StringDecoder.huy(-1556208606), elementName).cop(StringDecoder.huy(-1556208560), groupId).cop(StringDecoder.huy(-1556208574), elementId).coo(StringDecoder.huy(-1556208529), elementType).coo(StringDecoder.huy(-1556208482), captureDate).coo(StringDecoder.huy(-1556208502), boundingBox));
         }
 
@@ -79,7 +79,7 @@ namespace App.FolderPicker {
             // The project id is sent under the same key used for the project id in
             // GetCaptureGroups, GetExportSettings, GetDrawingModelData and
             // GetBuildingModelSelection. Keep these in step if the key changes.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556208511)).cop(StringDecoder.huy(-1556208469), projectId).cop(StringDecoder.huy(-1556208420), appID));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208511)).cop(StringDecoder.huy(-1556208469), projectId).cop(StringDecoder.huy(-1556208420), appID));
             // Every result in this class is read with the same second and fifth ngv arguments and
             // a fresh SerializationContext.ngc(). Only the target type differs from call to call.
             return (ViewCaptureGroup)SerializationHelper.ngv(typeof(ViewCaptureGroup), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
@@ -93,7 +93,7 @@ namespace App.FolderPicker {
         public List<ViewCaptureGroup> GetCaptureGroups(int projectId) {
             // Same call shape as GetCaptureGroup without the application id, but the result is
             // read as a list.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556208446)).cop(StringDecoder.huy(-1556208469), projectId));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208446)).cop(StringDecoder.huy(-1556208469), projectId));
             return (List<ViewCaptureGroup>)SerializationHelper.ngv(typeof(List<ViewCaptureGroup>), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
 
@@ -106,7 +106,7 @@ namespace App.FolderPicker {
         public List<string> GetFragmentExternalIds(int groupId, int projectId) {
             // The group and project ids use keys of their own here, not the project key shared by
             // the capture-group calls.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556208409)).cop(StringDecoder.huy(-1556207857), groupId).cop(StringDecoder.huy(-1556207869), projectId));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208409)).cop(StringDecoder.huy(-1556207857), groupId).cop(StringDecoder.huy(-1556207869), projectId));
             return (List<string>)SerializationHelper.ngv(typeof(List<string>), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
 
@@ -116,7 +116,7 @@ namespace App.FolderPicker {
         /// id.
         /// </summary>
         public List<ViewBuildingModel> GetBuildingModels(int id) {
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556207820)).cop(StringDecoder.huy(-1556207780), id));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207820)).cop(StringDecoder.huy(-1556207780), id));
             return (List<ViewBuildingModel>)SerializationHelper.ngv(typeof(List<ViewBuildingModel>), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
 
@@ -128,7 +128,7 @@ namespace App.FolderPicker {
         public BuildingStatus GetBuildingStatus(int id) {
             // The result can have a Status of InvalidValue, the enum's 0 value, if the status is
             // never set.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556207795)).cop(StringDecoder.huy(-1556207780), id));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207795)).cop(StringDecoder.huy(-1556207780), id));
             return (BuildingStatus)SerializationHelper.ngv(typeof(BuildingStatus), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
 
@@ -141,7 +141,7 @@ namespace App.FolderPicker {
         public DrawingExportSettings GetDrawingExportSettings(int id, int? exportSettingsID) {
             // exportSettingsID is nullable, so it goes through coo rather than cop. A null value
             // is passed on as it stands.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556207755)).cop(StringDecoder.huy(-1556207780), id).coo(StringDecoder.huy(-1556207724), exportSettingsID));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207755)).cop(StringDecoder.huy(-1556207780), id).coo(StringDecoder.huy(-1556207724), exportSettingsID));
             return (DrawingExportSettings)SerializationHelper.ngv(typeof(DrawingExportSettings), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
 
@@ -156,7 +156,7 @@ namespace App.FolderPicker {
         public ExportSettings GetExportSettings(int id, string exportSettingName, string exportSettings, int exportSettingsID) {
             // Unlike GetDrawingExportSettings, the export setting id here is a plain int, yet it
             // is sent under the same key. It is passed through cop.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556207682)).cop(StringDecoder.huy(-1556208469), id).cop(StringDecoder.huy(-1556207706), exportSettingName).cop(StringDecoder.huy(-1556208237), exportSettings).cop(StringDecoder.huy(-1556207724), exportSettingsID));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207682)).cop(StringDecoder.huy(-1556208469), id).cop(StringDecoder.huy(-1556207706), exportSettingName).cop(StringDecoder.huy(-1556208237), exportSettings).cop(StringDecoder.huy(-1556207724), exportSettingsID));
             return (ExportSettings)SerializationHelper.ngv(typeof(ExportSettings), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
 
@@ -169,7 +169,7 @@ namespace App.FolderPicker {
         public LevelMapping GetLevelMapping(int id, int? exportSettingsID) {
             // Same arguments and keys as GetDrawingExportSettings. Only the method name and the
             // result type differ.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556207666)).cop(StringDecoder.huy(-1556207780), id).coo(StringDecoder.huy(-1556207724), exportSettingsID));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207666)).cop(StringDecoder.huy(-1556207780), id).coo(StringDecoder.huy(-1556207724), exportSettingsID));
             return (LevelMapping)SerializationHelper.ngv(typeof(LevelMapping), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
 
@@ -182,7 +182,7 @@ namespace App.FolderPicker {
         public DrawingModelData GetDrawingModelData(int id, string externalId) {
             // The id goes under the project key, not the building key, even though the doc comment
             // calls it a building model id.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556207618)).cop(StringDecoder.huy(-1556208469), id).cop(StringDecoder.huy(-1556207644), externalId));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207618)).cop(StringDecoder.huy(-1556208469), id).cop(StringDecoder.huy(-1556207644), externalId));
             return (DrawingModelData)SerializationHelper.ngv(typeof(DrawingModelData), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
 
@@ -193,7 +193,7 @@ namespace App.FolderPicker {
         /// <returns>Returns the buildings by sites.</returns>
         public List<ViewBuilding> GetBuildings(int id) {
             // The id goes under the project key.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556208116)).cop(StringDecoder.huy(-1556208469), id));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208116)).cop(StringDecoder.huy(-1556208469), id));
             return (List<ViewBuilding>)SerializationHelper.ngv(typeof(List<ViewBuilding>), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
         
@@ -206,7 +206,7 @@ namespace App.FolderPicker {
         public SiteRestrictions GetSiteRestrictions(int siteId, int? buildingId) {
             // buildingId may be null and goes through coo. The siteId goes under the key that
             // other calls use for a building id.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556208073)).cop(StringDecoder.huy(-1556207780), siteId).coo(StringDecoder.huy(-1556208035), buildingId));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208073)).cop(StringDecoder.huy(-1556207780), siteId).coo(StringDecoder.huy(-1556208035), buildingId));
             return (SiteRestrictions)SerializationHelper.ngv(typeof(SiteRestrictions), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
 
@@ -216,7 +216,7 @@ namespace App.FolderPicker {
         /// <returns>Returns the sites.</returns>
         public List<ViewSite> GetSites() {
             // Carries only the token and program added by BuildRequest.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556208057)));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208057)));
             return (List<ViewSite>)SerializationHelper.ngv(typeof(List<ViewSite>), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
         
@@ -226,7 +226,7 @@ namespace App.FolderPicker {
         /// <param name="projectName">The project name.</param>
         public void SetProjectName(string projectName) {
             // Sends the name and reads nothing back.
-            __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556208014))
+            ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208014))
                 .cop(StringDecoder.huy(-1556208027), projectName));
         }
 
@@ -236,7 +236,7 @@ namespace App.FolderPicker {
         /// <param name="projectDescription">The project description.</param>
         public void SetProjectDescription(string projectDescription) {
             // Sends the description and reads nothing back.
-            __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556207973))
+            ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207973))
                 .cop(StringDecoder.huy(-1556207994), projectDescription));
         }
 
@@ -260,7 +260,7 @@ namespace App.FolderPicker {
             // The largest request. levels, fragments, sites and the nullable selectedBuilding go
             // through coo, and the scalars go through cop. Each FragmentInfo carries its file
             // bytes in FileData, so the request grows with the total size of all fragments.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556207939)).coo(StringDecoder.huy(-1556207954), levels).coo(StringDecoder.huy(-1556207965), fragments).coo(StringDecoder.huy(-1556207917), sites).cop(StringDecoder.huy(-1556207878), selectedSite).coo(StringDecoder.huy(-1556207893), selectedBuilding).cop(StringDecoder.huy(-1556209387), crops).cop(StringDecoder.huy(-1556209408), projectName).cop(StringDecoder.huy(-1556209360), projectDescription).cop(StringDecoder.huy(-1556209317), siteName).cop(StringDecoder.huy(-1556209336), buildingName));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207939)).coo(StringDecoder.huy(-1556207954), levels).coo(StringDecoder.huy(-1556207965), fragments).coo(StringDecoder.huy(-1556207917), sites).cop(StringDecoder.huy(-1556207878), selectedSite).coo(StringDecoder.huy(-1556207893), selectedBuilding).cop(StringDecoder.huy(-1556209387), crops).cop(StringDecoder.huy(-1556209408), projectName).cop(StringDecoder.huy(-1556209360), projectDescription).cop(StringDecoder.huy(-1556209317), siteName).cop(StringDecoder.huy(-1556209336), buildingName));
             return (UploadResult)SerializationHelper.ngv(typeof(UploadResult), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
         
@@ -276,7 +276,7 @@ namespace App.FolderPicker {
         public BuildingModelSelection GetBuildingModelSelection(int projectID, int buildingID, int? exportSettingsID, string applicationID, string exportSettings) {
             // exportSettings is sent under the same key as in GetExportSettings, and
             // exportSettingsID under the shared export-setting key.
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556209285)).cop(StringDecoder.huy(-1556208469), projectID).cop(StringDecoder.huy(-1556207780), buildingID).coo(StringDecoder.huy(-1556207724), exportSettingsID).cop(StringDecoder.huy(-1556209260), applicationID).cop(StringDecoder.huy(-1556208237), exportSettings));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556209285)).cop(StringDecoder.huy(-1556208469), projectID).cop(StringDecoder.huy(-1556207780), buildingID).coo(StringDecoder.huy(-1556207724), exportSettingsID).cop(StringDecoder.huy(-1556209260), applicationID).cop(StringDecoder.huy(-1556208237), exportSettings));
             return (BuildingModelSelection)SerializationHelper.ngv(typeof(BuildingModelSelection), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
         
@@ -285,7 +285,7 @@ namespace App.FolderPicker {
         /// either way.
         /// </summary>
         public void CheckConnection() {
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556209278)));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556209278)));
         }
 
         /// <summary>
@@ -293,7 +293,7 @@ namespace App.FolderPicker {
         /// instead of yielding false.
         /// </summary>
         public bool HasFeature(string key) {
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556209231)).cop(StringDecoder.huy(-1556209189), key));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556209231)).cop(StringDecoder.huy(-1556209189), key));
             return (bool)SerializationHelper.ngv(typeof(bool), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
 
@@ -302,7 +302,7 @@ namespace App.FolderPicker {
         /// into ResponseVersionInfo.
         /// </summary>
         public ResponseVersionInfo GetVersionInfo(string version) {
-            XElement response = __n13f5dcef48c7f259c297dea2(BuildRequest(StringDecoder.huy(-1556209209)).cop(StringDecoder.huy(-1556209170), version));
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556209209)).cop(StringDecoder.huy(-1556209170), version));
             return (ResponseVersionInfo)SerializationHelper.ngv(typeof(ResponseVersionInfo), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
         }
 
