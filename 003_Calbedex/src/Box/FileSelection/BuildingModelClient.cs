@@ -59,7 +59,7 @@ namespace Box.FileSelection
         public void SubmitCapture(string platform, int control, string etag, CaptureElementTypeEnum elementType, DateTime stamp, AppAABB boundingBox)
         {
             ApiClientBase.HttpRequest request = CreateRequest(StringTable.mly(1859495485)).gpi(StringTable.mly(1859495456), platform).gpi<int>(StringTable.mly(1859495506), control).gpi(StringTable.mly(1859495488), etag).gph<CaptureElementTypeEnum>(StringTable.mly(1859495533), elementType).gph<DateTime>(StringTable.mly(1859495580), stamp).gph<AppAABB>(StringTable.mly(1859495560), boundingBox);
-            __ne93c9d499795f6b5c28cf00c(request);
+            ExecuteRequest(request);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Box.FileSelection
         /// </summary>
         public ViewCaptureGroup GetViewCaptureGroup(int siteId, string name)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859495555)).gpi<int>(StringTable.mly(1859495593), siteId).gpi(StringTable.mly(1859495646), name));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495555)).gpi<int>(StringTable.mly(1859495593), siteId).gpi(StringTable.mly(1859495646), name));
             return (ViewCaptureGroup)XmlDeserializer.lbb(typeof(ViewCaptureGroup), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
@@ -78,7 +78,7 @@ namespace Box.FileSelection
         /// </summary>
         public List<ViewCaptureGroup> GetViewCaptureGroups(int siteId)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859495616)).gpi<int>(StringTable.mly(1859495593), siteId));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495616)).gpi<int>(StringTable.mly(1859495593), siteId));
             return (List<ViewCaptureGroup>)XmlDeserializer.lbb(typeof(List<ViewCaptureGroup>), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
@@ -88,19 +88,19 @@ namespace Box.FileSelection
         /// </summary>
         public List<string> GetFragmentFileIds(int buildingModelBaseId, int buildingModelId)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859495653)).gpi<int>(StringTable.mly(1859495181), buildingModelBaseId).gpi<int>(StringTable.mly(1859495169), buildingModelId));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495653)).gpi<int>(StringTable.mly(1859495181), buildingModelBaseId).gpi<int>(StringTable.mly(1859495169), buildingModelId));
             return (List<string>)XmlDeserializer.lbb(typeof(List<string>), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
         public List<ViewBuildingModel> GetViewBuildingModels(int buildingId)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859495222)).gpi<int>(StringTable.mly(1859495262), buildingId));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495222)).gpi<int>(StringTable.mly(1859495262), buildingId));
             return (List<ViewBuildingModel>)XmlDeserializer.lbb(typeof(List<ViewBuildingModel>), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
         public BuildingStatus GetBuildingStatus(int buildingId)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859495247)).gpi<int>(StringTable.mly(1859495262), buildingId));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495247)).gpi<int>(StringTable.mly(1859495262), buildingId));
             return (BuildingStatus)XmlDeserializer.lbb(typeof(BuildingStatus), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
@@ -109,7 +109,7 @@ namespace Box.FileSelection
         /// </summary>
         public DrawingExportSettings GetDrawingExportSettings(int buildingId, int? modelId)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859495287)).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495318), modelId));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495287)).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495318), modelId));
             return (DrawingExportSettings)XmlDeserializer.lbb(typeof(DrawingExportSettings), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
@@ -119,7 +119,7 @@ namespace Box.FileSelection
         /// </summary>
         public ExportSettings GetExportSettings(int siteId, string buildingName, string fileName, int modelId)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859495356)).gpi<int>(StringTable.mly(1859495593), siteId).gpi(StringTable.mly(1859495332), buildingName).gpi(StringTable.mly(1859495825), fileName).gpi<int>(StringTable.mly(1859495318), modelId));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495356)).gpi<int>(StringTable.mly(1859495593), siteId).gpi(StringTable.mly(1859495332), buildingName).gpi(StringTable.mly(1859495825), fileName).gpi<int>(StringTable.mly(1859495318), modelId));
             return (ExportSettings)XmlDeserializer.lbb(typeof(ExportSettings), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
@@ -129,19 +129,19 @@ namespace Box.FileSelection
         /// </summary>
         public LevelMapping GetLevelMapping(int buildingId, int? modelId)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859495372)).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495318), modelId));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495372)).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495318), modelId));
             return (LevelMapping)XmlDeserializer.lbb(typeof(LevelMapping), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
         public DrawingModelData GetDrawingModelData(int siteId, string fragmentExternalId)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859495420)).gpi<int>(StringTable.mly(1859495593), siteId).gpi(StringTable.mly(1859495398), fragmentExternalId));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495420)).gpi<int>(StringTable.mly(1859495593), siteId).gpi(StringTable.mly(1859495398), fragmentExternalId));
             return (DrawingModelData)XmlDeserializer.lbb(typeof(DrawingModelData), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
         public List<ViewBuilding> GetViewBuildings(int siteId)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859494926)).gpi<int>(StringTable.mly(1859495593), siteId));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494926)).gpi<int>(StringTable.mly(1859495593), siteId));
             return (List<ViewBuilding>)XmlDeserializer.lbb(typeof(List<ViewBuilding>), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
@@ -150,7 +150,7 @@ namespace Box.FileSelection
         /// </summary>
         public SiteRestrictions GetSiteRestrictions(int buildingId, int? siteRightsId)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859494965)).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495007), siteRightsId));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494965)).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495007), siteRightsId));
             return (SiteRestrictions)XmlDeserializer.lbb(typeof(SiteRestrictions), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
@@ -159,7 +159,7 @@ namespace Box.FileSelection
         /// </summary>
         public List<ViewSite> GetViewSites()
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859494981)));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494981)));
             return (List<ViewSite>)XmlDeserializer.lbb(typeof(List<ViewSite>), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
@@ -169,7 +169,7 @@ namespace Box.FileSelection
         public void SaveStringSetting(string value)
         {
             ApiClientBase.HttpRequest request = CreateRequest(StringTable.mly(1859495024)).gpi(StringTable.mly(1859495015), value);
-            __ne93c9d499795f6b5c28cf00c(request);
+            ExecuteRequest(request);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace Box.FileSelection
         public void SaveAlternateSetting(string value)
         {
             ApiClientBase.HttpRequest request = CreateRequest(StringTable.mly(1859495065)).gpi(StringTable.mly(1859495044), value);
-            __ne93c9d499795f6b5c28cf00c(request);
+            ExecuteRequest(request);
         }
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace Box.FileSelection
         /// </summary>
         public UploadResult UploadModelPackage(List<LevelInfo> levels, List<FragmentInfo> fragments, List<string> fileIds, int buildingId, int? buildingModelId, bool surroundings, string modelName, string fileName, string externalId, string comment)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859495103)).gph<List<LevelInfo>>(StringTable.mly(1859495084), levels).gph<List<FragmentInfo>>(StringTable.mly(1859495073), fragments).gph<List<string>>(StringTable.mly(1859495121), fileIds).gpi<int>(StringTable.mly(1859495160), buildingId).gph<int?>(StringTable.mly(1859495145), buildingModelId).gpi<bool>(StringTable.mly(1859494679), surroundings).gpi(StringTable.mly(1859494658), modelName).gpi(StringTable.mly(1859494706), fileName).gpi(StringTable.mly(1859494745), externalId).gpi(StringTable.mly(1859494730), comment));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495103)).gph<List<LevelInfo>>(StringTable.mly(1859495084), levels).gph<List<FragmentInfo>>(StringTable.mly(1859495073), fragments).gph<List<string>>(StringTable.mly(1859495121), fileIds).gpi<int>(StringTable.mly(1859495160), buildingId).gph<int?>(StringTable.mly(1859495145), buildingModelId).gpi<bool>(StringTable.mly(1859494679), surroundings).gpi(StringTable.mly(1859494658), modelName).gpi(StringTable.mly(1859494706), fileName).gpi(StringTable.mly(1859494745), externalId).gpi(StringTable.mly(1859494730), comment));
             return (UploadResult)XmlDeserializer.lbb(typeof(UploadResult), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
@@ -198,7 +198,7 @@ namespace Box.FileSelection
         /// </summary>
         public BuildingModelSelection GetBuildingModelSelection(int siteId, int buildingId, int? modelId, string externalId, string fileName)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859494777)).gpi<int>(StringTable.mly(1859495593), siteId).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495318), modelId).gpi(StringTable.mly(1859494806), externalId).gpi(StringTable.mly(1859495825), fileName));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494777)).gpi<int>(StringTable.mly(1859495593), siteId).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495318), modelId).gpi(StringTable.mly(1859494806), externalId).gpi(StringTable.mly(1859495825), fileName));
             return (BuildingModelSelection)XmlDeserializer.lbb(typeof(BuildingModelSelection), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
@@ -208,12 +208,12 @@ namespace Box.FileSelection
         /// </summary>
         public void LoadRootElement()
         {
-            __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859494784)));
+            ExecuteRequest(CreateRequest(StringTable.mly(1859494784)));
         }
 
         public bool IsRequestValid(string value)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859494835)).gpi(StringTable.mly(1859494873), value));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494835)).gpi(StringTable.mly(1859494873), value));
             // The result is unboxed to bool. A null result from the deserializer would throw
             // NullReferenceException here rather than yield false.
             return (bool)XmlDeserializer.lbb(typeof(bool), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
@@ -225,7 +225,7 @@ namespace Box.FileSelection
         /// </summary>
         public ResponseVersionInfo GetResponseVersionInfo(string version)
         {
-            XElement response = __ne93c9d499795f6b5c28cf00c(CreateRequest(StringTable.mly(1859494853)).gpi(StringTable.mly(1859494892), version));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494853)).gpi(StringTable.mly(1859494892), version));
             return (ResponseVersionInfo)XmlDeserializer.lbb(typeof(ResponseVersionInfo), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
         }
 
