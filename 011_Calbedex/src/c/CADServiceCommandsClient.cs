@@ -42,17 +42,17 @@ namespace c {
 		public void RegisterCaptureElement(string fileId, int captureGroupId, string name, CaptureElementTypeEnum elementType, DateTime captureDate, AppAABB boundingBox) {
 			// No response is read here. Only the side effect on the service counts, and the
 			// bounding box and date are serialized as whole objects through dpb.
-			__n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474138)).dpc(axo.msj(2100474119), fileId).dpc<int>(axo.msj(2100474229), captureGroupId).dpc(axo.msj(2100474215), name).dpb<CaptureElementTypeEnum>(axo.msj(2100474186), elementType).dpb<DateTime>(axo.msj(2100474299), captureDate).dpb<AppAABB>(axo.msj(2100474287), boundingBox));
+			ExecuteRequest(CreateRequest(axo.msj(2100474138)).dpc(axo.msj(2100474119), fileId).dpc<int>(axo.msj(2100474229), captureGroupId).dpc(axo.msj(2100474215), name).dpb<CaptureElementTypeEnum>(axo.msj(2100474186), elementType).dpb<DateTime>(axo.msj(2100474299), captureDate).dpb<AppAABB>(axo.msj(2100474287), boundingBox));
 		}
 		public ViewCaptureGroup AddCaptureGroup(int siteId, string name) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474276)).dpc<int>(axo.msj(2100474254), siteId).dpc(axo.msj(2100474361), name));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474276)).dpc<int>(axo.msj(2100474254), siteId).dpc(axo.msj(2100474361), name));
 			// The same deserialization pattern is used by every typed method: target type, two
 			// fixed names, the shared bhh.ovw() argument, the response, and a null final argument.
 			// Only the target type differs between methods.
 			return (ViewCaptureGroup)dkr.owp(typeof(ViewCaptureGroup), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		public List<ViewCaptureGroup> GetCaptureGroups(int siteId) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474343)).dpc<int>(axo.msj(2100474254), siteId));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474343)).dpc<int>(axo.msj(2100474254), siteId));
 			return (List<ViewCaptureGroup>)dkr.owp(typeof(List<ViewCaptureGroup>), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
@@ -60,15 +60,15 @@ namespace c {
 		/// therefore send each value under the other name.
 		/// </summary>
 		public List<string> GetStringList(int firstId, int secondId) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474306)).dpc<int>(axo.msj(2100474410), firstId).dpc<int>(axo.msj(2100474406), secondId));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474306)).dpc<int>(axo.msj(2100474410), firstId).dpc<int>(axo.msj(2100474406), secondId));
 			return (List<string>)dkr.owp(typeof(List<string>), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		public List<ViewBuildingModel> GetBuildingModels(int buildingId) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474385)).dpc<int>(axo.msj(2100474489), buildingId));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474385)).dpc<int>(axo.msj(2100474489), buildingId));
 			return (List<ViewBuildingModel>)dkr.owp(typeof(List<ViewBuildingModel>), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		public BuildingStatus GetBuildingStatus(int buildingId) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474472)).dpc<int>(axo.msj(2100474489), buildingId));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474472)).dpc<int>(axo.msj(2100474489), buildingId));
 			return (BuildingStatus)dkr.owp(typeof(BuildingStatus), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
@@ -77,7 +77,7 @@ namespace c {
 		/// added through dpc.
 		/// </summary>
 		public DrawingExportSettings GetDrawingExportSettings(int buildingId, int? modelId) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474448)).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474545), modelId));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474448)).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474545), modelId));
 			return (DrawingExportSettings)dkr.owp(typeof(DrawingExportSettings), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
@@ -85,7 +85,7 @@ namespace c {
 		/// identify the document by the same key.
 		/// </summary>
 		public ExportSettings GetExportSettings(int siteId, string documentName, string documentId, int modelId) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474523)).dpc<int>(axo.msj(2100474254), siteId).dpc(axo.msj(2100474499), documentName).dpc(axo.msj(2100474038), documentId).dpc<int>(axo.msj(2100474545), modelId));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474523)).dpc<int>(axo.msj(2100474254), siteId).dpc(axo.msj(2100474499), documentName).dpc(axo.msj(2100474038), documentId).dpc<int>(axo.msj(2100474545), modelId));
 			return (ExportSettings)dkr.owp(typeof(ExportSettings), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
@@ -93,15 +93,15 @@ namespace c {
 		/// model id.
 		/// </summary>
 		public LevelMapping GetLevelMapping(int buildingId, int? modelId) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474603)).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474545), modelId));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474603)).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474545), modelId));
 			return (LevelMapping)dkr.owp(typeof(LevelMapping), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		public DrawingModelData GetDrawingModelData(int siteId, string externalId) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474587)).dpc<int>(axo.msj(2100474254), siteId).dpc(axo.msj(2100474561), externalId));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474587)).dpc<int>(axo.msj(2100474254), siteId).dpc(axo.msj(2100474561), externalId));
 			return (DrawingModelData)dkr.owp(typeof(DrawingModelData), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		public List<ViewBuilding> GetBuildings(int siteId) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474665)).dpc<int>(axo.msj(2100474254), siteId));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474665)).dpc<int>(axo.msj(2100474254), siteId));
 			return (List<ViewBuilding>)dkr.owp(typeof(List<ViewBuilding>), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
@@ -109,21 +109,21 @@ namespace c {
 		/// name. It can be null.
 		/// </summary>
 		public SiteRestrictions GetSiteRestrictions(int buildingId, int? baseId) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474642)).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474744), baseId));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474642)).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474744), baseId));
 			return (SiteRestrictions)dkr.owp(typeof(SiteRestrictions), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
 		/// Takes no arguments beyond the common header values added by CreateRequest.
 		/// </summary>
 		public List<ViewSite> GetSites() {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474722)));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474722)));
 			return (List<ViewSite>)dkr.owp(typeof(List<ViewSite>), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		public void SendMessage(string text) {
-			__n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474711)).dpc(axo.msj(2100474688), text));
+			ExecuteRequest(CreateRequest(axo.msj(2100474711)).dpc(axo.msj(2100474688), text));
 		}
 		public void SendLog(string text) {
-			__n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474814)).dpc(axo.msj(2100474787), text));
+			ExecuteRequest(CreateRequest(axo.msj(2100474814)).dpc(axo.msj(2100474787), text));
 		}
 		/// <summary>
 		/// One request carries everything: levels, fragments (which may include raw file bytes),
@@ -132,11 +132,11 @@ namespace c {
 		/// model id.
 		/// </summary>
 		public UploadResult UploadModel(List<LevelInfo> levels, List<FragmentInfo> fragments, List<string> externalIds, int buildingId, int? modelId, bool isSurroundings, string fileName, string modelName, string documentId, string comment) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474776)).dpb<List<LevelInfo>>(axo.msj(2100474763), levels).dpb<List<FragmentInfo>>(axo.msj(2100474758), fragments).dpb<List<string>>(axo.msj(2100474870), externalIds).dpc<int>(axo.msj(2100474847), buildingId).dpb<int?>(axo.msj(2100474830), modelId).dpc<bool>(axo.msj(2100474928), isSurroundings).dpc(axo.msj(2100474917), fileName).dpc(axo.msj(2100474901), modelName).dpc(axo.msj(2100475006), documentId).dpc(axo.msj(2100474989), comment));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474776)).dpb<List<LevelInfo>>(axo.msj(2100474763), levels).dpb<List<FragmentInfo>>(axo.msj(2100474758), fragments).dpb<List<string>>(axo.msj(2100474870), externalIds).dpc<int>(axo.msj(2100474847), buildingId).dpb<int?>(axo.msj(2100474830), modelId).dpc<bool>(axo.msj(2100474928), isSurroundings).dpc(axo.msj(2100474917), fileName).dpc(axo.msj(2100474901), modelName).dpc(axo.msj(2100475006), documentId).dpc(axo.msj(2100474989), comment));
 			return (UploadResult)dkr.owp(typeof(UploadResult), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		public BuildingModelSelection SelectBuildingModel(int siteId, int buildingId, int? modelId, string modelExternalId, string documentId) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100474974)).dpc<int>(axo.msj(2100474254), siteId).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474545), modelId).dpc(axo.msj(2100475057), modelExternalId).dpc(axo.msj(2100474038), documentId));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474974)).dpc<int>(axo.msj(2100474254), siteId).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474545), modelId).dpc(axo.msj(2100475057), modelExternalId).dpc(axo.msj(2100474038), documentId));
 			return (BuildingModelSelection)dkr.owp(typeof(BuildingModelSelection), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
@@ -144,14 +144,14 @@ namespace c {
 		/// effect is whatever the send helper does on success or failure.
 		/// </summary>
 		public void Ping() {
-			__n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100475047)));
+			ExecuteRequest(CreateRequest(axo.msj(2100475047)));
 		}
 		/// <summary>
 		/// The response is deserialized straight to bool. An unexpected response shape fails in the
 		/// cast, not as false.
 		/// </summary>
 		public bool Validate(string value) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100475028)).dpc(axo.msj(2100475134), value));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100475028)).dpc(axo.msj(2100475134), value));
 			return (bool)dkr.owp(typeof(bool), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
@@ -159,7 +159,7 @@ namespace c {
 		/// so a valid version can still have a newer one available.
 		/// </summary>
 		public ResponseVersionInfo GetVersionInfo(string version) {
-			XElement response = __n223b00db3d4e23b79db5dd70(CreateRequest(axo.msj(2100475106)).dpc(axo.msj(2100475083), version));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100475106)).dpc(axo.msj(2100475083), version));
 			return (ResponseVersionInfo)dkr.owp(typeof(ResponseVersionInfo), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
