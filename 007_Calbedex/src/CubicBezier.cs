@@ -152,7 +152,7 @@ internal sealed class CubicBezier : ElementBase
 		}
 	}
 
-	public override XElement __n6debaf91c4ee54b3452844a6(bool includeSegment, int decimals = 5)
+	public override XElement ToXml(bool includeSegment, int decimals = 5)
 	{
 		string text = ElementBase.HashPrefix(decimals);
 		return new XElement("Linear",

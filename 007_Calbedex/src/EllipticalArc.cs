@@ -170,7 +170,7 @@ internal sealed class EllipticalArc : ElementBase
         return (angle + TwoPi) % TwoPi;
     }
 
-    public override XElement __n6debaf91c4ee54b3452844a6(bool includeIndex, int precision = 5)
+    public override XElement ToXml(bool includeIndex, int precision = 5)
     {
         string format = ElementBase.HashPrefix(precision);
         return new XElement(ResourceStringLoader.LookupString(1372478238), new object[]

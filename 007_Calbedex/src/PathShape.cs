@@ -284,7 +284,7 @@ internal sealed partial class PathShape : ElementBase
 	/// <summary>
 	/// Optional values are left out when they hold defaults; XElement skips null content.
 	/// </summary>
-	public override XElement __n6debaf91c4ee54b3452844a6(bool includeIndex, int decimals = 5)
+	public override XElement ToXml(bool includeIndex, int decimals = 5)
 	{
 		string format = ElementBase.HashPrefix(decimals);
 		XName elementName = ResourceStringLoader.LookupString(1372478149);

@@ -41,7 +41,7 @@ internal sealed class PointShape : ElementBase
     {
     }
 
-    public override XElement __n6debaf91c4ee54b3452844a6(bool includeID, int precision = 5)
+    public override XElement ToXml(bool includeID, int precision = 5)
     {
         // The precision number is turned into a format prefix, which sets how the point is
         // written.

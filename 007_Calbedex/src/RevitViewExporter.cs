@@ -135,7 +135,7 @@ internal sealed partial class RevitViewExporter
                 MemoryStream elementStream = new MemoryStream();
                 if (element.index == page.Index)
                 {
-                    XElement xelement = element.__n6debaf91c4ee54b3452844a6(false, 5);
+                    XElement xelement = element.ToXml(false, 5);
                     if (element is PathLabel)
                     {
                         // A PathLabel whose "m" value equals the file creation time is blanked
@@ -383,14 +383,14 @@ internal sealed partial class RevitViewExporter
                     if (curve is Autodesk.Revit.DB.Line line)
                     {
                         LineSegment segment = ConvertLine(line, transform, shift);
-                        rebars.Add(segment.__n6debaf91c4ee54b3452844a6(false, 5));
+                        rebars.Add(segment.ToXml(false, 5));
                     }
                     else
                     {
                         if (!(curve is Arc arc))
                             continue;
                         ArcShape arcShape = ConvertArc(arc, transform, shift);
-                        rebars.Add(arcShape.__n6debaf91c4ee54b3452844a6(false, 5));
+                        rebars.Add(arcShape.ToXml(false, 5));
                     }
                 }
                 item.Add(rebars);

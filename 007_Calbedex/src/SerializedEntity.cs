@@ -124,7 +124,7 @@ internal class SerializedEntity : ElementBase
 		/// <param name="creationInfos">Add the creation info parameters</param>
 		/// <param name="tabHierarchy"></param>
 		/// <returns></returns>
-		public override XElement __n6debaf91c4ee54b3452844a6(bool creationInfos, int tabHierarchy = 5)
+		public override XElement ToXml(bool creationInfos, int tabHierarchy = 5)
 		{
 			string tabIndent = ElementBase.HashPrefix(tabHierarchy);
 			return new XElement(ResourceStringLoader.LookupString(1372479438), new object[]

@@ -44,7 +44,7 @@ public sealed class ShapeRecord : ElementBase
         }
     }
 
-    public override XElement __n6debaf91c4ee54b3452844a6(bool includeID, int precision = 5)
+    public override XElement ToXml(bool includeID, int precision = 5)
     {
         object[] attributes = new object[3];
         attributes[0] = new XAttribute((XName)ResourceStringLoader.LookupString(1372533673), DrawingConverter.ReplaceByPattern(this.Label, ResourceStringLoader.LookupString(1372551311)).ToString());

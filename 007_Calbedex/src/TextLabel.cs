@@ -170,7 +170,7 @@ internal sealed class TextLabel : ElementBase
     }
 
     /// <inheritdoc/>
-    public override XElement __n6debaf91c4ee54b3452844a6(bool includeColor, int formatIndent = 5)
+    public override XElement ToXml(bool includeColor, int formatIndent = 5)
     {
         // The prefix built from formatIndent is passed to every point serializer so all
         // coordinates share one format.

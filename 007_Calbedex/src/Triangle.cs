@@ -72,7 +72,7 @@ internal sealed class Triangle : ElementBase
 	/// The index attribute is added only when includeIndex is true; XElement ignores the null
 	/// otherwise passed.
 	/// </summary>
-	public override XElement __n6debaf91c4ee54b3452844a6(bool includeIndex, int decimals = 5)
+	public override XElement ToXml(bool includeIndex, int decimals = 5)
 	{
 		string format = ElementBase.HashPrefix(decimals);
 		return new XElement(ResourceStringLoader.LookupString(1372475782), new XAttribute(ResourceStringLoader.LookupString(1372562797), FirstPoint.nef(format)), new XAttribute(ResourceStringLoader.LookupString(1372534568), SecondPoint.nef(format)), new XAttribute(ResourceStringLoader.LookupString(1372475788), ThirdPoint.nef(format)), includeIndex ? new XAttribute(ResourceStringLoader.LookupString(1372481478), index.ToString()) : null);

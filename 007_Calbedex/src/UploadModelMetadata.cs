@@ -169,7 +169,7 @@ internal sealed class LineSegment : ElementBase
         return new LineSegment(start, end, int.Parse(parts[5]), int.Parse(parts[6]), default(uint?));
     }
 
-    public override XElement __n6debaf91c4ee54b3452844a6(bool includeIndex, int precision = 5)
+    public override XElement ToXml(bool includeIndex, int precision = 5)
     {
         string format = ElementBase.HashPrefix(precision);
         // XElement ignores null content, so the index and parent attributes are written only when
