@@ -47,7 +47,7 @@ internal sealed class CubicBezier : ElementBase
 		Weight *= factor;
 	}
 
-	public override void __n966c66f287e8fecc931da006(double angle, Vector2 origin)
+	public override void RotateAround(double angle, Vector2 origin)
 	{
 		for (int i = 0; i < 4; i++)
 		{

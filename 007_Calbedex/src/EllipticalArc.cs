@@ -86,7 +86,7 @@ internal sealed class EllipticalArc : ElementBase
         RadiusY *= factor;
     }
 
-    public override void __n966c66f287e8fecc931da006(double angle, Vector2 origin)
+    public override void RotateAround(double angle, Vector2 origin)
     {
         // The rotation moves the center about origin and turns every angle by the same amount, so
         // the arc keeps its shape.

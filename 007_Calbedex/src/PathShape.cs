@@ -73,7 +73,7 @@ internal sealed partial class PathShape : ElementBase
 		this.Thickness *= factor;
 	}
 
-	public override void __n966c66f287e8fecc931da006(double amount, Vector2 origin)
+	public override void RotateAround(double amount, Vector2 origin)
 	{
 		for (int i = 0; i < this.Points.Count; i++)
 		{

@@ -27,7 +27,7 @@ internal sealed class PointShape : ElementBase
         this.Point *= scale;
     }
 
-    public override void __n966c66f287e8fecc931da006(double angle, Vector2 center)
+    public override void RotateAround(double angle, Vector2 center)
     {
         this.Point = this.Point.nfg(angle, center);
     }

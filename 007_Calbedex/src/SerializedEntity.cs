@@ -71,7 +71,7 @@ internal class SerializedEntity : ElementBase
 		/// </summary>
 		/// <param name="radians"></param>
 		/// <param name="horizRot">the point to apply the rotation around</param>
-		public override void __n966c66f287e8fecc931da006(double radians, Vector2 horizRot)
+		public override void RotateAround(double radians, Vector2 horizRot)
 		{
 			Vector2 oldH = Origin.uro;
 			Vector2 oldB = Destination.uro;

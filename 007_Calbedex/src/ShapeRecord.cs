@@ -24,7 +24,7 @@ public sealed class ShapeRecord : ElementBase
     {
     }
 
-    public override void __n966c66f287e8fecc931da006(double angle, Vector2 center)
+    public override void RotateAround(double angle, Vector2 center)
     {
     }
 

@@ -113,7 +113,7 @@ internal sealed class TextLabel : ElementBase
     }
 
     /// <inheritdoc/>
-    public override void __n966c66f287e8fecc931da006(double angle, Vector2 pivot)
+    public override void RotateAround(double angle, Vector2 pivot)
     {
         // Rotate line end points.
         this.StartPoint.uro = this.StartPoint.uro.nfg(angle, pivot);

@@ -43,7 +43,7 @@ internal sealed class Triangle : ElementBase
 	{
 	}
 
-	public override void __n966c66f287e8fecc931da006(double angle, Vector2 center)
+	public override void RotateAround(double angle, Vector2 center)
 	{
 		FirstPoint = FirstPoint.nfg(angle, center);
 		SecondPoint = SecondPoint.nfg(angle, center);

@@ -138,7 +138,7 @@ internal sealed class LineSegment : ElementBase
         box.lxf(End);
     }
 
-    public override void __n966c66f287e8fecc931da006(double angle, Vector2 center)
+    public override void RotateAround(double angle, Vector2 center)
     {
         Start = Start.nfg(angle, center);
         End = End.nfg(angle, center);
