@@ -16,8 +16,8 @@ internal sealed class CustomButtonPlugin : ICustomButtonProvider
         WebViewOptions options = levelMappingSync.GetValueSource();
         // The session is created and then registered through the same factory, so both calls must
         // use that factory instance.
-        IClientSession session = controller.GetFactory().__ne050902c61547bcb3cd1ad15<WebViewOptions>(options);
-        controller.GetFactory().__nd0a0eceb215b5cd2e578ea15(session);
+        IClientSession session = controller.GetFactory().SendCommands<WebViewOptions>(options);
+        controller.GetFactory().Attach(session);
     }
 
     public PluginWeb_CustomButton GetCustomButton()

@@ -115,8 +115,8 @@ public abstract class LinkedFileProvider : UploadPluginBase
         long? projectId = GetSession().__nc6b5e8cddcd10c89382c9d72().jin()?.uyf;
         string url = string.Join(ResourceStringLoader.LookupString(1372536304), new object?[] { baseUrl, projectId, ResourceStringLoader.LookupString(1372529318) });
         options.SetUrl(new Uri(url).ToString());
-        IClientSession session = GetFactory().__ne050902c61547bcb3cd1ad15<WebViewOptions>(options);
-        GetFactory().__nd0a0eceb215b5cd2e578ea15(session);
+        IClientSession session = GetFactory().SendCommands<WebViewOptions>(options);
+        GetFactory().Attach(session);
     }
 
     public OperationResult2 GetPrimaryFile(GuidIdentifier modelId)

@@ -61,8 +61,8 @@ internal sealed class MappingCoordinator : IValueSourceProvider
 		// Each call builds fresh dialog options, so the command list includes whatever the
 		// controller adds at that moment.
 		WebViewOptions ctxData = GetValueSource();
-		IClientSession @object = controller.GetFactory().__ne050902c61547bcb3cd1ad15(ctxData);
-		controller.GetFactory().__nd0a0eceb215b5cd2e578ea15(@object);
+		IClientSession @object = controller.GetFactory().SendCommands(ctxData);
+		controller.GetFactory().Attach(@object);
 	}
 
 	public string GetProjectId()

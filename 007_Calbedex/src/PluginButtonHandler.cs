@@ -11,8 +11,8 @@ internal sealed class PluginButtonHandler : ICustomButtonProvider
         var handler = new DisciplineSyncHandler(app);
         WebViewOptions options = handler.GetValueSource();
         options.SetOnClosed(app.SendClientRefresh);
-        IClientSession session = app.GetFactory().__ne050902c61547bcb3cd1ad15<WebViewOptions>(options);
-        app.GetFactory().__nd0a0eceb215b5cd2e578ea15(session);
+        IClientSession session = app.GetFactory().SendCommands<WebViewOptions>(options);
+        app.GetFactory().Attach(session);
     }
     public PluginWeb_CustomButton GetCustomButton()
     {

@@ -57,7 +57,7 @@ internal sealed class ServiceSyncTask : PluginBase
             IClientSession session = GetView();
             session.__n28752b9d216257249bbbe461(OnViewClosed);
             Logger.LogDebug(ResourceStringLoader.LookupString(1372522988), null);
-            GetFactory().__nd0a0eceb215b5cd2e578ea15(GetView());
+            GetFactory().Attach(GetView());
         }, null);
     }
 

@@ -11,8 +11,8 @@ internal sealed class UploadButtonPlugin : ICustomButtonProvider
 	{
 		BasepointPlugin plugin = new BasepointPlugin(controller, config);
 		WebViewOptions options = plugin.GetValueSource();
-		IClientSession session = controller.GetFactory().__ne050902c61547bcb3cd1ad15(options);
-		controller.GetFactory().__nd0a0eceb215b5cd2e578ea15(session);
+		IClientSession session = controller.GetFactory().SendCommands(options);
+		controller.GetFactory().Attach(session);
 	}
 
 	/// <summary>

@@ -82,7 +82,7 @@ public sealed class UploadDialogPresenter : PresenterBase
             {
                 string title = __n75b625a2b910e24387ca69ef() + ResourceStringLoader.LookupString(1372529356);
                 window.__n550262938c722dbe792d9cef(title, ResourceStringLoader.LookupString(1372468137), savedTime.Value.ToString());
-                ljw().__nd0a0eceb215b5cd2e578ea15(window);
+                ljw().Attach(window);
             }
         }), null);
     }

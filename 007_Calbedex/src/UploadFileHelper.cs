@@ -14,8 +14,8 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
     {
         var uploader = new LevelCreationUploader(controller, fileIds);
         WebViewOptions options = uploader.GetValueSource();
-        IClientSession session = controller.ljw().__ne050902c61547bcb3cd1ad15<WebViewOptions>(options);
-        controller.ljw().__nd0a0eceb215b5cd2e578ea15(session);
+        IClientSession session = controller.ljw().SendCommands<WebViewOptions>(options);
+        controller.ljw().Attach(session);
     }
 
     public Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton GetCustomButton()

@@ -80,7 +80,7 @@ internal sealed partial class UploadSideBarProvider : UploadControllerBase
             {
                 string url = string.Concat(GetTitle(), ResourceStringLoader.LookupString(1372529356));
                 _window.NavigateToParts(url, ResourceStringLoader.LookupString(1372483083), projectId.Value.ToString());
-                GetFactory().__nd0a0eceb215b5cd2e578ea15(_window);
+                GetFactory().Attach(_window);
             }
         }, null);
     }
