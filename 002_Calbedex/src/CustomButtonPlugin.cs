@@ -12,8 +12,8 @@ sealed class CustomButtonPlugin : ICustomButtonProvider {
     {
         CommandBuilder builder = new CommandBuilder(A_1, A_2);
         CommandDefinition command = builder.__na56ee42f9866fafaeb8d045b();
-        IPluginSession session = A_1.iex().__n6b83d44ddc35575d0a40f093<CommandDefinition>(command);
-        A_1.iex().__ndec37208c62edfdd7c00171b(session);
+        IPluginSession session = A_1.iex().RunCommands<CommandDefinition>(command);
+        A_1.iex().RegisterContext(session);
     }
 
     #endregion
