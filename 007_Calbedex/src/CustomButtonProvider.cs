@@ -6,7 +6,7 @@ internal sealed class CustomButtonProvider : ICustomButtonProvider
     /// <summary>
     /// Passes the selected file paths on to the upload controller's session sync.
     /// </summary>
-    public void __nb753badceb2a70304bbe9288(UploadControllerBase commandParameters, List<string> selectedFilePaths)
+    public void HandleCustomButton(UploadControllerBase commandParameters, List<string> selectedFilePaths)
     {
         commandParameters.SyncFromSession(selectedFilePaths);
     }

@@ -6,7 +6,7 @@ internal sealed class PluginButtonHandler : ICustomButtonProvider
     /// <summary>
     /// Opens the sync web view; when it closes, the client is refreshed.
     /// </summary>
-    public void __nb753badceb2a70304bbe9288(UploadControllerBase app, List<string> arguments)
+    public void HandleCustomButton(UploadControllerBase app, List<string> arguments)
     {
         var handler = new DisciplineSyncHandler(app);
         WebViewOptions options = handler.GetValueSource();

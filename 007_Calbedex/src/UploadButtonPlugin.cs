@@ -19,7 +19,7 @@ internal sealed class UploadButtonPlugin : ICustomButtonProvider
 	/// The selection list is not used; the upload always takes its config from the controller's
 	/// session.
 	/// </summary>
-	public void __nb753badceb2a70304bbe9288(UploadControllerBase controller, List<string> selection)
+	public void HandleCustomButton(UploadControllerBase controller, List<string> selection)
 	{
 		SubmitUpload(controller, controller.GetSession2().uyz);
 	}
