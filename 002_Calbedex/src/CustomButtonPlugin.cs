@@ -8,7 +8,7 @@ sealed class CustomButtonPlugin : ICustomButtonProvider {
     /// Builds a command from the context and the string list, opens a session for it through the
     /// context, and then passes that session back to the same service.
     /// </summary>
-    public void __n55143fb82e9cedfae0fe5b07(global::AppContext A_1, List<string> A_2)
+    public void OnButtonClicked(global::AppContext A_1, List<string> A_2)
     {
         CommandBuilder builder = new CommandBuilder(A_1, A_2);
         CommandDefinition command = builder.__na56ee42f9866fafaeb8d045b();
