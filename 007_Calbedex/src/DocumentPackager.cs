@@ -19,8 +19,8 @@ internal sealed class ModelKey : IEquatable<ModelKey>
     {
         source = type;
 
-        modelName = type.__n851149818c968f40c1794003();
-        modelTag = type.__n95410286c628d0f32d590d2c();
+        modelName = type.GetName();
+        modelTag = type.GetUnits();
     } // ModelKey
 
     public string GetModelName()

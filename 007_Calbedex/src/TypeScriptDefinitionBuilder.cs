@@ -561,7 +561,7 @@ internal sealed class TypeScriptDefinitionBuilder
                             {
                                 // When aliases are off, a reference whose model has the same name
                                 // as this class is skipped.
-                                if (GetEmitAliases() || !definition.__n851149818c968f40c1794003().Equals(modelName))
+                                if (GetEmitAliases() || !definition.GetName().Equals(modelName))
                                 {
                                     string path = ClrTypeHelper.nmr(definition.mta(), reference.GetSource().mta(), GetNameResolver()) + ResourceStringLoader.LookupString(1372536304) + ClrTypeHelper.nmp(modelName, false);
                                     // Paths that match a key of the resolver get an extra prefix
@@ -588,7 +588,7 @@ internal sealed class TypeScriptDefinitionBuilder
 
                 // The prefix goes only into the declared class name. The other definitions and the
                 // alias use the name without it.
-                string className = (GetUsePrefix() ? classPrefix : string.Empty) + definition.__n851149818c968f40c1794003();
+                string className = (GetUsePrefix() ? classPrefix : string.Empty) + definition.GetName();
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491628), keyword, className, '{'));
                 foreach (FieldDescriptor member in definition.emo)
                 {
@@ -615,7 +615,7 @@ internal sealed class TypeScriptDefinitionBuilder
                 }
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372573701), '}'));
                 builder.AppendLine();
-                builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491372), definition.__n851149818c968f40c1794003(), ResourceStringLoader.LookupString(1372491342), '{'));
+                builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491372), definition.GetName(), ResourceStringLoader.LookupString(1372491342), '{'));
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491324), className, '{'));
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372493638), '{'));
                 foreach (FieldDescriptor member in definition.emo)
@@ -625,7 +625,7 @@ internal sealed class TypeScriptDefinitionBuilder
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372493407), '}'));
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372493785), '}'));
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372573701), '}'));
-                definitions.Add(new ServerCredentials(definition.__n851149818c968f40c1794003(), builder.ToString(), ClrTypeHelper.nms(definition.mta())));
+                definitions.Add(new ServerCredentials(definition.GetName(), builder.ToString(), ClrTypeHelper.nms(definition.mta())));
             }
         }
 
@@ -640,17 +640,17 @@ internal sealed class TypeScriptDefinitionBuilder
                 {
                     if (GetNamespaceFilter() == null || definition.mtb().StartsWith(GetNamespaceFilter(), StringComparison.InvariantCultureIgnoreCase))
                     {
-                        string aliasName = GetAliasName(definition.__n851149818c968f40c1794003());
+                        string aliasName = GetAliasName(definition.GetName());
                         var builder = new StringBuilder();
                         builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491295), '{', aliasName, '}', GetSuffix(), ClrTypeHelper.nmp(aliasName, false)));
                         builder.AppendLine();
-                        builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372488164), keyword, definition.__n851149818c968f40c1794003(), aliasName, '{'));
+                        builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372488164), keyword, definition.GetName(), aliasName, '{'));
                         builder.AppendLine();
                         builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372488143), '{'));
                         builder.AppendLine(ResourceStringLoader.LookupString(1372488102));
                         builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372493785), '}'));
                         builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372573701), '}'));
-                        definitions.Add(new ServerCredentials(definition.__n851149818c968f40c1794003(), builder.ToString(), ClrTypeHelper.nms(definition.mta())));
+                        definitions.Add(new ServerCredentials(definition.GetName(), builder.ToString(), ClrTypeHelper.nms(definition.mta())));
                     }
                 }
             }
