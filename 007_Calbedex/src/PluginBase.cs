@@ -257,7 +257,7 @@ public abstract class PluginBase : IDisposable
             return false;
         }
 
-        return VersionCheck.IsSupported(session.__n1511facb09337598fbd3a329().kfd());
+        return VersionCheck.IsSupported(session.GetEnvironmentSettings().kfd());
     }
 
     public void Start()
@@ -297,7 +297,7 @@ public abstract class PluginBase : IDisposable
 
     public virtual string GetTitle()
     {
-        return session.__n1511facb09337598fbd3a329().kfw();
+        return session.GetEnvironmentSettings().kfw();
     }
 
     protected virtual bool CanStart()

@@ -330,7 +330,7 @@ internal class UploadItem
     public void Initialize(UploadController controller, IDocumentView view, ExportReport2 report, LayoutOptions range, IToggleSettings settings)
     {
         this.Code = view.__nef8feb01d4a29fb10ea4e0d1();
-        this.ProjectContext = view.__n1511facb09337598fbd3a329();
+        this.ProjectContext = view.GetEnvironmentSettings();
         this.SetRevisionId(view.__nc6b5e8cddcd10c89382c9d72().jin().uyf);
         this.SetLocked(view.__nc6b5e8cddcd10c89382c9d72().jin().foh());
         this.DisplayName = view.__nc6b5e8cddcd10c89382c9d72().jin().uyj;
