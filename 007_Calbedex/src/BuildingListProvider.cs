@@ -40,7 +40,7 @@ internal sealed class BuildingListProvider : ProviderBase<PluginWeb_Building>
     
     public List<PluginWeb_Building> LoadBuildings()
     {
-        var api = _m_openBuildingSelector.GetSession().GetServiceHub().__n597bdfaa6796372a9176f234();
+        var api = _m_openBuildingSelector.GetSession().GetServiceHub().GetApi();
         // With no project context the request goes out for project 0.
         var projectId = _m_openBuildingSelector.GetProjectContext()?.uyf ?? 0;
         

@@ -80,7 +80,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 	public List<PluginWeb_LevelMapping> LoadLevelMappings()
 	{
 		List<LinkedItem> list = nav(controller.GetSession2());
-		levelInfo = ReportHelpers.BuildUploadResult(controller.GetSession().GetServiceHub().__n597bdfaa6796372a9176f234(), controller.GetSession2());
+		levelInfo = ReportHelpers.BuildUploadResult(controller.GetSession().GetServiceHub().GetApi(), controller.GetSession2());
 		List<PluginWeb_LevelMapping> result = mappingBuilder.BuildMappings(list, levelInfo.GetLevels());
 		EnableMappingsForSelectedFiles(result);
 		return result;
@@ -92,7 +92,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 	public bool ValidateLevelMappings(List<PluginWeb_LevelMapping> entries)
 	{
 		List<KeyValuePair<string, double>> elevations = new List<KeyValuePair<string, double>>();
-		levelInfo = ReportHelpers.BuildUploadResult(controller.GetSession().GetServiceHub().__n597bdfaa6796372a9176f234(), controller.GetSession2());
+		levelInfo = ReportHelpers.BuildUploadResult(controller.GetSession().GetServiceHub().GetApi(), controller.GetSession2());
 		List<TitleBlock> levels = levelInfo.GetLevels();
 		StringBuilder report = mappingBuilder.BuildReport(entries, levels, elevations);
 		// Any report text means the mapping is rejected and shown to the user for ten seconds.

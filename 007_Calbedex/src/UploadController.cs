@@ -308,8 +308,8 @@ internal sealed class UploadController
         // uses the session's total and received byte counts. Session must be set through Configure
         // before this call.
         syncStrategy = FeatureFlags.jpq()
-            ? new OnlineSyncStrategy(FeatureFlags.jpv().__nc2483c67c7f777aed66bafed(), entityId, Session.BytesReceived)
-            : new FmUploadHandler(FeatureFlags.jpv().__nbf4bfa1ebfce3d436fa6d06c(), Session.BytesTotal, Session.BytesReceived);
+            ? new OnlineSyncStrategy(FeatureFlags.jpv().GetProjectRepository(), entityId, Session.BytesReceived)
+            : new FmUploadHandler(FeatureFlags.jpv().GetRpcClient(), Session.BytesTotal, Session.BytesReceived);
     }
 
     private List<WorkItemRecord> LoadWorkItems(ICalbedexApi api, IModelConverter converter, long projectId, CadModel2 model)

@@ -245,7 +245,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
     }
     private ExportReport ValidateItems(UploadItem item)
     {
-        IProjectRepository repository = FeatureFlags.jpv().__nc2483c67c7f777aed66bafed();
+        IProjectRepository repository = FeatureFlags.jpv().GetProjectRepository();
         List<FileRecord2> files = item.GetAllItems();
         List<ItemDto> items = MapItems(files);
         ExportFailure failure = repository.__nea469a42a676215915135cab(item.StartNumber, items);
@@ -345,7 +345,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
     public virtual ExportReport GetExportResult(UploadItem item, ScoreCalculator calculator)
     {
         ExportReport statusResult = default;
-        IResultBuilder builder = new ExportUploader(FeatureFlags.jpv().__n597bdfaa6796372a9176f234(), item);
+        IResultBuilder builder = new ExportUploader(FeatureFlags.jpv().GetApi(), item);
         // Any exception from the build is turned into a connection-error report instead of
         // propagating.
         try
@@ -489,7 +489,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
             {
                 identifier = string.Empty;
             }
-            IProjectRepository repository = FeatureFlags.jpv().__nc2483c67c7f777aed66bafed();
+            IProjectRepository repository = FeatureFlags.jpv().GetProjectRepository();
             result = new Tuple<EntityId?, string>(repository.__n24d4d4a5e64e5eead71e18a8(item.ProjectPhase.ura, identifier), null);
         }
         catch (Exception ex)
