@@ -47,7 +47,7 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
         {
             return;
         }
-        LevelMappingItem mapping = controller.lkg().GetServiceHub().GetApi().__n7f133609f2d38840416eb6f7(controller.GetSession2().Session.BytesTotal, null);
+        LevelMappingItem mapping = controller.lkg().GetServiceHub().GetApi().GetLevelMapping(controller.GetSession2().Session.BytesTotal, null);
         // A null mapping or a null collection counts as false here.
         var hasScale = mapping?.GetLevels()?.Any(block => block.GetScale().HasValue) ?? false;
         var hasMeasurements = mapping?.GetElevationMappings()?.Any() ?? false;
