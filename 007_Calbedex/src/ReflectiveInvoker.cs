@@ -56,7 +56,7 @@ internal sealed class ReflectiveInvoker<THandler, TId>
 		string value = JsonConvert.SerializeObject(new ResultPair<TId, ResponseStatus>(response, ResponseStatus.Success), settings);
 		// Responses built here are tagged with the id converted from default(TId), not the
 		// request's id.
-		return new Tuple<string, string>(idConverter.__n7dbca144dddf515eab06a9bf(default(TId)), value);
+		return new Tuple<string, string>(idConverter.ConvertToString(default(TId)), value);
 	}
 
 	public string ExtractPayload(string message)
@@ -99,8 +99,8 @@ internal sealed class ReflectiveInvoker<THandler, TId>
 			{
 				throw;
 			}
-			ResultPair<TId, ResponseStatus> obj = new ResultPair<TId, ResponseStatus>(idConverter.__n019966dc3948d35703fd26a9(ex), ResponseStatus.InvalidRequest);
-			return new Tuple<string, string>(idConverter.__n7dbca144dddf515eab06a9bf(default(TId)), JsonConvert.SerializeObject(obj, settings));
+			ResultPair<TId, ResponseStatus> obj = new ResultPair<TId, ResponseStatus>(idConverter.ConvertFromObject(ex), ResponseStatus.InvalidRequest);
+			return new Tuple<string, string>(idConverter.ConvertToString(default(TId)), JsonConvert.SerializeObject(obj, settings));
 		}
 		string messageId = array[0];
 		string methodName = array[1];
@@ -140,7 +140,7 @@ internal sealed class ReflectiveInvoker<THandler, TId>
 			}
 			// The exception is converted to the result payload, so the reply carries both the
 			// error and the status.
-			result = idConverter.__n019966dc3948d35703fd26a9(ex2);
+			result = idConverter.ConvertFromObject(ex2);
 		}
 		errorMessages.Clear();
 		string json = string.Empty;
@@ -164,14 +164,14 @@ internal sealed class ReflectiveInvoker<THandler, TId>
 			{
 				error = ex3;
 			}
-			ResultPair<TId, ResponseStatus> failure = new ResultPair<TId, ResponseStatus>(idConverter.__n019966dc3948d35703fd26a9(error), ResponseStatus.Error);
-			return new Tuple<string, string>(idConverter.__n7dbca144dddf515eab06a9bf(default(TId)), JsonConvert.SerializeObject(failure, settings));
+			ResultPair<TId, ResponseStatus> failure = new ResultPair<TId, ResponseStatus>(idConverter.ConvertFromObject(error), ResponseStatus.Error);
+			return new Tuple<string, string>(idConverter.ConvertToString(default(TId)), JsonConvert.SerializeObject(failure, settings));
 		}
 		if (isEvent)
 		{
 			if (status != ResponseStatus.Success)
 			{
-				return new Tuple<string, string>(idConverter.__n7dbca144dddf515eab06a9bf(default(TId)), json);
+				return new Tuple<string, string>(idConverter.ConvertToString(default(TId)), json);
 			}
 			return null;
 		}
