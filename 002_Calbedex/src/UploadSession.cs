@@ -477,28 +477,28 @@ internal sealed class UploadSession
 
     private void ProcessColumn(AppContext context, System.Collections.Generic.List<BoxProperty> columnList, BoxProperty column)
     {
-        System.Collections.Generic.List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> files = column.__n26bcb8efd30b210d15afdaa9(AllFiles);
+        System.Collections.Generic.List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File> files = column.FilterFiles(AllFiles);
         // Files are filtered and handled only for columns where this check is false. Visibility
         // and linking below run for every column.
-        if (!column.__n72a51e37eadf173c8fa0f80e())
+        if (!column.ShouldRefresh())
         {
-            Logger.ibe(StringResolver.ResolveString(-1736886172) + column.__n5a40f71c6a2a724e2367a8ad() + StringResolver.ResolveString(-1736886150), null);
+            Logger.ibe(StringResolver.ResolveString(-1736886172) + column.GetPropertyName() + StringResolver.ResolveString(-1736886150), null);
             column.joi(context, files);
-            Logger.ibe(StringResolver.ResolveString(-1736886197) + column.__n5a40f71c6a2a724e2367a8ad() + StringResolver.ResolveString(-1736886189), null);
-            column.__n026b03f981c9ca00dd647ebc(context, files);
+            Logger.ibe(StringResolver.ResolveString(-1736886197) + column.GetPropertyName() + StringResolver.ResolveString(-1736886189), null);
+            column.UpdateFiles(context, files);
         }
         // Needs a layout set through ApplyLayout first. A column with no matching custom column
         // keeps the layout's visibility.
-        Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomColumn customColumn = GetLayout().CustomColumns.Find(c => c.PropertyDefinitionMasterId == column.__n357901653cf4b1cf9628a81d());
+        Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomColumn customColumn = GetLayout().CustomColumns.Find(c => c.PropertyDefinitionMasterId == column.GetMasterId());
         if (customColumn != null)
         {
-            customColumn.IsVisible = column.__na8aa44866b7d739290d17c6d(context);
+            customColumn.IsVisible = column.IsAvailable(context);
         }
         // Each listed property id points at another column in this list, which receives this
         // column's id. Ids with no matching column are skipped.
-        foreach (Calbedex.Plugins.Core.Upload.RPC.Models.CustomPropertyId propertyId in column.__n55f1a07b1b675e0e71a8a034())
+        foreach (Calbedex.Plugins.Core.Upload.RPC.Models.CustomPropertyId propertyId in column.GetCustomPropertyIds())
         {
-            columnList.Find(c => c.__n357901653cf4b1cf9628a81d() == (int) propertyId)?.joh(column.__n357901653cf4b1cf9628a81d());
+            columnList.Find(c => c.GetMasterId() == (int) propertyId)?.joh(column.GetMasterId());
         }
     }
 

@@ -182,17 +182,17 @@ internal class PluginWeb_CustomColumn
 		// stays 120.
 		PluginWeb_CustomColumn obj = new PluginWeb_CustomColumn
 		{
-			ColumnWidth = Math.Max(property.__nfee1676def31fe6e18b4098e(), MinimumColumnWidth),
-			ValueType = property.__n6f278a1bcc27d29cc4506c4b(),
-			Name = property.__n5a40f71c6a2a724e2367a8ad(),
-			Types = AssetTypeParser.eix(property.__na3867dea1851ef4e3dd7509f()),
-			PropertyDefinitionMasterId = property.__n357901653cf4b1cf9628a81d(),
-			MatchName = property.__n5a40f71c6a2a724e2367a8ad(),
+			ColumnWidth = Math.Max(property.GetColumnWidth(), MinimumColumnWidth),
+			ValueType = property.GetPropertyType(),
+			Name = property.GetPropertyName(),
+			Types = AssetTypeParser.eix(property.GetRequiredForAssetTypes()),
+			PropertyDefinitionMasterId = property.GetMasterId(),
+			MatchName = property.GetPropertyName(),
 			IsVisible = true,
-			SortPriority = property.__n1d52ae2ab33f07490bf3a5bb(),
-			AllowColumnSort = property.__nfd844d6bdc901c489885d0bb(),
-			IsOptional = property.__n97957704b7f1efc7f2eb64f9(),
-			CannotEditColumnReason = property.__n7d39d14aa71682e57c14f613()
+			SortPriority = property.GetSortPriority(),
+			AllowColumnSort = property.CanSort(),
+			IsOptional = property.IsOptional(),
+			CannotEditColumnReason = property.GetNonEditableReason()
 		};
 		return obj;
 	}
