@@ -537,7 +537,7 @@ public sealed partial class PathLabel : ElementBase
         bool flag = false;
         List<uint> source = UsesCodes
             ? CodePoints.Select(day => (uint)day).ToList()
-            : Text.Select(day => face.__nefa613124c5f377bd7ef44bf(day)).ToList();
+            : Text.Select(day => face.GetCharIndex(day)).ToList();
         if (Alignment != Alignment2.Left)
         {
             Vector2 sc2 = new Vector2(0.0, 0.0);
@@ -712,7 +712,7 @@ public sealed partial class PathLabel : ElementBase
 
     private uint GetGlyphIndex(FontFace face, char character, bool searchFallback)
     {
-        uint glyph = face.__nefa613124c5f377bd7ef44bf(character);
+        uint glyph = face.GetCharIndex(character);
         if (!searchFallback)
         {
             return glyph;
@@ -732,7 +732,7 @@ public sealed partial class PathLabel : ElementBase
                 {
                 }
 
-                glyph = face.__nefa613124c5f377bd7ef44bf(character);
+                glyph = face.GetCharIndex(character);
                 if (glyph != 0u)
                 {
                     break;
