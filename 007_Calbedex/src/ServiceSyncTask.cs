@@ -43,12 +43,12 @@ internal sealed class ServiceSyncTask : PluginBase
         UiDispatcher.nzy(runner.Run, null);
     }
 
-    protected override bool __nc7cfb89bfadd30dfcd696b7b()
+    protected override bool CanStart()
     {
         return DialogServiceProxy.GetServiceInfo().__nf5ffc3687638e2de554d44b4() != null;
     }
 
-    protected override void __nd3e0ae11e377afac0f5cbccf()
+    protected override void CreateAppWindow()
     {
         // Subscribes to the view's close event before handing the view to the factory, so closing
         // it always reaches OnViewClosed.

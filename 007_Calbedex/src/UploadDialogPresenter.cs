@@ -35,9 +35,9 @@ public sealed class UploadDialogPresenter : PresenterBase
         lkc();
     }
 
-    protected override bool __nc7cfb89bfadd30dfcd696b7b()
+    protected override bool CanStart()
     {
-        if (!base.__nc7cfb89bfadd30dfcd696b7b())
+        if (!base.CanStart())
         {
             return false;
         }
@@ -64,7 +64,7 @@ public sealed class UploadDialogPresenter : PresenterBase
         return true;
     }
 
-    protected override void __nd3e0ae11e377afac0f5cbccf()
+    protected override void CreateAppWindow()
     {
         // A missing access item or saved time is treated as fatal before any UI work is queued.
         AccessItem access = lkm();

@@ -64,7 +64,7 @@ internal sealed partial class UploadSideBarProvider : UploadControllerBase
         Close2();
     }
 
-    protected override void __nd3e0ae11e377afac0f5cbccf()
+    protected override void CreateAppWindow()
     {
         long? projectId = GetProjectContext()?.uyf;
         // Restoring from the server needs a project id; without one no URL can be built, so the
