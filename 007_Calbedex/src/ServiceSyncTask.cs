@@ -55,7 +55,7 @@ internal sealed class ServiceSyncTask : PluginBase
         UiDispatcher.nzy(delegate
         {
             IClientSession session = GetView();
-            session.__n28752b9d216257249bbbe461(OnViewClosed);
+            session.AddClosedHandler(OnViewClosed);
             Logger.LogDebug(ResourceStringLoader.LookupString(1372522988), null);
             GetFactory().Attach(GetView());
         }, null);
@@ -85,7 +85,7 @@ internal sealed class ServiceSyncTask : PluginBase
         // again.
         if (GetView() != null)
         {
-            GetView().__nd5d829bdfe8d7a15625da379(OnViewClosed);
+            GetView().RemoveClosedHandler(OnViewClosed);
         }
         Close2();
     }
