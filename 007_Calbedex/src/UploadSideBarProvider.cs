@@ -96,7 +96,7 @@ internal sealed partial class UploadSideBarProvider : UploadControllerBase
     protected override void OnAfterClose() => 
         Dispose();
 
-    protected override StandardPipeline __n82d9af2bebaf6c6ab64b8dc3()
+    protected override StandardPipeline CreatePipeline()
     {
         bool checkRevitSoftware3DCacheFile = GetProjectContext().foh();
         return new UploadSnapshot(checkRevitSoftware3DCacheFile, HasPendingMappings(this));
