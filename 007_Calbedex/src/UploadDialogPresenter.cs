@@ -80,8 +80,8 @@ public sealed class UploadDialogPresenter : PresenterBase
         {
             if (window != null)
             {
-                string title = __n75b625a2b910e24387ca69ef() + ResourceStringLoader.LookupString(1372529356);
-                window.__n550262938c722dbe792d9cef(title, ResourceStringLoader.LookupString(1372468137), savedTime.Value.ToString());
+                string title = GetTitle() + ResourceStringLoader.LookupString(1372529356);
+                window.NavigateToParts(title, ResourceStringLoader.LookupString(1372468137), savedTime.Value.ToString());
                 ljw().Attach(window);
             }
         }), null);
