@@ -92,7 +92,7 @@ internal sealed class MessageBoxService
         string? _jsEvaluate = jsEvaluate;
         Func<string, object[], string> _rootRemapping = Localizer.fqo;
         Action<Action> _dispatch = MessageBoxService.Dispatch;
-        client.__n371f7b9399e23051325128a2(_jsEvaluate, _rootRemapping, _dispatch);
+        client.RegisterHostCallback(_jsEvaluate, _rootRemapping, _dispatch);
     }
 
     public static void ShowMessage(string text, string title_text, MessageBoxIcon icon_type, Action onMessageBoxShown, MessageBoxButtonBinding[] buttons)
@@ -102,7 +102,7 @@ internal sealed class MessageBoxService
             return;
         }
 
-        client.__nc8998506d8927e8869dc578d(text, title_text, icon_type, onMessageBoxShown, buttons);
+        client.ShowMessageBox(text, title_text, icon_type, onMessageBoxShown, buttons);
     }
 
     public static void ShowMessage(ErrorCodes messageBox)
@@ -112,7 +112,7 @@ internal sealed class MessageBoxService
             return;
         }
 
-        client.__nc8998506d8927e8869dc578d(messageBox);
+        client.ShowMessageBox(messageBox);
     }
 
 
@@ -133,7 +133,7 @@ internal sealed class MessageBoxService
         _btl.Label = Localizer.fqo(StringResolver.ResolveString(-1736841632));
 
         _btl.ClickHandler = () => { };
-        client.__nc8998506d8927e8869dc578d(string.Empty, Messages.hnd.Render(), MessageBoxIcon.Information, () => { }, new MessageBoxButtonBinding[] { _btl });
+        client.ShowMessageBox(string.Empty, Messages.hnd.Render(), MessageBoxIcon.Information, () => { }, new MessageBoxButtonBinding[] { _btl });
     }
 
 
@@ -144,7 +144,7 @@ internal sealed class MessageBoxService
             return;
         }
 
-        client.__n72b4502480e081ad6d571570(text, title_text, icon_type, onMessageBoxShown, buttons);
+        client.ShowMessageBoxDeferred(text, title_text, icon_type, onMessageBoxShown, buttons);
     }
 
     public static btk? PromptChoice(string text, string title_text, string contactEmailInViewModel)
@@ -155,7 +155,7 @@ internal sealed class MessageBoxService
             return null;
         }
 
-        var _messageBoxClicked = client.__n28ca9ec6af1196d15b43f021(text, title_text, contactEmailInViewModel);
+        var _messageBoxClicked = client.PromptChoice(text, title_text, contactEmailInViewModel);
 
         return _messageBoxClicked;
     }
@@ -167,7 +167,7 @@ internal sealed class MessageBoxService
             return null;
         }
 
-        var _messageBoxClicked = client.__nb1b8a0d8f2f48b46ccb86d71(text, titleText, buttons, messageBoxOptions);
+        var _messageBoxClicked = client.OpenWindow(text, titleText, buttons, messageBoxOptions);
 
         return _messageBoxClicked;
     }
@@ -175,7 +175,7 @@ internal sealed class MessageBoxService
     public static IConnectionService GetSession()
     {
         // No readiness check; throws if no host has been set.
-        return client!.__n9e2866d417627b93b22e0406();
+        return client!.GetConnection();
     }
 
 
