@@ -586,7 +586,7 @@ internal sealed partial class RevitViewExporter
             this.options = options;
         }
 
-        protected override string __nedd517ad03492da34332179b()
+        protected override string GetName()
         {
             // Control characters 0x1F and 0x1D are replaced with spaces before sanitising for XML.
             return RevitHelpers.SanitizeXmlText(GetDisplayName(this.GetSource()).Replace('\u001F', ' ').Replace('\u001D', ' '));
@@ -594,18 +594,18 @@ internal sealed partial class RevitViewExporter
 
         protected override long GetTimestamp() => ElementIdExtensions.ToLong(this.GetSource().Id);
 
-        protected override string __nd7aa43e5755acce284bf038f() => this.GetSource().Category.Id.ToString();
+        protected override string GetPath() => this.GetSource().Category.Id.ToString();
 
-        protected override string __nffda40ccabac0f4217a61538() => this.GetSource().UniqueId;
+        protected override string GetId() => this.GetSource().UniqueId;
 
         protected override int GetLevel()
         {
             return this.options.GetCategoryFlags(this.GetSource(), false);
         }
 
-        public override XElement __nc26146aa091cecc85753be8d()
+        public override XElement ToXml()
         {
-            XElement content = base.__nc26146aa091cecc85753be8d();
+            XElement content = base.ToXml();
             content.Add(new XAttribute("typeId", ElementIdExtensions.ToLong(this.GetSource().GetTypeId())));
             // The geomHash attribute holds the element id as returned by GetTimestamp.
             content.Add(new XAttribute("geomHash", this.GetTimestamp()));
@@ -731,7 +731,7 @@ internal sealed partial class RevitViewExporter
                             Logger.LogTrace(string.Format("Exporting elements {0}/{1}...", count, this.elements.Count), null);
                         }
                     }
-                    XElement record = new ElementRecord(element, filter).__nc26146aa091cecc85753be8d();
+                    XElement record = new ElementRecord(element, filter).ToXml();
                     this.GetCategoryKey(element.Category);
                     string floorId = this.idMapper != null ? this.idMapper.BuildKey(ElementIdExtensions.ToLong(element.Id)) : null;
                     if (floorId != null)
