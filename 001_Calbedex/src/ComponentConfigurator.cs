@@ -10,12 +10,12 @@ internal sealed class ComponentConfigurator : IColumnMapper
     {
         if (CustomButtonProvider.IsAccessible(coordinator))
         {
-            configurer.__nac667c69a56adea087974e84(new CustomButtonProvider());
+            configurer.AddButton(new CustomButtonProvider());
         }
 
-        configurer.__nac667c69a56adea087974e84(new afs());
+        configurer.AddButton(new afs());
 
-        configurer.__nac667c69a56adea087974e84(new CustomButtonProvider2());
+        configurer.AddButton(new CustomButtonProvider2());
 
         configurer.SetVisible(true);
     }
