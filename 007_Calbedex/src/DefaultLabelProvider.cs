@@ -4,7 +4,7 @@
 internal class DefaultLabelProvider : ManifestEntry
 {
 	[System.Runtime.CompilerServices.SpecialName]
-	public override string __n4d715510e9ffea55aa1542ab()
+	public override string ElementName()
 	{
 		// The text comes from the resource lookup, so changing it means changing the resource, not
 		// this code.

@@ -3,12 +3,12 @@ internal sealed class DisplayLabels : DefaultLabelProvider
     /// <summary>
     /// Both overrides only return looked-up strings and keep no state.
     /// </summary>
-    public override string __n4d715510e9ffea55aa1542ab()
+    public override string ElementName()
     {
         return ResourceStringLoader.LookupString(1372562284);
     }
 
-    public override string __n01709186dec773af5841930b()
+    public override string ReferenceElementName()
     {
         return ResourceStringLoader.LookupString(1372562240);
     }

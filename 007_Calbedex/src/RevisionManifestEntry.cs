@@ -10,10 +10,10 @@ public sealed class RevisionManifestEntry : ManifestEntry
     public RevisionManifestEntry(string version, int revitYear) : base(version) { this._mRevitYear2023 = revitYear; }
 
     [System.Runtime.CompilerServices.SpecialName]
-    public override string __n4d715510e9ffea55aa1542ab() => "Scaffold";
+    public override string ElementName() => "Scaffold";
 
     [System.Runtime.CompilerServices.SpecialName]
-    public override string __n01709186dec773af5841930b() => "Scaffold Application";
+    public override string ReferenceElementName() => "Scaffold Application";
 
     public override XElement CreateManifest(Vector32 extension)
     {
