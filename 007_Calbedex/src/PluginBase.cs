@@ -131,9 +131,9 @@ public abstract class PluginBase : IDisposable
         this.session = documentView;
         // Handlers are subscribed here and removed in ReleaseResources with equivalent delegates;
         // both sets must change together.
-        this.session.__n93dcd2edc089e77752991631(new EventHandler<OperationEventArgs>(HandleSessionEvent));
-        this.session.__n324192d39774851f40e74220(new EventHandler<EventArgs>(HandleClosed));
-        this.session.__n4780222582af2053715060eb(new EventHandler<EnvironmentEventArgs>(HandleEnvironmentChanged));
+        this.session.AddOperationHandler(new EventHandler<OperationEventArgs>(HandleSessionEvent));
+        this.session.AddDocumentChangedHandler(new EventHandler<EventArgs>(HandleClosed));
+        this.session.AddEnvironmentChangedHandler(new EventHandler<EnvironmentEventArgs>(HandleEnvironmentChanged));
 
         CommandBinding binding = GetConfig();
         // With hxa set, that existing client session is reused and the commands are sent to it;
@@ -185,9 +185,9 @@ public abstract class PluginBase : IDisposable
     {
         if (session != null)
         {
-            session.__n8b77d43042d3609993c3e7e0(new EventHandler<OperationEventArgs>(HandleSessionEvent));
-            session.__nbfb9f74d66f35323857ad2e7(new EventHandler<EventArgs>(HandleClosed));
-            session.__n06257cf368fa9ef852820777(new EventHandler<EnvironmentEventArgs>(HandleEnvironmentChanged));
+            session.RemoveOperationHandler(new EventHandler<OperationEventArgs>(HandleSessionEvent));
+            session.RemoveDocumentChangedHandler(new EventHandler<EventArgs>(HandleClosed));
+            session.RemoveEnvironmentChangedHandler(new EventHandler<EnvironmentEventArgs>(HandleEnvironmentChanged));
         }
 
         OnRelease();
