@@ -123,7 +123,7 @@ internal class PlacedItem : Element2
 	/// <summary>
 	/// The log attribute is written only when writeLog is set. A null entry is skipped by XElement.
 	/// </summary>
-	public override XElement __n8b1340443a6f07b633ebaf3d(bool writeLog, int digitCnt = 5)
+	public override XElement ToXElement(bool writeLog, int digitCnt = 5)
 	{
 		string format = Element2.sqj(digitCnt);
 		return new XElement(StringTable.qlt(-1170412293), new object[]

@@ -50,7 +50,7 @@ internal sealed class PointElement : Element2
 	/// Only the point and, optionally, the log attribute are written. FromXml reads the point back
 	/// and ignores the log value.
 	/// </summary>
-	public override XElement __n8b1340443a6f07b633ebaf3d(bool writeLog, int digitCnt = 5)
+	public override XElement ToXElement(bool writeLog, int digitCnt = 5)
 	{
 		string format = Element2.sqj(digitCnt);
 		return new XElement(StringTable.qlt(-1170434720), new object[2]
