@@ -40,19 +40,19 @@ internal sealed class IntervalRule : PluginNameBase
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	public override string __ndc19efffc155955a540c0c7f()
+	public override string GetTagName()
 	{
 		return StringTable.qlt(-1170402702);
 	}
 
-	public override void __n4ca89993d63dec8ab317705e(Parent other)
+	public override void AddChild(Parent other)
 	{
 		// Only Component parents are accepted. Anything else throws before the base class sees it.
 		if (!(other is Component))
 		{
 			throw new InvalidCastException(string.Format(StringTable.qlt(-1170398688), (object)StringTable.qlt(-1170398699), typeof(Component), (object)other.GetType().Name));
 		}
-		base.__n4ca89993d63dec8ab317705e(other);
+		base.AddChild(other);
 	}
 
 	public override XElement ToXml()
