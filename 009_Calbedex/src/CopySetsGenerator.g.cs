@@ -539,7 +539,7 @@ internal sealed partial class CircularList<T0> where T0 : class
             Next = null;
         }
 
-        public void __n764eeac297d9713591ae78d1(global::ComponentStore arg)
+        public void Detach(global::ComponentStore arg)
         {
             Value = null;
             Previous = null;

@@ -8,7 +8,7 @@ internal sealed partial class TriangulationMesh : global::IRegistrable<global::T
 
     internal global::PolygonTopology.Edge SpareEdge;
 
-    public void __n764eeac297d9713591ae78d1(global::ComponentStore store)
+    public void Detach(global::ComponentStore store)
     {
         global::PolygonTopology.Loop loop = Faces;
         global::PolygonTopology.Loop nextLoop = Faces;
