@@ -35,7 +35,7 @@ internal sealed class ApiDocumentWriter : SchemaWriterBase
         base.Finish();
     }
 
-    protected override void __n95a9cd4cabbf6e78e7714f63(HashSet<string> names, string name, Type type, bool flag) { }
+    protected override void OnTypeReferenced(HashSet<string> names, string name, Type type, bool flag) { }
 
     /// <summary>
     /// Builds three variants of each service call (full, compact, extended) side by side in one
@@ -398,7 +398,7 @@ internal sealed class ApiDocumentWriter : SchemaWriterBase
         return result.ToString();
     }
 
-    public override void __n5acbe01211b84e2df26ee36c(Type type)
+    public override void WriteType(Type type)
     {
         // Option five turns off all enum output.
         if (_config.GetOptionFive())
@@ -428,7 +428,7 @@ internal sealed class ApiDocumentWriter : SchemaWriterBase
         TextWriter.WriteLine(StringTable.kjf(1874161256));
     }
 
-    public override void __naa25c4ceddade4475a166e24(Type type, Dictionary<string, string> typeMappings = null)
+    public override void WriteType(Type type, Dictionary<string, string> typeMappings = null)
     {
         // Stream is never emitted as a generated class.
         if (type == typeof(System.IO.Stream))
