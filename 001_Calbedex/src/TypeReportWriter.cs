@@ -256,7 +256,7 @@ internal sealed class TypeReportWriter : NameFormatter
         this.imi.WriteLine(StringResolver.Resolve(539498173));
     }
 
-    public override void __n4be2e5fcad089ddbf60c60f9(Type type, Dictionary<string, string> namespaceMappings = null)
+    public override void WriteClass(Type type, Dictionary<string, string> namespaceMappings = null)
     {
         // Stream types are never written as data types.
         if (type == typeof(Stream))

@@ -34,7 +34,7 @@ internal sealed class TypeSerializer
 
         foreach (Type collectedType in collectedTypes.OrderBy(t => t.Name))
         {
-            exporter.__n4be2e5fcad089ddbf60c60f9(collectedType, typeNames);
+            exporter.WriteClass(collectedType, typeNames);
         }
 
         // Types registered during collection are added afterwards, also ordered by name;
