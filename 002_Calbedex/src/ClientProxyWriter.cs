@@ -41,7 +41,7 @@ internal sealed class ClientProxyWriter : ItemDescriber
     /// <summary>
     /// Left empty on purpose, so no child-type output is produced for this format.
     /// </summary>
-    protected override void __nb966834120a23c2ffaa984f5(HashSet<string> childTypes, string pathToKnownTypes, Type type, bool help)
+    protected override void WriteTypeReference(HashSet<string> childTypes, string pathToKnownTypes, Type type, bool help)
     {
     }
 
@@ -49,7 +49,7 @@ internal sealed class ClientProxyWriter : ItemDescriber
     /// Writes the header, the known-type tables and the operation declarations. With flag six set
     /// only a header with no added types is written, and none of the tables or declarations.
     /// </summary>
-    protected override void __n7faba2f622537a209d930942(string rootNodeName, IEnumerable<ExportOptionsRecord> nodes, List<ReportItem> knownTypes, HashSet<string> addedTypes)
+    protected override void WriteNamespace(string rootNodeName, IEnumerable<ExportOptionsRecord> nodes, List<ReportItem> knownTypes, HashSet<string> addedTypes)
     {
         if (flagSettings.GetFlagSix())
         {
