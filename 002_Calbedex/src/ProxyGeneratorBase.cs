@@ -14,7 +14,7 @@ internal abstract class ProxyGeneratorBase
     private readonly ExportOptions3 exportOptions;
     private readonly HashSet<string> reservedTypeNames = new HashSet<string> { StringResolver.ResolveString(-1736960823) };
 
-    protected abstract StringBuilder __nfe4beaf4983c643cc8793716(bool typedSerializes);
+    protected abstract StringBuilder BuildHeader(bool typedSerializes);
 
     protected abstract StringBuilder BuildBody();
 
@@ -34,7 +34,7 @@ internal abstract class ProxyGeneratorBase
     /// The type references always come before the body in the result.
     /// </summary>
     public fx Generate(bool typedSerializes) {
-        StringBuilder typeReferences = __nfe4beaf4983c643cc8793716(typedSerializes);
+        StringBuilder typeReferences = BuildHeader(typedSerializes);
         StringBuilder code = BuildBody();
         StringBuilder result = new StringBuilder();
         result.Append(typeReferences);
@@ -54,7 +54,7 @@ internal abstract class ProxyGeneratorBase
             Type type = knownType.kel ? ItemDescriber.evz(knownType.kes())
                 : knownType.kes();
             var knownTypeReference = ApiTypeMapper.CreateConverter(type, FormatKind.Javascript);
-            foreach (var reference in knownTypeReference.__nc63883f2cd1f11e0841bfb43())
+            foreach (var reference in knownTypeReference.GetTags())
             {
                 AddImport(addedTyped, reference, type, typeReferenceBuilder.Imports);
             }
