@@ -61,7 +61,7 @@ internal sealed class FmUploadController : IExportService
         }
     }
 
-    public IndexResult __nfde75636e469c220cc9f79d6(List<int> uploadIds)
+    public IndexResult ResolveIndices(List<int> uploadIds)
     {
         RollbackResponseEnum rollbackResponseEnum;
         try

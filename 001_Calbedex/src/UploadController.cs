@@ -434,7 +434,7 @@ internal sealed class UploadController
         }
         // Proceed keeps every model, including the ones with revision ids. Retry runs the check
         // once more. Cancel and any unknown result abort with the id list.
-        switch (exportService.__nfde75636e469c220cc9f79d6(revisionIds))
+        switch (exportService.ResolveIndices(revisionIds))
         {
             case IndexResult.Proceed:
                 return models;
