@@ -179,14 +179,14 @@ internal sealed class PluginSettings2
             case Environment.Regression:
             case Environment.Hotfix:
             {
-                record = new EnvironmentSource(environment).__nc8fccbb2effd090548c759e1(new ContentChainLink(environment));
+                record = new EnvironmentSource(environment).Append(new ContentChainLink(environment));
                 break;
             }
             case Environment.Local:
             case Environment.LocalDev:
             case Environment.LocalProd:
             {
-                record = new ContentChainLink(environment).__nc8fccbb2effd090548c759e1(new EnvironmentSource(environment));
+                record = new ContentChainLink(environment).Append(new EnvironmentSource(environment));
                 break;
             }
             default:
