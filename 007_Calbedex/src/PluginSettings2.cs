@@ -109,7 +109,7 @@ internal sealed class PluginSettings2
             return 0;
         }
 
-        return config.__ne970c915eecd18d7d429c5fd(key);
+        return config.GetConfigInt(key);
     }
 
     public static bool GetBool(Calbedex.Plugins.Core.Config.PluginConfigKey key)
