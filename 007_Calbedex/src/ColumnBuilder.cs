@@ -13,8 +13,8 @@ internal sealed class ColumnBuilder : IChangeApplier
 			{
 				Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomColumn column = Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomColumn.PluginColumnFromBoxProperty(property);
 				column.IsVisible = property.IsAvailable(buildForView);
-				writeFile.__n163d89aaa8f7548384dbc66c(column);
+				writeFile.AddColumn(column);
 			});
-			writeFile.__ne7324d2eed3e66dae55564a9(new CustomButtonProvider());
+			writeFile.AddButtonProvider(new CustomButtonProvider());
 		}
 	}
