@@ -248,7 +248,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
         IProjectRepository repository = FeatureFlags.jpv().GetProjectRepository();
         List<FileRecord2> files = item.GetAllItems();
         List<ItemDto> items = MapItems(files);
-        ExportFailure failure = repository.__nea469a42a676215915135cab(item.StartNumber, items);
+        ExportFailure failure = repository.SaveItems(item.StartNumber, items);
         if (failure != null)
         {
             // A non-empty summary alone counts as a failure, but the failed report is returned
