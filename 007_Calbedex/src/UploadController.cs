@@ -370,7 +370,7 @@ internal sealed class UploadController
             throw new ConflictException2(ResourceStringLoader.LookupString(1372584439), externalIds);
         }
 
-        LookupStatus mappedExternalIdsResult = converter.__nafa61e51a2c423c50fa39f72(externalIds);
+        LookupStatus mappedExternalIdsResult = converter.LookupItems(externalIds);
 
         switch (mappedExternalIdsResult)
         {
