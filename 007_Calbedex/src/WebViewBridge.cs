@@ -56,7 +56,7 @@ public sealed class WebViewBridge : IHostBridge
             return;
         }
 
-        hub.__n6ddce7bd4c74c8b7b72d589d();
+        hub.UnsubscribeAll();
     }
 
     public void SetWindowHandle(nint handle)
