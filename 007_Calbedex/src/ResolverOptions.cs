@@ -33,7 +33,7 @@ internal sealed class ResolverOptions : IHostConnector
     {
         AccessItem product;
         ProductPickerService picker = new ProductPickerService(view);
-        using (DialogServiceProxy.GetService().__n69f357ba81a3527c8cf42631(MessageFactory.tdz))
+        using (DialogServiceProxy.GetService().GetOrOpenDocument(MessageFactory.tdz))
         {
             product = picker.GetValidatedProduct();
             if (product == null)

@@ -20,7 +20,7 @@ internal sealed class ServiceSyncTask : PluginBase
     {
         CommandBinding result;
         // The web view is created inside this scope and handed back in the binding's hxb field.
-        using (DialogServiceProxy.GetService().__n69f357ba81a3527c8cf42631(MessageFactory.tdz))
+        using (DialogServiceProxy.GetService().GetOrOpenDocument(MessageFactory.tdz))
         {
             WebViewOptions webView = GetProductPicker().CreateWebView(OnProductSelected);
             result = default(CommandBinding);
