@@ -45,7 +45,7 @@ internal sealed class ServiceSyncTask : PluginBase
 
     protected override bool CanStart()
     {
-        return DialogServiceProxy.GetServiceInfo().__nf5ffc3687638e2de554d44b4() != null;
+        return DialogServiceProxy.GetServiceInfo().GetCredentials() != null;
     }
 
     protected override void CreateAppWindow()
