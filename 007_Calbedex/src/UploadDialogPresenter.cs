@@ -18,7 +18,7 @@ public sealed class UploadDialogPresenter : PresenterBase
 
     protected override IClientSession CreateWindow()
     {
-        var ownerHandle = ljw().__n07f122613d06550e33ef891f();
+        var ownerHandle = ljw().GetWindowHandle();
         window = new UploadWindow(ownerHandle);
         // Unhooked in the handler so a window that is closed and then recreated does not keep the
         // old subscription.
@@ -106,7 +106,7 @@ public sealed class UploadDialogPresenter : PresenterBase
     /// A path check comes before the modified check: an unsaved document reports NotSaved even when
     /// it has edits.
     /// </summary>
-    protected override UploadState __ncb1215062daf43aae7a6bade()
+    protected override UploadState GetSaveState()
     {
         if (!settings.HasSavedPath())
         {
