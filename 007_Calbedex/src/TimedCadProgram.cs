@@ -20,7 +20,7 @@ internal sealed class TimedCadProgram : ViewModels
 	/// Throws for three recognised codes and returns false for any other, leaving handling to the
 	/// caller.
 	/// </summary>
-	public override bool __n314d89276ce5e993badfd088(string errorCode, string message, XElement element, string detail, string extra1, string extra2)
+	public override bool ValidateResponse(string errorCode, string message, XElement element, string detail, string extra1, string extra2)
 	{
 		string text = errorCode;
 		if (text == ResourceStringLoader.LookupString(1372533326))
@@ -43,13 +43,13 @@ internal sealed class TimedCadProgram : ViewModels
 	/// <summary>
 	/// Defers the base XML build to ExceptionClassifier.ows with argument 2.
 	/// </summary>
-	protected override XElement __n1aad2f0d087006bbf4deab49(Errors.HttpRequest request)
+	protected override XElement ExecuteRequest(Errors.HttpRequest request)
 	{
 		return ExceptionClassifier.ows(() => BuildBaseXml(request), 2);
 	}
 
 	private XElement BuildBaseXml(Errors.HttpRequest request)
 	{
-		return base.__n1aad2f0d087006bbf4deab49(request);
+		return base.ExecuteRequest(request);
 	}
 }
