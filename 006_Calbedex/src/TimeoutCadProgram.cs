@@ -13,7 +13,7 @@ internal sealed class TimeoutCadProgram : uo
             this.fue = (int)timeout.Value.TotalMilliseconds;
         }
     }
-    public override bool __n0a2cbb5aa64cac49fffbfef4(string errorCode, string message, XElement element, string details, string source, string target)
+    public override bool ValidateResponse(string errorCode, string message, XElement element, string details, string source, string target)
     {
         // Three known error codes become specific exceptions; any other code returns false.
         if (errorCode == ResourceStrings.lvj(-1597454801)) throw new cr(message, element, details);
