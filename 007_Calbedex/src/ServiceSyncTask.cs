@@ -70,7 +70,7 @@ internal sealed class ServiceSyncTask : PluginBase
         Close2();
     }
 
-    protected override void __n526b576b4e2ed2abcd56a058()
+    protected override void ModeInitCompleted()
     {
     }
 
