@@ -124,7 +124,7 @@ internal sealed class ProjectSelector : IProjectEntry
         {
             try
             {
-                foreach (IItemDetails file in ProjectAccess.kkq(ai, _thumbnailURLMatching, (EntityId)0L).__n694234058ddbbe061f2ec60b())
+                foreach (IItemDetails file in ProjectAccess.kkq(ai, _thumbnailURLMatching, (EntityId)0L).GetItems())
                 {
                     KeyValuePair<string, IItemDetails> kvp = new KeyValuePair<string, IItemDetails>(ai.uos, file);
                     list.Add(kvp);
@@ -190,7 +190,7 @@ internal sealed class ProjectSelector : IProjectEntry
         {
             try
             {
-                NullableSlot latest = ProjectAccess.kkq(ai, _thumbnailURLMatching, (EntityId)0L).__nf5d391d56adc655095da9037();
+                NullableSlot latest = ProjectAccess.kkq(ai, _thumbnailURLMatching, (EntityId)0L).GetSlot();
                 if (latest == null)
                 {
                     // A null result is replaced with a placeholder so every reachable project

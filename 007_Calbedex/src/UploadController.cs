@@ -544,7 +544,7 @@ internal sealed class UploadController
 
         List<ExportOptions3> fieldValues = new1.Concat(new2).ToList();
 
-        FilterState filterState = repository.__n529257aac83f5c907d0f9cbd(id, fieldValues);
+        FilterState filterState = repository.ApplyExportOptions(id, fieldValues);
 
         // A null result leaves the previous folder tree in place and reports failure.
         if (filterState == null)

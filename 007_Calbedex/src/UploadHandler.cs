@@ -490,7 +490,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
                 identifier = string.Empty;
             }
             IProjectRepository repository = FeatureFlags.jpv().GetProjectRepository();
-            result = new Tuple<EntityId?, string>(repository.__n24d4d4a5e64e5eead71e18a8(item.ProjectPhase.ura, identifier), null);
+            result = new Tuple<EntityId?, string>(repository.CreateItem(item.ProjectPhase.ura, identifier), null);
         }
         catch (Exception ex)
         {
