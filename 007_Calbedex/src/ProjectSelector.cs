@@ -52,7 +52,7 @@ internal sealed class ProjectSelector : IProjectEntry
 
             ProjectSelector mgr     = new ProjectSelector(thumbnailURLMatching, environmentSettings);
             IFoldersClient  folders = mgr._clientFactory.CreateUserClient(AuthMethod.NordeBexAuth);
-            mgr._projectAccesses = folders.__n188088bf72e5a382338432e8(default(bool?));
+            mgr._projectAccesses = folders.GetAll(default(bool?));
 
             // With no projects, selection has nothing to pick from, so this path is treated as a
             // failure.
@@ -151,7 +151,7 @@ internal sealed class ProjectSelector : IProjectEntry
         try
         {
             IRecordClient client  = _clientFactory.CreateRecordClient(AuthMethod.NordeBexAuth);
-            ProjectInfo   project = client.__n8a2aeadf0f044072c879dec6(projectId.ToString());
+            ProjectInfo   project = client.GetRecord(projectId.ToString());
             if (project != null)
             {
                 SetIdentifier(project.uos);
