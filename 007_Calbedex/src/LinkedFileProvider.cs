@@ -47,7 +47,7 @@ public abstract class LinkedFileProvider : UploadPluginBase
         }
 
         // Without an API client or on a failed fetch the cache is left unchanged.
-        Tracked<List<VersionedElementInfo>> sharedIFCFromCollabResult = apiClient.__n6965212c8ae065dcecb7fc52();
+        Tracked<List<VersionedElementInfo>> sharedIFCFromCollabResult = apiClient.ListVersions();
         if (!sharedIFCFromCollabResult.ReadFlag())
         {
             return Tracked<List<VersionedElementInfo>>.Create("Couldn't load sharedIFC from collab.");
