@@ -31,9 +31,9 @@ internal static class UploadSettingsExtensions
         BuildOptions buildOptions = new BuildOptions();
         buildOptions.SetTarget((EntityId)settings.ProjectID);
         buildOptions.SetTags(settings.AllowedDrawingExtension.ToList());
-        buildOptions.__n2b2becb67e832a854e13c6b5(settings.AllowedModelExtension.ToList());
+        buildOptions.SetAliases(settings.AllowedModelExtension.ToList());
         buildOptions.SetIsLocked(settings.BoxUploadRequired);
-        buildOptions.__n6dd748c7572aecedd447050d(settings.HasBoxPage);
+        buildOptions.SetIsEnabled(settings.HasBoxPage);
         buildOptions.SetIsVisible(settings.UploadAllHiddden);
         return buildOptions;
     }
