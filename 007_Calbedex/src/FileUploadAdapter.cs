@@ -12,7 +12,7 @@ internal sealed class FileUploadAdapter : IFileUploader
         uploader = new bgj(endpoint, timeout);
     }
 
-    public void __n0ed385a446006c36beed7cc4(byte[] data, string fileName, string first, string second)
+    public void UploadFile(byte[] data, string fileName, string first, string second)
     {
         uploader.lwc(data, fileName, first, second);
     }
