@@ -24,7 +24,7 @@ public sealed class VersionedElementInfo : IProjectContext, ICredentialSource
 	public bool IsOutdated()
 	{
 		// When the check on the local file fails, the element always counts as outdated.
-		if (Previous().__n8187cfe7ad3a13b30cbbe54d())
+		if (Previous().FileExists())
 		{
 			return Previous().FileName() != Current().FileName();
 		}
