@@ -73,7 +73,7 @@ internal abstract class ShareCommitterBase : UploadPluginBase
 				// does not throw from the upload step.
 				try
 				{
-					OperationResult2 job = Service.__n3697e1b3ad46a2538ca2c078(res);
+					OperationResult2 job = Service.SaveContact(res);
 					if (job == null || !job.ogh)
 					{
 						Logger.LogError("Component '" + componentName + "' with error message - error: " + ((job != null) ? job.ogi : null), null);
