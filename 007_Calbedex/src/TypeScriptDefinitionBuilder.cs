@@ -611,7 +611,7 @@ internal sealed class TypeScriptDefinitionBuilder
                         }
                         builder.AppendLine(ResourceStringLoader.LookupString(1372490038));
                     }
-                    builder.AppendLine(ResourceStringLoader.LookupString(1372476297) + ClrTypeHelper.nmp(member.FieldName, true) + ResourceStringLoader.LookupString(1372522377) + ClrTypeHelper.nmg(member.FieldType, ReflectionMode.Full).__n3932b1746a625f9534371ea4() + (member.IsRequired() ? ResourceStringLoader.LookupString(1372491391) : string.Empty) + ResourceStringLoader.LookupString(1372579188));
+                    builder.AppendLine(ResourceStringLoader.LookupString(1372476297) + ClrTypeHelper.nmp(member.FieldName, true) + ResourceStringLoader.LookupString(1372522377) + ClrTypeHelper.nmg(member.FieldType, ReflectionMode.Full).GetName() + (member.IsRequired() ? ResourceStringLoader.LookupString(1372491391) : string.Empty) + ResourceStringLoader.LookupString(1372579188));
                 }
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372573701), '}'));
                 builder.AppendLine();
