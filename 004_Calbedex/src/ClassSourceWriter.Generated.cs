@@ -85,7 +85,7 @@ internal sealed class ClassSourceWriter : GeneratorBase
             // that order.
             string parameters = string.Join(
                 StringTable.qlt(-1170359282),
-                request.icd.Select(entry => NameHelpers.mkl(entry.nst, false) + StringTable.qlt(-1170361218) + NameHelpers.mkc(entry.nsu, NameStyle.None).__n47088ced10d672073ecc595b()));
+                request.icd.Select(entry => NameHelpers.mkl(entry.nst, false) + StringTable.qlt(-1170361218) + NameHelpers.mkc(entry.nsu, NameStyle.None).GetName()));
 
             // When ici is set the constructor has no call to a base class constructor; otherwise
             // it passes the fully qualified icg type.
@@ -95,7 +95,7 @@ internal sealed class ClassSourceWriter : GeneratorBase
             }
             else
             {
-                builder.AppendLine(StringTable.qlt(-1170460224) + name + StringTable.qlt(-1170404657) + parameters + StringTable.qlt(-1170460615) + NameHelpers.mkc(request.icg.czs(), NameStyle.FullyQualified).__n47088ced10d672073ecc595b() + StringTable.qlt(-1170460665));
+                builder.AppendLine(StringTable.qlt(-1170460224) + name + StringTable.qlt(-1170404657) + parameters + StringTable.qlt(-1170460615) + NameHelpers.mkc(request.icg.czs(), NameStyle.FullyQualified).GetName() + StringTable.qlt(-1170460665));
             }
             members.Add(builder.ToString());
         }
