@@ -136,7 +136,7 @@ internal sealed class PluginSession
 	{
 		// Login info comes first: every later step keys off GetProject().cjw(), so a missing id
 		// ends the setup before any service or context is built.
-		SetLoginInfo(MessageBoxService.GetSession().__nd7b4858275257672a038e3f0(StringResolver.ResolveString(-1736866088), Process.GetCurrentProcess().MainWindowHandle));
+		SetLoginInfo(MessageBoxService.GetSession().OpenFile(StringResolver.ResolveString(-1736866088), Process.GetCurrentProcess().MainWindowHandle));
 
 		// If failed to Init client, abort
 		if (GetProject() == null || string.IsNullOrEmpty(GetProject().cjw()))
@@ -146,7 +146,7 @@ internal sealed class PluginSession
 
 		// Any logged-out notice from the session shuts this plugin session down;
 		// UninitializePlugin removes the same handler.
-		MessageBoxService.GetSession().__nb32f5112a09fea2771fd0621(new EventHandler<bool>(DeleteViewsFromDeletedProjects));
+		MessageBoxService.GetSession().AddStatusListener(new EventHandler<bool>(DeleteViewsFromDeletedProjects));
 
 		ExportContext dataService = new ExportContext(SessionMapper.hxd(GetProject()));
 		SetDataService(dataService);
@@ -294,7 +294,7 @@ internal sealed class PluginSession
 	private void UninitializePlugin()
 	{
 		// Unsubscribe
-		MessageBoxService.GetSession().__n70d317cad259918cb3a26805(new EventHandler<bool>(DeleteViewsFromDeletedProjects));
+		MessageBoxService.GetSession().RemoveStatusListener(new EventHandler<bool>(DeleteViewsFromDeletedProjects));
 
 		SetLoginInfo(null);
 
@@ -325,7 +325,7 @@ internal sealed class PluginSession
 			return false;
 		}
 
-		return MessageBoxService.GetSession().__n433d1ab1c70e84f4ba2b6bc3() != null;
+		return MessageBoxService.GetSession().GetCredentials() != null;
 	}
 
 	public static bnn GetCacheStore()
