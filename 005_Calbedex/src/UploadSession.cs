@@ -18,7 +18,7 @@ internal sealed class UploadSession : ServiceHost
 
 	protected override CommandBundle RunUpload()
 	{
-		using (MessageBoxHelper.lox().__n9ec54cfc3d3ea879a04746c5(LocalizedStrings.ewm))
+		using (MessageBoxHelper.lox().GetOrOpenDocument(LocalizedStrings.ewm))
 		{
 			// OnViewModeSelected is the callback for the chosen view mode, and the value nlg
 			// returns becomes the bundle's Target.
@@ -44,7 +44,7 @@ internal sealed class UploadSession : ServiceHost
 
 	protected override bool CanRun()
 	{
-		return MessageBoxHelper.low().__ndb3852dbd0714064d46335b2() != null;
+		return MessageBoxHelper.low().GetCredentials() != null;
 	}
 
 	protected override void Start()
@@ -53,13 +53,13 @@ internal sealed class UploadSession : ServiceHost
 		{
 			ndh().AddSessionEndedHandler(new EventHandler(OnSessionEnded));
 			ErrorLogger.rbu(StringLookup.sof(-603260290), null);
-			ndj().__n32a8cb5397cedbac8f172ce3(ndh());
+			ndj().Attach(ndh());
 		}), null);
 	}
 
-	protected override void __n0930515acad22ee9ab2553eb()
+	protected override void OnBeforeClose()
 	{
-		ndj().__nd5bb9b095fd8c0904947c249();
+		ndj().Start();
 		ndp();
 	}
 
@@ -103,7 +103,7 @@ internal sealed class UploadSession : ServiceHost
 				ErrorLogger.rbx(StringLookup.sof(-603286723) + ((Item == null) ? null : Item.usr) + StringLookup.sof(-603286545) + exception.Message, exception);
 				return;
 			}
-			Owner.__n0930515acad22ee9ab2553eb();
+			Owner.OnBeforeClose();
 		}
 	}
 }
