@@ -25,7 +25,7 @@ public sealed class WindowPresenter : CollabLinkService
 		// The client is created before the window handle is taken, so it is already set on
 		// linkedFileClient when the window is shown.
 		linkedFileClient = clientFactory(config, iyv());
-		nint hWnd = iyl().__nbc1b47b1e34a9bb964742bc6();
+		nint hWnd = iyl().GetHandle();
 		window = new NativeWindow(hWnd);
 		window.Closing += new CancelEventHandler(OnWindowClosing);
 		return window;
@@ -41,7 +41,7 @@ public sealed class WindowPresenter : CollabLinkService
 		iyr();
 	}
 
-	protected override void __n31cbac88ffa8e3e72a20bbb4()
+	protected override void CreateAppWindow()
 	{
 		// A missing view or a missing id throws here, before anything is queued on the dispatcher.
 		long? value = izb()?.umu;
@@ -55,9 +55,9 @@ public sealed class WindowPresenter : CollabLinkService
 			// The window may already have been closed before the queued callback runs.
 			if (window != null)
 			{
-				string url = __n7b8f85d2a19b15ff456020e9() + StringTable.qlt(-1170370032);
-				window.__n4be4c04cc4625af4e91addd2(url, StringTable.qlt(-1170438476), viewId.ToString());
-				iyl().__nbc0109a1bf9f3eed5ee38d52(window);
+				string url = GetTitle() + StringTable.qlt(-1170370032);
+				window.NavigateToRoute(url, StringTable.qlt(-1170438476), viewId.ToString());
+				iyl().Attach(window);
 			}
 		}, null);
 	}
