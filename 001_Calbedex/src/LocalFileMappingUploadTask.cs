@@ -61,8 +61,8 @@ internal sealed class LocalFileMappingUploadTask : IRevisionProvider
     /// </summary>
     public void DisplayLocalFileMappingExplorerControl() {
         ViewSettings settings = GetRevisionInfo();
-        IServerSession session = _coordinator.GetContext().__n0bca935a7d3cb96b093e6015<ViewSettings>(settings);
-        _coordinator.GetContext().__n9e7f0c75be92ee748a69b653(session);
+        IServerSession session = _coordinator.GetContext().RegisterCommands<ViewSettings>(settings);
+        _coordinator.GetContext().AddSession(session);
     }
     public List<RPCModelsUpload.PluginWeb_LocalFileMappingData> GetMappingModels() {
         return _mappingModels;
