@@ -484,9 +484,9 @@ internal sealed class UploadController
             List<PluginWeb_File> files = handler.FilterHandledFiles(FileCache);
             if (!handler.IsHidden())
             {
-                FileLogger.Info(string.Concat(StringResolver.Resolve(539559031), handler.__n24872a71d2a3671010b7cefd(), StringResolver.Resolve(539559017)), null);
+                FileLogger.Info(string.Concat(StringResolver.Resolve(539559031), handler.GetDisplayName(), StringResolver.Resolve(539559017)), null);
                 handler.ApplyToAll(coordinator, files);
-                FileLogger.Info(string.Concat(StringResolver.Resolve(539559000), handler.__n24872a71d2a3671010b7cefd(), StringResolver.Resolve(539558976)), null);
+                FileLogger.Info(string.Concat(StringResolver.Resolve(539559000), handler.GetDisplayName(), StringResolver.Resolve(539558976)), null);
                 handler.ApplyToFiles(coordinator, files);
             }
             // The custom column is found by matching the handler's property definition id. Its
@@ -494,7 +494,7 @@ internal sealed class UploadController
             PluginWeb_CustomColumn column = GetUploadLayout().CustomColumns.Find(c => (long)c.PropertyDefinitionMasterId == (long)handler.PropertyDefinition());
             if (column != null)
             {
-                column.IsVisible = handler.__n122527ce49cf90feeef21d2d(coordinator);
+                column.IsVisible = handler.IsEnabled(coordinator);
             }
             foreach (CustomPropertyId propertyId in handler.GetCustomPropertyIds())
             {
