@@ -10,7 +10,7 @@ internal sealed class BoxFileMapper : FileRepository<CadFile, FileUploadModel> {
         result.PreviewSelections = GetPreviewSelections(file);
         return result;
     }
-    public override void __n3f0c83f401dcd8de69add437(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File file, Calbedex.Plugins.Core.RPC.CAD_BoxFile boxFile) {
+    public override void SetBoxFile(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File file, Calbedex.Plugins.Core.RPC.CAD_BoxFile boxFile) {
         System.Collections.Generic.List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property> properties = null;
         if (boxFile != null && boxFile.Properties != null) {
             properties = PluginPropertyMapper.ToPluginProperties(boxFile.Properties);
