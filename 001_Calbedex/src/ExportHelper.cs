@@ -46,7 +46,7 @@ internal sealed partial class ExportHelper
 			GetDocument().Regenerate();
 		}
 
-		public override void __n7aae97b1dacad6008afe7bd8(ExportPackage context, ModelSettings pcd, WebFileUpload loc)
+		public override void ExecuteRemove(ExportPackage context, ModelSettings pcd, WebFileUpload loc)
 		{
 			List<ExportedFile> messages = context.dje_qD72BEQL8A3JGPTQ693X9DQ7H73_dortatix;
 			if (messages.Exists((ExportedFile m) => m is ElementWithAttributes))
@@ -64,7 +64,7 @@ internal sealed partial class ExportHelper
 			}
 		}
 
-		public override void __n49df078f4c5b2cb7accd0cf0(ExportPackage context, ModelSettings pcd, SheetRecord loc)
+		public override void ExecuteForSheet(ExportPackage context, ModelSettings pcd, SheetRecord loc)
 		{
 			// If the record is null or the text is not a number, viewId stays 0. GetElement then
 			// finds nothing, view is null and sheet handling is skipped.
