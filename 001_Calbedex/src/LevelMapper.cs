@@ -69,7 +69,7 @@ internal sealed class LevelMapper : IRevisionProvider
 	{
 		List<ComponentModel2> groups = _coordinator.bvl().Groups;
 		_sceneData = _coordinator.GetUiState().gma().__n754a41281dbbd4ed8a896026(_coordinator.bvl().Source.tis, _coordinator.bvl().Source.tit);
-		List<PluginWeb_LevelData> levels = _levelExporter.__nad88829dedda56f76f2cad27(groups, _sceneData);
+		List<PluginWeb_LevelData> levels = _levelExporter.MergeWithRetrievedCalbedexLevels(groups, _sceneData);
 		MarkMappableLevels(levels);
 		return levels;
 	}
