@@ -185,7 +185,7 @@ public static class MessageBoxHelper
                     // The dialog result is set before the window closes, so the closing handler
                     // sees a result and skips closeCallback.
                     app.SetDialogResult(true);
-                    app.__n4b0b47ce0ed900460e54deca();
+                    app.Close();
                     // An ID not in actions throws a KeyNotFoundException. A button with a null
                     // ClickAction just closes the dialog.
                     Action buttonAction = actions[buttonID];
