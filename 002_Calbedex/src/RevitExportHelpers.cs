@@ -153,7 +153,7 @@ internal sealed partial class RevitExportHelpers
         /// Exports grid levels for the 3D view once the geometry package exists. Any failure is
         /// logged and swallowed, so a failed level export never stops the upload.
         /// </summary>
-        public override void __n5c0034c7843d0ae41a1debb4(Context context, ExportRequest2 request, Attachment attachment, ExportContext3 exportContext)
+        public override void FinishItem(Context context, ExportRequest2 request, Attachment attachment, ExportContext3 exportContext)
         {
             try
             {
@@ -420,9 +420,9 @@ internal sealed partial class RevitExportHelpers
                 // Compares against every earlier model record except the one with the same id as
                 // this request. Records without footprint text are ignored, and footprints that
                 // fail to parse are silently skipped.
-                foreach (ModelRecord record in this.CreateUploadJob(request).__nf5cbe63e6cfa31fe03b19bbf(request.tgg.tdu.tkb))
+                foreach (ModelRecord record in this.CreateUploadJob(request).GetFolderTree(request.tgg.tdu.tkb))
                 {
-                    if (request.tgg.tdu.tkc != record.__n32cd5dbf9d207d044ed04610())
+                    if (request.tgg.tdu.tkc != record.GetIdentifier())
                     {
                         if (!string.IsNullOrEmpty(record.mkg()?.ktj()))
                         {
@@ -485,7 +485,7 @@ internal sealed partial class RevitExportHelpers
                         Messages.hqm(fileSize)
                     }), false, string.Empty);
                 }
-                int elementCount = this.elementIndexes.__n38abc9a5ff96fed081bdbc0d();
+                int elementCount = this.elementIndexes.EntryCount();
                 // At 16,777,216 (2^24) indexed elements or more, a dialog is shown, but the export
                 // still continues.
                 if (elementCount >= 16777216)
