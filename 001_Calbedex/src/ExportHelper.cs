@@ -348,7 +348,7 @@ internal sealed partial class ExportHelper
 				// Compares this model against the other entries in the same group and skips the
 				// entry whose number matches this one. Entries with bad layout data are ignored by
 				// the empty catch.
-				foreach (ViewExportSettings other in CreateSession(pcd).__n8cfc10c1d0a97deb2b4d20c5(pcd.ModelData.tiy.tis))
+				foreach (ViewExportSettings other in CreateSession(pcd).GetFolderTree(pcd.ModelData.tiy.tis))
 				{
 					if (pcd.ModelData.tiy.tit == other.GetNumber())
 					{
