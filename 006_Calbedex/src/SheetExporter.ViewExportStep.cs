@@ -49,12 +49,12 @@ internal sealed partial class SheetExporter
 			return mcr;
 		}
 
-		public override void __n550eb2df8aa86205e4a9c96b(ModelFilter options)
+		public override void OnItemLoaded(ModelFilter options)
 		{
 			mcw().Regenerate();
 		}
 
-		public override void __n9952bfbdfa4bb5231aa5493c(ExportPackage job, ModelFilter options, arv model)
+		public override void ValidateItem(ExportPackage job, ModelFilter options, arv model)
 		{
 			if (!job.dje_zYGMQ9WLV_dortatix.Exists(asset => asset is acm))
 			{
@@ -73,7 +73,7 @@ internal sealed partial class SheetExporter
 			job.dje_zYGMQ9WLV_dortatix.Add(value);
 		}
 
-		public override void __n7c70fabc8088c106045de090(ExportPackage job, ModelFilter options, cdn viewItem)
+		public override void CompleteRelatedItem(ExportPackage job, ModelFilter options, cdn viewItem)
 		{
 			// If parsing fails, result stays 0. GetElement then resolves whatever element id 0
 			// maps to, and the cast yields null for a non-view.
@@ -111,7 +111,7 @@ internal sealed partial class SheetExporter
 			}
 		}
 
-		public override void __n104ce66ecaaa8c2f4b6c4eac(ExportPackage job, ModelFilter options, arv model, tu transform)
+		public override void FinishItem(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
 			try
 			{
@@ -141,7 +141,7 @@ internal sealed partial class SheetExporter
 			}
 		}
 
-		public override void __n652e2f50f63868dc1267e51b(ExportPackage job, ModelFilter options, arv model, tu transform)
+		public override void CleanupItem(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
 			if (!job.dje_zYGMQ9WLV_dortatix.Exists(asset => asset is acm))
 			{
@@ -167,7 +167,7 @@ internal sealed partial class SheetExporter
 			}
 		}
 
-		public override void __n97b135ec4795e0bcee1ae797(ExportPackage job, ModelFilter options, arv model, tu transform)
+		public override void PrepareItem(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
 			XYZ offset = new XYZ(transform.vnl.X, transform.vnl.Y, transform.vnl.Z);
 			zd value = SheetExporter.man(mcw(), job.vvo, options.nzy(), options.scd, options.oaa(), out double _, out string log, out int first, out int second, offset);
@@ -177,7 +177,7 @@ internal sealed partial class SheetExporter
 			job.typ = second;
 		}
 
-		public override List<all> __nb276bc1a414b8855c4111b4f()
+		public override List<all> GetItemColumns()
 		{
 			try
 			{
@@ -208,7 +208,7 @@ internal sealed partial class SheetExporter
 			}
 		}
 
-		public override alc __n6595edf011379fb79d3b5d23(ExportPackage job, ModelFilter options, cdn viewItem, tu transform)
+		public override alc ProcessRelatedItem(ExportPackage job, ModelFilter options, cdn viewItem, tu transform)
 		{
 			string text = string.Empty;
 			mdb(viewItem, job, options, ref text, transform);
@@ -275,7 +275,7 @@ internal sealed partial class SheetExporter
 			return mcy(job, options, destination);
 		}
 
-		public override alc __n781a0fbbf3cba11f2754da0d(ExportPackage job, ModelFilter options, arv model, tu transform)
+		public override alc ProcessItem(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
 			job.tzs(CadProgram.Revit);
 			string worldOutline = null;
@@ -315,7 +315,7 @@ internal sealed partial class SheetExporter
 				fo.dwm(ajn.jse(1955649192), null);
 				int overlapping = 0;
 				int separate = 0;
-				foreach (apn other in ok.fwg().siz().__ncbb98efc3d3d63d82e79b8be(options.vus))
+				foreach (apn other in ok.fwg().siz().GetFolderTree(options.vus))
 				{
 					// Skips this model's own entry, and also entries with no stored outline.
 					if (model.lwp() == other.lcg())
@@ -353,7 +353,7 @@ internal sealed partial class SheetExporter
 						return alc.kda(ExportStatus.REFILL_OPTIONS, new em.eo(ajn.jse(1955645842)), false, string.Empty);
 					}
 				}
-				int size = mct.__nb328bacc06a63e51e98a28d9();
+				int size = mct.EntryCount();
 				// 16777216 is 2^24. At or above this size the user only gets a dialog, and the
 				// export continues.
 				if (size >= 16777216)
