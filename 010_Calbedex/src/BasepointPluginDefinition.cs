@@ -35,7 +35,7 @@ internal sealed class BasepointPluginDefinition : ISourceProvider
 		request.eld(list);
 		// Passed by ref after the request already holds the list, so if it is replaced, the
 		// request keeps the original list.
-		context.__n38e3afa26b0635b18af349eb(ref list);
+		context.AddCommands(ref list);
 		return request;
 	}
 
