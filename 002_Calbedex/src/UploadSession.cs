@@ -238,7 +238,7 @@ internal sealed class UploadSession
         ExportConfig config = CreateServiceInstance();
         try
         {
-            config.__n1662d809a82075630ad72b27(address);
+            config.LoadFromXml(address);
         }
         catch (System.Exception ex)
         {
