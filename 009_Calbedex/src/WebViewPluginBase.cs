@@ -56,21 +56,21 @@ public abstract class WebViewPluginBase : IDisposable
     {
       // Non-public constructors are allowed, and the constructor is picked by the runtime types of
       // args; a mismatch lands in the catch below instead of throwing to the caller.
-      instance = (T) Activator.CreateInstance(typeof (T), flags, (Binder) null, args, (System.Globalization.CultureInfo) null);
+      instance = (T) Activator.CreateInstance(typeof (T), flags, null, args, null);
     }
     catch (MissingMethodException ex)
     {
-      FileLogger.Error(string.Format(StringTable.GetString(1874106516), (object) typeof (T), (object) ex.Message), (Exception) ex);
+      FileLogger.Error(string.Format(StringTable.GetString(1874106516), typeof (T), ex.Message), ex);
       // Each argument's runtime type is logged, so a null entry in args would throw here while the
       // failure is being reported.
-      FileLogger.Error(StringTable.GetString(1874106433) + string.Join(StringTable.GetString(1874131710), ((IEnumerable<object>) args).Select<object, string>((Func<object, string>) (arg => arg.GetType().Name))), null);
-      FileLogger.Error(string.Format(StringTable.GetString(1874106392), (object) typeof (T)), null);
+      FileLogger.Error(StringTable.GetString(1874106433) + string.Join(StringTable.GetString(1874131710), args.Select<object, string>(arg => arg.GetType().Name)), null);
+      FileLogger.Error(string.Format(StringTable.GetString(1874106392), typeof (T)), null);
       // Lists every constructor of T with its parameter types so the mismatch against the logged
       // argument types can be read from the log.
       foreach (System.Reflection.ConstructorInfo constructorInfo in typeof (T).GetConstructors(flags))
       {
-        FileLogger.Error(string.Format(StringTable.GetString(1874106418), (object) constructorInfo), null);
-        FileLogger.Error(StringTable.GetString(1874106331) + string.Join(StringTable.GetString(1874131710), ((IEnumerable<System.Reflection.ParameterInfo>) constructorInfo.GetParameters()).Select<System.Reflection.ParameterInfo, string>((Func<System.Reflection.ParameterInfo, string>) (parameter => parameter.ParameterType.Name))), null);
+        FileLogger.Error(string.Format(StringTable.GetString(1874106418), constructorInfo), null);
+        FileLogger.Error(StringTable.GetString(1874106331) + string.Join(StringTable.GetString(1874131710), constructorInfo.GetParameters().Select<System.Reflection.ParameterInfo, string>(parameter => parameter.ParameterType.Name)), null);
       }
       return default (T);
     }
@@ -130,7 +130,7 @@ public abstract class WebViewPluginBase : IDisposable
       // Commands are appended after existing layers, so layers already present keep their order
       // and come first.
       if (opts.Commands != null && opts.Commands.Count > 0)
-        opts.Settings.SetLayers(opts.Settings.GetLayers().Concat<PluginCommands>((IEnumerable<PluginCommands>) opts.Commands).ToList<PluginCommands>());
+        opts.Settings.SetLayers(opts.Settings.GetLayers().Concat<PluginCommands>(opts.Commands).ToList<PluginCommands>());
       this.SetWebView(this.GetCommandRegistry().RunCommands<RenderOptions>(opts.Settings));
     }
     // OnInitializing runs before OnInitialized, and both run before isInitialized becomes true, so
@@ -260,7 +260,7 @@ public abstract class WebViewPluginBase : IDisposable
   protected void RemoveOptions(HostOptions flag) => this.SetOptions(this.GetOptions() & ~flag);
 
   /// <summary>Check if class has specified flag.</summary>
-  public bool HasOption(HostOptions flag) => this.GetOptions().HasFlag((Enum) flag);
+  public bool HasOption(HostOptions flag) => this.GetOptions().HasFlag(flag);
 
   /// <summary>Get the tool ID.</summary>
   public virtual string GetSessionId() => viewHost.GetPanel().BuildApiUrl();
@@ -278,8 +278,8 @@ public abstract class WebViewPluginBase : IDisposable
       WebViewSharedCommandsBehaviour = new ResizeBehaviour { CloseWindow = this.GetCommandRegistry().Start }
     };
     // Shared commands go in before SessionCommands; overrides that call the base keep this order.
-    commands.Add((PluginCommands) viewSharedCommands);
-    commands.Add((PluginCommands) new Calbedex.Plugins.Core.RPC.Commands.SessionCommands());
+    commands.Add(viewSharedCommands);
+    commands.Add(new Calbedex.Plugins.Core.RPC.Commands.SessionCommands());
   }
 
   /// <summary>Get the main window handle (IntPtr).</summary>
@@ -292,7 +292,7 @@ public abstract class WebViewPluginBase : IDisposable
     if (isDisposed)
       return;
     // Clearing viewHost makes later GetSession return null and host-based methods throw.
-    viewHost = (IViewHost) null;
+    viewHost = null;
     isDisposed = true;
   }
 
@@ -300,6 +300,6 @@ public abstract class WebViewPluginBase : IDisposable
   public void Dispose()
   {
     this.Release(true);
-    GC.SuppressFinalize((object) this);
+    GC.SuppressFinalize(this);
   }
 }
