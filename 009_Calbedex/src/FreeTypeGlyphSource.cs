@@ -67,7 +67,7 @@ internal sealed class FreeTypeGlyphSource : IStreamReader
     // Checks whether the first mapped code has any bit of 0xF000 set. Symbol fonts often place
     // their glyphs in that range.
     bool highRange = (this._face.GetFirstChar(out code) & 61440U) != 0U /*0xF000*/;
-    return this._face.CharMaps != null && ((IEnumerable<SharpFont.CharMap>) this._face.CharMaps).Any<SharpFont.CharMap>((Func<SharpFont.CharMap, bool>) (charmap => charmap.PlatformId == SharpFont.TrueType.PlatformId.Microsoft && charmap.Encoding == SharpFont.Encoding.MicrosoftSymbol)) & highRange;
+    return this._face.CharMaps != null && this._face.CharMaps.Any<SharpFont.CharMap>(charmap => charmap.PlatformId == SharpFont.TrueType.PlatformId.Microsoft && charmap.Encoding == SharpFont.Encoding.MicrosoftSymbol) & highRange;
   }
 
   /// <summary>
@@ -119,11 +119,11 @@ internal sealed class FreeTypeGlyphSource : IStreamReader
         Ascender = (double) this._face.Size.Metrics.Ascender,
         HorizontalAdvance = (double) this._face.Glyph.Metrics.HorizontalAdvance,
         ContourEnds = (short[]) this._face.Glyph.Outline.Contours?.Clone(),
-        Points = this._face.Glyph.Outline.Points?.Select<SharpFont.FTVector, SharpFont.FTVector>((Func<SharpFont.FTVector, SharpFont.FTVector>) (p => new SharpFont.FTVector()
+        Points = this._face.Glyph.Outline.Points?.Select<SharpFont.FTVector, SharpFont.FTVector>(p => new SharpFont.FTVector()
         {
           X = p.X,
           Y = p.Y
-        })).ToArray<SharpFont.FTVector>(),
+        }).ToArray<SharpFont.FTVector>(),
         Tags = (byte[]) this._face.Glyph.Outline.Tags?.Clone()
       };
       this._glyphCache[code] = result;
@@ -209,28 +209,28 @@ internal sealed class FreeTypeGlyphSource : IStreamReader
           {
             Vector2 vector2_1 = (points[indexEnd].ToPointD() + points[index].ToPointD()) * 0.5;
             List<Vector2> vector2_2 = this.SampleQuadratic(busVector2List.Last<Vector2>(), vector2_1, points[index].ToPointD(), 5);
-            busVector2List.AddRange((IEnumerable<Vector2>) vector2_2);
+            busVector2List.AddRange(vector2_2);
             busVector2List.Add(vector2_1);
             ++index;
             indexEnd = index == end ? start : index + 1;
           }
           if (index < end || this.PointLable(tags[start]) == FreeTypeGlyphSource.PointTag.Ln)
           {
-            busVector2List.AddRange((IEnumerable<Vector2>) this.SampleQuadratic(busVector2List.Last<Vector2>(), points[indexEnd].ToPointD(), points[index].ToPointD(), 5));
+            busVector2List.AddRange(this.SampleQuadratic(busVector2List.Last<Vector2>(), points[indexEnd].ToPointD(), points[index].ToPointD(), 5));
             continue;
           }
           // When the contour ends on a control point and wraps around, the curve closes back to
           // the first emitted point.
           Vector2 endPt1 = busVector2List.First<Vector2>();
           List<Vector2> vector2 = this.SampleQuadratic(busVector2List.Last<Vector2>(), endPt1, points[end].ToPointD(), 5);
-          busVector2List.AddRange((IEnumerable<Vector2>) vector2);
+          busVector2List.AddRange(vector2);
           continue;
         case FreeTypeGlyphSource.PointTag.CrvControl:
           // A cubic uses two control points, at index and index + 1. If the second one is last,
           // the end point wraps to the contour start.
           int end1 = index + 1 == end ? start : index + 2;
           List<Vector2> range = this.SampleCubic(busVector2List.Last<Vector2>(), points[end1].ToPointD(), points[index].ToPointD(), points[index + 1].ToPointD(), 10);
-          busVector2List.AddRange((IEnumerable<Vector2>) range);
+          busVector2List.AddRange(range);
           ++index;
           break;
       }
