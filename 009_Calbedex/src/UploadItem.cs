@@ -113,7 +113,7 @@ public sealed class UploadItem : UploadPayload
   public void SetPending(bool value) => this.isPending = value;
 
   /// <summary>Return field as string.</summary>
-  public override string ToString() => string.Format(StringTable.GetString(1874106075), (object) this.FileSize, (object) this.Key, (object) this.ItemId, (object) this.FileName, (object) this.GetCategory());
+  public override string ToString() => string.Format(StringTable.GetString(1874106075), this.FileSize, this.Key, this.ItemId, this.FileName, this.GetCategory());
 
   /// <summary>Update from an issue record.</summary>
   public void UpdateFromSource(IIssueRecord record)
@@ -125,7 +125,7 @@ public sealed class UploadItem : UploadPayload
     this.SetIsFavorite(record.IsClosed());
     // Merges the record's types into existing actions without adding ones already present, keeping
     // existing order first; with no actions yet the record's list is used directly.
-    this.Actions = this.Actions != null ? this.Actions.Concat<PluginFeature>((IEnumerable<PluginFeature>) record.GetTypes().Except<PluginFeature>((IEnumerable<PluginFeature>) this.Actions)).ToList<PluginFeature>() : record.GetTypes();
+    this.Actions = this.Actions != null ? this.Actions.Concat<PluginFeature>(record.GetTypes().Except<PluginFeature>(this.Actions)).ToList<PluginFeature>() : record.GetTypes();
     // Existing Parts are kept; only a null list defaults to Tasks, which makes CanUpload true.
     List<ApplicationCode> codeList = this.Parts;
     if (codeList == null)
