@@ -33,7 +33,7 @@ public sealed class HostWindow : BrowserWindow, IWindowHost
     private void OnClosing()
     {
         Core.ClearServiceSlots();
-        ((HwndHost)Core).Dispose();
+        Core.Dispose();
     }
     public BridgeWebView Core
     {
@@ -53,7 +53,7 @@ public sealed class HostWindow : BrowserWindow, IWindowHost
             {
                 Action action = delegate
                 {
-                    ((FrameworkElement)calbedexWebViewWindow).Height = Math.Min(Math.Min(height, SystemParameters.WorkArea.Height / 2.0), (double)_defaultMaxDialogHeight);
+                    calbedexWebViewWindow.Height = Math.Min(Math.Min(height, SystemParameters.WorkArea.Height / 2.0), (double)_defaultMaxDialogHeight);
                 };
                 // The resize is sent to the UI thread because the callback may arrive on another
                 // thread.

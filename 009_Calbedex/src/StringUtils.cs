@@ -6,7 +6,7 @@ internal static partial class StringUtils
   /// <summary>
   /// Forwards the array to the enumerable overload, with the flag set to true.
   /// </summary>
-  public static string JoinNonBlank(string text, string[] parts) => StringUtils.JoinNonBlank(text, ((IEnumerable<string>)parts), true);
+  public static string JoinNonBlank(string text, string[] parts) => StringUtils.JoinNonBlank(text, parts, true);
 
   [Serializable]
   private sealed class StringHelpers

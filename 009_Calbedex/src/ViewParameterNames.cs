@@ -56,7 +56,7 @@ public sealed class ViewParameterNames
         if (list.Any())
         {
             // Names bound to the project are added even when no view carries a value for them.
-            hashSet.UnionWith(GetBoundParameterNames(((Element)list[0]).Document));
+            hashSet.UnionWith(GetBoundParameterNames(list[0].Document));
         }
         List<string> list2 = hashSet.ToList();
         list2.Sort();
