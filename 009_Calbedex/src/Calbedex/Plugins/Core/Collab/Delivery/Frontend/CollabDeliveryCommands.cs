@@ -15,7 +15,7 @@ namespace Calbedex.Plugins.Core.Collab.Delivery.Frontend
 
 		public override string CommandsNamespace => "collabDelivery";
 
-		internal CollabDeliveryCommands(DeliveryPluginBase host) : base((CollabPluginBase)host)
+		internal CollabDeliveryCommands(DeliveryPluginBase host) : base(host)
 		{
 			_deliveryHost = host;
 		}

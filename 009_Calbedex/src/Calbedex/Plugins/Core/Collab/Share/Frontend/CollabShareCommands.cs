@@ -13,7 +13,7 @@ namespace Calbedex.Plugins.Core.Collab.Share.Frontend
 
 		public override string CommandsNamespace => "collabShare";
 
-		internal CollabShareCommands(CollabSharePlugin host) : base((CollabPluginBase)host)
+		internal CollabShareCommands(CollabSharePlugin host) : base(host)
 		{
 			_shareHost = host;
 		}

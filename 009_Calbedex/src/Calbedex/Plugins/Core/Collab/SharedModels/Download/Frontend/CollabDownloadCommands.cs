@@ -21,7 +21,7 @@ namespace Calbedex.Plugins.Core.Collab.SharedModels.Download.Frontend
 
 		public override string CommandsNamespace => "collabDownload";
 
-		internal CollabDownloadCommands(CollabDownloadAdapter handler) : base((CollabPluginBase)handler.GetService())
+		internal CollabDownloadCommands(CollabDownloadAdapter handler) : base(handler.GetService())
 		{
 			_handler = handler;
 		}
