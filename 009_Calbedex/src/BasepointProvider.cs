@@ -70,7 +70,7 @@ internal sealed class BasepointProvider : IUserSessionProvider
             // Null entries in the session list are skipped rather than wrapped.
             if (localBasepoint is null) continue;
 
-            exportLocalBasepoint.Add(new PluginWeb_Basepoint((IDocumentItem)localBasepoint));
+            exportLocalBasepoint.Add(new PluginWeb_Basepoint(localBasepoint));
         }
 
         return exportLocalBasepoint;

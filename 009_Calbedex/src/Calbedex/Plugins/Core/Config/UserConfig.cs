@@ -199,7 +199,7 @@ public sealed class UserConfig
         string configFilePath = GetConfigFilePath();
         try
         {
-            XElement xElement = new XmlDataSerializer().ToXElement(_currentConfig, (XElement)null);
+            XElement xElement = new XmlDataSerializer().ToXElement(_currentConfig, null);
             using FileStream fileStream = new FileStream(configFilePath, FileMode.Create);
             xElement.Save(fileStream);
         }
