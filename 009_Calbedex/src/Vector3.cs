@@ -21,8 +21,8 @@ public struct Vector3
 
     public Vector3(Float2 xy, float z)
     {
-        this.X = (float)xy.X;
-        this.Y = (float)xy.Y;
+        this.X = xy.X;
+        this.Y = xy.Y;
         this.Z = z;
     }
 

@@ -62,42 +62,42 @@ public struct Vector42
     public Float2 XY
     {
         get { return new Float2(X, Y); }
-        set { X = (float)value.X; Y = (float)value.Y; }
+        set { X = value.X; Y = value.Y; }
     }
 
     [Swizzle]
     public Float2 XZ
     {
         get { return new Float2(X, Z); }
-        set { X = (float)value.X; Z = (float)value.Y; }
+        set { X = value.X; Z = value.Y; }
     }
 
     [Swizzle]
     public Float2 YX
     {
         get { return new Float2(Y, X); }
-        set { Y = (float)value.X; X = (float)value.Y; }
+        set { Y = value.X; X = value.Y; }
     }
 
     [Swizzle]
     public Float2 YZ
     {
         get { return new Float2(Y, Z); }
-        set { Y = (float)value.X; Z = (float)value.Y; }
+        set { Y = value.X; Z = value.Y; }
     }
 
     [Swizzle]
     public Float2 ZX
     {
         get { return new Float2(Z, X); }
-        set { Z = (float)value.X; X = (float)value.Y; }
+        set { Z = value.X; X = value.Y; }
     }
 
     [Swizzle]
     public Float2 ZY
     {
         get { return new Float2(Z, Y); }
-        set { Z = (float)value.X; Y = (float)value.Y; }
+        set { Z = value.X; Y = value.Y; }
     }
 
     /// <summary>
