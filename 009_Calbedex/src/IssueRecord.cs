@@ -37,8 +37,7 @@ internal sealed class IssueRecord : IIssueRecord
     [SpecialName]
     public Identifier2 GetIssueId()
     {
-        Identifier2 result = this.issueId;
-        return result;
+        return this.issueId;
     }
 
     [SpecialName]
@@ -50,8 +49,7 @@ internal sealed class IssueRecord : IIssueRecord
     [SpecialName]
     public string GetId()
     {
-        string result = this.id;
-        return result;
+        return this.id;
     }
 
     [SpecialName]
@@ -63,8 +61,7 @@ internal sealed class IssueRecord : IIssueRecord
     [SpecialName]
     public string GetTitle()
     {
-        string result = this.title;
-        return result;
+        return this.title;
     }
 
     [SpecialName]
@@ -76,8 +73,7 @@ internal sealed class IssueRecord : IIssueRecord
     [SpecialName]
     public bool IsClosed()
     {
-        bool result = this.closed;
-        return result;
+        return this.closed;
     }
 
     [SpecialName]
@@ -89,8 +85,7 @@ internal sealed class IssueRecord : IIssueRecord
     [SpecialName]
     public bool IsLocked()
     {
-        bool result = this.locked;
-        return result;
+        return this.locked;
     }
 
     [SpecialName]
@@ -102,8 +97,7 @@ internal sealed class IssueRecord : IIssueRecord
     [SpecialName]
     public bool IsArchived()
     {
-        bool result = this.archived;
-        return result;
+        return this.archived;
     }
 
     [SpecialName]
@@ -115,8 +109,7 @@ internal sealed class IssueRecord : IIssueRecord
     [SpecialName]
     public long? GetAssigneeId()
     {
-        long? result = this.assigneeId;
-        return result;
+        return this.assigneeId;
     }
 
     [SpecialName]
@@ -130,8 +123,7 @@ internal sealed class IssueRecord : IIssueRecord
     /// </summary>
     public DateTime? UploadedAt()
     {
-        DateTime? result = this.uploadedAt;
-        return result;
+        return this.uploadedAt;
     }
 
     public void UploadedAt(DateTime? value)
@@ -142,8 +134,7 @@ internal sealed class IssueRecord : IIssueRecord
     [SpecialName]
     public List<PluginFeature> GetTypes()
     {
-        List<PluginFeature> result = this.types;
-        return result;
+        return this.types;
     }
 
     [SpecialName]
@@ -154,8 +145,7 @@ internal sealed class IssueRecord : IIssueRecord
 
     public bool IsPending()
     {
-        bool result = this.pending;
-        return result;
+        return this.pending;
     }
 
     public void IsPending(bool value)
@@ -166,8 +156,7 @@ internal sealed class IssueRecord : IIssueRecord
     [SpecialName]
     public long? GetParentId()
     {
-        long? result = this.parentId;
-        return result;
+        return this.parentId;
     }
 
     [SpecialName]
@@ -179,8 +168,7 @@ internal sealed class IssueRecord : IIssueRecord
     [SpecialName]
     public bool IsPinned()
     {
-        bool result = this.pinned;
-        return result;
+        return this.pinned;
     }
 
     [SpecialName]
