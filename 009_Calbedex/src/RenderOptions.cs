@@ -31,8 +31,7 @@ public sealed class RenderOptions
     }
     public string GetName()
     {
-        var what = _name;
-        return what;
+        return _name;
     }
     public void SetName(string inName)
     {
@@ -40,8 +39,7 @@ public sealed class RenderOptions
     }
     public int GetWidth()
     {
-        var what = _width;
-        return what;
+        return _width;
     }
     public void SetWidth(int inWidth)
     {
@@ -49,8 +47,7 @@ public sealed class RenderOptions
     }
     public int GetHeight()
     {
-        var what = _height;
-        return what;
+        return _height;
     }
     public void SetHeight(int inHeight)
     {
@@ -58,8 +55,7 @@ public sealed class RenderOptions
     }
     public int GetLeft()
     {
-        var what = _left;
-        return what;
+        return _left;
     }
     public void SetLeft(int inLeft)
     {
@@ -67,8 +63,7 @@ public sealed class RenderOptions
     }
     public int GetTop()
     {
-        var what = _top;
-        return what;
+        return _top;
     }
     public void SetTop(int inTop)
     {
@@ -76,8 +71,7 @@ public sealed class RenderOptions
     }
     public double GetScale()
     {
-        var what = _scale;
-        return what;
+        return _scale;
     }
     public void SetScale(double inScale)
     {
@@ -85,8 +79,7 @@ public sealed class RenderOptions
     }
     public double GetRotation()
     {
-        var what = _rotation;
-        return what;
+        return _rotation;
     }
     public void SetRotation(double inRotation)
     {
@@ -94,8 +87,7 @@ public sealed class RenderOptions
     }
     public string GetTitle()
     {
-        var what = _title;
-        return what;
+        return _title;
     }
     public void SetTitle(string inTitle)
     {
@@ -103,8 +95,7 @@ public sealed class RenderOptions
     }
     public string GetDescription()
     {
-        var what = _description;
-        return what;
+        return _description;
     }
     public void SetDescription(string inDescription)
     {
@@ -115,8 +106,7 @@ public sealed class RenderOptions
     /// </summary>
     public List<PluginCommands> GetLayers()
     {
-        var what = _layers;
-        return what;
+        return _layers;
     }
     public void SetLayers(List<PluginCommands> inLayers)
     {
@@ -124,8 +114,7 @@ public sealed class RenderOptions
     }
     public bool GetIsEnabled()
     {
-        var what = _isEnabled;
-        return what;
+        return _isEnabled;
     }
     public void SetIsEnabled(bool inIsEnabled)
     {
@@ -136,8 +125,7 @@ public sealed class RenderOptions
     /// </summary>
     public Action GetChanged()
     {
-        var what = _changed;
-        return what;
+        return _changed;
     }
     public void SetChanged(Action inChanged)
     {
@@ -145,8 +133,7 @@ public sealed class RenderOptions
     }
     public nint GetHandle()
     {
-        var what = _handle;
-        return what;
+        return _handle;
     }
     public void SetHandle(nint inHandle)
     {
