@@ -57,22 +57,19 @@ internal sealed class UploadSession
 
     public NameRegistry GetState()
     {
-        var ret = m_state;
-        return ret;
+        return m_state;
     }
 
     public FileMappingIndex GetChangeTracker()
     {
-        var ret = m_changeTracker;
-        return ret;
+        return m_changeTracker;
     }
 
     public ConfigSnapshot Target { get; private set; }
 
     public string GetFolderName()
     {
-        var ret = m_folderName;
-        return ret;
+        return m_folderName;
     }
 
     public void SetFolderName(string folderName)
@@ -84,8 +81,7 @@ internal sealed class UploadSession
 
     public string GetUploadName()
     {
-        var ret = m_uploadName;
-        return ret;
+        return m_uploadName;
     }
 
     private void SetUploadName(string uploadName)
@@ -100,8 +96,7 @@ internal sealed class UploadSession
     /// </summary>
     internal PluginWeb_UploadLayout GetLayout()
     {
-        var ret = m_uploadLayout;
-        return ret;
+        return m_uploadLayout;
     }
 
     private void SetLayout(PluginWeb_UploadLayout uploadLayout)
@@ -114,8 +109,7 @@ internal sealed class UploadSession
     /// </summary>
     public List<PluginWeb_Folder> GetFolders()
     {
-        var ret = m_folders;
-        return ret;
+        return m_folders;
     }
 
     public void SetFolders(List<PluginWeb_Folder> folders)
@@ -125,8 +119,7 @@ internal sealed class UploadSession
 
     public IHostServices GetFolderTree()
     {
-        var ret = m_folderTree;
-        return ret;
+        return m_folderTree;
     }
 
     private void SetFolderTree(IHostServices folderTree)
@@ -136,8 +129,7 @@ internal sealed class UploadSession
 
     public List<ProjectInfoRecord> GetRows()
     {
-        var ret = m_rows;
-        return ret;
+        return m_rows;
     }
 
     public void SetRows(List<ProjectInfoRecord> rows)
@@ -147,8 +139,7 @@ internal sealed class UploadSession
 
     public List<RecordSummary> GetChanges()
     {
-        var ret = m_changes;
-        return ret;
+        return m_changes;
     }
 
     public void SetChanges(List<RecordSummary> changes)
@@ -158,8 +149,7 @@ internal sealed class UploadSession
 
     public Dictionary<string, string> GetChangeLookup()
     {
-        var ret = m_changeLookup;
-        return ret;
+        return m_changeLookup;
     }
 
     private void SetChangeLookup(Dictionary<string, string> changeLookup)
@@ -171,8 +161,7 @@ internal sealed class UploadSession
 
     public List<KeyValueStringString> GetSettingPairs()
     {
-        var ret = m_settingPairs;
-        return ret;
+        return m_settingPairs;
     }
 
     private void SetSettingPairs(List<KeyValueStringString> settingPairs)
