@@ -13,8 +13,7 @@ internal sealed class SlideContent : IHostServices
     public List<BoxPropertyFilter> Frames { get => _frames; set => _frames = value; }
     public List<PropertyDefinition> GetConnectors()
     {
-        var what = _connectors;
-        return what;
+        return _connectors;
     }
     public void SetConnectors(List<PropertyDefinition> what)
     {
@@ -22,26 +21,22 @@ internal sealed class SlideContent : IHostServices
     }
     public List<PropertyDefinition> GetItems()
     {
-        var what = GetConnectors();
-        return what;
+        return GetConnectors();
     }
     public int GetIndex(Identifier2 id)
     {
         // Returns -1 when Shapes is null or no shape's ProjectKey matches id. Both sides are cast
         // to long before the comparison. The first match wins if keys repeat.
-        var what = Shapes?.FirstOrDefault(m => (long)m.ProjectKey == (long)id)?.RetryCount ?? -1;
-        return what;
+        return Shapes?.FirstOrDefault(m => (long)m.ProjectKey == (long)id)?.RetryCount ?? -1;
     }
     public bool IsAvailable()
     {
         // Throws if Frames is null. Returns false when Frames is empty.
-        var what = Frames.Any(f => f.GetIsLocked());
-        return what;
+        return Frames.Any(f => f.GetIsLocked());
     }
     public List<ICalbedexUser> GetTypes()
     {
         // Every frame must implement ICalbedexUser, or the cast throws when the list is built.
-        var what = Frames.Cast<ICalbedexUser>().ToList();
-        return what;
+        return Frames.Cast<ICalbedexUser>().ToList();
     }
 }
