@@ -34,8 +34,7 @@ public sealed class UnitConversion
         XYZ arg2 = plane.GetPlane().XVec;
         XYZ arg3 = plane.GetPlane().YVec;
         XYZ arg4 = plane.GetPlane().Normal;
-        XYZ result = ApplyBasis(arg, arg2, arg3, arg4, point);
-        return result;
+        return ApplyBasis(arg, arg2, arg3, arg4, point);
     }
 
     /// <summary>
@@ -54,38 +53,32 @@ public sealed class UnitConversion
     {
         // 0.3048 m per foot is exact, and 3.280839895013123 elsewhere is its reciprocal.
         double m = 0.3048;
-        double result = m * feet;
-        return result;
+        return m * feet;
     }
 
     public static double MetersToFeet(double meters)
     {
-        double result = meters / 0.3048;
-        return result;
+        return meters / 0.3048;
     }
 
     public static XYZ FeetToMeters(XYZ feet)
     {
-        XYZ result = feet.Multiply(0.3048);
-        return result;
+        return feet.Multiply(0.3048);
     }
 
     public static XYZ MetersToFeet(XYZ meters)
     {
-        XYZ result = meters.Multiply(3.280839895013123);
-        return result;
+        return meters.Multiply(3.280839895013123);
     }
 
     public static Vector32 FeetToMeters(Vector32 feet)
     {
-        Vector32 result = feet * 0.3048;
-        return result;
+        return feet * 0.3048;
     }
 
     public static Vector32 MetersToFeet(Vector32 meters)
     {
-        Vector32 result = meters * 3.280839895013123;
-        return result;
+        return meters * 3.280839895013123;
     }
 
     public static string FormatUV(UV uv)
@@ -177,7 +170,6 @@ public sealed class UnitConversion
 
     public static UV FeetToMeters(UV feet)
     {
-        UV result = feet.Multiply(0.3048);
-        return result;
+        return feet.Multiply(0.3048);
     }
 }

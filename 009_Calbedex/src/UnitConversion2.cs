@@ -21,27 +21,23 @@ internal static class UnitConversion2
 	public static double FeetToMeters(double feet)
 	{
 		// 0.3048 meters per foot is exact, so 10 feet gives 3.048 meters.
-		double result = 0.3048 * feet;
-		return result;
+		return 0.3048 * feet;
 	}
 
 	public static double MetersToFeet(double meters)
 	{
-		double result = meters / 0.3048;
-		return result;
+		return meters / 0.3048;
 	}
 
 	public static Vector32 FeetToMeters(Vector32 point)
 	{
-		Vector32 result = point * 0.3048;
-		return result;
+		return point * 0.3048;
 	}
 
 	public static Vector32 MetersToFeet(Vector32 point)
 	{
 		// This factor is 1 / 0.3048, the inverse of FeetToMeters.
-		Vector32 result = point * 3.2808398950131235;
-		return result;
+		return point * 3.2808398950131235;
 	}
 
 	public static string FormatXY(Vector2 point)
@@ -92,8 +88,7 @@ internal static class UnitConversion2
 
 	public static Vector2 FeetToMeters(Vector2 point)
 	{
-		Vector2 result = point * 0.3048;
-		return result;
+		return point * 0.3048;
 	}
 
 	public static Vector32 ScalePoint(Vector32 point, double factor)
@@ -131,37 +126,31 @@ internal static class UnitConversion2
 
 	public static double ToKilobytes(long bytes)
 	{
-		double result = SafeDivide(bytes, BytesPerKilobyte);
-		return result;
+		return SafeDivide(bytes, BytesPerKilobyte);
 	}
 
 	public static double ToMegabytes(long bytes)
 	{
-		double result = SafeDivide(bytes, BytesPerMegabyte);
-		return result;
+		return SafeDivide(bytes, BytesPerMegabyte);
 	}
 
 	public static double ToGigabytes(long bytes)
 	{
-		double result = SafeDivide(bytes, BytesPerGigabyte);
-		return result;
+		return SafeDivide(bytes, BytesPerGigabyte);
 	}
 
 	public static double KilobytesToBytes(double kilobytes)
 	{
-		double result = kilobytes * BytesPerKilobyte;
-		return result;
+		return kilobytes * BytesPerKilobyte;
 	}
 
 	public static double MegabytesToBytes(double megabytes)
 	{
-		double result = megabytes * BytesPerMegabyte;
-		return result;
+		return megabytes * BytesPerMegabyte;
 	}
 
 	public static double GigabytesToBytes(double gigabytes)
 	{
-		double result = gigabytes * BytesPerGigabyte;
-		return result;
+		return gigabytes * BytesPerGigabyte;
 	}
 }
