@@ -18,8 +18,7 @@ internal sealed class JsonDocument
     
     public string ToJson()
     {
-        string result = JsonConvert.SerializeObject(this, new JsonSerializerSettings());
-        return result;
+        return JsonConvert.SerializeObject(this, new JsonSerializerSettings());
     }
     
     /// <summary>
@@ -27,7 +26,6 @@ internal sealed class JsonDocument
     /// </summary>
     public static JsonDocument FromJson(string data)
     {
-        JsonDocument result = JsonConvert.DeserializeObject<JsonDocument>(data, new JsonSerializerSettings());
-        return result;
+        return JsonConvert.DeserializeObject<JsonDocument>(data, new JsonSerializerSettings());
     }
 }

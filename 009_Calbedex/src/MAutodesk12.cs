@@ -45,13 +45,11 @@ internal sealed class ClientErrorReport
     public string ToJson()
     {
         var settings = new Newtonsoft.Json.JsonSerializerSettings();
-        string json = Newtonsoft.Json.JsonConvert.SerializeObject(this, settings);
-        return json;
+        return Newtonsoft.Json.JsonConvert.SerializeObject(this, settings);
     }
     public static ClientErrorReport FromJson(string json)
     {
-        ClientErrorReport report = Newtonsoft.Json.JsonConvert.DeserializeObject<ClientErrorReport>(json, new Newtonsoft.Json.JsonSerializerSettings());
-        return report;
+        return Newtonsoft.Json.JsonConvert.DeserializeObject<ClientErrorReport>(json, new Newtonsoft.Json.JsonSerializerSettings());
     }
 
     private string clientType;
@@ -86,7 +84,6 @@ public sealed class MultipartUploader : XmlApiClientBase
     { }
     protected XmlApiClientBase.RequestBuilder CreateRequest(string action)
     {
-        XmlApiClientBase.RequestBuilder request = new XmlApiClientBase.RequestBuilder(action, this.chunkSize);
-        return request;
+        return new XmlApiClientBase.RequestBuilder(action, this.chunkSize);
     }
 }

@@ -43,8 +43,7 @@ internal sealed class ProblemDetails
     public string ToJson()
     {
         var settings = new JsonSerializerSettings();
-        var json = JsonConvert.SerializeObject(this, settings);
-        return json;
+        return JsonConvert.SerializeObject(this, settings);
     }
 
     public static ProblemDetails FromJson(string json)

@@ -19,13 +19,11 @@ internal sealed class TenderPayload
     public string ToJson()
     {
         var settings = new JsonSerializerSettings { };
-        var json = JsonConvert.SerializeObject(this, settings);
-        return json;
+        return JsonConvert.SerializeObject(this, settings);
     }
 
     public static TenderPayload FromJson(string json)
     {
-        var deserialized = JsonConvert.DeserializeObject<TenderPayload>(json, new JsonSerializerSettings { });
-        return deserialized;
+        return JsonConvert.DeserializeObject<TenderPayload>(json, new JsonSerializerSettings { });
     }
 }
