@@ -56,8 +56,7 @@ internal sealed class RestClient
     /// <param name="headers">Additional headers</param>
     public RestResponse Post(string url, object data, NameValueCollection headers = null)
     {
-        RestResponse result = Send(HttpMethod.Post, url, data, headers);
-        return result;
+        return Send(HttpMethod.Post, url, data, headers);
     }
 
     /// <summary>
@@ -67,8 +66,7 @@ internal sealed class RestClient
     /// <param name="headers">Additional headers</param>
     public RestResponse Put(string url, object data, NameValueCollection headers = null)
     {
-        RestResponse result = Send(HttpMethod.Put, url, data, headers);
-        return result;
+        return Send(HttpMethod.Put, url, data, headers);
     }
 
     /// <summary>
@@ -134,8 +132,7 @@ internal sealed class RestClient
 
         // GetResponse throws WebException for non-success status codes, so IsSuccess normally only
         // sees codes it accepts.
-        RestResponse result = new RestResponse((HttpWebResponse)request.GetResponse());
-        return result;
+        return new RestResponse((HttpWebResponse)request.GetResponse());
     }
 
     /// <summary>
@@ -191,8 +188,7 @@ internal sealed class RestClient
         public bool IsSuccess()
         {
             int statusCode = (int)_response.StatusCode;
-            bool isOk = (statusCode >= 200 && statusCode < 300);
-            return isOk;
+            return statusCode >= 200 && statusCode < 300;
         }
 
         /// <summary>
