@@ -66,21 +66,18 @@ internal sealed class CollabDownloadAdapter : IUserSessionProvider
         var c = this;
         var r = c.i;
         var v = i;
-        var f = r.GetFileDetails(v);
-        return f;
+        return r.GetFileDetails(v);
     }
 
     public Result2<List<PluginWeb_UserGroupInfo>> GetUserGroups()
     {
         var d = this;
-        var r = d.i.GetUserGroups();
-        return r;
+        return d.i.GetUserGroups();
     }
 
     public Result2<List<PluginWeb_LinkedFile>> GetLinkedFiles()
     {
         var c = this;
-        var r = c.i.GetLinkedFiles();
-        return r;
+        return c.i.GetLinkedFiles();
     }
 }

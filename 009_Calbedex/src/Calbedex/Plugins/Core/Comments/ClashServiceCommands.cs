@@ -22,8 +22,7 @@ internal class ClashServiceCommands(ClashCommand command, WebViewPluginBase host
     /// </summary>
     public static ClashServiceCommands GetClashServiceCommands(ClashCommand command, WebViewPluginBase host)
     {
-        var ClashServiceCommands = new ClashServiceCommands(command, host);
-        return ClashServiceCommands;
+        return new ClashServiceCommands(command, host);
     }
 
     public void SelectClashTest()

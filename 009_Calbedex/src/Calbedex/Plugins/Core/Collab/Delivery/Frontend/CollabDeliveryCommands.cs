@@ -26,8 +26,7 @@ namespace Calbedex.Plugins.Core.Collab.Delivery.Frontend
 		/// </summary>
 		private PluginWeb_DeliveryInitData _getStateData()
 		{
-			PluginWeb_DeliveryInitData result = _deliveryHost.CreateInitData();
-			return result;
+			return _deliveryHost.CreateInitData();
 		}
 	}
 }

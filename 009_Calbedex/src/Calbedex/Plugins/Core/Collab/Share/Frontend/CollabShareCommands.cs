@@ -20,8 +20,7 @@ namespace Calbedex.Plugins.Core.Collab.Share.Frontend
 
 		private PluginWeb_ShareInitData _getStateData()
 		{
-			PluginWeb_ShareInitData result = _shareHost.Generate_PluginWeb_ShareInitData();
-			return result;
+			return _shareHost.Generate_PluginWeb_ShareInitData();
 		}
 
 		/// <summary>
@@ -29,8 +28,7 @@ namespace Calbedex.Plugins.Core.Collab.Share.Frontend
 		/// </summary>
 		private PluginWeb_ShareCommitResult _commit_PluginWeb_ShareCommitData()
 		{
-			PluginWeb_ShareCommitResult result = _shareHost.CommitShare();
-			return result;
+			return _shareHost.CommitShare();
 		}
 	}
 }
