@@ -136,22 +136,18 @@ internal sealed class GridProjector
     /// </summary>
     static Vector2 ReverseRotTrans(RecordInfo d, Vector2 p)
     {
-        double ty = default;
         var E = d.Metadata?.Bottom ?? 0;
         var ii = p.X * Math.Cos(E) + p.Y * Math.Sin(E);
         var ti = p.Y * Math.Cos(E) - p.X * Math.Sin(E);
-        var xxx = new Vector2(ii, ty = ti);
-        return xxx;
+        return new Vector2(ii, ti);
     }
 
     static Vector2 RotTrans(RecordInfo h, Vector2 r)
     {
-        double bi = default;
         var y = h.Metadata?.Bottom ?? 0;
         var w = r.X * Math.Cos(y) - r.Y * Math.Sin(y);
         var e = r.X * Math.Sin(y) + r.Y * Math.Cos(y);
-        var fff = new Vector2(w, bi = e);
-        return fff;
+        return new Vector2(w, e);
     }
 
 
@@ -212,8 +208,7 @@ internal sealed class GridProjector
         var xAtLeft = ary / 2 * yLeft + ((i - b.Position.X) / (b2.Position.X - b.Position.X) + (i - t.Position.X) / (t2.Position.X - t.Position.X)) / 2 * yRightTop;
         var xAtRight = ary / 2 * yRight + ((i - b.Position.X) / (b2.Position.X - b.Position.X) + (i - t.Position.X) / (t2.Position.X - t.Position.X)) / 2 * yRightBottom;
 
-        var crsPos = new Vector2(xAtLeft, xAtRight);
-        return crsPos;
+        return new Vector2(xAtLeft, xAtRight);
     }
 
     /// <summary>
@@ -356,11 +351,9 @@ internal sealed class GridProjector
     /// </summary>
     static double crossProduct(CellSample a, CellSample b, Vector2 point)
     {
-        Vector2 v2 = default;
         var v1 = a.Position - b.Position;
         var v3 = point - b.Position;
-        var n = Vector2.Cross(v1, v2 = v3);
-        return n;
+        return Vector2.Cross(v1, v3);
     }
 
     /// <summary>
