@@ -62,8 +62,7 @@ internal static class AppUtilities
         try
         {
             var fileInfo = new FileInfo(filePath);
-            var size = fileInfo.Length;
-            return size;
+            return fileInfo.Length;
         }
         catch
         {
@@ -82,8 +81,7 @@ internal static class AppUtilities
             var driveInfo = new DriveInfo(Path.GetPathRoot(Environment.SystemDirectory));
             if (driveInfo.IsReady)
             {
-                var availableFreeSpace = driveInfo.AvailableFreeSpace;
-                return availableFreeSpace;
+                return driveInfo.AvailableFreeSpace;
             }
         }
         catch (Exception)
@@ -412,8 +410,7 @@ internal static class AppUtilities
         // exactly that suffix once.
         var trimmedFileName = StripKnownSuffix(str.Trim());
         var trimmedExtension = correctExtension;
-        var result = trimmedFileName + trimmedExtension;
-        return result;
+        return trimmedFileName + trimmedExtension;
     }
 
     public static string SanitizeFileName(string fileName)

@@ -72,7 +72,6 @@ internal sealed class ApplicationHost : ViewerHost
     {
         PluginContext generated;
         generated = default;
-        PluginContext _ = generated;
-        return _;
+        return generated;
     }
 }

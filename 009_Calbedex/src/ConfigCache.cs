@@ -26,8 +26,7 @@ internal sealed class ConfigCache
 
     private static ConfigCache GetInstance()
     {
-        ConfigCache instance = _instance.Value;
-        return instance;
+        return _instance.Value;
     }
 
     private bool Connect()
@@ -87,8 +86,7 @@ internal sealed class ConfigCache
     {
         IPluginConfig? tool = GetConfig();
         // When no config is available the result is an empty string rather than null.
-        string? result = tool?.GetString(key) ?? string.Empty;
-        return result;
+        return tool?.GetString(key) ?? string.Empty;
     }
 
     public static int GetInt(Calbedex.Plugins.Core.Config.PluginConfigKey key)

@@ -36,15 +36,13 @@ internal sealed class DistanceFormatter
 			if (m < 5000 || m2 < 5000)
 			{
 				double ft = Math.Round(m), ft2 = Math.Round(m2);
-				string pairOut = ft.ToString(cropFormat) + " x " + ft2.ToString(cropFormat) + @"⁰";
-				return pairOut;
+				return ft.ToString(cropFormat) + " x " + ft2.ToString(cropFormat) + @"⁰";
 			}
 			else
 			{
 				// 12400 becomes 12.
 				double ft = Math.Round(m / 1000), ft2 = Math.Round(m2 / 1000);
-				string pairOut = ft.ToString(cropFormat) + " x " + ft2.ToString(cropFormat) + @"ᐧ";
-				return pairOut;
+				return ft.ToString(cropFormat) + " x " + ft2.ToString(cropFormat) + @"ᐧ";
 			}
 		}
 		else
@@ -58,8 +56,7 @@ internal sealed class DistanceFormatter
 				// The metres are turned into kilometres first, since ToMiles divides by kilometres
 				// per mile; 8046.72 gives about 5.
 				double mi = Math.Round(ToMiles(m / 1000)), mi2 = Math.Round(ToMiles(m2 / 1000));
-				string pairOut = mi.ToString(cropFormat) + " x " + mi2.ToString(cropFormat) + @"″";
-				return pairOut;
+				return mi.ToString(cropFormat) + " x " + mi2.ToString(cropFormat) + @"″";
 			}
 		}
 	}

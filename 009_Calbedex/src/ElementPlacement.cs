@@ -70,8 +70,7 @@ public class ElementPlacement : FileReference2
     public Vector2 ToPlanar(double x, double y, double z)
     {
         var xyz = new Vector32(x, y, z);
-        var point3D = ToPlanar2(xyz);
-        return point3D;
+        return ToPlanar2(xyz);
     }
     /// <summary>
     /// Same projection as ToPlanar but with no unit conversion, so the point must already be in the
