@@ -325,8 +325,7 @@ internal sealed class FileLogger
     {
         var appDataPath = SystemHelper.GetAppDataFolder();
         var programType = CadSession.GetProgramType();
-        var logDir = SystemHelper.EnsureDirectory(Path.Combine(appDataPath, programType.ToString(), folderName));
-        return logDir;
+        return SystemHelper.EnsureDirectory(Path.Combine(appDataPath, programType.ToString(), folderName));
     }
 
     private static void AttemptRollLog(DirectoryInfo logFolder)

@@ -30,7 +30,6 @@ internal sealed class FileMappingIndex
         string mappedKey;
         // Returns null both for an unknown file and for a file mapped with no selected entry; use
         // HasMapping to tell them apart.
-        string result = this.mappings.TryGetValue(fileGuid, out mappedKey) ? mappedKey : null;
-        return result;
+        return this.mappings.TryGetValue(fileGuid, out mappedKey) ? mappedKey : null;
     }
 }

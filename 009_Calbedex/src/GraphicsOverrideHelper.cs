@@ -236,7 +236,6 @@ internal sealed class GraphicsOverrideHelper
         double secondOpacity = (100 - second) / 100.0;
         var opacity = firstOpacity * secondOpacity;
         var combined = 1.0 - opacity;
-        var result = (int)System.Math.Round(combined * 100.0);
-        return result;
+        return (int)System.Math.Round(combined * 100.0);
     }
 }

@@ -21,8 +21,7 @@ internal abstract class IdJsonConverter<T0> : JsonConverter<T0>
         // surfaces as a deserialization error.
         try
         {
-            T0 parsedValue = ParseId(input);
-            return parsedValue;
+            return ParseId(input);
         }
         catch (ArgumentException ex)
         {

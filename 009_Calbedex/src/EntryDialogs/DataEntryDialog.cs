@@ -20,8 +20,7 @@ namespace EntryDialogs
 
         public ElementSelector GetResultSink()
         {
-            ElementSelector result = resultSink;
-            return result;
+            return resultSink;
         }
 
         private void OnBoxKeyDown(object e, KeyEventArgs o)
