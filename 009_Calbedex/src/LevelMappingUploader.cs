@@ -41,14 +41,12 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
     /// </summary>
     public static BoxPropertyDropdownEntry NewLevelOption()
     {
-        var entry = new BoxPropertyDropdownEntry { DisplayValue = MessageCatalog.MessageTemplate075.Render(), Key = MessageCatalog.MessageTemplate075.GetId().GetHashCode().ToString(), Id = null };
-        return entry;
+        return new BoxPropertyDropdownEntry { DisplayValue = MessageCatalog.MessageTemplate075.Render(), Key = MessageCatalog.MessageTemplate075.GetId().GetHashCode().ToString(), Id = null };
     }
 
     public static BoxPropertyDropdownEntry ReplaceLevelOption()
     {
-        var entry = new BoxPropertyDropdownEntry { DisplayValue = MessageCatalog.MessageTemplate076.Render(), Key = MessageCatalog.MessageTemplate076.GetId().GetHashCode().ToString(), Id = null };
-        return entry;
+        return new BoxPropertyDropdownEntry { DisplayValue = MessageCatalog.MessageTemplate076.Render(), Key = MessageCatalog.MessageTemplate076.GetId().GetHashCode().ToString(), Id = null };
     }
 
     /// <summary>

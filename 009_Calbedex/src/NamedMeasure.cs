@@ -39,8 +39,7 @@ internal sealed class NamedMeasure : ElementNode
 
 	public string GetUnit()
 	{
-		string result = this.sn_description;
-		return result;
+		return this.sn_description;
 	}
 
 	private void SetDescription(string descriptionTemplate)

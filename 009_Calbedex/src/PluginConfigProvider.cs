@@ -82,8 +82,7 @@ internal sealed class PluginConfigProvider : IPluginConfig {
             return new System.Collections.Generic.List<VersionFlagPair>().AsReadOnly();
         }
 
-        System.Collections.ObjectModel.ReadOnlyCollection<VersionFlagPair> readOnly = entries.AsReadOnly();
-        return readOnly;
+        return entries.AsReadOnly();
     }
 
     private string FindPluginConfiguration(string name) {

@@ -89,8 +89,7 @@ internal sealed class PluginUtilities
             ? 0
             : position[2];
 
-        Vector32 pt = new Vector32(x, y, z);
-        return pt;
+        return new Vector32(x, y, z);
     }
 
     public static bool IsClosedBox(List<Plane2> vs)

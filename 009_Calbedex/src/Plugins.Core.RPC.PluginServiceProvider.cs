@@ -177,8 +177,7 @@ internal sealed class RevitCommentsApplication : CommentsFeature
 
     protected override ILocationPicker CreateCommentService()
     {
-        Calbedex.Plugins.Revit.Comments.RevitCommentsCommands comments = new Calbedex.Plugins.Revit.Comments.RevitCommentsCommands(this);
-        return comments;
+        return new Calbedex.Plugins.Revit.Comments.RevitCommentsCommands(this);
     }
 
     protected override void OpenWindow()
