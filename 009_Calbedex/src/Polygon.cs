@@ -291,8 +291,7 @@ internal sealed class Polygon
     // Calbedex : Lấy đường bao từ chuỗi xml
     public static Polygon FromXmlString(string str)
     {
-        var answer = FromXml(XElement.Parse(str));
-        return answer;
+        return FromXml(XElement.Parse(str));
     }
 
     // Calbedex : Gán đường bao xml

@@ -36,8 +36,7 @@ internal static class QueryExtensions
         // Each outer item is kept once, however many inner items match it, and keeps its outer
         // order.
         var filtered = grouped.Where(result => result.rightEnumerable.Any());
-        var selected = filtered.Select(result => result.left);
-        return selected;
+        return filtered.Select(result => result.left);
     }
 
     public static IEnumerable<TOuter> AntiJoin<TOuter, TInner, TKey>(
@@ -53,8 +52,7 @@ internal static class QueryExtensions
 
         var grouped = e.GroupJoin(innerEnumerable, outerKeyGetter, innerKeyGetter, (left, rightEnumerable) => (left, rightEnumerable));
         var filtered = grouped.Where(result => !result.rightEnumerable.Any());
-        var selected = filtered.Select(result => result.left);
-        return selected;
+        return filtered.Select(result => result.left);
     }
 
     public static IEnumerable<IReadOnlyList<TSource>> Batch<TSource>(this IEnumerable<TSource> e, int size)

@@ -29,8 +29,7 @@ public sealed class ResourceImageLoader
 
         string resourceName = assembly.GetManifestResourceNames().Where(e => e.Contains(name)).First();
         // The caller owns the returned stream and is responsible for disposing it.
-        Stream stream = assembly.GetManifestResourceStream(resourceName);
-        return stream;
+        return assembly.GetManifestResourceStream(resourceName);
     }
 
     //   Return an image from the resource collection using the name as filter

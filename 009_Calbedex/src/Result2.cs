@@ -70,8 +70,7 @@ public sealed class Result2<T0>
     {
         T0 t = default(T0);
         bool _must = false;
-        var none = new Result2<T0>(t, _must, message);
-        return none;
+        return new Result2<T0>(t, _must, message);
     }
 
     /// <summary>

@@ -610,8 +610,7 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 	/// <returns>A <see cref="string"/> representing the current Revit document name. For example: myCoolModel.Rvt</returns>
 	public string GetName()
 	{
-		var name = GetProjectModelFileName(this.doc);
-		return name;
+		return GetProjectModelFileName(this.doc);
 	}
 
 	/// <summary>
