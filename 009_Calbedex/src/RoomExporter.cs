@@ -107,8 +107,7 @@ internal sealed class RoomExporter
 
         // This is the shoelace formula. It is positive for counter-clockwise order. For example,
         // (0,0), (1,0), (0,1) gives 0.5, and the reversed order gives -0.5.
-        var area = (0.5* (a.X * (b.Y - c.Y)+b.X*(c.Y-a.Y)+c.X*(a.Y-b.Y)));
-        return area;
+        return 0.5* (a.X * (b.Y - c.Y)+b.X*(c.Y-a.Y)+c.X*(a.Y-b.Y));
     }
 
     /// <summary>

@@ -22,7 +22,6 @@ internal sealed class RowCollection : List<FormattedList>
         {
             text = text + item.FormatAll(x) + StringTable.Get(1874120541);
         }
-        string result = text;
-        return result;
+        return text;
     }
 }

@@ -107,8 +107,7 @@ internal static class TaskSyncExtensions {
 
         public static implicit operator T(ValueWrapper<T> d)
         {
-            T ret = d.GetValue();
-            return ret;
+            return d.GetValue();
         }
 
         public static implicit operator ValueWrapper<T> (T d)

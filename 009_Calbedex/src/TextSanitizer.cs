@@ -69,8 +69,7 @@ internal sealed class TextSanitizer
     /// </summary>
     public static string EscapeXml(string model)
     {
-        string result = SecurityElement.Escape(model);
-        return result;
+        return SecurityElement.Escape(model);
     }
     
     private static readonly KeyValuePair<string, string>[] replacements = new KeyValuePair<string, string>[]

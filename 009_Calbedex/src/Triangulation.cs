@@ -387,8 +387,7 @@ internal sealed class Triangulation
             totalArea += area;
         }
 
-        double average = totalArea / (triangles.Count / 3);
-        return average;
+        return totalArea / (triangles.Count / 3);
     }
 
     /// <summary>
