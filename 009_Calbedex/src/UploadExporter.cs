@@ -119,8 +119,7 @@ internal sealed class UploadExporter : IRequestBuilder
         catch (Exception exception)
         {
             uploadCallResult = HandleException(exception);
-            ExportResult2 result = ToExportResult(uploadCallResult);
-            return result;
+            return ToExportResult(uploadCallResult);
         }
 
         // Full success reports a limit of 100, while a SUCCESS passed through ToExportResult

@@ -54,8 +54,7 @@ internal static class ValidatorExtensions
 
 	public static bool HasFailures(this List<ValidationResult> results)
 	{
-		var anyFailures = results.Any(r => !r.IsValid);
-		return anyFailures;
+		return results.Any(r => !r.IsValid);
 	}
 
 	/// <summary>
@@ -159,8 +158,7 @@ internal static class ValidatorExtensions
 		return source.Must((list) =>
 		{
 			// Inclusive limit: with maxCount 5, a list of 5 passes and a list of 6 fails.
-			var result = list.Count <= maxCount;
-			return result;
+			return list.Count <= maxCount;
 		})
 		.WithMessage(MessageCatalog.ErrorMessages.TooManyElements());
 	}

@@ -527,8 +527,7 @@ public struct Vector2 : IComparable<Vector2>
         double yNew = (Math.Sin(radians) * (x - origin.X)) +
                       (Math.Cos(radians) * (Y - origin.Y)) + origin.Y;
 
-        Vector2 result = new Vector2(xNew, yNew);
-        return result;
+        return new Vector2(xNew, yNew);
     }
 
     /// <summary>

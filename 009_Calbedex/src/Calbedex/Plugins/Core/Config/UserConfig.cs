@@ -190,8 +190,7 @@ public sealed class UserConfig
             // real default value.
             FileLogger.Error(string.Format("Error getting value of '{0}' from user config (Expected '{1}').", "[Unknown]", default(T)), exception);
         }
-        T result = default(T);
-        return result;
+        return default(T);
     }
 
     public static void SaveConfig()
