@@ -12,16 +12,14 @@ internal static class FolderPath
     public static PluginWeb_Folder FindFolder(PluginWeb_Folder folder, Identifier2 id)
     {
         PluginWeb_Folder pluginWeb_Folder = null;
-        bool flag = (long)folder.ID == (long)id;
-        if (flag)
+        if ((long)folder.ID == (long)id)
         {
             return folder;
         }
         foreach (PluginWeb_Folder folder2 in folder.Children)
         {
             pluginWeb_Folder = FolderPath.FindFolder(folder2, id);
-            bool flag2 = pluginWeb_Folder != null;
-            if (flag2)
+            if (pluginWeb_Folder != null)
             {
                 break;
             }
@@ -35,15 +33,13 @@ internal static class FolderPath
     /// </summary>
     public static string BuildPath(Identifier2? id, List<PluginWeb_Folder> folders)
     {
-        bool flag = !id.HasValue;
-        if (flag)
+        if (!id.HasValue)
         {
             return string.Empty;
         }
         PluginWeb_Folder pluginWeb_Folder = FolderPath.FindFolder(folders.Single<PluginWeb_Folder>(), id.Value);
-        bool flag2 = pluginWeb_Folder == null;
         string result;
-        if (flag2)
+        if (pluginWeb_Folder == null)
         {
             // An id not found under the root is logged and becomes an empty path rather than an
             // exception.
@@ -77,8 +73,7 @@ internal static class FolderPath
         List<string> list = new List<string>();
         list.Add(folder.Name);
         Identifier2? value = folder.ParentID;
-        bool flag = !value.HasValue;
-        if (flag)
+        if (!value.HasValue)
         {
             return list;
         }
