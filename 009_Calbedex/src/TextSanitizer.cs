@@ -13,8 +13,7 @@ internal sealed class TextSanitizer
     {
         foreach (KeyValuePair<string, string> keyValuePair in TextSanitizer.replacements)
         {
-            bool flag = model.Contains(keyValuePair.Key);
-            if (flag)
+            if (model.Contains(keyValuePair.Key))
             {
                 return false;
             }
@@ -28,9 +27,8 @@ internal sealed class TextSanitizer
     /// </summary>
     public static string Scrub(string model, string defaultLanguage)
     {
-        bool flag = model == null;
         string result;
-        if (flag)
+        if (model == null)
         {
             result = model;
         }
@@ -41,8 +39,7 @@ internal sealed class TextSanitizer
                 string value_ = keyValuePair.Value;
                 // A replacement whose value equals this placeholder is swapped for
                 // defaultLanguage, but only when one is given.
-                bool flag2 = defaultLanguage != null && value_ == StringTable.kjf(1874186179);
-                if (flag2)
+                if (defaultLanguage != null && value_ == StringTable.kjf(1874186179))
                 {
                     value_ = defaultLanguage;
                 }

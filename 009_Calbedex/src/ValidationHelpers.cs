@@ -6,8 +6,7 @@ internal static partial class ValidationHelpers
     /// </summary>
     public static bool WarnIfFalse(bool condition, string context)
     {
-        bool flag = !condition;
-        if (flag)
+        if (!condition)
         {
             string message = StringTable.kjf(1874126536) + context + StringTable.kjf(1874126565);
             FileLogger.Debug(message, null);
@@ -22,8 +21,7 @@ internal static partial class ValidationHelpers
     public static bool WarnIfNotNull(object value, string context)
     {
         bool result = value != null;
-        bool flag = !result;
-        if (flag)
+        if (!result)
         {
             string message = StringTable.kjf(1874126493) + context + StringTable.kjf(1874126565);
             FileLogger.Debug(message, null);
@@ -44,8 +42,7 @@ internal static partial class ValidationHelpers
     /// </summary>
     public static bool ThrowIfFalse(bool condition, string context)
     {
-        bool flag = !condition;
-        if (flag)
+        if (!condition)
         {
             throw new RuleException(StringTable.kjf(1874126515) + context);
         }
