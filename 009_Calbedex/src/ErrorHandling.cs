@@ -9,8 +9,7 @@ internal static partial class ErrorHandling
     public static void ConfirmOrThrow(string error)
     {
         string message = FileLogger.Warn(StringTable.kjf(1874126355) + error + StringTable.kjf(1874126391), null).Message;
-        bool flag = MessageBoxService.QueryResult(message, StringTable.kjf(1874126269), MessageButtons.OKCancel, MessageIcon.Exclamation).GetValueOrDefault() == DialogChoice.Cancel;
-        if (flag)
+        if (MessageBoxService.QueryResult(message, StringTable.kjf(1874126269), MessageButtons.OKCancel, MessageIcon.Exclamation).GetValueOrDefault() == DialogChoice.Cancel)
         {
             throw new CancelledOperationException(StringTable.kjf(1874126355) + error + StringTable.kjf(1874126173));
         }

@@ -41,8 +41,7 @@ internal sealed class ItemGroup2
     public List<FileCacheEntry> ToBugs()
     {
         List<FileCacheEntry> list = GetItems()?.Select((ExportDialog x) => x.GetSession()).ToList<FileCacheEntry>() ?? new List<FileCacheEntry>();
-        bool flag = GetOwner()?.GetSession() != null;
-        if (flag)
+        if (GetOwner()?.GetSession() != null)
         {
             list.Add(GetOwner().GetSession());
         }

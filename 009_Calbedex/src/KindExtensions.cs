@@ -6,16 +6,14 @@ public static class KindExtensions
     /// </summary>
     public static MessageCatalog.FormattedMessage ResolveKind(this ConstantsBase state)
     {
-        bool flag = state is DefaultConfig;
         MessageCatalog.FormattedMessage result;
-        if (flag)
+        if (state is DefaultConfig)
         {
             result = MessageCatalog.MessageTemplate121;
         }
         else
         {
-            bool flag2 = state is DefaultLabels;
-            if (flag2)
+            if (state is DefaultLabels)
             {
                 result = MessageCatalog.MessageTemplate052;
             }

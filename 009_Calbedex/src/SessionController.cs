@@ -38,8 +38,7 @@ internal sealed partial class SessionController : WebViewPluginBase
     /// </summary>
     private void OnUpload(UploadItem item)
     {
-        bool flag = !GetEntryLoader().HandleValidation(item);
-        if (!flag)
+        if (GetEntryLoader().HandleValidation(item))
         {
             // The session call is marshalled through ThreadHelper.Send.
             ThreadHelper.Send(delegate()
@@ -93,8 +92,7 @@ internal sealed partial class SessionController : WebViewPluginBase
     private void OnIdle(object sender, EventArgs e)
     {
         FileLogger.Debug(StringTable.kjf(1874105880), null);
-        bool flag = this.GetWebView() != null;
-        if (flag)
+        if (this.GetWebView() != null)
         {
             this.GetWebView().AddHandlerB(new EventHandler(this.OnIdle));
         }
