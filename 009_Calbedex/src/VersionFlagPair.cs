@@ -29,7 +29,6 @@ internal sealed class VersionFlagPair
 
 	public override int GetHashCode()
 	{
-		bool flag = includePrerelease;
-		return version.GetHashCode() * 31 + flag.GetHashCode();
+		return version.GetHashCode() * 31 + includePrerelease.GetHashCode();
 	}
 }

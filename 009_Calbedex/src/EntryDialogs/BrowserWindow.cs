@@ -280,7 +280,7 @@ namespace EntryDialogs
 
         public void Reset()
         {
-            bool flag = base.Focus();
+            base.Focus();
         }
 
         public void Dispose2()
