@@ -26,8 +26,7 @@ internal sealed class TabbedWriter
         // The float's raw bit pattern is written rather than its decimal text, so the value
         // round-trips exactly.
         int bits = BitConverter.ToInt32(BitConverter.GetBytes(value), 0);
-        string text = bits.ToString(StringTable.Get(1874178201));
-        Append4(text);
+        Append4(bits.ToString(StringTable.Get(1874178201)));
         return this;
     }
 
@@ -40,24 +39,21 @@ internal sealed class TabbedWriter
     public TabbedWriter Append5(int value)
     {
         int bits = BitConverter.ToInt32(BitConverter.GetBytes(value), 0);
-        string text = bits.ToString(StringTable.Get(1874178201));
-        Append4(text);
+        Append4(bits.ToString(StringTable.Get(1874178201)));
         return this;
     }
 
     public TabbedWriter Append3(uint value)
     {
         uint bits = BitConverter.ToUInt32(BitConverter.GetBytes(value), 0);
-        string text = bits.ToString(StringTable.Get(1874178201));
-        Append4(text);
+        Append4(bits.ToString(StringTable.Get(1874178201)));
         return this;
     }
 
     public TabbedWriter Append2(ushort value)
     {
         ushort bits = BitConverter.ToUInt16(BitConverter.GetBytes(value), 0);
-        string text = bits.ToString(StringTable.Get(1874178192));
-        Append4(text);
+        Append4(bits.ToString(StringTable.Get(1874178192)));
         return this;
     }
 
@@ -65,8 +61,7 @@ internal sealed class TabbedWriter
     {
         int num = (value ? 1 : 0);
         // Booleans are written as one of two fixed strings, chosen on 0 or 1.
-        string text = ((num == 0) ? StringTable.Get(1874084245) : StringTable.Get(1874084253));
-        return Append4(text);
+        return Append4((num == 0) ? StringTable.Get(1874084245) : StringTable.Get(1874084253));
     }
 
     public TabbedWriter Append10(Vector2 value)
@@ -93,8 +88,7 @@ internal sealed class TabbedWriter
 
     public TabbedWriter Append9(byte[] value)
     {
-        string text = Convert.ToBase64String(value);
-        Append4(text);
+        Append4(Convert.ToBase64String(value));
         return this;
     }
 
