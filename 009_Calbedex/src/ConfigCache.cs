@@ -101,15 +101,13 @@ internal sealed class ConfigCache
     public static bool GetBool(Calbedex.Plugins.Core.Config.PluginConfigKey key)
     {
         IPluginConfig? tool = GetConfig();
-        bool? result = tool?.GetBool(key);
-        return result ?? false;
+        return tool?.GetBool(key) ?? false;
     }
 
     public static double GetDouble(Calbedex.Plugins.Core.Config.PluginConfigKey key)
     {
         IPluginConfig? tool = GetConfig();
-        double? result = tool?.GetDouble(key);
-        return result ?? 0.0;
+        return tool?.GetDouble(key) ?? 0.0;
     }
 
     public static System.Collections.Generic.IReadOnlyList<VersionFlagPair> GetItems()
@@ -128,8 +126,7 @@ internal sealed class ConfigCache
     public static void Reset(string message)
     {
         FileLogger.Debug("[PluginService] Resetting connection. " + (string.IsNullOrWhiteSpace(message) ? string.Empty : "Reason: " + message), null);
-        System.Func<ConfigCache> value = () => new ConfigCache();
-        _instance = new System.Lazy<ConfigCache>(value);
+        _instance = new System.Lazy<ConfigCache>(() => new ConfigCache());
     }
 
     public static void SetEnvironmentSource(System.Func<DeploymentEnvironment> provider)
