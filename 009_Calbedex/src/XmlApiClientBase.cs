@@ -29,8 +29,7 @@ public abstract partial class XmlApiClientBase
         public override string ToString()
         {
             string str = StringTable.Get(1874156035);
-            string text = ResponseStatus;
-            return str + text + StringTable.Get(1874131710) + Message;
+            return str + ResponseStatus + StringTable.Get(1874131710) + Message;
         }
     }
 
@@ -352,8 +351,7 @@ public abstract partial class XmlApiClientBase
     /// </summary>
     private void WriteBody(System.IO.Stream stream, string data, System.Collections.Generic.Dictionary<string, byte[]> attachments, string boundary)
     {
-        string s = string.Format(StringTable.Get(1874155725) + boundary + StringTable.Get(1874155716), StringTable.Get(1874167163), data);
-        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(s);
+        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(string.Format(StringTable.Get(1874155725) + boundary + StringTable.Get(1874155716), StringTable.Get(1874167163), data));
         stream.Write(bytes, 0, bytes.Length);
         byte[] bytes2 = System.Text.Encoding.ASCII.GetBytes(StringTable.Get(1874155725) + boundary + StringTable.Get(1874186179));
         byte[] bytes3 = System.Text.Encoding.ASCII.GetBytes(StringTable.Get(1874155725) + boundary + StringTable.Get(1874155725));
@@ -362,8 +360,7 @@ public abstract partial class XmlApiClientBase
         foreach (System.Collections.Generic.KeyValuePair<string, byte[]> item in attachments)
         {
             stream.Write(bytes2, 0, bytes2.Length);
-            string s2 = string.Format(text, item.Key, item.Key);
-            byte[] bytes5 = System.Text.Encoding.UTF8.GetBytes(s2);
+            byte[] bytes5 = System.Text.Encoding.UTF8.GetBytes(string.Format(text, item.Key, item.Key));
             stream.Write(bytes5, 0, bytes5.Length);
             stream.Write(item.Value, 0, item.Value.Length);
             stream.Write(bytes4, 0, bytes4.Length);
