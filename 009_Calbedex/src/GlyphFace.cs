@@ -187,8 +187,7 @@ public sealed class GlyphFace : IStreamReader, IDisposable
         {
             var contour = new List<Vector2>();
             // The start point is not added to the bounding box. Only the segment points widen it.
-            var item = new Vector2(current.StartPoint.X / em, current.StartPoint.Y / em);
-            contour.Add(item);
+            contour.Add(new Vector2(current.StartPoint.X / em, current.StartPoint.Y / em));
             foreach (var segment in current.Segments)
             {
                 if (!(segment is PolyLineSegment polyLineSegment))

@@ -40,8 +40,7 @@ internal sealed class PolygonSet
         FormattedList path = default(FormattedList);
         foreach (Polygon poly in polys)
         {
-            FormattedList result = new FormattedList(poly.GetVertices().Count);
-            path = result;
+            path = new FormattedList(poly.GetVertices().Count);
             paths.Add(path);
             foreach (Vector2 point in poly.GetVertices())
             {
@@ -67,8 +66,7 @@ internal sealed class PolygonSet
         FormattedList path = default(FormattedList);
         foreach (System.Collections.Generic.List<Vector2> poly in polys)
         {
-            FormattedList result = new FormattedList(poly.Count);
-            path = result;
+            path = new FormattedList(poly.Count);
             paths.Add(path);
             foreach (Vector2 point in poly)
             {

@@ -67,8 +67,7 @@ internal sealed class PolygonTriangulator
 
     private bool ContainsOtherVertex(Vector2 a, Vector2 b, Vector2 c, bool tolerant)
     {
-        Vector2[] array = Vertices;
-        foreach (Vector2 vertex in array)
+        foreach (Vector2 vertex in Vertices)
         {
             // Vertices equal in value to a corner are skipped, so duplicate points never block an
             // ear.

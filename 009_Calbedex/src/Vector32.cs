@@ -420,8 +420,7 @@ public struct Vector32
 		double num3;
 		if (num != 0.0)
 		{
-			double num2 = 1.0 / num;
-			num3 = num2;
+			num3 = 1.0 / num;
 		}
 		else
 		{
@@ -441,8 +440,7 @@ public struct Vector32
 		double num2;
 		if (num != 0.0)
 		{
-			double num3 = 1.0 / num;
-			num2 = num3;
+			num2 = 1.0 / num;
 		}
 		else
 		{
