@@ -29,8 +29,7 @@ internal static class DropdownBuilder
         {
             documentationViews.ForEach(documentationView =>
             {
-                string value = GetSheetNumberedName(plugin.UploadModel().FindFileByNativeGuid(documentationView), propertyId);
-                model.Add(new KeyValueStringString(documentationView, value));
+                model.Add(new KeyValueStringString(documentationView, GetSheetNumberedName(plugin.UploadModel().FindFileByNativeGuid(documentationView), propertyId)));
             });
             return model;
         }

@@ -23,8 +23,7 @@ internal sealed class ElementRecord
 		SetFromId(fromValue);
 		long? toValue = ((context != null) ? ValueConversionExtensions.ToNullableLong(context.GetFirstValue()) : null);
 		SetToId(toValue);
-		string text = file?.DisplayName;
-		SetLabel(text);
+		SetLabel(file?.DisplayName);
 		List<IFileInfo> attachments = file?.Preview?.GetAttachments();
 		// Null attachments are skipped, so the parts list can be shorter than the attachment list.
 		List<MetadataEntry> entries = attachments?.Where(attachment => attachment != null).Select(attachment =>

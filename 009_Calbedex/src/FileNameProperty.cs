@@ -108,8 +108,7 @@ internal sealed class FileNameProperty : BoxProperty
                 }
                 else
                 {
-                    string text2 = CleanFileName(file.FileName);
-                    pluginWeb_Property.TextValue = text2;
+                    pluginWeb_Property.TextValue = CleanFileName(file.FileName);
                 }
             }
             catch (Exception ex)

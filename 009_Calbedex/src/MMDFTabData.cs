@@ -494,8 +494,7 @@ internal sealed class IfcPropertyDefinition : BoxProperty
     {
         if (property != null)
         {
-            string value1 = Convert.ToString(value)!;
-            property.TextValue = value1;
+            property.TextValue = Convert.ToString(value)!;
             return true;
         }
         // A missing property yields an error text that includes the file's native CAD name.

@@ -114,8 +114,7 @@ internal sealed class TitleProperty : BoxProperty
                 }
                 else
                 {
-                    string text2 = AppUtilities.StripKnownSuffix(file.Title);
-                    pluginWeb_Property.TextValue = text2;
+                    pluginWeb_Property.TextValue = AppUtilities.StripKnownSuffix(file.Title);
                 }
             }
             catch (Exception ex)
