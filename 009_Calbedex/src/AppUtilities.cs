@@ -112,8 +112,7 @@ internal static class AppUtilities
         var match = Regex.Match(input, StringTable.kjf(1874079879));
         if (match.Success)
         {
-            string value = match.Value;
-            size = value;
+            size = match.Value;
             // Only the first match is removed; later occurrences stay in the returned string.
             return input.Remove(match.Index, match.Length);
         }

@@ -126,8 +126,7 @@ internal sealed class DistanceFormatter
 		if (true)
 		{
 			// 1 gives about 39.37.
-			var i = p * _feetToInches;
-			p = i;
+			p = p * _feetToInches;
 		}
 		return p;
 	}

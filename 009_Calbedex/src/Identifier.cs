@@ -78,8 +78,7 @@ public struct Identifier : IEquatable<Identifier>
 
     public override int GetHashCode()
     {
-        string obj = value ?? string.Empty;
-        return obj.GetHashCode();
+        return (value ?? string.Empty).GetHashCode();
     }
 
     public static bool operator ==(Identifier left, Identifier right)

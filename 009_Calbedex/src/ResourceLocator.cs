@@ -40,8 +40,7 @@ internal sealed class ResourceLocator
 			return null;
 		}
 		// The resource name is a fixed prefix followed by the type's full name.
-		string text = StringTable.kjf(1874160555) + type.FullName;
-		return new ResourceLocator(value, text);
+		return new ResourceLocator(value, StringTable.kjf(1874160555) + type.FullName);
 	}
 
 	public XmlResourceIndex LoadInfo()

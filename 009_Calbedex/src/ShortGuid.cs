@@ -98,8 +98,7 @@ static class ShortGuid
         int len = 2;
         for (int i = 0; i < 6; i++)
         {
-            String str = EncodeChunk(c[i], len);
-            sb.Append(str);
+            sb.Append(EncodeChunk(c[i], len));
             len = 4;
         }
 
