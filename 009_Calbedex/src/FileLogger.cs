@@ -409,8 +409,7 @@ internal sealed class FileLogger
                 if (ex != null)
                 {
                     logLine.AppendLine("LoaderExceptions:");
-                    var array = ex.LoaderExceptions;
-                    foreach (var e in array)
+                    foreach (var e in ex.LoaderExceptions)
                         logLine.AppendLine(SystemHelper.DescribeException(e));
                 }
             }

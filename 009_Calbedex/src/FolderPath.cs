@@ -43,8 +43,7 @@ internal static class FolderPath
         {
             // An id not found under the root is logged and becomes an empty path rather than an
             // exception.
-            string text = string.Format(StringTable.kjf(1874069881), id);
-            FileLogger.Error(text, null);
+            FileLogger.Error(string.Format(StringTable.kjf(1874069881), id), null);
             result = string.Empty;
         }
         else

@@ -641,8 +641,7 @@ internal sealed class RoomExporter
             foreach (var property in properties)
             {
                 var key = RevitDocumentHelpers.SanitizeXmlString(property.First);
-                var value = RevitDocumentHelpers.SanitizeXmlString(property.Second);
-                roomElement.SetAttributeValue(key, value);
+                roomElement.SetAttributeValue(key, RevitDocumentHelpers.SanitizeXmlString(property.Second));
             }
 
             roomElement.Add(createTriangleElement(triangles));

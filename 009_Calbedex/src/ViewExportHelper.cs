@@ -227,8 +227,7 @@ public static class ViewExportHelper
 				StringTable.kjf(1874168561)
 			};
 			List<string> list = new List<string>();
-			string[] array2 = array;
-			foreach (string fileName in array2)
+			foreach (string fileName in array)
 			{
 				if (!File.Exists(Path.Combine(systemDirectory, fileName)))
 				{

@@ -58,8 +58,7 @@ namespace EntryDialogs
         private string[] SplitIds(string e)
         {
             e = e.Trim();
-            string text = StringTable.kjf(1874120500);
-            return e.Split(new string[1] { text }, StringSplitOptions.RemoveEmptyEntries);
+            return e.Split(new string[1] { StringTable.kjf(1874120500) }, StringSplitOptions.RemoveEmptyEntries);
         }
     }
 }
