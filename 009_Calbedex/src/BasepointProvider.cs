@@ -86,8 +86,7 @@ internal sealed class BasepointProvider : IUserSessionProvider
     /// </summary>
     public LinkedPluginData? FindBasepoint(PluginWeb_Basepoint basepoint)
     {
-        var list = m_plugin.GetSession2().GetSections();
-        return list.Find((LinkedPluginData item) => item != null && item.Guid == basepoint.Id);
+        return m_plugin.GetSession2().GetSections().Find((LinkedPluginData item) => item != null && item.Guid == basepoint.Id);
     }
     /// <summary>
     /// Only base points found in the current session can be selected. Unknown ones are logged and

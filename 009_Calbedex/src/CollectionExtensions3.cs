@@ -20,8 +20,7 @@ internal static class CollectionExtensions3
             // 'is' test, so nulls never reach the result.
             if (current is TResult)
             {
-                TResult item = (TResult)current;
-                result.Add(item);
+                result.Add((TResult)current);
             }
         }
         return result;

@@ -73,8 +73,7 @@ internal sealed class FmUploader : IIdListConverter
         FmUploadDataValidator validator = new();
         foreach (var to in chunkData)
         {
-            var result = validator.Validate(to);
-            if (!result.IsValid)
+            if (!validator.Validate(to).IsValid)
             {
                 FileLogger.Error("Chunk validation unsucessful. Upload aborted.");
                 return false;

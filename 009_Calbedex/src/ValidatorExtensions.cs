@@ -88,8 +88,7 @@ internal static class ValidatorExtensions
 				FileLogger.Warn($"Fail on validation {model}", null);
 
 				var vf = errors[0];
-				var temp = new Tuple<ValidationFailure, T>(vf, model);
-				messages.Add(temp);
+				messages.Add(new Tuple<ValidationFailure, T>(vf, model));
 
 			}
 			else

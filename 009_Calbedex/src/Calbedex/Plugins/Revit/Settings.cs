@@ -193,8 +193,7 @@ namespace Calbedex.Plugins.Revit
             foreach (var field in GetSettingsFields(type))
             {
                 string name = field.Name;
-                object value = field.GetValue(mainInstance);
-                if (!AreFieldsEqual(type, testMe, name, value)) return false;
+                if (!AreFieldsEqual(type, testMe, name, field.GetValue(mainInstance))) return false;
             }
             return true;
         }
