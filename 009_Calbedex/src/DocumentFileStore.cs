@@ -164,8 +164,7 @@ internal sealed class DocumentFileStore : ILogService
                 streamWriter.Flush();
                 // Rewinds after the flush so the hash covers the written bytes from the start.
                 memoryStream.Position = 0L;
-                string text = HashUtility.Sha256Base64FromStream(memoryStream);
-                result = text;
+                result = HashUtility.Sha256Base64FromStream(memoryStream);
             }
         }
 

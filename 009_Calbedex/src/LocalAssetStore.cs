@@ -70,8 +70,7 @@ public sealed class LocalAssetStore : IProjectDataService
             // models are listed.
             if (!string.Equals(identity.NativeId, @namespace, System.StringComparison.Ordinal))
             {
-                 FileSource item2 = new FileSource(identity.FileId, identity.Name, item, pathResolver);
-                result.Add(item2);
+                result.Add(new FileSource(identity.FileId, identity.Name, item, pathResolver));
             }
         }
         return (Result2<List<FileSource>>)result; }

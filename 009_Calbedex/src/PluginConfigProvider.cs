@@ -90,8 +90,7 @@ internal sealed class PluginConfigProvider : IPluginConfig {
         // Only definitions for the current program type are considered, in list order. The first
         // one whose value is non-blank and whose version rule matches wins.
         IEnumerable<PluginDefinition> query = GetPlugins().Select((PluginDefinition def) => def).Where((PluginDefinition def) => def.Type == CadSession.GetProgramType());
-        List<PluginDefinition> list = query.ToList();
-        foreach (PluginDefinition item in list) {
+        foreach (PluginDefinition item in query.ToList()) {
             value = GetTrimmedValue(item.PluginConfigurations, name);
             if (!string.IsNullOrWhiteSpace(value)) {
                 if (IsValidForVersion(item)) {

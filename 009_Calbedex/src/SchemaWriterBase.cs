@@ -298,8 +298,7 @@ internal abstract partial class SchemaWriterBase
         // BuildTypeName appends a marker for Nullable<T>. It is read off and trimmed away before
         // the name lookup, then kept as IsHidden.
         bool isNullable = typeName.EndsWith(StringTable.Get(1874177514));
-        string value = typeName.Trim(' ', '?');
-        DataTypeDescriptor descriptor = DescribeTypeByName(value, type, namespaces);
+        DataTypeDescriptor descriptor = DescribeTypeByName(typeName.Trim(' ', '?'), type, namespaces);
         if (descriptor == null || descriptor.GetDescription() == null)
         {
             return null;

@@ -27,8 +27,7 @@ public sealed class WindowPresenter : CollabHost
     }
     protected override void OpenWindow()
     {
-        UploadItem item = GetItemState();
-        long? fileSize = item?.FileSize;
+        long? fileSize = GetItemState()?.FileSize;
         if (!fileSize.HasValue)
             throw new ArgumentNullException("");
         ThreadHelper.Send(new Action(() =>
