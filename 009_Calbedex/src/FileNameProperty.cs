@@ -17,7 +17,7 @@ internal sealed class FileNameProperty : BoxProperty
 
     public override Identifier2 GetMasterId()
     {
-        return -991L;
+        return Identifier2.Calbedex_FileName;
     }
 
     public override List<ModelType> GetRequiredForAssetTypes()

@@ -47,7 +47,7 @@ internal sealed class PropertyUploader : IUserSessionProvider {
         if (parent.HasOption(HostOptions.HasMetaModels))
             return types;
         if (parent.GetItemState().SupportsAreaLinks()) {
-            types.Add(new KeyValueRpc_IdString((Identifier2)(-991L), MessageCatalog.MessageTemplate018.Render()));
+            types.Add(new KeyValueRpc_IdString(Identifier2.Calbedex_FileName, MessageCatalog.MessageTemplate018.Render()));
         }
         types.Add(new KeyValueRpc_IdString((Identifier2)(-987L), MessageCatalog.MessageTemplate017.Render()));
         return types;

@@ -44,7 +44,7 @@ internal static class UploadMapper
             string pluginWebFileName = file.GetPropertyIfExists((Identifier2)(-987L))?.TextValue ?? file.Title;
             json2DBoxFile.SetLabel(AppUtilities.StripKnownSuffix(pluginWebFileName.Trim()));
 
-            string fileLocation = AppUtilities.BuildNameWithSuffix(file.GetPropertyIfExists((Identifier2)(-991L))?.TextValue ?? file.FileName, "2DDrawing");
+            string fileLocation = AppUtilities.BuildNameWithSuffix(file.GetPropertyIfExists(Identifier2.Calbedex_FileName)?.TextValue ?? file.FileName, "2DDrawing");
             json2DBoxFile.SetCadFileName(fileLocation);
 
             // With includeExtraArgs false, SetPreview receives null.
@@ -92,7 +92,7 @@ internal static class UploadMapper
 
             jSON3DBoxFile.SetLabel(string.Empty);
 
-            string pluginWebFileName = webFile.GetPropertyIfExists((Identifier2)(-991L))?.TextValue ?? webFile.FileName;
+            string pluginWebFileName = webFile.GetPropertyIfExists(Identifier2.Calbedex_FileName)?.TextValue ?? webFile.FileName;
             string fileLocation = AppUtilities.BuildNameWithSuffix(pluginWebFileName, "3DModel");
             jSON3DBoxFile.SetCadFileName(fileLocation);
 

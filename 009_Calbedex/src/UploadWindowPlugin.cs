@@ -151,7 +151,7 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 	public override void OnFileUpdated(PluginWeb_File file)
 	{
 		// An updated file goes through the same path as an added one, with no extra argument.
-		OnFileAdded(file, (Identifier2)(-997L), null);
+		OnFileAdded(file, Identifier2.ActiveView, null);
 	}
 
 	public override void OnFileAdded(PluginWeb_File file, Identifier2 propertyId, object originalValues)
