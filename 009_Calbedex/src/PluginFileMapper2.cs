@@ -83,7 +83,7 @@ internal sealed class PluginFileMapper2 : FileUploadMapper<PluginConfig, Project
 		{
 			list.Add(new PluginWeb_PreviewSelection
 			{
-				Id = (PreviewSelectionId)1,
+				Id = PreviewSelectionId.RoomExport,
 				IsEnabled = true,
 				DisplayText = MessageCatalog.MessageTemplate147.Render(),
 				Selected = true
