@@ -125,13 +125,11 @@ internal sealed class BundleCache {
     /// callers cannot tell a failed read from an empty file.
     /// </summary>
     public byte[] ReadStreamBytes(GlyphFace fileStream) {
-        byte[] docContents;
         try {
             using Stream stream = fileStream.OpenFontStream();
             using MemoryStream memstream = new MemoryStream();
             stream.CopyTo(memstream);
-            docContents = memstream.ToArray();
-            return docContents;
+            return memstream.ToArray();
         } catch(Exception) {
             return Array.Empty<byte>();
         }

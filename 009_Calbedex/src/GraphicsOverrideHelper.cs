@@ -81,8 +81,7 @@ internal sealed class GraphicsOverrideHelper
             settings = view.GetCategoryOverrides(element.Category.Id);
             // The category step runs last and its result is returned even when it still holds no
             // valid colour.
-            color = color = ApplyOverrideColor(document, settings, color);
-            return color;
+            return ApplyOverrideColor(document, settings, color);
         }
         catch
         {
