@@ -70,8 +70,6 @@ internal sealed class ApplicationHost : ViewerHost
 
     protected override PluginContext GetConfiguration()
     {
-        PluginContext generated;
-        generated = default;
-        return generated;
+        return default;
     }
 }

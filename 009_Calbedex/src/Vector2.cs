@@ -636,7 +636,6 @@ public struct Vector2 : IComparable<Vector2>
         // or an unparsable number are caught by the empty catch and reported through the same
         // exception.
         int splitIndex = -1;
-        Vector2 p = new Vector2();
         //split by spaces
         try
         {
@@ -645,9 +644,7 @@ public struct Vector2 : IComparable<Vector2>
             {
                 double x = double.Parse(s.Substring(0, splitIndex), CultureInfo.InvariantCulture);
                 double y = double.Parse(s.Substring(splitIndex + 1, s.Length - splitIndex - 1), CultureInfo.InvariantCulture);
-                Vector2 p1 = new Vector2(x, y);
-                p = p1;
-                return p;
+                return new Vector2(x, y);
             }
         }
         catch { }
