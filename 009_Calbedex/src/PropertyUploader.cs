@@ -116,7 +116,7 @@ internal sealed class PropertyUploader : IUserSessionProvider {
                         // Null when no summary has a location equal to the file's NativeFileGuid;
                         // that null is still passed to TrySetValue.
                         value = parent.UploadModel().GetChanges().FirstOrDefault(x => x.GetLocation() == projectWebFile.NativeFileGuid)?.GetDescription();
-                        flag = property.TrySetValue(parent, projectWebFile, (object) value, ref metaData);
+                        flag = property.TrySetValue(parent, projectWebFile, value, ref metaData);
                     }
                     if (!flag) {
                         FileLogger.Debug(StringTable.Get(1874070706) + property.GetPropertyName() + StringTable.Get(1874070609) + projectWebFile.NativeCadName + StringTable.Get(1874070593) + value + StringTable.Get(1874070634) + metaData, null);
