@@ -360,8 +360,7 @@ internal sealed class EntryLoader
     {
         List<UploadItem> list = LoadAllEntries();
         string companyId = viewHost.GetPanel().BuildApiUrl();
-        ProjectSelectorAdapter val = new ProjectSelectorAdapter(onEntrySelected, list, companyId);
-        RenderOptions renderOptions = val.GetRenderOptions();
+        RenderOptions renderOptions = new ProjectSelectorAdapter(onEntrySelected, list, companyId).GetRenderOptions();
         // The layers list is created when absent so the shared and session commands can always be
         // appended.
         renderOptions.SetLayers(renderOptions.GetLayers() ?? new List<PluginCommands>());

@@ -28,8 +28,7 @@ public abstract partial class XmlApiClientBase
 
         public override string ToString()
         {
-            string str = StringTable.Get(1874156035);
-            return str + ResponseStatus + StringTable.Get(1874131710) + Message;
+            return StringTable.Get(1874156035) + ResponseStatus + StringTable.Get(1874131710) + Message;
         }
     }
 
