@@ -68,8 +68,7 @@ internal sealed class ApiClient2
         {
             // ResponseHeadersRead returns once the headers arrive, so the body is streamed by the
             // caller, and that streaming is not covered by the token.
-            HttpResponseMessage httpResponseMessage = httpClient.SendAsync(httpRequestMessage, HttpCompletionOption.ResponseHeadersRead, cancellationTokenSource.Token).ConfigureAwait(false).GetAwaiter().GetResult();
-            return httpResponseMessage;
+            return httpClient.SendAsync(httpRequestMessage, HttpCompletionOption.ResponseHeadersRead, cancellationTokenSource.Token).ConfigureAwait(false).GetAwaiter().GetResult();
 
         }
         catch (HttpRequestException httpRequestException)

@@ -389,8 +389,7 @@ internal sealed class UploadSession
     private List<UploadRecord3> LoadRecords(IProjectApiService projectApiService, IIdListConverter converter, long projectId, PluginConfig config)
     {
         List<UploadRecord3> records = projectApiService.GetCustomColumns(projectId, config.Guid).Cast<UploadRecord3>().ToList();
-        records = ResolveRecords(converter, records, false);
-        return records;
+        return ResolveRecords(converter, records, false);
     }
 
     private List<ProjectInfoRecord> CreateRows(List<UploadRecord3> records)
