@@ -32,11 +32,11 @@ public struct Float2
     {
          // Components are joined by the same separator Parse expects, formatted with a fixed
          // culture so the text round-trips between machines.
-         return X.ToString((IFormatProvider)Cultures.Numbers) + StringTable.kjf(1874120500) + Y.ToString((IFormatProvider)Cultures.Numbers); }
+         return X.ToString(Cultures.Numbers) + StringTable.kjf(1874120500) + Y.ToString(Cultures.Numbers); }
     //5:
     public string FormatWith(string a)
     {
-         return X.ToString(a, (IFormatProvider)Cultures.Numbers) + StringTable.kjf(1874120500) + Y.ToString(a, (IFormatProvider)Cultures.Numbers); }
+         return X.ToString(a, Cultures.Numbers) + StringTable.kjf(1874120500) + Y.ToString(a, Cultures.Numbers); }
     //6:
     [Swizzle]
     public Float2 Identity
@@ -304,8 +304,8 @@ public struct Float2
                 throw new ArgumentException(StringTable.kjf(1874173996) + A + StringTable.kjf(1874182140));
             }
 
-            e1 = float.Parse(A.Substring(0, num), (IFormatProvider)Cultures.Numbers);
-            e2 = float.Parse(A.Substring(num + 1, A.Length - (num + 1)), (IFormatProvider)Cultures.Numbers);
+            e1 = float.Parse(A.Substring(0, num), Cultures.Numbers);
+            e2 = float.Parse(A.Substring(num + 1, A.Length - (num + 1)), Cultures.Numbers);
 
             return new Float2(e1, e2);
         }

@@ -35,11 +35,11 @@ public struct Vector3
     {
         return string.Concat(new string[]
         {
-            X.ToString((IFormatProvider)Cultures.Numbers),
+            X.ToString(Cultures.Numbers),
             StringTable.kjf(1874120500),
-            Y.ToString((IFormatProvider)Cultures.Numbers),
+            Y.ToString(Cultures.Numbers),
             StringTable.kjf(1874120500),
-            Z.ToString((IFormatProvider)Cultures.Numbers)
+            Z.ToString(Cultures.Numbers)
         });
     }
 
@@ -51,11 +51,11 @@ public struct Vector3
     {
         return string.Concat(new[]
         {
-            X.ToString(format, (IFormatProvider)Cultures.Numbers),
+            X.ToString(format, Cultures.Numbers),
             StringTable.kjf(1874120500),
-            Y.ToString(format, (IFormatProvider)Cultures.Numbers),
+            Y.ToString(format, Cultures.Numbers),
             StringTable.kjf(1874120500),
-            Z.ToString(format, (IFormatProvider)Cultures.Numbers)
+            Z.ToString(format, Cultures.Numbers)
         });
     }
 
@@ -646,9 +646,9 @@ public struct Vector3
             // been set up. Empty parts are kept, so two separators in a row give an empty part,
             // and float.Parse then fails on it.
             string[] parts = s.Split(separators);
-            result.X = float.Parse(parts[0], (IFormatProvider)Cultures.Numbers);
-            result.Y = float.Parse(parts[1], (IFormatProvider)Cultures.Numbers);
-            result.Z = float.Parse(parts[2], (IFormatProvider)Cultures.Numbers);
+            result.X = float.Parse(parts[0], Cultures.Numbers);
+            result.Y = float.Parse(parts[1], Cultures.Numbers);
+            result.Z = float.Parse(parts[2], Cultures.Numbers);
             return result;
         }
         catch
