@@ -11,8 +11,7 @@ internal sealed class BoxCadClient2
 	/// </summary>
 	public CAD_BoxUploadData UploadBox(BoxCadClient client, int[] ids, List<KeyValueStringString> keyValues, string name, int? parentId, int version)
 	{
-		var result = GetBoxUploadData(client, keyValues, name, parentId, version);
-		return result;
+		return GetBoxUploadData(client, keyValues, name, parentId, version);
 	}
 
 	/// <summary>
@@ -21,19 +20,16 @@ internal sealed class BoxCadClient2
 	public List<CAD_BoxFile> GetBoxFiles(BoxCadClient client, List<KeyValueStringString> keyValues,
 								  string name, int? parentId, int version)
 	{
-		var result = GetBoxFilesInternal(client, keyValues, name, parentId, version);
-		return result;
+		return GetBoxFilesInternal(client, keyValues, name, parentId, version);
 	}
 
 	private CAD_BoxUploadData GetBoxUploadData(BoxCadClient client, List<KeyValueStringString> keyValues, string name, int? parentId, int version)
 	{
-		var result = client.GetUploadData(keyValues, name, parentId, version);
-		return result;
+		return client.GetUploadData(keyValues, name, parentId, version);
 	}
 
 	public List<CAD_BoxFile> GetBoxFilesInternal(BoxCadClient client, List<KeyValueStringString> keyValues, string name, int? parentId, int version)
 	{
-		var result = client.GetFiles(keyValues, name, parentId, version);
-		return result;
+		return client.GetFiles(keyValues, name, parentId, version);
 	}
 }

@@ -26,8 +26,7 @@ internal static class EnvironmentParser
 
         if (obj is Environment)
         {
-            Environment result = (Environment)obj;
-            return result;
+            return (Environment)obj;
         }
 
         // Logged so that falling back to Prod is visible rather than silent.

@@ -21,8 +21,7 @@ internal sealed class FileSystemHelper
     {
         // The Create option makes the roaming app-data root exist before the subfolder name is
         // joined to it.
-        string appDataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), StringResolver.Resolve(539601248));
-        return appDataFolder;
+        return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), StringResolver.Resolve(539601248));
     }
 
     /// <summary>

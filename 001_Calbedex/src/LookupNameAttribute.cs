@@ -25,8 +25,7 @@ public sealed class LookupNameAttribute : Attribute
     {
         get
         {
-            string result = name;
-            return result;
+            return name;
         }
     }
 }

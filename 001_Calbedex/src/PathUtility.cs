@@ -17,8 +17,7 @@ internal static class PathUtility
         path = StringResolver.Resolve(539580590) + path;
         // GetFullPath collapses any ".." segments from the prefix or path into a normalized
         // absolute path.
-        string result = Path.GetFullPath(Path.Combine(codeBase, path));
-        return result;
+        return Path.GetFullPath(Path.Combine(codeBase, path));
     }
 
     public static string GetCommonDirectory(string p1, string p2)
@@ -94,8 +93,7 @@ internal static class PathUtility
         // deserialization throws.
         using (Stream stream = new FileStream(modPath, FileMode.Open, FileAccess.Read, FileShare.Read))
         {
-            T settings = (T)x.Deserialize(stream);
-            return settings;
+            return (T)x.Deserialize(stream);
         }
     }
 }

@@ -18,8 +18,7 @@ public sealed class TagAttribute : System.Attribute
     {
         get
         {
-            string result = tagValue;
-            return result;
+            return tagValue;
         }
     }
 }

@@ -7,8 +7,7 @@ internal static class UriCombiner
 	{
 		try
 		{
-			var uriCombine = new Uri(new Uri(baseUri), relativeUri).ToString();
-			return uriCombine;
+			return new Uri(new Uri(baseUri), relativeUri).ToString();
 		}
 		catch (FormatException exception)
 		{
