@@ -31,8 +31,7 @@ internal sealed class HashUtil
         lock (Md5Hasher)
             md5Bytes = Md5Hasher.ComputeHash(combinedBytes);
         // MD5 gives 16 bytes, which is 24 Base64 characters ending in "=="; trimming leaves 22.
-        string md5String = Convert.ToBase64String(md5Bytes).TrimEnd('=');
-        return md5String;
+        return Convert.ToBase64String(md5Bytes).TrimEnd('=');
     }
 
     public static string AppendSaltIfNeeded(string name, string content, byte[]? bytes)

@@ -37,8 +37,7 @@ namespace c
 		{
 			// The value is passed back unchanged, so a two-way binding writes the display text
 			// itself to the source.
-			object result = value;
-			return result;
+			return value;
 		}
 	}
 }

@@ -38,8 +38,7 @@ namespace App.Cad.Api
 
 		public int GetSelectedIndex()
 		{
-			int result = this._selectedIndex;
-			return result;
+			return this._selectedIndex;
 		}
 
 		public void SetSelectedIndex(int index)
