@@ -28,7 +28,6 @@ internal static class EmbeddedResourceLoader
 
         var complete_Name = completeResourceNames.FirstOrDefault();
         // The caller owns the returned stream and must dispose it.
-        var stream = assembly.GetManifestResourceStream(complete_Name);
-        return stream;
+        return assembly.GetManifestResourceStream(complete_Name);
     }
 }

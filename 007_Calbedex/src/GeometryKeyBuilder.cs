@@ -130,8 +130,7 @@ public sealed class GeometryKeyBuilder
 		var xyz3 = new XYZ(xyzToTransform.Y, xyzToTransform.Z, xyzToTransform.X) + _offset;
 		var xyz4 = new XYZ(xyzToTransform2.Y, xyzToTransform2.Z, xyzToTransform2.X) + _offset;
 		// Invariant culture keeps decimal points stable whatever the user locale is.
-		var key = string.Join(ResourceStringLoader.LookupString(1372535064), xyz3.X.ToString(CultureInfo.InvariantCulture), xyz3.Y.ToString(CultureInfo.InvariantCulture), xyz3.Z.ToString(CultureInfo.InvariantCulture), xyz4.X.ToString(CultureInfo.InvariantCulture), xyz4.Y.ToString(CultureInfo.InvariantCulture), xyz4.Z.ToString(CultureInfo.InvariantCulture), radius.ToString(CultureInfo.InvariantCulture));
-		return key;
+		return string.Join(ResourceStringLoader.LookupString(1372535064), xyz3.X.ToString(CultureInfo.InvariantCulture), xyz3.Y.ToString(CultureInfo.InvariantCulture), xyz3.Z.ToString(CultureInfo.InvariantCulture), xyz4.X.ToString(CultureInfo.InvariantCulture), xyz4.Y.ToString(CultureInfo.InvariantCulture), xyz4.Z.ToString(CultureInfo.InvariantCulture), radius.ToString(CultureInfo.InvariantCulture));
 	}
 
 	private List<string> CalculateExtrusionSolidGeometryHash(Solid solid, Transform transform)

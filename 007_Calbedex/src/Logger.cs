@@ -408,8 +408,7 @@ internal sealed class Logger
     {
         var pathToFiles = SystemHelper.GetAppDataFolder();
         var cadFolder = CadSession.GetProgramType();
-        var retrivedDirectory = SystemHelper.EnsureDirectory(Path.Combine(pathToFiles, cadFolder.ToString(), fileName));
-        return retrivedDirectory;
+        return SystemHelper.EnsureDirectory(Path.Combine(pathToFiles, cadFolder.ToString(), fileName));
     }
 
     /// <summary>

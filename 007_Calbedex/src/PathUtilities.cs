@@ -20,8 +20,7 @@ internal static class PathUtilities
 
     public static bool HasControlCharacter(string stringToCheck)
     {
-        bool result = FindControlCharacter(stringToCheck, out _);
-        return result;
+        return FindControlCharacter(stringToCheck, out _);
     }
 
     /// <summary>
@@ -48,7 +47,6 @@ internal static class PathUtilities
     /// </summary>
     public static string ReplaceExtension(string fileName, string fileGPPExporter)
     {
-        string result = System.IO.Path.ChangeExtension(fileName, fileGPPExporter);
-        return result;
+        return System.IO.Path.ChangeExtension(fileName, fileGPPExporter);
     }
 }

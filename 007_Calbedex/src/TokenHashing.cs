@@ -9,8 +9,7 @@ internal static class TokenHashing
 {
     private static string MakeUrlSafe(string base64String)
     {
-        var result = base64String.Replace('+', '-').Replace('/', '_').Replace(ResourceStringLoader.LookupString(1372469431), string.Empty);
-        return result;
+        return base64String.Replace('+', '-').Replace('/', '_').Replace(ResourceStringLoader.LookupString(1372469431), string.Empty);
     }
 
     public static string ComputeUrlSafeToken(string text)
