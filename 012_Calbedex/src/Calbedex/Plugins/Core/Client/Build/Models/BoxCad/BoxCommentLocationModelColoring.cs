@@ -11,24 +11,21 @@ internal class BoxCommentLocationModelColoring
     private string color;
     public string AuthoringToolId {
         get {
-            var result = authoringToolId;
-            return result;
+            return authoringToolId;
         }
         set => authoringToolId = value;
     }
     public string IfcGuid
     {
         get {
-            var result = ifcGuid;
-            return result;
+            return ifcGuid;
         }
         set => ifcGuid = value;
     }
     public string Color
     {
         get {
-            var result = color;
-            return result;
+            return color;
         }
         set => color = value;
     }

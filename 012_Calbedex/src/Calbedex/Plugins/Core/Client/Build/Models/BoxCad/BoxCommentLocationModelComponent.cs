@@ -10,24 +10,21 @@ internal class BoxCommentLocationModelComponent
     private string uniqueId;
     public string AuthoringToolId {
         get {
-            var result = authoringToolId;
-            return result;
+            return authoringToolId;
         }
         set => authoringToolId = value;
     }
     public string IfcGuid
     {
         get {
-            var result = ifcGuid;
-            return result;
+            return ifcGuid;
         }
         set => ifcGuid = value;
     }
     public string UniqueId
     {
         get {
-            var result = uniqueId;
-            return result;
+            return uniqueId;
         }
         set => uniqueId = value;
     }

@@ -29,72 +29,63 @@ internal class BoxUploadMetaData
     /// </summary>
     public string Filename {
         get {
-            var result = filename;
-            return result;
+            return filename;
         }
         set => filename = value;
     }
     public EntityId? MasterID
     {
         get {
-            var result = masterId;
-            return result;
+            return masterId;
         }
         set => masterId = value;
     }
     public EntityId? AreaFileID
     {
         get {
-            var result = areaFileId;
-            return result;
+            return areaFileId;
         }
         set => areaFileId = value;
     }
     public EntityId? FolderID
     {
         get {
-            var result = folderId;
-            return result;
+            return folderId;
         }
         set => folderId = value;
     }
     public List<KeyValueRpc_IdString> Properties
     {
         get {
-            var result = properties;
-            return result;
+            return properties;
         }
         set => properties = value;
     }
     public EntityId? StatusCodeID
     {
         get {
-            var result = statusCodeId;
-            return result;
+            return statusCodeId;
         }
         set => statusCodeId = value;
     }
     public string DbePdfFilePath
     {
         get {
-            var result = dbePdfFilePath;
-            return result;
+            return dbePdfFilePath;
         }
         set => dbePdfFilePath = value;
     }
     public EntityId? UploadLogID
     {
         get {
-            var result = uploadLogId;
-            return result;
+            return uploadLogId;
         }
         set => uploadLogId = value;
     }
     public EntityId? SelectedPackageID
     {
         get {
-            var result = selectedPackageId;
-            return result;
+            return selectedPackageId;
         }
         set => selectedPackageId = value;
     }
