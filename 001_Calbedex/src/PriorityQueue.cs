@@ -92,8 +92,7 @@ internal sealed class PriorityQueue<T> where T : class
         int position = newCount;
         // Grows by doubling once position*2 exceeds capacity, so child indices used by SiftDown
         // stay in range.
-        bool needsGrow = position * 2 > this.capacity;
-        if (needsGrow)
+        if (position * 2 > this.capacity)
         {
             this.capacity <<= 1;
             Array.Resize<int>(ref this.heap, this.capacity + 1);
@@ -112,8 +111,7 @@ internal sealed class PriorityQueue<T> where T : class
             this.freeHead = this.nodes[node].Index;
         }
         this.heap[position] = node;
-        bool isNew = this.nodes[node] == null;
-        if (isNew)
+        if (this.nodes[node] == null)
         {
             this.nodes[node] = new PriorityQueue<T>.HeapNode
             {
@@ -126,8 +124,7 @@ internal sealed class PriorityQueue<T> where T : class
             this.nodes[node].Index = position;
             this.nodes[node].Value = item;
         }
-        bool heapified = this.isHeap;
-        if (heapified)
+        if (this.isHeap)
         {
             this.SiftUp(position);
         }
@@ -143,8 +140,7 @@ internal sealed class PriorityQueue<T> where T : class
         // On an empty queue the root slot is read without removal and its current value returned.
         int node = this.heap[1];
         T value = this.nodes[node].Value;
-        bool hasItems = this.count > 0;
-        if (hasItems)
+        if (this.count > 0)
         {
             this.heap[1] = this.heap[this.count];
             this.nodes[this.heap[1]].Index = 1;
@@ -154,8 +150,7 @@ internal sealed class PriorityQueue<T> where T : class
             this.freeHead = node;
             int remaining;
             this.count = (remaining = this.count - 1);
-            bool notEmpty = remaining > 0;
-            if (notEmpty)
+            if (remaining > 0)
             {
                 this.SiftDown(1);
             }
@@ -179,8 +174,7 @@ internal sealed class PriorityQueue<T> where T : class
         int remaining;
         this.count = (remaining = this.count - 1);
         // If the removed item was last, the gap is past the new count and no sift is needed.
-        bool inHeap = position <= remaining;
-        if (inHeap)
+        if (position <= remaining)
         {
             bool moveUp = position > 1 && !this.comparer(this.nodes[this.heap[position >> 1]].Value, this.nodes[this.heap[position]].Value);
             if (moveUp)
