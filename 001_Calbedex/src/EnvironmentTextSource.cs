@@ -34,10 +34,9 @@ sealed class EnvironmentTextSource : IMergeable
         System.Net.Http.HttpResponseMessage httpResponseMessage = httpClient.GetAsync(url).Result;
         httpResponseMessage.EnsureSuccessStatusCode();
         System.Nullable<long> contentLength = httpResponseMessage.Content.Headers.ContentLength;
-        long zero = 0L;
         // Only an explicitly declared zero length is rejected; a missing Content-Length header
         // still reads the body.
-        if ((contentLength.GetValueOrDefault() == zero & contentLength.HasValue))
+        if ((contentLength.GetValueOrDefault() == 0L & contentLength.HasValue))
         {
           FileLogger.Error(StringResolver.Resolve(539595533) + url + StringResolver.Resolve(539595605), null);
           return null;

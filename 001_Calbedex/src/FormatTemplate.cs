@@ -14,8 +14,7 @@ internal sealed class FormatTemplate
         string result;
         if (template != null)
         {
-            FormatTemplate source = template;
-            result = source.ToString();
+            result = template.ToString();
         }
         else
         {

@@ -75,8 +75,7 @@ internal struct GridPoint
     {
         if (obj != null && obj is GridPoint)
         {
-            GridPoint other = (GridPoint)obj;
-            return this == other;
+            return this == (GridPoint)obj;
         }
         return false;
     }
