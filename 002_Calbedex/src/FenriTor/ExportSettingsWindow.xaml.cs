@@ -19,8 +19,7 @@ namespace FenriTor
         {
             // The unboxing cast throws if value is null or not a bool. A binding has to supply a
             // real bool.
-            bool flag = (bool)value;
-            if (flag)
+            if ((bool)value)
             {
                 return false;
             }
@@ -32,8 +31,7 @@ namespace FenriTor
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            bool flag = (bool)value;
-            if (flag)
+            if ((bool)value)
             {
                 return false;
             }

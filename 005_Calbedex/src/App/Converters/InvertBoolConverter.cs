@@ -26,8 +26,7 @@ namespace App.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            object input = value;
-            if ((bool)input)
+            if ((bool)value)
             {
                 return false;
             }

@@ -13,8 +13,7 @@ namespace App.Cad.Api
 			// Anything not Visible, or without a string parameter, collapses to zero width.
 			if (value is Visibility && (Visibility)value == Visibility.Visible && parameter is string)
 			{
-				string text2 = parameter as string;
-				text = text2;
+				text = parameter as string;
 			}
 			else
 			{
