@@ -30,8 +30,7 @@ internal partial class ProcessRunner {
             string fileName = (BaseStream as FileStream).Name;
             base.Close();
             try {
-                string text = Path.GetDirectoryName(fileName);
-                Directory.Delete(text, recursive: true);
+                Directory.Delete(Path.GetDirectoryName(fileName), recursive: true);
             }
             catch {
             }
@@ -140,9 +139,8 @@ internal partial class ProcessRunner {
 
     protected static ProcessException BuildFailure(string message, string output, string fileName, Process process) {
         string text = FormatOutput(fileName, output);
-        TimeSpan totalProcessorTime = process.TotalProcessorTime;
         // The whole-second total of the processor time is kept, so 1 min 5 s gives 65.
-        long cpuSeconds = (long)totalProcessorTime.TotalSeconds;
+        long cpuSeconds = (long)process.TotalProcessorTime.TotalSeconds;
         return new ProcessException(message + text, cpuSeconds);
     }
 
@@ -155,8 +153,7 @@ internal partial class ProcessRunner {
         string text = ResourceStringLoader.LookupString(1372476844);
         if (output != null) {
             // Splitting on '\n' leaves '\r' on the lines.
-            string[] array = output.Split(new char[1] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-            foreach (string line in array) {
+            foreach (string line in output.Split(new char[1] { '\n' }, StringSplitOptions.RemoveEmptyEntries)) {
                 if (line.StartsWith(ResourceStringLoader.LookupString(1372476809))) {
                     text = line;
                 }
@@ -169,8 +166,7 @@ internal partial class ProcessRunner {
 
     protected static ProcessStartInfo CreateStartInfo(string arguments, string fileName, string verb) {
         ProcessStartInfo processStartInfo = new ProcessStartInfo { CreateNoWindow = true, UseShellExecute = false };
-        string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-        processStartInfo.FileName = Path.Combine(baseDirectory, fileName);
+        processStartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
         processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
         processStartInfo.Arguments = arguments;
         processStartInfo.Verb = verb;
@@ -278,8 +274,7 @@ internal partial class ProcessRunner {
     protected static Process StartProcess(ProcessStartInfo startInfo) {
         Process process = null;
         try {
-            Process started = Process.Start(startInfo);
-            process = started;
+            process = Process.Start(startInfo);
         }
         catch (Exception ex) {
             throw ex;
@@ -299,8 +294,7 @@ internal partial class ProcessRunner {
         // an empty folder part.
         for (int i = 0; i < 10; i++) {
             try {
-                string text2 = Path.Combine(GetTempRoot(), Path.GetRandomFileName());
-                text = text2;
+                text = Path.Combine(GetTempRoot(), Path.GetRandomFileName());
                 Directory.CreateDirectory(text);
                 break;
             }
@@ -317,8 +311,7 @@ internal partial class ProcessRunner {
         string text = string.Empty;
         for (int i = 0; i < 10; i++) {
             try {
-                string text2 = Path.Combine(GetTempRoot(), Path.GetRandomFileName());
-                text = text2;
+                text = Path.Combine(GetTempRoot(), Path.GetRandomFileName());
                 Directory.CreateDirectory(text);
                 break;
             }
