@@ -28,8 +28,7 @@ internal sealed class CaseInsensitiveDictionary<T0> : Dictionary<string, T0> {
             int num = 17;
             // Keys are sorted so insertion order does not change the hash. Overflow wraps silently
             // in unchecked context.
-            IOrderedEnumerable<string> orderedEnumerable = dictionary.Keys.OrderBy((string key) => key);
-            foreach (string item in orderedEnumerable) {
+            foreach (string item in dictionary.Keys.OrderBy((string key) => key)) {
                 // Lowercasing keys makes the hash match for dictionaries whose keys differ only in
                 // case.
                 num = num * 31 + item.ToLowerInvariant().GetHashCode();

@@ -35,8 +35,7 @@ public struct EntityId : IEquatable<EntityId>, IComparable<EntityId>, IComparabl
 	{
 		if (e is EntityId)
 		{
-			EntityId o = (EntityId)e;
-			return this.Equals(o);
+			return this.Equals((EntityId)e);
 		}
 		return false;
 	}

@@ -16,8 +16,7 @@ internal static class FolderPathBuilder
 		// Depth-first search that stops at the first match.
 		foreach (PluginWeb_Folder child in folder?.Children)
 		{
-			PluginWeb_Folder pluginWeb_Folder2 = FindFolder(child, id);
-			pluginWeb_Folder = pluginWeb_Folder2;
+			pluginWeb_Folder = FindFolder(child, id);
 			if (pluginWeb_Folder != null)
 			{
 				break;

@@ -78,8 +78,7 @@ internal static class ShortGuidCodec
 		int num4 = 2;
 		for (int i = 0; i < 6; i++)
 		{
-			string text = Encode(array[i], num4);
-			stringBuilder.Append(text);
+			stringBuilder.Append(Encode(array[i], num4));
 			num4 = 4;
 		}
 

@@ -54,8 +54,7 @@ internal static class TempFolders
 
   public static void CleanStaleSessionFolders()
   {
-    CadProgram cadProgram = CadSessionState.GetCadProgram();
-    string programName = cadProgram.ToString();
+    string programName = CadSessionState.GetCadProgram().ToString();
     Logger.LogDebug(ResourceStringLoader.LookupString(1372469439) + programName + ResourceStringLoader.LookupString(1372469403), null);
     string programFolder = Path.Combine(TempFolders.GetTempRoot(), TempFolders.appFolderName, programName);
     if (!Directory.Exists(programFolder))

@@ -55,8 +55,7 @@ internal sealed class UrlSafeHasher
 		{
 			return null;
 		}
-		SHA256CryptoServiceProvider sHA256CryptoServiceProvider = new SHA256CryptoServiceProvider();
-		return Convert.ToBase64String(sHA256CryptoServiceProvider.ComputeHash(bytes));
+		return Convert.ToBase64String(new SHA256CryptoServiceProvider().ComputeHash(bytes));
 	}
 
 	public static string ComputeStringSha256(string textToHash)

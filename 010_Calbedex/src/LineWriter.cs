@@ -61,8 +61,7 @@ internal sealed class LineWriter
 	public LineWriter Write(ushort e)
 	{
 		ushort num = BitConverter.ToUInt16(BitConverter.GetBytes(e), 0);
-		string text = num.ToString(ResourceStrings.pjw(-833907391));
-		Write(text);
+		Write(num.ToString(ResourceStrings.pjw(-833907391)));
 		return this;
 	}
 
