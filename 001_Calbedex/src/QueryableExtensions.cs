@@ -50,7 +50,7 @@ static class QueryableExtensions
   {
     // Rejects queryable sources so that a delegate transform cannot force the query into memory;
     // the check comes before the condition, so it throws even when the condition is false.
-    if (((object)source is System.Linq.IQueryable))
+    if ((source is System.Linq.IQueryable))
     {
       throw new System.Exception(StringResolver.Resolve(539509621));
     }
@@ -64,7 +64,7 @@ static class QueryableExtensions
   public static System.Collections.Generic.IEnumerable<U> ConditionalSelect<T, U>(this System.Collections.Generic.IEnumerable<T> source, bool condition, System.Func<System.Collections.Generic.IEnumerable<T>, System.Collections.Generic.IEnumerable<U>> whenTrue, System.Func<System.Collections.Generic.IEnumerable<T>, System.Collections.Generic.IEnumerable<U>> whenFalse)
   {
     // Applies the same queryable guard before either branch runs.
-    if (((object)source is System.Linq.IQueryable))
+    if ((source is System.Linq.IQueryable))
     {
       throw new System.Exception(StringResolver.Resolve(539509621));
     }
