@@ -49,8 +49,8 @@ internal sealed class Pair3<T0, T1>
     // Null elements are formatted as empty because of the ?. calls.
     return string.Format((IFormatProvider) null, ResourceStringLoader.LookupString(1372499053), new object[2]
     {
-      (object) this._first?.ToString(),
-      (object) this._second?.ToString()
+      this._first?.ToString(),
+      this._second?.ToString()
     });
   }
 }

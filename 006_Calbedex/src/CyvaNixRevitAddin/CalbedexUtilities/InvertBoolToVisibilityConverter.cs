@@ -19,7 +19,7 @@ namespace CyvaNixRevitAddin.CalbedexUtilities
         value = !((bool) value);
       // Non-bool input throws InvalidCastException; false maps to Collapsed, not Hidden, so the
       // element takes no layout space.
-      return (bool) value ? (object) Visibility.Visible : (object) Visibility.Collapsed;
+      return (bool) value ? Visibility.Visible : Visibility.Collapsed;
     }
   }
 }
