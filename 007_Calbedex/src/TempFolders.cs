@@ -66,13 +66,13 @@ internal static class TempFolders
     // When this is null, every session folder is treated as stale.
     if (processes == null)
     {
-      runningIds = (IEnumerable<int>) null;
+      runningIds = null;
     }
     else
     {
       // This query is lazy, so it is re-evaluated against the snapshot on each Contains call in
       // the loop.
-      runningIds = ((IEnumerable<Process>) processes).Where<Process>(process => process.ProcessName.Contains(nameFragment)).Select<Process, int>(process => process.Id);
+      runningIds = processes.Where<Process>(process => process.ProcessName.Contains(nameFragment)).Select<Process, int>(process => process.Id);
     }
     int currentId = Process.GetCurrentProcess().Id;
     foreach (string directory in directories)

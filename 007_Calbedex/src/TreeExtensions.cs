@@ -11,7 +11,7 @@ internal static class TreeExtensions
   public static List<T> FlattenWhere<T>(IEnumerable<T> items, Func<T, IEnumerable<T>> children, Func<T, bool> predicate) where T : class
   {
     if (items == null)
-      return (List<T>) null;
+      return null;
     List<T> results = new List<T>();
     TreeExtensions.VisitDescendants<T>(items, children, item =>
     {
@@ -74,12 +74,12 @@ internal static class TreeExtensions
   public static List<T> PruneTree<T>(List<T> items, Func<T, List<T>> children, Func<T, bool> predicate)
   {
     if (items == null)
-      return (List<T>) null;
+      return null;
     if (items.Count == 0)
       return new List<T>();
     // The filter is lazy and runs twice, once for the loop and once for ToList, so predicate is
     // called twice per top-level item.
-    IEnumerable<T> source = ((IEnumerable<T>) items).Where<T>(item => predicate(item));
+    IEnumerable<T> source = items.Where<T>(item => predicate(item));
     foreach (T item in source)
     {
       TreeExtensions.PruneChildren<T>(item, children, predicate);
@@ -96,7 +96,7 @@ internal static class TreeExtensions
     List<T> childList = children(item);
     if (childList == null)
       return;
-    foreach (T child in new List<T>((IEnumerable<T>) childList))
+    foreach (T child in new List<T>(childList))
     {
       if (!predicate(child))
       {
