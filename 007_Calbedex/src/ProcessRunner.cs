@@ -212,7 +212,7 @@ internal partial class ProcessRunner {
             throw new Exception(name + ResourceStringLoader.LookupString(1372476730));
         }
 
-        if (exitCode == -1073741819)
+        if (exitCode == (int)ExportErrorCode.AccessViolation)
         {
             throw new NotSupportedException(ResourceStringLoader.LookupString(1372476672));
         }
