@@ -44,8 +44,7 @@ internal sealed class FormatTemplate
         };
         // Keys are the zero-based positions in args, so the first argument is stored under 0.
         int num = 0;
-        object[] array = System.Linq.Enumerable.ToArray(args);
-        foreach (object obj in array)
+        foreach (object obj in System.Linq.Enumerable.ToArray(args))
         {
             if (obj is System.DateTime dateTime)
             {
@@ -100,8 +99,7 @@ internal sealed class FormatTemplate
         if (!text.StartsWith(StringResolver.Resolve(539554599)))
         {
             FormatTemplate result = new FormatTemplate();
-            FormatTemplate template = result;
-            template.Template = text;
+            result.Template = text;
             return result;
         }
         string[] source = text.Split('\n');
@@ -272,9 +270,7 @@ internal sealed class FormatTemplate
     {
         string text = Escape(value);
 
-        string text2 = text;
-
-        return StringResolver.Resolve(539547281) + text2 + StringResolver.Resolve(539547281);
+        return StringResolver.Resolve(539547281) + text + StringResolver.Resolve(539547281);
     }
 
     private static string Escape(string value)
