@@ -240,8 +240,7 @@ internal partial class ProcessRunner {
             process = newProcess;
             // The first space-separated argument is treated as the file name in failure messages,
             // so a quoted path with spaces is cut short.
-            string[] array = startInfo.Arguments.Split();
-            fileName = array[0];
+            fileName = startInfo.Arguments.Split()[0];
             output = StartCapturedProcess(process);
             string message = string.Empty;
             if (!WaitForProcess(process, timeoutSeconds, maxMemory, out var result)) {
@@ -284,8 +283,7 @@ internal partial class ProcessRunner {
     }
 
     protected static string WrapValue(string value) {
-        string text = ResourceStringLoader.LookupString(1372481396);
-        return text + value + ResourceStringLoader.LookupString(1372481396);
+        return ResourceStringLoader.LookupString(1372481396) + value + ResourceStringLoader.LookupString(1372481396);
     }
 
     protected static string CreateTempFilePath() {
