@@ -30,8 +30,7 @@ internal sealed class LineWriter
 		// Writes the float's IEEE bit pattern as an integer, so the text keeps the exact value
 		// with no culture-dependent decimal formatting.
 		int num = BitConverter.ToInt32(BitConverter.GetBytes(e), 0);
-		string text = num.ToString(ResourceStrings.pjw(-833907382));
-		Write(text);
+		Write(num.ToString(ResourceStrings.pjw(-833907382)));
 		return this;
 	}
 
@@ -45,16 +44,14 @@ internal sealed class LineWriter
 	public LineWriter Write(int e)
 	{
 		int num = BitConverter.ToInt32(BitConverter.GetBytes(e), 0);
-		string text = num.ToString(ResourceStrings.pjw(-833907382));
-		Write(text);
+		Write(num.ToString(ResourceStrings.pjw(-833907382)));
 		return this;
 	}
 
 	public LineWriter Write(uint e)
 	{
 		uint num = BitConverter.ToUInt32(BitConverter.GetBytes(e), 0);
-		string text = num.ToString(ResourceStrings.pjw(-833907382));
-		Write(text);
+		Write(num.ToString(ResourceStrings.pjw(-833907382)));
 		return this;
 	}
 
