@@ -10,9 +10,8 @@ internal sealed class HashHelper
     /// </summary>
     public static string HashWithSalt(string text, byte[] salt)
     {
-        bool noSalt = salt == null;
         string result;
-        if (noSalt)
+        if (salt == null)
         {
             result = text;
         }
@@ -40,14 +39,12 @@ internal sealed class HashHelper
     /// </summary>
     public static string HashIfNeeded(string text, string saltText, byte[] salt)
     {
-        bool noSalt = salt == null;
-        if (noSalt)
+        if (salt == null)
         {
             salt = Encoding.UTF8.GetBytes(saltText);
         }
-        bool noPlaceholder = !text.Contains(StringResolver.Resolve(539580607));
         string result;
-        if (noPlaceholder)
+        if (!text.Contains(StringResolver.Resolve(539580607)))
         {
             result = text;
         }

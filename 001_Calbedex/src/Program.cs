@@ -137,8 +137,7 @@ public sealed class ElementSelector2
         for (int i = 0; i < IdList.Length; i++)
         {
             // An id that does not parse as a number is reported as not found rather than throwing.
-            bool success = long.TryParse(IdList[i], out long parsedId);
-            if (success)
+            if (long.TryParse(IdList[i], out long parsedId))
             {
                 var elem = Doc.GetElement(ElementIdExtensions.ToElementId(parsedId))?.Id;
                 if (elem == null)
