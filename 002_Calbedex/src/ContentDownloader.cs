@@ -92,8 +92,7 @@ internal sealed partial class ContentDownloader : IDisposable
             // Copied into a local so each continuation stores its result in its own slot, keeping
             // results in input order.
             int requestIndex = curRequest++;
-            string id = u;
-            client.GetByteArrayAsync(id).ContinueWith(task =>
+            client.GetByteArrayAsync(u).ContinueWith(task =>
             {
                 try {
                     if (task.Exception != null) {

@@ -11,8 +11,7 @@ public static class ParameterSetExtensions {
       return null;
     }
 
-    var parameters = collection.Cast<Autodesk.Revit.DB.Parameter>().Select(p => p);
     // Materialized with ToList so the sort runs once here.
-    return parameters.OrderByDescending(func).ToList();
+    return collection.Cast<Autodesk.Revit.DB.Parameter>().Select(p => p).OrderByDescending(func).ToList();
   }
 }
