@@ -51,8 +51,7 @@ internal static class TokenHashing
 
         // UTF-16 code units are hashed, so this value differs from a hash of the same text in
         // UTF-8 or ASCII.
-        var encoding = Encoding.Unicode;
-        return ComputeHash(encoding.GetBytes(toHash));
+        return ComputeHash(Encoding.Unicode.GetBytes(toHash));
     }
 
     public static string ComputeHash(byte[] bytes)
@@ -62,8 +61,7 @@ internal static class TokenHashing
             return null;
         }
 
-        var provider = new MD5CryptoServiceProvider();
-        return Convert.ToBase64String(provider.ComputeHash(bytes));
+        return Convert.ToBase64String(new MD5CryptoServiceProvider().ComputeHash(bytes));
     }
 
     public static string ComputeHash(Stream bytes)
@@ -73,8 +71,7 @@ internal static class TokenHashing
             return null;
         }
 
-        var provider = new MD5CryptoServiceProvider();
-        return Convert.ToBase64String(provider.ComputeHash(bytes));
+        return Convert.ToBase64String(new MD5CryptoServiceProvider().ComputeHash(bytes));
     }
 
     public static string ComputeMd5Hex(string input)

@@ -76,8 +76,7 @@ internal sealed class UrlSafeHasher
 	{
 		using (SHA256 sHA = SHA256.Create())
 		{
-			byte[] bytes = Encoding.ASCII.GetBytes(textToHash);
-			byte[] result = sHA.ComputeHash(bytes);
+			byte[] result = sHA.ComputeHash(Encoding.ASCII.GetBytes(textToHash));
 			StringBuilder stringBuilder = new StringBuilder();
 			for (int i = 0; i < result.Length; i++)
 			{
