@@ -169,8 +169,7 @@ internal static class CadSessionState
     /// <returns></returns>
     public static string GetPluginVersionText()
     {
-        var version = _pluginVersion;
-        return version?.ToString() ?? string.Empty;
+        return _pluginVersion?.ToString() ?? string.Empty;
     }
 
     public static PluginVersion GetPluginVersion()

@@ -22,8 +22,7 @@ public sealed class FilterableData : Plugin_AbstractData
 
 	public IEnumerable<ModeData> GetActiveItems()
 	{
-		IEnumerable<ModeData> all = GetItems();
 		// Filtering is deferred and runs on each enumeration.
-		return all.Where(mode => mode.IsActiveMode());
+		return GetItems().Where(mode => mode.IsActiveMode());
 	}
 }

@@ -72,8 +72,7 @@ internal partial class ProcessRunner {
     public static bool WaitForProcess(Process process, int timeoutSeconds, double maxMemory, out ProcessWaitResult result) {
         result = ProcessWaitResult.NotFinished;
         // The deadline is counted from the call, not from the start of the process.
-        DateTime now = DateTime.Now;
-        DateTime deadline = now.AddSeconds(timeoutSeconds);
+        DateTime deadline = DateTime.Now.AddSeconds(timeoutSeconds);
         while (true) {
             if (process.HasExited) {
                 return true;

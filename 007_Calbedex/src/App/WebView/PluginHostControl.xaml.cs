@@ -135,8 +135,7 @@ namespace App.WebView
 
         private string JoinUrlParts(string[] parts)
         {
-            var separator = ResourceStringLoader.LookupString(1372536304);
-            return string.Join(separator, parts);
+            return string.Join(ResourceStringLoader.LookupString(1372536304), parts);
         }
 
 
