@@ -17,10 +17,7 @@ public sealed class ValidationResult2
     /// </summary>
     public static ValidationResult2 Failure(string errorMssg)
     {
-        bool isValid = false;
-        string currentErrorMssg = errorMssg;
-
-        return new ValidationResult2(isValid, currentErrorMssg);
+        return new ValidationResult2(false, errorMssg);
     }
 
     public static ValidationResult2 Success()
