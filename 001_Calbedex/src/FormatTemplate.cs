@@ -105,10 +105,9 @@ internal sealed class FormatTemplate
         string[] source = text.Split('\n');
         string templateText = null;
         System.Collections.Generic.Dictionary<int, object> dictionary = new System.Collections.Generic.Dictionary<int, object>();
-        string[] array = source;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < source.Length; i++)
         {
-            System.Collections.Generic.KeyValuePair<string, object>? keyValuePair = ParseLine(array[i]);
+            System.Collections.Generic.KeyValuePair<string, object>? keyValuePair = ParseLine(source[i]);
             // Any line that does not parse leaves the whole text as an unparsed template.
             if (!keyValuePair.HasValue)
             {

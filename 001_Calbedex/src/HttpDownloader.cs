@@ -127,10 +127,9 @@ internal sealed partial class HttpDownloader : IDisposable
             // downloads finish in.
             ctx2.Index = tail++;
 
-            var url = item;
             // The returned tasks are not kept, so the returned handle is the only way to wait for
             // the batch.
-            this.httpClient.GetByteArrayAsync(url)
+            this.httpClient.GetByteArrayAsync(item)
                 .ContinueWith(ctx2.OnDownloaded);
         }
 
