@@ -105,7 +105,6 @@ internal sealed partial class ContentDownloader : IDisposable
                         streams[requestIndex] = new MemoryStream(data);
                     }
                 } catch (Exception ex) {
-                    Exception exception = ex;
                     lock (threadSafeLock) {
                         // Only the first failure reaches errorContinuation, and the lock keeps two
                         // failures from both reporting.
@@ -113,7 +112,7 @@ internal sealed partial class ContentDownloader : IDisposable
                             // Abort everything and rethrow exception... no thanks
                             hasErrors = true;
                             try {
-                                errorContinuation?.Invoke(exception.InnerException ?? exception);
+                                errorContinuation?.Invoke(ex.InnerException ?? ex);
                             } catch { }
                         }
                     }
