@@ -12,8 +12,7 @@ internal sealed class PairLabel
 
     public string GetFirst()
     {
-        var e = this;
-        return e.first;
+        return first;
     }
 
     private void SetFirst(string e)
@@ -23,8 +22,7 @@ internal sealed class PairLabel
 
     public string GetSecond()
     {
-        var e = this;
-        return e.second;
+        return second;
     }
 
     private void SetSecond(string e)
