@@ -6,14 +6,13 @@ internal static class UploadResultExtensions
     /// </summary>
     public static RemoteResource ToUploadResult(this ViewModels.PluginUploadResult result)
     {
-        ViewModels.PluginUploadResult pluginUploadResult = result;
-        if (pluginUploadResult == null)
+        if (result == null)
         {
             return null;
         }
         return new RemoteResource
         {
-            Version = pluginUploadResult.BaseBuildingModelId,
+            Version = result.BaseBuildingModelId,
             TokenId = result.BuildingModelId,
             Address = result.BuildingModelExternalId
         };
