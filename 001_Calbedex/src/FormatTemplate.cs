@@ -31,7 +31,7 @@ internal sealed class FormatTemplate
     public override string ToString()
     {
         System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder(StringResolver.Resolve(539554786) + Encode(Template) + StringResolver.Resolve(539593483));
-        stringBuilder.Append(string.Join(StringResolver.Resolve(539593483), System.Linq.Enumerable.Select((System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<int, object>>)Arguments, (System.Func<System.Collections.Generic.KeyValuePair<int, object>, string>)((System.Collections.Generic.KeyValuePair<int, object> pair) => pair.Key + StringResolver.Resolve(539581445) + Encode(pair.Value)))));
+        stringBuilder.Append(string.Join(StringResolver.Resolve(539593483), System.Linq.Enumerable.Select(Arguments, (System.Collections.Generic.KeyValuePair<int, object> pair) => pair.Key + StringResolver.Resolve(539581445) + Encode(pair.Value))));
         // Trailing newlines are trimmed, so a template with no arguments yields a single line.
         return stringBuilder.ToString().TrimEnd('\n');
     }
@@ -167,7 +167,7 @@ internal sealed class FormatTemplate
         string text2 = string.Empty;
         if (System.Linq.Enumerable.Count(template.Arguments) > 0)
         {
-            text2 = StringResolver.Resolve(539593483) + string.Join(StringResolver.Resolve(539593483), System.Linq.Enumerable.Select((System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<int, object>>)template.Arguments, (System.Func<System.Collections.Generic.KeyValuePair<int, object>, string>)((System.Collections.Generic.KeyValuePair<int, object> x) => x.Key + StringResolver.Resolve(539581445) + Encode(x.Value))));
+            text2 = StringResolver.Resolve(539593483) + string.Join(StringResolver.Resolve(539593483), System.Linq.Enumerable.Select(template.Arguments, (System.Collections.Generic.KeyValuePair<int, object> x) => x.Key + StringResolver.Resolve(539581445) + Encode(x.Value)));
         }
         return new string[2] { text, text2 };
     }
@@ -297,7 +297,7 @@ internal sealed class FormatTemplate
         System.Func<object, string> func = formatter ?? new System.Func<object, string>(DefaultFormat);
         // Arguments are passed in key order, so {0} is the argument stored under 0 whatever the
         // dictionary's own order.
-        return string.Format(format, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<object>(System.Linq.Enumerable.Select((System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<int, object>>)System.Linq.Enumerable.OrderBy(Arguments, (System.Func<System.Collections.Generic.KeyValuePair<int, object>, int>)((System.Collections.Generic.KeyValuePair<int, object> x) => x.Key)), (System.Func<System.Collections.Generic.KeyValuePair<int, object>, string>)((System.Collections.Generic.KeyValuePair<int, object> x) => func(x.Value))))));
+        return string.Format(format, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<object>(System.Linq.Enumerable.Select(System.Linq.Enumerable.OrderBy(Arguments, (System.Collections.Generic.KeyValuePair<int, object> x) => x.Key), (System.Collections.Generic.KeyValuePair<int, object> x) => func(x.Value)))));
     }
 
     private string DefaultFormat(object value)
