@@ -269,7 +269,7 @@ namespace Shell
 
         public void Reconnect()
         {
-            ((global::System.Windows.Window)this).Focus();
+            Focus();
         }
 
         /// <summary>
