@@ -49,7 +49,7 @@ internal static class StreamZipHelper
 				// is created.
 				if (output_stream != null)
 				{
-					((IDisposable)output_stream).Dispose();
+					output_stream.Dispose();
 				}
 			}
 		}
