@@ -146,7 +146,7 @@ public static class PrintSettingManager
         }
         finally
         {
-            ((IDisposable)transaction)?.Dispose();
+            transaction?.Dispose();
         }
     }
 
