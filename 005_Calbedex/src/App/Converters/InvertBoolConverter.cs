@@ -12,9 +12,8 @@ namespace App.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            object input = value;
             // A null or non-bool value makes this cast throw.
-            if ((bool)input)
+            if ((bool)value)
             {
                 return false;
             }
