@@ -62,10 +62,9 @@ public struct EntityId : IEquatable<EntityId>, IComparable<EntityId>, IComparabl
 		{
 			return new EntityId(number);
 		}
-		string name = typeof(EntityId).Name;
 		// Unlike TryParse, invalid input throws ArgumentException here, and the message includes
 		// the input.
-		throw new ArgumentException(name + ResourceStringLoader.LookupString(1372474334) + input + ResourceStringLoader.LookupString(1372549109));
+		throw new ArgumentException(typeof(EntityId).Name + ResourceStringLoader.LookupString(1372474334) + input + ResourceStringLoader.LookupString(1372549109));
 	}
 
 	public static EntityId? ParseNullable(string input)

@@ -45,8 +45,7 @@ internal sealed class UrlSafeHasher
 		{
 			return null;
 		}
-		SHA256CryptoServiceProvider sHA256CryptoServiceProvider = new SHA256CryptoServiceProvider();
-		return Convert.ToBase64String(sHA256CryptoServiceProvider.ComputeHash(stream));
+		return Convert.ToBase64String(new SHA256CryptoServiceProvider().ComputeHash(stream));
 	}
 
 	public static string ComputeBytesSha256(byte[] bytes)
