@@ -21,9 +21,9 @@ internal static class UnitConverter
     /// <summary>
     /// 1024^2 = 1048576 bytes.
     /// </summary>
-    public static readonly double BytesPerMegabyte = Math.Pow(1024, 2);
+    public static readonly double BytesPerMegabyte = Math.Pow(BytesPerKilobyte, 2);
 
-    public static readonly double BytesPerGigabyte = Math.Pow(1024, 3);
+    public static readonly double BytesPerGigabyte = Math.Pow(BytesPerKilobyte, 3);
 
     // --- Scale Convert Double ---
     public static double FeetToMeters(double dblValue)
