@@ -17,9 +17,9 @@ internal abstract class BoxProperty
     public abstract Identifier2 GetMasterId();
     public abstract PropertyDataType GetPropertyType();
     public abstract List<ModelType> GetRequiredForAssetTypes();
-    public abstract int GetMaxLength();
-    public abstract int GetMinCount();
-    public abstract bool IsEditable();
+    public abstract int GetColumnWidth();
+    public abstract int GetSortPriority();
+    public abstract bool CanSort();
     public abstract PluginWeb_Property CreatePropertyDefinition();
     public abstract void UpdateFiles(UploadPluginBase e, List<PluginWeb_File> o);
     protected abstract bool TrySetValue(UploadPluginBase e, PluginWeb_File o, PluginWeb_Property p, object value, ref string text);
@@ -29,7 +29,7 @@ internal abstract class BoxProperty
     public abstract bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string s);
     public abstract bool CanAssignToFolder(List<PluginWeb_Folder> e, PluginWeb_File o);
 
-    public virtual string GetDefaultTitle() => string.Empty;
+    public virtual string GetNonEditableReason() => string.Empty;
 
     /// <summary>
     /// A required property must have a value on the file.
@@ -46,7 +46,7 @@ internal abstract class BoxProperty
         return true;
     }
 
-    public virtual bool IsReadOnly() => false;
+    public virtual bool IsOptional() => false;
 
     protected bool IsLoaded() => _loaded;
 

@@ -17,15 +17,15 @@ sealed class FieldKeys : BoxProperty
     public override List<ModelType> GetRequiredForAssetTypes()
         => new() { ModelType.Drawing, ModelType.View };
 
-    public override int GetMaxLength() => 100;
+    public override int GetColumnWidth() => 100;
 
-    public override int GetMinCount() => 20;
+    public override int GetSortPriority() => 20;
 
-    public override bool IsEditable() => true;
+    public override bool CanSort() => true;
 
     public override PropertyDataType GetPropertyType() => PropertyDataType.Text;
 
-    public override string GetDefaultTitle() => MessageCatalog.MessageTemplate160.Render();
+    public override string GetNonEditableReason() => MessageCatalog.MessageTemplate160.Render();
     
     public override PluginWeb_Property CreatePropertyDefinition()
     {

@@ -56,9 +56,9 @@ internal sealed class FileMappingProvider : BoxProperty
     }
 
     /// <summary>
-    /// Get the maximum text length.
+    /// Get the column width.
     /// </summary>
-    public override int GetMaxLength()
+    public override int GetColumnWidth()
     {
         return 150;
     }
@@ -66,15 +66,15 @@ internal sealed class FileMappingProvider : BoxProperty
     /// <summary>
     /// Get the priority of the property.
     /// </summary>
-    public override int GetMinCount()
+    public override int GetSortPriority()
     {
         return 10;
     }
 
     /// <summary>
-    ///     Get whether the controller should try to update certificate states.
+    ///     Get whether the column can be sorted.
     /// </summary>
-    public override bool IsEditable()
+    public override bool CanSort()
     {
         return true;
     }

@@ -31,17 +31,17 @@ internal sealed class FileNameProperty : BoxProperty
         };
     }
 
-    public override int GetMaxLength()
+    public override int GetColumnWidth()
     {
         return 425;
     }
 
-    public override int GetMinCount()
+    public override int GetSortPriority()
     {
         return 1;
     }
 
-    public override bool IsEditable()
+    public override bool CanSort()
     {
         return true;
     }

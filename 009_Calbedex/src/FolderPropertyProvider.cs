@@ -29,17 +29,17 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		};
 	}
 
-	public override int GetMaxLength()
+	public override int GetColumnWidth()
 	{
 		return 350;
 	}
 
-	public override int GetMinCount()
+	public override int GetSortPriority()
 	{
 		return 3;
 	}
 
-	public override bool IsEditable()
+	public override bool CanSort()
 	{
 		return true;
 	}
@@ -49,7 +49,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return PropertyDataType.Folder;
 	}
 
-	public override string GetDefaultTitle() => MessageCatalog.MessageTemplate155.Render();
+	public override string GetNonEditableReason() => MessageCatalog.MessageTemplate155.Render();
 
 	public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property CreatePropertyDefinition()
 	{

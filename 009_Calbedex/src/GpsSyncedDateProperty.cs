@@ -27,11 +27,11 @@ sealed class GpsSyncedDateProperty : BoxProperty
     public override List<ModelType> GetRequiredForAssetTypes()
         => new() { ModelType.Drawing, ModelType.View };
 
-    public override int GetMaxLength() => 125;
+    public override int GetColumnWidth() => 125;
 
-    public override int GetMinCount() => 11;
+    public override int GetSortPriority() => 11;
 
-    public override bool IsEditable() => true;
+    public override bool CanSort() => true;
 
     public override PropertyDataType GetPropertyType() => PropertyDataType.Text;
 
@@ -42,7 +42,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         items = value;
     }
 
-    public override string GetDefaultTitle() => MessageCatalog.MessageTemplate161.Render();
+    public override string GetNonEditableReason() => MessageCatalog.MessageTemplate161.Render();
     
     public override PluginWeb_Property CreatePropertyDefinition()
     {

@@ -28,9 +28,9 @@ internal sealed class BoxFolderProperty : BoxProperty
     public override string GetPropertyName() => source.GetName();
     public override Identifier2 GetMasterId() => source.GetId();
     public override List<ModelType> GetRequiredForAssetTypes() => source.ReadItems();
-    public override int GetMaxLength() => sortOrder;
-    public override int GetMinCount() => defaultPriority;
-    public override bool IsEditable() => IsSupportedType(source);
+    public override int GetColumnWidth() => sortOrder;
+    public override int GetSortPriority() => defaultPriority;
+    public override bool CanSort() => IsSupportedType(source);
     public override PropertyDataType GetPropertyType() => source.ReadValueKind();
     
     public override PluginWeb_Property? CreatePropertyDefinition() => PluginWeb_Property.From(source, null);
@@ -380,15 +380,15 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
     public override string GetPropertyName() => MessageCatalog.MessageTemplate157.Render();
     public override Identifier2 GetMasterId() => Identifier2.IfcModelConfig;
     public override List<ModelType> GetRequiredForAssetTypes() => new List<ModelType>{ ModelType.Model };
-    public override int GetMaxLength() => 200;
-    public override int GetMinCount() => 3;
-    public override bool IsEditable() => true;
+    public override int GetColumnWidth() => 200;
+    public override int GetSortPriority() => 3;
+    public override bool CanSort() => true;
     public override PropertyDataType GetPropertyType() => PropertyDataType.Text;
     
     public List<ElementProperty>? GetProperties() => propertyEntries;
     public void SetProperties(List<ElementProperty> value) => propertyEntries = value;
 
-    public override string GetDefaultTitle() => MessageCatalog.MessageTemplate162.Render();
+    public override string GetNonEditableReason() => MessageCatalog.MessageTemplate162.Render();
 
     public override PluginWeb_Property? CreatePropertyDefinition() => new()
     {
@@ -446,12 +446,12 @@ internal sealed class IfcPropertyDefinition : BoxProperty
     public override string GetPropertyName() => MessageCatalog.MessageTemplate166.Render();
     public override Identifier2 GetMasterId() => Identifier2.Calbedex_FileName;
     public override List<ModelType> GetRequiredForAssetTypes() => new List<ModelType>{ ModelType.IFC };
-    public override int GetMaxLength() => 0;
-    public override int GetMinCount() => 0;
-    public override bool IsEditable() => false;
+    public override int GetColumnWidth() => 0;
+    public override int GetSortPriority() => 0;
+    public override bool CanSort() => false;
     public override PropertyDataType GetPropertyType() => PropertyDataType.Text;
 
-    public override string GetDefaultTitle() => MessageCatalog.MessageTemplate163.Render();
+    public override string GetNonEditableReason() => MessageCatalog.MessageTemplate163.Render();
 
     public override PluginWeb_Property? CreatePropertyDefinition() => new()
     {

@@ -70,17 +70,17 @@ internal sealed partial class PropertyPlugin : BoxProperty
         };
     }
 
-    public override int GetMaxLength()
+    public override int GetColumnWidth()
     {
         return 200;
     }
 
-    public override int GetMinCount()
+    public override int GetSortPriority()
     {
         return 5;
     }
 
-    public override bool IsEditable()
+    public override bool CanSort()
     {
         return true;
     }

@@ -48,17 +48,17 @@ internal sealed class TextPropertyProvider : BoxProperty
 		return this.requiredForAssetTypes;
 	}
 
-	public override int GetMaxLength()
+	public override int GetColumnWidth()
 	{
 		return this.maxLength;
 	}
 
-	public override int GetMinCount()
+	public override int GetSortPriority()
 	{
 		return this.displayOrder;
 	}
 
-	public override bool IsEditable()
+	public override bool CanSort()
 	{
 		return this.visible;
 	}
@@ -68,12 +68,12 @@ internal sealed class TextPropertyProvider : BoxProperty
 		return this.shouldRefresh;
 	}
 
-	public override bool IsReadOnly()
+	public override bool IsOptional()
 	{
 		return true;
 	}
 
-	public override string GetDefaultTitle() => MessageCatalog.MessageTemplate169.Render();
+	public override string GetNonEditableReason() => MessageCatalog.MessageTemplate169.Render();
 
 	public override Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Property CreatePropertyDefinition()
 	{

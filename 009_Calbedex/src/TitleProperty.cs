@@ -28,9 +28,9 @@ internal sealed class TitleProperty : BoxProperty
         };
     }
 
-    public override int GetMaxLength()
+    public override int GetColumnWidth()
     {
-        // The allowed title length depends on the store flag, 425 when it is set and 225 when it
+        // The column width depends on the store flag, 425 when it is set and 225 when it
         // is not.
         if (!StoreProvider.IsFacilityProject())
         {
@@ -39,12 +39,12 @@ internal sealed class TitleProperty : BoxProperty
         return 425;
     }
 
-    public override int GetMinCount()
+    public override int GetSortPriority()
     {
         return 1;
     }
 
-    public override bool IsEditable()
+    public override bool CanSort()
     {
         return true;
     }
@@ -54,7 +54,7 @@ internal sealed class TitleProperty : BoxProperty
         return PropertyDataType.Text;
     }
 
-    public override string GetDefaultTitle()
+    public override string GetNonEditableReason()
     {
         return MessageCatalog.MessageTemplate164.Render();
     }

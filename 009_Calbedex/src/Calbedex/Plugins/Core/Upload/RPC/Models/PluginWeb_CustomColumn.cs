@@ -105,7 +105,7 @@ internal class PluginWeb_CustomColumn
         var column = new PluginWeb_CustomColumn();
         // Widths below MinimumColumnWidth are raised to it, so a source width of 0 or 5 becomes 20
         // and 150 stays 150.
-        column.ColumnWidth = Math.Max(property.GetMaxLength(), MinimumColumnWidth);
+        column.ColumnWidth = Math.Max(property.GetColumnWidth(), MinimumColumnWidth);
         column.ValueType = property.GetPropertyType();
         column.Name = property.GetPropertyName();
         column.Types = property.GetRequiredForAssetTypes();
@@ -115,10 +115,10 @@ internal class PluginWeb_CustomColumn
         column.MatchName = $"object.{property.GetMasterId()}";
         // Every column built here starts visible, whatever the source property says.
         column.IsVisible = true;
-        column.SortPriority = property.GetMinCount();
-        column.AllowColumnSort = property.IsEditable();
-        column.IsOptional = property.IsReadOnly();
-        column.CannotEditColumnReason = property.GetDefaultTitle();
+        column.SortPriority = property.GetSortPriority();
+        column.AllowColumnSort = property.CanSort();
+        column.IsOptional = property.IsOptional();
+        column.CannotEditColumnReason = property.GetNonEditableReason();
         return column;
     }
     #endregion
