@@ -61,7 +61,7 @@ internal sealed class FmUploadController : IExportService
         }
     }
 
-    public IndexResult ResolveIndices(List<int> uploadIds)
+    public IndexResult Rollback(List<int> uploadIds)
     {
         RollbackResponseEnum rollbackResponseEnum;
         try

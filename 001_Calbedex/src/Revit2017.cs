@@ -83,5 +83,5 @@ internal interface IExportService
 
     void ApplyExportOptions(ExportPackage package, PluginFileBase file, List<PluginDataItem> items);
 
-    IndexResult ResolveIndices(List<int> indices);
+    IndexResult Rollback(List<int> uploadIds);
 }

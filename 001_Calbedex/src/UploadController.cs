@@ -434,7 +434,7 @@ internal sealed class UploadController
         }
         // Proceed keeps every model, including the ones with revision ids. Retry runs the check
         // once more. Cancel and any unknown result abort with the id list.
-        switch (exportService.ResolveIndices(revisionIds))
+        switch (exportService.Rollback(revisionIds))
         {
             case IndexResult.Proceed:
                 return models;
