@@ -20,7 +20,7 @@ internal abstract class PluginPropertyHandler
     public abstract int GetGroup();
     public abstract bool SupportsMultipleValues();
     public abstract PluginWeb_Property CreateProperty();
-    public abstract void GetElementValue(UploadControllerBase controller, List<PluginWeb_File> fileList);
+    public abstract void UpdateFiles(UploadControllerBase controller, List<PluginWeb_File> fileList);
     protected abstract bool ApplyToFile(UploadControllerBase controller, PluginWeb_File file, PluginWeb_Property property, object value, ref string error);
     public abstract bool ValidateFiles(UploadControllerBase controller, List<PluginWeb_File> files);
     public abstract string GetFileValue(PluginWeb_File file);

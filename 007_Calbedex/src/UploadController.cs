@@ -423,7 +423,7 @@ internal sealed class UploadController
 
                 Logger.LogDebug(ResourceStringLoader.LookupString(1372554847) + e.GetHandlerName() + ResourceStringLoader.LookupString(1372554807), null);
 
-                e.GetElementValue(controller, files);
+                e.UpdateFiles(controller, files);
             }
 
             // Column visibility is updated even for hidden handlers. Only the refresh steps above
@@ -460,7 +460,7 @@ internal sealed class UploadController
         controller.GetSession2().FindAllCustomProperties(e => usedPropertyIds.Contains(e.GetDefinitionId()) && e is not UploadPropertyPlugin).ForEach(fileLevelProp =>
         {
             var propertyFiles = fileLevelProp.FilterFiles(files);
-            fileLevelProp.GetElementValue(controller, propertyFiles);
+            fileLevelProp.UpdateFiles(controller, propertyFiles);
 
             if (fileLevelProp is FolderPropertyMapping)
             {
