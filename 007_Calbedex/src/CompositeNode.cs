@@ -46,11 +46,11 @@ internal sealed class CompositeNode : ElementBase
         }
     }
 
-    public override void ScaleAt(double factor, Vector2 origin)
+    public override void RotateAround(double angle, Vector2 origin)
     {
         foreach (ElementBase child in children)
         {
-            child.ScaleAt(factor, origin);
+            child.RotateAround(angle, origin);
         }
     }
 

@@ -15,7 +15,7 @@ public abstract class ElementBase
 
     public abstract void SetScale(double scale);
 
-    public abstract void ScaleAround(double scale, Vector2 center);
+    public abstract void RotateAround(double angle, Vector2 center);
 
     public abstract void InitStyle(BoundingBox2 style);
 
