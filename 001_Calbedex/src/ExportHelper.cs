@@ -46,7 +46,7 @@ internal sealed partial class ExportHelper
 			GetDocument().Regenerate();
 		}
 
-		public override void ExecuteRemove(ExportPackage context, ModelSettings pcd, WebFileUpload loc)
+		public override void AddView3DItem(ExportPackage context, ModelSettings pcd, WebFileUpload loc)
 		{
 			List<ExportedFile> messages = context.dje_qD72BEQL8A3JGPTQ693X9DQ7H73_dortatix;
 			if (messages.Exists((ExportedFile m) => m is ElementWithAttributes))

@@ -34,7 +34,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
 
     public abstract List<PluginDataItem> GetRoomRecords();
 
-    public abstract void ExecuteRemove(ExportPackage package, T0 item, WebFileUpload upload);
+    public abstract void AddView3DItem(ExportPackage package, T0 item, WebFileUpload upload);
 
     public abstract void ExecuteVerify(ExportPackage package, T0 item, WebFileUpload upload, FileUploadItem file);
 
