@@ -54,7 +54,7 @@ internal sealed partial class SheetExporter
 			mcw().Regenerate();
 		}
 
-		public override void ValidateItem(ExportPackage job, ModelFilter options, arv model)
+		public override void AddView3DItem(ExportPackage job, ModelFilter options, arv model)
 		{
 			if (!job.dje_zYGMQ9WLV_dortatix.Exists(asset => asset is acm))
 			{

@@ -36,7 +36,7 @@ internal sealed partial class SheetExporter
 			// read later reflect pending model changes.
 			GetDocument().Regenerate();
 		}
-		public override void ValidateItem(ExportPackage package, ModelFilter filter, PluginWebFileModel file)
+		public override void AddView3DItem(ExportPackage package, ModelFilter filter, PluginWebFileModel file)
 		{
 			// The schedule XML is only added when the package already holds the geometry item (an
 			// XmlElementWriter), which is added in ProcessItem.

@@ -48,7 +48,7 @@ internal abstract class UploadProcessor<T> where T : UploadContext
 
     public abstract List<PluginSettings> GetItemColumns();
 
-    public abstract void ValidateItem(ExportPackage doc, T element, PluginWebFileModel fileModel);
+    public abstract void AddView3DItem(ExportPackage doc, T element, PluginWebFileModel fileModel);
     public abstract void FinishItem(ExportPackage doc, T element, PluginWebFileModel fileModel, PluginFileEntry fileEntry);
     public abstract void CleanupItem(ExportPackage doc, T element, PluginWebFileModel fileModel, PluginFileEntry fileEntry);
 
@@ -237,7 +237,7 @@ internal abstract class UploadProcessor<T> where T : UploadContext
                 PrepareItem(package, context, file, entry);
             }
 
-            ValidateItem(package, context, file);
+            AddView3DItem(package, context, file);
             FinishItem(package, context, file, entry);
             CleanupItem(package, context, file, entry);
             package.ProjectOffset = entry.Extents;

@@ -27,7 +27,7 @@ namespace Calbedex.Tests.Folder009
             public override ExportResult2 ProcessItemNamed(ExportPackage doc, ModelFilter element, string ifcConfiguration, PluginWebFileModel fileModel, PluginFileEntry fileEntry) { Steps.Add("Named"); return null; }
             public override void PrepareItem(ExportPackage doc, ModelFilter element, PluginWebFileModel fileModel, PluginFileEntry fileEntry) => Steps.Add("Prepare");
             public override List<PluginSettings> GetItemColumns() => new List<PluginSettings>();
-            public override void ValidateItem(ExportPackage doc, ModelFilter element, PluginWebFileModel fileModel) => Steps.Add("Validate");
+            public override void AddView3DItem(ExportPackage doc, ModelFilter element, PluginWebFileModel fileModel) => Steps.Add("Validate");
             public override void FinishItem(ExportPackage doc, ModelFilter element, PluginWebFileModel fileModel, PluginFileEntry fileEntry) => Steps.Add("Finish");
             public override void CleanupItem(ExportPackage doc, ModelFilter element, PluginWebFileModel fileModel, PluginFileEntry fileEntry) => Steps.Add("Cleanup");
             public override ExportResult2 ProcessRelatedItem(ExportPackage doc, ModelFilter element, PluginFileUpload upload, PluginFileEntry fileEntry) { Steps.Add("Related"); return null; }
