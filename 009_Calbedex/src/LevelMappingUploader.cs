@@ -197,7 +197,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
         List<PluginWeb_File> files = _plugin.UploadModel().Files.FindAll(f => f.FileAssetType == ModelType.View || f.FileAssetType == ModelType.Drawing);
         // Property definition -995 is the level property; the code assumes it exists and does not
         // check for null, unlike SyncProjectLevels.
-        BoxProperty levelProperty = _plugin.UploadModel().FindCustomProperty(p => p.GetId() == -995);
+        BoxProperty levelProperty = _plugin.UploadModel().FindCustomProperty(p => p.GetId() == Identifier2.SyncedDate);
 
         foreach (var file in files)
         {
@@ -287,7 +287,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
     /// </summary>
     public bool SyncProjectLevels()
     {
-        BoxProperty levelProperty = _plugin?.UploadModel().FindCustomProperty(p => p.GetId() == -995);
+        BoxProperty levelProperty = _plugin?.UploadModel().FindCustomProperty(p => p.GetId() == Identifier2.SyncedDate);
         if (levelProperty == null)
         {
             return false;

@@ -98,12 +98,12 @@ internal sealed class PropertyUploader : IUserSessionProvider {
             if ((long)key > 0L) {
                 property.UpdateFiles(parent, parent.UploadModel().Files);
             }
-            else if ((long)key == -991L || (long)key == -987L) {
+            else if ((long)key == Identifier2.Calbedex_FileName || (long)key == -987L) {
                 foreach (PluginWeb_File projectWebFile in parent.UploadModel().Files) {
                     string value = string.Empty;
                     string metaData = string.Empty;
                     bool flag = false;
-                    if ((long)key == -991L) {
+                    if ((long)key == Identifier2.Calbedex_FileName) {
                         PluginWeb_BoxData boxData = projectWebFile.BoxData;
                         // A file without box data gets no value for -991 and produces no failure
                         // log.

@@ -589,7 +589,7 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 	public bool ShouldUploadFile(Identifier2 viewPropId, PluginWeb_File fileInformation)
 	{
 		// Only the -997 context is considered. Every other id returns false.
-		if ((long)viewPropId == -997)
+		if ((long)viewPropId == Identifier2.ActiveView)
 		{
 			// Expecting a View3D
 			string uniqueId = FileMappingProvider.GetSelectedEntryId(fileInformation);

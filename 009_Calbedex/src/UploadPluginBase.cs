@@ -1296,7 +1296,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         {
             // The IFC entry is looked up by a fixed negative master id; the row is added only when
             // that property exists.
-            var value = file.Properties.Find(x => (long)x.PropertyDefinitionMasterID == -998L);
+            var value = file.Properties.Find(x => (long)x.PropertyDefinitionMasterID == Identifier2.IfcModelConfig);
             if (value != null)
             {
                 keyValues.Add(new KeyValueStringString(StringTable.Get(1874081112), value.TextValue));
