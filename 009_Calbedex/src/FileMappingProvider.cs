@@ -12,7 +12,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// Negative id used as the property definition id; it also keys every lookup of this property
     /// on a file.
     /// </summary>
-    private const long MaterialPropertyDefinitionId = -997;
+    private const long ActiveViewPropertyId = -997;
 
     /// <summary>
     /// Creates the entry that stands for no value.
@@ -39,7 +39,7 @@ internal sealed class FileMappingProvider : BoxProperty
     /// <returns>Definition id for the property.</returns>
     public override Identifier2 GetMasterId()
     {
-        return MaterialPropertyDefinitionId;
+        return ActiveViewPropertyId;
     }
 
     /// <summary>
@@ -142,7 +142,7 @@ internal sealed class FileMappingProvider : BoxProperty
 
     public static string GetSelectedDisplayValue(PluginWeb_File file)
     {
-        PluginWeb_Property prop = file?.GetPropertyIfExists(MaterialPropertyDefinitionId);
+        PluginWeb_Property prop = file?.GetPropertyIfExists(ActiveViewPropertyId);
         if (prop != null)
         {
             if (prop.DropdownValue != null)
@@ -155,7 +155,7 @@ internal sealed class FileMappingProvider : BoxProperty
 
     public static string GetSelectedEntryId(PluginWeb_File file)
     {
-        PluginWeb_Property prop = file?.GetPropertyIfExists(MaterialPropertyDefinitionId);
+        PluginWeb_Property prop = file?.GetPropertyIfExists(ActiveViewPropertyId);
         if (prop != null)
         {
             if (prop.DropdownValue != null)
@@ -168,7 +168,7 @@ internal sealed class FileMappingProvider : BoxProperty
 
     public static BoxPropertyDropdownEntry GetSelectedEntry(PluginWeb_File file)
     {
-        PluginWeb_Property prop = file?.GetPropertyIfExists(MaterialPropertyDefinitionId);
+        PluginWeb_Property prop = file?.GetPropertyIfExists(ActiveViewPropertyId);
         if (prop != null)
         {
             return prop.DropdownValue?.SelectedEntry;
