@@ -26,8 +26,8 @@ internal abstract class BoxProperty
     public abstract bool ValidateFiles(UploadPluginBase e, List<PluginWeb_File> o);
     public abstract string GetDisplayValue(PluginWeb_File e);
     public abstract bool IsAvailable(UploadPluginBase e);
-    public abstract bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string s);
-    public abstract bool CanAssignToFolder(List<PluginWeb_Folder> e, PluginWeb_File o);
+    public abstract bool CheckEditable(UploadPluginBase e, PluginWeb_File o, out string s);
+    public abstract bool IsRequired(List<PluginWeb_Folder> e, PluginWeb_File o);
 
     public virtual string GetNonEditableReason() => string.Empty;
 
@@ -82,9 +82,9 @@ internal abstract class BoxProperty
         bool success = TrySetValue(plugin, file, property, value, ref error);
         if (success)
         {
-            property.IsEditable = TryGetDisplayText(plugin, file, out string reason);
+            property.IsEditable = CheckEditable(plugin, file, out string reason);
             property.EditableReason = reason;
-            property.IsRequired = CanAssignToFolder(plugin?.UploadModel()?.GetFolders(), file);
+            property.IsRequired = IsRequired(plugin?.UploadModel()?.GetFolders(), file);
             NotifyParents(plugin, file, value);
         }
         return success;
@@ -129,9 +129,9 @@ internal abstract class BoxProperty
         files.ForEach(file =>
         {
             PluginWeb_Property property = CreatePropertyDefinition();
-            property.IsEditable = TryGetDisplayText(plugin, file, out string reason);
+            property.IsEditable = CheckEditable(plugin, file, out string reason);
             property.EditableReason = reason;
-            property.IsRequired = CanAssignToFolder(plugin?.UploadModel()?.GetFolders(), file);
+            property.IsRequired = IsRequired(plugin?.UploadModel()?.GetFolders(), file);
             int index = file.Properties.FindIndex(p => (long)p.PropertyDefinitionMasterID == (long)property.PropertyDefinitionMasterID);
             if (index >= 0) file.Properties[index] = property;
             else file.Properties.Add(property);

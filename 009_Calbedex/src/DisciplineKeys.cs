@@ -38,13 +38,13 @@ sealed class DisciplineKeys : BoxProperty
         DropdownValue = null,
     };
 
-    public override bool TryGetDisplayText(UploadPluginBase context, PluginWeb_File file, out string errorMessage)
+    public override bool CheckEditable(UploadPluginBase context, PluginWeb_File file, out string errorMessage)
     {
         errorMessage = string.Empty;
         return false;
     }
 
-    public override bool CanAssignToFolder(List<PluginWeb_Folder> folders, PluginWeb_File file) => false;
+    public override bool IsRequired(List<PluginWeb_Folder> folders, PluginWeb_File file) => false;
 
     public override bool IsAvailable(UploadPluginBase context)
     {

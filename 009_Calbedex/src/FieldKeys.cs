@@ -47,7 +47,7 @@ sealed class FieldKeys : BoxProperty
         return fileProperty?.TextValue;
     }
 
-    public override bool TryGetDisplayText(
+    public override bool CheckEditable(
         UploadPluginBase context,
         PluginWeb_File file,
         out string errorMessage)
@@ -56,7 +56,7 @@ sealed class FieldKeys : BoxProperty
         return false;
     }
 
-    public override bool CanAssignToFolder(
+    public override bool IsRequired(
         List<PluginWeb_Folder> folders,
         PluginWeb_File file)
     {

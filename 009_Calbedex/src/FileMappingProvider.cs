@@ -104,7 +104,7 @@ internal sealed class FileMappingProvider : BoxProperty
         return property;
     }
 
-    public override bool TryGetDisplayText(UploadPluginBase uiContext, PluginWeb_File file, out string errorMessage)
+    public override bool CheckEditable(UploadPluginBase uiContext, PluginWeb_File file, out string errorMessage)
     {
         errorMessage = string.Empty;
 
@@ -112,12 +112,12 @@ internal sealed class FileMappingProvider : BoxProperty
     }
 
     /// <summary>
-    ///     Verify whether the property can be updated before the controller attempts editing.
+    ///     Get whether the file requires the property.
     /// </summary>
     /// <param name="folders">Selection of folders.</param>
-    /// <param name="file">File to update.</param>
-    /// <returns>True if file can be updated, False if not.</returns>
-    public override bool CanAssignToFolder(List<PluginWeb_Folder> folders, PluginWeb_File file)
+    /// <param name="file">File to check.</param>
+    /// <returns>True if the file requires the property, False if not.</returns>
+    public override bool IsRequired(List<PluginWeb_Folder> folders, PluginWeb_File file)
     {
         // Only files for which IsModel holds are eligible; a null file is not.
         if (file != null && file.IsModel())

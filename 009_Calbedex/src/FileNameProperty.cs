@@ -71,13 +71,13 @@ internal sealed class FileNameProperty : BoxProperty
         return true;
     }
 
-    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string s)
+    public override bool CheckEditable(UploadPluginBase e, PluginWeb_File o, out string s)
     {
         s = string.Empty;
         return !o.IsModel();
     }
 
-    public override bool CanAssignToFolder(List<PluginWeb_Folder> e, PluginWeb_File o)
+    public override bool IsRequired(List<PluginWeb_Folder> e, PluginWeb_File o)
     {
         return false;
     }

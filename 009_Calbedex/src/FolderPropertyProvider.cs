@@ -92,7 +92,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		}
 	}
 
-	public override bool TryGetDisplayText(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File f, out string messageOut)
+	public override bool CheckEditable(UploadPluginBase g, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File f, out string messageOut)
 	{
 		messageOut = string.Empty;
 		// Without folder access editing is blocked for every file, whatever flag the property carries.
@@ -111,7 +111,7 @@ internal sealed class FolderPropertyProvider : BoxProperty
 		return property.IsEditable;
 	}
 
-	public override bool CanAssignToFolder(List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Folder> f, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File w)
+	public override bool IsRequired(List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Folder> f, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File w)
 	{
 		return true;
 	}

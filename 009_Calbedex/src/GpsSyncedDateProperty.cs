@@ -59,7 +59,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         return p;
     }
     
-    public override bool TryGetDisplayText(
+    public override bool CheckEditable(
         UploadPluginBase context,
         PluginWeb_File file,
         out string errorMessage)
@@ -68,7 +68,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         return false;
     }
 
-    public override bool CanAssignToFolder(
+    public override bool IsRequired(
         List<PluginWeb_Folder> folders,
         PluginWeb_File file)
     {

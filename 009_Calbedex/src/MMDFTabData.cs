@@ -39,7 +39,7 @@ internal sealed class BoxFolderProperty : BoxProperty
     /// A stored value without the marker text yields a message built from the current program type
     /// and that value, and returns false whatever the definition says.
     /// </summary>
-    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string? result)
+    public override bool CheckEditable(UploadPluginBase e, PluginWeb_File o, out string? result)
         {
             string propertyGuid = CollectionExtensions2.ToKeyString(GetMasterId());
             
@@ -66,7 +66,7 @@ internal sealed class BoxFolderProperty : BoxProperty
     /// Searches only from the first folder in the list. Returns false when the file has no folder
     /// id, the list is null or empty, or the folder is not found under that root.
     /// </summary>
-    public override bool CanAssignToFolder(List<PluginWeb_Folder>? e, PluginWeb_File o)
+    public override bool IsRequired(List<PluginWeb_Folder>? e, PluginWeb_File o)
     {
         if (o?.BoxData?.FolderId == null || e == null || e.Count <= 0)
         {
@@ -181,7 +181,7 @@ internal sealed class BoxFolderProperty : BoxProperty
             PluginWeb_Property? property = GetFileProperty(nativeFile);
             if (property != null)
             {
-                property.IsRequired = CanAssignToFolder(e?.UploadModel()?.GetFolders(), nativeFile);
+                property.IsRequired = IsRequired(e?.UploadModel()?.GetFolders(), nativeFile);
             }   
         }
     }
@@ -401,12 +401,12 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
         AdditionalText = null,
     };
 
-    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string? result)
+    public override bool CheckEditable(UploadPluginBase e, PluginWeb_File o, out string? result)
     {
         result = string.Empty;
         return false;
     }
-    public override bool CanAssignToFolder(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
+    public override bool IsRequired(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
     public override bool IsAvailable(UploadPluginBase e) => true;
     public override void UpdateFiles(UploadPluginBase e, List<PluginWeb_File>? o)
     {
@@ -482,12 +482,12 @@ internal sealed class IfcPropertyDefinition : BoxProperty
         }
     }
 
-    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string? result)
+    public override bool CheckEditable(UploadPluginBase e, PluginWeb_File o, out string? result)
     {
         result = string.Empty;
         return false;
     }
-    public override bool CanAssignToFolder(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
+    public override bool IsRequired(List<PluginWeb_Folder>? e, PluginWeb_File o) => false;
     public override bool IsAvailable(UploadPluginBase e) => false;
     protected override bool TrySetValue(UploadPluginBase e, PluginWeb_File o, PluginWeb_Property? property, object value,
         ref string? error)

@@ -140,13 +140,13 @@ internal sealed partial class PropertyPlugin : BoxProperty
         };
     }
 
-    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string s)
+    public override bool CheckEditable(UploadPluginBase e, PluginWeb_File o, out string s)
     {
         s = string.Empty;
         return true;
     }
 
-    public override bool CanAssignToFolder(List<PluginWeb_Folder> e, PluginWeb_File o)
+    public override bool IsRequired(List<PluginWeb_Folder> e, PluginWeb_File o)
     {
         return true;
     }

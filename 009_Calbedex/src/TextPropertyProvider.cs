@@ -160,13 +160,13 @@ internal sealed class TextPropertyProvider : BoxProperty
 		return false;
 	}
 
-	public override bool TryGetDisplayText(UploadPluginBase y, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, out string messageOut)
+	public override bool CheckEditable(UploadPluginBase y, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File fileWeb, out string messageOut)
 	{
 		messageOut = string.Empty;
 		return false;
 	}
 
-	public override bool CanAssignToFolder(List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Folder> lfs, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File w)
+	public override bool IsRequired(List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Folder> lfs, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File w)
 	{
 		return false;
 	}

@@ -78,13 +78,13 @@ internal sealed class TitleProperty : BoxProperty
         return true;
     }
 
-    public override bool TryGetDisplayText(UploadPluginBase e, PluginWeb_File o, out string s)
+    public override bool CheckEditable(UploadPluginBase e, PluginWeb_File o, out string s)
     {
         s = string.Empty;
         return false;
     }
 
-    public override bool CanAssignToFolder(List<PluginWeb_Folder> e, PluginWeb_File o)
+    public override bool IsRequired(List<PluginWeb_Folder> e, PluginWeb_File o)
     {
         return false;
     }

@@ -1137,7 +1137,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
                 if (propertyFile != null)
                 {
                     string editableReason;
-                    propertyFile.IsEditable = filemappingProperty.TryGetDisplayText(this, file, out editableReason);
+                    propertyFile.IsEditable = filemappingProperty.CheckEditable(this, file, out editableReason);
                     propertyFile.EditableReason = editableReason;
                 }
             }

@@ -542,7 +542,7 @@ internal sealed class UploadSession
                     PluginWeb_Property fileProperty = file.GetPropertyIfExists(property.GetId());
                     if (fileProperty != null)
                     {
-                        fileProperty.IsEditable = property.TryGetDisplayText(plugin, file, out string editableReason);
+                        fileProperty.IsEditable = property.CheckEditable(plugin, file, out string editableReason);
                         fileProperty.EditableReason = editableReason;
                     }
                 }
