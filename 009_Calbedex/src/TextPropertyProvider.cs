@@ -24,10 +24,10 @@ internal sealed class TextPropertyProvider : BoxProperty
 			ModelType.Model,
 			ModelType.View
 		};
-		this.visible = true;
+		this.canSort = true;
 		// The maximum order value places this property after any property that has a lower order.
 		this.displayOrder = int.MaxValue;
-		this.maxLength = 150;
+		this.columnWidth = 150;
 		this.shouldRefresh = true;
 	}
 
@@ -50,7 +50,7 @@ internal sealed class TextPropertyProvider : BoxProperty
 
 	public override int GetColumnWidth()
 	{
-		return this.maxLength;
+		return this.columnWidth;
 	}
 
 	public override int GetSortPriority()
@@ -60,7 +60,7 @@ internal sealed class TextPropertyProvider : BoxProperty
 
 	public override bool CanSort()
 	{
-		return this.visible;
+		return this.canSort;
 	}
 
 	public override bool ShouldRefresh()
@@ -185,11 +185,11 @@ internal sealed class TextPropertyProvider : BoxProperty
 
 	private readonly List<ModelType> requiredForAssetTypes;
 
-	private readonly int maxLength;
+	private readonly int columnWidth;
 
 	private readonly int displayOrder;
 
-	private readonly bool visible;
+	private readonly bool canSort;
 
 	private readonly bool shouldRefresh;
 }
