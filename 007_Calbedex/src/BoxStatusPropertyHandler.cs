@@ -40,9 +40,9 @@ internal sealed class BoxStatusPropertyHandler : PluginPropertyHandler
         };
     }
 
-    public override int GetOrder() => 200;
-    public override int GetGroup() => 5;
-    public override bool SupportsMultipleValues() => true;
+    public override int GetColumnWidth() => 200;
+    public override int GetSortPriority() => 5;
+    public override bool CanSort() => true;
 
     public static string GetStatusKey(PluginWeb_File file)
     {

@@ -16,14 +16,14 @@ internal sealed class DisciplinePropertyPlugin : PluginPropertyHandler
     public override EntityId GetDefinitionId() => (EntityId)(long)FallbackMasterId;
     public override List<ViewFileType> GetAssetTypes() => new List<ViewFileType> { ViewFileType.Drawing, ViewFileType.View };
 
-    public override int GetOrder() => 100;
-    public override int GetGroup() => 20;
+    public override int GetColumnWidth() => 100;
+    public override int GetSortPriority() => 20;
 
-    public override bool SupportsMultipleValues() => true;
+    public override bool CanSort() => true;
 
     public override FieldType GetDataKind() => FieldType.Text;
 
-    public override string GetDescription() => MessageFactory.DisciplinePropertyDescription.GetText();
+    public override string GetNonEditableReason() => MessageFactory.DisciplinePropertyDescription.GetText();
 
     public override PluginWeb_Property CreateProperty()
     {

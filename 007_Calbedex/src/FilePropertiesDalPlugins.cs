@@ -24,7 +24,7 @@ internal sealed class FolderPropertyMapping : PluginPropertyHandler
 
     /// <summary>
     /// The id argument is stored as the group and the type argument as the order, so a caller
-    /// passing (5, 10) gets GetGroup() == 5 and GetOrder() == 10.
+    /// passing (5, 10) gets GetSortPriority() == 5 and GetColumnWidth() == 10.
     /// </summary>
     public FolderPropertyMapping(IFileNode header, int id = 99, int type = 100)
     {
@@ -48,17 +48,17 @@ internal sealed class FolderPropertyMapping : PluginPropertyHandler
         return propertySource.GetFileTypes();
     }
 
-    public override int GetOrder()
+    public override int GetColumnWidth()
     {
         return maxLength;
     }
 
-    public override int GetGroup()
+    public override int GetSortPriority()
     {
         return minLength;
     }
 
-    public override bool SupportsMultipleValues()
+    public override bool CanSort()
     {
         return IsSupportedFieldType(propertySource);
     }
@@ -422,17 +422,17 @@ internal sealed class FileNamePropertyMapping : PluginPropertyHandler
         return new List<ViewFileType>() { ViewFileType.Model, ViewFileType.IFC, ViewFileType.Drawing, ViewFileType.View };
     }
 
-    public override int GetOrder()
+    public override int GetColumnWidth()
     {
         return 425;
     }
 
-    public override int GetGroup()
+    public override int GetSortPriority()
     {
         return 1;
     }
 
-    public override bool SupportsMultipleValues()
+    public override bool CanSort()
     {
         return true;
     }

@@ -13,10 +13,10 @@ internal sealed class ItemsPropertyPlugin : PluginPropertyHandler
     public override EntityId GetDefinitionId() => (EntityId)(-986L);
     public override List<ViewFileType> GetAssetTypes() => new List<ViewFileType> { ViewFileType.Model };
 
-    public override int GetOrder() => 200;
-    public override int GetGroup() => 3;
+    public override int GetColumnWidth() => 200;
+    public override int GetSortPriority() => 3;
 
-    public override bool SupportsMultipleValues() => true;
+    public override bool CanSort() => true;
 
     public override FieldType GetDataKind() => FieldType.Text;
 
@@ -29,7 +29,7 @@ internal sealed class ItemsPropertyPlugin : PluginPropertyHandler
 
     public void SetItems(List<ModelFile> a) { items = a; }
 
-    public override string GetDescription() { return MessageFactory.ItemsPropertyDescription.GetText(); }
+    public override string GetNonEditableReason() { return MessageFactory.ItemsPropertyDescription.GetText(); }
 
     public override PluginWeb_Property CreateProperty()
     {

@@ -16,9 +16,9 @@ internal abstract class PluginPropertyHandler
     public abstract EntityId GetDefinitionId();
     public abstract FieldType GetDataKind();
     public abstract List<ViewFileType> GetAssetTypes();
-    public abstract int GetOrder();
-    public abstract int GetGroup();
-    public abstract bool SupportsMultipleValues();
+    public abstract int GetColumnWidth();
+    public abstract int GetSortPriority();
+    public abstract bool CanSort();
     public abstract PluginWeb_Property CreateProperty();
     public abstract void UpdateFiles(UploadControllerBase controller, List<PluginWeb_File> fileList);
     protected abstract bool ApplyToFile(UploadControllerBase controller, PluginWeb_File file, PluginWeb_Property property, object value, ref string error);
@@ -50,12 +50,12 @@ internal abstract class PluginPropertyHandler
         disableOtherPluginProperties = value;
     }
 
-    public virtual bool IsReadOnly()
+    public virtual bool IsOptional()
     {
         return false;
     }
 
-    public virtual string GetDescription()
+    public virtual string GetNonEditableReason()
     {
         return string.Empty;
     }

@@ -36,21 +36,21 @@ internal sealed class PropertyDefinitionPlugin : PluginPropertyHandler
     public override List<ViewFileType> GetAssetTypes() => this.requiredForAssetTypes;
 
     /// <summary>
-    /// The getters map to differently named fields: GetOrder returns maxLength (150), GetGroup
-    /// returns maxValue, SupportsMultipleValues returns isRequired and IsHidden returns
+    /// The getters map to differently named fields: GetColumnWidth returns maxLength (150), GetSortPriority
+    /// returns maxValue, CanSort returns isRequired and IsHidden returns
     /// shouldRefresh.
     /// </summary>
-    public override int GetOrder() => this.maxLength;
+    public override int GetColumnWidth() => this.maxLength;
 
-    public override int GetGroup() => this.maxValue;
+    public override int GetSortPriority() => this.maxValue;
 
-    public override bool SupportsMultipleValues() => this.isRequired;
+    public override bool CanSort() => this.isRequired;
 
     public override bool IsHidden() => this.shouldRefresh;
 
-    public override bool IsReadOnly() =>true;
+    public override bool IsOptional() =>true;
 
-    public override string GetDescription() => MessageFactory.Labels.GetPropertyDescription();
+    public override string GetNonEditableReason() => MessageFactory.Labels.GetPropertyDescription();
 
     public override PluginWeb_Property CreateProperty() => new PluginWeb_Property
     {

@@ -14,11 +14,11 @@ internal sealed class TextPropertyHandler : PluginPropertyHandler
     public override bool IsAvailable(UploadControllerBase host) => host.GetUploadModel().GetProjectDetailsList().Count > 0;
 
 
-    public override int GetOrder() => 100;
+    public override int GetColumnWidth() => 100;
 
-    public override int GetGroup() => 15;
+    public override int GetSortPriority() => 15;
 
-    public override bool SupportsMultipleValues() => true;
+    public override bool CanSort() => true;
 
     public override FieldType GetDataKind() => FieldType.Text;
     public override PluginWeb_Property CreateProperty() => new PluginWeb_Property()
@@ -31,7 +31,7 @@ internal sealed class TextPropertyHandler : PluginPropertyHandler
         DropdownValue = null
     };
 
-    public override string GetDescription() => MessageFactory.FromStringSlotTwelve(CadSessionState.GetCadProgram().ToString()).GetText();
+    public override string GetNonEditableReason() => MessageFactory.FromStringSlotTwelve(CadSessionState.GetCadProgram().ToString()).GetText();
     public override List<ViewFileType> GetAssetTypes() => new List<ViewFileType>() { ViewFileType.Drawing };
     public override bool IsHiddenForFolders(List<PluginWeb_Folder> folders, PluginWeb_File extractedXapiCad) => false;
 

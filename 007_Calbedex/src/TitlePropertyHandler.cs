@@ -26,14 +26,14 @@ internal sealed class TitlePropertyHandler : PluginPropertyHandler
     /// <summary>
     /// The sort position depends on the feature flag.
     /// </summary>
-    public override int GetOrder() => FeatureFlags.IsEnabled() ? 425 : 225;
+    public override int GetColumnWidth() => FeatureFlags.IsEnabled() ? 425 : 225;
 
-    public override int GetGroup() => 1;
+    public override int GetSortPriority() => 1;
 
-    public override bool SupportsMultipleValues() => true;
+    public override bool CanSort() => true;
 
     public override FieldType GetDataKind() => FieldType.Text;
-    public override string GetDescription() => MessageFactory.TitlePropertyDescription.GetText();
+    public override string GetNonEditableReason() => MessageFactory.TitlePropertyDescription.GetText();
     public override List<ViewFileType> GetAssetTypes() => new List<ViewFileType>() { ViewFileType.Drawing, ViewFileType.View, ViewFileType.Model, ViewFileType.IFC };
 
     /// <summary>

@@ -43,17 +43,17 @@ internal sealed class UploadPropertyPlugin : PluginPropertyHandler
             };
     }
 
-    public override int GetOrder()
+    public override int GetColumnWidth()
     {
         return 125;
     }
 
-    public override int GetGroup()
+    public override int GetSortPriority()
     {
         return 11;
     }
 
-    public override bool SupportsMultipleValues()
+    public override bool CanSort()
     {
         return true;
     }
@@ -73,7 +73,7 @@ internal sealed class UploadPropertyPlugin : PluginPropertyHandler
         items = value;
     }
 
-    public override string GetDescription()
+    public override string GetNonEditableReason()
     {
         return MessageFactory.ActiveViewDescription.GetText();
     }

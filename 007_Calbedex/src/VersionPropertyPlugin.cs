@@ -13,10 +13,10 @@ internal sealed class VersionPropertyPlugin : PluginPropertyHandler
     public override EntityId GetDefinitionId() => (EntityId)(-990L);
     public override List<ViewFileType> GetAssetTypes() => new List<ViewFileType> { ViewFileType.Model, ViewFileType.IFC, ViewFileType.Drawing, ViewFileType.View };
 
-    public override int GetOrder() => 75;
-    public override int GetGroup() => 2;
+    public override int GetColumnWidth() => 75;
+    public override int GetSortPriority() => 2;
 
-    public override bool SupportsMultipleValues() => true;
+    public override bool CanSort() => true;
 
     public override FieldType GetDataKind() => FieldType.Text;
 

@@ -27,25 +27,25 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
         public string CannotEditColumnReason { get; set; } = String.Empty;
 
         /// <summary>
-        /// Maps a property handler to a column. The width is the handler order, but never below 20:
-        /// an order of 5 gives 20, an order of 80 gives 80. The match name formats the definition
+        /// Maps a property handler to a column. The width is the handler's column width, but never below 20:
+        /// a width of 5 gives 20, a width of 80 gives 80. The match name formats the definition
         /// id into a resource pattern, so it changes with the id.
         /// </summary>
         public static PluginWeb_CustomColumn PluginColumnFromBoxProperty(PluginPropertyHandler property)
         {
             return new PluginWeb_CustomColumn()
             {
-                ColumnWidth = Math.Max(property.GetOrder(), MinimumColumnWidth),
+                ColumnWidth = Math.Max(property.GetColumnWidth(), MinimumColumnWidth),
                 ValueType = property.GetDataKind(),
                 Name = property.GetHandlerName(),
                 Types = property.GetAssetTypes(),
                 PropertyDefinitionMasterId = property.GetDefinitionId(),
                 MatchName = string.Format(ResourceStringLoader.LookupString(1372573701), property.GetDefinitionId()),
                 IsVisible = true,
-                SortPriority = property.GetGroup(),
-                AllowColumnSort = property.SupportsMultipleValues(),
-                IsOptional = property.IsReadOnly(),
-                CannotEditColumnReason = property.GetDescription(),
+                SortPriority = property.GetSortPriority(),
+                AllowColumnSort = property.CanSort(),
+                IsOptional = property.IsOptional(),
+                CannotEditColumnReason = property.GetNonEditableReason(),
             };
         }
     }
