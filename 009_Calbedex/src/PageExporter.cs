@@ -174,7 +174,7 @@ internal sealed class PageExporter
     {
         if (useFallbackFont)
         {
-            return UiConstants.TitleLabel;
+            return UiConstants.FallbackFontKey;
         }
         return label + isLocked.ToString() + isHidden.ToString();
     }
@@ -194,18 +194,18 @@ internal sealed class PageExporter
         string fontFile = null;
         try
         {
-            // The suppressed flag is set again only after the fallback is fully registered;
+            // The registered flag is set again only after the fallback is fully registered;
             // WriteText switches to the fallback only while it is set.
-            UiConstants.SetSuppressed(false);
+            UiConstants.SetFallbackFontRegistered(false);
             string[] fontFiles = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Fonts));
             fontFile = Array.Find(fontFiles, (Predicate<string>)((string file) => {
-                return file.EndsWith(UiConstants.PrimaryLabel);
+                return file.EndsWith(UiConstants.FallbackFontFileSuffix);
             }));
 
             if (File.Exists(fontFile))
             {
                 byte[] fontData = File.ReadAllBytes(fontFile);
-                string fontPath = Path.Combine(GetOptions().path, string.Format(StringTable.kjf(1874178173), (object)UiConstants.MaxBatchSize));
+                string fontPath = Path.Combine(GetOptions().path, string.Format(StringTable.kjf(1874178173), (object)UiConstants.FallbackFontId));
                 File.WriteAllBytes(fontPath, fontData);
                 List<string> codes = glyphs.Select<Glyph, string>((Func<Glyph, string>)((Glyph glyph) => {
                     return glyph.Text;
@@ -215,11 +215,11 @@ internal sealed class PageExporter
                     return string.Format(StringTable.kjf(1874178183), (object)Convert.ToUInt16(key));
                 })).ToList();
                 FreeTypeGlyphSource glyphSource = (FreeTypeGlyphSource)decoder.LoadFromBytes(fontData, default(DecodeOptions));
-                fontSources[UiConstants.TitleLabel] = (IStreamReader)glyphSource;
-                fontIds[UiConstants.TitleLabel] = UiConstants.MaxBatchSize;
-                writer.Stash().Append4(StringTable.kjf(1874169931)).Append5(UiConstants.MaxBatchSize).Append11(false).Append5(0).Append4(fontPath).Append4(UiConstants.SecondaryLabel).Append11(false).Append11(false).Append11(false).AppendList(codes).InsertLine(lineIndex).Restore();
+                fontSources[UiConstants.FallbackFontKey] = (IStreamReader)glyphSource;
+                fontIds[UiConstants.FallbackFontKey] = UiConstants.FallbackFontId;
+                writer.Stash().Append4(StringTable.kjf(1874169931)).Append5(UiConstants.FallbackFontId).Append11(false).Append5(0).Append4(fontPath).Append4(UiConstants.SecondaryLabel).Append11(false).Append11(false).Append11(false).AppendList(codes).InsertLine(lineIndex).Restore();
                 lineIndex += 1;
-                UiConstants.SetSuppressed(true);
+                UiConstants.SetFallbackFontRegistered(true);
             }
         }
         catch (Exception ex)
@@ -274,12 +274,12 @@ internal sealed class PageExporter
         if (glyphs.Count > 0)
         {
             // The fallback carries every character of the text, since after a FreeType timeout all
-            // text is written with it; the suppressed flag is set only once it is registered.
+            // text is written with it; the registered flag is set only once it is registered.
             RegisterFallbackFont(glyphs);
-            foreach (IGrouping<string, Glyph> group in unresolved.Where(group => UiConstants.IsSuppressed()))
+            foreach (IGrouping<string, Glyph> group in unresolved.Where(group => UiConstants.IsFallbackFontRegistered()))
             {
-                fontIds[group.Key] = UiConstants.MaxBatchSize;
-                fontSources[group.Key] = fontSources[UiConstants.TitleLabel];
+                fontIds[group.Key] = UiConstants.FallbackFontId;
+                fontSources[group.Key] = fontSources[UiConstants.FallbackFontKey];
             }
         }
     }
@@ -964,7 +964,7 @@ internal sealed class PageExporter
                             {
                                 outline[index] = outline[index].ConvertAll<Vector2>(transform.Transform);
                             }
-                            writer.Append4(StringTable.kjf(1874153005)).Append5(color).Append5(useFallbackFont ? UiConstants.MaxBatchSize : fontId).Append10(position)
+                            writer.Append4(StringTable.kjf(1874153005)).Append5(color).Append5(useFallbackFont ? UiConstants.FallbackFontId : fontId).Append10(position)
                                 .Append5(alignment).Append7(rotation).Append7(size).Append7(advance).Append7(shear).Append7(slant).Append4(text).Append11(isLocked)
                                 .Append11(isHidden).Append11(usesCodes).Append11(isClosed).AppendList(codes).AppendList(outline).EndLine();
                         }
@@ -974,9 +974,9 @@ internal sealed class PageExporter
         }
         catch (SharpFont.FreeTypeException ex) when (ex.Error == SharpFont.Error.ExecutionTooLong)
         {
-            // A FreeType timeout turns on the fallback font only while the suppressed flag is set,
+            // A FreeType timeout turns on the fallback font only while the registered flag is set,
             // and is rethrown in every case so the caller can retry.
-            if (UiConstants.IsSuppressed())
+            if (UiConstants.IsFallbackFontRegistered())
             {
                 GetLogger()?.Invoke(MethodBase.GetCurrentMethod(), StringTable.kjf(1874152994));
                 useFallbackFont = true;

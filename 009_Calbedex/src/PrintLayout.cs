@@ -102,7 +102,7 @@ internal static class PrintLayout
     }
 
     /// <summary>
-    /// Draws everything once; only a FreeType "execution too long" error while suppressed gets one
+    /// Draws everything once; only a FreeType "execution too long" error while the fallback font is registered gets one
     /// retry, after a flush.
     /// </summary>
     private static void UseSafeMethodThenOptimized(PageExporter exporter, UploadSettings upload, Dictionary<int, bool> fontChecks, bool isDirty)
@@ -113,7 +113,7 @@ internal static class PrintLayout
         }
         catch (SharpFont.FreeTypeException ftException)
         {
-            if (ftException.Error == SharpFont.Error.ExecutionTooLong && UiConstants.IsSuppressed())
+            if (ftException.Error == SharpFont.Error.ExecutionTooLong && UiConstants.IsFallbackFontRegistered())
             {
                 // The flush discards what the failed pass drew, so the retry does not draw shapes
                 // twice.

@@ -2,23 +2,23 @@ using System;
 
 internal static class UiConstants
 {
-    public static readonly string PrimaryLabel = StringTable.kjf(1874178343);
+    public static readonly string FallbackFontFileSuffix = StringTable.kjf(1874178343);
     public static readonly string SecondaryLabel = StringTable.kjf(1874170631);
-    public static readonly int MaxBatchSize = 1000;
-    public static readonly string TitleLabel = StringTable.kjf(1874178263);
+    public static readonly int FallbackFontId = 1000;
+    public static readonly string FallbackFontKey = StringTable.kjf(1874178263);
 
     /// <summary>
-    /// Static and shared across all callers in the process; it starts unsuppressed.
+    /// Static and shared across all callers in the process; it starts unregistered.
     /// </summary>
-    private static bool _suppressed = false;
+    private static bool _fallbackFontRegistered = false;
 
-    public static bool IsSuppressed()
+    public static bool IsFallbackFontRegistered()
     {
-        return _suppressed;
+        return _fallbackFontRegistered;
     }
 
-    public static void SetSuppressed(bool value)
+    public static void SetFallbackFontRegistered(bool value)
     {
-        _suppressed = value;
+        _fallbackFontRegistered = value;
     }
 }
