@@ -247,11 +247,11 @@ internal sealed partial class FileMappingResolver : IFileMappingService
     }
 
     private static List<FileItem> BuildFileItems(
-        List<Plugin_AbstractData> exe, List<ArticleRecord> records, ILookup<string, ICalbedexUser> boxIndex)
+        List<Plugin_AbstractData> sources, List<ArticleRecord> records, ILookup<string, ICalbedexUser> boxIndex)
     {
         // Lookup indexing returns an empty sequence for an unknown Guid, so items with no pending
         // boxes still get built.
-        return exe.Select(e => CreateFileItem(e, records, boxIndex[e.Guid].ToList())).ToList();
+        return sources.Select(e => CreateFileItem(e, records, boxIndex[e.Guid].ToList())).ToList();
     }
 
     private static List<SourceDescriptor> BuildSourceDescriptors(
