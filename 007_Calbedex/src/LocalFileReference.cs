@@ -31,16 +31,16 @@ public sealed class LocalFileReference : ITreeItem, IEntityReference, IDefaultSe
         get
         {
             return FileExists
-                ? FileHasher.HashFile(GetDisplayText)
+                ? FileHasher.HashFile(FilePath)
                 : string.Empty;
         }
     }
 
-    public string GetDisplayText => _filePath;
+    public string FilePath => _filePath;
 
-    public bool FileExists => File.Exists(GetDisplayText);
+    public bool FileExists => File.Exists(FilePath);
 
-    public bool IsSelectable => _settingsSource.IsLinkLoaded(GetDisplayText);
+    public bool IsSelectable => _settingsSource.IsLinkLoaded(FilePath);
 
     /// <summary>
     /// True when every linked project id equals the current project's id; an empty id list also
@@ -50,7 +50,7 @@ public sealed class LocalFileReference : ITreeItem, IEntityReference, IDefaultSe
     {
         get
         {
-            var projectIds = _settingsSource.GetLinkedProjectIds(GetDisplayText);
+            var projectIds = _settingsSource.GetLinkedProjectIds(FilePath);
             return projectIds.All(projectId => projectId == _settingsSource.GetProjectUniqueId());
         }
     }
@@ -60,16 +60,16 @@ public sealed class LocalFileReference : ITreeItem, IEntityReference, IDefaultSe
     /// </summary>
     public OperationResult2 LoadSummary()
     {
-        return _settingsSource.AttachRevitLink(GetDisplayText);
+        return _settingsSource.AttachRevitLink(FilePath);
     }
 
     public OperationResult2 LoadDetails()
     {
-        return _settingsSource.DeleteLinkedModel(GetDisplayText);
+        return _settingsSource.DeleteLinkedModel(FilePath);
     }
 
     public OperationResult2 LoadHistory()
     {
-        return _settingsSource.DeleteLinkedModelFile(GetDisplayText);
+        return _settingsSource.DeleteLinkedModelFile(FilePath);
     }
 }
