@@ -142,7 +142,7 @@ internal abstract class BoxProperty
     /// Fills in the values of a property that was left out when the others were filled (see
     /// ShouldRefresh), before its column is shown.
     /// </summary>
-    public void UpdateFileMappingAndClearFile(UploadPluginBase plugin, List<PluginWeb_File> files)
+    public void PrepareAndUpdateFiles(UploadPluginBase plugin, List<PluginWeb_File> files)
     {
         List<PluginWeb_File> propertyFiles = FilterFiles(files);
         Prepare(plugin, propertyFiles);

@@ -1066,7 +1066,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         // file and pushes all files to the UI.
         if (item != null && item.ShouldRefresh() && isVisible)
         {
-            item.UpdateFileMappingAndClearFile(this, UploadModel().Files);
+            item.PrepareAndUpdateFiles(this, UploadModel().Files);
             SendFilesUpdate(UploadModel().Files);
         }
 
@@ -1110,7 +1110,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
         if (item != null && item.ShouldRefresh() && isVisible)
         {
-            item.UpdateFileMappingAndClearFile(this, UploadModel().Files);
+            item.PrepareAndUpdateFiles(this, UploadModel().Files);
         }
         FileLogger.Debug(string.Format(StringTable.Get(1874081682), column.PropertyDefinitionMasterId, isVisible));
     }
