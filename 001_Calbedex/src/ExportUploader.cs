@@ -105,7 +105,7 @@ internal sealed class ExportUploader : IRequestFactory
                 return ExportResult.Fail(ExportStatus.FAILED, ErrorCatalog.Combine(new DocumentRef[] { ErrorCatalog.UploadFailed, ErrorCatalog.TryAgainLater, ErrorCatalog.ContactSupport }), false, string.Empty);
             }
 
-            result = _exportService.BuildLayout(bundles, _serverConfigId, _sharedDocumentStoreParentId);
+            result = _exportService.UploadBundles(bundles, _serverConfigId, _sharedDocumentStoreParentId);
             if (result.Status != ExportStatus.SUCCESS)
             {
                 return SuccessForExportResult(result);

@@ -13,7 +13,7 @@ internal sealed class FmUploadController : IExportService
         responseHandler = handler;
     }
 
-    public LayoutResult BuildLayout(List<ItemBundle> bundles, int buildingId, int buildingBaseId)
+    public LayoutResult UploadBundles(List<ItemBundle> bundles, int buildingId, int buildingBaseId)
     {
         // Every bundle is converted before any send; the first failed or throwing send returns at
         // once, leaving earlier bundles already sent.
@@ -70,7 +70,7 @@ internal sealed class FmUploadController : IExportService
         }
         catch (Exception ex)
         {
-            // Service errors are rethrown wrapped, unlike BuildLayout which converts them to a
+            // Service errors are rethrown wrapped, unlike UploadBundles which converts them to a
             // failed result.
             throw new IdListFormatter(StringResolver.Resolve(539558629), ex);
         }

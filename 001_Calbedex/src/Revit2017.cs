@@ -79,7 +79,7 @@ sealed class ImageBundle
 
 internal interface IExportService
 {
-    LayoutResult BuildLayout(List<ItemBundle> items, int width, int height);
+    LayoutResult UploadBundles(List<ItemBundle> bundles, int buildingId, int buildingBaseId);
 
     void ApplyExportOptions(ExportPackage package, PluginFileBase file, List<PluginDataItem> items);
 
