@@ -20,38 +20,38 @@ internal sealed partial class SheetExporter
 	public sealed partial class ViewExportStep : UploadProcessor<ModelFilter>
 	{
 		/// <summary>
-		/// Binds the instance to the constructing thread. From then on, mcw returns the document
+		/// Binds the instance to the constructing thread. From then on, GetDocument returns the document
 		/// only on that thread.
 		/// </summary>
-		public ViewExportStep(Document document)
-			: base(asb.lzo(), asb.lzm())
+		public ViewExportStep(Document revitDocument)
+			: base(asb.GetCadVersion(), asb.GetPluginVersionString())
 		{
-			er.dsa(fo.dwr);
-			mcv(document);
+			er.SetLogHandler(fo.RecordEntry);
+			BindDocument(revitDocument);
 		}
 
-		public void mcv(Document document)
+		public void BindDocument(Document revitDocument)
 		{
-			mcs = Thread.CurrentThread;
-			mcr = document;
+			ownerThread = Thread.CurrentThread;
+			document = revitDocument;
 		}
 
 		/// <summary>
-		/// Guards document access so that it only happens on the thread that last called mcv, which
+		/// Guards document access so that it only happens on the thread that last called BindDocument, which
 		/// throws on any other thread.
 		/// </summary>
-		public Document mcw()
+		public Document GetDocument()
 		{
-			if (Thread.CurrentThread != mcs)
+			if (Thread.CurrentThread != ownerThread)
 			{
 				throw new InvalidOperationException(ajn.jse(1955648730));
 			}
-			return mcr;
+			return document;
 		}
 
 		public override void OnItemLoaded(ModelFilter options)
 		{
-			mcw().Regenerate();
+			GetDocument().Regenerate();
 		}
 
 		public override void AddView3DItem(ExportPackage job, ModelFilter options, arv model)
@@ -60,16 +60,16 @@ internal sealed partial class SheetExporter
 			{
 				return;
 			}
-			if (!options.nzs().HasValue)
+			if (!options.GetIndex().HasValue)
 			{
 				return;
 			}
-			View3D view = mcw().GetElement(bvg.skl(options.nzs().Value)) as View3D;
+			View3D view = GetDocument().GetElement(bvg.ToElementId(options.GetIndex().Value)) as View3D;
 			if (view == null)
 			{
 				return;
 			}
-			bty value = SheetExporter.mal(mcw(), job.vvo, mct, view, mcu);
+			bty value = SheetExporter.ExportScheduleXml(GetDocument(), job.vvo, exportSettings, view, progressTracker);
 			job.dje_zYGMQ9WLV_dortatix.Add(value);
 		}
 
@@ -77,8 +77,8 @@ internal sealed partial class SheetExporter
 		{
 			// If parsing fails, result stays 0. GetElement then resolves whatever element id 0
 			// maps to, and the cast yields null for a non-view.
-			int.TryParse(viewItem?.tya(), out var result);
-			View view = mcw().GetElement(bvg.skl(result)) as View;
+			int.TryParse(viewItem?.GetRevision(), out var result);
+			View view = GetDocument().GetElement(bvg.ToElementId(result)) as View;
 			ViewSheet viewSheet = view as ViewSheet;
 			aiy pdf = job.dje_zYGMQ9WLV_dortatix.FirstOrDefault(asset => asset is aiy) as aiy;
 			if (pdf == null)
@@ -87,7 +87,7 @@ internal sealed partial class SheetExporter
 			}
 			if (viewSheet == null)
 			{
-				bty value = SheetExporter.mac(mcw(), view, pdf, job.vvo, null);
+				bty value = SheetExporter.WriteGridsXml(GetDocument(), view, pdf, job.vvo, null);
 				if (value != null)
 				{
 					job.dje_zYGMQ9WLV_dortatix.Add(value);
@@ -97,13 +97,13 @@ internal sealed partial class SheetExporter
 			{
 				// A sheet item without a viewport id adds nothing. Otherwise the asset is built
 				// for the view placed in that viewport, with the sheet passed for context.
-				if (viewItem?.lwv() == null)
+				if (viewItem?.GetSortOrder() == null)
 				{
 					return;
 				}
-				Viewport viewport = (Viewport)mcw().GetElement(bvg.skl(viewItem.lwv().Value));
-				View placedView = (View)mcw().GetElement(viewport.ViewId);
-				oz placedAsset = SheetExporter.mac(mcw(), placedView, pdf, job.vvo, viewSheet);
+				Viewport viewport = (Viewport)GetDocument().GetElement(bvg.ToElementId(viewItem.GetSortOrder().Value));
+				View placedView = (View)GetDocument().GetElement(viewport.ViewId);
+				oz placedAsset = SheetExporter.WriteGridsXml(GetDocument(), placedView, pdf, job.vvo, viewSheet);
 				if (placedAsset != null)
 				{
 					job.dje_zYGMQ9WLV_dortatix.Add((bty)placedAsset);
@@ -115,11 +115,11 @@ internal sealed partial class SheetExporter
 		{
 			try
 			{
-				if (!options.nzs().HasValue)
+				if (!options.GetIndex().HasValue)
 				{
 					return;
 				}
-				View3D view = mcw().GetElement(bvg.skl(options.nzs().Value)) as View3D;
+				View3D view = GetDocument().GetElement(bvg.ToElementId(options.GetIndex().Value)) as View3D;
 				if (view == null)
 				{
 					return;
@@ -129,7 +129,7 @@ internal sealed partial class SheetExporter
 					return;
 				}
 				byte[] data = Encoding.UTF8.GetBytes(model.vqk);
-				cbp asset2 = SheetExporter.mai(mcw(), job.vvo, data, transform.vnl);
+				cbp asset2 = SheetExporter.ExportGridsAndLevels(GetDocument(), job.vvo, data, transform.vnl);
 				if (asset2 != null)
 				{
 					job.dje_zYGMQ9WLV_dortatix.Add((bty)asset2);
@@ -137,7 +137,7 @@ internal sealed partial class SheetExporter
 			}
 			catch (Exception ex)
 			{
-				fo.dwp(ajn.jse(1955649308), ex);
+				fo.Error(ajn.jse(1955649308), ex);
 			}
 		}
 
@@ -147,19 +147,19 @@ internal sealed partial class SheetExporter
 			{
 				return;
 			}
-			if (!options.nzs().HasValue)
+			if (!options.GetIndex().HasValue)
 			{
 				return;
 			}
-			View3D view = mcw().GetElement(bvg.skl(options.nzs().Value)) as View3D;
+			View3D view = GetDocument().GetElement(bvg.ToElementId(options.GetIndex().Value)) as View3D;
 			if (view == null)
 			{
 				return;
 			}
-			bty value = SheetExporter.maf(mcw(), job.vvo, mct, view, transform.vnl, out int skipped);
+			bty value = SheetExporter.BuildFamilyGeometryXml(GetDocument(), job.vvo, exportSettings, view, transform.vnl, out int skipped);
 			if (skipped > 0)
 			{
-				fo.dwp(string.Format(ajn.jse(1955649324), skipped), null);
+				fo.Error(string.Format(ajn.jse(1955649324), skipped), null);
 			}
 			if (value != null)
 			{
@@ -170,7 +170,7 @@ internal sealed partial class SheetExporter
 		public override void PrepareItem(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
 			XYZ offset = new XYZ(transform.vnl.X, transform.vnl.Y, transform.vnl.Z);
-			zd value = SheetExporter.man(mcw(), job.vvo, options.nzy(), options.scd, options.oaa(), out double _, out string log, out int first, out int second, offset);
+			zd value = SheetExporter.RunExportJob(GetDocument(), job.vvo, options.GetCode(), options.scd, options.GetDescription(), out double _, out string log, out int first, out int second, offset);
 			job.dje_zYGMQ9WLV_dortatix.Add((bty)value);
 			qft.cnc += log;
 			job.tyo = first;
@@ -182,7 +182,7 @@ internal sealed partial class SheetExporter
 			try
 			{
 				List<all> list = new List<all>();
-				FilteredElementCollector collector = new FilteredElementCollector(mcr);
+				FilteredElementCollector collector = new FilteredElementCollector(document);
 				collector.OfCategory(BuiltInCategory.OST_Rooms);
 				if (!collector.Any())
 				{
@@ -195,15 +195,15 @@ internal sealed partial class SheetExporter
 				list.AddRange(rooms.Select(room =>
 				{
 					all entry = new all();
-					entry.kee(room?.UniqueId);
-					entry.keg(room != null ? room.Level.UniqueId : null);
+					entry.SetName(room?.UniqueId);
+					entry.SetDescription(room != null ? room.Level.UniqueId : null);
 					return entry;
 				}));
 				return list;
 			}
 			catch (Exception ex)
 			{
-				fo.dwp(ajn.jse(1955649379), ex);
+				fo.Error(ajn.jse(1955649379), ex);
 				return new List<all>();
 			}
 		}
@@ -211,14 +211,14 @@ internal sealed partial class SheetExporter
 		public override alc ProcessRelatedItem(ExportPackage job, ModelFilter options, cdn viewItem, tu transform)
 		{
 			string text = string.Empty;
-			mdb(viewItem, job, options, ref text, transform);
-			// Items that mdf recorded in qft.cna as empty or outside the sheet leave the job
+			ExportSheet(viewItem, job, options, ref text, transform);
+			// Items that IsEmptyOutput recorded in qft.cna as empty or outside the sheet leave the job
 			// fields untouched.
-			if (qft.cna.ContainsKey(viewItem.lwn()))
+			if (qft.cna.ContainsKey(viewItem.GetNativeFileGuid()))
 			{
 				return null;
 			}
-			job.dje_zTV5GKXREVNXSSWZ_dortatix = viewItem.lwn();
+			job.dje_zTV5GKXREVNXSSWZ_dortatix = viewItem.GetNativeFileGuid();
 			job.tyy = transform.Guid;
 			job.tyu = null;
 			job.tyx = text;
@@ -226,31 +226,31 @@ internal sealed partial class SheetExporter
 		}
 
 		/// <summary>
-		/// Always reports failure, so mcy returns FAILED whenever a view is present.
+		/// Always reports failure, so ExportViewToResult returns FAILED whenever a view is present.
 		/// </summary>
-		public bool mcx(string folder, string fileName, string destination, int? viewId, string viewKey, out bool flag)
+		public bool TryPrepareOutput(string folder, string fileName, string destination, int? viewId, string viewKey, out bool flag)
 		{
 			flag = false;
 			return false;
 		}
 
-		public alc mcy(ExportPackage job, btc settings, string destination)
+		public alc ExportViewToResult(ExportPackage job, btc settings, string destination)
 		{
 			ModelFilter options = (ModelFilter)settings;
-			if (!options.nzs().HasValue)
+			if (!options.GetIndex().HasValue)
 			{
 				return null;
 			}
-			View3D view = mcw().GetElement(bvg.skl(options.nzs().Value)) as View3D;
+			View3D view = GetDocument().GetElement(bvg.ToElementId(options.GetIndex().Value)) as View3D;
 			if (view == null)
 			{
 				return null;
 			}
-			fo.dwm(ajn.jse(1955649493) + view.Name + ajn.jse(1955699244), null);
+			fo.Debug(ajn.jse(1955649493) + view.Name + ajn.jse(1955699244), null);
 			string fileName = ajn.jse(1955649486);
-			if (!mcx(job.vvo, fileName, destination, options.nzs(), options.nzu(), out job.tys))
+			if (!TryPrepareOutput(job.vvo, fileName, destination, options.GetIndex(), options.GetTitle(), out job.tys))
 			{
-				return alc.kda(ExportStatus.FAILED, em.dpf, false, string.Empty);
+				return alc.CreateWithFlag(ExportStatus.FAILED, em.dpf, false, string.Empty);
 			}
 			bhv asset = new bhv(fileName)
 			{
@@ -270,66 +270,66 @@ internal sealed partial class SheetExporter
 			return null;
 		}
 
-		public override alc mcy(ExportPackage job, ModelFilter options, string destination, arv model, tu transform)
+		public override alc ProcessItemNamed(ExportPackage job, ModelFilter options, string destination, arv model, tu transform)
 		{
-			return mcy(job, options, destination);
+			return ExportViewToResult(job, options, destination);
 		}
 
 		public override alc ProcessItem(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
-			job.tzs(CadProgram.Revit);
+			job.SetProgramType(CadProgram.Revit);
 			string worldOutline = null;
 			XYZ offset = new XYZ(transform.vnl.X, transform.vnl.Y, transform.vnl.Z);
-			View3D view = options.nzs().HasValue ? mcw().GetElement(bvg.skl(options.nzs().Value)) as View3D : null;
+			View3D view = options.GetIndex().HasValue ? GetDocument().GetElement(bvg.ToElementId(options.GetIndex().Value)) as View3D : null;
 			int count;
 			if (view == null)
 			{
 				count = 0;
-				fo.dwo(ajn.jse(1955645886), null);
+				fo.Warn(ajn.jse(1955645886), null);
 			}
 			else
 			{
-				mct = new ts();
-				fo.dwm(ajn.jse(1955649493) + view.Name + ajn.jse(1955699244), null);
+				exportSettings = new ts();
+				fo.Debug(ajn.jse(1955649493) + view.Name + ajn.jse(1955699244), null);
 				string fileName = ajn.jse(1955649140);
-				mcu = new cap(offset);
+				progressTracker = new cap(offset);
 				acn exporter = new acn
 				{
-					ili = mct
+					ili = exportSettings
 				};
 				List<XYZ> outlinePoints = new List<XYZ>();
-				count = exporter.ils(mcw(), Path.Combine(job.vvo, fileName), false, true, view, out double theta, outlinePoints, 1f, offset, mcu);
-				// mcu.tll is reported only when it is positive, and the message is a warning
+				count = exporter.ExportToZip(GetDocument(), Path.Combine(job.vvo, fileName), false, true, view, out double theta, outlinePoints, 1f, offset, progressTracker);
+				// progressTracker.tll is reported only when it is positive, and the message is a warning
 				// rather than a failure.
-				if (mcu.tll > 0)
+				if (progressTracker.tll > 0)
 				{
-					fo.dwp(ajn.jse(1955649124) + mcu.tll.ToString() + ajn.jse(1955649129), null);
+					fo.Error(ajn.jse(1955649124) + progressTracker.tll.ToString() + ajn.jse(1955649129), null);
 				}
-				fo.dwm(ajn.jse(1955649203), null);
+				fo.Debug(ajn.jse(1955649203), null);
 				// The outline is built with -vnl as the offset, so the world outline cancels out
 				// the same shift that was passed to the exporter.
-				mda(outlinePoints, -transform.vnl, 0.5, transform.vnj, transform.vnk, out string outlineParameters, out worldOutline);
+				ComputeOrientation(outlinePoints, -transform.vnl, 0.5, transform.vnj, transform.vnk, out string outlineParameters, out worldOutline);
 				// This model's bounds are padded by 20 on each side, while the other models use
 				// pad 0. Near-misses within that margin therefore still count as overlapping.
-				bzx bounds = mcz(worldOutline, 20.0);
-				fo.dwm(ajn.jse(1955649192), null);
+				bzx bounds = ParseBoundingBox(worldOutline, 20.0);
+				fo.Debug(ajn.jse(1955649192), null);
 				int overlapping = 0;
 				int separate = 0;
-				foreach (apn other in ok.fwg().siz().GetFolderTree(options.vus))
+				foreach (apn other in ok.GetCurrentToolbar().GetDocument().GetFolderTree(options.vus))
 				{
 					// Skips this model's own entry, and also entries with no stored outline.
-					if (model.lwp() == other.lcg())
+					if (model.GetBuildingModelId() == other.GetIdentifier())
 					{
 						continue;
 					}
-					if (string.IsNullOrEmpty(other?.lci()))
+					if (string.IsNullOrEmpty(other?.GetLabel()))
 					{
 						continue;
 					}
 					try
 					{
-						bzx otherBounds = mcz(other.lci(), 0.0);
-						if (bounds.tjl(otherBounds))
+						bzx otherBounds = ParseBoundingBox(other.GetLabel(), 0.0);
+						if (bounds.Overlaps(otherBounds))
 						{
 							overlapping++;
 						}
@@ -347,13 +347,13 @@ internal sealed partial class SheetExporter
 				// to the job.
 				if (separate > 0 && overlapping == 0)
 				{
-					chs? answer = bic.pln(asz.mga(ajn.jse(1955649269)), string.Empty, asz.mga(ajn.jse(1955649249)) + ajn.jse(1955699095) + asz.mga(ajn.jse(1955645728)), asz.mga(ajn.jse(1955645768)), asz.mga(ajn.jse(1955645796)));
+					chs? answer = bic.ShowDialogAndGetResult(asz.mga(ajn.jse(1955649269)), string.Empty, asz.mga(ajn.jse(1955649249)) + ajn.jse(1955699095) + asz.mga(ajn.jse(1955645728)), asz.mga(ajn.jse(1955645768)), asz.mga(ajn.jse(1955645796)));
 					if (answer == default(chs))
 					{
-						return alc.kda(ExportStatus.REFILL_OPTIONS, new em.eo(ajn.jse(1955645842)), false, string.Empty);
+						return alc.CreateWithFlag(ExportStatus.REFILL_OPTIONS, new em.eo(ajn.jse(1955645842)), false, string.Empty);
 					}
 				}
-				int size = mct.EntryCount();
+				int size = exportSettings.EntryCount();
 				// 16777216 is 2^24. At or above this size the user only gets a dialog, and the
 				// export continues.
 				if (size >= 16777216)
@@ -377,7 +377,7 @@ internal sealed partial class SheetExporter
 				xElement.SetAttributeValue(ajn.jse(1955649114), view.DetailLevel);
 				job.tyj.Add(xElement);
 			}
-			job.dje_zTV5GKXREVNXSSWZ_dortatix = model.lwn();
+			job.dje_zTV5GKXREVNXSSWZ_dortatix = model.GetNativeFileGuid();
 			job.tyu = view?.UniqueId ?? string.Empty;
 			job.tyr = worldOutline;
 			job.tyq = count;
@@ -389,16 +389,16 @@ internal sealed partial class SheetExporter
 		/// so the size grows by 2*pad on every axis; for example a size of 10 with pad 20 becomes
 		/// 50. A missing attribute or a wrong root name throws.
 		/// </summary>
-		private static bzx mcz(string outlineXml, double pad)
+		private static bzx ParseBoundingBox(string outlineXml, double pad)
 		{
 			XElement xElement = XElement.Parse(outlineXml);
 			if (xElement.Name.LocalName.ToLower() != ajn.jse(1955645907))
 			{
 				throw new Exception(ajn.jse(1955645901) + outlineXml);
 			}
-			akr position = akr.kaz(xElement.Attribute(ajn.jse(1955673469)).Value);
-			akr size = akr.kaz(xElement.Attribute(ajn.jse(1955673440)).Value) + new akr(pad * 2.0, pad * 2.0, pad * 2.0);
-			bkc rotation = bkc.pxg(double.Parse(xElement.Attribute(ajn.jse(1955674511)).Value, CultureInfo.InvariantCulture));
+			akr position = akr.Parse(xElement.Attribute(ajn.jse(1955673469)).Value);
+			akr size = akr.Parse(xElement.Attribute(ajn.jse(1955673440)).Value) + new akr(pad * 2.0, pad * 2.0, pad * 2.0);
+			bkc rotation = bkc.CreateRotationY(double.Parse(xElement.Attribute(ajn.jse(1955674511)).Value, CultureInfo.InvariantCulture));
 			// Only four half-size corners are fed to the box. Together they reach the minimum and
 			// maximum on X and Z and span -Y to +Y once rotated, so the resulting box holds the
 			// rotated footprint without needing all eight corners.
@@ -412,7 +412,7 @@ internal sealed partial class SheetExporter
 			bzx result = new bzx();
 			foreach (akr corner in array)
 			{
-				result.tji(position + rotation.pxl(corner * 0.5));
+				result.Encapsulate(position + rotation.TransformPoint(corner * 0.5));
 			}
 			return result;
 		}
@@ -423,7 +423,7 @@ internal sealed partial class SheetExporter
 		/// larger one. outline is written in local coordinates, and worldOutline is the same box
 		/// after the offset, rotation and translation are applied.
 		/// </summary>
-		private static void mda(List<XYZ> points, akr offset, double padding, akr translation, double rotation, out string outline, out string worldOutline)
+		private static void ComputeOrientation(List<XYZ> points, akr offset, double padding, akr translation, double rotation, out string outline, out string worldOutline)
 		{
 			akr center = default(akr);
 			double angle = 0.0;
@@ -434,12 +434,12 @@ internal sealed partial class SheetExporter
 			// every pi/2.
 			for (float step = 0f; step < Math.PI / 2.0; step += 0.1f)
 			{
-				bkc rot = bkc.pxg(-step);
+				bkc rot = bkc.CreateRotationY(-step);
 				atg min = new atg(double.MaxValue, double.MaxValue);
 				atg max = new atg(double.MinValue, double.MinValue);
 				foreach (XYZ item in points)
 				{
-					akr rotated = rot.pxl(new akr(item.X, item.Y, item.Z));
+					akr rotated = rot.TransformPoint(new akr(item.X, item.Y, item.Z));
 					if (rotated.X < min.X)
 					{
 						min.X = rotated.X;
@@ -468,7 +468,7 @@ internal sealed partial class SheetExporter
 					angle = step;
 					// The center is found in rotated space and then rotated back by +step, so it
 					// is expressed in the unrotated frame of the points.
-					center = bkc.pxg(step).pxl(new akr((min.X + max.X) / 2.0, 0.0, (min.Y + max.Y) / 2.0));
+					center = bkc.CreateRotationY(step).TransformPoint(new akr((min.X + max.X) / 2.0, 0.0, (min.Y + max.Y) / 2.0));
 				}
 			}
 			double maxY = double.MinValue;
@@ -499,53 +499,53 @@ internal sealed partial class SheetExporter
 			}
 			dimensions += new akr(padding, padding, padding);
 			// With no points, the extents would stay at MaxValue and MinValue. The dimensions are
-			// therefore replaced by the value from akr.jyt.
+			// therefore replaced by the value from akr.Zero.
 			if (points.Count == 0)
 			{
-				dimensions = akr.jyt();
+				dimensions = akr.Zero();
 			}
-			outline = ajn.jse(1955645921) + center.jyx(ajn.jse(1955645445)) + ajn.jse(1955645449) + dimensions.jyx(ajn.jse(1955645445)) + ajn.jse(1955645502) + angle.ToString(ajn.jse(1955645445), CultureInfo.InvariantCulture) + ajn.jse(1955645483);
+			outline = ajn.jse(1955645921) + center.Format(ajn.jse(1955645445)) + ajn.jse(1955645449) + dimensions.Format(ajn.jse(1955645445)) + ajn.jse(1955645502) + angle.ToString(ajn.jse(1955645445), CultureInfo.InvariantCulture) + ajn.jse(1955645483);
 			// angle and center are changed in place only after the local outline has been written.
 			// Reordering these lines would make both strings hold world values.
 			angle += rotation;
-			center = translation + bkc.pxg(rotation).pxl(offset + center);
-			worldOutline = ajn.jse(1955645921) + center.jyx(ajn.jse(1955645445)) + ajn.jse(1955645449) + dimensions.jyx(ajn.jse(1955645445)) + ajn.jse(1955645502) + angle.ToString(ajn.jse(1955645445), CultureInfo.InvariantCulture) + ajn.jse(1955645483);
+			center = translation + bkc.CreateRotationY(rotation).TransformPoint(offset + center);
+			worldOutline = ajn.jse(1955645921) + center.Format(ajn.jse(1955645445)) + ajn.jse(1955645449) + dimensions.Format(ajn.jse(1955645445)) + ajn.jse(1955645502) + angle.ToString(ajn.jse(1955645445), CultureInfo.InvariantCulture) + ajn.jse(1955645483);
 		}
 
-		private void mdb(cdn viewItem, ExportPackage job, ModelFilter options, ref string text, tu transform)
+		private void ExportSheet(cdn viewItem, ExportPackage job, ModelFilter options, ref string text, tu transform)
 		{
 			double vnk = transform.vnk;
 			akr vnj = transform.vnj;
 			List<aiy> list = new List<aiy>();
-			bkc placement = bkc.pxg(vnk) * bkc.pxk(vnj);
+			bkc placement = bkc.CreateRotationY(vnk) * bkc.CreateTranslation(vnj);
 			// The same parse-or-zero rule as the view export applies here. level is only looked up
-			// when options.scs().jhw() is set, and mdc may replace it for sheets.
-			int.TryParse(viewItem?.tya(), out var result);
-			View view = mcw().GetElement(bvg.skl(result)) as View;
-			Level level = options.scs().jhw() ? view?.GenLevel : null;
-			fo.dwm(view?.Name ?? string.Empty, null);
+			// when options.GetFilter().GetIsLocked() is set, and ResolveSheetItem may replace it for sheets.
+			int.TryParse(viewItem?.GetRevision(), out var result);
+			View view = GetDocument().GetElement(bvg.ToElementId(result)) as View;
+			Level level = options.GetFilter().GetIsLocked() ? view?.GenLevel : null;
+			fo.Debug(view?.Name ?? string.Empty, null);
 			ViewSheet viewSheet = view as ViewSheet;
-			aiy pdf = mdc(viewItem, job, options, viewSheet, view, ref level);
-			Dictionary<string, string[]> value = bzj.tfe(new pv(pdf, vnk));
+			aiy pdf = ResolveSheetItem(viewItem, job, options, viewSheet, view, ref level);
+			Dictionary<string, string[]> value = bzj.BuildCornerCoordinates(new pv(pdf, vnk));
 			string path = Path.Combine(job.vvo, pdf.sfx);
 			la resourceRestoration = new la();
-			List<ais> list2 = bwh.sqk(path);
-			// Resources are taken out before cet.uex processes the file and are put back
-			// afterwards by ezy. Keep that pair around the uex call.
-			Dictionary<string, byte[]> resources = resourceRestoration.ezw(list2);
-			resourceRestoration.ezx(path, resources, list2);
-			List<cet.ceu> obj = cet.uex(path, false, true, true, true, value, false, er.dsc);
+			List<ais> list2 = bwh.LoadEntries(path);
+			// Resources are taken out before cet.ReadDrawing processes the file and are put back
+			// afterwards by RemoveFromArchive. Keep that pair around the ReadDrawing call.
+			Dictionary<string, byte[]> resources = resourceRestoration.LoadEntries(list2);
+			resourceRestoration.WriteToArchive(path, resources, list2);
+			List<cet.ceu> obj = cet.ReadDrawing(path, false, true, true, true, value, false, er.Validate);
 			List<cet.cev> xmlChanges = obj[0].uge;
 			List<bem> fontUsage = obj[0].ugb;
-			resourceRestoration.ezy(path, resources);
-			text = SheetExporter.lzw(path, xmlChanges, fontUsage);
-			if (!mdf(pdf, viewSheet, view, fontUsage, viewItem, job.vvo))
+			resourceRestoration.RemoveFromArchive(path, resources);
+			text = SheetExporter.ComputeContentHash(path, xmlChanges, fontUsage);
+			if (!IsEmptyOutput(pdf, viewSheet, view, fontUsage, viewItem, job.vvo))
 			{
 				list.Add(pdf);
-				if (options.sck())
+				if (options.GetIncludeHidden())
 				{
-					job.tyv = SheetExporter.lzy(view, job.vvo, ajn.jse(1955674770));
-					mdg(Path.Combine(job.vvo, job.tyv), viewSheet, pdf, fontUsage, xmlChanges, options);
+					job.tyv = SheetExporter.CreateUniqueFileName(view, job.vvo, ajn.jse(1955674770));
+					WritePdf(Path.Combine(job.vvo, job.tyv), viewSheet, pdf, fontUsage, xmlChanges, options);
 					pdf.jpd = ajn.jse(1955661424);
 					bmk asset = new bmk(job.tyv)
 					{
@@ -573,7 +573,7 @@ internal sealed partial class SheetExporter
 						{
 							fileName = safeName + ajn.jse(1955686083) + num++ + extension;
 						}
-						mdg(Path.Combine(job.vvo, fileName), viewSheet, pdf, fontUsage, xmlChanges, options);
+						WritePdf(Path.Combine(job.vvo, fileName), viewSheet, pdf, fontUsage, xmlChanges, options);
 					}
 					else
 					{
@@ -584,8 +584,8 @@ internal sealed partial class SheetExporter
 						{
 							fileName = safeName + ajn.jse(1955686083) + num2++ + extension2;
 						}
-						mdg(Path.Combine(job.vvo, fileName), null, pdf, fontUsage, xmlChanges, options);
-						SheetExporter.asm.mco(mcw(), job.vvo, fileName, view);
+						WritePdf(Path.Combine(job.vvo, fileName), null, pdf, fontUsage, xmlChanges, options);
+						SheetExporter.asm.CreateDwgExport(GetDocument(), job.vvo, fileName, view);
 					}
 					bmk asset2 = new bmk(fileName)
 					{
@@ -594,8 +594,8 @@ internal sealed partial class SheetExporter
 					job.dje_zYGMQ9WLV_dortatix.Add(asset2);
 					job.dje_zJAPZXEZJ_dortatix = asset2.sfx;
 				}
-				mdd(pdf, view, options.vuw.sgq(), options.vuw.sgs());
-				aes value2 = SheetExporter.lzt(viewItem, options, vnj, vnk, viewSheet, view, placement, pdf, level);
+				ApplyLabels(pdf, view, options.vuw.GetDiscipline(), options.vuw.GetSubDiscipline());
+				aes value2 = SheetExporter.CreateViewportRecord(viewItem, options, vnj, vnk, viewSheet, view, placement, pdf, level);
 				job.tyw = value2;
 				options.scb.Add(value2);
 			}
@@ -614,82 +614,82 @@ internal sealed partial class SheetExporter
 			}
 		}
 
-		private aiy mdc(cdn viewItem, ExportPackage job, btc options, ViewSheet viewSheet, View view, ref Level level)
+		private aiy ResolveSheetItem(cdn viewItem, ExportPackage job, btc options, ViewSheet viewSheet, View view, ref Level level)
 		{
 			aiy result;
 			if (viewSheet != null)
 			{
-				string vnq = SheetExporter.lzu(viewItem.vqj, viewItem.txw(), options.sdb().dka());
-				result = SheetExporter.lzz(mcw(), job.vvo, viewSheet, viewItem.lwv(), vnq, out level, options);
+				string vnq = SheetExporter.ComposeName(viewItem.vqj, viewItem.GetSheetNumber(), options.GetDisciplineSource().GetMaxCount());
+				result = SheetExporter.ExportSheet(GetDocument(), job.vvo, viewSheet, viewItem.GetSortOrder(), vnq, out level, options);
 			}
 			else
 			{
-				result = SheetExporter.mab(mcw(), job.vvo, view, options);
+				result = SheetExporter.ExportViewToDwfx(GetDocument(), job.vvo, view, options);
 			}
 			return result;
 		}
 
-		private void mdd(aiy pdf, View view, cax first, cax second)
+		private void ApplyLabels(aiy pdf, View view, cax first, cax second)
 		{
 			if (first == null)
 			{
 				return;
 			}
-			if (!string.IsNullOrEmpty(first.tmt()))
+			if (!string.IsNullOrEmpty(first.GetSubtitle()))
 			{
-				pdf.jpa = first.tmt();
+				pdf.jpa = first.GetSubtitle();
 			}
 			else
 			{
-				pdf.jpa = mde(view, first.tmr());
+				pdf.jpa = ReadParameterText(view, first.GetTitle());
 			}
 			// The second value is set only when the first one resolved to a non-empty value.
 			if (string.IsNullOrEmpty(pdf.jpa) || second == null)
 			{
 				return;
 			}
-			if (!string.IsNullOrEmpty(second.tmt()))
+			if (!string.IsNullOrEmpty(second.GetSubtitle()))
 			{
-				pdf.jpb = second.tmt();
+				pdf.jpb = second.GetSubtitle();
 			}
 			else
 			{
-				pdf.jpb = mde(view, second.tmr());
+				pdf.jpb = ReadParameterText(view, second.GetTitle());
 			}
 		}
 
-		private string mde(View v, string parameterName)
+		private string ReadParameterText(View v, string parameterName)
 		{
 			try
 			{
-				return v.ParametersMap.Contains(parameterName) ? bep.otp(v.ParametersMap[parameterName], mcw()) : null;
+				return v.ParametersMap.Contains(parameterName) ? bep.GetParameterDisplayValue(v.ParametersMap[parameterName], GetDocument()) : null;
 			}
 			catch (Exception ex)
 			{
-				fo.dwp(ajn.jse(1955645541) + parameterName, ex);
+				fo.Error(ajn.jse(1955645541) + parameterName, ex);
 			}
 			return null;
 		}
 
-		private bool mdf(aiy pdf, ViewSheet viewSheet, View view, List<bem> fontUsage, cdn viewItem, string folder)
+		private bool IsEmptyOutput(aiy pdf, ViewSheet viewSheet, View view, List<bem> fontUsage, cdn viewItem, string folder)
 		{
 			bool skipped = false;
 			bool isOutOfSheetCropBox = false;
-			bni contentBounds = cet.uev(fontUsage, false, false, null);
+			bni contentBounds = cet.FlattenEntities(fontUsage, false, false, null);
 			if (viewSheet != null)
 			{
-				BoundingBoxUV outline = ze.hrs(viewSheet.Outline);
+				BoundingBoxUV outline = ze.FeetToMeters(viewSheet.Outline);
 				bni sheetBounds = new bni(new atg(outline.Min.U, outline.Min.V), new atg(outline.Max.U, outline.Max.V));
-				isOutOfSheetCropBox = !contentBounds.qoy(sheetBounds);
+				isOutOfSheetCropBox = !contentBounds.Intersects(sheetBounds);
 			}
 			// Content narrower than 1e-9, or content outside the sheet outline, marks the item as
 			// skipped. The item's name is recorded and a delete of its PDF is attempted, with any
 			// failure ignored.
-			if (contentBounds.qoq().X < 1E-09f || isOutOfSheetCropBox)
+			if (contentBounds.Size().X < 1E-09f || isOutOfSheetCropBox)
 			{
 				skipped = true;
-				fo.dwm(ajn.jse(1955645568) + ((viewSheet != null) ? ajn.jse(1955645625) : ajn.jse(1955649105)) + ajn.jse(1955702909) + view.Name, null);
-				qft.cna[viewItem.lwn()] = view.Name;
+				fo.Debug(ajn.jse(1955645568) + ((viewSheet != null) ? ajn.jse(1955645625) : ajn.jse(1955649105)) + ajn.jse(1955702909) + view.Name, null);
+				qft.cna[viewItem.GetNativeFileGuid()] = view.Name;
 				try
 				{
 					File.Delete(Path.Combine(folder, pdf.sfx));
@@ -701,16 +701,16 @@ internal sealed partial class SheetExporter
 			return skipped;
 		}
 
-		private static void mdg(string plotMapPath, ViewSheet sheet, aiy drawingElementPdf, List<bem> fontUsage, List<cet.cev> textChanges, btc previewOption)
+		private static void WritePdf(string plotMapPath, ViewSheet sheet, aiy drawingElementPdf, List<bem> fontUsage, List<cet.cev> textChanges, btc previewOption)
 		{
 			// num is 1 for sheets. For views it is jop, unless unscaled views are requested, in
-			// which case jpm is called instead.
+			// which case Apply is called instead.
 			int num = 1;
 			if (sheet == null)
 			{
-				if (previewOption.sdb().dkq().HasFlag(ModelGeneration.UnScaledViews))
+				if (previewOption.GetDisciplineSource().GetImportMode().HasFlag(ModelGeneration.UnScaledViews))
 				{
-					drawingElementPdf.jpm();
+					drawingElementPdf.Apply();
 				}
 				else
 				{
@@ -719,26 +719,26 @@ internal sealed partial class SheetExporter
 			}
 			try
 			{
-				int pdfState = auw.mvu(PluginConfigKey.PurePdfState);
+				int pdfState = auw.GetInt(PluginConfigKey.PurePdfState);
 				bbx settings = new bbx();
-				settings.ogh(new bni
+				settings.SetLayer(new bni
 				{
-					qon = new atg(drawingElementPdf.jpj().qon.X, drawingElementPdf.jpj().qon.Y),
-					qoo = new atg(drawingElementPdf.jpj().qoo.X, drawingElementPdf.jpj().qoo.Y)
+					qon = new atg(drawingElementPdf.GetExtent().qon.X, drawingElementPdf.GetExtent().qon.Y),
+					qoo = new atg(drawingElementPdf.GetExtent().qoo.X, drawingElementPdf.GetExtent().qoo.Y)
 				});
-				settings.ogl(adf.Origin);
-				settings.ogz(default(bgp));
-				settings.ogr(true);
-				settings.ofz(aci.iko());
-				settings.ogv(num);
+				settings.SetTool(adf.Origin);
+				settings.SetProjection(default(bgp));
+				settings.SetIsEnabled(true);
+				settings.SetTitle(aci.GetBaseFolder());
+				settings.SetLevel(num);
 				// ofx is set only for sheets, and only when the PurePdfState config value is
 				// non-zero.
 				settings.ofx = pdfState != 0 && sheet != null;
-				er.dsb(fontUsage, textChanges, plotMapPath, settings);
+				er.Export(fontUsage, textChanges, plotMapPath, settings);
 			}
 			catch (aah ex)
 			{
-				throw new av(ex.Message, pl.fzz(ex), ex);
+				throw new av(ex.Message, pl.ResolveKind(ex), ex);
 			}
 			catch (Exception ex2)
 			{
