@@ -6,44 +6,44 @@ using System.Diagnostics;
 /// </summary>
 internal sealed class QuadEdgeMesh : cr<QuadEdgeMesh>
 {
-	internal QuadEdges.ci VertexHead;
+	internal QuadEdges.VertexRing VertexHead;
 
-	internal QuadEdges.ch FaceHead;
+	internal QuadEdges.FaceLoop FaceHead;
 
-	internal QuadEdges.cf EdgeHead;
+	internal QuadEdges.HalfEdge EdgeHead;
 
-	internal QuadEdges.cf EdgeTail;
+	internal QuadEdges.HalfEdge EdgeTail;
 
 	public void ReleaseAll(EntityStoreBase store)
 	{
-		QuadEdges.ch face = FaceHead;
-		QuadEdges.ch nextFace = FaceHead;
-		while (face.cte != null)
+		QuadEdges.FaceLoop face = FaceHead;
+		QuadEdges.FaceLoop nextFace = FaceHead;
+		while (face.Next != null)
 		{
 			// The successor is read before RefreshItem, because that call takes the node by ref
 			// and may change the variable.
-			nextFace = face.cte;
-			store.RefreshItem<QuadEdges.ch>(ref face);
+			nextFace = face.Next;
+			store.RefreshItem<QuadEdges.FaceLoop>(ref face);
 			face = nextFace;
 		}
 
-		QuadEdges.ci vertex = VertexHead;
-		QuadEdges.ci nextVertex = VertexHead;
-		for (; vertex.ctm != null; vertex = nextVertex)
+		QuadEdges.VertexRing vertex = VertexHead;
+		QuadEdges.VertexRing nextVertex = VertexHead;
+		for (; vertex.Next != null; vertex = nextVertex)
 		{
-			nextVertex = vertex.ctm;
-			store.RefreshItem<QuadEdges.ci>(ref vertex);
+			nextVertex = vertex.Next;
+			store.RefreshItem<QuadEdges.VertexRing>(ref vertex);
 		}
 
-		QuadEdges.cf edge = EdgeHead;
-		QuadEdges.cf nextEdge = EdgeHead;
-		for (; edge.csa != null; edge = nextEdge)
+		QuadEdges.HalfEdge edge = EdgeHead;
+		QuadEdges.HalfEdge nextEdge = EdgeHead;
+		for (; edge.Next != null; edge = nextEdge)
 		{
-			nextEdge = edge.csa;
-			// Each edge's partner csb is released together with it, so the pair goes back to the
+			nextEdge = edge.Next;
+			// Each edge's partner Sym is released together with it, so the pair goes back to the
 			// store as a unit.
-			store.RefreshItem<QuadEdges.cf>(ref edge.csb);
-			store.RefreshItem<QuadEdges.cf>(ref edge);
+			store.RefreshItem<QuadEdges.HalfEdge>(ref edge.Sym);
+			store.RefreshItem<QuadEdges.HalfEdge>(ref edge);
 		}
 
 		VertexHead = null;
@@ -51,16 +51,16 @@ internal sealed class QuadEdgeMesh : cr<QuadEdgeMesh>
 		EdgeHead = EdgeTail = null;
 	}
 
-	public QuadEdges.cf MakeEdge(EntityStoreBase store)
+	public QuadEdges.HalfEdge MakeEdge(EntityStoreBase store)
 	{
-		QuadEdges.cf edge = QuadEdges.cru(store, EdgeHead);
-		QuadEdges.crs(store, edge, VertexHead);
-		QuadEdges.crs(store, edge.csb, VertexHead);
-		QuadEdges.crt(store, edge, FaceHead);
+		QuadEdges.HalfEdge edge = QuadEdges.CreateEdge(store, EdgeHead);
+		QuadEdges.CreateVertex(store, edge, VertexHead);
+		QuadEdges.CreateVertex(store, edge.Sym, VertexHead);
+		QuadEdges.CreateFace(store, edge, FaceHead);
 		return edge;
 	}
 
-	public void Splice(EntityStoreBase store, QuadEdges.cf first, QuadEdges.cf second)
+	public void Splice(EntityStoreBase store, QuadEdges.HalfEdge first, QuadEdges.HalfEdge second)
 	{
 		if (first == second)
 		{
@@ -69,210 +69,210 @@ internal sealed class QuadEdgeMesh : cr<QuadEdgeMesh>
 
 		bool sameVertex = false;
 
-		// If the two origins differ, crw merges them. If they are the same, second gets first's
-		// vertex after crr, and first becomes that vertex's ctn.
-		if (second.cse != first.cse)
+		// If the two origins differ, DeleteVertex merges them. If they are the same, second gets first's
+		// vertex after Splice, and first becomes that vertex's AnEdge.
+		if (second.Origin != first.Origin)
 		{
 			sameVertex = true;
-			QuadEdges.crw(store, second.cse, first.cse);
+			QuadEdges.DeleteVertex(store, second.Origin, first.Origin);
 		}
 
 		bool sameFace = false;
 
-		if (second.csf != first.csf)
+		if (second.LeftFace != first.LeftFace)
 		{
 			sameFace = true;
-			QuadEdges.crx(store, second.csf, first.csf);
+			QuadEdges.DeleteFace(store, second.LeftFace, first.LeftFace);
 		}
 
-		QuadEdges.crr(second, first);
+		QuadEdges.Splice(second, first);
 
 		if (!sameVertex)
 		{
-			QuadEdges.crs(store, second, first.cse);
-			first.cse.ctn = first;
+			QuadEdges.CreateVertex(store, second, first.Origin);
+			first.Origin.AnEdge = first;
 		}
 		if (!sameFace)
 		{
-			QuadEdges.crt(store, second, first.csf);
-			first.csf.ctf = first;
+			QuadEdges.CreateFace(store, second, first.LeftFace);
+			first.LeftFace.AnEdge = first;
 		}
 	}
 
-	public void DeleteEdge(EntityStoreBase store, QuadEdges.cf edge)
+	public void DeleteEdge(EntityStoreBase store, QuadEdges.HalfEdge edge)
 	{
-		QuadEdges.cf sym = edge.csb;
+		QuadEdges.HalfEdge sym = edge.Sym;
 		bool facesJoined = false;
 
-		if (edge.csf != edge.csi())
+		if (edge.LeftFace != edge.GetRightFace())
 		{
 			facesJoined = true;
-			QuadEdges.crx(store, edge.csf, edge.csi());
+			QuadEdges.DeleteFace(store, edge.LeftFace, edge.GetRightFace());
 		}
 
 		// An edge that is alone around its origin leaves the vertex with no edges, so the vertex
 		// is released.
-		if (edge.csc == edge)
+		if (edge.OriginNext == edge)
 		{
-			QuadEdges.crw(store, edge.cse, null);
+			QuadEdges.DeleteVertex(store, edge.Origin, null);
 		}
 		else
 		{
-			// The face and vertex are pointed away from this edge before crr unlinks it, so
+			// The face and vertex are pointed away from this edge before Splice unlinks it, so
 			// neither still refers to a deleted edge.
-			edge.csi().ctf = edge.csm();
-			edge.cse.ctn = edge.csc;
-			QuadEdges.crr(edge, edge.csm());
+			edge.GetRightFace().AnEdge = edge.GetOriginPrev();
+			edge.Origin.AnEdge = edge.OriginNext;
+			QuadEdges.Splice(edge, edge.GetOriginPrev());
 			if (!facesJoined)
 			{
-				QuadEdges.crt(store, edge, edge.csf);
+				QuadEdges.CreateFace(store, edge, edge.LeftFace);
 			}
 		}
 
-		if (sym.csc == sym)
+		if (sym.OriginNext == sym)
 		{
-			QuadEdges.crw(store, sym.cse, null);
-			QuadEdges.crx(store, sym.csf, null);
+			QuadEdges.DeleteVertex(store, sym.Origin, null);
+			QuadEdges.DeleteFace(store, sym.LeftFace, null);
 		}
 		else
 		{
-			edge.csf.ctf = sym.csm();
-			sym.cse.ctn = sym.csc;
-			QuadEdges.crr(sym, sym.csm());
+			edge.LeftFace.AnEdge = sym.GetOriginPrev();
+			sym.Origin.AnEdge = sym.OriginNext;
+			QuadEdges.Splice(sym, sym.GetOriginPrev());
 		}
 
 		// The edge is freed only after every face and vertex reference has been moved off it.
-		QuadEdges.crv(store, edge);
+		QuadEdges.DeleteEdge(store, edge);
 	}
 
-	public QuadEdges.cf ConnectEdges(EntityStoreBase store, QuadEdges.cf edge)
+	public QuadEdges.HalfEdge ConnectEdges(EntityStoreBase store, QuadEdges.HalfEdge edge)
 	{
-		QuadEdges.cf newEdge = QuadEdges.cru(store, edge);
-		QuadEdges.cf sym = newEdge.csb;
-		QuadEdges.crr(newEdge, edge.csd);
-		newEdge.cse = edge.csk();
-		QuadEdges.crs(store, sym, newEdge.cse);
-		newEdge.csf = sym.csf = edge.csf;
+		QuadEdges.HalfEdge newEdge = QuadEdges.CreateEdge(store, edge);
+		QuadEdges.HalfEdge sym = newEdge.Sym;
+		QuadEdges.Splice(newEdge, edge.LeftNext);
+		newEdge.Origin = edge.GetDestination();
+		QuadEdges.CreateVertex(store, sym, newEdge.Origin);
+		newEdge.LeftFace = sym.LeftFace = edge.LeftFace;
 		return newEdge;
 	}
 
-	public QuadEdges.cf DuplicateEdge(EntityStoreBase store, QuadEdges.cf edge)
+	public QuadEdges.HalfEdge DuplicateEdge(EntityStoreBase store, QuadEdges.HalfEdge edge)
 	{
-		QuadEdges.cf newEdge = ConnectEdges(store, edge).csb;
-		QuadEdges.crr(edge.csb, edge.csb.csm());
-		QuadEdges.crr(edge.csb, newEdge);
-		edge.csl(newEdge.cse);
-		newEdge.csk().ctn = newEdge.csb;
-		newEdge.csj(edge.csi());
-		newEdge.csh = edge.csh;
-		newEdge.csb.csh = edge.csb.csh;
+		QuadEdges.HalfEdge newEdge = ConnectEdges(store, edge).Sym;
+		QuadEdges.Splice(edge.Sym, edge.Sym.GetOriginPrev());
+		QuadEdges.Splice(edge.Sym, newEdge);
+		edge.SetDestination(newEdge.Origin);
+		newEdge.GetDestination().AnEdge = newEdge.Sym;
+		newEdge.SetRightFace(edge.GetRightFace());
+		newEdge.Winding = edge.Winding;
+		newEdge.Sym.Winding = edge.Sym.Winding;
 		return newEdge;
 	}
 
-	public QuadEdges.cf ConnectVertices(EntityStoreBase store, QuadEdges.cf from, QuadEdges.cf to)
+	public QuadEdges.HalfEdge ConnectVertices(EntityStoreBase store, QuadEdges.HalfEdge from, QuadEdges.HalfEdge to)
 	{
-		QuadEdges.cf newEdge = QuadEdges.cru(store, from);
-		QuadEdges.cf sym = newEdge.csb;
+		QuadEdges.HalfEdge newEdge = QuadEdges.CreateEdge(store, from);
+		QuadEdges.HalfEdge sym = newEdge.Sym;
 		bool facesJoined = false;
 
-		if (to.csf != from.csf)
+		if (to.LeftFace != from.LeftFace)
 		{
 			facesJoined = true;
-			QuadEdges.crx(store, to.csf, from.csf);
+			QuadEdges.DeleteFace(store, to.LeftFace, from.LeftFace);
 		}
 
-		QuadEdges.crr(newEdge, from.csd);
-		QuadEdges.crr(sym, to);
-		newEdge.cse = from.csk();
-		sym.cse = to.cse;
-		newEdge.csf = sym.csf = from.csf;
-		from.csf.ctf = sym;
+		QuadEdges.Splice(newEdge, from.LeftNext);
+		QuadEdges.Splice(sym, to);
+		newEdge.Origin = from.GetDestination();
+		sym.Origin = to.Origin;
+		newEdge.LeftFace = sym.LeftFace = from.LeftFace;
+		from.LeftFace.AnEdge = sym;
 
 		if (!facesJoined)
 		{
-			QuadEdges.crt(store, newEdge, from.csf);
+			QuadEdges.CreateFace(store, newEdge, from.LeftFace);
 		}
 		return newEdge;
 	}
 
-	public void RemoveFace(EntityStoreBase store, QuadEdges.ch face)
+	public void RemoveFace(EntityStoreBase store, QuadEdges.FaceLoop face)
 	{
-		QuadEdges.cf start = face.ctf;
-		QuadEdges.cf next = start.csd;
-		QuadEdges.cf edge;
-		QuadEdges.cf sym;
+		QuadEdges.HalfEdge start = face.AnEdge;
+		QuadEdges.HalfEdge next = start.LeftNext;
+		QuadEdges.HalfEdge edge;
+		QuadEdges.HalfEdge sym;
 		do
 		{
 			edge = next;
 			// next is read before the edge can be freed. Edges with no face on the other side are
 			// deleted outright; the rest only lose this face.
-			next = edge.csd;
-			edge.csf = null;
-			if (edge.csi() == null)
+			next = edge.LeftNext;
+			edge.LeftFace = null;
+			if (edge.GetRightFace() == null)
 			{
-				if (edge.csc == edge)
+				if (edge.OriginNext == edge)
 				{
-					QuadEdges.crw(store, edge.cse, null);
+					QuadEdges.DeleteVertex(store, edge.Origin, null);
 				}
 				else
 				{
-					edge.cse.ctn = edge.csc;
-					QuadEdges.crr(edge, edge.csm());
+					edge.Origin.AnEdge = edge.OriginNext;
+					QuadEdges.Splice(edge, edge.GetOriginPrev());
 				}
 
-				sym = edge.csb;
-				if (sym.csc == sym)
+				sym = edge.Sym;
+				if (sym.OriginNext == sym)
 				{
-					QuadEdges.crw(store, sym.cse, null);
+					QuadEdges.DeleteVertex(store, sym.Origin, null);
 				}
 				else
 				{
-					sym.cse.ctn = sym.csc;
-					QuadEdges.crr(sym, sym.csm());
+					sym.Origin.AnEdge = sym.OriginNext;
+					QuadEdges.Splice(sym, sym.GetOriginPrev());
 				}
 
-				QuadEdges.crv(store, edge);
+				QuadEdges.DeleteEdge(store, edge);
 			}
 		} while (edge != start);
 
 		// Unlinks the face from its ring and then releases it.
-		QuadEdges.ch previousFace = face.ctd;
-		QuadEdges.ch nextFace = face.cte;
-		nextFace.ctd = previousFace;
-		previousFace.cte = nextFace;
-		store.RefreshItem<QuadEdges.ch>(ref face);
+		QuadEdges.FaceLoop previousFace = face.Prev;
+		QuadEdges.FaceLoop nextFace = face.Next;
+		nextFace.Prev = previousFace;
+		previousFace.Next = nextFace;
+		store.RefreshItem<QuadEdges.FaceLoop>(ref face);
 	}
 
 	public void OptimizeEdges(EntityStoreBase store, int maxEdgeCount)
 	{
-		for (QuadEdges.ch face = FaceHead.cte; face != FaceHead; face = face.cte)
+		for (QuadEdges.FaceLoop face = FaceHead.Next; face != FaceHead; face = face.Next)
 		{
-			if (face.ctj)
+			if (face.Inside)
 			{
-				QuadEdges.cf edge = face.ctf;
-				QuadEdges.ci startVertex = edge.cse;
+				QuadEdges.HalfEdge edge = face.AnEdge;
+				QuadEdges.VertexRing startVertex = edge.Origin;
 				while (true)
 				{
-					QuadEdges.cf nextEdge = edge.csd;
-					QuadEdges.cf sym = edge.csb;
-					if (sym != null && sym.csf != null && sym.csf.ctj)
+					QuadEdges.HalfEdge nextEdge = edge.LeftNext;
+					QuadEdges.HalfEdge sym = edge.Sym;
+					if (sym != null && sym.LeftFace != null && sym.LeftFace.Inside)
 					{
-						int edgeCount = face.ctk();
-						int otherEdgeCount = sym.csf.ctk();
+						int edgeCount = face.GetVertexCount();
+						int otherEdgeCount = sym.LeftFace.GetVertexCount();
 						// The shared edge counts on both faces. For example, faces of 4 and 5
 						// edges merge into 4+5-2=7 edges, which is refused when maxEdgeCount is 6.
-						// Both endpoint checks with ada.iir must also pass.
-						if (edgeCount + otherEdgeCount - 2 <= maxEdgeCount && ada.iir(edge.cso().cse, edge.cse, sym.csd.csd.cse) && ada.iir(sym.cso().cse, sym.cse, edge.csd.csd.cse))
+						// Both endpoint checks with ada.IsCounterClockwise must also pass.
+						if (edgeCount + otherEdgeCount - 2 <= maxEdgeCount && ada.IsCounterClockwise(edge.GetLeftPrev().Origin, edge.Origin, sym.LeftNext.LeftNext.Origin) && ada.IsCounterClockwise(sym.GetLeftPrev().Origin, sym.Origin, edge.LeftNext.LeftNext.Origin))
 						{
 							// The next edge is taken from sym before DeleteEdge removes it.
 							// Setting edge to null skips the stop test for this step.
-							nextEdge = sym.csd;
+							nextEdge = sym.LeftNext;
 							DeleteEdge(store, sym);
 							edge = null;
 						}
 					}
 
-					if (edge != null && edge.csd.cse == startVertex)
+					if (edge != null && edge.LeftNext.Origin == startVertex)
 					{
 						break;
 					}
@@ -289,31 +289,31 @@ internal sealed class QuadEdgeMesh : cr<QuadEdgeMesh>
 	[Conditional("DEBUG")]
 	public void CheckIntegrity()
 	{
-		QuadEdges.ch face = FaceHead;
-		QuadEdges.ch nextFace;
-		QuadEdges.cf edge;
-		for (; (nextFace = face.cte) != FaceHead; face = nextFace)
+		QuadEdges.FaceLoop face = FaceHead;
+		QuadEdges.FaceLoop nextFace;
+		QuadEdges.HalfEdge edge;
+		for (; (nextFace = face.Next) != FaceHead; face = nextFace)
 		{
-			edge = nextFace.ctf;
+			edge = nextFace.AnEdge;
 			do
 			{
-				edge = edge.csd;
-			} while (edge != nextFace.ctf);
+				edge = edge.LeftNext;
+			} while (edge != nextFace.AnEdge);
 		}
 
-		QuadEdges.ci vertex = VertexHead;
-		QuadEdges.ci nextVertex;
-		for (; (nextVertex = vertex.ctm) != VertexHead; vertex = nextVertex)
+		QuadEdges.VertexRing vertex = VertexHead;
+		QuadEdges.VertexRing nextVertex;
+		for (; (nextVertex = vertex.Next) != VertexHead; vertex = nextVertex)
 		{
-			edge = nextVertex.ctn;
+			edge = nextVertex.AnEdge;
 			do
 			{
-				edge = edge.csc;
-			} while (edge != nextVertex.ctn);
+				edge = edge.OriginNext;
+			} while (edge != nextVertex.AnEdge);
 		}
 
-		QuadEdges.cf currentEdge = EdgeHead;
-		for (; (edge = currentEdge.csa) != EdgeHead; currentEdge = edge)
+		QuadEdges.HalfEdge currentEdge = EdgeHead;
+		for (; (edge = currentEdge.Next) != EdgeHead; currentEdge = edge)
 		{
 		}
 	}
