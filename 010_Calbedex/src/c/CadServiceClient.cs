@@ -48,7 +48,7 @@ internal class CadServiceClient : bmx
         bmx.bng builder = new bmx.bng(command, this.commandVersion);
         // These two keys go on first. Adding a call-specific argument with the same key would give
         // the request a duplicate key.
-        builder.qah("rvtid", this.revitId).qag("absprog", this.cadProgram);
+        builder.AddAttribute("rvtid", this.revitId).AddObject("absprog", this.cadProgram);
         return builder;
     }
     /// <summary>
@@ -58,10 +58,10 @@ internal class CadServiceClient : bmx
     /// </summary>
     public void AddViewCapture(string siteId, int captureId, string captureName, CaptureElementTypeEnum captureType, DateTime captureTime, AppAABB boundingBox)
     {
-        // The enum, the DateTime and the AppAABB box go through qag, and the plain ids and names
-        // through qah. Throughout this file, qag is used for nullable, enum, list and object
+        // The enum, the DateTime and the AppAABB box go through AddObject, and the plain ids and names
+        // through AddAttribute. Throughout this file, AddObject is used for nullable, enum, list and object
         // arguments.
-        this.ExecuteRequest(this.CreateCommand("AddViewCapture/").qah("jlsid", siteId).qah("capid", captureId).qah("capname", captureName).qag("captype", captureType).qag("captime", captureTime).qag("boundbox", boundingBox));
+        this.ExecuteRequest(this.CreateCommand("AddViewCapture/").AddAttribute("jlsid", siteId).AddAttribute("capid", captureId).AddAttribute("capname", captureName).AddObject("captype", captureType).AddObject("captime", captureTime).AddObject("boundbox", boundingBox));
     }
     /// <summary>
     /// Looks up one capture group by name within a site. The reply is mapped with the
@@ -69,15 +69,15 @@ internal class CadServiceClient : bmx
     /// </summary>
     public ViewCaptureGroup GetViewCapture(int siteId, string captureName)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("GetViewCapture/").qah("jlsid", siteId).qah("capname", captureName));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetViewCapture/").AddAttribute("jlsid", siteId).AddAttribute("capname", captureName));
         // The empty string and the null final argument are passed identically by every read call
         // in this class. Keeping them the same keeps all replies mapped the same way.
-        return ((ViewCaptureGroup)pxk.chv(typeof(ViewCaptureGroup), "", bs.chc(), response, "Rvt_FromXElement", null));
+        return ((ViewCaptureGroup)pxk.ReadMember(typeof(ViewCaptureGroup), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     public List<ViewCaptureGroup> GetViewCaptureGroupList(int siteId)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("GetViewCaptureGroupList/").qah("jlsid", siteId));
-        return ((List<ViewCaptureGroup>)pxk.chv(typeof(List<ViewCaptureGroup>), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetViewCaptureGroupList/").AddAttribute("jlsid", siteId));
+        return ((List<ViewCaptureGroup>)pxk.ReadMember(typeof(List<ViewCaptureGroup>), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
     /// type is sent as a plain int, not as CaptureElementTypeEnum. A caller holding the enum must
@@ -85,35 +85,35 @@ internal class CadServiceClient : bmx
     /// </summary>
     public List<string> GetViewCaptureNameList(int siteId, int type)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("GetViewCaptureNameList/").qah("jlsid", siteId).qah("type", type));
-        return ((List<string>)pxk.chv(typeof(List<string>), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetViewCaptureNameList/").AddAttribute("jlsid", siteId).AddAttribute("type", type));
+        return ((List<string>)pxk.ReadMember(typeof(List<string>), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     public List<ViewBuildingModel> GetBuildingModels(int buildingId)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("GetBuildingModels/").qah("buildingid", buildingId));
-        return ((List<ViewBuildingModel>)pxk.chv(typeof(List<ViewBuildingModel>), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetBuildingModels/").AddAttribute("buildingid", buildingId));
+        return ((List<ViewBuildingModel>)pxk.ReadMember(typeof(List<ViewBuildingModel>), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     public BuildingStatus GetBuildingStatus(int buildingId)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("GetBuildingStatus/").qah("buildingid", buildingId));
-        return ((BuildingStatus)pxk.chv(typeof(BuildingStatus), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetBuildingStatus/").AddAttribute("buildingid", buildingId));
+        return ((BuildingStatus)pxk.ReadMember(typeof(BuildingStatus), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
-    /// modelId is nullable and goes through qag, so a call can be made with no specific model.
+    /// modelId is nullable and goes through AddObject, so a call can be made with no specific model.
     /// </summary>
     public DrawingExportSettings GetBuildingIfcExportSettings(int buildingId, int? modelId)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("GetBuildingIFCExportSettings/").qah("buildingid", buildingId).qag("modelid", modelId));
-        return ((DrawingExportSettings)pxk.chv(typeof(DrawingExportSettings), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetBuildingIFCExportSettings/").AddAttribute("buildingid", buildingId).AddObject("modelid", modelId));
+        return ((DrawingExportSettings)pxk.ReadMember(typeof(DrawingExportSettings), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
     /// Unlike GetLevels and GetBuildingIfcExportSettings, the model id here is a required int and
-    /// goes through qah. Callers must always supply a model.
+    /// goes through AddAttribute. Callers must always supply a model.
     /// </summary>
     public ExportSettings GetExportSettings(int siteId, string buildingTag, string buildingName, int activeModelId)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("GetExportSettings/").qah("jlsid", siteId).qah("buildingtag", buildingTag).qah("buildingname", buildingName).qah("modelid", activeModelId));
-        return ((ExportSettings)pxk.chv(typeof(ExportSettings), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetExportSettings/").AddAttribute("jlsid", siteId).AddAttribute("buildingtag", buildingTag).AddAttribute("buildingname", buildingName).AddAttribute("modelid", activeModelId));
+        return ((ExportSettings)pxk.ReadMember(typeof(ExportSettings), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
     /// The reply pairs the building's levels with elevation-to-external-id mappings. modelId may be
@@ -121,30 +121,30 @@ internal class CadServiceClient : bmx
     /// </summary>
     public LevelMapping GetLevels(int buildingId, int? modelId)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("GetLevels/").qah("buildingid", buildingId).qag("modelid", modelId));
-        return ((LevelMapping)pxk.chv(typeof(LevelMapping), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetLevels/").AddAttribute("buildingid", buildingId).AddObject("modelid", modelId));
+        return ((LevelMapping)pxk.ReadMember(typeof(LevelMapping), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
     /// Identifies the level by its API level id string rather than by building id.
     /// </summary>
     public DrawingModelData GetIfcData(int siteId, string apiLevelId)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("GetIFCData/").qah("jlsid", siteId).qah("apilvlid", apiLevelId));
-        return ((DrawingModelData)pxk.chv(typeof(DrawingModelData), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetIFCData/").AddAttribute("jlsid", siteId).AddAttribute("apilvlid", apiLevelId));
+        return ((DrawingModelData)pxk.ReadMember(typeof(DrawingModelData), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     public List<ViewBuilding> GetJlsBuildings(int siteId)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("GetJlsBuildings/").qah("jlsid", siteId));
-        return ((List<ViewBuilding>)pxk.chv(typeof(List<ViewBuilding>), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetJlsBuildings/").AddAttribute("jlsid", siteId));
+        return ((List<ViewBuilding>)pxk.ReadMember(typeof(List<ViewBuilding>), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
     /// Returns the polygon and drawing quotas and the usage counts for a building. The second id is
-    /// optional and goes through qag.
+    /// optional and goes through AddObject.
     /// </summary>
     public SiteRestrictions GetJlsSiteRestrictions(int buildingId, int? restrictionBuildingId)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("GetJlsSiteRestrictions/").qah("buildingid", buildingId).qag("buildingid", restrictionBuildingId));
-        return ((SiteRestrictions)pxk.chv(typeof(SiteRestrictions), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("GetJlsSiteRestrictions/").AddAttribute("buildingid", buildingId).AddObject("buildingid", restrictionBuildingId));
+        return ((SiteRestrictions)pxk.ReadMember(typeof(SiteRestrictions), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
     /// The only call that sends no arguments of its own; just the common keys from CreateCommand.
@@ -153,7 +153,7 @@ internal class CadServiceClient : bmx
     public List<ViewSite> GetSites()
     {
         XElement response = this.ExecuteRequest(this.CreateCommand("GetSites/"));
-        return ((List<ViewSite>)pxk.chv(typeof(List<ViewSite>), "", bs.chc(), response, "Rvt_FromXElement", null));
+        return ((List<ViewSite>)pxk.ReadMember(typeof(List<ViewSite>), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
     /// Used only for the call's side effect. Nothing from the reply is read, so the call succeeds
@@ -161,7 +161,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public void PingJlsToken(string siteId)
     {
-        this.ExecuteRequest(this.CreateCommand("PingJlsToken/").qah("jlsid", siteId));
+        this.ExecuteRequest(this.CreateCommand("PingJlsToken/").AddAttribute("jlsid", siteId));
     }
     /// <summary>
     /// CreateCommand has already added "rvtid" with this client's id. The token id to check is
@@ -169,7 +169,7 @@ internal class CadServiceClient : bmx
     /// </summary>
     public void PingRvtToken(string tokenRevitId)
     {
-        this.ExecuteRequest(this.CreateCommand("PingRvtToken/").qah("rvtid", tokenRevitId));
+        this.ExecuteRequest(this.CreateCommand("PingRvtToken/").AddAttribute("rvtid", tokenRevitId));
     }
     /// <summary>
     /// Uploads levels and model fragments, including raw file bytes, in one request, so the request
@@ -178,11 +178,11 @@ internal class CadServiceClient : bmx
     /// </summary>
     public UploadResult PostRevitImportIfcSimple(List<LevelInfo> levels, List<FragmentInfo> fragments, List<string> deletedLevels, int siteId, int? buildingId, bool isReplace, string uploadGuid, string sourceFileName, string sourceFileLocation, string revitLogin)
     {
-        // The lists go through qag, and scalar strings and the bool through qah. uploadGuid ties
+        // The lists go through AddObject, and scalar strings and the bool through AddAttribute. uploadGuid ties
         // the request to one upload. The UploadResult maps drawing external ids to the ids the
         // service assigns.
-        XElement response = this.ExecuteRequest(this.CreateCommand("PostRevitImportIFCSimple/").qag("levelsinfo", levels).qag("fragmentsinfo", fragments).qag("deletedlevels", deletedLevels).qah("jlsid", siteId).qag("buildingid", buildingId).qah("hetpostisreplace", isReplace).qah("uploadguid", uploadGuid).qah("sourcefilename", sourceFileName).qah("sourcefilelocation", sourceFileLocation).qah("rvtlogin", revitLogin));
-        return ((UploadResult)pxk.chv(typeof(UploadResult), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("PostRevitImportIFCSimple/").AddObject("levelsinfo", levels).AddObject("fragmentsinfo", fragments).AddObject("deletedlevels", deletedLevels).AddAttribute("jlsid", siteId).AddObject("buildingid", buildingId).AddAttribute("hetpostisreplace", isReplace).AddAttribute("uploadguid", uploadGuid).AddAttribute("sourcefilename", sourceFileName).AddAttribute("sourcefilelocation", sourceFileLocation).AddAttribute("rvtlogin", revitLogin));
+        return ((UploadResult)pxk.ReadMember(typeof(UploadResult), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
     /// Picks the active model for a building. modelId may be null. The result can ask the add-in to
@@ -190,8 +190,8 @@ internal class CadServiceClient : bmx
     /// </summary>
     public BuildingModelSelection SelectActiveBuildingModel(int siteId, int buildingId, int? modelId, string buildingTag, string buildingName)
     {
-        XElement response = this.ExecuteRequest(this.CreateCommand("SelectActiveBuildingModel/").qah("jlsid", siteId).qah("buildingid", buildingId).qag("modelid", modelId).qah("buildingtag", buildingTag).qah("buildingname", buildingName));
-        return ((BuildingModelSelection)pxk.chv(typeof(BuildingModelSelection), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest(this.CreateCommand("SelectActiveBuildingModel/").AddAttribute("jlsid", siteId).AddAttribute("buildingid", buildingId).AddObject("modelid", modelId).AddAttribute("buildingtag", buildingTag).AddAttribute("buildingname", buildingName));
+        return ((BuildingModelSelection)pxk.ReadMember(typeof(BuildingModelSelection), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
     /// Takes no settings and sends only the common keys. The reply is not returned.
@@ -207,8 +207,8 @@ internal class CadServiceClient : bmx
     /// </summary>
     public bool SetHetApiUrl(string url)
     {
-        XElement response = this.ExecuteRequest((this.CreateCommand("SetHETAPIURL/").qah("hetapiurl", url)));
-        return ((bool)pxk.chv(typeof(bool), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest((this.CreateCommand("SetHETAPIURL/").AddAttribute("hetapiurl", url)));
+        return ((bool)pxk.ReadMember(typeof(bool), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
     /// Sends the add-in's version string. The reply says whether that version is still accepted and
@@ -216,8 +216,8 @@ internal class CadServiceClient : bmx
     /// </summary>
     public ResponseVersionInfo VersionCheck(string version)
     {
-        XElement response = this.ExecuteRequest((this.CreateCommand("VersionCheck/").qah("version", version)));
-        return ((ResponseVersionInfo)pxk.chv(typeof(ResponseVersionInfo), "", bs.chc(), response, "Rvt_FromXElement", null));
+        XElement response = this.ExecuteRequest((this.CreateCommand("VersionCheck/").AddAttribute("version", version)));
+        return ((ResponseVersionInfo)pxk.ReadMember(typeof(ResponseVersionInfo), "", bs.NullValue(), response, "Rvt_FromXElement", null));
     }
     /// <summary>
     /// Axis-aligned bounding box sent with AddViewCapture. No setter checks that a minimum is at or

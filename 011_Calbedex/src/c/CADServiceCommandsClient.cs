@@ -31,99 +31,99 @@ namespace c {
 		/// </summary>
 		protected ft CreateRequest(string command) {
 			ft request = new ft(command, apiVersion);
-			// Plain string parameter, added with dpc. The enum below goes through the generic dpb
+			// Plain string parameter, added with AddAttribute. The enum below goes through the generic AddObject
 			// instead.
-			request.dpc(axo.msj(2100474163), clientVersion);
-			// The enum value is serialized by dpb. Renumbering CADServiceCommandsCADProgramEnum
+			request.AddAttribute(axo.msj(2100474163), clientVersion);
+			// The enum value is serialized by AddObject. Renumbering CADServiceCommandsCADProgramEnum
 			// would therefore change what the service receives.
-			request.dpb<CADServiceCommandsCADProgramEnum>(axo.msj(2100474152), cadProgram);
+			request.AddObject<CADServiceCommandsCADProgramEnum>(axo.msj(2100474152), cadProgram);
 			return request;
 		}
 		public void RegisterCaptureElement(string fileId, int captureGroupId, string name, CaptureElementTypeEnum elementType, DateTime captureDate, AppAABB boundingBox) {
 			// No response is read here. Only the side effect on the service counts, and the
-			// bounding box and date are serialized as whole objects through dpb.
-			ExecuteRequest(CreateRequest(axo.msj(2100474138)).dpc(axo.msj(2100474119), fileId).dpc<int>(axo.msj(2100474229), captureGroupId).dpc(axo.msj(2100474215), name).dpb<CaptureElementTypeEnum>(axo.msj(2100474186), elementType).dpb<DateTime>(axo.msj(2100474299), captureDate).dpb<AppAABB>(axo.msj(2100474287), boundingBox));
+			// bounding box and date are serialized as whole objects through AddObject.
+			ExecuteRequest(CreateRequest(axo.msj(2100474138)).AddAttribute(axo.msj(2100474119), fileId).AddAttribute<int>(axo.msj(2100474229), captureGroupId).AddAttribute(axo.msj(2100474215), name).AddObject<CaptureElementTypeEnum>(axo.msj(2100474186), elementType).AddObject<DateTime>(axo.msj(2100474299), captureDate).AddObject<AppAABB>(axo.msj(2100474287), boundingBox));
 		}
 		public ViewCaptureGroup AddCaptureGroup(int siteId, string name) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474276)).dpc<int>(axo.msj(2100474254), siteId).dpc(axo.msj(2100474361), name));
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474276)).AddAttribute<int>(axo.msj(2100474254), siteId).AddAttribute(axo.msj(2100474361), name));
 			// The same deserialization pattern is used by every typed method: target type, two
-			// fixed names, the shared bhh.ovw() argument, the response, and a null final argument.
+			// fixed names, the shared bhh.NullValue() argument, the response, and a null final argument.
 			// Only the target type differs between methods.
-			return (ViewCaptureGroup)dkr.owp(typeof(ViewCaptureGroup), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			return (ViewCaptureGroup)dkr.ReadMember(typeof(ViewCaptureGroup), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		public List<ViewCaptureGroup> GetCaptureGroups(int siteId) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474343)).dpc<int>(axo.msj(2100474254), siteId));
-			return (List<ViewCaptureGroup>)dkr.owp(typeof(List<ViewCaptureGroup>), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474343)).AddAttribute<int>(axo.msj(2100474254), siteId));
+			return (List<ViewCaptureGroup>)dkr.ReadMember(typeof(List<ViewCaptureGroup>), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
 		/// The two ids are sent under separate parameter names. Swapping firstId and secondId would
 		/// therefore send each value under the other name.
 		/// </summary>
 		public List<string> GetStringList(int firstId, int secondId) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474306)).dpc<int>(axo.msj(2100474410), firstId).dpc<int>(axo.msj(2100474406), secondId));
-			return (List<string>)dkr.owp(typeof(List<string>), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474306)).AddAttribute<int>(axo.msj(2100474410), firstId).AddAttribute<int>(axo.msj(2100474406), secondId));
+			return (List<string>)dkr.ReadMember(typeof(List<string>), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		public List<ViewBuildingModel> GetBuildingModels(int buildingId) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474385)).dpc<int>(axo.msj(2100474489), buildingId));
-			return (List<ViewBuildingModel>)dkr.owp(typeof(List<ViewBuildingModel>), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474385)).AddAttribute<int>(axo.msj(2100474489), buildingId));
+			return (List<ViewBuildingModel>)dkr.ReadMember(typeof(List<ViewBuildingModel>), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		public BuildingStatus GetBuildingStatus(int buildingId) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474472)).dpc<int>(axo.msj(2100474489), buildingId));
-			return (BuildingStatus)dkr.owp(typeof(BuildingStatus), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474472)).AddAttribute<int>(axo.msj(2100474489), buildingId));
+			return (BuildingStatus)dkr.ReadMember(typeof(BuildingStatus), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
-		/// modelId is nullable and is added through dpb&lt;int?&gt;, so a request without a model
+		/// modelId is nullable and is added through AddObject&lt;int?&gt;, so a request without a model
 		/// can still be built. Compare GetExportSettings, where the model id is a required int
-		/// added through dpc.
+		/// added through AddAttribute.
 		/// </summary>
 		public DrawingExportSettings GetDrawingExportSettings(int buildingId, int? modelId) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474448)).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474545), modelId));
-			return (DrawingExportSettings)dkr.owp(typeof(DrawingExportSettings), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474448)).AddAttribute<int>(axo.msj(2100474489), buildingId).AddObject<int?>(axo.msj(2100474545), modelId));
+			return (DrawingExportSettings)dkr.ReadMember(typeof(DrawingExportSettings), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
 		/// documentId uses the same parameter name as in SelectBuildingModel. Both commands
 		/// identify the document by the same key.
 		/// </summary>
 		public ExportSettings GetExportSettings(int siteId, string documentName, string documentId, int modelId) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474523)).dpc<int>(axo.msj(2100474254), siteId).dpc(axo.msj(2100474499), documentName).dpc(axo.msj(2100474038), documentId).dpc<int>(axo.msj(2100474545), modelId));
-			return (ExportSettings)dkr.owp(typeof(ExportSettings), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474523)).AddAttribute<int>(axo.msj(2100474254), siteId).AddAttribute(axo.msj(2100474499), documentName).AddAttribute(axo.msj(2100474038), documentId).AddAttribute<int>(axo.msj(2100474545), modelId));
+			return (ExportSettings)dkr.ReadMember(typeof(ExportSettings), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
 		/// Same argument shape as GetDrawingExportSettings: a required building id and an optional
 		/// model id.
 		/// </summary>
 		public LevelMapping GetLevelMapping(int buildingId, int? modelId) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474603)).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474545), modelId));
-			return (LevelMapping)dkr.owp(typeof(LevelMapping), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474603)).AddAttribute<int>(axo.msj(2100474489), buildingId).AddObject<int?>(axo.msj(2100474545), modelId));
+			return (LevelMapping)dkr.ReadMember(typeof(LevelMapping), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		public DrawingModelData GetDrawingModelData(int siteId, string externalId) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474587)).dpc<int>(axo.msj(2100474254), siteId).dpc(axo.msj(2100474561), externalId));
-			return (DrawingModelData)dkr.owp(typeof(DrawingModelData), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474587)).AddAttribute<int>(axo.msj(2100474254), siteId).AddAttribute(axo.msj(2100474561), externalId));
+			return (DrawingModelData)dkr.ReadMember(typeof(DrawingModelData), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		public List<ViewBuilding> GetBuildings(int siteId) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474665)).dpc<int>(axo.msj(2100474254), siteId));
-			return (List<ViewBuilding>)dkr.owp(typeof(List<ViewBuilding>), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474665)).AddAttribute<int>(axo.msj(2100474254), siteId));
+			return (List<ViewBuilding>)dkr.ReadMember(typeof(List<ViewBuilding>), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
 		/// The second argument is a base id, not a model id, and is sent under its own parameter
 		/// name. It can be null.
 		/// </summary>
 		public SiteRestrictions GetSiteRestrictions(int buildingId, int? baseId) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474642)).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474744), baseId));
-			return (SiteRestrictions)dkr.owp(typeof(SiteRestrictions), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474642)).AddAttribute<int>(axo.msj(2100474489), buildingId).AddObject<int?>(axo.msj(2100474744), baseId));
+			return (SiteRestrictions)dkr.ReadMember(typeof(SiteRestrictions), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
 		/// Takes no arguments beyond the common header values added by CreateRequest.
 		/// </summary>
 		public List<ViewSite> GetSites() {
 			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474722)));
-			return (List<ViewSite>)dkr.owp(typeof(List<ViewSite>), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			return (List<ViewSite>)dkr.ReadMember(typeof(List<ViewSite>), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		public void SendMessage(string text) {
-			ExecuteRequest(CreateRequest(axo.msj(2100474711)).dpc(axo.msj(2100474688), text));
+			ExecuteRequest(CreateRequest(axo.msj(2100474711)).AddAttribute(axo.msj(2100474688), text));
 		}
 		public void SendLog(string text) {
-			ExecuteRequest(CreateRequest(axo.msj(2100474814)).dpc(axo.msj(2100474787), text));
+			ExecuteRequest(CreateRequest(axo.msj(2100474814)).AddAttribute(axo.msj(2100474787), text));
 		}
 		/// <summary>
 		/// One request carries everything: levels, fragments (which may include raw file bytes),
@@ -132,12 +132,12 @@ namespace c {
 		/// model id.
 		/// </summary>
 		public UploadResult UploadModel(List<LevelInfo> levels, List<FragmentInfo> fragments, List<string> externalIds, int buildingId, int? modelId, bool isSurroundings, string fileName, string modelName, string documentId, string comment) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474776)).dpb<List<LevelInfo>>(axo.msj(2100474763), levels).dpb<List<FragmentInfo>>(axo.msj(2100474758), fragments).dpb<List<string>>(axo.msj(2100474870), externalIds).dpc<int>(axo.msj(2100474847), buildingId).dpb<int?>(axo.msj(2100474830), modelId).dpc<bool>(axo.msj(2100474928), isSurroundings).dpc(axo.msj(2100474917), fileName).dpc(axo.msj(2100474901), modelName).dpc(axo.msj(2100475006), documentId).dpc(axo.msj(2100474989), comment));
-			return (UploadResult)dkr.owp(typeof(UploadResult), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474776)).AddObject<List<LevelInfo>>(axo.msj(2100474763), levels).AddObject<List<FragmentInfo>>(axo.msj(2100474758), fragments).AddObject<List<string>>(axo.msj(2100474870), externalIds).AddAttribute<int>(axo.msj(2100474847), buildingId).AddObject<int?>(axo.msj(2100474830), modelId).AddAttribute<bool>(axo.msj(2100474928), isSurroundings).AddAttribute(axo.msj(2100474917), fileName).AddAttribute(axo.msj(2100474901), modelName).AddAttribute(axo.msj(2100475006), documentId).AddAttribute(axo.msj(2100474989), comment));
+			return (UploadResult)dkr.ReadMember(typeof(UploadResult), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		public BuildingModelSelection SelectBuildingModel(int siteId, int buildingId, int? modelId, string modelExternalId, string documentId) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474974)).dpc<int>(axo.msj(2100474254), siteId).dpc<int>(axo.msj(2100474489), buildingId).dpb<int?>(axo.msj(2100474545), modelId).dpc(axo.msj(2100475057), modelExternalId).dpc(axo.msj(2100474038), documentId));
-			return (BuildingModelSelection)dkr.owp(typeof(BuildingModelSelection), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100474974)).AddAttribute<int>(axo.msj(2100474254), siteId).AddAttribute<int>(axo.msj(2100474489), buildingId).AddObject<int?>(axo.msj(2100474545), modelId).AddAttribute(axo.msj(2100475057), modelExternalId).AddAttribute(axo.msj(2100474038), documentId));
+			return (BuildingModelSelection)dkr.ReadMember(typeof(BuildingModelSelection), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
 		/// Sends an empty command apart from the header values and ignores any response. Its only
@@ -151,16 +151,16 @@ namespace c {
 		/// cast, not as false.
 		/// </summary>
 		public bool Validate(string value) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100475028)).dpc(axo.msj(2100475134), value));
-			return (bool)dkr.owp(typeof(bool), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100475028)).AddAttribute(axo.msj(2100475134), value));
+			return (bool)dkr.ReadMember(typeof(bool), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
 		/// Pairs with ResponseVersionInfo. VersionValid and NewVersionAvailable are separate flags,
 		/// so a valid version can still have a newer one available.
 		/// </summary>
 		public ResponseVersionInfo GetVersionInfo(string version) {
-			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100475106)).dpc(axo.msj(2100475083), version));
-			return (ResponseVersionInfo)dkr.owp(typeof(ResponseVersionInfo), axo.msj(2100476813), bhh.ovw(), response, axo.msj(2100474358), null);
+			XElement response = ExecuteRequest(CreateRequest(axo.msj(2100475106)).AddAttribute(axo.msj(2100475083), version));
+			return (ResponseVersionInfo)dkr.ReadMember(typeof(ResponseVersionInfo), axo.msj(2100476813), bhh.NullValue(), response, axo.msj(2100474358), null);
 		}
 		/// <summary>
 		/// Axis-aligned box with min and max per axis. Nothing here checks that a minimum is not

@@ -7,7 +7,7 @@ namespace App.FolderPicker {
     /// <summary>
     /// Client for the project service. Every public call builds one request with BuildRequest,
     /// sends it through ExecuteRequest, and for calls with a result, turns the
-    /// returned XElement into the requested type through SerializationHelper.ngv. No call here
+    /// returned XElement into the requested type through SerializationHelper.ReadMember. No call here
     /// keeps state between requests beyond the three fields below, so one instance can be reused
     /// for many calls.
     /// </summary>
@@ -46,15 +46,15 @@ namespace App.FolderPicker {
         /// </summary>
         protected ApiRequest BuildRequest(string methodName) {
             ApiRequest request = new ApiRequest(methodName, apiVersion);
-            request.cop(StringDecoder.huy(-1556208618), clientToken);
-            request.coo(StringDecoder.huy(-1556208627), cadProgram);
+            request.AddAttribute(StringDecoder.huy(-1556208618), clientToken);
+            request.AddObject(StringDecoder.huy(-1556208627), cadProgram);
             return request;
         }
 
         /// <summary>
         /// Records one capture element in the given group and reads nothing back. The enum, the
-        /// date and the box go through coo, like the other nullable, enum and object values in this
-        /// file. The plain strings and ints go through cop.
+        /// date and the box go through AddObject, like the other nullable, enum and object values in this
+        /// file. The plain strings and ints go through AddAttribute.
         /// </summary>
         public void AddCaptureElement(
             string elementName,
@@ -66,7 +66,7 @@ namespace App.FolderPicker {
             // The response is not read. Whatever the call reports beyond its return value is lost
             // here.
             ExecuteRequest(
-                BuildRequest(StringDecoder.huy(-1556208577)).cop(StringDecoder.huy(-1556208606), elementName).cop(StringDecoder.huy(-1556208560), groupId).cop(StringDecoder.huy(-1556208574), elementId).coo(StringDecoder.huy(-1556208529), elementType).coo(StringDecoder.huy(-1556208482), captureDate).coo(StringDecoder.huy(-1556208502), boundingBox));
+                BuildRequest(StringDecoder.huy(-1556208577)).AddAttribute(StringDecoder.huy(-1556208606), elementName).AddAttribute(StringDecoder.huy(-1556208560), groupId).AddAttribute(StringDecoder.huy(-1556208574), elementId).AddObject(StringDecoder.huy(-1556208529), elementType).AddObject(StringDecoder.huy(-1556208482), captureDate).AddObject(StringDecoder.huy(-1556208502), boundingBox));
         }
 
         /// <summary>
@@ -79,10 +79,10 @@ namespace App.FolderPicker {
             // The project id is sent under the same key used for the project id in
             // GetCaptureGroups, GetExportSettings, GetDrawingModelData and
             // GetBuildingModelSelection. Keep these in step if the key changes.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208511)).cop(StringDecoder.huy(-1556208469), projectId).cop(StringDecoder.huy(-1556208420), appID));
-            // Every result in this class is read with the same second and fifth ngv arguments and
-            // a fresh SerializationContext.ngc(). Only the target type differs from call to call.
-            return (ViewCaptureGroup)SerializationHelper.ngv(typeof(ViewCaptureGroup), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208511)).AddAttribute(StringDecoder.huy(-1556208469), projectId).AddAttribute(StringDecoder.huy(-1556208420), appID));
+            // Every result in this class is read with the same second and fifth ReadMember arguments and
+            // a fresh SerializationContext.NullValue(). Only the target type differs from call to call.
+            return (ViewCaptureGroup)SerializationHelper.ReadMember(typeof(ViewCaptureGroup), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
@@ -93,8 +93,8 @@ namespace App.FolderPicker {
         public List<ViewCaptureGroup> GetCaptureGroups(int projectId) {
             // Same call shape as GetCaptureGroup without the application id, but the result is
             // read as a list.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208446)).cop(StringDecoder.huy(-1556208469), projectId));
-            return (List<ViewCaptureGroup>)SerializationHelper.ngv(typeof(List<ViewCaptureGroup>), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208446)).AddAttribute(StringDecoder.huy(-1556208469), projectId));
+            return (List<ViewCaptureGroup>)SerializationHelper.ReadMember(typeof(List<ViewCaptureGroup>), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
@@ -106,8 +106,8 @@ namespace App.FolderPicker {
         public List<string> GetFragmentExternalIds(int groupId, int projectId) {
             // The group and project ids use keys of their own here, not the project key shared by
             // the capture-group calls.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208409)).cop(StringDecoder.huy(-1556207857), groupId).cop(StringDecoder.huy(-1556207869), projectId));
-            return (List<string>)SerializationHelper.ngv(typeof(List<string>), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208409)).AddAttribute(StringDecoder.huy(-1556207857), groupId).AddAttribute(StringDecoder.huy(-1556207869), projectId));
+            return (List<string>)SerializationHelper.ReadMember(typeof(List<string>), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
@@ -116,8 +116,8 @@ namespace App.FolderPicker {
         /// id.
         /// </summary>
         public List<ViewBuildingModel> GetBuildingModels(int id) {
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207820)).cop(StringDecoder.huy(-1556207780), id));
-            return (List<ViewBuildingModel>)SerializationHelper.ngv(typeof(List<ViewBuildingModel>), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207820)).AddAttribute(StringDecoder.huy(-1556207780), id));
+            return (List<ViewBuildingModel>)SerializationHelper.ReadMember(typeof(List<ViewBuildingModel>), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
@@ -128,8 +128,8 @@ namespace App.FolderPicker {
         public BuildingStatus GetBuildingStatus(int id) {
             // The result can have a Status of InvalidValue, the enum's 0 value, if the status is
             // never set.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207795)).cop(StringDecoder.huy(-1556207780), id));
-            return (BuildingStatus)SerializationHelper.ngv(typeof(BuildingStatus), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207795)).AddAttribute(StringDecoder.huy(-1556207780), id));
+            return (BuildingStatus)SerializationHelper.ReadMember(typeof(BuildingStatus), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
@@ -139,10 +139,10 @@ namespace App.FolderPicker {
         /// <param name="exportSettingsID">The export setting ID.</param>
         /// <returns>Returns the drawing export settings.</returns>
         public DrawingExportSettings GetDrawingExportSettings(int id, int? exportSettingsID) {
-            // exportSettingsID is nullable, so it goes through coo rather than cop. A null value
+            // exportSettingsID is nullable, so it goes through AddObject rather than AddAttribute. A null value
             // is passed on as it stands.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207755)).cop(StringDecoder.huy(-1556207780), id).coo(StringDecoder.huy(-1556207724), exportSettingsID));
-            return (DrawingExportSettings)SerializationHelper.ngv(typeof(DrawingExportSettings), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207755)).AddAttribute(StringDecoder.huy(-1556207780), id).AddObject(StringDecoder.huy(-1556207724), exportSettingsID));
+            return (DrawingExportSettings)SerializationHelper.ReadMember(typeof(DrawingExportSettings), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
@@ -155,9 +155,9 @@ namespace App.FolderPicker {
         /// <returns>Returns the export settings.</returns>
         public ExportSettings GetExportSettings(int id, string exportSettingName, string exportSettings, int exportSettingsID) {
             // Unlike GetDrawingExportSettings, the export setting id here is a plain int, yet it
-            // is sent under the same key. It is passed through cop.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207682)).cop(StringDecoder.huy(-1556208469), id).cop(StringDecoder.huy(-1556207706), exportSettingName).cop(StringDecoder.huy(-1556208237), exportSettings).cop(StringDecoder.huy(-1556207724), exportSettingsID));
-            return (ExportSettings)SerializationHelper.ngv(typeof(ExportSettings), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            // is sent under the same key. It is passed through AddAttribute.
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207682)).AddAttribute(StringDecoder.huy(-1556208469), id).AddAttribute(StringDecoder.huy(-1556207706), exportSettingName).AddAttribute(StringDecoder.huy(-1556208237), exportSettings).AddAttribute(StringDecoder.huy(-1556207724), exportSettingsID));
+            return (ExportSettings)SerializationHelper.ReadMember(typeof(ExportSettings), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
@@ -169,8 +169,8 @@ namespace App.FolderPicker {
         public LevelMapping GetLevelMapping(int id, int? exportSettingsID) {
             // Same arguments and keys as GetDrawingExportSettings. Only the method name and the
             // result type differ.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207666)).cop(StringDecoder.huy(-1556207780), id).coo(StringDecoder.huy(-1556207724), exportSettingsID));
-            return (LevelMapping)SerializationHelper.ngv(typeof(LevelMapping), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207666)).AddAttribute(StringDecoder.huy(-1556207780), id).AddObject(StringDecoder.huy(-1556207724), exportSettingsID));
+            return (LevelMapping)SerializationHelper.ReadMember(typeof(LevelMapping), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
@@ -182,8 +182,8 @@ namespace App.FolderPicker {
         public DrawingModelData GetDrawingModelData(int id, string externalId) {
             // The id goes under the project key, not the building key, even though the doc comment
             // calls it a building model id.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207618)).cop(StringDecoder.huy(-1556208469), id).cop(StringDecoder.huy(-1556207644), externalId));
-            return (DrawingModelData)SerializationHelper.ngv(typeof(DrawingModelData), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207618)).AddAttribute(StringDecoder.huy(-1556208469), id).AddAttribute(StringDecoder.huy(-1556207644), externalId));
+            return (DrawingModelData)SerializationHelper.ReadMember(typeof(DrawingModelData), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
@@ -193,8 +193,8 @@ namespace App.FolderPicker {
         /// <returns>Returns the buildings by sites.</returns>
         public List<ViewBuilding> GetBuildings(int id) {
             // The id goes under the project key.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208116)).cop(StringDecoder.huy(-1556208469), id));
-            return (List<ViewBuilding>)SerializationHelper.ngv(typeof(List<ViewBuilding>), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208116)).AddAttribute(StringDecoder.huy(-1556208469), id));
+            return (List<ViewBuilding>)SerializationHelper.ReadMember(typeof(List<ViewBuilding>), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
         
         /// <summary>
@@ -204,10 +204,10 @@ namespace App.FolderPicker {
         /// <param name="buildingId">The building ID.</param>
         /// <returns>Returns the site restrictions.</returns>
         public SiteRestrictions GetSiteRestrictions(int siteId, int? buildingId) {
-            // buildingId may be null and goes through coo. The siteId goes under the key that
+            // buildingId may be null and goes through AddObject. The siteId goes under the key that
             // other calls use for a building id.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208073)).cop(StringDecoder.huy(-1556207780), siteId).coo(StringDecoder.huy(-1556208035), buildingId));
-            return (SiteRestrictions)SerializationHelper.ngv(typeof(SiteRestrictions), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208073)).AddAttribute(StringDecoder.huy(-1556207780), siteId).AddObject(StringDecoder.huy(-1556208035), buildingId));
+            return (SiteRestrictions)SerializationHelper.ReadMember(typeof(SiteRestrictions), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace App.FolderPicker {
         public List<ViewSite> GetSites() {
             // Carries only the token and program added by BuildRequest.
             XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208057)));
-            return (List<ViewSite>)SerializationHelper.ngv(typeof(List<ViewSite>), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            return (List<ViewSite>)SerializationHelper.ReadMember(typeof(List<ViewSite>), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
         
         /// <summary>
@@ -227,7 +227,7 @@ namespace App.FolderPicker {
         public void SetProjectName(string projectName) {
             // Sends the name and reads nothing back.
             ExecuteRequest(BuildRequest(StringDecoder.huy(-1556208014))
-                .cop(StringDecoder.huy(-1556208027), projectName));
+                .AddAttribute(StringDecoder.huy(-1556208027), projectName));
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace App.FolderPicker {
         public void SetProjectDescription(string projectDescription) {
             // Sends the description and reads nothing back.
             ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207973))
-                .cop(StringDecoder.huy(-1556207994), projectDescription));
+                .AddAttribute(StringDecoder.huy(-1556207994), projectDescription));
         }
 
         /// <summary>
@@ -258,10 +258,10 @@ namespace App.FolderPicker {
         /// </returns>
         public UploadResult UploadModel(List<LevelInfo> levels, List<FragmentInfo> fragments, List<string> sites, int selectedSite, int? selectedBuilding, bool crops, string projectName, string projectDescription, string siteName, string buildingName) {
             // The largest request. levels, fragments, sites and the nullable selectedBuilding go
-            // through coo, and the scalars go through cop. Each FragmentInfo carries its file
+            // through AddObject, and the scalars go through AddAttribute. Each FragmentInfo carries its file
             // bytes in FileData, so the request grows with the total size of all fragments.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207939)).coo(StringDecoder.huy(-1556207954), levels).coo(StringDecoder.huy(-1556207965), fragments).coo(StringDecoder.huy(-1556207917), sites).cop(StringDecoder.huy(-1556207878), selectedSite).coo(StringDecoder.huy(-1556207893), selectedBuilding).cop(StringDecoder.huy(-1556209387), crops).cop(StringDecoder.huy(-1556209408), projectName).cop(StringDecoder.huy(-1556209360), projectDescription).cop(StringDecoder.huy(-1556209317), siteName).cop(StringDecoder.huy(-1556209336), buildingName));
-            return (UploadResult)SerializationHelper.ngv(typeof(UploadResult), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556207939)).AddObject(StringDecoder.huy(-1556207954), levels).AddObject(StringDecoder.huy(-1556207965), fragments).AddObject(StringDecoder.huy(-1556207917), sites).AddAttribute(StringDecoder.huy(-1556207878), selectedSite).AddObject(StringDecoder.huy(-1556207893), selectedBuilding).AddAttribute(StringDecoder.huy(-1556209387), crops).AddAttribute(StringDecoder.huy(-1556209408), projectName).AddAttribute(StringDecoder.huy(-1556209360), projectDescription).AddAttribute(StringDecoder.huy(-1556209317), siteName).AddAttribute(StringDecoder.huy(-1556209336), buildingName));
+            return (UploadResult)SerializationHelper.ReadMember(typeof(UploadResult), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
         
         /// <summary>
@@ -276,8 +276,8 @@ namespace App.FolderPicker {
         public BuildingModelSelection GetBuildingModelSelection(int projectID, int buildingID, int? exportSettingsID, string applicationID, string exportSettings) {
             // exportSettings is sent under the same key as in GetExportSettings, and
             // exportSettingsID under the shared export-setting key.
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556209285)).cop(StringDecoder.huy(-1556208469), projectID).cop(StringDecoder.huy(-1556207780), buildingID).coo(StringDecoder.huy(-1556207724), exportSettingsID).cop(StringDecoder.huy(-1556209260), applicationID).cop(StringDecoder.huy(-1556208237), exportSettings));
-            return (BuildingModelSelection)SerializationHelper.ngv(typeof(BuildingModelSelection), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556209285)).AddAttribute(StringDecoder.huy(-1556208469), projectID).AddAttribute(StringDecoder.huy(-1556207780), buildingID).AddObject(StringDecoder.huy(-1556207724), exportSettingsID).AddAttribute(StringDecoder.huy(-1556209260), applicationID).AddAttribute(StringDecoder.huy(-1556208237), exportSettings));
+            return (BuildingModelSelection)SerializationHelper.ReadMember(typeof(BuildingModelSelection), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
         
         /// <summary>
@@ -289,12 +289,12 @@ namespace App.FolderPicker {
         }
 
         /// <summary>
-        /// The result is cast to the value type bool. If ngv returns null, the unboxing cast throws
+        /// The result is cast to the value type bool. If ReadMember returns null, the unboxing cast throws
         /// instead of yielding false.
         /// </summary>
         public bool HasFeature(string key) {
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556209231)).cop(StringDecoder.huy(-1556209189), key));
-            return (bool)SerializationHelper.ngv(typeof(bool), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556209231)).AddAttribute(StringDecoder.huy(-1556209189), key));
+            return (bool)SerializationHelper.ReadMember(typeof(bool), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
@@ -302,8 +302,8 @@ namespace App.FolderPicker {
         /// into ResponseVersionInfo.
         /// </summary>
         public ResponseVersionInfo GetVersionInfo(string version) {
-            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556209209)).cop(StringDecoder.huy(-1556209170), version));
-            return (ResponseVersionInfo)SerializationHelper.ngv(typeof(ResponseVersionInfo), StringDecoder.huy(-1556205912), SerializationContext.ngc(), response, StringDecoder.huy(-1556208429), null);
+            XElement response = ExecuteRequest(BuildRequest(StringDecoder.huy(-1556209209)).AddAttribute(StringDecoder.huy(-1556209170), version));
+            return (ResponseVersionInfo)SerializationHelper.ReadMember(typeof(ResponseVersionInfo), StringDecoder.huy(-1556205912), SerializationContext.NullValue(), response, StringDecoder.huy(-1556208429), null);
         }
 
         /// <summary>
