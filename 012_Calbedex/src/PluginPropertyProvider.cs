@@ -78,7 +78,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 	{
 		PluginWeb_Property pluginWeb_Property = new PluginWeb_Property();
 		pluginWeb_Property.PropertyName = PropertyName();
-		pluginWeb_Property.RequiredForAssetTypes = AssetTypeConverter.dwr(RequiredForAssetTypes());
+		pluginWeb_Property.RequiredForAssetTypes = AssetTypeConverter.ToRpcAssetTypes(RequiredForAssetTypes());
 		pluginWeb_Property.PropertyDefinitionMasterID = PropertyDefinitionMasterId();
 		pluginWeb_Property.PropertyType = PropertyType();
 		pluginWeb_Property.TextValue = null;
@@ -158,7 +158,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 			DrawingSheet sheet;
 			PropertyEntry entry = null;
 			sheet = context.nnt().igj(item.NativeFileGuid);
-			ArgumentValidator.glb(sheet, StringTable.huy(-1556179562), string.Empty);
+			ArgumentValidator.NotNull(sheet, StringTable.huy(-1556179562), string.Empty);
 			switch (item.FileAssetType)
 			{
 			case AssetType.Drawing:
@@ -199,7 +199,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 			{
 				pqy(context, entry, list, list2, item);
 			}
-			PluginWeb_Property pluginWeb_Property = gcw(item);
+			PluginWeb_Property pluginWeb_Property = GetProperty(item);
 			if (pluginWeb_Property != null)
 			{
 				if (entry.dku())
@@ -208,7 +208,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 				}
 				// Placeholder text when dky() holds; otherwise tbh must be non-null, since
 				// tbh.tbf.Value is read.
-				pluginWeb_Property.TextValue = ((!entry.dky()) ? DropdownFactory.lwm(entry.tbh!.Name, entry.tbh!.tbf.Value) : placeholderText);
+				pluginWeb_Property.TextValue = ((!entry.dky()) ? DropdownFactory.CreateLabel(entry.tbh!.Name, entry.tbh!.tbf.Value) : placeholderText);
 			}
 		}
 	}
@@ -282,7 +282,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 		}
 		// GetValueOrDefault gives 0 when tbf is unset, unlike the Value read in
 		// PopulateProperties.
-		pp.TextValue = DropdownFactory.lwm(item.tbh.Name, item.tbh.tbf.GetValueOrDefault());
+		pp.TextValue = DropdownFactory.CreateLabel(item.tbh.Name, item.tbh.tbf.GetValueOrDefault());
 		if (item.dku())
 		{
 			pp.AdditionalText = additionalText;
@@ -292,7 +292,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 
 	public override string GetPropertyText(PluginWeb_File file)
 	{
-		PluginWeb_Property pluginWeb_Property = gcw(file);
+		PluginWeb_Property pluginWeb_Property = GetProperty(file);
 		if (pluginWeb_Property == null)
 		{
 			return string.Empty;
