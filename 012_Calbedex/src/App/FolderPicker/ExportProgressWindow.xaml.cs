@@ -42,7 +42,7 @@ namespace App.FolderPicker
             InitializeComponent();
 
             DataContext = new ExportViewModel();
-            GetViewModel().CalbedexLogo = ImageLoader.nyd(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556164859));
+            GetViewModel().CalbedexLogo = ImageLoader.LoadBitmapResourceSource(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556164859));
             // In the designer the status list is filled with fixed sample rows so the item
             // template can be previewed; at run time the list stays empty until ShowJob is called.
             if (DesignerProperties.GetIsInDesignMode(this))
@@ -50,11 +50,11 @@ namespace App.FolderPicker
 
                 List = new List<StatusItem>
                             {
-                                new StatusItem { IconPath = ImageLoader.nyd(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125338)), Status = StringDecoder.huy(-1556125298) },
-                                new StatusItem { IconPath = ImageLoader.nyd(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125338)), Status = StringDecoder.huy(-1556125298), ShowDetail = true },
-                                new StatusItem { IconPath = ImageLoader.nyd(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125254)), Status = StringDecoder.huy(-1556125273) },
-                                new StatusItem { IconPath = ImageLoader.nyd(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125254)), Status = StringDecoder.huy(-1556125215) },
-                                new StatusItem { IconPath = ImageLoader.nyd(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125254)), Status = StringDecoder.huy(-1556125603) },
+                                new StatusItem { IconPath = ImageLoader.LoadBitmapResourceSource(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125338)), Status = StringDecoder.huy(-1556125298) },
+                                new StatusItem { IconPath = ImageLoader.LoadBitmapResourceSource(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125338)), Status = StringDecoder.huy(-1556125298), ShowDetail = true },
+                                new StatusItem { IconPath = ImageLoader.LoadBitmapResourceSource(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125254)), Status = StringDecoder.huy(-1556125273) },
+                                new StatusItem { IconPath = ImageLoader.LoadBitmapResourceSource(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125254)), Status = StringDecoder.huy(-1556125215) },
+                                new StatusItem { IconPath = ImageLoader.LoadBitmapResourceSource(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125254)), Status = StringDecoder.huy(-1556125603) },
                             };
             }
             _modelInfo = modelInfo;
@@ -102,12 +102,12 @@ namespace App.FolderPicker
                                 // Comparing with the previous tick's stage means each log line is
                                 // written once per change of stage, not on every poll.
                                 if (_modelState != client.Status)
-                                    Logger.fwy($"{StringDecoder.huy(-1556126585)}{ident}", null);
+                                    Logger.Info($"{StringDecoder.huy(-1556126585)}{ident}", null);
                                 break;
                             case ExportStage.ProcessingPreview:
                                 GetViewModel().ProcessingText = StringDecoder.huy(-1556125508);
                                 if (_modelState != client.Status)
-                                    Logger.fwy($"{StringDecoder.huy(-1556126497)}{ident}", null);
+                                    Logger.Info($"{StringDecoder.huy(-1556126497)}{ident}", null);
                                 break;
                             case ExportStage.ProcessingFull:
                                 GetViewModel().ProcessingText = StringDecoder.huy(-1556125531);
@@ -129,7 +129,7 @@ namespace App.FolderPicker
                             GetViewModel().Processing = false;
                             GetViewModel().PreviewReady = true;
                             if (_modelState != client.Status)
-                                Logger.fwy($"{StringDecoder.huy(-1556125897)}{ident}", null);
+                                Logger.Info($"{StringDecoder.huy(-1556125897)}{ident}", null);
                         }
                         // Recorded after the checks above, so those checks compare against the
                         // previous tick's stage.
@@ -253,23 +253,23 @@ namespace App.FolderPicker
             // icon, then the current step, then any step with detail, then the default.
             if (!hasDetail && isFinished)
             {
-                return ImageLoader.nyd(
+                return ImageLoader.LoadBitmapResourceSource(
                     System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125338));
             }
 
             if (v.iyn != null && v.iyn.LastOrDefault() == field)
             {
-                return ImageLoader.nyd(
+                return ImageLoader.LoadBitmapResourceSource(
                     System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556125254));
             }
 
             if (hasDetail)
             {
-                return ImageLoader.nyd(
+                return ImageLoader.LoadBitmapResourceSource(
                     System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556126115));
             }
 
-            return ImageLoader.nyd(
+            return ImageLoader.LoadBitmapResourceSource(
                 System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556126139));
         }
 

@@ -23,7 +23,7 @@ namespace App.FolderPicker
 
             DataContext = new WizardViewModel();
 
-            GetViewModel().CalbedexLogo = ImageLoader.nyd(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556164859));
+            GetViewModel().CalbedexLogo = ImageLoader.LoadBitmapResourceSource(System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556164859));
 
             //capture event from pages
             if (!DesignerProperties.GetIsInDesignMode(this))

@@ -22,7 +22,7 @@ namespace App.FolderPicker {
             // The view-model must be set before the next line, because GetViewModel casts
             // DataContext and would return null otherwise.
             this.SetViewModel(new ExportWizardWindow.WizardViewModel());
-            this.GetViewModel().CalbedexLogo = ImageLoader.nyd(global::System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556164859));
+            this.GetViewModel().CalbedexLogo = ImageLoader.LoadBitmapResourceSource(global::System.Reflection.Assembly.GetExecutingAssembly(), StringDecoder.huy(-1556164859));
             // In the designer the navigator handlers are not hooked up, so no navigator state is
             // read there.
             if ((global::System.ComponentModel.DesignerProperties.GetIsInDesignMode(this) == false)) {
