@@ -186,37 +186,37 @@ internal static class ValidationExtensions
     public static IRuleBuilderOptionsConditions<T, BoxCadProperty> WithBlvValidation<T>(this IRuleBuilder<T, BoxCadProperty> ruleBuilder)
     {
         // A null property passes without failures. Every check runs, so one property can collect
-        // several failures, each message built around pun().
+        // several failures, each message built around GetKeyValue3().
         return ruleBuilder.Custom((property, context) =>
         {
             if (property == null)
             {
                 return;
             }
-            if (!string.IsNullOrEmpty(property.puf()))
+            if (!string.IsNullOrEmpty(property.GetTextValue()))
             {
-                context.AddFailure(ResourceStrings.lvj(-1597503510) + property.pun() + ResourceStrings.lvj(-1597503718));
+                context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetKeyValue3() + ResourceStrings.lvj(-1597503718));
             }
-            // The checks on puj() members run only when puj() is not null; a null puj() adds no
+            // The checks on GetDropdown() members run only when GetDropdown() is not null; a null GetDropdown() adds no
             // failures.
-            if (property.puj() != null)
+            if (property.GetDropdown() != null)
             {
-                if (!string.IsNullOrEmpty(property.puj().Value))
+                if (!string.IsNullOrEmpty(property.GetDropdown().Value))
                 {
-                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.pun() + ResourceStrings.lvj(-1597503675));
+                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetKeyValue3() + ResourceStrings.lvj(-1597503675));
                 }
-                if (!string.IsNullOrEmpty(property.puj().SelectedKey))
+                if (!string.IsNullOrEmpty(property.GetDropdown().SelectedKey))
                 {
-                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.pun() + ResourceStrings.lvj(-1597503840));
+                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetKeyValue3() + ResourceStrings.lvj(-1597503840));
                 }
-                if (property.puj().SelectedEntry != null)
+                if (property.GetDropdown().SelectedEntry != null)
                 {
-                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.pun() + ResourceStrings.lvj(-1597503977));
+                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetKeyValue3() + ResourceStrings.lvj(-1597503977));
                 }
             }
-            if (property.puh().HasValue)
+            if (property.GetDateValue().HasValue)
             {
-                context.AddFailure(ResourceStrings.lvj(-1597503510) + property.pun() + ResourceStrings.lvj(-1597503928));
+                context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetKeyValue3() + ResourceStrings.lvj(-1597503928));
             }
         });
     }
@@ -235,23 +235,23 @@ internal static class ValidationExtensions
             {
                 context.AddFailure(ResourceStrings.lvj(-1597505118));
             }
-            if (string.IsNullOrEmpty(spec.rkq()))
+            if (string.IsNullOrEmpty(spec.GetNotes()))
             {
                 context.AddFailure(spec.uyb + ResourceStrings.lvj(-1597505052));
             }
-            // The three numeric checks apply only when rkq() is set and differs from the one value
+            // The three numeric checks apply only when GetNotes() is set and differs from the one value
             // named here. A null or zero value fails each check.
-            if (!string.IsNullOrEmpty(spec.rkq()) && spec.rkq() != ResourceStrings.lvj(-1597488244))
+            if (!string.IsNullOrEmpty(spec.GetNotes()) && spec.GetNotes() != ResourceStrings.lvj(-1597488244))
             {
                 if (!spec.uyd.HasValue || spec.uyd.Value == 0)
                 {
                     context.AddFailure(spec.uyb + ResourceStrings.lvj(-1597505194));
                 }
-                if (!spec.__n16f2bfc6c16fe31691a1ac8e().HasValue || spec.__n16f2bfc6c16fe31691a1ac8e().Value == 0)
+                if (!spec.GetUserSiteId().HasValue || spec.GetUserSiteId().Value == 0)
                 {
                     context.AddFailure(spec.uyb + ResourceStrings.lvj(-1597505368));
                 }
-                if (!spec.rkn().HasValue || spec.rkn().Value == 0)
+                if (!spec.GetEndDate().HasValue || spec.GetEndDate().Value == 0)
                 {
                     context.AddFailure(spec.uyb + ResourceStrings.lvj(-1597505502));
                 }
