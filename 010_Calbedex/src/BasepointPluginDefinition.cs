@@ -18,21 +18,21 @@ internal sealed class BasepointPluginDefinition : ISourceProvider
 	public UploadRequest GetSource()
 	{
 		UploadRequest request = new UploadRequest();
-		request.ekl(ResourceStrings.pjw(-833986701));
-		request.ekn(350);
-		request.ekr(450);
-		request.ekp(300);
-		request.ekt(400);
-		request.elj(context.sih());
+		request.SetName(ResourceStrings.pjw(-833986701));
+		request.SetWidth(350);
+		request.SetLeft(450);
+		request.SetHeight(300);
+		request.SetTop(400);
+		request.SetHandle(context.GetWindowHandle());
 		List<ModuleCommandSet> list = new List<ModuleCommandSet>
 		{
 			new BasepointSelectorCommands(this)
 		};
 		// The dialog address is built from the context's base address plus fixed segments; Uri
 		// parsing throws if the joined text is not an absolute URI.
-		string baseUrl = context.__n143e5444c924fd546d44481c() + ResourceStrings.pjw(-833949420);
-		request.elb(new Uri(string.Join(ResourceStrings.pjw(-833950168), baseUrl, ResourceStrings.pjw(-833986726))).ToString());
-		request.eld(list);
+		string baseUrl = context.GetSessionId() + ResourceStrings.pjw(-833949420);
+		request.SetDescription(new Uri(string.Join(ResourceStrings.pjw(-833950168), baseUrl, ResourceStrings.pjw(-833986726))).ToString());
+		request.SetLayers(list);
 		// Passed by ref after the request already holds the list, so if it is replaced, the
 		// request keeps the original list.
 		context.AddCommands(ref list);
@@ -41,7 +41,7 @@ internal sealed class BasepointPluginDefinition : ISourceProvider
 
 	public PluginWeb_Basepoint GetSelectedBasepoint()
 	{
-		IDrawingElement element = session.kom();
+		IDrawingElement element = session.GetSelectedItem();
 		if (element == null)
 		{
 			return null;
@@ -51,7 +51,7 @@ internal sealed class BasepointPluginDefinition : ISourceProvider
 
 	public PluginWeb_Basepoint GetDefaultBasepoint()
 	{
-		IDrawingElement element = session.kon();
+		IDrawingElement element = session.GetMatchedItem();
 		if (element == null)
 		{
 			return null;
@@ -63,7 +63,7 @@ internal sealed class BasepointPluginDefinition : ISourceProvider
 	{
 		BasepointEntry entry = null;
 		List<PluginWeb_Basepoint> list = new List<PluginWeb_Basepoint>();
-		foreach (BasepointEntry item in context.pbd().cvl())
+		foreach (BasepointEntry item in context.GetSession2().GetSections())
 		{
 			entry = item;
 			// Null entries are skipped here and in FindBasepoint, so the web list and lookups stay
@@ -85,7 +85,7 @@ internal sealed class BasepointPluginDefinition : ISourceProvider
 	{
 		// Matches only on Guid against the id the web side sent; returns null if the point is no
 		// longer present.
-		return context.pbd().cvl().Find((BasepointEntry o) => o != null && o.Guid == e.Id);
+		return context.GetSession2().GetSections().Find((BasepointEntry o) => o != null && o.Guid == e.Id);
 	}
 
 	public void SelectBasepoint(PluginWeb_Basepoint e)
@@ -98,7 +98,7 @@ internal sealed class BasepointPluginDefinition : ISourceProvider
 		}
 		else
 		{
-			session.kos(entry);
+			session.SetItem(entry);
 		}
 	}
 }
