@@ -11,7 +11,7 @@ internal static class DropdownExtensions
 {
     public static void AddEntry(this BoxPropertyDropdown dropdown, string key, string text, string description, string value)
     {
-        dropdown.Entries.Add(pp.gcg(key, text, description, value, 0, null));
+        dropdown.Entries.Add(pp.CreateDropdownEntry(key, text, description, value, 0, null));
     }
 
     /// <summary>
@@ -28,12 +28,12 @@ internal static class DropdownExtensions
         {
             b = p;
 
-            s.Add(pp.gcg(b.GetHashCode().ToString(), b, null, b, 0, null));
+            s.Add(pp.CreateDropdownEntry(b.GetHashCode().ToString(), b, null, b, 0, null));
         }
 
 
         var f = new BoxPropertyDropdown();
-        px.gcy(f, s);
+        px.PopulateEntries(f, s);
         // Only falls back to the first entry when nothing is selected after the entries are
         // assigned; with no values this stays null.
         f.SelectedEntry = f.SelectedEntry ?? s.FirstOrDefault();
@@ -58,13 +58,13 @@ internal static class DropdownExtensions
             {
                 b = p;
 
-                s.Add(pp.gcg(b.GetHashCode().ToString(), b.Name, null, b.Guid, 0, null));
+                s.Add(pp.CreateDropdownEntry(b.GetHashCode().ToString(), b.Name, null, b.Guid, 0, null));
             }
         }
         
 
         var f = new BoxPropertyDropdown();
-        px.gcy(f, s);
+        px.PopulateEntries(f, s);
         f.SelectedEntry = f.SelectedEntry ?? s.FirstOrDefault();
 
         return f;
@@ -79,19 +79,19 @@ internal static class DropdownExtensions
         {
             b = p;
 
-            s.Add(pp.gcg(b.GetHashCode().ToString(), b.Name, null, b.nfu(), 0, null));
+            s.Add(pp.CreateDropdownEntry(b.GetHashCode().ToString(), b.Name, null, b.GetTitle(), 0, null));
         }
 
         var f = new BoxPropertyDropdown();
-        px.gcy(f, s);
+        px.PopulateEntries(f, s);
         f.SelectedEntry = f.SelectedEntry ?? s.FirstOrDefault();
 
         return f;
     }
 
     /// <summary>
-    /// Entry keys are derived from the value returned by spn, not from the object hash, so two
-    /// items with the same spn result share a key.
+    /// Entry keys are derived from the value returned by GetCode, not from the object hash, so two
+    /// items with the same GetCode result share a key.
     /// </summary>
     public static BoxPropertyDropdown CreateDropdownFromValues(List<byz> values)
     {
@@ -102,16 +102,16 @@ internal static class DropdownExtensions
         {
             b = p;
 
-            string text = b.spl();
-            double? num = b.spp();
-            // num.Value throws InvalidOperationException when spp returns null, which aborts the
+            string text = b.GetName();
+            double? num = b.GetScale();
+            // num.Value throws InvalidOperationException when GetScale returns null, which aborts the
             // whole dropdown.
             string name = FormatLabel(text, num.Value);
-            s.Add(pp.gcg(DropdownFactory.gkz(b.spn()).ToString(), name, null, b.spn(), 0, null));
+            s.Add(pp.CreateDropdownEntry(DropdownFactory.GetStableHash(b.GetCode()).ToString(), name, null, b.GetCode(), 0, null));
         }
 
         var f = new BoxPropertyDropdown();
-        px.gcy(f, s);
+        px.PopulateEntries(f, s);
         f.SelectedEntry = f.SelectedEntry ?? s.FirstOrDefault();
 
         return f;
