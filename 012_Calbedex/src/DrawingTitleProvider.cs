@@ -34,7 +34,7 @@ internal sealed class DrawingTitleProvider : PropertyProviderBase
     {
         // The length limit depends on a feature flag: 425 characters when it is set, 225
         // otherwise.
-        return !FeatureFlags.fyb() ? 225 : 425;
+        return !FeatureFlags.IsEnabled() ? 225 : 425;
     }
 
     public override int SortOrder()
@@ -92,11 +92,11 @@ internal sealed class DrawingTitleProvider : PropertyProviderBase
     {
         // Server titles are looked up once for the whole batch, keyed by native file GUID, and
         // then matched per file below.
-        var titles = PropertyBuilder.pua(context, PropertyDefinitionKey(), files);
+        var titles = PropertyBuilder.GetFileMasterList(context, PropertyDefinitionKey(), files);
         foreach (var file in files)
         {
             string formattedTitle = null;
-            var property = jtb(file);
+            var property = GetProperty(file);
             // Files with no title property are skipped without logging.
             if (property == null) continue;
 
@@ -128,7 +128,7 @@ internal sealed class DrawingTitleProvider : PropertyProviderBase
             {
                 // A failure is logged and the loop moves on, so one bad file never stops the rest
                 // of the batch.
-                Logger.gob(StringTable.gfn(-1738745518), ex);
+                Logger.Error(StringTable.gfn(-1738745518), ex);
             }
         }
     }
@@ -138,7 +138,7 @@ internal sealed class DrawingTitleProvider : PropertyProviderBase
     {
         // A feature flag picks which name to compare against: the existing BIM title when set, the
         // native CAD name otherwise.
-        var namExcludeFormatted = PathHelper.dfa(FeatureFlags.fxq() ? existingBimTitle : nativeCadName);
+        var namExcludeFormatted = PathHelper.dfa(FeatureFlags.IsBimTitleOverrideEnabled() ? existingBimTitle : nativeCadName);
         // The alternative name is shown only when it differs from the formatted title; an
         // identical name yields an empty string.
         return PathHelper.dfa(title) == namExcludeFormatted ? string.Empty : namExcludeFormatted;
@@ -156,7 +156,7 @@ internal sealed class DrawingTitleProvider : PropertyProviderBase
         // Models are accepted without any change to their title.
         if (file.IsModel()) return true;
         var value = Convert.ToString(newValue);
-        var prop = jtb(file);
+        var prop = GetProperty(file);
         if (prop == null) return false;
         
         // A null or empty edit means reset, not an empty title.
@@ -178,7 +178,7 @@ internal sealed class DrawingTitleProvider : PropertyProviderBase
         if (property == null) return;
         // With the flag set, or with no existing BIM title, the default is the native CAD name;
         // otherwise the existing BIM title is used.
-        var title = PathHelper.dfa(FeatureFlags.fxq() || string.IsNullOrEmpty(file.ExistingBimTitle)
+        var title = PathHelper.dfa(FeatureFlags.IsBimTitleOverrideEnabled() || string.IsNullOrEmpty(file.ExistingBimTitle)
             ? file.NativeCadName
             : file.ExistingBimTitle);
         file.Title = title;
@@ -188,12 +188,12 @@ internal sealed class DrawingTitleProvider : PropertyProviderBase
 
     public override string GetPropertyText(PluginWeb_File file)
     {
-        var property = jtb(file);
+        var property = GetProperty(file);
 
         if (property != null) return property.TextValue;
 
         // A missing property is logged with the file GUID, and callers receive null.
-        Logger.goe(string.Concat(StringTable.gfn(-1738745133), file.NativeFileGuid, StringTable.gfn(-1738745595)), null);
+        Logger.Warning(string.Concat(StringTable.gfn(-1738745133), file.NativeFileGuid, StringTable.gfn(-1738745595)), null);
         return null;
     }
 
