@@ -58,7 +58,7 @@ internal sealed class DrawingPropertyProvider : PropertyProviderBase
         foreach (var pluginWebFile in pluginWebDrawings)
         {
             // Find the PluginWeb_Property object
-            var pluginWeb_Property = jtb(pluginWebFile);
+            var pluginWeb_Property = GetProperty(pluginWebFile);
 
             // Files that do not carry this property are left unchanged.
             if (pluginWeb_Property is null) continue;
@@ -91,7 +91,7 @@ internal sealed class DrawingPropertyProvider : PropertyProviderBase
 
     public override string ReadTextValue(PluginWeb_File webFile)
     {
-        var pluginWeb_Property = jtb(webFile);
+        var pluginWeb_Property = GetProperty(webFile);
         // A file without this property reads as an empty string rather than null.
         return pluginWeb_Property != null ? pluginWeb_Property.TextValue : string.Empty;
     }

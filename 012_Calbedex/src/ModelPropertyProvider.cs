@@ -95,7 +95,7 @@ internal sealed class ModelPropertyProvider : PropertyProviderBase
 
     public override string ReadTextValue(PluginWeb_File webFile)
     {
-        var pluginWeb_Property = jtb(webFile);
+        var pluginWeb_Property = GetProperty(webFile);
         // A file without this property reads as an empty string rather than null.
         return pluginWeb_Property != null ? pluginWeb_Property.TextValue : string.Empty;
     }
