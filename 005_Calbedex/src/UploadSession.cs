@@ -5,24 +5,24 @@ internal sealed class UploadSession : ServiceHost
 	private ProjectContext projectContext;
 
 	/// <summary>
-	/// Created on first use from ndt() and reused for the rest of the session.
+	/// Created on first use from GetSession() and reused for the rest of the session.
 	/// </summary>
 	private ProjectContext GetProjectContext()
 	{
 		if (projectContext == null)
 		{
-			projectContext = new ProjectContext(ndt());
+			projectContext = new ProjectContext(GetSession());
 		}
 		return projectContext;
 	}
 
 	protected override CommandBundle RunUpload()
 	{
-		using (MessageBoxHelper.lox().GetOrOpenDocument(LocalizedStrings.ewm))
+		using (MessageBoxHelper.GetService().GetOrOpenDocument(LocalizedStrings.ewm))
 		{
-			// OnViewModeSelected is the callback for the chosen view mode, and the value nlg
+			// OnViewModeSelected is the callback for the chosen view mode, and the value CreateWebView
 			// returns becomes the bundle's Target.
-			afi target = GetProjectContext().nlg(new Action<ViewMode>(OnViewModeSelected));
+			afi target = GetProjectContext().CreateWebView(new Action<ViewMode>(OnViewModeSelected));
 			CommandBundle result = default(CommandBundle);
 			result.Target = target;
 			return result;
@@ -34,8 +34,8 @@ internal sealed class UploadSession : ServiceHost
 		UploadRunner runner = new UploadRunner();
 		runner.Owner = this;
 		runner.Item = viewMode;
-		// If nlh rejects the chosen view mode, nothing is scheduled.
-		if (!GetProjectContext().nlh(runner.Item))
+		// If HandleSelection rejects the chosen view mode, nothing is scheduled.
+		if (!GetProjectContext().HandleSelection(runner.Item))
 		{
 			return;
 		}
@@ -44,23 +44,23 @@ internal sealed class UploadSession : ServiceHost
 
 	protected override bool CanRun()
 	{
-		return MessageBoxHelper.low().GetCredentials() != null;
+		return MessageBoxHelper.GetServiceInfo().GetCredentials() != null;
 	}
 
 	protected override void Start()
 	{
 		abh.hwy(new Action(delegate
 		{
-			ndh().AddSessionEndedHandler(new EventHandler(OnSessionEnded));
-			ErrorLogger.rbu(StringLookup.sof(-603260290), null);
-			ndj().Attach(ndh());
+			GetView().AddSessionEndedHandler(new EventHandler(OnSessionEnded));
+			ErrorLogger.LogDebug(StringLookup.sof(-603260290), null);
+			GetFactory().Attach(GetView());
 		}), null);
 	}
 
 	protected override void OnBeforeClose()
 	{
-		ndj().Start();
-		ndp();
+		GetFactory().Start();
+		Close2();
 	}
 
 	protected override void Cleanup()
@@ -72,16 +72,16 @@ internal sealed class UploadSession : ServiceHost
 	}
 
 	/// <summary>
-	/// The handler removes itself, so it runs at most once per subscription before ndp() is called.
+	/// The handler removes itself, so it runs at most once per subscription before Close2() is called.
 	/// </summary>
 	private void OnSessionEnded(object sender, EventArgs e)
 	{
-		ErrorLogger.rbu(StringLookup.sof(-603286610), null);
-		if (ndh() != null)
+		ErrorLogger.LogDebug(StringLookup.sof(-603286610), null);
+		if (GetView() != null)
 		{
-			ndh().RemoveSessionEndedHandler(new EventHandler(OnSessionEnded));
+			GetView().RemoveSessionEndedHandler(new EventHandler(OnSessionEnded));
 		}
-		ndp();
+		Close2();
 	}
 
 	private sealed class UploadRunner
@@ -94,13 +94,13 @@ internal sealed class UploadSession : ServiceHost
 		{
 			try
 			{
-				Owner.ndt().__n0b8ec358451d4f3d28026018(Item);
+				Owner.GetSession().__n0b8ec358451d4f3d28026018(Item);
 			}
 			catch (Exception exception)
 			{
 				// The log line includes the view mode's usr, or nothing when Item is null.
 				// Returning here means the finishing step runs only after a successful upload.
-				ErrorLogger.rbx(StringLookup.sof(-603286723) + ((Item == null) ? null : Item.usr) + StringLookup.sof(-603286545) + exception.Message, exception);
+				ErrorLogger.LogError(StringLookup.sof(-603286723) + ((Item == null) ? null : Item.usr) + StringLookup.sof(-603286545) + exception.Message, exception);
 				return;
 			}
 			Owner.OnBeforeClose();
