@@ -561,10 +561,10 @@ internal sealed class FeedReader
         BoundingBoxInfo info = new BoundingBoxInfo
         {
             Code = vendor,
-            MinX = bounds.hop(),
-            MinY = bounds.hor(),
-            MaxY = bounds.hot(),
-            MaxX = bounds.hov(),
+            MinX = bounds.GetValueA(),
+            MinY = bounds.GetValueB(),
+            MaxY = bounds.GetValueC(),
+            MaxX = bounds.GetValueD(),
             Elevation = elevation
         };
         XElement transform = element.Element(CurrentNamespace + StringTable.qlt(-1170402671));
@@ -602,10 +602,10 @@ internal sealed class FeedReader
             return null;
         }
         Bounds result = new Bounds();
-        result.hoq(double.Parse(firstElement.Value, NumberStyles.Any, cultureInfo));
-        result.hos(double.Parse(secondElement.Value, NumberStyles.Any, cultureInfo));
-        result.how(double.Parse(thirdElement.Value, NumberStyles.Any, cultureInfo));
-        result.hou(double.Parse(fourthElement.Value, NumberStyles.Any, cultureInfo));
+        result.SetValueA(double.Parse(firstElement.Value, NumberStyles.Any, cultureInfo));
+        result.SetValueB(double.Parse(secondElement.Value, NumberStyles.Any, cultureInfo));
+        result.SetValueD(double.Parse(thirdElement.Value, NumberStyles.Any, cultureInfo));
+        result.SetValueC(double.Parse(fourthElement.Value, NumberStyles.Any, cultureInfo));
         return result;
     }
 
@@ -627,10 +627,10 @@ internal sealed class FeedReader
         // Corners may come in any order and are normalised so that min is at most max. For
         // example, x1=5 and x2=2 give min 2 and max 5. A missing or unparsable attribute counts as
         // 0.
-        result.hoq(Math.Min(x1, x2));
-        result.hos(Math.Max(x1, x2));
-        result.hou(Math.Max(y1, y2));
-        result.how(Math.Min(y1, y2));
+        result.SetValueA(Math.Min(x1, x2));
+        result.SetValueB(Math.Max(x1, x2));
+        result.SetValueC(Math.Max(y1, y2));
+        result.SetValueD(Math.Min(y1, y2));
         return result;
     }
 
