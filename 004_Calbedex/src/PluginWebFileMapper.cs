@@ -19,17 +19,17 @@ internal sealed class PluginWebFileMapper : FileUploadMapper<SourceFile, BimMode
 		pluginWeb_File.FileAssetType = ViewKind.Model;
 		bool roomsExport;
 		// With the flag on, rooms export is always enabled even when the file has no entries from
-		// qpt; the count is still reported.
-		if (!FeatureFlags.psw())
+		// GetTags; the count is still reported.
+		if (!FeatureFlags.IsFacilityProject())
 		{
-			roomsExport = newFileRevision.qpt().Count > 0;
+			roomsExport = newFileRevision.GetTags().Count > 0;
 		}
 		else
 		{
 			roomsExport = true;
 		}
 
-		pluginWeb_File.RoomsExport = new KeyValueBooleanNumber(roomsExport, newFileRevision.qpt().Count);
+		pluginWeb_File.RoomsExport = new KeyValueBooleanNumber(roomsExport, newFileRevision.GetTags().Count);
 		pluginWeb_File.PreviewSelections = CreatePreviewSelections(newFileRevision);
 		return pluginWeb_File;
 	}
@@ -42,19 +42,19 @@ internal sealed class PluginWebFileMapper : FileUploadMapper<SourceFile, BimMode
 	public override void ApplyInput(PluginWeb_File dto, BimModel model)
 	{
 		dto.FileMappingState = FileMappingState.MappedToExisting;
-		dto.BuildingModelExternalId = model.szf();
-		dto.BuildingModelId = (EntityId)model.szh();
+		dto.BuildingModelExternalId = model.GetTitle();
+		dto.BuildingModelId = (EntityId)model.GetLength();
 		PluginWeb_File pluginWeb_File = dto;
 		// The model time is converted to local time before formatting, so the shown date follows
 		// the user's machine zone.
-		DateTime dateTime = model.szl().ToLocalTime();
+		DateTime dateTime = model.GetCreatedAt().ToLocalTime();
 		pluginWeb_File.LastUpload = dateTime.ToString(StringTable.qlt(-1170391065));
-		dto.ExistingBimTitle = model.szj();
+		dto.ExistingBimTitle = model.GetDescription();
 	}
 
 	private static string GetCheckedFileName(string temporaryFilePath)
 	{
-		string name = AppPaths.ozl(temporaryFilePath);
+		string name = AppPaths.SanitizeFileName(temporaryFilePath);
 		return AppendExtension(name, temporaryFilePath);
 	}
 
@@ -65,7 +65,7 @@ internal sealed class PluginWebFileMapper : FileUploadMapper<SourceFile, BimMode
 	private static string AppendExtension(string name, string fileName)
 	{
 		string extension = Path.GetExtension(fileName);
-		name = AppPaths.ozk(name);
+		name = AppPaths.StripKnownSuffix(name);
 		if (name != null)
 		{
 			// EndsWith here is culture-sensitive and case-sensitive, so a differently cased
@@ -84,7 +84,7 @@ internal sealed class PluginWebFileMapper : FileUploadMapper<SourceFile, BimMode
 		List<PluginWeb_PreviewSelection> list = new List<PluginWeb_PreviewSelection>();
 		// Same condition as rooms export in CreateFile, so a preview selection appears exactly
 		// when rooms export is on.
-		if (FeatureFlags.psw() || fileRevision.qpt().Any())
+		if (FeatureFlags.IsFacilityProject() || fileRevision.GetTags().Any())
 		{
 			PluginWeb_PreviewSelection previewSelection = new PluginWeb_PreviewSelection();
 			previewSelection.Id = (PreviewSelectionId)1;
