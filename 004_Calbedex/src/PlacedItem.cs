@@ -87,13 +87,13 @@ internal class PlacedItem : Element2
 	/// </summary>
 	public override void RotateAround(double zAngle, Point2D3 origin)
 	{
-		StartPoint.uvo = StartPoint.uvo.phz(zAngle, origin);
-		EndPoint.uvo = EndPoint.uvo.phz(zAngle, origin);
+		StartPoint.uvo = StartPoint.uvo.RotatedAround(zAngle, origin);
+		EndPoint.uvo = EndPoint.uvo.RotatedAround(zAngle, origin);
 	}
 
 	public override void Accept(BoundingBox2 writer)
 	{
-		writer.rvq(StartPoint.uvo);
+		writer.Expand(StartPoint.uvo);
 	}
 
 	public override void CollectGeometry(ref List<Point2D3> points, ref List<int> invIds, BoundingBox2 reader)
@@ -114,7 +114,7 @@ internal class PlacedItem : Element2
 	{
 		// Masking with 0xF0F0F0 keeps just the high nibble of each of the low three bytes of the
 		// hash.
-		int invId = bef.ofu(parts[2] + parts[3] + parts[5] + parts[6] + parts[8]) & 0xF0F0F0;
+		int invId = bef.ComputeHash(parts[2] + parts[3] + parts[5] + parts[6] + parts[8]) & 0xF0F0F0;
 		// The mirror flag is any value above zero. int.Parse here uses the current culture, unlike
 		// the other fields.
 		return new PlacedItem(parts[1], new Point2D3((double)float.Parse(parts[2], (System.IFormatProvider)Formats.eqt), (double)float.Parse(parts[3], (System.IFormatProvider)Formats.eqt)), int.Parse(parts[4]) > 0, new Vector3(double.Parse(parts[5], (System.IFormatProvider)Formats.eqt), double.Parse(parts[6], (System.IFormatProvider)Formats.eqt), double.Parse(parts[7], (System.IFormatProvider)Formats.eqt)), new Vector3(double.Parse(parts[8], (System.IFormatProvider)Formats.eqt), double.Parse(parts[9], (System.IFormatProvider)Formats.eqt), double.Parse(parts[10], (System.IFormatProvider)Formats.eqt)), invId);
@@ -125,13 +125,13 @@ internal class PlacedItem : Element2
 	/// </summary>
 	public override XElement ToXElement(bool writeLog, int digitCnt = 5)
 	{
-		string format = Element2.sqj(digitCnt);
+		string format = Element2.IndentString(digitCnt);
 		return new XElement(StringTable.qlt(-1170412293), new object[]
 		{
 			new XAttribute(StringTable.qlt(-1170412340), Name),
-			new XAttribute(StringTable.qlt(-1170401811), StartPoint.rbn(format)),
-			new XAttribute(StringTable.qlt(-1170412321), EndPoint.rbn(format)),
-			new XAttribute(StringTable.qlt(-1170399216), Position.pgz(format)),
+			new XAttribute(StringTable.qlt(-1170401811), StartPoint.Format(format)),
+			new XAttribute(StringTable.qlt(-1170412321), EndPoint.Format(format)),
+			new XAttribute(StringTable.qlt(-1170399216), Position.Format(format)),
 			new XAttribute(StringTable.qlt(-1170412334), IsMirrored.ToString()),
 			writeLog ? new XAttribute(StringTable.qlt(-1170418461), sqb.ToString()) : null
 		});
@@ -143,7 +143,7 @@ internal class PlacedItem : Element2
 	/// </summary>
 	internal static PlacedItem FromXml(XElement element)
 	{
-		PlacedItem item = new PlacedItem(element.Attribute(StringTable.qlt(-1170412340)).Value, Point2D3.pie(element.Attribute(StringTable.qlt(-1170399216)).Value), bool.Parse(element.Attribute(StringTable.qlt(-1170412334)).Value), Vector3.rdp(element.Attribute(StringTable.qlt(-1170401811)).Value), Vector3.rdp(element.Attribute(StringTable.qlt(-1170412321)).Value), 0);
+		PlacedItem item = new PlacedItem(element.Attribute(StringTable.qlt(-1170412340)).Value, Point2D3.Parse(element.Attribute(StringTable.qlt(-1170399216)).Value), bool.Parse(element.Attribute(StringTable.qlt(-1170412334)).Value), Vector3.Parse(element.Attribute(StringTable.qlt(-1170401811)).Value), Vector3.Parse(element.Attribute(StringTable.qlt(-1170412321)).Value), 0);
 		string value = element.Attribute(StringTable.qlt(-1170412293)).Value;
 		if (value == StringTable.qlt(-1170411740))
 		{

@@ -34,12 +34,12 @@ internal sealed class PointElement : Element2
 
 	public override void RotateAround(double zAngle, Point2D3 origin)
 	{
-		Point = Point.phz(zAngle, origin);
+		Point = Point.RotatedAround(zAngle, origin);
 	}
 
 	public override void Accept(BoundingBox2 writer)
 	{
-		writer.rvq(Point);
+		writer.Expand(Point);
 	}
 
 	public override void CollectGeometry(ref List<Point2D3> points, ref List<int> invIds, BoundingBox2 reader)
@@ -52,10 +52,10 @@ internal sealed class PointElement : Element2
 	/// </summary>
 	public override XElement ToXElement(bool writeLog, int digitCnt = 5)
 	{
-		string format = Element2.sqj(digitCnt);
+		string format = Element2.IndentString(digitCnt);
 		return new XElement(StringTable.qlt(-1170434720), new object[2]
 		{
-			new XAttribute(StringTable.qlt(-1170436826), Point.pgz(format)),
+			new XAttribute(StringTable.qlt(-1170436826), Point.Format(format)),
 			writeLog ? new XAttribute(StringTable.qlt(-1170418461), sqb.ToString()) : null
 		});
 	}
@@ -71,6 +71,6 @@ internal sealed class PointElement : Element2
 	/// </summary>
 	internal static PointElement FromXml(XElement element)
 	{
-		return new PointElement(Point2D3.pie(element.Attribute(StringTable.qlt(-1170436826)).Value));
+		return new PointElement(Point2D3.Parse(element.Attribute(StringTable.qlt(-1170436826)).Value));
 	}
 }
