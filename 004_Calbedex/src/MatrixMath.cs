@@ -6,18 +6,18 @@ internal sealed class MatrixMath
     {
         // When the view direction is within about 18 degrees of vertical (|Y| >= 0.95), the X axis
         // is used as up so the cross product below stays well away from zero.
-        Vector3 direction = (eye - target).rdi();
+        Vector3 direction = (eye - target).Normalize();
         return CreateLookAt(eye, target, direction.Y > -0.95 && direction.Y < 0.95 ? new Vector3(0d, 1d, 0d) : new Vector3(1d, 0d, 0d));
     }
 
     public static Matrix2 CreateLookAt(Vector3 eye, Vector3 target, Vector3 up)
     {
-        Matrix2 result = Matrix2.oap();
-        Vector3 zAxis = (eye - target).rdi();
+        Matrix2 result = Matrix2.Zero();
+        Vector3 zAxis = (eye - target).Normalize();
         // If up is parallel to zAxis the cross product is zero and normalising it gives an invalid
         // axis; callers must avoid this.
-        Vector3 xAxis = Vector3.rdh(up, zAxis).rdi();
-        Vector3 yAxis = Vector3.rdh(zAxis, xAxis);
+        Vector3 xAxis = Vector3.Cross(up, zAxis).Normalize();
+        Vector3 yAxis = Vector3.Cross(zAxis, xAxis);
         result.M11 = xAxis.X;
         result.M12 = yAxis.X;
         result.M13 = zAxis.X;
@@ -32,9 +32,9 @@ internal sealed class MatrixMath
         result.M34 = 0d;
         // The translation row holds negated dot products with the eye, moving the eye to the
         // origin in view space.
-        result.M41 = -xAxis.rdg(eye);
-        result.M42 = -yAxis.rdg(eye);
-        result.M43 = -zAxis.rdg(eye);
+        result.M41 = -xAxis.Dot(eye);
+        result.M42 = -yAxis.Dot(eye);
+        result.M43 = -zAxis.Dot(eye);
         result.M44 = 1d;
         return result;
     }
@@ -57,7 +57,7 @@ internal sealed class MatrixMath
     /// </summary>
     public static Matrix2 CreateFrustum(double aspectRatio, double focalLength, double near, double far)
     {
-        Matrix2 result = Matrix2.oap();
+        Matrix2 result = Matrix2.Zero();
         double top = near * (1d / focalLength);
         double bottom = -top;
         double left = bottom * aspectRatio;
