@@ -19,15 +19,15 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 		: base(stream, leaveOpen: false)
 	{
 		options = opts;
-		sto = opts.luj();
+		Version = opts.SchemaVersion();
 		nameResolver = completedHandler;
 	}
 
 	public override void WriteEpilogue()
 	{
-		// The closing text written here is skipped when ltp() is set. This matches
+		// The closing text written here is skipped when IncludeFileHeader() is set. This matches
 		// WriteServiceContract, which then writes only the header.
-		if (!options.ltp())
+		if (!options.IncludeFileHeader())
 		{
 			str.WriteLine(StringTable.qlt(-1170468817));
 		}
@@ -41,13 +41,13 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 
 	/// <summary>
 	/// Three bodies are built for each schema field: stringBuilder2, stringBuilder3 and
-	/// stringBuilder4. The option flags ltf, ltj and lth then decide which of them reach the
+	/// stringBuilder4. The option flags GenerateSyncMethods, GenerateCallbackMethods and GenerateAsyncMethods then decide which of them reach the
 	/// output, in that fixed order, after the fill section.
 	/// </summary>
 	protected override void WriteServiceContract(string schemaName, IEnumerable<ImportRequest> schemaFields, List<ItemSequence> classOrFills, HashSet<string>? fieldFilter)
 	{
-		// With ltp() set, only the header is written. No contract body follows.
-		if (options.ltp())
+		// With IncludeFileHeader() set, only the header is written. No contract body follows.
+		if (options.IncludeFileHeader())
 		{
 			WriteHeader();
 			return;
@@ -55,7 +55,7 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 		WriteHeader(fieldFilter);
 		StringBuilder stringBuilder = new StringBuilder();
 		schemaName += StringTable.qlt(-1170468803);
-		if (options.ltx())
+		if (options.IncludeSchemaVersion())
 		{
 			stringBuilder.AppendLine(StringTable.qlt(-1170468816) + schemaName + StringTable.qlt(-1170468837));
 		}
@@ -89,7 +89,7 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 			// flag decides whether the return-type fragment text2 is empty. It also suppresses the
 			// extra conversion lines for icf fields further down.
 			bool flag = schemaField.icg.czu() == StringTable.qlt(-1170467987);
-			string text2 = (flag ? string.Empty : (StringTable.qlt(-1170385983) + TypeNames.hnx(schemaField.icg) + StringTable.qlt(-1170417911)));
+			string text2 = (flag ? string.Empty : (StringTable.qlt(-1170385983) + TypeNames.GetName(schemaField.icg) + StringTable.qlt(-1170417911)));
 			stringBuilder2.AppendLine();
 			stringBuilder4.AppendLine();
 			if (options.lul() && nameResolver != null)
@@ -100,20 +100,20 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 				string? text3 = nameResolver.jop(schemaField.icc, num);
 				if (text3 != null)
 				{
-					if (options.lth())
+					if (options.GenerateAsyncMethods())
 					{
 						stringBuilder4.Append(text3);
 					}
-					if (options.ltf())
+					if (options.GenerateSyncMethods())
 					{
 						stringBuilder2.Append(text3);
 					}
 				}
 			}
 			StringBuilder stringBuilder5 = new StringBuilder();
-			stringBuilder2.Append(StringTable.qlt(-1170467998) + ((schemaField.ice || options.ltl()) ? StringTable.qlt(-1170467982) : string.Empty) + TypeNames.hnx(schemaField.icg) + StringTable.qlt(-1170372156) + schemaField.icc + StringTable.qlt(-1170404657));
-			stringBuilder4.Append(StringTable.qlt(-1170468029) + ((schemaField.ice || options.ltl()) ? StringTable.qlt(-1170467982) : string.Empty) + StringTable.qlt(-1170467923) + text2 + StringTable.qlt(-1170372156) + schemaField.icc + StringTable.qlt(-1170467934));
-			stringBuilder3.Append(StringTable.qlt(-1170467915) + ((schemaField.ice || options.ltl()) ? StringTable.qlt(-1170467982) : string.Empty) + StringTable.qlt(-1170467964) + schemaField.icc + StringTable.qlt(-1170404657));
+			stringBuilder2.Append(StringTable.qlt(-1170467998) + ((schemaField.ice || options.ForceVisible()) ? StringTable.qlt(-1170467982) : string.Empty) + TypeNames.GetName(schemaField.icg) + StringTable.qlt(-1170372156) + schemaField.icc + StringTable.qlt(-1170404657));
+			stringBuilder4.Append(StringTable.qlt(-1170468029) + ((schemaField.ice || options.ForceVisible()) ? StringTable.qlt(-1170467982) : string.Empty) + StringTable.qlt(-1170467923) + text2 + StringTable.qlt(-1170372156) + schemaField.icc + StringTable.qlt(-1170467934));
+			stringBuilder3.Append(StringTable.qlt(-1170467915) + ((schemaField.ice || options.ForceVisible()) ? StringTable.qlt(-1170467982) : string.Empty) + StringTable.qlt(-1170467964) + schemaField.icc + StringTable.qlt(-1170404657));
 			// flag2 stays true until the first parameter is written. That way separators go only
 			// between parameters, and later checks can tell whether the parameter list is empty.
 			bool flag2 = true;
@@ -135,10 +135,10 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 				flag2 = false;
 				// The result of this call is not used. The same call is repeated on the following
 				// lines.
-				TypeNames.hnx(field2.nsu);
-				stringBuilder2.Append(TypeNames.hnx(field2.nsu) + StringTable.qlt(-1170372156) + field2.nst);
-				stringBuilder3.Append(TypeNames.hnx(field2.nsu) + StringTable.qlt(-1170372156) + field2.nst);
-				stringBuilder4.Append(TypeNames.hnx(field2.nsu) + StringTable.qlt(-1170372156) + field2.nst);
+				TypeNames.GetName(field2.nsu);
+				stringBuilder2.Append(TypeNames.GetName(field2.nsu) + StringTable.qlt(-1170372156) + field2.nst);
+				stringBuilder3.Append(TypeNames.GetName(field2.nsu) + StringTable.qlt(-1170372156) + field2.nst);
+				stringBuilder4.Append(TypeNames.GetName(field2.nsu) + StringTable.qlt(-1170372156) + field2.nst);
 				stringBuilder5.Append(StringTable.qlt(-1170467873) + (IsSimpleValueField(field2) ? StringTable.qlt(-1170468313) : string.Empty) + StringTable.qlt(-1170468294) + field2.nst + StringTable.qlt(-1170468303) + field2.nst + StringTable.qlt(-1170372074));
 			}
 			// When icj is set, an extra argument is added. Its fragment depends on flag2, so the
@@ -171,29 +171,29 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 				// text5 is a format string that takes the filtering name, the field name and the
 				// per-parameter fragments built in stringBuilder5.
 				string text5 = string.Format(StringTable.qlt(-1170467560), text, schemaField.icc, stringBuilder5);
-				string text6 = (options.ltv() ? StringTable.qlt(-1170467484) : string.Empty);
+				string text6 = (options.UseCancellationToken() ? StringTable.qlt(-1170467484) : string.Empty);
 				if (schemaField.icf)
 				{
 					stringBuilder2.AppendLine(StringTable.qlt(-1170467472) + text5 + StringTable.qlt(-1170467399));
 					stringBuilder4.AppendLine(StringTable.qlt(-1170467408) + text6 + text5 + StringTable.qlt(-1170467399));
 					if (!flag)
 					{
-						stringBuilder2.AppendLine(StringTable.qlt(-1170467378) + TypeNames.hnx(schemaField.icg) + StringTable.qlt(-1170467364) + TypeNames.hnx(schemaField.icg) + StringTable.qlt(-1170467783));
-						stringBuilder4.AppendLine(StringTable.qlt(-1170467378) + TypeNames.hnx(schemaField.icg) + StringTable.qlt(-1170467364) + TypeNames.hnx(schemaField.icg) + StringTable.qlt(-1170467783));
+						stringBuilder2.AppendLine(StringTable.qlt(-1170467378) + TypeNames.GetName(schemaField.icg) + StringTable.qlt(-1170467364) + TypeNames.GetName(schemaField.icg) + StringTable.qlt(-1170467783));
+						stringBuilder4.AppendLine(StringTable.qlt(-1170467378) + TypeNames.GetName(schemaField.icg) + StringTable.qlt(-1170467364) + TypeNames.GetName(schemaField.icg) + StringTable.qlt(-1170467783));
 					}
 				}
 				else
 				{
 					stringBuilder2.AppendLine(StringTable.qlt(-1170467763) + text5 + StringTable.qlt(-1170385483));
 					stringBuilder4.AppendLine(StringTable.qlt(-1170467763) + text5 + StringTable.qlt(-1170385483));
-					stringBuilder2.AppendLine(StringTable.qlt(-1170467755) + TypeNames.hnx(schemaField.icg) + StringTable.qlt(-1170467656));
-					if (options.ltv())
+					stringBuilder2.AppendLine(StringTable.qlt(-1170467755) + TypeNames.GetName(schemaField.icg) + StringTable.qlt(-1170467656));
+					if (options.UseCancellationToken())
 					{
-						stringBuilder4.AppendLine(StringTable.qlt(-1170467706) + TypeNames.hnx(schemaField.icg) + StringTable.qlt(-1170467586) + text6 + StringTable.qlt(-1170467595));
+						stringBuilder4.AppendLine(StringTable.qlt(-1170467706) + TypeNames.GetName(schemaField.icg) + StringTable.qlt(-1170467586) + text6 + StringTable.qlt(-1170467595));
 					}
 					else
 					{
-						stringBuilder4.AppendLine(StringTable.qlt(-1170467706) + TypeNames.hnx(schemaField.icg) + StringTable.qlt(-1170467656));
+						stringBuilder4.AppendLine(StringTable.qlt(-1170467706) + TypeNames.GetName(schemaField.icg) + StringTable.qlt(-1170467656));
 					}
 				}
 				stringBuilder3.AppendLine(StringTable.qlt(-1170467763) + text5 + StringTable.qlt(-1170385483));
@@ -203,15 +203,15 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 			stringBuilder4.AppendLine(StringTable.qlt(-1170467050));
 			stringBuilder3.AppendLine(StringTable.qlt(-1170467050));
 		}
-		if (options.ltf())
+		if (options.GenerateSyncMethods())
 		{
 			stringBuilder.Append(stringBuilder2.ToString());
 		}
-		if (options.ltj())
+		if (options.GenerateCallbackMethods())
 		{
 			stringBuilder.AppendLine(stringBuilder3.ToString());
 		}
-		if (options.lth())
+		if (options.GenerateAsyncMethods())
 		{
 			stringBuilder.AppendLine(stringBuilder4.ToString());
 		}
@@ -237,7 +237,7 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 
 	private static bool xu_NotEquals(Entry field)
 	{
-		return TypeNames.hnx(field.nsu) != StringTable.qlt(-1170466991) && TypeNames.hnx(field.nsu) != StringTable.qlt(-1170466908);
+		return TypeNames.GetName(field.nsu) != StringTable.qlt(-1170466991) && TypeNames.GetName(field.nsu) != StringTable.qlt(-1170466908);
 	}
 
 	/// <summary>
@@ -286,24 +286,24 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 					stringBuilder2.Append(StringTable.qlt(-1170359282));
 				}
 				flag = false;
-				stringBuilder2.Append(TypeNames.hnx(field.nsu) + StringTable.qlt(-1170372156) + field.nst);
+				stringBuilder2.Append(TypeNames.GetName(field.nsu) + StringTable.qlt(-1170372156) + field.nst);
 				stringBuilder.AppendLine(StringTable.qlt(-1170466840) + field.nst + StringTable.qlt(-1170466819) + field.nst + StringTable.qlt(-1170385483));
 			}
 			if (!flag)
 			{
 				stringBuilder2.Append(StringTable.qlt(-1170359282));
 			}
-			// Only one constructor ending is chosen, with options checked in this order: ltz, then
-			// a non-empty lub(), then ltv, then the default.
-			if (options.ltz())
+			// Only one constructor ending is chosen, with options checked in this order: UseBaseConstructor, then
+			// a non-empty BaseConstructorArguments(), then UseCancellationToken, then the default.
+			if (options.UseBaseConstructor())
 			{
 				stringBuilder2.AppendLine(StringTable.qlt(-1170466829));
 			}
-			else if (!string.IsNullOrEmpty(options.lub()))
+			else if (!string.IsNullOrEmpty(options.BaseConstructorArguments()))
 			{
-				stringBuilder2.AppendLine(StringTable.qlt(-1170467305) + options.lub() + StringTable.qlt(-1170467255));
+				stringBuilder2.AppendLine(StringTable.qlt(-1170467305) + options.BaseConstructorArguments() + StringTable.qlt(-1170467255));
 			}
-			else if (options.ltv())
+			else if (options.UseCancellationToken())
 			{
 				stringBuilder2.AppendLine(StringTable.qlt(-1170467236));
 				stringBuilder.AppendLine(StringTable.qlt(-1170467179));
@@ -336,11 +336,11 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 			(Type, string) item = (field.nsu.czs(), field.nst);
 			if (!hashSet.Contains(item))
 			{
-				stringBuilder.AppendLine(StringTable.qlt(-1170462415) + TypeNames.hnx(field.nsu) + StringTable.qlt(-1170462434) + field.nst + StringTable.qlt(-1170385483));
+				stringBuilder.AppendLine(StringTable.qlt(-1170462415) + TypeNames.GetName(field.nsu) + StringTable.qlt(-1170462434) + field.nst + StringTable.qlt(-1170385483));
 				hashSet.Add(item);
 			}
 		}
-		if (options.ltv())
+		if (options.UseCancellationToken())
 		{
 			stringBuilder.AppendLine(StringTable.qlt(-1170462443));
 		}
@@ -368,14 +368,14 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 
 	public override void WriteEnum(Type type)
 	{
-		// Enums are skipped when ltn() is set, or when their namespace starts with any prefix in
-		// the luf() list. This check assumes type.Namespace is not null.
-		if (options.ltn() || (!string.IsNullOrWhiteSpace(options.luf()) && options.luf().Split(new string[1] { StringTable.qlt(-1170418261) }, StringSplitOptions.None).Any((string n) => type.Namespace.StartsWith(n))))
+		// Enums are skipped when SkipEnums() is set, or when their namespace starts with any prefix in
+		// the ExternalNamespaces() list. This check assumes type.Namespace is not null.
+		if (options.SkipEnums() || (!string.IsNullOrWhiteSpace(options.ExternalNamespaces()) && options.ExternalNamespaces().Split(new string[1] { StringTable.qlt(-1170418261) }, StringSplitOptions.None).Any((string n) => type.Namespace.StartsWith(n))))
 		{
 			return;
 		}
 		str.WriteLine(StringTable.qlt(-1170462708));
-		str.WriteLine(StringTable.qlt(-1170462529) + sug(type) + StringTable.qlt(-1170462581));
+		str.WriteLine(StringTable.qlt(-1170462529) + GetTypeName(type) + StringTable.qlt(-1170462581));
 		foreach (MemberInfo field in type.GetMembers(BindingFlags.Static | BindingFlags.Public))
 		{
 			// This assumes every public static member is an enum value. The value is written
@@ -389,23 +389,23 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 	public override void WriteClass(Type type, Dictionary<string, string>? fieldsRenamingMap = null)
 	{
 		// Stream is never emitted. The other skip rules are the same as for enums, except that
-		// ltr() replaces ltn().
-		if (type == typeof(Stream) || options.ltr() || (!string.IsNullOrWhiteSpace(options.luf()) && options.luf().Split(new string[1] { StringTable.qlt(-1170418261) }, StringSplitOptions.None).Any((string n) => type.Namespace.StartsWith(n))))
+		// SkipTypes() replaces SkipEnums().
+		if (type == typeof(Stream) || options.SkipTypes() || (!string.IsNullOrWhiteSpace(options.ExternalNamespaces()) && options.ExternalNamespaces().Split(new string[1] { StringTable.qlt(-1170418261) }, StringSplitOptions.None).Any((string n) => type.Namespace.StartsWith(n))))
 		{
 			return;
 		}
-		string text = suh(type, fieldsRenamingMap);
+		string text = GetTypeDeclaration(type, fieldsRenamingMap);
 		str.WriteLine(StringTable.qlt(-1170462708));
 		str.WriteLine(StringTable.qlt(-1170468816) + text + StringTable.qlt(-1170462581));
 		foreach (Entry item in sul(type, fieldsRenamingMap, new HashSet<string>()))
 		{
 			if (item.nsv != null && !item.nsx)
 			{
-				str.WriteLine(StringTable.qlt(-1170462482) + TypeNames.hnx(item.nsu) + StringTable.qlt(-1170372156) + item.nst + StringTable.qlt(-1170462472) + item.nsv);
+				str.WriteLine(StringTable.qlt(-1170462482) + TypeNames.GetName(item.nsu) + StringTable.qlt(-1170372156) + item.nst + StringTable.qlt(-1170462472) + item.nsv);
 			}
 			else if (item.nsu.czn == TypeKind.sfk)
 			{
-				str.WriteLine(StringTable.qlt(-1170462497) + TypeNames.hnx(item.nsu) + StringTable.qlt(-1170372156) + item.nst + StringTable.qlt(-1170461907));
+				str.WriteLine(StringTable.qlt(-1170462497) + TypeNames.GetName(item.nsu) + StringTable.qlt(-1170372156) + item.nst + StringTable.qlt(-1170461907));
 			}
 			else
 			{
@@ -421,7 +421,7 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 				{
 					str.WriteLine(StringTable.qlt(-1170461813));
 				}
-				str.WriteLine(StringTable.qlt(-1170467998) + TypeNames.hnx(item.nsu) + StringTable.qlt(-1170372156) + item.nst + (options.ltt() ? StringTable.qlt(-1170461726) : StringTable.qlt(-1170385483)));
+				str.WriteLine(StringTable.qlt(-1170467998) + TypeNames.GetName(item.nsu) + StringTable.qlt(-1170372156) + item.nst + (options.UseProperties() ? StringTable.qlt(-1170461726) : StringTable.qlt(-1170385483)));
 			}
 		}
 		str.WriteLine(StringTable.qlt(-1170462568));
@@ -432,7 +432,7 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 		// The header is stamped with local time, so output differs between runs.
 		DateTime now = DateTime.Now;
 		StringBuilder stringBuilder = new StringBuilder();
-		stringBuilder.AppendLine(StringTable.qlt(-1170461747) + now.ToString(StringTable.qlt(-1170461735)) + StringTable.qlt(-1170462145) + options.luh() + StringTable.qlt(-1170372179));
+		stringBuilder.AppendLine(StringTable.qlt(-1170461747) + now.ToString(StringTable.qlt(-1170461735)) + StringTable.qlt(-1170462145) + options.GeneratorName() + StringTable.qlt(-1170372179));
 		List<string> list = new List<string>
 		{
 			StringTable.qlt(-1170462158),
@@ -440,11 +440,11 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 			StringTable.qlt(-1170462108),
 			StringTable.qlt(-1170462143)
 		};
-		if (options.lth())
+		if (options.GenerateAsyncMethods())
 		{
 			list.Add(StringTable.qlt(-1170462037));
 		}
-		if (options.ltv())
+		if (options.UseCancellationToken())
 		{
 			list.Add(StringTable.qlt(-1170462066));
 		}
@@ -452,22 +452,22 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 		list.Add(StringTable.qlt(-1170461983));
 		list.Add(StringTable.qlt(-1170462013));
 		list.Add(StringTable.qlt(-1170461403));
-		if (!string.IsNullOrWhiteSpace(options.luf()))
+		if (!string.IsNullOrWhiteSpace(options.ExternalNamespaces()))
 		{
-			List<string> collection = options.luf().Split(new string[1] { StringTable.qlt(-1170418261) }, StringSplitOptions.None).ToList();
+			List<string> collection = options.ExternalNamespaces().Split(new string[1] { StringTable.qlt(-1170418261) }, StringSplitOptions.None).ToList();
 			list.AddRange(collection);
 		}
 		if (nsspFilterKeys != null)
 		{
 			list.AddRange(nsspFilterKeys);
 		}
-		// Distinct removes duplicates when the luf() prefixes or filter keys repeat a fixed entry.
+		// Distinct removes duplicates when the ExternalNamespaces() prefixes or filter keys repeat a fixed entry.
 		// It keeps the order of first appearance.
 		foreach (string item in list.Distinct())
 		{
 			stringBuilder.AppendLine(StringTable.qlt(-1170461426) + item + StringTable.qlt(-1170385483));
 		}
-		string text = (string.IsNullOrEmpty(options.lud()) ? StringTable.qlt(-1170461439) : options.lud());
+		string text = (string.IsNullOrEmpty(options.Namespace()) ? StringTable.qlt(-1170461439) : options.Namespace());
 		stringBuilder.AppendLine(StringTable.qlt(-1170461423) + text + StringTable.qlt(-1170461313));
 		str.Write(stringBuilder);
 	}
