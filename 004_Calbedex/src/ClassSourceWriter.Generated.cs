@@ -69,23 +69,23 @@ internal sealed class ClassSourceWriter : GeneratorBase
             StringBuilder builder = new StringBuilder();
             builder.AppendLine(StringTable.qlt(-1170463129));
             builder.AppendLine(StringTable.qlt(-1170463108) + request.icc);
-            if (NameHelpers.mkk(request.icg.czs()))
+            if (NameHelpers.IsDecimalType(request.icg.GetSourceType()))
             {
                 builder.AppendLine(StringTable.qlt(-1170463119));
             }
             // This line is added once when any entry matches, not once per matching entry.
-            if (request.icd.Any(entry => NameHelpers.mkk(entry.nsu.czs())))
+            if (request.icd.Any(entry => NameHelpers.IsDecimalType(entry.nsu.GetSourceType())))
             {
                 builder.AppendLine(StringTable.qlt(-1170462986));
             }
             builder.AppendLine(StringTable.qlt(-1170458245));
 
-            string name = NameHelpers.mkl(request.icc, false);
+            string name = NameHelpers.ToCamelCaseSegment(request.icc, false);
             // Parameters keep the order of request.icd, so generated constructor signatures follow
             // that order.
             string parameters = string.Join(
                 StringTable.qlt(-1170359282),
-                request.icd.Select(entry => NameHelpers.mkl(entry.nst, false) + StringTable.qlt(-1170361218) + NameHelpers.mkc(entry.nsu, NameStyle.None).GetName()));
+                request.icd.Select(entry => NameHelpers.ToCamelCaseSegment(entry.nst, false) + StringTable.qlt(-1170361218) + NameHelpers.mkc(entry.nsu, NameStyle.None).GetName()));
 
             // When ici is set the constructor has no call to a base class constructor; otherwise
             // it passes the fully qualified icg type.
@@ -95,7 +95,7 @@ internal sealed class ClassSourceWriter : GeneratorBase
             }
             else
             {
-                builder.AppendLine(StringTable.qlt(-1170460224) + name + StringTable.qlt(-1170404657) + parameters + StringTable.qlt(-1170460615) + NameHelpers.mkc(request.icg.czs(), NameStyle.FullyQualified).GetName() + StringTable.qlt(-1170460665));
+                builder.AppendLine(StringTable.qlt(-1170460224) + name + StringTable.qlt(-1170404657) + parameters + StringTable.qlt(-1170460615) + NameHelpers.mkc(request.icg.GetSourceType(), NameStyle.FullyQualified).GetName() + StringTable.qlt(-1170460665));
             }
             members.Add(builder.ToString());
         }

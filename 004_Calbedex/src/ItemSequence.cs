@@ -22,7 +22,7 @@ internal struct ItemSequence : IEquatable<ItemSequence>
 		}
 		for (int i = 0; i < Items.Count; i++)
 		{
-			if (Items[i].nsu.czs() != other.Items[i].nsu.czs())
+			if (Items[i].nsu.GetSourceType() != other.Items[i].nsu.GetSourceType())
 			{
 				return false;
 			}
@@ -44,6 +44,6 @@ internal struct ItemSequence : IEquatable<ItemSequence>
 	{
 		// Order-sensitive hash. For keys with hashes h1 and h2 it is (487*31+h1)*31+h2, and
 		// overflow wraps in the default unchecked context.
-		return Items.Aggregate(487, (int current, Entry component) => current * 31 + component.nsu.czs().GetHashCode());
+		return Items.Aggregate(487, (int current, Entry component) => current * 31 + component.nsu.GetSourceType().GetHashCode());
 	}
 }

@@ -327,13 +327,13 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 
 	private string BuildFieldDeclarations(List<ItemSequence> classOrFills)
 	{
-		// Declarations are de-duplicated by the pair of czs() type and name. A field that appears
+		// Declarations are de-duplicated by the pair of GetSourceType() type and name. A field that appears
 		// in several groups is declared once, in first-seen order.
 		HashSet<(Type Type, string Name)> hashSet = new HashSet<(Type, string)>();
 		StringBuilder stringBuilder = new StringBuilder();
 		foreach (Entry field in classOrFills.SelectMany((ItemSequence cof) => cof.Items))
 		{
-			(Type, string) item = (field.nsu.czs(), field.nst);
+			(Type, string) item = (field.nsu.GetSourceType(), field.nst);
 			if (!hashSet.Contains(item))
 			{
 				stringBuilder.AppendLine(StringTable.qlt(-1170462415) + TypeNames.GetName(field.nsu) + StringTable.qlt(-1170462434) + field.nst + StringTable.qlt(-1170385483));
