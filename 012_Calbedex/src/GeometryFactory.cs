@@ -108,11 +108,11 @@ internal sealed partial class GeometryFactory
                 if (groups.Count > 0)
                 {
                     for (var i = 0; i < groups.Count; i++)
-                        shape.izm(groups[i].nuj, ntt != null || (ntt == null && ntu == null), ntu != null);
+                        shape.AddContours(groups[i].nuj, ntt != null || (ntt == null && ntu == null), ntu != null);
                 }
                 else
                 {
-                    shape.izm(nts, ntt != null || (ntt == null && ntu == null), ntu != null);
+                    shape.AddContours(nts, ntt != null || (ntt == null && ntu == null), ntu != null);
                 }
 
                 var result = shape;
@@ -132,7 +132,7 @@ internal sealed partial class GeometryFactory
             {
                 var lines2d = new Bounds2D();
                 foreach (var point in nts[i])
-                    lines2d.gil(point);
+                    lines2d.Extend(point);
 
                 list.Add(lines2d);
             }
@@ -142,13 +142,13 @@ internal sealed partial class GeometryFactory
             {
                 var intersect = false;
                 for (var k = 0; k < unitedGeoms.Count; k++)
-                    if (list[j].gin(unitedGeoms[k].nuk))
+                    if (list[j].Intersects(unitedGeoms[k].nuk))
                     {
                         intersect = true;
                         // The group's box grows to take in the new path's corners, so later paths
                         // are tested against the enlarged box.
-                        unitedGeoms[k].nuk.gil(list[j].gic);
-                        unitedGeoms[k].nuk.gil(list[j].gid);
+                        unitedGeoms[k].nuk.Extend(list[j].gic);
+                        unitedGeoms[k].nuk.Extend(list[j].gid);
                         unitedGeoms[k].nuj.Add(lines[j]);
                     }
 
@@ -164,7 +164,7 @@ internal sealed partial class GeometryFactory
             var bounds = new Bounds2D();
             foreach (var list in nts)
             foreach (var item in list)
-                bounds.gil(item);
+                bounds.Extend(item);
 
             return bounds;
         }
@@ -177,12 +177,12 @@ internal sealed partial class GeometryFactory
             if (ntv != null) clipOffset += ((float) ntv) * 0.6;
             var clipper = new PathClipper(bounds);
             // Miter joins keep the corners of the grown clip polygon square.
-            var clipVol = clipper.jfb(clipOffset, 6, CurveMode.Miter, SplitMode.ClosedPolygon);
+            var clipVol = clipper.Offset(clipOffset, 6, CurveMode.Miter, SplitMode.ClosedPolygon);
             var offsetLines = new List<List<Point2D>>();
             foreach (var polyCoords in lines)
             {
                 var polygon = new PathClipper(polyCoords);
-                var bounded = clipVol.jex(polygon, 0).jet();
+                var bounded = clipVol.Union(polygon, 0).ToPointLists();
                 offsetLines.AddRange(bounded);
             }
 
@@ -324,7 +324,7 @@ internal sealed partial class GeometryFactory
             var lhsNormed = delta.vgt;
             // Rotates the chord back by the ellipse rotation and halves it against each radius,
             // which normalises it onto a unit circle.
-            lhsNormed.cyz(-nuv);
+            lhsNormed.Rotate(-nuv);
             lhsNormed.X /= 2 * radii.X;
             lhsNormed.Y /= 2 * radii.Y;
             // Clamping keeps Asin in its domain when the radii are too small for the chord; such
@@ -332,7 +332,7 @@ internal sealed partial class GeometryFactory
             lhsNormed.X = Math.Max(-1, Math.Min(1, lhsNormed.X));
             lhsNormed.Y = Math.Max(-1, Math.Min(1, lhsNormed.Y));
             var hypotenuseAngle = Math.Atan2(-lhsNormed.X, lhsNormed.Y);
-            var headAngle = Math.Asin(Math.Min(1, lhsNormed.cyr()));
+            var headAngle = Math.Asin(Math.Min(1, lhsNormed.Length()));
             // nuw and nux are the start and end parametric angles, spaced symmetrically around the
             // chord direction. The large-arc choice moves them by π to pick the other arc.
             nuw = largeArc
@@ -344,7 +344,7 @@ internal sealed partial class GeometryFactory
             nut = radii.X;
             nuu = radii.Y;
             var center = new Point2D(radii.X * Math.Cos(nuw), radii.Y * Math.Sin(nuw));
-            center.cyz(nuv);
+            center.Rotate(nuv);
             // The centre is the start point minus the start offset on the rotated ellipse.
             nus = startPoint - center;
             nus.Y *= -1;
