@@ -3,13 +3,13 @@ using System.Linq;
 internal sealed class PolygonMerger : MergerBase
 {
     /// <summary>
-    /// Polygons with fewer than 2 points are skipped. If kfq.qvc() holds, the result is empty.
+    /// Polygons with fewer than 2 points are skipped. If validator.IsEmpty() holds, the result is empty.
     /// </summary>
     public PolygonList MergeFaces(PolygonList e)
     {
         PolygonList result = new PolygonList(0);
 
-        if (kfq.qvc())
+        if (validator.IsEmpty())
         {
             return result;
         }
@@ -20,12 +20,12 @@ internal sealed class PolygonMerger : MergerBase
             select i
             )
         {
-            kft = xf.hgc(polygon);
-            // Polygons failing the kfq.qvf test on kft add nothing to the result.
-            if (kfq.qvf(kft))
+            pathBounds = xf.GetBounds(polygon);
+            // Polygons failing the validator.Intersects test on pathBounds add nothing to the result.
+            if (validator.Intersects(pathBounds))
             {
                 ClipPolygon(polygon);
-                foreach (bio node in kfu)
+                foreach (bio node in rings)
                 {
                     Polygon merged = BuildPolygon(node);
                     if (merged.Count > 0)
@@ -33,12 +33,12 @@ internal sealed class PolygonMerger : MergerBase
                         result.Add(merged);
                     }
                 }
-                // kfu and all eight kfv lists are cleared after each polygon, so one polygon's
+                // rings and all eight edgeLists lists are cleared after each polygon, so one polygon's
                 // pieces never carry into the next.
-                kfu.Clear();
+                rings.Clear();
                 for (int i = 0; i < 8; i++)
                 {
-                    kfv[i].Clear();
+                    edgeLists[i].Clear();
                 }
             }
         }
@@ -51,24 +51,24 @@ internal sealed class PolygonMerger : MergerBase
         Polygon result = new Polygon(0);
         // A null node, or one pointing to itself, gives an empty polygon that the caller then
         // drops.
-        if (e == null || e == e.plt)
+        if (e == null || e == e.Next)
         {
             return result;
         }
-        // Starting at e.plt, the ring a→b→c→a read from a gives b, c, a, each once.
-        e = e.plt;
-        result.Add(e.plv);
-        for (bio node = e.plt; node != e; node = node.plt)
+        // Starting at e.Next, the ring a→b→c→a read from a gives b, c, a, each once.
+        e = e.Next;
+        result.Add(e.Point);
+        for (bio node = e.Next; node != e; node = node.Next)
         {
-            result.Add(node.plv);
+            result.Add(node.Point);
         }
         return result;
     }
 
     private void ClipPolygon(Polygon e)
     {
-        kfu.Clear();
-        if (e.Count < 2 || kfq.qvc())
+        rings.Clear();
+        if (e.Count < 2 || validator.IsEmpty())
         {
             return;
         }
@@ -76,11 +76,11 @@ internal sealed class PolygonMerger : MergerBase
         int num = 1;
         int num2 = e.Count - 1;
         MergerBase.akn fancySplineSpaceMode2;
-        // If kgn fails for the first point, scan for the first point where it succeeds. If there
+        // If GetLocation fails for the first point, scan for the first point where it succeeds. If there
         // is none, every point is passed through unchanged.
-        if (!MergerBase.kgn(kfq, e[0], out fancySplineSpaceMode2))
+        if (!MergerBase.GetLocation(validator, e[0], out fancySplineSpaceMode2))
         {
-            while (num <= num2 && !MergerBase.kgn(kfq, e[num], out fancySplineSpaceMode))
+            while (num <= num2 && !MergerBase.GetLocation(validator, e[num], out fancySplineSpaceMode))
             {
                 num++;
             }
@@ -88,7 +88,7 @@ internal sealed class PolygonMerger : MergerBase
             {
                 foreach (cdi point in e)
                 {
-                    kfx(point, false);
+                    AddPoint(point, false);
                 }
                 return;
             }
@@ -100,12 +100,12 @@ internal sealed class PolygonMerger : MergerBase
         }
         if (fancySplineSpaceMode2 == MergerBase.akn.Inside)
         {
-            kfx(e[0], false);
+            AddPoint(e[0], false);
         }
         while (num <= num2)
         {
             fancySplineSpaceMode = fancySplineSpaceMode2;
-            kgp(e, ref fancySplineSpaceMode2, ref num, num2);
+            GetNextLocation(e, ref fancySplineSpaceMode2, ref num, num2);
             if (num > num2)
             {
                 break;
@@ -113,23 +113,23 @@ internal sealed class PolygonMerger : MergerBase
             cdi previousPoint = e[num - 1];
             MergerBase.akn crossingMode = fancySplineSpaceMode2;
             cdi intersection;
-            if (MergerBase.kgo(kfs, e[num], previousPoint, ref crossingMode, out intersection))
+            if (MergerBase.GetIntersection(boundary, e[num], previousPoint, ref crossingMode, out intersection))
             {
                 if (fancySplineSpaceMode2 == MergerBase.akn.Inside)
                 {
-                    kfx(intersection, true);
+                    AddPoint(intersection, true);
                 }
                 else if (fancySplineSpaceMode != MergerBase.akn.Inside)
                 {
                     crossingMode = fancySplineSpaceMode;
                     cdi fancySplineVertex2;
-                    MergerBase.kgo(kfs, previousPoint, e[num], ref crossingMode, out fancySplineVertex2);
-                    kfx(fancySplineVertex2, false);
-                    kfx(intersection, false);
+                    MergerBase.GetIntersection(boundary, previousPoint, e[num], ref crossingMode, out fancySplineVertex2);
+                    AddPoint(fancySplineVertex2, false);
+                    AddPoint(intersection, false);
                 }
                 else
                 {
-                    kfx(intersection, false);
+                    AddPoint(intersection, false);
                 }
             }
             else
