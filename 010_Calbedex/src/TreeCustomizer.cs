@@ -84,7 +84,7 @@ internal sealed class FileMapper : FileMapperBase<SourceFileInfo, UploadInfo>
                       SourceModelGuid = pluginFile.ura,
                       DrawingExternalId = Guid.NewGuid().ToString(),
                       ParentGuid = string.Empty,
-                      FileAssetType = pluginFile.gma() != null ? DrawingKind.Model : DrawingKind.Drawing,
+                      FileAssetType = pluginFile.GetItems() != null ? DrawingKind.Model : DrawingKind.Drawing,
                       SheetNumber = pluginFile.urb,
                       PreviewSelections = new List<PluginWeb_PreviewSelection>()
                   };
@@ -97,12 +97,12 @@ internal sealed class FileMapper : FileMapperBase<SourceFileInfo, UploadInfo>
         // Marks the record as linked to an existing upload, so the ids below come from that
         // earlier upload.
         web.FileMappingState = FileMappingState.MappedToExisting;
-        web.DrawingExternalId = revit.oki();
-        web.BuildingModelExternalId = revit.odm();
-        web.BuildingModelId = (BuildingModelId)revit.odo();
+        web.DrawingExternalId = revit.GetSecondaryCode();
+        web.BuildingModelExternalId = revit.GetTitle();
+        web.BuildingModelId = (BuildingModelId)revit.GetLength();
         // The stored upload time is converted to the machine's local time before formatting.
-        web.LastUpload = revit.ods().ToLocalTime().ToString(ResourceStrings.pjw(-833987441));
-        web.ExistingBimTitle = revit.odq();
+        web.LastUpload = revit.GetCreatedAt().ToLocalTime().ToString(ResourceStrings.pjw(-833987441));
+        web.ExistingBimTitle = revit.GetDescription();
     }
 
     public override void StoreFileMapping(PluginWeb_File web, IMappingSelection selection, IProjectSource source, BuildingModelId? modelId = null)
@@ -115,7 +115,7 @@ internal sealed class FileMapper : FileMapperBase<SourceFileInfo, UploadInfo>
     /// </summary>
     private string SanitizeFileName(string name)
     {
-        name = FileNameSanitizer.rvs(name);
+        name = FileNameSanitizer.SanitizeFileName(name);
         name = EnsureExtension(name);
         return name;
     }
