@@ -20,13 +20,13 @@ namespace App.FolderPicker {
                 // The names come from project information parameters plus the parameters collected
                 // from the views. Distinct drops duplicates that appear in both sources, and the
                 // sort is by string order.
-                System.Collections.Generic.IEnumerable<View> views = ParameterValueReader.fjz(this.Options.rlh(), true, true);
+                System.Collections.Generic.IEnumerable<View> views = ParameterValueReader.fjz(this.Options.GetDocument(), true, true);
                 System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
-                ParameterMapIterator iterator = this.Options.rlh().ProjectInformation.ParametersMap.ForwardIterator();
+                ParameterMapIterator iterator = this.Options.GetDocument().ProjectInformation.ParametersMap.ForwardIterator();
                 while (iterator.MoveNext()) {
                     names.Add(iterator.Key);
                 }
-                names = names.Concat(ParameterCollector.jyl(views, false, false)).Distinct().ToList();
+                names = names.Concat(ParameterCollector.GetParameterNames(views, false, false)).Distinct().ToList();
                 names.Sort();
 
                 // The fixed entries stay ahead of the sorted parameter names, so their indices do
