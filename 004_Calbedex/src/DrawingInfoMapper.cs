@@ -10,9 +10,9 @@ internal static class DrawingInfoMapper
 			return null;
 		}
 		DrawingRecord record = new DrawingRecord();
-		record.ftf(drawingInfo.DrawingName);
-		record.fth(drawingInfo.DrawingNumber);
-		record.ftj(drawingInfo.DrawingExternalId);
+		record.SetDrawingName(drawingInfo.DrawingName);
+		record.SetDrawingNumber(drawingInfo.DrawingNumber);
+		record.SetDrawingExternalId(drawingInfo.DrawingExternalId);
 		return record;
 	}
 }
