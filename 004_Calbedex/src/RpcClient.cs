@@ -44,6 +44,6 @@ public sealed partial class RpcClient : ClientBase
 
 	protected override XElement SerializeXml(StorageErrors.ServerRequest request)
 	{
-		return arz.lvy(() => base.SerializeXml(request), 2);
+		return arz.BubbleUp(() => base.SerializeXml(request), 2);
 	}
 }

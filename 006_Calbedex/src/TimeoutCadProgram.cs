@@ -24,7 +24,7 @@ internal sealed class TimeoutCadProgram : uo
     protected override XElement CreateXml(pa.pf e)
     {
         // CreateBaseXml wraps base.CreateXml so the lambda can call it.
-        return awi.myt(() => this.CreateBaseXml(e), 2);
+        return awi.Run(() => this.CreateBaseXml(e), 2);
     }
     private XElement CreateBaseXml(pa.pf e)
     {
