@@ -45,13 +45,13 @@ internal static class AssemblyResolver
 				DiagnosticLogger.LogError(StringTable.qlt(-1170351400), null);
 				return;
 			}
-			string content = cu.czh(dependencyFile);
+			string content = cu.ReadFileText(dependencyFile);
 			if (string.IsNullOrEmpty(content))
 			{
 				DiagnosticLogger.LogError(StringTable.qlt(-1170350750), null);
 				return;
 			}
-			Dictionary<string, pn> dictionary = pl.gbu(content);
+			Dictionary<string, pn> dictionary = pl.ParseBindings(content);
 			// The resolver is registered only when the dependency map has entries.
 			if (Enumerable.Any(dictionary))
 			{
