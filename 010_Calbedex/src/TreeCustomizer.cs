@@ -107,7 +107,7 @@ internal sealed class FileMapper : FileMapperBase<SourceFileInfo, UploadInfo>
 
     public override void StoreFileMapping(PluginWeb_File web, IMappingSelection selection, IProjectSource source, BuildingModelId? modelId = null)
     {
-        __n19db20b720633cc38643fe02(web, selection, source);
+        ApplyItemMetadata(web, selection, source);
     }
 
     /// <summary>
