@@ -24,9 +24,9 @@ public static class ExportHelper
     rightCorner *= -1d;
     // Both corners are turned by -jnp a second time, here through Matrix2, after
     // TransformCornerFromTimestamp has already applied the same angle.
-    Matrix2 rotation = Matrix2.oba(-options.jnp);
-    leftCorner = rotation.obf(leftCorner);
-    rightCorner = rotation.obf(rightCorner);
+    Matrix2 rotation = Matrix2.CreateRotationY(-options.jnp);
+    leftCorner = rotation.TransformPoint(leftCorner);
+    rightCorner = rotation.TransformPoint(rightCorner);
     result[StringTable.qlt(-1170421492)] = [leftCorner.ToString()];
     result[StringTable.qlt(-1170421503)] = [rightCorner.ToString()];
     return result;
