@@ -94,7 +94,7 @@ internal abstract class FileHandlerBase
 			pluginWeb_Property.IsEditable = GetEditableDefaultStateByFileName(context, fileRevision, out reason);
 			pluginWeb_Property.EditableReason = reason;
 			// A null context yields null folders, which the subclass must accept.
-			pluginWeb_Property.IsRequired = GetRequiredDefaultStateByFolderRequirements(context?.ljd()?.fxz(), fileRevision);
+			pluginWeb_Property.IsRequired = GetRequiredDefaultStateByFolderRequirements(context?.UploadModel()?.GetFolders(), fileRevision);
 			PropagateChanges(context, fileRevision, contextType);
 		}
 
@@ -147,7 +147,7 @@ internal abstract class FileHandlerBase
 			string reason;
 			property.IsEditable = GetEditableDefaultStateByFileName(context, file, out reason);
 			property.EditableReason = reason;
-			property.IsRequired = GetRequiredDefaultStateByFolderRequirements(context?.ljd()?.fxz(), file);
+			property.IsRequired = GetRequiredDefaultStateByFolderRequirements(context?.UploadModel()?.GetFolders(), file);
 			PropertyHelper.fuh(file.Properties, property);
 		});
 	}
@@ -205,7 +205,7 @@ internal abstract class FileHandlerBase
 		ArgumentGuard.NotNull(context, StringTable.qlt(-1170378784), StringTable.qlt(-1170378763));
 		// The handler itself is skipped even if its own id was registered, which prevents it
 		// notifying itself directly.
-		foreach (FileHandlerBase item in context.ljd().fyx(IsDependency))
+		foreach (FileHandlerBase item in context.UploadModel().FindAllCustomProperties(IsDependency))
 		{
 			if (item == this)
 			{
