@@ -18,7 +18,7 @@ internal sealed class DrawingPropertyProvider : PropertyProviderBase
 
     public override PropertyKind PropertyType => PropertyKind.Text;
 
-    public override string DisplayText => Localizer.kdt(StringTable.gfn(-1738744889), DefaultValueFactory.qao().ToString());
+    public override string DisplayText => Localizer.kdt(StringTable.gfn(-1738744889), DefaultValueFactory.GetCurrent().ToString());
 
     public override PluginWeb_Property CreateProperty()
     {
@@ -46,7 +46,7 @@ internal sealed class DrawingPropertyProvider : PropertyProviderBase
 
     public override bool HasFiles(UploadContext uploadSettings)
     {
-        return uploadSettings.kml().nfb().Count > 0;
+        return uploadSettings.GetDrawingSheets().GetAll().Count > 0;
     }
 
     /// <summary>
@@ -63,10 +63,10 @@ internal sealed class DrawingPropertyProvider : PropertyProviderBase
             // Files that do not carry this property are left unchanged.
             if (pluginWeb_Property is null) continue;
 
-            DrawingFile drawing = uploadSettings.kml().nfm(pluginWebFile.NativeFileGuid);
+            DrawingFile drawing = uploadSettings.GetDrawingSheets().FindByFileGuid(pluginWebFile.NativeFileGuid);
             // The drawing is logged with the file's CAD name before it is null-checked, so a
             // missing match is logged too.
-            Logger.gny(drawing, StringTable.gfn(-1738744845) + pluginWebFile.NativeCadName);
+            Logger.WarnIfNull(drawing, StringTable.gfn(-1738744845) + pluginWebFile.NativeCadName);
 
             // With no matching drawing the value is set to null, clearing any earlier value rather
             // than keeping it.

@@ -79,7 +79,7 @@ internal sealed class ModelPropertyProvider : PropertyProviderBase
         // is set, later calls reuse it instead of reloading.
         if (abx.ivr<bib>(GetBibs()))
         {
-            var sheets = uploadSettings.kml().nfh();
+            var sheets = uploadSettings.GetDrawingSheets().nfh();
             // Each sheet from the upload context is wrapped in one bib, keeping the sheet order.
             SetBibs(sheets.Select(r => new bib(r)).ToList());
         }
