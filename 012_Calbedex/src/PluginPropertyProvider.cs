@@ -131,7 +131,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 			string msg = string.Empty;
 			// A failed apply is logged and not rethrown, so one bad value does not stop the
 			// upload.
-			if (!gct(context, file, valueAsString, ref msg))
+			if (!TryApplyValue(context, file, valueAsString, ref msg))
 			{
 				Logger.fxa(StringTable.huy(-1556179662) + msg, null);
 			}
@@ -145,7 +145,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 		ViewSettings? viewSettings = context.ket().ncy().__nb714f09d2a8cbab0f6b4c482(context.nnv().tjd.tkv, context.nnv().tjd.tkw);
 		if (viewSettings?.pih() != null)
 		{
-			// Samples without tbf are dropped here because pqz reads tbf.Value on each sample.
+			// Samples without tbf are dropped here because FindClosestLevel reads tbf.Value on each sample.
 			list = viewSettings.pih().Where((ValueSample sample) => sample.tbf.HasValue).ToList();
 		}
 		if (viewSettings?.pij() != null)
@@ -176,7 +176,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 							PropertyEntry otherEntry = header.Find((PropertyEntry candidate) => candidate.Guid == definition.gju);
 							if (otherEntry != null && otherEntry.tbh == null)
 							{
-								pqy(context, otherEntry, list, list2, item);
+								AssignLevel(context, otherEntry, list, list2, item);
 							}
 						}
 					}
@@ -197,7 +197,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 			// Resolve the height only once per entry; entries are shared across files.
 			if (entry.tbh == null)
 			{
-				pqy(context, entry, list, list2, item);
+				AssignLevel(context, entry, list, list2, item);
 			}
 			PluginWeb_Property pluginWeb_Property = GetProperty(item);
 			if (pluginWeb_Property != null)
@@ -218,7 +218,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 	/// the entry's, then a sample whose name matches that level, else the nearest sample within
 	/// 0.2. Returns null when nothing is that close.
 	/// </summary>
-	private ValueSample pqz(PropertyEntry header, List<ValueSample> heights, List<Coordinate> levels)
+	private ValueSample FindClosestLevel(PropertyEntry header, List<ValueSample> heights, List<Coordinate> levels)
 	{
 		string text = string.Empty;
 		double num = 0.01;
