@@ -13,7 +13,7 @@ namespace c
             /// Builds a column whose cells each hold a ComboBox bound to the row item; the header
             /// is built from the same width as the column.
             /// </summary>
-            public static DataGridColumn snr()
+            public static DataGridColumn CreateComboColumn()
             {
                 DataGridLength dataGridLength;
                 var dataGridTemplateColumn = new DataGridTemplateColumn();
