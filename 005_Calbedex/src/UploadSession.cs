@@ -39,7 +39,7 @@ internal sealed class UploadSession : ServiceHost
 		{
 			return;
 		}
-		abh.hwy(new Action(runner.Run), null);
+		abh.Send(new Action(runner.Run), null);
 	}
 
 	protected override bool CanRun()
@@ -49,7 +49,7 @@ internal sealed class UploadSession : ServiceHost
 
 	protected override void Start()
 	{
-		abh.hwy(new Action(delegate
+		abh.Send(new Action(delegate
 		{
 			GetView().AddSessionEndedHandler(new EventHandler(OnSessionEnded));
 			ErrorLogger.LogDebug(StringLookup.sof(-603260290), null);
@@ -94,7 +94,7 @@ internal sealed class UploadSession : ServiceHost
 		{
 			try
 			{
-				Owner.GetSession().__n0b8ec358451d4f3d28026018(Item);
+				Owner.GetSession().AddChild(Item);
 			}
 			catch (Exception exception)
 			{
