@@ -24,8 +24,8 @@ public sealed class WindowPresenter : CollabLinkService
 	{
 		// The client is created before the window handle is taken, so it is already set on
 		// linkedFileClient when the window is shown.
-		linkedFileClient = clientFactory(config, iyv());
-		nint hWnd = iyl().GetHandle();
+		linkedFileClient = clientFactory(config, GetSession());
+		nint hWnd = GetCommandRegistry().GetHandle();
 		window = new NativeWindow(hWnd);
 		window.Closing += new CancelEventHandler(OnWindowClosing);
 		return window;
@@ -38,26 +38,26 @@ public sealed class WindowPresenter : CollabLinkService
 			// The handler unsubscribes itself, so it runs at most once for each window instance.
 			window.Closing -= new CancelEventHandler(OnWindowClosing);
 		}
-		iyr();
+		Close2();
 	}
 
 	protected override void CreateAppWindow()
 	{
 		// A missing view or a missing id throws here, before anything is queued on the dispatcher.
-		long? value = izb()?.umu;
+		long? value = GetItemState()?.umu;
 		if (!value.HasValue)
 		{
 			throw new ArgumentNullException(StringTable.qlt(-1170438508));
 		}
 		long viewId = value.Value;
-		Dispatcher2.sqq(delegate
+		Dispatcher2.Send(delegate
 		{
 			// The window may already have been closed before the queued callback runs.
 			if (window != null)
 			{
 				string url = GetTitle() + StringTable.qlt(-1170370032);
 				window.NavigateToRoute(url, StringTable.qlt(-1170438476), viewId.ToString());
-				iyl().Attach(window);
+				GetCommandRegistry().Attach(window);
 			}
 		}, null);
 	}
@@ -65,7 +65,7 @@ public sealed class WindowPresenter : CollabLinkService
 	protected override void ReleaseWindow()
 	{
 		// Close happens on the dispatcher. That keeps it in order with any pending show callback.
-		Dispatcher2.sqq(CloseWindow, null);
+		Dispatcher2.Send(CloseWindow, null);
 	}
 
 	private void CloseWindow()
