@@ -108,7 +108,7 @@ internal sealed class DrawingTitleProvider : PropertyProviderBase
                 if (match != null && !string.IsNullOrEmpty(match.Key) && !string.IsNullOrEmpty(match.Value) &&
                     file.IsDrawing())
                 {
-                    var title = PathHelper.dfa(match.Value);
+                    var title = PathHelper.StripKnownExtension(match.Value);
                     property.TextValue = title;
                     // Only the server branch overwrites file.Title, so the fallback leaves the
                     // file title unformatted while the property shows the formatted text.
@@ -116,7 +116,7 @@ internal sealed class DrawingTitleProvider : PropertyProviderBase
                 }
                 else
                 {
-                    formattedTitle = PathHelper.dfa(file.Title);
+                    formattedTitle = PathHelper.StripKnownExtension(file.Title);
                     property.TextValue = formattedTitle;
                 }
 
@@ -138,10 +138,10 @@ internal sealed class DrawingTitleProvider : PropertyProviderBase
     {
         // A feature flag picks which name to compare against: the existing BIM title when set, the
         // native CAD name otherwise.
-        var namExcludeFormatted = PathHelper.dfa(FeatureFlags.IsBimTitleOverrideEnabled() ? existingBimTitle : nativeCadName);
+        var namExcludeFormatted = PathHelper.StripKnownExtension(FeatureFlags.IsBimTitleOverrideEnabled() ? existingBimTitle : nativeCadName);
         // The alternative name is shown only when it differs from the formatted title; an
         // identical name yields an empty string.
-        return PathHelper.dfa(title) == namExcludeFormatted ? string.Empty : namExcludeFormatted;
+        return PathHelper.StripKnownExtension(title) == namExcludeFormatted ? string.Empty : namExcludeFormatted;
     }
 
 
@@ -178,7 +178,7 @@ internal sealed class DrawingTitleProvider : PropertyProviderBase
         if (property == null) return;
         // With the flag set, or with no existing BIM title, the default is the native CAD name;
         // otherwise the existing BIM title is used.
-        var title = PathHelper.dfa(FeatureFlags.IsBimTitleOverrideEnabled() || string.IsNullOrEmpty(file.ExistingBimTitle)
+        var title = PathHelper.StripKnownExtension(FeatureFlags.IsBimTitleOverrideEnabled() || string.IsNullOrEmpty(file.ExistingBimTitle)
             ? file.NativeCadName
             : file.ExistingBimTitle);
         file.Title = title;
