@@ -121,8 +121,8 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 			else
 			{
 				string nativeGuid = AssetDropdownPlugin.GetSelectedEntryId(file);
-				DrawingSheet? sheet = context.nnt().igj(file.NativeFileGuid);
-				DropdownDefinition? definition = sheet?.mqa()?.Find((DropdownDefinition candidate) => candidate.Guid == nativeGuid);
+				DrawingSheet? sheet = context.GetNativeCadFiles().GetDocument(file.NativeFileGuid);
+				DropdownDefinition? definition = sheet?.GetEntries()?.Find((DropdownDefinition candidate) => candidate.Guid == nativeGuid);
 				if (definition != null)
 				{
 					valueAsString = definition.gju ?? string.Empty;
@@ -142,31 +142,31 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 	{
 		List<ValueSample> list = new List<ValueSample>();
 		List<Coordinate> list2 = new List<Coordinate>();
-		ViewSettings? viewSettings = context.ket().ncy().__nb714f09d2a8cbab0f6b4c482(context.nnv().tjd.tkv, context.nnv().tjd.tkw);
-		if (viewSettings?.pih() != null)
+		ViewSettings? viewSettings = context.GetUiState().GetLevelExporter().GetSceneData(context.GetProjectContext().tjd.tkv, context.GetProjectContext().tjd.tkw);
+		if (viewSettings?.GetLayers() != null)
 		{
 			// Samples without tbf are dropped here because FindClosestLevel reads tbf.Value on each sample.
-			list = viewSettings.pih().Where((ValueSample sample) => sample.tbf.HasValue).ToList();
+			list = viewSettings.GetLayers().Where((ValueSample sample) => sample.tbf.HasValue).ToList();
 		}
-		if (viewSettings?.pij() != null)
+		if (viewSettings?.GetMarkers() != null)
 		{
-			list2 = viewSettings?.pij();
+			list2 = viewSettings?.GetMarkers();
 		}
-		List<PropertyEntry> header = context.nnv().tjc;
+		List<PropertyEntry> header = context.GetProjectContext().tjc;
 		foreach (PluginWeb_File item in files)
 		{
 			DrawingSheet sheet;
 			PropertyEntry entry = null;
-			sheet = context.nnt().igj(item.NativeFileGuid);
+			sheet = context.GetNativeCadFiles().GetDocument(item.NativeFileGuid);
 			ArgumentValidator.NotNull(sheet, StringTable.huy(-1556179562), string.Empty);
 			switch (item.FileAssetType)
 			{
 			case AssetType.Drawing:
 			{
-				string guid2 = FileMatcher.mmf(sheet, item);
+				string guid2 = FileMatcher.ResolveLevelCode(sheet, item);
 				entry = header.Find((PropertyEntry candidate) => candidate.Guid == guid2);
 				{
-					foreach (DropdownDefinition item2 in sheet.mqa())
+					foreach (DropdownDefinition item2 in sheet.GetEntries())
 					{
 						DropdownDefinition definition = item2;
 						if (!(definition.gju == guid2))
@@ -202,13 +202,13 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 			PluginWeb_Property pluginWeb_Property = GetProperty(item);
 			if (pluginWeb_Property != null)
 			{
-				if (entry.dku())
+				if (entry.ExistsInBim360())
 				{
 					pluginWeb_Property.AdditionalText = additionalText;
 				}
-				// Placeholder text when dky() holds; otherwise tbh must be non-null, since
+				// Placeholder text when IsLevelEmpty() holds; otherwise tbh must be non-null, since
 				// tbh.tbf.Value is read.
-				pluginWeb_Property.TextValue = ((!entry.dky()) ? DropdownFactory.CreateLabel(entry.tbh!.Name, entry.tbh!.tbf.Value) : placeholderText);
+				pluginWeb_Property.TextValue = ((!entry.IsLevelEmpty()) ? DropdownFactory.CreateLabel(entry.tbh!.Name, entry.tbh!.tbf.Value) : placeholderText);
 			}
 		}
 	}
@@ -226,20 +226,20 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 		{
 			// Strict less-than keeps the first of two equally close levels; if none is under 0.01,
 			// text stays empty and only the distance pass applies.
-			if (Math.Abs(level.nco() - header.dkq()) < num)
+			if (Math.Abs(level.GetAmount() - header.GetElevation()) < num)
 			{
-				num = Math.Abs(level.nco() - header.dkq());
-				text = level.ncq();
+				num = Math.Abs(level.GetAmount() - header.GetElevation());
+				text = level.GetLabel();
 			}
 		}
 		double num2 = 0.2;
-		double head = header.dkq();
+		double head = header.GetElevation();
 		ValueSample closest = null;
 		foreach (ValueSample item in heights)
 		{
 			// A name match wins outright and stops the scan, even if a later sample is nearer by
 			// height.
-			if (text == item.dfk())
+			if (text == item.GetDescription())
 			{
 				closest = item;
 				break;
@@ -266,15 +266,15 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 			pp.AdditionalText = null;
 			return true;
 		}
-		PropertyEntry item = context.nnv().tjc.Find((PropertyEntry candidate) => candidate.Guid == valueAsString);
+		PropertyEntry item = context.GetProjectContext().tjc.Find((PropertyEntry candidate) => candidate.Guid == valueAsString);
 		if (item == null)
 		{
 			msg = StringTable.huy(-1556179493) + valueAsString;
 			return false;
 		}
 		pp.AdditionalText = null;
-		// dky() entries show the placeholder in subtle font and skip the approximate note.
-		if (item.dky())
+		// IsLevelEmpty() entries show the placeholder in subtle font and skip the approximate note.
+		if (item.IsLevelEmpty())
 		{
 			pp.TextValue = placeholderText;
 			pp.IsFontSubtle = true;
@@ -283,7 +283,7 @@ internal sealed partial class PluginPropertyProvider : PluginPropertyBase
 		// GetValueOrDefault gives 0 when tbf is unset, unlike the Value read in
 		// PopulateProperties.
 		pp.TextValue = DropdownFactory.CreateLabel(item.tbh.Name, item.tbh.tbf.GetValueOrDefault());
-		if (item.dku())
+		if (item.ExistsInBim360())
 		{
 			pp.AdditionalText = additionalText;
 		}
