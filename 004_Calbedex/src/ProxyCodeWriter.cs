@@ -88,7 +88,7 @@ internal sealed class ProxyCodeWriter : CodeWriterBase
 			}
 			// flag decides whether the return-type fragment text2 is empty. It also suppresses the
 			// extra conversion lines for icf fields further down.
-			bool flag = schemaField.icg.czu() == StringTable.qlt(-1170467987);
+			bool flag = schemaField.icg.GetFullName() == StringTable.qlt(-1170467987);
 			string text2 = (flag ? string.Empty : (StringTable.qlt(-1170385983) + TypeNames.GetName(schemaField.icg) + StringTable.qlt(-1170417911)));
 			stringBuilder2.AppendLine();
 			stringBuilder4.AppendLine();
