@@ -20,7 +20,7 @@ namespace App.FolderPicker {
                 // The names come from project information parameters plus the parameters collected
                 // from the views. Distinct drops duplicates that appear in both sources, and the
                 // sort is by string order.
-                System.Collections.Generic.IEnumerable<View> views = ParameterValueReader.fjz(this.Options.GetDocument(), true, true);
+                System.Collections.Generic.IEnumerable<View> views = ParameterValueReader.GetViews(this.Options.GetDocument(), true, true);
                 System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
                 ParameterMapIterator iterator = this.Options.GetDocument().ProjectInformation.ParametersMap.ForwardIterator();
                 while (iterator.MoveNext()) {
