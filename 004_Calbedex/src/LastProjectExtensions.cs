@@ -15,10 +15,10 @@ internal static class LastProjectExtensions
 		}
 
 		EntryInfo val2 = new EntryInfo();
-		val2.khy(pluginUserSettingDto.LastLogProjectOpen);
+		val2.SetSyncTime(pluginUserSettingDto.LastLogProjectOpen);
 		EntryInfo val3 = val2;
 		val = pluginUserSettingDto.LatestProjectID;
-		val3.khw(((!val.HasValue) ? null : new Nullable<EntityId>((EntityId)val.GetValueOrDefault())));
+		val3.SetSyncToken(((!val.HasValue) ? null : new Nullable<EntityId>((EntityId)val.GetValueOrDefault())));
 		return val2;
 	}
 }
