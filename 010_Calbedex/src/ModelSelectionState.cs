@@ -77,8 +77,8 @@ internal sealed class ModelSelectionState : ModelStateBase
 
         if (model != null)
         {
-            SetLabelText(model.kjy());
-            SetOptionalIndex(model.seg());
+            SetLabelText(model.GetFileGuid());
+            SetOptionalIndex(model.GetSortOrder());
         }
     }
 }
