@@ -148,7 +148,7 @@ internal abstract class FileHandlerBase
 			property.IsEditable = GetEditableDefaultStateByFileName(context, file, out reason);
 			property.EditableReason = reason;
 			property.IsRequired = GetRequiredDefaultStateByFolderRequirements(context?.UploadModel()?.GetFolders(), file);
-			PropertyHelper.fuh(file.Properties, property);
+			PropertyHelper.AddOrMerge(file.Properties, property);
 		});
 	}
 
