@@ -75,9 +75,9 @@ internal sealed class ModelPropertyProvider : PropertyProviderBase
 
     public override void AssignBibs(UploadContext uploadSettings, List<PluginWeb_File> pluginWebDrawings)
     {
-        // Sheet entries are loaded only when the cached list passes the abx.ivr check. Once a list
+        // Sheet entries are loaded only when the cached list passes the abx.IsNullOrEmpty check. Once a list
         // is set, later calls reuse it instead of reloading.
-        if (abx.ivr<bib>(GetBibs()))
+        if (abx.IsNullOrEmpty<bib>(GetBibs()))
         {
             var sheets = uploadSettings.GetDrawingSheets().nfh();
             // Each sheet from the upload context is wrapped in one bib, keeping the sheet order.
