@@ -16,12 +16,12 @@ internal sealed class ClassSourceWriter : GeneratorBase
         // gives the leading line and a blank line.
         if (includeImports)
         {
-            GeneratorBase.ImportBlock imports = rir();
+            GeneratorBase.ImportBlock imports = CollectTypes();
             header.AppendLine(StringTable.qlt(-1170464107));
-            if (imports.riv.Any())
+            if (imports.lines.Any())
             {
                 header.AppendLine(StringTable.qlt(-1170463487));
-                foreach (string line in imports.riv)
+                foreach (string line in imports.lines)
                 {
                     header.AppendLine(line);
                 }
@@ -37,11 +37,11 @@ internal sealed class ClassSourceWriter : GeneratorBase
         body.AppendLine();
         body.AppendLine(StringTable.qlt(-1170460341));
         // The brace is passed as an argument, so the format string itself need not escape it.
-        body.AppendLine(string.Format(StringTable.qlt(-1170460255), rip().gls(), '{'));
-        if (!string.IsNullOrEmpty(rip().glm))
+        body.AppendLine(string.Format(StringTable.qlt(-1170460255), GetOwner().GetLanguageCode(), '{'));
+        if (!string.IsNullOrEmpty(GetOwner().header))
         {
             body.AppendLine();
-            body.AppendLine(StringTable.qlt(-1170460187) + rip().glm + StringTable.qlt(-1170463275));
+            body.AppendLine(StringTable.qlt(-1170460187) + GetOwner().header + StringTable.qlt(-1170463275));
             body.AppendLine();
         }
         foreach (string member in BuildMembers())
@@ -59,7 +59,7 @@ internal sealed class ClassSourceWriter : GeneratorBase
     private IEnumerable<string> BuildMembers()
     {
         List<string> members = new List<string>();
-        foreach (ImportRequest request in ril)
+        foreach (ImportRequest request in groups)
         {
             if (!string.IsNullOrEmpty(request.ich))
             {
