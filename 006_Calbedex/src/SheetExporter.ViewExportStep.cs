@@ -56,7 +56,7 @@ internal sealed partial class SheetExporter
 
 		public override void AddView3DItem(ExportPackage job, ModelFilter options, arv model)
 		{
-			if (!job.dje_zYGMQ9WLV_dortatix.Exists(asset => asset is acm))
+			if (!job.Items.Exists(asset => asset is acm))
 			{
 				return;
 			}
@@ -69,8 +69,8 @@ internal sealed partial class SheetExporter
 			{
 				return;
 			}
-			bty value = SheetExporter.ExportScheduleXml(GetDocument(), job.vvo, exportSettings, view, progressTracker);
-			job.dje_zYGMQ9WLV_dortatix.Add(value);
+			bty value = SheetExporter.ExportScheduleXml(GetDocument(), job.WorkDirectory, exportSettings, view, progressTracker);
+			job.Items.Add(value);
 		}
 
 		public override void CompleteRelatedItem(ExportPackage job, ModelFilter options, cdn viewItem)
@@ -80,17 +80,17 @@ internal sealed partial class SheetExporter
 			int.TryParse(viewItem?.GetRevision(), out var result);
 			View view = GetDocument().GetElement(bvg.ToElementId(result)) as View;
 			ViewSheet viewSheet = view as ViewSheet;
-			aiy pdf = job.dje_zYGMQ9WLV_dortatix.FirstOrDefault(asset => asset is aiy) as aiy;
+			aiy pdf = job.Items.FirstOrDefault(asset => asset is aiy) as aiy;
 			if (pdf == null)
 			{
 				return;
 			}
 			if (viewSheet == null)
 			{
-				bty value = SheetExporter.WriteGridsXml(GetDocument(), view, pdf, job.vvo, null);
+				bty value = SheetExporter.WriteGridsXml(GetDocument(), view, pdf, job.WorkDirectory, null);
 				if (value != null)
 				{
-					job.dje_zYGMQ9WLV_dortatix.Add(value);
+					job.Items.Add(value);
 				}
 			}
 			else
@@ -103,10 +103,10 @@ internal sealed partial class SheetExporter
 				}
 				Viewport viewport = (Viewport)GetDocument().GetElement(bvg.ToElementId(viewItem.GetSortOrder().Value));
 				View placedView = (View)GetDocument().GetElement(viewport.ViewId);
-				oz placedAsset = SheetExporter.WriteGridsXml(GetDocument(), placedView, pdf, job.vvo, viewSheet);
+				oz placedAsset = SheetExporter.WriteGridsXml(GetDocument(), placedView, pdf, job.WorkDirectory, viewSheet);
 				if (placedAsset != null)
 				{
-					job.dje_zYGMQ9WLV_dortatix.Add((bty)placedAsset);
+					job.Items.Add((bty)placedAsset);
 				}
 			}
 		}
@@ -124,15 +124,15 @@ internal sealed partial class SheetExporter
 				{
 					return;
 				}
-				if (!job.dje_zYGMQ9WLV_dortatix.Exists(asset => asset is acm))
+				if (!job.Items.Exists(asset => asset is acm))
 				{
 					return;
 				}
-				byte[] data = Encoding.UTF8.GetBytes(model.vqk);
-				cbp asset2 = SheetExporter.ExportGridsAndLevels(GetDocument(), job.vvo, data, transform.vnl);
+				byte[] data = Encoding.UTF8.GetBytes(model.BuildingModelExternalId);
+				cbp asset2 = SheetExporter.ExportGridsAndLevels(GetDocument(), job.WorkDirectory, data, transform.Extents);
 				if (asset2 != null)
 				{
-					job.dje_zYGMQ9WLV_dortatix.Add((bty)asset2);
+					job.Items.Add((bty)asset2);
 				}
 			}
 			catch (Exception ex)
@@ -143,7 +143,7 @@ internal sealed partial class SheetExporter
 
 		public override void CleanupItem(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
-			if (!job.dje_zYGMQ9WLV_dortatix.Exists(asset => asset is acm))
+			if (!job.Items.Exists(asset => asset is acm))
 			{
 				return;
 			}
@@ -156,25 +156,25 @@ internal sealed partial class SheetExporter
 			{
 				return;
 			}
-			bty value = SheetExporter.BuildFamilyGeometryXml(GetDocument(), job.vvo, exportSettings, view, transform.vnl, out int skipped);
+			bty value = SheetExporter.BuildFamilyGeometryXml(GetDocument(), job.WorkDirectory, exportSettings, view, transform.Extents, out int skipped);
 			if (skipped > 0)
 			{
 				fo.Error(string.Format(ajn.jse(1955649324), skipped), null);
 			}
 			if (value != null)
 			{
-				job.dje_zYGMQ9WLV_dortatix.Add(value);
+				job.Items.Add(value);
 			}
 		}
 
 		public override void PrepareItem(ExportPackage job, ModelFilter options, arv model, tu transform)
 		{
-			XYZ offset = new XYZ(transform.vnl.X, transform.vnl.Y, transform.vnl.Z);
-			zd value = SheetExporter.RunExportJob(GetDocument(), job.vvo, options.GetCode(), options.scd, options.GetDescription(), out double _, out string log, out int first, out int second, offset);
-			job.dje_zYGMQ9WLV_dortatix.Add((bty)value);
+			XYZ offset = new XYZ(transform.Extents.X, transform.Extents.Y, transform.Extents.Z);
+			zd value = SheetExporter.RunExportJob(GetDocument(), job.WorkDirectory, options.GetCode(), options.namesById, options.GetDescription(), out double _, out string log, out int first, out int second, offset);
+			job.Items.Add((bty)value);
 			qft.cnc += log;
-			job.tyo = first;
-			job.typ = second;
+			job.ViewCount = first;
+			job.LayerCount = second;
 		}
 
 		public override List<all> GetItemColumns()
@@ -218,10 +218,10 @@ internal sealed partial class SheetExporter
 			{
 				return null;
 			}
-			job.dje_zTV5GKXREVNXSSWZ_dortatix = viewItem.GetNativeFileGuid();
-			job.tyy = transform.Guid;
-			job.tyu = null;
-			job.tyx = text;
+			job.DocumentName = viewItem.GetNativeFileGuid();
+			job.Caption = transform.Guid;
+			job.Remarks = null;
+			job.Label = text;
 			return null;
 		}
 
@@ -248,25 +248,25 @@ internal sealed partial class SheetExporter
 			}
 			fo.Debug(ajn.jse(1955649493) + view.Name + ajn.jse(1955699244), null);
 			string fileName = ajn.jse(1955649486);
-			if (!TryPrepareOutput(job.vvo, fileName, destination, options.GetIndex(), options.GetTitle(), out job.tys))
+			if (!TryPrepareOutput(job.WorkDirectory, fileName, destination, options.GetIndex(), options.GetTitle(), out job.IncludeSnapshot))
 			{
 				return alc.CreateWithFlag(ExportStatus.FAILED, em.dpf, false, string.Empty);
 			}
 			bhv asset = new bhv(fileName)
 			{
-				sfy = true
+				UseFileNameOnly = true
 			};
-			if (job.dje_zYGMQ9WLV_dortatix.Any(msg => msg.sfy))
+			if (job.Items.Any(msg => msg.UseFileNameOnly))
 			{
-				throw new Exception(ajn.jse(1955649534) + job.dje_zTV5GKXREVNXSSWZ_dortatix + ajn.jse(1955649044) + job.dje_zYGMQ9WLV_dortatix.First(pdf => pdf.sfy).sfx + ajn.jse(1955649082) + asset.sfx);
+				throw new Exception(ajn.jse(1955649534) + job.DocumentName + ajn.jse(1955649044) + job.Items.First(pdf => pdf.UseFileNameOnly).FilePath + ajn.jse(1955649082) + asset.FilePath);
 			}
-			job.dje_zYGMQ9WLV_dortatix.Add(asset);
-			job.dje_zJAPZXEZJ_dortatix = asset.sfx;
+			job.Items.Add(asset);
+			job.PackageFileName = asset.FilePath;
 			XElement element = new XElement(ajn.jse(1955649105));
 			element.SetAttributeValue(ajn.jse(1955649105), view.Name);
 			element.SetAttributeValue(ajn.jse(1955649114), view.DetailLevel);
-			job.tyj.Add(element);
-			job.tyu = view.UniqueId;
+			job.ExtraElements.Add(element);
+			job.Remarks = view.UniqueId;
 			return null;
 		}
 
@@ -279,7 +279,7 @@ internal sealed partial class SheetExporter
 		{
 			job.SetProgramType(CadProgram.Revit);
 			string worldOutline = null;
-			XYZ offset = new XYZ(transform.vnl.X, transform.vnl.Y, transform.vnl.Z);
+			XYZ offset = new XYZ(transform.Extents.X, transform.Extents.Y, transform.Extents.Z);
 			View3D view = options.GetIndex().HasValue ? GetDocument().GetElement(bvg.ToElementId(options.GetIndex().Value)) as View3D : null;
 			int count;
 			if (view == null)
@@ -295,27 +295,27 @@ internal sealed partial class SheetExporter
 				progressTracker = new cap(offset);
 				acn exporter = new acn
 				{
-					ili = exportSettings
+					elementIdResolver = exportSettings
 				};
 				List<XYZ> outlinePoints = new List<XYZ>();
-				count = exporter.ExportToZip(GetDocument(), Path.Combine(job.vvo, fileName), false, true, view, out double theta, outlinePoints, 1f, offset, progressTracker);
-				// progressTracker.tll is reported only when it is positive, and the message is a warning
+				count = exporter.ExportToZip(GetDocument(), Path.Combine(job.WorkDirectory, fileName), false, true, view, out double theta, outlinePoints, 1f, offset, progressTracker);
+				// progressTracker.FailureCount is reported only when it is positive, and the message is a warning
 				// rather than a failure.
-				if (progressTracker.tll > 0)
+				if (progressTracker.FailureCount > 0)
 				{
-					fo.Error(ajn.jse(1955649124) + progressTracker.tll.ToString() + ajn.jse(1955649129), null);
+					fo.Error(ajn.jse(1955649124) + progressTracker.FailureCount.ToString() + ajn.jse(1955649129), null);
 				}
 				fo.Debug(ajn.jse(1955649203), null);
-				// The outline is built with -vnl as the offset, so the world outline cancels out
+				// The outline is built with -Extents as the offset, so the world outline cancels out
 				// the same shift that was passed to the exporter.
-				ComputeOrientation(outlinePoints, -transform.vnl, 0.5, transform.vnj, transform.vnk, out string outlineParameters, out worldOutline);
+				ComputeOrientation(outlinePoints, -transform.Extents, 0.5, transform.Location, transform.Rotation, out string outlineParameters, out worldOutline);
 				// This model's bounds are padded by 20 on each side, while the other models use
 				// pad 0. Near-misses within that margin therefore still count as overlapping.
 				bzx bounds = ParseBoundingBox(worldOutline, 20.0);
 				fo.Debug(ajn.jse(1955649192), null);
 				int overlapping = 0;
 				int separate = 0;
-				foreach (apn other in ok.GetCurrentToolbar().GetDocument().GetFolderTree(options.vus))
+				foreach (apn other in ok.GetCurrentToolbar().GetDocument().GetFolderTree(options.RangeEnd))
 				{
 					// Skips this model's own entry, and also entries with no stored outline.
 					if (model.GetBuildingModelId() == other.GetIdentifier())
@@ -362,25 +362,25 @@ internal sealed partial class SheetExporter
 				}
 				acm asset = new acm(fileName, size, count, theta, outlineParameters)
 				{
-					sfy = true
+					UseFileNameOnly = true
 				};
-				// A job may hold only one asset with sfy set. A second one is treated as a hard
+				// A job may hold only one asset with UseFileNameOnly set. A second one is treated as a hard
 				// error that names both files.
-				if (job.dje_zYGMQ9WLV_dortatix.Any(msg => msg.sfy))
+				if (job.Items.Any(msg => msg.UseFileNameOnly))
 				{
-					throw new Exception(ajn.jse(1955649534) + job.dje_zTV5GKXREVNXSSWZ_dortatix + ajn.jse(1955649044) + job.dje_zYGMQ9WLV_dortatix.First(pdf => pdf.sfy).sfx + ajn.jse(1955649082) + asset.sfx);
+					throw new Exception(ajn.jse(1955649534) + job.DocumentName + ajn.jse(1955649044) + job.Items.First(pdf => pdf.UseFileNameOnly).FilePath + ajn.jse(1955649082) + asset.FilePath);
 				}
-				job.dje_zYGMQ9WLV_dortatix.Add(asset);
-				job.dje_zJAPZXEZJ_dortatix = asset.sfx;
+				job.Items.Add(asset);
+				job.PackageFileName = asset.FilePath;
 				XElement xElement = new XElement(ajn.jse(1955649105));
 				xElement.SetAttributeValue(ajn.jse(1955649105), view.Name);
 				xElement.SetAttributeValue(ajn.jse(1955649114), view.DetailLevel);
-				job.tyj.Add(xElement);
+				job.ExtraElements.Add(xElement);
 			}
-			job.dje_zTV5GKXREVNXSSWZ_dortatix = model.GetNativeFileGuid();
-			job.tyu = view?.UniqueId ?? string.Empty;
-			job.tyr = worldOutline;
-			job.tyq = count;
+			job.DocumentName = model.GetNativeFileGuid();
+			job.Remarks = view?.UniqueId ?? string.Empty;
+			job.ExportTag = worldOutline;
+			job.SheetCount = count;
 			return null;
 		}
 
@@ -514,10 +514,10 @@ internal sealed partial class SheetExporter
 
 		private void ExportSheet(cdn viewItem, ExportPackage job, ModelFilter options, ref string text, tu transform)
 		{
-			double vnk = transform.vnk;
-			akr vnj = transform.vnj;
+			double rotation = transform.Rotation;
+			akr location = transform.Location;
 			List<aiy> list = new List<aiy>();
-			bkc placement = bkc.CreateRotationY(vnk) * bkc.CreateTranslation(vnj);
+			bkc placement = bkc.CreateRotationY(rotation) * bkc.CreateTranslation(location);
 			// The same parse-or-zero rule as the view export applies here. level is only looked up
 			// when options.GetFilter().GetIsLocked() is set, and ResolveSheetItem may replace it for sheets.
 			int.TryParse(viewItem?.GetRevision(), out var result);
@@ -526,8 +526,8 @@ internal sealed partial class SheetExporter
 			fo.Debug(view?.Name ?? string.Empty, null);
 			ViewSheet viewSheet = view as ViewSheet;
 			aiy pdf = ResolveSheetItem(viewItem, job, options, viewSheet, view, ref level);
-			Dictionary<string, string[]> value = bzj.BuildCornerCoordinates(new pv(pdf, vnk));
-			string path = Path.Combine(job.vvo, pdf.sfx);
+			Dictionary<string, string[]> value = bzj.BuildCornerCoordinates(new pv(pdf, rotation));
+			string path = Path.Combine(job.WorkDirectory, pdf.FilePath);
 			la resourceRestoration = new la();
 			List<ais> list2 = bwh.LoadEntries(path);
 			// Resources are taken out before cet.ReadDrawing processes the file and are put back
@@ -539,24 +539,24 @@ internal sealed partial class SheetExporter
 			List<bem> fontUsage = obj[0].ugb;
 			resourceRestoration.RemoveFromArchive(path, resources);
 			text = SheetExporter.ComputeContentHash(path, xmlChanges, fontUsage);
-			if (!IsEmptyOutput(pdf, viewSheet, view, fontUsage, viewItem, job.vvo))
+			if (!IsEmptyOutput(pdf, viewSheet, view, fontUsage, viewItem, job.WorkDirectory))
 			{
 				list.Add(pdf);
 				if (options.GetIncludeHidden())
 				{
-					job.tyv = SheetExporter.CreateUniqueFileName(view, job.vvo, ajn.jse(1955674770));
-					WritePdf(Path.Combine(job.vvo, job.tyv), viewSheet, pdf, fontUsage, xmlChanges, options);
-					pdf.jpd = ajn.jse(1955661424);
-					bmk asset = new bmk(job.tyv)
+					job.Notes = SheetExporter.CreateUniqueFileName(view, job.WorkDirectory, ajn.jse(1955674770));
+					WritePdf(Path.Combine(job.WorkDirectory, job.Notes), viewSheet, pdf, fontUsage, xmlChanges, options);
+					pdf.Comment = ajn.jse(1955661424);
+					bmk asset = new bmk(job.Notes)
 					{
-						sfy = true
+						UseFileNameOnly = true
 					};
-					if (job.dje_zYGMQ9WLV_dortatix.Any(msg => msg.sfy))
+					if (job.Items.Any(msg => msg.UseFileNameOnly))
 					{
-						throw new Exception(ajn.jse(1955645533) + job.dje_zTV5GKXREVNXSSWZ_dortatix + ajn.jse(1955649044) + job.dje_zYGMQ9WLV_dortatix.First(other => other.sfy).sfx + ajn.jse(1955649082) + asset.sfx);
+						throw new Exception(ajn.jse(1955645533) + job.DocumentName + ajn.jse(1955649044) + job.Items.First(other => other.UseFileNameOnly).FilePath + ajn.jse(1955649082) + asset.FilePath);
 					}
-					job.dje_zYGMQ9WLV_dortatix.Add(asset);
-					job.dje_zJAPZXEZJ_dortatix = asset.sfx;
+					job.Items.Add(asset);
+					job.PackageFileName = asset.FilePath;
 				}
 				else
 				{
@@ -569,47 +569,47 @@ internal sealed partial class SheetExporter
 						int num = 0;
 						// The existence check uses the name as written. The renamed candidates use
 						// safeName with a counter and the extension.
-						while (File.Exists(Path.Combine(job.vvo, fileName)))
+						while (File.Exists(Path.Combine(job.WorkDirectory, fileName)))
 						{
 							fileName = safeName + ajn.jse(1955686083) + num++ + extension;
 						}
-						WritePdf(Path.Combine(job.vvo, fileName), viewSheet, pdf, fontUsage, xmlChanges, options);
+						WritePdf(Path.Combine(job.WorkDirectory, fileName), viewSheet, pdf, fontUsage, xmlChanges, options);
 					}
 					else
 					{
 						string extension2 = ajn.jse(1955645516);
 						fileName = safeName + extension2;
 						int num2 = 0;
-						while (File.Exists(Path.Combine(job.vvo, fileName)))
+						while (File.Exists(Path.Combine(job.WorkDirectory, fileName)))
 						{
 							fileName = safeName + ajn.jse(1955686083) + num2++ + extension2;
 						}
-						WritePdf(Path.Combine(job.vvo, fileName), null, pdf, fontUsage, xmlChanges, options);
-						SheetExporter.asm.CreateDwgExport(GetDocument(), job.vvo, fileName, view);
+						WritePdf(Path.Combine(job.WorkDirectory, fileName), null, pdf, fontUsage, xmlChanges, options);
+						SheetExporter.asm.CreateDwgExport(GetDocument(), job.WorkDirectory, fileName, view);
 					}
 					bmk asset2 = new bmk(fileName)
 					{
-						sfy = true
+						UseFileNameOnly = true
 					};
-					job.dje_zYGMQ9WLV_dortatix.Add(asset2);
-					job.dje_zJAPZXEZJ_dortatix = asset2.sfx;
+					job.Items.Add(asset2);
+					job.PackageFileName = asset2.FilePath;
 				}
-				ApplyLabels(pdf, view, options.vuw.GetDiscipline(), options.vuw.GetSubDiscipline());
-				aes value2 = SheetExporter.CreateViewportRecord(viewItem, options, vnj, vnk, viewSheet, view, placement, pdf, level);
-				job.tyw = value2;
-				options.scb.Add(value2);
+				ApplyLabels(pdf, view, options.Grouping.GetDiscipline(), options.Grouping.GetSubDiscipline());
+				aes value2 = SheetExporter.CreateViewportRecord(viewItem, options, location, rotation, viewSheet, view, placement, pdf, level);
+				job.Project = value2;
+				options.messages.Add(value2);
 			}
 			// Plot map files already in the folder that no asset references yet are added. The
 			// name comparison ignores case.
-			job.dje_zYGMQ9WLV_dortatix.AddRange(list);
-			string[] files = Directory.GetFiles(job.vvo, ajn.jse(1955645553), SearchOption.TopDirectoryOnly);
+			job.Items.AddRange(list);
+			string[] files = Directory.GetFiles(job.WorkDirectory, ajn.jse(1955645553), SearchOption.TopDirectoryOnly);
 			foreach (string dwgFile in files)
 			{
 				string name = Path.GetFileName(dwgFile);
 				string lowerName = name.ToLower();
-				if (!job.dje_zYGMQ9WLV_dortatix.Any(asset => asset.sfx.ToLower() == lowerName))
+				if (!job.Items.Any(asset => asset.FilePath.ToLower() == lowerName))
 				{
-					job.dje_zYGMQ9WLV_dortatix.Add(new bmk(name));
+					job.Items.Add(new bmk(name));
 				}
 			}
 		}
@@ -619,12 +619,12 @@ internal sealed partial class SheetExporter
 			aiy result;
 			if (viewSheet != null)
 			{
-				string vnq = SheetExporter.ComposeName(viewItem.vqj, viewItem.GetSheetNumber(), options.GetDisciplineSource().GetMaxCount());
-				result = SheetExporter.ExportSheet(GetDocument(), job.vvo, viewSheet, viewItem.GetSortOrder(), vnq, out level, options);
+				string vnq = SheetExporter.ComposeName(viewItem.DisplayName, viewItem.GetSheetNumber(), options.GetDisciplineSource().GetMaxCount());
+				result = SheetExporter.ExportSheet(GetDocument(), job.WorkDirectory, viewSheet, viewItem.GetSortOrder(), vnq, out level, options);
 			}
 			else
 			{
-				result = SheetExporter.ExportViewToDwfx(GetDocument(), job.vvo, view, options);
+				result = SheetExporter.ExportViewToDwfx(GetDocument(), job.WorkDirectory, view, options);
 			}
 			return result;
 		}
@@ -637,24 +637,24 @@ internal sealed partial class SheetExporter
 			}
 			if (!string.IsNullOrEmpty(first.GetSubtitle()))
 			{
-				pdf.jpa = first.GetSubtitle();
+				pdf.Material = first.GetSubtitle();
 			}
 			else
 			{
-				pdf.jpa = ReadParameterText(view, first.GetTitle());
+				pdf.Material = ReadParameterText(view, first.GetTitle());
 			}
 			// The second value is set only when the first one resolved to a non-empty value.
-			if (string.IsNullOrEmpty(pdf.jpa) || second == null)
+			if (string.IsNullOrEmpty(pdf.Material) || second == null)
 			{
 				return;
 			}
 			if (!string.IsNullOrEmpty(second.GetSubtitle()))
 			{
-				pdf.jpb = second.GetSubtitle();
+				pdf.Color = second.GetSubtitle();
 			}
 			else
 			{
-				pdf.jpb = ReadParameterText(view, second.GetTitle());
+				pdf.Color = ReadParameterText(view, second.GetTitle());
 			}
 		}
 
@@ -692,7 +692,7 @@ internal sealed partial class SheetExporter
 				qft.cna[viewItem.GetNativeFileGuid()] = view.Name;
 				try
 				{
-					File.Delete(Path.Combine(folder, pdf.sfx));
+					File.Delete(Path.Combine(folder, pdf.FilePath));
 				}
 				catch (Exception)
 				{
@@ -703,7 +703,7 @@ internal sealed partial class SheetExporter
 
 		private static void WritePdf(string plotMapPath, ViewSheet sheet, aiy drawingElementPdf, List<bem> fontUsage, List<cet.cev> textChanges, btc previewOption)
 		{
-			// num is 1 for sheets. For views it is jop, unless unscaled views are requested, in
+			// num is 1 for sheets. For views it is Scale, unless unscaled views are requested, in
 			// which case Apply is called instead.
 			int num = 1;
 			if (sheet == null)
@@ -714,7 +714,7 @@ internal sealed partial class SheetExporter
 				}
 				else
 				{
-					num = drawingElementPdf.jop;
+					num = drawingElementPdf.Scale;
 				}
 			}
 			try
@@ -723,17 +723,17 @@ internal sealed partial class SheetExporter
 				bbx settings = new bbx();
 				settings.SetLayer(new bni
 				{
-					qon = new atg(drawingElementPdf.GetExtent().qon.X, drawingElementPdf.GetExtent().qon.Y),
-					qoo = new atg(drawingElementPdf.GetExtent().qoo.X, drawingElementPdf.GetExtent().qoo.Y)
+					Min = new atg(drawingElementPdf.GetExtent().Min.X, drawingElementPdf.GetExtent().Min.Y),
+					Max = new atg(drawingElementPdf.GetExtent().Max.X, drawingElementPdf.GetExtent().Max.Y)
 				});
 				settings.SetTool(adf.Origin);
 				settings.SetProjection(default(bgp));
 				settings.SetIsEnabled(true);
 				settings.SetTitle(aci.GetBaseFolder());
 				settings.SetLevel(num);
-				// ofx is set only for sheets, and only when the PurePdfState config value is
+				// IsDirty is set only for sheets, and only when the PurePdfState config value is
 				// non-zero.
-				settings.ofx = pdfState != 0 && sheet != null;
+				settings.IsDirty = pdfState != 0 && sheet != null;
 				er.Export(fontUsage, textChanges, plotMapPath, settings);
 			}
 			catch (aah ex)
