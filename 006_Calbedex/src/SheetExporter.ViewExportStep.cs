@@ -172,7 +172,7 @@ internal sealed partial class SheetExporter
 			XYZ offset = new XYZ(transform.Extents.X, transform.Extents.Y, transform.Extents.Z);
 			zd value = SheetExporter.RunExportJob(GetDocument(), job.WorkDirectory, options.GetCode(), options.namesById, options.GetDescription(), out double _, out string log, out int first, out int second, offset);
 			job.Items.Add((bty)value);
-			qft.cnc += log;
+			qft.Message += log;
 			job.ViewCount = first;
 			job.LayerCount = second;
 		}
@@ -212,9 +212,9 @@ internal sealed partial class SheetExporter
 		{
 			string text = string.Empty;
 			ExportSheet(viewItem, job, options, ref text, transform);
-			// Items that IsEmptyOutput recorded in qft.cna as empty or outside the sheet leave the job
+			// Items that IsEmptyOutput recorded in qft.Properties as empty or outside the sheet leave the job
 			// fields untouched.
-			if (qft.cna.ContainsKey(viewItem.GetNativeFileGuid()))
+			if (qft.Properties.ContainsKey(viewItem.GetNativeFileGuid()))
 			{
 				return null;
 			}
@@ -689,7 +689,7 @@ internal sealed partial class SheetExporter
 			{
 				skipped = true;
 				fo.Debug(ajn.jse(1955645568) + ((viewSheet != null) ? ajn.jse(1955645625) : ajn.jse(1955649105)) + ajn.jse(1955702909) + view.Name, null);
-				qft.cna[viewItem.GetNativeFileGuid()] = view.Name;
+				qft.Properties[viewItem.GetNativeFileGuid()] = view.Name;
 				try
 				{
 					File.Delete(Path.Combine(folder, pdf.FilePath));
