@@ -436,7 +436,7 @@ public sealed partial class RevitGeometryExporter {
                         // The index is taken before Add, so it points at the vertex about to be
                         // appended.
                         t.Add(v.Count);
-                        v.Add(UnitConverter.kkk(globalTransform.OfPoint(mt.get_Vertex(j))));
+                        v.Add(UnitConverter.FeetToMeters(globalTransform.OfPoint(mt.get_Vertex(j))));
                     }
                     if (IdMapper != null)
                         fi1.Add(bufferPairQueueMeshIndex());
@@ -481,7 +481,7 @@ public sealed partial class RevitGeometryExporter {
                 }
                 foreach(XYZ vertice in m.Vertices)
                 {
-                    v.Add(UnitConverter.kkk(globalTransform.OfPoint(vertice)));
+                    v.Add(UnitConverter.FeetToMeters(globalTransform.OfPoint(vertice)));
                 }
             }
         }
@@ -693,7 +693,7 @@ public sealed partial class RevitGeometryExporter {
         LocationPoint loc = e.Location as LocationPoint;
         if(loc != null)
         {
-            parameters.SetAttributeValue("location", UnitConverter.kkn(loc.Point));
+            parameters.SetAttributeValue("location", UnitConverter.FormatXYZInMeters(loc.Point));
         }
         foreach(Parameter p in e.Parameters)
         {

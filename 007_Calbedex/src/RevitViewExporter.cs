@@ -226,7 +226,7 @@ internal sealed partial class RevitViewExporter
         options.PaperFormat = (ExportPaperFormat)9;
         try
         {
-            BoundingBoxUV outline = UnitConverter.kkk(view.Outline);
+            BoundingBoxUV outline = UnitConverter.FeetToMeters(view.Outline);
             UV size = outline.Max - outline.Min;
             // An outline larger than 0.84 in either direction switches to the larger paper format.
             if (Math.Max(size.U, size.V) > 0.84)
@@ -369,10 +369,10 @@ internal sealed partial class RevitViewExporter
                 item.Add(new XAttribute("id", matcher.Instance.UniqueId));
                 // Heights are given relative to the export origin's Y, which holds the vertical
                 // component in the swapped frame.
-                double height = UnitConverter.kkk(boundingBox.Min.Z) - origin.Y;
-                item.Add(new XAttribute("bottom", height.ToString("0.0", UnitConverter.kkh)));
-                height = UnitConverter.kkk(boundingBox.Max.Z) - origin.Y;
-                item.Add(new XAttribute("top", height.ToString("0.0", UnitConverter.kkh)));
+                double height = UnitConverter.FeetToMeters(boundingBox.Min.Z) - origin.Y;
+                item.Add(new XAttribute("bottom", height.ToString("0.0", UnitConverter.InvariantNumberFormat)));
+                height = UnitConverter.FeetToMeters(boundingBox.Max.Z) - origin.Y;
+                item.Add(new XAttribute("top", height.ToString("0.0", UnitConverter.InvariantNumberFormat)));
                 Transform transform = matcher.Instance.GetTransform();
                 // Origin Z and X are passed as the 2D shift to match the (Y,Z,X) axis ordering
                 // used elsewhere.
@@ -428,9 +428,9 @@ internal sealed partial class RevitViewExporter
             endPoint1 = endPoint2;
             endPoint2 = xyz;
         }
-        XYZ start = UnitConverter.kkk(transform.OfPoint(endPoint1));
-        XYZ end = UnitConverter.kkk(transform.OfPoint(endPoint2));
-        XYZ centerPoint = UnitConverter.kkk(transform.OfPoint(center));
+        XYZ start = UnitConverter.FeetToMeters(transform.OfPoint(endPoint1));
+        XYZ end = UnitConverter.FeetToMeters(transform.OfPoint(endPoint2));
+        XYZ centerPoint = UnitConverter.FeetToMeters(transform.OfPoint(center));
         Vector2 center2 = new Vector2(centerPoint.X, centerPoint.Y) + offset;
         Vector2 start2 = new Vector2(start.X, start.Y) + offset;
         Vector2 end2 = new Vector2(end.X, end.Y) + offset;
@@ -443,8 +443,8 @@ internal sealed partial class RevitViewExporter
     {
         XYZ endPoint1 = line.GetEndPoint(0);
         XYZ endPoint2 = line.GetEndPoint(1);
-        XYZ start = UnitConverter.kkk(transform.OfPoint(endPoint1));
-        XYZ end = UnitConverter.kkk(transform.OfPoint(endPoint2));
+        XYZ start = UnitConverter.FeetToMeters(transform.OfPoint(endPoint1));
+        XYZ end = UnitConverter.FeetToMeters(transform.OfPoint(endPoint2));
         Vector2 start2 = new Vector2(start.X, start.Y) + offset;
         Vector2 end2 = new Vector2(end.X, end.Y) + offset;
         return new LineSegment(new Vector2(start2.Y, -start2.X), new Vector2(end2.Y, -end2.X), 0, 0, new uint?());
@@ -488,8 +488,8 @@ internal sealed partial class RevitViewExporter
             Autodesk.Revit.DB.Grid grid = grouping.FirstOrDefault();
             if (grid != null && !grid.IsCurved)
             {
-                XYZ start = UnitConverter.kkk(grid.Curve.GetEndPoint(0));
-                XYZ end = UnitConverter.kkk(grid.Curve.GetEndPoint(1));
+                XYZ start = UnitConverter.FeetToMeters(grid.Curve.GetEndPoint(0));
+                XYZ end = UnitConverter.FeetToMeters(grid.Curve.GetEndPoint(1));
                 // Adds the origin and negates X so the grid lines share the swapped frame used by
                 // door geometry. "from" and "to" are then written as Y,X.
                 start = new XYZ(-(start.X + origin.Z), start.Y + origin.X, start.Z);
@@ -521,7 +521,7 @@ internal sealed partial class RevitViewExporter
         // Level ids are exported as salted hashes of UniqueId rather than the raw id.
         string id = RevitHelpers.ComputeSaltedHash(level.UniqueId, salt);
         element.Add(new XAttribute("id", id));
-        double elevation = UnitConverter.kkk(level.Elevation);
+        double elevation = UnitConverter.FeetToMeters(level.Elevation);
         string elevationText = elevation.ToString("0.0", CultureInfo.InvariantCulture);
         element.Add(new XAttribute("elevation", elevationText));
         return element;
@@ -1001,12 +1001,12 @@ internal sealed partial class RevitViewExporter
                     Outline boxOutline = viewport.GetBoxOutline();
                     UV min = new UV(boxOutline.MinimumPoint.X * 0.3048 + 0.003048, boxOutline.MinimumPoint.Y * 0.3048 + 0.003048);
                     UV max = new UV(boxOutline.MaximumPoint.X * 0.3048 - 0.003048, boxOutline.MaximumPoint.Y * 0.3048 - 0.003048);
-                    BoundingBoxUV bounds = UnitConverter.kkk(view.Outline);
+                    BoundingBoxUV bounds = UnitConverter.FeetToMeters(view.Outline);
                     // The view outline is in paper units. Multiplying by the view scale brings it
                     // to model extents. For example, a 0.2 m outline at scale 100 covers 20 m.
                     bounds.Min *= view.Scale;
                     bounds.Max *= view.Scale;
-                    XYZ origin = UnitConverter.kkk(view.Origin);
+                    XYZ origin = UnitConverter.FeetToMeters(view.Origin);
                     XYZ right = view.RightDirection;
                     XYZ up = view.UpDirection;
                     ViewportRotation rotation = viewport.Rotation;
@@ -1049,11 +1049,11 @@ internal sealed partial class RevitViewExporter
                     if (view.GenLevel != null)
                     {
                         if (offset.HasValue)
-                            offset = new double?(UnitConverter.kkk(offset.Value) + UnitConverter.kkk(view.GenLevel.ProjectElevation));
+                            offset = new double?(UnitConverter.FeetToMeters(offset.Value) + UnitConverter.FeetToMeters(view.GenLevel.ProjectElevation));
                         // Height is the plan-view offset plus the level elevation when an offset
                         // exists, otherwise the level elevation alone. Views with no GenLevel keep
                         // the height computed from the corner.
-                        origin = new XYZ(origin.X, origin.Y, offset.HasValue ? offset.GetValueOrDefault() : UnitConverter.kkk(view.GenLevel.ProjectElevation));
+                        origin = new XYZ(origin.X, origin.Y, offset.HasValue ? offset.GetValueOrDefault() : UnitConverter.FeetToMeters(view.GenLevel.ProjectElevation));
                     }
                     ViewportPlacement placement = new ViewportPlacement()
                     {
@@ -1072,7 +1072,7 @@ internal sealed partial class RevitViewExporter
             }
             if (found && sheetBounds != null)
             {
-                BoundingBoxUV outline = UnitConverter.kkk(sheet.Outline);
+                BoundingBoxUV outline = UnitConverter.FeetToMeters(sheet.Outline);
                 sheetBounds.Min = outline.Min;
                 sheetBounds.Max = outline.Max;
             }
@@ -1167,12 +1167,12 @@ internal sealed partial class RevitViewExporter
                     yAxisDirection = primary.UpAxis;
                     // Elevation and level are reported only when the scope selection's mun() is
                     // true; otherwise both stay null.
-                    elevation = primary.View.GenLevel == null || !upload.ScopeSelection().GetIsLocked() ? new double?() : new double?(UnitConverter.kkk(primary.View.GenLevel.ProjectElevation));
+                    elevation = primary.View.GenLevel == null || !upload.ScopeSelection().GetIsLocked() ? new double?() : new double?(UnitConverter.FeetToMeters(primary.View.GenLevel.ProjectElevation));
                     level = upload.ScopeSelection().GetIsLocked() ? primary.View.GenLevel : null;
                     primary.IsPlaced = true;
                 }
             }
-            LayoutGroup group = new LayoutGroup(fileName, sheet.UniqueId, UnitConverter.kkp(UnitConverter.kkk(box)), new Vector32(origin.X, origin.Y, origin.Z), new Vector32(xAxisDirection.X, xAxisDirection.Y, xAxisDirection.Z), new Vector32(yAxisDirection.X, yAxisDirection.Y, yAxisDirection.Z), elevation, ReplacementTable.ApplyReplacements(sheet.SheetNumber, "default"), title);
+            LayoutGroup group = new LayoutGroup(fileName, sheet.UniqueId, UnitConverter.ToBounds2D(UnitConverter.FeetToMeters(box)), new Vector32(origin.X, origin.Y, origin.Z), new Vector32(xAxisDirection.X, xAxisDirection.Y, xAxisDirection.Z), new Vector32(yAxisDirection.X, yAxisDirection.Y, yAxisDirection.Z), elevation, ReplacementTable.ApplyReplacements(sheet.SheetNumber, "default"), title);
             group.Segments = placements.Select(new Func<ViewportPlacement, LayoutGroup.Segment>(ToViewportRecord)).ToList();
             group.Enabled = true;
             group.Code = ReplacementTable.ApplyReplacements(sheet.Name, "default");
@@ -1262,10 +1262,10 @@ internal sealed partial class RevitViewExporter
         {
             // Used when the view has no GenLevel; this is the view origin's height after unit
             // conversion.
-            double num = UnitConverter.kkk(view.Origin.Z);
+            double num = UnitConverter.FeetToMeters(view.Origin.Z);
             if (view.GenLevel != null)
             {
-                double elevation = UnitConverter.kkk(view.GenLevel.ProjectElevation);
+                double elevation = UnitConverter.FeetToMeters(view.GenLevel.ProjectElevation);
                 if (addCutHeight)
                 {
                     // Cut heights in metres added to the level elevation: 1.5 for floor and
@@ -1297,10 +1297,10 @@ internal sealed partial class RevitViewExporter
 
         public static SheetElement CreateExportModel(Document document, string folder, string fileName, View view, object options)
         {
-            BoundingBoxUV bounds = UnitConverter.kkk(view.Outline);
+            BoundingBoxUV bounds = UnitConverter.FeetToMeters(view.Outline);
             bounds.Min = bounds.Min.Multiply(view.Scale);
             bounds.Max = bounds.Max.Multiply(view.Scale);
-            XYZ origin = UnitConverter.kkk(view.Origin);
+            XYZ origin = UnitConverter.FeetToMeters(view.Origin);
             XYZ minRight = view.RightDirection * bounds.Min.U;
             XYZ minUp = view.UpDirection * bounds.Min.V;
             XYZ minCorner = minRight + minUp + origin;
@@ -1320,7 +1320,7 @@ internal sealed partial class RevitViewExporter
             if (view.GenLevel != null)
             {
                 if (offset.HasValue)
-                    offset = new double?(UnitConverter.kkk(offset.Value) + UnitConverter.kkk(view.GenLevel.ProjectElevation));
+                    offset = new double?(UnitConverter.FeetToMeters(offset.Value) + UnitConverter.FeetToMeters(view.GenLevel.ProjectElevation));
             }
             BoundingBox2 boundingBox = new BoundingBox2(new Vector2(box.Min.U, box.Min.V), new Vector2(box.Max.U, box.Max.V));
             // Height comes from the plan-view offset when there is one, otherwise from the depth
@@ -1330,7 +1330,7 @@ internal sealed partial class RevitViewExporter
             Vector32 upAxis = new Vector32(view.UpDirection.Y, view.UpDirection.Z, view.UpDirection.X);
             double? elevation;
             if (view.GenLevel != null)
-                elevation = new double?(UnitConverter.kkk(view.GenLevel.ProjectElevation));
+                elevation = new double?(UnitConverter.FeetToMeters(view.GenLevel.ProjectElevation));
             else
                 elevation = null;
             SheetElement element = new SheetElement(fileName, view.UniqueId, boundingBox, position, rightAxis, upAxis, elevation, new Vector32(minCorner.X, minCorner.Y, minCorner.Z));

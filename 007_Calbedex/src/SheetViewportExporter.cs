@@ -33,15 +33,15 @@ public sealed class SheetViewportExporter {
         /// </summary>
         public System.Xml.Linq.XElement GetXml(byte[] salt, Vector32 project2Dbe) {
             var result = new XElement("VP");
-            result.SetAttributeValue("min", UnitConverter.kkm(Min));
-            result.SetAttributeValue("max", UnitConverter.kkm(Max));
+            result.SetAttributeValue("min", UnitConverter.FormatUV(Min));
+            result.SetAttributeValue("max", UnitConverter.FormatUV(Max));
             result.SetAttributeValue("name", ReplacementTable.ApplyReplacements(Target.Name, ResourceStringLoader.LookupString(1372535153)));
             result.SetAttributeValue("guid", Target.UniqueId);
             // The project offset is added only here, so Origin stays in project-relative
             // coordinates everywhere else.
-            result.SetAttributeValue("origin", UnitConverter.kkm(Origin + PointConverter.tpu(project2Dbe)));
-            result.SetAttributeValue("uVec", UnitConverter.kkm(UVec));
-            result.SetAttributeValue("vVec", UnitConverter.kkm(VVec));
+            result.SetAttributeValue("origin", UnitConverter.FormatXYZ(Origin + PointConverter.tpu(project2Dbe)));
+            result.SetAttributeValue("uVec", UnitConverter.FormatXYZ(UVec));
+            result.SetAttributeValue("vVec", UnitConverter.FormatXYZ(VVec));
             if (Selected)
                 result.SetAttributeValue("selected", Selected);
             return result;
@@ -117,7 +117,7 @@ public sealed class SheetViewportExporter {
             double ox2 = vpBox.MaximumPoint.X * ftInM - r, oy2 = vpBox.MaximumPoint.Y * ftInM - r;
             var vpMax = new UV(ox2, oy2);
 
-            var crop = UnitConverter.kkk(view.Outline);
+            var crop = UnitConverter.FeetToMeters(view.Outline);
             
            
             // The view outline is in paper units; multiplying by the scale turns it into model
@@ -125,7 +125,7 @@ public sealed class SheetViewportExporter {
             crop.Min *= view.Scale;
             crop.Max*=view.Scale;
 
-            var o = UnitConverter.kkk(view.Origin);
+            var o = UnitConverter.FeetToMeters(view.Origin);
             var u = view.RightDirection;
             var v = view.UpDirection;
 
@@ -170,9 +170,9 @@ public sealed class SheetViewportExporter {
             var level = RevitHelpers.GetPlanViewOffset(view, PlanViewPlane.BottomClipPlane);
             if (view != null && view.GenLevel != null) {
                 if (level != null) {
-                    level = UnitConverter.kkk(level.Value) + UnitConverter.kkk(view.GenLevel.ProjectElevation);
+                    level = UnitConverter.FeetToMeters(level.Value) + UnitConverter.FeetToMeters(view.GenLevel.ProjectElevation);
                 }
-                var l = level ?? UnitConverter.kkk(view.GenLevel.ProjectElevation);
+                var l = level ?? UnitConverter.FeetToMeters(view.GenLevel.ProjectElevation);
 
                 o = new XYZ(o.X, o.Y, l);
 
@@ -190,7 +190,7 @@ public sealed class SheetViewportExporter {
             addBounds = true;
         }
         if (addBounds && bounds != null) {
-            var o = UnitConverter.kkk(vs.Outline);
+            var o = UnitConverter.FeetToMeters(vs.Outline);
             bounds.Min = o.Min;
             bounds.Max = o.Max;
         }
@@ -266,7 +266,7 @@ public sealed class SheetViewportExporter {
                 v = best.VVec;
                 // Plane height and level are set only for 3D sheets whose chosen view has an
                 // associated level.
-                planeHeight = best.Target.GenLevel != null && _3dSheets ? UnitConverter.kkk(best.Target.GenLevel.ProjectElevation) : (double?)null;
+                planeHeight = best.Target.GenLevel != null && _3dSheets ? UnitConverter.FeetToMeters(best.Target.GenLevel.ProjectElevation) : (double?)null;
                 viewportLevel = best.Target.GenLevel != null && _3dSheets ? best.Target.GenLevel : null;
                 best.Selected = true;
             } else {
@@ -278,7 +278,7 @@ public sealed class SheetViewportExporter {
 
         return new Calbedex.Plugins.Revit.DbeSheetFile(
             revitFileName, vs.UniqueId,
-            UnitConverter.kkk(bounds), o, u, v, planeHeight,
+            UnitConverter.FeetToMeters(bounds), o, u, v, planeHeight,
             salt, ReplacementTable.ApplyReplacements(vs.SheetNumber, ResourceStringLoader.LookupString(1372535153))) {
             Viewports = viewportInfos,
             qrm = true,

@@ -4,15 +4,15 @@ public sealed class ViewElevationExporter
 {
     /// <summary>
     /// Returns the level's project elevation when the view has a generating level, otherwise the
-    /// view origin's Z; both pass through UnitConverter.kkk.
+    /// view origin's Z; both pass through UnitConverter.FeetToMeters.
     /// </summary>
     public static double GetViewElevation(View view2023, bool isElevated)
     {
-        double num = UnitConverter.kkk(view2023.Origin.Z);
+        double num = UnitConverter.FeetToMeters(view2023.Origin.Z);
 
         if (view2023.GenLevel != null)
         {
-            double num2 = UnitConverter.kkk(view2023.GenLevel.ProjectElevation);
+            double num2 = UnitConverter.FeetToMeters(view2023.GenLevel.ProjectElevation);
 
             // When isElevated, the level value gets a fixed lift by plan type, e.g. a floor plan
             // on a level at 10.0 gives 11.5; other view types keep the bare level value.
@@ -62,12 +62,12 @@ public sealed class ViewElevationExporter
     public static ManifestWriter BuildDwgExportData(Document doc2023, string filepath2023, string viewname2023,
         View view2023, byte[] byte2023, object bb2023)
     {
-        BoundingBoxUV outline2023 = UnitConverter.kkk(view2023.Outline);
+        BoundingBoxUV outline2023 = UnitConverter.FeetToMeters(view2023.Outline);
         // Outline values are multiplied by view.Scale, so a 0.2 by 0.1 outline at scale 50 becomes
         // 10 by 5.
         outline2023.Min = outline2023.Min.Multiply(view2023.Scale);
         outline2023.Max = outline2023.Max.Multiply(view2023.Scale);
-        XYZ origin = UnitConverter.kkk(view2023.Origin);
+        XYZ origin = UnitConverter.FeetToMeters(view2023.Origin);
         
         XYZ xyz2023 = view2023.RightDirection * outline2023.Min.U;
         XYZ xyz2024 = view2023.UpDirection * outline2023.Min.V;
@@ -95,7 +95,7 @@ public sealed class ViewElevationExporter
         double? num3 = RevitHelpers.GetPlanViewOffset(view2023, PlanViewPlane.BottomClipPlane);
         if (view2023.GenLevel != null && num3.HasValue)
         {
-            num3 = UnitConverter.kkk(num3.Value) + UnitConverter.kkk(view2023.GenLevel.ProjectElevation);
+            num3 = UnitConverter.FeetToMeters(num3.Value) + UnitConverter.FeetToMeters(view2023.GenLevel.ProjectElevation);
         }
         
         string repoPath = viewname2023;
@@ -108,7 +108,7 @@ public sealed class ViewElevationExporter
         XYZ upDirection = new XYZ(view2023.UpDirection.Y, view2023.UpDirection.Z, view2023.UpDirection.X);
         XYZ outlineMin = xyz2025;
         double? project_row = view2023.GenLevel != null
-            ? UnitConverter.kkk(view2023.GenLevel.ProjectElevation)
+            ? UnitConverter.FeetToMeters(view2023.GenLevel.ProjectElevation)
             : (double?)null;
         ManifestWriter manifestWriter = new ManifestWriter(repoPath, uniqueId, boundingBox, origin2, rightDirection, upDirection, project_row, outlineMin);
         
