@@ -52,7 +52,7 @@ internal sealed class TopologyEditor : ISyncable<TopologyEditor>
 
 	public mv.mw InsertVertex(EntityProvider provider)
 	{
-		mv.mw node = mv.exu(provider, vertexTree);
+		mv.mw node = mv.InsertNode(provider, vertexTree);
 		mv.exs(provider, node, edgeRing);
 		mv.exs(provider, node.eyb, edgeRing);
 		mv.ext(provider, node, faceRing);
@@ -70,17 +70,17 @@ internal sealed class TopologyEditor : ISyncable<TopologyEditor>
 		if (source.eye != target.eye)
 		{
 			edgesMerged = true;
-			mv.exw(provider, source.eye, target.eye);
+			mv.RemoveSegment(provider, source.eye, target.eye);
 		}
 		bool facesMerged = false;
 		if (source.eyf != target.eyf)
 		{
 			facesMerged = true;
-			mv.exx(provider, source.eyf, target.eyf);
+			mv.RemoveLoop(provider, source.eyf, target.eyf);
 		}
 		// The splice runs after the ring merges, so both nodes already share one edge and one face
 		// record when they are joined.
-		mv.exr(source, target);
+		mv.SwapNodes(source, target);
 		// When the rings were already shared, source is re-registered on the shared edge and the
 		// edge and face are pointed back at target as their representative.
 		if (!edgesMerged)
@@ -101,22 +101,22 @@ internal sealed class TopologyEditor : ISyncable<TopologyEditor>
 		bool facesMerged = false;
 		// If the two faces beside this node differ they are merged first, so the face still exists
 		// after the node goes.
-		if (node.eyf != node.eyi())
+		if (node.eyf != node.GetLoop())
 		{
 			facesMerged = true;
-			mv.exx(provider, node.eyf, node.eyi());
+			mv.RemoveLoop(provider, node.eyf, node.GetLoop());
 		}
 		// A node that is its own successor is the last one on its edge, so the whole edge is
 		// released instead of relinked.
 		if (node.eyc == node)
 		{
-			mv.exw(provider, node.eye, null);
+			mv.RemoveSegment(provider, node.eye, null);
 		}
 		else
 		{
-			node.eyi().ezo = node.eym();
+			node.GetLoop().ezo = node.GetLeft();
 			node.eye.ezb = node.eyc;
-			mv.exr(node, node.eym());
+			mv.SwapNodes(node, node.GetLeft());
 			if (!facesMerged)
 			{
 				mv.ext(provider, node, node.eyf);
@@ -124,28 +124,28 @@ internal sealed class TopologyEditor : ISyncable<TopologyEditor>
 		}
 		if (twin.eyc == twin)
 		{
-			mv.exw(provider, twin.eye, null);
-			mv.exx(provider, twin.eyf, null);
+			mv.RemoveSegment(provider, twin.eye, null);
+			mv.RemoveLoop(provider, twin.eyf, null);
 		}
 		else
 		{
 			// Face and edge anchors are moved off the twin before it is spliced out, so no ring
 			// keeps pointing at a released node.
-			node.eyf.ezo = twin.eym();
+			node.eyf.ezo = twin.GetLeft();
 			twin.eye.ezb = twin.eyc;
-			mv.exr(twin, twin.eym());
+			mv.SwapNodes(twin, twin.GetLeft());
 		}
 		// The node and its twin are released here, after every ring reference to them has been
 		// moved.
-		mv.exv(provider, node);
+		mv.RemoveNode(provider, node);
 	}
 
 	public mv.mw RotateLeft(EntityProvider provider, mv.mw node)
 	{
-		mv.mw created = mv.exu(provider, node);
+		mv.mw created = mv.InsertNode(provider, node);
 		mv.mw twin = created.eyb;
-		mv.exr(created, node.eyd);
-		created.eye = node.eyk();
+		mv.SwapNodes(created, node.eyd);
+		created.eye = node.GetSegment();
 		mv.exs(provider, twin, created.eye);
 		// The new node and its twin both join the face of the original node.
 		created.eyf = (twin.eyf = node.eyf);
@@ -155,11 +155,11 @@ internal sealed class TopologyEditor : ISyncable<TopologyEditor>
 	public mv.mw RotateLeftDouble(EntityProvider provider, mv.mw node)
 	{
 		mv.mw twin = RotateLeft(provider, node).eyb;
-		mv.exr(node.eyb, node.eyb.eym());
-		mv.exr(node.eyb, twin);
-		node.eyl(twin.eye);
-		twin.eyk().ezb = twin.eyb;
-		twin.eyj(node.eyi());
+		mv.SwapNodes(node.eyb, node.eyb.GetLeft());
+		mv.SwapNodes(node.eyb, twin);
+		node.SetSegment(twin.eye);
+		twin.GetSegment().ezb = twin.eyb;
+		twin.SetLoop(node.GetLoop());
 		twin.eyh = node.eyh;
 		twin.eyb.eyh = node.eyb.eyh;
 		return twin;
@@ -167,18 +167,18 @@ internal sealed class TopologyEditor : ISyncable<TopologyEditor>
 
 	public mv.mw RotateRight(EntityProvider provider, mv.mw node, mv.mw other)
 	{
-		mv.mw created = mv.exu(provider, node);
+		mv.mw created = mv.InsertNode(provider, node);
 		mv.mw twin = created.eyb;
 		bool facesMerged = false;
 		// Faces are merged before relinking so that created, twin and node all end up on one face.
 		if (other.eyf != node.eyf)
 		{
 			facesMerged = true;
-			mv.exx(provider, other.eyf, node.eyf);
+			mv.RemoveLoop(provider, other.eyf, node.eyf);
 		}
-		mv.exr(created, node.eyd);
-		mv.exr(twin, other);
-		created.eye = node.eyk();
+		mv.SwapNodes(created, node.eyd);
+		mv.SwapNodes(twin, other);
+		created.eye = node.GetSegment();
 		twin.eye = other.eye;
 		created.eyf = (twin.eyf = node.eyf);
 		node.eyf.ezo = twin;
@@ -203,30 +203,30 @@ internal sealed class TopologyEditor : ISyncable<TopologyEditor>
 			current.eyf = null;
 			// A node whose opposite side still has a face is kept and only loses its link to this
 			// face.
-			if (current.eyi() != null)
+			if (current.GetLoop() != null)
 			{
 				continue;
 			}
 			if (current.eyc == current)
 			{
-				mv.exw(provider, current.eye, null);
+				mv.RemoveSegment(provider, current.eye, null);
 			}
 			else
 			{
 				current.eye.ezb = current.eyc;
-				mv.exr(current, current.eym());
+				mv.SwapNodes(current, current.GetLeft());
 			}
 			mv.mw twin = current.eyb;
 			if (twin.eyc == twin)
 			{
-				mv.exw(provider, twin.eye, null);
+				mv.RemoveSegment(provider, twin.eye, null);
 			}
 			else
 			{
 				twin.eye.ezb = twin.eyc;
-				mv.exr(twin, twin.eym());
+				mv.SwapNodes(twin, twin.GetLeft());
 			}
-			mv.exv(provider, current);
+			mv.RemoveNode(provider, current);
 		}
 		while (current != start);
 		mv.mz previousFace = face.ezm;
@@ -258,9 +258,9 @@ internal sealed class TopologyEditor : ISyncable<TopologyEditor>
 				mv.mw twin = current.eyb;
 				if (twin != null && twin.eyf != null && twin.eyf.ezs)
 				{
-					int faceCount = face.ezt();
-					int twinFaceCount = twin.eyf.ezt();
-					if (faceCount + twinFaceCount - 2 <= maxEdgeCount && MonotoneInterpolation.IsCounterClockwise(current.eyo().eye, current.eye, twin.eyd.eyd.eye) && MonotoneInterpolation.IsCounterClockwise(twin.eyo().eye, twin.eye, current.eyd.eyd.eye))
+					int faceCount = face.CountNodes();
+					int twinFaceCount = twin.eyf.CountNodes();
+					if (faceCount + twinFaceCount - 2 <= maxEdgeCount && MonotoneInterpolation.IsCounterClockwise(current.GetRightNeighbor().eye, current.eye, twin.eyd.eyd.eye) && MonotoneInterpolation.IsCounterClockwise(twin.GetRightNeighbor().eye, twin.eye, current.eyd.eyd.eye))
 					{
 						next = twin.eyd;
 						RemoveNode(provider, twin);
