@@ -24,7 +24,7 @@ internal sealed partial class RevitViewExporter
         PageOptions options = new PageOptions()
         {
             Subtitle = item.DrawingExternalId,
-            Header = string.IsNullOrEmpty(item.cwq()) ? element.Code : item.cwq(),
+            Header = string.IsNullOrEmpty(item.GetLabel()) ? element.Code : item.GetLabel(),
         };
         // NaN is used to mark "no elevation"; otherwise the elevation is shifted by the offset's
         // Y.
@@ -36,11 +36,11 @@ internal sealed partial class RevitViewExporter
         options.FontName = element.Zone;
         options.SetOutputPath(element.Room);
         options.SetPrinter(kind);
-        int? drawingCount = item.cxd();
+        int? drawingCount = item.GetSortOrder();
         bool visible;
         // Drawings with a positive count are always visible. Otherwise only non-sheet kinds are
         // visible.
-        if (drawingCount.HasValue && item.cxd().Value > 0)
+        if (drawingCount.HasValue && item.GetSortOrder().Value > 0)
             visible = true;
         else
             visible = kind != DrawingType.Sheet && kind != default(DrawingType);
@@ -53,7 +53,7 @@ internal sealed partial class RevitViewExporter
             // The footer is set only when a level is present, so sheets without a level keep the
             // null footer.
             options.Footer = levelId;
-            Logger.LogInfo("associating member " + item.cwv() + " to level: " + levelId, null);
+            Logger.LogInfo("associating member " + item.GetNativeFileGuid() + " to level: " + levelId, null);
         }
         return options;
     }

@@ -311,7 +311,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
             // of -1.
             model.fnb((long)(deadline ?? (EntityId)(-1L)));
             model.fnf(file.uoj.GetIsArchived());
-            model.fmz(file.cwx());
+            model.fmz(file.GetBuildingModelId());
             model.fnh(MapMetadata(file.uoj));
             return model;
         }).ToList();
@@ -374,8 +374,8 @@ internal abstract class UploadHandler<T> where T : UploadItem
     private static string GetFileName(List<FileRecord2> files, long id)
     {
         var description = files
-            .FirstOrDefault(file => file.cwx() == id)
-            ?.cwv();
+            .FirstOrDefault(file => file.GetBuildingModelId() == id)
+            ?.GetNativeFileGuid();
 
         // An id with no matching file gives an empty name rather than null.
         return description ?? string.Empty;

@@ -286,7 +286,7 @@ internal class UploadItem
     public FileRecord2 FindItem(string key)
     {
         // Returns the first item whose key matches, in GetAllItems order, or null when none does.
-        return this.GetAllItems().Find(item => item.cwv() == key);
+        return this.GetAllItems().Find(item => item.GetNativeFileGuid() == key);
     }
 
 
