@@ -201,7 +201,7 @@ internal sealed partial class RevitViewExporter
     {
         string fileName = GetUniqueFileBase(sheet, folder, ".png");
         LayoutGroup result = ViewportHelper.ExportSheetModel(document, folder, fileName, sheet, viewportId, title, out level, upload);
-        DictionaryHolder map = upload.ViewFilter.nqn();
+        DictionaryHolder map = upload.ViewFilter.GetTheme();
         ExportViewports(result, document, sheet, map);
         return result;
     }
@@ -210,7 +210,7 @@ internal sealed partial class RevitViewExporter
     {
         string fileName = GetUniqueFileBase(view, folder, ".svg");
         SheetElement result = ExportFactory.CreateDwgExport(document, folder, fileName, view);
-        ExportViewports(result, document, view, upload.ViewFilter.nqn());
+        ExportViewports(result, document, view, upload.ViewFilter.GetTheme());
         return result;
     }
 
@@ -237,7 +237,7 @@ internal sealed partial class RevitViewExporter
         {
         }
         SheetElement result = ExportFactory.CreateExportModel(document, folder, fileName, view, options);
-        ExportViewports(result, document, view, upload.ViewFilter.nqn());
+        ExportViewports(result, document, view, upload.ViewFilter.GetTheme());
         return result;
     }
 
@@ -1090,7 +1090,7 @@ internal sealed partial class RevitViewExporter
             UploadItem upload)
         {
             level = null;
-            List<ViewportPlacement> placements = GetViewportPlacements(sheet, upload.ViewFilter.nqn(), null);
+            List<ViewportPlacement> placements = GetViewportPlacements(sheet, upload.ViewFilter.GetTheme(), null);
             ValidateViewports(document, placements);
             FilteredElementCollector titleBlocks = new FilteredElementCollector(document, sheet.Id).OfCategory(BuiltInCategory.OST_TitleBlocks).OfClass(typeof(FamilyInstance));
             // The box starts from ±float.MaxValue so that the first Min/Max merge takes the title

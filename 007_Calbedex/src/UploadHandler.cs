@@ -433,8 +433,8 @@ internal abstract class UploadHandler<T> where T : UploadItem
         int unmappedCount = item.ViewFilter.uwr
             .Select(sheet => sheet.DrawingExternalId)
             .ToList()
-            .Count(key => !item.ViewFilter.nqh().ContainsKey(key));
-        int mappedCount = item.ViewFilter.nqh().Count;
+            .Count(key => !item.ViewFilter.GetLabels().ContainsKey(key));
+        int mappedCount = item.ViewFilter.GetLabels().Count;
         message = new MessageFactory.FormattedMessage(string.Empty, Array.Empty<object>());
         // A limit of 0 or less means no limit. Example: limit 10, 8 used, 3 unmapped gives 11 >
         // 10, so the selection is rejected.

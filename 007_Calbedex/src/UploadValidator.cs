@@ -27,7 +27,7 @@ internal sealed class UploadValidator : ValidatorBase<UploadItem>
         {
             // Only drawings whose external id is not already in the map count as new uploads.
             var numberToUpload = upload.ViewFilter.uwr
-                .Count(item => !upload.ViewFilter.nqh().ContainsKey(item.DrawingExternalId));
+                .Count(item => !upload.ViewFilter.GetLabels().ContainsKey(item.DrawingExternalId));
             var alreadyUploaded = upload.ScopeSelection().GetPadding();
             // Uploading exactly up to the limit is allowed. Only exceeding it fails, for example 8
             // uploaded plus 2 new against a limit of 10 passes.
