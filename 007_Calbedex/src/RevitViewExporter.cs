@@ -762,7 +762,7 @@ internal sealed partial class RevitViewExporter
                             parameterElement.Add(new XAttribute("name", name));
                             parameterElement.Add(new XAttribute(ResourceStringLoader.LookupString(1372484869), this.GetStorageTypeKey(parameter.StorageType)));
                             if (parameter.StorageType == StorageType.Double && UnitUtils.IsUnit(parameter.GetUnitTypeId()))
-                                parameterElement.Add(new XAttribute("displayUnitType", this.GetUnitTypeKey(TypeCatalogHelper.qzr(UnitUtils.GetTypeCatalogStringForUnit(parameter.GetUnitTypeId())))));
+                                parameterElement.Add(new XAttribute("displayUnitType", this.GetUnitTypeKey(TypeCatalogHelper.ParseCatalogString(UnitUtils.GetTypeCatalogStringForUnit(parameter.GetUnitTypeId())))));
                             string value = RevitHelpers.SanitizeXmlText(RevitHelpers.GetParameterDisplayValue(parameter, element.Document)) ?? string.Empty;
                             parameterElement.Add(new XAttribute("value", value));
                             // If a display value does not parse as its storage type (for example,
