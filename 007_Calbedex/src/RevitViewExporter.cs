@@ -560,7 +560,7 @@ internal sealed partial class RevitViewExporter
     {
         SpatialGeometryExporter.XmlReportWriter writer = new SpatialGeometryExporter.XmlReportWriter(folder, "Floor Plan", fileName, categoryNames, title);
         SpatialGeometryExporter.InitializeCalculator(document);
-        SpatialGeometryExporter.rcf(document, writer, origin);
+        SpatialGeometryExporter.ExportAreaPlans(document, writer, origin);
         SpatialGeometryExporter.DisposeCalculator();
         offset = writer.RunningOffset();
         status = writer.StatusText();
