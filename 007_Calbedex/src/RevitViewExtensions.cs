@@ -82,7 +82,7 @@ internal static class RevitViewExtensions
         e = ToShiftedPoint(e, y);
         o = RotateBackToNorth(o, y.Angle);
         x = RotateBackToNorth(x, y.Angle);
-        return new ProjectAxes(PointConverter.tpu(e), PointConverter.tpu(o), PointConverter.tpu(x));
+        return new ProjectAxes(PointConverter.ToXYZ(e), PointConverter.ToXYZ(o), PointConverter.ToXYZ(x));
     }
     /// <summary>
     /// Applies the project angle first, then a quarter turn about Y; RotateBackToNorth undoes these
@@ -90,7 +90,7 @@ internal static class RevitViewExtensions
     /// </summary>
     public static Vector32 RotateToProjectLocal(XYZ e, double o)
     {
-        Vector32 x = PointConverter.tpt(e);
+        Vector32 x = PointConverter.ToPoint(e);
         Vector32 i = Matrix4.RotationY(o).TransformPoint(x.urz);
         return Matrix4.RotationY(1.5707963267948966).TransformPoint(i);
     }
@@ -118,7 +118,7 @@ internal static class RevitViewExtensions
     /// </summary>
     public static Vector32 ToProjectCoordinates(XYZ e, ProjectPosition o)
     {
-        Vector32 point = PointConverter.tpt(e);
+        Vector32 point = PointConverter.ToPoint(e);
         Vector32 shift = new Vector32(o.NorthSouth, o.Elevation, o.EastWest);
         Vector32 pog = Matrix4.RotationY(o.Angle).TransformPoint(point.urz);
         pog += shift;

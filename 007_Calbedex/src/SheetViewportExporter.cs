@@ -39,7 +39,7 @@ public sealed class SheetViewportExporter {
             result.SetAttributeValue("guid", Target.UniqueId);
             // The project offset is added only here, so Origin stays in project-relative
             // coordinates everywhere else.
-            result.SetAttributeValue("origin", UnitConverter.FormatXYZ(Origin + PointConverter.tpu(project2Dbe)));
+            result.SetAttributeValue("origin", UnitConverter.FormatXYZ(Origin + PointConverter.ToXYZ(project2Dbe)));
             result.SetAttributeValue("uVec", UnitConverter.FormatXYZ(UVec));
             result.SetAttributeValue("vVec", UnitConverter.FormatXYZ(VVec));
             if (Selected)
