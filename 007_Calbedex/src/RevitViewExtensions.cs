@@ -54,10 +54,10 @@ internal static class RevitViewExtensions
         }
         CoordinateFrame pos = ToProjectedFrame(m, g, k, j);
         if (isPerspectiveView)
-            e.noc = new ElevationLinkedConstraint(pos.mxz(), pos.mxv(), pos.mxx(), aspectRatio, fieldOfView);
+            e.noc = new ElevationLinkedConstraint(pos.GetZAxis(), pos.GetXAxis(), pos.GetYAxis(), aspectRatio, fieldOfView);
         else
-            e.noc = new PositiveValueItem(pos.mxz(), pos.mxv(), pos.mxx(), aspectRatio, y);
-        Logger.LogDebug(string.Format("$-- Angle in east_west north_south {0} {1} {2} {3}", j, pos.mxv(), pos.mxx(), pos.mxz()), null);
+            e.noc = new PositiveValueItem(pos.GetZAxis(), pos.GetXAxis(), pos.GetYAxis(), aspectRatio, y);
+        Logger.LogDebug(string.Format("$-- Angle in east_west north_south {0} {1} {2} {3}", j, pos.GetXAxis(), pos.GetYAxis(), pos.GetZAxis()), null);
     }
     /// <summary>
     /// Maps the target point and the forward and up vectors into project coordinates.
