@@ -201,9 +201,9 @@ internal sealed class TypeScriptDefinitionBuilder
 
         // The type may be swapped for another one before any check, so every later check and the
         // cache key use the swapped type, not the one passed in.
-        if (SerializationHelpers.isy(current))
+        if (SerializationHelpers.IsDictionary(current))
         {
-            current = SerializationHelpers.isz(current);
+            current = SerializationHelpers.UnwrapDictionaryValue(current);
         }
 
         // Streams are ignored
@@ -237,9 +237,9 @@ internal sealed class TypeScriptDefinitionBuilder
 
         // The type may be swapped a second time here. The EntityId check below applies to the
         // result of that swap.
-        if (ClrTypeHelper.nmi(current))
+        if (ClrTypeHelper.IsCollectionType(current))
         {
-            current = ClrTypeHelper.nml(current);
+            current = ClrTypeHelper.GetCollectionItemType(current);
 
             if (classes.ContainsKey(current.FullName))
             {
@@ -272,7 +272,7 @@ internal sealed class TypeScriptDefinitionBuilder
         ClassDefinition definition = new ClassDefinition(current, sortedMembers.ToArray(), references);
         if (definition.emq())
         {
-            foreach (var relatedType in ClrTypeHelper.nmm(current))
+            foreach (var relatedType in ClrTypeHelper.GetGenericArgumentsOrNull(current))
             {
                 AddClass(relatedType, classes, enums, names);
             }
@@ -285,7 +285,7 @@ internal sealed class TypeScriptDefinitionBuilder
         }
 
         // deep analysis
-        foreach (FieldDescriptor member in members.Where(m => m.FieldType.IsClass || ClrTypeHelper.nmk(m.FieldType) || m.IsNullableValue() || ClrTypeHelper.nmi(m.FieldType)))
+        foreach (FieldDescriptor member in members.Where(m => m.FieldType.IsClass || ClrTypeHelper.IsPlainValueType(m.FieldType) || m.IsNullableValue() || ClrTypeHelper.IsCollectionType(m.FieldType)))
         {
             ClassDefinition nested = null;
             if (member.IsNullableValue())
@@ -296,7 +296,7 @@ internal sealed class TypeScriptDefinitionBuilder
             else if (member.IsCollection())
             {
                 // collection type
-                var itemType = ClrTypeHelper.nml(member.FieldType);
+                var itemType = ClrTypeHelper.GetCollectionItemType(member.FieldType);
                 nested = AddClass(itemType, classes, enums, names);
             }
             else
@@ -351,7 +351,7 @@ internal sealed class TypeScriptDefinitionBuilder
         // key, xkey and b, the order is key, xkey, b.
         return members.OrderByDescending(m => m.FieldName.ToLower() == ResourceStringLoader.LookupString(1372563410))
             .ThenByDescending(m => m.FieldName.ToLower().EndsWith(ResourceStringLoader.LookupString(1372563410)))
-            .ThenBy(m => StringUtil.hei(m.FieldName.ToLower()), StringComparer.InvariantCultureIgnoreCase);
+            .ThenBy(m => StringUtil.CanonicalizeKey(m.FieldName.ToLower()), StringComparer.InvariantCultureIgnoreCase);
         // Compare case insensitive
     }
 
@@ -458,10 +458,10 @@ internal sealed class TypeScriptDefinitionBuilder
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491725), mapping.EnumName(), '{'));
                 foreach (var value in mapping.Values)
                 {
-                    builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491691), ClrTypeHelper.nmp(value.Text, false), value.Index));
+                    builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491691), ClrTypeHelper.ToCamelCaseSegment(value.Text, false), value.Index));
                 }
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372573701), '}'));
-                definitions.Add(new ServerCredentials(mapping.EnumName(), builder.ToString(), ClrTypeHelper.nms(mapping.mta())));
+                definitions.Add(new ServerCredentials(mapping.EnumName(), builder.ToString(), ClrTypeHelper.GetNamespacePath(mapping.mta())));
             }
         }
 
@@ -490,7 +490,7 @@ internal sealed class TypeScriptDefinitionBuilder
     private bool IsAutoSerializable(Type type)
     {
         // If it is a basic type, it is automatically serialized
-        if (ClrTypeHelper.nmy(type))
+        if (ClrTypeHelper.IsLongType(type))
         {
             return true;
         }
@@ -563,7 +563,7 @@ internal sealed class TypeScriptDefinitionBuilder
                                 // as this class is skipped.
                                 if (GetEmitAliases() || !definition.GetName().Equals(modelName))
                                 {
-                                    string path = ClrTypeHelper.nmr(definition.mta(), reference.GetSource().mta(), GetNameResolver()) + ResourceStringLoader.LookupString(1372536304) + ClrTypeHelper.nmp(modelName, false);
+                                    string path = ClrTypeHelper.GetRelativeNamespacePath(definition.mta(), reference.GetSource().mta(), GetNameResolver()) + ResourceStringLoader.LookupString(1372536304) + ClrTypeHelper.ToCamelCaseSegment(modelName, false);
                                     // Paths that match a key of the resolver get an extra prefix
                                     // first. The resolver is applied only after that, to the whole
                                     // path.
@@ -611,7 +611,7 @@ internal sealed class TypeScriptDefinitionBuilder
                         }
                         builder.AppendLine(ResourceStringLoader.LookupString(1372490038));
                     }
-                    builder.AppendLine(ResourceStringLoader.LookupString(1372476297) + ClrTypeHelper.nmp(member.FieldName, true) + ResourceStringLoader.LookupString(1372522377) + ClrTypeHelper.nmg(member.FieldType, ReflectionMode.Full).GetName() + (member.IsRequired() ? ResourceStringLoader.LookupString(1372491391) : string.Empty) + ResourceStringLoader.LookupString(1372579188));
+                    builder.AppendLine(ResourceStringLoader.LookupString(1372476297) + ClrTypeHelper.ToCamelCaseSegment(member.FieldName, true) + ResourceStringLoader.LookupString(1372522377) + ClrTypeHelper.CreateContract(member.FieldType, ReflectionMode.Full).GetName() + (member.IsRequired() ? ResourceStringLoader.LookupString(1372491391) : string.Empty) + ResourceStringLoader.LookupString(1372579188));
                 }
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372573701), '}'));
                 builder.AppendLine();
@@ -620,12 +620,12 @@ internal sealed class TypeScriptDefinitionBuilder
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372493638), '{'));
                 foreach (FieldDescriptor member in definition.emo)
                 {
-                    builder.AppendLine(ResourceStringLoader.LookupString(1372494198) + ClrTypeHelper.nmp(member.FieldName, true) + ResourceStringLoader.LookupString(1372522377) + ClrTypeHelper.nmu(member.FieldType) + ResourceStringLoader.LookupString(1372572720));
+                    builder.AppendLine(ResourceStringLoader.LookupString(1372494198) + ClrTypeHelper.ToCamelCaseSegment(member.FieldName, true) + ResourceStringLoader.LookupString(1372522377) + ClrTypeHelper.GetSchemaTypeName(member.FieldType) + ResourceStringLoader.LookupString(1372572720));
                 }
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372493407), '}'));
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372493785), '}'));
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372573701), '}'));
-                definitions.Add(new ServerCredentials(definition.GetName(), builder.ToString(), ClrTypeHelper.nms(definition.mta())));
+                definitions.Add(new ServerCredentials(definition.GetName(), builder.ToString(), ClrTypeHelper.GetNamespacePath(definition.mta())));
             }
         }
 
@@ -642,7 +642,7 @@ internal sealed class TypeScriptDefinitionBuilder
                     {
                         string aliasName = GetAliasName(definition.GetName());
                         var builder = new StringBuilder();
-                        builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491295), '{', aliasName, '}', GetSuffix(), ClrTypeHelper.nmp(aliasName, false)));
+                        builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491295), '{', aliasName, '}', GetSuffix(), ClrTypeHelper.ToCamelCaseSegment(aliasName, false)));
                         builder.AppendLine();
                         builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372488164), keyword, definition.GetName(), aliasName, '{'));
                         builder.AppendLine();
@@ -650,7 +650,7 @@ internal sealed class TypeScriptDefinitionBuilder
                         builder.AppendLine(ResourceStringLoader.LookupString(1372488102));
                         builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372493785), '}'));
                         builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372573701), '}'));
-                        definitions.Add(new ServerCredentials(definition.GetName(), builder.ToString(), ClrTypeHelper.nms(definition.mta())));
+                        definitions.Add(new ServerCredentials(definition.GetName(), builder.ToString(), ClrTypeHelper.GetNamespacePath(definition.mta())));
                     }
                 }
             }
