@@ -270,7 +270,7 @@ internal sealed class TypeScriptDefinitionBuilder
 
         var sortedMembers = SortMembers(membersByName.Values);
         ClassDefinition definition = new ClassDefinition(current, sortedMembers.ToArray(), references);
-        if (definition.emq())
+        if (definition.IsSpecial())
         {
             foreach (var relatedType in ClrTypeHelper.GetGenericArgumentsOrNull(current))
             {
@@ -452,7 +452,7 @@ internal sealed class TypeScriptDefinitionBuilder
         {
             // A null filter accepts every enumeration. Otherwise the namespace must start with the
             // filter text, compared without regard to case.
-            if (this.GetNamespaceFilter() == null || mapping.mtb().StartsWith(this.GetNamespaceFilter(), StringComparison.InvariantCultureIgnoreCase))
+            if (this.GetNamespaceFilter() == null || mapping.GetTargetTypeName().StartsWith(this.GetNamespaceFilter(), StringComparison.InvariantCultureIgnoreCase))
             {
                 var builder = new StringBuilder();
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491725), mapping.EnumName(), '{'));
@@ -461,7 +461,7 @@ internal sealed class TypeScriptDefinitionBuilder
                     builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372491691), ClrTypeHelper.ToCamelCaseSegment(value.Text, false), value.Index));
                 }
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372573701), '}'));
-                definitions.Add(new ServerCredentials(mapping.EnumName(), builder.ToString(), ClrTypeHelper.GetNamespacePath(mapping.mta())));
+                definitions.Add(new ServerCredentials(mapping.EnumName(), builder.ToString(), ClrTypeHelper.GetNamespacePath(mapping.GetTargetType())));
             }
         }
 
@@ -518,10 +518,10 @@ internal sealed class TypeScriptDefinitionBuilder
         {
             // Enumerations are handled by BuildEnumDefinitions, so one that has reached this list
             // is not written again as a class.
-            if (definition.mta().IsEnum)
+            if (definition.GetTargetType().IsEnum)
                 continue;
 
-            if (GetNamespaceFilter() == null || definition.mtb().StartsWith(GetNamespaceFilter(), StringComparison.InvariantCultureIgnoreCase))
+            if (GetNamespaceFilter() == null || definition.GetTargetTypeName().StartsWith(GetNamespaceFilter(), StringComparison.InvariantCultureIgnoreCase))
             {
                 var builder = new StringBuilder();
                 bool hasSpecialMembers = definition.emo.Any(m => RequiresSpecialHandling(m.FieldType));
@@ -557,13 +557,13 @@ internal sealed class TypeScriptDefinitionBuilder
                         {
                             seenNames.Add(modelName);
                             // A reference to the type itself needs no import and is skipped.
-                            if (definition.mta() != reference.GetSource().mta())
+                            if (definition.GetTargetType() != reference.GetSource().GetTargetType())
                             {
                                 // When aliases are off, a reference whose model has the same name
                                 // as this class is skipped.
                                 if (GetEmitAliases() || !definition.GetName().Equals(modelName))
                                 {
-                                    string path = ClrTypeHelper.GetRelativeNamespacePath(definition.mta(), reference.GetSource().mta(), GetNameResolver()) + ResourceStringLoader.LookupString(1372536304) + ClrTypeHelper.ToCamelCaseSegment(modelName, false);
+                                    string path = ClrTypeHelper.GetRelativeNamespacePath(definition.GetTargetType(), reference.GetSource().GetTargetType(), GetNameResolver()) + ResourceStringLoader.LookupString(1372536304) + ClrTypeHelper.ToCamelCaseSegment(modelName, false);
                                     // Paths that match a key of the resolver get an extra prefix
                                     // first. The resolver is applied only after that, to the whole
                                     // path.
@@ -625,7 +625,7 @@ internal sealed class TypeScriptDefinitionBuilder
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372493407), '}'));
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372493785), '}'));
                 builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372573701), '}'));
-                definitions.Add(new ServerCredentials(definition.GetName(), builder.ToString(), ClrTypeHelper.GetNamespacePath(definition.mta())));
+                definitions.Add(new ServerCredentials(definition.GetName(), builder.ToString(), ClrTypeHelper.GetNamespacePath(definition.GetTargetType())));
             }
         }
 
@@ -636,9 +636,9 @@ internal sealed class TypeScriptDefinitionBuilder
             // enumeration and namespace filters, so each alias follows a class that was written.
             foreach (ClassDefinition definition in classes)
             {
-                if (!definition.mta().IsEnum)
+                if (!definition.GetTargetType().IsEnum)
                 {
-                    if (GetNamespaceFilter() == null || definition.mtb().StartsWith(GetNamespaceFilter(), StringComparison.InvariantCultureIgnoreCase))
+                    if (GetNamespaceFilter() == null || definition.GetTargetTypeName().StartsWith(GetNamespaceFilter(), StringComparison.InvariantCultureIgnoreCase))
                     {
                         string aliasName = GetAliasName(definition.GetName());
                         var builder = new StringBuilder();
@@ -650,7 +650,7 @@ internal sealed class TypeScriptDefinitionBuilder
                         builder.AppendLine(ResourceStringLoader.LookupString(1372488102));
                         builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372493785), '}'));
                         builder.AppendLine(string.Format(ResourceStringLoader.LookupString(1372573701), '}'));
-                        definitions.Add(new ServerCredentials(definition.GetName(), builder.ToString(), ClrTypeHelper.GetNamespacePath(definition.mta())));
+                        definitions.Add(new ServerCredentials(definition.GetName(), builder.ToString(), ClrTypeHelper.GetNamespacePath(definition.GetTargetType())));
                     }
                 }
             }
