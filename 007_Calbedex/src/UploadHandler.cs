@@ -253,20 +253,20 @@ internal abstract class UploadHandler<T> where T : UploadItem
         {
             // A non-empty summary alone counts as a failure, but the failed report is returned
             // only if the issue list is non-empty.
-            bool hasFailure = !EnumHelpers.IsNullOrEmpty<char>(failure.tqk());
+            bool hasFailure = !EnumHelpers.IsNullOrEmpty<char>(failure.GetName());
             // Falls back to a generic message when the failure carries no summary text.
-            MessageFactory.IMessage summary = hasFailure ? (MessageFactory.FormattedMessage)failure.tqk() : MessageFactory.teu;
-            if (failure.tqm().Any())
+            MessageFactory.IMessage summary = hasFailure ? (MessageFactory.FormattedMessage)failure.GetName() : MessageFactory.teu;
+            if (failure.GetItems().Any())
             {
-                foreach (ExportIssue issue in failure.tqm())
+                foreach (ExportIssue issue in failure.GetItems())
                 {
-                    string fileName = GetFileName(files, issue.swr());
-                    if (issue.swt().Any())
+                    string fileName = GetFileName(files, issue.GetId());
+                    if (issue.GetNames().Any())
                     {
                         // Any per-file error forces the failed result even when the summary was
                         // empty.
                         hasFailure = true;
-                        foreach (string error in issue.swt())
+                        foreach (string error in issue.GetNames())
                         {
                             RaiseStatus(new ExportStatusEventArgs(
                                 ExportReport.Build(ExportStatus.FAILED, new MessageFactory.FormattedMessage(error, Array.Empty<object>()), false, string.Empty),
@@ -275,7 +275,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
                         }
                     }
                     // Warnings go to message listeners and never fail the run.
-                    foreach (string warning in issue.swv())
+                    foreach (string warning in issue.GetTags())
                     {
                         RaiseMessage(Binding.Create(new MessageFactory.FormattedMessage(warning, Array.Empty<object>()), fileName, ResourceStringLoader.LookupString(1372560956)));
                     }
