@@ -305,14 +305,14 @@ internal abstract class UploadHandler<T> where T : UploadItem
         return files.Select(file =>
         {
             var model = new ItemDto();
-            model.fnd(file.uoj.Name);
+            model.SetFileName(file.uoj.Name);
             EntityId? deadline = file.uoj.Deadline;
             // A missing deadline is sent as -1, so the receiver cannot tell it from a real value
             // of -1.
-            model.fnb((long)(deadline ?? (EntityId)(-1L)));
-            model.fnf(file.uoj.GetIsArchived());
-            model.fmz(file.GetBuildingModelId());
-            model.fnh(MapMetadata(file.uoj));
+            model.SetTotal((long)(deadline ?? (EntityId)(-1L)));
+            model.SetIsComplete(file.uoj.GetIsArchived());
+            model.SetPosition(file.GetBuildingModelId());
+            model.SetFiles(MapMetadata(file.uoj));
             return model;
         }).ToList();
     }
