@@ -98,7 +98,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
     {
         message = new MessageFactory.FormattedMessage(string.Empty, Array.Empty<object>());
         // Returns early with a debug log and no prerequisite check.
-        if (item.ProjectContext.kfo())
+        if (item.ProjectContext.IsRegression())
         {
             message = MessageFactory.teg;
             Logger.LogDebug(message.ToDisplayText(), null);
@@ -191,7 +191,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
     {
         foreach (var exportFile in session.ofq)
         {
-            exportFile.tbw(cadVersion, revitVersion);
+            exportFile.Export(cadVersion, revitVersion);
         }
     }
     private ExportReport PrepareUpload(UploadItem item)
@@ -382,7 +382,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
     }
     public void Cleanup()
     {
-        session.ofs();
+        session.Reset();
         // An empty message with no index clears the progress shown to listeners.
         NotifyProcessing(new MessageFactory.FormattedMessage(string.Empty, Array.Empty<object>()), null);
         // Release runs through the UI dispatcher so resources tied to the UI thread are freed
