@@ -51,7 +51,7 @@ public static partial class RevitHelpers
 		state.argument = argument;
 		state.results = new List<T>();
 		// The query is handed to UiDispatcher, and results is read only after that call returns.
-		UiDispatcher.nzy(new Action(state.ldl), null);
+		UiDispatcher.Invoke(new Action(state.ldl), null);
 		return state.results;
 	}
 

@@ -40,7 +40,7 @@ internal sealed class ServiceSyncTask : PluginBase
             return;
         }
         // The sync runs on the UI dispatcher rather than in the web view callback.
-        UiDispatcher.nzy(runner.Run, null);
+        UiDispatcher.Invoke(runner.Run, null);
     }
 
     protected override bool CanStart()
@@ -52,7 +52,7 @@ internal sealed class ServiceSyncTask : PluginBase
     {
         // Subscribes to the view's close event before handing the view to the factory, so closing
         // it always reaches OnViewClosed.
-        UiDispatcher.nzy(delegate
+        UiDispatcher.Invoke(delegate
         {
             IClientSession session = GetView();
             session.AddClosedHandler(OnViewClosed);

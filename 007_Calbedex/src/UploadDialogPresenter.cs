@@ -76,7 +76,7 @@ public sealed class UploadDialogPresenter : PresenterBase
 
         // Window updates run on the UI thread; the window may be gone by the time the action runs,
         // hence the null check.
-        UiDispatcher.nzy(new Action(() =>
+        UiDispatcher.Invoke(new Action(() =>
         {
             if (window != null)
             {
@@ -89,7 +89,7 @@ public sealed class UploadDialogPresenter : PresenterBase
 
     protected override void CloseOnUiThread()
     {
-        UiDispatcher.nzy(new Action(CloseWindow), null);
+        UiDispatcher.Invoke(new Action(CloseWindow), null);
     }
 
     protected override string GetDisplayName()

@@ -387,7 +387,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
         NotifyProcessing(new MessageFactory.FormattedMessage(string.Empty, Array.Empty<object>()), null);
         // Release runs through the UI dispatcher so resources tied to the UI thread are freed
         // there.
-        UiDispatcher.nzy(new Action(ReleaseResources), null);
+        UiDispatcher.Invoke(new Action(ReleaseResources), null);
     }
     protected void NotifyProcessing(MessageFactory.IMessage message, int? fileIndex)
     {

@@ -48,7 +48,7 @@ internal sealed partial class UploadSideBarProvider : UploadControllerBase
     {
         // Window operations are marshalled to the UI thread, because this override can be called
         // from a non-UI thread.
-        UiDispatcher.nzy(() => {
+        UiDispatcher.Invoke(() => {
             _window.Close();
         }, null);
     }
@@ -73,7 +73,7 @@ internal sealed partial class UploadSideBarProvider : UploadControllerBase
         {
             throw new ArgumentNullException(ResourceStringLoader.LookupString(1372468796));
         }
-        UiDispatcher.nzy(() => {
+        UiDispatcher.Invoke(() => {
             // The window may not have been created yet, or may already be gone, when the queued
             // action runs, so the check is made inside the dispatched delegate.
             if (_window != null)
