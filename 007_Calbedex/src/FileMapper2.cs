@@ -220,7 +220,7 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
         {
             // With this flag on, no building model is resolved, and the file size stands in as the
             // revision's id text.
-            if (FeatureFlags.jpp())
+            if (FeatureFlags.IsFacilityProject())
             {
                 return new BoxRevision(originalFile, file, null, file.GetSize().ToString());
             }

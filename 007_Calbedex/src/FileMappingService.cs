@@ -40,7 +40,7 @@ internal sealed partial class FileMappingService
     /// </summary>
     private static IProjectSettings ApplyMapping<TSourceData, TBimData>(PluginWeb_File file, FileMapper<TSourceData, TBimData> mapper, ValidationOutcome<TBimData> outcome, IItemCollector collector, EntityId? entityId) where TBimData : FileRecord
     {
-        bool resetFlag = FeatureFlags.jps();
+        bool resetFlag = FeatureFlags.HasFolders();
         MappingKind kind = outcome.GetContext();
         if (kind == MappingKind.Matched)
         {
@@ -48,7 +48,7 @@ internal sealed partial class FileMappingService
             mapper.FillFromItem(file, outcome.GetFallback());
             // Settings are resolved and returned only while jpp() is false, so a matched file can
             // still yield null. A null collector passes null fields.
-            if (!FeatureFlags.jpp())
+            if (!FeatureFlags.IsFacilityProject())
             {
                 IProjectSettings settings = PluginMatching.ResolveByName(outcome.GetFallback(), file.NativeFileGuid, collector?.GetFields());
                 mapper.FillFromSource(file, settings, collector, entityId);

@@ -74,7 +74,7 @@ internal sealed class MappingCoordinator : IValueSourceProvider
 	{
 		PluginWeb_FileMappingContext result = new PluginWeb_FileMappingContext
 		{
-			HasFolderAccess = FeatureFlags.jps()
+			HasFolderAccess = FeatureFlags.HasFolders()
 		};
 		List<PluginWeb_FileMappingData> list = mappings;
 		// The sheet number column appears only when at least one mapping has a non-empty sheet
@@ -229,7 +229,7 @@ internal sealed class MappingCoordinator : IValueSourceProvider
 		x.FillFromItem(e, (TBimData)(object)boxRevision.mci());
 		// With this flag on, only the item data is copied and the source fields keep their current
 		// values.
-		if (!FeatureFlags.jpp())
+		if (!FeatureFlags.IsFacilityProject())
 		{
 			x.FillFromSource(e, boxRevision.mcj(), controller.GetSession2().GetFolderTree(), null);
 		}
@@ -238,7 +238,7 @@ internal sealed class MappingCoordinator : IValueSourceProvider
 
 	private void ApplyNewConfiguration<TSourceData, TBimData>(PluginWeb_File e, PluginWeb_FileMappingData o, FileMapper<TSourceData, TBimData> x) where TBimData : FileRecord
 	{
-		bool flag = FeatureFlags.jps();
+		bool flag = FeatureFlags.HasFolders();
 		// Initialisation is skipped only when the file is already New and stays New, so its
 		// current settings survive.
 		if (e.FileMappingState != Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState.New || o.State != Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState.New)
@@ -287,7 +287,7 @@ internal sealed class MappingCoordinator : IValueSourceProvider
 	private List<BoxPropertyValue> GetFolderEntries(long e)
 	{
 		// With the flag off, no folder details are fetched and callers get an empty list.
-		if (!FeatureFlags.jpq())
+		if (!FeatureFlags.UsesBuildingSelection())
 		{
 			return new List<BoxPropertyValue>();
 		}

@@ -38,7 +38,7 @@ public abstract class PluginItem
 
         // This is true only when the flag is on and the runtime type is exactly SheetElement;
         // subclasses of SheetElement do not count.
-        var pureExcel = FeatureFlags.jpp() &&
+        var pureExcel = FeatureFlags.IsFacilityProject() &&
                         GetType() != typeof(LayoutGroup) &&
                         GetType() == typeof(SheetElement);
         var state = (PurePdfMode)PluginSettings2.GetInt(PluginConfigKey.PurePdfState);

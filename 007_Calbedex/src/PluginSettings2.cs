@@ -9,7 +9,7 @@ internal sealed class PluginSettings2
     private DateTime CacheRefreshDate;
     private bool HasStartedMajorReset;
     private readonly TimeSpan TimeBetweenInvalidations = TimeSpan.FromDays(1);
-    private Func<Environment> EnvGetter = FeatureFlags.jpy;
+    private Func<Environment> EnvGetter = FeatureFlags.GetEnvironment;
 
     private PluginSettings2()
     {

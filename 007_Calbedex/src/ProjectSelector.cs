@@ -88,7 +88,7 @@ internal sealed class ProjectSelector : IProjectEntry
 
     public IProjectRepository GetContainer()
     {
-        EntityId?   featureFolder = FeatureFlags.jpm();
+        EntityId?   featureFolder = FeatureFlags.GetProjectId();
         ProjectInfo current       = _projectAccess;
         if (current == null)
         {

@@ -307,9 +307,9 @@ internal sealed class UploadController
         // The feature flag picks the strategy. The online one takes the entity id, while the other
         // uses the session's total and received byte counts. Session must be set through Configure
         // before this call.
-        syncStrategy = FeatureFlags.jpq()
-            ? new OnlineSyncStrategy(FeatureFlags.jpv().GetProjectRepository(), entityId, Session.BytesReceived)
-            : new FmUploadHandler(FeatureFlags.jpv().GetRpcClient(), Session.BytesTotal, Session.BytesReceived);
+        syncStrategy = FeatureFlags.UsesBuildingSelection()
+            ? new OnlineSyncStrategy(FeatureFlags.GetClient().GetProjectRepository(), entityId, Session.BytesReceived)
+            : new FmUploadHandler(FeatureFlags.GetClient().GetRpcClient(), Session.BytesTotal, Session.BytesReceived);
     }
 
     private List<WorkItemRecord> LoadWorkItems(ICalbedexApi api, IModelConverter converter, long projectId, CadModel2 model)
@@ -479,7 +479,7 @@ internal sealed class UploadController
 
             // List properties are applied only when the feature flag is on. All other properties
             // are applied only when some other handler depends on them.
-            if (fileLevelProp is ListProperty ? FeatureFlags.jps() : fileLevelProp.HasDependencies())
+            if (fileLevelProp is ListProperty ? FeatureFlags.HasFolders() : fileLevelProp.HasDependencies())
             {
                 fileLevelProp.ApplyToFiles(controller, propertyFiles);
             }

@@ -245,7 +245,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
     }
     private ExportReport ValidateItems(UploadItem item)
     {
-        IProjectRepository repository = FeatureFlags.jpv().GetProjectRepository();
+        IProjectRepository repository = FeatureFlags.GetClient().GetProjectRepository();
         List<FileRecord2> files = item.GetAllItems();
         List<ItemDto> items = MapItems(files);
         ExportFailure failure = repository.SaveItems(item.StartNumber, items);
@@ -345,7 +345,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
     public virtual ExportReport GetExportResult(UploadItem item, ScoreCalculator calculator)
     {
         ExportReport statusResult = default;
-        IResultBuilder builder = new ExportUploader(FeatureFlags.jpv().GetApi(), item);
+        IResultBuilder builder = new ExportUploader(FeatureFlags.GetClient().GetApi(), item);
         // Any exception from the build is turned into a connection-error report instead of
         // propagating.
         try
@@ -489,7 +489,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
             {
                 identifier = string.Empty;
             }
-            IProjectRepository repository = FeatureFlags.jpv().GetProjectRepository();
+            IProjectRepository repository = FeatureFlags.GetClient().GetProjectRepository();
             result = new Tuple<EntityId?, string>(repository.CreateItem(item.ProjectPhase.ura, identifier), null);
         }
         catch (Exception ex)

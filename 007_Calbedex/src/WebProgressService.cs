@@ -6,12 +6,12 @@ internal sealed partial class WebProgressService : IProgressTracker
 
 	public string GetProductName()
 	{
-		return FeatureFlags.jpg();
+		return FeatureFlags.GetSessionToken();
 	}
 
 	public EntityId? GetSelectedProfile()
 	{
-		return FeatureFlags.jpm();
+		return FeatureFlags.GetProjectId();
 	}
 
 	/// <summary>
