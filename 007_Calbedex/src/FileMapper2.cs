@@ -67,7 +67,7 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
         // The key is flm(), the same key that CreatePropertyDropdown and ConvertMapping look up.
         // ToDictionary throws if a model file and a sheet file share that key.
         mappingAdapters = (from x in matchedModelFileMappings.Concat(matchedModelSheetFileMappings) select x)
-            .ToDictionary(x => x.flm());
+            .ToDictionary(x => x.GetKey());
         // Entries are ordered by mapping kind first (Suggested, then Manual, then Automatic) and
         // by source second, with model files ahead of sheet files. Items whose context is none of
         // these three kinds are left out of the result.
@@ -81,7 +81,7 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
                             (matchedModelSheetFileMappings, MappingKind.Automatic)
                     }
                 from fileMapping in z.Item1
-                where fileMapping.flq().GetContext() == z.Item2
+                where fileMapping.GetMatch().GetContext() == z.Item2
                 select fileMapping)
             .Select(fileMapping => MakeFileMapping(state, fileMapping)).ToList();
     }
@@ -93,8 +93,8 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
 
         // Suggested folders are offered only for Suggested mappings. The same flag also stops the
         // fallback to the "new" entry in GetSelectedDropdownEntry.
-        bool addNewFolder = fileMappingAdapter?.flq().GetContext() == MappingKind.Suggested;
-        bool pin = fileMappingAdapter?.flo() ?? false;
+        bool addNewFolder = fileMappingAdapter?.GetMatch().GetContext() == MappingKind.Suggested;
+        bool pin = fileMappingAdapter?.IsDrawing() ?? false;
 
         // Every dropdown starts with the one shared static newEntry instance, so the key check in
         // GetMappingState matches it.
@@ -231,24 +231,24 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
 
     private PluginWeb_FileMappingData MakeFileMapping(UploadState2 local, FileMappingItem fileMappingAdapter)
     {
-        PluginWeb_BoxData buildingModel = local.GetBoxes().TryGetValue(fileMappingAdapter.flm(), out PluginWeb_BoxData box) ? box : null;
+        PluginWeb_BoxData buildingModel = local.GetBoxes().TryGetValue(fileMappingAdapter.GetKey(), out PluginWeb_BoxData box) ? box : null;
         Dictionary<EntityId, List<IProjectSettings>> buildingMap = local.GetBoxLinks();
 
         // When no box is known, -1 is looked up. A missing entry falls through to an empty list on
         // the next line.
         buildingMap.TryGetValue(buildingModel?.FolderId ?? (EntityId)(-1L), out List<IProjectSettings> children);
         children = children ?? new List<IProjectSettings>();
-        ProjectDetails sheet = fileMappingAdapter.fln() as ProjectDetails;
+        ProjectDetails sheet = fileMappingAdapter.GetSource() as ProjectDetails;
         // RequiresResolution mirrors whether the mapping was only suggested.
-        bool pin = fileMappingAdapter.flq().GetContext() == MappingKind.Suggested;
+        bool pin = fileMappingAdapter.GetMatch().GetContext() == MappingKind.Suggested;
 
         EntityId? folderId = buildingModel?.FolderId;
         BoxPropertyDropdown boxPropertyDropdown = CreatePropertyDropdown(local.GetSession(), local.GetWorkspace(),
-            fileMappingAdapter.flm(), folderId.HasValue ? (long)folderId.Value : (long?)null, children);
+            fileMappingAdapter.GetKey(), folderId.HasValue ? (long)folderId.Value : (long?)null, children);
         PluginWeb_FileMappingData fileMappingResult = new PluginWeb_FileMappingData
         {
-            LocalFileName = fileMappingAdapter.fln().Name,
-            NativeFileGuid = fileMappingAdapter.fln().Guid,
+            LocalFileName = fileMappingAdapter.GetSource().Name,
+            NativeFileGuid = fileMappingAdapter.GetSource().Guid,
             SheetNumber = sheet?.Description ?? string.Empty,
             IsModel = sheet == null,
             FolderId = buildingModel?.FolderId ?? (EntityId)(-1L),
@@ -256,7 +256,7 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
             CalbedexFiles = boxPropertyDropdown,
             CandidateFolders = makeSuggestedFolders(fileMappingAdapter, local.GetFolderList()),
             RequiresResolution = pin,
-            State = GetMappingState(boxPropertyDropdown.SelectedEntry, fileMappingAdapter.flq().GetContext())
+            State = GetMappingState(boxPropertyDropdown.SelectedEntry, fileMappingAdapter.GetMatch().GetContext())
         };
         return fileMappingResult;
     }
