@@ -128,12 +128,12 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
         List<BoxPropertyDropdownEntry> entries = new List<BoxPropertyDropdownEntry>();
         foreach (BoxRevision boxFolderData in boxFolders)
         {
-            FileRecord file = boxFolderData.mci();
+            FileRecord file = boxFolderData.GetProvider();
             BoxPropertyDropdownEntry entry = ColumnHelper.CreateDropdownEntry(
-                boxFolderData.mck(),
+                boxFolderData.GetLabel(),
                 file.GetPath(),
                 string.Format(ResourceStringLoader.LookupString(1372553715), file.GetCategory(), file.GetModifiedAt()),
-                boxFolderData.mch(),
+                boxFolderData.GetGuid(),
                 1,
                 MessageFactory.tfp.ToLocalizedText());
             entries.Add(entry);
@@ -267,8 +267,8 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
         // Revisions without a name, without a folder, or whose folder value is null are skipped.
         // Names must be unique, because ToDictionary throws on a repeated name.
         return fileMappingAdapter.fll
-            .Where(r => r.mck() != null && r.mcj() != null)
-            .Select(r => (Name: r.mck(), FolderId: r.mcj().GetDeadlineValue()))
+            .Where(r => r.GetLabel() != null && r.GetContext() != null)
+            .Select(r => (Name: r.GetLabel(), FolderId: r.GetContext().GetDeadlineValue()))
             .Where(r => r.FolderId.HasValue)
             .ToDictionary(r => r.Name, r =>
             {
@@ -307,7 +307,7 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
         }
         // The selected entry's key is matched against each revision's mck(). With no selection,
         // the key is null and only a revision with a null mck() could match.
-        BoxRevision revision = fileMappingAdapter?.fll?.FirstOrDefault(r => r.mck() == mapping.CalbedexFiles?.SelectedEntry?.Key);
+        BoxRevision revision = fileMappingAdapter?.fll?.FirstOrDefault(r => r.GetLabel() == mapping.CalbedexFiles?.SelectedEntry?.Key);
         if (revision == null)
         {
             throw new InvalidOperationException(ResourceStringLoader.LookupString(1372553636) + mapping.CalbedexFiles.SelectedEntry.Key

@@ -226,12 +226,12 @@ internal sealed class MappingCoordinator : IValueSourceProvider
 	private void MapToExisting<TSourceData, TBimData>(PluginWeb_File e, PluginWeb_FileMappingData o, FileMapper<TSourceData, TBimData> x) where TBimData : FileRecord
 	{
 		BoxRevision boxRevision = mappingProvider.ConvertMapping(o);
-		x.FillFromItem(e, (TBimData)(object)boxRevision.mci());
+		x.FillFromItem(e, (TBimData)(object)boxRevision.GetProvider());
 		// With this flag on, only the item data is copied and the source fields keep their current
 		// values.
 		if (!FeatureFlags.IsFacilityProject())
 		{
-			x.FillFromSource(e, boxRevision.mcj(), controller.GetSession2().GetFolderTree(), null);
+			x.FillFromSource(e, boxRevision.GetContext(), controller.GetSession2().GetFolderTree(), null);
 		}
 		e.FileMappingState = Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState.MappedToExisting;
 	}
