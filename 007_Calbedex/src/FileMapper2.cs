@@ -174,9 +174,9 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
         // choice is saved.
         if (string.IsNullOrEmpty(selectedId))
         {
-            if (preferences.onl(key))
+            if (preferences.HasMapping(key))
             {
-                selectedId = preferences.onm(key);
+                selectedId = preferences.GetMappedKey(key);
             }
         }
         BoxPropertyDropdownEntry selectedEntry = GetSelectedDropdownEntry(entries, selectedId, folderExists);

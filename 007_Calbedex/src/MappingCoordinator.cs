@@ -135,7 +135,7 @@ internal sealed class MappingCoordinator : IValueSourceProvider
 		}).ToList();
 		// The store is updated only after the changed files are picked, because IsUnchanged
 		// compares against the stored entry.
-		controller.GetSession2().GetSettingsStore().onk(e);
+		controller.GetSession2().GetSettingsStore().LoadMappings(e);
 		foreach (PluginWeb_File pluginWeb_File in list)
 		{
 			PluginWeb_FileMappingData fileUpdate = updatedData[pluginWeb_File.NativeFileGuid];
@@ -173,7 +173,7 @@ internal sealed class MappingCoordinator : IValueSourceProvider
 		{
 			return true;
 		}
-		return controller.GetSession2().GetSettingsStore().onm(e.NativeFileGuid) == o.CalbedexFiles?.SelectedEntry?.Key;
+		return controller.GetSession2().GetSettingsStore().GetMappedKey(e.NativeFileGuid) == o.CalbedexFiles?.SelectedEntry?.Key;
 	}
 
 	private void UpdatePageReference(PluginWeb_File e, PluginWeb_FileMappingData o)
