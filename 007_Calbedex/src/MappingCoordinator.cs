@@ -261,14 +261,14 @@ internal sealed class MappingCoordinator : IValueSourceProvider
 			Logger.LogWarning(ResourceStringLoader.LookupString(1372553333) + e.NativeCadName, null);
 			return;
 		}
-		long? num = entry.hdh();
+		long? num = entry.GetBuildingModelId();
 		if (num.HasValue)
 		{
 			e.BuildingModelId = (EntityId)num.Value;
 		}
-		e.DrawingExternalId = entry.hdj();
-		e.BuildingModelExternalId = entry.hdl();
-		e.BoxData.Version = entry.hdp();
+		e.DrawingExternalId = entry.GetDrawingExternalId();
+		e.BuildingModelExternalId = entry.GetBuildingModelExternalId();
+		e.BoxData.Version = entry.GetVersion();
 	}
 
 	private void ApplyFolder(PluginWeb_File e, PluginWeb_FileMappingData o)
