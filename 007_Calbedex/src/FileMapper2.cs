@@ -64,7 +64,7 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
             state.GetReviewList().Cast<FileRecord>().ToList(), linkingLookup);
         List<FileMappingItem> matchedModelSheetFileMappings = MakeFileMapping(state.GetAuditList().Cast<Plugin_AbstractData>().ToList(),
             state.GetChangeList().Cast<FileRecord>().ToList(), linkingLookup);
-        // The key is flm(), the same key that CreatePropertyDropdown and ConvertMapping look up.
+        // The key is GetKey(), the same key that CreatePropertyDropdown and ConvertMapping look up.
         // ToDictionary throws if a model file and a sheet file share that key.
         mappingAdapters = (from x in matchedModelFileMappings.Concat(matchedModelSheetFileMappings) select x)
             .ToDictionary(x => x.GetKey());
@@ -305,8 +305,8 @@ internal sealed partial class FileMapper2 : IFileMappingProvider
         {
             throw new InvalidOperationException(ResourceStringLoader.LookupString(1372531557) + mapping.LocalFileName + ResourceStringLoader.LookupString(1372553673));
         }
-        // The selected entry's key is matched against each revision's mck(). With no selection,
-        // the key is null and only a revision with a null mck() could match.
+        // The selected entry's key is matched against each revision's GetLabel(). With no selection,
+        // the key is null and only a revision with a null GetLabel() could match.
         BoxRevision revision = fileMappingAdapter?.fll?.FirstOrDefault(r => r.GetLabel() == mapping.CalbedexFiles?.SelectedEntry?.Key);
         if (revision == null)
         {
