@@ -129,8 +129,8 @@ internal sealed class CubicBezier : ElementBase
 	/// </summary>
 	public override void InitStyle(BoundingBox2 bounds)
 	{
-		bounds.lxf(EvaluateBezier(0.0));
-		bounds.lxf(EvaluateBezier(1.0));
+		bounds.Expand(EvaluateBezier(0.0));
+		bounds.Expand(EvaluateBezier(1.0));
 		// quadratic, linear and constant are the derivative's coefficients of t^2, t and 1, taken
 		// from the four control points.
 		Vector2 quadratic = -ControlPoints[0] * 3.0 + ControlPoints[1] * 9.0 - ControlPoints[2] * 9.0 + ControlPoints[3] * 3.0;
@@ -140,14 +140,14 @@ internal sealed class CubicBezier : ElementBase
 		{
 			if (item > 0.0 && item < 1.0)
 			{
-				bounds.lxf(EvaluateBezier(item));
+				bounds.Expand(EvaluateBezier(item));
 			}
 		}
 		foreach (double item2 in SolveQuadratic(quadratic.Y, linear.Y, constant.Y))
 		{
 			if (item2 > 0.0 && item2 < 1.0)
 			{
-				bounds.lxf(EvaluateBezier(item2));
+				bounds.Expand(EvaluateBezier(item2));
 			}
 		}
 	}

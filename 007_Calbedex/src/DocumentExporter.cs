@@ -540,7 +540,7 @@ internal sealed class DocumentExporter
         Vector2 centerCheck = center;
         // An arc is dropped whole if its start, end or centre lies outside the clip. It is not
         // cut.
-        if (clip != null && (!clip.lxk(startCheck) || !clip.lxk(endCheck) || !clip.lxk(centerCheck)))
+        if (clip != null && (!clip.Contains(startCheck) || !clip.Contains(endCheck) || !clip.Contains(centerCheck)))
         {
             return;
         }
@@ -839,7 +839,7 @@ internal sealed class DocumentExporter
                         };
                         foreach (Vector2 pt in corners)
                         {
-                            if (!clip.lxk(pt))
+                            if (!clip.Contains(pt))
                             {
                                 return;
                             }

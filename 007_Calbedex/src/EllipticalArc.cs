@@ -100,8 +100,8 @@ internal sealed class EllipticalArc : ElementBase
     {
         // The endpoints always count toward the bounds, and an empty sweep adds only these two
         // points.
-        box.lxf(PointAt(StartAngle));
-        box.lxf(PointAt(EndAngle));
+        box.Expand(PointAt(StartAngle));
+        box.Expand(PointAt(EndAngle));
         // A sweep of exactly 2*pi or more would normalize to 0, so it is clamped to a full turn
         // instead.
         double sweep = NormalizeAngle(EndAngle - StartAngle);
@@ -118,7 +118,7 @@ internal sealed class EllipticalArc : ElementBase
             {
                 if (NormalizeAngle(angle - StartAngle) <= sweep)
                 {
-                    box.lxf(PointAt(angle));
+                    box.Expand(PointAt(angle));
                 }
             }
             return;
@@ -128,23 +128,23 @@ internal sealed class EllipticalArc : ElementBase
         double extreme = Math.Atan(-RadiusY / RadiusX * Math.Tan(Rotation));
         if (NormalizeAngle(extreme - StartAngle) <= sweep)
         {
-            box.lxf(PointAt(extreme));
+            box.Expand(PointAt(extreme));
         }
         extreme += Math.PI;
         if (NormalizeAngle(extreme - StartAngle) <= sweep)
         {
-            box.lxf(PointAt(extreme));
+            box.Expand(PointAt(extreme));
         }
         // Parameter angles where y is at an extreme, from dy/dt = 0.
         extreme = Math.Atan(RadiusY / RadiusX / Math.Tan(Rotation));
         if (NormalizeAngle(extreme - StartAngle) <= sweep)
         {
-            box.lxf(PointAt(extreme));
+            box.Expand(PointAt(extreme));
         }
         extreme += Math.PI;
         if (NormalizeAngle(extreme - StartAngle) <= sweep)
         {
-            box.lxf(PointAt(extreme));
+            box.Expand(PointAt(extreme));
         }
     }
 

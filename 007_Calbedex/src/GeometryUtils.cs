@@ -33,7 +33,7 @@ internal sealed class GeometryUtils
     foreach (Vector2 current in points)
     {
       point = current;
-      box.lxf(point);
+      box.Expand(point);
     }
     return box;
   }

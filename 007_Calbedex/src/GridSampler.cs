@@ -13,7 +13,7 @@ static class GridSampler
 		var tileTolerance = (int)(records.Count * 0.9f) * 5;
 
 		var extent = DrawingConverter.BuildEntityBounds(records, false, true, null);
-		var extentRatio = extent.lwz().X / extent.lwz().Y;
+		var extentRatio = extent.Size().X / extent.Size().Y;
 
 		int doubleTileWidth, doubleTileHeight;
 		// The longer side gets 32 tiles and the shorter side scales with the ratio, at least 1: a
@@ -21,12 +21,12 @@ static class GridSampler
 		if (extentRatio > 1)
 		{
 			doubleTileWidth = 32;
-			doubleTileHeight = Math.Min(32, Math.Max(1, (int)(32 / extent.lwz().X * extent.lwz().Y)));
+			doubleTileHeight = Math.Min(32, Math.Max(1, (int)(32 / extent.Size().X * extent.Size().Y)));
 		}
 		else
 		{
 			doubleTileHeight = 32;
-			doubleTileWidth = Math.Min(32, Math.Max(1, (int)(32 / extent.lwz().Y * extent.lwz().X)));
+			doubleTileWidth = Math.Min(32, Math.Max(1, (int)(32 / extent.Size().Y * extent.Size().X)));
 		}
 
 		var tileCount = new int[doubleTileWidth, doubleTileHeight];
@@ -39,7 +39,7 @@ static class GridSampler
 
 			var points = new[]
 			{
-				currentExtent.lwy() - extent.lww,
+				currentExtent.Center() - extent.lww,
 				currentExtent.lww - extent.lww,
 				new Vector2(currentExtent.lwx.X, currentExtent.lww.Y) - extent.lww,
 				new Vector2(currentExtent.lww.X, currentExtent.lwx.Y) - extent.lww,
@@ -50,8 +50,8 @@ static class GridSampler
 			{
 				var p = points[i];
 				// Indices are clamped so points on or beyond the max edge fall into the last tile.
-				int xIndex = Math.Min(doubleTileWidth - 1, Math.Max(0, (int)((p.X / extent.lwz().X) * doubleTileWidth)));
-				int yIndex = Math.Min(doubleTileHeight - 1, Math.Max(0, (int)((p.Y / extent.lwz().Y) * doubleTileHeight)));
+				int xIndex = Math.Min(doubleTileWidth - 1, Math.Max(0, (int)((p.X / extent.Size().X) * doubleTileWidth)));
+				int yIndex = Math.Min(doubleTileHeight - 1, Math.Max(0, (int)((p.Y / extent.Size().Y) * doubleTileHeight)));
 				++tileCount[xIndex, yIndex];
 			}
 		}
@@ -73,11 +73,11 @@ static class GridSampler
 				if (tileCount[xx, yy] > tileTolerance)
 				{
 					var point = new Vector2
-						(xx * extent.lwz().X / doubleTileWidth + extent.lwz().X / doubleTileWidth / 2 + extent.lww.X,
-								yy * extent.lwz().Y / doubleTileHeight + extent.lwz().Y / doubleTileHeight / 2 + extent.lww.Y);
+						(xx * extent.Size().X / doubleTileWidth + extent.Size().X / doubleTileWidth / 2 + extent.lww.X,
+								yy * extent.Size().Y / doubleTileHeight + extent.Size().Y / doubleTileHeight / 2 + extent.lww.Y);
 					var size = new Vector2
-						(extent.lwz().X / doubleTileWidth,
-						extent.lwz().Y / doubleTileHeight);
+						(extent.Size().X / doubleTileWidth,
+						extent.Size().Y / doubleTileHeight);
 
 					foreach (var record in records)
 					{
@@ -86,8 +86,8 @@ static class GridSampler
 
 						// Records whose box stayed at its default max X are always kept.
 						if (currentExtent.lwx.X == nullExtent
-							|| (Math.Abs(point.X - currentExtent.lwy().X) < size.X
-							&& Math.Abs(point.Y - currentExtent.lwy().Y) < size.Y))
+							|| (Math.Abs(point.X - currentExtent.Center().X) < size.X
+							&& Math.Abs(point.Y - currentExtent.Center().Y) < size.Y))
 						{
 							records2.Add(record);
 						}

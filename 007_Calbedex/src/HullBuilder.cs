@@ -114,7 +114,7 @@ internal sealed class HullBuilder
             {
                 // The box skips index 0, so the first point only counts if a later point covers
                 // it.
-                box.lxf(boundary[i]);
+                box.Expand(boundary[i]);
                 bool isLower = boundary[i].Y < boundary[lowestIndex].Y;
                 if (isLower)
                 {

@@ -31,7 +31,7 @@ internal static class ItemFilter
 				// the area.
 				BoundingBox2 bounds = new BoundingBox2();
 				element.ApplyStyle(bounds);
-				if (area.lxh(bounds))
+				if (area.Intersects(bounds))
 				{
 					list.Add(element);
 				}

@@ -753,7 +753,7 @@ internal sealed partial class MapPackageLoader : DrawingConverter
 	{
 		FontFace face = (FontFace)fontLoader.CreateFace(fontData, LoadFlags.Default);
 
-		float width = (float)label.BuildGeometry(face, false, true, true).lwz().X;
+		float width = (float)label.BuildGeometry(face, false, true, true).Size().X;
 
 		float angle = label.Angle;
 		if (region.mvp.Count > 0)

@@ -152,8 +152,8 @@ public sealed partial class PathLabel : ElementBase
         corner.nff(Angle);
         Vector2 extent = new Vector2(width, Size);
         extent.nff(Angle);
-        bounds.lxf(Position + corner);
-        bounds.lxf(Position + corner + extent);
+        bounds.Expand(Position + corner);
+        bounds.Expand(Position + corner + extent);
     }
 
     public override bool HasContent
@@ -478,14 +478,14 @@ public sealed partial class PathLabel : ElementBase
             // box. Its advance then shows up in the bounds.
             if (!flag && !mi)
             {
-                normalizedPath2.lxf(e.GetRowAt(item2).lww);
+                normalizedPath2.Expand(e.GetRowAt(item2).lww);
             }
 
             foreach (List<Vector2> item3 in list)
             {
                 foreach (Vector2 item4 in item3)
                 {
-                    normalizedPath2.lxf(item4);
+                    normalizedPath2.Expand(item4);
                 }
             }
 
@@ -515,7 +515,7 @@ public sealed partial class PathLabel : ElementBase
             SetStyle(n);
         }
 
-        List<Vector2> list = sharedStyle.lxc();
+        List<Vector2> list = sharedStyle.Corners();
         // Repeats the first corner so the style box forms a closed ring for classification.
         list.Add(list[0]);
         // 1 keeps the label whole with its layout dropped, -1 drops it entirely, and any other
@@ -754,13 +754,13 @@ public sealed partial class PathLabel : ElementBase
         // All four corners are used because, after rotation or skew, any corner can become the
         // extreme one.
         Vector32 corner = transform.TransformPoint(new Vector32(source.lww.X, source.lww.Y, 0.0));
-        target.lxf(corner.X + Position.X, corner.Y + Position.Y);
+        target.Expand(corner.X + Position.X, corner.Y + Position.Y);
         corner = transform.TransformPoint(new Vector32(source.lwx.X, source.lwx.Y, 0.0));
-        target.lxf(corner.X + Position.X, corner.Y + Position.Y);
+        target.Expand(corner.X + Position.X, corner.Y + Position.Y);
         corner = transform.TransformPoint(new Vector32(source.lww.X, source.lwx.Y, 0.0));
-        target.lxf(corner.X + Position.X, corner.Y + Position.Y);
+        target.Expand(corner.X + Position.X, corner.Y + Position.Y);
         corner = transform.TransformPoint(new Vector32(source.lwx.X, source.lww.Y, 0.0));
-        target.lxf(corner.X + Position.X, corner.Y + Position.Y);
+        target.Expand(corner.X + Position.X, corner.Y + Position.Y);
     }
 
     public sealed class OutlineData

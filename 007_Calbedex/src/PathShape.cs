@@ -90,14 +90,14 @@ internal sealed partial class PathShape : ElementBase
 		BoundingBox2 bounds = new BoundingBox2();
 		foreach (Vector2 point in this.Points)
 		{
-			bounds.lxf(point);
+			bounds.Expand(point);
 		}
 		if (this.Edges.Count > 0)
 		{
-			bounds.lxf(bounds.lww - new Vector2(this.Thickness / 2.0, this.Thickness / 2.0));
-			bounds.lxf(bounds.lwx + new Vector2(this.Thickness / 2.0, this.Thickness / 2.0));
+			bounds.Expand(bounds.lww - new Vector2(this.Thickness / 2.0, this.Thickness / 2.0));
+			bounds.Expand(bounds.lwx + new Vector2(this.Thickness / 2.0, this.Thickness / 2.0));
 		}
-		target.lxf(bounds);
+		target.Expand(bounds);
 	}
 
 	/// <summary>

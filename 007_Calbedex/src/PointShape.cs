@@ -34,7 +34,7 @@ internal sealed class PointShape : ElementBase
 
     public override void InitStyle(BoundingBox2 box)
     {
-        box.lxf(this.Point);
+        box.Expand(this.Point);
     }
 
     public override void Collect(ref List<Vector2> polyLines, ref List<int> lineTypes, BoundingBox2 box)

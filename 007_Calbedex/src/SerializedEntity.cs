@@ -82,7 +82,7 @@ internal class SerializedEntity : ElementBase
 
 		public override void InitStyle(BoundingBox2 write)
 		{
-			write.lxf(Origin.uro);
+			write.Expand(Origin.uro);
 		}
 
 		public override void Collect(ref List<Vector2> allPoints, ref List<int> pointToObjCorresp, BoundingBox2 bounds)

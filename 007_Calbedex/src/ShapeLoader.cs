@@ -139,12 +139,12 @@ internal static class ShapeLoader
 
         // An end point inside the frame opens or closes an inside run just like a boundary
         // crossing.
-        if (frameFilter.lxk(arc.StartPoint))
+        if (frameFilter.Contains(arc.StartPoint))
         {
             intersectionsInArcFilter.Insert(0, new Tuple<double, Vector2>(startAngle, arc.StartPoint));
         }
 
-        if (frameFilter.lxk(arc.ssl))
+        if (frameFilter.Contains(arc.ssl))
         {
             intersectionsInArcFilter.Add(new Tuple<double, Vector2>(endAngle, arc.ssl));
         }
@@ -171,9 +171,9 @@ internal static class ShapeLoader
         // Works on a copy so the input line is left unchanged.
         var intersectedLine = new LineSegment(line.Start, line.End, line.depth, line.index);
         var intersections = Intersector.IntersectEdges(frameFilter, line);
-        if (frameFilter.lxk(line.Start))
+        if (frameFilter.Contains(line.Start))
         {
-            if (!frameFilter.lxk(line.End))
+            if (!frameFilter.Contains(line.End))
             {
                 // With start inside, the end is only trimmed if exactly one crossing is found;
                 // otherwise the whole line is kept.
@@ -185,7 +185,7 @@ internal static class ShapeLoader
 
             result.Add(intersectedLine);
         }
-        else if (frameFilter.lxk(line.End) && intersections.Count == 1)
+        else if (frameFilter.Contains(line.End) && intersections.Count == 1)
         {
             intersectedLine.Start = intersections[0];
             result.Add(intersectedLine);
@@ -355,7 +355,7 @@ internal static class ShapeLoader
         List<ElementBase> returnVal = new List<ElementBase>();
         // A label is kept only when both corners of its extent are inside; a partly covered label
         // is dropped whole.
-        if (frame.lxk(newFrame.lww) && frame.lxk(newFrame.lwx))
+        if (frame.Contains(newFrame.lww) && frame.Contains(newFrame.lwx))
         {
             returnVal.Add(label);
         }

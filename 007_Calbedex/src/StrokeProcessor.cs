@@ -156,7 +156,7 @@ Polygon first = new Polygon(group.GetPaths()[0]);
 Polygon second = new Polygon(existing.GetPaths()[0]);
 // Two inner groups count as the same when their first paths agree on both the index value and the
 // area, so repeated copies of one drawn outline are attached only once.
-if (first.GetIndex().lwy() == second.GetIndex().lwy() && first.Area() == second.Area())
+if (first.GetIndex().Center() == second.GetIndex().Center() && first.Area() == second.Area())
 {
 duplicate = true;
 }
@@ -237,7 +237,7 @@ private static BoundingBox2 GetBounds(System.Collections.Generic.List<Vector2> p
 BoundingBox2 bounds = new BoundingBox2();
 foreach (var point in points)
 {
-bounds.lxf(point);
+bounds.Expand(point);
 }
 return bounds;
 }
@@ -268,12 +268,12 @@ private static bool BoundsOverlap(BoundingBox2 first, BoundingBox2 second)
 // The bounds take part in overlap tests as centre and size: two boxes overlap on an axis when
 // twice the centre distance is below the summed extents, for example centres 0 and 3 with widths 2
 // and 2 give 6 < 4, which is false.
-double distanceX = System.Math.Abs(first.lwy().X - second.lwy().X) * 2.0;
-if (!(distanceX < first.lwz().X + second.lwz().X))
+double distanceX = System.Math.Abs(first.Center().X - second.Center().X) * 2.0;
+if (!(distanceX < first.Size().X + second.Size().X))
 {
 return false;
 }
-return System.Math.Abs(first.lwy().Y - second.lwy().Y) * 2.0 < (first.lwz().Y + second.lwz().Y);
+return System.Math.Abs(first.Center().Y - second.Center().Y) * 2.0 < (first.Size().Y + second.Size().Y);
 }
 private static System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> ClipPaths(System.Collections.Generic.List<System.Collections.Generic.List<Vector2>> paths, System.Collections.Generic.List<Vector2> clip)
 {

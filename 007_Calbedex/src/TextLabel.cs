@@ -125,8 +125,8 @@ internal sealed class TextLabel : ElementBase
     public override void InitStyle(BoundingBox2 parentFrame)
     {
         // Only the end points grow the frame, so text extending past them is not counted.
-        parentFrame.lxf(this.StartPoint.uro);
-        parentFrame.lxf(this.EndPoint.uro);
+        parentFrame.Expand(this.StartPoint.uro);
+        parentFrame.Expand(this.EndPoint.uro);
     }
 
     /// <inheritdoc/>

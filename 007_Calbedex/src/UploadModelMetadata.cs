@@ -134,8 +134,8 @@ internal sealed class LineSegment : ElementBase
 
     public override void InitStyle(BoundingBox2 box)
     {
-        box.lxf(Start);
-        box.lxf(End);
+        box.Expand(Start);
+        box.Expand(End);
     }
 
     public override void RotateAround(double angle, Vector2 center)
