@@ -34,21 +34,21 @@ sealed class PointIndexBuilder
         Mesh2 mesh = BuildMesh(paths, out Vector32 origin, default(MeshOptions));
         // ReturnNull leaves new vertices untagged, which is how the loop below tells them apart
         // from input points.
-        mesh.dai(mode, default(SolverMode), polygonSize, ReturnNull, default(Vector3));
+        mesh.Tessellate(mode, default(SolverMode), polygonSize, ReturnNull, default(Vector3));
         int count = 0;
         paths.ForEach(path => count += path.Count);
         addedPoints = new System.Collections.Generic.List<Vector32>();
         int addedCount = 0;
-        for (int i = 0; i < mesh.czr().Length; ++i)
-            if (mesh.czr()[i].tag == null)
+        for (int i = 0; i < mesh.GetVertices().Length; ++i)
+            if (mesh.GetVertices()[i].tag == null)
             {
-                // Vertices still untagged after dai were added by the mesh; they are numbered
+                // Vertices still untagged after Tessellate were added by the mesh; they are numbered
                 // after all input points, so with paths of 3 and 4 points the first added vertex
                 // gets tag 7.
-                mesh.czr()[i].tag = count + addedCount++;
+                mesh.GetVertices()[i].tag = count + addedCount++;
                 // Coordinates were stored relative to origin as floats, so origin is added back to
                 // return points in the caller's space.
-                addedPoints.Add(new Vector32(mesh.czr()[i].gpc.X, mesh.czr()[i].gpc.Y, mesh.czr()[i].gpc.Z) + origin);
+                addedPoints.Add(new Vector32(mesh.GetVertices()[i].gpc.X, mesh.GetVertices()[i].gpc.Y, mesh.GetVertices()[i].gpc.Z) + origin);
             }
         return ExtractIndices(mesh);
     }
@@ -57,7 +57,7 @@ sealed class PointIndexBuilder
         Mesh2 mesh = BuildMesh(paths, options);
         // ReturnFirstTag gives a new vertex the tag of its first source, so every index refers to
         // an input point.
-        mesh.dai(mode, default(SolverMode), polygonSize, ReturnFirstTag, default(Vector3));
+        mesh.Tessellate(mode, default(SolverMode), polygonSize, ReturnFirstTag, default(Vector3));
         return ExtractIndices(mesh);
     }
     static Mesh2 BuildMesh(System.Collections.Generic.List<System.Collections.Generic.List<Vector32>> paths, out Vector32 origin, MeshOptions options)
@@ -85,7 +85,7 @@ sealed class PointIndexBuilder
                 // input.
                 values[i].tag = nextTag++;
             }
-            mesh.dag(values, options);
+            mesh.AddContour(values, options);
         }
         return mesh;
     }
@@ -96,15 +96,15 @@ sealed class PointIndexBuilder
     }
     static int[] ExtractIndices(Mesh2 mesh)
     {
-        // A mesh with a zero count yields an empty array rather than reading czt.
-        if (mesh.czu() == 0)
+        // A mesh with a zero count yields an empty array rather than reading GetElements.
+        if (mesh.GetElementCount() == 0)
             return new int[0];
-        int[] indices = new int[mesh.czt().Length];
-        for (int i = 0; i < mesh.czt().Length; ++i)
+        int[] indices = new int[mesh.GetElements().Length];
+        for (int i = 0; i < mesh.GetElements().Length; ++i)
         {
-            int vertex = mesh.czt()[i];
+            int vertex = mesh.GetElements()[i];
             // A -1 entry is passed through unchanged instead of being used as a vertex index.
-            indices[i] = vertex == -1 ? -1 : (int)mesh.czr()[vertex].tag;
+            indices[i] = vertex == -1 ? -1 : (int)mesh.GetVertices()[vertex].tag;
         }
         return indices;
     }
