@@ -419,9 +419,9 @@ public partial class XElementSerializer
 				return obj;
 			}
 		}
-		if (valueType.jbg() && valueType.GetGenericTypeDefinition() == typeof(List<>))
+		if (valueType.HasGenericArguments() && valueType.GetGenericTypeDefinition() == typeof(List<>))
 		{
-			Type type = valueType.jbk();
+			Type type = valueType.FirstGenericArgument();
 			IList list2 = (IList)obj;
 			foreach (object item2 in ReadItems(xElement.Elements(), type, name, extractor))
 			{
@@ -437,7 +437,7 @@ public partial class XElementSerializer
 	{
 		foreach (XElement item in elements)
 		{
-			if (itemType.jbf() && itemType != typeof(string))
+			if (itemType.IsPlainClass() && itemType != typeof(string))
 			{
 				object obj = CreateInstance(itemType, Array.Empty<object>());
 				PopulateObject(item, obj, itemType, extractor);
@@ -495,7 +495,7 @@ public partial class XElementSerializer
 
 	public void PopulateObject(XElement element, object target, Type type, IAttachmentExtractor extractor)
 	{
-		foreach (FieldInfo item in type.jbm())
+		foreach (FieldInfo item in type.GetPublicInstanceFields())
 		{
 			FieldInfo fieldInfo = item;
 			// Members whose type has this full name are skipped on read. WriteValue returns false
@@ -505,7 +505,7 @@ public partial class XElementSerializer
 				fieldInfo.SetValue(target, jyt(fieldInfo.FieldType, fieldInfo.Name, GetMemberValue(fieldInfo, target), element, type.ToString(), extractor));
 			}
 		}
-		foreach (PropertyInfo propertyInfo in type.jbl())
+		foreach (PropertyInfo propertyInfo in type.GetPublicInstanceProperties())
 		{
 			if (propertyInfo.CanWrite && propertyInfo.CanRead && !(propertyInfo.PropertyType.FullName == ResourceStringLoader.LookupString(1372473196)))
 			{
@@ -562,13 +562,13 @@ public partial class XElementSerializer
 	public bool WriteList(Type listType, object list, XElement element, Type ownerType)
 	{
 		object obj = null;
-		Type type = (listType.IsArray ? listType.GetElementType() : listType.jbk());
+		Type type = (listType.IsArray ? listType.GetElementType() : listType.FirstGenericArgument());
 		foreach (object item in (IList)list)
 		{
 			obj = item;
 			// Complex items get their own element with their members. Strings and dates go into an
 			// item element as an attribute through WriteValue.
-			if (type.jbf() && type != typeof(string) && type != typeof(DateTime) && type != typeof(DateTimeOffset))
+			if (type.IsPlainClass() && type != typeof(string) && type != typeof(DateTime) && type != typeof(DateTimeOffset))
 			{
 				element.Add(WriteElement(obj, ResourceStringLoader.LookupString(1372473125)));
 				continue;
@@ -623,7 +623,7 @@ public partial class XElementSerializer
 			text = ((memberValue != null) ? ((long)((DateTime)memberValue - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds).ToString() : string.Empty);
 			xElement3.SetAttributeValue(name3, text);
 		}
-		else if (type.jbh())
+		else if (type.IsEnumType())
 		{
 			// Enums are written as the number, then the looked-up separator, then the name.
 			// ParseValue can then use the name and fall back to the number when the name is not
@@ -641,20 +641,20 @@ public partial class XElementSerializer
 				WriteBytes(element, memberName, (byte[])memberValue);
 			}
 		}
-		else if ((type.IsArray || type.jbf()) && memberValue == null)
+		else if ((type.IsArray || type.IsPlainClass()) && memberValue == null)
 		{
 			XElement xElement4 = new XElement((XName)memberName);
 			xElement4.SetAttributeValue(ResourceStringLoader.LookupString(1372473336), ResourceStringLoader.LookupString(1372465011));
 			element.Add(xElement4);
 		}
-		else if (type.jbf())
+		else if (type.IsPlainClass())
 		{
 			bool flag = false;
 			if (writeListsAsAttributes)
 			{
-				if (type.IsArray || (type.jbg() && type.GetGenericTypeDefinition() == typeof(List<>)))
+				if (type.IsArray || (type.HasGenericArguments() && type.GetGenericTypeDefinition() == typeof(List<>)))
 				{
-					Type itemType = (type.IsArray ? type.GetElementType() : type.jbk());
+					Type itemType = (type.IsArray ? type.GetElementType() : type.FirstGenericArgument());
 					string value = null;
 					// Only int, float, double and EntityId lists are joined into one attribute. A
 					// value left null means "not handled here", and the list falls through to
@@ -707,21 +707,21 @@ public partial class XElementSerializer
 			element = new XElement((XName)value.GetType().Name.Replace(ResourceStringLoader.LookupString(1372473081), string.Empty));
 		}
 		Type type = value.GetType();
-		if (type.IsArray || (type.jbg() && type.GetGenericTypeDefinition() == typeof(List<>)))
+		if (type.IsArray || (type.HasGenericArguments() && type.GetGenericTypeDefinition() == typeof(List<>)))
 		{
 			WriteList(type, value, element, null);
 		}
 		else
 		{
 			bool flag = false;
-			foreach (PropertyInfo item in value.GetType().jbl())
+			foreach (PropertyInfo item in value.GetType().GetPublicInstanceProperties())
 			{
 				if (item.CanRead && WriteValue(item.PropertyType, item.Name, item.GetValue(value, null), element, value.GetType()))
 				{
 					flag = true;
 				}
 			}
-			foreach (FieldInfo item2 in value.GetType().jbm())
+			foreach (FieldInfo item2 in value.GetType().GetPublicInstanceFields())
 			{
 				if (WriteValue(item2.FieldType, item2.Name, item2.GetValue(value), element, value.GetType()))
 				{
