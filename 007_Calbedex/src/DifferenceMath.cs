@@ -51,11 +51,11 @@ internal sealed class DifferenceMath
 					translated[i][j],
 					translated[num2][j]
 				};
-				// Quads failing this check are passed through bcl.nuo before being added, so every
+				// Quads failing this check are passed through bcl.ReversePath before being added, so every
 				// quad reaches the union in one consistent form.
-				if (!bcl.ntt(quad))
+				if (!bcl.IsPositive(quad))
 				{
-					quads.Add(bcl.nuo(quad));
+					quads.Add(bcl.ReversePath(quad));
 				}
 				else
 				{
@@ -70,7 +70,7 @@ internal sealed class DifferenceMath
 
 	public static ContourChainList ComputeSums(ContourChain pattern, ContourChain path, bool closed)
 	{
-		return bcl.ntj(DifferenceMath.Minkowski(pattern, path, true, closed), Side.NonZero);
+		return bcl.Union(DifferenceMath.Minkowski(pattern, path, true, closed), Side.NonZero);
 	}
 
 	public static ValueList ComputeScaledSums(ItemList pattern, ItemList path, bool closed, int decimals)
@@ -78,17 +78,17 @@ internal sealed class DifferenceMath
 		// Inputs are scaled by 10^decimals before the work and by 10^-decimals after; decimals = 3
 		// gives factor 1000.
 		double p = Math.Pow(10.0, (double)decimals);
-		return bcl.nuh(bcl.ntj(DifferenceMath.Minkowski(bcl.nue(pattern, p), bcl.nue(path, p), true, closed), Side.NonZero), 1.0 / p);
+		return bcl.ToDecimalPaths(bcl.Union(DifferenceMath.Minkowski(bcl.ToIntPath(pattern, p), bcl.ToIntPath(path, p), true, closed), Side.NonZero), 1.0 / p);
 	}
 
 	public static ContourChainList ComputeDifferences(ContourChain pattern, ContourChain path, bool closed)
 	{
-		return bcl.ntj(DifferenceMath.Minkowski(pattern, path, false, closed), Side.NonZero);
+		return bcl.Union(DifferenceMath.Minkowski(pattern, path, false, closed), Side.NonZero);
 	}
 
 	public static ValueList ComputeScaledDifferences(ItemList pattern, ItemList path, bool closed, int decimals)
 	{
 		double p = Math.Pow(10.0, (double)decimals);
-		return bcl.nuh(bcl.ntj(DifferenceMath.Minkowski(bcl.nue(pattern, p), bcl.nue(path, p), false, closed), Side.NonZero), 1.0 / p);
+		return bcl.ToDecimalPaths(bcl.Union(DifferenceMath.Minkowski(bcl.ToIntPath(pattern, p), bcl.ToIntPath(path, p), false, closed), Side.NonZero), 1.0 / p);
 	}
 }
