@@ -255,7 +255,7 @@ internal sealed class PathSet
     public PathSet Offset(double delta, int correctionPrecision, OffsetJoin joinType, CornerStyle cornerStyle)
     {
         correctionPrecision = ClampPrecision(this, correctionPrecision);
-        return new PathSet(bcl.ntn(paths, delta, joinType, cornerStyle, 2d, correctionPrecision));
+        return new PathSet(bcl.InflatePaths(paths, delta, joinType, cornerStyle, 2d, correctionPrecision));
     }
 
     /// <summary>

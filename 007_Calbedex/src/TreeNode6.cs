@@ -26,7 +26,7 @@ internal override TreeNode5 Accept(ContourChain chain)
 {
 TreeNode5 child = new TreeNode6(this);
 (child as TreeNode6).SetLength(GetLength());
-(child as TreeNode6).SetTransform(bcl.nug(chain, 1.0 / GetLength()));
+(child as TreeNode6).SetTransform(bcl.ToDecimalPath(chain, 1.0 / GetLength()));
 Children.Add(child);
 return child;
 }
@@ -34,7 +34,7 @@ return child;
 public double GetTotalWeight()
 {
 // Nodes without a transform add zero, but their children are still summed.
-double total = GetTransform() == null ? 0.0 : bcl.nts(GetTransform());
+double total = GetTransform() == null ? 0.0 : bcl.Area(GetTransform());
 // The foreach casts each child to TreeNode6, so any other child type throws InvalidCastException.
 foreach (TreeNode6 child in Children)
 {
