@@ -201,9 +201,9 @@ internal sealed class PathSet
         correctionPrecision = ClampPrecision(this, reference, correctionPrecision);
 
         var clipper = new Clipper(correctionPrecision);
-        clipper.pid(reference.paths, Plane2.Subject, closed);
-        clipper.pid(paths, Plane2.Clip, false);
-        clipper.pih(clipType, ToSide(fillMode), firstResult, secondResult);
+        clipper.PutRounded(reference.paths, Plane2.Subject, closed);
+        clipper.PutRounded(paths, Plane2.Clip, false);
+        clipper.TryCollect(clipType, ToSide(fillMode), firstResult, secondResult);
 
         // Open subjects take the first output and closed ones the second; swapping them returns an
         // empty or wrong set.
@@ -272,9 +272,9 @@ internal sealed class PathSet
         {
             previousCount = current.Count;
             var clipper = new Clipper(correctionPrecision);
-            clipper.pid(current, Plane2.Subject, false);
+            clipper.PutRounded(current, Plane2.Subject, false);
             var result = new ValueList(0);
-            clipper.pih(ClipType.Difference, Side.NonZero, result);
+            clipper.TryCollect(ClipType.Difference, Side.NonZero, result);
             current = result;
         }
         while (current.Count != previousCount && current.Count != 1);
