@@ -59,7 +59,7 @@ internal sealed class BoundingCircle
 
 	public bool Overlaps(BoundingCircle other)
 	{
-		return other.GetCenter().nez(GetCenter()) < other.GetRadius() + GetRadius();
+		return other.GetCenter().DistanceTo(GetCenter()) < other.GetRadius() + GetRadius();
 	}
 
 	public void MergeWith(BoundingCircle other)

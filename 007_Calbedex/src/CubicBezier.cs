@@ -51,7 +51,7 @@ internal sealed class CubicBezier : ElementBase
 	{
 		for (int i = 0; i < 4; i++)
 		{
-			ControlPoints[i] = ControlPoints[i].nfg(angle, origin);
+			ControlPoints[i] = ControlPoints[i].RotatedAround(angle, origin);
 		}
 	}
 
@@ -157,10 +157,10 @@ internal sealed class CubicBezier : ElementBase
 		string text = ElementBase.HashPrefix(decimals);
 		return new XElement("Linear",
 			   new object[7] {
-						new XAttribute("Base0X", ControlPoints[0].nef(text)),
-						new XAttribute("Base1X", ControlPoints[1].nef(text)),
-						new XAttribute("Base2X", ControlPoints[2].nef(text)),
-						new XAttribute("Base3X", ControlPoints[3].nef(text)),
+						new XAttribute("Base0X", ControlPoints[0].Format(text)),
+						new XAttribute("Base1X", ControlPoints[1].Format(text)),
+						new XAttribute("Base2X", ControlPoints[2].Format(text)),
+						new XAttribute("Base3X", ControlPoints[3].Format(text)),
 						new XAttribute("Color", depth.ToString()),
 						new XAttribute("MaxSize", Weight),
 						includeSegment ? new XAttribute("Seg", index.ToString()) : null

@@ -90,7 +90,7 @@ internal sealed class EllipticalArc : ElementBase
     {
         // The rotation moves the center about origin and turns every angle by the same amount, so
         // the arc keeps its shape.
-        Center = Center.nfg(angle, origin);
+        Center = Center.RotatedAround(angle, origin);
         Rotation += angle;
         StartAngle += angle;
         EndAngle += angle;
@@ -158,7 +158,7 @@ internal sealed class EllipticalArc : ElementBase
         // This is the ellipse point in its own frame, rotated by Rotation and then offset to
         // Center.
         Vector2 point = new Vector2(RadiusX * Math.Cos(angle), RadiusY * Math.Sin(angle));
-        point.nff(Rotation);
+        point.Rotate(Rotation);
         return point + Center;
     }
 
@@ -175,7 +175,7 @@ internal sealed class EllipticalArc : ElementBase
         string format = ElementBase.HashPrefix(precision);
         return new XElement(ResourceStringLoader.LookupString(1372478238), new object[]
         {
-            new XAttribute(ResourceStringLoader.LookupString(1372557565), Center.nef(format)),
+            new XAttribute(ResourceStringLoader.LookupString(1372557565), Center.Format(format)),
             new XAttribute(ResourceStringLoader.LookupString(1372478663), RadiusX.ToString(Cultures.Numbers)),
             new XAttribute(ResourceStringLoader.LookupString(1372478641), RadiusY.ToString(Cultures.Numbers)),
             new XAttribute(ResourceStringLoader.LookupString(1372478627), Rotation.ToString(Cultures.Numbers)),

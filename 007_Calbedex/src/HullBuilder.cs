@@ -72,7 +72,7 @@ internal sealed class HullBuilder
             }
             // The walk stops once the best next point is back at the first hull point, so the loop
             // closes without repeating it.
-            bool isClosed = next.nez(hull[0]) < precision;
+            bool isClosed = next.DistanceTo(hull[0]) < precision;
             if (isClosed)
             {
                 break;
@@ -200,8 +200,8 @@ internal sealed class HullBuilder
                             {
                                 Vector2 segmentStart = boundary[l];
                                 Vector2 segmentEnd = boundary[l + 1];
-                                double startDistance = segmentStart.nez(current);
-                                double endDistance = segmentEnd.nez(current);
+                                double startDistance = segmentStart.DistanceTo(current);
+                                double endDistance = segmentEnd.DistanceTo(current);
                                 Vector2 hit;
                                 // A segment end within one step of current snaps the hit to that
                                 // end. This avoids computing an intersection for segments that
@@ -326,7 +326,7 @@ internal sealed class HullBuilder
                             // The detour is finished once it reaches the next hull point within
                             // tolerance. That point is not added, because the next hull edge adds
                             // it.
-                            bool reachedNext = detour.Count > 0 && nextPoint.nez(hull[(j + 1) % hull.Count]) < tolerance;
+                            bool reachedNext = detour.Count > 0 && nextPoint.DistanceTo(hull[(j + 1) % hull.Count]) < tolerance;
                             if (reachedNext)
                             {
                                 break;
@@ -345,7 +345,7 @@ internal sealed class HullBuilder
                             }
                             for (int n = 0; n < hull.Count; n++)
                             {
-                                bool hitsOtherHullPoint = n != j && n != (j + 1) % hull.Count && nextPoint.nez(hull[n]) < tolerance;
+                                bool hitsOtherHullPoint = n != j && n != (j + 1) % hull.Count && nextPoint.DistanceTo(hull[n]) < tolerance;
                                 if (hitsOtherHullPoint)
                                 {
                                     followed = false;
@@ -410,10 +410,10 @@ internal sealed class HullBuilder
                 for (int j = joined.Count - 1; j >= 0; j--)
                 {
                     List<Vector2> polyline = joined[j];
-                    bool firstToFirst = polyline[0].nez(segment[0]) < precision;
-                    bool firstToLast = polyline[0].nez(segment[segment.Count - 1]) < precision;
-                    bool lastToFirst = polyline[polyline.Count - 1].nez(segment[0]) < precision;
-                    bool lastToLast = polyline[polyline.Count - 1].nez(segment[segment.Count - 1]) < precision;
+                    bool firstToFirst = polyline[0].DistanceTo(segment[0]) < precision;
+                    bool firstToLast = polyline[0].DistanceTo(segment[segment.Count - 1]) < precision;
+                    bool lastToFirst = polyline[polyline.Count - 1].DistanceTo(segment[0]) < precision;
+                    bool lastToLast = polyline[polyline.Count - 1].DistanceTo(segment[segment.Count - 1]) < precision;
                     bool atEnd = lastToFirst || lastToLast;
                     if (atEnd)
                     {
@@ -456,7 +456,7 @@ internal sealed class HullBuilder
             {
                 // For a closed loop the repeated end point is dropped, so the first point stands
                 // for the closure.
-                bool isClosed = polyline[0].nez(polyline[polyline.Count - 1]) < precision;
+                bool isClosed = polyline[0].DistanceTo(polyline[polyline.Count - 1]) < precision;
                 if (isClosed)
                 {
                     polyline.RemoveAt(polyline.Count - 1);

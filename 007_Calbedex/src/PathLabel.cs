@@ -110,7 +110,7 @@ public sealed partial class PathLabel : ElementBase
 
     public override void Rotate(double angle, Vector2 center)
     {
-        Position = Position.nfg(angle, center);
+        Position = Position.RotatedAround(angle, center);
         // Angle adds up the rotations, and the layout points are rotated about the same centre.
         Angle += (float)angle;
         if (Layout == null)
@@ -122,7 +122,7 @@ public sealed partial class PathLabel : ElementBase
         {
             for (int i = 0; i < path.Count; i++)
             {
-                path[i] = path[i].nfg(angle, center);
+                path[i] = path[i].RotatedAround(angle, center);
             }
         }
     }
@@ -149,9 +149,9 @@ public sealed partial class PathLabel : ElementBase
         }
 
         // The corner and the extent are both turned by Angle before being added to Position.
-        corner.nff(Angle);
+        corner.Rotate(Angle);
         Vector2 extent = new Vector2(width, Size);
-        extent.nff(Angle);
+        extent.Rotate(Angle);
         bounds.Expand(Position + corner);
         bounds.Expand(Position + corner + extent);
     }
@@ -222,7 +222,7 @@ public sealed partial class PathLabel : ElementBase
     {
         string prefix = ElementBase.HashPrefix(precision);
         XElement element = new XElement(ResourceStringLoader.LookupString(1372477532),
-            new XAttribute(ResourceStringLoader.LookupString(1372470754), Position.nef(prefix)),
+            new XAttribute(ResourceStringLoader.LookupString(1372470754), Position.Format(prefix)),
             new XAttribute(ResourceStringLoader.LookupString(1372479243), Angle.ToString(Cultures.Numbers)),
             new XAttribute(ResourceStringLoader.LookupString(1372479217), Size.ToString(Cultures.Numbers)),
             new XAttribute(ResourceStringLoader.LookupString(1372479229), ((int)Alignment).ToString()),

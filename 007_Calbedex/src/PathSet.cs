@@ -424,7 +424,7 @@ internal sealed class PathSet
     {
         Vector2 p1Vec = new Vector2(p1.cib, p1.cic);
         Vector2 direction = new Vector2(p2.cib, p2.cic) - p1Vec;
-        double lengthSquared = direction.nev();
+        double lengthSquared = direction.LengthSquared();
         // A degenerate edge would divide by a near-zero length, so it is skipped.
         if (lengthSquared < tolerance * tolerance) // if both points are about the same -> line has no direction
         {
@@ -442,7 +442,7 @@ internal sealed class PathSet
 
         var pVec = new Vector2(p.cib, p.cic);
         // The point must lie on the edge itself, not just project within its span.
-        if (pVec.nez(projected) > tolerance)
+        if (pVec.DistanceTo(projected) > tolerance)
         {
             return null;
         }

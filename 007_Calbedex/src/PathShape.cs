@@ -77,7 +77,7 @@ internal sealed partial class PathShape : ElementBase
 	{
 		for (int i = 0; i < this.Points.Count; i++)
 		{
-			this.Points[i] = this.Points[i].nfg(amount, origin);
+			this.Points[i] = this.Points[i].RotatedAround(amount, origin);
 		}
 	}
 

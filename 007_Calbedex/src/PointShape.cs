@@ -29,7 +29,7 @@ internal sealed class PointShape : ElementBase
 
     public override void RotateAround(double angle, Vector2 center)
     {
-        this.Point = this.Point.nfg(angle, center);
+        this.Point = this.Point.RotatedAround(angle, center);
     }
 
     public override void InitStyle(BoundingBox2 box)
@@ -48,7 +48,7 @@ internal sealed class PointShape : ElementBase
         string text = ElementBase.HashPrefix(precision);
         return new XElement((XName)ResourceStringLoader.LookupString(1372464447), new object[]
         {
-            new XAttribute((XName)ResourceStringLoader.LookupString(1372470754), this.Point.nef(text)),
+            new XAttribute((XName)ResourceStringLoader.LookupString(1372470754), this.Point.Format(text)),
             includeID ? new XAttribute((XName)ResourceStringLoader.LookupString(1372481478), this.index.ToString()) : null
         });
     }

@@ -322,7 +322,7 @@ internal sealed class PolygonGeometry
 			return v3.Length();
 		}
 		Vector2 normal = new Vector2(0.0 - v.Y, v.X);
-		normal.nfi();
+		normal.Normalize();
 		return Math.Abs(normal.Dot(v2));
 	}
 
@@ -332,10 +332,10 @@ internal sealed class PolygonGeometry
 	public static double SignedDistanceToLine(Vector2 lp1, Vector2 lp2, Vector2 pt)
 	{
 		Vector2 direction = lp2 - lp1;
-		direction.nfi();
+		direction.Normalize();
 		Vector2 v = pt - lp1;
 		Vector2 normal = new Vector2(0.0 - direction.Y, direction.X);
-		normal.nfi();
+		normal.Normalize();
 		return normal.Dot(v);
 	}
 
@@ -433,7 +433,7 @@ internal sealed class PolygonGeometry
 	{
 		for (int num = pts.Count - 1; num >= 0; num--)
 		{
-			if (pts.Count > 1 && pts[num].nez(pts[(num + 1) % pts.Count]) < min_dist)
+			if (pts.Count > 1 && pts[num].DistanceTo(pts[(num + 1) % pts.Count]) < min_dist)
 			{
 				pts.RemoveAt((num + 1) % pts.Count);
 			}
@@ -454,8 +454,8 @@ internal sealed class PolygonGeometry
 			Vector2 p2 = pts[(num + 2) % pts.Count];
 			Vector2 d1 = p1 - p0;
 			Vector2 d2 = p2 - p1;
-			d1.nfi();
-			d2.nfi();
+			d1.Normalize();
+			d2.Normalize();
 			double num2 = Math.Abs(d1.Dot(d2));
 			if (num2 < 1.0 + min_dist && num2 > 1.0 - min_dist)
 			{

@@ -76,8 +76,8 @@ internal class SerializedEntity : ElementBase
 			Vector2 oldH = Origin.uro;
 			Vector2 oldB = Destination.uro;
 			// Both ends turn about the same centre; Location does not rotate.
-			Origin.uro = oldH.nfg(radians, horizRot);
-			Destination.uro = oldB.nfg(radians, horizRot);
+			Origin.uro = oldH.RotatedAround(radians, horizRot);
+			Destination.uro = oldB.RotatedAround(radians, horizRot);
 		}
 
 		public override void InitStyle(BoundingBox2 write)
@@ -132,7 +132,7 @@ internal class SerializedEntity : ElementBase
 				new XAttribute(ResourceStringLoader.LookupString(1372479423), Id),
 				new XAttribute(ResourceStringLoader.LookupString(1372562797), Origin.hhi(tabIndent)),
 				new XAttribute(ResourceStringLoader.LookupString(1372479402), Destination.hhi(tabIndent)),
-				new XAttribute(ResourceStringLoader.LookupString(1372557544), Location.nef(tabIndent)),
+				new XAttribute(ResourceStringLoader.LookupString(1372557544), Location.Format(tabIndent)),
 				new XAttribute(ResourceStringLoader.LookupString(1372479381), IsEnabled.ToString()),
 				creationInfos ? new XAttribute(ResourceStringLoader.LookupString(1372481478), index.ToString()) : null
 			});

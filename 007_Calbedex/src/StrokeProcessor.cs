@@ -477,7 +477,7 @@ Vector2 start = segment[0];
 Vector2 end = segment[segment.Count - 1];
 // A piece whose end lies nearer the previous piece's last point is reversed, keeping the chain
 // continuous.
-if (last.nez(start) > last.nez(end))
+if (last.DistanceTo(start) > last.DistanceTo(end))
 {
 segment.Reverse();
 }
@@ -499,7 +499,7 @@ cleaned.Add(previousPoint);
 for (int i = 1; i < ring.Count; i++)
 {
 Vector2 point = ring[i];
-if (point.nez(previousPoint) > 1E-06)
+if (point.DistanceTo(previousPoint) > 1E-06)
 {
 cleaned.Add(point);
 }
@@ -508,7 +508,7 @@ previousPoint = point;
 ring = cleaned;
 Vector2 endPoint = segment[segment.Count - 1];
 // A ring whose final point is more than 0.05 from its start is treated as open.
-bool open = endPoint.nez(ring[0]) > 5E-2;
+bool open = endPoint.DistanceTo(ring[0]) > 5E-2;
 if (ring.Count < 2)
 {
 ring.Add(segment[segment.Count - 1]);

@@ -116,9 +116,9 @@ internal sealed class TextLabel : ElementBase
     public override void RotateAround(double angle, Vector2 pivot)
     {
         // Rotate line end points.
-        this.StartPoint.uro = this.StartPoint.uro.nfg(angle, pivot);
+        this.StartPoint.uro = this.StartPoint.uro.RotatedAround(angle, pivot);
         // Only the line end points rotate; Origin and the alignment keep their values.
-        this.EndPoint.uro = this.EndPoint.uro.nfg(angle, pivot);
+        this.EndPoint.uro = this.EndPoint.uro.RotatedAround(angle, pivot);
     }
 
     /// <inheritdoc/>
@@ -180,7 +180,7 @@ internal sealed class TextLabel : ElementBase
             new XAttribute(ResourceStringLoader.LookupString(1372475744), this.Text),
             new XAttribute(ResourceStringLoader.LookupString(1372482302), this.StartPoint.hhi(indent)),
             new XAttribute(ResourceStringLoader.LookupString(1372482282), this.EndPoint.hhi(indent)),
-            new XAttribute(ResourceStringLoader.LookupString(1372557544), this.Origin.nef(indent)),
+            new XAttribute(ResourceStringLoader.LookupString(1372557544), this.Origin.Format(indent)),
             new XAttribute(ResourceStringLoader.LookupString(1372475757), this.FontSize.ToString(Cultures.Numbers)),
             new XAttribute(ResourceStringLoader.LookupString(1372479213), this.TextAlignment.ToString()),
             includeColor ? new XAttribute(ResourceStringLoader.LookupString(1372481478), this.index.ToString()) : null);

@@ -45,9 +45,9 @@ internal sealed class Triangle : ElementBase
 
 	public override void RotateAround(double angle, Vector2 center)
 	{
-		FirstPoint = FirstPoint.nfg(angle, center);
-		SecondPoint = SecondPoint.nfg(angle, center);
-		ThirdPoint = ThirdPoint.nfg(angle, center);
+		FirstPoint = FirstPoint.RotatedAround(angle, center);
+		SecondPoint = SecondPoint.RotatedAround(angle, center);
+		ThirdPoint = ThirdPoint.RotatedAround(angle, center);
 	}
 
 	public override void InitStyle(BoundingBox2 bounds)
@@ -75,7 +75,7 @@ internal sealed class Triangle : ElementBase
 	public override XElement ToXml(bool includeIndex, int decimals = 5)
 	{
 		string format = ElementBase.HashPrefix(decimals);
-		return new XElement(ResourceStringLoader.LookupString(1372475782), new XAttribute(ResourceStringLoader.LookupString(1372562797), FirstPoint.nef(format)), new XAttribute(ResourceStringLoader.LookupString(1372534568), SecondPoint.nef(format)), new XAttribute(ResourceStringLoader.LookupString(1372475788), ThirdPoint.nef(format)), includeIndex ? new XAttribute(ResourceStringLoader.LookupString(1372481478), index.ToString()) : null);
+		return new XElement(ResourceStringLoader.LookupString(1372475782), new XAttribute(ResourceStringLoader.LookupString(1372562797), FirstPoint.Format(format)), new XAttribute(ResourceStringLoader.LookupString(1372534568), SecondPoint.Format(format)), new XAttribute(ResourceStringLoader.LookupString(1372475788), ThirdPoint.Format(format)), includeIndex ? new XAttribute(ResourceStringLoader.LookupString(1372481478), index.ToString()) : null);
 	}
 
 	[SpecialName]

@@ -140,8 +140,8 @@ internal sealed class LineSegment : ElementBase
 
     public override void RotateAround(double angle, Vector2 center)
     {
-        Start = Start.nfg(angle, center);
-        End = End.nfg(angle, center);
+        Start = Start.RotatedAround(angle, center);
+        End = End.RotatedAround(angle, center);
     }
 
     /// <summary>
@@ -175,8 +175,8 @@ internal sealed class LineSegment : ElementBase
         // XElement ignores null content, so the index and parent attributes are written only when
         // requested or set.
         return new XElement(ResourceStringLoader.LookupString(1372482289),
-            new XAttribute(ResourceStringLoader.LookupString(1372482302), Start.nef(format)),
-            new XAttribute(ResourceStringLoader.LookupString(1372482282), End.nef(format)),
+            new XAttribute(ResourceStringLoader.LookupString(1372482302), Start.Format(format)),
+            new XAttribute(ResourceStringLoader.LookupString(1372482282), End.Format(format)),
             new XAttribute(ResourceStringLoader.LookupString(1372478876), depth.ToString()),
             includeIndex ? new XAttribute(ResourceStringLoader.LookupString(1372481478), index.ToString()) : null,
             parentId.HasValue ? new XAttribute(ResourceStringLoader.LookupString(1372485608), parentId.Value) : null);

@@ -417,9 +417,9 @@ namespace ZalroRix
 
 		private static double SmallestAngle(Vector2 a, Vector2 b, Vector2 c)
 		{
-			double sideAB = Vector2.nex(a, b);
-			double sideBC = Vector2.nex(b, c);
-			double sideCA = Vector2.nex(c, a);
+			double sideAB = Vector2.Distance(a, b);
+			double sideBC = Vector2.Distance(b, c);
+			double sideCA = Vector2.Distance(c, a);
 			// These angles come from the law of cosines. The third angle is taken as pi minus the
 			// other two.
 			double angleB = Math.Acos((Math.Pow(sideAB, 2.0) + Math.Pow(sideBC, 2.0) - Math.Pow(sideCA, 2.0)) / (2.0 * sideAB * sideBC));
