@@ -138,7 +138,7 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
                 ProjectDetails result = uploadController.GetUploadModel().pvp(file.NativeFileGuid);
                 ArgumentGuards.ThrowIfNull(result, ResourceStringLoader.LookupString(1372576213), string.Empty);
                 ProductDetails drawingFor = CadFilePropertyProvider.FindMatchingDrawing(uploadController, file);
-                string targetSheet = drawingFor != null ? AssetRuleModel.nda(drawingFor.GetMimeType()) : null;
+                string targetSheet = drawingFor != null ? AssetRuleModel.TrimAfterMarker(drawingFor.GetMimeType()) : null;
                 this.ApplyDrawingDropdown(propertyIfExists, result, targetSheet);
             }
             // Reached for any asset type left without a dropdown, including IFC with no model file
@@ -198,7 +198,7 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
 
     private static string GetTargetSheet(LayoutRecord matchingModel)
     {
-        return matchingModel != null ? AssetRuleModel.nda(matchingModel.GetMimeType()) : null;
+        return matchingModel != null ? AssetRuleModel.TrimAfterMarker(matchingModel.GetMimeType()) : null;
     }
 
     private void ApplyModelDropdown(

@@ -44,7 +44,7 @@ internal sealed class DisciplineSyncHandler : IValueSourceProvider
 
     public PluginWeb_DisciplineSelection GetDisciplineSelection()
     {
-        return _calbedexCore.GetSession2().Selection.ncm();
+        return _calbedexCore.GetSession2().Selection.GetActiveSelection();
     }
 
     public List<PluginWeb_File> GetDrawingFiles()
@@ -177,7 +177,7 @@ internal sealed class DisciplineSyncHandler : IValueSourceProvider
             return false;
 
         // Runs before the writes, which then read the selection again.
-        _calbedexCore.GetSession2().Selection.ndh();
+        _calbedexCore.GetSession2().Selection.UpdateDisciplineState();
         if (GetDisciplineSelection() == null)
             return false;
 

@@ -20,7 +20,7 @@ internal sealed class LayoutRecord : FileRecord
         // Display name is taken from the source status.
         record.SetDisplayName(source.GetStatus());
         record.SetCategory(source.GetName());
-        record.SetVersion(AssetRuleModel.ndi(source.GetNumber()));
+        record.SetVersion(AssetRuleModel.ParseItemCount(source.GetNumber()));
         return record;
     }
 

@@ -136,7 +136,7 @@ internal sealed partial class LevelMappingService : ILevelMappingBuilder
         item.SetIsVisible(false);
         // Guids listed by the rules stay locked; others are unlocked and enabled so the user can
         // act on them.
-        if (rules.ndq().Contains(item.Guid))
+        if (rules.GetTagsCopy().Contains(item.Guid))
         {
             item.SetIsLocked(true);
         }

@@ -141,7 +141,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 	private void ApplyLevelSelection(PluginWeb_LevelMapping mapping, LinkedItem item)
 	{
 		BoxPropertyDropdownEntry selectedEntry = mapping.CalbedexLevels.SelectedEntry;
-		controller.GetSession2().Selection.ndp(item.Guid);
+		controller.GetSession2().Selection.RemoveTag(item.Guid);
 		// The lock is cleared before each branch, so only the New level branch leaves the item
 		// locked.
 		item.SetIsLocked(false);
@@ -165,7 +165,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 			{
 				item.SetIsLocked(true);
 				item.SetIsEnabled(false);
-				controller.GetSession2().Selection.ndo(item.Guid);
+				controller.GetSession2().Selection.AddTag(item.Guid);
 			}
 		}
 		else

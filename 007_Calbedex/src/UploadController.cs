@@ -165,12 +165,12 @@ internal sealed class UploadController
 
     public void ApplyDisciplineSelection(PluginWeb_DisciplineSelection disciplineSelection)
     {
-        Selection.ncn(disciplineSelection);
+        Selection.SetActiveSelection(disciplineSelection);
     }
 
     public void ApplyPreset(string preset)
     {
-        Selection.ncx(preset);
+        Selection.SetSource(preset);
     }
 
     public AssetRuleModel CreateSelection(string value)

@@ -400,7 +400,7 @@ internal class UploadItem
         this.ViewFilter = context;
         List<PluginWeb_File> drawingFiles = controller.PendingFiles.Where(file => file.IsDrawing()).ToList();
         this.ViewFilter.Entries = PluginFileImporter.BuildBoxFiles(drawingFiles, report.GetItems(), this.IsLocked());
-        PluginWeb_DisciplineSelection selection = controller.Selection.ncm();
+        PluginWeb_DisciplineSelection selection = controller.Selection.GetActiveSelection();
         // With no selection, both header and footer get a DisciplineValue holding two nulls.
         this.ViewFilter.SetHeaderStyle(new DisciplineValue(selection != null ? selection.Discipline : null, selection != null ? selection.ConstantValueDiscipline : null));
         this.ViewFilter.SetFooterStyle(new DisciplineValue(selection != null ? selection.SubDiscipline : null, selection != null ? selection.ConstantValueSubDiscipline : null));
