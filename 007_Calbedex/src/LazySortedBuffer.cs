@@ -39,7 +39,7 @@ internal sealed class LazySortedBuffer<T> where T: class
 	public bool IsExhausted()
 	{
 		if (_itemsCount != 0) { return false; }
-		return _fullTree.jka();
+		return _fullTree.IsEmpty();
 	}
 	#endregion
 
@@ -155,7 +155,7 @@ internal sealed class LazySortedBuffer<T> where T: class
 		_arraySize = _itemsCount;
 		_isSorted = true;
 
-		_fullTree.jkd();
+		_fullTree.Heapify();
 	}
 	#endregion
 
@@ -169,7 +169,7 @@ internal sealed class LazySortedBuffer<T> where T: class
 	{
 		if (_isSorted)
 		{
-			return _fullTree.jke(obj);
+			return _fullTree.Enqueue(obj);
 		}
 		else
 		{
@@ -196,15 +196,15 @@ internal sealed class LazySortedBuffer<T> where T: class
 	/// <returns>Top item</returns>
 	public T Pop()
 	{
-		if (_itemsCount == 0) { return _fullTree.jkf(); }
+		if (_itemsCount == 0) { return _fullTree.Dequeue(); }
 
 		T obj = _items[_itemsIndex[_itemsCount - 1]];
-		if (!_fullTree.jka())
+		if (!_fullTree.IsEmpty())
 		{
-			T treeObj = _fullTree.jkg();
+			T treeObj = _fullTree.Peek();
 			if (_compare(treeObj, obj))
 			{
-				return _fullTree.jkf();
+				return _fullTree.Dequeue();
 			}
 		}
 		
@@ -227,12 +227,12 @@ internal sealed class LazySortedBuffer<T> where T: class
 	/// <returns>Top item</returns>
 	public T Peek()
 	{
-		if (_itemsCount == 0) { return _fullTree.jkg(); }
+		if (_itemsCount == 0) { return _fullTree.Peek(); }
 
 		T lastObj = _items[_itemsIndex[_itemsCount - 1]];
-		if (!_fullTree.jka())
+		if (!_fullTree.IsEmpty())
 		{
-			T treeObj = _fullTree.jkg();
+			T treeObj = _fullTree.Peek();
 			if (_compare(treeObj, lastObj))
 			{
 				return treeObj;
@@ -253,7 +253,7 @@ internal sealed class LazySortedBuffer<T> where T: class
 		int itemId = avlTree.packedId;
 		if (itemId >= 0)
 		{
-			_fullTree.jkh(avlTree);
+			_fullTree.Remove(avlTree);
 		}
 		else
 		{
