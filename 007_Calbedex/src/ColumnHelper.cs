@@ -18,12 +18,12 @@ internal static class ColumnHelper
         // its own display name.
         var column = new PluginWeb_CustomColumn
         {
-            MatchName = context.cke(),
-            ValueType = context.cju(),
-            Name = context.cke(),
+            MatchName = context.GetKeyValue3(),
+            ValueType = context.GetValueKind(),
+            Name = context.GetKeyValue3(),
             ColumnWidth = columnWidth ?? 100,
-            Types = context.ckk(),
-            PropertyDefinitionMasterId = context.cjs()
+            Types = context.GetItems(),
+            PropertyDefinitionMasterId = context.GetEditSession()
         };
         return column;
     }

@@ -13,28 +13,28 @@ internal static class ValidationExtensions3
 			{
 				return;
 			}
-			if (!string.IsNullOrEmpty(property.cjw()))
+			if (!string.IsNullOrEmpty(property.GetTextValue()))
 			{
-				context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.cke() + ResourceStringLoader.LookupString(1372582779));
+				context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetKeyValue3() + ResourceStringLoader.LookupString(1372582779));
 			}
-			if (property.cka() != null)
+			if (property.GetDropdown() != null)
 			{
-				if (!string.IsNullOrEmpty(property.cka().Value))
+				if (!string.IsNullOrEmpty(property.GetDropdown().Value))
 				{
-					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.cke() + ResourceStringLoader.LookupString(1372582692));
+					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetKeyValue3() + ResourceStringLoader.LookupString(1372582692));
 				}
-				if (!string.IsNullOrEmpty(property.cka().SelectedKey))
+				if (!string.IsNullOrEmpty(property.GetDropdown().SelectedKey))
 				{
-					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.cke() + ResourceStringLoader.LookupString(1372582593));
+					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetKeyValue3() + ResourceStringLoader.LookupString(1372582593));
 				}
-				if (property.cka().SelectedEntry != null)
+				if (property.GetDropdown().SelectedEntry != null)
 				{
-					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.cke() + ResourceStringLoader.LookupString(1372582518));
+					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetKeyValue3() + ResourceStringLoader.LookupString(1372582518));
 				}
 			}
-			if (property.cjy() != null)
+			if (property.GetDateValue() != null)
 			{
-				context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.cke() + ResourceStringLoader.LookupString(1372582441));
+				context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetKeyValue3() + ResourceStringLoader.LookupString(1372582441));
 			}
 		});
 	}
