@@ -330,10 +330,10 @@ internal sealed class DocumentExporter
         // The page origin is truncated to a whole value, and the page is shifted back by the
         // matching offset. The offset, scaled by the document factor, is recorded as per-page
         // properties so the shift can be undone downstream.
-        double x = MathHelper.mno(page.GetStartPoint().X);
-        double y = MathHelper.mno(page.GetStartPoint().Y);
+        double x = MathHelper.ThousandthsToMillimetres(page.GetStartPoint().X);
+        double y = MathHelper.ThousandthsToMillimetres(page.GetStartPoint().Y);
         Vector2 origin = new Vector2(Math.Truncate(x), Math.Truncate(y));
-        Vector2 offset = new Vector2(MathHelper.mnl(origin.X), MathHelper.mnl(origin.Y));
+        Vector2 offset = new Vector2(MathHelper.MetresToPoints(origin.X), MathHelper.MetresToPoints(origin.Y));
         page.Move(-offset);
         AffineTransform history = page.GetHistory();
         Vector2 clipBoxMin = Vector2.Zero();
@@ -821,8 +821,8 @@ internal sealed class DocumentExporter
             IFontMetrics metrics;
             if (fontMetrics.TryGetValue(fontKey, out metrics))
             {
-                double width = MathHelper.mni(metrics, fontSize, label.Text);
-                double height = MathHelper.mnj(metrics, fontSize, label.Text);
+                double width = MathHelper.MeasureTextWidth(metrics, fontSize, label.Text);
+                double height = MathHelper.MeasureLineHeight(metrics, fontSize, label.Text);
                 if (clip != null)
                 {
                     // Clipping is checked only for left-aligned labels, where the box starting at
