@@ -109,20 +109,20 @@ internal static class ShapeLoader
         foreach (var point in Intersector.IntersectEdges(frameFilter, arc))
         {
             var direction = new Vector2D(point.X - arc.Center.X, point.Y - arc.Center.Y);
-            direction.jhn();
+            direction.Normalize();
             // Angles are normalized into 0 to 360 so they compare with the start and end angles.
             // For example an angle of -90 becomes 270.
-            intersections.Add(new Tuple<double, Vector2>((Vector2D.jho(reference, direction) + 360d) % 360d, point));
+            intersections.Add(new Tuple<double, Vector2>((Vector2D.AngleBetween(reference, direction) + 360d) % 360d, point));
         }
 
         var startDirection = new Vector2D(arc.StartPoint.X - arc.Center.X, arc.StartPoint.Y - arc.Center.Y);
-        startDirection.jhn();
+        startDirection.Normalize();
 
         var endDirection = new Vector2D(arc.ssl.X - arc.Center.X, arc.ssl.Y - arc.Center.Y);
-        endDirection.jhn();
+        endDirection.Normalize();
 
-        var startAngle = (Vector2D.jho(reference, startDirection) + 360d) % 360d;
-        var endAngle = (Vector2D.jho(reference, endDirection) + 360d) % 360d;
+        var startAngle = (Vector2D.AngleBetween(reference, startDirection) + 360d) % 360d;
+        var endAngle = (Vector2D.AngleBetween(reference, endDirection) + 360d) % 360d;
 
         // Unwraps an arc crossing 0 degrees, e.g. start 300 and end 30 becomes 300 to 390.
         // Intersection angles below the start are unwrapped too, so a hit at 10 degrees becomes 370.
