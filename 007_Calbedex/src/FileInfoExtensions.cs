@@ -11,9 +11,9 @@ internal static class FileInfoExtensions
         }
         return new FileInfoModel
         {
-            FileName = info.irr(),
-            FolderID = info.irv(),
-            GUID = info.irt()
+            FileName = info.GetLabel(),
+            FolderID = info.GetSize(),
+            GUID = info.GetDescription()
         };
     }
 }
