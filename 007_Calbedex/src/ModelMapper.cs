@@ -48,10 +48,10 @@ internal sealed class ModelMapper
         range.FirstIndex = record.vap.uri;
         range.LastIndex = record.vap.urj;
         // Missing step size or offset becomes 0 rather than null.
-        range.StepSize = record.vas.hyk().GetValueOrDefault();
-        range.Offset = record.vas.hym().GetValueOrDefault();
-        range.Label = record.vas.hyo();
-        range.SetItems(record.vas.hyq());
+        range.StepSize = record.vas.GetFromId().GetValueOrDefault();
+        range.Offset = record.vas.GetToId().GetValueOrDefault();
+        range.Label = record.vas.GetLabel();
+        range.SetItems(record.vas.GetParts());
         return range;
     }
 }
