@@ -25,12 +25,12 @@ internal sealed class ItemBundle
         var x = GetItems();
         // A null item list yields an empty list rather than null, so the source model can still be
         // appended.
-        var result = x?.Select(w => w.tqe())?.ToList() ?? new List<CacheFileLoader>();
-        var group = GetSource()?.tqe();
+        var result = x?.Select(w => w.GetSession())?.ToList() ?? new List<CacheFileLoader>();
+        var group = GetSource()?.GetSession();
         if (group != null)
         {
             // The source's model is appended after all item models, so it is always last.
-            result.Add(GetSource().tqe());
+            result.Add(GetSource().GetSession());
         }
         return result;
     }
