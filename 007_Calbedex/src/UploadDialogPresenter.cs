@@ -18,7 +18,7 @@ public sealed class UploadDialogPresenter : PresenterBase
 
     protected override IClientSession CreateWindow()
     {
-        var ownerHandle = ljw().GetWindowHandle();
+        var ownerHandle = GetFactory().GetWindowHandle();
         window = new UploadWindow(ownerHandle);
         // Unhooked in the handler so a window that is closed and then recreated does not keep the
         // old subscription.
@@ -82,7 +82,7 @@ public sealed class UploadDialogPresenter : PresenterBase
             {
                 string title = GetTitle() + ResourceStringLoader.LookupString(1372529356);
                 window.NavigateToParts(title, ResourceStringLoader.LookupString(1372468137), savedTime.Value.ToString());
-                ljw().Attach(window);
+                GetFactory().Attach(window);
             }
         }), null);
     }

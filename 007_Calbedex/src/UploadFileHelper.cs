@@ -14,8 +14,8 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
     {
         var uploader = new LevelCreationUploader(controller, fileIds);
         WebViewOptions options = uploader.GetValueSource();
-        IClientSession session = controller.ljw().SendCommands<WebViewOptions>(options);
-        controller.ljw().Attach(session);
+        IClientSession session = controller.GetFactory().SendCommands<WebViewOptions>(options);
+        controller.GetFactory().Attach(session);
     }
 
     public Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomButton GetCustomButton()
@@ -47,7 +47,7 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
         {
             return;
         }
-        LevelMappingItem mapping = controller.lkg().GetServiceHub().GetApi().GetLevelMapping(controller.GetSession2().Session.BytesTotal, null);
+        LevelMappingItem mapping = controller.GetSession().GetServiceHub().GetApi().GetLevelMapping(controller.GetSession2().Session.BytesTotal, null);
         // A null mapping or a null collection counts as false here.
         var hasScale = mapping?.GetLevels()?.Any(block => block.GetScale().HasValue) ?? false;
         var hasMeasurements = mapping?.GetElevationMappings()?.Any() ?? false;
