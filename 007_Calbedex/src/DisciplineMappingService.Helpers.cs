@@ -75,7 +75,7 @@ internal static class CollectViewAssets
                     discipline.SetUserType(sheetData.Resource.sti());
                     result.Add(discipline);
                 }
-                disMapTuples[sheetData.ikw()] = disciplineMapId;
+                disMapTuples[sheetData.GetSize()] = disciplineMapId;
                 // Add throws on a repeated sheet guid, unlike the indexer used for disMapTuples.
                 sheetIdDesc.Add(sheetData.Guid, sheetData.Resource.sta());
             }

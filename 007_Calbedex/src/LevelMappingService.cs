@@ -147,7 +147,7 @@ internal sealed partial class LevelMappingService : ILevelMappingBuilder
         }
         TitleBlock level = new TitleBlock();
         level.SetName(item.Name);
-        level.SetScale(item.ikt());
+        level.SetScale(item.GetScale());
         level.SetCode(item.Guid);
         level.SetRevision(null);
         level.SetAuthor(null);
@@ -187,15 +187,15 @@ internal sealed partial class LevelMappingService : ILevelMappingBuilder
         double closestMeasurement = 0.01;
         foreach (Measurement measurement in measurements)
         {
-            if (Math.Abs(measurement.GetAmount() - item.ikt()) < closestMeasurement)
+            if (Math.Abs(measurement.GetAmount() - item.GetScale()) < closestMeasurement)
             {
-                closestMeasurement = Math.Abs(measurement.GetAmount() - item.ikt());
+                closestMeasurement = Math.Abs(measurement.GetAmount() - item.GetScale());
                 closestCode = measurement.GetUnit();
             }
         }
 
         double closestDistance = 0.2;
-        double elevation = item.ikt();
+        double elevation = item.GetScale();
         TitleBlock match = null;
         foreach (TitleBlock level in levels)
         {
