@@ -65,7 +65,7 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
     /// </summary>
     public static List<Annotation> CollectModelFiles(UploadController controller, ExportReport2 report, out Dictionary<long, string> idMap)
     {
-        var sourceFiles = LevelCreationUploader.pzb(controller);
+        var sourceFiles = LevelCreationUploader.GetSortedLevels(controller);
         var records = new List<Annotation> ();
         idMap = new Dictionary<long, string>();
         if (!sourceFiles.Any())
@@ -78,9 +78,9 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
         }).ToList();
         foreach (var sourceFile in sourceFiles)
         {
-            // Skips files that fail rnn() and files whose first uti entry matches no pending model
+            // Skips files that fail GetCopyFlag() and files whose first uti entry matches no pending model
             // file's NativeFileGuid.
-            if (!sourceFile.rnn() || modelFiles.All(x => x.NativeFileGuid != sourceFile.uti.FirstOrDefault()))
+            if (!sourceFile.GetCopyFlag() || modelFiles.All(x => x.NativeFileGuid != sourceFile.uti.FirstOrDefault()))
             {
                 continue;
             }
