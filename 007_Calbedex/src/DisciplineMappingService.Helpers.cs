@@ -48,7 +48,7 @@ internal static class CollectViewAssets
         out Dictionary<long, string> disMapTuples,
         out Dictionary<string, string> sheetIdDesc)
     {
-        var allSheets = LevelMappingSync.nav(doc);
+        var allSheets = LevelMappingSync.GetLevelRecords(doc);
         var result = new List<Annotation>();
 
         disMapTuples = new Dictionary<long, string>();
@@ -67,17 +67,17 @@ internal static class CollectViewAssets
                 {
                     var discipline = new Annotation();
                     discipline.SetExternalId(disciplineMapId);
-                    discipline.SetName(sheetData.Resource.ssy());
+                    discipline.SetName(sheetData.Resource.GetTitle());
                     // Value is read without a null check, so a missing weight throws here.
-                    discipline.SetElevation(sheetData.Resource.stc().Value);
+                    discipline.SetElevation(sheetData.Resource.GetAmount().Value);
                     discipline.SetHasThreeD(true);
-                    discipline.SetDefaultDrawingExternalId(sheetData.Resource.stg());
-                    discipline.SetUserType(sheetData.Resource.sti());
+                    discipline.SetDefaultDrawingExternalId(sheetData.Resource.GetUnit());
+                    discipline.SetUserType(sheetData.Resource.GetOwnerRecord());
                     result.Add(discipline);
                 }
                 disMapTuples[sheetData.GetSize()] = disciplineMapId;
                 // Add throws on a repeated sheet guid, unlike the indexer used for disMapTuples.
-                sheetIdDesc.Add(sheetData.Guid, sheetData.Resource.sta());
+                sheetIdDesc.Add(sheetData.Guid, sheetData.Resource.GetCode());
             }
         }
 
