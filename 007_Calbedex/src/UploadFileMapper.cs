@@ -77,7 +77,7 @@ internal sealed class UploadFileMapper : FileMapper<CadModel2, LayoutRecord>
     internal void ApplyIfcConfiguration(PluginWeb_File to, AssetRuleModel from)
     {
         // An empty configuration is stored as null rather than as an empty string.
-        to.IFCConfiguration = string.IsNullOrEmpty(from.ncw()) ? null : from.ncw();
+        to.IFCConfiguration = string.IsNullOrEmpty(from.GetSource()) ? null : from.GetSource();
     }
 
     private string GetCurrentFilename(string nativeCadName)
