@@ -19,7 +19,7 @@ internal sealed class UploadFileMapper : FileMapper<CadModel2, LayoutRecord>
         returnFile.NativeCadName = from.urm;
         returnFile.FileAssetType = ViewFileType.IFC;
         // The native file GUID is stored in its short encoded form.
-        returnFile.NativeFileGuid = ShortGuidCodec.FormatShortGuid(from.gye());
+        returnFile.NativeFileGuid = ShortGuidCodec.FormatShortGuid(from.GetIdentifier());
         return returnFile;
     }
 
