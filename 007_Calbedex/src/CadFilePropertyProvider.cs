@@ -8,7 +8,7 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
             Name = MessageFactory.tit.ToLocalizedText(),
             Guid = string.Empty
         };
-        info.mnb(ResourceStringLoader.LookupString(1372567509));
+        info.SetNote(ResourceStringLoader.LookupString(1372567509));
         return info;
     }
 
