@@ -206,11 +206,11 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
       CadModel2 renderModelDetails,
       string targetSheet)
     {
-        Calbedex.Plugins.Core.Client.Build.Models.BoxCad.BoxPropertyDropdown propertyDropdown = DropdownBuilder.CreateDropdownFromData<PluginStatusData>(renderModelDetails.gyg());
+        Calbedex.Plugins.Core.Client.Build.Models.BoxCad.BoxPropertyDropdown propertyDropdown = DropdownBuilder.CreateDropdownFromData<PluginStatusData>(renderModelDetails.GetEntries());
         // Cleared so that only the target sheet, the flagged entry or the first entry can end up
         // selected, in that order.
         propertyDropdown.SelectedEntry = null;
-        PluginStatusData stockListItem = renderModelDetails.gyg().Find(e => e.GetFlagged());
+        PluginStatusData stockListItem = renderModelDetails.GetEntries().Find(e => e.GetFlagged());
         // The flagged item also gets the handler name as its details text, whether or not it ends
         // up selected.
         Calbedex.Plugins.Core.Client.Build.Models.BoxCad.BoxPropertyDropdownEntry dropdownEntry = propertyDropdown.Entries.Find(e => e.Id == stockListItem?.Guid);
