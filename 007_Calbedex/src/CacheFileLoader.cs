@@ -15,8 +15,8 @@ sealed class CacheFileLoader
 	{
 		cachePath = Path.Combine(configuration.uzy, configuration.dje_zSKNKM4F5_dortatix);
 		SetConfig(LoadConfig(configuration));
-		// A rebuild is needed when any entry is embedded or tbp reports true.
-		needsRebuild = configuration.dje_zE23GB76C_dortatix.Any(e => e.IsEmbedded) || configuration.tbp();
+		// A rebuild is needed when any entry is embedded or GetUseLegacyLayout reports true.
+		needsRebuild = configuration.dje_zE23GB76C_dortatix.Any(e => e.IsEmbedded) || configuration.GetUseLegacyLayout();
 	}
 
 	public string GetCachePath() => cachePath;
@@ -71,7 +71,7 @@ sealed class CacheFileLoader
 			vah = config.tbc
 		};
 
-		model.tpi(config.tbr());
+		model.SetEnabled(config.GetUseCompactXml());
 
 		return model;
 	}
