@@ -7,8 +7,8 @@ internal static class AllocationConflictMapper
     {
         if (conflict == null) return null;
         Attachment attachment = new Attachment();
-        attachment.ogs(conflict.ConflictingModelId);
-        attachment.ogu(conflict.ExternalId);
+        attachment.SetItemId(conflict.ConflictingModelId);
+        attachment.SetItemLabel(conflict.ExternalId);
         return attachment;
     }
 }
