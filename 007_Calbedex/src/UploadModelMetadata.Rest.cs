@@ -109,8 +109,8 @@ internal sealed class ProjectSelectorPanel : IValueSourceProvider
             WebViewProject project = new WebViewProject();
             project.ID = (EntityId)item.uyi;
             project.Name = item.uyg;
-            project.IsFavorited = item.fnu();
-            project.PhotoURL = item.fnw();
+            project.IsFavorited = item.IsFavorite();
+            project.PhotoURL = item.GetPhotoUrl();
             project.IsBuild = item.uyh.Contains((ApplicationInfo)1) || item.uyh.Contains((ApplicationInfo)5);
             return project;
         }
