@@ -34,6 +34,6 @@ internal static class EnvironmentExtensions
 
     public static RpcEnvironment ParseEnvironment(this CadModel model)
     {
-        return ParseEnvironment(model.tqt());
+        return ParseEnvironment(model.GetValue());
     }
 }
