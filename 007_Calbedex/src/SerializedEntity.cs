@@ -130,8 +130,8 @@ internal class SerializedEntity : ElementBase
 			return new XElement(ResourceStringLoader.LookupString(1372479438), new object[]
 			{
 				new XAttribute(ResourceStringLoader.LookupString(1372479423), Id),
-				new XAttribute(ResourceStringLoader.LookupString(1372562797), Origin.hhi(tabIndent)),
-				new XAttribute(ResourceStringLoader.LookupString(1372479402), Destination.hhi(tabIndent)),
+				new XAttribute(ResourceStringLoader.LookupString(1372562797), Origin.ToFormattedString(tabIndent)),
+				new XAttribute(ResourceStringLoader.LookupString(1372479402), Destination.ToFormattedString(tabIndent)),
 				new XAttribute(ResourceStringLoader.LookupString(1372557544), Location.Format(tabIndent)),
 				new XAttribute(ResourceStringLoader.LookupString(1372479381), IsEnabled.ToString()),
 				creationInfos ? new XAttribute(ResourceStringLoader.LookupString(1372481478), index.ToString()) : null

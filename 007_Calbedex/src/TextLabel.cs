@@ -178,8 +178,8 @@ internal sealed class TextLabel : ElementBase
 
         return new XElement(ResourceStringLoader.LookupString(1372478168),
             new XAttribute(ResourceStringLoader.LookupString(1372475744), this.Text),
-            new XAttribute(ResourceStringLoader.LookupString(1372482302), this.StartPoint.hhi(indent)),
-            new XAttribute(ResourceStringLoader.LookupString(1372482282), this.EndPoint.hhi(indent)),
+            new XAttribute(ResourceStringLoader.LookupString(1372482302), this.StartPoint.ToFormattedString(indent)),
+            new XAttribute(ResourceStringLoader.LookupString(1372482282), this.EndPoint.ToFormattedString(indent)),
             new XAttribute(ResourceStringLoader.LookupString(1372557544), this.Origin.Format(indent)),
             new XAttribute(ResourceStringLoader.LookupString(1372475757), this.FontSize.ToString(Cultures.Numbers)),
             new XAttribute(ResourceStringLoader.LookupString(1372479213), this.TextAlignment.ToString()),
