@@ -12,7 +12,7 @@ internal sealed partial class ItemValidator : ValidatorBase<CadItem>
     {
         // Stop cascade makes the first failing rule end validation for the item.
         ClassLevelCascadeMode = CascadeMode.Stop;
-        When(e => e.tph(), khr);
+        When(e => e.IsEnabled(), khr);
         // The two conditions on val are complementary, so exactly one of khs and kht applies to
         // any item.
         When(e => e.val == null, khs);
@@ -107,7 +107,7 @@ internal sealed partial class ItemValidator : ValidatorBase<CadItem>
 
         internal bool IsPayloadValid(CadItem item)
         {
-            return item.tph();
+            return item.IsEnabled();
         }
 
         internal string DefaultMessage(CadItem item)
