@@ -14,7 +14,7 @@ internal sealed class FileUploadAdapter : IFileUploader
 
     public void UploadFile(byte[] data, string fileName, string first, string second)
     {
-        uploader.lwc(data, fileName, first, second);
+        uploader.AddFile(data, fileName, first, second);
     }
 
     /// <summary>
@@ -22,6 +22,6 @@ internal sealed class FileUploadAdapter : IFileUploader
     /// </summary>
     public void UploadFileChunk(byte[] data, string fileName, string first, long offset, long total, string last)
     {
-        uploader.lwe(data, fileName, first, offset, total, last);
+        uploader.AddChunkedFileWithId(data, fileName, first, offset, total, last);
     }
 }
