@@ -993,12 +993,12 @@ public sealed partial class RevitGeometryExporter {
             using (ZipPackage package = (ZipPackage)Package.Open(fileName, FileMode.Create))
             {
                 PackagePart modelPart = package.CreatePart(new Uri(ResourceStringLoader.LookupString(1372464980), UriKind.Relative), ResourceStringLoader.LookupString(1372464975), CompressionOption.Normal);
-                StreamCopier.toe(memoryStream, modelPart?.GetStream());
+                StreamCopier.CopyStream(memoryStream, modelPart?.GetStream());
                 for (int i = 0; i < buffers.Length; i++)
                 {
                     buffers[i].Seek(0, SeekOrigin.Begin);
                     PackagePart bufferPart = package.CreatePart(new Uri(ResourceStringLoader.LookupString(1372464952) + i.ToString("00"), UriKind.Relative), ResourceStringLoader.LookupString(1372464938), CompressionOption.Normal);
-                    StreamCopier.toe(buffers[i], bufferPart?.GetStream());
+                    StreamCopier.CopyStream(buffers[i], bufferPart?.GetStream());
                 }
             }
         }
