@@ -362,7 +362,7 @@ internal class UploadItem
         ArgumentGuards.ThrowIfNull<AppConfig>(controller.Configuration, ResourceStringLoader.LookupString(1372578726), ResourceStringLoader.LookupString(1372578719));
         double scale;
         Vector32 offset;
-        controller.Configuration.tnx(out scale, out offset);
+        controller.Configuration.ComputeLocation(out scale, out offset);
         // Entries keeps the order of report.GetCategories(), with one entry per model, matched or
         // not.
         this.Entries = BuildBuildingData(report.GetCategories(), controller.AllFiles, scale, offset);
