@@ -115,7 +115,7 @@ public sealed class WebViewBridge : IHostBridge
 
     public DialogOutcome ShowMessageBox(string title, string message, DialogButtons buttons, MessageBoxIcon icon)
     {
-        return ToDialogOutcome(avh.mhm(title, message, ToMessageBoxButton(buttons), ToMessageBoxImage(icon)));
+        return ToDialogOutcome(avh.Show(title, message, ToMessageBoxButton(buttons), ToMessageBoxImage(icon)));
     }
 
     /// <summary>
