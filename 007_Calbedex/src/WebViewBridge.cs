@@ -194,9 +194,9 @@ public sealed class WebViewBridge : IHostBridge
         {
             if (documentWindow.TryGetTarget(out var window))
             {
-                // A window that is gone or fails the tyj check is forgotten, so a new one is
+                // A window that is gone or fails the IsAvailable check is forgotten, so a new one is
                 // created below.
-                if (window == null || !window.tyj())
+                if (window == null || !window.IsAvailable())
                 {
                     documentWindow = null;
                 }
