@@ -41,7 +41,7 @@ internal sealed class FmUploadHandler : IModelConverter {
       try {
         // Payloads are sent in order and the first failure returns at once, so earlier payloads
         // may already be on the server.
-        uploaded = _rpcClient.icy(data);
+        uploaded = _rpcClient.UploadFmData(data);
       } catch (Exception ex) {
         Logger.LogError(ResourceStringLoader.LookupString(1372556133), ex);
         return new ExportResult(MessageFactory.tdf, ExportStatus.FAILED);
@@ -78,7 +78,7 @@ internal sealed class FmUploadHandler : IModelConverter {
 
     RollbackResponseEnum response;
     try {
-      response = _rpcClient.idn(uploadIds);
+      response = _rpcClient.Rollback(uploadIds);
     } catch (Exception ex) {
       throw new ConflictException2(ResourceStringLoader.LookupString(1372555951), ex);
     }
