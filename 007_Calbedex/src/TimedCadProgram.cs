@@ -41,11 +41,11 @@ internal sealed class TimedCadProgram : ViewModels
 	}
 
 	/// <summary>
-	/// Defers the base XML build to ExceptionClassifier.ows with argument 2.
+	/// Defers the base XML build to ExceptionClassifier.Run with argument 2.
 	/// </summary>
 	protected override XElement ExecuteRequest(Errors.HttpRequest request)
 	{
-		return ExceptionClassifier.ows(() => BuildBaseXml(request), 2);
+		return ExceptionClassifier.Run(() => BuildBaseXml(request), 2);
 	}
 
 	private XElement BuildBaseXml(Errors.HttpRequest request)
