@@ -23,7 +23,7 @@ internal static class MetadataExtensions
 		var modelMetadataToDisable = session.DrawingMetadata.Where(drawingMetaData => session.ModelMetadata.Any(modelMetaData => modelMetaData.ID == drawingMetaData.ID))
 			.ToList();
 
-		var clientInfoMetadata = new List<IFileNode>().Concat(modelMetadataToRemove.ConvertAll<IFileNode>(metaData => ItemBuilder.ood(metaData, true, false))).Concat(drawingMetadataToRemove.ConvertAll<IFileNode>(metaData => ItemBuilder.ood(metaData, false, true))).Concat(modelMetadataToDisable.ConvertAll<IFileNode>(metaData => ItemBuilder.ood(metaData, true, true))).ToList();
+		var clientInfoMetadata = new List<IFileNode>().Concat(modelMetadataToRemove.ConvertAll<IFileNode>(metaData => ItemBuilder.ToDescriptor(metaData, true, false))).Concat(drawingMetadataToRemove.ConvertAll<IFileNode>(metaData => ItemBuilder.ToDescriptor(metaData, false, true))).Concat(modelMetadataToDisable.ConvertAll<IFileNode>(metaData => ItemBuilder.ToDescriptor(metaData, true, true))).ToList();
 
 		var result = new FilterState();
 		result.SetEnabled(session.StatusRequired);
