@@ -149,7 +149,7 @@ internal sealed class DisciplineSyncHandler : IValueSourceProvider
     private void InsertValuesToFile(string val, int key, string constantValue, bool clear)
     {
         var filesToHandled = _calbedexCore.GetSession2().AllFiles.Where(item => item.IsDrawing()).Select(item => item.NativeFileGuid);
-        var geometryLookupTable = _calbedexCore.GetContext().nyd(val);
+        var geometryLookupTable = _calbedexCore.GetContext().GetValues(val);
 
         foreach (var guidString in filesToHandled)
         {
