@@ -56,7 +56,7 @@ internal sealed class DisciplineSyncHandler : IValueSourceProvider
     {
         return new List<KeyValueRpc_IdString>
         {
-            new KeyValueRpc_IdString((EntityId)GridStage.mns, GridStage.mnt()),
+            new KeyValueRpc_IdString((EntityId)GridStage.mns, GridStage.GetDisciplineLabel()),
             new KeyValueRpc_IdString((EntityId)DisciplinePropertyPlugin.FallbackMasterId, DisciplinePropertyPlugin.GetPluginName())
         };
     }
