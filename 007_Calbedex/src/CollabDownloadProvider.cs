@@ -82,7 +82,7 @@ internal sealed class CollabDownloadProvider : IValueSourceProvider
     /// </summary>
     public Tracked<List<PluginWeb_UserGroupInfo>> GetUserGroups()
     {
-        return this._context.gjb();
+        return this._context.GetUserGroups();
     }
 
     /// <summary>
