@@ -79,7 +79,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 	/// <returns> List of PluginWeb_LevelMapping items </returns>
 	public List<PluginWeb_LevelMapping> LoadLevelMappings()
 	{
-		List<LinkedItem> list = nav(controller.GetSession2());
+		List<LinkedItem> list = GetLevelRecords(controller.GetSession2());
 		levelInfo = ReportHelpers.BuildUploadResult(controller.GetSession().GetServiceHub().GetApi(), controller.GetSession2());
 		List<PluginWeb_LevelMapping> result = mappingBuilder.BuildMappings(list, levelInfo.GetLevels());
 		EnableMappingsForSelectedFiles(result);
@@ -113,7 +113,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 	{
 		List<PluginWeb_File> dirtyDocs = new List<PluginWeb_File>();
 		// Get a full list of CalbedexModelElement from database
-		List<LinkedItem> dalModelElement = nav(controller.GetSession2());
+		List<LinkedItem> dalModelElement = GetLevelRecords(controller.GetSession2());
 		// Entries whose Guid has no matching model element are logged and skipped.
 		foreach (PluginWeb_LevelMapping pluginWebLevelMapping in allEntries)
 		{
@@ -281,7 +281,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 		{
 			return false;
 		}
-		List<LinkedItem> items = nav(controller.GetSession2());
+		List<LinkedItem> items = GetLevelRecords(controller.GetSession2());
 		List<PluginWeb_File> changedFiles = new List<PluginWeb_File>();
 		// Each pending selection value overwrites the item's state field by field. Selection keys
 		// with no matching item are ignored.
