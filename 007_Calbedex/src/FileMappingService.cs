@@ -46,7 +46,7 @@ internal sealed partial class FileMappingService
         {
             file.FileMappingState = FileMappingState.AutoMapped;
             mapper.FillFromItem(file, outcome.GetFallback());
-            // Settings are resolved and returned only while jpp() is false, so a matched file can
+            // Settings are resolved and returned only while IsFacilityProject() is false, so a matched file can
             // still yield null. A null collector passes null fields.
             if (!FeatureFlags.IsFacilityProject())
             {
