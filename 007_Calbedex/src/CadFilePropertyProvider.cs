@@ -160,11 +160,11 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
         // the lookup fall back to matching the author against the source or native file guid.
         if (!string.IsNullOrEmpty(file.BuildingModelExternalId))
         {
-            LayoutRecord exact = System.Linq.Enumerable.FirstOrDefault<LayoutRecord>((IEnumerable<LayoutRecord>)uploadController.GetSession2().qgl(), e => e.GetName() == file.BuildingModelExternalId);
+            LayoutRecord exact = System.Linq.Enumerable.FirstOrDefault<LayoutRecord>((IEnumerable<LayoutRecord>)uploadController.GetSession2().GetRows(), e => e.GetName() == file.BuildingModelExternalId);
             if (exact != null)
                 return exact;
         }
-        return System.Linq.Enumerable.FirstOrDefault<LayoutRecord>((IEnumerable<LayoutRecord>)uploadController.GetSession2().qgl(), m =>
+        return System.Linq.Enumerable.FirstOrDefault<LayoutRecord>((IEnumerable<LayoutRecord>)uploadController.GetSession2().GetRows(), m =>
             m.GetAuthor() == file.SourceModelGuid || m.GetAuthor() == file.NativeFileGuid);
     }
 
@@ -176,13 +176,13 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
             return null;
         if (!string.IsNullOrEmpty(file.DrawingExternalId))
         {
-            ProductDetails exact = System.Linq.Enumerable.FirstOrDefault<ProductDetails>((IEnumerable<ProductDetails>)uploadController.GetSession2().qgn(), e => e.GetRevision() == file.DrawingExternalId);
+            ProductDetails exact = System.Linq.Enumerable.FirstOrDefault<ProductDetails>((IEnumerable<ProductDetails>)uploadController.GetSession2().GetChanges(), e => e.GetRevision() == file.DrawingExternalId);
             if (exact != null)
                 return exact;
         }
         // The author fallback is used only when the file has no mapping state at all; any other
         // state than None yields no match.
-        return file.FileMappingState != Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState.None ? null : System.Linq.Enumerable.FirstOrDefault<ProductDetails>((IEnumerable<ProductDetails>)uploadController.GetSession2().qgn(), e => e.GetAuthor() == file.NativeFileGuid);
+        return file.FileMappingState != Calbedex.Plugins.Core.Upload.Dialog.Components.FileMapping.FileMappingState.None ? null : System.Linq.Enumerable.FirstOrDefault<ProductDetails>((IEnumerable<ProductDetails>)uploadController.GetSession2().GetChanges(), e => e.GetAuthor() == file.NativeFileGuid);
     }
 
     private static bool IsNewOrOverwrite(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File file)
