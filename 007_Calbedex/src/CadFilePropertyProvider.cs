@@ -112,7 +112,7 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
                 continue;
             if (file.FileAssetType == ViewFileType.Model)
             {
-                CadModel2 renderModelDetails = uploadController.GetUploadModel().pvo(file.NativeFileGuid);
+                CadModel2 renderModelDetails = uploadController.GetUploadModel().FindRecord(file.NativeFileGuid);
                 // Missing model details for a listed model file stop population with an exception
                 // rather than leaving the property empty.
                 ArgumentGuards.ThrowIfNull(renderModelDetails, ResourceStringLoader.LookupString(1372579465), string.Empty);
@@ -126,7 +126,7 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
                 Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_File first = uploadController.GetSession2().dje_z3GXURWGLSBWLF5Q_dortatix.Find(to => to.FileAssetType == ViewFileType.Model);
                 if (first != null)
                 {
-                    CadModel2 dynamic1 = uploadController.GetUploadModel().pvo(first.NativeFileGuid);
+                    CadModel2 dynamic1 = uploadController.GetUploadModel().FindRecord(first.NativeFileGuid);
                     ArgumentGuards.ThrowIfNull(dynamic1, ResourceStringLoader.LookupString(1372579465), string.Empty);
                     this.ApplyModelDropdown(propertyIfExists, dynamic1, CadFilePropertyProvider.GetTargetSheet(CadFilePropertyProvider.FindMatchingLayout(uploadController, first)));
                 }
@@ -135,7 +135,7 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
             }
             else if (file.FileAssetType == ViewFileType.Drawing)
             {
-                ProjectDetails result = uploadController.GetUploadModel().pvp(file.NativeFileGuid);
+                ProjectDetails result = uploadController.GetUploadModel().FindRow(file.NativeFileGuid);
                 ArgumentGuards.ThrowIfNull(result, ResourceStringLoader.LookupString(1372576213), string.Empty);
                 ProductDetails drawingFor = CadFilePropertyProvider.FindMatchingDrawing(uploadController, file);
                 string targetSheet = drawingFor != null ? AssetRuleModel.TrimAfterMarker(drawingFor.GetMimeType()) : null;

@@ -202,7 +202,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 				}
 				else if (file.FileAssetType == ViewFileType.Drawing && sourceId == item.uti.First())
 				{
-					ProjectDetails details = controller.GetUploadModel().pvp(file.NativeFileGuid);
+					ProjectDetails details = controller.GetUploadModel().FindRow(file.NativeFileGuid);
 					// Native files with no dropdown entries cannot point at a storey and are
 					// skipped.
 					if (details?.GetEntries() == null || details?.GetEntries().Count == 0)
@@ -249,7 +249,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 		}
 		foreach (PluginWeb_File file in controller.GetSession2().AllFiles.Where((PluginWeb_File candidate) => fileGuids.Contains(candidate.NativeFileGuid)).ToList())
 		{
-			ProjectDetails nativeFile = controller.GetUploadModel().pvp(file.NativeFileGuid);
+			ProjectDetails nativeFile = controller.GetUploadModel().FindRow(file.NativeFileGuid);
 			PluginWeb_LevelMapping mapping = null;
 			// Files without upload details leave their mappings disabled.
 			if (nativeFile == null)

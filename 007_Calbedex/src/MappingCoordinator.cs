@@ -300,8 +300,8 @@ internal sealed class MappingCoordinator : IValueSourceProvider
 	private UploadState2 BuildUploadState(UploadControllerBase e, HashSet<string> o)
 	{
 		bool selectAll = EnumHelpers.IsNullOrEmpty(o);
-		List<CadModel2> models = e.GetUploadModel().pva().Where((CadModel2 model) => selectAll || o.Contains(model.Guid)).ToList();
-		List<ProjectDetails> drawings = e.GetUploadModel().pve().Where((ProjectDetails drawing) => selectAll || o.Contains(drawing.Guid)).ToList();
+		List<CadModel2> models = e.GetUploadModel().GetRecords().Where((CadModel2 model) => selectAll || o.Contains(model.Guid)).ToList();
+		List<ProjectDetails> drawings = e.GetUploadModel().GetRows().Where((ProjectDetails drawing) => selectAll || o.Contains(drawing.Guid)).ToList();
 		List<PluginWeb_File> list = e.GetSession2().AllFiles.Where((PluginWeb_File file) => selectAll || o.Contains(file.NativeFileGuid)).ToList();
 		Dictionary<string, PluginWeb_BoxData> boxDataByBimElementGUID = list.ToDictionary((PluginWeb_File id) => id.NativeFileGuid, (PluginWeb_File id) => id.BoxData);
 		Dictionary<EntityId, List<IProjectSettings>> parentFoldersByFolderId = GetParentFoldersByFolderId(list);
