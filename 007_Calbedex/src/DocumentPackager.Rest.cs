@@ -139,7 +139,7 @@ internal sealed class DocumentPackager
                 fileCache = fileCache
                     .OrderBy(e => e.Key)
                     .GroupBy(e => e.Key.Split('|')[0], e => new KeyValuePairEntry<string, byte[]>(e.Key, e.Value))
-                    .ToDictionary(e => e.Key, e => e.First().ikh());
+                    .ToDictionary(e => e.Key, e => e.First().GetSecond());
             } // if
         }
         catch
