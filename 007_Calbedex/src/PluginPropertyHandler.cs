@@ -184,7 +184,7 @@ internal abstract class PluginPropertyHandler
 
         ArgumentGuards.ThrowIfNull(controller, ResourceStringLoader.LookupString(1372577615), ResourceStringLoader.LookupString(1372577588));
 
-        foreach (PluginPropertyHandler pluginProperty in controller.GetSession2().qhf(FilterOnField))
+        foreach (PluginPropertyHandler pluginProperty in controller.GetSession2().FindAllCustomProperties(FilterOnField))
         {
             // Skips itself so a handler listed in its own dependencies cannot recurse into itself.
             if (pluginProperty == this) continue;
