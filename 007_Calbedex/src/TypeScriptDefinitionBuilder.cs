@@ -347,7 +347,7 @@ internal sealed class TypeScriptDefinitionBuilder
     {
         // A true key sorts before false when ordering descending. A member whose lowercased name
         // equals the key string comes first, then members whose names end with it, and then all
-        // others by the hei form of the lowercased name, ignoring case. For example, with members
+        // others by the CanonicalizeKey form of the lowercased name, ignoring case. For example, with members
         // key, xkey and b, the order is key, xkey, b.
         return members.OrderByDescending(m => m.FieldName.ToLower() == ResourceStringLoader.LookupString(1372563410))
             .ThenByDescending(m => m.FieldName.ToLower().EndsWith(ResourceStringLoader.LookupString(1372563410)))
