@@ -346,14 +346,14 @@ internal sealed class DocumentExporter
             clipBoxMin = page.TargetSegment().lww;
             clipBoxMax = page.TargetSegment().lwx;
         }
-        int offsetX = (int)(origin.X * GetDocument().qma());
-        int offsetY = (int)(origin.Y * GetDocument().qma());
+        int offsetX = (int)(origin.X * GetDocument().GetBaseAmount());
+        int offsetY = (int)(origin.Y * GetDocument().GetBaseAmount());
         // These property keys include the page number and are added with Add, so writing the same
         // page number twice would throw on the duplicate key.
         properties.Add(string.Format(ResourceStringLoader.LookupString(1372502126), pageNumber), offsetX.ToString());
         properties.Add(string.Format(ResourceStringLoader.LookupString(1372502080), pageNumber), offsetY.ToString());
         pageNumber++;
-        writer.Write(ResourceStringLoader.LookupString(1372502074)).Write(page.GetStartPoint()).Write(page.GetEndPoint()).Write(state).Write(GetDocument().qma()).Write(history).Write(hasClipBox).Write(clipBoxMin).Write(clipBoxMax).EndLine();
+        writer.Write(ResourceStringLoader.LookupString(1372502074)).Write(page.GetStartPoint()).Write(page.GetEndPoint()).Write(state).Write(GetDocument().GetBaseAmount()).Write(history).Write(hasClipBox).Write(clipBoxMin).Write(clipBoxMax).EndLine();
         pageOpen = true;
     }
 
@@ -378,7 +378,7 @@ internal sealed class DocumentExporter
         {
             writer.Reset().Write(ResourceStringLoader.LookupString(1372502030)).EndLine();
         }
-        var documentProperties = GetDocument().qmc();
+        var documentProperties = GetDocument().GetProperties();
         // Document properties never override ones already set here, such as the page offsets.
         var newProperties = Enumerable.Where(documentProperties, IsNewProperty);
         foreach (KeyValuePair<string, string> kvp in newProperties)
@@ -523,8 +523,8 @@ internal sealed class DocumentExporter
         }
         // When the document override is on, its single colour replaces the element's own colour,
         // at full opacity.
-        int color = GetDocument().qlu() ? PackColor(GetDocument().qlw(), 1.0) : EnsureOpaque(arc.depth);
-        double lineWidth = GetDocument().qls();
+        int color = GetDocument().IsEnabled() ? PackColor(GetDocument().GetLinkedItem(), 1.0) : EnsureOpaque(arc.depth);
+        double lineWidth = GetDocument().GetDiscountRate();
         // BuildLoops walks the triangle edge list as a directed graph. It starts from the first
         // edge and keeps following the first outgoing edge of the current end vertex until no edge
         // is left from it, then closes that chain as one loop. Each edge is consumed once, because
@@ -557,8 +557,8 @@ internal sealed class DocumentExporter
         {
             return;
         }
-        int color = GetDocument().qlu() ? PackColor(GetDocument().qlw(), 1.0) : EnsureOpaque(line.depth);
-        double lineWidth = GetDocument().qls();
+        int color = GetDocument().IsEnabled() ? PackColor(GetDocument().GetLinkedItem(), 1.0) : EnsureOpaque(line.depth);
+        double lineWidth = GetDocument().GetDiscountRate();
         bool isArc = false;
         Vector2 start = transform.TransformPoint(line.Start);
         Vector2 end = transform.TransformPoint(line.End);
@@ -699,15 +699,15 @@ internal sealed class DocumentExporter
         int strokeColor = EnsureOpaque(path.depth);
 
         // With the override on, unfilled paths take the override colour for their outline only.
-        if (GetDocument().qlu())
+        if (GetDocument().IsEnabled())
         {
             if (path.Triangles.Count == 0)
             {
-                strokeColor = PackColor(GetDocument().qlw(), 1.0);
+                strokeColor = PackColor(GetDocument().GetLinkedItem(), 1.0);
             }
         }
 
-        if (GetDocument().qlu() && path.Triangles.Count > 0)
+        if (GetDocument().IsEnabled() && path.Triangles.Count > 0)
         {
             double alpha = 1.0;
             Vector32 fill = UnpackColor(fillColor);
@@ -718,17 +718,17 @@ internal sealed class DocumentExporter
             // fill becomes grey at its own brightness. A black fill that matches its stroke takes
             // the override colour. Any other fill takes the override colour with zero alpha. Both
             // stroke and fill use the result.
-            if ((GetDocument().qlw().X < 1.0 && GetDocument().qlw().Y < 1.0 && GetDocument().qlw().Z < 1.0) || brightness > 0.999)
+            if ((GetDocument().GetLinkedItem().X < 1.0 && GetDocument().GetLinkedItem().Y < 1.0 && GetDocument().GetLinkedItem().Z < 1.0) || brightness > 0.999)
             {
                 colour = new Vector32(brightness, brightness, brightness);
             }
             else if (brightness < 0.001 && fill == UnpackColor(strokeColor))
             {
-                colour = GetDocument().qlw();
+                colour = GetDocument().GetLinkedItem();
             }
             else
             {
-                colour = GetDocument().qlw();
+                colour = GetDocument().GetLinkedItem();
                 alpha = 0.0;
             }
 
@@ -738,9 +738,9 @@ internal sealed class DocumentExporter
         double lineWidth = path.Thickness * scale;
         // With enforceMinWidth set, a line is never thinner than the document line width divided
         // by its scale factor.
-        if (enforceMinWidth && lineWidth < GetDocument().qls() / GetDocument().qma())
+        if (enforceMinWidth && lineWidth < GetDocument().GetDiscountRate() / GetDocument().GetBaseAmount())
         {
-            lineWidth = GetDocument().qls() / GetDocument().qma();
+            lineWidth = GetDocument().GetDiscountRate() / GetDocument().GetBaseAmount();
         }
         bool enabled = path.Enabled;
         int imageId;
@@ -813,7 +813,7 @@ internal sealed class DocumentExporter
             {
                 return;
             }
-            double fontSize = label.Size * GetDocument().qly() * scale;
+            double fontSize = label.Size * GetDocument().GetTaxMultiplier() * scale;
             string fontKey = GetFontKey(label);
             // fontIds must already hold this key. A missing font throws KeyNotFoundException here,
             // which is outside the FreeType catch, so it propagates.
@@ -853,7 +853,7 @@ internal sealed class DocumentExporter
             {
                 return;
             }
-            int color = GetDocument().qlu() ? PackColor(GetDocument().qlw(), 1.0) : EnsureOpaque(label.depth);
+            int color = GetDocument().IsEnabled() ? PackColor(GetDocument().GetLinkedItem(), 1.0) : EnsureOpaque(label.depth);
             Vector2 anchor = position;
             int alignment = 0;
             if (label.Alignment == PathLabel.Alignment2.Left)

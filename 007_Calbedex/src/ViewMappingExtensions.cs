@@ -29,10 +29,10 @@ internal static class ViewMappingExtensions
 	internal static RenderDocument ToViewOptions(this LogTarget target)
 	{
 		RenderDocument document = new RenderDocument();
-		document.qlx(target.emh());
-		document.qlv(target.eko);
-		document.qlz(1.16);
-		document.qmd(target.elj());
+		document.SetLinkedItem(target.emh());
+		document.SetEnabled(target.eko);
+		document.SetTaxMultiplier(1.16);
+		document.SetProperties(target.elj());
 		return document;
 	}
 
