@@ -29,10 +29,10 @@ internal static class ViewMappingExtensions
 	internal static RenderDocument ToViewOptions(this LogTarget target)
 	{
 		RenderDocument document = new RenderDocument();
-		document.SetLinkedItem(target.emh());
+		document.SetLinkedItem(target.GetCamera());
 		document.SetEnabled(target.eko);
 		document.SetTaxMultiplier(1.16);
-		document.SetProperties(target.elj());
+		document.SetProperties(target.GetOptions());
 		return document;
 	}
 
@@ -40,9 +40,9 @@ internal static class ViewMappingExtensions
 	{
 		return new ExportOptions
 		{
-			nfu = target.eld(),
-			nfv = target.elf(),
-			nfw = target.elh()
+			nfu = target.GetTitle(),
+			nfv = target.GetSubtitle(),
+			nfw = target.GetVisible()
 		};
 	}
 }
