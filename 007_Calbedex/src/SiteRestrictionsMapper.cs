@@ -13,15 +13,15 @@ internal static class SiteRestrictionsMapper
 			return null;
 		}
 		RangeInfo limits = new RangeInfo();
-		limits.mty(restrictions.MaxBuildingPolygons);
-		limits.mua(restrictions.UsedBuildingPolygons);
-		limits.muc(restrictions.MaxDrawings);
-		limits.mue(restrictions.UsedDrawings);
-		limits.mug(restrictions.HasElements);
-		limits.mui(restrictions.Surroundings);
-		limits.muk(restrictions.Rooms);
-		limits.mum(restrictions.Gridlines);
-		limits.muo(restrictions.LevelsAllowed);
+		limits.SetColumns(restrictions.MaxBuildingPolygons);
+		limits.SetRows(restrictions.UsedBuildingPolygons);
+		limits.SetSpacing(restrictions.MaxDrawings);
+		limits.SetPadding(restrictions.UsedDrawings);
+		limits.SetShowHeader(restrictions.HasElements);
+		limits.SetShowFooter(restrictions.Surroundings);
+		limits.SetAllowResize(restrictions.Rooms);
+		limits.SetAllowMove(restrictions.Gridlines);
+		limits.SetIsLocked(restrictions.LevelsAllowed);
 		return limits;
 	}
 }
