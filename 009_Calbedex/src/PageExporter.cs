@@ -161,7 +161,7 @@ internal sealed class PageExporter
         {
             File.WriteAllBytes(fontPath, data);
         }
-        writer.Stash().Append4(StringTable.kjf(1874169931)).Append5(fontId).Append11(reserved).Append3(faceIndex).Append4(fontPath).Append4(fontName).Append11(isLocked).Append11(isHidden).Append11(usesPrivateUse).AppendList(codes).InsertLine(lineIndex).Restore();
+        writer.Stash().AppendText(StringTable.kjf(1874169931)).AppendInt(fontId).AppendBool(reserved).AppendUInt(faceIndex).AppendText(fontPath).AppendText(fontName).AppendBool(isLocked).AppendBool(isHidden).AppendBool(usesPrivateUse).AppendList(codes).InsertLine(lineIndex).Restore();
     }
 
     /// <summary>
@@ -217,7 +217,7 @@ internal sealed class PageExporter
                 FreeTypeGlyphSource glyphSource = (FreeTypeGlyphSource)decoder.LoadFromBytes(fontData, default(DecodeOptions));
                 fontSources[UiConstants.FallbackFontKey] = (IStreamReader)glyphSource;
                 fontIds[UiConstants.FallbackFontKey] = UiConstants.FallbackFontId;
-                writer.Stash().Append4(StringTable.kjf(1874169931)).Append5(UiConstants.FallbackFontId).Append11(false).Append5(0).Append4(fontPath).Append4(UiConstants.SecondaryLabel).Append11(false).Append11(false).Append11(false).AppendList(codes).InsertLine(lineIndex).Restore();
+                writer.Stash().AppendText(StringTable.kjf(1874169931)).AppendInt(UiConstants.FallbackFontId).AppendBool(false).AppendInt(0).AppendText(fontPath).AppendText(UiConstants.SecondaryLabel).AppendBool(false).AppendBool(false).AppendBool(false).AppendList(codes).InsertLine(lineIndex).Restore();
                 lineIndex += 1;
                 UiConstants.SetFallbackFontRegistered(true);
             }
@@ -338,7 +338,7 @@ internal sealed class PageExporter
         string imagePath = Path.Combine(GetOptions().path, fileName);
         File.WriteAllBytes(imagePath, imageData);
         int imageId = nextImageId;
-        writer.Stash().Append4(StringTable.kjf(1874153336)).Append5(imageId).Append4(imagePath).InsertLine(lineIndex).Restore();
+        writer.Stash().AppendText(StringTable.kjf(1874153336)).AppendInt(imageId).AppendText(imagePath).InsertLine(lineIndex).Restore();
         imageIds.Add(hash, nextImageId);
         lineIndex++;
         nextImageId++;
@@ -370,7 +370,7 @@ internal sealed class PageExporter
                            Matrix2D transform,
                            bool isClipped)
     {
-        writer.Append4(StringTable.kjf(1874153322)).Append3(groupId).Append8(transform).Append11(isClipped).EndLine();
+        writer.AppendText(StringTable.kjf(1874153322)).AppendUInt(groupId).AppendMatrix(transform).AppendBool(isClipped).EndLine();
         isPageOpen = true;
     }
 
@@ -380,7 +380,7 @@ internal sealed class PageExporter
         {
             throw new InvalidOperationException(StringTable.kjf(1874153244));
         }
-        writer.Append4(StringTable.kjf(1874153258)).Append10(start).Append10(end).EndLine();
+        writer.AppendText(StringTable.kjf(1874153258)).AppendVector(start).AppendVector(end).EndLine();
     }
 
     /// <summary>
@@ -417,8 +417,8 @@ internal sealed class PageExporter
         this.properties.Add(string.Format(StringTable.kjf(1874153204), (object)this.pageNumber), offsetX.ToString());
         this.properties.Add(string.Format(StringTable.kjf(1874153118), (object)this.pageNumber), offsetY.ToString());
         this.pageNumber++;
-        this.writer.Append4(StringTable.kjf(1874153096)).Append10(viewport.MinCorner).Append10(viewport.MaxCorner).Append5(revision).Append7(this.GetSettings().GetBaseAmount())
-            .Append8(transform).Append11(hasPanel).Append10(panelMin).Append10(panelMax).EndLine();
+        this.writer.AppendText(StringTable.kjf(1874153096)).AppendVector(viewport.MinCorner).AppendVector(viewport.MaxCorner).AppendInt(revision).AppendDouble(this.GetSettings().GetBaseAmount())
+            .AppendMatrix(transform).AppendBool(hasPanel).AppendVector(panelMin).AppendVector(panelMax).EndLine();
         this.isPageOpen = true;
     }
 
@@ -428,7 +428,7 @@ internal sealed class PageExporter
         {
             throw new InvalidOperationException(StringTable.kjf(1874153146));
         }
-        writer.Append4(StringTable.kjf(1874153122)).EndLine();
+        writer.AppendText(StringTable.kjf(1874153122)).EndLine();
         isPageOpen = false;
     }
 
@@ -445,13 +445,13 @@ internal sealed class PageExporter
         }
         if (restart)
         {
-            writer.Reset().Append4(StringTable.kjf(1874153044)).EndLine();
+            writer.Reset().AppendText(StringTable.kjf(1874153044)).EndLine();
         }
         foreach (var property in (GetSettings().GetProperties()).Where<KeyValuePair<string, string>>((Func<KeyValuePair<string, string>, bool>)IsNewProperty))
         {
             properties.Add(property.Key, property.Value);
         }
-        writer.Append4(StringTable.kjf(1874153032)).AppendMap(properties).EndLine();
+        writer.AppendText(StringTable.kjf(1874153032)).AppendMap(properties).EndLine();
         return writer.GetLines();
     }
 
@@ -546,8 +546,8 @@ internal sealed class PageExporter
                             break;
                     }
 
-                    writer.Append4(StringTable.kjf(1874153071)).Append5(0).Append10(origin).Append7(link.Width * scale).Append7(link.Height * scale).Append4(target)
-                        .Append5((int)link.Action).Append10(destination).Append5(pageIndex).EndLine();
+                    writer.AppendText(StringTable.kjf(1874153071)).AppendInt(0).AppendVector(origin).AppendDouble(link.Width * scale).AppendDouble(link.Height * scale).AppendText(target)
+                        .AppendInt((int)link.Action).AppendVector(destination).AppendInt(pageIndex).EndLine();
                 }
             }
         }
@@ -600,7 +600,7 @@ internal sealed class PageExporter
                         return;
                     }
                 }
-                writer.Append4(StringTable.kjf(1874152987)).Append5(color).Append7(lineWidth).Append11(isArc).Append10(start).Append10(end).Append10(center).EndLine();
+                writer.AppendText(StringTable.kjf(1874152987)).AppendInt(color).AppendDouble(lineWidth).AppendBool(isArc).AppendVector(start).AppendVector(end).AppendVector(center).EndLine();
             }
         }
     }
@@ -616,7 +616,7 @@ internal sealed class PageExporter
                 bool isArc = false;
                 Vector2 start = transform.Transform(line.StartPoint);
                 Vector2 end = transform.Transform(line.EndPoint);
-                writer.Append4(StringTable.kjf(1874152977)).Append5(color).Append7(lineWidth).Append11(isArc).Append10(start).Append10(end).EndLine();
+                writer.AppendText(StringTable.kjf(1874152977)).AppendInt(color).AppendDouble(lineWidth).AppendBool(isArc).AppendVector(start).AppendVector(end).EndLine();
             }
         }
     }
@@ -871,8 +871,8 @@ internal sealed class PageExporter
                 }
             }
             int wrapMode = MapWrapMode(mesh.Closure);
-            writer.Append4(StringTable.kjf(1874181917)).Append5(strokeColor).Append7(width).Append11(isEnabled).Append5(imageId).Append10(uv0).Append10(uv1)
-                .Append10(uv2).Append10(corner0).Append10(corner1).Append10(corner2).Append5(fillColor).AppendList(points).AppendList(edges).AppendList(outlines).Append5(wrapMode).EndLine();
+            writer.AppendText(StringTable.kjf(1874181917)).AppendInt(strokeColor).AppendDouble(width).AppendBool(isEnabled).AppendInt(imageId).AppendVector(uv0).AppendVector(uv1)
+                .AppendVector(uv2).AppendVector(corner0).AppendVector(corner1).AppendVector(corner2).AppendInt(fillColor).AppendList(points).AppendList(edges).AppendList(outlines).AppendInt(wrapMode).EndLine();
         }
     }
 
@@ -964,9 +964,9 @@ internal sealed class PageExporter
                             {
                                 outline[index] = outline[index].ConvertAll<Vector2>(transform.Transform);
                             }
-                            writer.Append4(StringTable.kjf(1874153005)).Append5(color).Append5(useFallbackFont ? UiConstants.FallbackFontId : fontId).Append10(position)
-                                .Append5(alignment).Append7(rotation).Append7(size).Append7(advance).Append7(shear).Append7(slant).Append4(text).Append11(isLocked)
-                                .Append11(isHidden).Append11(usesCodes).Append11(isClosed).AppendList(codes).AppendList(outline).EndLine();
+                            writer.AppendText(StringTable.kjf(1874153005)).AppendInt(color).AppendInt(useFallbackFont ? UiConstants.FallbackFontId : fontId).AppendVector(position)
+                                .AppendInt(alignment).AppendDouble(rotation).AppendDouble(size).AppendDouble(advance).AppendDouble(shear).AppendDouble(slant).AppendText(text).AppendBool(isLocked)
+                                .AppendBool(isHidden).AppendBool(usesCodes).AppendBool(isClosed).AppendList(codes).AppendList(outline).EndLine();
                         }
                     }
                 }

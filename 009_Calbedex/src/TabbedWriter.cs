@@ -15,59 +15,59 @@ internal sealed class TabbedWriter
         lines = new List<string>();
     }
 
-    public TabbedWriter Append4(string value)
+    public TabbedWriter AppendText(string value)
     {
         builder.Append(value).Append('\t');
         return this;
     }
 
-    public TabbedWriter Append6(float value)
+    public TabbedWriter AppendFloat(float value)
     {
         // The float's raw bit pattern is written rather than its decimal text, so the value
         // round-trips exactly.
         int bits = BitConverter.ToInt32(BitConverter.GetBytes(value), 0);
-        Append4(bits.ToString(StringTable.Get(1874178201)));
+        AppendText(bits.ToString(StringTable.Get(1874178201)));
         return this;
     }
 
-    public TabbedWriter Append7(double value)
+    public TabbedWriter AppendDouble(double value)
     {
         // Doubles are narrowed to float first, so precision beyond single is lost.
-        return Append6((float)value);
+        return AppendFloat((float)value);
     }
 
-    public TabbedWriter Append5(int value)
+    public TabbedWriter AppendInt(int value)
     {
         int bits = BitConverter.ToInt32(BitConverter.GetBytes(value), 0);
-        Append4(bits.ToString(StringTable.Get(1874178201)));
+        AppendText(bits.ToString(StringTable.Get(1874178201)));
         return this;
     }
 
-    public TabbedWriter Append3(uint value)
+    public TabbedWriter AppendUInt(uint value)
     {
         uint bits = BitConverter.ToUInt32(BitConverter.GetBytes(value), 0);
-        Append4(bits.ToString(StringTable.Get(1874178201)));
+        AppendText(bits.ToString(StringTable.Get(1874178201)));
         return this;
     }
 
-    public TabbedWriter Append2(ushort value)
+    public TabbedWriter AppendUShort(ushort value)
     {
         ushort bits = BitConverter.ToUInt16(BitConverter.GetBytes(value), 0);
-        Append4(bits.ToString(StringTable.Get(1874178192)));
+        AppendText(bits.ToString(StringTable.Get(1874178192)));
         return this;
     }
 
-    public TabbedWriter Append11(bool value)
+    public TabbedWriter AppendBool(bool value)
     {
         int num = (value ? 1 : 0);
         // Booleans are written as one of two fixed strings, chosen on 0 or 1.
-        return Append4((num == 0) ? StringTable.Get(1874084245) : StringTable.Get(1874084253));
+        return AppendText((num == 0) ? StringTable.Get(1874084245) : StringTable.Get(1874084253));
     }
 
-    public TabbedWriter Append10(Vector2 value)
+    public TabbedWriter AppendVector(Vector2 value)
     {
-        Append7(value.X);
-        Append7(value.Y);
+        AppendDouble(value.X);
+        AppendDouble(value.Y);
         return this;
     }
 
@@ -75,20 +75,20 @@ internal sealed class TabbedWriter
     /// The six matrix values go in the order M11, M12, M21, M22, OffsetX, OffsetY; a reader must
     /// use the same order.
     /// </summary>
-    public TabbedWriter Append8(Matrix2D value)
+    public TabbedWriter AppendMatrix(Matrix2D value)
     {
-        Append7(value.GetM11());
-        Append7(value.GetM12());
-        Append7(value.GetM21());
-        Append7(value.GetM22());
-        Append7(value.GetOffsetX());
-        Append7(value.GetOffsetY());
+        AppendDouble(value.GetM11());
+        AppendDouble(value.GetM12());
+        AppendDouble(value.GetM21());
+        AppendDouble(value.GetM22());
+        AppendDouble(value.GetOffsetX());
+        AppendDouble(value.GetOffsetY());
         return this;
     }
 
-    public TabbedWriter Append9(byte[] value)
+    public TabbedWriter AppendBytes(byte[] value)
     {
-        Append4(Convert.ToBase64String(value));
+        AppendText(Convert.ToBase64String(value));
         return this;
     }
 
@@ -98,7 +98,7 @@ internal sealed class TabbedWriter
         // nested lists repeat this at each level.
         int num = items.Count;
         T1 current = default(T1);
-        Append5(num);
+        AppendInt(num);
         foreach (T1 item in items)
         {
             current = item;
@@ -109,27 +109,27 @@ internal sealed class TabbedWriter
 
     public TabbedWriter AppendList(List<Vector2> items)
     {
-        return AppendItems(items, Append10);
+        return AppendItems(items, AppendVector);
     }
 
     public TabbedWriter AppendList(List<string> items)
     {
-        return AppendItems(items, Append4);
+        return AppendItems(items, AppendText);
     }
 
     public TabbedWriter AppendList(List<uint> items)
     {
-        return AppendItems(items, Append3);
+        return AppendItems(items, AppendUInt);
     }
 
     public TabbedWriter AppendList(List<ushort> items)
     {
-        return AppendItems(items, Append2);
+        return AppendItems(items, AppendUShort);
     }
 
     public TabbedWriter AppendList(List<int> items)
     {
-        return AppendItems(items, Append5);
+        return AppendItems(items, AppendInt);
     }
 
     private TabbedWriter AppendPairs<T1, T2>(Dictionary<T1, T2> pairs, Func<T1, TabbedWriter> appendKey, Func<T2, TabbedWriter> appendValue)
@@ -138,7 +138,7 @@ internal sealed class TabbedWriter
         // with 6.
         int num = pairs.Count * 2;
         KeyValuePair<T1, T2> keyValuePair = default(KeyValuePair<T1, T2>);
-        Append5(num);
+        AppendInt(num);
         foreach (KeyValuePair<T1, T2> item in pairs)
         {
             keyValuePair = item;
@@ -150,7 +150,7 @@ internal sealed class TabbedWriter
 
     public TabbedWriter AppendMap(Dictionary<string, string> pairs)
     {
-        return AppendPairs(pairs, Append4, Append4);
+        return AppendPairs(pairs, AppendText, AppendText);
     }
 
     public TabbedWriter AppendList(List<List<int>> items)
@@ -170,7 +170,7 @@ internal sealed class TabbedWriter
 
     public TabbedWriter EndLine()
     {
-        // Only the tab left by the last Append4 is removed, so trailing empty fields stay;
+        // Only the tab left by the last AppendText is removed, so trailing empty fields stay;
         // InsertLine does not trim, so lines it adds keep that tab.
         lines.Add(builder.Length > 0 && builder[builder.Length - 1] == '\t' ? builder.ToString(0, builder.Length - 1) : builder.ToString());
         builder.Clear();

@@ -151,7 +151,7 @@ namespace Calbedex.Tests.Folder009
         [Fact]
         public void PageLines_KeepAnEmptyLastField()
         {
-            string[] fields = new TabbedWriter().Append4("props").AppendMap(new Dictionary<string, string> { { "Author", "" } }).EndLine().GetLines()[0].Split('\t');
+            string[] fields = new TabbedWriter().AppendText("props").AppendMap(new Dictionary<string, string> { { "Author", "" } }).EndLine().GetLines()[0].Split('\t');
 
             Assert.Equal(4, fields.Length);
             Assert.Equal("Author", fields[2]);
