@@ -9,13 +9,13 @@ internal sealed partial class ApiCacheClient
 {
     public List<IIssueRecord> GetIssues()
     {
-        List<UserAccount> projects = _client.ConvertToRecord2(new ProjectRequest5()).AccessibleProjects;
+        List<UserAccount> projects = _client.GetAccessibleProjects(new ProjectRequest5()).AccessibleProjects;
         return projects == null ? new List<IIssueRecord>() : projects.Select(UserExtensions.ToUserDto).ToList();
     }
 
     public IIssueRecord GetIssue(Identifier2 id)
     {
-        return _client.ConvertToRecord11(new ProjectRequest4 { ProjectID = id }).Project.ToUserDto();
+        return _client.GetProject(new ProjectRequest4 { ProjectID = id }).Project.ToUserDto();
     }
 
     /// <summary>
@@ -23,7 +23,7 @@ internal sealed partial class ApiCacheClient
     /// </summary>
     public List<FolderRecord> GetTags()
     {
-        List<FolderNode> folders = _client.ConvertToRecord4(new ProjectRequest2 { ProjectID = _tokenModel }).Folders;
+        List<FolderNode> folders = _client.GetFolders(new ProjectRequest2 { ProjectID = _tokenModel }).Folders;
         return folders == null ? new List<FolderRecord>() : folders.Select(ToFolderRecord).ToList();
     }
 
@@ -32,13 +32,13 @@ internal sealed partial class ApiCacheClient
     /// </summary>
     public List<Attachment> GetComments(long issueId)
     {
-        List<SolteNex.ModelDescriptor> files = _client.ConvertToRecord16(new ProjectFolderRequest { ProjectID = _tokenModel, FolderID = issueId }).Files;
+        List<SolteNex.ModelDescriptor> files = _client.GetFolderFiles(new ProjectFolderRequest { ProjectID = _tokenModel, FolderID = issueId }).Files;
         return files == null ? new List<Attachment>() : files.Select(ModelInfoMapper.ToModelInfo).ToList();
     }
 
     public IDisplayOptions GetDisplayOptions(long projectId)
     {
-        return _client.ConvertToRecord1(new SiteRightsRecord { SiteRightsID = projectId }).ToUploadSettings();
+        return _client.GetUploadSettings(new SiteRightsRecord { SiteRightsID = projectId }).ToUploadSettings();
     }
 
     /// <summary>
@@ -46,7 +46,7 @@ internal sealed partial class ApiCacheClient
     /// </summary>
     public ConversionOptions GetCurrentUser()
     {
-        return _client.ConvertToRecord5(new SitePayload { ProjectID = _tokenModel }).ToTranslations();
+        return _client.GetLanguageSettings(new SitePayload { ProjectID = _tokenModel }).ToTranslations();
     }
 
     /// <summary>
@@ -54,7 +54,7 @@ internal sealed partial class ApiCacheClient
     /// </summary>
     public IIssueRecord GetSelectedIssue()
     {
-        return _client.ConvertToRecord3(new ProfileRequest()).Project.ToUserDto();
+        return _client.GetProfileProject(new ProfileRequest()).Project.ToUserDto();
     }
 
     /// <summary>
@@ -62,17 +62,17 @@ internal sealed partial class ApiCacheClient
     /// </summary>
     public SyncState GetFilter()
     {
-        return _client.ConvertToRecord7(new LevelRequest()).ToProjectInfo();
+        return _client.GetUserPreferences(new LevelRequest()).ToProjectInfo();
     }
 
     public Identifier2 CreateIssue(Identifier2 id, string title)
     {
-        return _client.ConvertToRecord8(new ProjectNotice { ProjectID = id, Message = title }).UploadLogID;
+        return _client.CreateUploadLog(new ProjectNotice { ProjectID = id, Message = title }).UploadLogID;
     }
 
     public void DeleteIssue(Identifier2 id)
     {
-        _client.ConvertToRecord10(new ReportRequest { ProjectID = id });
+        _client.SendReport(new ReportRequest { ProjectID = id });
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ internal sealed partial class ApiCacheClient
             BuildingBaseID = projectId,
             UploadDataRequestFiles = options?.Select(ToExternalObject).ToList(),
         };
-        return _client.ConvertToRecord9(request).BuildDocument();
+        return _client.GetUploadData(request).BuildDocument();
     }
 
     /// <summary>
@@ -100,7 +100,7 @@ internal sealed partial class ApiCacheClient
             BuildingBaseID = projectId,
             Files = requests?.Select(BuildingModelMapper.ToBuildingModelDto).ToList(),
         };
-        return _client.ConvertToRecord12(request).ToValidationReport();
+        return _client.ValidateUploadFiles(request).ToValidationReport();
     }
 
     /// <summary>
@@ -115,18 +115,18 @@ internal sealed partial class ApiCacheClient
             Model = flags?.ToViewSettings(),
             Drawings = records?.Select(BuildingModelExtensions2.ToBuildingModel).ToList(),
         };
-        _client.ConvertToRecord6(request);
+        _client.SendDrawings(request);
     }
 
     public ReportOptions GetIssueHistory(Identifier2 id, List<ExportOptions> options)
     {
         ViewRequest request = new ViewRequest { ProjectID = id, Files = options?.Select(FileInfoMapper.ToFileInfo).ToList() };
-        return _client.ConvertToRecord14(request).ValidationResults.BuildValidationSummary();
+        return _client.GetUploadStatuses(request).ValidationResults.BuildValidationSummary();
     }
 
     public ExportResultCode GetRelatedIssues(Identifier2 id, List<long> ids)
     {
-        return _client.ConvertToRecord15(new BuildingModelRequest { ProjectID = id, BuildingModelIds = ids }).ResponseEnum.ToStatusCode();
+        return _client.SendBuildingModelIds(new BuildingModelRequest { ProjectID = id, BuildingModelIds = ids }).ResponseEnum.ToStatusCode();
     }
 
     private static FolderRecord ToFolderRecord(FolderNode folder)

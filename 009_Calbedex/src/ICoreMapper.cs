@@ -10,22 +10,22 @@ internal sealed class ProjectAccessList : FileOperationResult
 }
 internal interface ICoreMapper
 {
-    ProjectUploadSettings ConvertToRecord1(SiteRightsRecord source);
-    ProjectAccessList ConvertToRecord2(ProjectRequest5 source);
-    ProjectHolder ConvertToRecord3(ProfileRequest source);
-    FolderTree ConvertToRecord4(ProjectRequest2 source);
-    LanguageSettings ConvertToRecord5(SitePayload source);
-    ProjectKey ConvertToRecord6(ProjectRecord source);
-    UserPreferences ConvertToRecord7(LevelRequest source);
-    UploadLogEntry ConvertToRecord8(ProjectNotice source);
-    UploadSubmission ConvertToRecord9(UploadDataRequest source);
-    ReportRecord ConvertToRecord10(ReportRequest source);
-    ProjectContext ConvertToRecord11(ProjectRequest4 source);
-    ValidationReport ConvertToRecord12(ProjectRecord2 source);
-    FlowSettings ConvertToRecord13(ProjectHolder2 source);
-    ValidationCollector ConvertToRecord14(ViewRequest source);
-    ResponseContext ConvertToRecord15(BuildingModelRequest source);
-    DrawingRecord ConvertToRecord16(ProjectFolderRequest source);
+    ProjectUploadSettings GetUploadSettings(SiteRightsRecord source);
+    ProjectAccessList GetAccessibleProjects(ProjectRequest5 source);
+    ProjectHolder GetProfileProject(ProfileRequest source);
+    FolderTree GetFolders(ProjectRequest2 source);
+    LanguageSettings GetLanguageSettings(SitePayload source);
+    ProjectKey SendDrawings(ProjectRecord source);
+    UserPreferences GetUserPreferences(LevelRequest source);
+    UploadLogEntry CreateUploadLog(ProjectNotice source);
+    UploadSubmission GetUploadData(UploadDataRequest source);
+    ReportRecord SendReport(ReportRequest source);
+    ProjectContext GetProject(ProjectRequest4 source);
+    ValidationReport ValidateUploadFiles(ProjectRecord2 source);
+    FlowSettings GetFlowSettings(ProjectHolder2 source);
+    ValidationCollector GetUploadStatuses(ViewRequest source);
+    ResponseContext SendBuildingModelIds(BuildingModelRequest source);
+    DrawingRecord GetFolderFiles(ProjectFolderRequest source);
 }
 internal sealed class ProjectRequest4 : EntityBase<ProjectContext>
 {

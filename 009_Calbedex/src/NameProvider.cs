@@ -22,35 +22,35 @@ internal sealed class NameProvider : ApiClientBase, ICoreMapper
 		return StringTable.kjf(1874133055);
 	}
 
-	public ProjectUploadSettings ConvertToRecord1(SiteRightsRecord source) => PostRequest(source, RequestPath);
+	public ProjectUploadSettings GetUploadSettings(SiteRightsRecord source) => PostRequest(source, RequestPath);
 
-	public ProjectAccessList ConvertToRecord2(ProjectRequest5 source) => PostRequest(source, RequestPath);
+	public ProjectAccessList GetAccessibleProjects(ProjectRequest5 source) => PostRequest(source, RequestPath);
 
-	public ProjectHolder ConvertToRecord3(ProfileRequest source) => PostRequest(source, RequestPath);
+	public ProjectHolder GetProfileProject(ProfileRequest source) => PostRequest(source, RequestPath);
 
-	public FolderTree ConvertToRecord4(ProjectRequest2 source) => PostRequest(source, RequestPath);
+	public FolderTree GetFolders(ProjectRequest2 source) => PostRequest(source, RequestPath);
 
-	public LanguageSettings ConvertToRecord5(SitePayload source) => PostRequest(source, RequestPath);
+	public LanguageSettings GetLanguageSettings(SitePayload source) => PostRequest(source, RequestPath);
 
-	public ProjectKey ConvertToRecord6(ProjectRecord source) => PostRequest(source, RequestPath);
+	public ProjectKey SendDrawings(ProjectRecord source) => PostRequest(source, RequestPath);
 
-	public UserPreferences ConvertToRecord7(LevelRequest source) => PostRequest(source, RequestPath);
+	public UserPreferences GetUserPreferences(LevelRequest source) => PostRequest(source, RequestPath);
 
-	public UploadLogEntry ConvertToRecord8(ProjectNotice source) => PostRequest(source, RequestPath);
+	public UploadLogEntry CreateUploadLog(ProjectNotice source) => PostRequest(source, RequestPath);
 
-	public UploadSubmission ConvertToRecord9(UploadDataRequest source) => PostRequest(source, RequestPath);
+	public UploadSubmission GetUploadData(UploadDataRequest source) => PostRequest(source, RequestPath);
 
-	public ReportRecord ConvertToRecord10(ReportRequest source) => PostRequest(source, RequestPath);
+	public ReportRecord SendReport(ReportRequest source) => PostRequest(source, RequestPath);
 
-	public ProjectContext ConvertToRecord11(ProjectRequest4 source) => PostRequest(source, RequestPath);
+	public ProjectContext GetProject(ProjectRequest4 source) => PostRequest(source, RequestPath);
 
-	public ValidationReport ConvertToRecord12(ProjectRecord2 source) => PostRequest(source, RequestPath);
+	public ValidationReport ValidateUploadFiles(ProjectRecord2 source) => PostRequest(source, RequestPath);
 
-	public FlowSettings ConvertToRecord13(ProjectHolder2 source) => PostRequest(source, RequestPath);
+	public FlowSettings GetFlowSettings(ProjectHolder2 source) => PostRequest(source, RequestPath);
 
-	public ValidationCollector ConvertToRecord14(ViewRequest source) => PostRequest(source, RequestPath);
+	public ValidationCollector GetUploadStatuses(ViewRequest source) => PostRequest(source, RequestPath);
 
-	public ResponseContext ConvertToRecord15(BuildingModelRequest source) => PostRequest(source, RequestPath);
+	public ResponseContext SendBuildingModelIds(BuildingModelRequest source) => PostRequest(source, RequestPath);
 
-	public DrawingRecord ConvertToRecord16(ProjectFolderRequest source) => PostRequest(source, RequestPath);
+	public DrawingRecord GetFolderFiles(ProjectFolderRequest source) => PostRequest(source, RequestPath);
 }
