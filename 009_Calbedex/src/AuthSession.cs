@@ -258,7 +258,7 @@ internal sealed class AuthSession : IViewHost, IFileAccessPolicy
 	public IWorkspace GetToolbar() =>
 		_userManager;
 
-	public void Initialized2(EventHandler<EventArgs> e)
+	public void AddInitializing(EventHandler<EventArgs> e)
 	{
 		EventHandler<EventArgs> obj = _initializing;
 		EventHandler<EventArgs> val;
@@ -271,7 +271,7 @@ internal sealed class AuthSession : IViewHost, IFileAccessPolicy
 		while (obj != val);
 	}
 
-	public void Initialized3(EventHandler<EventArgs> e)
+	public void RemoveInitializing(EventHandler<EventArgs> e)
 	{
 		EventHandler<EventArgs> obj = _initializing;
 		EventHandler<EventArgs> val;
