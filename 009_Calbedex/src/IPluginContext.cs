@@ -3,7 +3,7 @@ using Calbedex.Plugins.Core.Shared.Services;
 
 /// <summary>
 /// Disposable plugin context. Initialize sets the server target, name and logging before use;
-/// Dispose2 is a separate teardown step from Dispose.
+/// DisposeWebView is a separate teardown step from Dispose.
 /// </summary>
 public interface IPluginContext : IDisposable
 {
@@ -12,7 +12,7 @@ public interface IPluginContext : IDisposable
     string GetName();
     void Initialize(ServerTarget target, string name, LogSettings logSettings);
     void UseService<ClientServiceType>(Action<ClientServiceType> action) where ClientServiceType : BaseClientService, new();
-    void Dispose2();
+    void DisposeWebView();
     void RegisterCommands<ServiceCommandsType>(ServiceCommandsType commands) where ServiceCommandsType : PluginCommands;
     void SetUri(Uri address);
     void Reset();

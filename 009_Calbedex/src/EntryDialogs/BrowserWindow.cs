@@ -177,7 +177,7 @@ namespace EntryDialogs
                 FileLogger.Error("WebView2の致命的なエラーが発生しました。アプリケーションを終了します。", null);
                 // This must run before Close: when close approval is required and not yet given,
                 // Close is cancelled, but the web view is already gone.
-                Dispose2();
+                DisposeWebView();
                 base.Close();
                 if (base.Dispatcher != null)
                 {
@@ -212,7 +212,7 @@ namespace EntryDialogs
         /// </summary>
         public void AttachWebView(BridgeWebView bridge)
         {
-            Dispose2();
+            DisposeWebView();
             webView = bridge;
             if (ValidationHelpers.WarnIfNotNull(bridge, "webView"))
             {
@@ -283,7 +283,7 @@ namespace EntryDialogs
             base.Focus();
         }
 
-        public void Dispose2()
+        public void DisposeWebView()
         {
             foreach (var child in hostGrid.Children)
             {
@@ -416,8 +416,8 @@ namespace EntryDialogs
             string.Join("/", Array.ConvertAll(segments, s => (s ?? string.Empty).Trim('/')));
 
         /// <summary>
-        /// This is idempotent through isDisposed. Handlers are detached before Dispose2, because
-        /// Dispose2 sets webView to null and the CoreWebView2 would then be out of reach.
+        /// This is idempotent through isDisposed. Handlers are detached before DisposeWebView, because
+        /// DisposeWebView sets webView to null and the CoreWebView2 would then be out of reach.
         /// </summary>
         protected virtual void ReleaseResources(bool disposing)
         {
@@ -433,7 +433,7 @@ namespace EntryDialogs
                     CoreWebView2Environment environment = webView.CoreWebView2.Environment;
                     environment.BrowserProcessExited -= OnBrowserProcessExited;
                 }
-                Dispose2();
+                DisposeWebView();
                 if (Application.Current != null)
                 {
                     Application current = Application.Current;

@@ -43,7 +43,7 @@ public partial class HostedViewControl : System.Windows.Controls.UserControl, IP
     {
         // Disposes and removes any previous view first, so calling Initialize again leaves a
         // single web view in the container.
-        this.Dispose2();
+        this.DisposeWebView();
         BridgeWebView webViewClient = new BridgeWebView(serverTarget, webViewUrl, logSettings.ErrorHandler, logSettings.IsEnabled);
         this.WebViewClient = webViewClient;
         // The log URI, when set, becomes the first page the new view loads.
@@ -110,7 +110,7 @@ public partial class HostedViewControl : System.Windows.Controls.UserControl, IP
         this.Focus();
     }
 
-    public void Dispose2()
+    public void DisposeWebView()
     {
         // Children are disposed first and then cleared together, because removing them inside the
         // loop would change the collection being enumerated.
@@ -171,7 +171,7 @@ public partial class HostedViewControl : System.Windows.Controls.UserControl, IP
                 catch
                 {
                 }
-                this.Dispose2();
+                this.DisposeWebView();
             }
             // Set even when disposingToken is false, so a later call does nothing.
             this._isDisposed = true;
