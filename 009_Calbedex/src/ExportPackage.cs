@@ -454,7 +454,7 @@ internal sealed class ExportPackage : IDisposable
 
     public void Dispose()
     {
-        Dispose6(true);
+        Dispose(true);
         GC.SuppressFinalize(this);
     }
 
@@ -462,7 +462,7 @@ internal sealed class ExportPackage : IDisposable
     /// Any failure while deleting is swallowed, and _disposed is still set, so cleanup is tried
     /// only once.
     /// </summary>
-    protected void Dispose6(bool disposing)
+    protected void Dispose(bool disposing)
     {
         if (_disposed)
             return;

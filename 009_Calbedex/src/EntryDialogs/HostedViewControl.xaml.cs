@@ -152,7 +152,7 @@ public partial class HostedViewControl : System.Windows.Controls.UserControl, IP
         return string.Join(separator, value);
     }
 
-    protected virtual void Dispose5(bool disposingToken)
+    protected virtual void Dispose(bool disposingToken)
     {
         if (!this._isDisposed)
         {
@@ -180,7 +180,7 @@ public partial class HostedViewControl : System.Windows.Controls.UserControl, IP
 
     public void Dispose()
     {
-        this.Dispose5(disposingToken: true);
+        this.Dispose(disposingToken: true);
         System.GC.SuppressFinalize(this);
     }
 

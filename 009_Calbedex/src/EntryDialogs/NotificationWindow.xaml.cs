@@ -238,7 +238,7 @@ public sealed partial class NotificationWindow : Window, IDocumentSession, IDisp
 
     #region Disposable implementation
 
-    private void Dispose4(bool disposing)
+    private void Dispose(bool disposing)
     {
         // --
         if (this._isDisposed)
@@ -258,7 +258,7 @@ public sealed partial class NotificationWindow : Window, IDocumentSession, IDisp
     public void Dispose()
     {
         // --
-        Dispose4(true);
+        Dispose(true);
         GC.SuppressFinalize(this);
     }
 

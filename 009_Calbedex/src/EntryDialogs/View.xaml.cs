@@ -49,7 +49,7 @@ public partial class View : System.Windows.Controls.UserControl, IDisposable
 
     #region Disposable implementation
 
-    protected virtual void Dispose3(bool disposing)
+    protected virtual void Dispose(bool disposing)
     {
         // --
         if (this.isDisposed)
@@ -69,7 +69,7 @@ public partial class View : System.Windows.Controls.UserControl, IDisposable
     public void Dispose()
     {
         // --
-        this.Dispose3(disposing: true);
+        this.Dispose(disposing: true);
         GC.SuppressFinalize(this);
     }
 
