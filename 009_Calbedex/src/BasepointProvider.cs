@@ -64,7 +64,7 @@ internal sealed class BasepointProvider : IUserSessionProvider
     public List<PluginWeb_Basepoint> GetAll()
     {
         List<PluginWeb_Basepoint> exportLocalBasepoint = [];
-        var localBasepoints = m_plugin.GetSession2().GetSections();
+        var localBasepoints = m_plugin.GetImportResult().GetSections();
         foreach (var localBasepoint in localBasepoints)
         {
             // Null entries in the session list are skipped rather than wrapped.
@@ -86,7 +86,7 @@ internal sealed class BasepointProvider : IUserSessionProvider
     /// </summary>
     public LinkedPluginData? FindBasepoint(PluginWeb_Basepoint basepoint)
     {
-        return m_plugin.GetSession2().GetSections().Find((LinkedPluginData item) => item != null && item.Guid == basepoint.Id);
+        return m_plugin.GetImportResult().GetSections().Find((LinkedPluginData item) => item != null && item.Guid == basepoint.Id);
     }
     /// <summary>
     /// Only base points found in the current session can be selected. Unknown ones are logged and

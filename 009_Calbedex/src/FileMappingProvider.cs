@@ -197,7 +197,7 @@ internal sealed class FileMappingProvider : BoxProperty
             {
                 // A null result here is passed to RequireNotNull; SetBuildingPropertyValue would
                 // fail on it anyway when it reads the entries.
-                PluginConfig BfFile = uiContext.GetSession2().FindRecord(file2.NativeFileGuid);
+                PluginConfig BfFile = uiContext.GetImportResult().FindRecord(file2.NativeFileGuid);
                 ArgumentGuard.RequireNotNull(BfFile, "BfFile typically not null", string.Empty);
 
                 SetBuildingPropertyValue(propertyValue, BfFile, GetFolderNameFromBuildingModel(GetFolderForModel(uiContext, file2)));
@@ -210,7 +210,7 @@ internal sealed class FileMappingProvider : BoxProperty
                 var parentFile = uiContext.UploadModel().Files.Find(x => x.FileAssetType == ModelType.Model);
                 if (parentFile != null)
                 {
-                    PluginConfig BFfile = uiContext.GetSession2().FindRecord(parentFile.NativeFileGuid);
+                    PluginConfig BFfile = uiContext.GetImportResult().FindRecord(parentFile.NativeFileGuid);
 
                     ArgumentGuard.RequireNotNull(BFfile, "BfFile typically not null", string.Empty);
 
@@ -223,7 +223,7 @@ internal sealed class FileMappingProvider : BoxProperty
             }
             else if (file2.FileAssetType == ModelType.Drawing)
             {
-                ProjectInfo DrawingFile = uiContext.GetSession2().FindRow(file2.NativeFileGuid);
+                ProjectInfo DrawingFile = uiContext.GetImportResult().FindRow(file2.NativeFileGuid);
                 ArgumentGuard.RequireNotNull(DrawingFile, "DrawingFile typically not null", string.Empty);
 
                 RecordSummary folderForDrawing = GetFolderForDrawing(uiContext, file2);

@@ -364,8 +364,8 @@ internal sealed class FileMappingUploader : IUserSessionProvider
   private FileMappingBundle GetFileMappingPreprocessorData(UploadPluginBase uploadPlugin, HashSet<string> nativeFileGuids)
   {
     bool shouldFilter = !EnumHelpers.IsEmptyOrNull(nativeFileGuids);
-    var bim = uploadPlugin.GetSession2().GetRecords().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
-    var drawings = uploadPlugin.GetSession2().GetRows().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
+    var bim = uploadPlugin.GetImportResult().GetRecords().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
+    var drawings = uploadPlugin.GetImportResult().GetRows().Where(f => !shouldFilter || nativeFileGuids.Contains(f.Guid)).ToList();
     var files = uploadPlugin.UploadModel().Files.Where(f => !shouldFilter || nativeFileGuids.Contains(f.NativeFileGuid)).ToList();
 
     // Throws if two upload files share a NativeFileGuid.

@@ -91,14 +91,14 @@ sealed class GpsSyncedDateProperty : BoxProperty
 
         if (EnumHelpers.IsEmptyOrNull(GetItems()))
         {
-            var viewOptions = context.GetSession2().GetMessages();
+            var viewOptions = context.GetImportResult().GetMessages();
             SetItems(viewOptions.Select(o => new CopiedRecord(o)).ToList());
         }
         
         foreach (var file in propertyChangeFiles)
         {
             LevelMappingHelper.ProcessFile(
-                context.GetSession2(),
+                context.GetImportResult(),
                 context.UploadModel().Disciplines,
                 file,
                 itemStore.GetPrimaryItems(),
@@ -106,7 +106,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
                 GetItems());
 
             var syncDate = LevelMappingHelper.FindLevelForFile(
-                context.GetSession2(),
+                context.GetImportResult(),
                 file,
                 GetItems());
 
@@ -194,7 +194,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         else
         {
             var selectedId = FileMappingProvider.GetSelectedEntryId(webFile);
-            var options = context.GetSession2().FindRow(webFile.NativeFileGuid)?.GetItems();
+            var options = context.GetImportResult().FindRow(webFile.NativeFileGuid)?.GetItems();
             var option = options?.Find(o => o.Guid == selectedId);
             if (option != null)
             {

@@ -73,7 +73,7 @@ internal sealed class IfcUploadController : IUserSessionProvider
 
     public List<string> GetAssetNames()
     {
-        var records = _rpcBase.GetSession2().GetWarnings();
+        var records = _rpcBase.GetImportResult().GetWarnings();
         return records.Select(record => record.Name).ToList();
     }
 

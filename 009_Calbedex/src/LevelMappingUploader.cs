@@ -215,7 +215,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
                 }
                 else if (file.FileAssetType == ModelType.Drawing && tag == record.Tags.First())
                 {
-                    ProjectInfo projectInfo = _plugin.GetSession2().FindRow(file.NativeFileGuid);
+                    ProjectInfo projectInfo = _plugin.GetImportResult().FindRow(file.NativeFileGuid);
                     if (projectInfo?.GetItems() == null || projectInfo?.GetItems().Count == 0)
                     {
                         continue;
@@ -256,7 +256,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
         // ToList snapshots the filtered files before mappings are mutated.
         foreach (var file in _plugin.UploadModel().Files.Where(IsSelectedModel).ToList())
         {
-            ProjectInfo projectFile = _plugin.GetSession2().FindRow(file.NativeFileGuid);
+            ProjectInfo projectFile = _plugin.GetImportResult().FindRow(file.NativeFileGuid);
             PluginWeb_LevelMapping mapping = null;
             if (projectFile == null)
             {

@@ -414,7 +414,7 @@ internal sealed partial class ModelPropertyDefinition : BoxProperty
         // keep the first list.
         if (EnumHelpers.IsEmptyOrNull(GetProperties()))
         {
-            List<ViewOptions2> viewOptions = e.GetSession2().GetMessages();
+            List<ViewOptions2> viewOptions = e.GetImportResult().GetMessages();
             SetProperties(viewOptions.Select(viewOption => new ElementProperty(viewOption)).ToList());
         }
     }

@@ -21,7 +21,7 @@ return WebButton;
 public static void ValidateUploadFiles(UploadPluginBase pdTool){
 // Skips the check when any upload file is not a Revit file, or when the session has no messages.
 if(pdTool.UploadModel().Files.Exists(e => e.BoxData.Version != "Revit"))return;
-if(EnumHelpers.IsEmptyOrNull<ViewOptions2>(pdTool.GetSession2().GetMessages()))return;
+if(EnumHelpers.IsEmptyOrNull<ViewOptions2>(pdTool.GetImportResult().GetMessages()))return;
 var version = pdTool.GetSession().GetToolbar().GetDocument().GetItemList(pdTool.UploadModel().Target.FirstStamp, null);
 bool cij = version?.GetPrimaryItems()?.Any(e=>e.GetAmount().HasValue)??false;
 bool dtt = version?.GetSecondaryItems()?.Any()??false;

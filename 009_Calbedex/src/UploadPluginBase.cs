@@ -42,9 +42,9 @@ internal abstract class UploadPluginBase : WebViewPluginBase
     #endregion
 
     #region Public Methods
-    public ImportResult GetSession2() => _importResult;
+    public ImportResult GetImportResult() => _importResult;
 
-    private void SetSession2(ImportResult importResult) => _importResult = importResult;
+    private void SetImportResult(ImportResult importResult) => _importResult = importResult;
 
     public UploadSession UploadModel() => _uploadModel;
 
@@ -252,7 +252,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         // records touching the files being exported are validated.
         PropertyMatcher matcher = new PropertyMatcher(ComparisonHelpers.LoadUploadModel(GetSession().GetToolbar().GetDocument(), UploadModel()).GetPrimaryItems());
         List<CopiedRecord> records = LevelMappingUploader.GetLevelRecords(UploadModel())
-            .Where(x => FileExclusionHelper.ContainsExcludedFile(x, UploadModel(), GetSession2(), filesToExport))
+            .Where(x => FileExclusionHelper.ContainsExcludedFile(x, UploadModel(), GetImportResult(), filesToExport))
             .ToList();
         return ValidatorExtensions.ValidateAll<CopiedRecord>(matcher, records);
     }
@@ -386,7 +386,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         (
             UploadModel(),
             GetSession(),
-            GetSession2(),
+            GetImportResult(),
             buildingInfo,
             currentNode
         );
@@ -467,7 +467,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             ConfigSnapshot snapshot = session.Target;
             // The snapshot is read back from the session after the label is set.
             ArgumentGuard.RequireNotNull(snapshot, StringTable.Get(1874083415), StringTable.Get(1874083399));
-            LoadDisciplines(session, snapshot, GetSession2());
+            LoadDisciplines(session, snapshot, GetImportResult());
         }
         catch (XmlApiClientBase.ValidationException2 ex)
         {
@@ -528,13 +528,13 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
         try
         {
-            ArgumentGuard.RequireNotNull(GetSession2(), StringTable.Get(1874083224), StringTable.Get(1874083203));
+            ArgumentGuard.RequireNotNull(GetImportResult(), StringTable.Get(1874083224), StringTable.Get(1874083203));
 
             // Failures recorded at import time are shown as a warning but do not stop loading the
             // component.
-            if (GetSession2().GetFailures().Any())
+            if (GetImportResult().GetFailures().Any())
             {
-                ShowValidationFailures(GetSession2().GetFailures());
+                ShowValidationFailures(GetImportResult().GetFailures());
             }
 
             AppUtilities.TimedInvoke(() => ReloadFilesFromImport(), StringTable.Get(1874083196));
@@ -672,10 +672,10 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         // CheckModel runs after it has closed.
         using (MessageBoxService.GetService().GetSetting(MessageCatalog.CreateFromObject(CadSession.GetProgramType())))
         {
-            SetSession2(ImportResult.Load(FileStore()));
+            SetImportResult(ImportResult.Load(FileStore()));
 
             // An import with no records stops loading with an error box.
-            if (GetSession2().GetRecords().Count == 0)
+            if (GetImportResult().GetRecords().Count == 0)
             {
                 MessageBoxCommandData okButton = new MessageBoxCommandData
                 {
@@ -747,8 +747,8 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
                 // Rows are tagged true and records false, and the changes and rows of the session
                 // are tagged the same way, so TryBuildSelection can tell the two sources apart.
-                IEnumerable<(string, string, bool)> items = GetSession2().GetRows().Select(x => (x.Guid, x.Name, true))
-                    .Concat(GetSession2().GetRecords().Select(x => (x.Guid, x.Name, false)));
+                IEnumerable<(string, string, bool)> items = GetImportResult().GetRows().Select(x => (x.Guid, x.Name, true))
+                    .Concat(GetImportResult().GetRecords().Select(x => (x.Guid, x.Name, false)));
                 IEnumerable<(long, string, bool)> locations = session.GetChanges().Select(x => (x.GetLength(), x.GetLocation(), true))
                     .Concat(session.GetRows().Select(x => (x.GetLength(), x.GetLocation(), false)));
 
@@ -763,8 +763,8 @@ internal abstract class UploadPluginBase : WebViewPluginBase
                 return false;
             }
 
-            LinkedPluginData firstItem = PickFirstItem(GetSession2().GetSections(), session.Disciplines);
-            session.Log.Initialize(firstItem, GetSession2(), session.Disciplines);
+            LinkedPluginData firstItem = PickFirstItem(GetImportResult().GetSections(), session.Disciplines);
+            session.Log.Initialize(firstItem, GetImportResult(), session.Disciplines);
         }
         catch (Exception ex)
         {
@@ -1409,7 +1409,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
 
     private void ReloadFilesFromImport()
     {
-        UploadModel().ReloadFiles(GetSession2(), UploadModel().Target, UploadModel().GetFolderTree());
+        UploadModel().ReloadFiles(GetImportResult(), UploadModel().Target, UploadModel().GetFolderTree());
     }
 
     private void ShowIfcExportSettings()

@@ -152,7 +152,7 @@ internal abstract partial class UploadPresenterBase<TPipelineActions> where TPip
 
         // Only projects whose guid is in the primary map and that have items contribute secondary
         // entries.
-        foreach (var project in _plugin.GetSession2().GetRows().Where(x => idMap.GetPrimary().ContainsKey(x.Guid) && x.GetItems() != null).ToList())
+        foreach (var project in _plugin.GetImportResult().GetRows().Where(x => idMap.GetPrimary().ContainsKey(x.Guid) && x.GetItems() != null).ToList())
         {
             foreach (var item in project.GetItems())
             {

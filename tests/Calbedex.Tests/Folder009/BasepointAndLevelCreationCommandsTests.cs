@@ -42,7 +42,7 @@ namespace Calbedex.Tests.Folder009
         private static Host Window(Provider provider)
         {
             var plugin = new Host(provider);
-            typeof(UploadPluginBase).GetMethod("SetSession2", BindingFlags.Instance | BindingFlags.NonPublic)
+            typeof(UploadPluginBase).GetMethod("SetImportResult", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(plugin, new object[] { ImportResult.Load(plugin.FileStore()) });
             plugin.SetUploadModel(new UploadSession());
             return plugin;
