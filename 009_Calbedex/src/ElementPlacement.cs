@@ -70,13 +70,13 @@ public class ElementPlacement : FileReference2
     public Vector2 ToPlanar(double x, double y, double z)
     {
         var xyz = new Vector32(x, y, z);
-        return ToPlanar2(xyz);
+        return ToPlanarUnconverted(xyz);
     }
     /// <summary>
     /// Same projection as ToPlanar but with no unit conversion, so the point must already be in the
     /// units of origin.
     /// </summary>
-    public Vector2 ToPlanar2(Vector32 point)
+    public Vector2 ToPlanarUnconverted(Vector32 point)
     {
         point = new Vector32(point.Y, point.Z, point.X);
         point -= origin;
