@@ -83,7 +83,7 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
     /// <summary>
     /// Backs GetPropertyStringValue.
     /// </summary>
-    public string GetKeyValue3()
+    public string GetKeyString()
     {
         return _keyValue;
     }
@@ -125,7 +125,7 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
 
     public string GetPropertyStringValue()
     {
-        return GetKeyValue3();
+        return GetKeyString();
     }
 
     public override Identifier2 GetSiteUserId()
@@ -203,7 +203,7 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
     /// </summary>
     public override string GetName()
     {
-        return GetKeyValue3();
+        return GetKeyString();
     }
 
     /// <summary>

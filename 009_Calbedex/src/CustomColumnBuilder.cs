@@ -9,9 +9,9 @@ internal static class CustomColumnBuilder
         var result = new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomColumn
         {
             ColumnWidth = columnWidth ?? 100,
-            MatchName = property.GetKeyValue3(),
+            MatchName = property.GetKeyString(),
             ValueType = property.GetValueKind(),
-            Name = property.GetKeyValue3(),
+            Name = property.GetKeyString(),
             Types = property.GetItems(),
             PropertyDefinitionMasterId = property.GetEditSession()
         };
