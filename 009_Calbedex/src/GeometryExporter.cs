@@ -993,7 +993,7 @@ public sealed class GeometryExporter
 			{
 				// GetBuffer may return a buffer longer than the data, so the count comes from the
 				// stream length in bytes. For shorts that is bytes / 2.
-				int count = writers.GetWriter(i).GetLength2() / 2;
+				int count = writers.GetWriter(i).GetLength() / 2;
 				GeometryExporter.BufferView bufferView = new GeometryExporter.BufferView();
 				bufferView.Bytes = ((MemoryStream)writers.GetWriter(i).Writer.BaseStream).GetBuffer();
 				short[] values = bufferView.Shorts;
@@ -1023,7 +1023,7 @@ public sealed class GeometryExporter
 			}
 			else if (writers.GetWriter(i).Kind == GeometryExporter.BufferViewType.IntIndices)
 			{
-				int count2 = writers.GetWriter(i).GetLength2() / 4;
+				int count2 = writers.GetWriter(i).GetLength() / 4;
 				GeometryExporter.BufferView bufferView2 = new GeometryExporter.BufferView();
 				bufferView2.Bytes = ((MemoryStream)writers.GetWriter(i).Writer.BaseStream).GetBuffer();
 				int[] values2 = bufferView2.Ints;
@@ -1200,7 +1200,7 @@ public sealed class GeometryExporter
 			return (int)this.Writer.BaseStream.Position;
 		}
 
-		public int GetLength2()
+		public int GetLength()
 		{
 			return (int)this.Writer.BaseStream.Length;
 		}
@@ -1307,7 +1307,7 @@ public sealed class GeometryExporter
 			int index = this.FindWriterIndex(kind);
 			// A new writer of the same kind is started when adding size bytes would take the
 			// current one past 700,000,000. Accessors then refer to it by index.
-			if (this.Writers[index].GetLength2() + size > 700000000)
+			if (this.Writers[index].GetLength() + size > 700000000)
 			{
 				GeometryExporter.StreamWriter2 writer = new GeometryExporter.StreamWriter2();
 				writer.Writer = new BinaryWriter(new MemoryStream());
