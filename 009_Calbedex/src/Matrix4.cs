@@ -256,7 +256,7 @@ internal struct Matrix4
     /// <summary>
     /// String representation of matrix with custom format specifier
     /// </summary>
-    public string ToString2(string format)
+    public string ToString(string format)
     {
         StringBuilder sb = new StringBuilder();
         float[] array = ToArray();
