@@ -105,7 +105,7 @@ namespace c {
             return string.Join(StringTable.gfn(-1738785840), parts);
         }
 
-        protected virtual void Dispose2(bool disposing) {
+        protected virtual void Dispose(bool disposing) {
             if (!_disposed) {
                 if (disposing) {
                     try {
@@ -122,7 +122,7 @@ namespace c {
         }
 
         public void Dispose() {
-            Dispose2(true);
+            Dispose(true);
             GC.SuppressFinalize(this);
         }
 

@@ -26,7 +26,7 @@ namespace c {
             RootGrid.Children.Clear();
         }
 
-        protected virtual void Dispose4(bool disposing) {
+        protected virtual void Dispose(bool disposing) {
             if (!_disposed) {
                 if (disposing) {
                     // Children are only released on an explicit Dispose; repeated calls do nothing
@@ -38,7 +38,7 @@ namespace c {
         }
 
         public void Dispose() {
-            Dispose4(true);
+            Dispose(true);
             GC.SuppressFinalize(this);
         }
     }

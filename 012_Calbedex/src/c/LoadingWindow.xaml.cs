@@ -150,7 +150,7 @@ namespace c {
             SetOwner(handle);
         }
 
-        protected void Dispose3(bool disposing) {
+        protected void Dispose(bool disposing) {
             if (_disposed) {
                 return;
             }
@@ -163,7 +163,7 @@ namespace c {
         }
 
         public void Dispose() {
-            Dispose3(true);
+            Dispose(true);
             GC.SuppressFinalize(this);
         }
 

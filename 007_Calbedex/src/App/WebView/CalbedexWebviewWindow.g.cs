@@ -402,7 +402,7 @@ namespace App.WebView {
             return string.Join("?", values);
         }
         
-        protected virtual void Dispose2(bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if ((this.disposed == true))
             {
@@ -428,7 +428,7 @@ namespace App.WebView {
         
         public void Dispose()
         {
-            this.Dispose2(true);
+            this.Dispose(true);
             global::System.GC.SuppressFinalize(this);
         }
         

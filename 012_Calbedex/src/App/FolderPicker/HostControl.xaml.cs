@@ -32,7 +32,7 @@ namespace App.FolderPicker
             HostGrid.Children.Clear();
         }
 
-        protected virtual void Dispose2(bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             // The flag makes repeated Dispose calls do nothing after the first one.
             if (!_disposedValue)
@@ -47,7 +47,7 @@ namespace App.FolderPicker
         }
         public void Dispose()
         {
-            Dispose2(true);
+            Dispose(true);
             GC.SuppressFinalize(this);
         }
     }
