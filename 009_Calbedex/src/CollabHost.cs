@@ -15,7 +15,7 @@ public abstract class CollabHost : CollabPluginBase
 
 	protected CollabHost() : base() { }
 
-	protected override void AddCommands2( ref List<PluginCommands> commands )
+	protected override void AddOwnCommands( ref List<PluginCommands> commands )
 	{
 		commands.Add( new CollabSharedModelsCommands( this ) );
 	}

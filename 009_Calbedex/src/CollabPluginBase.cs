@@ -10,7 +10,7 @@ public abstract partial class CollabPluginBase : WebViewPluginBase
 
     protected abstract IPluginContext CreateSessionState();
 
-    protected abstract void AddCommands2(ref List<PluginCommands> commands);
+    protected abstract void AddOwnCommands(ref List<PluginCommands> commands);
 
     public MessageNotifier GetMessageHandler()
     {
@@ -23,16 +23,16 @@ public abstract partial class CollabPluginBase : WebViewPluginBase
     }
 
     /// <summary>
-    /// Sealed so subclasses contribute only through AddCommands2 and CreateSessionState. Their
+    /// Sealed so subclasses contribute only through AddOwnCommands and CreateSessionState. Their
     /// commands go in first, and the shared and session commands are always appended after them.
     /// </summary>
     protected sealed override PluginContext GetConfiguration()
     {
         PluginContext configuration = default(PluginContext);
         List<PluginCommands> commands = new List<PluginCommands>();
-        // AddCommands2 runs before CreateSessionState, so command constructors must not depend on
+        // AddOwnCommands runs before CreateSessionState, so command constructors must not depend on
         // the session context.
-        AddCommands2(ref commands);
+        AddOwnCommands(ref commands);
         IPluginContext context = CreateSessionState();
         WebViewSharedCommands sharedCommands = new WebViewSharedCommands();
         sharedCommands.WebViewSharedCommandsBehaviour = new ResizeBehaviour { CloseWindow = GetCommandRegistry().Start };

@@ -40,7 +40,7 @@ internal abstract class CollabSharePlugin : CollabPluginBase
         };
     }
 
-    protected override void AddCommands2(ref List<PluginCommands> commands)
+    protected override void AddOwnCommands(ref List<PluginCommands> commands)
     {
         commands.Add(new CollabShareCommands(this));
     }

@@ -13,7 +13,7 @@ public abstract class DeliveryPluginBase : CollabPluginBase
 
     protected abstract string GetDescription();
 
-    protected override void AddCommands2(ref List<PluginCommands> commands)
+    protected override void AddOwnCommands(ref List<PluginCommands> commands)
     {
         commands.Add(new CollabDeliveryCommands(this));
     }

@@ -85,9 +85,9 @@ namespace Calbedex.Tests.Folder009
         {
             public List<PluginCommands> Commands;
             public SharedModelsHost(IProjectDataService client) => Client = client;
-            protected override void AddCommands2(ref List<PluginCommands> commands)
+            protected override void AddOwnCommands(ref List<PluginCommands> commands)
             {
-                base.AddCommands2(ref commands);
+                base.AddOwnCommands(ref commands);
                 Commands = commands;
             }
             protected override IPluginContext CreateSessionState() => null;
