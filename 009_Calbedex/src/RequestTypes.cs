@@ -15,7 +15,7 @@ internal sealed class RequestTypes
         private T pendingRequest;
         private ExternalEvent externalEvent;
 
-        public abstract void Execute2(UIApplication application, T request);
+        public abstract void HandleRequest(UIApplication application, T request);
 
         /// <summary>
         /// ExternalEvent.Create must run in a valid Revit API context, so handlers should be
@@ -29,7 +29,7 @@ internal sealed class RequestTypes
 
         /// <summary>
         /// The request is taken and cleared under the lock, then handled outside it, so Post is not
-        /// blocked while Execute2 runs.
+        /// blocked while HandleRequest runs.
         /// </summary>
         public void Execute(UIApplication application)
         {
@@ -40,8 +40,8 @@ internal sealed class RequestTypes
                 pendingRequest = default;
             }
 
-            // Execute2 can receive the default value of T if the event fires with nothing pending.
-            Execute2(application, request);
+            // HandleRequest can receive the default value of T if the event fires with nothing pending.
+            HandleRequest(application, request);
         }
 
         public string GetName()

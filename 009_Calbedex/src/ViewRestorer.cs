@@ -12,7 +12,7 @@ internal sealed class ViewRestorer : RequestTypes.ExternalRequestHandler<ItemsCh
     private ItemsChangedEventArgs<ElementId> request;
     private bool usePerspective;
 
-    public override void Execute2(UIApplication app, ItemsChangedEventArgs<ElementId> args)
+    public override void HandleRequest(UIApplication app, ItemsChangedEventArgs<ElementId> args)
     {
         uiDocument = app.ActiveUIDocument;
         document = uiDocument.Document;
