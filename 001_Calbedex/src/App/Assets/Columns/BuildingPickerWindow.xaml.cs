@@ -13,7 +13,7 @@ namespace App.Assets.Columns {
     public sealed partial class BuildingPickerWindow : Window {
         private readonly List<FmBuildingInfo> buildings;
 
-        public FmBuildingInfo SelectedBuilding2;
+        public FmBuildingInfo ChosenBuilding;
 
         public BuildingPickerWindow(List<FmBuildingInfo> buildings) {
             InitializeComponent();
@@ -33,7 +33,7 @@ namespace App.Assets.Columns {
             var dataModel = GetViewModel();
             // Only OK copies the choice out; closing the window any other way leaves this field
             // null.
-            SelectedBuilding2 = dataModel.SelectedBuilding;
+            ChosenBuilding = dataModel.SelectedBuilding;
             Close();
         }
 

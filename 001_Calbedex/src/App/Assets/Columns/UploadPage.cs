@@ -300,18 +300,18 @@ namespace App.Assets.Columns
         private void SelectBuildingClick(object sender, RoutedEventArgs e)
         {
             var pickerWindow = new BuildingPickerWindow(GetViewModel().FmBuildingInfos);
-            // The dialog is shown modally, so SelectedBuilding2 is read only after the user has
+            // The dialog is shown modally, so ChosenBuilding is read only after the user has
             // closed it.
             DialogHost.GetInstance().ShowDialog(pickerWindow, null, null);
 
-            if (pickerWindow.SelectedBuilding2 != null)
+            if (pickerWindow.ChosenBuilding != null)
             {
-                if (!pickerWindow.SelectedBuilding2.BimBuildingBaseId.HasValue)
+                if (!pickerWindow.ChosenBuilding.BimBuildingBaseId.HasValue)
                 {
-                    GetSession().BuildModelUrl().AddBuilding(pickerWindow.SelectedBuilding2.MasterId);
+                    GetSession().BuildModelUrl().AddBuilding(pickerWindow.ChosenBuilding.MasterId);
                     GetViewModel().RefreshBuildings(this.Dispatcher);
                 }
-                GetViewModel().SelectedFmBuilding = GetViewModel().FmBuildingInfos.FirstOrDefault(building => building.MasterId == pickerWindow.SelectedBuilding2.MasterId);
+                GetViewModel().SelectedFmBuilding = GetViewModel().FmBuildingInfos.FirstOrDefault(building => building.MasterId == pickerWindow.ChosenBuilding.MasterId);
                 // The building whose GetMinor equals the FM building's base id is selected. If
                 // none matches, the selection becomes null.
                 GetViewModel().SelectedBuilding = GetViewModel().Buildings.Where(building => building is Metadata2).FirstOrDefault(building => (building as Metadata2)?.GetMinor() == GetViewModel().SelectedFmBuilding.BimBuildingBaseId);
