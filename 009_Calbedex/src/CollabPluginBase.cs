@@ -68,7 +68,7 @@ public abstract partial class CollabPluginBase : WebViewPluginBase
         if (!GetSession().GetState().HasSource())
         {
             MessageBoxCommands.MessageBoxCommandData closeButton = new MessageBoxCommands.MessageBoxCommandData();
-            closeButton.ButtonType2 = MessageBoxCommands.MessageBoxButtonType.Primary;
+            closeButton.ButtonType = MessageBoxCommands.MessageBoxButtonType.Primary;
             closeButton.Text = MessageCatalog.MessageTemplate001.Render();
             closeButton.Callback = () => { };
             MessageBoxService.ShowMessage(

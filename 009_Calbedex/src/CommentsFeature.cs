@@ -83,7 +83,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
             TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxCommandData button =
                 new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxCommandData
                 {
-                    ButtonType2 = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonType.Ok,
+                    ButtonType = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonType.Ok,
                     Text = MessageCatalog.MessageTemplate001.Render(),
                     Callback = () => { }
                 };

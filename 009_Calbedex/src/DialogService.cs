@@ -55,7 +55,7 @@ public sealed class DialogService : IDialogBridge
             new MessageBoxCommands.MessageBoxCommandData
             {
                 Text = MessageCatalog.MessageTemplate015.Render(),
-                ButtonType2 = default(MessageBoxCommands.MessageBoxButtonType)
+                ButtonType = default(MessageBoxCommands.MessageBoxButtonType)
             }
         };
         MessageBoxService2.ShowMessageBox(

@@ -43,13 +43,13 @@ internal sealed partial class EnvironmentLauncher
         {
             new MessageBoxCommandData
             {
-                ButtonType2 = MessageBoxButtonType.Secondary,
+                ButtonType = MessageBoxButtonType.Secondary,
                 Text = MessageCatalog.MessageTemplate014.Render(),
                 Callback = () => { }
             },
             new MessageBoxCommandData
             {
-                ButtonType2 = MessageBoxButtonType.Primary,
+                ButtonType = MessageBoxButtonType.Primary,
                 Text = MessageCatalog.MessageTemplate013.Render(),
                 Callback = context.Launch
             }
@@ -64,7 +64,7 @@ internal sealed partial class EnvironmentLauncher
         {
             new MessageBoxCommandData
             {
-                ButtonType2 = MessageBoxButtonType.Primary,
+                ButtonType = MessageBoxButtonType.Primary,
                 Text = MessageCatalog.MessageTemplate015.Render(),
                 Callback = () => { }
             }

@@ -98,7 +98,7 @@ internal sealed class MessageBoxService
     {
         MessageBoxCommandData button = new MessageBoxCommandData
         {
-            ButtonType2 = MessageBoxButtonType.Ok,
+            ButtonType = MessageBoxButtonType.Ok,
             Text = MessageCatalog.MessageTemplate015.Render(),
             Callback = () => { }
         };
@@ -153,7 +153,7 @@ internal sealed class MessageBoxService
         string message = MessageCatalog.MessageTemplate150.Render();
         MessageBoxCommandData button = new MessageBoxCommandData
         {
-            ButtonType2 = MessageBoxButtonType.Ok,
+            ButtonType = MessageBoxButtonType.Ok,
             Text = MessageCatalog.MessageTemplate001.Render(),
             Callback = () => { }
         };

@@ -119,13 +119,13 @@ public static class MessageBoxService2
         MessageBoxCommands.MessageBoxCommandData[] buttons = new MessageBoxCommands.MessageBoxCommandData[2];
         buttons[0] = new MessageBoxCommands.MessageBoxCommandData
         {
-            ButtonType2 = MessageBoxCommands.MessageBoxButtonType.Primary,
+            ButtonType = MessageBoxCommands.MessageBoxButtonType.Primary,
             Callback = () => result = MessageBoxCommands.MessageBoxResult2.Yes,
             Text = textFormatter(firstButtonText, new object[0])
         };
         buttons[1] = new MessageBoxCommands.MessageBoxCommandData
         {
-            ButtonType2 = MessageBoxCommands.MessageBoxButtonType.Secondary,
+            ButtonType = MessageBoxCommands.MessageBoxButtonType.Secondary,
             Callback = () => result = MessageBoxCommands.MessageBoxResult2.No,
             Text = textFormatter(secondButtonText, new object[0])
         };
@@ -154,7 +154,7 @@ public static class MessageBoxService2
                 {
                     ButtonID = buttonId,
                     ButtonText = button.Text,
-                    ButtonType = button.ButtonType2
+                    ButtonType = button.ButtonType
                 });
                 buttonActions.Add(buttonId, button.Callback);
                 buttonId++;

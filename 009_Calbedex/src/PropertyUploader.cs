@@ -165,7 +165,7 @@ internal sealed class PropertyUploader : IUserSessionProvider {
                 IEnumerable<string> array = parent.UploadModel().GetCustomProperties().Where(x => metadataAspect.Contains(x.GetId())).Select(x => x.GetPropertyName());
                 string text = string.Join(StringTable.Get(1874120541), array);
                 MessageBoxCommandData okButton = new MessageBoxCommandData {
-                    ButtonType2 = MessageBoxButtonType.Ok,
+                    ButtonType = MessageBoxButtonType.Ok,
                     Text = MessageCatalog.MessageTemplate001.Render(),
                     Callback = () => { }
                 };

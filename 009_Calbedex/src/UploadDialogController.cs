@@ -51,7 +51,7 @@ public sealed class UploadDialogController : DeliveryPluginBase
         {
             MessageBoxCommands.MessageBoxCommandData messageBoxCommandData = new MessageBoxCommands.MessageBoxCommandData
             {
-                ButtonType2 = MessageBoxCommands.MessageBoxButtonType.Ok,
+                ButtonType = MessageBoxCommands.MessageBoxButtonType.Ok,
                 Text = MessageCatalog.MessageTemplate001.Render(),
                 Callback = delegate
                 {

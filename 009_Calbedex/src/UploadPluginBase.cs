@@ -438,7 +438,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         {
             MessageBoxCommandData okButton = new MessageBoxCommandData
             {
-                ButtonType2 = MessageBoxButtonType.Ok,
+                ButtonType = MessageBoxButtonType.Ok,
                 Text = MessageCatalog.MessageTemplate001.Render(),
                 Callback = () => { }
             };
@@ -474,7 +474,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             FileLogger.Error(MessageCatalog.MessageTemplate039.ToText(), ex);
             MessageBoxCommandData okButton = new MessageBoxCommandData
             {
-                ButtonType2 = MessageBoxButtonType.Ok,
+                ButtonType = MessageBoxButtonType.Ok,
                 Text = MessageCatalog.MessageTemplate001.Render(),
                 Callback = () => { }
             };
@@ -486,7 +486,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             FileLogger.Error(MessageCatalog.MessageTemplate041.ToText(), ex);
             MessageBoxCommandData okButton = new MessageBoxCommandData
             {
-                ButtonType2 = MessageBoxButtonType.Ok,
+                ButtonType = MessageBoxButtonType.Ok,
                 Text = MessageCatalog.MessageTemplate001.Render(),
                 Callback = () => { }
             };
@@ -498,7 +498,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             FileLogger.Error(MessageCatalog.MessageTemplate040.ToText(), ex);
             MessageBoxCommandData okButton = new MessageBoxCommandData
             {
-                ButtonType2 = MessageBoxButtonType.Ok,
+                ButtonType = MessageBoxButtonType.Ok,
                 Text = MessageCatalog.MessageTemplate001.Render(),
                 Callback = () => { }
             };
@@ -510,7 +510,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             FileLogger.Error(StringTable.Get(1874083329), ex);
             MessageBoxCommandData okButton = new MessageBoxCommandData
             {
-                ButtonType2 = MessageBoxButtonType.Ok,
+                ButtonType = MessageBoxButtonType.Ok,
                 Text = MessageCatalog.MessageTemplate001.Render(),
                 Callback = () => { }
             };
@@ -679,7 +679,7 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             {
                 MessageBoxCommandData okButton = new MessageBoxCommandData
                 {
-                    ButtonType2 = MessageBoxButtonType.Ok,
+                    ButtonType = MessageBoxButtonType.Ok,
                     Text = MessageCatalog.MessageTemplate001.Render(),
                     Callback = () => { }
                 };

@@ -174,7 +174,7 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 		{
 			FileLogger.Debug(StringTable.kjf(1874172028), null);
 			MessageBoxCommandData button = new MessageBoxCommandData();
-			button.ButtonType2 = MessageBoxButtonType.Ok;
+			button.ButtonType = MessageBoxButtonType.Ok;
 			button.Text = MessageCatalog.MessageTemplate001.Render();
 			// The OK callback is a cached no-op delegate, created once and reused on later
 			// warnings.

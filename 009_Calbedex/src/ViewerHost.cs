@@ -37,7 +37,7 @@ internal abstract class ViewerHost : WebViewPluginBase
                 String text = MessageCatalog.MessageTemplate145.Render();
                 MessageBoxCommandData okButton = new MessageBoxCommandData
                 {
-                    ButtonType2 = MessageBoxButtonType.Ok,
+                    ButtonType = MessageBoxButtonType.Ok,
                     Text = MessageCatalog.MessageTemplate001.Render(),
                     Callback = () => { }
                 };

@@ -53,7 +53,7 @@ internal sealed class WindowPresenter2 : CollabSharePlugin
         {
             var info = new MessageBoxCommandData()
             {
-                ButtonType2 = MessageBoxButtonType.Ok,
+                ButtonType = MessageBoxButtonType.Ok,
                 Text = MessageCatalog.MessageTemplate001.Render(),
                 Callback = () => { }
             };

@@ -37,7 +37,7 @@ namespace TalbeZa.Core.SharedCommands
         public sealed class MessageBoxCommandData
         {
             public string Text;
-            public MessageBoxButtonType ButtonType2;
+            public MessageBoxButtonType ButtonType;
             public Action Callback;
         }
 
