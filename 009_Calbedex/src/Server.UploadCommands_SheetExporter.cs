@@ -40,7 +40,7 @@ internal sealed partial class SheetExporter
 		{
 			// The schedule XML is only added when the package already holds the geometry item (an
 			// XmlElementWriter), which is added in ProcessItem.
-			if (!package.Items.Exists(ExportFilters.ViewItemFilter ?? (ExportFilters.ViewItemFilter = ExportFilters.Instance2.IsViewItem)))
+			if (!package.Items.Exists(ExportFilters.ViewItemFilter ?? (ExportFilters.ViewItemFilter = ExportFilters.Instance.IsViewItem)))
 			{
 				return;
 			}
@@ -73,7 +73,7 @@ internal sealed partial class SheetExporter
 			Autodesk.Revit.DB.ViewSheet sheet = view as Autodesk.Revit.DB.ViewSheet;
 			// Grid placement depends on the sheet or view drawing placement; without one nothing
 			// is written.
-			if (!(package.Items.FirstOrDefault(ExportFilters.SheetItemFilter ?? (ExportFilters.SheetItemFilter = ExportFilters.Instance2.IsSheetItem)) is ElementPlacement placement))
+			if (!(package.Items.FirstOrDefault(ExportFilters.SheetItemFilter ?? (ExportFilters.SheetItemFilter = ExportFilters.Instance.IsSheetItem)) is ElementPlacement placement))
 			{
 				return;
 			}
@@ -112,7 +112,7 @@ internal sealed partial class SheetExporter
 				{
 					return;
 				}
-				if (package.Items.Exists(ExportFilters.RoomLevelFilter ?? (ExportFilters.RoomLevelFilter = ExportFilters.Instance2.IsSecondaryViewItem)))
+				if (package.Items.Exists(ExportFilters.RoomLevelFilter ?? (ExportFilters.RoomLevelFilter = ExportFilters.Instance.IsSecondaryViewItem)))
 				{
 					// The building model external id is passed as UTF-8 bytes and the levels are
 					// placed with the same extents offset as the geometry.
@@ -131,7 +131,7 @@ internal sealed partial class SheetExporter
 		}
 		public override void CleanupItem(ExportPackage package, ModelFilter filter, PluginWebFileModel file, PluginFileEntry entry)
 		{
-			if (package.Items.Exists(ExportFilters.ViewItemExportFilter ?? (ExportFilters.ViewItemExportFilter = ExportFilters.Instance2.IsTertiaryViewItem)))
+			if (package.Items.Exists(ExportFilters.ViewItemExportFilter ?? (ExportFilters.ViewItemExportFilter = ExportFilters.Instance.IsTertiaryViewItem)))
 			{
 				Autodesk.Revit.DB.View3D view;
 				if (!filter.GetIndex().HasValue)
@@ -188,9 +188,9 @@ internal sealed partial class SheetExporter
 				if (collector.Any())
 				{
 					System.Collections.Generic.IEnumerable<Autodesk.Revit.DB.Architecture.Room> rooms = collector
-						.Where(ExportFilters.RoomElementFilter ?? (ExportFilters.RoomElementFilter = ExportFilters.Instance2.HasRoomLevel))
-						.Select(ExportFilters.RoomSelector ?? (ExportFilters.RoomSelector = ExportFilters.Instance2.AsRoom));
-					list.AddRange(rooms.Select(ExportFilters.RoomRecordSelector ?? (ExportFilters.RoomRecordSelector = ExportFilters.Instance2.ToRoomRecord)));
+						.Where(ExportFilters.RoomElementFilter ?? (ExportFilters.RoomElementFilter = ExportFilters.Instance.HasRoomLevel))
+						.Select(ExportFilters.RoomSelector ?? (ExportFilters.RoomSelector = ExportFilters.Instance.AsRoom));
+					list.AddRange(rooms.Select(ExportFilters.RoomRecordSelector ?? (ExportFilters.RoomRecordSelector = ExportFilters.Instance.ToRoomRecord)));
 				}
 				return list;
 			}
@@ -237,9 +237,9 @@ internal sealed partial class SheetExporter
 					element.UseFileNameOnly = true;
 					// Only one item in a package may be marked UseFileNameOnly; a second one
 					// throws, and the message names both file paths.
-					if (package.Items.Any(ExportFilters.ExportedItemFilter ?? (ExportFilters.ExportedItemFilter = ExportFilters.Instance2.HasExportFlag)))
+					if (package.Items.Any(ExportFilters.ExportedItemFilter ?? (ExportFilters.ExportedItemFilter = ExportFilters.Instance.HasExportFlag)))
 					{
-						throw new System.InvalidOperationException($"{StringTable.kjf(1874166017)}{package.DocumentName}{StringTable.kjf(1874166059)}{package.Items.First(ExportFilters.FirstExportedItemSelector ?? (ExportFilters.FirstExportedItemSelector = ExportFilters.Instance2.HasExportFlagAt)).FilePath}{StringTable.kjf(1874166014)}{element.FilePath}");
+						throw new System.InvalidOperationException($"{StringTable.kjf(1874166017)}{package.DocumentName}{StringTable.kjf(1874166059)}{package.Items.First(ExportFilters.FirstExportedItemSelector ?? (ExportFilters.FirstExportedItemSelector = ExportFilters.Instance.HasExportFlagAt)).FilePath}{StringTable.kjf(1874166014)}{element.FilePath}");
 					}
 					package.Items.Add(element);
 					package.PackageFileName = element.FilePath;
@@ -274,9 +274,9 @@ internal sealed partial class SheetExporter
 			try
 			{
 				centers = collector
-					.Select(ExportFilters.BoundingBoxSelector ?? (ExportFilters.BoundingBoxSelector = ExportFilters.Instance2.GetBoundingBox))
-					.Where(ExportFilters.BoundingBoxFilter ?? (ExportFilters.BoundingBoxFilter = ExportFilters.Instance2.HasBoundingBox))
-					.Select(ExportFilters.BoxCenterSelector ?? (ExportFilters.BoxCenterSelector = ExportFilters.Instance2.GetBoxCenter))
+					.Select(ExportFilters.BoundingBoxSelector ?? (ExportFilters.BoundingBoxSelector = ExportFilters.Instance.GetBoundingBox))
+					.Where(ExportFilters.BoundingBoxFilter ?? (ExportFilters.BoundingBoxFilter = ExportFilters.Instance.HasBoundingBox))
+					.Select(ExportFilters.BoxCenterSelector ?? (ExportFilters.BoxCenterSelector = ExportFilters.Instance.GetBoxCenter))
 					.ToList();
 			}
 			catch (System.Exception ex)
@@ -292,7 +292,7 @@ internal sealed partial class SheetExporter
 			int count = System.Math.Min(50, centers.Count);
 			// Ordering by squared plan distance keeps outlying elements from dragging the mean
 			// away from the main building.
-			Vector32 center = PointExtensions.ToPoint(UnitConversion.FeetToMeters(centers.OrderBy(ExportFilters.XCoordinateKey ?? (ExportFilters.XCoordinateKey = ExportFilters.Instance2.DotSquared)).Take(count).Aggregate((Autodesk.Revit.DB.XYZ sum, Autodesk.Revit.DB.XYZ next) => sum + next) / count));
+			Vector32 center = PointExtensions.ToPoint(UnitConversion.FeetToMeters(centers.OrderBy(ExportFilters.XCoordinateKey ?? (ExportFilters.XCoordinateKey = ExportFilters.Instance.DotSquared)).Take(count).Aggregate((Autodesk.Revit.DB.XYZ sum, Autodesk.Revit.DB.XYZ next) => sum + next) / count));
 			Vector32 result = center.YZX;
 			result.X = System.Math.Truncate(result.X / 100d) * 100d;
 			result.Y = 0.0;
@@ -551,7 +551,7 @@ internal sealed partial class SheetExporter
 					placement.Comment = StringTable.kjf(1874088697);
 					FixedLabelProvider label = new FixedLabelProvider(package.Notes);
 					label.UseFileNameOnly = true;
-					if (package.Items.Any(ExportFilters.FileNameOnlyFilter ?? (ExportFilters.FileNameOnlyFilter = ExportFilters.Instance2.HasFlagNegative)))
+					if (package.Items.Any(ExportFilters.FileNameOnlyFilter ?? (ExportFilters.FileNameOnlyFilter = ExportFilters.Instance.HasFlagNegative)))
 					{
 						throw new System.InvalidOperationException($"{StringTable.kjf(1874173752)}{package.DocumentName}{StringTable.kjf(1874173735)}{package.Items.First((FileReference2 item) => item.UseFileNameOnly).FilePath}{StringTable.kjf(1874166014)}{label.FilePath}");
 					}

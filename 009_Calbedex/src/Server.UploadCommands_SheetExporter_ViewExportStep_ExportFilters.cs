@@ -2,7 +2,7 @@ internal sealed partial class SheetExporter {
     public sealed partial class ViewExportStep {
         [System.Serializable]
         internal sealed partial class ExportFilters {
-            public static readonly SheetExporter.ViewExportStep.ExportFilters Instance2;
+            public static readonly SheetExporter.ViewExportStep.ExportFilters Instance;
             public static System.Predicate<FileReference2> ViewItemFilter;
             public static System.Func<FileReference2, bool> SheetItemFilter;
             public static System.Predicate<FileReference2> RoomLevelFilter;
@@ -21,7 +21,7 @@ internal sealed partial class SheetExporter {
             /// One shared instance backs all the cached delegates held in the static fields used by
             /// ViewExportStep.
             /// </summary>
-            static ExportFilters() => Instance2 = new SheetExporter.ViewExportStep.ExportFilters();
+            static ExportFilters() => Instance = new SheetExporter.ViewExportStep.ExportFilters();
             internal bool IsViewItem(FileReference2 item) {
                 bool result;
                 result = item is XmlElementWriter;
