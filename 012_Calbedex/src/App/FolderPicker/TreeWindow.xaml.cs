@@ -7,7 +7,7 @@ namespace App.FolderPicker
 {
     public sealed partial class TreeWindow : Window
     {
-        private IEnumerable<TreeViewItem> Collection1;
+        private IEnumerable<TreeViewItem> collection;
 
         public TreeWindow(string title, IEnumerable<TreeEntry> data)
         {
@@ -100,8 +100,8 @@ namespace App.FolderPicker
 
         public IEnumerable<TreeViewItem> Collection
         {
-            get { return Collection1; }
-            set { Collection1 = value; }
+            get { return collection; }
+            set { collection = value; }
         }
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)
