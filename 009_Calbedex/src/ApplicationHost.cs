@@ -64,7 +64,7 @@ internal sealed class ApplicationHost : ViewerHost
             // error does not reach Revit.
             exception = exception2;
             FileLogger.Error(StringTable.kjf(1874167869), exception);
-            Close2();
+            CloseTool();
         }
     }
 

@@ -94,14 +94,14 @@ internal abstract class CommentsFeature : WebViewPluginBase
                 TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxIconType2.Warning,
                 () => { },
                 new[] { button });
-            Close2();
+            CloseTool();
             return false;
         }
 
         // Without write access, or when access checks fail, the panel closes without a message.
         if (!host.CanWrite() || !EnsureAccess())
         {
-            Close2();
+            CloseTool();
             return false;
         }
 
@@ -216,7 +216,7 @@ internal abstract class CommentsFeature : WebViewPluginBase
         // initial message.
         if (!GetSession().CheckAccess(PluginFeature.Comments, false))
         {
-            Close2();
+            CloseTool();
             OnSessionEnding();
             MessageBoxService.ShowInitialMessage();
         }

@@ -125,7 +125,7 @@ internal sealed class RevitCommentsApplication : CommentsFeature
         UiApplication.ActiveUIDocument.Application.ViewActivating -= OnViewActivating;
         ControlledApplication.DockableFrameVisibilityChanged -= OnDockablePaneVisibilityChanged;
         GetCommandRegistry()?.Dispose();
-        Close2();
+        CloseTool();
     }
 
     protected override void OnCreated()

@@ -75,7 +75,7 @@ internal sealed partial class SessionController : WebViewPluginBase
     protected override void OnSessionEnding()
     {
         this.GetCommandRegistry().Stop();
-        this.Close2();
+        this.CloseTool();
     }
     
     protected override void OnInitialized()
@@ -96,7 +96,7 @@ internal sealed partial class SessionController : WebViewPluginBase
         {
             this.GetWebView().AddHandlerB(new EventHandler(this.OnIdle));
         }
-        this.Close2();
+        this.CloseTool();
     }
     
     /// <summary>

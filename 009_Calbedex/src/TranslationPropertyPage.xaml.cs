@@ -23,7 +23,7 @@ public sealed class WindowPresenter : CollabHost
     {
         if (revitWindow != null)
             revitWindow.Closing -= new CancelEventHandler(RevitWindow_Closing);
-        Close2();
+        CloseTool();
     }
     protected override void OpenWindow()
     {

@@ -23,7 +23,7 @@ public sealed class UploadDialogController : DeliveryPluginBase
     {
         IntPtr handle = GetCommandRegistry().GetOwnerHandle();
         _dialog = new HostWindow2(handle);
-        // The handler detaches itself on close, so a window closed twice never runs Close2 through
+        // The handler detaches itself on close, so a window closed twice never runs CloseTool through
         // a stale subscription.
         _dialog.Closing += this.Dialog_OnClosing;
         return _dialog;
@@ -35,7 +35,7 @@ public sealed class UploadDialogController : DeliveryPluginBase
         {
             _dialog.Closing -= this.Dialog_OnClosing;
         }
-        Close2();
+        CloseTool();
     }
 
     protected override bool ShouldLoad()

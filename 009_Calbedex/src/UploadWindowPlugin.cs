@@ -51,10 +51,10 @@ internal sealed partial class UploadWindowPlugin : UploadPluginBase
 	{
 		if (window != null)
 		{
-			// Unhooked before Close2 so a second Closing event does not run the teardown again.
+			// Unhooked before CloseTool so a second Closing event does not run the teardown again.
 			window.Closing -= OnWindowClosing;
 		}
-		Close2();
+		CloseTool();
 	}
 
 	protected override void OpenWindow()

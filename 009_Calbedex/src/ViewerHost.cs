@@ -43,7 +43,7 @@ internal abstract class ViewerHost : WebViewPluginBase
                 };
                 MessageBoxService.ShowMessage(header, text, MessageBoxIconType2.Information, () => { }, new MessageBoxCommandData[] { okButton });
                 FileLogger.Debug(SolteNex.Language.KeyLabel.SharedErrorLog.PluginError_Unknown_UnableToShowPluginWebPath, null);
-                Close2();
+                CloseTool();
                 return false;
             }
         }
@@ -54,13 +54,13 @@ internal abstract class ViewerHost : WebViewPluginBase
         if (!main.CanWrite())
         {
             FileLogger.Warn(SolteNex.Language.KeyLabel.SharedErrorLog.PluginError_Unknown_UnableToOpenPluginWebPath, null);
-            Close2();
+            CloseTool();
             return false;
         }
 
         if (!StoreProvider.HasModule(PluginFeature.ModelValidation, true))
         {
-            Close2();
+            CloseTool();
             return false;
         }
 
@@ -107,7 +107,7 @@ internal abstract class ViewerHost : WebViewPluginBase
         // it.
         if (!StartEditorProcess(pipeCommandText))
         {
-            Close2();
+            CloseTool();
             return;
         }
 
@@ -268,7 +268,7 @@ internal abstract class ViewerHost : WebViewPluginBase
 
     private void PluginWeb_ProcessExit(object sender, EventArgs e)
     {
-        Close2();
+        CloseTool();
     }
 
     protected override void OnNavigating(ActivationArgs args)
@@ -280,7 +280,7 @@ internal abstract class ViewerHost : WebViewPluginBase
         }
         else
         {
-            Close2();
+            CloseTool();
         }
     }
 

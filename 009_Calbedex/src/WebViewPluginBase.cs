@@ -92,7 +92,7 @@ public abstract class WebViewPluginBase : IDisposable
   }
 
   /// <summary>Close the tool.</summary>
-  public void Close2()
+  public void CloseTool()
   {
     // OnClosing runs before Shutdown, while the host subscriptions and viewHost are still in
     // place.
@@ -213,7 +213,7 @@ public abstract class WebViewPluginBase : IDisposable
     // Order is fixed: OnSessionEnding before the close, OnSessionEnded after Dispose, when
     // viewHost is already null.
     this.OnSessionEnding();
-    this.Close2();
+    this.CloseTool();
     this.OnSessionEnded();
   }
 
@@ -288,7 +288,7 @@ public abstract class WebViewPluginBase : IDisposable
   /// <summary>Dispose method to be overridden.</summary>
   protected virtual void Release(bool disposing)
   {
-    // Guards against repeated Dispose calls, including the one Shutdown makes after Close2.
+    // Guards against repeated Dispose calls, including the one Shutdown makes after CloseTool.
     if (isDisposed)
       return;
     // Clearing viewHost makes later GetSession return null and host-based methods throw.

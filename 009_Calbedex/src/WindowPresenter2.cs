@@ -40,7 +40,7 @@ internal sealed class WindowPresenter2 : CollabSharePlugin
             dataExchangeWindow.Closing -= OnDataExchangeWindowClosing;
         }
 
-        Close2();
+        CloseTool();
     }
 
     protected override bool ShouldLoad()

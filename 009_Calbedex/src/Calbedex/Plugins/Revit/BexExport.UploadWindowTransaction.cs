@@ -14,7 +14,7 @@ namespace Calbedex.Plugins.Revit {
 			}
 
 			if(!uploadWindow.ValidateDocument(doc)) {
-				uploadWindow.Close2();
+				uploadWindow.CloseTool();
 				return Result.Failed;
 			}
 
