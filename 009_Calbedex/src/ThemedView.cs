@@ -31,7 +31,7 @@ internal sealed class ThemedView : PluginUploadContext
         _settings = selection;
     }
 
-    public SelectionState Settings2
+    public SelectionState Selection
     {
         get
         {
@@ -43,10 +43,10 @@ internal sealed class ThemedView : PluginUploadContext
     {
         // This requires the upload request to exist before its title is set from the session.
         ArgumentGuard.RequireNotNull(
-            Settings2.Source,
+            Selection.Source,
             StringTable.kjf(1874090953),
             StringTable.kjf(1874090169));
-        Settings2.Source.Title = GetSession().GetContent().Tag;
+        Selection.Source.Title = GetSession().GetContent().Tag;
     }
 }
 
