@@ -1,9 +1,9 @@
 /// <summary>
-/// The reset method is named Reset2.
+/// The reset method is named Reset.
 /// </summary>
 internal interface IStatefulItem
 {
     bool IsDirty();
     object GetState();
-    void Reset2();
+    void Reset();
 }
