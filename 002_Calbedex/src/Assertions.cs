@@ -9,7 +9,7 @@ static partial class Assertions {
     {
         if (!cond)
         {
-            Logger.ibe(StringResolver.ResolveString(-1736856800) + message + StringResolver.ResolveString(-1736856829), null);
+            Logger.Debug(StringResolver.ResolveString(-1736856800) + message + StringResolver.ResolveString(-1736856829), null);
         }
 
         return cond;
@@ -20,7 +20,7 @@ static partial class Assertions {
         bool cond = obj != null;
         if (!cond)
         {
-            Logger.ibe(StringResolver.ResolveString(-1736856805) + message + StringResolver.ResolveString(-1736856829), null);
+            Logger.Debug(StringResolver.ResolveString(-1736856805) + message + StringResolver.ResolveString(-1736856829), null);
         }
 
         return cond;

@@ -120,7 +120,7 @@ public sealed partial class GeometryExporter
     this.SetReportedMaterials(null);
     this.Reporter = reporter;
     this.view = view;
-    Logger.ibf(StringResolver.ResolveString(-1736922789), null);
+    Logger.Info(StringResolver.ResolveString(-1736922789), null);
     if (regenerate)
     {
       document.Regenerate();
@@ -153,7 +153,7 @@ public sealed partial class GeometryExporter
         System.Xml.XmlTextWriter xmlTextWriter = new System.Xml.XmlTextWriter(memoryStream, new System.Text.UTF8Encoding(false));
         xdocument.Save(xmlTextWriter);
         xmlTextWriter.Flush();
-        Logger.ibe(StringResolver.ResolveString(-1736922952), null);
+        Logger.Debug(StringResolver.ResolveString(-1736922952), null);
         GeometryExporter.WritePackage(buffers, memoryStream, path);
       }
     }
@@ -684,7 +684,7 @@ public sealed partial class GeometryExporter
           }
           catch (Exception)
           {
-            Logger.ibh(string.Format(StringResolver.ResolveString(-1736923035), elementKey), null);
+            Logger.Error(string.Format(StringResolver.ResolveString(-1736923035), elementKey), null);
             throw;
           }
         }
@@ -1167,7 +1167,7 @@ public sealed partial class GeometryExporter
     catch (Exception ex)
     {
       ExportPackageException exception = new ExportPackageException(streams, xmlStream, StringResolver.ResolveString(-1736927972) + path + StringResolver.ResolveString(-1736859071), ex);
-      Logger.ibh(string.Format(StringResolver.ResolveString(-1736927884), exception), exception);
+      Logger.Error(string.Format(StringResolver.ResolveString(-1736927884), exception), exception);
       throw exception;
     }
   }

@@ -21,7 +21,7 @@ internal sealed class MessageBoxService
             return true;
         }
 
-        Logger.ibh(StringResolver.ResolveString(-1736841607), null);
+        Logger.Error(StringResolver.ResolveString(-1736841607), null);
         return false;
     }
     #region Internal Methods
@@ -37,7 +37,7 @@ internal sealed class MessageBoxService
 
         if (MessageBoxService.client == null)
         {
-            Logger.ibh(StringResolver.ResolveString(-1736841592), null);
+            Logger.Error(StringResolver.ResolveString(-1736841592), null);
             return;
         }
 

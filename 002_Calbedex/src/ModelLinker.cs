@@ -29,7 +29,7 @@ internal sealed class ModelLinker
 
                 if (!revitEntities.Any())
                 {
-                    Logger.ibf("No elements with guid: {0} was found in this view", null);
+                    Logger.Info("No elements with guid: {0} was found in this view", null);
                     // Continuing here moves on to the next required item when this one has no
                     // unprocessed entities.
                     continue;
@@ -43,7 +43,7 @@ internal sealed class ModelLinker
         }
         catch (Exception e)
         {
-            Logger.ibh("Error getting Synch Entites", e);
+            Logger.Error("Error getting Synch Entites", e);
             return false;
         }
 
@@ -69,7 +69,7 @@ internal sealed class ModelLinker
         // We have now removed any models that where created correctly on the server, based on ElementGuid
         if (!entities.Any())
         {
-            Logger.ibf("No new models to create", null);
+            Logger.Info("No new models to create", null);
             return true;
         }
 
@@ -89,7 +89,7 @@ internal sealed class ModelLinker
         // including zero, counts as failure.
         if (!newModels.Any() || newModels.Count != entities.Count)
         {
-            Logger.ibh("Failed to create the missing entities", null);
+            Logger.Error("Failed to create the missing entities", null);
             return false;
         }
 
@@ -100,7 +100,7 @@ internal sealed class ModelLinker
             return this.PostEntities(entities, guid, true);
         }
 
-        Logger.ibh("We cannot find the revitmodel in the model", null);
+        Logger.Error("We cannot find the revitmodel in the model", null);
         return false;
     }
 
@@ -121,7 +121,7 @@ internal sealed class ModelLinker
                 // in ProcessRequest, which logs it and returns false.
                 if (revitEntity == null)
                 {
-                    Logger.ibh($"Failed to create model with guid: {sharedParameterModel.hxb()}", null);
+                    Logger.Error($"Failed to create model with guid: {sharedParameterModel.hxb()}", null);
                     throw new SyncException("Failed to create elements in revit");
                 }
 

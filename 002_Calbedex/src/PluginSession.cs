@@ -61,7 +61,7 @@ internal sealed class PluginSession
 			{
 				if (!GetInstance().UpdateProjectAssignment(sessionManager))
 				{
-					Logger.ibf(StringResolver.ResolveString(-1736835868), null);
+					Logger.Info(StringResolver.ResolveString(-1736835868), null);
 					_instance = null;
 					return null;
 				}
@@ -164,7 +164,7 @@ internal sealed class PluginSession
 		Dispatcher2.gbm();
 		MessageBoxService.Initialize(this);
 
-		Logger.ibf(StringResolver.ResolveString(-1736839132), null);
+		Logger.Info(StringResolver.ResolveString(-1736839132), null);
 
 		return true;
 	}
@@ -194,38 +194,38 @@ internal sealed class PluginSession
 		}
 		catch (ApiClientBase.NetworkException ex)
 		{
-			Logger.ibh(StringResolver.ResolveString(-1736835277), ex);
+			Logger.Error(StringResolver.ResolveString(-1736835277), ex);
 		}
 		catch (ApiClientBase.ServiceException ex)
 		{
-			Logger.ibh(StringResolver.ResolveString(-1736835250), ex);
+			Logger.Error(StringResolver.ResolveString(-1736835250), ex);
 		}
 		catch (Exception ex)
 		{
-			Logger.ibh(StringResolver.ResolveString(-1736835453), ex);
+			Logger.Error(StringResolver.ResolveString(-1736835453), ex);
 		}
 
 		// The lookup above logs and swallows network, service and other errors, so a failed lookup
 		// ends up here with no selection, the same as a user with no saved one.
 		if (!HasSelection())
 		{
-			Logger.ibd(StringResolver.ResolveString(-1736835377), null);
+			Logger.Trace(StringResolver.ResolveString(-1736835377), null);
 			ahx.jtv(sessionManager);
-			Logger.ibd(StringResolver.ResolveString(-1736835569), null);
+			Logger.Trace(StringResolver.ResolveString(-1736835569), null);
 		}
 
 		// Runs after the prompt, so an empty or incomplete choice made there still fails the open;
 		// Open then clears the instance and returns null.
 		if (!IsSelectionValid())
 		{
-			Logger.ibf(StringResolver.ResolveString(-1736835469), null);
+			Logger.Info(StringResolver.ResolveString(-1736835469), null);
 			SetSelection(null);
 			return false;
 		}
 
 		if (IsProjectSelected())
 		{
-			Logger.ibf(string.Format(StringResolver.ResolveString(-1736835696), GetSelection()?.thg, GetSelection()?.tnm), null);
+			Logger.Info(string.Format(StringResolver.ResolveString(-1736835696), GetSelection()?.thg, GetSelection()?.tnm), null);
 			GetContext().duf(GetProject().cjw(), GetSelection(), GetDataService().tjg.kbu());
 			ApplyEnvironmentSettings();
 
@@ -237,7 +237,7 @@ internal sealed class PluginSession
 
 		if (IsSiteSelected())
 		{
-			Logger.ibf(string.Format(StringResolver.ResolveString(-1736835623), GetSelection()?.thf, GetSelection()?.tnm), null);
+			Logger.Info(string.Format(StringResolver.ResolveString(-1736835623), GetSelection()?.thf, GetSelection()?.tnm), null);
 
 			ProjectRef selection = GetSelection();
 			if (selection != null && selection.thf.HasValue)
@@ -298,7 +298,7 @@ internal sealed class PluginSession
 
 		SetLoginInfo(null);
 
-		Logger.ibf(StringResolver.ResolveString(-1736835839), null);
+		Logger.Info(StringResolver.ResolveString(-1736835839), null);
 
 		try
 		{
@@ -306,7 +306,7 @@ internal sealed class PluginSession
 		}
 		catch (Exception ex)
 		{
-			Logger.ibh(StringResolver.ResolveString(-1736835744), ex);
+			Logger.Error(StringResolver.ResolveString(-1736835744), ex);
 		}
 
 		SetContext(null);
@@ -424,7 +424,7 @@ internal sealed class PluginSession
 		}
 		catch (Exception ex)
 		{
-			Logger.ibh(StringResolver.ResolveString(-1736836076), ex);
+			Logger.Error(StringResolver.ResolveString(-1736836076), ex);
 		}
 	}
 
@@ -523,7 +523,7 @@ internal sealed class PluginSession
 		}
 		catch (Exception ex)
 		{
-			Logger.ibh(StringResolver.ResolveString(-1736836076), ex);
+			Logger.Error(StringResolver.ResolveString(-1736836076), ex);
 		}
 	}
 
@@ -733,13 +733,13 @@ internal sealed class PluginSession
 	{
 		if (!IsInitialized())
 		{
-			Logger.ibh(string.Format(StringResolver.ResolveString(-1736836003), module), null);
+			Logger.Error(string.Format(StringResolver.ResolveString(-1736836003), module), null);
 			return false;
 		}
 
 		if (GetInstance().GetSelection().thh == null)
 		{
-			Logger.ibh(string.Format(StringResolver.ResolveString(-1736836196), module), null);
+			Logger.Error(string.Format(StringResolver.ResolveString(-1736836196), module), null);
 			return false;
 		}
 
@@ -753,7 +753,7 @@ internal sealed class PluginSession
 			ShowUpgradeDialog();
 		}
 
-		Logger.ibe(string.Format(StringResolver.ResolveString(-1736836310), module, string.Join<CADModulesEnum>(StringResolver.ResolveString(-1736837719), GetInstance().GetSelection().thh)), null);
+		Logger.Debug(string.Format(StringResolver.ResolveString(-1736836310), module, string.Join<CADModulesEnum>(StringResolver.ResolveString(-1736837719), GetInstance().GetSelection().thh)), null);
 		return false;
 	}
 
@@ -795,11 +795,11 @@ internal sealed class PluginSession
 
 		if (isSameSelection)
 		{
-			Logger.ibe(string.Format(StringResolver.ResolveString(-1736836569), item.tnm), null);
+			Logger.Debug(string.Format(StringResolver.ResolveString(-1736836569), item.tnm), null);
 			return;
 		}
 
-		Logger.ibe(string.Format(StringResolver.ResolveString(-1736836583), item.Name, item.tnm), null);
+		Logger.Debug(string.Format(StringResolver.ResolveString(-1736836583), item.Name, item.tnm), null);
 		SetSelection(item);
 
 		UserSession2 userSession = GetContext().duj();
@@ -813,7 +813,7 @@ internal sealed class PluginSession
 			}
 			catch (Exception ex)
 			{
-				Logger.ibi(StringResolver.ResolveString(-1736836539) + item.Name + StringResolver.ResolveString(-1736836683) + ex.Message, ex);
+				Logger.Fatal(StringResolver.ResolveString(-1736836539) + item.Name + StringResolver.ResolveString(-1736836683) + ex.Message, ex);
 			}
 		}
 
@@ -845,7 +845,7 @@ internal sealed class PluginSession
 			IsCancelled = true
 		};
 
-		Logger.ibf(string.Format(StringResolver.ResolveString(-1736836620), GetSelection()), null);
+		Logger.Info(string.Format(StringResolver.ResolveString(-1736836620), GetSelection()), null);
 
 		if (GetSelection().iel())
 		{
@@ -883,7 +883,7 @@ internal sealed class PluginSession
 			return;
 		}
 
-		Logger.ibi(StringResolver.ResolveString(-1736836825), null);
+		Logger.Fatal(StringResolver.ResolveString(-1736836825), null);
 	}
 
 	public List<bif> GetAvailableProjects()
@@ -912,19 +912,19 @@ internal sealed class PluginSession
 			}
 			catch (ApiClientBase.NetworkException ex)
 			{
-				Logger.ibh(StringResolver.ResolveString(-1736836741), ex);
+				Logger.Error(StringResolver.ResolveString(-1736836741), ex);
 			}
 			catch (ApiClientBase.ServiceException ex)
 			{
-				Logger.ibh(StringResolver.ResolveString(-1736836980), ex);
+				Logger.Error(StringResolver.ResolveString(-1736836980), ex);
 			}
 			catch (ApiClientBase.AccessException ex)
 			{
-				Logger.ibh(StringResolver.ResolveString(-1736836915), ex);
+				Logger.Error(StringResolver.ResolveString(-1736836915), ex);
 			}
 			catch (Exception ex)
 			{
-				Logger.ibh(StringResolver.ResolveString(-1736837105), ex);
+				Logger.Error(StringResolver.ResolveString(-1736837105), ex);
 			}
 		}
 
@@ -1004,11 +1004,11 @@ internal sealed class PluginSession
 		}
 		catch (CadProgramConnectionBase.RpcAuthError ex)
 		{
-			Logger.ibh(StringResolver.ResolveString(-1736837049), ex);
+			Logger.Error(StringResolver.ResolveString(-1736837049), ex);
 		}
 		catch (Exception ex)
 		{
-			Logger.ibh(StringResolver.ResolveString(-1736841314), ex);
+			Logger.Error(StringResolver.ResolveString(-1736841314), ex);
 		}
 	}
 
@@ -1018,19 +1018,19 @@ internal sealed class PluginSession
 	/// </summary>
 	private PluginProjectSetting GetLastProjectSetting()
 	{
-		Logger.ibe(MethodBase.GetCurrentMethod()?.Name + StringResolver.ResolveString(-1736841255), null);
+		Logger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.ResolveString(-1736841255), null);
 		CadProgramConnectionBase connection = GetContext().dtu();
-		Logger.ibe(MethodBase.GetCurrentMethod()?.Name + StringResolver.ResolveString(-1736841410), null);
+		Logger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.ResolveString(-1736841410), null);
 
 		try
 		{
 			PluginProjectSetting setting = connection.gak(GetUser()?.Guid);
-			Logger.ibe(MethodBase.GetCurrentMethod()?.Name + StringResolver.ResolveString(-1736841441) + setting?.ProjectName, null);
+			Logger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.ResolveString(-1736841441) + setting?.ProjectName, null);
 			return setting;
 		}
 		catch (Exception ex)
 		{
-			Logger.ibh(StringResolver.ResolveString(-1736841351), ex);
+			Logger.Error(StringResolver.ResolveString(-1736841351), ex);
 		}
 
 		return null;
@@ -1044,7 +1044,7 @@ internal sealed class PluginSession
 		}
 		catch (Exception ex)
 		{
-			Logger.ibh(StringResolver.ResolveString(-1736841390), ex);
+			Logger.Error(StringResolver.ResolveString(-1736841390), ex);
 		}
 
 		return null;

@@ -39,7 +39,7 @@ internal sealed partial class RevitExportHelpers
 
         public ExportWorker(Document document) : base(Calbedex.Plugins.Core.Client.Shared.Models.CadProgram.Revit, ExportConfig2.hhm(), ExportConfig2.hhq(), ExportConfig2.hhn())
         {
-            ExportPipeline.mij(Logger.ibj);
+            ExportPipeline.mij(Logger.RecordEntry);
             BindDocument(document);
         }
 
@@ -94,7 +94,7 @@ internal sealed partial class RevitExportHelpers
                 return;
             }
             this.RaiseProcessing(StringResolver.ResolveString(-1736908169));
-            Logger.ibe(StringResolver.ResolveString(-1736917742));
+            Logger.Debug(StringResolver.ResolveString(-1736917742));
             // elementIndexes and documentContext are the ones ProcessFile filled for this same
             // file. If ProcessFile has not run, they are null or stale here.
             ExportEntry item = RevitExportHelpers.ExportBundle(this.GetDocument(), array, context.tgn, elementIndexes, view3D, documentContext);
@@ -178,7 +178,7 @@ internal sealed partial class RevitExportHelpers
                     return;
                 }
                 this.RaiseProcessing(StringResolver.ResolveString(-1736908203));
-                Logger.ibf(StringResolver.ResolveString(-1736917643));
+                Logger.Info(StringResolver.ResolveString(-1736917643));
                 // The attachment text is passed on as UTF-8 bytes.
                 byte[] bytes = Encoding.UTF8.GetBytes(attachment.tfy);
                 ArchiveExportItem archiveItem = RevitExportHelpers.ExportGridLevels(this.GetDocument(), context.tgn, bytes, exportContext.tgz);
@@ -190,7 +190,7 @@ internal sealed partial class RevitExportHelpers
             }
             catch (Exception ex)
             {
-                Logger.ibh(StringResolver.ResolveString(-1736908354), ex);
+                Logger.Error(StringResolver.ResolveString(-1736908354), ex);
             }
         }
 
@@ -224,7 +224,7 @@ internal sealed partial class RevitExportHelpers
             ExportEntry outlineItem = RevitExportHelpers.ExportFamilyOutlines(this.GetDocument(), context.tgn, elementIndexes, view3D, exportContext.tgz, out outlineCount);
             if (outlineCount > 0)
             {
-                Logger.ibh(string.Format(StringResolver.ResolveString(-1736908306), outlineCount));
+                Logger.Error(string.Format(StringResolver.ResolveString(-1736908306), outlineCount));
             }
             if (outlineItem != null)
             {
@@ -242,7 +242,7 @@ internal sealed partial class RevitExportHelpers
             byte[] array = request.fgf();
             XYZ ptOrigin = new XYZ(exportContext.tgz.X, exportContext.tgz.Y, exportContext.tgz.Z);
             this.RaiseProcessing(StringResolver.ResolveString(-1736908333));
-            Logger.ibf(StringResolver.ResolveString(-1736921017));
+            Logger.Info(StringResolver.ResolveString(-1736921017));
             double size;
             string ptView;
             int widthPixels;
@@ -284,7 +284,7 @@ internal sealed partial class RevitExportHelpers
             }
             catch (Exception ex)
             {
-                Logger.ibh(StringResolver.ResolveString(-1736908492), ex);
+                Logger.Error(StringResolver.ResolveString(-1736908492), ex);
                 result = new List<LevelRecord>();
             }
             return result;
@@ -333,7 +333,7 @@ internal sealed partial class RevitExportHelpers
             {
                 return null;
             }
-            Logger.ibe(StringResolver.ResolveString(-1736917075) + view3D.Name + StringResolver.ResolveString(-1736854329));
+            Logger.Debug(StringResolver.ResolveString(-1736917075) + view3D.Name + StringResolver.ResolveString(-1736854329));
             string text = StringResolver.ResolveString(-1736908466);
             // A false result ends the export with FAILED and the hpo message before any entry is
             // added.
@@ -383,14 +383,14 @@ internal sealed partial class RevitExportHelpers
             if (view3D == null)
             {
                 fileSize = 0;
-                Logger.ibg(StringResolver.ResolveString(-1736917961));
+                Logger.Warn(StringResolver.ResolveString(-1736917961));
             }
             else
             {
                 // A fresh index table and document context for each file. Later steps (FinishFile,
                 // CleanupFile) reuse these instances.
                 this.elementIndexes = new ElementIndexTable();
-                Logger.ibe(StringResolver.ResolveString(-1736917075) + view3D.Name + StringResolver.ResolveString(-1736854329));
+                Logger.Debug(StringResolver.ResolveString(-1736917075) + view3D.Name + StringResolver.ResolveString(-1736854329));
                 string fileName = StringResolver.ResolveString(-1736917072);
                 this.documentContext = new DocumentContext(ptOrigin);
 
@@ -403,9 +403,9 @@ internal sealed partial class RevitExportHelpers
                 fileSize = exporter.ExportGeometry(this.GetDocument(), System.IO.Path.Combine(context.tgn, fileName), false, true, view3D, out size, dxfPts, 1.0f, ptOrigin, this.documentContext);
                 if (this.documentContext.nrz > 0)
                 {
-                    Logger.ibh(StringResolver.ResolveString(-1736917120) + this.documentContext.nrz.ToString() + StringResolver.ResolveString(-1736917093));
+                    Logger.Error(StringResolver.ResolveString(-1736917120) + this.documentContext.nrz.ToString() + StringResolver.ResolveString(-1736917093));
                 }
-                Logger.ibe(StringResolver.ResolveString(-1736917043));
+                Logger.Debug(StringResolver.ResolveString(-1736917043));
                 string ptRoomsMinimal;
                 // The points are shifted by the negated origin, tgz. The local footprint uses a
                 // 0.5 margin. The placed footprint is then rotated by tgy and moved to tgx.
@@ -414,7 +414,7 @@ internal sealed partial class RevitExportHelpers
                 // uploads are read with no margin. Small position differences still count as
                 // inside.
                 BoundingBox2 rv = ParseFootprint(localPtView, 20.0);
-                Logger.ibe(StringResolver.ResolveString(-1736917036));
+                Logger.Debug(StringResolver.ResolveString(-1736917036));
                 int insideCount = 0;
                 int outsideCount = 0;
                 // Compares against every earlier model record except the one with the same id as
@@ -461,7 +461,7 @@ internal sealed partial class RevitExportHelpers
                         return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.REFILL_OPTIONS, new Messages.ExportMessageArgs(StringResolver.ResolveString(-1736917274)), false, string.Empty);
                     }
                 }
-                Logger.ibe(StringResolver.ResolveString(-1736917261));
+                Logger.Debug(StringResolver.ResolveString(-1736917261));
                 // This is a hard cap of 120,000,000 bytes on the exported model file.
                 if (fileSize > 120000000)
                 {
@@ -675,7 +675,7 @@ internal sealed partial class RevitExportHelpers
             int.TryParse(drawingItem?.oau(), out viewId);
             View view = this.GetDocument().GetElement(ElementIdConverter.dfa(viewId)) as View;
             Level level = (view == null) ? null : view.GenLevel;
-            Logger.ibe(view?.Name ?? string.Empty);
+            Logger.Debug(view?.Name ?? string.Empty);
             ViewSheet viewSheet = view as ViewSheet;
             ExportResult4 item = this.CreateViewItem(drawingItem, context, request, viewSheet, view, ref level);
             Dictionary<string, string[]> dictionary = DataLoader.btv(new LayerMapInput(item, angle));
@@ -834,7 +834,7 @@ internal sealed partial class RevitExportHelpers
             }
             catch (Exception ex)
             {
-                Logger.ibh(StringResolver.ResolveString(-1736908759) + parameterName, ex);
+                Logger.Error(StringResolver.ResolveString(-1736908759) + parameterName, ex);
             }
             return null;
         }
@@ -858,7 +858,7 @@ internal sealed partial class RevitExportHelpers
             if (bounds.dxy().X < 9.999999717180685E-10 || outsideSheet)
             {
                 skipped = true;
-                Logger.ibe(StringResolver.ResolveString(-1736923765) + ((viewSheet != null) ? StringResolver.ResolveString(-1736923758) : StringResolver.ResolveString(-1736917806)) + StringResolver.ResolveString(-1736861986) + view.Name);
+                Logger.Debug(StringResolver.ResolveString(-1736923765) + ((viewSheet != null) ? StringResolver.ResolveString(-1736923758) : StringResolver.ResolveString(-1736917806)) + StringResolver.ResolveString(-1736861986) + view.Name);
                 batch.ojq[drawingItem.epi()] = view.Name;
                 try
                 {

@@ -217,7 +217,7 @@ public sealed partial class SheetExporter
                         }
                         catch (Exception ex)
                         {
-                            Logger.ibh(StringResolver.ResolveString(-1736919746) + parameterName + StringResolver.ResolveString(-1736919704), ex);
+                            Logger.Error(StringResolver.ResolveString(-1736919746) + parameterName + StringResolver.ResolveString(-1736919704), ex);
                         }
                     }
                     // The element node is added only after all its parameters have been written.
@@ -227,7 +227,7 @@ public sealed partial class SheetExporter
                 }
                 catch (Exception ex)
                 {
-                    Logger.ibh(StringResolver.ResolveString(-1736919711) + element.Name + StringResolver.ResolveString(-1736919704), ex);
+                    Logger.Error(StringResolver.ResolveString(-1736919711) + element.Name + StringResolver.ResolveString(-1736919704), ex);
                 }
             }
             return elements;

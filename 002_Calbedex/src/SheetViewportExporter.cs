@@ -153,7 +153,7 @@ public sealed class SheetViewportExporter
                 bbox.Max = new UV(Math.Max(bbox.Max.U, elementBBox.Max.X), Math.Max(bbox.Max.V, elementBBox.Max.Y));
             } catch (Exception ex)
             {
-                Logger.ibh("Failed to get the bounding box for title block " + titleBlock.Name + ": " + ex.Message, null);
+                Logger.Error("Failed to get the bounding box for title block " + titleBlock.Name + ": " + ex.Message, null);
                 bboxesAreValid = false;
 
                 break;

@@ -121,14 +121,14 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         if (current.tge.lbq())
         {
             error = Messages.hnm;
-            Logger.ibe(error.ToText());
+            Logger.Debug(error.ToText());
             return false;
         }
 
         // The virtual check returns true to pass. A failure logs the error and blocks the export.
         if (!TryGetValidationError(out error))
         {
-            Logger.ibf(string.Format(StringResolver.ResolveString(-1736849295), error));
+            Logger.Info(string.Format(StringResolver.ResolveString(-1736849295), error));
             return false;
         }
 
@@ -211,7 +211,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         if (!string.IsNullOrEmpty(mappedValue))
         {
             context.gza.tej = mappedValue;
-            Logger.ibe(StringResolver.ResolveString(-1736886873) + originalValue + StringResolver.ResolveString(-1736886911) + mappedValue + StringResolver.ResolveString(-1736886890) + context.gza.tei);
+            Logger.Debug(StringResolver.ResolveString(-1736886873) + originalValue + StringResolver.ResolveString(-1736886911) + mappedValue + StringResolver.ResolveString(-1736886890) + context.gza.tei);
         }
     }
 
@@ -220,7 +220,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         // An empty batch never reaches validation or export.
         if (batch.ojr.Count <= 0)
         {
-            Logger.ibi(StringResolver.ResolveString(-1736886793));
+            Logger.Fatal(StringResolver.ResolveString(-1736886793));
             return false;
         }
 
@@ -229,7 +229,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         bool strict = request.ffz() && !request.ffj();
         if (!ValidateItems(batch.ojr, new aqi(strict)))
         {
-            Logger.ibi(StringResolver.ResolveString(-1736886987));
+            Logger.Fatal(StringResolver.ResolveString(-1736886987));
             return false;
         }
 
@@ -239,7 +239,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         ApplyProgramInfo();
         if (!ValidateItems(batch.ojr, new bbx(strict, request.ffb())))
         {
-            Logger.ibi(StringResolver.ResolveString(-1736886919));
+            Logger.Fatal(StringResolver.ResolveString(-1736886919));
             return false;
         }
 
@@ -259,7 +259,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         // Without view options the limit check below cannot run, so the upload fails early.
         if (request.ffh() == null)
         {
-            Logger.ibh(StringResolver.ResolveString(-1736887059) + Environment.NewLine + StringResolver.ResolveString(-1736887046));
+            Logger.Error(StringResolver.ResolveString(-1736887059) + Environment.NewLine + StringResolver.ResolveString(-1736887046));
             return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hne);
         }
 
@@ -277,11 +277,11 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
 
         if (request.tgf == null)
         {
-            Logger.ibh(StringResolver.ResolveString(-1736887077));
+            Logger.Error(StringResolver.ResolveString(-1736887077));
             return null;
         }
 
-        Logger.ibf(StringResolver.ResolveString(-1736887171));
+        Logger.Info(StringResolver.ResolveString(-1736887171));
         // An empty file id list is passed. A null result is treated as no objections.
         Calbedex.Plugins.Core.RPC.ValidationResult validation = ValidateOnServer(request, new List<string>());
         if (validation != null)
@@ -346,13 +346,13 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
     {
         ExportServiceBase service = CreateExportService(request);
         try {
-            Logger.ibe(StringResolver.ResolveString(-1736887215));
+            Logger.Debug(StringResolver.ResolveString(-1736887215));
             RaiseProcessing(StringResolver.ResolveString(-1736887369));
             UploadResult result = service.ExportItems(request, batch.ojr);
             return result;
         }
         catch (Exception exception) {
-            Logger.ibh(string.Format(StringResolver.ResolveString(-1736887408), exception.GetType()), exception);
+            Logger.Error(string.Format(StringResolver.ResolveString(-1736887408), exception.GetType()), exception);
             return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.CONNECTION_ERROR, Messages.hqq(Messages.hob, Messages.hnf));
         }
         finally {
@@ -428,7 +428,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
             // log the file name alone.
             string description = ((args.GetOwner().mco == Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED) ? (args.FileName + StringResolver.ResolveString(-1736853839) + args.GetOwner().mcq) : args.FileName);
             string detail = (string.IsNullOrEmpty(args.GetOwner().mcp.ToText()) ? string.Empty : (StringResolver.ResolveString(-1736887463) + args.GetOwner().mcp.ToText()));
-            Logger.ibf(string.Format(StringResolver.ResolveString(-1736887536), description, args.GetOwner().mco, detail));
+            Logger.Info(string.Format(StringResolver.ResolveString(-1736887536), description, args.GetOwner().mco, detail));
         }
 
         statusChanged?.Invoke(this, args);
@@ -541,7 +541,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
                 errorMessage = StringResolver.ResolveString(-1736887554);
             }
 
-            Logger.ibh(string.Format(StringResolver.ResolveString(-1736887408), exception.GetType()), exception);
+            Logger.Error(string.Format(StringResolver.ResolveString(-1736887408), exception.GetType()), exception);
             return new Tuple<EntityId?, string>(null, errorMessage);
         }
     }

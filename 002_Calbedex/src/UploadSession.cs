@@ -242,7 +242,7 @@ internal sealed class UploadSession
         }
         catch (System.Exception ex)
         {
-            Logger.ibh(StringResolver.ResolveString(-1736890437), ex);
+            Logger.Error(StringResolver.ResolveString(-1736890437), ex);
         }
         return config;
     }
@@ -311,7 +311,7 @@ internal sealed class UploadSession
             }
             else
             {
-                Logger.ibe(StringResolver.ResolveString(-1736890624), null);
+                Logger.Debug(StringResolver.ResolveString(-1736890624), null);
             }
         }
         return result;
@@ -439,13 +439,13 @@ internal sealed class UploadSession
 
     internal void UploadFiles(ProjectContext context, BuildingIds ids, Calbedex.Plugins.Core.RPC.CAD_BoxUploadData data)
     {
-        Logger.ibe(StringResolver.ResolveString(-1736890666), null);
+        Logger.Debug(StringResolver.ResolveString(-1736890666), null);
         PluginFileBuilder x = new PluginFileBuilder(ids, Service);
         // A null upload data is treated as having no existing files. AllFiles is replaced, not
         // added to.
         System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.CAD_BoxFile> y = data?.ExistingFiles ?? new System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.CAD_BoxFile>();
         AllFiles = x.Build(context.hfl(), context.hfj(), y, GetSections(), GetDocuments());
-        Logger.ibe(string.Format(StringResolver.ResolveString(-1736890832), AllFiles.Count), null);
+        Logger.Debug(string.Format(StringResolver.ResolveString(-1736890832), AllFiles.Count), null);
     }
 
     public void DisableRoomPreview()
@@ -482,9 +482,9 @@ internal sealed class UploadSession
         // and linking below run for every column.
         if (!column.ShouldRefresh())
         {
-            Logger.ibe(StringResolver.ResolveString(-1736886172) + column.GetPropertyName() + StringResolver.ResolveString(-1736886150), null);
+            Logger.Debug(StringResolver.ResolveString(-1736886172) + column.GetPropertyName() + StringResolver.ResolveString(-1736886150), null);
             column.joi(context, files);
-            Logger.ibe(StringResolver.ResolveString(-1736886197) + column.GetPropertyName() + StringResolver.ResolveString(-1736886189), null);
+            Logger.Debug(StringResolver.ResolveString(-1736886197) + column.GetPropertyName() + StringResolver.ResolveString(-1736886189), null);
             column.UpdateFiles(context, files);
         }
         // Needs a layout set through ApplyLayout first. A column with no matching custom column
@@ -556,7 +556,7 @@ internal sealed class UploadSession
         // sorted first. The user is told and the refresh fails.
         if (x == null)
         {
-            Logger.ibh(StringResolver.ResolveString(-1736890855), null);
+            Logger.Error(StringResolver.ResolveString(-1736890855), null);
             MessageBoxService.ShowNotice();
             return false;
         }
@@ -579,7 +579,7 @@ internal sealed class UploadSession
         {
             if (connection == null)
             {
-                Logger.ibe(StringResolver.ResolveString(-1736890814), null);
+                Logger.Debug(StringResolver.ResolveString(-1736890814), null);
                 return false;
             }
             ArgumentGuard.RequireNotEmpty<CadFileSource>(context.hfj(), StringResolver.ResolveString(-1736890987), StringResolver.ResolveString(-1736890882));
@@ -587,7 +587,7 @@ internal sealed class UploadSession
             // into this one.
             ids.nmv(new System.Collections.Generic.Dictionary<string, System.Nullable<EntityId>>());
             bool selectionLocked = PluginSession.IsSelectionLocked();
-            Logger.ibe(StringResolver.ResolveString(-1736891128), null);
+            Logger.Debug(StringResolver.ResolveString(-1736891128), null);
             // Each source is fetched separately. The first result becomes the base, and every
             // later one is merged into it through SyncUploadData.
             foreach (CadFileSource source in context.hfj())
@@ -614,7 +614,7 @@ internal sealed class UploadSession
                 }
                 else
                 {
-                    Logger.ibe(StringResolver.ResolveString(-1736891025), null);
+                    Logger.Debug(StringResolver.ResolveString(-1736891025), null);
                     data = new Calbedex.Plugins.Core.RPC.CAD_BoxUploadData();
                     data.Columns = new System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.BoxCADColumn>();
                     data.Properties = new System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.CAD_BoxProperty>();
@@ -649,7 +649,7 @@ internal sealed class UploadSession
         }
         catch (ApiClientBase.ServiceException ex)
         {
-            Logger.ibh(Messages.hnr.ToText(), ex);
+            Logger.Error(Messages.hnr.ToText(), ex);
             TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding button = new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding
             {
                 Kind = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonType.Primary,
@@ -664,7 +664,7 @@ internal sealed class UploadSession
         }
         catch (ApiClientBase.NetworkException ex)
         {
-            Logger.ibh(Messages.hnt.ToText(), ex);
+            Logger.Error(Messages.hnt.ToText(), ex);
             TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding button = new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding
             {
                 Kind = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonType.Primary,
@@ -679,7 +679,7 @@ internal sealed class UploadSession
         }
         catch (ApiClientBase.AccessException ex)
         {
-            Logger.ibh(Messages.hns.ToText(), ex);
+            Logger.Error(Messages.hns.ToText(), ex);
             TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding button = new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding
             {
                 Kind = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonType.Primary,
@@ -694,7 +694,7 @@ internal sealed class UploadSession
         }
         catch (System.Exception ex)
         {
-            Logger.ibh(StringResolver.ResolveString(-1736891070), ex);
+            Logger.Error(StringResolver.ResolveString(-1736891070), ex);
             TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding button = new TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonBinding
             {
                 Kind = TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxButtonType.Primary,
@@ -707,7 +707,7 @@ internal sealed class UploadSession
             });
             return false;
         }
-        Logger.ibe(StringResolver.ResolveString(-1736891258), null);
+        Logger.Debug(StringResolver.ResolveString(-1736891258), null);
         // Without full access the data has no columns or properties, so dropdown clearing and
         // validation are skipped.
         if (!y)
