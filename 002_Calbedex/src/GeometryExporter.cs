@@ -316,7 +316,7 @@ public sealed partial class GeometryExporter
                 catch (Exception)
                 {
                 }
-                this.AddGeometry(document, geometryElement, ElementIdConverter.dfb(element.Id), () => this.ElementIndexes.crf(element, true), list, transform, element?.Category, material, flag, scope, list2, 0);
+                this.AddGeometry(document, geometryElement, ElementIdConverter.ToLong(element.Id), () => this.ElementIndexes.crf(element, true), list, transform, element?.Category, material, flag, scope, list2, 0);
               }
             }
           }
@@ -1248,11 +1248,11 @@ public sealed partial class GeometryExporter
     /// </summary>
     public void OnPolymesh(PolymeshTopology polymesh)
     {
-      if (this.currentMaterialKey != ElementIdConverter.dfb(this.currentMaterialId))
+      if (this.currentMaterialKey != ElementIdConverter.ToLong(this.currentMaterialId))
       {
         Material material = (Material)this.document.GetElement(this.currentMaterialId);
         this.currentBatch = GeometryExporter.GetBatch(this.Batches, material, null, false);
-        this.currentMaterialKey = ElementIdConverter.dfb(this.currentMaterialId);
+        this.currentMaterialKey = ElementIdConverter.ToLong(this.currentMaterialId);
       }
       if (this.currentBatch == null)
       {
@@ -1271,7 +1271,7 @@ public sealed partial class GeometryExporter
         this.currentBatch.TriangleIndices.Add(facet.V1 + count);
         this.currentBatch.TriangleIndices.Add(facet.V2 + count);
         this.currentBatch.TriangleIndices.Add(facet.V3 + count);
-        this.currentBatch.FaceElementIds.Add((int)ElementIdConverter.dfb(this.GetCurrentElementId()));
+        this.currentBatch.FaceElementIds.Add((int)ElementIdConverter.ToLong(this.GetCurrentElementId()));
       }
     }
 

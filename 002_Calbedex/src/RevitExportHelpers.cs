@@ -88,7 +88,7 @@ internal sealed partial class RevitExportHelpers
             byte[] array = request.fgf();
             // A request with no view id, or an id that is not a 3D view, gives null, and the step
             // is skipped.
-            View3D view3D = ((request.fqy() == null) ? null : (this.GetDocument().GetElement(ElementIdConverter.dfa(request.fqy().Value)) as View3D)) as View3D;
+            View3D view3D = ((request.fqy() == null) ? null : (this.GetDocument().GetElement(ElementIdConverter.ToElementId(request.fqy().Value)) as View3D)) as View3D;
             if (view3D == null)
             {
                 return;
@@ -111,7 +111,7 @@ internal sealed partial class RevitExportHelpers
             // If the id is missing or not numeric, TryParse leaves 0, GetElement gives no view,
             // and the grid step is skipped or gets a null view.
             int.TryParse(drawingItem?.oau(), out viewId);
-            View view = this.GetDocument().GetElement(ElementIdConverter.dfa(viewId)) as View;
+            View view = this.GetDocument().GetElement(ElementIdConverter.ToElementId(viewId)) as View;
 
             ViewSheet viewSheet = view as ViewSheet;
             List<ExportEntry> entries = context.dje_q9XPJ598UBU5R6FUKSZ62YKFVVX_dortatix;
@@ -139,7 +139,7 @@ internal sealed partial class RevitExportHelpers
             }
             else if (drawingItem != null && drawingItem.epq() != null)
             {
-                Viewport viewport = (Viewport)this.GetDocument().GetElement(ElementIdConverter.dfa(drawingItem.epq().Value));
+                Viewport viewport = (Viewport)this.GetDocument().GetElement(ElementIdConverter.ToElementId(drawingItem.epq().Value));
                 View placedView = (View)this.GetDocument().GetElement(viewport.ViewId);
                 ExportPathResult pathResult = RevitExportHelpers.ExportGridsXml(this.GetDocument(), placedView, viewItem, context.tgn, viewSheet);
                 if (pathResult != null)
@@ -162,7 +162,7 @@ internal sealed partial class RevitExportHelpers
                 {
                     return;
                 }
-                View3D view3D = (this.GetDocument().GetElement(ElementIdConverter.dfa(viewId.Value)) as View3D);
+                View3D view3D = (this.GetDocument().GetElement(ElementIdConverter.ToElementId(viewId.Value)) as View3D);
                 if (view3D == null)
                 {
                     return;
@@ -215,7 +215,7 @@ internal sealed partial class RevitExportHelpers
             {
                 return;
             }
-            View3D view3D = (this.GetDocument().GetElement(ElementIdConverter.dfa(viewId.Value)) as View3D);
+            View3D view3D = (this.GetDocument().GetElement(ElementIdConverter.ToElementId(viewId.Value)) as View3D);
             if (view3D == null)
             {
                 return;
@@ -328,7 +328,7 @@ internal sealed partial class RevitExportHelpers
         public UploadResult ExportViewContent(Context context, ExportRequest request, string viewName)
         {
             ExportRequest2 exportRequest = (ExportRequest2)request;
-            View3D view3D = (exportRequest.fqy() == null ? null : (this.GetDocument().GetElement(ElementIdConverter.dfa(exportRequest.fqy().Value)) as View3D));
+            View3D view3D = (exportRequest.fqy() == null ? null : (this.GetDocument().GetElement(ElementIdConverter.ToElementId(exportRequest.fqy().Value)) as View3D));
             if (view3D == null)
             {
                 return null;
@@ -376,7 +376,7 @@ internal sealed partial class RevitExportHelpers
             context.gzw(CadProgram.Revit);
             string localPtView = null;
             XYZ ptOrigin = new XYZ(exportContext.tgz.X, exportContext.tgz.Y, exportContext.tgz.Z);
-            View3D view3D = ((request.fqy() == null) ? null : (this.GetDocument().GetElement(ElementIdConverter.dfa(request.fqy().Value)) as View3D));
+            View3D view3D = ((request.fqy() == null) ? null : (this.GetDocument().GetElement(ElementIdConverter.ToElementId(request.fqy().Value)) as View3D));
             int fileSize;
             // Without a 3D view, nothing is exported. The context is still filled in at the end,
             // with a size of 0 and an empty unique id.
@@ -673,7 +673,7 @@ internal sealed partial class RevitExportHelpers
             FontMetrics transform = FontMetrics.dml(angle) * FontMetrics.dmp(origin);
             int viewId;
             int.TryParse(drawingItem?.oau(), out viewId);
-            View view = this.GetDocument().GetElement(ElementIdConverter.dfa(viewId)) as View;
+            View view = this.GetDocument().GetElement(ElementIdConverter.ToElementId(viewId)) as View;
             Level level = (view == null) ? null : view.GenLevel;
             Logger.Debug(view?.Name ?? string.Empty);
             ViewSheet viewSheet = view as ViewSheet;

@@ -120,8 +120,8 @@ public sealed partial class SheetExporter
                     elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736894165), GetCategoryId(element.Category)));
                     elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736894147), name));
                     elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736894155), indexTable.crf(element, false)));
-                    elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736919473), ElementIdConverter.dfb(element.Id)));
-                    elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736919487), ElementIdConverter.dfb(element.GetTypeId())));
+                    elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736919473), ElementIdConverter.ToLong(element.Id)));
+                    elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736919487), ElementIdConverter.ToLong(element.GetTypeId())));
                     elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736847900), element.UniqueId));
 
                     // This node uses fixed storage and group numbers instead of GetEnumId. The
@@ -137,7 +137,7 @@ public sealed partial class SheetExporter
                     DocumentContext context = fwx;
                     // The attribute is written only when a context exists and it returns an id for
                     // this element.
-                    string externalId = context != null ? context.nsc(ElementIdConverter.dfb(element.Id)) : null;
+                    string externalId = context != null ? context.nsc(ElementIdConverter.ToLong(element.Id)) : null;
                     if (externalId != null)
                     {
                         elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736919625), externalId));
@@ -241,7 +241,7 @@ public sealed partial class SheetExporter
             {
                 return 0L;
             }
-            long id = ElementIdConverter.dfb(category.Id);
+            long id = ElementIdConverter.ToLong(category.Id);
             // The first Category seen for an id is kept. Later elements reuse it.
             if (!_categories.ContainsKey(id))
             {
@@ -291,7 +291,7 @@ public sealed partial class SheetExporter
                     // treated as too large and skipped.
                     return 1200;
                 case StorageType.ElementId:
-                    return BitConverter.GetBytes(ElementIdConverter.dfb(parameter.AsElementId())).Length;
+                    return BitConverter.GetBytes(ElementIdConverter.ToLong(parameter.AsElementId())).Length;
                 // Unknown storage types report 0 and so always pass the size check.
                 default:
                     return 0;
@@ -379,9 +379,9 @@ public sealed partial class SheetExporter
                 }
                 // Types are keyed by id so that each type shared by many instances is exported
                 // once.
-                if (!types.ContainsKey(ElementIdConverter.dfb(type.Id)))
+                if (!types.ContainsKey(ElementIdConverter.ToLong(type.Id)))
                 {
-                    types[ElementIdConverter.dfb(type.Id)] = type;
+                    types[ElementIdConverter.ToLong(type.Id)] = type;
                 }
             }
             foreach (KeyValuePair<long, Element> pair in types)

@@ -393,7 +393,7 @@ public sealed class SheetViewportExporter
             var candidate = new ViewportCandidate
             {
                 Viewport = vp,
-                ViewportIdValue = ElementIdConverter.dfb(vp.Id),
+                ViewportIdValue = ElementIdConverter.ToLong(vp.Id),
                 IsTopDown = Is3D,
                 Area = -1,
                 View = view
