@@ -339,7 +339,7 @@ internal sealed partial class RevitExportHelpers
             // added.
             if (!this.TryValidateName(context.tgn, text, viewName, exportRequest.fqy(), exportRequest.fra(), out context.gyw))
             {
-                return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hpo, false, string.Empty);
+                return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hpo, false, string.Empty);
             }
             PendingFileItem pendingItem = new PendingFileItem(text);
             pendingItem.mtq = true;
@@ -458,14 +458,14 @@ internal sealed partial class RevitExportHelpers
                     // Any other answer, or a closed dialog, continues.
                     if (answer.GetValueOrDefault() == btk.Button1 & answer != null)
                     {
-                        return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.REFILL_OPTIONS, new Messages.ExportMessageArgs(StringResolver.ResolveString(-1736917274)), false, string.Empty);
+                        return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.REFILL_OPTIONS, new Messages.ExportMessageArgs(StringResolver.ResolveString(-1736917274)), false, string.Empty);
                     }
                 }
                 Logger.Debug(StringResolver.ResolveString(-1736917261));
                 // This is a hard cap of 120,000,000 bytes on the exported model file.
                 if (fileSize > 120000000)
                 {
-                    return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hqr(new Messages.ErrorCode[]
+                    return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hqr(new Messages.ErrorCode[]
                     {
                         Messages.hpp,
                         Messages.hqi(fileSize),
@@ -477,7 +477,7 @@ internal sealed partial class RevitExportHelpers
                 // 80, file 30 and limit 100 give ceil(110·100/100 − 100)/100 = 0.10.
                 if (fileSize + request.ffh().fix() > request.ffh().fiv())
                 {
-                    return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hqr(new Messages.ErrorCode[]
+                    return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hqr(new Messages.ErrorCode[]
                     {
                         Messages.hqj(Math.Ceiling((double)(fileSize + request.ffh().fix()) * 100.0 / (double)request.ffh().fiv() - 100.0) / 100.0),
                         Messages.hqk(request.ffh().fiv()),

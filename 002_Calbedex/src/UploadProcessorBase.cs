@@ -159,7 +159,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
                 // still makes the whole check fail below.
                 if (!string.IsNullOrEmpty(fileName))
                 {
-                    UploadResult failed = UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hqq(Messages.hoa, Messages.hnf));
+                    UploadResult failed = UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hqq(Messages.hoa, Messages.hnf));
                     RaiseStatus(new UploadEventArgs(failed, fileName));
                 }
             }
@@ -260,12 +260,12 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         if (request.ffh() == null)
         {
             Logger.Error(StringResolver.ResolveString(-1736887059) + Environment.NewLine + StringResolver.ResolveString(-1736887046));
-            return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hne);
+            return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hne);
         }
 
         if (ExceedsLimit(request, out Messages.ExportMessageArgs limitError))
         {
-            return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, limitError);
+            return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, limitError);
         }
 
         // When ffb is false, server validation and upload-log creation are skipped. Null means "no
@@ -293,25 +293,25 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
             {
                 foreach (KeyValueStringString fileError in validation.fileGUIDToError)
                 {
-                    RaiseStatus(new UploadEventArgs(UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, new Messages.ExportMessageArgs(fileError.Value, Array.Empty<object>())), fileError.Key));
+                    RaiseStatus(new UploadEventArgs(UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, new Messages.ExportMessageArgs(fileError.Value, Array.Empty<object>())), fileError.Key));
                 }
 
-                return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, string.IsNullOrEmpty(validation.overAllError) ? Messages.hoa : new Messages.ExportMessageArgs(validation.overAllError, Array.Empty<object>()));
+                return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, string.IsNullOrEmpty(validation.overAllError) ? Messages.hoa : new Messages.ExportMessageArgs(validation.overAllError, Array.Empty<object>()));
             }
 
             if (validation.fileGUIDServerError.Any())
             {
                 foreach (KeyValueStringString serverError in validation.fileGUIDServerError)
                 {
-                    RaiseStatus(new UploadEventArgs(UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, new Messages.ExportMessageArgs(serverError.Value, Array.Empty<object>())), serverError.Key));
+                    RaiseStatus(new UploadEventArgs(UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, new Messages.ExportMessageArgs(serverError.Value, Array.Empty<object>())), serverError.Key));
                 }
 
-                return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, string.IsNullOrEmpty(validation.overAllError) ? Messages.hoa : new Messages.ExportMessageArgs(validation.overAllError, Array.Empty<object>()));
+                return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, string.IsNullOrEmpty(validation.overAllError) ? Messages.hoa : new Messages.ExportMessageArgs(validation.overAllError, Array.Empty<object>()));
             }
 
             if (!string.IsNullOrEmpty(validation.overAllError))
             {
-                return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, new Messages.ExportMessageArgs(validation.overAllError, Array.Empty<object>()));
+                return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, new Messages.ExportMessageArgs(validation.overAllError, Array.Empty<object>()));
             }
 
             // Warnings are reported as progress only when no error stopped the upload above.
@@ -329,7 +329,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
             // A non-null error text in Item2 signals failure; the id is stored only on success.
             if (uploadLog.Item2 != null)
             {
-                return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, new Messages.ExportMessageArgs(uploadLog.Item2, Array.Empty<object>()));
+                return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, new Messages.ExportMessageArgs(uploadLog.Item2, Array.Empty<object>()));
             }
 
             request.ffw(uploadLog.Item1);
@@ -353,7 +353,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         }
         catch (Exception exception) {
             Logger.Error(string.Format(StringResolver.ResolveString(-1736887408), exception.GetType()), exception);
-            return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.CONNECTION_ERROR, Messages.hqq(Messages.hob, Messages.hnf));
+            return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.CONNECTION_ERROR, Messages.hqq(Messages.hob, Messages.hnf));
         }
         finally {
             Finish();
@@ -510,10 +510,10 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         foreach (KeyValuePair<string, string> pending in batch.ojq)
         {
             RaiseProgress(ExportRecord2.Create(new Messages.ExportMessageArgs(string.Empty, Array.Empty<object>()), pending.Key, StringResolver.ResolveString(-1736887623)));
-            RaiseStatus(new UploadEventArgs(UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hok), pending.Key));
+            RaiseStatus(new UploadEventArgs(UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hok), pending.Key));
         }
 
-        return UploadResult.mcu(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hny);
+        return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hny);
     }
 
     private Calbedex.Plugins.Core.RPC.ValidationResult ValidateOnServer(ExportRequest request, List<string> fileIds)
