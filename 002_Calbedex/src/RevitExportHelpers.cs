@@ -88,7 +88,7 @@ internal sealed partial class RevitExportHelpers
             byte[] array = request.fgf();
             // A request with no view id, or an id that is not a 3D view, gives null, and the step
             // is skipped.
-            View3D view3D = ((request.fqy() == null) ? null : (this.GetDocument().GetElement(ElementIdConverter.ToElementId(request.fqy().Value)) as View3D)) as View3D;
+            View3D view3D = ((request.GetIndex() == null) ? null : (this.GetDocument().GetElement(ElementIdConverter.ToElementId(request.GetIndex().Value)) as View3D)) as View3D;
             if (view3D == null)
             {
                 return;
@@ -158,7 +158,7 @@ internal sealed partial class RevitExportHelpers
             try
             {
                 int? viewId;
-                if ((viewId = request.fqy()) == null)
+                if ((viewId = request.GetIndex()) == null)
                 {
                     return;
                 }
@@ -211,7 +211,7 @@ internal sealed partial class RevitExportHelpers
                 return;
             }
             int? viewId;
-            if ((viewId = request.fqy()) == null)
+            if ((viewId = request.GetIndex()) == null)
             {
                 return;
             }
@@ -247,7 +247,7 @@ internal sealed partial class RevitExportHelpers
             string ptView;
             int widthPixels;
             int heightPixels;
-            ModelExportItem modelItem = RevitExportHelpers.RunSheetExport(this.GetDocument(), array, context.tgn, request.fre(), request.feu, request.frg(), out size, out ptView, out widthPixels, out heightPixels, ptOrigin);
+            ModelExportItem modelItem = RevitExportHelpers.RunSheetExport(this.GetDocument(), array, context.tgn, request.GetCode(), request.feu, request.GetDescription(), out size, out ptView, out widthPixels, out heightPixels, ptOrigin);
             context.dje_q9XPJ598UBU5R6FUKSZ62YKFVVX_dortatix.Add(modelItem);
             batch.ojs += ptView;
             context.gys = widthPixels;
@@ -328,7 +328,7 @@ internal sealed partial class RevitExportHelpers
         public UploadResult ExportViewContent(Context context, ExportRequest request, string viewName)
         {
             ExportRequest2 exportRequest = (ExportRequest2)request;
-            View3D view3D = (exportRequest.fqy() == null ? null : (this.GetDocument().GetElement(ElementIdConverter.ToElementId(exportRequest.fqy().Value)) as View3D));
+            View3D view3D = (exportRequest.GetIndex() == null ? null : (this.GetDocument().GetElement(ElementIdConverter.ToElementId(exportRequest.GetIndex().Value)) as View3D));
             if (view3D == null)
             {
                 return null;
@@ -337,7 +337,7 @@ internal sealed partial class RevitExportHelpers
             string text = StringResolver.ResolveString(-1736908466);
             // A false result ends the export with FAILED and the hpo message before any entry is
             // added.
-            if (!this.TryValidateName(context.tgn, text, viewName, exportRequest.fqy(), exportRequest.fra(), out context.gyw))
+            if (!this.TryValidateName(context.tgn, text, viewName, exportRequest.GetIndex(), exportRequest.GetTitle(), out context.gyw))
             {
                 return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hpo, false, string.Empty);
             }
@@ -376,7 +376,7 @@ internal sealed partial class RevitExportHelpers
             context.gzw(CadProgram.Revit);
             string localPtView = null;
             XYZ ptOrigin = new XYZ(exportContext.tgz.X, exportContext.tgz.Y, exportContext.tgz.Z);
-            View3D view3D = ((request.fqy() == null) ? null : (this.GetDocument().GetElement(ElementIdConverter.ToElementId(request.fqy().Value)) as View3D));
+            View3D view3D = ((request.GetIndex() == null) ? null : (this.GetDocument().GetElement(ElementIdConverter.ToElementId(request.GetIndex().Value)) as View3D));
             int fileSize;
             // Without a 3D view, nothing is exported. The context is still filled in at the end,
             // with a size of 0 and an empty unique id.
