@@ -24,8 +24,8 @@ internal sealed class ModelLinker
             foreach (var calbedexRequiredData in request.tgi)
             {
                 var revitEntities = new List<Options2>();
-                revitEntities.AddRange(request.tgg.tdv.Where(x => x.epi() == calbedexRequiredData.Guid && x.epk() == 0).ToList());
-                revitEntities.AddRange(request.tgh.tnx.Where(x => x.tlo == calbedexRequiredData.Guid && x.epk() == 0).ToList());
+                revitEntities.AddRange(request.tgg.tdv.Where(x => x.epi() == calbedexRequiredData.Guid && x.GetBuildingModelId() == 0).ToList());
+                revitEntities.AddRange(request.tgh.tnx.Where(x => x.tlo == calbedexRequiredData.Guid && x.GetBuildingModelId() == 0).ToList());
 
                 if (!revitEntities.Any())
                 {
@@ -61,7 +61,7 @@ internal sealed class ModelLinker
     {
         // The Select assigns each entity's built id to tfy as a side effect, and that value is
         // what RemoveCreatedEntities matches against on the first pass.
-        var guids = entities.Select(x => x.tfy = ExternalIdBuilder.kdq(x.epi(), guid, null)).ToList();
+        var guids = entities.Select(x => x.tfy = ExternalIdBuilder.HashIfNeeded(x.epi(), guid, null)).ToList();
 
         var result = this.repository.CreateCadProgram(this.cadProgram, guids, guid, this.projectId, isRetry);
         RemoveCreatedEntities(ref entities, isRetry, result);
@@ -75,14 +75,14 @@ internal sealed class ModelLinker
 
         // We have now HOPEFULLY created the models necesarry on the server so try again
         var newModels = new List<AllocationConflictModel>();
-        if (result.nef() != null)
+        if (result.GetChildItems() != null)
         {
-            newModels.AddRange(result.nef());
+            newModels.AddRange(result.GetChildItems());
         }
 
-        if (result.neh() != null)
+        if (result.GetExtraItems() != null)
         {
-            newModels.AddRange(result.neh());
+            newModels.AddRange(result.GetExtraItems());
         }
 
         // Every entity still left needs exactly one new model from nef or neh; any other count,
@@ -106,27 +106,27 @@ internal sealed class ModelLinker
 
     private static void RemoveCreatedEntities(ref List<Options2> entities, bool isRetry, AllocationResultModel result)
     {
-        if (!CollectionUtility.fow<ResultItem>(result.ned()))
+        if (!CollectionUtility.fow<ResultItem>(result.GetItemList()))
         {
-            foreach (var sharedParameterModel in result.ned())
+            foreach (var sharedParameterModel in result.GetItemList())
             {
                 // On a retry each returned item is matched to the first remaining entity in order,
                 // not by its id, so results must come back in the same order as the entities that
                 // are left.
                 var revitEntity = isRetry
                     ? entities[0]
-                    : entities.FirstOrDefault(x => x.tfy == sharedParameterModel?.hxb());
+                    : entities.FirstOrDefault(x => x.tfy == sharedParameterModel?.GetText());
 
                 // An unmatched result throws instead of returning false, so it reaches the catch
                 // in ProcessRequest, which logs it and returns false.
                 if (revitEntity == null)
                 {
-                    Logger.Error($"Failed to create model with guid: {sharedParameterModel.hxb()}", null);
+                    Logger.Error($"Failed to create model with guid: {sharedParameterModel.GetText()}", null);
                     throw new SyncException("Failed to create elements in revit");
                 }
 
-                revitEntity.tfy = sharedParameterModel.hxb();
-                revitEntity.epl(sharedParameterModel.hwz());
+                revitEntity.tfy = sharedParameterModel.GetText();
+                revitEntity.SetBuildingModelId(sharedParameterModel.GetNumber());
                 // Removing from the caller's list leaves only uncreated entities, which is what
                 // the count check and the retry work from.
                 entities.Remove(revitEntity);

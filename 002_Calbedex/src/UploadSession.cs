@@ -509,7 +509,7 @@ internal sealed class UploadSession
         // kept.
         foreach (DrawingInfo drawing in drawings)
         {
-            string externalId = ExternalIdBuilder.kdq(drawing.Guid, key, null);
+            string externalId = ExternalIdBuilder.HashIfNeeded(drawing.Guid, key, null);
             if (x.Exists(pair => pair.Key == externalId))
             {
                 continue;

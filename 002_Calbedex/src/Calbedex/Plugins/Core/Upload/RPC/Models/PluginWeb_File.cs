@@ -299,6 +299,6 @@ public class PluginWeb_File : IDocumentInfo
 		{
 			return Guid.NewGuid().ToString();
 		}
-		return ExternalIdBuilder.kdq(nativeFileGuid, buildingModelExternalId, null);
+		return ExternalIdBuilder.HashIfNeeded(nativeFileGuid, buildingModelExternalId, null);
 	}
 }
