@@ -24,7 +24,7 @@ internal sealed class ModelLinker
             foreach (var calbedexRequiredData in request.tgi)
             {
                 var revitEntities = new List<Options2>();
-                revitEntities.AddRange(request.tgg.tdv.Where(x => x.epi() == calbedexRequiredData.Guid && x.GetBuildingModelId() == 0).ToList());
+                revitEntities.AddRange(request.tgg.tdv.Where(x => x.GetNativeFileGuid() == calbedexRequiredData.Guid && x.GetBuildingModelId() == 0).ToList());
                 revitEntities.AddRange(request.tgh.tnx.Where(x => x.tlo == calbedexRequiredData.Guid && x.GetBuildingModelId() == 0).ToList());
 
                 if (!revitEntities.Any())
@@ -61,7 +61,7 @@ internal sealed class ModelLinker
     {
         // The Select assigns each entity's built id to tfy as a side effect, and that value is
         // what RemoveCreatedEntities matches against on the first pass.
-        var guids = entities.Select(x => x.tfy = ExternalIdBuilder.HashIfNeeded(x.epi(), guid, null)).ToList();
+        var guids = entities.Select(x => x.tfy = ExternalIdBuilder.HashIfNeeded(x.GetNativeFileGuid(), guid, null)).ToList();
 
         var result = this.repository.CreateCadProgram(this.cadProgram, guids, guid, this.projectId, isRetry);
         RemoveCreatedEntities(ref entities, isRetry, result);

@@ -110,7 +110,7 @@ internal sealed partial class RevitExportHelpers
             int viewId;
             // If the id is missing or not numeric, TryParse leaves 0, GetElement gives no view,
             // and the grid step is skipped or gets a null view.
-            int.TryParse(drawingItem?.oau(), out viewId);
+            int.TryParse(drawingItem?.GetRevision(), out viewId);
             View view = this.GetDocument().GetElement(ElementIdConverter.ToElementId(viewId)) as View;
 
             ViewSheet viewSheet = view as ViewSheet;
@@ -137,9 +137,9 @@ internal sealed partial class RevitExportHelpers
                     return;
                 }
             }
-            else if (drawingItem != null && drawingItem.epq() != null)
+            else if (drawingItem != null && drawingItem.GetSortOrder() != null)
             {
-                Viewport viewport = (Viewport)this.GetDocument().GetElement(ElementIdConverter.ToElementId(drawingItem.epq().Value));
+                Viewport viewport = (Viewport)this.GetDocument().GetElement(ElementIdConverter.ToElementId(drawingItem.GetSortOrder().Value));
                 View placedView = (View)this.GetDocument().GetElement(viewport.ViewId);
                 ExportPathResult pathResult = RevitExportHelpers.ExportGridsXml(this.GetDocument(), placedView, viewItem, context.tgn, viewSheet);
                 if (pathResult != null)
@@ -298,11 +298,11 @@ internal sealed partial class RevitExportHelpers
         {
             string ptExport = string.Empty;
             this.ExportSheetPages(drawingItem, context, request, ref ptExport, exportContext);
-            if (batch.ojq.ContainsKey(drawingItem.epi()))
+            if (batch.ojq.ContainsKey(drawingItem.GetNativeFileGuid()))
             {
                 return null;
             }
-            context.dje_q2573SBV7J56BVPZ6Q2CLA5HM4S_dortatix = drawingItem.epi();
+            context.dje_q2573SBV7J56BVPZ6Q2CLA5HM4S_dortatix = drawingItem.GetNativeFileGuid();
             context.gzc = exportContext.Guid;
             context.gyy = null;
             context.gzb = ptExport;
@@ -507,7 +507,7 @@ internal sealed partial class RevitExportHelpers
                 context.gyn.Add(xelement);
             }
             // These run on both paths. With no 3D view, gyv stays null and gyu is 0.
-            context.dje_q2573SBV7J56BVPZ6Q2CLA5HM4S_dortatix = attachment.epi();
+            context.dje_q2573SBV7J56BVPZ6Q2CLA5HM4S_dortatix = attachment.GetNativeFileGuid();
             context.gyy = ((view3D != null) ? view3D.UniqueId : string.Empty);
             context.gyv = localPtView;
             context.gyu = fileSize;
@@ -672,7 +672,7 @@ internal sealed partial class RevitExportHelpers
             // the drawing.
             FontMetrics transform = FontMetrics.dml(angle) * FontMetrics.dmp(origin);
             int viewId;
-            int.TryParse(drawingItem?.oau(), out viewId);
+            int.TryParse(drawingItem?.GetRevision(), out viewId);
             View view = this.GetDocument().GetElement(ElementIdConverter.ToElementId(viewId)) as View;
             Level level = (view == null) ? null : view.GenLevel;
             Logger.Debug(view?.Name ?? string.Empty);
@@ -779,7 +779,7 @@ internal sealed partial class RevitExportHelpers
             if (viewSheet != null)
             {
                 string uid = RevitExportHelpers.JoinNames(drawingItem.FileName, drawingItem.SheetNumber, request.ffq().NameFormatIndex);
-                result = RevitExportHelpers.BuildSheetEntry(this.GetDocument(), context.tgn, viewSheet, drawingItem.epq(), uid, out level, request.ffh().fjl());
+                result = RevitExportHelpers.BuildSheetEntry(this.GetDocument(), context.tgn, viewSheet, drawingItem.GetSortOrder(), uid, out level, request.ffh().fjl());
             }
             else
             {
@@ -859,7 +859,7 @@ internal sealed partial class RevitExportHelpers
             {
                 skipped = true;
                 Logger.Debug(StringResolver.ResolveString(-1736923765) + ((viewSheet != null) ? StringResolver.ResolveString(-1736923758) : StringResolver.ResolveString(-1736917806)) + StringResolver.ResolveString(-1736861986) + view.Name);
-                batch.ojq[drawingItem.epi()] = view.Name;
+                batch.ojq[drawingItem.GetNativeFileGuid()] = view.Name;
                 try
                 {
                     File.Delete(System.IO.Path.Combine(folder, result.mtp));

@@ -442,9 +442,9 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
     private static bool ExceedsLimit(ExportRequest request, out Messages.ExportMessageArgs error)
     {
         ViewOptions options = request.ffh();
-        // Item keys come from epi() when the selection is locked, otherwise from tln. They must
+        // Item keys come from GetNativeFileGuid() when the selection is locked, otherwise from tln. They must
         // match the keys used by pzm() for the count to be right.
-        List<string> keys = ((!PluginSession.IsSelectionLocked()) ? request.tgh.tnx.Select((DrawingUploadItem item) => item.tln).ToList() : request.tgh.tnx.Select((DrawingUploadItem item) => item.epi()).ToList());
+        List<string> keys = ((!PluginSession.IsSelectionLocked()) ? request.tgh.tnx.Select((DrawingUploadItem item) => item.tln).ToList() : request.tgh.tnx.Select((DrawingUploadItem item) => item.GetNativeFileGuid()).ToList());
         int missingCount = keys.Count((string key) => !request.tgh.pzm().ContainsKey(key));
         int existingCount = request.tgh.pzm().Count;
         error = new Messages.ExportMessageArgs(string.Empty, Array.Empty<object>());
