@@ -85,7 +85,7 @@ internal sealed class ModelLinker
             newModels.AddRange(result.GetExtraItems());
         }
 
-        // Every entity still left needs exactly one new model from nef or neh; any other count,
+        // Every entity still left needs exactly one new model from GetChildItems or GetExtraItems; any other count,
         // including zero, counts as failure.
         if (!newModels.Any() || newModels.Count != entities.Count)
         {
