@@ -48,7 +48,7 @@ namespace Box.FileSelection
         protected ApiClientBase.HttpRequest CreateRequest(string _url)
         {
             string url = _url;
-            ApiClientBase.HttpRequest request = new ApiClientBase.HttpRequest(url, apiVersion).gpi(StringTable.mly(1859495444), accessToken).gph(StringTable.mly(1859495439), cadProgram);
+            ApiClientBase.HttpRequest request = new ApiClientBase.HttpRequest(url, apiVersion).AddAttribute(StringTable.mly(1859495444), accessToken).AddObject(StringTable.mly(1859495439), cadProgram);
             return request;
         }
 
@@ -58,7 +58,7 @@ namespace Box.FileSelection
         /// </summary>
         public void SubmitCapture(string platform, int control, string etag, CaptureElementTypeEnum elementType, DateTime stamp, AppAABB boundingBox)
         {
-            ApiClientBase.HttpRequest request = CreateRequest(StringTable.mly(1859495485)).gpi(StringTable.mly(1859495456), platform).gpi<int>(StringTable.mly(1859495506), control).gpi(StringTable.mly(1859495488), etag).gph<CaptureElementTypeEnum>(StringTable.mly(1859495533), elementType).gph<DateTime>(StringTable.mly(1859495580), stamp).gph<AppAABB>(StringTable.mly(1859495560), boundingBox);
+            ApiClientBase.HttpRequest request = CreateRequest(StringTable.mly(1859495485)).AddAttribute(StringTable.mly(1859495456), platform).AddAttribute<int>(StringTable.mly(1859495506), control).AddAttribute(StringTable.mly(1859495488), etag).AddObject<CaptureElementTypeEnum>(StringTable.mly(1859495533), elementType).AddObject<DateTime>(StringTable.mly(1859495580), stamp).AddObject<AppAABB>(StringTable.mly(1859495560), boundingBox);
             ExecuteRequest(request);
         }
 
@@ -69,8 +69,8 @@ namespace Box.FileSelection
         /// </summary>
         public ViewCaptureGroup GetViewCaptureGroup(int siteId, string name)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495555)).gpi<int>(StringTable.mly(1859495593), siteId).gpi(StringTable.mly(1859495646), name));
-            return (ViewCaptureGroup)XmlDeserializer.lbb(typeof(ViewCaptureGroup), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495555)).AddAttribute<int>(StringTable.mly(1859495593), siteId).AddAttribute(StringTable.mly(1859495646), name));
+            return (ViewCaptureGroup)XmlDeserializer.ReadMember(typeof(ViewCaptureGroup), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
@@ -78,8 +78,8 @@ namespace Box.FileSelection
         /// </summary>
         public List<ViewCaptureGroup> GetViewCaptureGroups(int siteId)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495616)).gpi<int>(StringTable.mly(1859495593), siteId));
-            return (List<ViewCaptureGroup>)XmlDeserializer.lbb(typeof(List<ViewCaptureGroup>), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495616)).AddAttribute<int>(StringTable.mly(1859495593), siteId));
+            return (List<ViewCaptureGroup>)XmlDeserializer.ReadMember(typeof(List<ViewCaptureGroup>), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
@@ -88,20 +88,20 @@ namespace Box.FileSelection
         /// </summary>
         public List<string> GetFragmentFileIds(int buildingModelBaseId, int buildingModelId)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495653)).gpi<int>(StringTable.mly(1859495181), buildingModelBaseId).gpi<int>(StringTable.mly(1859495169), buildingModelId));
-            return (List<string>)XmlDeserializer.lbb(typeof(List<string>), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495653)).AddAttribute<int>(StringTable.mly(1859495181), buildingModelBaseId).AddAttribute<int>(StringTable.mly(1859495169), buildingModelId));
+            return (List<string>)XmlDeserializer.ReadMember(typeof(List<string>), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         public List<ViewBuildingModel> GetViewBuildingModels(int buildingId)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495222)).gpi<int>(StringTable.mly(1859495262), buildingId));
-            return (List<ViewBuildingModel>)XmlDeserializer.lbb(typeof(List<ViewBuildingModel>), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495222)).AddAttribute<int>(StringTable.mly(1859495262), buildingId));
+            return (List<ViewBuildingModel>)XmlDeserializer.ReadMember(typeof(List<ViewBuildingModel>), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         public BuildingStatus GetBuildingStatus(int buildingId)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495247)).gpi<int>(StringTable.mly(1859495262), buildingId));
-            return (BuildingStatus)XmlDeserializer.lbb(typeof(BuildingStatus), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495247)).AddAttribute<int>(StringTable.mly(1859495262), buildingId));
+            return (BuildingStatus)XmlDeserializer.ReadMember(typeof(BuildingStatus), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
@@ -109,8 +109,8 @@ namespace Box.FileSelection
         /// </summary>
         public DrawingExportSettings GetDrawingExportSettings(int buildingId, int? modelId)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495287)).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495318), modelId));
-            return (DrawingExportSettings)XmlDeserializer.lbb(typeof(DrawingExportSettings), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495287)).AddAttribute<int>(StringTable.mly(1859495262), buildingId).AddObject<int?>(StringTable.mly(1859495318), modelId));
+            return (DrawingExportSettings)XmlDeserializer.ReadMember(typeof(DrawingExportSettings), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
@@ -119,8 +119,8 @@ namespace Box.FileSelection
         /// </summary>
         public ExportSettings GetExportSettings(int siteId, string buildingName, string fileName, int modelId)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495356)).gpi<int>(StringTable.mly(1859495593), siteId).gpi(StringTable.mly(1859495332), buildingName).gpi(StringTable.mly(1859495825), fileName).gpi<int>(StringTable.mly(1859495318), modelId));
-            return (ExportSettings)XmlDeserializer.lbb(typeof(ExportSettings), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495356)).AddAttribute<int>(StringTable.mly(1859495593), siteId).AddAttribute(StringTable.mly(1859495332), buildingName).AddAttribute(StringTable.mly(1859495825), fileName).AddAttribute<int>(StringTable.mly(1859495318), modelId));
+            return (ExportSettings)XmlDeserializer.ReadMember(typeof(ExportSettings), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
@@ -129,20 +129,20 @@ namespace Box.FileSelection
         /// </summary>
         public LevelMapping GetLevelMapping(int buildingId, int? modelId)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495372)).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495318), modelId));
-            return (LevelMapping)XmlDeserializer.lbb(typeof(LevelMapping), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495372)).AddAttribute<int>(StringTable.mly(1859495262), buildingId).AddObject<int?>(StringTable.mly(1859495318), modelId));
+            return (LevelMapping)XmlDeserializer.ReadMember(typeof(LevelMapping), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         public DrawingModelData GetDrawingModelData(int siteId, string fragmentExternalId)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495420)).gpi<int>(StringTable.mly(1859495593), siteId).gpi(StringTable.mly(1859495398), fragmentExternalId));
-            return (DrawingModelData)XmlDeserializer.lbb(typeof(DrawingModelData), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495420)).AddAttribute<int>(StringTable.mly(1859495593), siteId).AddAttribute(StringTable.mly(1859495398), fragmentExternalId));
+            return (DrawingModelData)XmlDeserializer.ReadMember(typeof(DrawingModelData), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         public List<ViewBuilding> GetViewBuildings(int siteId)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494926)).gpi<int>(StringTable.mly(1859495593), siteId));
-            return (List<ViewBuilding>)XmlDeserializer.lbb(typeof(List<ViewBuilding>), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494926)).AddAttribute<int>(StringTable.mly(1859495593), siteId));
+            return (List<ViewBuilding>)XmlDeserializer.ReadMember(typeof(List<ViewBuilding>), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
@@ -150,8 +150,8 @@ namespace Box.FileSelection
         /// </summary>
         public SiteRestrictions GetSiteRestrictions(int buildingId, int? siteRightsId)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494965)).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495007), siteRightsId));
-            return (SiteRestrictions)XmlDeserializer.lbb(typeof(SiteRestrictions), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494965)).AddAttribute<int>(StringTable.mly(1859495262), buildingId).AddObject<int?>(StringTable.mly(1859495007), siteRightsId));
+            return (SiteRestrictions)XmlDeserializer.ReadMember(typeof(SiteRestrictions), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace Box.FileSelection
         public List<ViewSite> GetViewSites()
         {
             XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494981)));
-            return (List<ViewSite>)XmlDeserializer.lbb(typeof(List<ViewSite>), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            return (List<ViewSite>)XmlDeserializer.ReadMember(typeof(List<ViewSite>), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace Box.FileSelection
         /// </summary>
         public void SaveStringSetting(string value)
         {
-            ApiClientBase.HttpRequest request = CreateRequest(StringTable.mly(1859495024)).gpi(StringTable.mly(1859495015), value);
+            ApiClientBase.HttpRequest request = CreateRequest(StringTable.mly(1859495024)).AddAttribute(StringTable.mly(1859495015), value);
             ExecuteRequest(request);
         }
 
@@ -178,7 +178,7 @@ namespace Box.FileSelection
         /// </summary>
         public void SaveAlternateSetting(string value)
         {
-            ApiClientBase.HttpRequest request = CreateRequest(StringTable.mly(1859495065)).gpi(StringTable.mly(1859495044), value);
+            ApiClientBase.HttpRequest request = CreateRequest(StringTable.mly(1859495065)).AddAttribute(StringTable.mly(1859495044), value);
             ExecuteRequest(request);
         }
 
@@ -189,8 +189,8 @@ namespace Box.FileSelection
         /// </summary>
         public UploadResult UploadModelPackage(List<LevelInfo> levels, List<FragmentInfo> fragments, List<string> fileIds, int buildingId, int? buildingModelId, bool surroundings, string modelName, string fileName, string externalId, string comment)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495103)).gph<List<LevelInfo>>(StringTable.mly(1859495084), levels).gph<List<FragmentInfo>>(StringTable.mly(1859495073), fragments).gph<List<string>>(StringTable.mly(1859495121), fileIds).gpi<int>(StringTable.mly(1859495160), buildingId).gph<int?>(StringTable.mly(1859495145), buildingModelId).gpi<bool>(StringTable.mly(1859494679), surroundings).gpi(StringTable.mly(1859494658), modelName).gpi(StringTable.mly(1859494706), fileName).gpi(StringTable.mly(1859494745), externalId).gpi(StringTable.mly(1859494730), comment));
-            return (UploadResult)XmlDeserializer.lbb(typeof(UploadResult), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859495103)).gph<List<LevelInfo>>(StringTable.mly(1859495084), levels).gph<List<FragmentInfo>>(StringTable.mly(1859495073), fragments).gph<List<string>>(StringTable.mly(1859495121), fileIds).AddAttribute<int>(StringTable.mly(1859495160), buildingId).AddObject<int?>(StringTable.mly(1859495145), buildingModelId).AddAttribute<bool>(StringTable.mly(1859494679), surroundings).AddAttribute(StringTable.mly(1859494658), modelName).AddAttribute(StringTable.mly(1859494706), fileName).AddAttribute(StringTable.mly(1859494745), externalId).AddAttribute(StringTable.mly(1859494730), comment));
+            return (UploadResult)XmlDeserializer.ReadMember(typeof(UploadResult), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
@@ -198,8 +198,8 @@ namespace Box.FileSelection
         /// </summary>
         public BuildingModelSelection GetBuildingModelSelection(int siteId, int buildingId, int? modelId, string externalId, string fileName)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494777)).gpi<int>(StringTable.mly(1859495593), siteId).gpi<int>(StringTable.mly(1859495262), buildingId).gph<int?>(StringTable.mly(1859495318), modelId).gpi(StringTable.mly(1859494806), externalId).gpi(StringTable.mly(1859495825), fileName));
-            return (BuildingModelSelection)XmlDeserializer.lbb(typeof(BuildingModelSelection), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494777)).AddAttribute<int>(StringTable.mly(1859495593), siteId).AddAttribute<int>(StringTable.mly(1859495262), buildingId).AddObject<int?>(StringTable.mly(1859495318), modelId).AddAttribute(StringTable.mly(1859494806), externalId).AddAttribute(StringTable.mly(1859495825), fileName));
+            return (BuildingModelSelection)XmlDeserializer.ReadMember(typeof(BuildingModelSelection), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
@@ -213,10 +213,10 @@ namespace Box.FileSelection
 
         public bool IsRequestValid(string value)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494835)).gpi(StringTable.mly(1859494873), value));
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494835)).AddAttribute(StringTable.mly(1859494873), value));
             // The result is unboxed to bool. A null result from the deserializer would throw
             // NullReferenceException here rather than yield false.
-            return (bool)XmlDeserializer.lbb(typeof(bool), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            return (bool)XmlDeserializer.ReadMember(typeof(bool), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
@@ -225,8 +225,8 @@ namespace Box.FileSelection
         /// </summary>
         public ResponseVersionInfo GetResponseVersionInfo(string version)
         {
-            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494853)).gpi(StringTable.mly(1859494892), version));
-            return (ResponseVersionInfo)XmlDeserializer.lbb(typeof(ResponseVersionInfo), StringTable.mly(1859497130), ContextProvider.lai(), response, StringTable.mly(1859495633), null);
+            XElement response = ExecuteRequest(CreateRequest(StringTable.mly(1859494853)).AddAttribute(StringTable.mly(1859494892), version));
+            return (ResponseVersionInfo)XmlDeserializer.ReadMember(typeof(ResponseVersionInfo), StringTable.mly(1859497130), ContextProvider.NullValue(), response, StringTable.mly(1859495633), null);
         }
 
         /// <summary>
