@@ -447,7 +447,7 @@ public sealed partial class GeometryExporter
           {
             XYZ xyz = meshTriangle.get_Vertex(j);
             indices.Add(vertices.Count);
-            vertices.Add(UnitConverter.lvo(transform.OfPoint(xyz)));
+            vertices.Add(UnitConverter.FeetToMeters(transform.OfPoint(xyz)));
           }
           if (this.ElementIndexes != null)
           {
@@ -498,7 +498,7 @@ public sealed partial class GeometryExporter
         }
         foreach (XYZ xyz2 in mesh.Vertices)
         {
-          vertices.Add(UnitConverter.lvo(transform.OfPoint(xyz2)));
+          vertices.Add(UnitConverter.FeetToMeters(transform.OfPoint(xyz2)));
         }
       }
     }
@@ -734,7 +734,7 @@ public sealed partial class GeometryExporter
     LocationPoint locationPoint = element.Location as LocationPoint;
     if (locationPoint != null)
     {
-      xelement.SetAttributeValue(StringResolver.ResolveString(-1736920001), UnitConverter.lvr(locationPoint.Point));
+      xelement.SetAttributeValue(StringResolver.ResolveString(-1736920001), UnitConverter.FormatXYZInMeters(locationPoint.Point));
     }
     foreach (Parameter parameter in element.Parameters)
     {
@@ -1263,7 +1263,7 @@ public sealed partial class GeometryExporter
       for (int i = 0; i < polymesh.NumberOfPoints; i++)
       {
         XYZ xyz = transform.OfPoint(polymesh.GetPoint(i));
-        this.currentBatch.Vertices.Add(UnitConverter.lvo(xyz));
+        this.currentBatch.Vertices.Add(UnitConverter.FeetToMeters(xyz));
       }
       for (int j = 0; j < polymesh.NumberOfFacets; j++)
       {

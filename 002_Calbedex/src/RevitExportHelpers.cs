@@ -851,7 +851,7 @@ internal sealed partial class RevitExportHelpers
             BoundingBox3 bounds = DrawingLoader.ExpandEntities(entities, false, false, null);
             if (viewSheet != null)
             {
-                BoundingBoxUV cropBox = UnitConverter.lvo(viewSheet.Outline);
+                BoundingBoxUV cropBox = UnitConverter.FeetToMeters(viewSheet.Outline);
                 BoundingBox3 sheetBounds = new BoundingBox3(new Point2D2(cropBox.Min.U, cropBox.Min.V), new Point2D2(cropBox.Max.U, cropBox.Max.V));
                 outsideSheet = !bounds.dyg(sheetBounds);
             }

@@ -220,12 +220,12 @@ public sealed class SheetViewportExporter
                 origin = vpInformation.Origin;
                 uVec = vpInformation.UVec;
                 vVec = vpInformation.VVec;
-                elevation = (vpInformation.Target.GenLevel != null && style3D) ? (double?)UnitConverter.lvo(vpInformation.Target.GenLevel.ProjectElevation) : null;
+                elevation = (vpInformation.Target.GenLevel != null && style3D) ? (double?)UnitConverter.FeetToMeters(vpInformation.Target.GenLevel.ProjectElevation) : null;
                 savedLevel = style3D ? vpInformation.Target.GenLevel : null;
             }
         }
 
-        var boundingBoxUV = UnitConverter.lvo(bbox);
+        var boundingBoxUV = UnitConverter.FeetToMeters(bbox);
         return new DbeSheetFile(dbeId, sheet.UniqueId, boundingBoxUV, origin, uVec, vVec, elevation, salt, TextSanitizer.ltq(sheet.SheetNumber, ""))
         {
             Viewports = viewports,
@@ -290,12 +290,12 @@ public sealed class SheetViewportExporter
             var paddingV = (vpBounds.MaximumPoint.Y * 0.3048) - scale;
             var uvMax = new UV(paddingU, paddingV);
 
-            var vpBoundingBox = UnitConverter.lvo(view.Outline);
+            var vpBoundingBox = UnitConverter.FeetToMeters(view.Outline);
             // Scales the view outline from paper size up to model size.
             vpBoundingBox.Min *= view.Scale;
             vpBoundingBox.Max *= view.Scale;
 
-            var origin = UnitConverter.lvo(view.Origin);
+            var origin = UnitConverter.FeetToMeters(view.Origin);
             var uVec = view.RightDirection;
             var vVec = view.UpDirection;
 
@@ -339,9 +339,9 @@ public sealed class SheetViewportExporter
             {
                 if (elevation != null)
                 {
-                    elevation = UnitConverter.lvo(elevation.Value) + UnitConverter.lvo(view.GenLevel.ProjectElevation);
+                    elevation = UnitConverter.FeetToMeters(elevation.Value) + UnitConverter.FeetToMeters(view.GenLevel.ProjectElevation);
                 }
-                origin = new XYZ(origin.X, origin.Y, elevation ?? UnitConverter.lvo(view.GenLevel.ProjectElevation));
+                origin = new XYZ(origin.X, origin.Y, elevation ?? UnitConverter.FeetToMeters(view.GenLevel.ProjectElevation));
             }
 
             viewports.Add(new ViewportInfo
@@ -361,7 +361,7 @@ public sealed class SheetViewportExporter
         // passed in.
         if (success && boundingBox != null)
         {
-            var viewOutline = UnitConverter.lvo(sheet.Outline);
+            var viewOutline = UnitConverter.FeetToMeters(sheet.Outline);
             boundingBox.Min = viewOutline.Min;
             boundingBox.Max = viewOutline.Max;
         }
