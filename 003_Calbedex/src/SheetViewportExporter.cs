@@ -89,11 +89,11 @@ UV min = new UV(minU, minV);
 double maxU = boxOutline.MaximumPoint.X * 0.3048 - margin;
 double maxV = boxOutline.MaximumPoint.Y * 0.3048 - margin;
 UV max = new UV(maxU, maxV);
-BoundingBoxUV viewOutline = bai.msf(view.Outline);
+BoundingBoxUV viewOutline = bai.FeetToMeters(view.Outline);
 // The view outline is in paper units, so multiplying by the view scale gives model extent.
 viewOutline.Min *= view.Scale;
 viewOutline.Max *= view.Scale;
-XYZ origin = bai.msf(view.Origin);
+XYZ origin = bai.FeetToMeters(view.Origin);
 XYZ uVec = view.RightDirection;
 XYZ vVec = view.UpDirection;
 ViewportRotation rotation = viewport.Rotation;
@@ -131,12 +131,12 @@ if (elevation.HasValue)
 {
 // The bottom clip offset is relative to the level, so the level elevation is added; without a
 // clip, the Z falls back to the level elevation alone.
-elevation = bai.msf(elevation.Value) + bai.msf(view.GenLevel.ProjectElevation);
+elevation = bai.FeetToMeters(elevation.Value) + bai.FeetToMeters(view.GenLevel.ProjectElevation);
 }
 double originX = origin.X;
 double originY = origin.Y;
 double? originZ = elevation;
-origin = new XYZ(originX, originY, originZ.HasValue ? originZ.GetValueOrDefault() : bai.msf(view.GenLevel.ProjectElevation));
+origin = new XYZ(originX, originY, originZ.HasValue ? originZ.GetValueOrDefault() : bai.FeetToMeters(view.GenLevel.ProjectElevation));
 }
 infos.Add(new SheetViewportExporter.ViewportInfo
 {
@@ -155,7 +155,7 @@ if (anyAdded && sheetBounds != null)
 {
 // Sheet bounds are filled only when at least one viewport was accepted; otherwise the caller's box
 // is left untouched.
-BoundingBoxUV sheetOutline = bai.msf(sheet.Outline);
+BoundingBoxUV sheetOutline = bai.FeetToMeters(sheet.Outline);
 sheetBounds.Min = sheetOutline.Min;
 sheetBounds.Max = sheetOutline.Max;
 }
@@ -165,7 +165,7 @@ public static Calbedex.Plugins.Revit.DbeSheetFile CreateSheetFile(Document docum
 {
 level = null;
 List<SheetViewportExporter.ViewportInfo> viewports = BuildViewportInfos(sheet, null);
-BoundingBoxUV sheetOutline = bai.msf(sheet.Outline);
+BoundingBoxUV sheetOutline = bai.FeetToMeters(sheet.Outline);
 UV sheetSize = sheetOutline.Max - sheetOutline.Min;
 IEnumerable<FamilyInstance> titleBlocks = (from element in new FilteredElementCollector(document, sheet.Id).OfCategory(BuiltInCategory.OST_TitleBlocks).OfClass(typeof(FamilyInstance))
 select element as FamilyInstance);
@@ -261,7 +261,7 @@ selectedElevation = null;
 }
 else
 {
-selectedElevation = bai.msf(selected.Target.GenLevel.ProjectElevation);
+selectedElevation = bai.FeetToMeters(selected.Target.GenLevel.ProjectElevation);
 }
 levelElevation = selectedElevation;
 // Level output is given only when useLevel is set; elevation is likewise null otherwise.
@@ -275,7 +275,7 @@ Viewports = viewports,
 jyw = true,
 jyx = yb.gtl(sheet.Name, StringResources.kdw(-232217341)),
 jyy = sheetTag,
-TitleBlocksBoundingBoxMeters = bai.msf(titleBlockBounds)
+TitleBlocksBoundingBoxMeters = bai.FeetToMeters(titleBlockBounds)
 };
 }
 public class ViewportInfo
@@ -299,7 +299,7 @@ element.SetAttributeValue(StringResources.kdw(-232208881), bai.msi(Min));
 element.SetAttributeValue(StringResources.kdw(-232208779), bai.msi(Max));
 element.SetAttributeValue(StringResources.kdw(-232225773), yb.gtl(Target.Name, StringResources.kdw(-232217341)));
 element.SetAttributeValue(StringResources.kdw(-232208621), Target.UniqueId);
-element.SetAttributeValue(StringResources.kdw(-232208935), bai.msi(Origin + ih.dgz(project2Dbe)));
+element.SetAttributeValue(StringResources.kdw(-232208935), bai.msi(Origin + ih.ToXYZ(project2Dbe)));
 element.SetAttributeValue(StringResources.kdw(-232208773), bai.msi(UVec));
 element.SetAttributeValue(StringResources.kdw(-232208800), bai.msi(VVec));
 if (Selected)
