@@ -33,7 +33,7 @@ bool isTopDown = IsTopDownPlan(view);
 candidates.Add(new SheetViewportExporter.ViewportCandidate
 {
 SheetViewport = viewport,
-ViewportIdValue = apl.kkt(viewport.Id),
+ViewportIdValue = apl.ToLong(viewport.Id),
 IsTopDown = isTopDown,
 DiagonalSquared = -1d,
 PlanView = view
@@ -238,7 +238,7 @@ foreach (SheetViewportExporter.ViewportInfo info in viewports)
 {
 // A match by id wins immediately; until then the largest-area viewport seen so far is kept as
 // fallback.
-if (preferredViewportId.HasValue && apl.kkt(info.VP.Id) == preferredViewportId.Value)
+if (preferredViewportId.HasValue && apl.ToLong(info.VP.Id) == preferredViewportId.Value)
 {
 selected = info;
 break;
