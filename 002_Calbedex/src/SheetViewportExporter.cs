@@ -61,7 +61,7 @@ public sealed class SheetViewportExporter
             var result = new System.Xml.Linq.XElement("v");
             result.SetAttributeValue("min", UnitConverter.lvq(Min));
             result.SetAttributeValue("max", UnitConverter.lvq(Max));
-            result.SetAttributeValue("dt", TextSanitizer.ltq(Target.Name, ""));
+            result.SetAttributeValue("dt", TextSanitizer.Scrub(Target.Name, ""));
             result.SetAttributeValue("di", Target.UniqueId);
             // Only the origin is shifted by project2Dbe; the direction vectors are written
             // unshifted.
@@ -226,11 +226,11 @@ public sealed class SheetViewportExporter
         }
 
         var boundingBoxUV = UnitConverter.FeetToMeters(bbox);
-        return new DbeSheetFile(dbeId, sheet.UniqueId, boundingBoxUV, origin, uVec, vVec, elevation, salt, TextSanitizer.ltq(sheet.SheetNumber, ""))
+        return new DbeSheetFile(dbeId, sheet.UniqueId, boundingBoxUV, origin, uVec, vVec, elevation, salt, TextSanitizer.Scrub(sheet.SheetNumber, ""))
         {
             Viewports = viewports,
             cvp = true,
-            cvq = TextSanitizer.ltq(sheet.Name, ""),
+            cvq = TextSanitizer.Scrub(sheet.Name, ""),
             cvr = userName
         };
     }

@@ -269,11 +269,11 @@ level = (useLevel ? selected.Target.GenLevel : null);
 selected.Selected = true;
 }
 }
-return new Calbedex.Plugins.Revit.DbeSheetFile(fileName, sheet.UniqueId, sheetOutline, origin, uVec, vVec, levelElevation, salt, yb.gtl(sheet.SheetNumber, StringResources.kdw(-232217341)))
+return new Calbedex.Plugins.Revit.DbeSheetFile(fileName, sheet.UniqueId, sheetOutline, origin, uVec, vVec, levelElevation, salt, yb.Scrub(sheet.SheetNumber, StringResources.kdw(-232217341)))
 {
 Viewports = viewports,
 jyw = true,
-jyx = yb.gtl(sheet.Name, StringResources.kdw(-232217341)),
+jyx = yb.Scrub(sheet.Name, StringResources.kdw(-232217341)),
 jyy = sheetTag,
 TitleBlocksBoundingBoxMeters = bai.FeetToMeters(titleBlockBounds)
 };
@@ -297,7 +297,7 @@ public XElement GetXml(byte[] salt, u project2Dbe)
 XElement element = new XElement(StringResources.kdw(-232208866));
 element.SetAttributeValue(StringResources.kdw(-232208881), bai.msi(Min));
 element.SetAttributeValue(StringResources.kdw(-232208779), bai.msi(Max));
-element.SetAttributeValue(StringResources.kdw(-232225773), yb.gtl(Target.Name, StringResources.kdw(-232217341)));
+element.SetAttributeValue(StringResources.kdw(-232225773), yb.Scrub(Target.Name, StringResources.kdw(-232217341)));
 element.SetAttributeValue(StringResources.kdw(-232208621), Target.UniqueId);
 element.SetAttributeValue(StringResources.kdw(-232208935), bai.msi(Origin + ih.ToXYZ(project2Dbe)));
 element.SetAttributeValue(StringResources.kdw(-232208773), bai.msi(UVec));
