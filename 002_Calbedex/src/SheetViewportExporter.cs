@@ -182,7 +182,7 @@ public sealed class SheetViewportExporter
             ImageQuality = DWFImageQuality.High
         };
 
-        DataLoader.btx(document, tempFolder, dbeId, sheet, options);
+        DataLoader.ExportView(document, tempFolder, dbeId, sheet, options);
 
         var origin = XYZ.Zero;
         var uVec = new XYZ(1, 0, 0);
@@ -248,15 +248,15 @@ public sealed class SheetViewportExporter
 
     public static void ValidateViewports(Document document, List<ViewportInfo> viewports)
     {
-        // Any Realistic-style viewport picks the iyd path for the whole document; otherwise iye.
+        // Any Realistic-style viewport picks the EnableHiddenLines path for the whole document; otherwise DisableHiddenLines.
         if (viewports.Any(vp => vp.Target.DisplayStyle == DisplayStyle.Realistic
                                 || vp.Target.DisplayStyle == DisplayStyle.RealisticWithEdges))
         {
-            ExportGuard.iyd(document);
+            ExportGuard.EnableHiddenLines(document);
             return;
         }
 
-        ExportGuard.iye(document);
+        ExportGuard.DisableHiddenLines(document);
     }
 
     public static List<ViewportInfo> GetViewportInfos(ViewSheet sheet, BoundingBoxUV boundingBox)
@@ -332,7 +332,7 @@ public sealed class SheetViewportExporter
             // Shifts the origin so that sheet point (0,0), not uvMin, maps to it.
             origin = origin - uvMin.U * uVec - uvMin.V * vVec;
 
-            var elevation = IdMapper.muy(view, PlanViewPlane.BottomClipPlane);
+            var elevation = IdMapper.GetViewRangeOffset(view, PlanViewPlane.BottomClipPlane);
             // Z comes from the bottom clip offset plus level elevation when both exist, else the
             // level elevation alone.
             if (view?.GenLevel != null)

@@ -124,7 +124,7 @@ vVec *= scale;
 // Shifting back by min makes origin the model point for sheet coordinate (0,0), so model = origin
 // + u*uVec + v*vVec.
 origin = corner - min.U * uVec - min.V * vVec;
-double? elevation = bcp.nkb(view, PlanViewPlane.BottomClipPlane);
+double? elevation = bcp.GetViewRangeOffset(view, PlanViewPlane.BottomClipPlane);
 if (view != null && view.GenLevel != null)
 {
 if (elevation.HasValue)
@@ -224,7 +224,7 @@ StopOnError = false,
 PortraitLayout = sheetSize.U < sheetSize.V,
 PaperFormat = ExportPaperFormat.Default
 };
-agx.iun(document, folderPath, fileName, sheet, exportOptions);
+agx.ExportView(document, folderPath, fileName, sheet, exportOptions);
 XYZ origin = XYZ.Zero;
 XYZ uVec = new XYZ(1.0, 0.0, 0.0);
 // Default mapping is used when no viewport is chosen: sheet V points along negative Z.
