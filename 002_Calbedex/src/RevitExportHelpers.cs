@@ -678,7 +678,7 @@ internal sealed partial class RevitExportHelpers
             Logger.Debug(view?.Name ?? string.Empty);
             ViewSheet viewSheet = view as ViewSheet;
             ExportResult4 item = this.CreateViewItem(drawingItem, context, request, viewSheet, view, ref level);
-            Dictionary<string, string[]> dictionary = DataLoader.btv(new LayerMapInput(item, angle));
+            Dictionary<string, string[]> dictionary = DataLoader.LoadLayerMap(new LayerMapInput(item, angle));
             string filePath = System.IO.Path.Combine(context.tgn, item.mtp);
             FileCache fileCache = new FileCache();
             List<ImageElement> filesInZip = ProjectLoader.ReadLayerList(filePath);
