@@ -829,7 +829,7 @@ internal sealed partial class RevitExportHelpers
         {
             try
             {
-                string text = view.ParametersMap.Contains(parameterName) ? IdMapper.mum(view.ParametersMap[parameterName], this.GetDocument()) : null;
+                string text = view.ParametersMap.Contains(parameterName) ? IdMapper.GetParameterDisplayValue(view.ParametersMap[parameterName], this.GetDocument()) : null;
                 return text;
             }
             catch (Exception ex)

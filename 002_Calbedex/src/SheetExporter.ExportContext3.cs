@@ -115,7 +115,7 @@ public sealed partial class SheetExporter
                 {
                     // These two control characters are not allowed in XML 1.0 text, so they are
                     // replaced with spaces before the name is written.
-                    string name = IdMapper.muk(SheetExporter.GetElementName(element).Replace('\u001F', ' ').Replace('\u001D', ' '));
+                    string name = IdMapper.SanitizeXmlString(SheetExporter.GetElementName(element).Replace('\u001F', ' ').Replace('\u001D', ' '));
                     XElement elementNode = new XElement(StringResolver.ResolveString(-1736893997));
                     elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736894165), GetCategoryId(element.Category)));
                     elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736894147), name));
@@ -145,7 +145,7 @@ public sealed partial class SheetExporter
 
                     foreach (Parameter parameter in element.Parameters)
                     {
-                        string parameterName = IdMapper.muk(parameter.Definition.Name);
+                        string parameterName = IdMapper.SanitizeXmlString(parameter.Definition.Name);
                         // If one parameter fails, it is logged and left out, and the element's
                         // other parameters are still exported.
                         try
@@ -177,13 +177,13 @@ public sealed partial class SheetExporter
                             parameterNode.Add(new XAttribute(StringResolver.ResolveString(-1736894147), parameterName));
                             parameterNode.Add(new XAttribute(StringResolver.ResolveString(-1736919639), GetEnumId(parameter.StorageType)));
                             // The unit id is written only for Double parameters accepted by
-                            // IdMapper.mul, so the unit table holds only units that were actually
+                            // IdMapper.IsUnitBearing, so the unit table holds only units that were actually
                             // written.
-                            if (parameter.StorageType == StorageType.Double && IdMapper.mul(parameter))
+                            if (parameter.StorageType == StorageType.Double && IdMapper.IsUnitBearing(parameter))
                             {
                                 parameterNode.Add(new XAttribute(StringResolver.ResolveString(-1736919772), GetEnumId(parameter.DisplayUnitType)));
                             }
-                            string value = IdMapper.muk(IdMapper.mum(parameter, element.Document));
+                            string value = IdMapper.SanitizeXmlString(IdMapper.GetParameterDisplayValue(parameter, element.Document));
                             // XAttribute rejects a null value, so a missing value is written as an
                             // empty string and the attribute is always present.
                             if (value == null)
