@@ -65,7 +65,7 @@ public class DrawingLoader
             if (skipText && entity.GetType() == typeof(PathText)) continue;
             if (output)
             {
-                entity.plm(box);
+                entity.Emit(box);
                 continue;
             }
             if (context != null)
@@ -87,7 +87,7 @@ public class DrawingLoader
                         if (text != null && fonts.TryGetValue(text.Tooltip, out font))
                         {
                             BoundingBox3 bounds = text.BuildGeometry(font, true, false, true);
-                            text.pln(bounds);
+                            text.SetCache(bounds);
                             box.dye(bounds);
                             // The glyph bounds already include this text, so Accept is skipped to
                             // avoid counting it twice.
@@ -112,7 +112,7 @@ public class DrawingLoader
         foreach (Element2 entity in entities)
         {
             entity.Translate(new Point2D2(-box.dxv.X, -box.dxv.Y));
-            entity.plo();
+            entity.ClearCache();
         }
     }
 
@@ -551,7 +551,7 @@ public class DrawingLoader
         foreach (Element2 entity in entities)
         {
             BoundingBox3 box = new BoundingBox3();
-            entity.plm(box);
+            entity.Emit(box);
             if (box.dxv.X > -limit && box.dxv.Y > -limit && box.dxw.X < limit && box.dxw.Y < limit)
             {
                 result.Add(entity);
