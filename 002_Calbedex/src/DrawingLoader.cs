@@ -153,7 +153,7 @@ public class DrawingLoader
         else if (fileType == filetypes.dgn)
         {
             textScale = 1.225;
-            reader = FileOpener.lur(path, converterFlag, 1140, 1.5e+10);
+            reader = FileOpener.ConvertWithLayoutOption(path, converterFlag, 1140, 1.5e+10);
         }
         else
         {
@@ -180,7 +180,7 @@ public class DrawingLoader
             if (fileType == filetypes.dwg || fileType == filetypes.dxf)
             {
                 textScale = 1.225;
-                reader = FileOpener.luu(path, converterFlag, false, dwgFlag, false, 1140, 1.5e+10);
+                reader = FileOpener.ConvertWithPageOption(path, converterFlag, false, dwgFlag, false, 1140, 1.5e+10);
             }
             else
             {
