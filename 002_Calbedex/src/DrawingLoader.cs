@@ -249,7 +249,7 @@ public class DrawingLoader
                 }
                 else if (keyword == StringResolver.ResolveString(-1736912895))
                 {
-                    drawing.Entities.Add(vb.gvg(fields));
+                    drawing.Entities.Add(vb.FromStrings(fields));
                 }
                 else if (keyword == StringResolver.ResolveString(-1736908804))
                 {
@@ -363,7 +363,7 @@ public class DrawingLoader
                 }
                 else if (keyword == StringResolver.ResolveString(-1736909004))
                 {
-                    ArcElement arc = ArcElement.eir(fields);
+                    ArcElement arc = ArcElement.Parse(fields);
                     List<Point2D2> points = new List<Point2D2>();
                     List<int> indices = new List<int>();
                     arc.CollectReferences(ref points, ref indices, null);
@@ -389,7 +389,7 @@ public class DrawingLoader
                 }
                 else if (keyword == StringResolver.ResolveString(-1736911416))
                 {
-                    adk curve = adk.itp(fields);
+                    adk curve = adk.FromArgs(fields);
                     List<Point2D2> points = new List<Point2D2>();
                     List<int> indices = new List<int>();
                     curve.CollectReferences(ref points, ref indices, null);
@@ -410,7 +410,7 @@ public class DrawingLoader
                 else if (keyword == StringResolver.ResolveString(-1736911565))
                 {
                     bool isDgn = fileType == filetypes.dgn;
-                    PathElement element = PathElement.emx(fields, isDgn);
+                    PathElement element = PathElement.Parse(fields, isDgn);
                     drawing.Entities.Add(element);
                 }
                 else if (keyword == StringResolver.ResolveString(-1736908952))
@@ -615,7 +615,7 @@ public class DrawingLoader
     /// </summary>
     private static void AddLine(string[] fields, List<Element2> entities, Point2D2 min, Point2D2 max, bool markEndpoints, Dictionary<Point2D2, int> endpoints)
     {
-        LineElement line = LineElement.kss(fields);
+        LineElement line = LineElement.Parse(fields);
         if (IsInside(min, max, line.ksq) && IsInside(min, max, line.ksr))
         {
             entities.Add(line);
@@ -1121,7 +1121,7 @@ public class DrawingLoader
         string imageFile = line.Substring(start);
         if (File.Exists(imageFile))
         {
-            PathElement image = PathElement.emx(fields, false);
+            PathElement image = PathElement.Parse(fields, false);
             int pointCount = int.Parse(fields[5]);
             int ringCount = int.Parse(fields[6]);
             // Mapping pairs follow the point pairs, the ring entries and one more field.
