@@ -106,7 +106,7 @@ internal sealed class ModelLinker
 
     private static void RemoveCreatedEntities(ref List<Options2> entities, bool isRetry, AllocationResultModel result)
     {
-        if (!CollectionUtility.fow<ResultItem>(result.GetItemList()))
+        if (!CollectionUtility.IsEmptyOrNull<ResultItem>(result.GetItemList()))
         {
             foreach (var sharedParameterModel in result.GetItemList())
             {

@@ -221,12 +221,12 @@ internal sealed class UploadSession
 
     public void ApplyDisciplineSelection(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_DisciplineSelection selection)
     {
-        Service.pcx(selection);
+        Service.SetActiveSelection(selection);
     }
 
     public void ApplyDescription(string description)
     {
-        Service.pdi(description);
+        Service.SetSource(description);
     }
 
     /// <summary>
@@ -273,7 +273,7 @@ internal sealed class UploadSession
 
     public System.Collections.Generic.List<BoxProperty> BuildColumns(ColumnSourceProvider provider, Calbedex.Plugins.Core.RPC.CAD_BoxUploadData data, ColumnNameProvider names)
     {
-        System.Collections.Generic.List<BoxProperty> x = provider.peh();
+        System.Collections.Generic.List<BoxProperty> x = provider.ReadItems();
         System.Collections.Generic.List<BoxProperty> y = BuildPropertyColumns(data);
         System.Collections.Generic.List<BoxProperty> @as = BuildLabelColumns(names);
         // Column order is provider columns first, then property columns, then label columns. Later
@@ -323,7 +323,7 @@ internal sealed class UploadSession
         {
             return new System.Collections.Generic.List<BoxProperty>();
         }
-        System.Collections.Generic.List<string> names = provider.jkx();
+        System.Collections.Generic.List<string> names = provider.GetTextPropertyNames();
         return System.Linq.Enumerable.ToList<BoxProperty>(System.Linq.Enumerable.Select<string, BoxProperty>(names, name => new LabelItem(name)));
     }
 
@@ -341,13 +341,13 @@ internal sealed class UploadSession
         // while sections are always replaced.
         if (x.GetProject() != null)
         {
-            SetDocuments(new System.Collections.Generic.List<BimModelInfo>() { BimModelInfo.ehy(x.GetProject()) });
+            SetDocuments(new System.Collections.Generic.List<BimModelInfo>() { BimModelInfo.Create(x.GetProject()) });
         }
         // Source files come before output files, and the groups are built in that order.
         System.Collections.Generic.List<ExportLinkItem> y = System.Linq.Enumerable.ToList<ExportLinkItem>(System.Linq.Enumerable.Concat<ExportLinkItem>((System.Collections.Generic.IEnumerable<ExportLinkItem>) x.GetSourceFiles(), (System.Collections.Generic.IEnumerable<ExportLinkItem>) x.GetOutputFiles()));
-        SetSections(EntryGroup.owu(x.GetProject(), y));
+        SetSections(EntryGroup.FromRecord(x.GetProject(), y));
         Progress = repository.GetSheet(ids.tkb, new System.Nullable<int>(ids.tkc));
-        SetExtraFields(BuildExtraFields(context.hfl(), x, ids.tkd));
+        SetExtraFields(BuildExtraFields(context.GetRows(), x, ids.tkd));
     }
 
     internal void LoadAllDocuments(IProjectRepository repository, IPlanExporter exporter, int projectId, int sheetId, ProjectContext context)
@@ -356,7 +356,7 @@ internal sealed class UploadSession
         SetSections(new System.Collections.Generic.List<EntryGroup>());
         // Documents and sections are reset above, so repeated calls do not pile up. Each source
         // adds its own models and sections in source order.
-        foreach (CadFileSource source in context.hfj())
+        foreach (CadFileSource source in context.GetRecords())
         {
             System.Collections.Generic.List<ExportRecord> records = LoadExportRecords(repository, exporter, projectId, source);
             System.Collections.Generic.List<BimModelInfo> models = GetModels(records);
@@ -381,29 +381,29 @@ internal sealed class UploadSession
         // Records without options become models. Records with options become entry groups in
         // GetEntryGroups, so each record lands in exactly one list.
         System.Collections.Generic.List<ExportRecord> filtered = System.Linq.Enumerable.ToList<ExportRecord>(System.Linq.Enumerable.Where<ExportRecord>(records, record => record.GetOptions() == null));
-        if (CollectionUtility.fow<ExportRecord>(filtered))
+        if (CollectionUtility.IsEmptyOrNull<ExportRecord>(filtered))
         {
             return new System.Collections.Generic.List<BimModelInfo>();
         }
-        return System.Linq.Enumerable.ToList<BimModelInfo>(System.Linq.Enumerable.Select<ExportRecord, BimModelInfo>(filtered, new System.Func<ExportRecord, BimModelInfo>(BimModelInfo.ehy)));
+        return System.Linq.Enumerable.ToList<BimModelInfo>(System.Linq.Enumerable.Select<ExportRecord, BimModelInfo>(filtered, new System.Func<ExportRecord, BimModelInfo>(BimModelInfo.Create)));
     }
 
     private System.Collections.Generic.List<EntryGroup> GetEntryGroups(System.Collections.Generic.List<ExportRecord> records)
     {
         System.Collections.Generic.List<ExportRecord> filtered = System.Linq.Enumerable.ToList<ExportRecord>(System.Linq.Enumerable.Where<ExportRecord>(records, record => record.GetOptions() != null));
-        if (CollectionUtility.fow<ExportRecord>(filtered))
+        if (CollectionUtility.IsEmptyOrNull<ExportRecord>(filtered))
         {
             return new System.Collections.Generic.List<EntryGroup>();
         }
-        return System.Linq.Enumerable.ToList<EntryGroup>(System.Linq.Enumerable.Select<ExportRecord, EntryGroup>(filtered, new System.Func<ExportRecord, EntryGroup>(EntryGroup.owu)));
+        return System.Linq.Enumerable.ToList<EntryGroup>(System.Linq.Enumerable.Select<ExportRecord, EntryGroup>(filtered, new System.Func<ExportRecord, EntryGroup>(EntryGroup.FromRecord)));
     }
 
     private System.Collections.Generic.List<ExportRecord> ValidateRecords(IPlanExporter exporter, System.Collections.Generic.List<ExportRecord> records, bool throwOnIssues)
     {
-        // Only records whose format has a non-zero otp value count as linked to a plan. Records
+        // Only records whose format has a non-zero GetByteCount value count as linked to a plan. Records
         // without a format are ignored here.
-        System.Collections.Generic.IEnumerable<ExportRecord> linked = System.Linq.Enumerable.Where<ExportRecord>(records, record => record.GetFormat() != null && record.GetFormat().otp() != 0);
-        System.Collections.Generic.List<int> planIds = System.Linq.Enumerable.ToList<int>(System.Linq.Enumerable.Select<ExportRecord, int>(linked, record => record.GetFormat().otp()));
+        System.Collections.Generic.IEnumerable<ExportRecord> linked = System.Linq.Enumerable.Where<ExportRecord>(records, record => record.GetFormat() != null && record.GetFormat().GetByteCount() != 0);
+        System.Collections.Generic.List<int> planIds = System.Linq.Enumerable.ToList<int>(System.Linq.Enumerable.Select<ExportRecord, int>(linked, record => record.GetFormat().GetByteCount()));
         // No linked plans means nothing to resolve, and the same list instance comes back.
         if (planIds.Count == 0)
         {
@@ -444,7 +444,7 @@ internal sealed class UploadSession
         // A null upload data is treated as having no existing files. AllFiles is replaced, not
         // added to.
         System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.CAD_BoxFile> y = data?.ExistingFiles ?? new System.Collections.Generic.List<Calbedex.Plugins.Core.RPC.CAD_BoxFile>();
-        AllFiles = x.Build(context.hfl(), context.hfj(), y, GetSections(), GetDocuments());
+        AllFiles = x.Build(context.GetRows(), context.GetRecords(), y, GetSections(), GetDocuments());
         Logger.Debug(string.Format(StringResolver.ResolveString(-1736890832), AllFiles.Count), null);
     }
 
@@ -483,7 +483,7 @@ internal sealed class UploadSession
         if (!column.ShouldRefresh())
         {
             Logger.Debug(StringResolver.ResolveString(-1736886172) + column.GetPropertyName() + StringResolver.ResolveString(-1736886150), null);
-            column.joi(context, files);
+            column.Prepare(context, files);
             Logger.Debug(StringResolver.ResolveString(-1736886197) + column.GetPropertyName() + StringResolver.ResolveString(-1736886189), null);
             column.UpdateFiles(context, files);
         }
@@ -498,7 +498,7 @@ internal sealed class UploadSession
         // column's id. Ids with no matching column are skipped.
         foreach (Calbedex.Plugins.Core.Upload.RPC.Models.CustomPropertyId propertyId in column.GetCustomPropertyIds())
         {
-            columnList.Find(c => c.GetMasterId() == (int) propertyId)?.joh(column.GetMasterId());
+            columnList.Find(c => c.GetMasterId() == (int) propertyId)?.SetParentId(column.GetMasterId());
         }
     }
 
@@ -528,24 +528,24 @@ internal sealed class UploadSession
         if (PluginSession.IsSelectionLocked())
         {
             // ToDictionary throws if two sections share a key. Locked and unlocked selection key
-            // sections differently, msp here and owx below, so uniqueness has to hold for
+            // sections differently, GetLocation here and GetSecondaryCode below, so uniqueness has to hold for
             // whichever key is in use.
-            SetTitleLookup(System.Linq.Enumerable.ToDictionary<EntryGroup, string, string>(GetSections(), section => section.msp(), section => section.Title));
+            SetTitleLookup(System.Linq.Enumerable.ToDictionary<EntryGroup, string, string>(GetSections(), section => section.GetLocation(), section => section.Title));
         }
         else
         {
-            SetTitleLookup(System.Linq.Enumerable.ToDictionary<EntryGroup, string, string>(GetSections(), section => section.owx(), section => section.Title));
+            SetTitleLookup(System.Linq.Enumerable.ToDictionary<EntryGroup, string, string>(GetSections(), section => section.GetSecondaryCode(), section => section.Title));
         }
         System.Collections.Generic.List<RevisionInfo> e = new System.Collections.Generic.List<RevisionInfo>();
         e.AddRange(GetSections());
         e.AddRange(GetDocuments());
-        // Takes the revision with the newest msj value across sections and documents. Ties keep
+        // Takes the revision with the newest GetCreatedAt value across sections and documents. Ties keep
         // their input order, so a section wins over a document with the same time. When both lists
         // are empty the result is null.
-        RevisionInfo x = System.Linq.Enumerable.FirstOrDefault<RevisionInfo>(System.Linq.Enumerable.OrderByDescending<RevisionInfo, System.DateTime>(e, revision => revision.msj()));
+        RevisionInfo x = System.Linq.Enumerable.FirstOrDefault<RevisionInfo>(System.Linq.Enumerable.OrderByDescending<RevisionInfo, System.DateTime>(e, revision => revision.GetCreatedAt()));
         // The service is replaced on every refresh, even when x is null and the address passed on
         // is null. ConnectService logs any failure and still returns the instance.
-        Service = ConnectService(x?.msn());
+        Service = ConnectService(x?.GetCategory());
         // With no revisions at all this counts as success. Identifiers keeps whatever it held
         // before.
         if (!System.Linq.Enumerable.Any<RevisionInfo>(e))
@@ -563,11 +563,11 @@ internal sealed class UploadSession
         // The window is 30 seconds either side of the newest revision. For a newest time of
         // 12:00:45, every revision stamped 12:00:15 through 12:01:15 inclusive counts as part of
         // the same save.
-        System.DateTime startTime = x.msj() - new System.TimeSpan(0, 0, 30);
-        System.DateTime endTime = x.msj() + new System.TimeSpan(0, 0, 30);
-        // Collects the msp key of every revision in the window, from both sections and documents,
+        System.DateTime startTime = x.GetCreatedAt() - new System.TimeSpan(0, 0, 30);
+        System.DateTime endTime = x.GetCreatedAt() + new System.TimeSpan(0, 0, 30);
+        // Collects the GetLocation key of every revision in the window, from both sections and documents,
         // so models and drawings saved together are selected as one set.
-        Identifiers = System.Linq.Enumerable.ToList<string>(System.Linq.Enumerable.Select<RevisionInfo, string>(System.Linq.Enumerable.Where<RevisionInfo>(e, revision => startTime <= revision.msj() && revision.msj() <= endTime), revision => revision.msp()));
+        Identifiers = System.Linq.Enumerable.ToList<string>(System.Linq.Enumerable.Select<RevisionInfo, string>(System.Linq.Enumerable.Where<RevisionInfo>(e, revision => startTime <= revision.GetCreatedAt() && revision.GetCreatedAt() <= endTime), revision => revision.GetLocation()));
         return true;
     }
 
@@ -582,7 +582,7 @@ internal sealed class UploadSession
                 Logger.Debug(StringResolver.ResolveString(-1736890814), null);
                 return false;
             }
-            ArgumentGuard.RequireNotEmpty<CadFileSource>(context.hfj(), StringResolver.ResolveString(-1736890987), StringResolver.ResolveString(-1736890882));
+            ArgumentGuard.RequireNotEmpty<CadFileSource>(context.GetRecords(), StringResolver.ResolveString(-1736890987), StringResolver.ResolveString(-1736890882));
             // Resets the id map before the loop, so results from an earlier call never carry over
             // into this one.
             ids.nmv(new System.Collections.Generic.Dictionary<string, System.Nullable<EntityId>>());
@@ -590,7 +590,7 @@ internal sealed class UploadSession
             Logger.Debug(StringResolver.ResolveString(-1736891128), null);
             // Each source is fetched separately. The first result becomes the base, and every
             // later one is merged into it through SyncUploadData.
-            foreach (CadFileSource source in context.hfj())
+            foreach (CadFileSource source in context.GetRecords())
             {
                 string fileId = IdGenerator.nqt(source != null ? source.Name : null);
                 Calbedex.Plugins.Core.RPC.CAD_BoxUploadData data;
