@@ -592,7 +592,7 @@ internal sealed class UploadSession
             // later one is merged into it through SyncUploadData.
             foreach (CadFileSource source in context.GetRecords())
             {
-                string fileId = IdGenerator.nqt(source != null ? source.Name : null);
+                string fileId = IdGenerator.GetBaseName(source != null ? source.Name : null);
                 Calbedex.Plugins.Core.RPC.CAD_BoxUploadData data;
                 // y is read once before the loop, so every source is fetched the same way. With
                 // full access the server supplies columns, properties and existing files.
@@ -605,11 +605,11 @@ internal sealed class UploadSession
                         // The counts array is passed to the helper and not read afterwards.
                         int[] counts = new int[1];
                         BoxUploadHelper helper = new BoxUploadHelper();
-                        data = helper.nyy(connection, counts, GetExtraFields(), fileId, new System.Nullable<int>(ids.tkc), ids.tka);
+                        data = helper.UploadBox(connection, counts, GetExtraFields(), fileId, new System.Nullable<int>(ids.tkc), ids.tka);
                     }
                     else
                     {
-                        data = connection.gah(GetExtraFields(), fileId, new System.Nullable<int>(ids.tkc), ids.tka);
+                        data = connection.GetUploadData(GetExtraFields(), fileId, new System.Nullable<int>(ids.tkc), ids.tka);
                     }
                 }
                 else
@@ -621,11 +621,11 @@ internal sealed class UploadSession
                     if (selectionLocked)
                     {
                         BoxUploadHelper helper = new BoxUploadHelper();
-                        data.ExistingFiles = helper.nyz(connection, GetExtraFields(), fileId, new System.Nullable<int>(ids.tkc), ids.tka);
+                        data.ExistingFiles = helper.GetBoxFiles(connection, GetExtraFields(), fileId, new System.Nullable<int>(ids.tkc), ids.tka);
                     }
                     else
                     {
-                        data.ExistingFiles = connection.gag(GetExtraFields(), fileId, new System.Nullable<int>(ids.tkc), ids.tka);
+                        data.ExistingFiles = connection.GetFiles(GetExtraFields(), fileId, new System.Nullable<int>(ids.tkc), ids.tka);
                     }
                 }
                 // SingleOrDefault throws if a source has more than one model file. That is caught
