@@ -115,7 +115,7 @@ internal sealed class PluginSession
 	{
 		if (IsInitialized())
 		{
-			return GetInstance().GetProject().cjw();
+			return GetInstance().GetProject().GetKey();
 		}
 
 		return string.Empty;
@@ -126,7 +126,7 @@ internal sealed class PluginSession
 		if (IsInitialized())
 		{
 			GetInstance().UninitializePlugin();
-			PluginSettings.ejz();
+			PluginSettings.Reset();
 		}
 	}
 
@@ -134,12 +134,12 @@ internal sealed class PluginSession
 	/// <returns>True if initialized.</returns>
 	private bool EstablishClientSessionAndUserSession()
 	{
-		// Login info comes first: every later step keys off GetProject().cjw(), so a missing id
+		// Login info comes first: every later step keys off GetProject().GetKey(), so a missing id
 		// ends the setup before any service or context is built.
 		SetLoginInfo(MessageBoxService.GetSession().OpenFile(StringResolver.ResolveString(-1736866088), Process.GetCurrentProcess().MainWindowHandle));
 
 		// If failed to Init client, abort
-		if (GetProject() == null || string.IsNullOrEmpty(GetProject().cjw()))
+		if (GetProject() == null || string.IsNullOrEmpty(GetProject().GetKey()))
 		{
 			return false;
 		}
@@ -148,20 +148,20 @@ internal sealed class PluginSession
 		// UninitializePlugin removes the same handler.
 		MessageBoxService.GetSession().AddStatusListener(new EventHandler<bool>(DeleteViewsFromDeletedProjects));
 
-		ExportContext dataService = new ExportContext(SessionMapper.hxd(GetProject()));
+		ExportContext dataService = new ExportContext(SessionMapper.ParseEnvironment(GetProject()));
 		SetDataService(dataService);
 
 		ia context = new ia(this);
 		SetContext(context);
 
-		SetUser(context.duh());
+		SetUser(context.GetCurrentUser());
 
 		// Handlers attached before setup finishes see both events; RaiseDataReady reads the data
 		// path, so the data service must be set first.
 		RaiseInitialized();
 		RaiseDataReady();
-		bav.nrt();
-		Dispatcher2.gbm();
+		bav.Register();
+		Dispatcher2.Initialize();
 		MessageBoxService.Initialize(this);
 
 		Logger.Info(StringResolver.ResolveString(-1736839132), null);
@@ -210,7 +210,7 @@ internal sealed class PluginSession
 		if (!HasSelection())
 		{
 			Logger.Trace(StringResolver.ResolveString(-1736835377), null);
-			ahx.jtv(sessionManager);
+			ahx.Start(sessionManager);
 			Logger.Trace(StringResolver.ResolveString(-1736835569), null);
 		}
 
@@ -226,7 +226,7 @@ internal sealed class PluginSession
 		if (IsProjectSelected())
 		{
 			Logger.Info(string.Format(StringResolver.ResolveString(-1736835696), GetSelection()?.thg, GetSelection()?.tnm), null);
-			GetContext().duf(GetProject().cjw(), GetSelection(), GetDataService().tjg.kbu());
+			GetContext().SetRequestInfo(GetProject().GetKey(), GetSelection(), GetDataService().tjg.GetSuffix());
 			ApplyEnvironmentSettings();
 
 			if (GetSelection() != null)
@@ -242,10 +242,10 @@ internal sealed class PluginSession
 			ProjectRef selection = GetSelection();
 			if (selection != null && selection.thf.HasValue)
 			{
-				GetContext().dud(GetSelection().thf.Value);
+				GetContext().InitializeProgram(GetSelection().thf.Value);
 			}
 
-			dz.cta(GetProject().cjw(), GetContext().dtu(), false);
+			dz.ExecuteWithLogging(GetProject().GetKey(), GetContext().GetActiveProgram(), false);
 			ApplyEnvironmentSettings();
 
 			if (GetSelection() != null)
@@ -332,7 +332,7 @@ internal sealed class PluginSession
 	{
 		if (IsInitialized())
 		{
-			return _instance.Value.GetContext().duj();
+			return _instance.Value.GetContext().GetCurrentSessionRecord();
 		}
 
 		return null;
@@ -347,7 +347,7 @@ internal sealed class PluginSession
 	{
 		if (IsLoggedIn())
 		{
-			List<AuthenticationMethodReferenceEnum> authenticationMethodReferenceEnums = GetInstance().GetContext().dui();
+			List<AuthenticationMethodReferenceEnum> authenticationMethodReferenceEnums = GetInstance().GetContext().GetAuthMethods();
 
 			return authenticationMethodReferenceEnums != null && authenticationMethodReferenceEnums.Contains(AuthenticationMethodReferenceEnum.MFA);
 		}
@@ -419,7 +419,7 @@ internal sealed class PluginSession
 		string dataPath = GetDataPath();
 		try
 		{
-			StatusChangedArgs args = StatusChangedArgs.igd(GetDataService(), dataPath);
+			StatusChangedArgs args = StatusChangedArgs.Create(GetDataService(), dataPath);
 			_dataReady?.Invoke(null, args);
 		}
 		catch (Exception ex)
@@ -430,12 +430,12 @@ internal sealed class PluginSession
 
 	public string GetDataPath()
 	{
-		return GetDataService().lby();
+		return GetDataService().GetAddress();
 	}
 
 	public string GetDataKey()
 	{
-		return GetDataService().lbx();
+		return GetDataService().GetTitle();
 	}
 
 	public static string GetDataVersion()
@@ -445,7 +445,7 @@ internal sealed class PluginSession
 			return null;
 		}
 
-		return GetInstance().GetDataService().lca();
+		return GetInstance().GetDataService().GetCode();
 	}
 
 	public static bool IsDataReadOnly()
@@ -529,7 +529,7 @@ internal sealed class PluginSession
 
 	public static KeyValueStringString GetKeyValueSettings()
 	{
-		return dz.ctc(Localizer.fqc);
+		return dz.ToKeyValue(Localizer.fqc);
 	}
 
 	public static PluginEnvironment GetEnvironment()
@@ -539,7 +539,7 @@ internal sealed class PluginSession
 			return PluginEnvironment.None;
 		}
 
-		return GetInstance()?.GetDataService()?.lbn() ?? default(PluginEnvironment);
+		return GetInstance()?.GetDataService()?.GetEnvironment() ?? default(PluginEnvironment);
 	}
 
 	public static string GetMatomoUrl()
@@ -591,7 +591,7 @@ internal sealed class PluginSession
 
 	/// <summary>
 	/// Only a selection where iem() holds and iel() does not can get CAD access, and then only as
-	/// the context's dtx().jxc() reports; every other case is false.
+	/// the context's GetRequestContext().jxc() reports; every other case is false.
 	/// </summary>
 	private static bool HasCadAccess(ProjectRef selection, ia context)
 	{
@@ -602,7 +602,7 @@ internal sealed class PluginSession
 
 		if (selection.iem())
 		{
-			return context.dtx().jxc();
+			return context.GetRequestContext().jxc();
 		}
 
 		return false;
@@ -802,7 +802,7 @@ internal sealed class PluginSession
 		Logger.Debug(string.Format(StringResolver.ResolveString(-1736836583), item.Name, item.tnm), null);
 		SetSelection(item);
 
-		UserSession2 userSession = GetContext().duj();
+		UserSession2 userSession = GetContext().GetCurrentSessionRecord();
 		// A failure to store the chosen site on the user session is logged and the selection
 		// change still goes ahead.
 		if (userSession != null && item.iel())
@@ -819,7 +819,7 @@ internal sealed class PluginSession
 
 		if (GetSelection().iem())
 		{
-			GetContext().duf(GetProject().cjw(), GetSelection(), GetDataService().tjg.kbu());
+			GetContext().SetRequestInfo(GetProject().GetKey(), GetSelection(), GetDataService().tjg.GetSuffix());
 			item.iej(HasCadAccess(item, GetContext()));
 			ApplyEnvironmentSettings();
 		}
@@ -829,7 +829,7 @@ internal sealed class PluginSession
 			// site sync; the change event is still raised.
 			if (GetSelection().thf.HasValue)
 			{
-				GetContext().dud(GetSelection().thf.Value);
+				GetContext().InitializeProgram(GetSelection().thf.Value);
 				item.iej(HasCadAccess(item, GetContext()));
 				ApplyEnvironmentSettings();
 				SyncSite();
@@ -849,7 +849,7 @@ internal sealed class PluginSession
 
 		if (GetSelection().iel())
 		{
-			dz.cta(GetProject().cjw(), GetContext()?.dtu(), false);
+			dz.ExecuteWithLogging(GetProject().GetKey(), GetContext()?.GetActiveProgram(), false);
 		}
 
 		_projectChanged?.Invoke(null, args);
@@ -863,14 +863,14 @@ internal sealed class PluginSession
 	{
 		if (GetSelection().iem() && (GetEnvironment() == PluginEnvironment.Prod || GetEnvironment() == PluginEnvironment.Stage))
 		{
-			GetDataService().lbo(1);
+			GetDataService().SetMode(1);
 		}
 		else
 		{
-			GetDataService().lbo(0);
+			GetDataService().SetMode(0);
 		}
 
-		GetContext().dug(this);
+		GetContext().PrepareRequest(this);
 	}
 
 	public void RefreshSelectionRights()
@@ -878,7 +878,7 @@ internal sealed class PluginSession
 		EntityId? siteId = GetSelectionSiteId();
 		if (siteId.HasValue)
 		{
-			PluginProjectSetting setting = GetContext().dtu().gan(siteId.Value);
+			PluginProjectSetting setting = GetContext().GetActiveProgram().gan(siteId.Value);
 			GetSelection().ien(setting.CADRights, setting.IsBlocked);
 			return;
 		}
@@ -889,22 +889,22 @@ internal sealed class PluginSession
 	public List<bif> GetAvailableProjects()
 	{
 		List<bif> projects = new List<bif>();
-		string userId = GetProject().cjw();
+		string userId = GetProject().GetKey();
 
 		// Each export option gets its own repository, and a failing one is logged and skipped, so
 		// the result can be partial or empty but is never null.
-		foreach (ExportOptions options in GetDataService().lbd())
+		foreach (ExportOptions options in GetDataService().GetLayouts())
 		{
 			try
 			{
 				IProjectRepository repository;
 				if (IsSelectionLocked())
 				{
-					repository = new kb(userId, options.kbk(), null);
+					repository = new kb(userId, options.GetLanguage(), null);
 				}
 				else
 				{
-					repository = new yb(userId, ExportConfig2.hhl(), options.tis, null);
+					repository = new yb(userId, ExportConfig2.GetProgramType(), options.tis, null);
 				}
 
 				List<bif> found = repository.GetProjects();
@@ -944,7 +944,7 @@ internal sealed class PluginSession
 			return FindLastSetting();
 		}
 
-		PluginUserData userData = GetContext().dtu().gam(GetUser()?.Guid);
+		PluginUserData userData = GetContext().GetActiveProgram().GetUserData(GetUser()?.Guid);
 		DateTime? lastProjectOpen = userData?.LastLogProjectOpen;
 		// Both flags must hold; the non-short-circuit & evaluates both sides, but both already
 		// test LastLogProjectOpen.
@@ -1000,7 +1000,7 @@ internal sealed class PluginSession
 
 		try
 		{
-			GetContext().dtu()?.gau();
+			GetContext().GetActiveProgram()?.CheckConnection();
 		}
 		catch (CadProgramConnectionBase.RpcAuthError ex)
 		{
@@ -1019,12 +1019,12 @@ internal sealed class PluginSession
 	private PluginProjectSetting GetLastProjectSetting()
 	{
 		Logger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.ResolveString(-1736841255), null);
-		CadProgramConnectionBase connection = GetContext().dtu();
+		CadProgramConnectionBase connection = GetContext().GetActiveProgram();
 		Logger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.ResolveString(-1736841410), null);
 
 		try
 		{
-			PluginProjectSetting setting = connection.gak(GetUser()?.Guid);
+			PluginProjectSetting setting = connection.GetProjectSetting(GetUser()?.Guid);
 			Logger.Debug(MethodBase.GetCurrentMethod()?.Name + StringResolver.ResolveString(-1736841441) + setting?.ProjectName, null);
 			return setting;
 		}
@@ -1040,7 +1040,7 @@ internal sealed class PluginSession
 	{
 		try
 		{
-			return GetContext().dtx().jwv(GetProject().cjw());
+			return GetContext().GetRequestContext().GetLastProduct(GetProject().GetKey());
 		}
 		catch (Exception ex)
 		{

@@ -478,10 +478,10 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
     {
         if (PluginSession.IsSiteSelected())
         {
-            return new ajp(PluginSession.GetOrCreateContext().dtu());
+            return new ajp(PluginSession.GetOrCreateContext().GetActiveProgram());
         }
 
-        return new gt(PluginSession.GetOrCreateContext().dtx());
+        return new gt(PluginSession.GetOrCreateContext().GetRequestContext());
     }
 
     private UploadResult ConfirmPendingFiles()
