@@ -181,7 +181,7 @@ internal sealed class MessageBoxService
 
     private static void Dispatch(Action action)
     {
-        Dispatcher2.gbp(action, null);
+        Dispatcher2.Run(action, null);
     }
     #endregion
 

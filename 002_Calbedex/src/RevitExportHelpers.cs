@@ -475,13 +475,13 @@ internal sealed partial class RevitExportHelpers
                 // Quota check: used (fix) plus this file must not exceed the limit (fiv). The
                 // overage is passed as a fraction rounded up to whole percent. For example, used
                 // 80, file 30 and limit 100 give ceil(110·100/100 − 100)/100 = 0.10.
-                if (fileSize + request.ffh().fix() > request.ffh().fiv())
+                if (fileSize + request.GetSyncOptions().fix() > request.GetSyncOptions().fiv())
                 {
                     return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hqr(new Messages.ErrorCode[]
                     {
-                        Messages.hqj(Math.Ceiling((double)(fileSize + request.ffh().fix()) * 100.0 / (double)request.ffh().fiv() - 100.0) / 100.0),
-                        Messages.hqk(request.ffh().fiv()),
-                        Messages.hql(request.ffh().fix()),
+                        Messages.hqj(Math.Ceiling((double)(fileSize + request.GetSyncOptions().fix()) * 100.0 / (double)request.GetSyncOptions().fiv() - 100.0) / 100.0),
+                        Messages.hqk(request.GetSyncOptions().fiv()),
+                        Messages.hql(request.GetSyncOptions().fix()),
                         Messages.hqm(fileSize)
                     }), false, string.Empty);
                 }
@@ -697,7 +697,7 @@ internal sealed partial class RevitExportHelpers
             {
                 list.Add(item);
                 FileExportItem fileItem;
-                if (request.ffb())
+                if (request.GetIncludeHidden())
                 {
                     context.gyz = RevitExportHelpers.GenerateUniqueFileName(view, context.tgn, StringResolver.ResolveString(-1736848579));
                     WriteSheetPdf(System.IO.Path.Combine(context.tgn, context.gyz), viewSheet, item, entities, layers, request);
@@ -779,7 +779,7 @@ internal sealed partial class RevitExportHelpers
             if (viewSheet != null)
             {
                 string uid = RevitExportHelpers.JoinNames(drawingItem.FileName, drawingItem.SheetNumber, request.ffq().NameFormatIndex);
-                result = RevitExportHelpers.BuildSheetEntry(this.GetDocument(), context.tgn, viewSheet, drawingItem.GetSortOrder(), uid, out level, request.ffh().fjl());
+                result = RevitExportHelpers.BuildSheetEntry(this.GetDocument(), context.tgn, viewSheet, drawingItem.GetSortOrder(), uid, out level, request.GetSyncOptions().fjl());
             }
             else
             {

@@ -149,7 +149,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
                 {
                     // Only the first failure message from which a file name can be taken is used;
                     // the rest are skipped.
-                    if (wd.has(failure.ErrorMessage, out fileName))
+                    if (wd.TryExtractMatch(failure.ErrorMessage, out fileName))
                     {
                         break;
                     }
@@ -190,8 +190,8 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         context.gyz = string.Empty;
         context.dje_q267MFDT6GUHF62QG6YWS4J2PKA_dortatix = string.Empty;
         context.gza = null;
-        context.gzi(true);
-        context.gzg(false);
+        context.SetHidden(true);
+        context.SetFlagged(false);
         batch.ojr.Add(context);
         // This returns false on every path, after the context has been added to the batch.
         return false;
@@ -224,9 +224,9 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
             return false;
         }
 
-        // Strict validation applies only when ffz holds and ffj does not. Both validators get the
+        // Strict validation applies only when GetHasChanges holds and GetHasModelFile does not. Both validators get the
         // same flag.
-        bool strict = request.ffz() && !request.ffj();
+        bool strict = request.GetHasChanges() && !request.GetHasModelFile();
         if (!ValidateItems(batch.ojr, new aqi(strict)))
         {
             Logger.Fatal(StringResolver.ResolveString(-1736886987));
@@ -237,7 +237,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         // contexts without them; the second validator can check them. Moving this call changes
         // what each pass sees.
         ApplyProgramInfo();
-        if (!ValidateItems(batch.ojr, new bbx(strict, request.ffb())))
+        if (!ValidateItems(batch.ojr, new bbx(strict, request.GetIncludeHidden())))
         {
             Logger.Fatal(StringResolver.ResolveString(-1736886919));
             return false;
@@ -257,7 +257,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
     private UploadResult ValidateBeforeUpload(ExportRequest request)
     {
         // Without view options the limit check below cannot run, so the upload fails early.
-        if (request.ffh() == null)
+        if (request.GetSyncOptions() == null)
         {
             Logger.Error(StringResolver.ResolveString(-1736887059) + Environment.NewLine + StringResolver.ResolveString(-1736887046));
             return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hne);
@@ -268,9 +268,9 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
             return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, limitError);
         }
 
-        // When ffb is false, server validation and upload-log creation are skipped. Null means "no
+        // When GetIncludeHidden is false, server validation and upload-log creation are skipped. Null means "no
         // error, continue".
-        if (!request.ffb())
+        if (!request.GetIncludeHidden())
         {
             return null;
         }
@@ -323,16 +323,16 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
 
         // A log is created only when the text box is shown and no log id is set yet, so repeated
         // checks on the same request reuse one log.
-        if (request.tgf.ShowUploadLogTextBox && request.ffv() == null)
+        if (request.tgf.ShowUploadLogTextBox && request.GetProjectRevision() == null)
         {
-            Tuple<EntityId?, string> uploadLog = CreateUploadLog(request, request.fft());
+            Tuple<EntityId?, string> uploadLog = CreateUploadLog(request, request.GetSourceName());
             // A non-null error text in Item2 signals failure; the id is stored only on success.
             if (uploadLog.Item2 != null)
             {
                 return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, new Messages.ExportMessageArgs(uploadLog.Item2, Array.Empty<object>()));
             }
 
-            request.ffw(uploadLog.Item1);
+            request.SetProjectRevision(uploadLog.Item1);
         }
 
         return null;
@@ -364,15 +364,15 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
     {
         // The batch is reset first. An empty processing message then clears the shown status, and
         // OnFinished is queued through Dispatcher2 rather than called directly.
-        batch.ojt();
+        batch.Reset();
         RaiseProcessing(string.Empty);
-        Dispatcher2.gbp(InvokeFinished);
+        Dispatcher2.Run(InvokeFinished);
     }
 
     private static void WriteMetadata(Context context, ExportRequest request, BoxCADFile cadFile)
     {
         // Only properties accepted by the filter are written to the metadata.
-        IEnumerable<BoxCADProperty> activeProperties = cadFile.Properties.Where((BoxCADProperty property) => boh.qgb(property));
+        IEnumerable<BoxCADProperty> activeProperties = cadFile.Properties.Where((BoxCADProperty property) => boh.HasDefinitionId(property));
 
         BoxUploadMetaData metadata = new BoxUploadMetaData
         {
@@ -387,15 +387,15 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
             }).ToList(),
             StatusCodeID = cadFile.SelectedStatusID,
             DbePdfFilePath = context.gyz,
-            UploadLogID = request.ffv(),
-            SelectedPackageID = request.ffx()
+            UploadLogID = request.GetProjectRevision(),
+            SelectedPackageID = request.GetPreviousRevision()
         };
         // The metadata file is saved into the context folder under a fixed name, then registered
         // as an export item so it travels with the model files.
         string metadataFileName = StringResolver.ResolveString(-1736847367);
         string metadataPath = Path.Combine(context.tgn, metadataFileName);
         MetadataXmlWriter writer = new MetadataXmlWriter();
-        XElement element = writer.kvb(metadata, metadataFileName);
+        XElement element = writer.ToElement(metadata, metadataFileName);
         XDocument document = new XDocument();
         document.Add(element);
         document.Save(metadataPath);
@@ -415,7 +415,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
 
     protected void RaiseProcessing(string message)
     {
-        UploadResult processing = UploadResult.mcw(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.PROCESSING);
+        UploadResult processing = UploadResult.FromStatus(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.PROCESSING);
         processing.mcr = message;
         statusChanged?.Invoke(this, new UploadEventArgs(processing));
     }
@@ -441,16 +441,16 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
 
     private static bool ExceedsLimit(ExportRequest request, out Messages.ExportMessageArgs error)
     {
-        ViewOptions options = request.ffh();
+        ViewOptions options = request.GetSyncOptions();
         // Item keys come from GetNativeFileGuid() when the selection is locked, otherwise from tln. They must
-        // match the keys used by pzm() for the count to be right.
+        // match the keys used by GetExistingSheets() for the count to be right.
         List<string> keys = ((!PluginSession.IsSelectionLocked()) ? request.tgh.tnx.Select((DrawingUploadItem item) => item.tln).ToList() : request.tgh.tnx.Select((DrawingUploadItem item) => item.GetNativeFileGuid()).ToList());
-        int missingCount = keys.Count((string key) => !request.tgh.pzm().ContainsKey(key));
-        int existingCount = request.tgh.pzm().Count;
+        int missingCount = keys.Count((string key) => !request.tgh.GetExistingSheets().ContainsKey(key));
+        int existingCount = request.tgh.GetExistingSheets().Count;
         error = new Messages.ExportMessageArgs(string.Empty, Array.Empty<object>());
         // A rank of zero or less means no limit. Otherwise the new items plus the slot value must
         // not exceed the rank. Example: rank 10, slot 7, 4 new items gives 10 < 11, so the limit
-        // is exceeded. Items already present in pzm() do not count.
+        // is exceeded. Items already present in GetExistingSheets() do not count.
         if (options.GetRank() > 0 && options.GetRank() < missingCount + options.GetSlot())
         {
             error = Messages.hpz(options.GetRank(), options.GetSlot(), existingCount, missingCount);
@@ -462,7 +462,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
 
     private ExportServiceBase CreateExportService(ExportRequest request)
     {
-        IProjectRepository repository = PluginSession.GetOrCreateContext().dts();
+        IProjectRepository repository = PluginSession.GetOrCreateContext().GetProjectService();
         // A locked selection exports through a plan exporter; otherwise the plain upload exporter
         // is used.
         if (PluginSession.IsSelectionLocked())
@@ -501,7 +501,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
             foreach (KeyValuePair<string, string> pending in batch.ojq)
             {
                 RaiseProgress(ExportRecord2.Create(Messages.hok, pending.Key, StringResolver.ResolveString(-1736887623)));
-                RaiseStatus(new UploadEventArgs(UploadResult.mct(false), pending.Key));
+                RaiseStatus(new UploadEventArgs(UploadResult.Succeeded(false), pending.Key));
             }
 
             return null;
@@ -525,7 +525,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
     private Tuple<EntityId?, string> CreateUploadLog(ExportRequest request, string logText)
     {
         try {
-            EntityId? uploadLogId = CreateUploadClient(request).gac(logText);
+            EntityId? uploadLogId = CreateUploadClient(request).GetProject(logText);
             return new Tuple<EntityId?, string>(uploadLogId, null);
         }
         catch (Exception exception) {
