@@ -159,7 +159,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
                 // still makes the whole check fail below.
                 if (!string.IsNullOrEmpty(fileName))
                 {
-                    UploadResult failed = UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.hqq(Messages.hoa, Messages.hnf));
+                    UploadResult failed = UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.FAILED, Messages.Combine(Messages.hoa, Messages.hnf));
                     RaiseStatus(new UploadEventArgs(failed, fileName));
                 }
             }
@@ -353,7 +353,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         }
         catch (Exception exception) {
             Logger.Error(string.Format(StringResolver.ResolveString(-1736887408), exception.GetType()), exception);
-            return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.CONNECTION_ERROR, Messages.hqq(Messages.hob, Messages.hnf));
+            return UploadResult.CreateWithFlag(Calbedex.Plugins.Core.Upload.RPC.Models.ExportStatus.CONNECTION_ERROR, Messages.Combine(Messages.hob, Messages.hnf));
         }
         finally {
             Finish();
@@ -453,7 +453,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
         // is exceeded. Items already present in GetExistingSheets() do not count.
         if (options.GetRank() > 0 && options.GetRank() < missingCount + options.GetSlot())
         {
-            error = Messages.hpz(options.GetRank(), options.GetSlot(), existingCount, missingCount);
+            error = Messages.BatchLimitExceeded(options.GetRank(), options.GetSlot(), existingCount, missingCount);
             return true;
         }
 
@@ -492,7 +492,7 @@ internal abstract class UploadProcessorBase<T0> where T0 : ExportRequest
             return null;
         }
 
-        btk? choice = MessageBoxService.PromptChoice(StringResolver.ResolveString(-1736862349), Messages.hnz.Render(), Messages.hqb(string.Join(StringResolver.ResolveString(-1736887642), batch.ojq.Values)).Render());
+        btk? choice = MessageBoxService.PromptChoice(StringResolver.ResolveString(-1736862349), Messages.hnz.Render(), Messages.FilesAlreadyExist(string.Join(StringResolver.ResolveString(-1736887642), batch.ojq.Values)).Render());
         // The default choice lets the upload continue: pending files get a non-failed status and
         // null is returned. Any other choice marks each pending file failed and fails the whole
         // upload.
