@@ -29,8 +29,8 @@ namespace c
         public dje_qLCKPWF7RWW82GPTP8X36KD65N6HVUPHBM2GF95DJRNVXW4YG57DZQWHW6S4JVF2LF9ZSTGGR6C4TA_dortatix()
         {
             InitializeComponent();
-            pfk(new ViewModel());
-            pfj().PropertyChanged += delegate(object sender, PropertyChangedEventArgs e)
+            SetViewModel(new ViewModel());
+            GetViewModel().PropertyChanged += delegate(object sender, PropertyChangedEventArgs e)
             {
                 if (e.PropertyName == arv.kwh(1375103332) || e.PropertyName == arv.kwh(1375103265) || e.PropertyName == arv.kwh(1375103324))
                 {
@@ -39,38 +39,38 @@ namespace c
             };
         }
 
-        public dje_qKLF3XCYJNZHZZEJLXNTHLEFG3HS7YPMCABFC8E2KWQBETQ2KSM4DJP779A2MGP33WGFJ6YDMFKAA2CRFW4WJ98E95FNJTFSRQV57JTQ_dortatix pfi()
+        public dje_qKLF3XCYJNZHZZEJLXNTHLEFG3HS7YPMCABFC8E2KWQBETQ2KSM4DJP779A2MGP33WGFJ6YDMFKAA2CRFW4WJ98E95FNJTFSRQV57JTQ_dortatix GetOptions()
         {
-            return pfj().pft;
+            return GetViewModel().pft;
         }
 
         public dje_qKLF3XCYJNZHZZEJLXNTHLEFG3HS7YPMCABFC8E2KWQBETQ2KSM4DJP779A2MGP33WGFJ6YDMFKAA2CRFW4WJ98E95FNJTFSRQV57JTQ_dortatix Options
         {
             set
             {
-                pfj().pft = value;
+                GetViewModel().pft = value;
             }
         }
 
         public string Title => arv.kwh(1375103407);
 
-        public ViewModel pfj()
+        public ViewModel GetViewModel()
         {
             return (ViewModel)base.DataContext;
         }
 
-        public void pfk(ViewModel model)
+        public void SetViewModel(ViewModel model)
         {
             base.DataContext = model;
         }
 
-        public bool NextEnabled => pfj().NextEnabled;
+        public bool NextEnabled => GetViewModel().NextEnabled;
 
-        public bool SkipPage => pfi().oyz;
+        public bool SkipPage => GetOptions().oyz;
 
         public void __na08f3c5648eb3b6c8460b3b0()
         {
-            ThreadPool.QueueUserWorkItem(pfj().pgl, Dispatcher);
+            ThreadPool.QueueUserWorkItem(GetViewModel().LoadInBackground, Dispatcher);
         }
 
         public event ApplyRequestedHandler dje_qQJDZBJS8C377VFKL29Y75CSFAX_dortatix
@@ -135,27 +135,27 @@ namespace c
             {
                 return;
             }
-            pfi().ozd = pfj().ViewsChecked;
-            pfi().ozb = pfj().BasicsChecked;
-            pfi().oze = pfj().SheetsChecked;
-            pfi().ozf = null;
-            pfi().ozv.Clear();
-            pfi().ozu.Clear();
-            if (pfj().SelectedRoomPhaseIndex != 0)
+            GetOptions().ozd = GetViewModel().ViewsChecked;
+            GetOptions().ozb = GetViewModel().BasicsChecked;
+            GetOptions().oze = GetViewModel().SheetsChecked;
+            GetOptions().ozf = null;
+            GetOptions().ozv.Clear();
+            GetOptions().ozu.Clear();
+            if (GetViewModel().SelectedRoomPhaseIndex != 0)
             {
-                pfi().ozg = ((pfj().RoomPhases != null && pfj().RoomPhases.Count > 2 && pfj().SelectedRoomPhaseIndex > 1) ? pfj().RoomPhases[pfj().SelectedRoomPhaseIndex] : null);
-                pfi().ozh = (pfj().DesignOptionsEnabled == Visibility.Visible && pfj().SelectedDesignOptionIndex > 0) ? pfj().DesignOptions[pfj().SelectedDesignOptionIndex] : null;
+                GetOptions().ozg = ((GetViewModel().RoomPhases != null && GetViewModel().RoomPhases.Count > 2 && GetViewModel().SelectedRoomPhaseIndex > 1) ? GetViewModel().RoomPhases[GetViewModel().SelectedRoomPhaseIndex] : null);
+                GetOptions().ozh = (GetViewModel().DesignOptionsEnabled == Visibility.Visible && GetViewModel().SelectedDesignOptionIndex > 0) ? GetViewModel().DesignOptions[GetViewModel().SelectedDesignOptionIndex] : null;
             }
             else
             {
-                pfi().ozc = false;
+                GetOptions().ozc = false;
             }
-            if (pfj().SheetsChecked && pfj().SheetsSetsChecked)
+            if (GetViewModel().SheetsChecked && GetViewModel().SheetsSetsChecked)
             {
-                pfi().ozf = new List<string>();
+                GetOptions().ozf = new List<string>();
                 foreach (object selectedItem in sheetSetsList.SelectedItems)
                 {
-                    pfi().ozf.Add(selectedItem.ToString());
+                    GetOptions().ozf.Add(selectedItem.ToString());
                 }
             }
             optionsCommitted();
@@ -184,21 +184,21 @@ namespace c
                     sheetSetsList = (ListBox)target;
                     sheetSetsList.SelectionChanged += delegate(object sender, SelectionChangedEventArgs e)
                     {
-                        pfj().DeleteEnabled = ((ListBox)e.Source).SelectedItems.Count > 0;
+                        GetViewModel().DeleteEnabled = ((ListBox)e.Source).SelectedItems.Count > 0;
                     };
                     break;
                 case 2:
                     ((Button)target).Click += delegate
                     {
-                        ViewSheetSet[] array = lq.ecg(pfi().paq()).ToArray();
+                        ViewSheetSet[] array = lq.ecg(GetOptions().paq()).ToArray();
                         foreach (ViewSheetSet viewSheetSet in array)
                         {
                             if (sheetSetsList.SelectedItems.Contains(viewSheetSet.Name))
                             {
-                                pfi().paq().Delete(viewSheetSet.Id);
+                                GetOptions().paq().Delete(viewSheetSet.Id);
                             }
                         }
-                        pfj().RefreshSheetSets();
+                        GetViewModel().RefreshSheetSets();
                     };
                     break;
                 default:
@@ -510,7 +510,7 @@ namespace c
                 AllSheetSets = lq.ecg(pft.paq()).Select((ViewSheetSet sheetSet) => sheetSet.Name).ToList();
             }
 
-            public void pgl(object state)
+            public void LoadInBackground(object state)
             {
                 SheetsEnabled = pft.oyl;
                 ViewsEnabled = pft.oyk;
