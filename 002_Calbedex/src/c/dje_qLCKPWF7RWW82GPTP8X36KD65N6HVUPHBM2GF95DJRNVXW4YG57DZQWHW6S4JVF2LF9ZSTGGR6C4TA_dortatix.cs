@@ -190,12 +190,12 @@ namespace c
                 case 2:
                     ((Button)target).Click += delegate
                     {
-                        ViewSheetSet[] array = lq.ecg(GetOptions().paq()).ToArray();
+                        ViewSheetSet[] array = lq.GetViewSheetSets(GetOptions().GetDocument()).ToArray();
                         foreach (ViewSheetSet viewSheetSet in array)
                         {
                             if (sheetSetsList.SelectedItems.Contains(viewSheetSet.Name))
                             {
-                                GetOptions().paq().Delete(viewSheetSet.Id);
+                                GetOptions().GetDocument().Delete(viewSheetSet.Id);
                             }
                         }
                         GetViewModel().RefreshSheetSets();
@@ -507,7 +507,7 @@ namespace c
 
             internal void RefreshSheetSets()
             {
-                AllSheetSets = lq.ecg(pft.paq()).Select((ViewSheetSet sheetSet) => sheetSet.Name).ToList();
+                AllSheetSets = lq.GetViewSheetSets(pft.GetDocument()).Select((ViewSheetSet sheetSet) => sheetSet.Name).ToList();
             }
 
             public void LoadInBackground(object state)
@@ -515,10 +515,10 @@ namespace c
                 SheetsEnabled = pft.oyl;
                 ViewsEnabled = pft.oyk;
                 bool lockBasics = false;
-                apl exportClient = pft.par();
+                apl exportClient = pft.CreateUploadRequest();
                 try
                 {
-                    DrawingExportSettings settings = exportClient.egj(pft.oyq, pft.oys);
+                    DrawingExportSettings settings = exportClient.GetDrawingExportSettings(pft.oyq, pft.oys);
                     basicsUploadDate = ((settings.BuildingModel != null && settings.BuildingModel.MainUpload != null) ? new DateTime?(settings.BuildingModel.MainUpload.UploadedDate) : ((DateTime?)null));
                     if (basicsUploadDate.HasValue)
                     {
@@ -544,18 +544,18 @@ namespace c
                 ((Dispatcher)state).Invoke(new MethodInvoker(delegate
                 {
                     RefreshSheetSets();
-                    string a = pft.paq().ProjectInformation.UniqueId.ToString();
+                    string a = pft.GetDocument().ProjectInformation.UniqueId.ToString();
                     BasicsEnabled = (pft.oyj == a && basicsUploadDate.HasValue);
                     BasicsChecked = (BasicsChecked || !BasicsEnabled || lockBasics);
                     List<string> list = new List<string> { arv.kwh(1375103047), arv.kwh(1375103058) };
-                    foreach (Phase item in new FilteredElementCollector(pft.paq()).WherePasses(new ElementClassFilter(typeof(Phase))).OfType<Phase>())
+                    foreach (Phase item in new FilteredElementCollector(pft.GetDocument()).WherePasses(new ElementClassFilter(typeof(Phase))).OfType<Phase>())
                     {
                         list.Add(item.Name);
                     }
                     RoomPhases = list;
                     SelectedRoomPhaseIndex = 1;
                     List<string> list2 = new List<string> { arv.kwh(1375103047) };
-                    foreach (DesignOption item2 in new FilteredElementCollector(pft.paq()).WherePasses(new ElementClassFilter(typeof(DesignOption))).OfType<DesignOption>())
+                    foreach (DesignOption item2 in new FilteredElementCollector(pft.GetDocument()).WherePasses(new ElementClassFilter(typeof(DesignOption))).OfType<DesignOption>())
                     {
                         list2.Add(item2.Name);
                     }
