@@ -29,19 +29,19 @@ internal sealed class SheetExportItem2 : SessionInfo
         {
             tgk = settings
         };
-        sheetProperties.gdf(exportContext.tgw.doa());
-        sheetProperties.gdh(exportContext.tgw.Name);
-        sheetProperties.gdj(exportContext.tgw.dnp());
-        sheetProperties.gdl(exportContext.tgw.tei);
-        sheetProperties.gdn(exportContext.tgw.tej);
+        sheetProperties.SetSite(exportContext.tgw.doa());
+        sheetProperties.SetReference(exportContext.tgw.Name);
+        sheetProperties.SetTitle(exportContext.tgw.dnp());
+        sheetProperties.SetCode(exportContext.tgw.tei);
+        sheetProperties.SetNotes(exportContext.tgw.tej);
         sheetProperties.Discipline = exportContext.tgw.Discipline;
         sheetProperties.SubDiscipline = exportContext.tgw.SubDiscipline;
-        sheetProperties.gdp(exportContext.tgw.dnt());
-        sheetProperties.gdr(exportContext.tgw.tek);
-        sheetProperties.gdt(exportContext.tgw.tel);
-        sheetProperties.gdv(exportContext.tgw.tem);
-        sheetProperties.gdx(exportContext.tgw.dnv());
-        sheetProperties.gdz(exportContext.tgw.dod());
+        sheetProperties.SetIsFiltered(exportContext.tgw.dnt());
+        sheetProperties.SetFromDate(exportContext.tgw.tek);
+        sheetProperties.SetToDate(exportContext.tgw.tel);
+        sheetProperties.SetModifiedDate(exportContext.tgw.tem);
+        sheetProperties.SetMinArea(exportContext.tgw.dnv());
+        sheetProperties.SetMaxArea(exportContext.tgw.dod());
         this.properties = sheetProperties;
     }
 
