@@ -316,7 +316,7 @@ public sealed partial class GeometryExporter
                 catch (Exception)
                 {
                 }
-                this.AddGeometry(document, geometryElement, ElementIdConverter.ToLong(element.Id), () => this.ElementIndexes.crf(element, true), list, transform, element?.Category, material, flag, scope, list2, 0);
+                this.AddGeometry(document, geometryElement, ElementIdConverter.ToLong(element.Id), () => this.ElementIndexes.GetCategoryCode(element, true), list, transform, element?.Category, material, flag, scope, list2, 0);
               }
             }
           }
@@ -581,7 +581,7 @@ public sealed partial class GeometryExporter
     }
     if (num > 0)
     {
-      this.Reporter?.nsa(elementKey, solid, transform);
+      this.Reporter?.Record(elementKey, solid, transform);
     }
     return num;
   }
@@ -697,7 +697,7 @@ public sealed partial class GeometryExporter
         }
         else if (geometryObject is Mesh)
         {
-          this.Reporter?.nsb(elementKey);
+          this.Reporter?.Invalidate(elementKey);
           // As a last resort, a non-public property is read by reflection. Any failure leaves the
           // material null.
           if (material2 == null)
@@ -720,7 +720,7 @@ public sealed partial class GeometryExporter
         }
         else if (!(geometryObject is Curve))
         {
-          this.Reporter?.nsb(elementKey);
+          this.Reporter?.Invalidate(elementKey);
         }
       }
     }
@@ -1154,13 +1154,13 @@ public sealed partial class GeometryExporter
         {
           destination = packagePart.GetStream();
         }
-        StreamCopier.gvr(source, destination);
+        StreamCopier.CopyStream(source, destination);
 
         for (int i = 0; i < streams.Length; i++)
         {
           streams[i].Seek(0L, SeekOrigin.Begin);
           PackagePart packagePart2 = zipPackage.CreatePart(new Uri(StringResolver.ResolveString(-1736927964) + i.ToString(StringResolver.ResolveString(-1736927866)), UriKind.Relative), StringResolver.ResolveString(-1736927942), CompressionOption.Normal);
-          StreamCopier.gvr(streams[i], packagePart2?.GetStream());
+          StreamCopier.CopyStream(streams[i], packagePart2?.GetStream());
         }
       }
     }

@@ -119,7 +119,7 @@ public sealed partial class SheetExporter
                     XElement elementNode = new XElement(StringResolver.ResolveString(-1736893997));
                     elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736894165), GetCategoryId(element.Category)));
                     elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736894147), name));
-                    elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736894155), indexTable.crf(element, false)));
+                    elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736894155), indexTable.GetCategoryCode(element, false)));
                     elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736919473), ElementIdConverter.ToLong(element.Id)));
                     elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736919487), ElementIdConverter.ToLong(element.GetTypeId())));
                     elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736847900), element.UniqueId));
