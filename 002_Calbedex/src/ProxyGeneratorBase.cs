@@ -39,7 +39,7 @@ internal abstract class ProxyGeneratorBase
         StringBuilder result = new StringBuilder();
         result.Append(typeReferences);
         result.Append(code);
-        return new fx(GetContext().cmp(), result.ToString(), string.Empty);
+        return new fx(GetContext().GetPendingText(), result.ToString(), string.Empty);
     }
 
     protected ProxyGeneratorBase.ImportSet CollectImports()
@@ -49,10 +49,10 @@ internal abstract class ProxyGeneratorBase
         foreach (var knownType in CollectLabels())
         {
             // EntityId gets no import line.
-            if (knownType.kes() == typeof(EntityId)) continue;
+            if (knownType.GetDeclaredType() == typeof(EntityId)) continue;
             // For kel types the type passed to the mapper comes from evz.
-            Type type = knownType.kel ? ItemDescriber.evz(knownType.kes())
-                : knownType.kes();
+            Type type = knownType.kel ? ItemDescriber.GetElementType(knownType.GetDeclaredType())
+                : knownType.GetDeclaredType();
             var knownTypeReference = ApiTypeMapper.CreateConverter(type, FormatKind.Javascript);
             foreach (var reference in knownTypeReference.GetTags())
             {
@@ -90,12 +90,12 @@ internal abstract class ProxyGeneratorBase
             EnsureSupportedTypeName(type.Name);
             string nameSpace = ApiTypeMapper.GetNamespacePath(type);
             string arrayPrefix = StringResolver.ResolveString(-1736861782);
-            // Namespaces that fail the context check get a prefix built from cmm in front of them.
-            if (!GetContext().cmu(nameSpace))
+            // Namespaces that fail the context check get a prefix built from GetOpenTag in front of them.
+            if (!GetContext().HasLinkIn(nameSpace))
             {
-                arrayPrefix = arrayPrefix + StringResolver.ResolveString(-1736961049) + GetContext().cmm() + StringResolver.ResolveString(-1736854532);
+                arrayPrefix = arrayPrefix + StringResolver.ResolveString(-1736961049) + GetContext().GetOpenTag() + StringResolver.ResolveString(-1736854532);
             }
-            nameSpace = GetContext().cmt(nameSpace);
+            nameSpace = GetContext().ApplyLinks(nameSpace);
             arrayPrefix = arrayPrefix + nameSpace + StringResolver.ResolveString(-1736854532) + ApiTypeMapper.ToJsonPropertyName(typeReference, false) +
                 StringResolver.ResolveString(-1736861782);
             tsMembers.Add(string.Format(StringResolver.ResolveString(-1736961032), '{', typeReference, '}', arrayPrefix));
@@ -112,22 +112,22 @@ internal abstract class ProxyGeneratorBase
         var knownTypes = new Dictionary<string, LabelInfo>();
         foreach (var knownType in Entries)
         {
-            if (knownTypes.ContainsKey(knownType.jnw.kes().FullName)) continue;
+            if (knownTypes.ContainsKey(knownType.jnw.GetDeclaredType().FullName)) continue;
 
-            knownTypes.Add(knownType.jnw.kes().FullName, knownType.jnw);
+            knownTypes.Add(knownType.jnw.GetDeclaredType().FullName, knownType.jnw);
         }
         foreach (var node in Members)
         {
             foreach (var parameter in node.dir)
             {
-                if (knownTypes.ContainsKey(parameter.jnw.kes().FullName)) continue;
-                knownTypes.Add(parameter.jnw.kes().FullName, parameter.jnw);
+                if (knownTypes.ContainsKey(parameter.jnw.GetDeclaredType().FullName)) continue;
+                knownTypes.Add(parameter.jnw.GetDeclaredType().FullName, parameter.jnw);
             }
 
-            if (node.Settings.kes() != null
-                && !knownTypes.ContainsKey(node.Settings.kes().FullName))
+            if (node.Settings.GetDeclaredType() != null
+                && !knownTypes.ContainsKey(node.Settings.GetDeclaredType().FullName))
             {
-                knownTypes.Add(node.Settings.kes().FullName, node.Settings);
+                knownTypes.Add(node.Settings.GetDeclaredType().FullName, node.Settings);
             }
         }
         return knownTypes.Values.ToList();
