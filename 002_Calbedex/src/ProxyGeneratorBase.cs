@@ -50,7 +50,7 @@ internal abstract class ProxyGeneratorBase
         {
             // EntityId gets no import line.
             if (knownType.GetDeclaredType() == typeof(EntityId)) continue;
-            // For kel types the type passed to the mapper comes from evz.
+            // For kel types the type passed to the mapper comes from GetElementType.
             Type type = knownType.kel ? ItemDescriber.GetElementType(knownType.GetDeclaredType())
                 : knownType.GetDeclaredType();
             var knownTypeReference = ApiTypeMapper.CreateConverter(type, FormatKind.Javascript);
