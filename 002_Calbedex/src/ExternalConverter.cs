@@ -722,11 +722,11 @@ internal sealed partial class ExternalConverter : ProcessRunner
 			float width = MeasureText(text);
 			if (text.Alignment == PathText.ElementStyle.Center)
 			{
-				text.Origin = text.Origin + metrics.dmq(new Vector3((double)(-width / 2f), 0d, 0d)).tke;
+				text.Origin = text.Origin + metrics.TransformPoint(new Vector3((double)(-width / 2f), 0d, 0d)).tke;
 			}
 			else if (text.Alignment == PathText.ElementStyle.Right)
 			{
-				text.Origin = text.Origin + metrics.dmq(new Vector3((double)(-width), 0d, 0d)).tke;
+				text.Origin = text.Origin + metrics.TransformPoint(new Vector3((double)(-width), 0d, 0d)).tke;
 			}
 			if (string.IsNullOrEmpty(text.Text))
 			{

@@ -429,7 +429,7 @@ internal sealed partial class RevitExportHelpers
                             try
                             {
                                 BoundingBox2 otherBounds = ParseFootprint(record.mkg().ktj(), 0.0);
-                                if (rv.qba(otherBounds))
+                                if (rv.Overlaps(otherBounds))
                                 {
                                     insideCount++;
                                 }
@@ -526,12 +526,12 @@ internal sealed partial class RevitExportHelpers
             {
                 throw new Exception(StringResolver.ResolveString(-1736923605) + footprint);
             }
-            Vector3 center = Vector3.npd(element.Attribute(StringResolver.ResolveString(-1736887795)).Value);
+            Vector3 center = Vector3.Parse(element.Attribute(StringResolver.ResolveString(-1736887795)).Value);
             // The margin is added twice per axis to a full size. After the halving below, each
             // side grows by the margin. For example, a margin of 20 widens a 100-wide size to 140,
             // which is 20 on each side.
-            Vector3 halfSize = Vector3.npd(element.Attribute(StringResolver.ResolveString(-1736887806)).Value) + new Vector3(margin * 2.0, margin * 2.0, margin * 2.0);
-            FontMetrics rotation = FontMetrics.dml(double.Parse(element.Attribute(StringResolver.ResolveString(-1736847810)).Value, CultureInfo.InvariantCulture));
+            Vector3 halfSize = Vector3.Parse(element.Attribute(StringResolver.ResolveString(-1736887806)).Value) + new Vector3(margin * 2.0, margin * 2.0, margin * 2.0);
+            FontMetrics rotation = FontMetrics.CreateRotationY(double.Parse(element.Attribute(StringResolver.ResolveString(-1736847810)).Value, CultureInfo.InvariantCulture));
             Vector3[] array = new Vector3[]
             {
                 new Vector3(-halfSize.X, -halfSize.Y, -halfSize.Z),
@@ -544,7 +544,7 @@ internal sealed partial class RevitExportHelpers
             // contain them.
             foreach (Vector3 corner in array)
             {
-                bounds.qax(center + rotation.dmq(corner * 0.5));
+                bounds.Encapsulate(center + rotation.TransformPoint(corner * 0.5));
             }
             return bounds;
         }
@@ -563,14 +563,14 @@ internal sealed partial class RevitExportHelpers
             // every 90°, so a quarter turn covers every orientation.
             for (float step = 0f; step < 1.5707963267948966; step += 0.1f)
             {
-                FontMetrics rotation = FontMetrics.dml((double)(-step));
+                FontMetrics rotation = FontMetrics.CreateRotationY((double)(-step));
                 Point2D2 min = new Point2D2(double.MaxValue, double.MaxValue);
                 Point2D2 max = new Point2D2(double.MinValue, double.MinValue);
                 foreach (XYZ xyz in points)
                 {
                     // After rotation, X and Z are the plan axes. Y is height and is taken from the
                     // unrotated points below.
-                    Vector3 rotated = rotation.dmq(new Vector3(xyz.X, xyz.Y, xyz.Z));
+                    Vector3 rotated = rotation.TransformPoint(new Vector3(xyz.X, xyz.Y, xyz.Z));
                     if (rotated.X < min.X)
                     {
                         min.X = rotated.X;
@@ -597,7 +597,7 @@ internal sealed partial class RevitExportHelpers
                     bestWidth = width;
                     bestDepth = depth;
                     angle = (double)step;
-                    center = FontMetrics.dml((double)step).dmq(new Vector3((min.X + max.X) / 2.0, 0.0, (min.Y + max.Y) / 2.0));
+                    center = FontMetrics.CreateRotationY((double)step).TransformPoint(new Vector3((min.X + max.X) / 2.0, 0.0, (min.Y + max.Y) / 2.0));
                 }
             }
             double maxY = double.MinValue;
@@ -627,31 +627,31 @@ internal sealed partial class RevitExportHelpers
                 angle += 1.5707963705062866;
             }
             size += new Vector3(margin, margin, margin);
-            // With no points, the size is replaced by Vector3.nmx() so the MaxValue-based extents
+            // With no points, the size is replaced by Vector3.Zero() so the MaxValue-based extents
             // are not written out.
             if (points.Count == 0)
             {
-                size = Vector3.nmx();
+                size = Vector3.Zero();
             }
             localFootprint = string.Concat(new string[]
             {
                 StringResolver.ResolveString(-1736923617),
-                center.nna(StringResolver.ResolveString(-1736923549)),
+                center.Format(StringResolver.ResolveString(-1736923549)),
                 StringResolver.ResolveString(-1736923529),
-                size.nna(StringResolver.ResolveString(-1736923549)),
+                size.Format(StringResolver.ResolveString(-1736923549)),
                 StringResolver.ResolveString(-1736923578),
                 angle.ToString(StringResolver.ResolveString(-1736923549), CultureInfo.InvariantCulture),
                 StringResolver.ResolveString(-1736923567)
             });
             angle += rotationAngle;
             // The offset is applied before the rotation, and the origin after it.
-            center = origin + FontMetrics.dml((double)rotationAngle).dmq(offset + center);
+            center = origin + FontMetrics.CreateRotationY((double)rotationAngle).TransformPoint(offset + center);
             placedFootprint = string.Concat(new string[]
             {
                 StringResolver.ResolveString(-1736923617),
-                center.nna(StringResolver.ResolveString(-1736923549)),
+                center.Format(StringResolver.ResolveString(-1736923549)),
                 StringResolver.ResolveString(-1736923529),
-                size.nna(StringResolver.ResolveString(-1736923549)),
+                size.Format(StringResolver.ResolveString(-1736923549)),
                 StringResolver.ResolveString(-1736923578),
                 angle.ToString(StringResolver.ResolveString(-1736923549), CultureInfo.InvariantCulture),
                 StringResolver.ResolveString(-1736923567)
@@ -670,7 +670,7 @@ internal sealed partial class RevitExportHelpers
             List<ExportResult4> list = new List<ExportResult4>();
             // Rotation by tgy combined with translation to tgx. CreateSheetInfo uses it to place
             // the drawing.
-            FontMetrics transform = FontMetrics.dml(angle) * FontMetrics.dmp(origin);
+            FontMetrics transform = FontMetrics.CreateRotationY(angle) * FontMetrics.CreateTranslation(origin);
             int viewId;
             int.TryParse(drawingItem?.GetRevision(), out viewId);
             View view = this.GetDocument().GetElement(ElementIdConverter.ToElementId(viewId)) as View;
