@@ -39,7 +39,7 @@ internal sealed partial class RevitExportHelpers
 
         public ExportWorker(Document document) : base(Calbedex.Plugins.Core.Client.Shared.Models.CadProgram.Revit, ExportConfig2.hhm(), ExportConfig2.hhq(), ExportConfig2.hhn())
         {
-            ExportPipeline.mij(Logger.RecordEntry);
+            ExportPipeline.SetLogHandler(Logger.RecordEntry);
             BindDocument(document);
         }
 
@@ -373,7 +373,7 @@ internal sealed partial class RevitExportHelpers
         /// </summary>
         public override UploadResult ProcessFile(Context context, ExportRequest2 request, Attachment attachment, ExportContext3 exportContext)
         {
-            context.gzw(CadProgram.Revit);
+            context.SetProgramType(CadProgram.Revit);
             string localPtView = null;
             XYZ ptOrigin = new XYZ(exportContext.tgz.X, exportContext.tgz.Y, exportContext.tgz.Z);
             View3D view3D = ((request.GetIndex() == null) ? null : (this.GetDocument().GetElement(ElementIdConverter.ToElementId(request.GetIndex().Value)) as View3D));
@@ -682,14 +682,14 @@ internal sealed partial class RevitExportHelpers
             string filePath = System.IO.Path.Combine(context.tgn, item.mtp);
             FileCache fileCache = new FileCache();
             List<ImageElement> filesInZip = ProjectLoader.ReadLayerList(filePath);
-            // The cached file data is taken before loading and restored after with lks, so loading
+            // The cached file data is taken before loading and restored after with RemoveFromArchive, so loading
             // does not leave the file changed.
-            Dictionary<string, byte[]> dataCache = fileCache.lkq(filesInZip);
-            fileCache.lkr(filePath, dataCache, filesInZip);
-            List<DrawingLoader.Drawing> drawings = DrawingLoader.LoadFile(filePath, false, true, true, true, dictionary, false, ExportPipeline.mil);
+            Dictionary<string, byte[]> dataCache = fileCache.LoadEntries(filesInZip);
+            fileCache.WriteToArchive(filePath, dataCache, filesInZip);
+            List<DrawingLoader.Drawing> drawings = DrawingLoader.LoadFile(filePath, false, true, true, true, dictionary, false, ExportPipeline.Validate);
             List<DrawingLoader.LayerInfo> layers = drawings[0].Layers;
             List<Element2> entities = drawings[0].Entities;
-            fileCache.lks(filePath, dataCache);
+            fileCache.RemoveFromArchive(filePath, dataCache);
             fingerprint = RevitExportHelpers.ComputeFingerprint(filePath, layers, entities);
             // ValidateSheetBounds returns true when the drawing was skipped. Only drawings that
             // are kept get files and records.
@@ -748,7 +748,7 @@ internal sealed partial class RevitExportHelpers
                     context.dje_q9XPJ598UBU5R6FUKSZ62YKFVVX_dortatix.Add(fileItem);
                     context.dje_q267MFDT6GUHF62QG6YWS4J2PKA_dortatix = fileItem.mtp;
                 }
-                this.ApplyLabels(item, view, request.tgh.pzo(), request.tgh.pzq());
+                this.ApplyLabels(item, view, request.tgh.GetDiscipline(), request.tgh.GetSubDiscipline());
                 DrawingRecord drawingRecord = RevitExportHelpers.CreateSheetInfo(drawingItem, request, origin, angle, viewSheet, view, transform, item, level);
                 context.gza = drawingRecord;
                 request.fes.Add(drawingRecord);
@@ -778,7 +778,7 @@ internal sealed partial class RevitExportHelpers
             ExportResult4 result;
             if (viewSheet != null)
             {
-                string uid = RevitExportHelpers.JoinNames(drawingItem.FileName, drawingItem.SheetNumber, request.ffq().NameFormatIndex);
+                string uid = RevitExportHelpers.JoinNames(drawingItem.FileName, drawingItem.SheetNumber, request.GetDisciplineSource().NameFormatIndex);
                 result = RevitExportHelpers.BuildSheetEntry(this.GetDocument(), context.tgn, viewSheet, drawingItem.GetSortOrder(), uid, out level, request.GetSyncOptions().fjl());
             }
             else
@@ -882,7 +882,7 @@ internal sealed partial class RevitExportHelpers
             int viewScale = 1;
             if (viewSheet == null)
             {
-                if (request.ffq().pdj().HasFlag(Calbedex.Plugins.Core.Upload.Models.ModelGeneration.UnScaledViews))
+                if (request.GetDisciplineSource().pdj().HasFlag(Calbedex.Plugins.Core.Upload.Models.ModelGeneration.UnScaledViews))
                 {
                     result.els();
                 }
