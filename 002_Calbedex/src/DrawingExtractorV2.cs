@@ -249,7 +249,7 @@ internal sealed partial class DrawingExtractorV2
                 BoundingBox3 box = new BoundingBox3();
                 foreach (Point2D2 point in _contours[i])
                 {
-                    box.dye(point);
+                    box.Expand(point);
                 }
                 boxes.Add(box);
             }
@@ -262,11 +262,11 @@ internal sealed partial class DrawingExtractorV2
                 // contour order.
                 for (int j = 0; j < groups.Count; j++)
                 {
-                    if (boxes[i].dyg(groups[j].Bounds))
+                    if (boxes[i].Intersects(groups[j].Bounds))
                     {
                         merged = true;
-                        groups[j].Bounds.dye(boxes[i].dxv);
-                        groups[j].Bounds.dye(boxes[i].dxw);
+                        groups[j].Bounds.Expand(boxes[i].dxv);
+                        groups[j].Bounds.Expand(boxes[i].dxw);
                         groups[j].Contours.Add(contours[i]);
                         break;
                     }
@@ -286,7 +286,7 @@ internal sealed partial class DrawingExtractorV2
             {
                 foreach (Point2D2 item in polygonFragment)
                 {
-                    rectExtractor.dye(item);
+                    rectExtractor.Expand(item);
                 }
             }
             return rectExtractor;

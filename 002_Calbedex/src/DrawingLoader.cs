@@ -40,9 +40,9 @@ public class DrawingLoader
     public static void ComputeScale(BoundingBox3 box, out double unit, out double diagonal)
     {
         unit = 2.54e-05;
-        if (unit * 16777215d < Math.Max(box.dxy().X, box.dxy().Y))
+        if (unit * 16777215d < Math.Max(box.Size().X, box.Size().Y))
         {
-            unit = Math.Max(box.dxy().X, box.dxy().Y) / 16777215d;
+            unit = Math.Max(box.Size().X, box.Size().Y) / 16777215d;
         }
 
         // Diagonal of one grid cell, e.g. 1.414 * 2.54e-05 ≈ 3.59e-05.
@@ -88,7 +88,7 @@ public class DrawingLoader
                         {
                             BoundingBox3 bounds = text.BuildGeometry(font, true, false, true);
                             text.SetCache(bounds);
-                            box.dye(bounds);
+                            box.Expand(bounds);
                             // The glyph bounds already include this text, so Accept is skipped to
                             // avoid counting it twice.
                             continue;

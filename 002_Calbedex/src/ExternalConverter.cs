@@ -420,15 +420,15 @@ internal sealed partial class ExternalConverter : ProcessRunner
 				else if (keyword == StringResolver.ResolveString(-1736937417))
 				{
 					BoundingBox3 box = new BoundingBox3();
-					box.dye(ParsePoint(parts[1], parts[2]));
-					box.dye(ParsePoint(parts[3], parts[4]));
+					box.Expand(ParsePoint(parts[1], parts[2]));
+					box.Expand(ParsePoint(parts[3], parts[4]));
 					shape.MinBounds = box;
 				}
 				else if (keyword == StringResolver.ResolveString(-1736937262))
 				{
 					BoundingBox3 box = new BoundingBox3();
-					box.dye(ParsePoint(parts[1], parts[2]));
-					box.dye(ParsePoint(parts[3], parts[4]));
+					box.Expand(ParsePoint(parts[1], parts[2]));
+					box.Expand(ParsePoint(parts[3], parts[4]));
 					shape.MaxBounds = box;
 				}
 				else if (keyword == StringResolver.ResolveString(-1736937365))
@@ -442,19 +442,19 @@ internal sealed partial class ExternalConverter : ProcessRunner
 					}
 					if (shape.MinBounds == null && shape.MaxBounds != null)
 					{
-						shape.MinBounds = shape.MaxBounds.dyk();
+						shape.MinBounds = shape.MaxBounds.Copy();
 						continue;
 					}
 					if (shape.MaxBounds == null && shape.MinBounds != null)
 					{
-						shape.MaxBounds = shape.MinBounds.dyk();
+						shape.MaxBounds = shape.MinBounds.Copy();
 						continue;
 					}
 					BoundingBox3 box = new BoundingBox3();
-					box.dye(Point2D2.ouv());
-					box.dye(ParsePoint(parts[1], parts[2]));
-					shape.MaxBounds = box.dyk();
-					shape.MinBounds = box.dyk();
+					box.Expand(Point2D2.ouv());
+					box.Expand(ParsePoint(parts[1], parts[2]));
+					shape.MaxBounds = box.Copy();
+					shape.MinBounds = box.Copy();
 				}
 				else if (keyword == StringResolver.ResolveString(-1736937355))
 				{
@@ -697,7 +697,7 @@ internal sealed partial class ExternalConverter : ProcessRunner
 				string imageName = StringResolver.ResolveString(-1736933519) + drawingIndex + StringResolver.ResolveString(-1736862769) + imageIndex.ToString();
 				imageIndex++;
 				File.WriteAllBytes(directory + StringResolver.ResolveString(-1736853764) + imageName, path.emo);
-				writer.Write(StringResolver.ResolveString(-1736933540) + boundsText + Separator + FormatPoint(box.dxy()));
+				writer.Write(StringResolver.ResolveString(-1736933540) + boundsText + Separator + FormatPoint(box.Size()));
 				writer.Write(Separator + imageName);
 				writer.WriteLine(string.Empty);
 			}
@@ -788,8 +788,8 @@ internal sealed partial class ExternalConverter : ProcessRunner
 		{
 			Point2D2 min = new Point2D2(bounds.dxv.X - path.emq, bounds.dxv.Y - path.emq);
 			Point2D2 max = new Point2D2(bounds.dxw.X + path.emq, bounds.dxw.Y + path.emq);
-			bounds.dye(min);
-			bounds.dye(max);
+			bounds.Expand(min);
+			bounds.Expand(max);
 		}
 	}
 
@@ -867,10 +867,10 @@ internal sealed partial class ExternalConverter : ProcessRunner
 		bottomRight.ovx((double)text.Angle);
 		topLeft.ovx((double)text.Angle);
 		topRight.ovx((double)text.Angle);
-		bounds.dye(text.Origin + bottomLeft);
-		bounds.dye(text.Origin + bottomRight);
-		bounds.dye(text.Origin + topLeft);
-		bounds.dye(text.Origin + topRight);
+		bounds.Expand(text.Origin + bottomLeft);
+		bounds.Expand(text.Origin + bottomRight);
+		bounds.Expand(text.Origin + topLeft);
+		bounds.Expand(text.Origin + topRight);
 	}
 
 	private static void AddBounds(Element2 element, BoundingBox3 bounds)

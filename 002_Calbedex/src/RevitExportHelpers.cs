@@ -853,9 +853,9 @@ internal sealed partial class RevitExportHelpers
             {
                 BoundingBoxUV cropBox = UnitConverter.FeetToMeters(viewSheet.Outline);
                 BoundingBox3 sheetBounds = new BoundingBox3(new Point2D2(cropBox.Min.U, cropBox.Min.V), new Point2D2(cropBox.Max.U, cropBox.Max.V));
-                outsideSheet = !bounds.dyg(sheetBounds);
+                outsideSheet = !bounds.Intersects(sheetBounds);
             }
-            if (bounds.dxy().X < 9.999999717180685E-10 || outsideSheet)
+            if (bounds.Size().X < 9.999999717180685E-10 || outsideSheet)
             {
                 skipped = true;
                 Logger.Debug(StringResolver.ResolveString(-1736923765) + ((viewSheet != null) ? StringResolver.ResolveString(-1736923758) : StringResolver.ResolveString(-1736917806)) + StringResolver.ResolveString(-1736861986) + view.Name);

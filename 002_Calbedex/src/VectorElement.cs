@@ -34,7 +34,7 @@ internal sealed class VectorElement : Element2
 	public override void Accept(BoundingBox3 box)
 	{
 		// Passes the point to the box; this element contributes only its single position.
-		box.dye(Position);
+		box.Expand(Position);
 	}
 
 	/// <summary>
