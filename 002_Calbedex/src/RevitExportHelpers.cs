@@ -873,7 +873,7 @@ internal sealed partial class RevitExportHelpers
 
         /// <summary>
         /// Writes the drawing to PDF. Sheets always use scale 1. Views use their own scale unless
-        /// unscaled views are requested, in which case result.els() is called and the scale stays
+        /// unscaled views are requested, in which case result.Apply() is called and the scale stays
         /// 1. Failures are rethrown as ExportFailureException.
         /// </summary>
         private static void WriteSheetPdf(string path, ViewSheet viewSheet, ExportResult4 result, List<Element2> entities, List<DrawingLoader.LayerInfo> layers, ExportRequest request)
@@ -882,9 +882,9 @@ internal sealed partial class RevitExportHelpers
             int viewScale = 1;
             if (viewSheet == null)
             {
-                if (request.GetDisciplineSource().pdj().HasFlag(Calbedex.Plugins.Core.Upload.Models.ModelGeneration.UnScaledViews))
+                if (request.GetDisciplineSource().GetImportMode().HasFlag(Calbedex.Plugins.Core.Upload.Models.ModelGeneration.UnScaledViews))
                 {
-                    result.els();
+                    result.Apply();
                 }
                 else
                 {
@@ -893,23 +893,23 @@ internal sealed partial class RevitExportHelpers
             }
             try
             {
-                int pdfState = PluginSettings.ejv(Calbedex.Plugins.Core.Config.PluginConfigKey.PurePdfState);
+                int pdfState = PluginSettings.GetInt(Calbedex.Plugins.Core.Config.PluginConfigKey.PurePdfState);
                 printStyle = (PrintStyle)pdfState;
                 ExportOptions2 options = new ExportOptions2();
-                options.oij(new BoundingBox3
+                options.SetLayer(new BoundingBox3
                 {
-                    dxv = new Point2D2(result.elp().dxv.X, result.elp().dxv.Y),
-                    dxw = new Point2D2(result.elp().dxw.X, result.elp().dxw.Y)
+                    dxv = new Point2D2(result.GetExtent().dxv.X, result.GetExtent().dxv.Y),
+                    dxw = new Point2D2(result.GetExtent().dxw.X, result.GetExtent().dxw.Y)
                 });
-                options.oin(AnchorMode.Origin);
-                options.ojb(ExportStyle.Default);
-                options.oit(true);
-                options.oib(PdfFormatter.ocq());
-                options.oix(viewScale);
+                options.SetTool(AnchorMode.Origin);
+                options.SetProjection(ExportStyle.Default);
+                options.SetIsEnabled(true);
+                options.SetTitle(PdfFormatter.GetBaseFolder());
+                options.SetLevel(viewScale);
                 // The configured print style applies only to sheets, and only when it is not the
                 // default.
                 options.ohz = printStyle != default(PrintStyle) && viewSheet != null;
-                ExportPipeline.mik(entities, layers, path, options);
+                ExportPipeline.Export(entities, layers, path, options);
             }
             catch (ExportException ex)
             {
@@ -977,8 +977,8 @@ internal sealed partial class RevitExportHelpers
             internal LevelRecord CreateRoomRecord(Room room)
             {
                 LevelRecord record = new LevelRecord();
-                record.buk((room == null) ? null : room.UniqueId);
-                record.bum((room == null) ? null : room.Level.UniqueId);
+                record.SetName((room == null) ? null : room.UniqueId);
+                record.SetDescription((room == null) ? null : room.Level.UniqueId);
                 return record;
             }
 
