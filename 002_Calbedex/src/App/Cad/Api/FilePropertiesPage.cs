@@ -30,7 +30,7 @@ namespace App.Cad.Api
         var type2 = column.Types.Contains<AssetTypeEnum>(AssetTypeEnum.Drawing);
         DataGridTemplateColumn templateColumn = new DataGridTemplateColumn()
         {
-          HeaderTemplate = ColumnFactory.rku(column.Name, Math.Max(100, column.ColumnWidth), column.PropertyDefinitionMasterID, true, handleDateReset, handleOptionChanged, index, 0),
+          HeaderTemplate = ColumnFactory.CreateHeaderTemplate(column.Name, Math.Max(100, column.ColumnWidth), column.PropertyDefinitionMasterID, true, handleDateReset, handleOptionChanged, index, 0),
           Width = (DataGridLength) (double) Math.Max(100, column.ColumnWidth)
         };
         var cellTemplate = new DataTemplate();
@@ -140,7 +140,7 @@ namespace App.Cad.Api
         var type2 = column.Types.Contains<AssetTypeEnum>(AssetTypeEnum.Drawing);
         DataGridTemplateColumn templateColumn = new DataGridTemplateColumn()
         {
-          HeaderTemplate = ColumnFactory.rku(column.Name, Math.Max(100, column.ColumnWidth), column.PropertyDefinitionMasterID, true, handleDateReset, handleOptionChanged, index, 1),
+          HeaderTemplate = ColumnFactory.CreateHeaderTemplate(column.Name, Math.Max(100, column.ColumnWidth), column.PropertyDefinitionMasterID, true, handleDateReset, handleOptionChanged, index, 1),
           Width = (DataGridLength) (double) Math.Max(100, column.ColumnWidth)
         };
         var cellTemplate = new DataTemplate();
@@ -262,7 +262,7 @@ namespace App.Cad.Api
         var type2 = column.Types.Contains<AssetTypeEnum>(AssetTypeEnum.Drawing);
         DataGridTemplateColumn templateColumn = new DataGridTemplateColumn()
         {
-          HeaderTemplate = ColumnFactory.rku(column.Name, Math.Max(100, column.ColumnWidth), column.PropertyDefinitionMasterID, true, handleDateReset, handleOptionChanged, index, 2),
+          HeaderTemplate = ColumnFactory.CreateHeaderTemplate(column.Name, Math.Max(100, column.ColumnWidth), column.PropertyDefinitionMasterID, true, handleDateReset, handleOptionChanged, index, 2),
           Width = (DataGridLength) (double) Math.Max(100, column.ColumnWidth)
         };
         var cellTemplate = new DataTemplate();
@@ -337,7 +337,7 @@ namespace App.Cad.Api
         };
         // A zero id, false and null handlers go to the header. 250 is already above 100, so the
         // Max keeps 250.
-        templateColumn.HeaderTemplate = ColumnFactory.rku(StringResolver.ResolveString(-1736900429), Math.Max(100, (int) templateColumn.Width.Value), (EntityId) 0L, false, (RoutedEventHandler) null, (SelectionChangedEventHandler) null, 0, 0);
+        templateColumn.HeaderTemplate = ColumnFactory.CreateHeaderTemplate(StringResolver.ResolveString(-1736900429), Math.Max(100, (int) templateColumn.Width.Value), (EntityId) 0L, false, (RoutedEventHandler) null, (SelectionChangedEventHandler) null, 0, 0);
         var cellTemplate = new DataTemplate();
         string str1 = StringResolver.ResolveString(-1736879203);
         string str2 = StringResolver.ResolveString(-1736879126);
