@@ -242,7 +242,7 @@ public sealed partial class GeometryExporter
               if (!document.IsFamilyDocument || !(element is HostObject))
               {
                 Material material = null;
-                MaterialScope scope = MaterialResolver.lhy(document, view, filters, element);
+                MaterialScope scope = MaterialResolver.ResolveElementGraphics(document, view, filters, element);
                 try
                 {
                   // Material precedence is: system-type material, then connector system-type
@@ -561,7 +561,7 @@ public sealed partial class GeometryExporter
       {
         try
         {
-          Material faceMaterial = MaterialResolver.lhu(document, face);
+          Material faceMaterial = MaterialResolver.GetFaceMaterial(document, face);
           Material material2 = (faceMaterial == null || forceMaterial) ? material : faceMaterial;
           bool flag = this.IsCurvedFace(face);
           Mesh mesh = face.Triangulate(tolerance);
@@ -617,7 +617,7 @@ public sealed partial class GeometryExporter
       Mesh mesh = geometryObject as Mesh;
       if (mesh != (Autodesk.Revit.DB.GeometryObject)null)
       {
-        material2 = MaterialResolver.lhv(document, mesh);
+        material2 = MaterialResolver.GetMeshMaterial(document, mesh);
       }
       if (material2 == null && graphicsStyle?.GraphicsStyleCategory != null)
       {
@@ -758,7 +758,7 @@ public sealed partial class GeometryExporter
   /// </summary>
   private static MeshBatch GetBatch(List<MeshBatch> batches, Material material, MaterialScope scope, bool isTwoSided)
   {
-    MaterialKey key = MaterialResolver.lie(material, scope);
+    MaterialKey key = MaterialResolver.GetMaterialColor(material, scope);
 
     foreach (MeshBatch batch in batches)
     {
