@@ -12,7 +12,7 @@ internal abstract class ValidatorBase<T> : AbstractValidator<T>
 		ValidationResult validationResult = base.Validate(instance);
 		if (!validationResult.IsValid)
 		{
-			ResultReporter.lcz(validationResult.Errors, errorCode);
+			ResultReporter.LogResults(validationResult.Errors, errorCode);
 		}
 		return validationResult;
 	}
@@ -36,7 +36,7 @@ internal abstract class ValidatorBase<T> : AbstractValidator<T>
 			// same failures twice.
 			if (!context.IsChildContext)
 			{
-				ResultReporter.lcv(result.Errors, this, context.InstanceToValidate);
+				ResultReporter.LogValidationFailures(result.Errors, this, context.InstanceToValidate);
 			}
 		}
 		return result;
