@@ -64,7 +64,7 @@ internal sealed class MessageBoxService
     {
         if (client != null)
         {
-            MessageBoxService.UpdateMessageBoxCoordinator(e.igg());
+            MessageBoxService.UpdateMessageBoxCoordinator(e.GetLabel());
         }
     }
 
