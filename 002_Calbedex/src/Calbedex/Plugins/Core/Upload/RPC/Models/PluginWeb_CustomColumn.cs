@@ -185,7 +185,7 @@ internal class PluginWeb_CustomColumn
 			ColumnWidth = Math.Max(property.GetColumnWidth(), MinimumColumnWidth),
 			ValueType = property.GetPropertyType(),
 			Name = property.GetPropertyName(),
-			Types = AssetTypeParser.eix(property.GetRequiredForAssetTypes()),
+			Types = AssetTypeParser.ToAssetTypes(property.GetRequiredForAssetTypes()),
 			PropertyDefinitionMasterId = property.GetMasterId(),
 			MatchName = property.GetPropertyName(),
 			IsVisible = true,
