@@ -206,8 +206,8 @@ internal sealed class AuthClient : ClientBase
     protected ApiClientBase.ApiRequest CreateRequest(string path)
     {
         ApiClientBase.ApiRequest request = new ApiClientBase.ApiRequest(path, ProtocolVersion);
-        request.mbh("apikey", ClientKey);
-        request.mbh("plugin", ClientSecret);
+        request.AddValue("apikey", ClientKey);
+        request.AddValue("plugin", ClientSecret);
         return request;
     }
 }
