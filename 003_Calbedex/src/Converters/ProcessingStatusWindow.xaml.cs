@@ -102,7 +102,7 @@ namespace Converters
                     this.GetViewModel().Processing = true;
                     try
                     {
-                        BuildingStatus buildingStatus = new PreviewBuilder(this.serverAddress, AppPaths.igm.qgn.qfb).csy(this.siteId);
+                        BuildingStatus buildingStatus = new PreviewBuilder(this.serverAddress, AppPaths.igm.qgn.qfb).GetBuildingStatus(this.siteId);
                         // siteRightsId is set only by a successful poll. Until then it keeps its
                         // default of 0, and OnOpenPreviewClick builds the address with that 0.
                         this.siteRightsId = buildingStatus.SiteRightsID;
