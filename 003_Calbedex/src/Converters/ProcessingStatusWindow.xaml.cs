@@ -357,7 +357,7 @@ namespace Converters
                 Text = (hyperlink.Tag as string)
             };
             helpDialog.okn(true);
-            WindowManager.lyu().lzb(helpDialog, null, null);
+            WindowManager.GetInstance().Show(helpDialog, null, null);
         }
 
         private void OnOpenPreviewClick(object sender, System.Windows.RoutedEventArgs e)
