@@ -59,15 +59,15 @@ public sealed class SheetViewportExporter
         public System.Xml.Linq.XElement GetXml(byte[] salt, Vector3 project2Dbe)
         {
             var result = new System.Xml.Linq.XElement("v");
-            result.SetAttributeValue("min", UnitConverter.lvq(Min));
-            result.SetAttributeValue("max", UnitConverter.lvq(Max));
+            result.SetAttributeValue("min", UnitConverter.FormatUV(Min));
+            result.SetAttributeValue("max", UnitConverter.FormatUV(Max));
             result.SetAttributeValue("dt", TextSanitizer.Scrub(Target.Name, ""));
             result.SetAttributeValue("di", Target.UniqueId);
             // Only the origin is shifted by project2Dbe; the direction vectors are written
             // unshifted.
-            result.SetAttributeValue("oe", UnitConverter.lvq(Origin + XyzPointExtensions.ToXYZ(project2Dbe)));
-            result.SetAttributeValue("du", UnitConverter.lvq(UVec));
-            result.SetAttributeValue("dv", UnitConverter.lvq(VVec));
+            result.SetAttributeValue("oe", UnitConverter.FormatXYZ(Origin + XyzPointExtensions.ToXYZ(project2Dbe)));
+            result.SetAttributeValue("du", UnitConverter.FormatXYZ(UVec));
+            result.SetAttributeValue("dv", UnitConverter.FormatXYZ(VVec));
             // The "s" attribute is omitted entirely when not selected rather than written as
             // false.
             if (Selected)

@@ -295,13 +295,13 @@ return (Max.U - Min.U) * (Max.V - Min.V);
 public XElement GetXml(byte[] salt, u project2Dbe)
 {
 XElement element = new XElement(StringResources.kdw(-232208866));
-element.SetAttributeValue(StringResources.kdw(-232208881), bai.msi(Min));
-element.SetAttributeValue(StringResources.kdw(-232208779), bai.msi(Max));
+element.SetAttributeValue(StringResources.kdw(-232208881), bai.FormatUV(Min));
+element.SetAttributeValue(StringResources.kdw(-232208779), bai.FormatUV(Max));
 element.SetAttributeValue(StringResources.kdw(-232225773), yb.Scrub(Target.Name, StringResources.kdw(-232217341)));
 element.SetAttributeValue(StringResources.kdw(-232208621), Target.UniqueId);
-element.SetAttributeValue(StringResources.kdw(-232208935), bai.msi(Origin + ih.ToXYZ(project2Dbe)));
-element.SetAttributeValue(StringResources.kdw(-232208773), bai.msi(UVec));
-element.SetAttributeValue(StringResources.kdw(-232208800), bai.msi(VVec));
+element.SetAttributeValue(StringResources.kdw(-232208935), bai.FormatXYZ(Origin + ih.ToXYZ(project2Dbe)));
+element.SetAttributeValue(StringResources.kdw(-232208773), bai.FormatXYZ(UVec));
+element.SetAttributeValue(StringResources.kdw(-232208800), bai.FormatXYZ(VVec));
 if (Selected)
 {
 // The attribute is written only when true, so absence means not selected.
