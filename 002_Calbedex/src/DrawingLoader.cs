@@ -172,7 +172,7 @@ public class DrawingLoader
             }
             if (fileType == filetypes.dvg || fileType == filetypes.dvgz)
             {
-                bco.nzf(path, ref drawing, out fileType, mappings);
+                bco.ParseDocumentText(path, ref drawing, out fileType, mappings);
                 drawing.Entities = FilterEntities(drawing.Entities);
                 drawing.Tree = ExpandEntities(drawing.Entities, false, false, context);
                 return drawings;
@@ -577,7 +577,7 @@ public class DrawingLoader
     public static void LoadXmlDrawing(XElement root, ref Drawing drawing, Func<string, bool> filter)
     {
         filetypes fileType;
-        bco.nzf(root, ref drawing, out fileType, new Dictionary<string, string[]>(), filter);
+        bco.ParseDocument(root, ref drawing, out fileType, new Dictionary<string, string[]>(), filter);
     }
 
     /// <summary>
