@@ -37,7 +37,7 @@ internal sealed partial class RevitExportHelpers
 
         private DocumentContext documentContext;
 
-        public ExportWorker(Document document) : base(Calbedex.Plugins.Core.Client.Shared.Models.CadProgram.Revit, ExportConfig2.hhm(), ExportConfig2.hhq(), ExportConfig2.hhn())
+        public ExportWorker(Document document) : base(Calbedex.Plugins.Core.Client.Shared.Models.CadProgram.Revit, ExportConfig2.GetUploadConfig(), ExportConfig2.GetServiceConfig(), ExportConfig2.GetClientConfig())
         {
             ExportPipeline.SetLogHandler(Logger.RecordEntry);
             BindDocument(document);
