@@ -85,7 +85,7 @@ internal sealed partial class RevitExportHelpers
             {
                 return;
             }
-            byte[] array = request.fgf();
+            byte[] array = request.GetHelperData();
             // A request with no view id, or an id that is not a 3D view, gives null, and the step
             // is skipped.
             View3D view3D = ((request.GetIndex() == null) ? null : (this.GetDocument().GetElement(ElementIdConverter.ToElementId(request.GetIndex().Value)) as View3D)) as View3D;
@@ -239,7 +239,7 @@ internal sealed partial class RevitExportHelpers
         /// </summary>
         public override void PrepareFile(Context context, ExportRequest2 request, Attachment attachment, ExportContext3 exportContext)
         {
-            byte[] array = request.fgf();
+            byte[] array = request.GetHelperData();
             XYZ ptOrigin = new XYZ(exportContext.tgz.X, exportContext.tgz.Y, exportContext.tgz.Z);
             this.RaiseProcessing(StringResolver.ResolveString(-1736908333));
             Logger.Info(StringResolver.ResolveString(-1736921017));
