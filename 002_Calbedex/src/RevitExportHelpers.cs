@@ -424,11 +424,11 @@ internal sealed partial class RevitExportHelpers
                 {
                     if (request.tgg.tdu.tkc != record.GetIdentifier())
                     {
-                        if (!string.IsNullOrEmpty(record.mkg()?.ktj()))
+                        if (!string.IsNullOrEmpty(record.GetMetadata()?.GetBounds()))
                         {
                             try
                             {
-                                BoundingBox2 otherBounds = ParseFootprint(record.mkg().ktj(), 0.0);
+                                BoundingBox2 otherBounds = ParseFootprint(record.GetMetadata().GetBounds(), 0.0);
                                 if (rv.Overlaps(otherBounds))
                                 {
                                     insideCount++;
@@ -448,7 +448,7 @@ internal sealed partial class RevitExportHelpers
                 // If no earlier uploads are comparable, it does not ask.
                 if (outsideCount > 0 && insideCount == 0)
                 {
-                    btk? answer = bdq.odo(StringResolver.ResolveString(-1736917350) == null ? null : Localizer.fqo(StringResolver.ResolveString(-1736917350)), string.Empty, string.Concat(new string[]
+                    btk? answer = bdq.Show(StringResolver.ResolveString(-1736917350) == null ? null : Localizer.fqo(StringResolver.ResolveString(-1736917350)), string.Empty, string.Concat(new string[]
                     {
                         Localizer.fqo(StringResolver.ResolveString(-1736908450)),
                         StringResolver.ResolveString(-1736853736),
