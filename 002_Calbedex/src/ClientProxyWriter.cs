@@ -156,7 +156,7 @@ internal sealed class ClientProxyWriter : ItemDescriber
                     if (node.dir.Any(x => x.joa))
                     {
                         var declarationParameterLambdas = node.dir.Where(x => x.joa)
-                            .Select(parameter => parameter.jnv + StringResolver.ResolveString(-1736957388) + ItemDescriber.ewn(parameter));
+                            .Select(parameter => parameter.jnv + StringResolver.ResolveString(-1736957388) + ItemDescriber.Format(parameter));
                         string lambdaDefinition = StringResolver.ResolveString(-1736954225) + string.Join(StringResolver.ResolveString(-1736837719), declarationParameterLambdas);
                         typeReferenceBuilder.AppendLine(lambdaDefinition);
                         typedNodes.AppendLine(lambdaDefinition);
