@@ -144,7 +144,7 @@ internal sealed class ClientProxyWriter : ItemDescriber
                 }
                 else
                 {
-                    bool returnsVoid = node.Settings.keu() == StringResolver.ResolveString(-1736954188);
+                    bool returnsVoid = node.Settings.GetTypeName() == StringResolver.ResolveString(-1736954188);
                     string returnType = returnsVoid ? string.Empty :
                         StringResolver.ResolveString(-1736894139) + LabelFormatter.FormatLabel(node.Settings) + StringResolver.ResolveString(-1736906323);
 
@@ -310,7 +310,7 @@ internal sealed class ClientProxyWriter : ItemDescriber
                 .Any(ns => type.Namespace.StartsWith(ns))) return;
 
         evr.WriteLine(StringResolver.ResolveString(-1736955243));
-        evr.WriteLine(StringResolver.ResolveString(-1736955382) + ewg(type) + StringResolver.ResolveString(-1736955370));
+        evr.WriteLine(StringResolver.ResolveString(-1736955382) + GetEnumTypeName(type) + StringResolver.ResolveString(-1736955370));
         foreach (var item in type.GetMembers(
             BindingFlags.Public | BindingFlags.Static))
         {
@@ -331,13 +331,13 @@ internal sealed class ClientProxyWriter : ItemDescriber
         if (!string.IsNullOrWhiteSpace(flagSettings.GetTextThree()) &&
             flagSettings.GetTextThree().Split(new[] { StringResolver.ResolveString(-1736905741) }, StringSplitOptions.None)
                 .Any(ns => type.Namespace.StartsWith(ns))) return;
-        string scopeObject = ewh(type, subTypes);
+        string scopeObject = GetClassTypeName(type, subTypes);
 
         evr.WriteLine(StringResolver.ResolveString(-1736955243));
         evr.WriteLine(StringResolver.ResolveString(-1736957331) + scopeObject + StringResolver.ResolveString(-1736955370));
 
-        // The empty set starts each class with no member names recorded by ewl.
-        foreach (var mammaryPrimitive in ewl(type, subTypes,
+        // The empty set starts each class with no member names recorded by GetClassMembers.
+        foreach (var mammaryPrimitive in GetClassMembers(type, subTypes,
             new HashSet<string>()))
         {
             // Members that have jnx set but not jnz are written as a single line that uses jnx,
