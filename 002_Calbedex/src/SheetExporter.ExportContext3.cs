@@ -137,7 +137,7 @@ public sealed partial class SheetExporter
                     DocumentContext context = fwx;
                     // The attribute is written only when a context exists and it returns an id for
                     // this element.
-                    string externalId = context != null ? context.nsc(ElementIdConverter.ToLong(element.Id)) : null;
+                    string externalId = context != null ? context.Lookup(ElementIdConverter.ToLong(element.Id)) : null;
                     if (externalId != null)
                     {
                         elementNode.Add(new XAttribute(StringResolver.ResolveString(-1736919625), externalId));
