@@ -130,7 +130,7 @@ public sealed partial class SheetExporter
                     XElement exportIdNode = new XElement(StringResolver.ResolveString(-1736872664));
                     exportIdNode.Add(new XAttribute(StringResolver.ResolveString(-1736894147), StringResolver.ResolveString(-1736919461)));
                     exportIdNode.Add(new XAttribute(StringResolver.ResolveString(-1736919639), 3));
-                    exportIdNode.Add(new XAttribute(StringResolver.ResolveString(-1736847378), ExportIdHelper.ezh(ExportUtils.GetExportId(document, element.Id))));
+                    exportIdNode.Add(new XAttribute(StringResolver.ResolveString(-1736847378), ExportIdHelper.ToShortGuid(ExportUtils.GetExportId(document, element.Id))));
                     exportIdNode.Add(new XAttribute(StringResolver.ResolveString(-1736919619), -5000100));
                     elementNode.Add(exportIdNode);
 
