@@ -217,7 +217,7 @@ internal sealed partial class ExternalConverter : ProcessRunner
 	/// </summary>
 	private static string GetTempFilePath(string fileName)
 	{
-		string path = NumberFormat.qfu(fileName);
+		string path = NumberFormat.GetTempFilePath(fileName);
 		if (TempDirectoryOverride != null)
 		{
 			path = Path.Combine(TempDirectoryOverride, Path.GetFileName(path));
