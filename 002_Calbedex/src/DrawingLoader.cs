@@ -1168,7 +1168,7 @@ public class DrawingLoader
             }
             byte[] data = File.ReadAllBytes(imageFile);
             // Images with the same key share one byte array across the whole load.
-            string key = vo.gwz(data);
+            string key = vo.GetMd5Base64(data);
             byte[] cached;
             if (images.TryGetValue(key, out cached))
             {
