@@ -35,7 +35,7 @@ namespace Converters
         {
             this.InitializeComponent();
             this.SetViewModel(new StatusViewModel());
-            this.GetViewModel().CalbedexLogo = ImageLoader.GetEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733541361));
+            this.GetViewModel().CalbedexLogo = ImageLoader.LoadEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733541361));
             // Sample rows appear only in the designer. At run time the list stays empty until
             // ShowReport replaces it.
             if (System.ComponentModel.DesignerProperties.GetIsInDesignMode(this))
@@ -43,28 +43,28 @@ namespace Converters
                 System.Collections.Generic.List<StatusItem> list = new System.Collections.Generic.List<StatusItem>();
                 list.Add(new StatusItem
                 {
-                    IconPath = ImageLoader.GetEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565671)),
+                    IconPath = ImageLoader.LoadEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565671)),
                     Status = global::Resources.fpy(733565599)
                 });
                 list.Add(new StatusItem
                 {
-                    IconPath = ImageLoader.GetEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565671)),
+                    IconPath = ImageLoader.LoadEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565671)),
                     Status = global::Resources.fpy(733565599),
                     ShowDetail = true
                 });
                 list.Add(new StatusItem
                 {
-                    IconPath = ImageLoader.GetEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565579)),
+                    IconPath = ImageLoader.LoadEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565579)),
                     Status = global::Resources.fpy(733565604)
                 });
                 list.Add(new StatusItem
                 {
-                    IconPath = ImageLoader.GetEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565579)),
+                    IconPath = ImageLoader.LoadEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565579)),
                     Status = global::Resources.fpy(733565294)
                 });
                 list.Add(new StatusItem
                 {
-                    IconPath = ImageLoader.GetEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565579)),
+                    IconPath = ImageLoader.LoadEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565579)),
                     Status = global::Resources.fpy(733565226)
                 });
                 this.List = list;
@@ -323,17 +323,17 @@ namespace Converters
             bool flag2 = (buildingReport.muv == ReportState.OK) || (buildingReport.muw.Contains(step) && (System.Linq.Enumerable.LastOrDefault<ProcessingStep>(buildingReport.muw) != step));
             if (!flag && flag2)
             {
-                return ImageLoader.GetEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565671));
+                return ImageLoader.LoadEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565671));
             }
             if ((buildingReport.muw != null) && (System.Linq.Enumerable.LastOrDefault<ProcessingStep>(buildingReport.muw) == step))
             {
-                return ImageLoader.GetEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565579));
+                return ImageLoader.LoadEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733565579));
             }
             if (flag)
             {
-                return ImageLoader.GetEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733572066));
+                return ImageLoader.LoadEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733572066));
             }
-            return ImageLoader.GetEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733571994));
+            return ImageLoader.LoadEmbeddedImage(System.Reflection.Assembly.GetExecutingAssembly(), global::Resources.fpy(733571994));
         }
 
         private static bool HasDetail(ProcessingStep step, BuildingReport buildingReport)
