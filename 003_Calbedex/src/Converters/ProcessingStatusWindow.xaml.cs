@@ -356,7 +356,7 @@ namespace Converters
             {
                 Text = (hyperlink.Tag as string)
             };
-            helpDialog.okn(true);
+            helpDialog.UpdateMailToVisibility(true);
             WindowManager.GetInstance().Show(helpDialog, null, null);
         }
 
