@@ -89,8 +89,8 @@ internal class CurveItem : LayoutElement
 	/// </summary>
 	public override void SetScaleFor(double factor, Point2D origin)
 	{
-		StartPoint.XY = StartPoint.XY.cnp(factor, origin);
-		EndPoint.XY = EndPoint.XY.cnp(factor, origin);
+		StartPoint.XY = StartPoint.XY.RotatedAround(factor, origin);
+		EndPoint.XY = EndPoint.XY.RotatedAround(factor, origin);
 	}
 
 	public override void Initialize(Bounds bounds)
@@ -120,7 +120,7 @@ internal class CurveItem : LayoutElement
 	public override XElement ToXml(bool includeIndex, int precision = 5)
 	{
 		string indent = LayoutElement.Indent(precision);
-		return new XElement(StringResolver.Resolve(539553570), new XAttribute(StringResolver.Resolve(539553555), Name), new XAttribute(StringResolver.Resolve(539622466), StartPoint.ToString2(indent)), new XAttribute(StringResolver.Resolve(539553542), EndPoint.ToString2(indent)), new XAttribute(StringResolver.Resolve(539561489), Position.cmp(indent)), new XAttribute(StringResolver.Resolve(539553657), IsEnabled.ToString()), includeIndex ? new XAttribute(StringResolver.Resolve(539547491), LastIndex.ToString()) : null);
+		return new XElement(StringResolver.Resolve(539553570), new XAttribute(StringResolver.Resolve(539553555), Name), new XAttribute(StringResolver.Resolve(539622466), StartPoint.ToString2(indent)), new XAttribute(StringResolver.Resolve(539553542), EndPoint.ToString2(indent)), new XAttribute(StringResolver.Resolve(539561489), Position.Format(indent)), new XAttribute(StringResolver.Resolve(539553657), IsEnabled.ToString()), includeIndex ? new XAttribute(StringResolver.Resolve(539547491), LastIndex.ToString()) : null);
 	}
 
 	/// <summary>
@@ -129,7 +129,7 @@ internal class CurveItem : LayoutElement
 	/// </summary>
 	internal static CurveItem FromXml(XElement element)
 	{
-		CurveItem item = new CurveItem(element.Attribute(StringResolver.Resolve(539553555)).Value, Point2D.cnu(element.Attribute(StringResolver.Resolve(539561489)).Value), bool.Parse(element.Attribute(StringResolver.Resolve(539553657)).Value), Vector3.Parse(element.Attribute(StringResolver.Resolve(539622466)).Value), Vector3.Parse(element.Attribute(StringResolver.Resolve(539553542)).Value), 0);
+		CurveItem item = new CurveItem(element.Attribute(StringResolver.Resolve(539553555)).Value, Point2D.Parse(element.Attribute(StringResolver.Resolve(539561489)).Value), bool.Parse(element.Attribute(StringResolver.Resolve(539553657)).Value), Vector3.Parse(element.Attribute(StringResolver.Resolve(539622466)).Value), Vector3.Parse(element.Attribute(StringResolver.Resolve(539553542)).Value), 0);
 		string kind = element.Attribute(StringResolver.Resolve(539553570)).Value;
 		if (kind == StringResolver.Resolve(539553643))
 		{

@@ -394,9 +394,9 @@ inside = !inside; }
         Point2D direction1 = end1 - start1;
         Point2D direction2 = end2 - start2;
         Point2D offset = start2 - start1;
-        double numerator1 = Point2D.cnk(offset, new Point2D(-direction1.Y, direction1.X));
-        double numerator2 = Point2D.cnk(offset, new Point2D(-direction2.Y, direction2.X));
-        double denominator = Point2D.cnk(direction1, new Point2D(-direction2.Y, direction2.X));
+        double numerator1 = Point2D.Dot(offset, new Point2D(-direction1.Y, direction1.X));
+        double numerator2 = Point2D.Dot(offset, new Point2D(-direction2.Y, direction2.X));
+        double denominator = Point2D.Dot(direction1, new Point2D(-direction2.Y, direction2.X));
         // The sign of the denominator follows the turn direction between the two segments, so each
         // branch checks that both numerators lie strictly inside (0, denominator), shrunk by the
         // tolerance. Touching at an endpoint therefore returns null. Parallel segments give a zero
@@ -455,7 +455,7 @@ inside = !inside; }
         {
             // The two attribute values are joined with a separator and parsed as one point. A
             // missing attribute throws a null reference exception.
-            Point2D vertex = Point2D.cnu(element.Attribute(StringResolver.Resolve(539616384)).Value + StringResolver.Resolve(539593378) + element.Attribute(StringResolver.Resolve(539553107)).Value);
+            Point2D vertex = Point2D.Parse(element.Attribute(StringResolver.Resolve(539616384)).Value + StringResolver.Resolve(539593378) + element.Attribute(StringResolver.Resolve(539553107)).Value);
             shape.AddVertex(vertex);
         }
 

@@ -451,8 +451,8 @@ internal sealed class DrawingExporter
     shape.Translate(-shift);
 
     Bounds3 path = shape.GetPath();
-    Point2D min = Point2D.cmm();
-    Point2D max = Point2D.cmm();
+    Point2D min = Point2D.Zero();
+    Point2D max = Point2D.Zero();
     bool hasShape = shape.GetShape() != null;
     if (hasShape)
     {
@@ -772,12 +772,12 @@ internal sealed class DrawingExporter
       return;
     }
 
-    Point2D uv0 = Point2D.cmm();
-    Point2D uv1 = Point2D.cmm();
-    Point2D uv2 = Point2D.cmm();
-    Point2D corner0 = Point2D.cmm();
-    Point2D corner1 = Point2D.cmm();
-    Point2D corner2 = Point2D.cmm();
+    Point2D uv0 = Point2D.Zero();
+    Point2D uv1 = Point2D.Zero();
+    Point2D uv2 = Point2D.Zero();
+    Point2D corner0 = Point2D.Zero();
+    Point2D corner1 = Point2D.Zero();
+    Point2D corner2 = Point2D.Zero();
     List<List<Point2D>> fill = new List<List<Point2D>>();
 
     int fillColor = EnsureAlpha(outline.Flags);

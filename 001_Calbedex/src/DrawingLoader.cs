@@ -918,9 +918,9 @@ public class DrawingLoader
             if (endMode == 2)
             {
                 Point2D startDirection = outline.Points[0] - outline.Points[1];
-                startDirection.cnr();
+                startDirection.Normalize();
                 Point2D endDirection = outline.Points[outline.Points.Count - 1] - outline.Points[outline.Points.Count - 2];
-                endDirection.cnr();
+                endDirection.Normalize();
                 if (!double.IsNaN(startDirection.X) && !double.IsNaN(endDirection.X))
                 {
                     outline.Points[0] += startDirection * outline.Thickness * 0.5;
@@ -1070,7 +1070,7 @@ public class DrawingLoader
             }
             // The perpendicular of the segment direction times half the thickness gives the offset
             // to the left and right edges.
-            Point2D offset = Point2D.cnr((end - start).tee) * outline.Thickness * 0.5;
+            Point2D offset = Point2D.Normalized((end - start).tee) * outline.Thickness * 0.5;
             offset.Y = -offset.Y;
             Point2D leftStart = start + offset;
             Point2D rightStart = start - offset;

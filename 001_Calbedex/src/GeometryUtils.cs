@@ -60,9 +60,9 @@ internal sealed class GeometryUtils
         Point2D direction2 = end2 - start2;
         Point2D offset = start2 - start1;
 
-        double numerator1 = offset.cnk(new Point2D(-direction1.Y, direction1.X));
-        double numerator2 = offset.cnk(new Point2D(-direction2.Y, direction2.X));
-        double denominator = direction1.cnk(new Point2D(-direction2.Y, direction2.X));
+        double numerator1 = offset.Dot(new Point2D(-direction1.Y, direction1.X));
+        double numerator2 = offset.Dot(new Point2D(-direction2.Y, direction2.X));
+        double denominator = direction1.Dot(new Point2D(-direction2.Y, direction2.X));
 
         // The sign of the denominator decides which way the ratio bounds run, so each branch
         // mirrors the other's comparisons.
@@ -348,34 +348,34 @@ internal sealed class GeometryUtils
 
         // A negative projection means the point lies before start, so the nearest point is start
         // itself.
-        if (bac.cnk(bad) < 0)
+        if (bac.Dot(bad) < 0)
         {
-            return bad.cng();
+            return bad.Length();
         }
 
         var bae = point - end;
 
         // A positive projection past end makes end the nearest point.
-        if (bac.cnk(bae) > 0)
+        if (bac.Dot(bae) > 0)
         {
-            return bae.cng();
+            return bae.Length();
 
         }
 
 
         var normal = new Point2D(-bac.Y, bac.X);
-        normal.cnr();
+        normal.Normalize();
 
-        return Math.Abs(normal.cnk(bad));
+        return Math.Abs(normal.Dot(bad));
     }
     public static double SignedDistanceToLine(Point2D start, Point2D end, Point2D point)
     {
         var bac = end - start;
-        bac.cnr();
+        bac.Normalize();
 
         var normal = new Point2D(-bac.Y, bac.X);
-        normal.cnr();
-        return normal.cnk(point - start);
+        normal.Normalize();
+        return normal.Dot(point - start);
     }
     public static bool IsPointInPolygons(Point2D point, List<List<Point2D>> polygons, bool requireAll)
     {
@@ -505,10 +505,10 @@ internal sealed class GeometryUtils
             var vec1 = p1 - p2;
             var vec2 = p - p1;
 
-            vec1.cnr();
-            vec2.cnr();
+            vec1.Normalize();
+            vec2.Normalize();
 
-            var dot = Math.Abs(vec1.cnk(vec2));
+            var dot = Math.Abs(vec1.Dot(vec2));
             // Unit directions with absolute dot near 1 mean the middle point is collinear,
             // including reversing spikes.
             if (dot < 1 + tolerance)

@@ -302,7 +302,7 @@ internal sealed class GridWarper {
     private static double Side(GridNode from, GridNode to, Point2D point) {
         Point2D edge = from.Position - to.Position;
         Point2D toPoint = point - to.Position;
-        return Point2D.cnn(edge, toPoint);
+        return Point2D.Cross(edge, toPoint);
     }
 
     private static GridNode GetNode(

@@ -116,7 +116,7 @@ public abstract class LayoutElement
 			if (!first)
 				builder.Append(',');
 			first = false;
-			builder.Append(point.cmp(prefix));
+			builder.Append(point.Format(prefix));
 		}
 
 		return builder.ToString();

@@ -430,8 +430,8 @@ internal sealed class Segment : LayoutElement
 
 	public override void SetScaleFor(double factor, Point2D origin)
 	{
-		this.Start = this.Start.cnp(factor, origin);
-		this.End = this.End.cnp(factor, origin);
+		this.Start = this.Start.RotatedAround(factor, origin);
+		this.End = this.End.RotatedAround(factor, origin);
 	}
 
 	/// <summary>
@@ -467,8 +467,8 @@ internal sealed class Segment : LayoutElement
 		// when OptionalId has a value.
 		return new XElement("Node", new object[]
 		{
-			new XAttribute("P", this.Start.cmp(format)),
-			new XAttribute("C", this.End.cmp(format)),
+			new XAttribute("P", this.Start.Format(format)),
+			new XAttribute("C", this.End.Format(format)),
 			new XAttribute("Rvt", this.FirstIndex.ToString()),
 			includeSvg ? new XAttribute("Svg", this.LastIndex.ToString()) : null,
 			(this.OptionalId == null) ? null : new XAttribute("Col", this.OptionalId.Value)
@@ -486,7 +486,7 @@ internal sealed class Segment : LayoutElement
 		{
 			int.TryParse(element.Attribute("Rvt").Value, out firstIndex);
 		}
-		var segment = new Segment(Point2D.cnu(element.Attribute("P").Value), Point2D.cnu(element.Attribute("C").Value), firstIndex, lastIndex, default(uint?));
+		var segment = new Segment(Point2D.Parse(element.Attribute("P").Value), Point2D.Parse(element.Attribute("C").Value), firstIndex, lastIndex, default(uint?));
 		if (element.Attribute("Col") != null)
 		{
 			segment.OptionalId = new uint?(uint.Parse(element.Attribute("Col").Value));

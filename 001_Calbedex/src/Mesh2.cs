@@ -92,7 +92,7 @@ internal sealed class Mesh2
             Indices = (from a in xe.Element(StringResolver.Resolve(539550898)).Value.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
                    select int.Parse(a)).ToList(),
             Points = (from a in xe.Element(StringResolver.Resolve(539550884)).Value.Split(new string[] { StringResolver.Resolve(539574497) }, StringSplitOptions.RemoveEmptyEntries)
-                   select Point2D.cnu(a)).ToList()
+                   select Point2D.Parse(a)).ToList()
         };
         return gm;
     }
@@ -296,9 +296,9 @@ internal sealed class Mesh2
 
     private static double SmallestAngle(Point2D p1, Point2D p2, Point2D p3)
     {
-        double d12 = Point2D.cng(p1, p2);
-        double d23 = Point2D.cng(p2, p3);
-        double d31 = Point2D.cng(p3, p1);
+        double d12 = Point2D.Distance(p1, p2);
+        double d23 = Point2D.Distance(p2, p3);
+        double d31 = Point2D.Distance(p3, p1);
 
         // Law of cosines gives two angles; the third follows from the angle sum of pi. Coincident
         // points make a length zero and the result NaN, which fails every comparison.

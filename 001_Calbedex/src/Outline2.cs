@@ -71,7 +71,7 @@ internal sealed partial class Outline2 : LayoutElement
         for (var i = 0; i < Points.Count; i++)
         {
             var p = Points[i];
-            Points[i] = p.cnp(angle, pivot);
+            Points[i] = p.RotatedAround(angle, pivot);
         }
     }
 
@@ -349,7 +349,7 @@ internal sealed partial class Outline2 : LayoutElement
                 ",",
             },
             StringSplitOptions.RemoveEmptyEntries);
-        ret.Points = fullVerts.Select(id => Point2D.cnu(id)).ToList();
+        ret.Points = fullVerts.Select(id => Point2D.Parse(id)).ToList();
         ret.Triangles = tris.Select(id => int.Parse(id)).ToList();
         ret.Edges = lines.Select(id => int.Parse(id)).ToList();
         if (x.Attribute("edgepadding") != null)
@@ -382,7 +382,7 @@ internal sealed partial class Outline2 : LayoutElement
                         ",",
                     },
                     StringSplitOptions.RemoveEmptyEntries);
-                ret.ControlPoints = offsets.Select(id => Point2D.cnu(id)).ToList();
+                ret.ControlPoints = offsets.Select(id => Point2D.Parse(id)).ToList();
             }
         }
 

@@ -136,7 +136,7 @@ internal static class PageExporter
     {
         Bounds3 result = new Bounds3();
         Bounds3 wrapper = new Bounds3();
-        Point2D origin = Point2D.cmm();
+        Point2D origin = Point2D.Zero();
         Bounds3 transform = GeometryMath.CreateDefault();
 
         Double offsetX;

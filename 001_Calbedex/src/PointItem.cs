@@ -32,7 +32,7 @@ internal sealed class PointItem : LayoutElement
 
 	public override void SetScaleFor(double factor, Point2D origin)
 	{
-		Position = Position.cnp(factor, origin);
+		Position = Position.RotatedAround(factor, origin);
 	}
 
 	/// <summary>
@@ -50,7 +50,7 @@ internal sealed class PointItem : LayoutElement
 	public override XElement ToXml(bool includeIndex, int precision = 5)
 	{
 		string indent = LayoutElement.Indent(precision);
-		return new XElement(StringResolver.Resolve(539530274), new XAttribute(StringResolver.Resolve(539578683), Position.cmp(indent)), includeIndex ? new XAttribute(StringResolver.Resolve(539547491), LastIndex.ToString()) : null);
+		return new XElement(StringResolver.Resolve(539530274), new XAttribute(StringResolver.Resolve(539578683), Position.Format(indent)), includeIndex ? new XAttribute(StringResolver.Resolve(539547491), LastIndex.ToString()) : null);
 	}
 
 	/// <summary>
@@ -67,6 +67,6 @@ internal sealed class PointItem : LayoutElement
 	/// </summary>
 	internal static PointItem FromXml(XElement element)
 	{
-		return new PointItem(Point2D.cnu(element.Attribute(StringResolver.Resolve(539578683)).Value));
+		return new PointItem(Point2D.Parse(element.Attribute(StringResolver.Resolve(539578683)).Value));
 	}
 }

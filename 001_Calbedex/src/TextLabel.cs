@@ -91,7 +91,7 @@ public sealed partial class TextLabel : LayoutElement
     }
     public override void SetScaleFor(double angle, Point2D center)
     {
-        Anchor = Anchor.cnp(angle, center);
+        Anchor = Anchor.RotatedAround(angle, center);
         // Angle grows by the same amount applied to the anchor and outline points, keeping the
         // three consistent.
         Angle += (float)angle;
@@ -101,7 +101,7 @@ public sealed partial class TextLabel : LayoutElement
             {
                 for (int i = 0; i < linie.Count; i++)
                 {
-                    linie[i] = linie[i].cnp(angle, center);
+                    linie[i] = linie[i].RotatedAround(angle, center);
                 }
             }
         }
@@ -128,9 +128,9 @@ public sealed partial class TextLabel : LayoutElement
         {
             movevec.X /= 2f;
         }
-        movevec.cno((float)Angle);
+        movevec.Rotate((float)Angle);
         Point2D corner = new Point2D(wm, TextHeight);
-        corner.cno((float)Angle);
+        corner.Rotate((float)Angle);
         bounds.ien(Anchor + movevec);
         bounds.ien(Anchor + movevec + corner);
     }
@@ -206,7 +206,7 @@ public sealed partial class TextLabel : LayoutElement
     public override XElement ToXml(bool withLayout, int precision = 5)
     {
         XElement xelement = new XElement("TextObj",
-                            new XAttribute("Position", Anchor.cmp(LayoutElement.Indent(precision))),
+                            new XAttribute("Position", Anchor.Format(LayoutElement.Indent(precision))),
                             new XAttribute("Rotation", Angle.ToString(Cultures.Invariant)),
                             new XAttribute("FontSize", TextHeight.ToString(Cultures.Invariant)),
                             new XAttribute("ParaAlign", ((int)Alignment).ToString()),
@@ -253,7 +253,7 @@ public sealed partial class TextLabel : LayoutElement
 
         // Position, Rotation, FontSize and String must be present, or .Value throws on the missing
         // attribute.
-        TextLabel label = new TextLabel(Point2D.cnu(element.Attribute("Position").Value), float.Parse(element.Attribute("Rotation").Value, Cultures.Invariant),
+        TextLabel label = new TextLabel(Point2D.Parse(element.Attribute("Position").Value), float.Parse(element.Attribute("Rotation").Value, Cultures.Invariant),
             float.Parse(element.Attribute("FontSize").Value, Cultures.Invariant), d,
             result, element.Attribute("String").Value, lastIndex, element.Attribute("Tag") != null ? element.Attribute("Tag").Value : string.Empty);
 

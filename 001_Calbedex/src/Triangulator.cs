@@ -21,7 +21,7 @@ internal sealed class Triangulator
 		Point2D direction = end - start;
 		Point2D otherDirection = otherEnd - otherStart;
 		Point2D normal = new Point2D(-otherDirection.Y, otherDirection.X);
-		double t = (Point2D.cnk(normal, start) - Point2D.cnk(normal, otherStart)) / Point2D.cnk(normal, direction);
+		double t = (Point2D.Dot(normal, start) - Point2D.Dot(normal, otherStart)) / Point2D.Dot(normal, direction);
 		if (t >= 0d || t <= 1d)
 		{
 			return true;
@@ -42,9 +42,9 @@ internal sealed class Triangulator
 		}
 		Point2D first = current - previous;
 		Point2D second = next - previous;
-		first.cnr();
-		second.cnr();
-		double cross = Point2D.cnn(first, second);
+		first.Normalize();
+		second.Normalize();
+		double cross = Point2D.Cross(first, second);
 		if (relaxed)
 		{
 			if (cross < 1e-05)
@@ -144,7 +144,7 @@ internal sealed class Triangulator
 		{
 			Point2D current = points[i];
 			Point2D next = points[i + 1];
-			area += Point2D.cnn(next - origin, current - origin);
+			area += Point2D.Cross(next - origin, current - origin);
 		}
 		return area * 0.5;
 	}
