@@ -95,7 +95,7 @@ internal class CurveItem : LayoutElement
 
 	public override void Initialize(Bounds bounds)
 	{
-		bounds.ien(StartPoint.XY);
+		bounds.Expand(StartPoint.XY);
 	}
 
 	public override void Collect(ref List<Point2D> points, ref List<int> indices, Bounds bounds)

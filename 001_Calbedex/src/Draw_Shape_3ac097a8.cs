@@ -222,7 +222,7 @@ internal sealed class PolygonShape
         SetVertices(points);
         foreach (Point2D point in points)
         {
-            bounds.ien(point);
+            bounds.Expand(point);
         }
     }
 
@@ -288,7 +288,7 @@ internal sealed class PolygonShape
     public void AddVertex(Point2D vertex)
     {
         vertices.Add(vertex);
-        bounds.ien(vertex);
+        bounds.Expand(vertex);
     }
     public bool IsPointInside(Point2D point)
     {
@@ -374,7 +374,7 @@ inside = !inside; }
     {
         // A cheap bounds rejection comes first. The rectangle is then built as a four-corner
         // polygon so the full polygon test applies.
-        if (!bounds.iep(rectangle))
+        if (!bounds.Intersects(rectangle))
         {
             return -1;
         }

@@ -615,7 +615,7 @@ internal sealed class DrawingExporter
     if (clip != null)
     {
       // The arc is dropped unless all three points lie inside the clip; it is never cut.
-      if (!clip.ies(start) || !clip.ies(middle) || !clip.ies(end))
+      if (!clip.Contains(start) || !clip.Contains(middle) || !clip.Contains(end))
       {
         return;
       }
@@ -922,7 +922,7 @@ internal sealed class DrawingExporter
           };
           foreach (Point2D corner in corners)
           {
-            if (!clip.ies(corner))
+            if (!clip.Contains(corner))
             {
               return;
             }

@@ -143,9 +143,9 @@ public class DrawingLoader
         // Grows the scale only when the drawing is too large: 16777215 is 2^24 - 1, so the scaled
         // extent never needs more than 24 bits. Example: an extent of 1000 needs 1000 / 16777215,
         // about 5.96e-05, which is more than 2.54e-05 and so replaces it.
-        if (scale * 16777215.0 < Math.Max(bounds.ieh().X, bounds.ieh().Y))
+        if (scale * 16777215.0 < Math.Max(bounds.Size().X, bounds.Size().Y))
         {
-            scale = Math.Max(bounds.ieh().X, bounds.ieh().Y) / 16777215.0;
+            scale = Math.Max(bounds.Size().X, bounds.Size().Y) / 16777215.0;
         }
         // The line scale is the scale times the square root of two, the length of a unit cell's
         // diagonal.
@@ -196,7 +196,7 @@ public class DrawingLoader
                             // it.
                             Bounds shape = label.BuildShape(reader, true, false, true);
                             label.SetCache(shape);
-                            bounds.ien(shape);
+                            bounds.Expand(shape);
                             continue;
                         }
                     }

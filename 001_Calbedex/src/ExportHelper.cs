@@ -735,9 +735,9 @@ internal sealed partial class ExportHelper
 			{
 				Autodesk.Revit.DB.BoundingBoxUV outlineBoxUV = GeometryConversion.ConvertFeetToMetres(sheet.Outline);
 				Bounds sheetBounds = new Bounds(new Point2D(outlineBoxUV.Min.U, outlineBoxUV.Min.V), new Point2D(outlineBoxUV.Max.U, outlineBoxUV.Max.V));
-				isOutsideSheet = !box.iep(sheetBounds);
+				isOutsideSheet = !box.Intersects(sheetBounds);
 			}
-			if (box.ieh().X < 1E-09 || isOutsideSheet)
+			if (box.Size().X < 1E-09 || isOutsideSheet)
 			{
 				flag = true;
 				FileLogger.Info(StringResolver.Resolve(539532003) + ((sheet != null) ? StringResolver.Resolve(539531980) : StringResolver.Resolve(539525388)) + StringResolver.Resolve(539601613) + viewElement.Name);

@@ -222,8 +222,8 @@ internal sealed class FreeTypeFace : IGeometryReader
         Point2D boundingMin = new Point2D(minX, 0.0) / (1024.0 * _lastPixelSize);
         Point2D boundingMax = new Point2D(maxX, outlineMaxY) / (1024.0 * _lastPixelSize);
 
-        boundingRect.ien(boundingMin);
-        boundingRect.ien(boundingMax);
+        boundingRect.Expand(boundingMin);
+        boundingRect.Expand(boundingMax);
 
         return boundingRect;
     }

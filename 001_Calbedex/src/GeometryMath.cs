@@ -39,7 +39,7 @@ internal sealed class GeometryMath
         Bounds bounds = new Bounds();
         foreach (Point2D item in points)
         {
-            bounds.ien(item);
+            bounds.Expand(item);
         }
         return bounds;
     }

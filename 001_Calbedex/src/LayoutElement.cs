@@ -33,7 +33,7 @@ public abstract class LayoutElement
 			Initialize(cache);
 		}
 
-		bounds.ien(cache);
+		bounds.Expand(cache);
 	}
 
 	public void SetCache(Bounds bounds)

@@ -424,8 +424,8 @@ internal sealed class Segment : LayoutElement
 
 	public override void Initialize(Bounds bounds)
 	{
-		bounds.ien(this.Start);
-		bounds.ien(this.End);
+		bounds.Expand(this.Start);
+		bounds.Expand(this.End);
 	}
 
 	public override void SetScaleFor(double factor, Point2D origin)

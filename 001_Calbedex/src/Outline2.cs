@@ -80,18 +80,18 @@ internal sealed partial class Outline2 : LayoutElement
         var box = new Bounds();
         foreach (var p in Points)
         {
-            box.ien(p);
+            box.Expand(p);
         }
 
         // Edges are stroked, so the box grows by half the thickness on each side; filled-only
         // outlines keep the tight point box.
         if (Edges.Count > 0)
         {
-            box.ien(box.iee - new Point2D(Thickness / 2, Thickness / 2));
-            box.ien(box.ief + new Point2D(Thickness / 2, Thickness / 2));
+            box.Expand(box.iee - new Point2D(Thickness / 2, Thickness / 2));
+            box.Expand(box.ief + new Point2D(Thickness / 2, Thickness / 2));
         }
 
-        bounds.ien(box);
+        bounds.Expand(box);
     }
 
     /// <summary>

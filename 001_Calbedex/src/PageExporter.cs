@@ -209,14 +209,14 @@ internal static class PageExporter
         }
         else
         {
-            paperWidth = UnitConversion.MetresToPoints(page.des().ieh().X);
-            paperHeight = UnitConversion.MetresToPoints(page.des().ieh().Y);
+            paperWidth = UnitConversion.MetresToPoints(page.des().Size().X);
+            paperHeight = UnitConversion.MetresToPoints(page.des().Size().Y);
         }
 
         // Worked example: content 2 m wide on a 595-point page gives 297.5 points per metre
         // horizontally.
-        Double factorForWidth = paperWidth / page.des().ieh().X;
-        Double factorForHeight = paperHeight / page.des().ieh().Y;
+        Double factorForWidth = paperWidth / page.des().Size().X;
+        Double factorForHeight = paperHeight / page.des().Size().Y;
 
         Double scaleToUse;
         switch (settings.GetLayout())
@@ -330,7 +330,7 @@ internal static class PageExporter
         // The page rectangle and the document size are divided by the final divisor so that they
         // agree with it.
         page.dep(new PageRect((page.deo().fjp / page.deu()), (page.deo().fjq / page.deu()), (page.deo().fjr / page.deu()), (page.deo().fjs / page.deu())));
-        page.der(new Point2D((UnitConversion.MetresToPoints(settings.GetDocument().ieh().X / page.deu())), (UnitConversion.MetresToPoints(settings.GetDocument().ieh().Y / page.deu()))));
+        page.der(new Point2D((UnitConversion.MetresToPoints(settings.GetDocument().Size().X / page.deu())), (UnitConversion.MetresToPoints(settings.GetDocument().Size().Y / page.deu()))));
         return page;
     }
 
@@ -358,7 +358,7 @@ internal static class PageExporter
         Double cropBoxMaxX;
         // On each axis, the document box is used only when it is at least as large as the content;
         // otherwise the content extents are used and the page flag is set.
-        if (settings.GetDocument().ieh().X >= page.des().ieh().X)
+        if (settings.GetDocument().Size().X >= page.des().Size().X)
         {
             cropBoxMinX = settings.GetDocument().iee.X;
             cropBoxMaxX = settings.GetDocument().ief.X;
@@ -372,7 +372,7 @@ internal static class PageExporter
 
         Double cropBoxMinY;
         Double cropBoxMaxY;
-        if (settings.GetDocument().ieh().Y >= page.des().ieh().Y)
+        if (settings.GetDocument().Size().Y >= page.des().Size().Y)
         {
             cropBoxMinY = settings.GetDocument().iee.Y;
             cropBoxMaxY = settings.GetDocument().ief.Y;

@@ -40,7 +40,7 @@ internal sealed class PointItem : LayoutElement
 	/// </summary>
 	public override void Initialize(Bounds bounds)
 	{
-		bounds.ien(Position);
+		bounds.Expand(Position);
 	}
 
 	public override void Collect(ref List<Point2D> points, ref List<int> indices, Bounds bounds)

@@ -122,12 +122,12 @@ internal static class ShapeClipper
         System.Collections.Generic.List<System.Tuple<double, Point2D>> sorted = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Where(angles, span.IsWithinSpan), ShapeClipper.AngleKeys.AngleSelector ?? (ShapeClipper.AngleKeys.AngleSelector = new System.Func<System.Tuple<double, Point2D>, double>(ShapeClipper.AngleKeys.Instance.GetAngle))));
         // An endpoint inside the bounds opens or closes a visible run, so it is added at the front
         // or back of the ordered crossings.
-        if (bounds.ies(arc.nou))
+        if (bounds.Contains(arc.nou))
         {
             sorted.Insert(0, new System.Tuple<double, Point2D>(span.StartAngle, arc.nou));
         }
 
-        if (bounds.ies(arc.nov))
+        if (bounds.Contains(arc.nov))
         {
             sorted.Add(new System.Tuple<double, Point2D>(span.EndAngle, arc.nov));
         }
@@ -152,9 +152,9 @@ internal static class ShapeClipper
         System.Collections.Generic.List<Point2D> intersections = IntersectionCalculator.GetBoundaryIntersections(bounds, segment);
         // Start inside: the segment is kept whole unless the end is outside and exactly one
         // boundary crossing was found, in which case it is cut at that crossing.
-        if (bounds.ies(segment.Start))
+        if (bounds.Contains(segment.Start))
         {
-            if (!bounds.ies(segment.End) && intersections.Count == 1)
+            if (!bounds.Contains(segment.End) && intersections.Count == 1)
             {
                 clipped.End = intersections[0];
             }
@@ -163,7 +163,7 @@ internal static class ShapeClipper
         }
         else
         {
-            if (bounds.ies(segment.End) && intersections.Count == 1)
+            if (bounds.Contains(segment.End) && intersections.Count == 1)
             {
                 clipped.Start = intersections[0];
                 result.Add(clipped);
@@ -310,9 +310,9 @@ internal static class ShapeClipper
         Bounds labelBounds = new Bounds(label.Anchor, label.Anchor);
         label.Initialize(labelBounds);
         var result = new System.Collections.Generic.List<LayoutElement>();
-        if (bounds.ies(labelBounds.iee))
+        if (bounds.Contains(labelBounds.iee))
         {
-            if (bounds.ies(labelBounds.ief))
+            if (bounds.Contains(labelBounds.ief))
             {
                 result.Add(label);
             }

@@ -131,8 +131,8 @@ public sealed partial class TextLabel : LayoutElement
         movevec.Rotate((float)Angle);
         Point2D corner = new Point2D(wm, TextHeight);
         corner.Rotate((float)Angle);
-        bounds.ien(Anchor + movevec);
-        bounds.ien(Anchor + movevec + corner);
+        bounds.Expand(Anchor + movevec);
+        bounds.Expand(Anchor + movevec + corner);
     }
 
     public override bool IsValid()
@@ -456,13 +456,13 @@ public sealed partial class TextLabel : LayoutElement
             // only for glyphs without outline points, which still need to contribute to the
             // bounds.
             if (!isSheared && !useFaceBounds)
-                boundaries.ien(reader.GetFace(c).iee);
+                boundaries.Expand(reader.GetFace(c).iee);
 
             foreach (var outline in outlines)
             {
                 foreach (var point in outline)
                 {
-                    boundaries.ien(point);
+                    boundaries.Expand(point);
                 }
             }
 
@@ -707,13 +707,13 @@ public sealed partial class TextLabel : LayoutElement
     private void AddTransformedBounds(Identifier transform, Bounds glyphBounds, Bounds result)
     {
         Vector3 point = transform.dyd(new Vector3(glyphBounds.iee.X, glyphBounds.iee.Y, 0f));
-        result.ien(point.X + Anchor.X, point.Y + Anchor.Y);
+        result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
         point = transform.dyd(new Vector3(glyphBounds.ief.X, glyphBounds.ief.Y, 0f));
-        result.ien(point.X + Anchor.X, point.Y + Anchor.Y);
+        result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
         point = transform.dyd(new Vector3(glyphBounds.iee.X, glyphBounds.ief.Y, 0f));
-        result.ien(point.X + Anchor.X, point.Y + Anchor.Y);
+        result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
         point = transform.dyd(new Vector3(glyphBounds.ief.X, glyphBounds.iee.Y, 0f));
-        result.ien(point.X + Anchor.X, point.Y + Anchor.Y);
+        result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
     }
 
     public sealed class PathSet

@@ -135,7 +135,7 @@ internal sealed partial class ThumbnailHelper
     private static double ComputeDpi(Outline2 outline, int width, int height)
     {
         Bounds bounds = new Bounds();
-        bounds.ien(outline.Points);
+        bounds.Expand(outline.Points);
         double sizeY = Math.Abs(bounds.ief.Y - bounds.iee.Y);
         double sizeX = Math.Abs(bounds.ief.X - bounds.iee.X);
         // Pixel diagonal over physical diagonal in inches (model metres / 0.0254), e.g. 500 px
