@@ -380,10 +380,10 @@ inside = !inside; }
         }
 
         PolygonShape shape = new PolygonShape();
-        shape.AddVertex(rectangle.iee);
-        shape.AddVertex(new Point2D(rectangle.iee.X, rectangle.ief.Y));
-        shape.AddVertex(rectangle.ief);
-        shape.AddVertex(new Point2D(rectangle.ief.X, rectangle.iee.Y));
+        shape.AddVertex(rectangle.Min);
+        shape.AddVertex(new Point2D(rectangle.Min.X, rectangle.Max.Y));
+        shape.AddVertex(rectangle.Max);
+        shape.AddVertex(new Point2D(rectangle.Max.X, rectangle.Min.Y));
         return CheckPolygonOverlap(shape);
     }
     public static Point2D? IntersectSegments(Point2D start1, Point2D end1, Point2D start2, Point2D end2)

@@ -456,8 +456,8 @@ internal sealed class DrawingExporter
     bool hasShape = shape.GetShape() != null;
     if (hasShape)
     {
-      min = shape.GetShape().iee;
-      max = shape.GetShape().ief;
+      min = shape.GetShape().Min;
+      max = shape.GetShape().Max;
     }
 
     // The whole-metre origin times the view offset, truncated, becomes the replacement value for

@@ -217,7 +217,7 @@ public class DrawingLoader
         {
             // Moves every entity by minus the minimum corner, so the bounds start at (0,0). Cached
             // geometry is cleared because it now has stale coordinates.
-            entity.AddItem(new Point2D(-bounds.iee.X, -bounds.iee.Y));
+            entity.AddItem(new Point2D(-bounds.Min.X, -bounds.Min.Y));
             entity.ClearCache();
         }
     }
@@ -652,7 +652,7 @@ public class DrawingLoader
             entity.Emit(bounds);
             // An entity is kept only when its whole bounds lie strictly inside plus or minus the
             // limit. Partly outside entities are removed, not cut.
-            if (bounds.iee.X > -limit && bounds.iee.Y > -limit && bounds.ief.X < limit && bounds.ief.Y < limit)
+            if (bounds.Min.X > -limit && bounds.Min.Y > -limit && bounds.Max.X < limit && bounds.Max.Y < limit)
             {
                 result.Add(entity);
             }
@@ -1308,8 +1308,8 @@ public class DrawingLoader
         writer.WriteRaw(StringResolver.Resolve(539604032));
         writer.WriteStartElement("g");
         writer.WriteAttributeString("xml:space", "preserve");
-        writer.WriteAttributeString("d:min", size.iee.X.ToString(Culture.InvariantCulture2) + "," + size.iee.Y.ToString(Culture.InvariantCulture2));
-        writer.WriteAttributeString("d:max", size.ief.X.ToString(Culture.InvariantCulture2) + "," + size.ief.Y.ToString(Culture.InvariantCulture2));
+        writer.WriteAttributeString("d:min", size.Min.X.ToString(Culture.InvariantCulture2) + "," + size.Min.Y.ToString(Culture.InvariantCulture2));
+        writer.WriteAttributeString("d:max", size.Max.X.ToString(Culture.InvariantCulture2) + "," + size.Max.Y.ToString(Culture.InvariantCulture2));
         writer.WriteAttributeString("d:type", type.ToString());
         foreach (LayerInfo layer in layers)
         {
@@ -1334,8 +1334,8 @@ public class DrawingLoader
         // "n" followed by precision zeros makes a number format with grouping separators.
         string format = "n" + new string('0', precision);
         Bounds size = CollectEntities(picture, false, true, null);
-        rootItem.Add(new XAttribute("d:min", size.iee.X.ToString(format, Culture.InvariantCulture2) + "," + size.iee.Y.ToString(format, Culture.InvariantCulture2)));
-        rootItem.Add(new XAttribute("d:max", size.ief.X.ToString(format, Culture.InvariantCulture2) + "," + size.ief.Y.ToString(format, Culture.InvariantCulture2)));
+        rootItem.Add(new XAttribute("d:min", size.Min.X.ToString(format, Culture.InvariantCulture2) + "," + size.Min.Y.ToString(format, Culture.InvariantCulture2)));
+        rootItem.Add(new XAttribute("d:max", size.Max.X.ToString(format, Culture.InvariantCulture2) + "," + size.Max.Y.ToString(format, Culture.InvariantCulture2)));
         foreach (LayerInfo layer in layers ?? new List<LayerInfo>())
         {
             rootItem.Add((layer ?? new LayerInfo { LayerName = string.Empty, IsOff = true }).ToXml());

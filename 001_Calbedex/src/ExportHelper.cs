@@ -775,8 +775,8 @@ internal sealed partial class ExportHelper
 				PageSettings settings = new PageSettings();
 				settings.SetDocument(new Bounds
 				{
-					iee = new Point2D(detail_data.GetBounds().iee.X, detail_data.GetBounds().iee.Y),
-					ief = new Point2D(detail_data.GetBounds().ief.X, detail_data.GetBounds().ief.Y)
+					Min = new Point2D(detail_data.GetBounds().Min.X, detail_data.GetBounds().Min.Y),
+					Max = new Point2D(detail_data.GetBounds().Max.X, detail_data.GetBounds().Max.Y)
 				});
 				settings.SetOwner(AnchorMode.Origin);
 				settings.SetSource(default(DataSource));

@@ -55,6 +55,6 @@ internal sealed class GeometryMath
     /// </summary>
     public static Bounds Transform(Bounds bounds, Bounds3 transform)
     {
-        return new Bounds(transform.igz(bounds.iee), transform.igz(bounds.ief));
+        return new Bounds(transform.igz(bounds.Min), transform.igz(bounds.Max));
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Bounds corners are iee (minimum) and ief (maximum), as the range checks below require.
+/// Bounds corners are Min (minimum) and Max (maximum), as the range checks below require.
 /// </summary>
 internal sealed class IntersectionCalculator
 {
@@ -17,21 +17,21 @@ internal sealed class IntersectionCalculator
 
         // sides
         Point2D? val;
-        // Each side line has the form dx*X + dy*Y = dk. Here dx=0 and dy=width give Y = iee.Y, the
+        // Each side line has the form dx*X + dy*Y = dk. Here dx=0 and dy=width give Y = Min.Y, the
         // bottom side. The second call gives the top side, and the two after it give the left and
         // right sides.
-        val = GetLineIntersection(line, 0, layer.ief.X - layer.iee.X, (layer.ief.X - layer.iee.X) * layer.iee.Y);
+        val = GetLineIntersection(line, 0, layer.Max.X - layer.Min.X, (layer.Max.X - layer.Min.X) * layer.Min.Y);
         // A hit counts only if it lies on the side itself and also inside the segment's own
         // extent.
-        if (val.HasValue) { if (layer.iee.X <= val.Value.X && val.Value.X <= layer.ief.X) { if (IsWithinSegment(line, val.Value)) { rtn.Add(val.Value); } } }
-        val = GetLineIntersection(line, 0, layer.ief.X - layer.iee.X, (layer.ief.X - layer.iee.X) * layer.ief.Y);
-        if (val.HasValue) { if (layer.iee.X <= val.Value.X && val.Value.X <= layer.ief.X) { if (IsWithinSegment(line, val.Value)) { rtn.Add(val.Value); } } }
+        if (val.HasValue) { if (layer.Min.X <= val.Value.X && val.Value.X <= layer.Max.X) { if (IsWithinSegment(line, val.Value)) { rtn.Add(val.Value); } } }
+        val = GetLineIntersection(line, 0, layer.Max.X - layer.Min.X, (layer.Max.X - layer.Min.X) * layer.Max.Y);
+        if (val.HasValue) { if (layer.Min.X <= val.Value.X && val.Value.X <= layer.Max.X) { if (IsWithinSegment(line, val.Value)) { rtn.Add(val.Value); } } }
         // A zero-height bounds makes every coefficient zero, so GetLineIntersection returns null
         // and this side is skipped.
-        val = GetLineIntersection(line, layer.ief.Y - layer.iee.Y, 0, (layer.ief.Y - layer.iee.Y) * layer.iee.X);
-        if (val.HasValue) { if (layer.iee.Y <= val.Value.Y && val.Value.Y <= layer.ief.Y) { if (IsWithinSegment(line, val.Value)) { rtn.Add(val.Value); } } }
-        val = GetLineIntersection(line, layer.ief.Y - layer.iee.Y, 0, (layer.ief.Y - layer.iee.Y) * layer.ief.X);
-        if (val.HasValue) { if (layer.iee.Y <= val.Value.Y && val.Value.Y <= layer.ief.Y) { if (IsWithinSegment(line, val.Value)) { rtn.Add(val.Value); } } }
+        val = GetLineIntersection(line, layer.Max.Y - layer.Min.Y, 0, (layer.Max.Y - layer.Min.Y) * layer.Min.X);
+        if (val.HasValue) { if (layer.Min.Y <= val.Value.Y && val.Value.Y <= layer.Max.Y) { if (IsWithinSegment(line, val.Value)) { rtn.Add(val.Value); } } }
+        val = GetLineIntersection(line, layer.Max.Y - layer.Min.Y, 0, (layer.Max.Y - layer.Min.Y) * layer.Max.X);
+        if (val.HasValue) { if (layer.Min.Y <= val.Value.Y && val.Value.Y <= layer.Max.Y) { if (IsWithinSegment(line, val.Value)) { rtn.Add(val.Value); } } }
 
         // result
         return rtn;
@@ -47,33 +47,33 @@ internal sealed class IntersectionCalculator
         rtn.AddRange(GetCircleIntersections(
             ground.nou,
             ground.now,
-            layer.iee.X,
-            layer.iee.Y,
-            layer.ief.X - layer.iee.X,
+            layer.Min.X,
+            layer.Min.Y,
+            layer.Max.X - layer.Min.X,
             0));
         // Each side is passed as a start corner plus an edge vector, and t runs over [0,1] along
-        // it. The sides are bottom and left from iee, then top and right walked back from ief.
+        // it. The sides are bottom and left from Min, then top and right walked back from Max.
         rtn.AddRange(GetCircleIntersections(
             ground.nou,
             ground.now,
-            layer.iee.X,
-            layer.iee.Y,
+            layer.Min.X,
+            layer.Min.Y,
             0,
-            layer.ief.Y - layer.iee.Y));
+            layer.Max.Y - layer.Min.Y));
         rtn.AddRange(GetCircleIntersections(
             ground.nou,
             ground.now,
-            layer.ief.X,
-            layer.ief.Y,
-            layer.iee.X - layer.ief.X,
+            layer.Max.X,
+            layer.Max.Y,
+            layer.Min.X - layer.Max.X,
             0));
         rtn.AddRange(GetCircleIntersections(
             ground.nou,
             ground.now,
-            layer.ief.X,
-            layer.ief.Y,
+            layer.Max.X,
+            layer.Max.Y,
             0,
-            layer.iee.Y - layer.ief.Y));
+            layer.Min.Y - layer.Max.Y));
 
         // result
         return rtn;

@@ -87,8 +87,8 @@ internal sealed partial class Outline2 : LayoutElement
         // outlines keep the tight point box.
         if (Edges.Count > 0)
         {
-            box.Expand(box.iee - new Point2D(Thickness / 2, Thickness / 2));
-            box.Expand(box.ief + new Point2D(Thickness / 2, Thickness / 2));
+            box.Expand(box.Min - new Point2D(Thickness / 2, Thickness / 2));
+            box.Expand(box.Max + new Point2D(Thickness / 2, Thickness / 2));
         }
 
         bounds.Expand(box);

@@ -148,10 +148,10 @@ internal static class PageExporter
         {
             // Worked example: content with a max X of 10 and a min X of 2 at scale 2 gives 24. On
             // a 100-wide page that leaves 76 spare, so the offset is 38 plus the origin.
-            Double contentWidth = (page.des().ief.X + page.des().iee.X) * scale;
+            Double contentWidth = (page.des().Max.X + page.des().Min.X) * scale;
             Double spareWidth = page.deo().Width - contentWidth;
             offsetX = origin.X + spareWidth / 2d;
-            Double contentHeight = (page.des().ief.Y + page.des().iee.Y) * scale;
+            Double contentHeight = (page.des().Max.Y + page.des().Min.Y) * scale;
             Double spareHeight = page.deo().Height - contentHeight;
             offsetY = origin.Y + spareHeight / 2d;
         }
@@ -160,8 +160,8 @@ internal static class PageExporter
             switch (mode)
             {
                 case AnchorMode.Origin:
-                    offsetX = origin.X - page.des().iee.X * scale;
-                    offsetY = origin.Y - page.des().iee.Y * scale;
+                    offsetX = origin.X - page.des().Min.X * scale;
+                    offsetY = origin.Y - page.des().Min.Y * scale;
                     break;
                 case AnchorMode.OriginNoTranslate:
                     offsetX = 0d;
@@ -341,10 +341,10 @@ internal static class PageExporter
             return ClampCropBox(page, settings);
         }
 
-        page.dep(new PageRect((Single)UnitConversion.MetresToPoints(settings.GetDocument().iee.X), (Single)UnitConversion.MetresToPoints(settings.GetDocument().iee.Y), (Single)UnitConversion.MetresToPoints(settings.GetDocument().ief.X), (Single)UnitConversion.MetresToPoints(settings.GetDocument().ief.Y)));
+        page.dep(new PageRect((Single)UnitConversion.MetresToPoints(settings.GetDocument().Min.X), (Single)UnitConversion.MetresToPoints(settings.GetDocument().Min.Y), (Single)UnitConversion.MetresToPoints(settings.GetDocument().Max.X), (Single)UnitConversion.MetresToPoints(settings.GetDocument().Max.Y)));
         Bounds contentBounds = new Bounds();
-        contentBounds.iee = new Point2D { X = settings.GetDocument().iee.X, Y = settings.GetDocument().iee.Y };
-        contentBounds.ief = new Point2D { X = settings.GetDocument().ief.X, Y = settings.GetDocument().ief.Y };
+        contentBounds.Min = new Point2D { X = settings.GetDocument().Min.X, Y = settings.GetDocument().Min.Y };
+        contentBounds.Max = new Point2D { X = settings.GetDocument().Max.X, Y = settings.GetDocument().Max.Y };
         page.det(contentBounds);
         return page;
     }
@@ -360,13 +360,13 @@ internal static class PageExporter
         // otherwise the content extents are used and the page flag is set.
         if (settings.GetDocument().Size().X >= page.des().Size().X)
         {
-            cropBoxMinX = settings.GetDocument().iee.X;
-            cropBoxMaxX = settings.GetDocument().ief.X;
+            cropBoxMinX = settings.GetDocument().Min.X;
+            cropBoxMaxX = settings.GetDocument().Max.X;
         }
         else
         {
-            cropBoxMinX = page.des().iee.X;
-            cropBoxMaxX = page.des().ief.X;
+            cropBoxMinX = page.des().Min.X;
+            cropBoxMaxX = page.des().Max.X;
             outputPage.dex(true);
         }
 
@@ -374,13 +374,13 @@ internal static class PageExporter
         Double cropBoxMaxY;
         if (settings.GetDocument().Size().Y >= page.des().Size().Y)
         {
-            cropBoxMinY = settings.GetDocument().iee.Y;
-            cropBoxMaxY = settings.GetDocument().ief.Y;
+            cropBoxMinY = settings.GetDocument().Min.Y;
+            cropBoxMaxY = settings.GetDocument().Max.Y;
         }
         else
         {
-            cropBoxMinY = page.des().iee.Y;
-            cropBoxMaxY = page.des().ief.Y;
+            cropBoxMinY = page.des().Min.Y;
+            cropBoxMaxY = page.des().Max.Y;
             outputPage.dex(true);
         }
 

@@ -219,10 +219,10 @@ internal static class ShapeClipper
         {
             var corners = new System.Collections.Generic.List<Point2D>()
             {
-                bounds.iee,
-                bounds.ief,
-                new Point2D(bounds.iee.X, bounds.ief.Y),
-                new Point2D(bounds.ief.X, bounds.iee.Y)
+                bounds.Min,
+                bounds.Max,
+                new Point2D(bounds.Min.X, bounds.Max.Y),
+                new Point2D(bounds.Max.X, bounds.Min.Y)
             };
             var contours = new System.Collections.Generic.List<System.Collections.Generic.List<Point2D>>();
             for (triangleIndex = 0; triangleIndex < outline.Triangles.Count - 1; triangleIndex += 3)
@@ -310,9 +310,9 @@ internal static class ShapeClipper
         Bounds labelBounds = new Bounds(label.Anchor, label.Anchor);
         label.Initialize(labelBounds);
         var result = new System.Collections.Generic.List<LayoutElement>();
-        if (bounds.Contains(labelBounds.iee))
+        if (bounds.Contains(labelBounds.Min))
         {
-            if (bounds.Contains(labelBounds.ief))
+            if (bounds.Contains(labelBounds.Max))
             {
                 result.Add(label);
             }
@@ -392,29 +392,29 @@ internal static class ShapeClipper
             {
                 // Crossing the top edge; y2 - y1 is nonzero here because only one endpoint is
                 // above. For (0,0) to (10,20) with top Y 10, this gives x = 5.
-                clippedX = x1 + (x2 - x1) * (bounds.ief.Y - y1) / (y2 - y1);
-                clippedY = bounds.ief.Y;
+                clippedX = x1 + (x2 - x1) * (bounds.Max.Y - y1) / (y2 - y1);
+                clippedY = bounds.Max.Y;
             }
             else
             {
                 if ((outCode & 4) > 0)
                 {
-                    clippedX = x1 + (x2 - x1) * (bounds.iee.Y - y1) / (y2 - y1);
-                    clippedY = bounds.iee.Y;
+                    clippedX = x1 + (x2 - x1) * (bounds.Min.Y - y1) / (y2 - y1);
+                    clippedY = bounds.Min.Y;
                 }
                 else
                 {
                     if ((outCode & 2) > 0)
                     {
-                        clippedY = y1 + (y2 - y1) * (bounds.ief.X - x1) / (x2 - x1);
-                        clippedX = bounds.ief.X;
+                        clippedY = y1 + (y2 - y1) * (bounds.Max.X - x1) / (x2 - x1);
+                        clippedX = bounds.Max.X;
                     }
                     else
                     {
                         if ((outCode & 1) > 0)
                         {
-                            clippedY = y1 + (y2 - y1) * ((bounds.iee.X - x1) / (x2 - x1));
-                            clippedX = bounds.iee.X;
+                            clippedY = y1 + (y2 - y1) * ((bounds.Min.X - x1) / (x2 - x1));
+                            clippedX = bounds.Min.X;
                         }
                     }
                 }
@@ -438,31 +438,31 @@ internal static class ShapeClipper
     }
 
     /// <summary>
-    /// Bits are 1 for left, 2 for right, 4 for below and 8 for above. iee is taken as the minimum
-    /// corner and ief as the maximum. Points on an edge count as inside.
+    /// Bits are 1 for left, 2 for right, 4 for below and 8 for above. Min is taken as the minimum
+    /// corner and Max as the maximum. Points on an edge count as inside.
     /// </summary>
     private static int ComputeOutCode(double x, double y, Bounds bounds)
     {
         int code = 0;
-        if (x < bounds.iee.X)
+        if (x < bounds.Min.X)
         {
             code |= 1;
         }
         else
         {
-            if (x > bounds.ief.X)
+            if (x > bounds.Max.X)
             {
                 code |= 2;
             }
         }
 
-        if (y < bounds.iee.Y)
+        if (y < bounds.Min.Y)
         {
             code |= 4;
         }
         else
         {
-            if (y > bounds.ief.Y)
+            if (y > bounds.Max.Y)
             {
                 code |= 8;
             }

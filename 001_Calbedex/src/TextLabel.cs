@@ -456,7 +456,7 @@ public sealed partial class TextLabel : LayoutElement
             // only for glyphs without outline points, which still need to contribute to the
             // bounds.
             if (!isSheared && !useFaceBounds)
-                boundaries.Expand(reader.GetFace(c).iee);
+                boundaries.Expand(reader.GetFace(c).Min);
 
             foreach (var outline in outlines)
             {
@@ -706,13 +706,13 @@ public sealed partial class TextLabel : LayoutElement
     }
     private void AddTransformedBounds(Identifier transform, Bounds glyphBounds, Bounds result)
     {
-        Vector3 point = transform.dyd(new Vector3(glyphBounds.iee.X, glyphBounds.iee.Y, 0f));
+        Vector3 point = transform.dyd(new Vector3(glyphBounds.Min.X, glyphBounds.Min.Y, 0f));
         result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
-        point = transform.dyd(new Vector3(glyphBounds.ief.X, glyphBounds.ief.Y, 0f));
+        point = transform.dyd(new Vector3(glyphBounds.Max.X, glyphBounds.Max.Y, 0f));
         result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
-        point = transform.dyd(new Vector3(glyphBounds.iee.X, glyphBounds.ief.Y, 0f));
+        point = transform.dyd(new Vector3(glyphBounds.Min.X, glyphBounds.Max.Y, 0f));
         result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
-        point = transform.dyd(new Vector3(glyphBounds.ief.X, glyphBounds.iee.Y, 0f));
+        point = transform.dyd(new Vector3(glyphBounds.Max.X, glyphBounds.Min.Y, 0f));
         result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
     }
 

@@ -136,8 +136,8 @@ internal sealed partial class ThumbnailHelper
     {
         Bounds bounds = new Bounds();
         bounds.Expand(outline.Points);
-        double sizeY = Math.Abs(bounds.ief.Y - bounds.iee.Y);
-        double sizeX = Math.Abs(bounds.ief.X - bounds.iee.X);
+        double sizeY = Math.Abs(bounds.Max.Y - bounds.Min.Y);
+        double sizeX = Math.Abs(bounds.Max.X - bounds.Min.X);
         // Pixel diagonal over physical diagonal in inches (model metres / 0.0254), e.g. 500 px
         // over 5 in gives 100 dpi.
         double pixelDiagonal = Math.Sqrt((double)(height * height + width * width));
