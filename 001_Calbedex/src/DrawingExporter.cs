@@ -587,7 +587,7 @@ internal sealed class DrawingExporter
       return;
     }
 
-    Point2D position = transform.igz(image.nqb);
+    Point2D position = transform.Transform(image.nqb);
     commands.Append4(StringResolver.Resolve(539554848)).Append5(0).Append8(position).Append7(image.nqc * scale)
         .Append7(image.nqd * scale).Append7(image.nqe).EndRow();
   }
@@ -608,9 +608,9 @@ internal sealed class DrawingExporter
     int color = GetViewSettings().GetEnabled() ? ToArgb(GetViewSettings().GetAnchor(), 1d) : EnsureAlpha(arc.FirstIndex);
     double width = GetViewSettings().GetTolerance();
     bool isArc = true;
-    Point2D start = transform.igz(arc.nou);
-    Point2D middle = transform.igz(arc.nov);
-    Point2D end = transform.igz(arc.now);
+    Point2D start = transform.Transform(arc.nou);
+    Point2D middle = transform.Transform(arc.nov);
+    Point2D end = transform.Transform(arc.now);
 
     if (clip != null)
     {
@@ -639,8 +639,8 @@ internal sealed class DrawingExporter
     int color = GetViewSettings().GetEnabled() ? ToArgb(GetViewSettings().GetAnchor(), 1d) : EnsureAlpha(segment.FirstIndex);
     double width = GetViewSettings().GetTolerance();
     // Segments are not tested against the clip.
-    Point2D start = transform.igz(segment.Start);
-    Point2D end = transform.igz(segment.End);
+    Point2D start = transform.Transform(segment.Start);
+    Point2D end = transform.Transform(segment.End);
     commands.Append4(StringResolver.Resolve(539554818)).Append5(color).Append7(width).Append10(false)
         .Append8(start).Append8(end).EndRow();
   }
@@ -894,7 +894,7 @@ internal sealed class DrawingExporter
         return;
       }
 
-      Point2D position = transform.igz(label.Anchor);
+      Point2D position = transform.Transform(label.Anchor);
       if (GeometryMath.IsNonFinite(position))
       {
         return;

@@ -23,12 +23,12 @@ internal sealed class GeometryMath
         return true;
     }
     /// <summary>
-    /// Builds a Bounds3 and resets it through igy before returning it.
+    /// Builds a Bounds3 and resets it through SetIdentity before returning it.
     /// </summary>
     public static Bounds3 CreateDefault()
     {
         Bounds3 bounds = new Bounds3();
-        bounds.igy();
+        bounds.SetIdentity();
         return bounds;
     }
     /// <summary>
@@ -55,6 +55,6 @@ internal sealed class GeometryMath
     /// </summary>
     public static Bounds Transform(Bounds bounds, Bounds3 transform)
     {
-        return new Bounds(transform.igz(bounds.Min), transform.igz(bounds.Max));
+        return new Bounds(transform.Transform(bounds.Min), transform.Transform(bounds.Max));
     }
 }

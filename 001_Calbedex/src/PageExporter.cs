@@ -35,7 +35,7 @@ internal static class PageExporter
         ShapeTransformer paperGlyph = new ShapeTransformer();
         // The paper glyph is opened before any element is drawn, so every element is drawn inside
         // the page outline at depth 0.
-        paperGlyph.SetPath(Bounds3.igl(request.Page.deo().fjp, request.Page.deo().fjq));
+        paperGlyph.SetPath(Bounds3.CreateTranslation(request.Page.deo().fjp, request.Page.deo().fjq));
         paperGlyph.SetOffset(new Point2D(request.Page.deo().fjp, request.Page.deo().fjq));
         paperGlyph.SetAnchor(new Point2D(request.Page.deo().fjr, request.Page.deo().fjs));
         paperGlyph.SetDepth(0);
@@ -178,9 +178,9 @@ internal static class PageExporter
 
         // This is a uniform scale with no rotation, translated by the offsets worked out above.
         Bounds3 placement = new Bounds3(scale, 0d, 0d, scale, offsetX, offsetY);
-        transform.igi(placement);
-        result.igj(transform);
-        wrapper.igi(result);
+        transform.MultiplyBy(placement);
+        result.MultiplyOnto(transform);
+        wrapper.MultiplyBy(result);
         return wrapper;
     }
 

@@ -82,12 +82,12 @@ internal sealed class RowWriter
 
 	public RowWriter Append11(Bounds3 value)
 	{
-		Append7(value.ifu());
-		Append7(value.ifw());
-		Append7(value.ify());
-		Append7(value.iga());
-		Append7(value.igc());
-		Append7(value.ige());
+		Append7(value.GetM11());
+		Append7(value.GetM12());
+		Append7(value.GetM21());
+		Append7(value.GetM22());
+		Append7(value.GetOffsetX());
+		Append7(value.GetOffsetY());
 		return this;
 	}
 
