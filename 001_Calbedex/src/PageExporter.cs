@@ -27,17 +27,17 @@ internal static class PageExporter
         textStyle.url = fileToSaveTo;
         ViewSettings2 drawingStyle = ObjectCollectionExtensions.ToDrawingStyle(settings);
         // The drawing offset takes the page divisor, the same value ComputeScale divides by.
-        drawingStyle.SetOffset(request.Page.deu());
+        drawingStyle.SetOffset(request.Page.GetSteps());
 
         DrawingExporter exporter = new DrawingExporter(drawingStyle, textStyle);
-        exporter.oqe(request.Items);
+        exporter.RegisterFonts(request.Items);
 
         ShapeTransformer paperGlyph = new ShapeTransformer();
         // The paper glyph is opened before any element is drawn, so every element is drawn inside
         // the page outline at depth 0.
-        paperGlyph.SetPath(Bounds3.CreateTranslation(request.Page.deo().fjp, request.Page.deo().fjq));
-        paperGlyph.SetOffset(new Point2D(request.Page.deo().fjp, request.Page.deo().fjq));
-        paperGlyph.SetAnchor(new Point2D(request.Page.deo().fjr, request.Page.deo().fjs));
+        paperGlyph.SetPath(Bounds3.CreateTranslation(request.Page.GetOrigin().left, request.Page.GetOrigin().top));
+        paperGlyph.SetOffset(new Point2D(request.Page.GetOrigin().left, request.Page.GetOrigin().top));
+        paperGlyph.SetAnchor(new Point2D(request.Page.GetOrigin().right, request.Page.GetOrigin().bottom));
         paperGlyph.SetDepth(0);
         exporter.BeginGlyph(paperGlyph);
 
@@ -143,16 +143,16 @@ internal static class PageExporter
         Double offsetY;
         // CenterIfNeeded centres only when the page flag is set; otherwise it falls through to the
         // switch below and offsets by the page point.
-        Boolean centre = mode == AnchorMode.Center || (mode == AnchorMode.CenterIfNeeded && page.dew());
+        Boolean centre = mode == AnchorMode.Center || (mode == AnchorMode.CenterIfNeeded && page.GetEnabled());
         if (centre)
         {
             // Worked example: content with a max X of 10 and a min X of 2 at scale 2 gives 24. On
             // a 100-wide page that leaves 76 spare, so the offset is 38 plus the origin.
-            Double contentWidth = (page.des().Max.X + page.des().Min.X) * scale;
-            Double spareWidth = page.deo().Width - contentWidth;
+            Double contentWidth = (page.GetFilter().Max.X + page.GetFilter().Min.X) * scale;
+            Double spareWidth = page.GetOrigin().Width - contentWidth;
             offsetX = origin.X + spareWidth / 2d;
-            Double contentHeight = (page.des().Max.Y + page.des().Min.Y) * scale;
-            Double spareHeight = page.deo().Height - contentHeight;
+            Double contentHeight = (page.GetFilter().Max.Y + page.GetFilter().Min.Y) * scale;
+            Double spareHeight = page.GetOrigin().Height - contentHeight;
             offsetY = origin.Y + spareHeight / 2d;
         }
         else
@@ -160,16 +160,16 @@ internal static class PageExporter
             switch (mode)
             {
                 case AnchorMode.Origin:
-                    offsetX = origin.X - page.des().Min.X * scale;
-                    offsetY = origin.Y - page.des().Min.Y * scale;
+                    offsetX = origin.X - page.GetFilter().Min.X * scale;
+                    offsetY = origin.Y - page.GetFilter().Min.Y * scale;
                     break;
                 case AnchorMode.OriginNoTranslate:
                     offsetX = 0d;
                     offsetY = 0d;
                     break;
                 case AnchorMode.CenterIfNeeded:
-                    offsetX = origin.X - page.deq().X;
-                    offsetY = origin.Y - page.deq().Y;
+                    offsetX = origin.X - page.GetOffset().X;
+                    offsetY = origin.Y - page.GetOffset().Y;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(String.Format(StringResolver.Resolve(539511567), mode));
@@ -196,7 +196,7 @@ internal static class PageExporter
             }
             return settings.GetScale();
         }
-        if (page.des() == null)
+        if (page.GetFilter() == null)
         {
             throw new ExportException(StringResolver.Resolve(539511473));
         }
@@ -204,19 +204,19 @@ internal static class PageExporter
         Double paperHeight;
         if (settings.GetSource() == DataSource.TargetCropToPaper)
         {
-            paperWidth = page.deo().Width;
-            paperHeight = page.deo().Height;
+            paperWidth = page.GetOrigin().Width;
+            paperHeight = page.GetOrigin().Height;
         }
         else
         {
-            paperWidth = UnitConversion.MetresToPoints(page.des().Size().X);
-            paperHeight = UnitConversion.MetresToPoints(page.des().Size().Y);
+            paperWidth = UnitConversion.MetresToPoints(page.GetFilter().Size().X);
+            paperHeight = UnitConversion.MetresToPoints(page.GetFilter().Size().Y);
         }
 
         // Worked example: content 2 m wide on a 595-point page gives 297.5 points per metre
         // horizontally.
-        Double factorForWidth = paperWidth / page.des().Size().X;
-        Double factorForHeight = paperHeight / page.des().Size().Y;
+        Double factorForWidth = paperWidth / page.GetFilter().Size().X;
+        Double factorForHeight = paperHeight / page.GetFilter().Size().Y;
 
         Double scaleToUse;
         switch (settings.GetLayout())
@@ -238,14 +238,14 @@ internal static class PageExporter
                 break;
         }
         // Divided by the page divisor so the result agrees with the divided page rectangle.
-        scaleToUse /= page.deu();
+        scaleToUse /= page.GetSteps();
         return scaleToUse;
     }
 
     private static Viewport2 CreatePage(PageSettings settings, ExportRequest request)
     {
         Viewport2 tileSizeOutputSettings = new Viewport2();
-        tileSizeOutputSettings.det(DrawingLoader.CollectEntities(request.Items, false, false, new BinaryMessageHandler()));
+        tileSizeOutputSettings.SetFilter(DrawingLoader.CollectEntities(request.Items, false, false, new BinaryMessageHandler()));
 
         Viewport2 referenceOutputSettings = tileSizeOutputSettings;
 
@@ -254,39 +254,39 @@ internal static class PageExporter
             referenceOutputSettings = PageExporter.ApplyPageSettings(settings, referenceOutputSettings);
         }
 
-        Double paperWidth = UnitConversion.PointsToMetres(referenceOutputSettings.deo().Width * referenceOutputSettings.deu());
-        Double paperHeight = UnitConversion.PointsToMetres(referenceOutputSettings.deo().Height * referenceOutputSettings.deu());
+        Double paperWidth = UnitConversion.PointsToMetres(referenceOutputSettings.GetOrigin().Width * referenceOutputSettings.GetSteps());
+        Double paperHeight = UnitConversion.PointsToMetres(referenceOutputSettings.GetOrigin().Height * referenceOutputSettings.GetSteps());
         // Areas under 0.01 square metres, for example 0.1 m by 0.1 m, skip paper-size detection.
         if (paperWidth * paperHeight < 0.01)
         {
             return referenceOutputSettings;
         }
 
-        if (!referenceOutputSettings.dem().HasValue)
+        if (!referenceOutputSettings.GetMode().HasValue)
         {
             // The sizes are converted from metres to millimetres for the thresholds in
             // DetectPaperSize.
-            referenceOutputSettings.den(new Nullable<DeadlineValue>(PageExporter.DetectPaperSize(paperWidth * 1000, paperHeight * 1000)));
+            referenceOutputSettings.SetMode(new Nullable<DeadlineValue>(PageExporter.DetectPaperSize(paperWidth * 1000, paperHeight * 1000)));
 
-            if (referenceOutputSettings.dem().GetValueOrDefault() != DeadlineValue.Custom)
+            if (referenceOutputSettings.GetMode().GetValueOrDefault() != DeadlineValue.Custom)
             {
                 return referenceOutputSettings;
             }
 
             // Content larger than A0 falls back to A4 and switches the source to crop-to-paper so
             // that the fitting uses the page.
-            referenceOutputSettings.den(new Nullable<DeadlineValue>(DeadlineValue.A4));
+            referenceOutputSettings.SetMode(new Nullable<DeadlineValue>(DeadlineValue.A4));
             settings.SetSource(DataSource.TargetCropToPaper);
         }
-        else if (referenceOutputSettings.deo() == null)
+        else if (referenceOutputSettings.GetOrigin() == null)
         {
             // Paper size is standard - set paper size
-            referenceOutputSettings.dep(PageExporter.GetPaperRect(referenceOutputSettings.dem().GetValueOrDefault()));
+            referenceOutputSettings.SetOrigin(PageExporter.GetPaperRect(referenceOutputSettings.GetMode().GetValueOrDefault()));
             // The standard rectangle is swapped whenever the content is not narrower than it is
             // tall, so square content is swapped as well.
             if (!(paperWidth < paperHeight))
             {
-                referenceOutputSettings.dep(referenceOutputSettings.deo().fjx());
+                referenceOutputSettings.SetOrigin(referenceOutputSettings.GetOrigin().Transposed());
             }
         }
 
@@ -302,7 +302,7 @@ internal static class PageExporter
         }
         else if (settings.GetDeadline().HasValue)
         {
-            page.den(settings.GetDeadline());
+            page.SetMode(settings.GetDeadline());
 
             if (settings.GetSource() != DataSource.TargetCropToPaper)
             {
@@ -315,22 +315,22 @@ internal static class PageExporter
 
     private static Viewport2 ApplyResolution(PageSettings settings, Viewport2 page)
     {
-        Single paperHeight = page.deo().Height;
-        Single paperWidth = page.deo().Width;
-        page.dev(settings.GetRetryCount());
+        Single paperHeight = page.GetOrigin().Height;
+        Single paperWidth = page.GetOrigin().Width;
+        page.SetSteps(settings.GetRetryCount());
 
         Single unitsPerIfcUnit = Math.Max(paperWidth, paperHeight);
         const Single readabilityValue = 14400f;
         // Worked example: with a largest side of 30000 and a divisor of 1, the ratio exceeds
         // 14400, so the divisor becomes 1 × ceil(30000/14400) = 3.
-        if (unitsPerIfcUnit / page.deu() > readabilityValue)
+        if (unitsPerIfcUnit / page.GetSteps() > readabilityValue)
         {
-            page.dev(page.deu() * (Int32)Math.Ceiling(unitsPerIfcUnit / readabilityValue));
+            page.SetSteps(page.GetSteps() * (Int32)Math.Ceiling(unitsPerIfcUnit / readabilityValue));
         }
         // The page rectangle and the document size are divided by the final divisor so that they
         // agree with it.
-        page.dep(new PageRect((page.deo().fjp / page.deu()), (page.deo().fjq / page.deu()), (page.deo().fjr / page.deu()), (page.deo().fjs / page.deu())));
-        page.der(new Point2D((UnitConversion.MetresToPoints(settings.GetDocument().Size().X / page.deu())), (UnitConversion.MetresToPoints(settings.GetDocument().Size().Y / page.deu()))));
+        page.SetOrigin(new PageRect((page.GetOrigin().left / page.GetSteps()), (page.GetOrigin().top / page.GetSteps()), (page.GetOrigin().right / page.GetSteps()), (page.GetOrigin().bottom / page.GetSteps())));
+        page.SetOffset(new Point2D((UnitConversion.MetresToPoints(settings.GetDocument().Size().X / page.GetSteps())), (UnitConversion.MetresToPoints(settings.GetDocument().Size().Y / page.GetSteps()))));
         return page;
     }
 
@@ -341,11 +341,11 @@ internal static class PageExporter
             return ClampCropBox(page, settings);
         }
 
-        page.dep(new PageRect((Single)UnitConversion.MetresToPoints(settings.GetDocument().Min.X), (Single)UnitConversion.MetresToPoints(settings.GetDocument().Min.Y), (Single)UnitConversion.MetresToPoints(settings.GetDocument().Max.X), (Single)UnitConversion.MetresToPoints(settings.GetDocument().Max.Y)));
+        page.SetOrigin(new PageRect((Single)UnitConversion.MetresToPoints(settings.GetDocument().Min.X), (Single)UnitConversion.MetresToPoints(settings.GetDocument().Min.Y), (Single)UnitConversion.MetresToPoints(settings.GetDocument().Max.X), (Single)UnitConversion.MetresToPoints(settings.GetDocument().Max.Y)));
         Bounds contentBounds = new Bounds();
         contentBounds.Min = new Point2D { X = settings.GetDocument().Min.X, Y = settings.GetDocument().Min.Y };
         contentBounds.Max = new Point2D { X = settings.GetDocument().Max.X, Y = settings.GetDocument().Max.Y };
-        page.det(contentBounds);
+        page.SetFilter(contentBounds);
         return page;
     }
 
@@ -358,33 +358,33 @@ internal static class PageExporter
         Double cropBoxMaxX;
         // On each axis, the document box is used only when it is at least as large as the content;
         // otherwise the content extents are used and the page flag is set.
-        if (settings.GetDocument().Size().X >= page.des().Size().X)
+        if (settings.GetDocument().Size().X >= page.GetFilter().Size().X)
         {
             cropBoxMinX = settings.GetDocument().Min.X;
             cropBoxMaxX = settings.GetDocument().Max.X;
         }
         else
         {
-            cropBoxMinX = page.des().Min.X;
-            cropBoxMaxX = page.des().Max.X;
-            outputPage.dex(true);
+            cropBoxMinX = page.GetFilter().Min.X;
+            cropBoxMaxX = page.GetFilter().Max.X;
+            outputPage.SetEnabled(true);
         }
 
         Double cropBoxMinY;
         Double cropBoxMaxY;
-        if (settings.GetDocument().Size().Y >= page.des().Size().Y)
+        if (settings.GetDocument().Size().Y >= page.GetFilter().Size().Y)
         {
             cropBoxMinY = settings.GetDocument().Min.Y;
             cropBoxMaxY = settings.GetDocument().Max.Y;
         }
         else
         {
-            cropBoxMinY = page.des().Min.Y;
-            cropBoxMaxY = page.des().Max.Y;
-            outputPage.dex(true);
+            cropBoxMinY = page.GetFilter().Min.Y;
+            cropBoxMaxY = page.GetFilter().Max.Y;
+            outputPage.SetEnabled(true);
         }
 
-        outputPage.dep(new PageRect((Single)UnitConversion.MetresToPoints(cropBoxMinX), (Single)UnitConversion.MetresToPoints(cropBoxMinY), (Single)UnitConversion.MetresToPoints(cropBoxMaxX), (Single)UnitConversion.MetresToPoints(cropBoxMaxY)));
+        outputPage.SetOrigin(new PageRect((Single)UnitConversion.MetresToPoints(cropBoxMinX), (Single)UnitConversion.MetresToPoints(cropBoxMinY), (Single)UnitConversion.MetresToPoints(cropBoxMaxX), (Single)UnitConversion.MetresToPoints(cropBoxMaxY)));
 
         return outputPage;
     }
@@ -472,29 +472,29 @@ internal static class PageExporter
             // Unknown values fall back to the same rectangle as Custom, which is the A4 rectangle.
             default:
             case DeadlineValue.Custom:
-                return PageRect.fji;
+                return PageRect.A4;
             case DeadlineValue.A0:
-                return PageRect.fje;
+                return PageRect.A0;
             case DeadlineValue.A1:
-                return PageRect.fjf;
+                return PageRect.A1;
             case DeadlineValue.A2:
-                return PageRect.fjg;
+                return PageRect.A2;
             case DeadlineValue.A3:
-                return PageRect.fjh;
+                return PageRect.A3;
             case DeadlineValue.A4:
-                return PageRect.fji;
+                return PageRect.A4;
             case DeadlineValue.A5:
-                return PageRect.fjj;
+                return PageRect.A5;
             case DeadlineValue.A6:
-                return PageRect.fjk;
+                return PageRect.A6;
             case DeadlineValue.A7:
-                return PageRect.fjl;
+                return PageRect.A7;
             case DeadlineValue.A8:
-                return PageRect.fjm;
+                return PageRect.A8;
             case DeadlineValue.A9:
-                return PageRect.fjn;
+                return PageRect.A9;
             case DeadlineValue.A10:
-                return PageRect.fjo;
+                return PageRect.A10;
         }
     }
 }
