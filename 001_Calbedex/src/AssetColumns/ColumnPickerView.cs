@@ -39,15 +39,15 @@ namespace AssetColumns
 							{
 								string xml = xmlText.Substring(start);
 								System.Xml.Linq.XDocument xdocument = System.Xml.Linq.XDocument.Parse(xml);
-								this.pto().ozi.Clear();
+								this.GetOptions().ozi.Clear();
 								foreach (System.Xml.Linq.XElement xelement in ((System.Xml.Linq.XContainer)xdocument.Root).Elements((System.Xml.Linq.XName)Localizer.iib(-1995042546)))
 								{
 									// A repeated key keeps its first value; later duplicates are
 									// skipped rather than throwing from Dictionary.Add.
-									bool isNewKey = !this.pto().ozi.ContainsKey(xelement.Attribute((System.Xml.Linq.XName)Localizer.iib(-1995003155)).Value);
+									bool isNewKey = !this.GetOptions().ozi.ContainsKey(xelement.Attribute((System.Xml.Linq.XName)Localizer.iib(-1995003155)).Value);
 									if (isNewKey)
 									{
-										this.pto().ozi.Add(xelement.Attribute((System.Xml.Linq.XName)Localizer.iib(-1995003155)).Value, xelement.Attribute((System.Xml.Linq.XName)Localizer.iib(-1995042573)).Value);
+										this.GetOptions().ozi.Add(xelement.Attribute((System.Xml.Linq.XName)Localizer.iib(-1995003155)).Value, xelement.Attribute((System.Xml.Linq.XName)Localizer.iib(-1995042573)).Value);
 									}
 								}
 								pending = false;
@@ -90,11 +90,11 @@ namespace AssetColumns
 			{
 				foreach (ComboBox comboBox in this.comboBoxes)
 				{
-					bool hasSavedValue = this.pto().ozi.ContainsKey(comboBox.Name);
+					bool hasSavedValue = this.GetOptions().ozi.ContainsKey(comboBox.Name);
 					int index;
 					if (hasSavedValue)
 					{
-						int savedIndex = comboBox.Items.IndexOf(this.pto().ozi[comboBox.Name]);
+						int savedIndex = comboBox.Items.IndexOf(this.GetOptions().ozi[comboBox.Name]);
 						// A saved value that is no longer in the list falls back to index 0,
 						// manual entry.
 						index = (savedIndex == -1) ? 0 : savedIndex;
@@ -169,7 +169,7 @@ namespace AssetColumns
 
 		private void OpenElementPicker(object sender, RoutedEventArgs e)
 		{
-			PickerRequest request = new PickerRequest(this.ptp().pvx);
+			PickerRequest request = new PickerRequest(this.GetModel().pvx);
 			ApplicationHost.hsz().htg(request, null, null);
 			bool cancelled = request.olc() == null;
 			if (!cancelled)
@@ -211,17 +211,17 @@ namespace AssetColumns
 				if (suppressed)
 				{
 					this.suppressSelectionChange = false;
-					bool notManual = this.ptp().ComboBoxSelectedIndex != 0;
+					bool notManual = this.GetModel().ComboBoxSelectedIndex != 0;
 					if (notManual)
 					{
 						return;
 					}
 				}
 				ComboBox comboBox = (ComboBox)sender;
-				bool nextEnabled = this.ptp().NextEnabled;
+				bool nextEnabled = this.GetModel().NextEnabled;
 				if (nextEnabled)
 				{
-					bool hasSelection = e.AddedItems.Count > 0 && this.ptp().ComboBoxSelectedIndex >= 0;
+					bool hasSelection = e.AddedItems.Count > 0 && this.GetModel().ComboBoxSelectedIndex >= 0;
 					if (hasSelection)
 					{
 						string[] tagParts = comboBox.Tag.ToString().Split(new char[]
@@ -236,7 +236,7 @@ namespace AssetColumns
 						// prompt can restore them by position.
 						if (isDropdown)
 						{
-							foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.ptp().List)
+							foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.GetModel().List)
 							{
 								previousValues.Add(row.Properties[columnIndex].DisplayValue);
 							}
@@ -245,26 +245,26 @@ namespace AssetColumns
 						// parameter-source range (6 and up). On the file-name combo, indexes 2 to
 						// 5 stay the name modes. For example, a property combo at index 2 becomes
 						// 6.
-						bool shiftIndex = !comboBox.Name.Equals(Localizer.iib(-1995044746)) && this.ptp().ComboBoxSelectedIndex > 1;
+						bool shiftIndex = !comboBox.Name.Equals(Localizer.iib(-1995044746)) && this.GetModel().ComboBoxSelectedIndex > 1;
 						if (shiftIndex)
 						{
-							this.ptp().ComboBoxSelectedIndex += 4;
+							this.GetModel().ComboBoxSelectedIndex += 4;
 						}
 						Regex invalidChars = new Regex(Localizer.iib(-1995024067));
-						bool isManual = this.ptp().ComboBoxSelectedIndex == 0;
+						bool isManual = this.GetModel().ComboBoxSelectedIndex == 0;
 						if (isManual)
 						{
 							bool isPropertyColumn = columnIndex != -1;
 							if (isPropertyColumn)
 							{
-								foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.ptp().List)
+								foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.GetModel().List)
 								{
 									row.Properties[columnIndex].IsReadOnly = false;
 								}
 							}
 							else
 							{
-								foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.ptp().List)
+								foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.GetModel().List)
 								{
 									row.IsReadOnly = false;
 								}
@@ -272,13 +272,13 @@ namespace AssetColumns
 						}
 						else
 						{
-							bool isRestore = this.ptp().ComboBoxSelectedIndex == 1;
+							bool isRestore = this.GetModel().ComboBoxSelectedIndex == 1;
 							if (isRestore)
 							{
 								bool askFirst = this.confirmPending;
 								if (askFirst)
 								{
-									string msg = (columnIndex == -1) ? Localizer.iib(-1995024081) : this.ptp().pvz[columnIndex].PropertyName;
+									string msg = (columnIndex == -1) ? Localizer.iib(-1995024081) : this.GetModel().pvz[columnIndex].PropertyName;
 									MessageBoxResult messageBoxResult = MessageBox.Show(Localizer.iib(-1995024097) + msg + Localizer.iib(-1995024116), Localizer.iib(-1995024150), MessageBoxButton.OKCancel);
 									bool declined = messageBoxResult != MessageBoxResult.OK;
 									if (declined)
@@ -295,7 +295,7 @@ namespace AssetColumns
 								bool isPropertyColumn = columnIndex != -1;
 								if (isPropertyColumn)
 								{
-									foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.ptp().List)
+									foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.GetModel().List)
 									{
 										bool isDate = valueType == 1;
 										if (isDate)
@@ -322,7 +322,7 @@ namespace AssetColumns
 								}
 								else
 								{
-									foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.ptp().List)
+									foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.GetModel().List)
 									{
 										bool hasStoredName = row.BoxFileName != null;
 										if (hasStoredName)
@@ -340,11 +340,11 @@ namespace AssetColumns
 							{
 								// Only the file-name combo reaches indexes 2 to 5, so this branch
 								// builds names from model options.
-								bool isNameSource = this.ptp().ComboBoxSelectedIndex <= 5;
+								bool isNameSource = this.GetModel().ComboBoxSelectedIndex <= 5;
 								if (isNameSource)
 								{
-									IEnumerable<ExportOptions.ModelOption> models = this.pto().oyu.Concat(this.pto().oyv);
-									using (IEnumerator<ColumnPickerView.ElementSet.BoxFileItem> enumerator = this.ptp().List.GetEnumerator())
+									IEnumerable<ExportOptions.ModelOption> models = this.GetOptions().oyu.Concat(this.GetOptions().oyv);
+									using (IEnumerator<ColumnPickerView.ElementSet.BoxFileItem> enumerator = this.GetModel().List.GetEnumerator())
 									{
 										while (enumerator.MoveNext())
 										{
@@ -376,7 +376,7 @@ namespace AssetColumns
 											}
 											// Index 2 to 5 maps to mode 0 to 3. For example, index
 											// 4 gives mode 2, which is prefix, separator, name.
-											string filename = ComposeValue(name, prefix, this.ptp().ComboBoxSelectedIndex - 2);
+											string filename = ComposeValue(name, prefix, this.GetModel().ComboBoxSelectedIndex - 2);
 											bool hasFilename = !string.IsNullOrEmpty(filename);
 											if (hasFilename)
 											{
@@ -387,8 +387,8 @@ namespace AssetColumns
 								}
 								else
 								{
-									IEnumerable<ExportOptions.ModelOption> models = this.pto().oyu.Concat(this.pto().oyv);
-									using (IEnumerator<ColumnPickerView.ElementSet.BoxFileItem> enumerator = this.ptp().List.GetEnumerator())
+									IEnumerable<ExportOptions.ModelOption> models = this.GetOptions().oyu.Concat(this.GetOptions().oyv);
+									using (IEnumerator<ColumnPickerView.ElementSet.BoxFileItem> enumerator = this.GetModel().List.GetEnumerator())
 									{
 										while (enumerator.MoveNext())
 										{
@@ -405,11 +405,11 @@ namespace AssetColumns
 												bool hasModel = model != null;
 												if (hasModel)
 												{
-													View view = this.ptp().Options.ozq().GetElement(IdConverter.fcd(model.paf)) as View;
-													bool hasParameter = view != null && view.ParametersMap.Contains(this.ptp().ComboBoxItems[this.ptp().ComboBoxSelectedIndex]);
+													View view = this.GetModel().Options.GetDocument().GetElement(IdConverter.fcd(model.paf)) as View;
+													bool hasParameter = view != null && view.ParametersMap.Contains(this.GetModel().ComboBoxItems[this.GetModel().ComboBoxSelectedIndex]);
 													if (hasParameter)
 													{
-														string viewValue = ViewCollector.lqi(view.ParametersMap[this.ptp().ComboBoxItems[this.ptp().ComboBoxSelectedIndex].ToString()], this.ptp().Options.ozq());
+														string viewValue = ViewCollector.lqi(view.ParametersMap[this.GetModel().ComboBoxItems[this.GetModel().ComboBoxSelectedIndex].ToString()], this.GetModel().Options.GetDocument());
 														bool hasValue = viewValue != null && viewValue != string.Empty;
 														if (hasValue)
 														{
@@ -420,11 +420,11 @@ namespace AssetColumns
 											}
 											else
 											{
-												ParameterMap parametersMap = this.ptp().Options.ozq().ProjectInformation.ParametersMap;
-												bool hasParameter = parametersMap.Contains(this.ptp().ComboBoxItems[this.ptp().ComboBoxSelectedIndex]);
+												ParameterMap parametersMap = this.GetModel().Options.GetDocument().ProjectInformation.ParametersMap;
+												bool hasParameter = parametersMap.Contains(this.GetModel().ComboBoxItems[this.GetModel().ComboBoxSelectedIndex]);
 												if (hasParameter)
 												{
-													string projectValue = parametersMap[this.ptp().ComboBoxItems[this.ptp().ComboBoxSelectedIndex]].AsString();
+													string projectValue = parametersMap[this.GetModel().ComboBoxItems[this.GetModel().ComboBoxSelectedIndex]].AsString();
 													bool hasValue = projectValue != null && projectValue != string.Empty;
 													if (hasValue)
 													{
@@ -439,12 +439,12 @@ namespace AssetColumns
 						}
 						// After deriving dropdown values, a value outside the allowed list stays
 						// null. Only the first such row is reported.
-						bool checkMissing = valueType == 2 && this.ptp().ComboBoxSelectedIndex > 1;
+						bool checkMissing = valueType == 2 && this.GetModel().ComboBoxSelectedIndex > 1;
 						if (checkMissing)
 						{
 							bool hasMissing = false;
 							string missingProperty = string.Empty;
-							foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.ptp().List)
+							foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.GetModel().List)
 							{
 								bool isMissing = row.Properties[columnIndex].DisplayValue == null;
 								if (isMissing)
@@ -465,7 +465,7 @@ namespace AssetColumns
 									if (!accepted)
 									{
 										int valueIndex = 0;
-										foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.ptp().List)
+										foreach (ColumnPickerView.ElementSet.BoxFileItem row in this.GetModel().List)
 										{
 											row.Properties[columnIndex].DisplayValue = previousValues[valueIndex];
 											valueIndex++;
@@ -492,7 +492,7 @@ namespace AssetColumns
 						}
 						else
 						{
-							bool isRestore = this.ptp().ComboBoxSelectedIndex == 1;
+							bool isRestore = this.GetModel().ComboBoxSelectedIndex == 1;
 							if (isRestore)
 							{
 								// Restore is a one-time action. The combo returns to manual so the
