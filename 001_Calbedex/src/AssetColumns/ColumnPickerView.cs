@@ -170,7 +170,7 @@ namespace AssetColumns
 		private void OpenElementPicker(object sender, RoutedEventArgs e)
 		{
 			PickerRequest request = new PickerRequest(this.GetModel().pvx);
-			ApplicationHost.hsz().htg(request, null, null);
+			ApplicationHost.GetInstance().ShowDialog(request, null, null);
 			bool cancelled = request.olc() == null;
 			if (!cancelled)
 			{

@@ -130,8 +130,8 @@ namespace AssetColumns
 
             // A null selection means the server refused or could not resolve the site, building
             // and model combination, so the export stops with a message.
-            BuildingStatusClient client = viewModel.Options.ozr();
-            BuildingModelSelection selection = client.lab(siteId, buildingId, modelId, viewModel.ProjectId, viewModel.ProjectKey);
+            BuildingStatusClient client = viewModel.Options.GetLogin();
+            BuildingModelSelection selection = client.RequestModelSelection(siteId, buildingId, modelId, viewModel.ProjectId, viewModel.ProjectKey);
             if (selection == null)
             {
                 MessageBox.Show(Localizer.iib(-1995025632));
@@ -150,12 +150,12 @@ namespace AssetColumns
             bool found = false;
             byte[] uniqueIdBytes = Encoding.UTF8.GetBytes(exportId);
 
-            DrawingExportSettings drawingSettings = client.kzr(buildingId, modelId);
+            DrawingExportSettings drawingSettings = client.GetExportSettings(buildingId, modelId);
             string selectedViewId = null;
             if (drawingSettings.BuildingModel?.MainUpload?.GeometrySelection != null)
             {
-                selectedViewId = GeometryIdentity.pbf(drawingSettings.BuildingModel.MainUpload.GeometrySelection);
-                GetOptions().ozv(drawingSettings.BuildingModel.MainUpload.GeometrySelection);
+                selectedViewId = GeometryIdentity.ParseUniqueId(drawingSettings.BuildingModel.MainUpload.GeometrySelection);
+                GetOptions().SetGeometrySelection(drawingSettings.BuildingModel.MainUpload.GeometrySelection);
             }
 
             bool hasSheetsOrViews = ListUtil.lhi<ViewFragment>(drawingSettings.Sheets) || ListUtil.lhi<ViewFragment>(drawingSettings.Views);
@@ -165,12 +165,12 @@ namespace AssetColumns
             {
                 if (!string.IsNullOrWhiteSpace(selectedViewId))
                 {
-                    foreach (Autodesk.Revit.DB.View view in ViewCollector.lpw(GetOptions().ozq()))
+                    foreach (Autodesk.Revit.DB.View view in ViewCollector.GetExportableViews(GetOptions().GetDocument()))
                     {
                         // A view matches on either form: the value derived from its UniqueId with
                         // the export id bytes, or the raw UniqueId. This lets both kinds of stored
                         // selection match.
-                        if (ViewCollector.lqr(view.UniqueId, uniqueIdBytes) == selectedViewId || view.UniqueId == selectedViewId)
+                        if (ViewCollector.ToIfcGuid(view.UniqueId, uniqueIdBytes) == selectedViewId || view.UniqueId == selectedViewId)
                         {
                             found = true;
                             break;
@@ -191,9 +191,9 @@ namespace AssetColumns
                             .Concat<ViewFragment>((IEnumerable<ViewFragment>)drawingSettings.Views ?? Enumerable.Empty<ViewFragment>())
                             .Select(fragment => fragment.ExternalID)
                             .ToArray();
-                        foreach (Autodesk.Revit.DB.View view in ViewCollector.lps(GetOptions().ozq(), true, true))
+                        foreach (Autodesk.Revit.DB.View view in ViewCollector.GetViews(GetOptions().GetDocument(), true, true))
                         {
-                            string hashedId = ViewCollector.lqr(view.UniqueId, uniqueIdBytes);
+                            string hashedId = ViewCollector.ToIfcGuid(view.UniqueId, uniqueIdBytes);
                             if (externalIds.Contains(hashedId) || externalIds.Contains(view.UniqueId))
                             {
                                 found = true;
@@ -206,9 +206,9 @@ namespace AssetColumns
                         // Rooms are matched against every SpatialElement in the document, in both
                         // the derived-id form and the raw UniqueId form.
                         IEnumerable<string> roomIds = drawingSettings.Rooms.Select(room => room.UniqueID);
-                        found = new FilteredElementCollector(GetOptions().ozq())
+                        found = new FilteredElementCollector(GetOptions().GetDocument())
                             .OfClass(typeof(SpatialElement))
-                            .Any(element => roomIds.Contains(ViewCollector.lqr(element.UniqueId, uniqueIdBytes)) || roomIds.Contains(element.UniqueId));
+                            .Any(element => roomIds.Contains(ViewCollector.ToIfcGuid(element.UniqueId, uniqueIdBytes)) || roomIds.Contains(element.UniqueId));
                     }
                 }
             }
@@ -269,7 +269,7 @@ namespace AssetColumns
                 }
             }
 
-            string token = AppSession.jnz();
+            string token = AppSession.GetUploadToken();
             if (options.oym)
             {
                 // These two site rights ids get their proxy URL replaced with a fixed localized
@@ -278,14 +278,14 @@ namespace AssetColumns
                 {
                     options.oyi = Localizer.iib(-1995023125);
                 }
-                options.oyl = options.ozs().fqr(options.oxo);
+                options.oyl = options.GetFmService().GetSpaceIdLimit(options.oxo);
             }
             else if (!string.IsNullOrWhiteSpace(token))
             {
                 try
                 {
                     CadExporter exporter = new CadExporter(options.oxm, default(StatusCode), token, CADProgramEnum.Revit);
-                    options.oxp = exporter.cnc(adminSiteRightsId, modelId);
+                    options.oxp = exporter.GetUploadSettings(adminSiteRightsId, modelId);
                 }
                 catch (Exception exception)
                 {
@@ -392,7 +392,7 @@ namespace AssetColumns
                 {
                     // Failure to fetch drawing settings is ignored; the dialog then opens as if
                     // the model had no sheets.
-                    hasSheets = GetOptions().ozr().kzr(buildingId, entry.BuildingModel.ID).Sheets.Count > 0;
+                    hasSheets = GetOptions().GetLogin().GetExportSettings(buildingId, entry.BuildingModel.ID).Sheets.Count > 0;
                 }
                 catch
                 {
@@ -404,7 +404,7 @@ namespace AssetColumns
                 dialog = new ModelDialog(parent as Window, string.Empty, false, hasSheets);
             }
 
-            ApplicationHost.hsz().htg(dialog, null, null);
+            ApplicationHost.GetInstance().ShowDialog(dialog, null, null);
 
             if (entry != null)
             {
@@ -437,7 +437,7 @@ namespace AssetColumns
             // are then reloaded synchronously so the new BaseID can be matched below.
             if (!viewModel.SelectedFmBuilding.BimBuildingBaseId.HasValue)
             {
-                GetOptions().ozs().fqq(viewModel.SelectedFmBuilding.MasterId);
+                GetOptions().GetFmService().LinkBuilding(viewModel.SelectedFmBuilding.MasterId);
                 viewModel.LoadBuildings(this.Dispatcher);
             }
             // Only real buildings are searched; the message wrappers in the list have no BaseID.
@@ -451,7 +451,7 @@ namespace AssetColumns
         private void OnSelectFmBuildingClick(object sender, RoutedEventArgs e)
         {
             FmBuildingSelection selectionDialog = new FmBuildingSelection(GetViewModel().FmBuildingInfos);
-            ApplicationHost.hsz().htg(selectionDialog, null, null);
+            ApplicationHost.GetInstance().ShowDialog(selectionDialog, null, null);
             // A null result means the dialog was cancelled.
             if (selectionDialog.ojl == null)
             {
@@ -459,7 +459,7 @@ namespace AssetColumns
             }
             if (!selectionDialog.ojl.BimBuildingBaseId.HasValue)
             {
-                GetOptions().ozs().fqq(selectionDialog.ojl.MasterId);
+                GetOptions().GetFmService().LinkBuilding(selectionDialog.ojl.MasterId);
                 GetViewModel().LoadBuildings(this.Dispatcher);
             }
             GetViewModel().SelectedFmBuilding = GetViewModel().FmBuildingInfos
@@ -812,7 +812,7 @@ namespace AssetColumns
                 List<BuildingStatusClient> clients = new List<BuildingStatusClient>();
                 // One client per stored login; each client's sites form one group, and a group's
                 // index is what LoadBuildings activates.
-                foreach (AuthInfo authInfo in this.Options.oxf.hap())
+                foreach (AuthInfo authInfo in this.Options.oxf.GetAccounts())
                 { 
                   clients.Add(new BuildingStatusClient(this.Options.oxm,authInfo.qvi));
                 }
@@ -822,7 +822,7 @@ namespace AssetColumns
                         List<Calbedex.Plugins.Core.RPC.ViewSite> sites = new List<Calbedex.Plugins.Core.RPC.ViewSite>();
                         foreach (BuildingStatusClient client in clients)
                             {
-                            this.SiteGroups.Add(client.kzx());
+                            this.SiteGroups.Add(client.GetSites());
                             }
                         sites = this.SiteGroups.SelectMany(sitesList => sitesList).ToList();
                         // A header item precedes the sites when there are several or none. The
@@ -859,7 +859,7 @@ namespace AssetColumns
                         {
                             // Site id 0 and model id 0 ask for the project-level saved settings. A
                             // failure just means no saved choice.
-                            exSets = site.kzs(0, this.ProjectId, this.ProjectKey,0); 
+                            exSets = site.GetExportSettingsAndUpdateLastUsedDate(0, this.ProjectId, this.ProjectKey,0); 
                         }
                         catch{ }
                         // ExportSettings is overwritten on every pass, so afterwards it holds the
@@ -948,8 +948,8 @@ namespace AssetColumns
                 {
                     if(this.SiteGroups[groupIndex].Contains(oscSite))
                     {
-                        this.Options.oxf.hbb(groupIndex);
-                        AppSession.jnj.hbb(groupIndex);
+                        this.Options.oxf.SetSessionKey(groupIndex);
+                        AppSession.jnj.SetSessionKey(groupIndex);
                         break;
                     }
                    groupIndex++;
@@ -965,13 +965,13 @@ namespace AssetColumns
                         this.Options.oyi = Localizer.iib(-1995023125);
                     }
                     this.Options.oxo = oscSite.AdminSiteRightsID;
-                    this.Options.oyl = Options.ozs().fqr(Options.oxo);
+                    this.Options.oyl = Options.GetFmService().GetSpaceIdLimit(Options.oxo);
                 }
                 else
                 {
                     IsRevitFM = false;
                 }
-                BuildingStatusClient aasRequest = Options.ozr();
+                BuildingStatusClient aasRequest = Options.GetLogin();
                 // The version check is skipped when ozk is set. A failed check shows a message and
                 // stops loading buildings.
                 if (!Options.ozk)
@@ -993,7 +993,7 @@ namespace AssetColumns
 
                                         if (System.Windows.MessageBox.Show(m_Message, Localizer.iib(-1995001195), System.Windows.MessageBoxButton.YesNo).Equals (System.Windows.MessageBoxResult.Yes)) 
                                         {
-                                            System.Diagnostics.Process.Start(this.Options.oxf.hat()); 
+                                            System.Diagnostics.Process.Start(this.Options.oxf.GetDownloadUrl()); 
                                         }
                                         m_VersionDialoguesClosed = true;
                                     }
@@ -1006,7 +1006,7 @@ namespace AssetColumns
                                         versionWarningShown = true;
                                         if (m_Box.Equals(System.Windows.MessageBoxResult.Yes))
                                         {
-                                            System.Diagnostics.Process.Start(this.Options.oxf.hat()); 
+                                            System.Diagnostics.Process.Start(this.Options.oxf.GetDownloadUrl()); 
                                             m_VersionDialoguesClosed = true;
                                         }
                                     }
@@ -1029,7 +1029,7 @@ namespace AssetColumns
                 ExportSettings exSets = null;
                 try
                 {
-                    exSets = aasRequest.kzs(oscSite.ID,this.ProjectId,this.ProjectKey,0);
+                    exSets = aasRequest.GetExportSettingsAndUpdateLastUsedDate(oscSite.ID,this.ProjectId,this.ProjectKey,0);
                 }
                 catch{ }
                 ExportSettings= exSets;
@@ -1041,7 +1041,7 @@ namespace AssetColumns
                 Calbedex.Plugins.Core.RPC.ViewBuilding[] buildings;
                 try
                 {
-                    buildings = aasRequest.kzv( oscSite.ID ).ToArray(); 
+                    buildings = aasRequest.GetBuildings( oscSite.ID ).ToArray(); 
                 }
                 catch
                 {
@@ -1093,7 +1093,7 @@ namespace AssetColumns
                 {
                     try
                     {
-                        FmBuildingInfos = Options.ozs().fqt();
+                        FmBuildingInfos = Options.GetFmService().GetFmBuildings();
                         // Picks the FM building linked to the selected building's base; it is null
                         // when the selection is a message item.
                         SelectedFmBuilding = FmBuildingInfos?.FirstOrDefault(info => info.BimBuildingBaseId.HasValue && info.BimBuildingBaseId == (SelectedBuilding as Calbedex.Plugins.Core.RPC.ViewBuilding)?.BaseID);
@@ -1114,7 +1114,7 @@ namespace AssetColumns
             /// </summary>
             internal void LoadModelSettings (Object state)
             {
-                BuildingStatusClient aasRequest = Options.ozr();
+                BuildingStatusClient aasRequest = Options.GetLogin();
                 this.NextEnabled = this.SelectedModelItem is ModelEntry;
                 Calbedex.Plugins.Core.RPC.ViewBuildingModel m_Model = NextEnabled ? ((ModelEntry)SelectedModelItem).BuildingModel : null;
                 Calbedex.Plugins.Core.RPC.ViewSite oldSite =  this.SelectedSite as Calbedex.Plugins.Core.RPC.ViewSite;
@@ -1123,7 +1123,7 @@ namespace AssetColumns
                 {
                     // Zero stands for "none" for both the site and the model. The saved settings
                     // are then scoped to whatever is selected.
-                    exSets = aasRequest.kzs(oldSite != null ? oldSite.ID : 0, this.ProjectId, this.ProjectKey, m_Model !=null? m_Model.ID:0);
+                    exSets = aasRequest.GetExportSettingsAndUpdateLastUsedDate(oldSite != null ? oldSite.ID : 0, this.ProjectId, this.ProjectKey, m_Model !=null? m_Model.ID:0);
                 }
                 catch
                 {
@@ -1162,11 +1162,11 @@ namespace AssetColumns
                         return;
                     }
                 Calbedex.Plugins.Core.RPC.ViewBuilding sBuild =  (Calbedex.Plugins.Core.RPC.ViewBuilding) SelectedBuilding;
-                BuildingStatusClient aasRequest =Options.ozr(); 
+                BuildingStatusClient aasRequest =Options.GetLogin(); 
                 List<Calbedex.Plugins.Core.RPC.ViewBuildingModel> arr;
                 try
                 {
-                    arr = aasRequest.kzp(sBuild.BuildingID);
+                    arr = aasRequest.GetBuildingModels(sBuild.BuildingID);
                 }
                 catch
                 {
@@ -1175,7 +1175,7 @@ namespace AssetColumns
                 // The levels allowed for the selected building are stored in the options.
                 try
                 {
-                    Options.ozd = aasRequest.kzw(sBuild.BuildingID, null).LevelsAllowed;
+                    Options.ozd = aasRequest.GetBuilding(sBuild.BuildingID, null).LevelsAllowed;
                 }
                 catch{ }
                 List<Object> m_Models = new List<Object>();
@@ -1280,9 +1280,9 @@ namespace AssetColumns
             /// </summary>
             private void ReadProjectInfo() 
             {
-                Document _document = Options.ozq();
+                Document _document = Options.GetDocument();
                 this.ProjectId = _document.ProjectInformation.UniqueId.ToString();
-                this.ProjectKey = AppSession.jol(_document);
+                this.ProjectKey = AppSession.GetProjectPath(_document);
             }
 
             /// <summary>
