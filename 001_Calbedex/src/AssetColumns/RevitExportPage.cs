@@ -92,7 +92,7 @@ namespace AssetColumns
             ExportViewModel viewModel = GetViewModel();
             // NewUploadVisibility is bound as a string, so the localized value has to be a value
             // that WPF can convert to Visibility.
-            viewModel.NewUploadVisibility = Preferences.emh(Calbedex.Plugins.Core.Config.PluginConfigKey.UseNewUpload)
+            viewModel.NewUploadVisibility = Preferences.IsEnabled(Calbedex.Plugins.Core.Config.PluginConfigKey.UseNewUpload)
                 ? Localizer.iib(-1995025460)
                 : Localizer.iib(-1995025444);
             // The Dispatcher is passed as the work item state; LoadSites needs it to read the
