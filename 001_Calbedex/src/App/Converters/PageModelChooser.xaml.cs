@@ -141,8 +141,8 @@ namespace App.Converters
 				return;
 			}
 
-			ExportApi api = viewModel.Options.ojm();
-			BuildingModelSelection selection = api.dyy(siteId, buildingId, viewBuildingModelID, viewModel.ProjectUniqueId, viewModel.ProjectKey);
+			ExportApi api = viewModel.Options.GetLogin();
+			BuildingModelSelection selection = api.RequestModelSelection(siteId, buildingId, viewBuildingModelID, viewModel.ProjectUniqueId, viewModel.ProjectKey);
 			if (selection == null)
 			{
 				MessageBox.Show(ResourceStrings.jrj(874438905));
@@ -168,12 +168,12 @@ namespace App.Converters
 			// The job GUID bytes key the hashing of element unique ids. Earlier exports may hold
 			// either the hashed id or the raw id, so each match below accepts both.
 			byte[] uniqueIdBytes = Encoding.UTF8.GetBytes(localJobGUID);
-			DrawingExportSettings drawingSettings = api.dyo(buildingId, viewBuildingModelID);
+			DrawingExportSettings drawingSettings = api.GetExportSettings(buildingId, viewBuildingModelID);
 			string selectedGeometry = null;
 			if (drawingSettings.BuildingModel?.MainUpload?.GeometrySelection != null)
 			{
-				selectedGeometry = GeometryHelper.nph(drawingSettings.BuildingModel.MainUpload.GeometrySelection);
-				GetOptions().ojq(drawingSettings.BuildingModel.MainUpload.GeometrySelection);
+				selectedGeometry = GeometryHelper.ParseUniqueId(drawingSettings.BuildingModel.MainUpload.GeometrySelection);
+				GetOptions().SetGeometrySelection(drawingSettings.BuildingModel.MainUpload.GeometrySelection);
 			}
 			// The match check only runs when the earlier export recorded sheets, views or rooms.
 			// Otherwise there is nothing to compare and the model is accepted.
@@ -183,9 +183,9 @@ namespace App.Converters
 				// the model.
 				if (!string.IsNullOrWhiteSpace(selectedGeometry))
 				{
-					foreach (View view in ElementHelper.csr(GetOptions().ojl()))
+					foreach (View view in ElementHelper.GetExportableViews(GetOptions().GetDocument()))
 					{
-						if (ElementHelper.ctn(view.UniqueId, uniqueIdBytes) == selectedGeometry || view.UniqueId == selectedGeometry)
+						if (ElementHelper.ToIfcGuid(view.UniqueId, uniqueIdBytes) == selectedGeometry || view.UniqueId == selectedGeometry)
 						{
 							modelMatches = true;
 							break;
@@ -201,9 +201,9 @@ namespace App.Converters
 						// Either list may be null even when the other passed the check above, so a
 						// null list is treated as empty.
 						string[] fragmentIds = Enumerable.Concat<ViewFragment>((IEnumerable<ViewFragment>)drawingSettings.Sheets ?? Enumerable.Empty<ViewFragment>(), (IEnumerable<ViewFragment>)drawingSettings.Views ?? Enumerable.Empty<ViewFragment>()).Select(fragment => fragment.ExternalID).ToArray();
-						foreach (View view in ElementHelper.csn(GetOptions().ojl(), true, true))
+						foreach (View view in ElementHelper.GetViews(GetOptions().GetDocument(), true, true))
 						{
-							string hashedId = ElementHelper.ctn(view.UniqueId, uniqueIdBytes);
+							string hashedId = ElementHelper.ToIfcGuid(view.UniqueId, uniqueIdBytes);
 							if (fragmentIds.Contains(hashedId) || fragmentIds.Contains(view.UniqueId))
 							{
 								modelMatches = true;
@@ -216,7 +216,7 @@ namespace App.Converters
 						IEnumerable<string> roomIds = drawingSettings.Rooms.Select(room => room.UniqueID);
 						// Any one spatial element found among the stored room ids is enough to
 						// count as a match.
-						modelMatches = new FilteredElementCollector(GetOptions().ojl()).OfClass(typeof(SpatialElement)).Any(element => roomIds.Contains(ElementHelper.ctn(element.UniqueId, uniqueIdBytes)) || roomIds.Contains(element.UniqueId));
+						modelMatches = new FilteredElementCollector(GetOptions().GetDocument()).OfClass(typeof(SpatialElement)).Any(element => roomIds.Contains(ElementHelper.ToIfcGuid(element.UniqueId, uniqueIdBytes)) || roomIds.Contains(element.UniqueId));
 					}
 				}
 			}
@@ -269,25 +269,25 @@ namespace App.Converters
 			}
 			catch (Exception ex)
 			{
-				LogManager.jxr().jxw(ResourceStrings.jrj(874439158), ex, false, true);
+				LogManager.Instance().LogError(ResourceStrings.jrj(874439158), ex, false, true);
 			}
-			string str = RevitSettings.hvf();
+			string str = RevitSettings.GetUploadToken();
 			// The FM branch fills oig from the FM connection. Otherwise the exporter is built only
-			// when hvf returns a non-blank value.
+			// when GetUploadToken returns a non-blank value.
 			if (GetOptions().oih)
 			{
 				if (adminSiteRightsId == 1344 || adminSiteRightsId == 1345)
 				{
 					GetOptions().oid = ResourceStrings.jrj(874439173);
 				}
-				GetOptions().oig = GetOptions().ojn().dzg(GetOptions().ohj);
+				GetOptions().oig = GetOptions().GetFmService().GetSpaceIdLimit(GetOptions().ohj);
 			}
 			else if (!string.IsNullOrWhiteSpace(str))
 			{
 				try
 				{
 					RevitExporter exporter = new RevitExporter(GetOptions().ohh, default(ExportHandle), str, CADProgramEnum.Revit);
-					GetOptions().ohk = exporter.mzu(adminSiteRightsId, viewBuildingModelID);
+					GetOptions().ohk = exporter.GetUploadSettings(adminSiteRightsId, viewBuildingModelID);
 				}
 				catch (Exception ex)
 				{
@@ -358,11 +358,11 @@ namespace App.Converters
 			{
 				return;
 			}
-			// An FM building without a BIM base id is sent to dzf first. The buildings are then
+			// An FM building without a BIM base id is sent to LinkBuilding first. The buildings are then
 			// reloaded on this thread so the new building can be found below.
 			if (!GetViewModel().SelectedFmBuilding.BimBuildingBaseId.HasValue)
 			{
-				GetOptions().ojn().dzf(GetViewModel().SelectedFmBuilding.MasterId);
+				GetOptions().GetFmService().LinkBuilding(GetViewModel().SelectedFmBuilding.MasterId);
 				GetViewModel().LoadBuildingsWorker(this.Dispatcher);
 			}
 			// Selects the building whose base id matches. If none matches, this gives null, which
@@ -408,7 +408,7 @@ namespace App.Converters
 				{
 					// Any failure while reading the sheets leaves hasSheets false, so the dialog
 					// still opens.
-					hasSheets = GetOptions().ojm().dyo(buildingId.Value, modelItem.Model.ID).Sheets.Count > 0;
+					hasSheets = GetOptions().GetLogin().GetExportSettings(buildingId.Value, modelItem.Model.ID).Sheets.Count > 0;
 				}
 				catch
 				{
@@ -419,7 +419,7 @@ namespace App.Converters
 			{
 				dialog = new ModelDialog(parent as Window, string.Empty, false, hasSheets);
 			}
-			DialogService.giv().gjc(dialog, null, null);
+			DialogService.GetInstance().ShowDialog(dialog, null, null);
 			if (modelItem != null)
 			{
 				// Only a confirmed dialog applies the edited name and surroundings.
@@ -441,7 +441,7 @@ namespace App.Converters
 		private void ChooseFmBuildingButton_Click(object sender, RoutedEventArgs e)
 		{
 			FmBuildingCollection fmBuildingList = new FmBuildingCollection(GetViewModel().FmBuildingInfos);
-			DialogService.giv().gjc(fmBuildingList, null, null);
+			DialogService.GetInstance().ShowDialog(fmBuildingList, null, null);
 			// nzo stays null when the user closes the list without choosing.
 			if (fmBuildingList.nzo == null)
 			{
@@ -449,7 +449,7 @@ namespace App.Converters
 			}
 			if (!fmBuildingList.nzo.BimBuildingBaseId.HasValue)
 			{
-				GetOptions().ojn().dzf(fmBuildingList.nzo.MasterId);
+				GetOptions().GetFmService().LinkBuilding(fmBuildingList.nzo.MasterId);
 				GetViewModel().LoadBuildingsWorker(this.Dispatcher);
 			}
 			// The selection is looked up again in FmBuildingInfos so the combo box gets an
@@ -562,7 +562,7 @@ namespace App.Converters
 			{
 				((Dispatcher)state).Invoke(new System.Windows.Forms.MethodInvoker(this.ObtainProjectGuid), Array.Empty<object>());
 				List<ExportApi> apis = new List<ExportApi>();
-				foreach (ExportTarget target in this.Options.oha.euo())
+				foreach (ExportTarget target in this.Options.oha.GetAccounts())
 				{
 					apis.Add(new ExportApi(this.Options.ohh, target.qky));
 				}
@@ -574,7 +574,7 @@ namespace App.Converters
 					{
 						// SiteGroups keeps one list per server in the same order as apis. Later
 						// steps use that index to find a site's server.
-						this.SiteGroups.Add(api.dyu());
+						this.SiteGroups.Add(api.GetSites());
 					}
 					List<ViewSite> allSites = this.SiteGroups.SelectMany(sites => sites).ToList();
 					// With several sites, or none, a status item heads the list and becomes the
@@ -608,7 +608,7 @@ namespace App.Converters
 						ExportSettings exportSettings = null;
 						try
 						{
-							exportSettings = api.dyp(0, this.ProjectUniqueId, this.ProjectKey, 0);
+							exportSettings = api.GetExportSettingsAndUpdateLastUsedDate(0, this.ProjectUniqueId, this.ProjectKey, 0);
 						}
 						catch
 						{
@@ -686,8 +686,8 @@ namespace App.Converters
 				{
 					if (this.SiteGroups[i].Contains(viewSite))
 					{
-						this.Options.oha.evd(i);
-						RevitSettings.huo.evd(i);
+						this.Options.oha.SetSessionKey(i);
+						RevitSettings.huo.SetSessionKey(i);
 						break;
 					}
 				}
@@ -701,13 +701,13 @@ namespace App.Converters
 						this.Options.oid = ResourceStrings.jrj(874439173);
 					}
 					this.Options.ohj = viewSite.AdminSiteRightsID;
-					this.Options.oig = this.Options.ojn().dzg(this.Options.ohj);
+					this.Options.oig = this.Options.GetFmService().GetSpaceIdLimit(this.Options.ohj);
 				}
 				else
 				{
 					this.IsRevitFM = false;
 				}
-				ExportApi api = this.Options.ojm();
+				ExportApi api = this.Options.GetLogin();
 				// The version check is skipped when ojf is set.
 				if (!this.Options.ojf)
 				{
@@ -732,7 +732,7 @@ namespace App.Converters
 				ExportSettings exportSettings = null;
 				try
 				{
-					exportSettings = api.dyp(viewSite.ID, this.ProjectUniqueId, this.ProjectKey, 0);
+					exportSettings = api.GetExportSettingsAndUpdateLastUsedDate(viewSite.ID, this.ProjectUniqueId, this.ProjectKey, 0);
 				}
 				catch
 				{
@@ -745,7 +745,7 @@ namespace App.Converters
 				ViewBuilding[] buildings;
 				try
 				{
-					buildings = api.dys(viewSite.ID).ToArray();
+					buildings = api.GetBuildings(viewSite.ID).ToArray();
 				}
 				catch
 				{
@@ -793,7 +793,7 @@ namespace App.Converters
 				{
 					try
 					{
-						this.FmBuildingInfos = this.Options.ojn().dzh();
+						this.FmBuildingInfos = this.Options.GetFmService().GetFmBuildings();
 						List<FmBuildingInfo> fmBuildingInfos = this.FmBuildingInfos;
 						FmBuildingInfo fmBuildingInfo;
 						if (fmBuildingInfos == null)
@@ -810,7 +810,7 @@ namespace App.Converters
 					}
 					catch (Exception ex)
 					{
-						LogManager.jxr().jxw(ResourceStrings.jrj(874439565) + ex.Message + ResourceStrings.jrj(874391431), ex, true, true);
+						LogManager.Instance().LogError(ResourceStrings.jrj(874439565) + ex.Message + ResourceStrings.jrj(874391431), ex, true, true);
 					}
 				}
 				this.BuildingsEnabled = true;
@@ -822,7 +822,7 @@ namespace App.Converters
 			/// <param name="state"></param>
 			internal void RefreshExportSettings(object state)
 			{
-				ExportApi api = this.Options.ojm();
+				ExportApi api = this.Options.GetLogin();
 				// Next is enabled only for a real ModelItem, not for a status entry.
 				this.NextEnabled = this.SelectedModelItem is ModelItem;
 				ViewBuildingModel viewModel = null;
@@ -835,7 +835,7 @@ namespace App.Converters
 				ExportSettings exportSettings = null;
 				try
 				{
-					exportSettings = api.dyp((viewSite != null) ? viewSite.ID : 0, this.ProjectUniqueId, this.ProjectKey, (viewBuildingModel != null) ? viewBuildingModel.ID : 0);
+					exportSettings = api.GetExportSettingsAndUpdateLastUsedDate((viewSite != null) ? viewSite.ID : 0, this.ProjectUniqueId, this.ProjectKey, (viewBuildingModel != null) ? viewBuildingModel.ID : 0);
 				}
 				catch
 				{
@@ -879,11 +879,11 @@ namespace App.Converters
 					return;
 				}
 				ViewBuilding selectedBuilding = (ViewBuilding)this.SelectedBuilding;
-				ExportApi api = this.Options.ojm();
+				ExportApi api = this.Options.GetLogin();
 				List<ViewBuildingModel> list = null;
 				try
 				{
-					list = api.dym(selectedBuilding.BuildingID);
+					list = api.GetBuildingModels(selectedBuilding.BuildingID);
 				}
 				catch
 				{
@@ -893,7 +893,7 @@ namespace App.Converters
 				// the previous value.
 				try
 				{
-					this.Options.oiy = api.dyt(selectedBuilding.BuildingID, null).LevelsAllowed;
+					this.Options.oiy = api.GetBuilding(selectedBuilding.BuildingID, null).LevelsAllowed;
 				}
 				catch
 				{
@@ -988,8 +988,8 @@ namespace App.Converters
 			/// </summary>
 			private void ObtainProjectGuid()
 			{
-				this.ProjectUniqueId = this.Options.ojl().ProjectInformation.UniqueId.ToString();
-				this.ProjectKey = RevitSettings.hvv(this.Options.ojl());
+				this.ProjectUniqueId = this.Options.GetDocument().ProjectInformation.UniqueId.ToString();
+				this.ProjectKey = RevitSettings.GetProjectPath(this.Options.GetDocument());
 			}
 
 			private bool ShowPrompts(ResponseVersionInfo versionInfo)
@@ -1004,7 +1004,7 @@ namespace App.Converters
 					message += ResourceStrings.jrj(874440524);
 					if (MessageBox.Show(message, ResourceStrings.jrj(874385762), MessageBoxButton.YesNo) == MessageBoxResult.Yes)
 					{
-						Process.Start(this.Options.oha.eut());
+						Process.Start(this.Options.oha.GetDownloadUrl());
 					}
 					shouldExit = true;
 				}
@@ -1017,7 +1017,7 @@ namespace App.Converters
 					this.newVersionNotified = true;
 					if (result == MessageBoxResult.Yes)
 					{
-						Process.Start(this.Options.oha.eut());
+						Process.Start(this.Options.oha.GetDownloadUrl());
 						shouldExit = true;
 					}
 				}
