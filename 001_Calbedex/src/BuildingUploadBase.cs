@@ -89,25 +89,25 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
         }
         catch (XmlApiClient.UnexpectedResponseException ex)
         {
-            coordinator.bvp().ShowWithKind(Notifier.NotificationKind.danger);
+            coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
             Logger.crr(StringResolver.Resolve(539565137), ex);
             return false;
         }
         catch (XmlApiClient.ApiTimeoutException ex)
         {
-            coordinator.bvp().ShowWithKind(Notifier.NotificationKind.danger);
+            coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
             Logger.crr(StringResolver.Resolve(539562892), ex);
             return false;
         }
         catch (XmlApiClient.ApiRequestException ex)
         {
-            coordinator.bvp().ShowWithKind(Notifier.NotificationKind.danger);
+            coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
             Logger.crr(StringResolver.Resolve(539562956), ex);
             return false;
         }
         catch (Exception ex)
         {
-            coordinator.bvp().ShowWithKind(Notifier.NotificationKind.danger);
+            coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
             Logger.crr(StringResolver.Resolve(539562763), ex);
             return false;
         }
@@ -150,13 +150,13 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
         List<ViewExportSettings> entries;
         try
         {
-            entries = coordinator.GetUiState().gma().GetClashTests(buildingId)
+            entries = coordinator.GetUiState().GetActiveDocument().GetClashTests(buildingId)
                 .Cast<ViewExportSettings>()
                 .ToList();
         }
         catch (XmlApiClient.UnexpectedResponseException ex)
         {
-            coordinator.bvp().ShowWithKind(Notifier.NotificationKind.danger);
+            coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
             Logger.crr(StringResolver.Resolve(539562573), ex);
             return new List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BuildingModel>();
         }
@@ -200,7 +200,7 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
         // always works on the currently open files.
         cadFiles = cadFiles ?? coordinator.bvn().cyp();
         string mainFileGuid = model.MainNativeFileGuid;
-        IProjectService projectService = coordinator.GetUiState().gma();
+        IProjectService projectService = coordinator.GetUiState().GetActiveDocument();
         ProjectState state = coordinator.GetViewState();
         int? projectId = state?.tin;
         foreach (CadFile file in cadFiles)
@@ -227,7 +227,7 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
             }
             catch (XmlApiClient.UnexpectedResponseException ex)
             {
-                coordinator.bvp().ShowWithKind(Notifier.NotificationKind.danger);
+                coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
                 Logger.crr(StringResolver.Resolve(539562404), ex);
                 return false;
             }

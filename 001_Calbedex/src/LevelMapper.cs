@@ -67,8 +67,8 @@ internal sealed class LevelMapper : IRevisionProvider
 
 	public List<PluginWeb_LevelData> LoadLevelData()
 	{
-		List<ComponentModel2> groups = _coordinator.bvl().Groups;
-		_sceneData = _coordinator.GetUiState().gma().__n754a41281dbbd4ed8a896026(_coordinator.bvl().Source.tis, _coordinator.bvl().Source.tit);
+		List<ComponentModel2> groups = _coordinator.GetUploadController().Groups;
+		_sceneData = _coordinator.GetUiState().GetActiveDocument().GetBuildingDetails(_coordinator.GetUploadController().Source.tis, _coordinator.GetUploadController().Source.tit);
 		List<PluginWeb_LevelData> levels = _levelExporter.MergeWithRetrievedCalbedexLevels(groups, _sceneData);
 		MarkMappableLevels(levels);
 		return levels;
@@ -78,7 +78,7 @@ internal sealed class LevelMapper : IRevisionProvider
 	{
 		StringBuilder stringBuilder = new StringBuilder();
 		List<KeyValuePair<string, double>> list = new List<KeyValuePair<string, double>>();
-		_sceneData = _coordinator.GetUiState().gma().__n754a41281dbbd4ed8a896026(_coordinator.bvl().Source.tis, _coordinator.bvl().Source.tit);
+		_sceneData = _coordinator.GetUiState().GetActiveDocument().GetBuildingDetails(_coordinator.GetUploadController().Source.tis, _coordinator.GetUploadController().Source.tit);
 		List<ProjectSheetInfo> levelRecords = _levelExporter.GetLevelRecords(_sceneData);
 		foreach (PluginWeb_LevelData item in levels)
 		{
@@ -90,7 +90,7 @@ internal sealed class LevelMapper : IRevisionProvider
 		{
 			return true;
 		}
-		_coordinator.bvp().Notify(stringBuilder.ToString(), Notifier.NotificationKind.warning, 10000);
+		_coordinator.GetNotifier().Notify(stringBuilder.ToString(), Notifier.NotificationKind.warning, 10000);
 		return false;
 	}
 
@@ -101,14 +101,14 @@ internal sealed class LevelMapper : IRevisionProvider
 		{
 			// Find returns null when no group has this Guid; ApplyLevelSelection then dereferences
 			// it.
-			ComponentModel2 group = _coordinator.bvl().Groups.Find((ComponentModel2 x) => x.Guid == item.Guid);
+			ComponentModel2 group = _coordinator.GetUploadController().Groups.Find((ComponentModel2 x) => x.Guid == item.Guid);
 			ApplyLevelSelection(item, group);
 			CollectLevelFiles(group, list);
 		}
 		if (CollectionHelpers.HasItems(list))
 		{
 			FileLogger.Info(string.Format(StringResolver.Resolve(539559168), list.Count));
-			_coordinator.bwl(list);
+			_coordinator.UpdateFiles(list);
 		}
 	}
 
@@ -117,7 +117,7 @@ internal sealed class LevelMapper : IRevisionProvider
 		CAD_DropdownEntry selectedEntry = level.CalbedexLevels.SelectedEntry;
 		// Resets the group's stored mapping and flag before the new choice is written, so no
 		// earlier selection is left behind.
-		_coordinator.bvl().Service.mex(group.Guid);
+		_coordinator.GetUploadController().Service.mex(group.Guid);
 		group.pav(false);
 		// The "new" and "remove" entries are recognised only by their Key, a hash of a fixed
 		// string, and both carry a null Id, so they can never match an existing level.
@@ -138,7 +138,7 @@ internal sealed class LevelMapper : IRevisionProvider
 			{
 				group.pav(true);
 				group.par(false);
-				_coordinator.bvl().Service.mew(group.Guid);
+				_coordinator.GetUploadController().Service.mew(group.Guid);
 			}
 		}
 		else
@@ -156,9 +156,9 @@ internal sealed class LevelMapper : IRevisionProvider
 
 	private void CollectLevelFiles(ComponentModel2 group, List<PluginWeb_File> files)
 	{
-		List<PluginWeb_File> list = _coordinator.bvl().FileCache.FindAll((PluginWeb_File file) => file.FileAssetType == DocumentKind.View || file.FileAssetType == DocumentKind.Drawing);
+		List<PluginWeb_File> list = _coordinator.GetUploadController().FileCache.FindAll((PluginWeb_File file) => file.FileAssetType == DocumentKind.View || file.FileAssetType == DocumentKind.Drawing);
 		// The handler whose PropertyDefinition is -995 writes the level value onto each file.
-		FileUploadHandler handler = _coordinator.bvl().FindCandidate((FileUploadHandler candidate) => candidate.PropertyDefinition() == -995);
+		FileUploadHandler handler = _coordinator.GetUploadController().FindCandidate((FileUploadHandler candidate) => candidate.PropertyDefinition() == -995);
 		foreach (PluginWeb_File item in list)
 		{
 			// A view is added for its matching guid in group.toa; a drawing is checked only once,
@@ -175,7 +175,7 @@ internal sealed class LevelMapper : IRevisionProvider
 				}
 				else if (item.FileAssetType == DocumentKind.Drawing && guid == group.toa.First())
 				{
-					DrawingFile drawingFile = _coordinator.bvj().dcn(item.NativeFileGuid);
+					DrawingFile drawingFile = _coordinator.GetValidationReport().FindElement(item.NativeFileGuid);
 					// Drawings with no entries, or with no resolvable entry id, cannot be tied to
 					// a level and are skipped.
 					if (drawingFile?.GetEntries() == null || drawingFile?.GetEntries().Count == 0)
@@ -213,9 +213,9 @@ internal sealed class LevelMapper : IRevisionProvider
 			});
 			return;
 		}
-		foreach (PluginWeb_File id in _coordinator.bvl().FileCache.Where((PluginWeb_File file) => _fileGuids.Contains(file.NativeFileGuid)).ToList())
+		foreach (PluginWeb_File id in _coordinator.GetUploadController().FileCache.Where((PluginWeb_File file) => _fileGuids.Contains(file.NativeFileGuid)).ToList())
 		{
-			DrawingFile drawingFile = _coordinator.bvj().dcn(id.NativeFileGuid);
+			DrawingFile drawingFile = _coordinator.GetValidationReport().FindElement(id.NativeFileGuid);
 			if (drawingFile == null)
 			{
 				continue;
@@ -243,15 +243,15 @@ internal sealed class LevelMapper : IRevisionProvider
 	{
 		// Without the -995 handler there is nothing to apply, so false tells the caller that
 		// nothing was reapplied.
-		if (_coordinator?.bvl().FindCandidate((FileUploadHandler candidate) => candidate.PropertyDefinition() == -995) == null)
+		if (_coordinator?.GetUploadController().FindCandidate((FileUploadHandler candidate) => candidate.PropertyDefinition() == -995) == null)
 		{
 			return false;
 		}
-		List<ComponentModel2> groups = _coordinator.bvl().Groups;
+		List<ComponentModel2> groups = _coordinator.GetUploadController().Groups;
 		List<PluginWeb_File> list = new List<PluginWeb_File>();
 		// Copies each saved mapping back onto the live group with the same Guid; saved entries
 		// with no live group are ignored.
-		foreach (KeyValuePair<string, ComponentModel2> item in _coordinator.bvl().Service.mdj)
+		foreach (KeyValuePair<string, ComponentModel2> item in _coordinator.GetUploadController().Service.components)
 		{
 			ComponentModel2 group = groups.Find((ComponentModel2 b) => b.Guid == item.Key);
 			if (group != null)
@@ -267,7 +267,7 @@ internal sealed class LevelMapper : IRevisionProvider
 		if (CollectionHelpers.HasItems(list))
 		{
 			FileLogger.Info(string.Format(StringResolver.Resolve(539559168), list.Count));
-			_coordinator.bwl(list);
+			_coordinator.UpdateFiles(list);
 		}
 		FileLogger.Info(StringResolver.Resolve(539559152));
 		return true;

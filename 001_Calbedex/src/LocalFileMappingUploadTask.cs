@@ -49,7 +49,7 @@ internal sealed class LocalFileMappingUploadTask : IRevisionProvider
     /// component and file links are written back to the controller at once.
     /// </summary>
     public bool GetLocalFileMappings() {
-        _mappingModels = _mappingBuilder.BuildMappings(_coordinator.bvj().dcc(), _coordinator.bvj().dce(), _controller.GetEntries(), _controller.GetItems());
+        _mappingModels = _mappingBuilder.BuildMappings(_coordinator.GetValidationReport().Components(), _coordinator.GetValidationReport().Elements(), _controller.GetEntries(), _controller.GetItems());
         if (_mappingModels.Count > 0) {
             return true;
         }

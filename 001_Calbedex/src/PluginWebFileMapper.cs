@@ -200,17 +200,17 @@ internal sealed class IfcUploadHandler : IRevisionProvider {
 
     public void AssignIfcConfiguration(string configuration) {
         // Only the first file whose asset type is IFC gets the configuration.
-        PluginWeb_File pluginWeb_File = coordinator.bvl().FindFirstFile(r => r.FileAssetType == DocumentKind.IFC);
+        PluginWeb_File pluginWeb_File = coordinator.GetUploadController().FindFirstFile(r => r.FileAssetType == DocumentKind.IFC);
         if (pluginWeb_File != null)
         {
             pluginWeb_File.IFCConfiguration = configuration;
             // The layout, notes and context are only updated when this call returns true;
             // otherwise, as when no IFC file exists, the failure is logged and the file name in
             // the log is null.
-            if (coordinator.bwx(pluginWeb_File.NativeFileGuid, (LongKey)(-998L), configuration, false))
+            if (coordinator.SetPropertyValue(pluginWeb_File.NativeFileGuid, (LongKey)(-998L), configuration, false))
             {
-                coordinator.bwl(new List<PluginWeb_File> { pluginWeb_File });
-                coordinator.bvl().SelectLayout(configuration);
+                coordinator.UpdateFiles(new List<PluginWeb_File> { pluginWeb_File });
+                coordinator.GetUploadController().SelectLayout(configuration);
                 coordinator.GetContext().__n47f26af3a39900240ace96e8();
                 return;
             }
@@ -223,10 +223,10 @@ internal sealed class IfcUploadHandler : IRevisionProvider {
     /// </summary>
     public bool HasValue(string value) => !string.IsNullOrEmpty(value);
 
-    public List<string> GetFileNames() => coordinator.bvj().dci().Select((PluginStateData r) => r.Name)
+    public List<string> GetFileNames() => coordinator.GetValidationReport().Notes().Select((PluginStateData r) => r.Name)
         .ToList();
 
-    public string GetProjectName() => coordinator.bvl().Service.mee();
+    public string GetProjectName() => coordinator.GetUploadController().Service.mee();
 }
 public sealed class ViewSize {
     private LocalUploadInfo options;
