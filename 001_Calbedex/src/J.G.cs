@@ -541,21 +541,21 @@ internal class ProjectDataModel
         guidRemap = new Dictionary<string, string>();
         foreach (ComponentModel2 item in groups)
         {
-            if (!item.pau() && FileUtilities.HasMatchingFile(item, controller, report, null))
+            if (!item.GetIsDirty() && FileUtilities.HasMatchingFile(item, controller, report, null))
             {
-                string code = item.tob.czx();
+                string code = item.tob.GetDescription();
                 LevelUserEntry entry = new LevelUserEntry();
                 entry.SetCode(code);
                 entry.Name = item.tob.Name;
                 entry.SetElevation(item.tob.tep.Value);
                 entry.SetIsActive(true);
-                entry.SetDescription(item.tob.daa());
-                entry.SetUserType(item.tob.dac());
+                entry.SetDescription(item.tob.GetCategory());
+                entry.SetUserType(item.tob.GetUserType());
                 elementEntries.Add(entry);
-                elementNames[item.paw()] = code;
-                if (item.tob.czx() != item.Guid)
+                elementNames[item.GetLevelId()] = code;
+                if (item.tob.GetDescription() != item.Guid)
                 {
-                    guidRemap.Add(item.Guid, item.tob.czx());
+                    guidRemap.Add(item.Guid, item.tob.GetDescription());
                 }
             }
         }

@@ -118,7 +118,7 @@ internal sealed class LevelMapper : IRevisionProvider
 		// Resets the group's stored mapping and flag before the new choice is written, so no
 		// earlier selection is left behind.
 		_coordinator.GetUploadController().Service.mex(group.Guid);
-		group.pav(false);
+		group.SetIsDirty(false);
 		// The "new" and "remove" entries are recognised only by their Key, a hash of a fixed
 		// string, and both carry a null Id, so they can never match an existing level.
 		if (selectedEntry.Key == NewLevelEntry().Key || selectedEntry.Key == RemoveLevelEntry().Key)
@@ -131,13 +131,13 @@ internal sealed class LevelMapper : IRevisionProvider
 			newLevel.DefaultDrawingName = null;
 			newLevel.SetUserType(Calbedex.Plugins.Core.Client.Bim.Models.LevelUserType.Normal);
 			group.tob = newLevel;
-			group.par(true);
+			group.SetIsVisible(true);
 			// Removal first builds the same placeholder level as "new", then flips the two flags
 			// back and clears the mapping through the service.
 			if (selectedEntry.Key == RemoveLevelEntry().Key)
 			{
-				group.pav(true);
-				group.par(false);
+				group.SetIsDirty(true);
+				group.SetIsVisible(false);
 				_coordinator.GetUploadController().Service.mew(group.Guid);
 			}
 		}
@@ -150,7 +150,7 @@ internal sealed class LevelMapper : IRevisionProvider
 			{
 				group.tob = existingLevel;
 			}
-			group.par(false);
+			group.SetIsVisible(false);
 		}
 	}
 
@@ -256,11 +256,11 @@ internal sealed class LevelMapper : IRevisionProvider
 			ComponentModel2 group = groups.Find((ComponentModel2 b) => b.Guid == item.Key);
 			if (group != null)
 			{
-				group.pan(item.Value.pam());
+				group.SetElevation(item.Value.GetElevation());
 				group.tob = item.Value.tob;
-				group.pat(item.Value.pas());
-				group.pav(item.Value.pau());
-				group.par(item.Value.paq());
+				group.SetIsLocked(item.Value.GetIsLocked());
+				group.SetIsDirty(item.Value.GetIsDirty());
+				group.SetIsVisible(item.Value.GetIsVisible());
 				CollectLevelFiles(group, list);
 			}
 		}

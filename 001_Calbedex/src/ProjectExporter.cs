@@ -201,9 +201,9 @@ public sealed class ProjectExporter : IUploadDataProvider
 					view.UniqueId
 				};
 				// Elevation is stored in metres, converted from Revit's internal feet.
-				level.pan(GeometryConversion.ConvertFeetToMetres(view.GenLevel.ProjectElevation));
+				level.SetElevation(GeometryConversion.ConvertFeetToMetres(view.GenLevel.ProjectElevation));
 				level.tob = null;
-				level.pax(levelId);
+				level.SetLevelId(levelId);
 				list.Add(level);
 			}
 		}
@@ -218,8 +218,8 @@ public sealed class ProjectExporter : IUploadDataProvider
 		}
 		foreach (ComponentModel2 component in list)
 		{
-			// Assumes pam returns the value set by pan, so each level is shifted once by offset.Y.
-			component.pan(component.pam() + offset.Y);
+			// Assumes GetElevation returns the value set by SetElevation, so each level is shifted once by offset.Y.
+			component.SetElevation(component.GetElevation() + offset.Y);
 		}
 		return list;
 	}
