@@ -202,8 +202,8 @@ internal sealed class ClippingGeometry
 
 	public static Identifier ApplyRotation(Vector3 a, Identifier b)
 	{
-		Identifier rotation = Identifier.dyc(-a);
-		return rotation * b * Identifier.dyh(rotation);
+		Identifier rotation = Identifier.CreateTranslation(-a);
+		return rotation * b * Identifier.Invert(rotation);
 	}
 
 	public static bool IsPerpendicular(Vector3 a, Vector3 b, double d = 0.001)

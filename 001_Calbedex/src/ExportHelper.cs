@@ -446,7 +446,7 @@ internal sealed partial class ExportHelper
 			}
 			Vector3 center = Vector3.Parse(xElement.Attribute(StringResolver.Resolve(539561502)).Value);
 			Vector3 size = Vector3.Parse(xElement.Attribute(StringResolver.Resolve(539561489)).Value) + new Vector3(offset * 2.0, offset * 2.0, offset * 2.0);
-			Identifier rotation = Identifier.dxy(double.Parse(xElement.Attribute(StringResolver.Resolve(539619885)).Value, CultureInfo.InvariantCulture));
+			Identifier rotation = Identifier.CreateRotationY(double.Parse(xElement.Attribute(StringResolver.Resolve(539619885)).Value, CultureInfo.InvariantCulture));
 			// Four corners are enough to cover the extremes. Each is halved, rotated and shifted
 			// by the centre before it is added to the box.
 			Vector3[] array = new Vector3[4]
@@ -460,7 +460,7 @@ internal sealed partial class ExportHelper
 			Vector3[] array2 = array;
 			foreach (Vector3 vertex in array2)
 			{
-				box.otw(center + rotation.dyd(vertex * 0.5));
+				box.Encapsulate(center + rotation.TransformPoint(vertex * 0.5));
 			}
 			return box;
 		}
@@ -480,12 +480,12 @@ internal sealed partial class ExportHelper
 			// finest resolution of the result.
 			for (float num4 = 0f; num4 < (float)Math.PI / 2f; num4 += 0.1f)
 			{
-				Identifier rotation = Identifier.dxy(0.0 - num4);
+				Identifier rotation = Identifier.CreateRotationY(0.0 - num4);
 				Point2D min = new Point2D(double.MaxValue, double.MaxValue);
 				Point2D max = new Point2D(double.MinValue, double.MinValue);
 				foreach (Autodesk.Revit.DB.XYZ point in points)
 				{
-					Vector3 rotated = rotation.dyd(new Vector3(point.X, point.Y, point.Z));
+					Vector3 rotated = rotation.TransformPoint(new Vector3(point.X, point.Y, point.Z));
 					if (rotated.X < min.X)
 					{
 						min.X = rotated.X;
@@ -515,7 +515,7 @@ internal sealed partial class ExportHelper
 					num = num4;
 					// Turns the footprint centre back by the positive angle so the position is in
 					// unrotated model axes.
-					objectPosition = Identifier.dxy(num4).dyd(new Vector3((min.X + max.X) / 2.0, 0.0, (min.Y + max.Y) / 2.0));
+					objectPosition = Identifier.CreateRotationY(num4).TransformPoint(new Vector3((min.X + max.X) / 2.0, 0.0, (min.Y + max.Y) / 2.0));
 				}
 			}
 			// The height range comes from the unrotated Y values, kept apart from the footprint
@@ -558,7 +558,7 @@ internal sealed partial class ExportHelper
 			// moved into the global frame: first shift by points_offset, then rotate by
 			// global_rotation, then add model_offset.
 			num += global_rotation;
-			objectPosition = model_offset + Identifier.dxy(global_rotation).dyd(points_offset + objectPosition);
+			objectPosition = model_offset + Identifier.CreateRotationY(global_rotation).TransformPoint(points_offset + objectPosition);
 			global_info = StringResolver.Resolve(539532119) + objectPosition.ToString2(StringResolver.Resolve(539531963)) + StringResolver.Resolve(539531951) + size.ToString2(StringResolver.Resolve(539531963)) + StringResolver.Resolve(539531936) + num.ToString(StringResolver.Resolve(539531963), CultureInfo.InvariantCulture) + StringResolver.Resolve(539531917);
 		}
 
@@ -569,7 +569,7 @@ internal sealed partial class ExportHelper
 			List<DrawingElement> list = new List<DrawingElement>();
 			// The rotation is combined with the translation. Operand order decides whether the
 			// origin is rotated too.
-			Identifier transform = Identifier.dxy(num) * Identifier.dyc(origin);
+			Identifier transform = Identifier.CreateRotationY(num) * Identifier.CreateTranslation(origin);
 			int.TryParse(loc?.GetLastMessage(), out var viewId);
 			Autodesk.Revit.DB.View pdf = GetDocument().GetElement(ElementIdExtensions.ToElementId(viewId)) as Autodesk.Revit.DB.View;
 			Level pdf2 = ((pdf != null) ? pdf.GenLevel : null);

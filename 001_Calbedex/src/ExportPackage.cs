@@ -219,7 +219,7 @@ internal sealed class ExportPackage : IDisposable
         data.SetAttributeValue(StringResolver.Resolve(539620035), this.Identifier);
         // The written origin is Origin minus Offset after the Rotation transform is applied, so
         // consumers get the origin before the offset.
-        data.SetAttributeValue(StringResolver.Resolve(539622466), (Origin - global::Identifier.dxy(Rotation).dyd(Offset)).ToString2(StringResolver.Resolve(539619898)));
+        data.SetAttributeValue(StringResolver.Resolve(539622466), (Origin - global::Identifier.CreateRotationY(Rotation).TransformPoint(Offset)).ToString2(StringResolver.Resolve(539619898)));
         data.SetAttributeValue(StringResolver.Resolve(539619885), Rotation.ToString(StringResolver.Resolve(539619870), CultureInfo.InvariantCulture));
 
         string cadName = GetCadName(cadProgram);
@@ -337,7 +337,7 @@ internal sealed class ExportPackage : IDisposable
             new XDeclaration(StringResolver.Resolve(539620085), StringResolver.Resolve(539620075), StringResolver.Resolve(539620063)));
         XElement root = new XElement(StringResolver.Resolve(539619820));
         root.SetAttributeValue(StringResolver.Resolve(539619831), this.Identifier);
-        root.SetAttributeValue(StringResolver.Resolve(539622466), (Origin - global::Identifier.dxy(Rotation).dyd(Offset)).ToString2(StringResolver.Resolve(539619898)));
+        root.SetAttributeValue(StringResolver.Resolve(539622466), (Origin - global::Identifier.CreateRotationY(Rotation).TransformPoint(Offset)).ToString2(StringResolver.Resolve(539619898)));
         root.SetAttributeValue(StringResolver.Resolve(539619885), Rotation.ToString(StringResolver.Resolve(539619870), CultureInfo.InvariantCulture));
         root.SetAttributeValue(StringResolver.Resolve(539606267), this.Signature);
         file_XML.Add(root);

@@ -395,8 +395,8 @@ public sealed partial class TextLabel : LayoutElement
         double shearX = 0d, shearZ = 0d;
 
         var alignedToBaseline = rotate
-            ? Identifier.dxz(Angle) * Identifier.dxw(colHeight, colHeight, colHeight)
-            : Identifier.dxw(colHeight, colHeight, colHeight);
+            ? Identifier.CreateRotationZ(Angle) * Identifier.CreateScale(colHeight, colHeight, colHeight)
+            : Identifier.CreateScale(colHeight, colHeight, colHeight);
 
         // Any other IGeometryReader throws InvalidCastException here.
         FreeTypeFace font = (FreeTypeFace)reader;
@@ -414,16 +414,16 @@ public sealed partial class TextLabel : LayoutElement
             {
                 // The total advance is summed in transformed space, so Slant contributes a Y
                 // component as well.
-                totalDimensions += alignedToBaseline.dyd(new Vector3(ScaleX * reader.GetVertexX(c), Slant * reader.GetVertexX(c), 0f)).XY;
+                totalDimensions += alignedToBaseline.TransformPoint(new Vector3(ScaleX * reader.GetVertexX(c), Slant * reader.GetVertexX(c), 0f)).XY;
             }
 
             if (Alignment == TextAlignment.Zentriert) // move reference point to center of text
             {
-                alignedToBaseline *= Identifier.dyc(-totalDimensions.X / 2, -totalDimensions.Y / 2, 0f);
+                alignedToBaseline *= Identifier.CreateTranslation(-totalDimensions.X / 2, -totalDimensions.Y / 2, 0f);
             }
             else if (Alignment == TextAlignment.Right) // move reference point to end of text
             {
-                alignedToBaseline *= Identifier.dyc(-totalDimensions.X, -totalDimensions.Y, 0f);
+                alignedToBaseline *= Identifier.CreateTranslation(-totalDimensions.X, -totalDimensions.Y, 0f);
             }
         }
 
@@ -432,7 +432,7 @@ public sealed partial class TextLabel : LayoutElement
             // Each glyph is first shifted by the previous glyph's advance, and only then is the
             // advance updated. This order puts the first glyph at the origin; swapping it would
             // shift every glyph by its own width.
-            alignedToBaseline = Identifier.dyc(shearX, shearZ, 0f) * alignedToBaseline;
+            alignedToBaseline = Identifier.CreateTranslation(shearX, shearZ, 0f) * alignedToBaseline;
 
             shearX = ScaleX * reader.GetVertexX(c);
             shearZ = Slant * reader.GetVertexX(c);
@@ -506,10 +506,10 @@ public sealed partial class TextLabel : LayoutElement
         }
         float lineHeight = TextHeight * 1.15f;
         Point2D corsor = new Point2D(0f, 0f);
-        var alignedToBaseline = Identifier.dxz(Angle) * Identifier.dxw((double)lineHeight, (double)lineHeight, (double)lineHeight);
+        var alignedToBaseline = Identifier.CreateRotationZ(Angle) * Identifier.CreateScale((double)lineHeight, (double)lineHeight, (double)lineHeight);
         // txt never receives the per-glyph translations, so it turns an advance into a cursor step
         // without the accumulated offset.
-        Identifier txt = Identifier.dxz(Angle) * Identifier.dxw((double)lineHeight, (double)lineHeight, (double)lineHeight);
+        Identifier txt = Identifier.CreateRotationZ(Angle) * Identifier.CreateScale((double)lineHeight, (double)lineHeight, (double)lineHeight);
         bool startNew = false;
         var code32 = UseCharCodes ? CharCodes.Select(p => (uint)p).ToList() : Text.Select(c => font.GetIndex(c)).ToList();
         double advanceX = 0d;
@@ -520,7 +520,7 @@ public sealed partial class TextLabel : LayoutElement
             foreach (uint c in code32)
             {
                 Point2D previous = totalDimensions;
-                Vector3 advance = txt.dyd(new Vector3(ScaleX * reader.GetVertexX(c), Slant * reader.GetVertexX(c), 0f));
+                Vector3 advance = txt.TransformPoint(new Vector3(ScaleX * reader.GetVertexX(c), Slant * reader.GetVertexX(c), 0f));
                 totalDimensions = previous + advance.XY;
             }
             switch (Alignment)
@@ -541,7 +541,7 @@ public sealed partial class TextLabel : LayoutElement
         {
             // Same order as in BuildShape: apply the previous glyph's advance, then read this
             // glyph's advance.
-            alignedToBaseline = Identifier.dyc(advanceX, shearZ, 0f) * alignedToBaseline;
+            alignedToBaseline = Identifier.CreateTranslation(advanceX, shearZ, 0f) * alignedToBaseline;
             advanceX = ScaleX * reader.GetVertexX(code32[i]);
             shearZ = Slant * reader.GetVertexX(code32[i]);
             var outlines = reader.GetSegments(code32[i]);
@@ -553,7 +553,7 @@ public sealed partial class TextLabel : LayoutElement
 
                     // Shear is applied first, then rotation and scale, then Anchor; the inverse
                     // below undoes these steps in reverse order.
-                    outlines[j][k] = Anchor + alignedToBaseline.dyd(new Vector3(outlines[j][k].X, outlines[j][k].Y, 0f)).XY;
+                    outlines[j][k] = Anchor + alignedToBaseline.TransformPoint(new Vector3(outlines[j][k].X, outlines[j][k].Y, 0f)).XY;
                 }
             }
             bool crossesBoundary = false;
@@ -584,7 +584,7 @@ public sealed partial class TextLabel : LayoutElement
             {
                 startNew = true;
                 Point2D previous = corsor;
-                Vector3 advance = txt.dyd(new Vector3(advanceX, shearZ, 0f));
+                Vector3 advance = txt.TransformPoint(new Vector3(advanceX, shearZ, 0f));
                 corsor = previous + advance.XY;
             }
             else if (!crossesBoundary)
@@ -606,7 +606,7 @@ public sealed partial class TextLabel : LayoutElement
                 labels[labels.Count - 1].Outline = null; // unable to update baseline line nesting honestly at a later time
 
                 Point2D previous = corsor;
-                Vector3 advance = txt.dyd(new Vector3(advanceX, shearZ, 0f));
+                Vector3 advance = txt.TransformPoint(new Vector3(advanceX, shearZ, 0f));
                 corsor = previous + advance.XY;
             }
             else
@@ -622,12 +622,12 @@ public sealed partial class TextLabel : LayoutElement
                 var glyphSet = new PolygonSet(outlines);
                 var boundarySet = new PolygonSet(boundary);
                 var clipped = boundarySet.Union(glyphSet, tolerance, false, mode).ToNestedPoints();
-                var inverse = Identifier.dyh(alignedToBaseline);
+                var inverse = Identifier.Invert(alignedToBaseline);
                 for (int l = 0; l < clipped.Count; l++)
                 {
                     for (int m = 0; m < clipped[l].Count; m++)
                     {
-                        clipped[l][m] = inverse.dyd(new Vector3(clipped[l][m].X - Anchor.X, clipped[l][m].Y - Anchor.Y, 0f)).XY;
+                        clipped[l][m] = inverse.TransformPoint(new Vector3(clipped[l][m].X - Anchor.X, clipped[l][m].Y - Anchor.Y, 0f)).XY;
                         // This solves the forward shear for x and y. ScaleX must be nonzero and
                         // Slant·Shear must differ from 1, or the denominator is zero. With the
                         // example above: (3 − 2.2·0.5) / (2 − 2·0.1·0.5) = 1.9 / 1.9 = 1, then y =
@@ -646,7 +646,7 @@ public sealed partial class TextLabel : LayoutElement
                 label.Outline = Outline != null ? new PathSet(Outline.Paths, Outline.Index) : null;
 
                 Point2D previous = corsor;
-                Vector3 advance = txt.dyd(new Vector3(advanceX, shearZ, 0f));
+                Vector3 advance = txt.TransformPoint(new Vector3(advanceX, shearZ, 0f));
                 corsor = previous + advance.XY;
             }
         }
@@ -706,13 +706,13 @@ public sealed partial class TextLabel : LayoutElement
     }
     private void AddTransformedBounds(Identifier transform, Bounds glyphBounds, Bounds result)
     {
-        Vector3 point = transform.dyd(new Vector3(glyphBounds.Min.X, glyphBounds.Min.Y, 0f));
+        Vector3 point = transform.TransformPoint(new Vector3(glyphBounds.Min.X, glyphBounds.Min.Y, 0f));
         result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
-        point = transform.dyd(new Vector3(glyphBounds.Max.X, glyphBounds.Max.Y, 0f));
+        point = transform.TransformPoint(new Vector3(glyphBounds.Max.X, glyphBounds.Max.Y, 0f));
         result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
-        point = transform.dyd(new Vector3(glyphBounds.Min.X, glyphBounds.Max.Y, 0f));
+        point = transform.TransformPoint(new Vector3(glyphBounds.Min.X, glyphBounds.Max.Y, 0f));
         result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
-        point = transform.dyd(new Vector3(glyphBounds.Max.X, glyphBounds.Min.Y, 0f));
+        point = transform.TransformPoint(new Vector3(glyphBounds.Max.X, glyphBounds.Min.Y, 0f));
         result.Expand(point.X + Anchor.X, point.Y + Anchor.Y);
     }
 
