@@ -270,7 +270,7 @@ internal sealed partial class ExportHelper
 				string text = StringResolver.Resolve(539549096);
 				if (!IsExportAllowed(context.WorkDirectory, text, fileHash, settings.GetIndex(), settings.GetTitle(), out context.IsEnabled))
 				{
-					return ExportResult.pog(ExportStatus.FAILED, ErrorCatalog.gbz, false, string.Empty);
+					return ExportResult.CreateWithFlag(ExportStatus.FAILED, ErrorCatalog.gbz, false, string.Empty);
 				}
 				LabelledElement item = new LabelledElement(text)
 				{
@@ -359,7 +359,7 @@ internal sealed partial class ExportHelper
 						try
 						{
 							BoundingBox otherBox = ParseBoundingBox(other.GetLayout().pvx(), 0.0);
-							if (modelBox.otz(otherBox))
+							if (modelBox.Overlaps(otherBox))
 							{
 								num++;
 							}
@@ -382,21 +382,21 @@ internal sealed partial class ExportHelper
 					// dialog with no value, or any other choice, carries on with the export.
 					if (val.GetValueOrDefault() == default(MessageBoxOutcome) && val.HasValue)
 					{
-						return ExportResult.pog(ExportStatus.REFILL_OPTIONS, new ErrorCatalog.Message2(StringResolver.Resolve(539526080)), false, string.Empty);
+						return ExportResult.CreateWithFlag(ExportStatus.REFILL_OPTIONS, new ErrorCatalog.Message2(StringResolver.Resolve(539526080)), false, string.Empty);
 					}
 				}
 				FileLogger.Info(StringResolver.Resolve(539525931));
 				// A hard cap on the scene file size, checked before the quota test.
 				if (fileSize > 120000000)
 				{
-					return ExportResult.pog(ExportStatus.FAILED, ErrorCatalog.gdc(ErrorCatalog.gca, ErrorCatalog.gct(fileSize), ErrorCatalog.gcb), false, string.Empty);
+					return ExportResult.CreateWithFlag(ExportStatus.FAILED, ErrorCatalog.Combine(ErrorCatalog.ModelTooLarge, ErrorCatalog.ModelSizeValue(fileSize), ErrorCatalog.ModelTooLargeHint), false, string.Empty);
 				}
 				// Fails when this file plus the current usage would pass the limit. The excess is
 				// reported as a fraction rounded up to whole percent. For example, 130 against a
 				// limit of 100 gives ceil(30) / 100 = 0.30.
-				if (fileSize + pcd.GetSyncOptions().hbt() > pcd.GetSyncOptions().hbr())
+				if (fileSize + pcd.GetSyncOptions().GetUsedStorage() > pcd.GetSyncOptions().GetStorageLimit())
 				{
-					return ExportResult.pog(ExportStatus.FAILED, ErrorCatalog.gdc(ErrorCatalog.gcu(Math.Ceiling((double)(fileSize + pcd.GetSyncOptions().hbt()) * 100.0 / (double)pcd.GetSyncOptions().hbr() - 100.0) / 100.0), ErrorCatalog.gcv(pcd.GetSyncOptions().hbr()), ErrorCatalog.gcw(pcd.GetSyncOptions().hbt()), ErrorCatalog.gcx(fileSize)), false, string.Empty);
+					return ExportResult.CreateWithFlag(ExportStatus.FAILED, ErrorCatalog.Combine(ErrorCatalog.QuotaExceededBy(Math.Ceiling((double)(fileSize + pcd.GetSyncOptions().GetUsedStorage()) * 100.0 / (double)pcd.GetSyncOptions().GetStorageLimit() - 100.0) / 100.0), ErrorCatalog.QuotaLimit(pcd.GetSyncOptions().GetStorageLimit()), ErrorCatalog.QuotaUsed(pcd.GetSyncOptions().GetUsedStorage()), ErrorCatalog.ModelSize(fileSize)), false, string.Empty);
 				}
 				int num4 = categoryResolver.EntryCount();
 				// 16777216 is 2^24. From this many entries on, only a dialog is shown, and the

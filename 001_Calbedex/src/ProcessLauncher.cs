@@ -31,7 +31,7 @@ internal static class ProcessLauncher
             // A deprecated version still runs unless the user accepts the update, since opening
             // the link is the only path that returns false here.
             case VersionStatus.Deprecated:
-                string caption = ErrorCatalog.gdc(ErrorCatalog.gbj, ErrorCatalog.gbl).Render();
+                string caption = ErrorCatalog.Combine(ErrorCatalog.gbj, ErrorCatalog.gbl).Render();
                 string text = ErrorCatalog.gbk.Render();
                 var dialogResult = StoreGateway.QueryValue(caption, text, MessageButtons.OKCancel, MessageIcon.Exclamation);
                 if (!dialogResult.Equals(DialogResult2.OK) || string.IsNullOrEmpty(downloadUrl))
@@ -44,7 +44,7 @@ internal static class ProcessLauncher
             // the link.
             case VersionStatus.Unsupported:
                 {
-                    string caption5 = ErrorCatalog.gdc(ErrorCatalog.gcn(version), ErrorCatalog.gbl).Render();
+                    string caption5 = ErrorCatalog.Combine(ErrorCatalog.gcn(version), ErrorCatalog.gbl).Render();
                     string text5 = ErrorCatalog.gbm.Render();
                     var dialogResult5 = StoreGateway.QueryValue(caption5, text5, MessageButtons.OKCancel, MessageIcon.Exclamation);
                     if (dialogResult5.Equals(DialogResult2.OK) && !string.IsNullOrEmpty(downloadUrl))
