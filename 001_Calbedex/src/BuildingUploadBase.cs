@@ -90,25 +90,25 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
         catch (XmlApiClient.UnexpectedResponseException ex)
         {
             coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
-            Logger.crr(StringResolver.Resolve(539565137), ex);
+            Logger.LogError(StringResolver.Resolve(539565137), ex);
             return false;
         }
         catch (XmlApiClient.ApiTimeoutException ex)
         {
             coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
-            Logger.crr(StringResolver.Resolve(539562892), ex);
+            Logger.LogError(StringResolver.Resolve(539562892), ex);
             return false;
         }
         catch (XmlApiClient.ApiRequestException ex)
         {
             coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
-            Logger.crr(StringResolver.Resolve(539562956), ex);
+            Logger.LogError(StringResolver.Resolve(539562956), ex);
             return false;
         }
         catch (Exception ex)
         {
             coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
-            Logger.crr(StringResolver.Resolve(539562763), ex);
+            Logger.LogError(StringResolver.Resolve(539562763), ex);
             return false;
         }
     }
@@ -126,7 +126,7 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
         Metadata2 match = buildings.Find((Metadata2 entry) => entry.GetMajor() == settings.GetPageSize() && entry.Name.Equals(settings.GetTitle()));
         if (match == null)
         {
-            Logger.crq(string.Format(StringResolver.Resolve(539562647), settings.GetPageSize(), settings.GetTitle()));
+            Logger.LogWarning(string.Format(StringResolver.Resolve(539562647), settings.GetPageSize(), settings.GetTitle()));
             return null;
         }
         return new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Building
@@ -143,7 +143,7 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
         // Ids of zero or below are never sent to the service; an empty list is returned instead.
         if (buildingId <= 0)
         {
-            Logger.crq(string.Format(StringResolver.Resolve(539562509), buildingId));
+            Logger.LogWarning(string.Format(StringResolver.Resolve(539562509), buildingId));
             return new List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BuildingModel>();
         }
 
@@ -157,7 +157,7 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
         catch (XmlApiClient.UnexpectedResponseException ex)
         {
             coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
-            Logger.crr(StringResolver.Resolve(539562573), ex);
+            Logger.LogError(StringResolver.Resolve(539562573), ex);
             return new List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BuildingModel>();
         }
         // A missing optional number becomes building id 0, and a missing layout leaves the main
@@ -228,7 +228,7 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
             catch (XmlApiClient.UnexpectedResponseException ex)
             {
                 coordinator.GetNotifier().ShowWithKind(Notifier.NotificationKind.danger);
-                Logger.crr(StringResolver.Resolve(539562404), ex);
+                Logger.LogError(StringResolver.Resolve(539562404), ex);
                 return false;
             }
             PluginWebBuildingModelValidator validator = new PluginWebBuildingModelValidator();

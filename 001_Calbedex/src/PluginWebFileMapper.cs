@@ -215,7 +215,7 @@ internal sealed class IfcUploadHandler : IRevisionProvider {
                 return;
             }
         }
-        Logger.crr(StringResolver.Resolve(539557984) + pluginWeb_File?.FileName + StringResolver.Resolve(539557960) + configuration, null);
+        Logger.LogError(StringResolver.Resolve(539557984) + pluginWeb_File?.FileName + StringResolver.Resolve(539557960) + configuration, null);
     }
 
     /// <summary>

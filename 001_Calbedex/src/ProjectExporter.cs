@@ -288,9 +288,9 @@ public sealed class ProjectExporter : IUploadDataProvider
 
 	public string GetViewTypeFromGuid(string guid)
 	{
-		Logger.crn(StringResolver.Resolve(539546370) + guid, null);
+		Logger.LogTrace(StringResolver.Resolve(539546370) + guid, null);
 		View arg = this.GetViews().FirstOrDefault((View x) => x.UniqueId == guid);
-		Logger.crn(StringResolver.Resolve(539546468) + ((arg != null) ? arg.Title : null), null);
+		Logger.LogTrace(StringResolver.Resolve(539546468) + ((arg != null) ? arg.Title : null), null);
 		if (arg == null)
 		{
 			return null;

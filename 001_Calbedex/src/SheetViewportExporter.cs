@@ -193,7 +193,7 @@ public sealed class SheetViewportExporter
             }
             catch (Exception ex)
             {
-                Logger.crr(string.Concat(StringResolver.Resolve(539547718), titleBlock.Name, StringResolver.Resolve(539549574), ex.Message), null);
+                Logger.LogError(string.Concat(StringResolver.Resolve(539547718), titleBlock.Name, StringResolver.Resolve(539549574), ex.Message), null);
                 singleTitleBlock = false;
                 break;
             }

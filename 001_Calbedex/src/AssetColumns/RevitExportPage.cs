@@ -1102,7 +1102,7 @@ namespace AssetColumns
                     {
                         // FM data is optional: a failure is logged and the building list still
                         // becomes usable.
-                        Logger.nwx(Localizer.iib(-1995023245), ex);
+                        Logger.Log(Localizer.iib(-1995023245), ex);
                     }
                 }
                 BuildingsEnabled = true;
