@@ -30,7 +30,7 @@ public sealed class ProjectExporter : IUploadDataProvider
 			if (this.views == null)
 			{
 				FileLogger.Info(StringResolver.Resolve(539546603), null);
-				this.views = RevitElementHelpers.ciu(this.doc, true, true).ToList<View>();
+				this.views = RevitElementHelpers.GetAllDrawings(this.doc, true, true).ToList<View>();
 			}
 		}
 		return this.views;
@@ -41,7 +41,7 @@ public sealed class ProjectExporter : IUploadDataProvider
 		List<ExportOptionsData> result = new List<ExportOptionsData>();
 		// Every non-template 3D view is listed, but only the one matching the active view starts
 		// enabled; with no active view, none is enabled.
-		ActionRunner.clm(delegate
+		ActionRunner.Run(delegate
 		{
 			View activeView = RevitElementHelpers.GetActiveView(this.doc);
 			foreach (View3D view3D in RevitElementHelpers.GetNonTemplate3DViews(this.doc))
@@ -60,7 +60,7 @@ public sealed class ProjectExporter : IUploadDataProvider
 	public List<string> GetParameterNames()
 	{
 		List<string> list = new List<string>();
-		ActionRunner.clm(delegate
+		ActionRunner.Run(delegate
 		{
 			ParameterMapIterator parameterMapIterator = this.doc.ProjectInformation.ParametersMap.ForwardIterator();
 			while (parameterMapIterator.MoveNext())
@@ -105,7 +105,7 @@ public sealed class ProjectExporter : IUploadDataProvider
 	public Dictionary<string, string> GetProperties(string paramName)
 	{
 		Dictionary<string, string> result = new Dictionary<string, string>();
-		ActionRunner.clm(delegate
+		ActionRunner.Run(delegate
 		{
 			List<View> views = this.GetViews();
 			foreach (View item in views)
@@ -235,12 +235,12 @@ public sealed class ProjectExporter : IUploadDataProvider
 		List<CadFile> result = new List<CadFile>();
 		CadFile cadFile = new CadFile();
 		cadFile.Guid = this.doc.ProjectInformation.UniqueId;
-		cadFile.dim(ExportUtils.GetExportId(this.doc, this.doc.ProjectInformation.Id));
+		cadFile.SetIdentifier(ExportUtils.GetExportId(this.doc, this.doc.ProjectInformation.Id));
 		cadFile.Name = CyneLinExport.GetDocumentBaseName(this.doc);
 		cadFile.tew = CyneLinExport.GetDocumentFileName(this.doc);
-		cadFile.diq(this.GetRooms());
-		cadFile.dio(this.GetSheets());
-		cadFile.dis(this.GetRoomList());
+		cadFile.SetDescriptors(this.GetRooms());
+		cadFile.SetEntries(this.GetSheets());
+		cadFile.SetTags(this.GetRoomList());
 		cadFile.tex = projectXml;
 		cadFile.diz(projectOffset);
 		cadFile.div(originCoordinate);
@@ -327,7 +327,7 @@ public sealed class ProjectExporter : IUploadDataProvider
 		// The file name Revit appends for this view is read before export so the produced file can
 		// be found afterwards.
 		string imageFileName = ImageExportOptions.GetFileName(this.doc, view.Id);
-		ActionRunner.clm(delegate
+		ActionRunner.Run(delegate
 		{
 			this.doc.ExportImage(imageExportOptions);
 		}, null);
