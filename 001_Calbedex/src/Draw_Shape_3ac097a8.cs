@@ -63,11 +63,11 @@ using System.Xml.Linq;
                     translated[row][column],
                     translated[previousRow][column]
                 };
-                // Quads whose orientation fails this check are passed through lzo before the
+                // Quads whose orientation fails this check are passed through ReversePath before the
                 // union, so every quad enters the NonZero union consistently.
-                if (!GeometryScaler.lyt(quad))
+                if (!GeometryScaler.IsPositive(quad))
                 {
-                    quads.Add(GeometryScaler.lzo(quad));
+                    quads.Add(GeometryScaler.ReversePath(quad));
                 }
                 else
                 {
@@ -85,23 +85,23 @@ using System.Xml.Linq;
 
     public static ItemList2 MinkowskiSum(PointList pattern, PointList path, bool isClosed)
     {
-        return GeometryScaler.lyj(BuildQuads(pattern, path, true, isClosed), FillRule.NonZero);
+        return GeometryScaler.Union(BuildQuads(pattern, path, true, isClosed), FillRule.NonZero);
     }
     public static PointList2 MinkowskiSumScaled(ItemList pattern, ItemList path, bool isClosed, int decimals)
     {
         // Decimal inputs are scaled by 10^decimals onto the integer grid before the sums and
         // scaled back afterwards. For example, decimals = 3 maps 1.2345 through a factor of 1000.
         double scale = System.Math.Pow(10d, decimals);
-        return GeometryScaler.lzh(GeometryScaler.lyj(BuildQuads(GeometryScaler.lze(pattern, scale), GeometryScaler.lze(path, scale), true, isClosed), FillRule.NonZero), 1d / scale);
+        return GeometryScaler.ScalePathsD(GeometryScaler.Union(BuildQuads(GeometryScaler.ScalePath64(pattern, scale), GeometryScaler.ScalePath64(path, scale), true, isClosed), FillRule.NonZero), 1d / scale);
     }
     public static ItemList2 MinkowskiDifference(PointList pattern, PointList path, bool isClosed)
     {
-        return GeometryScaler.lyj(BuildQuads(pattern, path, false, isClosed), FillRule.NonZero);
+        return GeometryScaler.Union(BuildQuads(pattern, path, false, isClosed), FillRule.NonZero);
     }
     public static PointList2 MinkowskiDifferenceScaled(ItemList pattern, ItemList path, bool isClosed, int decimals)
     {
         double scale = System.Math.Pow(10d, decimals);
-        return GeometryScaler.lzh(GeometryScaler.lyj(BuildQuads(GeometryScaler.lze(pattern, scale), GeometryScaler.lze(path, scale), false, isClosed), FillRule.NonZero), 1d / scale);
+        return GeometryScaler.ScalePathsD(GeometryScaler.Union(BuildQuads(GeometryScaler.ScalePath64(pattern, scale), GeometryScaler.ScalePath64(path, scale), false, isClosed), FillRule.NonZero), 1d / scale);
     }
 }
 internal sealed class ErrorReporter
@@ -179,7 +179,7 @@ internal sealed class ErrorReporter
     {
         TreeNode3 child = new WeightedTreeNode(this);
         ((WeightedTreeNode)child).SetWeight(GetWeight());
-        ((WeightedTreeNode)child).SetPosition(GeometryScaler.lzg(points, 1d / GetWeight()));
+        ((WeightedTreeNode)child).SetPosition(GeometryScaler.ScalePathD(points, 1d / GetWeight()));
         children.Add(child);
         return child;
     }
@@ -198,9 +198,9 @@ internal sealed class ErrorReporter
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public double ComputeTotalWeight()
     {
-        // A node without a position adds zero, so the total is the sum of lys over this node and
+        // A node without a position adds zero, so the total is the sum of Area over this node and
         // all of its descendants.
-        double total = GetPosition() == null? 0: GeometryScaler.lys(GetPosition());
+        double total = GetPosition() == null? 0: GeometryScaler.Area(GetPosition());
         foreach (WeightedTreeNode child in children)
         {
             total += child.ComputeTotalWeight();

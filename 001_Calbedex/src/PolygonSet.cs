@@ -225,7 +225,7 @@ internal sealed class PolygonSet
     public PolygonSet Offset(double delta, int precision, aba joinType, bjm endType)
     {
         precision = GetPrecision(this, precision);
-        return new PolygonSet(GeometryScaler.lyn(loops, delta, joinType, endType, 2.0, precision));
+        return new PolygonSet(GeometryScaler.InflatePaths(loops, delta, joinType, endType, 2.0, precision));
     }
 
     /// <summary>
