@@ -16,49 +16,49 @@ internal sealed class HttpDiscoveryClient : IShardClientFactory
 
 	public HttpDiscoveryClient(ClientOptions options)
 	{
-		// Null options are rejected at once, and the options' own ddt call runs before any client
+		// Null options are rejected at once, and the options' own Validate call runs before any client
 		// is built.
 		this.options = options ?? throw new AppException(StringResolver.Resolve(539593947));
-		this.options.ddt();
+		this.options.Validate();
 	}
 
 	public IShardClient CreateShardClient(CredentialType credentialType)
 	{
-		return new ShardDiscoveryClient(GetOrCreateClient(credentialType, this.options.ddi()), this.options);
+		return new ShardDiscoveryClient(GetOrCreateClient(credentialType, this.options.GetTimeout()), this.options);
 	}
 
 	public IPaymentAgreementClient CreatePaymentAgreementClient(CredentialType credentialType)
 	{
-		return new PaymentAgreementServiceClient(GetOrCreateClient(credentialType, this.options.ddi()), this.options);
+		return new PaymentAgreementServiceClient(GetOrCreateClient(credentialType, this.options.GetTimeout()), this.options);
 	}
 
 	public IProjectClient CreateProjectClient(CredentialType credentialType)
 	{
-		return new ProjectDirectory(GetOrCreateClient(credentialType, this.options.ddi()), this.options);
+		return new ProjectDirectory(GetOrCreateClient(credentialType, this.options.GetTimeout()), this.options);
 	}
 
 	public IObfuscatedTenderClient CreateObfuscatedTenderClient(CredentialType credentialType)
 	{
-		return new ShardAwareTenderClient(GetOrCreateClient(credentialType, this.options.ddi()), this.options);
+		return new ShardAwareTenderClient(GetOrCreateClient(credentialType, this.options.GetTimeout()), this.options);
 	}
 
 	public ISiteRightClient CreateSiteRightClient(CredentialType credentialType)
 	{
-		return new SiteRightShardClient(GetOrCreateClient(credentialType, this.options.ddi()), this.options);
+		return new SiteRightShardClient(GetOrCreateClient(credentialType, this.options.GetTimeout()), this.options);
 	}
 
 	/// <summary>
-	/// Clients are shared per key of dde value, credential value and credential type. Reusing an
+	/// Clients are shared per key of GetBaseUrl value, credential value and credential type. Reusing an
 	/// HttpClient avoids opening a socket per request. The timeout is not part of the key, so the
 	/// first timeout used for a key wins.
 	/// </summary>
 	private HttpClient GetOrCreateClient(CredentialType credentialType, TimeSpan timeout)
 	{
 		ClientCacheKey key = default(ClientCacheKey);
-		key.oti(options.dde());
-		// The indexer throws for a credential type missing from ddg, before the explicit check in
+		key.oti(options.GetBaseUrl());
+		// The indexer throws for a credential type missing from GetCredentials, before the explicit check in
 		// CreateHttpClient is reached.
-		key.otk(options.ddg()[credentialType]);
+		key.otk(options.GetCredentials()[credentialType]);
 		key.otm(credentialType);
 		// Check and insert are separate steps, so two threads can both create a client for the
 		// same key; the last write is kept.
@@ -73,15 +73,15 @@ internal sealed class HttpDiscoveryClient : IShardClientFactory
 	{
 		lock (syncRoot)
 		{
-			if (!options.ddg().ContainsKey(credentialType))
+			if (!options.GetCredentials().ContainsKey(credentialType))
 			{
 				throw new AppException(string.Format(StringResolver.Resolve(539593767), (object)credentialType));
 			}
 			HttpClient httpClient = new HttpClient();
-			ClientExtensions.AddDefaultHeaders(httpClient, options.ddo());
+			ClientExtensions.AddDefaultHeaders(httpClient, options.GetHeaders());
 			// The auth header name comes from the credential type and its value from the matching
-			// ddg entry.
-			httpClient.DefaultRequestHeaders.Add(ClientExtensions.ToAuthName(credentialType), options.ddg()[credentialType]);
+			// GetCredentials entry.
+			httpClient.DefaultRequestHeaders.Add(ClientExtensions.ToAuthName(credentialType), options.GetCredentials()[credentialType]);
 			httpClient.Timeout = timeout;
 			return httpClient;
 		}

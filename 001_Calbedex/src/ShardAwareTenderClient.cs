@@ -16,10 +16,10 @@ internal sealed class ShardAwareTenderClient : ObfuscatedTenderClient
     private readonly RetryPolicy shardRouter;
 
     /// <summary>
-    /// The base client gets options.dde() and the caller's HttpClient. The retry policy is built
+    /// The base client gets options.GetBaseUrl() and the caller's HttpClient. The retry policy is built
     /// from the same options, so both follow one configuration.
     /// </summary>
-    public ShardAwareTenderClient(HttpClient httpClient, ClientOptions options) : base(options.dde(), httpClient)
+    public ShardAwareTenderClient(HttpClient httpClient, ClientOptions options) : base(options.GetBaseUrl(), httpClient)
     {
         // Set once and readonly, so every call on this instance shares one RetryPolicy.
         shardRouter = new RetryPolicy(options);
