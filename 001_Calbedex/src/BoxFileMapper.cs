@@ -6,7 +6,7 @@ internal sealed class BoxFileMapper : FileRepository<CadFile, FileUploadModel> {
         result.FileName = GetFileName(file.tew);
         result.NativeFileGuid = file.Guid;
         result.FileAssetType = DocumentKind.Model;
-        result.RoomsExport = new Calbedex.Plugins.Core.RPC.Models.KeyValueBooleanNumber(file.dir().Count > 0, file.dir().Count);
+        result.RoomsExport = new Calbedex.Plugins.Core.RPC.Models.KeyValueBooleanNumber(file.GetTags().Count > 0, file.GetTags().Count);
         result.PreviewSelections = GetPreviewSelections(file);
         return result;
     }
@@ -50,7 +50,7 @@ internal sealed class BoxFileMapper : FileRepository<CadFile, FileUploadModel> {
     }
     private System.Collections.Generic.List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_PreviewSelection> GetPreviewSelections(CadFile file) {
         System.Collections.Generic.List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_PreviewSelection> selections = new System.Collections.Generic.List<Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_PreviewSelection>();
-        if (CollectionHelpers.HasItems<PluginOptions>(file.dir())) {
+        if (CollectionHelpers.HasItems<PluginOptions>(file.GetTags())) {
             Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_PreviewSelection selection = new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_PreviewSelection();
             selection.Id = ExportKind.Rooms;
             selection.IsEnabled = true;
