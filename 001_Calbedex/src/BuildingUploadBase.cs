@@ -237,7 +237,7 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
                 return false;
             }
             // Declining any one warning cancels the rest of the loop and the upload as a whole.
-            if (revision.ihj() && !ConfirmWarning(revision))
+            if (revision.HasConflict() && !ConfirmWarning(revision))
             {
                 return false;
             }
@@ -255,8 +255,8 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
         // Title and body get the same substitution before translation so that both parts of the
         // prompt stay consistent.
         revision.Title = revision.Title.Replace(StringResolver.Resolve(539593483), StringResolver.Resolve(539613461));
-        revision.ihm(revision.ihl().Replace(StringResolver.Resolve(539593483), StringResolver.Resolve(539613461)));
-        TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxOutcome? value = StoreGateway.QueryStatus(StringResolver.Resolve(539601248), Localizer.Translate(revision.Title), Localizer.Translate(revision.ihl()));
+        revision.SetMessage(revision.GetMessage().Replace(StringResolver.Resolve(539593483), StringResolver.Resolve(539613461)));
+        TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxOutcome? value = StoreGateway.QueryStatus(StringResolver.Resolve(539601248), Localizer.Translate(revision.Title), Localizer.Translate(revision.GetMessage()));
         // Only the one affirmative outcome counts as consent; closing the box or a null result
         // refuses the upload.
         return value == TalbeZa.Core.SharedCommands.MessageBoxCommands.MessageBoxOutcome.tdb;
