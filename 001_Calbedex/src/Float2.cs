@@ -205,7 +205,7 @@ public struct Float2
         array[1] = this.Y.GetHashCode();
         // Equal vectors give equal hashes, since equality compares the same two components. Note
         // that 0f == -0f, while NaN never equals itself.
-        int num = HashCombiner.npy(array);
+        int num = HashCombiner.ComputeHash(array);
         return num;
     }
     public bool IsFinite()

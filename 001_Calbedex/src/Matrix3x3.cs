@@ -62,7 +62,7 @@ internal struct Matrix3x3
 		array[6] = this.values[6].GetHashCode();
 		array[7] = this.values[7].GetHashCode();
 		array[8] = this.values[8].GetHashCode();
-		return HashCombiner.npy(array);
+		return HashCombiner.ComputeHash(array);
 	}
 
 	public override bool Equals(object obj)
