@@ -171,9 +171,9 @@ internal sealed class ElementContainer : ElementNode
 		{
 			throw new InvalidCastException(string.Format(StringResolver.Resolve(539561165), StringResolver.Resolve(539560994), typeof(ChildItem), a.GetType().Name));
 		}
-		// Children are compared by lkt(); adding a second child with an equal key throws instead
+		// Children are compared by GetKey(); adding a second child with an equal key throws instead
 		// of being stored.
-		if (Enumerable.Any<ChildItem>(Enumerable.Cast<ChildItem>(this.GetChildren()), new Func<ChildItem, bool>(item => item.lkt() == value.lkt())))
+		if (Enumerable.Any<ChildItem>(Enumerable.Cast<ChildItem>(this.GetChildren()), new Func<ChildItem, bool>(item => item.GetKey() == value.GetKey())))
 		{
 			throw new ArgumentException(StringResolver.Resolve(539558908));
 		}
