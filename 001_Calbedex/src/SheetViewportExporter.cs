@@ -217,7 +217,7 @@ public sealed class SheetViewportExporter
             PaperFormat = ExportPaperFormat.Default,
             ImageQuality = DWFImageQuality.High
         };
-        DwfxExporter.pnx(document, folder, fileName, sheet, exportOptions);
+        DwfxExporter.ExportView(document, folder, fileName, sheet, exportOptions);
         var origin = XYZ.Zero;
         var uDirection = new XYZ(1.0, 0.0, 0.0);
         // The default V direction points along negative Z, matching the reordered axis frame used
@@ -291,11 +291,11 @@ public sealed class SheetViewportExporter
         if (viewports.Any(ViewportComparerCache.DisplayStyleFilter ??= info => info.Target.DisplayStyle == DisplayStyle.Realistic ||
                                    info.Target.DisplayStyle == DisplayStyle.RealisticWithEdges))
         {
-            DisplayStyleHelper.phg(document);
+            DisplayStyleHelper.EnableHiddenLines(document);
             return;
         }
 
-        DisplayStyleHelper.phh(document);
+        DisplayStyleHelper.DisableHiddenLines(document);
     }
 
     [Serializable]
