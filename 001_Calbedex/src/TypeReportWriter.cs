@@ -245,7 +245,7 @@ internal sealed class TypeReportWriter : NameFormatter
         if (!string.IsNullOrWhiteSpace(this.settings.GetProjectName()) && this.settings.GetProjectName().Split(new[] { StringResolver.Resolve(539545643) }, StringSplitOptions.None).Any(prefix => type.Namespace.StartsWith(prefix)))
             return;
         this.imi.WriteLine(StringResolver.Resolve(539498449));
-        this.imi.WriteLine(StringResolver.Resolve(539498340) + this.imx(type) + StringResolver.Resolve(539498320));
+        this.imi.WriteLine(StringResolver.Resolve(539498340) + this.GetEnumTypeName(type) + StringResolver.Resolve(539498320));
         // Public static members of an enum type are its named values; each one is written with its
         // value converted to the enumeration's underlying type.
         foreach (MemberInfo member in type.GetMembers(BindingFlags.Public | BindingFlags.Static))
@@ -267,10 +267,10 @@ internal sealed class TypeReportWriter : NameFormatter
         // namespaces are not written twice.
         if (!string.IsNullOrWhiteSpace(this.settings.GetProjectName()) && this.settings.GetProjectName().Split(new[] { StringResolver.Resolve(539545643) }, StringSplitOptions.None).Any(prefix => type.Namespace.StartsWith(prefix)))
             return;
-        string str = this.imy(type, namespaceMappings);
+        string str = this.GetClassTypeName(type, namespaceMappings);
         this.imi.WriteLine(StringResolver.Resolve(539498449));
         this.imi.WriteLine(StringResolver.Resolve(539500361) + str + StringResolver.Resolve(539498320));
-        foreach (OperationContext operation in this.inc(type, namespaceMappings, new HashSet<string>()))
+        foreach (OperationContext operation in this.GetClassMembers(type, namespaceMappings, new HashSet<string>()))
         {
             // A message on a disabled operation makes it a single annotated line and no field is
             // written.
