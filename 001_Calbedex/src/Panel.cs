@@ -28,7 +28,7 @@ internal sealed class Panel : DrawingElement
     /// </summary>
     public Point2D ProjectToFrame(Vector3 point, Cell cell)
     {
-        var xyz = GeometryHelpers.nql(point);
+        var xyz = GeometryHelpers.FeetToMeters(point);
         // Rotates components so (x, y, z) becomes (y, z, x), matching the frame Offset and the
         // axes are stored in.
         xyz = new Vector3(xyz.Y, xyz.Z, xyz.X);
@@ -45,7 +45,7 @@ internal sealed class Panel : DrawingElement
     public Point2D ProjectSwapped(Vector3 point, Cell cell)
     {
         double y;
-        var xyz = GeometryHelpers.nql(point);
+        var xyz = GeometryHelpers.FeetToMeters(point);
         xyz = new Vector3(xyz.Y, xyz.Z, xyz.X);
 
         xyz -= cell.Offset;
@@ -90,15 +90,15 @@ internal sealed class Panel : DrawingElement
         public XElement ToXElement(Vector3 origin)
         {
             var xelement = new XElement(StringResolver.Resolve(539619560));
-            xelement.SetAttributeValue(StringResolver.Resolve(539619545), GeometryHelpers.nqn(StartPoint));
-            xelement.SetAttributeValue(StringResolver.Resolve(539619535), GeometryHelpers.nqn(EndPoint));
+            xelement.SetAttributeValue(StringResolver.Resolve(539619545), GeometryHelpers.FormatXYZ(StartPoint));
+            xelement.SetAttributeValue(StringResolver.Resolve(539619535), GeometryHelpers.FormatXYZ(EndPoint));
             xelement.SetAttributeValue(StringResolver.Resolve(539591293), TextSanitizer.Sanitize(Description, StringResolver.Resolve(539593483)));
             xelement.SetAttributeValue(StringResolver.Resolve(539619831), Name);
             // Offset is stored relative to origin and written out absolute; FromXElement subtracts
             // origin again, so both calls need the same origin.
-            xelement.SetAttributeValue(StringResolver.Resolve(539622466), GeometryHelpers.nqn((Offset + origin.XYZ)));
-            xelement.SetAttributeValue(StringResolver.Resolve(539619525), GeometryHelpers.nqn(AxisU));
-            xelement.SetAttributeValue(StringResolver.Resolve(539619386), GeometryHelpers.nqn(AxisV));
+            xelement.SetAttributeValue(StringResolver.Resolve(539622466), GeometryHelpers.FormatXYZ((Offset + origin.XYZ)));
+            xelement.SetAttributeValue(StringResolver.Resolve(539619525), GeometryHelpers.FormatXYZ(AxisU));
+            xelement.SetAttributeValue(StringResolver.Resolve(539619386), GeometryHelpers.FormatXYZ(AxisV));
             // The flag attribute is written only when set, and reading treats its mere presence as
             // true.
             if (IsMarked)
