@@ -405,11 +405,11 @@ namespace AssetColumns
 												bool hasModel = model != null;
 												if (hasModel)
 												{
-													View view = this.GetModel().Options.GetDocument().GetElement(IdConverter.fcd(model.paf)) as View;
+													View view = this.GetModel().Options.GetDocument().GetElement(IdConverter.Create(model.paf)) as View;
 													bool hasParameter = view != null && view.ParametersMap.Contains(this.GetModel().ComboBoxItems[this.GetModel().ComboBoxSelectedIndex]);
 													if (hasParameter)
 													{
-														string viewValue = ViewCollector.lqi(view.ParametersMap[this.GetModel().ComboBoxItems[this.GetModel().ComboBoxSelectedIndex].ToString()], this.GetModel().Options.GetDocument());
+														string viewValue = ViewCollector.FromParameter(view.ParametersMap[this.GetModel().ComboBoxItems[this.GetModel().ComboBoxSelectedIndex].ToString()], this.GetModel().Options.GetDocument());
 														bool hasValue = viewValue != null && viewValue != string.Empty;
 														if (hasValue)
 														{
