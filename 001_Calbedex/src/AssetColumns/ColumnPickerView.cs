@@ -171,11 +171,11 @@ namespace AssetColumns
 		{
 			PickerRequest request = new PickerRequest(this.GetModel().pvx);
 			ApplicationHost.GetInstance().ShowDialog(request, null, null);
-			bool cancelled = request.olc() == null;
+			bool cancelled = request.GetSelectedFolder() == null;
 			if (!cancelled)
 			{
-				string path = request.olk();
-				StatusCode? folderId = request.olc()?.ID;
+				string path = request.GetSelectedPath();
+				StatusCode? folderId = request.GetSelectedFolder()?.ID;
 				IEnumerable<ColumnPickerView.ElementSet.BoxFileItem> rows = this.SelectedRows;
 				Func<ColumnPickerView.ElementSet.BoxFileItem, bool> func;
 				// The filter delegate is cached in a static field and built only on first use.
