@@ -644,7 +644,7 @@ internal sealed partial class ExportHelper
 					context.dje_qD72BEQL8A3JGPTQ693X9DQ7H73_dortatix.Add((ExportedFile)tuple2);
 					context.ArchiveFileName = tuple2.FilePath;
 				}
-				ApplySheetLabels(detail, pdf, pcd.DrawingData.okg(), pcd.DrawingData.oki());
+				ApplySheetLabels(detail, pdf, pcd.DrawingData.GetHeaderStyle(), pcd.DrawingData.GetFooterStyle());
 				ExportOptions2 message_data = ExportHelper.BuildSheetRecord(loc, pcd, origin, num, pdf3, pdf, transform, detail, pdf2);
 				context.Options = message_data;
 				pcd.programFiles.Add(message_data);

@@ -525,12 +525,12 @@ internal class ProjectDataModel
         bool constructionDocs = controller.Files.Exists((PluginWeb_File file) => file.IsDrawing());
         SetHasDrawingFile(constructionDocs);
         DrawingData = new bfu();
-        DrawingData.okf(controller.GetLookup());
+        DrawingData.SetLabels(controller.GetLookup());
         List<PluginWeb_File> list = controller.Files.Where((PluginWeb_File file) => file.IsDrawing()).ToList();
         DrawingData.tmq = FileConverter.ConvertToDrawings(list, report.Elements(), GetIncludeHidden());
         PluginWeb_DisciplineSelection pluginWeb_DisciplineSelection = controller.Service.GetSecondaryDiscipline();
-        DrawingData.okh(new bag(pluginWeb_DisciplineSelection?.Discipline, pluginWeb_DisciplineSelection?.ConstantValueDiscipline));
-        DrawingData.okj(new bag(pluginWeb_DisciplineSelection?.SubDiscipline, pluginWeb_DisciplineSelection?.ConstantValueSubDiscipline));
+        DrawingData.SetHeaderStyle(new bag(pluginWeb_DisciplineSelection?.Discipline, pluginWeb_DisciplineSelection?.ConstantValueDiscipline));
+        DrawingData.SetFooterStyle(new bag(pluginWeb_DisciplineSelection?.SubDiscipline, pluginWeb_DisciplineSelection?.ConstantValueSubDiscipline));
     }
 
     private void LoadLevels(UploadController controller, ValidationReport report)
