@@ -60,7 +60,7 @@ public abstract class LayoutElement
 			return null;
 
 		if (name == StringResolver.Resolve(539552450))
-			return ArcSegment.noz(element, indent);
+			return ArcSegment.FromXml(element, indent);
 		if (name == StringResolver.Resolve(539552312))
 			return ArcShape.FromXml(element, indent);
 		if (name == StringResolver.Resolve(539552276))
@@ -74,7 +74,7 @@ public abstract class LayoutElement
 		if (name == StringResolver.Resolve(539542440))
 			return TextLabel.FromXml(element, indent);
 		if (name == StringResolver.Resolve(539552374))
-			return np.eul(element, indent);
+			return np.FromXml(element, indent);
 		if (name == StringResolver.Resolve(539552363))
 			return Outline2.FromXml(element, indent);
 		if (name == StringResolver.Resolve(539552525))
