@@ -748,7 +748,7 @@ public class DrawingLoader
 
     private static void AddArc(string[] parts, List<LayoutElement> entities, Point2D min, Point2D max, bool markEndpoints, Dictionary<Point2D, int> endpoints)
     {
-        ArcSegment arc = ArcSegment.noy(parts);
+        ArcSegment arc = ArcSegment.Parse(parts);
         if (IsInside(min, max, arc.nou) && IsInside(min, max, arc.nov))
         {
             entities.Add(arc);
