@@ -978,7 +978,7 @@ namespace AssetColumns
                 {
                     try
                     {
-                        ResponseVersionInfo m_VersionInfoResponse = aasRequest.lae(Localizer.iib(-1995026717));
+                        ResponseVersionInfo m_VersionInfoResponse = aasRequest.GetVersionInfo(Localizer.iib(-1995026717));
                         // Written inside the dispatcher callback and read after Invoke returns.
                         // This works because Invoke is synchronous.
                         bool m_VersionDialoguesClosed = false;

@@ -713,7 +713,7 @@ namespace App.Converters
 				{
 					try
 					{
-						ResponseVersionInfo versionInfo = api.dzb(ResourceStrings.jrj(874419415));
+						ResponseVersionInfo versionInfo = api.GetVersionInfo(ResourceStrings.jrj(874419415));
 						bool shouldExit = false;
 						((Dispatcher)state).Invoke(new System.Windows.Forms.MethodInvoker(() => { shouldExit = this.ShowPrompts(versionInfo); }), Array.Empty<object>());
 						if (shouldExit)
