@@ -22,7 +22,7 @@ internal sealed class FmUploadController : IExportService
             bool flag;
             try
             {
-                flag = responseHandler.dpk(uploadData);
+                flag = responseHandler.UploadFmData(uploadData);
             }
             catch (Exception exception)
             {
@@ -66,7 +66,7 @@ internal sealed class FmUploadController : IExportService
         RollbackResponseEnum rollbackResponseEnum;
         try
         {
-            rollbackResponseEnum = responseHandler.dpz(uploadIds);
+            rollbackResponseEnum = responseHandler.Rollback(uploadIds);
         }
         catch (Exception ex)
         {
