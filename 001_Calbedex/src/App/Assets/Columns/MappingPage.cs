@@ -256,7 +256,7 @@ namespace App.Assets.Columns
                 List<RevitFmRoomMapping> defaultRevitFmRoomMapping = new List<RevitFmRoomMapping>();
                 try
                 {
-                    defaultRevitFmRoomMapping = this.Settings.BuildModelUrl().dpu(this.Settings.maxRetries);
+                    defaultRevitFmRoomMapping = this.Settings.BuildModelUrl().GetRoomMappings(this.Settings.maxRetries);
                 }
                 catch (Exception)
                 {
@@ -270,7 +270,7 @@ namespace App.Assets.Columns
                 parameterlistOrdered.Add(string.Empty);
                 List<string> revitParameterName = (from name in parameterlistOrdered orderby name select name).ToList();
 
-                List<RPC_SystemAttribute> rpcs = (this.Settings.BuildModelUrl().dpv()).ToList();
+                List<RPC_SystemAttribute> rpcs = (this.Settings.BuildModelUrl().GetSystemAttributes()).ToList();
 
                 this.CalbedexList = new TrackedCollection<ParameterMapping>((from s in rpcs select new ParameterMapping
                 {
