@@ -56,7 +56,7 @@ internal sealed partial class ThumbnailHelper
                 {
                     // 1000.0 is passed alongside each outline with a payload and points, which
                     // collects image data keyed by hash.
-                    ThumbnailHelper.gyj(outline, 1000.0, images, outlinesByHash);
+                    ThumbnailHelper.AddBoundaryImageByte(outline, 1000.0, images, outlinesByHash);
                 }
             }
         }
