@@ -109,7 +109,7 @@ static class FileConverter
     {
         // A status that is empty or does not parse as a EntityId leaves SelectedStatusID null
         // rather than failing.
-        var status = StatusDropdownItem.lxy(file);
+        var status = StatusDropdownItem.GetSelectedValue(file);
         EntityId? statusId = null;
         if (!string.IsNullOrEmpty(status))
         {
