@@ -111,7 +111,7 @@ internal class CurveItem : LayoutElement
 	{
 		// The index is derived from the position and the X and Y of both points. Masking with
 		// 15790320 keeps only the bits set in that mask, so the result is never negative.
-		int index = HashUtil2.oow(values[2] + values[3] + values[5] + values[6] + values[8]) & 15790320;
+		int index = HashUtil2.ComputeHash(values[2] + values[3] + values[5] + values[6] + values[8]) & 15790320;
 		// Numbers are parsed with the invariant culture, so the text must use '.' decimals
 		// whatever the user's locale. The flag uses int.Parse with the current culture.
 		return new CurveItem(values[1], new Point2D(float.Parse(values[2], Cultures.Invariant), float.Parse(values[3], Cultures.Invariant)), int.Parse(values[4]) > 0, new Vector3(double.Parse(values[5], Cultures.Invariant), double.Parse(values[6], Cultures.Invariant), double.Parse(values[7], Cultures.Invariant)), new Vector3(double.Parse(values[8], Cultures.Invariant), double.Parse(values[9], Cultures.Invariant), double.Parse(values[10], Cultures.Invariant)), index);
