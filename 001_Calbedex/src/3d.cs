@@ -80,7 +80,7 @@ internal sealed class OutboundMessagePump {
                     break;
                 }
                 string arguments = Newtonsoft.Json.JsonConvert.SerializeObject(record.Arguments, new Newtonsoft.Json.JsonSerializerSettings() {ContractResolver = new Newtonsoft.Json.Serialization.CamelCasePropertyNamesContractResolver(), MaxDepth = 128, Converters = new System.Collections.Generic.List<Newtonsoft.Json.JsonConverter>() {new HlReader(), new NullableHlParser()}});
-                string methodName = NameSanitizer.oin(record.Method.Name, true);
+                string methodName = NameSanitizer.ToCamelCaseSegment(record.Method.Name, true);
                 string message = string.Concat(
                     StringResolver.Resolve(539507775),
                     record.ClassName,

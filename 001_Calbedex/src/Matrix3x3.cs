@@ -554,7 +554,7 @@ internal sealed class EnumDescriptor : ComponentDescriptor
 	public EnumDescriptor(Type type, EnumValue[] members) : base(type)
 	{
 		// Only the first name produced for the type is kept.
-		this.name = NameSanitizer.oie(type, FormatKind.Simple).GetTags().First();
+		this.name = NameSanitizer.CreateContract(type, FormatKind.Simple).GetTags().First();
 		this.Members = members;
 	}
 
