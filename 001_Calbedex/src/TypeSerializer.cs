@@ -28,7 +28,7 @@ internal sealed class TypeSerializer
         HashSet<Type> collectedTypes;
         // The collected types are ordered by name so that the archive is written in the same order
         // on every run.
-        exporter.ind(name, null, null, type, true, out collectedTypes, 0, null);
+        exporter.WriteContract(name, null, null, type, true, out collectedTypes, 0, null);
 
         Dictionary<String, String> typeNames = new Dictionary<String, String>();
 
