@@ -26,7 +26,7 @@ internal static class FaceFilter
             }
             var metadata = new Bounds();
             foe.Emit(metadata);
-            if (allowedFoeTypes.iep(metadata))
+            if (allowedFoeTypes.Intersects(metadata))
                 source.Add(foe);
         }
         return source;

@@ -490,7 +490,7 @@ public sealed partial class TextLabel : LayoutElement
             Bounds bounds = BuildShape(reader, true, false, false);
             SetCache(bounds);
         }
-        List<Point2D> cachedOutline = cache.iek();
+        List<Point2D> cachedOutline = cache.Corners();
         // The first point is repeated so the outline handed to the classifier is closed.
         cachedOutline.Add(cachedOutline[0]);
         int classification = GeometryUtils.ClassifyOutline(cachedOutline, boundary, tolerance);
