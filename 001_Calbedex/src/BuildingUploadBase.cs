@@ -48,7 +48,7 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
             // of the current file before it is sent.
             if (model.FileName.Equals(StringResolver.Resolve(539565154)))
             {
-                model.FileName = mvp();
+                model.FileName = GetFirstDocumentName();
             }
             node.tit = model.Id;
             node.tiu = model.ExternalId;
@@ -68,14 +68,14 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
         try
         {
             int modelId;
-            Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Building building = mve(out modelId);
+            Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Building building = GetMatchingCalbedexBuilding(out modelId);
             if (building == null)
             {
                 return false;
             }
             // Admin projects upload against a blank model entry, so only non-admin projects need
             // an existing model to proceed.
-            Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BuildingModel model = SessionManager.IsAdminProject() ? new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BuildingModel() : mvg(building.BuildingId, modelId);
+            Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BuildingModel model = SessionManager.IsAdminProject() ? new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BuildingModel() : FindBuildingModel(building.BuildingId, modelId);
             if (model == null && !SessionManager.IsAdminProject())
             {
                 return false;
@@ -173,7 +173,7 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
         // Names are normalised before the comparison below, so entries that differ only in the
         // stripped suffix still match the current file.
         EnsureFileNames(models);
-        string fileName = mvp();
+        string fileName = GetFirstDocumentName();
         // The placeholder entry is added only when no existing model already carries the current
         // file's name, so there is never a second entry for the same file.
         if (models.Exists((Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BuildingModel existing) => existing.FileName == fileName))
