@@ -97,7 +97,7 @@ public sealed partial class ColumnsPanel : UserControl, IColumnPanel
             // header and cells line up; e.g. a stored width of 60 becomes 100, 180 stays 180.
             return new DataGridTemplateColumn
             {
-                HeaderTemplate = pba(column.Name, Math.Max(100, column.ColumnWidth), column.PropertyDefinitionMasterID, true, clickHandler, selectionChangedHandler, index, 2),
+                HeaderTemplate = CreateHeaderTemplate(column.Name, Math.Max(100, column.ColumnWidth), column.PropertyDefinitionMasterID, true, clickHandler, selectionChangedHandler, index, 2),
                 Width = Math.Max(100, column.ColumnWidth),
                 CellTemplate = template
             };
@@ -114,7 +114,7 @@ public sealed partial class ColumnsPanel : UserControl, IColumnPanel
             dataGridTemplateColumn.Width = 250d;
             // The header width is read back from the 250 set just above, so the header must be
             // built after Width is assigned.
-            dataGridTemplateColumn.HeaderTemplate = pba(ResourceStrings.jrj(874424703), Math.Max(100, (int)dataGridTemplateColumn.Width.Value), default(ExportHandle), false, null, null, 0, 0);
+            dataGridTemplateColumn.HeaderTemplate = CreateHeaderTemplate(ResourceStrings.jrj(874424703), Math.Max(100, (int)dataGridTemplateColumn.Width.Value), default(ExportHandle), false, null, null, 0, 0);
             DataTemplate template = new DataTemplate();
             string selectedValueMember = ResourceStrings.jrj(874421337);
             string itemsMember = ResourceStrings.jrj(874421314);
