@@ -760,7 +760,7 @@ internal sealed partial class ExportHelper
 			{
 				// Unscaled views are rescaled. Otherwise the view's zoom is used as the page count
 				// passed on.
-				if ((context_entity.GetProgramSelection().meg() & ModelGeneration.UnScaledViews) == ModelGeneration.UnScaledViews)
+				if ((context_entity.GetProgramSelection().GetModelGeneration() & ModelGeneration.UnScaledViews) == ModelGeneration.UnScaledViews)
 				{
 					detail_data.Rescale();
 				}

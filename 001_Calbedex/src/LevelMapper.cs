@@ -117,7 +117,7 @@ internal sealed class LevelMapper : IRevisionProvider
 		CAD_DropdownEntry selectedEntry = level.CalbedexLevels.SelectedEntry;
 		// Resets the group's stored mapping and flag before the new choice is written, so no
 		// earlier selection is left behind.
-		_coordinator.GetUploadController().Service.mex(group.Guid);
+		_coordinator.GetUploadController().Service.RemovePendingKey(group.Guid);
 		group.SetIsDirty(false);
 		// The "new" and "remove" entries are recognised only by their Key, a hash of a fixed
 		// string, and both carry a null Id, so they can never match an existing level.
@@ -138,7 +138,7 @@ internal sealed class LevelMapper : IRevisionProvider
 			{
 				group.SetIsDirty(true);
 				group.SetIsVisible(false);
-				_coordinator.GetUploadController().Service.mew(group.Guid);
+				_coordinator.GetUploadController().Service.AddPendingKey(group.Guid);
 			}
 		}
 		else

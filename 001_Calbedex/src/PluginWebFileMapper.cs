@@ -226,7 +226,7 @@ internal sealed class IfcUploadHandler : IRevisionProvider {
     public List<string> GetFileNames() => coordinator.GetValidationReport().Notes().Select((PluginStateData r) => r.Name)
         .ToList();
 
-    public string GetProjectName() => coordinator.GetUploadController().Service.mee();
+    public string GetProjectName() => coordinator.GetUploadController().Service.GetModelName();
 }
 public sealed class ViewSize {
     private LocalUploadInfo options;
