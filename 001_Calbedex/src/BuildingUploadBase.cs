@@ -18,7 +18,7 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
     {
         this.coordinator = coordinator;
         uploadController = controller;
-        cadFiles = this.coordinator.bvn().cyp();
+        cadFiles = this.coordinator.GetQueryService().cyp();
     }
 
     public void SaveBuilding(Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_Building building, Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_BuildingModel model)
@@ -198,7 +198,7 @@ internal abstract partial class BuildingUploadBase<TItem> : IRevisionProvider
     {
         // The list is taken in the constructor but reloaded here if it was cleared, so validation
         // always works on the currently open files.
-        cadFiles = cadFiles ?? coordinator.bvn().cyp();
+        cadFiles = cadFiles ?? coordinator.GetQueryService().cyp();
         string mainFileGuid = model.MainNativeFileGuid;
         IProjectService projectService = coordinator.GetUiState().GetActiveDocument();
         ProjectState state = coordinator.GetViewState();
