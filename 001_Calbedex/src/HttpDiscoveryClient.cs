@@ -55,11 +55,11 @@ internal sealed class HttpDiscoveryClient : IShardClientFactory
 	private HttpClient GetOrCreateClient(CredentialType credentialType, TimeSpan timeout)
 	{
 		ClientCacheKey key = default(ClientCacheKey);
-		key.oti(options.GetBaseUrl());
+		key.SetTitle(options.GetBaseUrl());
 		// The indexer throws for a credential type missing from GetCredentials, before the explicit check in
 		// CreateHttpClient is reached.
-		key.otk(options.GetCredentials()[credentialType]);
-		key.otm(credentialType);
+		key.SetDescription(options.GetCredentials()[credentialType]);
+		key.SetOwner(credentialType);
 		// Check and insert are separate steps, so two threads can both create a client for the
 		// same key; the last write is kept.
 		if (!clients.ContainsKey(key))
