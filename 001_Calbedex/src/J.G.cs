@@ -162,11 +162,11 @@ internal sealed class SessionHost
         CadProgram cad = PluginSession.GetProgramType();
         if (SessionManager.IsAdminProject())
         {
-            SetActiveDocument(new PluginApiAdapter(sessionManager.GetSession().dxh(), sessionManager.GetSiteContext().tfo.GetLanguage(), null));
+            SetActiveDocument(new PluginApiAdapter(sessionManager.GetSession().GetKey(), sessionManager.GetSiteContext().tfo.GetLanguage(), null));
         }
         else
         {
-            SetActiveDocument(new CadServiceClient(sessionManager.GetSession().dxh(), cad, sessionManager.GetSiteContext().tfo.Code, null));
+            SetActiveDocument(new CadServiceClient(sessionManager.GetSession().GetKey(), cad, sessionManager.GetSiteContext().tfo.Code, null));
         }
     }
 
@@ -483,7 +483,7 @@ internal class ProjectDataModel
 
     public void LoadFromRequest(UploadController controller, SessionManager sessionManager, ValidationReport report, DisplayOptions options, BoxCADSettings settings)
     {
-        FileName = sessionManager.GetSession().dxh();
+        FileName = sessionManager.GetSession().GetKey();
         ProjectContext = sessionManager.GetSiteContext();
         SetRevisionId(sessionManager.GetCurrentProject().tin);
         SetIncludeHidden(sessionManager.GetCurrentProject().HasQaOrFreeBimAccess());
