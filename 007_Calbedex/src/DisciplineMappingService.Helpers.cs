@@ -75,7 +75,7 @@ internal static class CollectViewAssets
                     discipline.SetUserType(sheetData.Resource.GetOwnerRecord());
                     result.Add(discipline);
                 }
-                disMapTuples[sheetData.GetSize()] = disciplineMapId;
+                disMapTuples[sheetData.GetLevelId()] = disciplineMapId;
                 // Add throws on a repeated sheet guid, unlike the indexer used for disMapTuples.
                 sheetIdDesc.Add(sheetData.Guid, sheetData.Resource.GetCode());
             }

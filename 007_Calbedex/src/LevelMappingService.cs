@@ -147,7 +147,7 @@ internal sealed partial class LevelMappingService : ILevelMappingBuilder
         }
         TitleBlock level = new TitleBlock();
         level.SetName(item.Name);
-        level.SetScale(item.GetScale());
+        level.SetScale(item.GetElevation());
         level.SetCode(item.Guid);
         level.SetRevision(null);
         level.SetAuthor(null);
@@ -187,15 +187,15 @@ internal sealed partial class LevelMappingService : ILevelMappingBuilder
         double closestMeasurement = 0.01;
         foreach (Measurement measurement in measurements)
         {
-            if (Math.Abs(measurement.GetAmount() - item.GetScale()) < closestMeasurement)
+            if (Math.Abs(measurement.GetAmount() - item.GetElevation()) < closestMeasurement)
             {
-                closestMeasurement = Math.Abs(measurement.GetAmount() - item.GetScale());
+                closestMeasurement = Math.Abs(measurement.GetAmount() - item.GetElevation());
                 closestCode = measurement.GetUnit();
             }
         }
 
         double closestDistance = 0.2;
-        double elevation = item.GetScale();
+        double elevation = item.GetElevation();
         TitleBlock match = null;
         foreach (TitleBlock level in levels)
         {

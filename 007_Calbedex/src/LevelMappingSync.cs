@@ -290,7 +290,7 @@ internal sealed partial class LevelMappingSync : IValueSourceProvider
 			LinkedItem item = items.Find((LinkedItem candidate) => candidate.Guid == entryPair.Key);
 			if (item != null)
 			{
-				item.SetScale(entryPair.Value.GetScale());
+				item.SetElevation(entryPair.Value.GetElevation());
 				item.SetLocation(entryPair.Value.GetLocation());
 				item.SetIsVisible(entryPair.Value.GetIsVisible());
 				item.SetIsLocked(entryPair.Value.GetIsLocked());

@@ -60,7 +60,7 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
 
     /// <summary>
     /// idMap is assigned before the early return, so it is never null. Records stay unique per
-    /// Guid, but idMap gets an entry for every accepted source file, so several GetSize() keys can
+    /// Guid, but idMap gets an entry for every accepted source file, so several GetLevelId() keys can
     /// point at one Guid. A repeated key keeps the last Guid.
     /// </summary>
     public static List<Annotation> CollectModelFiles(UploadController controller, ExportReport2 report, out Dictionary<long, string> idMap)
@@ -89,12 +89,12 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
                 var record = new Annotation();
                 record.SetExternalId(sourceFile.Guid);
                 record.SetName(sourceFile.Name);
-                record.SetElevation(sourceFile.GetScale());
+                record.SetElevation(sourceFile.GetElevation());
                 record.SetHasThreeD(true);
                 record.SetUserType(LevelKind.Model);
                 records.Add(record);
             }
-            idMap[sourceFile.GetSize()] = sourceFile.Guid;
+            idMap[sourceFile.GetLevelId()] = sourceFile.Guid;
         }
         return records;
     }

@@ -53,7 +53,7 @@ internal sealed class ValidationRules : ValidatorBase<LinkedItem>
             if (scale.HasValue)
             {
                 string name = target.Name;
-                double value = target.GetScale();
+                double value = target.GetElevation();
                 string titleName = titleBlock.GetName();
                 scale = titleBlock.GetScale();
                 return ReportHelpers.KeysAndValuesMatch(name, value, titleName, scale.Value);

@@ -13,9 +13,9 @@ internal sealed class CopiedRecord : ViewOptions2 {
 	/// copy starts hidden, unlocked and clean.
 	/// </summary>
 	public CopiedRecord(ViewOptions2 source) {
-		this.SetScale(source.GetScale());
+		this.SetElevation(source.GetElevation());
 		this.Tags = source.Tags;
-		this.SetSize(source.GetSize());
+		this.SetLevelId(source.GetLevelId());
 		this.Guid = source.Guid;
 		this.Name = source.Name;
 		this.SetLabel(source.GetLabel());

@@ -3,14 +3,14 @@ internal sealed class ElementProperty : ViewOptions2
     private bool copyFlag;
 
     /// <summary>
-    /// Copies scale, tags, size, Guid, name and label from source. The copy flag always starts
+    /// Copies elevation, tags, level id, Guid, name and label from source. The copy flag always starts
     /// false.
     /// </summary>
     public ElementProperty(ViewOptions2 source)
     {
-        SetScale(source.GetScale());
+        SetElevation(source.GetElevation());
         Tags = source.Tags;
-        SetSize(source.GetSize());
+        SetLevelId(source.GetLevelId());
         Guid = source.Guid;
         Name = source.Name;
         SetLabel(source.GetLabel());

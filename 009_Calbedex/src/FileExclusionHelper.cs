@@ -63,9 +63,9 @@ internal static class FileExclusionHelper
                     annotations.Add(annotation);
                 }
 
-                // A later record with the same GetSize value replaces the earlier key.
+                // A later record with the same GetLevelId value replaces the earlier key.
                 // itemsByGuid.Add throws if two matched records share a GUID.
-                keysById[record.GetSize()] = key;
+                keysById[record.GetLevelId()] = key;
                 itemsByGuid.Add(record.Guid, record.ResolvedItem.GetCode());
             }
         }

@@ -10,6 +10,6 @@ internal sealed partial class LevelCreationUploader
     internal static List<ElementProperty> GetSortedLevels(UploadSession session)
     {
         ModelPropertyDefinition levelProperty = session?.FindCustomProperty(p => p is ModelPropertyDefinition) as ModelPropertyDefinition;
-        return (levelProperty?.GetProperties() ?? new List<ElementProperty>()).OrderBy(l => l.GetScale()).ToList();
+        return (levelProperty?.GetProperties() ?? new List<ElementProperty>()).OrderBy(l => l.GetElevation()).ToList();
     }
 }

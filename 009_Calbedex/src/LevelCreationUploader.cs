@@ -65,7 +65,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
         {
             var levelCreationData = new PluginWeb_LevelCreation
             {
-                Elevation = matchedLevel.GetScale(),
+                Elevation = matchedLevel.GetElevation(),
                 Name = matchedLevel.Name,
                 Guid = matchedLevel.Guid,
                 SourceModelFileName = matchedLevel.GetLabel(),
@@ -80,11 +80,11 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
             foreach (TaskRecord newLevel in newLevelGroups)
             {
                 // Check for new levels with the same elevation
-                if (ComparisonHelpers.IsWithinTolerance(matchedLevel.GetScale(), newLevel.GetAmount().Value))
+                if (ComparisonHelpers.IsWithinTolerance(matchedLevel.GetElevation(), newLevel.GetAmount().Value))
                 {
                     levelCreationData.IsEnabled = false;
                     // Check if a level with the same elevation and name was matched
-                    if (ComparisonHelpers.MatchesKeyAndValue(matchedLevel.Name, matchedLevel.GetScale(), newLevel.GetTitle(), newLevel.GetAmount().Value))
+                    if (ComparisonHelpers.MatchesKeyAndValue(matchedLevel.Name, matchedLevel.GetElevation(), newLevel.GetTitle(), newLevel.GetAmount().Value))
                     {
                         levelCreationData.IsExisting = true;
                         levelCreationData.IsChosenForExport = false;
@@ -107,7 +107,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
             // two chosen levels cannot share an elevation.
             foreach (ElementProperty levelGroup in markerElevationLevels)
             {
-                if (levelGroup.Guid != matchedLevel.Guid && ComparisonHelpers.IsWithinTolerance(matchedLevel.GetScale(), levelGroup.GetScale()))
+                if (levelGroup.Guid != matchedLevel.Guid && ComparisonHelpers.IsWithinTolerance(matchedLevel.GetElevation(), levelGroup.GetElevation()))
                 {
                     levelCreationData.IsEnabled = false;
                     break;
@@ -286,7 +286,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
         // gives an empty string.
         List<ElementProperty> exportLevels = levels.Where(l => l.Tags.FirstOrDefault() == guid).ToList();
         //There could be levels with same GUID, so setting the filter based it
-        return string.Join(", ", exportLevels.Where(exportLevel => exportLevel.GetCopyFlag()).Select(i => string.Format(StringTable.kjf(1874097420), i.Name, Math.Round(i.GetScale(), 2))));
+        return string.Join(", ", exportLevels.Where(exportLevel => exportLevel.GetCopyFlag()).Select(i => string.Format(StringTable.kjf(1874097420), i.Name, Math.Round(i.GetElevation(), 2))));
     }
     #endregion
 }

@@ -183,7 +183,7 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
         // If pushing multiple drawings at once, we don't want to create the same level more than once.
         TaskRecord nonMatchedLevel = new();
         nonMatchedLevel.SetTitle(bimLevel.Name);
-        nonMatchedLevel.SetAmount(bimLevel.GetScale());
+        nonMatchedLevel.SetAmount(bimLevel.GetElevation());
         nonMatchedLevel.SetCode(bimLevel.Guid);
         nonMatchedLevel.SetUnit(null);
         nonMatchedLevel.SetNote(null);
@@ -235,9 +235,9 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
       // Loop through all levels to find nearest Revit Calbedex level Guid based on elevation difference, return first match if several ones are equal on matching.
       foreach (ValueBox2 revitCalbedexLevel in revitCalbedexLevels)
       {
-        if(Math.Abs(revitCalbedexLevel.GetNumber() - revitLevel.GetScale()) < diff)
+        if(Math.Abs(revitCalbedexLevel.GetNumber() - revitLevel.GetElevation()) < diff)
         {
-          diff = Math.Abs(revitCalbedexLevel.GetNumber() - revitLevel.GetScale());
+          diff = Math.Abs(revitCalbedexLevel.GetNumber() - revitLevel.GetElevation());
           matchedLevelGuid = revitCalbedexLevel.GetText();
         }
       }
@@ -245,7 +245,7 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
       //2. Get the nearest building level to match CalbedexBIM level before naming it non mapped level 
       const double buildTolerance = 0.2; //m fallback tolerance
       double buildDiff = buildTolerance;
-      double level = revitLevel.GetScale();
+      double level = revitLevel.GetElevation();
 
       // loop through Available buildingLevels in CalbedexBIM to find closest matching level
       {
@@ -282,7 +282,7 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
       {
         return;
       }
-      level.SetScale(stored.GetScale());
+      level.SetElevation(stored.GetElevation());
       level.SetLookupKey(stored.GetLookupKey());
       level.SetIsLocked(stored.GetIsLocked());
       level.SetIsDirty(stored.GetIsDirty());

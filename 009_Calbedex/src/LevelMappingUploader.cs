@@ -303,7 +303,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
             CopiedRecord record = records.Find(r => r.Guid == entry.Key);
             if (record != null)
             {
-                record.SetScale(entry.Value.GetScale());
+                record.SetElevation(entry.Value.GetElevation());
                 record.SetLookupKey(entry.Value.GetLookupKey());
                 record.SetIsLocked(entry.Value.GetIsLocked());
                 record.SetIsDirty(entry.Value.GetIsDirty());

@@ -64,7 +64,7 @@ internal sealed class PropertyMatcher : ValidatorBase<CopiedRecord>
 			{
 				return false;
 			}
-			return ComparisonHelpers.MatchesKeyAndValue(Item.Name, Item.GetScale(), task.GetTitle(), num.Value);
+			return ComparisonHelpers.MatchesKeyAndValue(Item.Name, Item.GetElevation(), task.GetTitle(), num.Value);
 		}
 	}
 
@@ -139,7 +139,7 @@ internal sealed class PropertyMatcher : ValidatorBase<CopiedRecord>
 	{
 		// Rules without an amount are skipped; a match needs both the name/scale key and the
 		// amount to agree.
-		return rules.Any((TaskRecord r) => r.GetAmount().HasValue && ComparisonHelpers.MatchesKeyAndValue(clazz.Name, clazz.GetScale(), r.GetTitle(), r.GetAmount().Value));
+		return rules.Any((TaskRecord r) => r.GetAmount().HasValue && ComparisonHelpers.MatchesKeyAndValue(clazz.Name, clazz.GetElevation(), r.GetTitle(), r.GetAmount().Value));
 	}
 
 	private static bool IsTitleUnused(TaskRecord rule, List<TaskRecord> valueMappingRules)

@@ -253,9 +253,9 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 			long levelId = item.GenLevel.Id.Value;
 			ViewOptions2 newLevel = new ViewOptions2 { Guid = item.GenLevel.UniqueId, Name = item.GenLevel.Name };
 			newLevel.Tags = new List<string> { item.UniqueId };
-			newLevel.SetScale(UnitConversion.FeetToMeters(item.GenLevel.ProjectElevation));
-			// The level's element id value is stored through SetSize.
-			newLevel.SetSize(levelId);
+			newLevel.SetElevation(UnitConversion.FeetToMeters(item.GenLevel.ProjectElevation));
+			// The level's element id value is stored through SetLevelId.
+			newLevel.SetLevelId(levelId);
 			levels.Add(newLevel);
 		}
 
@@ -266,7 +266,7 @@ public sealed class RevitProjectExporter(Document doc) : IDataProvider
 			return levels;
 
 		foreach (ViewOptions2 level in levels)
-			level.SetScale(level.GetScale() + offset.Y);
+			level.SetElevation(level.GetElevation() + offset.Y);
 
 		return levels;
 	}

@@ -42,6 +42,6 @@ if(!revitFile.GetCopyFlag() ||dtmm.All(db=>db.NativeFileGuid != revitFile.Tags.F
 // One annotation per file guid, even if a file appears twice.
 if(!files.Exists(hg=>hg.GetExternalId() == revitFile.Guid)){
 	Annotation item = new Annotation();item.SetExternalId(revitFile.Guid);
-	item.SetName(revitFile.Name);item.SetElevation(revitFile.GetScale());item.SetHasThreeD(true);item.SetUserType(LevelKind.Model);files.Add(item);}
-// Keyed by size, so a later file of equal size replaces an earlier guid.
-tmap[revitFile.GetSize()] = revitFile.Guid;}return files;}}
+	item.SetName(revitFile.Name);item.SetElevation(revitFile.GetElevation());item.SetHasThreeD(true);item.SetUserType(LevelKind.Model);files.Add(item);}
+// Keyed by level id, so a later file with the same level id replaces an earlier guid.
+tmap[revitFile.GetLevelId()] = revitFile.Guid;}return files;}}

@@ -5,19 +5,19 @@ using System.Collections.Generic;
 /// </summary>
 public class ViewOptions2 : Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractData
 {
-    private double _scale;
+    private double _elevation;
     private List<string> _tags;
-    private long _size;
+    private long _levelId;
     private string _label;
 
-    public double GetScale()
+    public double GetElevation()
     {
-        return _scale;
+        return _elevation;
     }
 
-    public void SetScale(double scale)
+    public void SetElevation(double elevation)
     {
-        _scale = scale;
+        _elevation = elevation;
     }
 
     /// <summary>
@@ -29,14 +29,14 @@ public class ViewOptions2 : Calbedex.Plugins.Core.Shared.Models.Plugin_AbstractD
         set { _tags = value; }
     }
 
-    public long GetSize()
+    public long GetLevelId()
     {
-        return _size;
+        return _levelId;
     }
 
-    public void SetSize(long size)
+    public void SetLevelId(long levelId)
     {
-        _size = size;
+        _levelId = levelId;
     }
 
     public string GetLabel()

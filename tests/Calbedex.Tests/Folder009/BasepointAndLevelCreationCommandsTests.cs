@@ -74,7 +74,7 @@ namespace Calbedex.Tests.Folder009
             var plugin = Window(new Provider());
             plugin.UploadModel().BuildCustomProperties(new ValidationRules(false), null, null);
             var upper = new ElementProperty(new ViewOptions2 { Guid = "L2", Name = "Level 2", Tags = new List<string> { "m1" } });
-            upper.SetScale(3.5);
+            upper.SetElevation(3.5);
             var lower = new ElementProperty(new ViewOptions2 { Guid = "L1", Name = "Level 1", Tags = new List<string> { "m1" } });
             ((ModelPropertyDefinition)plugin.UploadModel().FindCustomProperty(p => p is ModelPropertyDefinition)).SetProperties(new List<ElementProperty> { upper, lower });
             var commands = new LevelCreationServiceCommands(new LevelCreationUploader(plugin, new List<string>()));

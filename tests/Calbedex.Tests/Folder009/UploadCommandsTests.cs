@@ -193,7 +193,7 @@ namespace Calbedex.Tests.Folder009
             session.Initialize(new ConfigSnapshot { FirstStamp = 12, SecondStamp = 11 }, "Main building");
             session.BuildCustomProperties(new ValidationRules(true), null, host.FileStore());
             var level = new CopiedRecord(new ViewOptions2 { Guid = "l2", Name = "Level 2" });
-            level.SetScale(3.0);
+            level.SetElevation(3.0);
             ((GpsSyncedDateProperty)session.FindCustomProperty(p => p is GpsSyncedDateProperty)).SetItems(new List<CopiedRecord> { level });
             var projectLevel = new TaskRecord();
             projectLevel.SetTitle("Level 2");

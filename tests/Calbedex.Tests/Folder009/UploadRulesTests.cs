@@ -139,7 +139,7 @@ namespace Calbedex.Tests.Folder009
         public void LevelCheck_ANewLevelNeedsAFreeNameAndElevation(string name, double elevation, bool created, string newName, double newElevation, bool valid)
         {
             var record = new CopiedRecord(new ViewOptions2 { Name = name });
-            record.SetScale(elevation);
+            record.SetElevation(elevation);
             record.SetIsVisible(created);
             if (newName != null)
             {

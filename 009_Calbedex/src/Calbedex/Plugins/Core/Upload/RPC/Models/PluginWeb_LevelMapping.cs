@@ -24,7 +24,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models {
         public PluginWeb_LevelMapping(CopiedRecord level) {
             Name = level.Name;
             Guid = level.Guid;
-            Elevation = level.GetScale();
+            Elevation = level.GetElevation();
             SourceGuids = level.Tags;
             CalbedexLevels = null!;
             // The null-forgiving operator only silences the warning; a missing resolved item still
