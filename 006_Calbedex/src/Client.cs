@@ -186,7 +186,7 @@ internal static class ValidationExtensions
     public static IRuleBuilderOptionsConditions<T, BoxCadProperty> WithBlvValidation<T>(this IRuleBuilder<T, BoxCadProperty> ruleBuilder)
     {
         // A null property passes without failures. Every check runs, so one property can collect
-        // several failures, each message built around GetKeyValue3().
+        // several failures, each message built around GetPropertyName().
         return ruleBuilder.Custom((property, context) =>
         {
             if (property == null)
@@ -195,7 +195,7 @@ internal static class ValidationExtensions
             }
             if (!string.IsNullOrEmpty(property.GetTextValue()))
             {
-                context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetKeyValue3() + ResourceStrings.lvj(-1597503718));
+                context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetPropertyName() + ResourceStrings.lvj(-1597503718));
             }
             // The checks on GetDropdown() members run only when GetDropdown() is not null; a null GetDropdown() adds no
             // failures.
@@ -203,20 +203,20 @@ internal static class ValidationExtensions
             {
                 if (!string.IsNullOrEmpty(property.GetDropdown().Value))
                 {
-                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetKeyValue3() + ResourceStrings.lvj(-1597503675));
+                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetPropertyName() + ResourceStrings.lvj(-1597503675));
                 }
                 if (!string.IsNullOrEmpty(property.GetDropdown().SelectedKey))
                 {
-                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetKeyValue3() + ResourceStrings.lvj(-1597503840));
+                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetPropertyName() + ResourceStrings.lvj(-1597503840));
                 }
                 if (property.GetDropdown().SelectedEntry != null)
                 {
-                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetKeyValue3() + ResourceStrings.lvj(-1597503977));
+                    context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetPropertyName() + ResourceStrings.lvj(-1597503977));
                 }
             }
             if (property.GetDateValue().HasValue)
             {
-                context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetKeyValue3() + ResourceStrings.lvj(-1597503928));
+                context.AddFailure(ResourceStrings.lvj(-1597503510) + property.GetPropertyName() + ResourceStrings.lvj(-1597503928));
             }
         });
     }

@@ -18,9 +18,9 @@ internal static class ColumnHelper
         // its own display name.
         var column = new PluginWeb_CustomColumn
         {
-            MatchName = context.GetKeyValue3(),
+            MatchName = context.GetPropertyName(),
             ValueType = context.GetValueKind(),
-            Name = context.GetKeyValue3(),
+            Name = context.GetPropertyName(),
             ColumnWidth = columnWidth ?? 100,
             Types = context.GetItems(),
             PropertyDefinitionMasterId = context.GetEditSession()

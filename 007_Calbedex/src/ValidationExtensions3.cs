@@ -15,26 +15,26 @@ internal static class ValidationExtensions3
 			}
 			if (!string.IsNullOrEmpty(property.GetTextValue()))
 			{
-				context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetKeyValue3() + ResourceStringLoader.LookupString(1372582779));
+				context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetPropertyName() + ResourceStringLoader.LookupString(1372582779));
 			}
 			if (property.GetDropdown() != null)
 			{
 				if (!string.IsNullOrEmpty(property.GetDropdown().Value))
 				{
-					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetKeyValue3() + ResourceStringLoader.LookupString(1372582692));
+					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetPropertyName() + ResourceStringLoader.LookupString(1372582692));
 				}
 				if (!string.IsNullOrEmpty(property.GetDropdown().SelectedKey))
 				{
-					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetKeyValue3() + ResourceStringLoader.LookupString(1372582593));
+					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetPropertyName() + ResourceStringLoader.LookupString(1372582593));
 				}
 				if (property.GetDropdown().SelectedEntry != null)
 				{
-					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetKeyValue3() + ResourceStringLoader.LookupString(1372582518));
+					context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetPropertyName() + ResourceStringLoader.LookupString(1372582518));
 				}
 			}
 			if (property.GetDateValue() != null)
 			{
-				context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetKeyValue3() + ResourceStringLoader.LookupString(1372582441));
+				context.AddFailure(ResourceStringLoader.LookupString(1372582795) + property.GetPropertyName() + ResourceStringLoader.LookupString(1372582441));
 			}
 		});
 	}

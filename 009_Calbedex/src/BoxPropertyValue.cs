@@ -15,7 +15,7 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
     private DateTime? _dateValue;
     private BoxPropertyDropdown _dropdown;
     private List<string> _listValues;
-    private string _keyValue;
+    private string _propertyName;
     private bool _isFlagged;
     private bool _isActive;
     private List<ModelType> _items;
@@ -83,14 +83,14 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
     /// <summary>
     /// Backs GetPropertyStringValue.
     /// </summary>
-    public string GetKeyString()
+    public string GetPropertyName()
     {
-        return _keyValue;
+        return _propertyName;
     }
 
-    public void SetKeyValue(string value)
+    public void SetPropertyName(string value)
     {
-        _keyValue = value;
+        _propertyName = value;
     }
 
     public bool GetIsFlagged()
@@ -125,7 +125,7 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
 
     public string GetPropertyStringValue()
     {
-        return GetKeyString();
+        return GetPropertyName();
     }
 
     public override Identifier2 GetSiteUserId()
@@ -199,11 +199,11 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
     }
 
     /// <summary>
-    /// The property's name is stored as its key value.
+    /// The name is the stored property name.
     /// </summary>
     public override string GetName()
     {
-        return GetKeyString();
+        return GetPropertyName();
     }
 
     /// <summary>

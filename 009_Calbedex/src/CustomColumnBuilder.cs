@@ -9,9 +9,9 @@ internal static class CustomColumnBuilder
         var result = new Calbedex.Plugins.Core.Upload.RPC.Models.PluginWeb_CustomColumn
         {
             ColumnWidth = columnWidth ?? 100,
-            MatchName = property.GetKeyString(),
+            MatchName = property.GetPropertyName(),
             ValueType = property.GetValueKind(),
-            Name = property.GetKeyString(),
+            Name = property.GetPropertyName(),
             Types = property.GetItems(),
             PropertyDefinitionMasterId = property.GetEditSession()
         };

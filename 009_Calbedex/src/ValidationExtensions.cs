@@ -73,7 +73,7 @@ internal static class ValidationExtensions
 
             if (!string.IsNullOrEmpty(prop.GetTextValue()))
             {
-                context.AddFailure("Property '" + prop.GetKeyString() + "' has an output column for an IFC Entity");
+                context.AddFailure("Property '" + prop.GetPropertyName() + "' has an output column for an IFC Entity");
             }
             // The three dropdown checks run only when a dropdown exists; a null dropdown adds
             // nothing.
@@ -81,21 +81,21 @@ internal static class ValidationExtensions
             {
                 if (!string.IsNullOrEmpty(prop.GetDropdown().Value))
                 {
-                    context.AddFailure("Property '" + prop.GetKeyString() + "' has an output column for the a Shared Parameter Property");
+                    context.AddFailure("Property '" + prop.GetPropertyName() + "' has an output column for the a Shared Parameter Property");
                 }
                 if (!string.IsNullOrEmpty(prop.GetDropdown().SelectedKey))
                 {
-                    context.AddFailure("Property '" + prop.GetKeyString() + "' has an output column for the a Shared Parameter Key");
+                    context.AddFailure("Property '" + prop.GetPropertyName() + "' has an output column for the a Shared Parameter Key");
                 }
                 if (prop.GetDropdown().SelectedEntry != null)
                 {
-                    context.AddFailure("Property '" + prop.GetKeyString() + "' has an output column for the a Shared Parameter Entry");
+                    context.AddFailure("Property '" + prop.GetPropertyName() + "' has an output column for the a Shared Parameter Entry");
                 }
             }
             // Any value, including a default date, counts as set.
             if (prop.GetDateValue().HasValue)
             {
-                context.AddFailure("Property '" + prop.GetKeyString() + "' has an output column for a Built In Parameter");
+                context.AddFailure("Property '" + prop.GetPropertyName() + "' has an output column for a Built In Parameter");
             } 
         }); 
     }
