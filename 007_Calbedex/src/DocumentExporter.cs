@@ -346,14 +346,14 @@ internal sealed class DocumentExporter
             clipBoxMin = page.TargetSegment().lww;
             clipBoxMax = page.TargetSegment().lwx;
         }
-        int offsetX = (int)(origin.X * GetDocument().GetBaseAmount());
-        int offsetY = (int)(origin.Y * GetDocument().GetBaseAmount());
+        int offsetX = (int)(origin.X * GetDocument().GetUserUnit());
+        int offsetY = (int)(origin.Y * GetDocument().GetUserUnit());
         // These property keys include the page number and are added with Add, so writing the same
         // page number twice would throw on the duplicate key.
         properties.Add(string.Format(ResourceStringLoader.LookupString(1372502126), pageNumber), offsetX.ToString());
         properties.Add(string.Format(ResourceStringLoader.LookupString(1372502080), pageNumber), offsetY.ToString());
         pageNumber++;
-        writer.Write(ResourceStringLoader.LookupString(1372502074)).Write(page.GetStartPoint()).Write(page.GetEndPoint()).Write(state).Write(GetDocument().GetBaseAmount()).Write(history).Write(hasClipBox).Write(clipBoxMin).Write(clipBoxMax).EndLine();
+        writer.Write(ResourceStringLoader.LookupString(1372502074)).Write(page.GetStartPoint()).Write(page.GetEndPoint()).Write(state).Write(GetDocument().GetUserUnit()).Write(history).Write(hasClipBox).Write(clipBoxMin).Write(clipBoxMax).EndLine();
         pageOpen = true;
     }
 
@@ -523,8 +523,8 @@ internal sealed class DocumentExporter
         }
         // When the document override is on, its single colour replaces the element's own colour,
         // at full opacity.
-        int color = GetDocument().IsEnabled() ? PackColor(GetDocument().GetLinkedItem(), 1.0) : EnsureOpaque(arc.depth);
-        double lineWidth = GetDocument().GetDiscountRate();
+        int color = GetDocument().IsEnabled() ? PackColor(GetDocument().GetOverrideColor(), 1.0) : EnsureOpaque(arc.depth);
+        double lineWidth = GetDocument().GetLineWidth();
         // BuildLoops walks the triangle edge list as a directed graph. It starts from the first
         // edge and keeps following the first outgoing edge of the current end vertex until no edge
         // is left from it, then closes that chain as one loop. Each edge is consumed once, because
@@ -557,8 +557,8 @@ internal sealed class DocumentExporter
         {
             return;
         }
-        int color = GetDocument().IsEnabled() ? PackColor(GetDocument().GetLinkedItem(), 1.0) : EnsureOpaque(line.depth);
-        double lineWidth = GetDocument().GetDiscountRate();
+        int color = GetDocument().IsEnabled() ? PackColor(GetDocument().GetOverrideColor(), 1.0) : EnsureOpaque(line.depth);
+        double lineWidth = GetDocument().GetLineWidth();
         bool isArc = false;
         Vector2 start = transform.TransformPoint(line.Start);
         Vector2 end = transform.TransformPoint(line.End);
@@ -703,7 +703,7 @@ internal sealed class DocumentExporter
         {
             if (path.Triangles.Count == 0)
             {
-                strokeColor = PackColor(GetDocument().GetLinkedItem(), 1.0);
+                strokeColor = PackColor(GetDocument().GetOverrideColor(), 1.0);
             }
         }
 
@@ -718,17 +718,17 @@ internal sealed class DocumentExporter
             // fill becomes grey at its own brightness. A black fill that matches its stroke takes
             // the override colour. Any other fill takes the override colour with zero alpha. Both
             // stroke and fill use the result.
-            if ((GetDocument().GetLinkedItem().X < 1.0 && GetDocument().GetLinkedItem().Y < 1.0 && GetDocument().GetLinkedItem().Z < 1.0) || brightness > 0.999)
+            if ((GetDocument().GetOverrideColor().X < 1.0 && GetDocument().GetOverrideColor().Y < 1.0 && GetDocument().GetOverrideColor().Z < 1.0) || brightness > 0.999)
             {
                 colour = new Vector32(brightness, brightness, brightness);
             }
             else if (brightness < 0.001 && fill == UnpackColor(strokeColor))
             {
-                colour = GetDocument().GetLinkedItem();
+                colour = GetDocument().GetOverrideColor();
             }
             else
             {
-                colour = GetDocument().GetLinkedItem();
+                colour = GetDocument().GetOverrideColor();
                 alpha = 0.0;
             }
 
@@ -738,9 +738,9 @@ internal sealed class DocumentExporter
         double lineWidth = path.Thickness * scale;
         // With enforceMinWidth set, a line is never thinner than the document line width divided
         // by its scale factor.
-        if (enforceMinWidth && lineWidth < GetDocument().GetDiscountRate() / GetDocument().GetBaseAmount())
+        if (enforceMinWidth && lineWidth < GetDocument().GetLineWidth() / GetDocument().GetUserUnit())
         {
-            lineWidth = GetDocument().GetDiscountRate() / GetDocument().GetBaseAmount();
+            lineWidth = GetDocument().GetLineWidth() / GetDocument().GetUserUnit();
         }
         bool enabled = path.Enabled;
         int imageId;
@@ -813,7 +813,7 @@ internal sealed class DocumentExporter
             {
                 return;
             }
-            double fontSize = label.Size * GetDocument().GetTaxMultiplier() * scale;
+            double fontSize = label.Size * GetDocument().GetTextScale() * scale;
             string fontKey = GetFontKey(label);
             // fontIds must already hold this key. A missing font throws KeyNotFoundException here,
             // which is outside the FreeType catch, so it propagates.
@@ -853,7 +853,7 @@ internal sealed class DocumentExporter
             {
                 return;
             }
-            int color = GetDocument().IsEnabled() ? PackColor(GetDocument().GetLinkedItem(), 1.0) : EnsureOpaque(label.depth);
+            int color = GetDocument().IsEnabled() ? PackColor(GetDocument().GetOverrideColor(), 1.0) : EnsureOpaque(label.depth);
             Vector2 anchor = position;
             int alignment = 0;
             if (label.Alignment == PathLabel.Alignment2.Left)

@@ -29,9 +29,9 @@ internal static class ViewMappingExtensions
 	internal static RenderDocument ToViewOptions(this LogTarget target)
 	{
 		RenderDocument document = new RenderDocument();
-		document.SetLinkedItem(target.GetCamera());
+		document.SetOverrideColor(target.GetCamera());
 		document.SetEnabled(target.eko);
-		document.SetTaxMultiplier(1.16);
+		document.SetTextScale(1.16);
 		document.SetProperties(target.GetOptions());
 		return document;
 	}

@@ -59,34 +59,34 @@ public sealed class ProjectInfo : Plugin_AbstractData
 internal sealed class CalculationSettings
 {
     private bool enabled;
-    private Vector32 linkedItem;
-    private double baseAmount;
+    private Vector32 overrideColor;
+    private double userUnit;
     /// <summary>
-    /// Defaults apply until overwritten: a discount rate of 0.15 and a multiplier of 1.16.
+    /// Defaults apply until overwritten: a line width of 0.15 and a text scale of 1.16.
     /// </summary>
-    private double discountRate = 0.150;
-    private double taxMultiplier = 1.16;
+    private double lineWidth = 0.150;
+    private double textScale = 1.16;
     private Dictionary<string, string> properties = new();
 
-    public double GetDiscountRate() => this.discountRate;
+    public double GetLineWidth() => this.lineWidth;
 
-    public void SetDiscountRate(double value) => this.discountRate = value;
+    public void SetLineWidth(double value) => this.lineWidth = value;
 
     public bool IsEnabled() => this.enabled;
 
     public void SetEnabled(bool value) => this.enabled = value;
 
-    public Vector32 GetLinkedItem() => this.linkedItem;
+    public Vector32 GetOverrideColor() => this.overrideColor;
 
-    public void SetLinkedItem(Vector32 value) => this.linkedItem = value;
+    public void SetOverrideColor(Vector32 value) => this.overrideColor = value;
 
-    public double GetTaxMultiplier() => this.taxMultiplier;
+    public double GetTextScale() => this.textScale;
 
-    public void SetTaxMultiplier(double value) => this.taxMultiplier = value;
+    public void SetTextScale(double value) => this.textScale = value;
 
-    public double GetBaseAmount() => this.baseAmount;
+    public double GetUserUnit() => this.userUnit;
 
-    public void SetBaseAmount(double value) => this.baseAmount = value;
+    public void SetUserUnit(double value) => this.userUnit = value;
 
     public Dictionary<string, string> GetProperties() => this.properties;
 

@@ -28,15 +28,15 @@ internal static class DataExtensions
     }
 
     /// <summary>
-    /// The tax multiplier is fixed at 1.16, meaning a value of 100 becomes 116; the enabled flag
+    /// The text scale is fixed at 1.16, meaning a text size of 100 becomes 116; the enabled flag
     /// follows whether the camera changed.
     /// </summary>
     internal static CalculationSettings ToOptions(this ViewerSettings settings)
     {
         var options = new CalculationSettings();
-        options.SetLinkedItem(settings.GetCamera());
+        options.SetOverrideColor(settings.GetCamera());
         options.SetEnabled(settings.hasCameraChanged);
-        options.SetTaxMultiplier(1.16);
+        options.SetTextScale(1.16);
         options.SetProperties(settings.GetOptions());
         return options;
     }

@@ -385,7 +385,7 @@ internal sealed class PageExporter
 
     /// <summary>
     /// Only one page may be open; the viewport is shifted by its whole-millimetre origin, and that
-    /// origin times the base amount is saved as this page's X and Y properties.
+    /// origin times the user unit is saved as this page's X and Y properties.
     /// </summary>
     public void BeginPage(ViewportState viewport)
     {
@@ -410,14 +410,14 @@ internal sealed class PageExporter
             panelMin = viewport.Panel.Min;
             panelMax = viewport.Panel.Max;
         }
-        int offsetX = (int)(origin.X * this.GetSettings().GetBaseAmount());
-        int offsetY = (int)(origin.Y * this.GetSettings().GetBaseAmount());
+        int offsetX = (int)(origin.X * this.GetSettings().GetUserUnit());
+        int offsetY = (int)(origin.Y * this.GetSettings().GetUserUnit());
         // Dictionary.Add throws if the same page number is used twice, so pageNumber is advanced
         // after each page's keys are added.
         this.properties.Add(string.Format(StringTable.kjf(1874153204), (object)this.pageNumber), offsetX.ToString());
         this.properties.Add(string.Format(StringTable.kjf(1874153118), (object)this.pageNumber), offsetY.ToString());
         this.pageNumber++;
-        this.writer.AppendText(StringTable.kjf(1874153096)).AppendVector(viewport.MinCorner).AppendVector(viewport.MaxCorner).AppendInt(revision).AppendDouble(this.GetSettings().GetBaseAmount())
+        this.writer.AppendText(StringTable.kjf(1874153096)).AppendVector(viewport.MinCorner).AppendVector(viewport.MaxCorner).AppendInt(revision).AppendDouble(this.GetSettings().GetUserUnit())
             .AppendMatrix(transform).AppendBool(hasPanel).AppendVector(panelMin).AppendVector(panelMax).EndLine();
         this.isPageOpen = true;
     }
@@ -586,8 +586,8 @@ internal sealed class PageExporter
         {
             if (!GeometryHelpers.IsInvalidPoint(arc.Start) && !GeometryHelpers.IsInvalidPoint(arc.Center) && !GeometryHelpers.IsInvalidPoint(arc.End))
             {
-                int color = (GetSettings().IsEnabled()) ? ToArgb(GetSettings().GetLinkedItem(), 1.0) : EnsureOpaque(arc.Row);
-                double lineWidth = GetSettings().GetDiscountRate();
+                int color = (GetSettings().IsEnabled()) ? ToArgb(GetSettings().GetOverrideColor(), 1.0) : EnsureOpaque(arc.Row);
+                double lineWidth = GetSettings().GetLineWidth();
                 bool isArc = true;
                 Vector2 start = transform.Transform(arc.Start);
                 Vector2 end = transform.Transform(arc.End);
@@ -611,8 +611,8 @@ internal sealed class PageExporter
         {
             if (!GeometryHelpers.IsInvalidPoint(line.StartPoint) && !GeometryHelpers.IsInvalidPoint(line.EndPoint))
             {
-                int color = (GetSettings().IsEnabled()) ? ToArgb(GetSettings().GetLinkedItem(), 1.0) : EnsureOpaque(line.Row);
-                double lineWidth = GetSettings().GetDiscountRate();
+                int color = (GetSettings().IsEnabled()) ? ToArgb(GetSettings().GetOverrideColor(), 1.0) : EnsureOpaque(line.Row);
+                double lineWidth = GetSettings().GetLineWidth();
                 bool isArc = false;
                 Vector2 start = transform.Transform(line.StartPoint);
                 Vector2 end = transform.Transform(line.EndPoint);
@@ -782,7 +782,7 @@ internal sealed class PageExporter
             {
                 if (mesh.Triangles.Count == 0)
                 {
-                    strokeColor = ToArgb(GetSettings().GetLinkedItem(), 1.0);
+                    strokeColor = ToArgb(GetSettings().GetOverrideColor(), 1.0);
                 }
             }
             // When the override colour is on, a filled mesh becomes grey when the override is
@@ -795,29 +795,29 @@ internal sealed class PageExporter
                 Vector32 fill = FromArgb(fillColor);
                 double grey = (fill.X + fill.Y + fill.Z) / 3.0;
                 Vector32 target = default(Vector32);
-                if (GetSettings().GetLinkedItem().X < 1.0 && GetSettings().GetLinkedItem().Y < 1.0 && GetSettings().GetLinkedItem().Z < 1.0
+                if (GetSettings().GetOverrideColor().X < 1.0 && GetSettings().GetOverrideColor().Y < 1.0 && GetSettings().GetOverrideColor().Z < 1.0
                     || grey > 0.999)
                 {
                     target = new Vector32(grey, grey, grey);
                 }
                 else if (grey < 0.001 && fill == FromArgb(strokeColor))
                 {
-                    target = GetSettings().GetLinkedItem();
+                    target = GetSettings().GetOverrideColor();
                 }
                 else
                 {
-                    target = GetSettings().GetLinkedItem();
+                    target = GetSettings().GetOverrideColor();
                     alpha = 0.0;
                 }
                 fillColor = ToArgb(target, alpha);
                 strokeColor = ToArgb(target, alpha);
             }
             double width = mesh.Width * scale;
-            // With enforceMinWidth, widths below line width divided by the base amount are raised
+            // With enforceMinWidth, widths below line width divided by the user unit are raised
             // to that value.
-            if (enforceMinWidth && width < GetSettings().GetDiscountRate() / GetSettings().GetBaseAmount())
+            if (enforceMinWidth && width < GetSettings().GetLineWidth() / GetSettings().GetUserUnit())
             {
-                width = GetSettings().GetDiscountRate() / GetSettings().GetBaseAmount();
+                width = GetSettings().GetLineWidth() / GetSettings().GetUserUnit();
             }
             bool isEnabled = mesh.IsEnabled;
             int imageId;
@@ -894,7 +894,7 @@ internal sealed class PageExporter
                     Vector2 position = transform.Transform(glyph.Position);
                     if (!GeometryHelpers.IsInvalidPoint(position))
                     {
-                        double size = glyph.Size * GetSettings().GetTaxMultiplier() * scale;
+                        double size = glyph.Size * GetSettings().GetTextScale() * scale;
                         string fontKey = GetFontKey(glyph);
                         // Throws when no font was registered for this label and flag combination;
                         // the fallback key is registered only by RegisterFallbackFont.
@@ -927,7 +927,7 @@ internal sealed class PageExporter
                         size = size * textScale;
                         if (size >= 0.001)
                         {
-                            int color = (GetSettings().IsEnabled()) ? ToArgb(GetSettings().GetLinkedItem(), 1.0) : EnsureOpaque(glyph.Row);
+                            int color = (GetSettings().IsEnabled()) ? ToArgb(GetSettings().GetOverrideColor(), 1.0) : EnsureOpaque(glyph.Row);
                             int alignment = 0;
                             if (glyph.Anchor != Glyph.TextAlign.Left)
                             {

@@ -33,7 +33,7 @@ internal static class PrintLayout
         CalculationSettings calculationSettings = DataExtensions.ToOptions(settings);
         // The page is split into the projection's step count, so the exporter must get it before
         // any page is started.
-        calculationSettings.SetBaseAmount(upload.Options.GetSteps());
+        calculationSettings.SetUserUnit(upload.Options.GetSteps());
 
         PageExporter exporter = new PageExporter(calculationSettings, connectionOptions);
         exporter.RegisterFonts(upload.Models);
