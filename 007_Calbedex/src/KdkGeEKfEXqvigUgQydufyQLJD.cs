@@ -24,8 +24,8 @@ internal sealed class ExportQuotaTracker
         this.api = api;
         this.projectId = projectId;
         LayoutOptions restrictions = this.api.GetSiteRestrictions(this.projectId, null);
-        maximumSize = restrictions.GetColumns();
-        initialUsedSize = restrictions.GetRows();
+        maximumSize = restrictions.GetMaxBuildingPolygons();
+        initialUsedSize = restrictions.GetUsedBuildingPolygons();
     }
 
     /// <summary>

@@ -537,7 +537,7 @@ internal sealed partial class RevitViewExporter
 
             // A level is passed on only when the scope uses levels. CreateExportItem may replace
             // it for sheets.
-            Level level = request.ScopeSelection().GetIsLocked() ? view?.GenLevel : null;
+            Level level = request.ScopeSelection().GetLevelsAllowed() ? view?.GenLevel : null;
             Logger.LogDebug(view?.Name ?? string.Empty, null);
 
             var sheet = view as ViewSheet;

@@ -1165,10 +1165,10 @@ internal sealed partial class RevitViewExporter
                     origin = primary.Origin;
                     xAxisDirection = primary.RightAxis;
                     yAxisDirection = primary.UpAxis;
-                    // Elevation and level are reported only when the scope selection's GetIsLocked() is
+                    // Elevation and level are reported only when the scope selection's GetLevelsAllowed() is
                     // true; otherwise both stay null.
-                    elevation = primary.View.GenLevel == null || !upload.ScopeSelection().GetIsLocked() ? new double?() : new double?(UnitConverter.FeetToMeters(primary.View.GenLevel.ProjectElevation));
-                    level = upload.ScopeSelection().GetIsLocked() ? primary.View.GenLevel : null;
+                    elevation = primary.View.GenLevel == null || !upload.ScopeSelection().GetLevelsAllowed() ? new double?() : new double?(UnitConverter.FeetToMeters(primary.View.GenLevel.ProjectElevation));
+                    level = upload.ScopeSelection().GetLevelsAllowed() ? primary.View.GenLevel : null;
                     primary.IsPlaced = true;
                 }
             }

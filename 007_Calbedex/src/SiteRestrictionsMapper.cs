@@ -13,15 +13,15 @@ internal static class SiteRestrictionsMapper
 			return null;
 		}
 		RangeInfo limits = new RangeInfo();
-		limits.SetColumns(restrictions.MaxBuildingPolygons);
-		limits.SetRows(restrictions.UsedBuildingPolygons);
-		limits.SetSpacing(restrictions.MaxDrawings);
-		limits.SetPadding(restrictions.UsedDrawings);
-		limits.SetShowHeader(restrictions.HasElements);
-		limits.SetShowFooter(restrictions.Surroundings);
-		limits.SetAllowResize(restrictions.Rooms);
-		limits.SetAllowMove(restrictions.Gridlines);
-		limits.SetIsLocked(restrictions.LevelsAllowed);
+		limits.SetMaxBuildingPolygons(restrictions.MaxBuildingPolygons);
+		limits.SetUsedBuildingPolygons(restrictions.UsedBuildingPolygons);
+		limits.SetMaxDrawings(restrictions.MaxDrawings);
+		limits.SetUsedDrawings(restrictions.UsedDrawings);
+		limits.SetHasElements(restrictions.HasElements);
+		limits.SetSurroundings(restrictions.Surroundings);
+		limits.SetRooms(restrictions.Rooms);
+		limits.SetGridlines(restrictions.Gridlines);
+		limits.SetLevelsAllowed(restrictions.LevelsAllowed);
 		return limits;
 	}
 }

@@ -400,7 +400,7 @@ internal sealed class UploadController
     {
         // uploadResult is set by BuildViewData, so this method needs that call to have run first.
         // Only the first model file's room export preview is turned off.
-        if (uploadResult.GetShowFooter())
+        if (uploadResult.GetSurroundings())
         {
             var roomExportSelection = AllFiles.Find(e => e.IsModel())?.PreviewSelections.Find(e => e.Id == ExportKind.RoomExport);
             if (roomExportSelection != null)

@@ -438,9 +438,9 @@ internal abstract class UploadHandler<T> where T : UploadItem
         message = new MessageFactory.FormattedMessage(string.Empty, Array.Empty<object>());
         // A limit of 0 or less means no limit. Example: limit 10, 8 used, 3 unmapped gives 11 >
         // 10, so the selection is rejected.
-        if (range.GetSpacing() > 0 && range.GetSpacing() < unmappedCount + range.GetPadding())
+        if (range.GetMaxDrawings() > 0 && range.GetMaxDrawings() < unmappedCount + range.GetUsedDrawings())
         {
-            message = MessageFactory.FromFourInts(range.GetSpacing(), range.GetPadding(), mappedCount, unmappedCount);
+            message = MessageFactory.FromFourInts(range.GetMaxDrawings(), range.GetUsedDrawings(), mappedCount, unmappedCount);
             return true;
         }
 

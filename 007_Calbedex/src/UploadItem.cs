@@ -345,9 +345,9 @@ internal class UploadItem
         // OnInitialized runs last so overrides see every field already set.
         this.BuildModelItems(controller, report);
         this.BuildDrawingItems(controller, report);
-        // Saved assets are loaded only when the range reports GetIsLocked(); otherwise links and the
+        // Saved assets are loaded only when the range reports GetLevelsAllowed(); otherwise links and the
         // lookups keep their empty defaults.
-        if (range.GetIsLocked())
+        if (range.GetLevelsAllowed())
         {
             this.LoadSavedAssets(controller, report);
         }
@@ -370,7 +370,7 @@ internal class UploadItem
         List<PluginWeb_File> modelFiles = controller.PendingFiles.Where(file => file.IsModel()).ToList();
         List<PluginStatusData> sections = report.GetSections();
         // A null scope selection counts as unscoped.
-        bool scoped = this.ScopeSelection()?.GetShowFooter() ?? false;
+        bool scoped = this.ScopeSelection()?.GetSurroundings() ?? false;
         this.Results.Items = PluginFileImporter.BuildFileItems(modelFiles, report.GetCategories(), sections, scoped, this.IsLocked());
         this.SetHasDrawings(this.Results.Items.Exists(item => item.uoi == ViewFileType.Model));
     }

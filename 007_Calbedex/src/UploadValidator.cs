@@ -23,17 +23,17 @@ internal sealed class UploadValidator : ValidatorBase<UploadItem>
             return false;
         }
 
-        if (upload.ScopeSelection().GetSpacing() > 0)
+        if (upload.ScopeSelection().GetMaxDrawings() > 0)
         {
             // Only drawings whose external id is not already in the map count as new uploads.
             var numberToUpload = upload.ViewFilter.uwr
                 .Count(item => !upload.ViewFilter.GetLabels().ContainsKey(item.DrawingExternalId));
-            var alreadyUploaded = upload.ScopeSelection().GetPadding();
+            var alreadyUploaded = upload.ScopeSelection().GetUsedDrawings();
             // Uploading exactly up to the limit is allowed. Only exceeding it fails, for example 8
             // uploaded plus 2 new against a limit of 10 passes.
-            if (alreadyUploaded + numberToUpload > upload.ScopeSelection().GetSpacing())
+            if (alreadyUploaded + numberToUpload > upload.ScopeSelection().GetMaxDrawings())
             {
-                Logger.LogWarning(string.Format(ResourceStringLoader.LookupString(1372582171), numberToUpload, alreadyUploaded, upload.ScopeSelection().GetSpacing()), null);
+                Logger.LogWarning(string.Format(ResourceStringLoader.LookupString(1372582171), numberToUpload, alreadyUploaded, upload.ScopeSelection().GetMaxDrawings()), null);
                 return false;
             }
         }

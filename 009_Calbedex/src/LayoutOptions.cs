@@ -1,115 +1,115 @@
 /// <summary>
-/// Plain holder for layout options. No ranges are enforced, so negative or zero columns, rows,
-/// spacing or padding are stored as given. Until a setter is called, numbers are 0 and flags are
+/// Plain holder for a site's limits. No ranges are enforced, so negative or zero polygon and
+/// drawing counts are stored as given. Until a setter is called, numbers are 0 and flags are
 /// false.
 /// </summary>
 public sealed class LayoutOptions
 {
-    private int columns;
+    private int maxBuildingPolygons;
 
-    private int rows;
+    private int usedBuildingPolygons;
 
-    private int spacing;
+    private int maxDrawings;
 
-    private int padding;
+    private int usedDrawings;
 
-    private bool showHeader;
+    private bool hasElements;
 
-    private bool showFooter;
+    private bool surroundings;
 
-    private bool allowResize;
+    private bool rooms;
 
-    private bool allowMove;
+    private bool gridlines;
 
-    private bool isLocked;
+    private bool levelsAllowed;
 
-    public int GetColumns()
+    public int GetMaxBuildingPolygons()
     {
-        return columns;
+        return maxBuildingPolygons;
     }
 
-    public void SetColumns(int value)
+    public void SetMaxBuildingPolygons(int value)
     {
-        columns = value;
+        maxBuildingPolygons = value;
     }
 
-    public int GetRows()
+    public int GetUsedBuildingPolygons()
     {
-        return rows;
+        return usedBuildingPolygons;
     }
 
-    public void SetRows(int value)
+    public void SetUsedBuildingPolygons(int value)
     {
-        rows = value;
+        usedBuildingPolygons = value;
     }
 
-    public int GetSpacing()
+    public int GetMaxDrawings()
     {
-        return spacing;
+        return maxDrawings;
     }
 
-    public void SetSpacing(int value)
+    public void SetMaxDrawings(int value)
     {
-        spacing = value;
+        maxDrawings = value;
     }
 
-    public int GetPadding()
+    public int GetUsedDrawings()
     {
-        return padding;
+        return usedDrawings;
     }
 
-    public void SetPadding(int value)
+    public void SetUsedDrawings(int value)
     {
-        padding = value;
+        usedDrawings = value;
     }
 
-    public bool GetShowHeader()
+    public bool GetHasElements()
     {
-        return showHeader;
+        return hasElements;
     }
 
-    public void SetShowHeader(bool value)
+    public void SetHasElements(bool value)
     {
-        showHeader = value;
+        hasElements = value;
     }
 
-    public bool GetShowFooter()
+    public bool GetSurroundings()
     {
-        return showFooter;
+        return surroundings;
     }
 
-    public void SetShowFooter(bool value)
+    public void SetSurroundings(bool value)
     {
-        showFooter = value;
+        surroundings = value;
     }
 
-    public bool GetAllowResize()
+    public bool GetRooms()
     {
-        return allowResize;
+        return rooms;
     }
 
-    public void SetAllowResize(bool value)
+    public void SetRooms(bool value)
     {
-        allowResize = value;
+        rooms = value;
     }
 
-    public bool GetAllowMove()
+    public bool GetGridlines()
     {
-        return allowMove;
+        return gridlines;
     }
 
-    public void SetAllowMove(bool value)
+    public void SetGridlines(bool value)
     {
-        allowMove = value;
+        gridlines = value;
     }
 
-    public bool GetIsLocked()
+    public bool GetLevelsAllowed()
     {
-        return isLocked;
+        return levelsAllowed;
     }
 
-    public void SetIsLocked(bool value)
+    public void SetLevelsAllowed(bool value)
     {
-        isLocked = value;
+        levelsAllowed = value;
     }
 }

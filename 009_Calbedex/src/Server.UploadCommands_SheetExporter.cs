@@ -521,9 +521,9 @@ internal sealed partial class SheetExporter
 			Matrix4x4 transform = Matrix4x4.CreateRotationY(rotation) * Matrix4x4.CreateTranslation(location);
 			int.TryParse(upload?.GetRevision(), out var viewId);
 			Autodesk.Revit.DB.View view = GetDocument().GetElement(ElementIdExtensions.ToElementId(viewId)) as Autodesk.Revit.DB.View;
-			// The level is only used when the filter's GetIsLocked flag is set; an exported sheet may
+			// The level is only used when the filter's GetLevelsAllowed flag is set; an exported sheet may
 			// replace it through ResolveSheetItem.
-			Autodesk.Revit.DB.Level level = filter.GetFilter().GetIsLocked() ? view?.GenLevel : null;
+			Autodesk.Revit.DB.Level level = filter.GetFilter().GetLevelsAllowed() ? view?.GenLevel : null;
 			FileLogger.Debug(view?.Name ?? string.Empty, null);
 			Autodesk.Revit.DB.ViewSheet sheet = view as Autodesk.Revit.DB.ViewSheet;
 			ElementPlacement placement = ResolveSheetItem(upload, package, filter, sheet, view, ref level);

@@ -942,8 +942,8 @@ internal sealed partial class SheetExporter
 					origin = selected.Origin;
 					axisU = selected.RightDirection;
 					axisV = selected.UpDirection;
-					elevation = (selected.OwnerView.GenLevel == null || !context.GetFilter().GetIsLocked()) ? null : new double?(UnitConversion.FeetToMeters(selected.OwnerView.GenLevel.ProjectElevation));
-					level = context.GetFilter().GetIsLocked() ? selected.OwnerView.GenLevel : null;
+					elevation = (selected.OwnerView.GenLevel == null || !context.GetFilter().GetLevelsAllowed()) ? null : new double?(UnitConversion.FeetToMeters(selected.OwnerView.GenLevel.ProjectElevation));
+					level = context.GetFilter().GetLevelsAllowed() ? selected.OwnerView.GenLevel : null;
 					// Marks the viewport that drives the sheet transform; ToSheetViewport copies
 					// this flag into the mapping entry.
 					selected.IsIncluded = true;

@@ -13,15 +13,15 @@ internal static partial class SiteRestrictionMapper
             return null;
         }
         LayoutOptions options = new LayoutOptions();
-        options.SetColumns(restrictions.MaxBuildingPolygons);
-        options.SetRows(restrictions.UsedBuildingPolygons);
-        options.SetSpacing(restrictions.MaxDrawings);
-        options.SetPadding(restrictions.UsedDrawings);
-        options.SetShowHeader(restrictions.HasElements);
-        options.SetShowFooter(restrictions.Surroundings);
-        options.SetAllowResize(restrictions.Rooms);
-        options.SetAllowMove(restrictions.Gridlines);
-        options.SetIsLocked(restrictions.LevelsAllowed);
+        options.SetMaxBuildingPolygons(restrictions.MaxBuildingPolygons);
+        options.SetUsedBuildingPolygons(restrictions.UsedBuildingPolygons);
+        options.SetMaxDrawings(restrictions.MaxDrawings);
+        options.SetUsedDrawings(restrictions.UsedDrawings);
+        options.SetHasElements(restrictions.HasElements);
+        options.SetSurroundings(restrictions.Surroundings);
+        options.SetRooms(restrictions.Rooms);
+        options.SetGridlines(restrictions.Gridlines);
+        options.SetLevelsAllowed(restrictions.LevelsAllowed);
         return options;
     }
 }

@@ -25,8 +25,8 @@ internal sealed class ExportQuotaTracker {
         // The limit and the starting usage are read once, with no version, and stay fixed for the
         // tracker's lifetime.
         LayoutOptions syncStatus = apiService.GetBuildingInfo(projectId, null);
-        quotaLimit = syncStatus.GetColumns();
-        initialUsage = syncStatus.GetRows();
+        quotaLimit = syncStatus.GetMaxBuildingPolygons();
+        initialUsage = syncStatus.GetUsedBuildingPolygons();
     }
 
     public ExportResult2 ReserveExportBytes(int bytes, long version) {
@@ -37,7 +37,7 @@ internal sealed class ExportQuotaTracker {
             return ExportResult2.CreateWithFlag(ExportStatus.FAILED, MessageCatalog.CreateFromMessagesParams(MessageCatalog.MessageTemplate106, MessageCatalog.CreateFromIntFormatted(bytes), MessageCatalog.MessageTemplate107), false, string.Empty);
         }
 
-        int num = apiService.GetBuildingInfo(projectId, version).GetRows();
+        int num = apiService.GetBuildingInfo(projectId, version).GetUsedBuildingPolygons();
         // Recomputed on every call, comparing fresh usage against the figure read at
         // construction, not against the previous call. If usage drops from 500 to 450 and stays
         // there, the freed amount stays at 50.

@@ -318,9 +318,9 @@ internal class UploadContext
         // both must be set before either is called.
         LoadModels(session, importResult);
         LoadDrawings(session, importResult);
-        // Excluded elements are gathered only when the layout is locked; otherwise outputs,
+        // Excluded elements are gathered only when the site allows levels; otherwise outputs,
         // namesById and aliases keep whatever they held before.
-        if (layout.GetIsLocked())
+        if (layout.GetLevelsAllowed())
         {
             OnLoadingResults(session, importResult);
         }
@@ -343,8 +343,8 @@ internal class UploadContext
         List<PluginWeb_File> modelFiles = session.SelectedFiles.Where(file => file.IsModel()).ToList();
         List<PluginData> notes = importResult.GetNotes();
         // A missing filter counts as no footer.
-        bool showFooter = GetFilter()?.GetShowFooter() ?? false;
-        Result.Items = UploadMapper.BuildModelItems(modelFiles, importResult.GetRecords(), notes, showFooter, GetIncludeHidden());
+        bool surroundings = GetFilter()?.GetSurroundings() ?? false;
+        Result.Items = UploadMapper.BuildModelItems(modelFiles, importResult.GetRecords(), notes, surroundings, GetIncludeHidden());
         // True only when at least one built item is of type Model, not merely when model files
         // were selected.
         SetHasModels(Result.Items.Exists(item => item.FileAssetType == ModelType.Model));

@@ -1402,9 +1402,9 @@ internal abstract class UploadPluginBase : WebViewPluginBase
         long secondStamp = app.UploadModel().Target.SecondStamp;
         long count = app.UploadModel().Target.GetCount();
 
-        // Throws if the session, target or building info is null; the result is the building's
-        // locked flag.
-        return app.GetSession().GetToolbar().GetDocument().GetBuildingInfo(secondStamp, count).GetIsLocked();
+        // Throws if the session, target or building info is null; the result is whether the building's
+        // limits allow levels.
+        return app.GetSession().GetToolbar().GetDocument().GetBuildingInfo(secondStamp, count).GetLevelsAllowed();
     }
 
     private void ReloadFilesFromImport()

@@ -714,9 +714,9 @@ internal abstract class UploadProcessor<T> where T : UploadContext
         errorMessage = new MessageCatalog.FormattedMessage(string.Empty, Array.Empty<object>());
         // A spacing of zero or less disables the limit. Example: spacing 10, padding 9 and missing
         // 2 gives 10 < 11, which exceeds the limit.
-        if (filter.GetSpacing() > 0 && filter.GetSpacing() < missing + filter.GetPadding())
+        if (filter.GetMaxDrawings() > 0 && filter.GetMaxDrawings() < missing + filter.GetUsedDrawings())
         {
-            errorMessage = MessageCatalog.CreateFromFourInts(filter.GetSpacing(), filter.GetPadding(), total, missing);
+            errorMessage = MessageCatalog.CreateFromFourInts(filter.GetMaxDrawings(), filter.GetUsedDrawings(), total, missing);
             return true;
         }
 

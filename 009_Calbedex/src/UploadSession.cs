@@ -467,7 +467,7 @@ internal sealed class UploadSession
     /// </summary>
     public void DisableModelPreview()
     {
-        if (Revisions.GetShowFooter())
+        if (Revisions.GetSurroundings())
         {
             PluginWeb_File modelFile = Files.Find(s => s.IsModel());
             PluginWeb_PreviewSelection roomExport = modelFile?.PreviewSelections.Find(s => s.Id == PreviewSelectionId.RoomExport);

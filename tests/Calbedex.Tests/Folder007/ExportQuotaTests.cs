@@ -58,8 +58,8 @@ namespace Calbedex.Tests.Folder007
             {
                 Calls++;
                 var options = new LayoutOptions();
-                options.SetColumns(limit);
-                options.SetRows(Used);
+                options.SetMaxBuildingPolygons(limit);
+                options.SetUsedBuildingPolygons(Used);
                 return options;
             }
 

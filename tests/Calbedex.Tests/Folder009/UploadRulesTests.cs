@@ -112,7 +112,7 @@ namespace Calbedex.Tests.Folder009
             var f = new UploadWindowFixture(ApplicationCode.Box);
             var host = f.Open();
             host.UploadModel().Initialize(new ConfigSnapshot { FirstStamp = 12, SecondStamp = 11 }, "Main building");
-            f.Store.Toolbar.Api.BuildingInfo.SetIsLocked(locked);
+            f.Store.Toolbar.Api.BuildingInfo.SetLevelsAllowed(locked);
             var layout = new Buttons();
 
             new HandlerConfigurator().Configure(layout, host, new List<BoxProperty>());
