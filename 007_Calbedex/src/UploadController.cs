@@ -343,17 +343,17 @@ internal sealed class UploadController
     /// </summary>
     private List<WorkItemRecord> EnsureExternalIds(IModelConverter converter, List<WorkItemRecord> workItems, bool retried)
     {
-        // Only items whose owner is non-null and whose owner's GetByteCount() is non-zero count as having
+        // Only items whose owner is non-null and whose owner's GetModelId() is non-zero count as having
         // an external id; a zero value is treated as "no id". This query is lazy and is enumerated
         // again by Any() and by the Select below.
-        var itemsWithExternalIds = workItems.Where(u => u.GetOwner() != null && u.GetOwner().GetByteCount() != 0L);
+        var itemsWithExternalIds = workItems.Where(u => u.GetOwner() != null && u.GetOwner().GetModelId() != 0L);
 
         if (!itemsWithExternalIds.Any())
         {
             return workItems;
         }
 
-        List<long> externalIds = itemsWithExternalIds.Select(u => u.GetOwner().GetByteCount())
+        List<long> externalIds = itemsWithExternalIds.Select(u => u.GetOwner().GetModelId())
             .ToList();
 
         // The filter above already guarantees at least one id here, so this branch only returns

@@ -1,30 +1,30 @@
 using System;
 
 /// <summary>
-/// Holds file size and last write time; the time is null when it is not known.
+/// Holds an uncommitted model's id and upload date; the date is null when it is not known.
 /// </summary>
 public sealed class FileInfoRecord
 {
-	private long byteCount;
-	private DateTime? lastWriteTime;
+	private long modelId;
+	private DateTime? uploadedDate;
 
-	public long GetByteCount()
+	public long GetModelId()
 	{
-		return byteCount;
+		return modelId;
 	}
 
-	public void SetByteCount(long value)
+	public void SetModelId(long value)
 	{
-		byteCount = value;
+		modelId = value;
 	}
 
-	public DateTime? GetLastWriteTime()
+	public DateTime? GetUploadedDate()
 	{
-		return lastWriteTime;
+		return uploadedDate;
 	}
 
-	public void SetLastWriteTime(DateTime? value)
+	public void SetUploadedDate(DateTime? value)
 	{
-		lastWriteTime = value;
+		uploadedDate = value;
 	}
 }

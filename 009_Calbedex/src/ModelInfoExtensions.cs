@@ -1,8 +1,7 @@
 internal static class ModelInfoExtensions
 {
     /// <summary>
-    /// Returns null for a null input; the model Id is stored as the byte count and the upload date
-    /// as the last write time.
+    /// Returns null for a null input; the model Id and the upload date are copied as they are.
     /// </summary>
     public static FileInfoRecord? ToRecordInfo(this BimApiClient.UncommittedModelInfo m)
     {
@@ -12,8 +11,8 @@ internal static class ModelInfoExtensions
         }
 
         var record = new FileInfoRecord();
-        record.SetByteCount(m.Id);
-        record.SetLastWriteTime(m.UploadedDate);
+        record.SetModelId(m.Id);
+        record.SetUploadedDate(m.UploadedDate);
         return record;
     }
 }

@@ -422,8 +422,8 @@ internal sealed class UploadSession
     private List<UploadRecord3> ResolveRecords(IIdListConverter converter, List<UploadRecord3> records, bool isRetry)
     {
         List<long> ids = records
-            .Where(s => s.GetStatus() != null && s.GetStatus().GetByteCount() != 0L)
-            .Select(s => s.GetStatus().GetByteCount())
+            .Where(s => s.GetStatus() != null && s.GetStatus().GetModelId() != 0L)
+            .Select(s => s.GetStatus().GetModelId())
             .ToList();
         // When no record has a non-zero status there is nothing to resolve, so the converter is
         // never called.

@@ -66,7 +66,7 @@ namespace Calbedex.Tests.Folder009
             var f = new UploadWindowFixture(ApplicationCode.Transfer);
             var record = new UploadRecord3();
             var state = new FileInfoRecord();
-            state.SetByteCount(5);
+            state.SetModelId(5);
             record.SetStatus(state);
             f.Store.Toolbar.Api.Records.Add(record);
             var answer = new Answer { Code = code };
