@@ -217,7 +217,7 @@ internal sealed class PageExporter
                 FreeTypeGlyphSource glyphSource = (FreeTypeGlyphSource)decoder.LoadFromBytes(fontData, default(DecodeOptions));
                 fontSources[UiConstants.FallbackFontKey] = (IStreamReader)glyphSource;
                 fontIds[UiConstants.FallbackFontKey] = UiConstants.FallbackFontId;
-                writer.Stash().AppendText(StringTable.kjf(1874169931)).AppendInt(UiConstants.FallbackFontId).AppendBool(false).AppendInt(0).AppendText(fontPath).AppendText(UiConstants.SecondaryLabel).AppendBool(false).AppendBool(false).AppendBool(false).AppendList(codes).InsertLine(lineIndex).Restore();
+                writer.Stash().AppendText(StringTable.kjf(1874169931)).AppendInt(UiConstants.FallbackFontId).AppendBool(false).AppendInt(0).AppendText(fontPath).AppendText(UiConstants.FallbackFontName).AppendBool(false).AppendBool(false).AppendBool(false).AppendList(codes).InsertLine(lineIndex).Restore();
                 lineIndex += 1;
                 UiConstants.SetFallbackFontRegistered(true);
             }

@@ -3,7 +3,7 @@ using System;
 internal static class UiConstants
 {
     public static readonly string FallbackFontFileSuffix = StringTable.kjf(1874178343);
-    public static readonly string SecondaryLabel = StringTable.kjf(1874170631);
+    public static readonly string FallbackFontName = StringTable.kjf(1874170631);
     public static readonly int FallbackFontId = 1000;
     public static readonly string FallbackFontKey = StringTable.kjf(1874178263);
 
