@@ -1,25 +1,25 @@
 /// <summary>
-/// Debug state is a process-wide static that is not synchronised; it starts false.
+/// The fallback font flag is a process-wide static that is not synchronised; it starts false.
 /// </summary>
 internal static class AppSettings
 {
-    public static readonly string DefaultLabel = "cyvaNix.Router";
+    public static readonly string FallbackFontFileSuffix = "cyvaNix.Router";
 
-    public static readonly string DefaultTitle = "cyvaNix.Executor";
+    public static readonly string FallbackFontName = "cyvaNix.Executor";
 
-    public static readonly int MaxItems = 1000;
+    public static readonly int FallbackFontId = 1000;
 
-    public static readonly string DefaultFooter = "CyvaNix";
+    public static readonly string FallbackFontKey = "CyvaNix";
 
-    private static bool debugEnabled = false;
+    private static bool fallbackFontRegistered = false;
 
-    public static bool IsDebugEnabled()
+    public static bool IsFallbackFontRegistered()
     {
-        return debugEnabled;
+        return fallbackFontRegistered;
     }
 
-    public static void SetDebugEnabled(bool enabled)
+    public static void SetFallbackFontRegistered(bool enabled)
     {
-        debugEnabled = enabled;
+        fallbackFontRegistered = enabled;
     }
 }

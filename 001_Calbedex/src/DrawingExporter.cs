@@ -248,7 +248,7 @@ internal sealed class DrawingExporter
     // the entries stored by LoadFallbackFont.
     if (fontFallbackActive)
     {
-      return AppSettings.DefaultFooter;
+      return AppSettings.FallbackFontKey;
     }
     // bool.ToString gives "True" or "False", so tag "A", flipped and not reversed, gives
     // "ATrueFalse".
@@ -267,15 +267,15 @@ internal sealed class DrawingExporter
     {
       // This flag gates the switch to the fallback in DrawText. It is turned back on only after
       // the font is written, so a missing font file or a failure leaves it off.
-      AppSettings.SetDebugEnabled(false);
+      AppSettings.SetFallbackFontRegistered(false);
       string[] fontFiles = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Fonts));
       // Array.Find returns null when nothing matches, and File.Exists(null) is false, so nothing
       // is loaded in that case.
-      string fontPath = Array.Find(fontFiles, file => file.EndsWith(AppSettings.DefaultLabel));
+      string fontPath = Array.Find(fontFiles, file => file.EndsWith(AppSettings.FallbackFontFileSuffix));
       if (File.Exists(fontPath))
       {
         byte[] fontBuf = File.ReadAllBytes(fontPath);
-        string fullPath = Path.Combine(GetSettings().userName, string.Format(StringResolver.Resolve(539555374), AppSettings.MaxItems));
+        string fullPath = Path.Combine(GetSettings().userName, string.Format(StringResolver.Resolve(539555374), AppSettings.FallbackFontId));
         File.WriteAllBytes(fullPath, fontBuf);
 
         // The character set covers the text of every given label, since any of them may be drawn
@@ -286,14 +286,14 @@ internal sealed class DrawingExporter
         FreeTypeFace face = (FreeTypeFace)messageHandler.LoadFont(fontBuf, FontFlags.None);
         // Stored under the key FontKey returns while the fallback is active, with the fixed ID
         // that DrawText then writes.
-        fontReaders[AppSettings.DefaultFooter] = (IGeometryReader)face;
-        fontIds[AppSettings.DefaultFooter] = AppSettings.MaxItems;
+        fontReaders[AppSettings.FallbackFontKey] = (IGeometryReader)face;
+        fontIds[AppSettings.FallbackFontKey] = AppSettings.FallbackFontId;
 
-        commands.Stash().Append4(StringResolver.Resolve(539546917)).Append5(AppSettings.MaxItems).Append10(false).Append5(0)
-            .Append4(fullPath).Append4(AppSettings.DefaultTitle).Append10(false).Append10(false)
+        commands.Stash().Append4(StringResolver.Resolve(539546917)).Append5(AppSettings.FallbackFontId).Append10(false).Append5(0)
+            .Append4(fullPath).Append4(AppSettings.FallbackFontName).Append10(false).Append10(false)
             .Append10(false).Append12(charCodes).InsertRow(rowIndex).Restore();
         rowIndex++;
-        AppSettings.SetDebugEnabled(true);
+        AppSettings.SetFallbackFontRegistered(true);
       }
     }
     catch (Exception ex)
@@ -976,16 +976,16 @@ internal sealed class DrawingExporter
       List<Point2D> outlinePoints = label.Outline?.Paths.SingleOrDefault() ?? new List<Point2D>();
       outlinePoints = outlinePoints.ConvertAll<Point2D>(transform.igz);
 
-      commands.Append4(StringResolver.Resolve(539554910)).Append5(color).Append5(fontFallbackActive ? AppSettings.MaxItems : fontId)
+      commands.Append4(StringResolver.Resolve(539554910)).Append5(color).Append5(fontFallbackActive ? AppSettings.FallbackFontId : fontId)
           .Append8(anchor).Append5(alignment).Append7(angle).Append7(height).Append7(scaleX).Append7(slant).Append7(shear)
           .Append4(text).Append10(isFlipped).Append10(isReversed).Append10(useCharCodes).Append10(keepSpacing)
           .Append12(charCodes).Append12(outlinePoints).EndRow();
     }
     catch (FreeTypeException ex)
     {
-      // The exception is always rethrown. The fallback is switched on only while the debug flag is
+      // The exception is always rethrown. The fallback is switched on only while the registered flag is
       // set, and LoadFallbackFont clears that flag while it loads.
-      if (ex.Error == SharpFont.Error.ExecutionTooLong && AppSettings.IsDebugEnabled())
+      if (ex.Error == SharpFont.Error.ExecutionTooLong && AppSettings.IsFallbackFontRegistered())
       {
         GetLogger()?.Invoke(MethodBase.GetCurrentMethod(), StringResolver.Resolve(539554899));
         fontFallbackActive = true;

@@ -101,9 +101,9 @@ internal static class PageExporter
         }
         catch (SharpFont.FreeTypeException exception)
         {
-            // Only an ExecutionTooLong error with debug enabled is retried. The queued commands
+            // Only an ExecutionTooLong error with the fallback font registered is retried. The queued commands
             // are flushed and the whole list is drawn once more; a second failure propagates.
-            if (exception.Error != SharpFont.Error.ExecutionTooLong || !AppSettings.IsDebugEnabled())
+            if (exception.Error != SharpFont.Error.ExecutionTooLong || !AppSettings.IsFallbackFontRegistered())
             {
                 throw;
             }
