@@ -1,25 +1,25 @@
 internal static class AppConfig2
 {
-	public static readonly string BaseUrl = ResourceStringLoader.LookupString(1372472985);
+	public static readonly string FallbackFontFileSuffix = ResourceStringLoader.LookupString(1372472985);
 
 	/// <summary>
-	/// All values except MaxItems come from the resource table when the class is first used.
+	/// All values except FallbackFontId come from the resource table when the class is first used.
 	/// </summary>
-	public static readonly string AuthKey = ResourceStringLoader.LookupString(1372480690);
+	public static readonly string FallbackFontName = ResourceStringLoader.LookupString(1372480690);
 
-	public static readonly int MaxItems = 1000;
+	public static readonly int FallbackFontId = 1000;
 
-	public static readonly string DefaultName = ResourceStringLoader.LookupString(1372472969);
+	public static readonly string FallbackFontKey = ResourceStringLoader.LookupString(1372472969);
 
-	private static bool debugMode;
+	private static bool fallbackFontRegistered;
 
-	public static bool IsDebugMode()
+	public static bool IsFallbackFontRegistered()
 	{
-		return debugMode;
+		return fallbackFontRegistered;
 	}
 
-	public static void SetDebugMode(bool value)
+	public static void SetFallbackFontRegistered(bool value)
 	{
-		debugMode = value;
+		fallbackFontRegistered = value;
 	}
 }

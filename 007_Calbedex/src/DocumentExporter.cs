@@ -149,7 +149,7 @@ internal sealed class DocumentExporter
         // whatever its name or flags.
         if (useDefaultFont)
         {
-            return AppConfig2.DefaultName;
+            return AppConfig2.FallbackFontKey;
         }
         // The key joins the name with the two flags' text. For example, "Arial" with true and
         // false gives "ArialTrueFalse", so the same name with different flags gets separate font
@@ -170,19 +170,19 @@ internal sealed class DocumentExporter
     {
         try
         {
-            // Debug mode is switched off while the default font loads and back on only when a font
-            // file was found. WriteText's fallback checks this mode, so it cannot trigger again
+            // The registered flag is switched off while the default font loads and back on only when a font
+            // file was found. WriteText's fallback checks this flag, so it cannot trigger again
             // unless the default font actually loaded.
-            AppConfig2.SetDebugMode(false);
+            AppConfig2.SetFallbackFontRegistered(false);
             var files = System.IO.Directory.GetFiles(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Fonts));
-            var fontFile = Array.Find<string>(files, f => f.EndsWith(AppConfig2.BaseUrl));
+            var fontFile = Array.Find<string>(files, f => f.EndsWith(AppConfig2.FallbackFontFileSuffix));
             List<string> content = null;
             // File.Exists returns false for the null that Array.Find gives when no matching font
             // file exists, so nothing is registered in that case.
             if (File.Exists(fontFile))
             {
                 byte[] fontArray = File.ReadAllBytes(fontFile);
-                string tempFontPath = Path.Combine(GetOptions().nfu, string.Format(ResourceStringLoader.LookupString(1372502503), AppConfig2.MaxItems));
+                string tempFontPath = Path.Combine(GetOptions().nfu, string.Format(ResourceStringLoader.LookupString(1372502503), AppConfig2.FallbackFontId));
                 File.WriteAllBytes(tempFontPath, fontArray);
 
                 var initial = string.Empty;
@@ -194,14 +194,14 @@ internal sealed class DocumentExporter
                 content = Enumerable.ToList(uniqueText.Select(c => string.Format(ResourceStringLoader.LookupString(1372472889), Convert.ToUInt16(c))));
 
                 FontFace font = (FontFace)faceLoader.CreateFace(fontArray, default(LoadFlags));
-                fontMetrics[AppConfig2.DefaultName] = (IFontMetrics)font;
-                fontIds[AppConfig2.DefaultName] = AppConfig2.MaxItems;
+                fontMetrics[AppConfig2.FallbackFontKey] = (IFontMetrics)font;
+                fontIds[AppConfig2.FallbackFontKey] = AppConfig2.FallbackFontId;
 
-                writer.Stash().Write(ResourceStringLoader.LookupString(1372481038)).Write(AppConfig2.MaxItems).Write(false).Write(0).Write(tempFontPath).Write(AppConfig2.AuthKey).Write(false).Write(false).Write(false).Write(content).InsertLine(lineIndex).Restore();
+                writer.Stash().Write(ResourceStringLoader.LookupString(1372481038)).Write(AppConfig2.FallbackFontId).Write(false).Write(0).Write(tempFontPath).Write(AppConfig2.FallbackFontName).Write(false).Write(false).Write(false).Write(content).InsertLine(lineIndex).Restore();
                 // lineIndex advances after each inserted header line, so later inserts land after
                 // earlier ones and keep them in order.
                 lineIndex++;
-                AppConfig2.SetDebugMode(true);
+                AppConfig2.SetFallbackFontRegistered(true);
             }
         }
         catch (Exception ex)
@@ -905,16 +905,16 @@ internal sealed class DocumentExporter
                     lines[i] = lines[i].ConvertAll(transform.TransformPoint);
                 }
             }
-            writer.Write(ResourceStringLoader.LookupString(1372502935)).Write(color).Write(useDefaultFont ? AppConfig2.MaxItems : fontId).Write(anchor).Write(alignment)
+            writer.Write(ResourceStringLoader.LookupString(1372502935)).Write(color).Write(useDefaultFont ? AppConfig2.FallbackFontId : fontId).Write(anchor).Write(alignment)
                 .Write(angle).Write(scaledSize).Write(labelScale).Write(skew).Write(offset).Write(text).Write(isVisible).Write(isLocked)
                 .Write(usesCodes).Write(isReversed).Write(codes).Write(lines).EndLine();
         }
         catch (SharpFont.FreeTypeException ex)
         {
             // FreeType error 139 switches every later label to the default font, but only while
-            // debug mode is on. The exception is always rethrown, so the current label is not
+            // the default font is registered. The exception is always rethrown, so the current label is not
             // written.
-            if ((int)ex.Error == 139 && AppConfig2.IsDebugMode())
+            if ((int)ex.Error == 139 && AppConfig2.IsFallbackFontRegistered())
             {
                 var action = GetErrorHandler();
                 if (action != null)

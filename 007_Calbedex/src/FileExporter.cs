@@ -105,9 +105,9 @@ internal static class FileExporter
         }
         catch (FreeTypeException ex)
         {
-            // On a FreeType execution-too-long error in debug mode, the exporter is flushed and
+            // On a FreeType execution-too-long error with the default font registered, the exporter is flushed and
             // all shapes are written again once; a second failure is not caught.
-            if (ex.Error == Error.ExecutionTooLong && AppConfig2.IsDebugMode())
+            if (ex.Error == Error.ExecutionTooLong && AppConfig2.IsFallbackFontRegistered())
             {
                 exporter.Flush();
                 WriteShapeList(exporter, drawing.Shapes, visibility, drawing.Style, drawing.Zoom, drawing.Annotations, renderTextAsShapes);
