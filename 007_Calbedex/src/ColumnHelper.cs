@@ -23,7 +23,7 @@ internal static class ColumnHelper
             Name = context.GetPropertyName(),
             ColumnWidth = columnWidth ?? 100,
             Types = context.GetItems(),
-            PropertyDefinitionMasterId = context.GetEditSession()
+            PropertyDefinitionMasterId = context.GetPropertyDefinitionMasterID()
         };
         return column;
     }

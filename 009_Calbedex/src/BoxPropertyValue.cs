@@ -9,7 +9,7 @@ using System.Linq;
 /// </summary>
 public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFileInfo
 {
-    private Identifier2 _editSession;
+    private Identifier2 _propertyDefinitionMasterId;
     private PropertyDataType _valueKind;
     private string _textValue;
     private DateTime? _dateValue;
@@ -20,14 +20,14 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
     private bool _isActive;
     private List<ModelType> _items;
 
-    public Identifier2 GetEditSession()
+    public Identifier2 GetPropertyDefinitionMasterID()
     {
-        return _editSession;
+        return _propertyDefinitionMasterId;
     }
 
-    public void SetEditSession(Identifier2 value)
+    public void SetPropertyDefinitionMasterID(Identifier2 value)
     {
-        _editSession = value;
+        _propertyDefinitionMasterId = value;
     }
 
     public PropertyDataType GetValueKind()
@@ -130,7 +130,7 @@ public sealed class BoxPropertyValue : PropertyDefinition, IHasSiteUserId, IFile
 
     public override Identifier2 GetSiteUserId()
     {
-        return GetEditSession();
+        return GetPropertyDefinitionMasterID();
     }
 
     /// <summary>

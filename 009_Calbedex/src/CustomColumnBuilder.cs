@@ -13,7 +13,7 @@ internal static class CustomColumnBuilder
             ValueType = property.GetValueKind(),
             Name = property.GetPropertyName(),
             Types = property.GetItems(),
-            PropertyDefinitionMasterId = property.GetEditSession()
+            PropertyDefinitionMasterId = property.GetPropertyDefinitionMasterID()
         };
         return result;
     }

@@ -75,7 +75,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models
         {
             _ = pluginProperty.TextValue;
             var boxProperty = new BoxPropertyValue();
-            boxProperty.SetEditSession(pluginProperty.PropertyDefinitionMasterID);
+            boxProperty.SetPropertyDefinitionMasterID(pluginProperty.PropertyDefinitionMasterID);
             boxProperty.SetPropertyName(pluginProperty.PropertyName);
             boxProperty.SetValueKind(pluginProperty.PropertyType);
             // Only display values go into the list; with no dropdown or no entries an empty list
