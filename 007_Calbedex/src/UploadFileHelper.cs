@@ -78,9 +78,9 @@ internal sealed class UploadFileHelper : ICustomButtonProvider
         }).ToList();
         foreach (var sourceFile in sourceFiles)
         {
-            // Skips files that fail GetCopyFlag() and files whose first uti entry matches no pending model
+            // Skips files that fail GetIsChosenForExport() and files whose first uti entry matches no pending model
             // file's NativeFileGuid.
-            if (!sourceFile.GetCopyFlag() || modelFiles.All(x => x.NativeFileGuid != sourceFile.uti.FirstOrDefault()))
+            if (!sourceFile.GetIsChosenForExport() || modelFiles.All(x => x.NativeFileGuid != sourceFile.uti.FirstOrDefault()))
             {
                 continue;
             }

@@ -1,10 +1,10 @@
 internal sealed class ElementProperty : ViewOptions2
 {
-    private bool copyFlag;
+    private bool isChosenForExport;
 
     /// <summary>
-    /// Copies elevation, tags, level id, Guid, name and label from source. The copy flag always starts
-    /// false.
+    /// Copies elevation, tags, level id, Guid, name and label from source. The export choice
+    /// always starts false.
     /// </summary>
     public ElementProperty(ViewOptions2 source)
     {
@@ -14,16 +14,16 @@ internal sealed class ElementProperty : ViewOptions2
         Guid = source.Guid;
         Name = source.Name;
         SetLabel(source.GetLabel());
-        SetCopyFlag(false);
+        SetIsChosenForExport(false);
     }
 
-    public bool GetCopyFlag()
+    public bool GetIsChosenForExport()
     {
-        return copyFlag;
+        return isChosenForExport;
     }
 
-    public void SetCopyFlag(bool value)
+    public void SetIsChosenForExport(bool value)
     {
-        copyFlag = value;
+        isChosenForExport = value;
     }
 }

@@ -53,7 +53,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
         List<PluginWeb_LevelCreation> levelCreationList = new List<PluginWeb_LevelCreation>();
 
         List<ElementProperty> existingExportGroups = GetSortedLevels(this._pluginContext.UploadModel());
-        List<ElementProperty> markerElevationLevels = existingExportGroups.Where(s => s.GetCopyFlag()).ToList();
+        List<ElementProperty> markerElevationLevels = existingExportGroups.Where(s => s.GetIsChosenForExport()).ToList();
 
         List<TaskRecord> newLevelGroups;
 
@@ -70,7 +70,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
                 Guid = matchedLevel.Guid,
                 SourceModelFileName = matchedLevel.GetLabel(),
                 SourceGuids = matchedLevel.Tags,
-                IsChosenForExport = matchedLevel.GetCopyFlag(),
+                IsChosenForExport = matchedLevel.GetIsChosenForExport(),
                 IsEnabled = true,
                 IsExisting = false
             };
@@ -192,9 +192,9 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
             ElementProperty level = levels.Find(l => l.Guid == levelCreationData.Guid && l.Tags.FirstOrDefault() == levelGuid);
             // Only changed choices are collected, so unchanged levels do not trigger a file
             // update.
-            if (level != null && levelCreationData.IsChosenForExport != level.GetCopyFlag())
+            if (level != null && levelCreationData.IsChosenForExport != level.GetIsChosenForExport())
             {
-                level.SetCopyFlag(levelCreationData.IsChosenForExport);
+                level.SetIsChosenForExport(levelCreationData.IsChosenForExport);
                 uniqueIds.Add(level.Tags.FirstOrDefault());
             }
         }
@@ -214,12 +214,12 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
         foreach (ElementProperty level in levels)
         {
             // Only levels currently chosen are reset and collected for the file update.
-            if (!level.GetCopyFlag())
+            if (!level.GetIsChosenForExport())
             {
                 continue;
             }
 
-            level.SetCopyFlag(false);
+            level.SetIsChosenForExport(false);
             uniqueIds.Add(level.Tags.FirstOrDefault());
         }
         this.SetAutomaticallyChoosenLevelAndCategories(uniqueIds);
@@ -286,7 +286,7 @@ internal sealed partial class LevelCreationUploader : IUserSessionProvider
         // gives an empty string.
         List<ElementProperty> exportLevels = levels.Where(l => l.Tags.FirstOrDefault() == guid).ToList();
         //There could be levels with same GUID, so setting the filter based it
-        return string.Join(", ", exportLevels.Where(exportLevel => exportLevel.GetCopyFlag()).Select(i => string.Format(StringTable.kjf(1874097420), i.Name, Math.Round(i.GetElevation(), 2))));
+        return string.Join(", ", exportLevels.Where(exportLevel => exportLevel.GetIsChosenForExport()).Select(i => string.Format(StringTable.kjf(1874097420), i.Name, Math.Round(i.GetElevation(), 2))));
     }
     #endregion
 }

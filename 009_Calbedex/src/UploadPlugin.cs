@@ -38,7 +38,7 @@ if(!revitFiles.Any()) return files;
 var dtmm = pagedModel.SelectedFiles.Where(f=>f.IsModel()).ToList();
 foreach(var revitFile in revitFiles) {
 // Only levels chosen for export whose first tag matches a selected model's native file guid are used.
-if(!revitFile.GetCopyFlag() ||dtmm.All(db=>db.NativeFileGuid != revitFile.Tags.FirstOrDefault()))continue;
+if(!revitFile.GetIsChosenForExport() ||dtmm.All(db=>db.NativeFileGuid != revitFile.Tags.FirstOrDefault()))continue;
 // One annotation per file guid, even if a file appears twice.
 if(!files.Exists(hg=>hg.GetExternalId() == revitFile.Guid)){
 	Annotation item = new Annotation();item.SetExternalId(revitFile.Guid);

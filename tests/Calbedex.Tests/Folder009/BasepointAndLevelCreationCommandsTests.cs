@@ -84,11 +84,11 @@ namespace Calbedex.Tests.Folder009
                 new PluginWeb_LevelCreation { Guid = "L2", SourceGuids = new List<string> { "m1" }, IsChosenForExport = true },
                 new PluginWeb_LevelCreation { Guid = "L1", SourceGuids = new List<string> { "other" }, IsChosenForExport = true },
             });
-            Assert.True(upper.GetCopyFlag());
-            Assert.False(lower.GetCopyFlag());
+            Assert.True(upper.GetIsChosenForExport());
+            Assert.False(lower.GetIsChosenForExport());
 
             Assert.True(commands.RevertLevelCreationToLastUploadedState());
-            Assert.False(upper.GetCopyFlag());
+            Assert.False(upper.GetIsChosenForExport());
         }
     }
 }
