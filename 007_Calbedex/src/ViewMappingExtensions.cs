@@ -29,7 +29,7 @@ internal static class ViewMappingExtensions
 	internal static RenderDocument ToViewOptions(this LogTarget target)
 	{
 		RenderDocument document = new RenderDocument();
-		document.SetOverrideColor(target.GetCamera());
+		document.SetOverrideColor(target.GetOverrideColor());
 		document.SetEnabled(target.eko);
 		document.SetTextScale(1.16);
 		document.SetProperties(target.GetOptions());

@@ -29,13 +29,13 @@ internal static class DataExtensions
 
     /// <summary>
     /// The text scale is fixed at 1.16, meaning a text size of 100 becomes 116; the enabled flag
-    /// follows whether the camera changed.
+    /// follows whether the override colour changed.
     /// </summary>
     internal static CalculationSettings ToOptions(this ViewerSettings settings)
     {
         var options = new CalculationSettings();
-        options.SetOverrideColor(settings.GetCamera());
-        options.SetEnabled(settings.hasCameraChanged);
+        options.SetOverrideColor(settings.GetOverrideColor());
+        options.SetEnabled(settings.hasOverrideColorChanged);
         options.SetTextScale(1.16);
         options.SetProperties(settings.GetOptions());
         return options;

@@ -2,18 +2,18 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Viewer settings; the layer, extent, tool and camera setters raise change flags, the others do
-/// not.
+/// Viewer settings; the layer, extent, tool and override colour setters raise change flags, the
+/// others do not.
 /// </summary>
 internal sealed class ViewerSettings
 {
     private BoundingBox layer;
     private DisplayMode? extent;
     private PivotMode tool;
-    private Vector32 camera;
+    private Vector32 overrideColor;
     internal bool hasLayerChanged;
     internal bool hasToolChanged;
-    internal bool hasCameraChanged;
+    internal bool hasOverrideColorChanged;
     internal bool hasChanged;
     private string title;
     private string subtitle;
@@ -203,15 +203,15 @@ internal sealed class ViewerSettings
         size = value;
     }
 
-    public Vector32 GetCamera()
+    public Vector32 GetOverrideColor()
     {
-        return camera;
+        return overrideColor;
     }
 
-    public void SetCamera(Vector32 value)
+    public void SetOverrideColor(Vector32 value)
     {
-        camera = value;
-        // Marks the camera as changed; nothing here clears the flag or sets hasChanged.
-        hasCameraChanged = true;
+        overrideColor = value;
+        // Marks the override colour as changed; nothing here clears the flag or sets hasChanged.
+        hasOverrideColorChanged = true;
     }
 }
