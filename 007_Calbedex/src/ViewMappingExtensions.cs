@@ -40,7 +40,7 @@ internal static class ViewMappingExtensions
 	{
 		return new ExportOptions
 		{
-			nfu = target.GetTitle(),
+			nfu = target.GetTempFolder(),
 			nfv = target.GetSubtitle(),
 			nfw = target.GetVisible()
 		};

@@ -42,12 +42,12 @@ internal static class DataExtensions
     }
 
     /// <summary>
-    /// Copies only title, subtitle and visibility; the camera and options are not carried over.
+    /// Copies only temp folder, subtitle and visibility; the override colour and options are not carried over.
     /// </summary>
     internal static ConnectionOptions ToSummary(this ViewerSettings settings)
     {
         var summary = new ConnectionOptions();
-        summary.path = settings.GetTitle();
+        summary.path = settings.GetTempFolder();
         summary.source = settings.GetSubtitle();
         summary.isVisible = settings.GetVisible();
         return summary;

@@ -24,9 +24,9 @@ internal static class PrintLayout
         }
 
         upload.Options = CalculateBoundingBox(settings, upload);
-        // A padding of at least double.Epsilon is taken as an explicit scale; anything smaller
+        // A scale of at least double.Epsilon is taken as an explicit scale; anything smaller
         // falls back to the automatic scale.
-        upload.Scale = settings.GetPadding() >= double.Epsilon ? settings.GetPadding() : CalculateAutomaticScale(upload.Options, settings);
+        upload.Scale = settings.GetScale() >= double.Epsilon ? settings.GetScale() : CalculateAutomaticScale(upload.Options, settings);
 
         ConnectionOptions connectionOptions = DataExtensions.ToSummary(settings);
         connectionOptions.name = outputPath;
@@ -84,7 +84,7 @@ internal static class PrintLayout
         }
 
         // This runs even when no glyph is found, but it is skipped when the model list is empty.
-        upload.Location = CalculateFontTransform(upload.Scale, settings.GetTool(), upload.Options);
+        upload.Location = CalculateFontTransform(upload.Scale, settings.GetAnchor(), upload.Options);
     }
 
     /// <summary>
@@ -204,13 +204,13 @@ internal static class PrintLayout
     {
         if (settings.hasChanged)
         {
-            // A changed setting must carry a non-zero padding, which is then used as the scale as
+            // A changed setting must carry a non-zero scale, which is then used as the scale as
             // it is.
-            if (Math.Abs(settings.GetPadding()) < double.Epsilon)
+            if (Math.Abs(settings.GetScale()) < double.Epsilon)
             {
                 throw new ExportException(StringTable.kjf(1874135602));
             }
-            return settings.GetPadding();
+            return settings.GetScale();
         }
 
         if (projection.GetFilter()?.Size() == null)
@@ -239,7 +239,7 @@ internal static class PrintLayout
         {
             ImageFitMode.Letterbox => Math.Min(widthScale, heightScale),
             ImageFitMode.Fill => Math.Max(widthScale, heightScale),
-            ImageFitMode.Fixed => 1d / settings.GetSize() * MathUtilities.MillimetresToPoints(1f),
+            ImageFitMode.Fixed => 1d / settings.GetFixedScale() * MathUtilities.MillimetresToPoints(1f),
             _ => throw new ArgumentOutOfRangeException(string.Format(StringTable.kjf(1874135424), settings.GetMode())),
         };
 
@@ -256,7 +256,7 @@ internal static class PrintLayout
         ProjectionSettings projection = new ProjectionSettings();
         projection.SetFilter(DrawingIo.FlattenEntities(upload.Models, false, false, new PacketDecoder()));
 
-        if (settings.hasLayerChanged)
+        if (settings.hasRegionChanged)
         {
             projection = ApplyViewSettings(settings, projection);
         }
@@ -297,15 +297,15 @@ internal static class PrintLayout
 
     private static ProjectionSettings ApplyViewSettings(ViewerSettings settings, ProjectionSettings projection)
     {
-        if (settings.GetLayer() != null)
+        if (settings.GetRegion() != null)
         {
             projection = ApplyLayerBounds(settings, projection);
             projection = ApplyPaperSizeResolution(settings, projection);
         }
-        else if (settings.GetExtent().HasValue)
+        else if (settings.GetPaperSize().HasValue)
         {
-            // An explicit extent without a layer is only valid in paper mode.
-            projection.SetMode(settings.GetExtent());
+            // An explicit paper size without a region is only valid in paper mode.
+            projection.SetMode(settings.GetPaperSize());
             if (settings.GetProjection() != ViewMode.Paper)
             {
                 throw new ExportException(StringTable.kjf(1874135390));
@@ -322,18 +322,18 @@ internal static class PrintLayout
     {
         float width = projection.GetOrigin().Width();
         float height = projection.GetOrigin().Height();
-        projection.SetSteps(settings.GetLevel());
+        projection.SetSteps(settings.GetUserUnit());
 
         float longSide = Math.Max(width, height);
         if (longSide / projection.GetSteps() > 14400f)
         {
-            // Example: with level 1, a 30000-point long side gives 1 × ceil(30000/14400) = 3
+            // Example: with user unit 1, a 30000-point long side gives 1 × ceil(30000/14400) = 3
             // steps.
             projection.SetSteps(projection.GetSteps() * (int)Math.Ceiling(longSide / 14400f));
         }
 
         projection.SetOrigin(new PaperSize(projection.GetOrigin().left / projection.GetSteps(), projection.GetOrigin().top / projection.GetSteps(), projection.GetOrigin().right / projection.GetSteps(), projection.GetOrigin().bottom / projection.GetSteps()));
-        projection.SetOffset(new Vector2(MathUtilities.MetresToPoints(settings.GetLayer().Size().X / projection.GetSteps()), MathUtilities.MetresToPoints(settings.GetLayer().Size().Y / projection.GetSteps())));
+        projection.SetOffset(new Vector2(MathUtilities.MetresToPoints(settings.GetRegion().Size().X / projection.GetSteps()), MathUtilities.MetresToPoints(settings.GetRegion().Size().Y / projection.GetSteps())));
         return projection;
     }
 
@@ -344,11 +344,11 @@ internal static class PrintLayout
             return FitLayerToContent(projection, settings);
         }
 
-        projection.SetOrigin(new PaperSize((float)MathUtilities.MetresToPoints(settings.GetLayer().Min.X), (float)MathUtilities.MetresToPoints(settings.GetLayer().Min.Y), (float)MathUtilities.MetresToPoints(settings.GetLayer().Max.X), (float)MathUtilities.MetresToPoints(settings.GetLayer().Max.Y)));
+        projection.SetOrigin(new PaperSize((float)MathUtilities.MetresToPoints(settings.GetRegion().Min.X), (float)MathUtilities.MetresToPoints(settings.GetRegion().Min.Y), (float)MathUtilities.MetresToPoints(settings.GetRegion().Max.X), (float)MathUtilities.MetresToPoints(settings.GetRegion().Max.Y)));
 
         BoundingBox filter = new BoundingBox();
-        filter.Min = new Vector2 { X = settings.GetLayer().Min.X, Y = settings.GetLayer().Min.Y };
-        filter.Max = new Vector2 { X = settings.GetLayer().Max.X, Y = settings.GetLayer().Max.Y };
+        filter.Min = new Vector2 { X = settings.GetRegion().Min.X, Y = settings.GetRegion().Min.Y };
+        filter.Max = new Vector2 { X = settings.GetRegion().Max.X, Y = settings.GetRegion().Max.Y };
         projection.SetFilter(filter);
         return projection;
     }
@@ -361,12 +361,12 @@ internal static class PrintLayout
         ProjectionSettings fitted = (ProjectionSettings)projection.Clone();
 
         double minX, maxX;
-        // On each axis the layer is kept if it covers the content; otherwise the content range is
+        // On each axis the region is kept if it covers the content; otherwise the content range is
         // used and fitting is flagged.
-        if (settings.GetLayer().Size().X >= projection.GetFilter().Size().X)
+        if (settings.GetRegion().Size().X >= projection.GetFilter().Size().X)
         {
-            minX = settings.GetLayer().Min.X;
-            maxX = settings.GetLayer().Max.X;
+            minX = settings.GetRegion().Min.X;
+            maxX = settings.GetRegion().Max.X;
         }
         else
         {
@@ -376,10 +376,10 @@ internal static class PrintLayout
         }
 
         double minY, maxY;
-        if (settings.GetLayer().Size().Y >= projection.GetFilter().Size().Y)
+        if (settings.GetRegion().Size().Y >= projection.GetFilter().Size().Y)
         {
-            minY = settings.GetLayer().Min.Y;
-            maxY = settings.GetLayer().Max.Y;
+            minY = settings.GetRegion().Min.Y;
+            maxY = settings.GetRegion().Max.Y;
         }
         else
         {

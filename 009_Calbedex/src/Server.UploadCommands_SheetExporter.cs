@@ -718,16 +718,16 @@ internal sealed partial class SheetExporter
 			{
 				int pdfState = ConfigCache.GetInt(Calbedex.Plugins.Core.Config.PluginConfigKey.PurePdfState);
 				ViewerSettings settings = new ViewerSettings();
-				settings.SetLayer(new BoundingBox
+				settings.SetRegion(new BoundingBox
 				{
 					Min = new Vector2(placement.GetExtent().Min.X, placement.GetExtent().Min.Y),
 					Max = new Vector2(placement.GetExtent().Max.X, placement.GetExtent().Max.Y)
 				});
-				settings.SetTool(PivotMode.Origin);
+				settings.SetAnchor(PivotMode.Origin);
 				settings.SetProjection(default(ViewMode));
 				settings.SetIsEnabled(true);
-				settings.SetTitle(SessionFolders.GetBaseFolder());
-				settings.SetLevel(scale);
+				settings.SetTempFolder(SessionFolders.GetBaseFolder());
+				settings.SetUserUnit(scale);
 				// Only sheets may use the PurePdfState mode, and only when it is non-zero.
 				settings.IsDirty = pdfState != 0 && sheet != null;
 				LogForwarder.Export(entities, records, path, settings);

@@ -2,59 +2,59 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Viewer settings; the layer, extent, tool and override colour setters raise change flags, the
-/// others do not.
+/// Viewer settings; the region, paper size, anchor and override colour setters raise change
+/// flags, the others do not.
 /// </summary>
 internal sealed class ViewerSettings
 {
-    private BoundingBox layer;
-    private DisplayMode? extent;
-    private PivotMode tool;
+    private BoundingBox region;
+    private DisplayMode? paperSize;
+    private PivotMode anchor;
     private Vector32 overrideColor;
-    internal bool hasLayerChanged;
-    internal bool hasToolChanged;
+    internal bool hasRegionChanged;
+    internal bool hasAnchorChanged;
     internal bool hasOverrideColorChanged;
     internal bool hasChanged;
-    private string title;
+    private string tempFolder;
     private string subtitle;
     private bool visible;
     private ImageFitMode mode;
     private Func<string, bool, bool> filter;
     private bool isEnabled;
-    private double padding;
+    private double scale;
     private double rotation;
     private ViewMode projection;
-    private double size;
+    private double fixedScale;
     public bool IsDirty;
     /// <summary>
     /// Options begin as an empty dictionary, but SetOptions may replace it with null.
     /// </summary>
     private Dictionary<string, string> options = new Dictionary<string, string>();
     /// <summary>
-    /// Level starts at 1; other numeric fields take constructor defaults or zero.
+    /// The user unit starts at 1; other numeric fields take constructor defaults or zero.
     /// </summary>
-    private int level = 1;
+    private int userUnit = 1;
 
     public ViewerSettings()
     {
         // Defaults: rotation 0, default projection, a filter that returns its bool input,
-        // letterbox fit, size 50, disabled.
+        // letterbox fit, fixed scale 50, disabled.
         SetRotation(0d);
         SetProjection(default(ViewMode));
         SetFilter((key, value) => value);
         SetMode(ImageFitMode.Letterbox);
-        SetSize(50d);
+        SetFixedScale(50d);
         SetIsEnabled(false);
     }
 
-    public string GetTitle()
+    public string GetTempFolder()
     {
-        return title;
+        return tempFolder;
     }
 
-    public void SetTitle(string value)
+    public void SetTempFolder(string value)
     {
-        title = value;
+        tempFolder = value;
     }
 
     public string GetSubtitle()
@@ -87,40 +87,40 @@ internal sealed class ViewerSettings
         options = value;
     }
 
-    public BoundingBox GetLayer()
+    public BoundingBox GetRegion()
     {
-        return layer;
+        return region;
     }
 
-    public void SetLayer(BoundingBox value)
+    public void SetRegion(BoundingBox value)
     {
-        layer = value;
-        // Callers read this flag to learn the layer changed; it is set even when the value is the
+        region = value;
+        // Callers read this flag to learn the region changed; it is set even when the value is the
         // same.
-        hasLayerChanged = true;
+        hasRegionChanged = true;
     }
 
-    public DisplayMode? GetExtent()
+    public DisplayMode? GetPaperSize()
     {
-        return extent;
+        return paperSize;
     }
 
-    public void SetExtent(DisplayMode? value)
+    public void SetPaperSize(DisplayMode? value)
     {
-        extent = value;
-        // Changing the extent also sets the layer flag; there is no separate extent flag.
-        hasLayerChanged = true;
+        paperSize = value;
+        // Changing the paper size also sets the region flag; there is no separate paper size flag.
+        hasRegionChanged = true;
     }
 
-    public PivotMode GetTool()
+    public PivotMode GetAnchor()
     {
-        return tool;
+        return anchor;
     }
 
-    public void SetTool(PivotMode value)
+    public void SetAnchor(PivotMode value)
     {
-        tool = value;
-        hasToolChanged = true;
+        anchor = value;
+        hasAnchorChanged = true;
     }
 
     public ImageFitMode GetMode()
@@ -153,24 +153,24 @@ internal sealed class ViewerSettings
         isEnabled = value;
     }
 
-    public double GetPadding()
+    public double GetScale()
     {
-        return padding;
+        return scale;
     }
 
-    public void SetPadding(double value)
+    public void SetScale(double value)
     {
-        padding = value;
+        scale = value;
     }
 
-    public int GetLevel()
+    public int GetUserUnit()
     {
-        return level;
+        return userUnit;
     }
 
-    public void SetLevel(int value)
+    public void SetUserUnit(int value)
     {
-        level = value;
+        userUnit = value;
     }
 
     public double GetRotation()
@@ -193,14 +193,14 @@ internal sealed class ViewerSettings
         projection = value;
     }
 
-    public double GetSize()
+    public double GetFixedScale()
     {
-        return size;
+        return fixedScale;
     }
 
-    public void SetSize(double value)
+    public void SetFixedScale(double value)
     {
-        size = value;
+        fixedScale = value;
     }
 
     public Vector32 GetOverrideColor()
