@@ -299,7 +299,7 @@ internal static class PrintLayout
     {
         if (settings.GetRegion() != null)
         {
-            projection = ApplyLayerBounds(settings, projection);
+            projection = ApplyRegionBounds(settings, projection);
             projection = ApplyPaperSizeResolution(settings, projection);
         }
         else if (settings.GetPaperSize().HasValue)
@@ -337,11 +337,11 @@ internal static class PrintLayout
         return projection;
     }
 
-    private static ProjectionSettings ApplyLayerBounds(ViewerSettings settings, ProjectionSettings projection)
+    private static ProjectionSettings ApplyRegionBounds(ViewerSettings settings, ProjectionSettings projection)
     {
         if (settings.GetProjection() == ViewMode.Fit)
         {
-            return FitLayerToContent(projection, settings);
+            return FitRegionToContent(projection, settings);
         }
 
         projection.SetOrigin(new PaperSize((float)MathUtilities.MetresToPoints(settings.GetRegion().Min.X), (float)MathUtilities.MetresToPoints(settings.GetRegion().Min.Y), (float)MathUtilities.MetresToPoints(settings.GetRegion().Max.X), (float)MathUtilities.MetresToPoints(settings.GetRegion().Max.Y)));
@@ -356,7 +356,7 @@ internal static class PrintLayout
     /// <summary>
     /// Works on a clone, so the caller's projection is left as it was.
     /// </summary>
-    private static ProjectionSettings FitLayerToContent(ProjectionSettings projection, ViewerSettings settings)
+    private static ProjectionSettings FitRegionToContent(ProjectionSettings projection, ViewerSettings settings)
     {
         ProjectionSettings fitted = (ProjectionSettings)projection.Clone();
 
