@@ -1,31 +1,31 @@
 using System;
 
 /// <summary>
-/// Holds an elapsed tick count and an optional last-access time; both start unset (zero and null).
+/// Holds an uncommitted model's id and optional upload date; both start unset (zero and null).
 /// </summary>
 public sealed class CacheStamp
 {
-	private long elapsedTicks = 0L;
+	private long modelId = 0L;
 
-	private DateTime? lastAccessed = null;
+	private DateTime? uploadedDate = null;
 
-	public long GetElapsedTicks()
+	public long GetModelId()
 	{
-		return elapsedTicks;
+		return modelId;
 	}
 
-	public void SetElapsedTicks(long value)
+	public void SetModelId(long value)
 	{
-		elapsedTicks = value;
+		modelId = value;
 	}
 
-	public DateTime? GetLastAccessed()
+	public DateTime? GetUploadedDate()
 	{
-		return lastAccessed;
+		return uploadedDate;
 	}
 
-	public void SetLastAccessed(DateTime? value)
+	public void SetUploadedDate(DateTime? value)
 	{
-		lastAccessed = value;
+		uploadedDate = value;
 	}
 }

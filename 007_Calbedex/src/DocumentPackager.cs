@@ -77,10 +77,9 @@ internal static class ModelInfoExtensions
         } // if
 
         CacheStamp stamp = new CacheStamp();
-        // The model id is stored as the stamp's elapsed ticks, and the upload date as its
-        // last-accessed time.
-        stamp.SetElapsedTicks(modelInfo.Id);
-        stamp.SetLastAccessed(modelInfo.UploadedDate);
+        // The model id and the upload date are copied as they are.
+        stamp.SetModelId(modelInfo.Id);
+        stamp.SetUploadedDate(modelInfo.UploadedDate);
 
         return stamp;
     } // ToRecord
