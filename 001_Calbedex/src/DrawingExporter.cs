@@ -460,16 +460,16 @@ internal sealed class DrawingExporter
       max = shape.GetShape().Max;
     }
 
-    // The whole-metre origin times the view offset, truncated, becomes the replacement value for
+    // The whole-metre origin times the user unit, truncated, becomes the replacement value for
     // this glyph. glyphIndex is advanced after its keys are added, so each page gets its own keys.
-    int offsetX = (int)(origin.X * GetViewSettings().GetOffset());
-    int offsetY = (int)(origin.Y * GetViewSettings().GetOffset());
+    int offsetX = (int)(origin.X * GetViewSettings().GetUserUnit());
+    int offsetY = (int)(origin.Y * GetViewSettings().GetUserUnit());
     replacements.Add(string.Format(StringResolver.Resolve(539554981), glyphIndex), offsetX.ToString());
     replacements.Add(string.Format(StringResolver.Resolve(539554959), glyphIndex), offsetY.ToString());
     glyphIndex++;
 
     commands.Append4(StringResolver.Resolve(539555065)).Append8(shape.GetOffset()).Append8(shape.GetAnchor()).Append5(depth)
-        .Append7(GetViewSettings().GetOffset()).Append11(path).Append10(hasShape).Append8(min).Append8(max).EndRow();
+        .Append7(GetViewSettings().GetUserUnit()).Append11(path).Append10(hasShape).Append8(min).Append8(max).EndRow();
     inLayer = true;
   }
 
@@ -605,8 +605,8 @@ internal sealed class DrawingExporter
 
     // With the view override enabled, every arc gets the view color fully opaque. Otherwise it
     // keeps its own color, made opaque when it has no alpha.
-    int color = GetViewSettings().GetEnabled() ? ToArgb(GetViewSettings().GetAnchor(), 1d) : EnsureAlpha(arc.FirstIndex);
-    double width = GetViewSettings().GetTolerance();
+    int color = GetViewSettings().GetEnabled() ? ToArgb(GetViewSettings().GetOverrideColor(), 1d) : EnsureAlpha(arc.FirstIndex);
+    double width = GetViewSettings().GetLineWidth();
     bool isArc = true;
     Point2D start = transform.Transform(arc.nou);
     Point2D middle = transform.Transform(arc.nov);
@@ -636,8 +636,8 @@ internal sealed class DrawingExporter
       return;
     }
 
-    int color = GetViewSettings().GetEnabled() ? ToArgb(GetViewSettings().GetAnchor(), 1d) : EnsureAlpha(segment.FirstIndex);
-    double width = GetViewSettings().GetTolerance();
+    int color = GetViewSettings().GetEnabled() ? ToArgb(GetViewSettings().GetOverrideColor(), 1d) : EnsureAlpha(segment.FirstIndex);
+    double width = GetViewSettings().GetLineWidth();
     // Segments are not tested against the clip.
     Point2D start = transform.Transform(segment.Start);
     Point2D end = transform.Transform(segment.End);
@@ -788,7 +788,7 @@ internal sealed class DrawingExporter
       // set below.
       if (outline.Triangles.Count == 0)
       {
-        lineColor = ToArgb(GetViewSettings().GetAnchor(), 1d);
+        lineColor = ToArgb(GetViewSettings().GetOverrideColor(), 1d);
       }
     }
 
@@ -802,17 +802,17 @@ internal sealed class DrawingExporter
       // level is used; fill 0x808080 gives about 0.502. A black fill that matches the line color
       // gets the view color. Anything else gets the view color with alpha 0, which makes it fully
       // transparent.
-      if (GetViewSettings().GetAnchor().X < 1d && GetViewSettings().GetAnchor().Y < 1d && GetViewSettings().GetAnchor().Z < 1d || grey > 0.999)
+      if (GetViewSettings().GetOverrideColor().X < 1d && GetViewSettings().GetOverrideColor().Y < 1d && GetViewSettings().GetOverrideColor().Z < 1d || grey > 0.999)
       {
         color = new Vector3(grey, grey, grey);
       }
       else if (grey < 0.001 && rgb == FromArgb(lineColor))
       {
-        color = GetViewSettings().GetAnchor();
+        color = GetViewSettings().GetOverrideColor();
       }
       else
       {
-        color = GetViewSettings().GetAnchor();
+        color = GetViewSettings().GetOverrideColor();
         alpha = 0d;
       }
       fillColor = ToArgb(color, alpha);
@@ -820,11 +820,11 @@ internal sealed class DrawingExporter
     }
 
     double thickness = outline.Thickness * scale;
-    // The floor is tolerance divided by view offset, so 0.5 / 2 gives 0.25. It applies only when
+    // The floor is line width divided by user unit, so 0.5 / 2 gives 0.25. It applies only when
     // enforceMinThickness is set.
-    if (enforceMinThickness && thickness < GetViewSettings().GetTolerance() / GetViewSettings().GetOffset())
+    if (enforceMinThickness && thickness < GetViewSettings().GetLineWidth() / GetViewSettings().GetUserUnit())
     {
-      thickness = GetViewSettings().GetTolerance() / GetViewSettings().GetOffset();
+      thickness = GetViewSettings().GetLineWidth() / GetViewSettings().GetUserUnit();
     }
 
     bool showEnds = outline.ShowEnds;
@@ -900,7 +900,7 @@ internal sealed class DrawingExporter
         return;
       }
 
-      double height = label.TextHeight * GetViewSettings().GetScale() * scale;
+      double height = label.TextHeight * GetViewSettings().GetTextScale() * scale;
       string fontKey = FontKey(label);
       // Throws KeyNotFoundException when no font is registered under this key.
       int fontId = fontIds[fontKey];
@@ -938,7 +938,7 @@ internal sealed class DrawingExporter
         return;
       }
 
-      int color = GetViewSettings().GetEnabled() ? ToArgb(GetViewSettings().GetAnchor(), 1d) : EnsureAlpha(label.FirstIndex);
+      int color = GetViewSettings().GetEnabled() ? ToArgb(GetViewSettings().GetOverrideColor(), 1d) : EnsureAlpha(label.FirstIndex);
       Point2D anchor = position;
       // Alignments other than left, center and right are written as 0.
       int alignment = 0;

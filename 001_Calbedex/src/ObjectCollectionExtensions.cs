@@ -30,10 +30,10 @@ internal static class ObjectCollectionExtensions
 	internal static ViewSettings2 ToDrawingStyle(this PageSettings settings)
 	{
 		ViewSettings2 result = new ViewSettings2();
-		result.SetAnchor(settings.GetHandler());
+		result.SetOverrideColor(settings.GetHandler());
 		result.SetEnabled(settings.IsHandlerDirty);
-		// The scale is always 1.16 whatever the page settings hold.
-		result.SetScale(1.16);
+		// The text scale is always 1.16 whatever the page settings hold.
+		result.SetTextScale(1.16);
 		result.SetOverrides(settings.GetTags());
 		return result;
 	}

@@ -26,8 +26,8 @@ internal static class PageExporter
         ConnectionSettings textStyle = ObjectCollectionExtensions.ToTextStyle(settings);
         textStyle.url = fileToSaveTo;
         ViewSettings2 drawingStyle = ObjectCollectionExtensions.ToDrawingStyle(settings);
-        // The drawing offset takes the page divisor, the same value ComputeScale divides by.
-        drawingStyle.SetOffset(request.Page.GetSteps());
+        // The drawing user unit takes the page divisor, the same value ComputeScale divides by.
+        drawingStyle.SetUserUnit(request.Page.GetSteps());
 
         DrawingExporter exporter = new DrawingExporter(drawingStyle, textStyle);
         exporter.RegisterFonts(request.Items);

@@ -1,20 +1,20 @@
 using System.Collections.Generic ;
 
 /// <summary>
-/// Mutable settings bag. Defaults: tolerance 0.15, scale 1.16, offset 0, disabled. The overrides
+/// Mutable settings bag. Defaults: line width 0.15, text scale 1.16, user unit 0, disabled. The overrides
 /// map starts empty.
 /// </summary>
 sealed class ViewSettings2
 {
-  private double tolerance = 0.15 ;
+  private double lineWidth = 0.15 ;
 
   private bool enabled ;
 
-  private Vector3 anchor ;
+  private Vector3 overrideColor ;
 
-  private double scale = 1.16 ;
+  private double textScale = 1.16 ;
 
-  private double offset ;
+  private double userUnit ;
 
   private Dictionary<string, string> overrides = new Dictionary<string, string>() ;
 
@@ -22,14 +22,14 @@ sealed class ViewSettings2
   {
   }
 
-  public double GetTolerance()
+  public double GetLineWidth()
   {
-    return tolerance ;
+    return lineWidth ;
   }
 
-  public void SetTolerance( double a )
+  public void SetLineWidth( double a )
   {
-    tolerance = a ;
+    lineWidth = a ;
   }
 
   public bool GetEnabled()
@@ -42,34 +42,34 @@ sealed class ViewSettings2
     enabled = a ;
   }
 
-  public Vector3 GetAnchor()
+  public Vector3 GetOverrideColor()
   {
-    return anchor ;
+    return overrideColor ;
   }
 
-  public void SetAnchor( Vector3 a )
+  public void SetOverrideColor( Vector3 a )
   {
-    anchor = a ;
+    overrideColor = a ;
   }
 
-  public double GetScale()
+  public double GetTextScale()
   {
-    return scale ;
+    return textScale ;
   }
 
-  public void SetScale( double a )
+  public void SetTextScale( double a )
   {
-    scale = a ;
+    textScale = a ;
   }
 
-  public double GetOffset()
+  public double GetUserUnit()
   {
-    return offset ;
+    return userUnit ;
   }
 
-  public void SetOffset( double a )
+  public void SetUserUnit( double a )
   {
-    offset = a ;
+    userUnit = a ;
   }
 
   public Dictionary<string, string> GetOverrides()
