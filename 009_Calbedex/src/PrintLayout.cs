@@ -53,7 +53,7 @@ internal static class PrintLayout
             // reads upload.Location.
             RemoveTrailingZeroFromTextNote(settings, upload);
             Dictionary<int, bool> fontChecks = CheckFonts(settings, upload);
-            UseSafeMethodThenOptimized(exporter, upload, fontChecks, settings.IsDirty);
+            UseSafeMethodThenOptimized(exporter, upload, fontChecks, settings.EnforceMinWidth);
         }
         catch (AggregateException)
         {
@@ -105,11 +105,11 @@ internal static class PrintLayout
     /// Draws everything once; only a FreeType "execution too long" error while the fallback font is registered gets one
     /// retry, after a flush.
     /// </summary>
-    private static void UseSafeMethodThenOptimized(PageExporter exporter, UploadSettings upload, Dictionary<int, bool> fontChecks, bool isDirty)
+    private static void UseSafeMethodThenOptimized(PageExporter exporter, UploadSettings upload, Dictionary<int, bool> fontChecks, bool enforceMinWidth)
     {
         try
         {
-            DrawTextNotesWithOptimizedAlgorithm(exporter, upload.Models, fontChecks, upload.Location, upload.Scale, upload.ModelFormats, isDirty);
+            DrawTextNotesWithOptimizedAlgorithm(exporter, upload.Models, fontChecks, upload.Location, upload.Scale, upload.ModelFormats, enforceMinWidth);
         }
         catch (SharpFont.FreeTypeException ftException)
         {
@@ -118,7 +118,7 @@ internal static class PrintLayout
                 // The flush discards what the failed pass drew, so the retry does not draw shapes
                 // twice.
                 exporter.Flush();
-                DrawTextNotesWithOptimizedAlgorithm(exporter, upload.Models, fontChecks, upload.Location, upload.Scale, upload.ModelFormats, isDirty);
+                DrawTextNotesWithOptimizedAlgorithm(exporter, upload.Models, fontChecks, upload.Location, upload.Scale, upload.ModelFormats, enforceMinWidth);
             }
             else
             {
@@ -130,7 +130,7 @@ internal static class PrintLayout
     /// <summary>
     /// Shapes whose column has no font check are skipped, and so are those the filter marked true.
     /// </summary>
-    private static void DrawTextNotesWithOptimizedAlgorithm(PageExporter exporter, List<ShapeBase> shapes, Dictionary<int, bool> fontChecks, Matrix2D transform, double scale, List<DrawingIo.BlockRecord> blocks, bool isDirty)
+    private static void DrawTextNotesWithOptimizedAlgorithm(PageExporter exporter, List<ShapeBase> shapes, Dictionary<int, bool> fontChecks, Matrix2D transform, double scale, List<DrawingIo.BlockRecord> blocks, bool enforceMinWidth)
     {
         foreach (ShapeBase shape in shapes)
         {
@@ -140,7 +140,7 @@ internal static class PrintLayout
             }
             if (!isFiltered)
             {
-                exporter.RenderElement(shape, transform, scale, blocks, null, isDirty);
+                exporter.RenderElement(shape, transform, scale, blocks, null, enforceMinWidth);
             }
         }
     }

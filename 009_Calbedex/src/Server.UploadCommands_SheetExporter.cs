@@ -729,7 +729,7 @@ internal sealed partial class SheetExporter
 				settings.SetTempFolder(SessionFolders.GetBaseFolder());
 				settings.SetUserUnit(scale);
 				// Only sheets may use the PurePdfState mode, and only when it is non-zero.
-				settings.IsDirty = pdfState != 0 && sheet != null;
+				settings.EnforceMinWidth = pdfState != 0 && sheet != null;
 				LogForwarder.Export(entities, records, path, settings);
 			}
 			catch (ConstantsBase ex)

@@ -25,7 +25,7 @@ internal sealed class ViewerSettings
     private double rotation;
     private ViewMode projection;
     private double fixedScale;
-    public bool IsDirty;
+    public bool EnforceMinWidth;
     /// <summary>
     /// Options begin as an empty dictionary, but SetOptions may replace it with null.
     /// </summary>
