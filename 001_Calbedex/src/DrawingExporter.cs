@@ -840,7 +840,7 @@ internal sealed class DrawingExporter
 
     // Points are transformed before the fill is built, so the fill and the outline share
     // coordinates.
-    List<Point2D> points = outline.Points.ConvertAll<Point2D>(transform.igz);
+    List<Point2D> points = outline.Points.ConvertAll<Point2D>(transform.Transform);
     List<int> edges = outline.Edges;
 
     fill = TrianglesToPolygons(points, outline.Triangles);
@@ -974,7 +974,7 @@ internal sealed class DrawingExporter
 
       // SingleOrDefault throws when the outline has more than one path.
       List<Point2D> outlinePoints = label.Outline?.Paths.SingleOrDefault() ?? new List<Point2D>();
-      outlinePoints = outlinePoints.ConvertAll<Point2D>(transform.igz);
+      outlinePoints = outlinePoints.ConvertAll<Point2D>(transform.Transform);
 
       commands.Append4(StringResolver.Resolve(539554910)).Append5(color).Append5(fontFallbackActive ? AppSettings.FallbackFontId : fontId)
           .Append8(anchor).Append5(alignment).Append7(angle).Append7(height).Append7(scaleX).Append7(slant).Append7(shear)
