@@ -317,7 +317,7 @@ public sealed partial class TextLabel : LayoutElement
             foreach (var item in ifTextLines.Elements("IfTextZeile"))
             {
                 string[] dataPoints = item.Attribute("IfOpenElements").Value.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                lines.Add(dataPoints.Select(Point2D.cnu).ToList());
+                lines.Add(dataPoints.Select(Point2D.Parse).ToList());
             }
             label.Outline = new PathSet(lines, IfCount);
         }
