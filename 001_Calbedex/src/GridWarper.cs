@@ -272,7 +272,7 @@ internal sealed class GridWarper {
 
         var point = new Point2D(x, y);
         // The cell is stepped one row or column at a time until the point is on the inner side of
-        // all four edges, using the sign of Point2D.cnn. This corrects the estimate from the
+        // all four edges, using the sign of Point2D.Cross. This corrects the estimate from the
         // search on grids that are not axis aligned.
         while (true) {
             var maxMax = GetNode(grid, cell.MaxRow, cell.MaxCol, useRemovals);

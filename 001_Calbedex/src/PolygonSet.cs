@@ -220,7 +220,7 @@ internal sealed class PolygonSet
 
     /// <summary>
     /// The precision is capped for this set's own extent before offsetting. 2.0 is passed through
-    /// to lyn unchanged.
+    /// to InflatePaths unchanged.
     /// </summary>
     public PolygonSet Offset(double delta, int precision, aba joinType, bjm endType)
     {
