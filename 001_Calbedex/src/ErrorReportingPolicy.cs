@@ -17,7 +17,7 @@ public static class ErrorReportingPolicy
             return false;
         }
 
-        // The installer's result is returned, and any install error is passed to Logger.crr.
+        // The installer's result is returned, and any install error is passed to FileLogger.Error.
         return WebView2Installer.InstallWebView2(delegate (string a, System.Exception b)
         {
             FileLogger.Error(a, b);

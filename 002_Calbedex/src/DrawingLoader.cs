@@ -50,7 +50,7 @@ public class DrawingLoader
     }
 
     /// <summary>
-    /// Computes the bounds of all entities. With output set, only plm is used and the font pass is
+    /// Computes the bounds of all entities. With output set, only Emit is used and the font pass is
     /// skipped. With a context, texts whose font was registered earlier in the list get their
     /// bounds from the real glyph geometry.
     /// </summary>
