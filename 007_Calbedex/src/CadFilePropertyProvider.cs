@@ -28,15 +28,15 @@ internal sealed class CadFilePropertyProvider : PluginPropertyHandler {
         };
     }
 
-    public override int GetOrder() {
+    public override int GetColumnWidth() {
         return 150;
     }
 
-    public override int GetGroup() {
+    public override int GetSortPriority() {
         return 10;
     }
 
-    public override bool SupportsMultipleValues() {
+    public override bool CanSort() {
         return true;
     }
 
