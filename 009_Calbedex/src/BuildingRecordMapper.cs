@@ -1,7 +1,7 @@
 internal static class BuildingRecordMapper
 {
     /// <summary>
-    /// A null service model maps to null; a null uncommitted info maps to a null status.
+    /// A null service model maps to null; a null uncommitted model info stays null.
     /// </summary>
     public static UploadRecord3 ToBuildingRecord(this BimApiClient.ViewBuildingModel value)
     {
@@ -11,16 +11,16 @@ internal static class BuildingRecordMapper
         }
         var record = new UploadRecord3();
         record.SetId(value.Id);
-        record.SetCode(value.ModelExternalId);
-        record.SetTitle(value.FileName);
-        record.SetCreatedAt(value.UploadDate);
-        record.SetDescription(value.PackagePath);
-        record.SetReference(value.GeometrySelection);
-        record.SetLocation(value.FileExternalId);
-        record.SetStatus(value.UncommittedModelInfo == null ? null : ModelInfoExtensions.ToRecordInfo(value.UncommittedModelInfo));
-        record.SetNotes(value.BoundingVolume);
-        record.SetParentId(value.BuildingId);
-        record.SetOwner(DrawingInfoExtensions.ToDrawingMetadata(value.DrawingInfo));
+        record.SetModelExternalId(value.ModelExternalId);
+        record.SetFileName(value.FileName);
+        record.SetUploadDate(value.UploadDate);
+        record.SetPackagePath(value.PackagePath);
+        record.SetGeometrySelection(value.GeometrySelection);
+        record.SetFileExternalId(value.FileExternalId);
+        record.SetUncommittedModelInfo(value.UncommittedModelInfo == null ? null : ModelInfoExtensions.ToRecordInfo(value.UncommittedModelInfo));
+        record.SetBoundingVolume(value.BoundingVolume);
+        record.SetBuildingId(value.BuildingId);
+        record.SetDrawingInfo(DrawingInfoExtensions.ToDrawingMetadata(value.DrawingInfo));
         return record;
     }
 }

@@ -5,23 +5,23 @@ internal sealed class ProjectInfoRecord : ArticleRecord
 
     /// <summary>
     /// Record fields are mapped across under different names, e.g. the id becomes Length and the
-    /// description becomes Author.
+    /// package path becomes Author.
     /// </summary>
     public static ProjectInfoRecord Create(UploadRecord3 record)
     {
         ProjectInfoRecord result = new ProjectInfoRecord();
-        result.SetTitle(record.GetCode());
+        result.SetTitle(record.GetModelExternalId());
         result.SetLength(record.GetId());
-        result.SetDescription(record.GetTitle());
-        result.SetCreatedAt(record.GetCreatedAt());
-        result.SetAuthor(record.GetDescription());
-        result.SetCategory(record.GetReference());
-        result.SetLocation(record.GetLocation());
-        result.SetLabel(record.GetNotes());
-        // The title fills both Description and Summary.
-        result.SetSummary(record.GetTitle());
-        // Priority is derived from the reference string, which also sets Category.
-        result.SetPriority(UploadConfiguration.ParseItemCount(record.GetReference()));
+        result.SetDescription(record.GetFileName());
+        result.SetCreatedAt(record.GetUploadDate());
+        result.SetAuthor(record.GetPackagePath());
+        result.SetCategory(record.GetGeometrySelection());
+        result.SetLocation(record.GetFileExternalId());
+        result.SetLabel(record.GetBoundingVolume());
+        // The file name fills both Description and Summary.
+        result.SetSummary(record.GetFileName());
+        // Priority is derived from the geometry selection, which also sets Category.
+        result.SetPriority(UploadConfiguration.ParseItemCount(record.GetGeometrySelection()));
         return result;
     }
 

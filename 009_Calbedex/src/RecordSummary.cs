@@ -5,23 +5,23 @@ internal sealed class RecordSummary : ArticleRecord {
 	private string secondaryCode0;
 	
 	/// <summary>
-	/// Fields cross over under other names: the record's code becomes the title and its id the
-	/// length. A null owner leaves description and both codes null.
+	/// Fields cross over under other names: the record's model external id becomes the title and its id the
+	/// length. A null drawing info leaves description and both codes null.
 	/// </summary>
 	public static RecordSummary FromRecord(UploadRecord3 record) {
 		RecordSummary summary = new RecordSummary();
-		summary.SetTitle(record.GetCode());
+		summary.SetTitle(record.GetModelExternalId());
 		summary.SetLength(record.GetId());
-		summary.SetDescription(record.GetOwner()?.GetFirstValue());
-		summary.SetCreatedAt(record.GetCreatedAt());
-		summary.SetAuthor(record.GetDescription());
-		summary.SetCategory(record.GetReference());
-		summary.SetLocation(record.GetLocation());
-		summary.SetPrimaryCode(record.GetOwner()?.GetSecondValue());
-		summary.SetSummary(record.GetTitle());
-		summary.SetSecondaryCode(record.GetOwner()?.GetThirdValue());
-		// Priority comes from the same reference string stored as the category.
-		summary.SetPriority(UploadConfiguration.ParseItemCount(record.GetReference()));
+		summary.SetDescription(record.GetDrawingInfo()?.GetFirstValue());
+		summary.SetCreatedAt(record.GetUploadDate());
+		summary.SetAuthor(record.GetPackagePath());
+		summary.SetCategory(record.GetGeometrySelection());
+		summary.SetLocation(record.GetFileExternalId());
+		summary.SetPrimaryCode(record.GetDrawingInfo()?.GetSecondValue());
+		summary.SetSummary(record.GetFileName());
+		summary.SetSecondaryCode(record.GetDrawingInfo()?.GetThirdValue());
+		// Priority comes from the same geometry selection stored as the category.
+		summary.SetPriority(UploadConfiguration.ParseItemCount(record.GetGeometrySelection()));
 		return summary;
 	}
 	

@@ -7,16 +7,16 @@ using System;
 public sealed class UploadRecord3
 {
     private long id;
-    private long? parentId;
-    private string title;
-    private FileInfoRecord status;
-    private string code;
-    private DateTime createdAt;
-    private string description;
-    private string reference;
-    private string location;
-    private string notes;
-    private TextValues owner;
+    private long? buildingId;
+    private string fileName;
+    private FileInfoRecord uncommittedModelInfo;
+    private string modelExternalId;
+    private DateTime uploadDate;
+    private string packagePath;
+    private string geometrySelection;
+    private string fileExternalId;
+    private string boundingVolume;
+    private TextValues drawingInfo;
 
     public long GetId()
     {
@@ -28,103 +28,103 @@ public sealed class UploadRecord3
         id = value;
     }
 
-    public long? GetParentId()
+    public long? GetBuildingId()
     {
-        return parentId;
+        return buildingId;
     }
 
-    public void SetParentId(long? value)
+    public void SetBuildingId(long? value)
     {
-        parentId = value;
+        buildingId = value;
     }
 
-    public string GetTitle()
+    public string GetFileName()
     {
-        return title;
+        return fileName;
     }
 
-    public void SetTitle(string value)
+    public void SetFileName(string value)
     {
-        title = value;
+        fileName = value;
     }
 
-    public FileInfoRecord GetStatus()
+    public FileInfoRecord GetUncommittedModelInfo()
     {
-        return status;
+        return uncommittedModelInfo;
     }
 
-    public void SetStatus(FileInfoRecord value)
+    public void SetUncommittedModelInfo(FileInfoRecord value)
     {
-        status = value;
+        uncommittedModelInfo = value;
     }
 
-    public string GetCode()
+    public string GetModelExternalId()
     {
-        return code;
+        return modelExternalId;
     }
 
-    public void SetCode(string value)
+    public void SetModelExternalId(string value)
     {
-        code = value;
+        modelExternalId = value;
     }
 
-    public DateTime GetCreatedAt()
+    public DateTime GetUploadDate()
     {
-        return createdAt;
+        return uploadDate;
     }
 
-    public void SetCreatedAt(DateTime value)
+    public void SetUploadDate(DateTime value)
     {
-        createdAt = value;
+        uploadDate = value;
     }
 
-    public string GetDescription()
+    public string GetPackagePath()
     {
-        return description;
+        return packagePath;
     }
 
-    public void SetDescription(string value)
+    public void SetPackagePath(string value)
     {
-        description = value;
+        packagePath = value;
     }
 
-    public string GetReference()
+    public string GetGeometrySelection()
     {
-        return reference;
+        return geometrySelection;
     }
 
-    public void SetReference(string value)
+    public void SetGeometrySelection(string value)
     {
-        reference = value;
+        geometrySelection = value;
     }
 
-    public string GetLocation()
+    public string GetFileExternalId()
     {
-        return location;
+        return fileExternalId;
     }
 
-    public void SetLocation(string value)
+    public void SetFileExternalId(string value)
     {
-        location = value;
+        fileExternalId = value;
     }
 
-    public string GetNotes()
+    public string GetBoundingVolume()
     {
-        return notes;
+        return boundingVolume;
     }
 
-    public void SetNotes(string value)
+    public void SetBoundingVolume(string value)
     {
-        notes = value;
+        boundingVolume = value;
     }
 
-    public TextValues GetOwner()
+    public TextValues GetDrawingInfo()
     {
-        return owner;
+        return drawingInfo;
     }
 
-    public void SetOwner(TextValues value)
+    public void SetDrawingInfo(TextValues value)
     {
-        owner = value;
+        drawingInfo = value;
     }
 }

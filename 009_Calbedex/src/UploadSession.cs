@@ -394,9 +394,9 @@ internal sealed class UploadSession
 
     private List<ProjectInfoRecord> CreateRows(List<UploadRecord3> records)
     {
-        // Records with no owner become rows and records with an owner become changes, so each
+        // Records with no drawing info become rows and records with one become changes, so each
         // record lands in exactly one of the two lists.
-        List<UploadRecord3> unassigned = records.Where(s => s.GetOwner() == null).ToList();
+        List<UploadRecord3> unassigned = records.Where(s => s.GetDrawingInfo() == null).ToList();
         if (EnumHelpers.IsEmptyOrNull(unassigned))
         {
             return new List<ProjectInfoRecord>();
@@ -406,7 +406,7 @@ internal sealed class UploadSession
 
     private List<RecordSummary> CreateChanges(List<UploadRecord3> records)
     {
-        List<UploadRecord3> assigned = records.Where(s => s.GetOwner() != null).ToList();
+        List<UploadRecord3> assigned = records.Where(s => s.GetDrawingInfo() != null).ToList();
         if (EnumHelpers.IsEmptyOrNull(assigned))
         {
             return new List<RecordSummary>();
@@ -415,17 +415,17 @@ internal sealed class UploadSession
     }
 
     /// <summary>
-    /// A record needs resolving when its status is present and non-zero. The converter gets one
+    /// A record needs resolving when its uncommitted model info is present with a non-zero model id. The converter gets one
     /// retry: a Retry result calls this method again with isRetry set. If ids still remain on that
     /// second pass, it throws without calling the converter a second time.
     /// </summary>
     private List<UploadRecord3> ResolveRecords(IIdListConverter converter, List<UploadRecord3> records, bool isRetry)
     {
         List<long> ids = records
-            .Where(s => s.GetStatus() != null && s.GetStatus().GetModelId() != 0L)
-            .Select(s => s.GetStatus().GetModelId())
+            .Where(s => s.GetUncommittedModelInfo() != null && s.GetUncommittedModelInfo().GetModelId() != 0L)
+            .Select(s => s.GetUncommittedModelInfo().GetModelId())
             .ToList();
-        // When no record has a non-zero status there is nothing to resolve, so the converter is
+        // When no record has a non-zero model id there is nothing to resolve, so the converter is
         // never called.
         if (ids.Count == 0)
         {

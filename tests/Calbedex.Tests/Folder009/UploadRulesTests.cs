@@ -67,14 +67,14 @@ namespace Calbedex.Tests.Folder009
             var record = new UploadRecord3();
             var state = new FileInfoRecord();
             state.SetModelId(5);
-            record.SetStatus(state);
+            record.SetUncommittedModelInfo(state);
             f.Store.Toolbar.Api.Records.Add(record);
             var answer = new Answer { Code = code };
             UploadSession session = Session();
             session.Exporter = answer;
 
             // Past the check the records become rows, which here stops at the hidden marker of
-            // their reference (UploadConfiguration.ParseItemCount): only a refusal is a KeyBuilder.
+            // their geometry selection (UploadConfiguration.ParseItemCount): only a refusal is a KeyBuilder.
             Exception thrown = Record.Exception(() => session.LoadDisciplineRows(f.Store.Toolbar.Api, 12, 11, ImportResult.Load(new StoreAdapter(f.Models))));
 
             Assert.Equal(refused, thrown is KeyBuilder);

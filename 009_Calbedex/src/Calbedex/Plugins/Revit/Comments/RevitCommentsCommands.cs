@@ -94,7 +94,7 @@ namespace Calbedex.Plugins.Revit.Comments
                 .GetToolbar()
                 .GetDocument()
                 .GetCustomColumn(_host.GetItemState().Key.Value, drawingId);
-            var fileUniqueId = drOptions?.GetLocation();
+            var fileUniqueId = drOptions?.GetFileExternalId();
             if (!string.IsNullOrWhiteSpace(fileUniqueId))
             {
                 var matchedView = RevitDocumentHelpers.GetAllDrawings(RevitCommentsApplication.UiApplication.ActiveUIDocument.Document, true, true)
