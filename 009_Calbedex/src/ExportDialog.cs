@@ -19,16 +19,16 @@ internal sealed class ExportDialog : PluginUploadContext
 		// Every owner field used below needs the descriptor's Owner, so the check comes before any
 		// of them is read.
 		ArgumentGuard.RequireNotNull<UploadSettings2>(descriptor.Owner, StringTable.Get(1874091029), StringTable.Get(1874091015));
-		// The app code is stored as the caption, and displayTitle becomes the request subtitle.
+		// The app code is stored as the caption, and displayTitle becomes the request file name.
 		SetCaption(appCode);
 		ElementProperties properties = new ElementProperties();
 		UploadRequest request = new UploadRequest();
-		request.Title = descriptor.Tag;
-		request.Subtitle = displayTitle;
-		request.Reference = descriptor.FileName;
-		request.SetToken(descriptor.ContentType);
-		request.SetSignature(descriptor.Label);
-		request.SetPayload(descriptor.Data);
+		request.UploadSlotGuid = descriptor.Tag;
+		request.FileName = displayTitle;
+		request.FileExternalId = descriptor.FileName;
+		request.SetGeometrySelection(descriptor.ContentType);
+		request.SetBoundingVolume(descriptor.Label);
+		request.SetDbeData(descriptor.Data);
 		properties.Placement = request;
 		properties.SetAnchor(descriptor.Owner.GetOwner());
 		properties.SetCode(descriptor.Owner.Category);
@@ -61,8 +61,8 @@ internal sealed class ExportDialog : PluginUploadContext
 	public void SyncHeader()
 	{
 		ArgumentGuard.RequireNotNull<UploadRequest>(Document.Placement, StringTable.Get(1874090953), StringTable.Get(1874091000));
-		// Refreshes only the title from the current descriptor; the other request fields keep the
+		// Refreshes only the upload slot guid from the current descriptor; the other request fields keep the
 		// values taken at construction.
-		Document.Placement.Title = GetSession().GetContent().Tag;
+		Document.Placement.UploadSlotGuid = GetSession().GetContent().Tag;
 	}
 }

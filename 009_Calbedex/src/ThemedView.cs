@@ -15,15 +15,15 @@ internal sealed class ThemedView : PluginUploadContext
         var selection = new SelectionState();
         var request = new UploadRequest
         {
-            Title = null,
-            Subtitle = elemIdCatName,
-            Reference = exportManager.GetNativeFileGuid()
+            UploadSlotGuid = null,
+            FileName = elemIdCatName,
+            FileExternalId = exportManager.GetNativeFileGuid()
         };
-        // The token, signature and payload are copied from the session when the view is
+        // The geometry selection, bounding volume and DBE data are copied from the session when the view is
         // constructed, so later changes to the session are not picked up.
-        request.SetToken(GetSession().GetContent().ContentType);
-        request.SetSignature(GetSession().GetContent().Label);
-        request.SetPayload(GetSession().GetContent().Data);
+        request.SetGeometrySelection(GetSession().GetContent().ContentType);
+        request.SetBoundingVolume(GetSession().GetContent().Label);
+        request.SetDbeData(GetSession().GetContent().Data);
         selection.Source = request;
         selection.SetStartIndex(GetSession().GetContent().Height);
         selection.SetEndIndex(GetSession().GetContent().Width);
@@ -41,12 +41,12 @@ internal sealed class ThemedView : PluginUploadContext
 
     public void ApplyStyle()
     {
-        // This requires the upload request to exist before its title is set from the session.
+        // This requires the upload request to exist before its upload slot guid is set from the session.
         ArgumentGuard.RequireNotNull(
             Selection.Source,
             StringTable.kjf(1874090953),
             StringTable.kjf(1874090169));
-        Selection.Source.Title = GetSession().GetContent().Tag;
+        Selection.Source.UploadSlotGuid = GetSession().GetContent().Tag;
     }
 }
 

@@ -325,7 +325,7 @@ internal sealed class UploadExporter : IRequestBuilder
             return;
         }
 
-        FileLogger.Debug(StringTable.Get(1874100065) + owner.Selection?.Source?.Title + StringTable.Get(1874099972) + owner.SourcePath + StringTable.Get(1874128287), null);
+        FileLogger.Debug(StringTable.Get(1874100065) + owner.Selection?.Source?.UploadSlotGuid + StringTable.Get(1874099972) + owner.SourcePath + StringTable.Get(1874128287), null);
         ByteRange range = projectApiService.CreateFolderFromSource(owner.UploadId, owner.Selection);
         FileLogger.Debug(StringTable.Get(1874100020), null);
         owner.SetResult(range);
@@ -335,7 +335,7 @@ internal sealed class UploadExporter : IRequestBuilder
     {
         foreach (ExportDialog item in items)
         {
-            FileLogger.Debug(StringTable.Get(1874100065) + item.Document?.Placement?.Title + StringTable.Get(1874099972) + item.SourcePath + StringTable.Get(1874128287), null);
+            FileLogger.Debug(StringTable.Get(1874100065) + item.Document?.Placement?.UploadSlotGuid + StringTable.Get(1874099972) + item.SourcePath + StringTable.Get(1874128287), null);
             ByteRange range = projectApiService.CreateFolder(item.UploadId, item.Document, item.GetCaption());
             FileLogger.Debug(StringTable.Get(1874099922), null);
             item.SetResult(range);
@@ -426,7 +426,7 @@ internal sealed class UploadExporter : IRequestBuilder
         {
             if (group.GetOwner() != null && !validator.Validate(group.GetOwner()).IsValid)
             {
-                FileLogger.Error(StringTable.Get(1874099771) + group.GetOwner().Selection?.Source?.Title + StringTable.Get(1874099972) + group.GetOwner().SourcePath + StringTable.Get(1874099744), null);
+                FileLogger.Error(StringTable.Get(1874099771) + group.GetOwner().Selection?.Source?.UploadSlotGuid + StringTable.Get(1874099972) + group.GetOwner().SourcePath + StringTable.Get(1874099744), null);
                 return false;
             }
 

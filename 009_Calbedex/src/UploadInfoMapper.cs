@@ -12,12 +12,12 @@ internal static class UploadInfoMapper
         }
         return new BimApiClient.UploadInfo
         {
-            UploadSlotGuid = request.Title,
-            FileName = request.Subtitle,
-            FileExternalId = request.Reference,
-            GeometrySelection = request.GetToken(),
-            BoundingVolume = request.GetSignature(),
-            DbeData = request.GetPayload()
+            UploadSlotGuid = request.UploadSlotGuid,
+            FileName = request.FileName,
+            FileExternalId = request.FileExternalId,
+            GeometrySelection = request.GetGeometrySelection(),
+            BoundingVolume = request.GetBoundingVolume(),
+            DbeData = request.GetDbeData()
         };
     }
 }

@@ -1,47 +1,47 @@
 public sealed class UploadRequest
 {
-    private string token;
+    private string geometrySelection;
 
-    private string signature;
+    private string boundingVolume;
 
-    private byte[] payload;
+    private byte[] dbeData;
 
-    public string Title { get; set; }
+    public string UploadSlotGuid { get; set; }
 
-    public string Subtitle { get; set; }
+    public string FileName { get; set; }
 
-    public string Reference { get; set; }
+    public string FileExternalId { get; set; }
 
-    public string GetToken()
+    public string GetGeometrySelection()
     {
-        return token;
+        return geometrySelection;
     }
 
-    public void SetToken(string value)
+    public void SetGeometrySelection(string value)
     {
-        token = value;
+        geometrySelection = value;
     }
 
-    public string GetSignature()
+    public string GetBoundingVolume()
     {
-        return signature;
+        return boundingVolume;
     }
 
-    public void SetSignature(string value)
+    public void SetBoundingVolume(string value)
     {
-        signature = value;
+        boundingVolume = value;
     }
 
     /// <summary>
-    /// Returns the stored array itself, so a caller's edits change the request's payload.
+    /// Returns the stored array itself, so a caller's edits change the request's DBE data.
     /// </summary>
-    public byte[] GetPayload()
+    public byte[] GetDbeData()
     {
-        return payload;
+        return dbeData;
     }
 
-    public void SetPayload(byte[] value)
+    public void SetDbeData(byte[] value)
     {
-        payload = value;
+        dbeData = value;
     }
 }
