@@ -3,173 +3,173 @@
 /// </summary>
 public sealed class ElementProperties
 {
-	private UploadRequest placement;
+	private UploadRequest uploadInfo;
 
-	private ViewCategory anchor;
+	private ViewCategory drawingType;
 
-	private string code;
+	private string drawingName;
 
-	private string label;
+	private string drawingNumber;
 
-	private string description;
+	private string drawingExternalId;
 
-	private string category;
+	private string levelExternalId;
 
-	private string group;
+	private string discipline;
 
-	private string notes;
+	private string subDiscipline;
 
-	private bool active;
+	private bool mapped;
 
-	private Vector32? minimum;
+	private Vector32? origin;
 
-	private Vector32? maximum;
+	private Vector32? uVec;
 
-	private Vector32? target;
+	private Vector32? vVec;
 
-	private double? tolerance;
+	private double? originalElevation;
 
-	private double? offset;
+	private double? scale;
 
-	public UploadRequest Placement
+	public UploadRequest UploadInfo
 	{
 		get
 		{
-			return placement;
+			return uploadInfo;
 		}
 		set
 		{
-			placement = value;
+			uploadInfo = value;
 		}
 	}
 
-	public ViewCategory GetAnchor()
+	public ViewCategory GetDrawingType()
 	{
-		return anchor;
+		return drawingType;
 	}
 
-	public void SetAnchor(ViewCategory value)
+	public void SetDrawingType(ViewCategory value)
 	{
-		anchor = value;
+		drawingType = value;
 	}
 
-	public string GetCode()
+	public string GetDrawingName()
 	{
-		return code;
+		return drawingName;
 	}
 
-	public void SetCode(string value)
+	public void SetDrawingName(string value)
 	{
-		code = value;
+		drawingName = value;
 	}
 
-	public string GetLabel()
+	public string GetDrawingNumber()
 	{
-		return label;
+		return drawingNumber;
 	}
 
-	public void SetLabel(string value)
+	public void SetDrawingNumber(string value)
 	{
-		label = value;
+		drawingNumber = value;
 	}
 
-	public string GetDescription()
+	public string GetDrawingExternalId()
 	{
-		return description;
+		return drawingExternalId;
 	}
 
-	public void SetDescription(string value)
+	public void SetDrawingExternalId(string value)
 	{
-		description = value;
+		drawingExternalId = value;
 	}
 
-	public string GetCategory()
+	public string GetLevelExternalId()
 	{
-		return category;
+		return levelExternalId;
 	}
 
-	public void SetCategory(string value)
+	public void SetLevelExternalId(string value)
 	{
-		category = value;
+		levelExternalId = value;
 	}
 
-	public string GetGroup()
+	public string GetDiscipline()
 	{
-		return group;
+		return discipline;
 	}
 
-	public void SetGroup(string value)
+	public void SetDiscipline(string value)
 	{
-		group = value;
+		discipline = value;
 	}
 
-	public string GetNotes()
+	public string GetSubDiscipline()
 	{
-		return notes;
+		return subDiscipline;
 	}
 
-	public void SetNotes(string value)
+	public void SetSubDiscipline(string value)
 	{
-		notes = value;
+		subDiscipline = value;
 	}
 
-	public bool IsActive()
+	public bool IsMapped()
 	{
-		return active;
+		return mapped;
 	}
 
-	public void SetActive(bool value)
+	public void SetMapped(bool value)
 	{
-		active = value;
+		mapped = value;
 	}
 
-	public Vector32? GetMinimum()
+	public Vector32? GetOrigin()
 	{
-		return minimum;
+		return origin;
 	}
 
-	public void SetMinimum(Vector32? value)
+	public void SetOrigin(Vector32? value)
 	{
-		minimum = value;
+		origin = value;
 	}
 
-	public Vector32? GetMaximum()
+	public Vector32? GetUVec()
 	{
-		return maximum;
+		return uVec;
 	}
 
-	public void SetMaximum(Vector32? value)
+	public void SetUVec(Vector32? value)
 	{
-		maximum = value;
+		uVec = value;
 	}
 
-	public Vector32? GetTarget()
+	public Vector32? GetVVec()
 	{
-		return target;
+		return vVec;
 	}
 
-	public void SetTarget(Vector32? value)
+	public void SetVVec(Vector32? value)
 	{
-		target = value;
+		vVec = value;
 	}
 
-	public double? GetTolerance()
+	public double? GetOriginalElevation()
 	{
-		return tolerance;
+		return originalElevation;
 	}
 
-	public void SetTolerance(double? value)
+	public void SetOriginalElevation(double? value)
 	{
-		tolerance = value;
+		originalElevation = value;
 	}
 
-	public double? GetOffset()
+	public double? GetScale()
 	{
-		return offset;
+		return scale;
 	}
 
-	public void SetOffset(double? value)
+	public void SetScale(double? value)
 	{
-		offset = value;
+		scale = value;
 	}
 }

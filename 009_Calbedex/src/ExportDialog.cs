@@ -29,20 +29,20 @@ internal sealed class ExportDialog : PluginUploadContext
 		request.SetGeometrySelection(descriptor.ContentType);
 		request.SetBoundingVolume(descriptor.Label);
 		request.SetDbeData(descriptor.Data);
-		properties.Placement = request;
-		properties.SetAnchor(descriptor.Owner.GetOwner());
-		properties.SetCode(descriptor.Owner.Category);
-		properties.SetLabel(descriptor.Owner.GetTitle());
-		properties.SetDescription(descriptor.Owner.Subtitle);
-		properties.SetCategory(descriptor.Owner.Description);
-		properties.SetGroup(descriptor.Owner.Notes);
-		properties.SetNotes(descriptor.Owner.GetPath());
-		properties.SetActive(descriptor.Owner.GetEnabled());
-		properties.SetMinimum(descriptor.Owner.StartDate);
-		properties.SetMaximum(descriptor.Owner.EndDate);
-		properties.SetTarget(descriptor.Owner.ModifiedDate);
-		properties.SetTolerance(descriptor.Owner.GetScale());
-		properties.SetOffset(descriptor.Owner.GetOffset());
+		properties.UploadInfo = request;
+		properties.SetDrawingType(descriptor.Owner.GetOwner());
+		properties.SetDrawingName(descriptor.Owner.Category);
+		properties.SetDrawingNumber(descriptor.Owner.GetTitle());
+		properties.SetDrawingExternalId(descriptor.Owner.Subtitle);
+		properties.SetLevelExternalId(descriptor.Owner.Description);
+		properties.SetDiscipline(descriptor.Owner.Notes);
+		properties.SetSubDiscipline(descriptor.Owner.GetPath());
+		properties.SetMapped(descriptor.Owner.GetEnabled());
+		properties.SetOrigin(descriptor.Owner.StartDate);
+		properties.SetUVec(descriptor.Owner.EndDate);
+		properties.SetVVec(descriptor.Owner.ModifiedDate);
+		properties.SetOriginalElevation(descriptor.Owner.GetScale());
+		properties.SetScale(descriptor.Owner.GetOffset());
 		document = properties;
 	}
 
@@ -60,9 +60,9 @@ internal sealed class ExportDialog : PluginUploadContext
 
 	public void SyncHeader()
 	{
-		ArgumentGuard.RequireNotNull<UploadRequest>(Document.Placement, StringTable.Get(1874090953), StringTable.Get(1874091000));
+		ArgumentGuard.RequireNotNull<UploadRequest>(Document.UploadInfo, StringTable.Get(1874090953), StringTable.Get(1874091000));
 		// Refreshes only the upload slot guid from the current descriptor; the other request fields keep the
 		// values taken at construction.
-		Document.Placement.UploadSlotGuid = GetSession().GetContent().Tag;
+		Document.UploadInfo.UploadSlotGuid = GetSession().GetContent().Tag;
 	}
 }

@@ -280,14 +280,14 @@ internal sealed class UploadExporter : IRequestBuilder
     {
         foreach (ElementProperties element in properties)
         {
-            if (!mapping.TryGetValue(element.GetCategory(), out string category))
+            if (!mapping.TryGetValue(element.GetLevelExternalId(), out string category))
             {
                 continue;
             }
 
-            element.SetCategory(category);
-            // GetCategory() here already returns the new value, because SetCategory ran first.
-            FileLogger.Debug(StringTable.Get(1874092048) + element.GetCode() + StringTable.Get(1874092086) + element.GetCategory() + StringTable.Get(1874092064) + category + StringTable.Get(1874128287), null);
+            element.SetLevelExternalId(category);
+            // GetLevelExternalId() here already returns the new value, because SetLevelExternalId ran first.
+            FileLogger.Debug(StringTable.Get(1874092048) + element.GetDrawingName() + StringTable.Get(1874092086) + element.GetLevelExternalId() + StringTable.Get(1874092064) + category + StringTable.Get(1874128287), null);
         }
     }
 
@@ -335,7 +335,7 @@ internal sealed class UploadExporter : IRequestBuilder
     {
         foreach (ExportDialog item in items)
         {
-            FileLogger.Debug(StringTable.Get(1874100065) + item.Document?.Placement?.UploadSlotGuid + StringTable.Get(1874099972) + item.SourcePath + StringTable.Get(1874128287), null);
+            FileLogger.Debug(StringTable.Get(1874100065) + item.Document?.UploadInfo?.UploadSlotGuid + StringTable.Get(1874099972) + item.SourcePath + StringTable.Get(1874128287), null);
             ByteRange range = projectApiService.CreateFolder(item.UploadId, item.Document, item.GetCaption());
             FileLogger.Debug(StringTable.Get(1874099922), null);
             item.SetResult(range);
@@ -435,7 +435,7 @@ internal sealed class UploadExporter : IRequestBuilder
                 if (!validator.Validate(item).IsValid)
                 {
                     // This reads item.Document without a null check, unlike the folder logging.
-                    FileLogger.Error(StringTable.Get(1874099665) + item.Document.GetCode() + StringTable.Get(1874099972) + item.SourcePath + StringTable.Get(1874099744), null);
+                    FileLogger.Error(StringTable.Get(1874099665) + item.Document.GetDrawingName() + StringTable.Get(1874099972) + item.SourcePath + StringTable.Get(1874099744), null);
                     return false;
                 }
             }
