@@ -30,19 +30,19 @@ internal sealed class ExportDialog : PluginUploadContext
 		request.SetBoundingVolume(descriptor.Label);
 		request.SetDbeData(descriptor.Data);
 		properties.UploadInfo = request;
-		properties.SetDrawingType(descriptor.Owner.GetOwner());
-		properties.SetDrawingName(descriptor.Owner.Category);
-		properties.SetDrawingNumber(descriptor.Owner.GetTitle());
-		properties.SetDrawingExternalId(descriptor.Owner.Subtitle);
-		properties.SetLevelExternalId(descriptor.Owner.Description);
-		properties.SetDiscipline(descriptor.Owner.Notes);
-		properties.SetSubDiscipline(descriptor.Owner.GetPath());
-		properties.SetMapped(descriptor.Owner.GetEnabled());
-		properties.SetOrigin(descriptor.Owner.StartDate);
-		properties.SetUVec(descriptor.Owner.EndDate);
-		properties.SetVVec(descriptor.Owner.ModifiedDate);
-		properties.SetOriginalElevation(descriptor.Owner.GetScale());
-		properties.SetScale(descriptor.Owner.GetOffset());
+		properties.SetDrawingType(descriptor.Owner.GetDrawingType());
+		properties.SetDrawingName(descriptor.Owner.DrawingName);
+		properties.SetDrawingNumber(descriptor.Owner.GetDrawingNumber());
+		properties.SetDrawingExternalId(descriptor.Owner.DrawingExternalId);
+		properties.SetLevelExternalId(descriptor.Owner.LevelExternalId);
+		properties.SetDiscipline(descriptor.Owner.Discipline);
+		properties.SetSubDiscipline(descriptor.Owner.GetSubDiscipline());
+		properties.SetMapped(descriptor.Owner.IsMapped());
+		properties.SetOrigin(descriptor.Owner.Origin);
+		properties.SetUVec(descriptor.Owner.UVec);
+		properties.SetVVec(descriptor.Owner.VVec);
+		properties.SetOriginalElevation(descriptor.Owner.GetOriginalElevation());
+		properties.SetScale(descriptor.Owner.GetScale());
 		document = properties;
 	}
 

@@ -35,26 +35,26 @@ internal sealed partial class SheetExporter
 		Vector32 dimensions = rotation.TransformPoint(placement.Dimensions);
 		Vector32 resolution = rotation.TransformPoint(placement.Resolution);
 		UploadSettings2 settings = new UploadSettings2();
-		settings.Subtitle = upload.DrawingExternalId;
-		settings.Category = (string.IsNullOrEmpty(upload.GetLabel()) ? placement.Name : upload.GetLabel());
+		settings.DrawingExternalId = upload.DrawingExternalId;
+		settings.DrawingName = (string.IsNullOrEmpty(upload.GetLabel()) ? placement.Name : upload.GetLabel());
 		// NaN marks a placement with no elevation; otherwise the elevation is shifted by the
 		// offset's Y.
-		settings.SetScale(placement.Elevation.HasValue ? placement.Elevation.Value + offset.Y : double.NaN);
-		settings.Description = null;
-		settings.StartDate = new Vector32 { X = origin.X, Y = origin.Y, Z = origin.Z };
-		settings.EndDate = new Vector32 { X = dimensions.X, Y = dimensions.Y, Z = dimensions.Z };
-		settings.ModifiedDate = new Vector32 { X = resolution.X, Y = resolution.Y, Z = resolution.Z };
-		settings.Notes = placement.Material;
-		settings.SetPath(placement.Color);
-		settings.SetOwner(category);
-		// Enabled when a positive sort order is set, or when the view is neither a sheet nor the
+		settings.SetOriginalElevation(placement.Elevation.HasValue ? placement.Elevation.Value + offset.Y : double.NaN);
+		settings.LevelExternalId = null;
+		settings.Origin = new Vector32 { X = origin.X, Y = origin.Y, Z = origin.Z };
+		settings.UVec = new Vector32 { X = dimensions.X, Y = dimensions.Y, Z = dimensions.Z };
+		settings.VVec = new Vector32 { X = resolution.X, Y = resolution.Y, Z = resolution.Z };
+		settings.Discipline = placement.Material;
+		settings.SetSubDiscipline(placement.Color);
+		settings.SetDrawingType(category);
+		// Mapped when a positive sort order is set, or when the view is neither a sheet nor the
 		// zero category.
-		settings.SetEnabled(upload.GetSortOrder() > 0 || (category != ViewCategory.Sheet && category != 0));
-		settings.SetTitle((placement is ProjectedCurve projected) ? projected.sheetName : string.Empty);
+		settings.SetMapped(upload.GetSortOrder() > 0 || (category != ViewCategory.Sheet && category != 0));
+		settings.SetDrawingNumber((placement is ProjectedCurve projected) ? projected.sheetName : string.Empty);
 		string levelId = (level != null) ? level.UniqueId : string.Empty;
 		if (!string.IsNullOrEmpty(levelId))
 		{
-			settings.Description = levelId;
+			settings.LevelExternalId = levelId;
 			FileLogger.Info(StringTable.kjf(1874173428) + upload.GetNativeFileGuid() + StringTable.kjf(1874173326) + levelId, null);
 		}
 		return settings;

@@ -469,19 +469,19 @@ internal abstract class UploadProcessor<T> where T : UploadContext
     void UpdatePlaceholderValue(ExportPackage element, UploadContext o)
     {
         // A package with no placeholder is left untouched.
-        if (element.Project.Description == null)
+        if (element.Project.LevelExternalId == null)
         {
             return;
         }
 
-        string key = element.Project.Description;
+        string key = element.Project.LevelExternalId;
 
         // If the alias is missing, TryGetValue leaves value null, so the placeholder is replaced
         // with null and the debug log shows an empty alias.
         o.aliases.TryGetValue(key, out string value);
 
-        element.Project.Description = value;
-        FileLogger.Debug(StringTable.kjf(1874094541) + key + StringTable.kjf(1874094571) + value + StringTable.kjf(1874094494) + element.Project.Subtitle, null);
+        element.Project.LevelExternalId = value;
+        FileLogger.Debug(StringTable.kjf(1874094541) + key + StringTable.kjf(1874094571) + value + StringTable.kjf(1874094494) + element.Project.DrawingExternalId, null);
     }
 
     bool PrepareAndValidate(UploadContext element)

@@ -3,95 +3,173 @@
 /// </summary>
 internal sealed class UploadSettings2
 {
-	private string title;
+	private string drawingNumber;
 
-	private string subtitle;
+	private string drawingExternalId;
 
-	private string description;
+	private string levelExternalId;
 
-	private string category;
+	private string drawingName;
 
-	private bool enabled;
+	private bool mapped;
 
 	/// <summary>
 	/// Null means not set, which differs from a value of zero.
 	/// </summary>
+	private double? originalElevation;
+
+	/// <summary>
+	/// The vectors are nullable; null marks an absent vector.
+	/// </summary>
+	private Vector32? origin;
+
+	private Vector32? uVec;
+
+	private Vector32? vVec;
+
+	private string discipline;
+
+	private string subDiscipline;
+
+	private ViewCategory drawingType;
+
+	/// <summary>
+	/// Null means no scale was given, as opposed to a scale of zero.
+	/// </summary>
 	private double? scale;
 
-	/// <summary>
-	/// The date fields are nullable; null marks an absent date.
-	/// </summary>
-	private Vector32? startDate;
-
-	private Vector32? endDate;
-
-	private Vector32? modifiedDate;
-
-	private string notes;
-
-	private string path;
-
-	private ViewCategory owner;
-
-	/// <summary>
-	/// Null means no offset was given, as opposed to an offset of zero.
-	/// </summary>
-	private double? offset;
-
-	public string GetTitle()
+	public string GetDrawingNumber()
 	{
-		return title;
+		return drawingNumber;
 	}
 
-	public void SetTitle(string e)
+	public void SetDrawingNumber(string e)
 	{
-		title = e;
+		drawingNumber = e;
 	}
 
-	public string Subtitle
+	public string DrawingExternalId
 	{
 		get
 		{
-			return subtitle;
+			return drawingExternalId;
 		}
 		set
 		{
-			subtitle = value;
+			drawingExternalId = value;
 		}
 	}
 
-	public string Description
+	public string LevelExternalId
 	{
 		get
 		{
-			return description;
+			return levelExternalId;
 		}
 		set
 		{
-			description = value;
+			levelExternalId = value;
 		}
 	}
 
-	public string Category
+	public string DrawingName
 	{
 		get
 		{
-			return category;
+			return drawingName;
 		}
 		set
 		{
-			category = value;
+			drawingName = value;
 		}
 	}
 
-	public bool GetEnabled()
+	public bool IsMapped()
 	{
-		return enabled;
+		return mapped;
 	}
 
-	public void SetEnabled(bool e)
+	public void SetMapped(bool e)
 	{
-		enabled = e;
+		mapped = e;
+	}
+
+	public double? GetOriginalElevation()
+	{
+		return originalElevation;
+	}
+
+	public void SetOriginalElevation(double? e)
+	{
+		originalElevation = e;
+	}
+
+	public Vector32? Origin
+	{
+		get
+		{
+			return origin;
+		}
+		set
+		{
+			origin = value;
+		}
+	}
+
+	public Vector32? UVec
+	{
+		get
+		{
+			return uVec;
+		}
+		set
+		{
+			uVec = value;
+		}
+	}
+
+	public Vector32? VVec
+	{
+		get
+		{
+			return vVec;
+		}
+		set
+		{
+			vVec = value;
+		}
+	}
+
+	public string Discipline
+	{
+		get
+		{
+			return discipline;
+		}
+		set
+		{
+			discipline = value;
+		}
+	}
+
+	public string GetSubDiscipline()
+	{
+		return subDiscipline;
+	}
+
+	public void SetSubDiscipline(string e)
+	{
+		subDiscipline = e;
+	}
+
+	public ViewCategory GetDrawingType()
+	{
+		return drawingType;
+	}
+
+	public void SetDrawingType(ViewCategory e)
+	{
+		drawingType = e;
 	}
 
 	public double? GetScale()
@@ -102,83 +180,5 @@ internal sealed class UploadSettings2
 	public void SetScale(double? e)
 	{
 		scale = e;
-	}
-
-	public Vector32? StartDate
-	{
-		get
-		{
-			return startDate;
-		}
-		set
-		{
-			startDate = value;
-		}
-	}
-
-	public Vector32? EndDate
-	{
-		get
-		{
-			return endDate;
-		}
-		set
-		{
-			endDate = value;
-		}
-	}
-
-	public Vector32? ModifiedDate
-	{
-		get
-		{
-			return modifiedDate;
-		}
-		set
-		{
-			modifiedDate = value;
-		}
-	}
-
-	public string Notes
-	{
-		get
-		{
-			return notes;
-		}
-		set
-		{
-			notes = value;
-		}
-	}
-
-	public string GetPath()
-	{
-		return path;
-	}
-
-	public void SetPath(string e)
-	{
-		path = e;
-	}
-
-	public ViewCategory GetOwner()
-	{
-		return owner;
-	}
-
-	public void SetOwner(ViewCategory e)
-	{
-		owner = e;
-	}
-
-	public double? GetOffset()
-	{
-		return offset;
-	}
-
-	public void SetOffset(double? e)
-	{
-		offset = e;
 	}
 }
