@@ -33,7 +33,7 @@ internal static class PrintLayout
         CalculationSettings calculationSettings = DataExtensions.ToOptions(settings);
         // The page is split into the projection's step count, so the exporter must get it before
         // any page is started.
-        calculationSettings.SetUserUnit(upload.Options.GetSteps());
+        calculationSettings.SetUserUnit(upload.Options.GetUserUnit());
 
         PageExporter exporter = new PageExporter(calculationSettings, connectionOptions);
         exporter.RegisterFonts(upload.Models);
@@ -243,7 +243,7 @@ internal static class PrintLayout
             _ => throw new ArgumentOutOfRangeException(string.Format(StringTable.kjf(1874135424), settings.GetMode())),
         };
 
-        scale /= projection.GetSteps();
+        scale /= projection.GetUserUnit();
         return scale;
     }
 
@@ -272,8 +272,8 @@ internal static class PrintLayout
             }
         }
 
-        double width = MathUtilities.ThousandthsToMillimetres(projection.GetOrigin().Width() * projection.GetSteps());
-        double height = MathUtilities.ThousandthsToMillimetres(projection.GetOrigin().Height() * projection.GetSteps());
+        double width = MathUtilities.ThousandthsToMillimetres(projection.GetOrigin().Width() * projection.GetUserUnit());
+        double height = MathUtilities.ThousandthsToMillimetres(projection.GetOrigin().Height() * projection.GetUserUnit());
         // A page under 0.01 square millimetres keeps no paper size.
         if (width * height < 0.01)
         {
@@ -316,24 +316,24 @@ internal static class PrintLayout
     }
 
     /// <summary>
-    /// Splits the page into steps so that no side of a step exceeds 14400 points.
+    /// Raises the user unit so that no side of the page exceeds 14400 user units.
     /// </summary>
     private static ProjectionSettings ApplyPaperSizeResolution(ViewerSettings settings, ProjectionSettings projection)
     {
         float width = projection.GetOrigin().Width();
         float height = projection.GetOrigin().Height();
-        projection.SetSteps(settings.GetUserUnit());
+        projection.SetUserUnit(settings.GetUserUnit());
 
         float longSide = Math.Max(width, height);
-        if (longSide / projection.GetSteps() > 14400f)
+        if (longSide / projection.GetUserUnit() > 14400f)
         {
             // Example: with user unit 1, a 30000-point long side gives 1 × ceil(30000/14400) = 3
-            // steps.
-            projection.SetSteps(projection.GetSteps() * (int)Math.Ceiling(longSide / 14400f));
+            // as user unit.
+            projection.SetUserUnit(projection.GetUserUnit() * (int)Math.Ceiling(longSide / 14400f));
         }
 
-        projection.SetOrigin(new PaperSize(projection.GetOrigin().left / projection.GetSteps(), projection.GetOrigin().top / projection.GetSteps(), projection.GetOrigin().right / projection.GetSteps(), projection.GetOrigin().bottom / projection.GetSteps()));
-        projection.SetOffset(new Vector2(MathUtilities.MetresToPoints(settings.GetRegion().Size().X / projection.GetSteps()), MathUtilities.MetresToPoints(settings.GetRegion().Size().Y / projection.GetSteps())));
+        projection.SetOrigin(new PaperSize(projection.GetOrigin().left / projection.GetUserUnit(), projection.GetOrigin().top / projection.GetUserUnit(), projection.GetOrigin().right / projection.GetUserUnit(), projection.GetOrigin().bottom / projection.GetUserUnit()));
+        projection.SetOffset(new Vector2(MathUtilities.MetresToPoints(settings.GetRegion().Size().X / projection.GetUserUnit()), MathUtilities.MetresToPoints(settings.GetRegion().Size().Y / projection.GetUserUnit())));
         return projection;
     }
 

@@ -7,7 +7,7 @@ internal sealed class ProjectionSettings : ICloneable
     private BoundingBox _filter;
     private bool _enabled;
     private DisplayMode? _mode = DisplayMode.Auto;
-    private int _steps = 1;
+    private int _userUnit = 1;
 
     public ProjectionSettings()
     {
@@ -25,8 +25,8 @@ internal sealed class ProjectionSettings : ICloneable
     public BoundingBox GetFilter() { return _filter; }
     public void SetFilter(BoundingBox value) { _filter = value; }
 
-    public int GetSteps() { return _steps; }
-    public void SetSteps(int value) { _steps = value; }
+    public int GetUserUnit() { return _userUnit; }
+    public void SetUserUnit(int value) { _userUnit = value; }
 
     public bool GetEnabled() { return _enabled; }
     public void SetEnabled(bool value) { _enabled = value; }
@@ -41,7 +41,7 @@ internal sealed class ProjectionSettings : ICloneable
         copy.SetMode(GetMode());
         copy.SetOffset(GetOffset());
         copy.SetFilter(GetFilter().Copy());
-        copy.SetSteps(GetSteps());
+        copy.SetUserUnit(GetUserUnit());
         copy.SetEnabled(GetEnabled());
         return copy;
     }
