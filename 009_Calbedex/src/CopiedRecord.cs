@@ -1,16 +1,16 @@
 internal sealed class CopiedRecord : ViewOptions2 {
 	
-	private string lookupKey0;
+	private string mappedLevelCode0;
 	
-	private bool isVisible0;
+	private bool isNewLevel0;
 	
-	private bool isLocked0;
+	private bool isMapped0;
 	
-	private bool isDirty0;
+	private bool isIgnored0;
 	
 	/// <summary>
-	/// Copies the shared fields from source, but resets the lookup key and the three flags, so a
-	/// copy starts hidden, unlocked and clean.
+	/// Copies the shared fields from source, but resets the mapped level code and the three flags, so a
+	/// copy starts as no new level, unmapped and not ignored.
 	/// </summary>
 	public CopiedRecord(ViewOptions2 source) {
 		this.SetElevation(source.GetElevation());
@@ -19,50 +19,50 @@ internal sealed class CopiedRecord : ViewOptions2 {
 		this.Guid = source.Guid;
 		this.Name = source.Name;
 		this.SetLabel(source.GetLabel());
-		this.SetLookupKey(string.Empty);
-		this.SetIsVisible(false);
-		this.SetIsLocked(false);
-		this.SetIsDirty(false);
+		this.SetMappedLevelCode(string.Empty);
+		this.SetIsNewLevel(false);
+		this.SetIsMapped(false);
+		this.SetIsIgnored(false);
 	}
 	
-	public string GetLookupKey() {
-		return lookupKey0;
+	public string GetMappedLevelCode() {
+		return mappedLevelCode0;
 	}
 	
-	public void SetLookupKey(string value) {
-		lookupKey0 = value;
+	public void SetMappedLevelCode(string value) {
+		mappedLevelCode0 = value;
 	}
 	
-	public bool GetIsVisible() {
-		return isVisible0;
+	public bool GetIsNewLevel() {
+		return isNewLevel0;
 	}
 	
-	public void SetIsVisible(bool value) {
-		isVisible0 = value;
+	public void SetIsNewLevel(bool value) {
+		isNewLevel0 = value;
 	}
 	
-	public bool GetIsLocked() {
-		return isLocked0;
+	public bool GetIsMapped() {
+		return isMapped0;
 	}
 	
-	public void SetIsLocked(bool value) {
-		isLocked0 = value;
+	public void SetIsMapped(bool value) {
+		isMapped0 = value;
 	}
 	
-	public bool GetIsDirty() {
-		return isDirty0;
+	public bool GetIsIgnored() {
+		return isIgnored0;
 	}
 	
-	public void SetIsDirty(bool value) {
-		isDirty0 = value;
+	public void SetIsIgnored(bool value) {
+		isIgnored0 = value;
 	}
 	
 	/// <summary>
-	/// Looked up again on every read, so it follows the current lookup key.
+	/// Looked up again on every read, so it follows the current mapped level code.
 	/// </summary>
 	public TaskRecord ResolvedItem {
 		get {
-			return LevelMappingHelper.GetEntry(this.GetLookupKey());
+			return LevelMappingHelper.GetEntry(this.GetMappedLevelCode());
 		}
 	}
 }

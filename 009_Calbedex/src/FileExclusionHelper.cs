@@ -42,14 +42,14 @@ internal static class FileExclusionHelper
 
         foreach (CopiedRecord record in records)
         {
-            // Dirty records are skipped entirely.
-            if (record.GetIsDirty())
+            // Ignored records are skipped entirely.
+            if (record.GetIsIgnored())
                 continue;
 
             if (ContainsExcludedFile(record, session, importResult, null))
             {
-                string key = record.GetLookupKey();
-                // Only one annotation is made per lookup key, even when several records share that
+                string key = record.GetMappedLevelCode();
+                // Only one annotation is made per mapped level code, even when several records share that
                 // key.
                 if (!annotations.Exists(annotation => annotation.GetExternalId() == key))
                 {

@@ -114,12 +114,12 @@ sealed class GpsSyncedDateProperty : BoxProperty
             var property = GetFileProperty(file);
             if (property == null) continue;
 
-            if (syncDate.GetIsVisible())
+            if (syncDate.GetIsNewLevel())
             {
                 property.AdditionalText = subtleSyncAdditionalText;
             }
 
-            if (syncDate.GetIsDirty())
+            if (syncDate.GetIsIgnored())
             {
                 property.TextValue = notValidFileSyncMessage;
                 property.IsFontSubtle = true;
@@ -158,7 +158,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
         }
         
         appProperty.AdditionalText = null;
-        if (record.GetIsDirty())
+        if (record.GetIsIgnored())
         {
             appProperty.TextValue = notValidFileSyncMessage;
             appProperty.IsFontSubtle = true;
@@ -169,7 +169,7 @@ sealed class GpsSyncedDateProperty : BoxProperty
             record.ResolvedItem.GetTitle(),
             record.ResolvedItem.GetAmount().GetValueOrDefault());
 
-        if (record.GetIsVisible())
+        if (record.GetIsNewLevel())
         {
             appProperty.AdditionalText = subtleSyncAdditionalText;
         }

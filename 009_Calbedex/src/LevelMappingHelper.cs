@@ -156,27 +156,27 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
         return;
       }
 
-      bimLevel.SetLookupKey(NearestMatchingCalbedexLevel(bimLevel, calbedexLevels, allLevels)?.GetCode());
+      bimLevel.SetMappedLevelCode(NearestMatchingCalbedexLevel(bimLevel, calbedexLevels, allLevels)?.GetCode());
 
       // Update user decision from first upload to be consistent between level mapping, push and pull files operation
-      if (bimLevel.GetLookupKey() != null)
+      if (bimLevel.GetMappedLevelCode() != null)
       {
         //This is a previously and already mapped or imported level.
-        bimLevel.SetIsLocked(true);
+        bimLevel.SetIsMapped(true);
       }
       else
       {
-        bimLevel.SetIsLocked(false);
-        // Levels listed in the configuration tags are marked dirty. The rest are shown for later
+        bimLevel.SetIsMapped(false);
+        // Levels listed in the configuration tags are marked ignored. The rest are marked as new levels for later
         // creation.
         if (opt.GetTagsCopy().Contains(bimLevel.Guid))
         {
-          bimLevel.SetIsDirty(true);
+          bimLevel.SetIsIgnored(true);
         }
         else
         {
-          bimLevel.SetIsDirty(false);
-          bimLevel.SetIsVisible(true); // these should now be flagged for later new level creation in CalbedexBIM
+          bimLevel.SetIsIgnored(false);
+          bimLevel.SetIsNewLevel(true); // these should now be flagged for later new level creation in CalbedexBIM
         }
 
         // Create stand in level for this drawing / level region.
@@ -192,8 +192,8 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
         SetEntry(nonMatchedLevel.GetCode(), nonMatchedLevel);
 
         // Pass on for use in PushFilesWithLevelAssignment
-        bimLevel.SetLookupKey(nonMatchedLevel.GetCode());
-        bimLevel.SetIsLocked(false);
+        bimLevel.SetMappedLevelCode(nonMatchedLevel.GetCode());
+        bimLevel.SetIsMapped(false);
       }
     }
     public static CopiedRecord FindLevelForFile(ImportResult activeUser, PluginWeb_File responseLink, List<CopiedRecord> bimLevels)
@@ -274,7 +274,7 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
 
     /// <summary>
     /// A level the user mapped before (kept in the configuration's lookup by its guid) takes back
-    /// that mapping's elevation, lookup key and flags.
+    /// that mapping's elevation, mapped level code and flags.
     /// </summary>
     private static void MatchWithUpdatedCache(Dictionary<string, CopiedRecord> lookup, CopiedRecord level)
     {
@@ -283,10 +283,10 @@ internal sealed partial class LevelMappingHelper : ILevelMappingBuilder
         return;
       }
       level.SetElevation(stored.GetElevation());
-      level.SetLookupKey(stored.GetLookupKey());
-      level.SetIsLocked(stored.GetIsLocked());
-      level.SetIsDirty(stored.GetIsDirty());
-      level.SetIsVisible(stored.GetIsVisible());
+      level.SetMappedLevelCode(stored.GetMappedLevelCode());
+      level.SetIsMapped(stored.GetIsMapped());
+      level.SetIsIgnored(stored.GetIsIgnored());
+      level.SetIsNewLevel(stored.GetIsNewLevel());
     }
 
     protected internal static void RegisterEntries(List<TaskRecord> alreadyMatchedWrappers)

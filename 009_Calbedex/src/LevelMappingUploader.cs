@@ -140,15 +140,15 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
     }
 
     /// <summary>
-    /// Order matters: the record is first dropped from Disciplines and marked clean, then re-added
-    /// only for "replace". For "new" it stays out of Disciplines and visible; for an existing level
-    /// it becomes hidden and points at that item.
+    /// Order matters: the record is first dropped from Disciplines and marked not ignored, then re-added
+    /// only for "replace". For "new" it stays out of Disciplines and a new level; for an existing level
+    /// it is no new level and points at that item.
     /// </summary>
     private void ApplyMapping(PluginWeb_LevelMapping mapping, CopiedRecord record)
     {
         BoxPropertyDropdownEntry selectedEntry = mapping.CalbedexLevels.SelectedEntry;
         _plugin.UploadModel().Disciplines.Lookup.Remove(record.Guid);
-        record.SetIsDirty(false);
+        record.SetIsIgnored(false);
 
         // Both "new" and "replace" create a custom task keyed by the record's Guid, carrying the
         // user's name and elevation.
@@ -163,28 +163,28 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
             task.SetOwnerRecord(LevelKind.Custom);
 
             LevelMappingHelper.SetEntry(task.GetCode(), task);
-            record.SetIsVisible(true);
+            record.SetIsNewLevel(true);
 
-            // Replace marks the record dirty and hidden and re-registers it, so SyncProjectLevels
+            // Replace marks the record ignored and no new level and re-registers it, so SyncProjectLevels
             // later copies its state back.
             if (selectedEntry.Key == ReplaceLevelOption().Key)
             {
-                record.SetIsDirty(true);
-                record.SetIsVisible(false);
+                record.SetIsIgnored(true);
+                record.SetIsNewLevel(false);
                 _plugin.UploadModel().Disciplines.Lookup.Add(record.Guid, record);
                 return;
             }
         }
         else
         {
-            // Matching uses the dropdown entry's Id; if no item has that code the lookup key is
-            // left as it was but the record is still hidden.
+            // Matching uses the dropdown entry's Id; if no item has that code the mapped level code is
+            // left as it was but the record is still no new level.
             TaskRecord item = _itemStore.GetPrimaryItems().Find(i => i.GetCode() == selectedEntry.Id);
             if (item != null)
             {
-                record.SetLookupKey(item.GetCode());
+                record.SetMappedLevelCode(item.GetCode());
             }
-            record.SetIsVisible(false);
+            record.SetIsNewLevel(false);
         }
     }
 
@@ -296,7 +296,7 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
         List<CopiedRecord> records = GetLevelRecords(_plugin.UploadModel());
         var changedFiles = new List<PluginWeb_File>();
 
-        // Copies each stored discipline's scale, lookup key and flags back onto the matching level
+        // Copies each stored discipline's scale, mapped level code and flags back onto the matching level
         // record before collecting files.
         foreach (var entry in _plugin.UploadModel().Disciplines.Lookup)
         {
@@ -304,10 +304,10 @@ internal sealed partial class LevelMappingUploader : IUserSessionProvider
             if (record != null)
             {
                 record.SetElevation(entry.Value.GetElevation());
-                record.SetLookupKey(entry.Value.GetLookupKey());
-                record.SetIsLocked(entry.Value.GetIsLocked());
-                record.SetIsDirty(entry.Value.GetIsDirty());
-                record.SetIsVisible(entry.Value.GetIsVisible());
+                record.SetMappedLevelCode(entry.Value.GetMappedLevelCode());
+                record.SetIsMapped(entry.Value.GetIsMapped());
+                record.SetIsIgnored(entry.Value.GetIsIgnored());
+                record.SetIsNewLevel(entry.Value.GetIsNewLevel());
                 CollectAffectedFiles(record, changedFiles);
             }
         }

@@ -94,8 +94,8 @@ internal sealed class PropertyMatcher : ValidatorBase<CopiedRecord>
 
 		internal bool NoneMatchCriteria(CopiedRecord record)
 		{
-			// Hidden records are never reported as unmatched.
-			if (record.GetIsVisible())
+			// Records that are no new level are never reported as unmatched.
+			if (record.GetIsNewLevel())
 			{
 				return !PropertyMatcher.MatchesAnyRule(record, Filters);
 			}
@@ -109,7 +109,7 @@ internal sealed class PropertyMatcher : ValidatorBase<CopiedRecord>
 
 		internal bool NoneMatchValues(CopiedRecord record)
 		{
-			if (record.GetIsVisible())
+			if (record.GetIsNewLevel())
 			{
 				return !PropertyMatcher.MatchesAnyRule(record, Filters);
 			}
@@ -118,7 +118,7 @@ internal sealed class PropertyMatcher : ValidatorBase<CopiedRecord>
 	}
 
 	/// <summary>
-	/// A visible record (a level to be created) that matches no rule by name and amount must
+	/// A new level record (a level to be created) that matches no rule by name and amount must
 	/// resolve to an item whose title no rule uses and whose amount is not within tolerance of any
 	/// rule's amount. Validation stops at the first failing rule.
 	/// </summary>

@@ -201,9 +201,9 @@ namespace Calbedex.Tests.Folder009
             projectLevel.SetCode("p2");
             // Synced before to the project's Level 2 (new and replace options are offered only to
             // unsynced levels; their keys are hidden strings, so here they cannot be made).
-            level.SetIsLocked(true);
+            level.SetIsMapped(true);
             LevelMappingHelper.SetEntry("p2", projectLevel);
-            level.SetLookupKey("p2");
+            level.SetMappedLevelCode("p2");
             f.Store.Toolbar.Api.Levels.SetPrimaryItems(new List<TaskRecord> { projectLevel });
             var page = Page<LevelMappingServiceCommands>(new LevelMappingUploader(host, new List<string>()).GetRenderOptions());
 

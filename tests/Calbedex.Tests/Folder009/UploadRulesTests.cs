@@ -140,12 +140,12 @@ namespace Calbedex.Tests.Folder009
         {
             var record = new CopiedRecord(new ViewOptions2 { Name = name });
             record.SetElevation(elevation);
-            record.SetIsVisible(created);
+            record.SetIsNewLevel(created);
             if (newName != null)
             {
                 TaskRecord level = Level(newName, newElevation);
                 LevelMappingHelper.SetEntry(level.GetCode(), level);
-                record.SetLookupKey(level.GetCode());
+                record.SetMappedLevelCode(level.GetCode());
             }
             var matcher = new PropertyMatcher(new List<TaskRecord> { Level("Level 1", 0.0), Level("Level 2", 3.0) });
 

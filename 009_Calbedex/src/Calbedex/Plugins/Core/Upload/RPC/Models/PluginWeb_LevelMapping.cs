@@ -30,10 +30,10 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Models {
             // The null-forgiving operator only silences the warning; a missing resolved item still
             // leaves SelectedCalbedexLevel null.
             SelectedCalbedexLevel = level.ResolvedItem!;
-            IsMappedInitially = level.GetIsLocked();
-            // A level is chosen for export by default only when its record is not dirty.
-            IsChosenForExport = !level.GetIsDirty();
-            // Every level starts disabled, regardless of its lock or dirty state.
+            IsMappedInitially = level.GetIsMapped();
+            // A level is chosen for export by default only when its record is not ignored.
+            IsChosenForExport = !level.GetIsIgnored();
+            // Every level starts disabled, regardless of its mapped or ignored state.
             IsEnabled = false;
         }
     }
