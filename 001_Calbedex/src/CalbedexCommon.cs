@@ -251,20 +251,20 @@ internal static class SiteRestrictionMapper
 		}
 		DisplayOptions displayOptions = new DisplayOptions();
 		DisplayOptions displayOptions2 = displayOptions;
-		displayOptions2.SetStateCode(inputRestrictions.MaxBuildingPolygons);
-		displayOptions2.SetRetryLimit(inputRestrictions.UsedBuildingPolygons);
-		displayOptions2.SetBatchSize(inputRestrictions.MaxDrawings);
-		displayOptions2.SetMaxItems(inputRestrictions.UsedDrawings);
-		displayOptions2.SetIsEnabled(inputRestrictions.HasElements);
-		displayOptions2.SetIsVisible(inputRestrictions.Surroundings);
-		displayOptions2.SetIsLocked(inputRestrictions.Rooms);
-		displayOptions2.SetIsDirty(inputRestrictions.Gridlines);
-		displayOptions2.SetIsPinned(inputRestrictions.LevelsAllowed);
+		displayOptions2.SetMaxBuildingPolygons(inputRestrictions.MaxBuildingPolygons);
+		displayOptions2.SetUsedBuildingPolygons(inputRestrictions.UsedBuildingPolygons);
+		displayOptions2.SetMaxDrawings(inputRestrictions.MaxDrawings);
+		displayOptions2.SetUsedDrawings(inputRestrictions.UsedDrawings);
+		displayOptions2.SetHasElements(inputRestrictions.HasElements);
+		displayOptions2.SetSurroundings(inputRestrictions.Surroundings);
+		displayOptions2.SetRooms(inputRestrictions.Rooms);
+		displayOptions2.SetGridlines(inputRestrictions.Gridlines);
+		displayOptions2.SetLevelsAllowed(inputRestrictions.LevelsAllowed);
 		return displayOptions;
 	}
 
 	/// <summary>
-	/// This source has no Rooms or Gridlines, so the locked and dirty flags are always set to false
+	/// This source has no Rooms or Gridlines, so the rooms and gridlines flags are always set to false
 	/// here rather than carried over.
 	/// </summary>
 	public static DisplayOptions ToRestrictionsModel(this App.Assets.Columns.CadModelClient.SiteRestrictions inputRestrictions)
@@ -275,15 +275,15 @@ internal static class SiteRestrictionMapper
 		}
 		DisplayOptions displayOptions = new DisplayOptions();
 		DisplayOptions displayOptions2 = displayOptions;
-		displayOptions2.SetStateCode(inputRestrictions.MaxBuildingPolygons);
-		displayOptions2.SetRetryLimit(inputRestrictions.UsedBuildingPolygons);
-		displayOptions2.SetBatchSize(inputRestrictions.MaxDrawings);
-		displayOptions2.SetMaxItems(inputRestrictions.UsedDrawings);
-		displayOptions2.SetIsEnabled(inputRestrictions.HasElements);
-		displayOptions2.SetIsVisible(inputRestrictions.Surroundings);
-		displayOptions2.SetIsLocked(false);
-		displayOptions2.SetIsDirty(false);
-		displayOptions2.SetIsPinned(inputRestrictions.LevelsAllowed);
+		displayOptions2.SetMaxBuildingPolygons(inputRestrictions.MaxBuildingPolygons);
+		displayOptions2.SetUsedBuildingPolygons(inputRestrictions.UsedBuildingPolygons);
+		displayOptions2.SetMaxDrawings(inputRestrictions.MaxDrawings);
+		displayOptions2.SetUsedDrawings(inputRestrictions.UsedDrawings);
+		displayOptions2.SetHasElements(inputRestrictions.HasElements);
+		displayOptions2.SetSurroundings(inputRestrictions.Surroundings);
+		displayOptions2.SetRooms(false);
+		displayOptions2.SetGridlines(false);
+		displayOptions2.SetLevelsAllowed(inputRestrictions.LevelsAllowed);
 		return displayOptions;
 	}
 
@@ -299,21 +299,21 @@ internal static class SiteRestrictionMapper
 		}
 		AppModels.SiteRestrictions siteRestrictions = new AppModels.SiteRestrictions();
 		AppModels.SiteRestrictions siteRestrictions2 = siteRestrictions;
-		siteRestrictions2.MaxBuildingPolygons = inputOptions.GetStateCode();
+		siteRestrictions2.MaxBuildingPolygons = inputOptions.GetMaxBuildingPolygons();
 		AppModels.SiteRestrictions siteRestrictions3 = siteRestrictions;
-		siteRestrictions3.UsedBuildingPolygons = inputOptions.GetRetryLimit();
-		siteRestrictions3.MaxDrawings = inputOptions.GetBatchSize();
-		siteRestrictions.UsedDrawings = inputOptions.GetMaxItems();
-		siteRestrictions.HasElements = inputOptions.GetIsEnabled();
-		siteRestrictions.Surroundings = inputOptions.GetIsVisible();
-		siteRestrictions.Rooms = inputOptions.GetIsLocked();
-		siteRestrictions.Gridlines = inputOptions.GetIsDirty();
-		siteRestrictions.LevelsAllowed = inputOptions.GetIsPinned();
+		siteRestrictions3.UsedBuildingPolygons = inputOptions.GetUsedBuildingPolygons();
+		siteRestrictions3.MaxDrawings = inputOptions.GetMaxDrawings();
+		siteRestrictions.UsedDrawings = inputOptions.GetUsedDrawings();
+		siteRestrictions.HasElements = inputOptions.GetHasElements();
+		siteRestrictions.Surroundings = inputOptions.GetSurroundings();
+		siteRestrictions.Rooms = inputOptions.GetRooms();
+		siteRestrictions.Gridlines = inputOptions.GetGridlines();
+		siteRestrictions.LevelsAllowed = inputOptions.GetLevelsAllowed();
 		return siteRestrictions;
 	}
 
 	/// <summary>
-	/// The DTO has no Rooms or Gridlines members, so the locked and dirty flags are dropped; a
+	/// The DTO has no Rooms or Gridlines members, so the rooms and gridlines flags are dropped; a
 	/// round trip through this method and back always yields false for both.
 	/// </summary>
 	public static App.Assets.Columns.CadModelClient.SiteRestrictions ToSiteRestrictionsDto(this DisplayOptions inputOptions)
@@ -324,14 +324,14 @@ internal static class SiteRestrictionMapper
 		}
 		App.Assets.Columns.CadModelClient.SiteRestrictions siteRestrictions = new App.Assets.Columns.CadModelClient.SiteRestrictions();
 		App.Assets.Columns.CadModelClient.SiteRestrictions siteRestrictions2 = siteRestrictions;
-		siteRestrictions2.MaxBuildingPolygons = inputOptions.GetStateCode();
+		siteRestrictions2.MaxBuildingPolygons = inputOptions.GetMaxBuildingPolygons();
 		App.Assets.Columns.CadModelClient.SiteRestrictions siteRestrictions3 = siteRestrictions;
-		siteRestrictions3.UsedBuildingPolygons = inputOptions.GetRetryLimit();
-		siteRestrictions3.MaxDrawings = inputOptions.GetBatchSize();
-		siteRestrictions.UsedDrawings = inputOptions.GetMaxItems();
-		siteRestrictions.HasElements = inputOptions.GetIsEnabled();
-		siteRestrictions.Surroundings = inputOptions.GetIsVisible();
-		siteRestrictions.LevelsAllowed = inputOptions.GetIsPinned();
+		siteRestrictions3.UsedBuildingPolygons = inputOptions.GetUsedBuildingPolygons();
+		siteRestrictions3.MaxDrawings = inputOptions.GetMaxDrawings();
+		siteRestrictions.UsedDrawings = inputOptions.GetUsedDrawings();
+		siteRestrictions.HasElements = inputOptions.GetHasElements();
+		siteRestrictions.Surroundings = inputOptions.GetSurroundings();
+		siteRestrictions.LevelsAllowed = inputOptions.GetLevelsAllowed();
 		return siteRestrictions;
 	}
 }

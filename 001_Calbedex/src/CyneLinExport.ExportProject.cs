@@ -325,9 +325,9 @@ public sealed partial class CyneLinExport
 					// The new complexity plus the retry limit must fit inside the state-code
 					// budget. For example, with complexity 900, retry limit 200 and budget 1000,
 					// the message reports ceil(1100 * 100 / 1000 - 100) = 10 percent over.
-					if (complexity + options.GetRetryLimit() > options.GetStateCode())
+					if (complexity + options.GetUsedBuildingPolygons() > options.GetMaxBuildingPolygons())
 					{
-						return CommandRequest.CreateWithKind(ExportState.Failed, string.Format(StringResolver.Resolve(539525903), Math.Ceiling((complexity + options.GetRetryLimit()) * 100d / options.GetStateCode() - 100d)) + StringResolver.Resolve(539593483) + string.Format(StringResolver.Resolve(539525977), options.GetStateCode()) + StringResolver.Resolve(539593483) + string.Format(StringResolver.Resolve(539525792), options.GetRetryLimit()) + StringResolver.Resolve(539593483) + string.Format(StringResolver.Resolve(539525886), complexity) + StringResolver.Resolve(539525854), operationsPerformed, additionalInfo);
+						return CommandRequest.CreateWithKind(ExportState.Failed, string.Format(StringResolver.Resolve(539525903), Math.Ceiling((complexity + options.GetUsedBuildingPolygons()) * 100d / options.GetMaxBuildingPolygons() - 100d)) + StringResolver.Resolve(539593483) + string.Format(StringResolver.Resolve(539525977), options.GetMaxBuildingPolygons()) + StringResolver.Resolve(539593483) + string.Format(StringResolver.Resolve(539525792), options.GetUsedBuildingPolygons()) + StringResolver.Resolve(539593483) + string.Format(StringResolver.Resolve(539525886), complexity) + StringResolver.Resolve(539525854), operationsPerformed, additionalInfo);
 					}
 
 					//
@@ -585,9 +585,9 @@ public sealed partial class CyneLinExport
 				}
 			}
 
-			// Sheet levels are only reassigned when the display options say pinned. Otherwise the
+			// Sheet levels are only reassigned when the display options allow levels. Otherwise the
 			// levels collected by ExportSheet are used as they are.
-			if (options.GetIsPinned())
+			if (options.GetLevelsAllowed())
 			{
 				AssignSheetLevels(session, sheetOptions, levelsById, out levels);
 			}

@@ -4,106 +4,106 @@
 /// </summary>
 public sealed class DisplayOptions
 {
-    private int _stateCode;
-    private int _retryLimit;
-    private int _batchSize;
-    private int _maxItems;
-    private bool _isEnabled;
-    private bool _isVisible;
-    private bool _isLocked;
-    private bool _isDirty;
-    private bool _isPinned;
+    private int _maxBuildingPolygons;
+    private int _usedBuildingPolygons;
+    private int _maxDrawings;
+    private int _usedDrawings;
+    private bool _hasElements;
+    private bool _surroundings;
+    private bool _rooms;
+    private bool _gridlines;
+    private bool _levelsAllowed;
 
     /// <summary>
-    /// No range is checked here; callers decide what a state code means.
+    /// No range is checked here; callers decide what a polygon limit means.
     /// </summary>
-    public int GetStateCode()
+    public int GetMaxBuildingPolygons()
     {
-        return _stateCode;
+        return _maxBuildingPolygons;
     }
 
-    public void SetStateCode(int value)
+    public void SetMaxBuildingPolygons(int value)
     {
-        _stateCode = value;
+        _maxBuildingPolygons = value;
     }
 
-    public int GetRetryLimit()
+    public int GetUsedBuildingPolygons()
     {
-        return _retryLimit;
+        return _usedBuildingPolygons;
     }
 
-    public void SetRetryLimit(int value)
+    public void SetUsedBuildingPolygons(int value)
     {
-        _retryLimit = value;
+        _usedBuildingPolygons = value;
     }
 
-    public int GetBatchSize()
+    public int GetMaxDrawings()
     {
-        return _batchSize;
+        return _maxDrawings;
     }
 
-    public void SetBatchSize(int value)
+    public void SetMaxDrawings(int value)
     {
-        _batchSize = value;
+        _maxDrawings = value;
     }
 
-    public int GetMaxItems()
+    public int GetUsedDrawings()
     {
-        return _maxItems;
+        return _usedDrawings;
     }
 
-    public void SetMaxItems(int value)
+    public void SetUsedDrawings(int value)
     {
-        _maxItems = value;
+        _usedDrawings = value;
     }
 
-    public bool GetIsEnabled()
+    public bool GetHasElements()
     {
-        return _isEnabled;
+        return _hasElements;
     }
 
-    public void SetIsEnabled(bool value)
+    public void SetHasElements(bool value)
     {
-        _isEnabled = value;
+        _hasElements = value;
     }
 
-    public bool GetIsVisible()
+    public bool GetSurroundings()
     {
-        return _isVisible;
+        return _surroundings;
     }
 
-    public void SetIsVisible(bool value)
+    public void SetSurroundings(bool value)
     {
-        _isVisible = value;
+        _surroundings = value;
     }
 
-    public bool GetIsLocked()
+    public bool GetRooms()
     {
-        return _isLocked;
+        return _rooms;
     }
 
-    public void SetIsLocked(bool value)
+    public void SetRooms(bool value)
     {
-        _isLocked = value;
+        _rooms = value;
     }
 
-    public bool GetIsDirty()
+    public bool GetGridlines()
     {
-        return _isDirty;
+        return _gridlines;
     }
 
-    public void SetIsDirty(bool value)
+    public void SetGridlines(bool value)
     {
-        _isDirty = value;
+        _gridlines = value;
     }
 
-    public bool GetIsPinned()
+    public bool GetLevelsAllowed()
     {
-        return _isPinned;
+        return _levelsAllowed;
     }
 
-    public void SetIsPinned(bool value)
+    public void SetLevelsAllowed(bool value)
     {
-        _isPinned = value;
+        _levelsAllowed = value;
     }
 }

@@ -495,7 +495,7 @@ internal class ProjectDataModel
         SetProgramSelection(controller.Service);
         LoadModelData(controller, report);
         LoadDrawingData(controller, report);
-        if (options.GetIsPinned())
+        if (options.GetLevelsAllowed())
         {
             LoadLevels(controller, report);
         }
@@ -512,7 +512,7 @@ internal class ProjectDataModel
         };
         List<PluginWeb_File> list = controller.Files.Where((PluginWeb_File file) => file.IsModel()).ToList();
         List<ExportOptionsData> kappsaboveGroups = report.Configurations();
-        bool useGroups = GetSyncOptions()?.GetIsVisible() ?? false;
+        bool useGroups = GetSyncOptions()?.GetSurroundings() ?? false;
         ModelData.Items = FileConverter.ConvertToBoxFiles(list, report.Components(), kappsaboveGroups, useGroups, GetIncludeHidden());
         SetHasChanges(controller.ShowWarnings);
         SetHasModelFile(ModelData.Items.Exists((WebFileUpload item) => item.FileAssetType == DocumentKind.Model));

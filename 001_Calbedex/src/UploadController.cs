@@ -457,9 +457,9 @@ internal sealed class UploadController
 
     public void DisablePreviewSelection()
     {
-        // Room export is switched off for the model file only while the plan is visible. Nothing
+        // Room export is switched off for the model file only while the plan has surroundings. Nothing
         // happens if there is no model file or no room export choice.
-        if (Plan.GetIsVisible())
+        if (Plan.GetSurroundings())
         {
             PluginWeb_File modelFile = FileCache.Find(f => f.IsModel());
             PluginWeb_PreviewSelection selection = modelFile?.PreviewSelections.Find(p => p.Id == ExportKind.RoomExport);

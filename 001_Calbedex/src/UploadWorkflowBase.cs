@@ -450,13 +450,13 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
         int newCount = keys.Count(key => !model.DrawingData.GetExistingSheets().ContainsKey(key));
         int existingCount = model.DrawingData.GetExistingSheets().Count;
         message = new ErrorCatalog.Message2(string.Empty, Array.Empty<object>());
-        // The check runs only when a batch size is set above zero. It fails when the new sheets
-        // plus the configured max items go past the batch size. For example, a batch size of 50,
-        // max items of 10 and 45 new sheets gives 55, which is over 50 and fails. The count of
+        // The check runs only when a drawing limit is set above zero. It fails when the new sheets
+        // plus the drawings already used go past the limit. For example, a limit of 50,
+        // used drawings of 10 and 45 new sheets gives 55, which is over 50 and fails. The count of
         // existing sheets only feeds the message.
-        if (options.GetBatchSize() > 0 && options.GetBatchSize() < newCount + options.GetMaxItems())
+        if (options.GetMaxDrawings() > 0 && options.GetMaxDrawings() < newCount + options.GetUsedDrawings())
         {
-            message = ErrorCatalog.BatchLimitExceeded(options.GetBatchSize(), options.GetMaxItems(), existingCount, newCount);
+            message = ErrorCatalog.BatchLimitExceeded(options.GetMaxDrawings(), options.GetUsedDrawings(), existingCount, newCount);
             return true;
         }
 
