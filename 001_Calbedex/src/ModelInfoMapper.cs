@@ -1,6 +1,6 @@
 /// <summary>
-/// Null maps to null in both directions. Id is stored through the retry-count accessors and
-/// UploadedDate through the last-sync-time accessors, and the reverse method reads the same pair.
+/// Null maps to null in both directions. Id is stored through the model id accessors and
+/// UploadedDate through the uploaded date accessors, and the reverse method reads the same pair.
 /// </summary>
 internal static class ModelInfoMapper
 {
@@ -12,8 +12,8 @@ internal static class ModelInfoMapper
 	    }
 
 	    var ret = new SyncState();
-	    ret.SetRetryCount(a.Id);
-	    ret.SetLastSyncTime(a.UploadedDate);
+	    ret.SetModelId(a.Id);
+	    ret.SetUploadedDate(a.UploadedDate);
 
 	    return ret;
 	}
@@ -24,8 +24,8 @@ internal static class ModelInfoMapper
 	        return null;
 
 	    var ret = new AppModels.UncommittedModelInfo();
-	    ret.Id = a.GetRetryCount();
-	    ret.UploadedDate = a.GetLastSyncTime();
+	    ret.Id = a.GetModelId();
+	    ret.UploadedDate = a.GetUploadedDate();
 	    return ret;
 	}
 }

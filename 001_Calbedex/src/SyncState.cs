@@ -1,22 +1,22 @@
 using System;
 
 /// <summary>
-/// Retry count and last sync time; a null time means no sync was recorded.
+/// Holds an uncommitted model's id and upload date; the date is null when it is not known.
 /// </summary>
 internal sealed class SyncState {
-    private int _retryCount;
-    private DateTime? _lastSyncTime;
+    private int _modelId;
+    private DateTime? _uploadedDate;
 
-    public int GetRetryCount() {
-        return _retryCount;
+    public int GetModelId() {
+        return _modelId;
     }
-    public void SetRetryCount(int retryCount) {
-        _retryCount = retryCount;
+    public void SetModelId(int modelId) {
+        _modelId = modelId;
     }
-    public DateTime? GetLastSyncTime() {
-        return _lastSyncTime;
+    public DateTime? GetUploadedDate() {
+        return _uploadedDate;
     }
-    public void SetLastSyncTime(DateTime? lastSyncTime) {
-        _lastSyncTime = lastSyncTime;
+    public void SetUploadedDate(DateTime? uploadedDate) {
+        _uploadedDate = uploadedDate;
     }
 }
