@@ -416,11 +416,11 @@ internal sealed class UploadController
 
     private List<PluginWebBuildingModel> FilterRevisions(IExportService exportService, List<PluginWebBuildingModel> models, bool retried)
     {
-        // Only models whose status carries a nonzero dwj value take part in the check. A model
+        // Only models whose status carries a nonzero model id take part in the check. A model
         // with a null status, or with zero, passes through untouched.
         List<int> revisionIds = models
-            .Where(m => m.GetStatus() != null && m.GetStatus().dwj() != 0)
-            .Select(m => m.GetStatus().dwj())
+            .Where(m => m.GetStatus() != null && m.GetStatus().GetModelId() != 0)
+            .Select(m => m.GetStatus().GetModelId())
             .ToList();
         if (revisionIds.Count == 0)
         {
