@@ -31,7 +31,7 @@ internal static class PrintLayout
         ConnectionOptions connectionOptions = DataExtensions.ToSummary(settings);
         connectionOptions.name = outputPath;
         CalculationSettings calculationSettings = DataExtensions.ToOptions(settings);
-        // The page is split into the projection's step count, so the exporter must get it before
+        // The page is measured in the projection's user unit, so the exporter must get it before
         // any page is started.
         calculationSettings.SetUserUnit(upload.Options.GetUserUnit());
 
@@ -41,9 +41,9 @@ internal static class PrintLayout
         ViewportState viewport = new ViewportState();
         // The viewport translation and corners both come from the page rectangle, so they always
         // agree.
-        viewport.Transform = Matrix2D.CreateTranslation(upload.Options.GetOrigin().left, upload.Options.GetOrigin().top);
-        viewport.MinCorner = new Vector2(upload.Options.GetOrigin().left, upload.Options.GetOrigin().top);
-        viewport.MaxCorner = new Vector2(upload.Options.GetOrigin().right, upload.Options.GetOrigin().bottom);
+        viewport.Transform = Matrix2D.CreateTranslation(upload.Options.GetPageBounds().left, upload.Options.GetPageBounds().top);
+        viewport.MinCorner = new Vector2(upload.Options.GetPageBounds().left, upload.Options.GetPageBounds().top);
+        viewport.MaxCorner = new Vector2(upload.Options.GetPageBounds().right, upload.Options.GetPageBounds().bottom);
         viewport.Revision = 0;
         exporter.BeginPage(viewport);
 
@@ -160,25 +160,25 @@ internal static class PrintLayout
         switch (pivot)
         {
             case PivotMode.Origin:
-                offsetX = point.X - projection.GetFilter().Min.X * scale;
-                offsetY = point.Y - projection.GetFilter().Min.Y * scale;
+                offsetX = point.X - projection.GetContentBounds().Min.X * scale;
+                offsetY = point.Y - projection.GetContentBounds().Min.Y * scale;
                 break;
             case PivotMode.OriginNoTranslate:
                 offsetX = 0d;
                 offsetY = 0d;
                 break;
             case PivotMode.Center:
-            // CenterIfNeeded centres only when fitting has set the enabled flag; without it the
+            // CenterIfNeeded centres only when fitting has set the fitted flag; without it the
             // case below uses the stored offset.
-            case PivotMode.CenterIfNeeded when projection.GetEnabled():
-                // Example: with filter Min.X 1 and Max.X 3 at scale 10, userWidth is 40; on a
+            case PivotMode.CenterIfNeeded when projection.IsFitted():
+                // Example: with content bounds Min.X 1 and Max.X 3 at scale 10, userWidth is 40; on a
                 // 100-wide page offsetX is 30.
-                var userWidth = (projection.GetFilter().Max.X + projection.GetFilter().Min.X) * scale;
-                var diffWidth = projection.GetOrigin().Width() - userWidth;
+                var userWidth = (projection.GetContentBounds().Max.X + projection.GetContentBounds().Min.X) * scale;
+                var diffWidth = projection.GetPageBounds().Width() - userWidth;
                 offsetX = point.X + diffWidth / 2d;
 
-                var userHeight = (projection.GetFilter().Max.Y + projection.GetFilter().Min.Y) * scale;
-                var diffHeight = projection.GetOrigin().Height() - userHeight;
+                var userHeight = (projection.GetContentBounds().Max.Y + projection.GetContentBounds().Min.Y) * scale;
+                var diffHeight = projection.GetPageBounds().Height() - userHeight;
                 offsetY = point.Y + diffHeight / 2d;
                 break;
             case PivotMode.CenterIfNeeded:
@@ -197,7 +197,7 @@ internal static class PrintLayout
     }
 
     /// <summary>
-    /// Gives points per model unit, divided by the page step count so each tile keeps the same
+    /// Gives points per model unit, divided by the user unit the page is measured in, so the page keeps the same
     /// density.
     /// </summary>
     private static double CalculateAutomaticScale(ProjectionSettings projection, ViewerSettings settings)
@@ -213,7 +213,7 @@ internal static class PrintLayout
             return settings.GetScale();
         }
 
-        if (projection.GetFilter()?.Size() == null)
+        if (projection.GetContentBounds()?.Size() == null)
         {
             throw new ExportException(StringTable.kjf(1874135540));
         }
@@ -221,19 +221,19 @@ internal static class PrintLayout
         double usableWidth, usableHeight;
         if (settings.GetProjection() == ViewMode.Paper)
         {
-            usableWidth = projection.GetOrigin().Width();
-            usableHeight = projection.GetOrigin().Height();
+            usableWidth = projection.GetPageBounds().Width();
+            usableHeight = projection.GetPageBounds().Height();
         }
         else
         {
             // Outside paper mode the usable size is the content size in points, so the width and
             // height ratios come out equal.
-            usableWidth = MathUtilities.MetresToPoints(projection.GetFilter().Size().X);
-            usableHeight = MathUtilities.MetresToPoints(projection.GetFilter().Size().Y);
+            usableWidth = MathUtilities.MetresToPoints(projection.GetContentBounds().Size().X);
+            usableHeight = MathUtilities.MetresToPoints(projection.GetContentBounds().Size().Y);
         }
 
-        var widthScale = usableWidth / projection.GetFilter().Size().X;
-        var heightScale = usableHeight / projection.GetFilter().Size().Y;
+        var widthScale = usableWidth / projection.GetContentBounds().Size().X;
+        var heightScale = usableHeight / projection.GetContentBounds().Size().Y;
 
         double scale = settings.GetMode() switch
         {
@@ -254,41 +254,41 @@ internal static class PrintLayout
     private static ProjectionSettings CalculateBoundingBox(ViewerSettings settings, UploadSettings upload)
     {
         ProjectionSettings projection = new ProjectionSettings();
-        projection.SetFilter(DrawingIo.FlattenEntities(upload.Models, false, false, new PacketDecoder()));
+        projection.SetContentBounds(DrawingIo.FlattenEntities(upload.Models, false, false, new PacketDecoder()));
 
         if (settings.hasRegionChanged)
         {
             projection = ApplyViewSettings(settings, projection);
         }
 
-        if (projection.GetOrigin() == null)
+        if (projection.GetPageBounds() == null)
         {
-            projection.SetOrigin(GetPaperMargins(projection.GetMode().GetValueOrDefault()));
+            projection.SetPageBounds(GetPaperMargins(projection.GetPaperSize().GetValueOrDefault()));
             // A page that is wider than tall, or square, is transposed, so the default page is
             // always portrait.
-            if (projection.GetOrigin().Width() >= projection.GetOrigin().Height())
+            if (projection.GetPageBounds().Width() >= projection.GetPageBounds().Height())
             {
-                projection.SetOrigin(projection.GetOrigin().Transposed());
+                projection.SetPageBounds(projection.GetPageBounds().Transposed());
             }
         }
 
-        double width = MathUtilities.ThousandthsToMillimetres(projection.GetOrigin().Width() * projection.GetUserUnit());
-        double height = MathUtilities.ThousandthsToMillimetres(projection.GetOrigin().Height() * projection.GetUserUnit());
+        double width = MathUtilities.ThousandthsToMillimetres(projection.GetPageBounds().Width() * projection.GetUserUnit());
+        double height = MathUtilities.ThousandthsToMillimetres(projection.GetPageBounds().Height() * projection.GetUserUnit());
         // A page under 0.01 square millimetres keeps no paper size.
         if (width * height < 0.01)
         {
             return projection;
         }
 
-        if (!projection.GetMode().HasValue)
+        if (!projection.GetPaperSize().HasValue)
         {
-            projection.SetMode(DetectPaperSize(width * 1000d, height * 1000d));
-            if (projection.GetMode().GetValueOrDefault() != DisplayMode.Oversize)
+            projection.SetPaperSize(DetectPaperSize(width * 1000d, height * 1000d));
+            if (projection.GetPaperSize().GetValueOrDefault() != DisplayMode.Oversize)
             {
                 return projection;
             }
             // Content larger than A0 falls back to A4 and forces paper mode.
-            projection.SetMode(DisplayMode.A4);
+            projection.SetPaperSize(DisplayMode.A4);
             settings.SetProjection(ViewMode.Paper);
         }
 
@@ -305,7 +305,7 @@ internal static class PrintLayout
         else if (settings.GetPaperSize().HasValue)
         {
             // An explicit paper size without a region is only valid in paper mode.
-            projection.SetMode(settings.GetPaperSize());
+            projection.SetPaperSize(settings.GetPaperSize());
             if (settings.GetProjection() != ViewMode.Paper)
             {
                 throw new ExportException(StringTable.kjf(1874135390));
@@ -320,8 +320,8 @@ internal static class PrintLayout
     /// </summary>
     private static ProjectionSettings ApplyPaperSizeResolution(ViewerSettings settings, ProjectionSettings projection)
     {
-        float width = projection.GetOrigin().Width();
-        float height = projection.GetOrigin().Height();
+        float width = projection.GetPageBounds().Width();
+        float height = projection.GetPageBounds().Height();
         projection.SetUserUnit(settings.GetUserUnit());
 
         float longSide = Math.Max(width, height);
@@ -332,7 +332,7 @@ internal static class PrintLayout
             projection.SetUserUnit(projection.GetUserUnit() * (int)Math.Ceiling(longSide / 14400f));
         }
 
-        projection.SetOrigin(new PaperSize(projection.GetOrigin().left / projection.GetUserUnit(), projection.GetOrigin().top / projection.GetUserUnit(), projection.GetOrigin().right / projection.GetUserUnit(), projection.GetOrigin().bottom / projection.GetUserUnit()));
+        projection.SetPageBounds(new PaperSize(projection.GetPageBounds().left / projection.GetUserUnit(), projection.GetPageBounds().top / projection.GetUserUnit(), projection.GetPageBounds().right / projection.GetUserUnit(), projection.GetPageBounds().bottom / projection.GetUserUnit()));
         projection.SetOffset(new Vector2(MathUtilities.MetresToPoints(settings.GetRegion().Size().X / projection.GetUserUnit()), MathUtilities.MetresToPoints(settings.GetRegion().Size().Y / projection.GetUserUnit())));
         return projection;
     }
@@ -344,12 +344,12 @@ internal static class PrintLayout
             return FitRegionToContent(projection, settings);
         }
 
-        projection.SetOrigin(new PaperSize((float)MathUtilities.MetresToPoints(settings.GetRegion().Min.X), (float)MathUtilities.MetresToPoints(settings.GetRegion().Min.Y), (float)MathUtilities.MetresToPoints(settings.GetRegion().Max.X), (float)MathUtilities.MetresToPoints(settings.GetRegion().Max.Y)));
+        projection.SetPageBounds(new PaperSize((float)MathUtilities.MetresToPoints(settings.GetRegion().Min.X), (float)MathUtilities.MetresToPoints(settings.GetRegion().Min.Y), (float)MathUtilities.MetresToPoints(settings.GetRegion().Max.X), (float)MathUtilities.MetresToPoints(settings.GetRegion().Max.Y)));
 
         BoundingBox filter = new BoundingBox();
         filter.Min = new Vector2 { X = settings.GetRegion().Min.X, Y = settings.GetRegion().Min.Y };
         filter.Max = new Vector2 { X = settings.GetRegion().Max.X, Y = settings.GetRegion().Max.Y };
-        projection.SetFilter(filter);
+        projection.SetContentBounds(filter);
         return projection;
     }
 
@@ -363,32 +363,32 @@ internal static class PrintLayout
         double minX, maxX;
         // On each axis the region is kept if it covers the content; otherwise the content range is
         // used and fitting is flagged.
-        if (settings.GetRegion().Size().X >= projection.GetFilter().Size().X)
+        if (settings.GetRegion().Size().X >= projection.GetContentBounds().Size().X)
         {
             minX = settings.GetRegion().Min.X;
             maxX = settings.GetRegion().Max.X;
         }
         else
         {
-            minX = projection.GetFilter().Min.X;
-            maxX = projection.GetFilter().Max.X;
-            fitted.SetEnabled(true);
+            minX = projection.GetContentBounds().Min.X;
+            maxX = projection.GetContentBounds().Max.X;
+            fitted.SetFitted(true);
         }
 
         double minY, maxY;
-        if (settings.GetRegion().Size().Y >= projection.GetFilter().Size().Y)
+        if (settings.GetRegion().Size().Y >= projection.GetContentBounds().Size().Y)
         {
             minY = settings.GetRegion().Min.Y;
             maxY = settings.GetRegion().Max.Y;
         }
         else
         {
-            minY = projection.GetFilter().Min.Y;
-            maxY = projection.GetFilter().Max.Y;
-            fitted.SetEnabled(true);
+            minY = projection.GetContentBounds().Min.Y;
+            maxY = projection.GetContentBounds().Max.Y;
+            fitted.SetFitted(true);
         }
 
-        fitted.SetOrigin(new PaperSize((float)MathUtilities.MetresToPoints(minX), (float)MathUtilities.MetresToPoints(minY), (float)MathUtilities.MetresToPoints(maxX), (float)MathUtilities.MetresToPoints(maxY)));
+        fitted.SetPageBounds(new PaperSize((float)MathUtilities.MetresToPoints(minX), (float)MathUtilities.MetresToPoints(minY), (float)MathUtilities.MetresToPoints(maxX), (float)MathUtilities.MetresToPoints(maxY)));
         return fitted;
     }
 
