@@ -1,7 +1,7 @@
 internal static class BuildingModelExtensions
 {
 	/// <summary>
-	/// Returns null for null input. Source is mapped only when present.
+	/// Returns null for null input. The upload info is mapped only when present.
 	/// </summary>
 	public static BimApiClient.BuildingModel3dUpload ToBuildingModelUpload(this SelectionState state)
 	{
@@ -10,13 +10,13 @@ internal static class BuildingModelExtensions
 			return null;
 		}
 		BimApiClient.BuildingModel3dUpload upload = new BimApiClient.BuildingModel3dUpload();
-		UploadRequest source = state.Source;
+		UploadRequest source = state.UploadInfo;
 		upload.UploadInfo = (source == null) ? null : UploadInfoMapper.ToUploadInfo(source);
-		// Start index, end index and step go to the polygon, room and gross polygon counts, in
-		// that order.
-		upload.PolygonCount = state.GetStartIndex();
-		upload.RoomCount = state.GetEndIndex();
-		upload.GrossPolygonCount = state.GetStep();
+		// The polygon, room and gross polygon counts go to the upload's counts of the same
+		// names.
+		upload.PolygonCount = state.GetPolygonCount();
+		upload.RoomCount = state.GetRoomCount();
+		upload.GrossPolygonCount = state.GetGrossPolygonCount();
 		return upload;
 	}
 }

@@ -1,58 +1,58 @@
 /// <summary>
-/// Mutable holder for an upload request and the start, end and step indices of a selection.
+/// Mutable holder for an upload request and the polygon, room and gross polygon counts of a 3D upload.
 /// </summary>
 public sealed class SelectionState
 {
-    private UploadRequest source;
+    private UploadRequest uploadInfo;
 
     /// <summary>
-    /// The indices are stored as given; no range or order check is made between start and end.
+    /// The counts are stored as given; no range check is made.
     /// </summary>
-    private int startIndex;
+    private int polygonCount;
 
-    private int endIndex;
+    private int roomCount;
 
-    private int step;
+    private int grossPolygonCount;
 
-    public UploadRequest Source
+    public UploadRequest UploadInfo
     {
         get
         {
-            return source;
+            return uploadInfo;
         }
         set
         {
-            source = value;
+            uploadInfo = value;
         }
     }
 
-    public int GetStartIndex()
+    public int GetPolygonCount()
     {
-        return startIndex;
+        return polygonCount;
     }
 
-    public void SetStartIndex(int value)
+    public void SetPolygonCount(int value)
     {
-        startIndex = value;
+        polygonCount = value;
     }
 
-    public int GetEndIndex()
+    public int GetRoomCount()
     {
-        return endIndex;
+        return roomCount;
     }
 
-    public void SetEndIndex(int value)
+    public void SetRoomCount(int value)
     {
-        endIndex = value;
+        roomCount = value;
     }
 
-    public int GetStep()
+    public int GetGrossPolygonCount()
     {
-        return step;
+        return grossPolygonCount;
     }
 
-    public void SetStep(int value)
+    public void SetGrossPolygonCount(int value)
     {
-        step = value;
+        grossPolygonCount = value;
     }
 }

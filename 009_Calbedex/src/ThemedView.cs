@@ -10,7 +10,7 @@ internal sealed class ThemedView : PluginUploadContext
     public ThemedView(PluginWebFileModel exportManager, ExportPackage objCache, string elemIdCatName)
         : base(exportManager, objCache)
     {
-        // The start index, end index and step are taken from session values; end and step share
+        // The polygon, room and gross polygon counts are taken from session values; the last two share
         // the same source value.
         var selection = new SelectionState();
         var request = new UploadRequest
@@ -24,10 +24,10 @@ internal sealed class ThemedView : PluginUploadContext
         request.SetGeometrySelection(GetSession().GetContent().ContentType);
         request.SetBoundingVolume(GetSession().GetContent().Label);
         request.SetDbeData(GetSession().GetContent().Data);
-        selection.Source = request;
-        selection.SetStartIndex(GetSession().GetContent().Height);
-        selection.SetEndIndex(GetSession().GetContent().Width);
-        selection.SetStep(GetSession().GetContent().Width);
+        selection.UploadInfo = request;
+        selection.SetPolygonCount(GetSession().GetContent().Height);
+        selection.SetRoomCount(GetSession().GetContent().Width);
+        selection.SetGrossPolygonCount(GetSession().GetContent().Width);
         _settings = selection;
     }
 
@@ -43,10 +43,10 @@ internal sealed class ThemedView : PluginUploadContext
     {
         // This requires the upload request to exist before its upload slot guid is set from the session.
         ArgumentGuard.RequireNotNull(
-            Selection.Source,
+            Selection.UploadInfo,
             StringTable.kjf(1874090953),
             StringTable.kjf(1874090169));
-        Selection.Source.UploadSlotGuid = GetSession().GetContent().Tag;
+        Selection.UploadInfo.UploadSlotGuid = GetSession().GetContent().Tag;
     }
 }
 

@@ -325,7 +325,7 @@ internal sealed class UploadExporter : IRequestBuilder
             return;
         }
 
-        FileLogger.Debug(StringTable.Get(1874100065) + owner.Selection?.Source?.UploadSlotGuid + StringTable.Get(1874099972) + owner.SourcePath + StringTable.Get(1874128287), null);
+        FileLogger.Debug(StringTable.Get(1874100065) + owner.Selection?.UploadInfo?.UploadSlotGuid + StringTable.Get(1874099972) + owner.SourcePath + StringTable.Get(1874128287), null);
         ByteRange range = projectApiService.CreateFolderFromSource(owner.UploadId, owner.Selection);
         FileLogger.Debug(StringTable.Get(1874100020), null);
         owner.SetResult(range);
@@ -426,7 +426,7 @@ internal sealed class UploadExporter : IRequestBuilder
         {
             if (group.GetOwner() != null && !validator.Validate(group.GetOwner()).IsValid)
             {
-                FileLogger.Error(StringTable.Get(1874099771) + group.GetOwner().Selection?.Source?.UploadSlotGuid + StringTable.Get(1874099972) + group.GetOwner().SourcePath + StringTable.Get(1874099744), null);
+                FileLogger.Error(StringTable.Get(1874099771) + group.GetOwner().Selection?.UploadInfo?.UploadSlotGuid + StringTable.Get(1874099972) + group.GetOwner().SourcePath + StringTable.Get(1874099744), null);
                 return false;
             }
 
