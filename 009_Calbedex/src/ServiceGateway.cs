@@ -54,12 +54,12 @@ internal sealed class ServiceGateway : IProjectApiService
         return AllocationResultMapping.ToAllocationResult(_cloudLogic.AllocateModels(software, modelIds, buildingId, projectId, replace));
     }
 
-    public UploadRecord3 GetCustomColumn(long projectId, string modelId)
+    public UploadRecord3 GetBuildingModel(long projectId, string modelId)
     {
         return BuildingRecordMapper.ToBuildingRecord(_cloudLogic.GetViewBuildingModel(projectId, modelId));
     }
 
-    public List<UploadRecord3> GetCustomColumns(long projectId, string buildingId)
+    public List<UploadRecord3> GetBuildingModels(long projectId, string buildingId)
     {
         return _cloudLogic.ListViewBuildingModels(projectId, buildingId)
             .ConvertAll(new Converter<BimApiClient.ViewBuildingModel, UploadRecord3>(BuildingRecordMapper.ToBuildingRecord));

@@ -388,7 +388,7 @@ internal sealed class UploadSession
 
     private List<UploadRecord3> LoadRecords(IProjectApiService projectApiService, IIdListConverter converter, long projectId, PluginConfig config)
     {
-        List<UploadRecord3> records = projectApiService.GetCustomColumns(projectId, config.Guid).Cast<UploadRecord3>().ToList();
+        List<UploadRecord3> records = projectApiService.GetBuildingModels(projectId, config.Guid).Cast<UploadRecord3>().ToList();
         return ResolveRecords(converter, records, false);
     }
 

@@ -74,8 +74,8 @@ namespace Calbedex.Tests.Folder007
             public List<ExportOptions4> GetModelFilesByName(long projectId, string name) => throw new NotSupportedException();
             public List<TaskRecord> GetMappedEntries(long projectId, List<Annotation> annotations) => throw new NotSupportedException();
             public ElementGroups CreateUploadSession(string name, List<string> fileNames, string description, long projectId, bool overwrite) => throw new NotSupportedException();
-            public UploadRecord3 GetCustomColumn(long projectId, string name) => throw new NotSupportedException();
-            public List<UploadRecord3> GetCustomColumns(long projectId, string name) => throw new NotSupportedException();
+            public UploadRecord3 GetBuildingModel(long projectId, string name) => throw new NotSupportedException();
+            public List<UploadRecord3> GetBuildingModels(long projectId, string name) => throw new NotSupportedException();
             public ByteRange CreateFolder(long projectId, ElementProperties properties, string name) => throw new NotSupportedException();
             public ByteRange CreateFolderFromSource(long projectId, SelectionState selection) => throw new NotSupportedException();
             public List<RecordInfo2> GetFolderTree(long projectId) => throw new NotSupportedException();

@@ -69,8 +69,8 @@ namespace Calbedex.Tests.Folder009
             public List<ExportOptions4> GetModelFilesByName(long projectId, string name) => null;
             public List<TaskRecord> GetMappedEntries(long projectId, List<Annotation> annotations) => null;
             public ElementGroups CreateUploadSession(string name, List<string> fileNames, string description, long projectId, bool overwrite) => null;
-            public UploadRecord3 GetCustomColumn(long projectId, string name) => null;
-            public List<UploadRecord3> GetCustomColumns(long projectId, string name) => null;
+            public UploadRecord3 GetBuildingModel(long projectId, string name) => null;
+            public List<UploadRecord3> GetBuildingModels(long projectId, string name) => null;
             public ByteRange CreateFolder(long projectId, ElementProperties properties, string name) => null;
             public ByteRange CreateFolderFromSource(long projectId, SelectionState selection) => null;
             public List<RecordInfo2> GetFolderTree(long projectId) => null;

@@ -93,7 +93,7 @@ namespace Calbedex.Plugins.Revit.Comments
             UploadRecord3 drOptions = _host.GetSession()
                 .GetToolbar()
                 .GetDocument()
-                .GetCustomColumn(_host.GetItemState().Key.Value, drawingId);
+                .GetBuildingModel(_host.GetItemState().Key.Value, drawingId);
             var fileUniqueId = drOptions?.GetFileExternalId();
             if (!string.IsNullOrWhiteSpace(fileUniqueId))
             {
