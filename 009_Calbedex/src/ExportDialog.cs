@@ -23,11 +23,11 @@ internal sealed class ExportDialog : PluginUploadContext
 		SetCaption(appCode);
 		ElementProperties properties = new ElementProperties();
 		UploadRequest request = new UploadRequest();
-		request.UploadSlotGuid = descriptor.Tag;
+		request.UploadSlotGuid = descriptor.UploadSlotGuid;
 		request.FileName = displayTitle;
-		request.FileExternalId = descriptor.FileName;
-		request.SetGeometrySelection(descriptor.ContentType);
-		request.SetBoundingVolume(descriptor.Label);
+		request.FileExternalId = descriptor.FileExternalId;
+		request.SetGeometrySelection(descriptor.GeometrySelection);
+		request.SetBoundingVolume(descriptor.BoundingVolume);
 		request.SetDbeData(descriptor.Data);
 		properties.UploadInfo = request;
 		properties.SetDrawingType(descriptor.Owner.GetDrawingType());
@@ -63,6 +63,6 @@ internal sealed class ExportDialog : PluginUploadContext
 		ArgumentGuard.RequireNotNull<UploadRequest>(Document.UploadInfo, StringTable.Get(1874090953), StringTable.Get(1874091000));
 		// Refreshes only the upload slot guid from the current descriptor; the other request fields keep the
 		// values taken at construction.
-		Document.UploadInfo.UploadSlotGuid = GetSession().GetContent().Tag;
+		Document.UploadInfo.UploadSlotGuid = GetSession().GetContent().UploadSlotGuid;
 	}
 }

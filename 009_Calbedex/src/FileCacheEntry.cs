@@ -75,13 +75,13 @@ internal sealed class FileCacheEntry
 
         UploadDescriptor descriptor = new UploadDescriptor
         {
-            Label = package.ExportTag,
+            BoundingVolume = package.ExportTag,
             Data = data,
-            FileName = package.DocumentName,
-            ContentType = package.Remarks,
+            FileExternalId = package.DocumentName,
+            GeometrySelection = package.Remarks,
             Owner = package.Project,
-            Height = package.SheetCount,
-            Order = package.LayerCount,
+            PolygonCount = package.SheetCount,
+            ElementCount = package.LayerCount,
             Width = package.ViewCount
         };
         descriptor.SetEnabled(package.GetUseCompactXml());

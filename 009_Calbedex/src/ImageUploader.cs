@@ -37,7 +37,7 @@ internal sealed class ImageUploader
                 string id = HashUtility.ComputeIdFromBytes(bytes);
                 transferService.UploadBlob(bytes, Path.GetFileName(filePath), name, id);
                 // The descriptor records which name its package was uploaded under.
-                descriptor.Tag = name;
+                descriptor.UploadSlotGuid = name;
                 nameIndex++;
             }
         }

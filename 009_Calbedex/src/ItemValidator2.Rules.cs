@@ -3,7 +3,7 @@ using FluentValidation;
 /// <summary>
 /// The rule sets of ItemValidator2, from the checks its counterpart in 007 (ItemValidator, on the
 /// same descriptor under other names) keeps, as FileCacheEntry fills the descriptor from the
-/// package: the payload, and the label (the package's XML reference data, ExportTag).
+/// package: the payload, and the bounding volume (the package's XML reference data, ExportTag).
 /// </summary>
 internal sealed partial class ItemValidator2
 {
@@ -16,8 +16,8 @@ internal sealed partial class ItemValidator2
 
 	private void ConfigureMissingOwnerRules()
 	{
-		// A label is checked only where there is one.
-		RuleFor((UploadDescriptor e) => e.Label).Must(IsRoomFile).When((UploadDescriptor e) => !string.IsNullOrEmpty(e.Label));
+		// A bounding volume is checked only where there is one.
+		RuleFor((UploadDescriptor e) => e.BoundingVolume).Must(IsRoomFile).When((UploadDescriptor e) => !string.IsNullOrEmpty(e.BoundingVolume));
 	}
 
 	/// <summary>

@@ -21,11 +21,11 @@ internal sealed class ThemedView : PluginUploadContext
         };
         // The geometry selection, bounding volume and DBE data are copied from the session when the view is
         // constructed, so later changes to the session are not picked up.
-        request.SetGeometrySelection(GetSession().GetContent().ContentType);
-        request.SetBoundingVolume(GetSession().GetContent().Label);
+        request.SetGeometrySelection(GetSession().GetContent().GeometrySelection);
+        request.SetBoundingVolume(GetSession().GetContent().BoundingVolume);
         request.SetDbeData(GetSession().GetContent().Data);
         selection.UploadInfo = request;
-        selection.SetPolygonCount(GetSession().GetContent().Height);
+        selection.SetPolygonCount(GetSession().GetContent().PolygonCount);
         selection.SetRoomCount(GetSession().GetContent().Width);
         selection.SetGrossPolygonCount(GetSession().GetContent().Width);
         _settings = selection;
@@ -46,7 +46,7 @@ internal sealed class ThemedView : PluginUploadContext
             Selection.UploadInfo,
             StringTable.kjf(1874090953),
             StringTable.kjf(1874090169));
-        Selection.UploadInfo.UploadSlotGuid = GetSession().GetContent().Tag;
+        Selection.UploadInfo.UploadSlotGuid = GetSession().GetContent().UploadSlotGuid;
     }
 }
 

@@ -4,41 +4,41 @@
 /// </summary>
 internal sealed class UploadDescriptor
 {
-	private string fileName;
+	private string fileExternalId;
 
 	/// <summary>
 	/// The array is stored as given, so changes made by the caller to it show up here.
 	/// </summary>
 	private byte[] data;
 
-	private string contentType;
+	private string geometrySelection;
 
-	private string label;
+	private string boundingVolume;
 
 	private int width;
 
-	private int height;
+	private int polygonCount;
 
 	private bool enabled;
 
-	private int order;
+	private int elementCount;
 
-	private string tag;
+	private string uploadSlotGuid;
 
 	/// <summary>
 	/// Links back to the settings object this item belongs to.
 	/// </summary>
 	private UploadSettings2 owner;
 
-	public string FileName
+	public string FileExternalId
 	{
 		get
 		{
-			return fileName;
+			return fileExternalId;
 		}
 		set
 		{
-			fileName = value;
+			fileExternalId = value;
 		}
 	}
 
@@ -54,27 +54,27 @@ internal sealed class UploadDescriptor
 		}
 	}
 
-	public string ContentType
+	public string GeometrySelection
 	{
 		get
 		{
-			return contentType;
+			return geometrySelection;
 		}
 		set
 		{
-			contentType = value;
+			geometrySelection = value;
 		}
 	}
 
-	public string Label
+	public string BoundingVolume
 	{
 		get
 		{
-			return label;
+			return boundingVolume;
 		}
 		set
 		{
-			label = value;
+			boundingVolume = value;
 		}
 	}
 
@@ -90,15 +90,15 @@ internal sealed class UploadDescriptor
 		}
 	}
 
-	public int Height
+	public int PolygonCount
 	{
 		get
 		{
-			return height;
+			return polygonCount;
 		}
 		set
 		{
-			height = value;
+			polygonCount = value;
 		}
 	}
 
@@ -112,27 +112,27 @@ internal sealed class UploadDescriptor
 		enabled = value;
 	}
 
-	public int Order
+	public int ElementCount
 	{
 		get
 		{
-			return order;
+			return elementCount;
 		}
 		set
 		{
-			order = value;
+			elementCount = value;
 		}
 	}
 
-	public string Tag
+	public string UploadSlotGuid
 	{
 		get
 		{
-			return tag;
+			return uploadSlotGuid;
 		}
 		set
 		{
-			tag = value;
+			uploadSlotGuid = value;
 		}
 	}
 

@@ -153,7 +153,7 @@ internal sealed class UploadExporter : IRequestBuilder
 
                 for (int i = 0; i < tags.Count; i++)
                 {
-                    entries[i].GetContent().Tag = tags[i];
+                    entries[i].GetContent().UploadSlotGuid = tags[i];
                 }
 
                 // A group is finished only after every one of its entries has been tagged.
@@ -198,12 +198,12 @@ internal sealed class UploadExporter : IRequestBuilder
     {
         foreach (FileCacheEntry entry in entries.Where(e => e.NeedsSplit()))
         {
-            FileLogger.Debug(StringTable.Get(1874092255) + entry.GetContent().FileName + StringTable.Get(1874092391), null);
+            FileLogger.Debug(StringTable.Get(1874092255) + entry.GetContent().FileExternalId + StringTable.Get(1874092391), null);
             byte[] content = File.ReadAllBytes(entry.GetFilePath());
             string contentId = HashUtility.ComputeIdFromBytes(content);
             // The blob name is the file name without its directory, and it is sent with the tag
             // reserved for that entry.
-            fileTransferService.UploadBlob(content, Path.GetFileName(entry.GetFilePath()), entry.GetContent().Tag, contentId);
+            fileTransferService.UploadBlob(content, Path.GetFileName(entry.GetFilePath()), entry.GetContent().UploadSlotGuid, contentId);
         }
     }
 

@@ -77,7 +77,7 @@ namespace Calbedex.Tests.Folder009
         [InlineData(0, "box size=1", false, false)] // a label is the package's XML reference data
         public void AnUploadDescriptorNeedsItsPayloadAndReadableReferenceData(int bytes, string label, bool enabled, bool valid)
         {
-            var descriptor = new UploadDescriptor { Data = bytes < 0 ? null : new byte[bytes], Label = label };
+            var descriptor = new UploadDescriptor { Data = bytes < 0 ? null : new byte[bytes], BoundingVolume = label };
             descriptor.SetEnabled(enabled);
 
             Assert.Equal(valid, new ItemValidator2().Validate(descriptor).IsValid);
