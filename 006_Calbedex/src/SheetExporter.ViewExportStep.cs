@@ -173,8 +173,8 @@ internal sealed partial class SheetExporter
 			zd value = SheetExporter.RunExportJob(GetDocument(), job.WorkDirectory, options.GetCode(), options.namesById, options.GetDescription(), out double _, out string log, out int first, out int second, offset);
 			job.Items.Add((bty)value);
 			qft.Message += log;
-			job.ViewCount = first;
-			job.LayerCount = second;
+			job.RoomCount = first;
+			job.ElementCount = second;
 		}
 
 		public override List<all> GetItemColumns()
@@ -220,7 +220,7 @@ internal sealed partial class SheetExporter
 			}
 			job.DocumentName = viewItem.GetNativeFileGuid();
 			job.Caption = transform.Guid;
-			job.Remarks = null;
+			job.GeometrySelection = null;
 			job.Label = text;
 			return null;
 		}
@@ -266,7 +266,7 @@ internal sealed partial class SheetExporter
 			element.SetAttributeValue(ajn.jse(1955649105), view.Name);
 			element.SetAttributeValue(ajn.jse(1955649114), view.DetailLevel);
 			job.ExtraElements.Add(element);
-			job.Remarks = view.UniqueId;
+			job.GeometrySelection = view.UniqueId;
 			return null;
 		}
 
@@ -378,9 +378,9 @@ internal sealed partial class SheetExporter
 				job.ExtraElements.Add(xElement);
 			}
 			job.DocumentName = model.GetNativeFileGuid();
-			job.Remarks = view?.UniqueId ?? string.Empty;
-			job.ExportTag = worldOutline;
-			job.SheetCount = count;
+			job.GeometrySelection = view?.UniqueId ?? string.Empty;
+			job.BoundingVolume = worldOutline;
+			job.PolygonCount = count;
 			return null;
 		}
 

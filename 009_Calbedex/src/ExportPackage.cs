@@ -28,14 +28,14 @@ internal sealed class ExportPackage : IDisposable
     public double Angle;
     public Vector32 ProjectOffset;
     public List<Annotation> Annotations;
-    public int ViewCount;
-    public int LayerCount;
-    public int SheetCount;
-    public string ExportTag;
+    public int RoomCount;
+    public int ElementCount;
+    public int PolygonCount;
+    public string BoundingVolume;
     public bool IncludeSnapshot;
     public string PackagePath;
     public string SecondaryPackagePath;
-    public string Remarks;
+    public string GeometrySelection;
     public string Notes;
     public string PackageFileName;
     public UploadSettings2 Project;
@@ -182,12 +182,12 @@ internal sealed class ExportPackage : IDisposable
             pdfZip.AddFile(Path.Combine(WorkDirectory, filetype.FilePath), filetype.FilePath);
         }
         pdfZip.Close();
-        // The published file name points at the inner file zip, not at PackagePath. The view,
-        // layer and sheet counts are cleared for this layout.
+        // The published file name points at the inner file zip, not at PackagePath. The room,
+        // element and polygon counts are cleared for this layout.
         PackageFileName = Path.GetFileName(pdfPath);
-        ViewCount = 0;
-        LayerCount = 0;
-        SheetCount = 0;
+        RoomCount = 0;
+        ElementCount = 0;
+        PolygonCount = 0;
         zip.Close();
     }
 

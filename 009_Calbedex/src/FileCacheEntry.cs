@@ -75,14 +75,14 @@ internal sealed class FileCacheEntry
 
         UploadDescriptor descriptor = new UploadDescriptor
         {
-            BoundingVolume = package.ExportTag,
+            BoundingVolume = package.BoundingVolume,
             Data = data,
             FileExternalId = package.DocumentName,
-            GeometrySelection = package.Remarks,
+            GeometrySelection = package.GeometrySelection,
             Owner = package.Project,
-            PolygonCount = package.SheetCount,
-            ElementCount = package.LayerCount,
-            Width = package.ViewCount
+            PolygonCount = package.PolygonCount,
+            ElementCount = package.ElementCount,
+            Width = package.RoomCount
         };
         descriptor.SetEnabled(package.GetUseCompactXml());
         return descriptor;

@@ -3,7 +3,7 @@ using FluentValidation;
 /// <summary>
 /// The rule sets of ItemValidator2, from the checks its counterpart in 007 (ItemValidator, on the
 /// same descriptor under other names) keeps, as FileCacheEntry fills the descriptor from the
-/// package: the payload, and the bounding volume (the package's XML reference data, ExportTag).
+/// package: the payload, and the bounding volume (the package's XML reference data).
 /// </summary>
 internal sealed partial class ItemValidator2
 {

@@ -165,12 +165,12 @@ internal sealed partial class SheetExporter
 		{
 			// Extents hold the negated rounded model origin; see ComputeSheetBounds.
 			Autodesk.Revit.DB.XYZ location = new Autodesk.Revit.DB.XYZ(entry.Extents.X, entry.Extents.Y, entry.Extents.Z);
-			RecordElementWriter writer = SheetExporter.RunExportJob(GetDocument(), package.WorkDirectory, filter.GetCode(), filter.namesById, filter.GetDescription(), out var fileWidth, out var viewName, out var viewCount, out var layerCount, location);
+			RecordElementWriter writer = SheetExporter.RunExportJob(GetDocument(), package.WorkDirectory, filter.GetCode(), filter.namesById, filter.GetDescription(), out var fileWidth, out var viewName, out var roomCount, out var elementCount, location);
 			package.Items.Add(writer);
 			// View names are appended to the batch text, not replaced.
 			batch.Message += viewName;
-			package.ViewCount = viewCount;
-			package.LayerCount = layerCount;
+			package.RoomCount = roomCount;
+			package.ElementCount = elementCount;
 		}
 		/// <summary>
 		/// Returns one record per room that has a level, pairing the room's unique id with its
@@ -211,7 +211,7 @@ internal sealed partial class SheetExporter
 			}
 			package.DocumentName = upload.GetNativeFileGuid();
 			package.Caption = entry.Guid;
-			package.Remarks = null;
+			package.GeometrySelection = null;
 			package.Label = jsonModelReferenceData;
 			return null;
 		}
@@ -247,7 +247,7 @@ internal sealed partial class SheetExporter
 					xElement.SetAttributeValue(StringTable.kjf(1874165993), view.Name);
 					xElement.SetAttributeValue(StringTable.kjf(1874165918), view.DetailLevel);
 					package.ExtraElements.Add(xElement);
-					package.Remarks = view.UniqueId;
+					package.GeometrySelection = view.UniqueId;
 				}
 				else
 				{
@@ -333,7 +333,7 @@ internal sealed partial class SheetExporter
 				}
 				FileLogger.Debug(StringTable.kjf(1874165811), null);
 				// Fits a plan-oriented box around the exported points. Its world box is used for
-				// the overlap test below and stored as the export tag.
+				// the overlap test below and stored as the bounding volume.
 				ComputeOrientation(points, -entry.Extents, 0.5, entry.Location, entry.Rotation, out var densityJson, out jsonModelReferenceData);
 				// A 20 margin is added on each side of this model's box, while earlier boxes get
 				// none, so near neighbours still count as overlapping.
@@ -392,9 +392,9 @@ internal sealed partial class SheetExporter
 				package.ExtraElements.Add(xElement);
 			}
 			package.DocumentName = file.GetNativeFileGuid();
-			package.Remarks = view != null ? view.UniqueId : string.Empty;
-			package.ExportTag = jsonModelReferenceData;
-			package.SheetCount = tileCount;
+			package.GeometrySelection = view != null ? view.UniqueId : string.Empty;
+			package.BoundingVolume = jsonModelReferenceData;
+			package.PolygonCount = tileCount;
 			return null;
 		}
 		/// <summary>
