@@ -4,23 +4,23 @@ internal sealed class LayoutRecord : FileRecord
     private bool isEnabled;
 
     /// <summary>
-    /// Copies fields across with different names; GetName fills both path and category, and
-    /// GetNumber feeds mime type and version.
+    /// Copies fields across with different names; GetFileName fills both path and category, and
+    /// GetGeometrySelection feeds mime type and version.
     /// </summary>
     public static LayoutRecord FromSource(WorkItemRecord source)
     {
         LayoutRecord record = new LayoutRecord();
-        record.SetName(source.GetCode());
+        record.SetName(source.GetModelExternalId());
         record.SetSize(source.GetId());
-        record.SetPath(source.GetName());
-        record.SetModifiedAt(source.GetCreatedAt());
-        record.SetChecksum(source.GetDescription());
-        record.SetMimeType(source.GetNumber());
-        record.SetAuthor(source.GetTitle());
-        // Display name is taken from the source status.
-        record.SetDisplayName(source.GetStatus());
-        record.SetCategory(source.GetName());
-        record.SetVersion(AssetRuleModel.ParseItemCount(source.GetNumber()));
+        record.SetPath(source.GetFileName());
+        record.SetModifiedAt(source.GetUploadDate());
+        record.SetChecksum(source.GetPackagePath());
+        record.SetMimeType(source.GetGeometrySelection());
+        record.SetAuthor(source.GetFileExternalId());
+        // Display name is taken from the source bounding volume.
+        record.SetDisplayName(source.GetBoundingVolume());
+        record.SetCategory(source.GetFileName());
+        record.SetVersion(AssetRuleModel.ParseItemCount(source.GetGeometrySelection()));
         return record;
     }
 

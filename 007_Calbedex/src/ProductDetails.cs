@@ -4,24 +4,24 @@ internal sealed class ProductDetails : FileRecord
     private string _revision;
 
     /// <summary>
-    /// Copies a work item record into file-record fields. The category-derived number, path and
-    /// revision become null when the source has no category.
+    /// Copies a work item record into file-record fields. The drawing-info-derived number, path and
+    /// revision become null when the source has no drawing info.
     /// </summary>
     public static ProductDetails FromSource(WorkItemRecord source)
     {
         var details = new ProductDetails();
-        details.SetName(source.GetCode());
+        details.SetName(source.GetModelExternalId());
         details.SetSize(source.GetId());
-        details.SetPath(source.GetCategory()?.GetPath());
-        details.SetModifiedAt(source.GetCreatedAt());
-        details.SetChecksum(source.GetDescription());
-        details.SetMimeType(source.GetNumber());
-        details.SetAuthor(source.GetTitle());
-        details.SetNumber(source.GetCategory()?.GetNumber());
-        details.SetCategory(source.GetName());
-        details.SetRevision(source.GetCategory()?.GetRevision());
-        // The version is parsed from the same source number that is stored as the MIME type.
-        details.SetVersion(AssetRuleModel.ParseVersion(source.GetNumber()));
+        details.SetPath(source.GetDrawingInfo()?.GetPath());
+        details.SetModifiedAt(source.GetUploadDate());
+        details.SetChecksum(source.GetPackagePath());
+        details.SetMimeType(source.GetGeometrySelection());
+        details.SetAuthor(source.GetFileExternalId());
+        details.SetNumber(source.GetDrawingInfo()?.GetNumber());
+        details.SetCategory(source.GetFileName());
+        details.SetRevision(source.GetDrawingInfo()?.GetRevision());
+        // The version is parsed from the same source geometry selection that is stored as the MIME type.
+        details.SetVersion(AssetRuleModel.ParseVersion(source.GetGeometrySelection()));
         return details;
     }
 

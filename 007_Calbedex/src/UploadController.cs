@@ -322,16 +322,16 @@ internal sealed class UploadController
 
     private List<LayoutRecord> ToLayoutRecords(List<WorkItemRecord> workItems)
     {
-        // Items without a category become layout groups. Items with one become product details in
+        // Items without drawing info become layout groups. Items with one become product details in
         // ToProductDetails, so each item lands in exactly one list.
-        var results = workItems.Where(f => f.GetCategory() == null)
+        var results = workItems.Where(f => f.GetDrawingInfo() == null)
             .ToList();
         return EnumHelpers.IsNullOrEmpty(results) ? new List<LayoutRecord>() : results.Select(LayoutRecord.FromSource).ToList();
     }
 
     private List<ProductDetails> ToProductDetails(List<WorkItemRecord> workItems)
     {
-        var results = workItems.Where(f => f.GetCategory() != null)
+        var results = workItems.Where(f => f.GetDrawingInfo() != null)
             .ToList();
 
         return EnumHelpers.IsNullOrEmpty(results) ? new List<ProductDetails>() : results.Select(ProductDetails.FromSource).ToList();
@@ -343,17 +343,17 @@ internal sealed class UploadController
     /// </summary>
     private List<WorkItemRecord> EnsureExternalIds(IModelConverter converter, List<WorkItemRecord> workItems, bool retried)
     {
-        // Only items whose owner is non-null and whose owner's GetModelId() is non-zero count as having
+        // Only items whose uncommitted model info is non-null and whose GetModelId() is non-zero count as having
         // an external id; a zero value is treated as "no id". This query is lazy and is enumerated
         // again by Any() and by the Select below.
-        var itemsWithExternalIds = workItems.Where(u => u.GetOwner() != null && u.GetOwner().GetModelId() != 0L);
+        var itemsWithExternalIds = workItems.Where(u => u.GetUncommittedModelInfo() != null && u.GetUncommittedModelInfo().GetModelId() != 0L);
 
         if (!itemsWithExternalIds.Any())
         {
             return workItems;
         }
 
-        List<long> externalIds = itemsWithExternalIds.Select(u => u.GetOwner().GetModelId())
+        List<long> externalIds = itemsWithExternalIds.Select(u => u.GetUncommittedModelInfo().GetModelId())
             .ToList();
 
         // The filter above already guarantees at least one id here, so this branch only returns

@@ -4,7 +4,7 @@ internal static class ViewBuildingModelExtensions
 {
 	/// <summary>
 	/// Maps a model into a record for the service; a null model gives null and a null uncommitted
-	/// info gives a null owner.
+	/// model info gives a null uncommitted model info.
 	/// </summary>
 	public static WorkItemRecord ToBuildingModel(this ViewBuildingModel model)
 	{
@@ -14,17 +14,17 @@ internal static class ViewBuildingModelExtensions
 		}
 		WorkItemRecord record = new WorkItemRecord();
 		record.SetId(model.Id);
-		record.SetCode(model.ModelExternalId);
-		record.SetName(model.FileName);
-		record.SetCreatedAt(model.UploadDate);
-		record.SetDescription(model.PackagePath);
-		record.SetNumber(model.GeometrySelection);
-		record.SetTitle(model.FileExternalId);
+		record.SetModelExternalId(model.ModelExternalId);
+		record.SetFileName(model.FileName);
+		record.SetUploadDate(model.UploadDate);
+		record.SetPackagePath(model.PackagePath);
+		record.SetGeometrySelection(model.GeometrySelection);
+		record.SetFileExternalId(model.FileExternalId);
 		UncommittedModelInfo uncommittedModelInfo = model.UncommittedModelInfo;
-		record.SetOwner((uncommittedModelInfo == null) ? null : ModelInfoExtensions.ToRecord(uncommittedModelInfo));
-		record.SetStatus(model.BoundingVolume);
-		record.SetParentId(model.BuildingId);
-		record.SetCategory(DrawingInfoMapper.ToDrawingModel(model.DrawingInfo));
+		record.SetUncommittedModelInfo((uncommittedModelInfo == null) ? null : ModelInfoExtensions.ToRecord(uncommittedModelInfo));
+		record.SetBoundingVolume(model.BoundingVolume);
+		record.SetBuildingId(model.BuildingId);
+		record.SetDrawingInfo(DrawingInfoMapper.ToDrawingModel(model.DrawingInfo));
 		return record;
 	}
 }

@@ -1,32 +1,32 @@
 using System;
 
 /// <summary>
-/// Mutable record with get/set pairs and no validation. parentId is the only nullable field;
-/// createdAt defaults to DateTime.MinValue until set.
+/// Mutable record with get/set pairs and no validation. buildingId is the only nullable field;
+/// uploadDate defaults to DateTime.MinValue until set.
 /// </summary>
 public sealed class WorkItemRecord
 {
 	private long id;
 
-	private long? parentId;
+	private long? buildingId;
 
-	private string name;
+	private string fileName;
 
-	private CacheStamp owner;
+	private CacheStamp uncommittedModelInfo;
 
-	private string code;
+	private string modelExternalId;
 
-	private DateTime createdAt;
+	private DateTime uploadDate;
 
-	private string description;
+	private string packagePath;
 
-	private string number;
+	private string geometrySelection;
 
-	private string title;
+	private string fileExternalId;
 
-	private string status;
+	private string boundingVolume;
 
-	private TextValues category;
+	private TextValues drawingInfo;
 
 	public long GetId()
 	{
@@ -38,103 +38,103 @@ public sealed class WorkItemRecord
 		id = value;
 	}
 
-	public long? GetParentId()
+	public long? GetBuildingId()
 	{
-		return parentId;
+		return buildingId;
 	}
 
-	public void SetParentId(long? value)
+	public void SetBuildingId(long? value)
 	{
-		parentId = value;
+		buildingId = value;
 	}
 
-	public string GetName()
+	public string GetFileName()
 	{
-		return name;
+		return fileName;
 	}
 
-	public void SetName(string value)
+	public void SetFileName(string value)
 	{
-		name = value;
+		fileName = value;
 	}
 
-	public CacheStamp GetOwner()
+	public CacheStamp GetUncommittedModelInfo()
 	{
-		return owner;
+		return uncommittedModelInfo;
 	}
 
-	public void SetOwner(CacheStamp value)
+	public void SetUncommittedModelInfo(CacheStamp value)
 	{
-		owner = value;
+		uncommittedModelInfo = value;
 	}
 
-	public string GetCode()
+	public string GetModelExternalId()
 	{
-		return code;
+		return modelExternalId;
 	}
 
-	public void SetCode(string value)
+	public void SetModelExternalId(string value)
 	{
-		code = value;
+		modelExternalId = value;
 	}
 
-	public DateTime GetCreatedAt()
+	public DateTime GetUploadDate()
 	{
-		return createdAt;
+		return uploadDate;
 	}
 
-	public void SetCreatedAt(DateTime value)
+	public void SetUploadDate(DateTime value)
 	{
-		createdAt = value;
+		uploadDate = value;
 	}
 
-	public string GetDescription()
+	public string GetPackagePath()
 	{
-		return description;
+		return packagePath;
 	}
 
-	public void SetDescription(string value)
+	public void SetPackagePath(string value)
 	{
-		description = value;
+		packagePath = value;
 	}
 
-	public string GetNumber()
+	public string GetGeometrySelection()
 	{
-		return number;
+		return geometrySelection;
 	}
 
-	public void SetNumber(string value)
+	public void SetGeometrySelection(string value)
 	{
-		number = value;
+		geometrySelection = value;
 	}
 
-	public string GetTitle()
+	public string GetFileExternalId()
 	{
-		return title;
+		return fileExternalId;
 	}
 
-	public void SetTitle(string value)
+	public void SetFileExternalId(string value)
 	{
-		title = value;
+		fileExternalId = value;
 	}
 
-	public string GetStatus()
+	public string GetBoundingVolume()
 	{
-		return status;
+		return boundingVolume;
 	}
 
-	public void SetStatus(string value)
+	public void SetBoundingVolume(string value)
 	{
-		status = value;
+		boundingVolume = value;
 	}
 
-	public TextValues GetCategory()
+	public TextValues GetDrawingInfo()
 	{
-		return category;
+		return drawingInfo;
 	}
 
-	public void SetCategory(TextValues value)
+	public void SetDrawingInfo(TextValues value)
 	{
-		category = value;
+		drawingInfo = value;
 	}
 }
