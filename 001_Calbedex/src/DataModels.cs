@@ -21,19 +21,19 @@ internal sealed class ProjectFileItem : ReportEntryBase
     public static ProjectFileItem CreateFromFile(PluginWebBuildingModel model)
     {
         var item = new ProjectFileItem();
-        item.SetPath(model.GetTitle());
+        item.SetPath(model.GetModelExternalId());
         item.SetLevel(model.GetNumber());
-        // The source may be null; title, creator and comments then stay null instead of throwing.
-        item.Title = model.GetSource()?.GetPrimaryLabel();
+        // The drawing info may be null; title, creator and comments then stay null instead of throwing.
+        item.Title = model.GetDrawingInfo()?.GetPrimaryLabel();
         item.SetCreatedAt(model.GetTimestamp());
-        item.SetCategory(model.GetDescription());
-        item.SetSubtitle(model.GetCode());
-        item.SetPrefix(model.GetNotes());
-        item.SetCreator(model.GetSource()?.GetSecondaryLabel());
+        item.SetCategory(model.GetPackagePath());
+        item.SetSubtitle(model.GetGeometrySelection());
+        item.SetPrefix(model.GetFileExternalId());
+        item.SetCreator(model.GetDrawingInfo()?.GetSecondaryLabel());
         item.SetSuffix(model.FileName);
-        item.SetComments(model.GetSource()?.GetTertiaryLabel());
-        // The item limit is parsed from the same code that becomes the subtitle.
-        item.NameFormatIndex = UploadManifest.ParseItemLimit(model.GetCode());
+        item.SetComments(model.GetDrawingInfo()?.GetTertiaryLabel());
+        // The item limit is parsed from the same geometry selection that becomes the subtitle.
+        item.NameFormatIndex = UploadManifest.ParseItemLimit(model.GetGeometrySelection());
         return item;
     }
 

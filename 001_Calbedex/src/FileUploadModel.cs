@@ -29,18 +29,18 @@ internal sealed class FileUploadModel : ReportEntryBase
     public static FileUploadModel Create(PluginWebBuildingModel buildingModel)
     {
         FileUploadModel model = new FileUploadModel();
-        model.SetPath(buildingModel.GetTitle());
+        model.SetPath(buildingModel.GetModelExternalId());
         model.SetLevel(buildingModel.GetNumber());
         model.Title = buildingModel.FileName;
         model.SetCreatedAt(buildingModel.GetTimestamp());
-        model.SetCategory(buildingModel.GetDescription());
-        model.SetSubtitle(buildingModel.GetCode());
-        model.SetPrefix(buildingModel.GetNotes());
-        model.SetDescription(buildingModel.GetReference());
+        model.SetCategory(buildingModel.GetPackagePath());
+        model.SetSubtitle(buildingModel.GetGeometrySelection());
+        model.SetPrefix(buildingModel.GetFileExternalId());
+        model.SetDescription(buildingModel.GetBoundingVolume());
         model.SetSuffix(buildingModel.FileName);
-        // Name format index is derived from the building model code; the export-settings path
+        // Name format index is derived from the building model geometry selection; the export-settings path
         // never sets it.
-        model.NameFormatIndex = UploadManifest.ParseItemLimit(buildingModel.GetCode());
+        model.NameFormatIndex = UploadManifest.ParseItemLimit(buildingModel.GetGeometrySelection());
         return model;
     }
 

@@ -11,14 +11,14 @@ internal sealed class PluginWebBuildingModel : IValueStore {
     /// defaults to zero.
     /// </summary>
     private int? _optionalNumber;
-    private SyncState _status;
-    private string _title;
+    private SyncState _uncommittedModelInfo;
+    private string _modelExternalId;
     private DateTime _timestamp;
-    private string _description;
-    private string _code;
-    private string _notes;
-    private string _reference;
-    private SiteLabels _source;
+    private string _packagePath;
+    private string _geometrySelection;
+    private string _fileExternalId;
+    private string _boundingVolume;
+    private SiteLabels _drawingInfo;
 
     public int GetNumber() {
         return _number;
@@ -41,20 +41,20 @@ internal sealed class PluginWebBuildingModel : IValueStore {
     /// </summary>
     public string FileName { get; set; }
 
-    public SyncState GetStatus() {
-        return _status;
+    public SyncState GetUncommittedModelInfo() {
+        return _uncommittedModelInfo;
     }
 
-    public void SetStatus(SyncState value) {
-        _status = value;
+    public void SetUncommittedModelInfo(SyncState value) {
+        _uncommittedModelInfo = value;
     }
 
-    public string GetTitle() {
-        return _title;
+    public string GetModelExternalId() {
+        return _modelExternalId;
     }
 
-    public void SetTitle(string value) {
-        _title = value;
+    public void SetModelExternalId(string value) {
+        _modelExternalId = value;
     }
 
     public DateTime GetTimestamp() {
@@ -65,43 +65,43 @@ internal sealed class PluginWebBuildingModel : IValueStore {
         _timestamp = value;
     }
 
-    public string GetDescription() {
-        return _description;
+    public string GetPackagePath() {
+        return _packagePath;
     }
 
-    public void SetDescription(string value) {
-        _description = value;
+    public void SetPackagePath(string value) {
+        _packagePath = value;
     }
 
-    public string GetCode() {
-        return _code;
+    public string GetGeometrySelection() {
+        return _geometrySelection;
     }
 
-    public void SetCode(string value) {
-        _code = value;
+    public void SetGeometrySelection(string value) {
+        _geometrySelection = value;
     }
 
-    public string GetNotes() {
-        return _notes;
+    public string GetFileExternalId() {
+        return _fileExternalId;
     }
 
-    public void SetNotes(string value) {
-        _notes = value;
+    public void SetFileExternalId(string value) {
+        _fileExternalId = value;
     }
 
-    public string GetReference() {
-        return _reference;
+    public string GetBoundingVolume() {
+        return _boundingVolume;
     }
 
-    public void SetReference(string value) {
-        _reference = value;
+    public void SetBoundingVolume(string value) {
+        _boundingVolume = value;
     }
 
-    public SiteLabels GetSource() {
-        return _source;
+    public SiteLabels GetDrawingInfo() {
+        return _drawingInfo;
     }
 
-    public void SetSource(SiteLabels value) {
-        _source = value;
+    public void SetDrawingInfo(SiteLabels value) {
+        _drawingInfo = value;
     }
 }

@@ -394,9 +394,9 @@ internal sealed class UploadController
 
     private List<FileUploadModel> CreateEntries(List<PluginWebBuildingModel> models)
     {
-        // Models without a source become upload entries, while those with a source become project
+        // Models without drawing info become upload entries, while those with drawing info become project
         // items. The two groups never overlap.
-        List<PluginWebBuildingModel> unlinked = models.Where(m => m.GetSource() == null).ToList();
+        List<PluginWebBuildingModel> unlinked = models.Where(m => m.GetDrawingInfo() == null).ToList();
         if (EnumHelper.IsEmpty(unlinked))
         {
             return new List<FileUploadModel>();
@@ -406,7 +406,7 @@ internal sealed class UploadController
 
     private List<ProjectFileItem> CreateItems(List<PluginWebBuildingModel> models)
     {
-        List<PluginWebBuildingModel> linked = models.Where(m => m.GetSource() != null).ToList();
+        List<PluginWebBuildingModel> linked = models.Where(m => m.GetDrawingInfo() != null).ToList();
         if (EnumHelper.IsEmpty(linked))
         {
             return new List<ProjectFileItem>();
@@ -416,11 +416,11 @@ internal sealed class UploadController
 
     private List<PluginWebBuildingModel> FilterRevisions(IExportService exportService, List<PluginWebBuildingModel> models, bool retried)
     {
-        // Only models whose status carries a nonzero model id take part in the check. A model
-        // with a null status, or with zero, passes through untouched.
+        // Only models whose uncommitted model info carries a nonzero model id take part in the check. A model
+        // with null uncommitted model info, or with zero, passes through untouched.
         List<int> revisionIds = models
-            .Where(m => m.GetStatus() != null && m.GetStatus().GetModelId() != 0)
-            .Select(m => m.GetStatus().GetModelId())
+            .Where(m => m.GetUncommittedModelInfo() != null && m.GetUncommittedModelInfo().GetModelId() != 0)
+            .Select(m => m.GetUncommittedModelInfo().GetModelId())
             .ToList();
         if (revisionIds.Count == 0)
         {

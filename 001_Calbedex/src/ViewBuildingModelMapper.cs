@@ -15,13 +15,13 @@ internal static class ViewBuildingModelMapper
 
         PluginWebBuildingModel record = new PluginWebBuildingModel();
         record.SetNumber(model.Id);
-        record.SetTitle(model.ModelExternalId);
+        record.SetModelExternalId(model.ModelExternalId);
         record.FileName = model.FileName;
         record.SetTimestamp(model.UploadDate);
-        record.SetDescription(model.PackagePath);
-        record.SetCode(model.GeometrySelection);
-        record.SetNotes(model.FileExternalId);
-        // The status stays null when there is no uncommitted model info, so the mapper is never
+        record.SetPackagePath(model.PackagePath);
+        record.SetGeometrySelection(model.GeometrySelection);
+        record.SetFileExternalId(model.FileExternalId);
+        // The uncommitted model info stays null when the model has none, so the mapper is never
         // handed null here.
         SyncState status = null;
         if (model.UncommittedModelInfo != null)
@@ -29,10 +29,10 @@ internal static class ViewBuildingModelMapper
             status = ModelInfoMapper.ToDto(model.UncommittedModelInfo);
         }
 
-        record.SetStatus(status);
-        record.SetReference(model.BoundingVolume);
+        record.SetUncommittedModelInfo(status);
+        record.SetBoundingVolume(model.BoundingVolume);
         record.SetOptionalNumber(model.BuildingId);
-        record.SetSource(DrawingInfoMappings.ToBasicInfo(model.DrawingInfo));
+        record.SetDrawingInfo(DrawingInfoMappings.ToBasicInfo(model.DrawingInfo));
         return record;
     }
 
@@ -86,16 +86,16 @@ internal static class ViewBuildingModelMapper
 
         BimApiClient.ViewBuildingModel model = new BimApiClient.ViewBuildingModel();
         model.Id = record.GetNumber();
-        model.ModelExternalId = record.GetTitle();
+        model.ModelExternalId = record.GetModelExternalId();
         model.FileName = record.FileName;
         model.UploadDate = record.GetTimestamp();
-        model.PackagePath = record.GetDescription();
-        model.GeometrySelection = record.GetCode();
-        model.FileExternalId = record.GetNotes();
-        model.UncommittedModelInfo = ModelInfoMapper.ToPendingModelInfo(record.GetStatus());
-        model.BoundingVolume = record.GetReference();
+        model.PackagePath = record.GetPackagePath();
+        model.GeometrySelection = record.GetGeometrySelection();
+        model.FileExternalId = record.GetFileExternalId();
+        model.UncommittedModelInfo = ModelInfoMapper.ToPendingModelInfo(record.GetUncommittedModelInfo());
+        model.BoundingVolume = record.GetBoundingVolume();
         model.BuildingId = record.GetOptionalNumber();
-        model.DrawingInfo = DrawingInfoMappings.FromBasicInfo(record.GetSource());
+        model.DrawingInfo = DrawingInfoMappings.FromBasicInfo(record.GetDrawingInfo());
         return model;
     }
 
