@@ -237,7 +237,7 @@ internal sealed partial class ExportHelper
 			}
 			context.ProjectId = loc.GetNativeFileGuid();
 			context.Author = boundingBox.Guid;
-			context.LastError = null;
+			context.GeometrySelection = null;
 			context.Description = text;
 			return default(ExportResult);
 		}
@@ -286,7 +286,7 @@ internal sealed partial class ExportHelper
 				xElement.SetAttributeValue((XName)StringResolver.Resolve(539525388), view.Name);
 				xElement.SetAttributeValue((XName)StringResolver.Resolve(539525377), (object)view.DetailLevel);
 				context.ExtraElements.Add(xElement);
-				context.LastError = view.UniqueId;
+				context.GeometrySelection = view.UniqueId;
 			}
 			return default(ExportResult);
 		}
@@ -426,8 +426,8 @@ internal sealed partial class ExportHelper
 				FileLogger.Warn(StringResolver.Resolve(539525487));
 			}
 			context.ProjectId = loc.GetNativeFileGuid();
-			context.LastError = ((view != null) ? view.UniqueId : string.Empty);
-			context.Notes = text;
+			context.GeometrySelection = ((view != null) ? view.UniqueId : string.Empty);
+			context.BoundingVolume = text;
 			context.SheetCount = fileSize;
 			return default(ExportResult);
 		}

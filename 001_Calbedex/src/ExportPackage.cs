@@ -24,11 +24,11 @@ internal sealed class ExportPackage : IDisposable
     public int PageIndex;
     public int PageCount;
     public int SheetCount;
-    public string Notes;
+    public string BoundingVolume;
     public bool IsEnabled;
     public string MainArchivePath;
     public string SecondaryArchivePath;
-    public string LastError;
+    public string GeometrySelection;
     public string Summary;
     public string ArchiveFileName;
     public ExportOptions2 Options;

@@ -121,10 +121,10 @@ internal sealed class ProjectExporter2 : IRequestFactory
         }
 
         DocumentRecord record = new DocumentRecord();
-        record.Path = package.Notes;
+        record.Path = package.BoundingVolume;
         record.Data = data;
         record.Name = package.ProjectId;
-        record.Label = package.LastError;
+        record.Label = package.GeometrySelection;
         record.Owner = package.Options;
         record.Index = package.SheetCount;
         record.Version = package.PageCount;

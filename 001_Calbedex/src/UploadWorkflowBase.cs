@@ -158,7 +158,7 @@ internal abstract class UploadWorkflowBase<T0> where T0 : ProjectDataModel
             Identifier = model.ModelData.Project.Id,
             Title = model.ModelData.Name,
             ProjectId = model.ModelElements[0].Guid,
-            LastError = null,
+            GeometrySelection = null,
             Summary = string.Empty,
             ArchiveFileName = string.Empty,
             Options = null
