@@ -61,14 +61,14 @@ sealed class CacheFileLoader
 
 		var model = new CadItem
 		{
-			vag = config.tbf,
-			vae = raw,
-			vad = config.dje_zE2JVMHCL3EUDT42_dortatix,
-			vaf = config.tbi,
-			val = config.tbk,
-			vai = config.tbe,
-			vaj = config.tbd,
-			vah = config.tbc
+			BoundingVolume = config.tbf,
+			Data = raw,
+			FileExternalId = config.dje_zE2JVMHCL3EUDT42_dortatix,
+			GeometrySelection = config.tbi,
+			Owner = config.tbk,
+			PolygonCount = config.tbe,
+			ElementCount = config.tbd,
+			Width = config.tbc
 		};
 
 		model.SetEnabled(config.GetUseCompactXml());

@@ -13,10 +13,10 @@ internal sealed partial class ItemValidator : ValidatorBase<CadItem>
         // Stop cascade makes the first failing rule end validation for the item.
         ClassLevelCascadeMode = CascadeMode.Stop;
         When(e => e.IsEnabled(), khr);
-        // The two conditions on val are complementary, so exactly one of khs and kht applies to
+        // The two conditions on Owner are complementary, so exactly one of khs and kht applies to
         // any item.
-        When(e => e.val == null, khs);
-        When(e => e.val != null, kht);
+        When(e => e.Owner == null, khs);
+        When(e => e.Owner != null, kht);
     }
 
     /// <summary>
@@ -124,115 +124,115 @@ internal sealed partial class ItemValidator : ValidatorBase<CadItem>
 
         internal string BuildPrefixedName(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372580477) + item.vad + ResourceStringLoader.LookupString(1372580461);
+            return ResourceStringLoader.LookupString(1372580477) + item.FileExternalId + ResourceStringLoader.LookupString(1372580461);
         }
 
         internal string FormatLengthMessage(CadItem item)
         {
-            // Reading vae.Length throws if vae is null, so this message assumes vae is set.
-            return string.Format(ResourceStringLoader.LookupString(1372580388), item.vad, item.vae.Length);
+            // Reading Data.Length throws if Data is null, so this message assumes Data is set.
+            return string.Format(ResourceStringLoader.LookupString(1372580388), item.FileExternalId, item.Data.Length);
         }
 
         internal bool HasFileReference(CadItem item)
         {
-            return item.vaf != null;
+            return item.GeometrySelection != null;
         }
 
         internal string BuildNameMessage(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372580477) + item.vad + ResourceStringLoader.LookupString(1372581358);
+            return ResourceStringLoader.LookupString(1372580477) + item.FileExternalId + ResourceStringLoader.LookupString(1372581358);
         }
 
         internal bool IsValueMissing(CadItem item)
         {
             // IsValueMissing and IsEmptyValue perform the same null check.
-            return item.val == null;
+            return item.Owner == null;
         }
 
         internal bool HasDescription(CadItem item)
         {
-            return !string.IsNullOrEmpty(item.vag);
+            return !string.IsNullOrEmpty(item.BoundingVolume);
         }
 
         internal string BuildTitleMessage(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372581296) + item.vad + ResourceStringLoader.LookupString(1372581285);
+            return ResourceStringLoader.LookupString(1372581296) + item.FileExternalId + ResourceStringLoader.LookupString(1372581285);
         }
 
         internal bool IsEmptyValue(CadItem item)
         {
-            return item.val == null;
+            return item.Owner == null;
         }
 
         internal string FormatSizeMessage(CadItem item)
         {
-            return string.Format(ResourceStringLoader.LookupString(1372581201), item.vad, item.vah);
+            return string.Format(ResourceStringLoader.LookupString(1372581201), item.FileExternalId, item.Width);
         }
 
         internal string FormatCountMessage(CadItem item)
         {
-            return string.Format(ResourceStringLoader.LookupString(1372581140), item.vad, item.vai);
+            return string.Format(ResourceStringLoader.LookupString(1372581140), item.FileExternalId, item.PolygonCount);
         }
 
         internal string FormatDateMessage(CadItem item)
         {
-            return string.Format(ResourceStringLoader.LookupString(1372581057), item.vad, item.vaj);
+            return string.Format(ResourceStringLoader.LookupString(1372581057), item.FileExternalId, item.ElementCount);
         }
 
         internal bool HasValue(CadItem item)
         {
-            return item.val != null;
+            return item.Owner != null;
         }
 
         internal string BuildRequiredMessage(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372580986) + item.vad + ResourceStringLoader.LookupString(1372580949);
+            return ResourceStringLoader.LookupString(1372580986) + item.FileExternalId + ResourceStringLoader.LookupString(1372580949);
         }
 
         internal string BuildLengthMessage(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372580986) + item.vad + ResourceStringLoader.LookupString(1372580917);
+            return ResourceStringLoader.LookupString(1372580986) + item.FileExternalId + ResourceStringLoader.LookupString(1372580917);
         }
 
         internal string BuildRangeMessage(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372580986) + item.vad + ResourceStringLoader.LookupString(1372581884);
+            return ResourceStringLoader.LookupString(1372580986) + item.FileExternalId + ResourceStringLoader.LookupString(1372581884);
         }
 
         internal string BuildFormatMessage(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372580986) + item.vad + ResourceStringLoader.LookupString(1372581851);
+            return ResourceStringLoader.LookupString(1372580986) + item.FileExternalId + ResourceStringLoader.LookupString(1372581851);
         }
 
         internal string BuildPatternMessage(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372580986) + item.vad + ResourceStringLoader.LookupString(1372581793);
+            return ResourceStringLoader.LookupString(1372580986) + item.FileExternalId + ResourceStringLoader.LookupString(1372581793);
         }
 
         internal string BuildEmailMessage(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372580986) + item.vad + ResourceStringLoader.LookupString(1372581775);
+            return ResourceStringLoader.LookupString(1372580986) + item.FileExternalId + ResourceStringLoader.LookupString(1372581775);
         }
 
         internal bool HasParsedValue(CadItem item)
         {
-            // Dereferences val, so this rule is only meaningful when val is non-null.
-            return item.val.sqy() != null;
+            // Dereferences Owner, so this rule is only meaningful when Owner is non-null.
+            return item.Owner.sqy() != null;
         }
 
         internal string BuildUniqueMessage(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372581723) + item.vad + ResourceStringLoader.LookupString(1372581710);
+            return ResourceStringLoader.LookupString(1372581723) + item.FileExternalId + ResourceStringLoader.LookupString(1372581710);
         }
 
         internal string BuildExistsMessage(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372580986) + item.vad + ResourceStringLoader.LookupString(1372581657);
+            return ResourceStringLoader.LookupString(1372580986) + item.FileExternalId + ResourceStringLoader.LookupString(1372581657);
         }
 
         internal string BuildCustomMessage(CadItem item)
         {
-            return ResourceStringLoader.LookupString(1372580986) + item.vad + ResourceStringLoader.LookupString(1372581625);
+            return ResourceStringLoader.LookupString(1372580986) + item.FileExternalId + ResourceStringLoader.LookupString(1372581625);
         }
     }
 }
