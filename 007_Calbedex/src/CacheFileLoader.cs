@@ -61,14 +61,14 @@ sealed class CacheFileLoader
 
 		var model = new CadItem
 		{
-			BoundingVolume = config.tbf,
+			BoundingVolume = config.BoundingVolume,
 			Data = raw,
 			FileExternalId = config.dje_zE2JVMHCL3EUDT42_dortatix,
-			GeometrySelection = config.tbi,
-			Owner = config.tbk,
-			PolygonCount = config.tbe,
-			ElementCount = config.tbd,
-			Width = config.tbc
+			GeometrySelection = config.GeometrySelection,
+			Owner = config.Project,
+			PolygonCount = config.PolygonCount,
+			ElementCount = config.ElementCount,
+			Width = config.RoomCount
 		};
 
 		model.SetEnabled(config.GetUseCompactXml());

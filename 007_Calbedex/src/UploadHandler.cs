@@ -155,16 +155,16 @@ internal abstract class UploadHandler<T> where T : UploadItem
     }
     private void ReplaceUserKey(DataRecord exportFile, UploadItem item)
     {
-        if (exportFile.tbk.uzq == null)
+        if (exportFile.Project.uzq == null)
         {
             return;
         }
-        string key = exportFile.tbk.uzq;
+        string key = exportFile.Project.uzq;
         string newValue;
         // A key missing from the map sets the value to null rather than keeping the old key.
         item.namesByKey.TryGetValue(key, out newValue);
-        exportFile.tbk.uzq = newValue;
-        Logger.LogDebug(ResourceStringLoader.LookupString(1372560413) + key + ResourceStringLoader.LookupString(1372561379) + newValue + ResourceStringLoader.LookupString(1372561390) + exportFile.tbk.uzp, null);
+        exportFile.Project.uzq = newValue;
+        Logger.LogDebug(ResourceStringLoader.LookupString(1372560413) + key + ResourceStringLoader.LookupString(1372561379) + newValue + ResourceStringLoader.LookupString(1372561390) + exportFile.Project.uzp, null);
     }
     private bool ValidateSession(UploadItem item)
     {
