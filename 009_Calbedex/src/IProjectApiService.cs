@@ -18,8 +18,8 @@ public interface IProjectApiService
     List<ExportOptions4> GetModelFilesByName(long projectId, string name);
     global::System.Collections.Generic.List<TaskRecord> GetMappedEntries(long projectId, global::System.Collections.Generic.List<Annotation> annotations);
     ElementGroups CreateUploadSession(string name, global::System.Collections.Generic.List<string> fileNames, string description, long projectId, bool overwrite);
-    UploadRecord3 GetBuildingModel(long projectId, string name);
-    List<UploadRecord3> GetBuildingModels(long projectId, string name);
+    UploadRecord3 GetBuildingModel(long projectId, string modelId);
+    List<UploadRecord3> GetBuildingModels(long projectId, string buildingId);
     ByteRange CreateFolder(long projectId, ElementProperties properties, string name);
     ByteRange CreateFolderFromSource(long projectId, SelectionState selection);
     List<RecordInfo2> GetFolderTree(long projectId);
