@@ -1307,10 +1307,10 @@ public class DrawingLoader
         Bounds size = CollectEntities(picture, false, true, null);
         writer.WriteRaw(StringResolver.Resolve(539604032));
         writer.WriteStartElement("g");
-        writer.WriteAttributeString("xml:space", "preserve");
-        writer.WriteAttributeString("d:min", size.Min.X.ToString(Culture.InvariantCulture2) + "," + size.Min.Y.ToString(Culture.InvariantCulture2));
-        writer.WriteAttributeString("d:max", size.Max.X.ToString(Culture.InvariantCulture2) + "," + size.Max.Y.ToString(Culture.InvariantCulture2));
-        writer.WriteAttributeString("d:type", type.ToString());
+        writer.WriteAttributeString("xml", "space", null, "preserve");
+        writer.WriteAttributeString("min", size.Min.X.ToString(Culture.InvariantCulture2) + "," + size.Min.Y.ToString(Culture.InvariantCulture2));
+        writer.WriteAttributeString("max", size.Max.X.ToString(Culture.InvariantCulture2) + "," + size.Max.Y.ToString(Culture.InvariantCulture2));
+        writer.WriteAttributeString("type", type.ToString());
         foreach (LayerInfo layer in layers)
         {
             (layer ?? new LayerInfo { LayerName = string.Empty, IsOff = true }).ToXml().WriteTo(writer);
@@ -1325,17 +1325,17 @@ public class DrawingLoader
 
     public static XElement BuildXml(System.Collections.Generic.List<LayoutElement> picture, System.Collections.Generic.List<LayerInfo> layers, int precision)
     {
-        var rootItem = new XElement("g", new XAttribute("xml:space", "preserve"));
+        var rootItem = new XElement("g", new XAttribute(XNamespace.Xml + "space", "preserve"));
         if (picture == null)
         {
             return rootItem;
         }
 
-        // "n" followed by precision zeros makes a number format with grouping separators.
-        string format = "n" + new string('0', precision);
+        // "0." followed by precision zeros writes that many decimals, with no grouping separators.
+        string format = "0." + new string('0', precision);
         Bounds size = CollectEntities(picture, false, true, null);
-        rootItem.Add(new XAttribute("d:min", size.Min.X.ToString(format, Culture.InvariantCulture2) + "," + size.Min.Y.ToString(format, Culture.InvariantCulture2)));
-        rootItem.Add(new XAttribute("d:max", size.Max.X.ToString(format, Culture.InvariantCulture2) + "," + size.Max.Y.ToString(format, Culture.InvariantCulture2)));
+        rootItem.Add(new XAttribute("min", size.Min.X.ToString(format, Culture.InvariantCulture2) + "," + size.Min.Y.ToString(format, Culture.InvariantCulture2)));
+        rootItem.Add(new XAttribute("max", size.Max.X.ToString(format, Culture.InvariantCulture2) + "," + size.Max.Y.ToString(format, Culture.InvariantCulture2)));
         foreach (LayerInfo layer in layers ?? new List<LayerInfo>())
         {
             rootItem.Add((layer ?? new LayerInfo { LayerName = string.Empty, IsOff = true }).ToXml());
