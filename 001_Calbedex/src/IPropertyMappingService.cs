@@ -118,8 +118,8 @@ internal sealed class IPropertyMappingService : IRevisionProvider
             return false;
             }
         Dictionary<string, string> previousMapping = cor.GetUploadedFiles().PropertyMapping.GetPropertyMapping();
-        // The mapping is snapshotted, reloaded and compared; if the reload changed it, nothing is
-        // applied and false is returned.
+        // The mapping is snapshotted, reloaded and compared; AreEqual returns true when the two
+        // differ, so if the reload left it unchanged, nothing is applied and false is returned.
         cor.GetUploadedFiles().PropertyMapping.Reload();
         Dictionary<string, string> currentMapping = cor.GetUploadedFiles().PropertyMapping.GetPropertyMapping();
         if (!rpcMapper.AreEqual(previousMapping, currentMapping))

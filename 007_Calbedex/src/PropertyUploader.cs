@@ -113,8 +113,8 @@ internal sealed class PropertyUploader : IValueSourceProvider
         var jsonParamOldValueToServer_Consider = db.GetSession2().standardParam.DuplicateDictionary();
         var isCompare = service.AreEqual(jsonParamNewValueToServer_Consider, jsonParamOldValueToServer_Consider);
 
-        // Returns false without writing when AreEqual reports a mismatch, so writes only go ahead
-        // when the two snapshots agree.
+        // AreEqual returns true when the snapshots differ, so this returns false without writing
+        // when they agree, and writes only go ahead when they differ.
         if (!isCompare)
         {
             Logger.LogDebug(ResourceStringLoader.LookupString(1372584758), null);
