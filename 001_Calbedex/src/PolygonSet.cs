@@ -177,7 +177,7 @@ internal sealed class PolygonSet
         PrecisionProcessor processor = new PrecisionProcessor(precision);
         processor.AppendRoundedEdges(other.loops, LoopOrientation.Subject, open);
         processor.AppendRoundedEdges(loops, LoopOrientation.Clip, false);
-        processor.TryCompute(ClipOperation.Intersection, ToFillRule(fillMode), closedResult, openResult);
+        processor.TryCompute(ClipOperation.Union, ToFillRule(fillMode), closedResult, openResult);
         // Open input returns only the open paths, and closed input returns only the closed loops.
         if (!open)
         {
@@ -210,7 +210,7 @@ internal sealed class PolygonSet
         PrecisionProcessor processor = new PrecisionProcessor(precision);
         processor.AppendRoundedEdges(other.loops, LoopOrientation.Subject, open);
         processor.AppendRoundedEdges(loops, LoopOrientation.Clip, false);
-        processor.TryCompute(ClipOperation.Union, ToFillRule(fillMode), closedResult, openResult);
+        processor.TryCompute(ClipOperation.Intersection, ToFillRule(fillMode), closedResult, openResult);
         if (!open)
         {
             return new PolygonSet(closedResult);
