@@ -1127,9 +1127,8 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             BoxProperty filemappingProperty = UploadModel().FindCustomProperty(x => (long)x.GetId() == (long)id);
             if (filemappingProperty == null)
             {
-                // A missing property ends the whole method, so later ids are skipped and no reload
-                // is sent.
-                return;
+                // A missing property is skipped; later ids are still checked and the reload sent.
+                continue;
             }
             foreach (PluginWeb_File file in UploadModel().Files)
             {
@@ -1165,9 +1164,8 @@ internal abstract class UploadPluginBase : WebViewPluginBase
             if (filemappingProperty == null)
             {
                 FileLogger.Trace(string.Format(StringTable.Get(1874081494), id));
-                // As above, a missing property returns early and skips the remaining ids and the
-                // reload.
-                return;
+                // As above, a missing property is skipped; later ids are still reset.
+                continue;
             }
 
             foreach (PluginWeb_File file in UploadModel().Files)

@@ -239,6 +239,26 @@ namespace Calbedex.Tests.Folder009
 
             Assert.Equal(true, Call(page, "RevertLevelMappingToLastUploadedState"));
         }
+
+        // An id with no column before a known one: the known column's cells are still checked.
+        [Fact]
+        public void SetPropertiesEditable_GoesOnPastAnIdWithNoColumn()
+        {
+            var f = new UploadWindowFixture(ApplicationCode.Box);
+            var host = f.Open();
+            UploadSession session = host.UploadModel();
+            session.TryLoadSnapshot();
+            var key = new Identifier2(DisciplineKeys.Discipline);
+            session.ApplyLayout(new PluginWeb_UploadLayout { CustomColumns = new List<PluginWeb_CustomColumn> { new PluginWeb_CustomColumn { PropertyDefinitionMasterId = key } } });
+            session.BuildCustomProperties(new ValidationRules(false), null, host.FileStore());
+            var drawing = new PluginWeb_File { NativeFileGuid = "d1", FileAssetType = ModelType.Drawing };
+            drawing.Properties.Add(new PluginWeb_Property { PropertyDefinitionMasterID = key, IsEditable = true });
+            session.Files.Add(drawing);
+
+            host.SetPropertiesEditable(new List<Identifier2> { new Identifier2(-123456), key }, true);
+
+            Assert.False(drawing.GetPropertyIfExists(key).IsEditable); // the discipline column is never editable
+        }
     }
 }
 
