@@ -1007,7 +1007,7 @@ internal abstract class UploadCoordinator : PluginBase
             FileUploadHandler handler = GetUploadController().FindCandidate(candidate => (long)candidate.PropertyDefinition() == (long)propertyId);
             if (handler == null)
             {
-                return;
+                continue;
             }
 
             foreach (PluginWeb_File file in GetUploadController().FileCache)
@@ -1043,7 +1043,7 @@ internal abstract class UploadCoordinator : PluginBase
             if (handler == null)
             {
                 FileLogger.Trace(string.Format(StringResolver.Resolve(539575689), propertyId), null);
-                return;
+                continue;
             }
 
             foreach (PluginWeb_File file in GetUploadController().FileCache)

@@ -1140,9 +1140,9 @@ internal abstract class UploadControllerBase : PluginBase
 			PluginPropertyHandler handler = GetSession2().FindCustomProperty(h => h.GetDefinitionId() == propertyId);
 			if (handler == null)
 			{
-				// This return stops the whole loop at the first unknown property, so later ids get
-				// no editable flags and the final notify is skipped.
-				return;
+				// An unknown property is skipped; later ids still get their editable flags and the
+				// final notify is sent.
+				continue;
 			}
 
 			foreach (PluginWeb_File file in GetSession2().AllFiles)
@@ -1177,8 +1177,8 @@ internal abstract class UploadControllerBase : PluginBase
 			if (handler == null)
 			{
 				Logger.LogTrace(string.Format(ResourceStringLoader.LookupString(1372569861), propertyId), null);
-				// An unknown handler ends processing for all remaining ids and skips the notify.
-				return;
+				// An unknown handler is skipped; the remaining ids are still processed.
+				continue;
 			}
 
 			foreach (PluginWeb_File file in GetSession2().AllFiles)
