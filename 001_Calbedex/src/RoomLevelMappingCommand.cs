@@ -23,7 +23,7 @@ internal sealed class RoomLevelMappingCommand : ItemDetails
         mapping.Options = options;
         mapping.SetWidth(ety().itx().thf);
         mapping.SetHeight(ety().itx().the);
-        mapping.SetDepth(ety().itx().the);
+        mapping.SetDepth(ety().itx().thg);
         _mapping = mapping;
         _roomLevelMappings = upload.GetRoomLevelMappings();
     }
