@@ -120,9 +120,7 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Commands
         public void SetUseOldUploadFlow(bool useOldUploadFlow)
         {
             Logger.Log($"{CommandsNamespace}/RPC_Command = {MethodBase.GetCurrentMethod()?.Name}");
-            // The flag is inverted before being passed on, so true from the panel becomes false on
-            // the host.
-            _host.SetUseOldUploadFlow(!useOldUploadFlow);
+            _host.SetUseOldUploadFlow(useOldUploadFlow);
         }
 
         public bool ChangePropertyValueForFiles(List<string> affectedFilesIds, EntityId propertyMasterId, object newValue)
