@@ -31,15 +31,12 @@ internal sealed class MessageBoxService
         // Runs once per session; the flag is cleared again only when the session stops.
         if (MessageBoxService.resetCoordinator)
             return;
-        // The flag is set before the host check. If Initialize runs before SetService, later calls
-        // return early and the event hooks are never attached.
-        MessageBoxService.resetCoordinator = true;
-
         if (MessageBoxService.client == null)
         {
             Logger.Error(StringResolver.ResolveString(-1736841592), null);
             return;
         }
+        MessageBoxService.resetCoordinator = true;
 
         // Seeds the host with the current data path before it subscribes to later updates.
         MessageBoxService.UpdateMessageBoxCoordinator(session.GetDataPath());
