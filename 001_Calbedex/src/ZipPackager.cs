@@ -33,9 +33,9 @@ internal sealed class ZipPackager
     {
         using (FileStream fileStream = new FileStream(localFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read))
         {
-            // The entry name is the URI's path without its scheme or leading slash, so the caller
-            // must pass an absolute URI despite the parameter name.
-            using (Stream stream = za.CreateEntry(System.Uri.UnescapeDataString(relativeUri.AbsolutePath.TrimStart('/')), level).Open())
+            // The entry name is the URI's path without its scheme or leading slash; a relative URI
+            // is its own path.
+            using (Stream stream = za.CreateEntry(System.Uri.UnescapeDataString((relativeUri.IsAbsoluteUri ? relativeUri.AbsolutePath : relativeUri.OriginalString).TrimStart('/')), level).Open())
             {
                 CopyStream(fileStream, stream);
             }

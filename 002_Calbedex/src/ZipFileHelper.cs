@@ -39,10 +39,11 @@ sealed class ZipFileHelper {
                 CompressionLevel compressionLevel)
         {
             using var fs = new FileStream(sourceFile, FileMode.Open, FileAccess.Read);
-            // The entry is named from the URI's path, without its scheme or leading slash. Closing the
-            // entry stream before the archive is disposed completes the entry.
+            // The entry is named from the URI's path, without its scheme or leading slash (a relative
+            // URI is its own path). Closing the entry stream before the archive is disposed completes
+            // the entry.
             using var dest = zipArchive
-                    .CreateEntry(Uri.UnescapeDataString(entryUri.AbsolutePath.TrimStart('/')), compressionLevel)
+                    .CreateEntry(Uri.UnescapeDataString((entryUri.IsAbsoluteUri ? entryUri.AbsolutePath : entryUri.OriginalString).TrimStart('/')), compressionLevel)
                     .Open();
 
             CopyStream(fs, dest);

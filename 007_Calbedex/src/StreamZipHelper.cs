@@ -31,14 +31,14 @@ internal static class StreamZipHelper
 	}
 
 	/// <summary>
-	/// The entry name is the path of relativeFilePath without its scheme or leading slash, so it
-	/// must be an absolute Uri.
+	/// The entry name is the path of relativeFilePath without its scheme or leading slash; a
+	/// relative Uri gives its own text as the path.
 	/// </summary>
 	internal static void AddFileEntry(ZipArchive zipArchive, string fullFilePath, Uri relativeFilePath, CompressionLevel compressionLevel)
 	{
 		using (FileStream input_stream = new FileStream(fullFilePath, FileMode.Open, FileAccess.Read))
 		{
-			Stream output_stream = zipArchive.CreateEntry(Uri.UnescapeDataString(relativeFilePath.AbsolutePath.TrimStart('/')), compressionLevel).Open();
+			Stream output_stream = zipArchive.CreateEntry(Uri.UnescapeDataString((relativeFilePath.IsAbsoluteUri ? relativeFilePath.AbsolutePath : relativeFilePath.OriginalString).TrimStart('/')), compressionLevel).Open();
 			try
 			{
 				CopyStream(input_stream, output_stream);

@@ -34,8 +34,9 @@ internal static class ZipHelper
     {
         using (FileStream source = new FileStream(filePath, FileMode.Open, FileAccess.Read))
         {
-            // The entry name is the URI's path, without its scheme or leading slash.
-            using (Stream target = archive.CreateEntry(Uri.UnescapeDataString(entryUri.AbsolutePath.TrimStart('/')), level).Open())
+            // The entry name is the URI's path, without its scheme or leading slash; a relative URI is
+            // its own path.
+            using (Stream target = archive.CreateEntry(Uri.UnescapeDataString((entryUri.IsAbsoluteUri ? entryUri.AbsolutePath : entryUri.OriginalString).TrimStart('/')), level).Open())
             {
                 CopyStream(source, target);
             }
