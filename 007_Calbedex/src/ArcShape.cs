@@ -99,7 +99,7 @@ internal sealed class ArcShape : ElementBase
     #region private method
 
     /// <summary>
-    /// Returns an angle in [0, 2*PI), shifted by PI when the cross-product test on the unit vector
+    /// Returns an angle in [0, 2*PI), shifted by PI when the dot-product test on the unit vector
     /// is not positive.
     /// </summary>
     private double GetAngle(Vector2 pt)
@@ -108,7 +108,7 @@ internal sealed class ArcShape : ElementBase
         v.Normalize();
 
         double ret = (Math.Atan2(v.Y, v.X) + 2 * Math.PI) % (2 * Math.PI);
-        if (Vector2.CrossProduct(v, new Vector2(Math.Cos(ret), Math.Sin(ret))) > 0)
+        if (Vector2.Dot(v, new Vector2(Math.Cos(ret), Math.Sin(ret))) > 0)
             return ret;
         return (ret + Math.PI) % (2 * Math.PI);
     }
