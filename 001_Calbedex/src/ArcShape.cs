@@ -64,15 +64,13 @@ internal sealed class ArcShape : LayoutElement
     }
 
     /// <summary>
-    /// Rotates the center about translation and shifts every angle by the same amount, so the arc
-    /// turns rigidly; no scaling happens here.
+    /// Rotates the center about translation and turns Rotation; the start and end angles are
+    /// measured in the ellipse's own frame, so the arc turns rigidly; no scaling happens here.
     /// </summary>
     public override void SetScaleFor(double angle, Point2D translation)
     {
         this.Center = this.Center.Rotate(angle, translation);
         this.Rotation += angle;
-        this.StartAngle += angle;
-        this.EndAngle += angle;
     }
 
     /// <summary>

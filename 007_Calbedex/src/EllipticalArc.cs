@@ -88,12 +88,10 @@ internal sealed class EllipticalArc : ElementBase
 
     public override void RotateAround(double angle, Vector2 origin)
     {
-        // The rotation moves the center about origin and turns every angle by the same amount, so
-        // the arc keeps its shape.
+        // The rotation moves the center about origin and turns Rotation; the start and end angles
+        // are measured in the ellipse's own frame, so they turn with it and the arc keeps its shape.
         Center = Center.RotatedAround(angle, origin);
         Rotation += angle;
-        StartAngle += angle;
-        EndAngle += angle;
     }
 
     public override void InitStyle(BoundingBox2 box)

@@ -81,10 +81,9 @@ internal sealed class EllipticArc : ShapeBase
     public override void RotateAround(double angle, Vector2 center)
     {
         this.Origin = this.Origin.RotatedAround(angle, center);
-        // Start and end angles rotate with the arc so the drawn span follows the rotated ellipse.
+        // Start and end angles are measured in the ellipse's own frame, so turning Rotation
+        // alone carries the drawn span with the rotated ellipse.
         this.Rotation += angle;
-        this.StartAngle += angle;
-        this.EndAngle += angle;
     }
 
     public override void InitializeContext(BoundingBox bounds)

@@ -78,5 +78,18 @@ namespace Calbedex.Tests.Folder009
 
             Assert.Equal((0d, 1d, 3d, 1d), (bounds.Min.X, bounds.Min.Y, bounds.Max.X, bounds.Max.Y));
         }
+
+        [Fact]
+        public void ARotatedEllipticArcKeepsItsSpanOnTheEllipse()
+        {
+            // A quarter circle from +X to +Y turned a quarter about its centre runs from +Y to -X.
+            var arc = new EllipticArc(new Vector2(0, 0), 0, 1, 1, 0, System.Math.PI / 2, 0, 0);
+            var bounds = new BoundingBox();
+
+            arc.RotateAround(System.Math.PI / 2, new Vector2(0, 0));
+            arc.InitializeContext(bounds);
+
+            Assert.Equal((-1d, 0d, 0d, 1d), (System.Math.Round(bounds.Min.X, 9), System.Math.Round(bounds.Min.Y, 9), System.Math.Round(bounds.Max.X, 9), System.Math.Round(bounds.Max.Y, 9)));
+        }
     }
 }
