@@ -53,9 +53,9 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Commands
                         MessageFactory.Warning_Basepoint_Title.GetMessage(),
                         MessageFactory.Button_Yes.GetLabel(),
                         MessageFactory.Button_No.GetLabel());
-                    // Closing the dialog without an answer is treated as No, and the change is
+                    // Closing the dialog without an answer is treated as Cancel, and the change is
                     // refused.
-                    if (!result.HasValue || result.Value == MessageBoxResult2.No)
+                    if (!result.HasValue || result.Value == MessageBoxResult2.Cancel)
                     {
                         return false;
                     }

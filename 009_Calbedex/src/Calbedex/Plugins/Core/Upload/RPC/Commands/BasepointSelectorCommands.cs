@@ -68,8 +68,8 @@ namespace Calbedex.Plugins.Core.Upload.RPC.Commands
                         MessageCatalog.MessageTemplate114.Render(),
                         MessageCatalog.MessageTemplate022.Render(),
                         MessageCatalog.MessageTemplate023.Render());
-                    // A closed dialog with no result counts as cancel, so the selection is kept.
-                    if (!result.HasValue || result.Value == MessageBoxResult2.Cancel)
+                    // A closed dialog with no result counts as No, so the selection is kept.
+                    if (!result.HasValue || result.Value == MessageBoxResult2.No)
                     {
                         return false;
                     }
