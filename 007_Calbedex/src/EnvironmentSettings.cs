@@ -80,6 +80,7 @@ public sealed class EnvironmentSettings
                 this.SetCdnUrl(ResourceStringLoader.LookupString(1372549464));
                 this.UrlJsToolkit = ResourceStringLoader.LookupString(1372549409);
                 this.UrlCalbedexFolderEvent = ResourceStringLoader.LookupString(1372552620);
+                this.UrlCalbedexFolderApi = ResourceStringLoader.LookupString(1372551913);
                 break;
 
             case Environment.Stage:

@@ -61,8 +61,8 @@ public sealed class BuildConfiguration
                 SetPortalUrl(StringTable.kjf(1874102177));
                 SetApiBaseUrl(StringTable.kjf(1874102140));
                 _hostUrl = StringTable.kjf(1874102037);
-                // LocalProd does not set _apiUrlTemplate, so it stays null for this environment.
                 _apiUrl = StringTable.kjf(1874103176);
+                _apiUrlTemplate = StringTable.kjf(1874103501);
                 break;
             case DeploymentEnvironment.Stage:
                 _tracks = new List<ReleaseChannel> { ReleaseChannel.Primary, ReleaseChannel.Custom };
