@@ -183,8 +183,8 @@ internal abstract partial class UploadPresenterBase<TPipelineActions> where TPip
             {
                 var result = MessageBoxService.QueryChoice(StringTable.Get(1874128295), MessageCatalog.MessageTemplate032.Render(),
                     MessageCatalog.MessageTemplate033.Render(), MessageCatalog.MessageTemplate134.ToText(), MessageCatalog.MessageTemplate135.ToText());
-                // Only Cancel aborts; any other choice continues.
-                if (result is MessageBoxResult2.Cancel)
+                // Only No aborts; any other choice continues.
+                if (result is MessageBoxResult2.No)
                 {
                     return false;
                 }
@@ -203,8 +203,8 @@ internal abstract partial class UploadPresenterBase<TPipelineActions> where TPip
         if (_plugin!.UploadModel().PendingNames.Intersect(overwriteGuids).Any())
         {
             var result = MessageBoxService.QueryChoice(StringTable.Get(1874128295), MessageCatalog.MessageTemplate003.Render(), MessageCatalog.MessageTemplate074.Render(), MessageCatalog.MessageTemplate024.ToText(), MessageCatalog.MessageTemplate023.ToText());
-            // A dismissed dialog with no result counts as a cancel.
-            if (result == null || result.Value is MessageBoxResult2.Cancel)
+            // A dismissed dialog with no result counts as a No.
+            if (result == null || result.Value is MessageBoxResult2.No)
             {
                 return false;
             }
