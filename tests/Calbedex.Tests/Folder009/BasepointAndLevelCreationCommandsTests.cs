@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Calbedex.Plugins.Core.Shared.Models;
@@ -70,23 +69,6 @@ namespace Calbedex.Tests.Folder009
             Assert.Null(commands.GetCurrentBasepoint());
         }
 
-        // The web warning (MessageBoxService2) answers Yes or No for its two buttons.
-        private sealed class Dialogs(MessageBoxCommands.MessageBoxResult2? answer) : IDialogBridge
-        {
-            public void RegisterHostCallback(string name, Func<string, object[], string> callback, Action<Action> dispatcher) { }
-            public void ResetHostState() { }
-            public void ShowMessageBox(string title, string message, MessageBoxCommands.MessageBoxIconType2 icon, Action onClose, MessageBoxCommands.MessageBoxCommandData[] commands) { }
-            public void ShowMessageBox(DialogOptions options) { }
-            public void ShowMessageBoxDeferred(string title, string message, MessageBoxCommands.MessageBoxIconType2 icon, Action onClose, MessageBoxCommands.MessageBoxCommandData[] commands) { }
-            public MessageBoxCommands.MessageBoxResult2? PromptChoice(string title, string message, string firstOption, string secondOption, string thirdOption) => answer;
-            public IDocumentSession GetSetting(MessageCatalog.FormattedMessage message) => null;
-            public void SetSetting(MessageCatalog.FormattedMessage message) { }
-            public void SetBusyState(bool busy, bool blocking) { }
-            public void RefreshView() { }
-            public DialogChoice OpenWindow(string title, string message, MessageButtons buttons, MessageIcon icon) => DialogChoice.No;
-            public IRemoteConnection GetConnection() => null;
-        }
-
         [Fact]
         public void ANoToTheChangeWarningKeepsTheChosenBasepoint()
         {
@@ -99,7 +81,7 @@ namespace Calbedex.Tests.Folder009
             typeof(TreeSelection).GetField("item", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(selection, provider.Basepoints[0]);
             var commands = new BasepointSelectorCommands(new BasepointProvider(Window(provider), selection));
             var dialogs = MessageBoxService.GetService();
-            MessageBoxService.SetService(new Dialogs(MessageBoxCommands.MessageBoxResult2.No));
+            MessageBoxService.SetService(new Dialogs(null, MessageBoxCommands.MessageBoxResult2.No));
             try
             {
                 Assert.False(commands.CanCommit(new PluginWeb_Basepoint(new LinkedPluginData { Guid = "bp2" })));

@@ -34,22 +34,6 @@ namespace Calbedex.Tests.Folder009
             public void RemoveSessionExpired(EventHandler<bool> handler) { }
         }
 
-        private sealed class Dialogs(IRemoteConnection connection) : IDialogBridge
-        {
-            public void RegisterHostCallback(string name, Func<string, object[], string> callback, Action<Action> dispatcher) { }
-            public void ResetHostState() { }
-            public void ShowMessageBox(string title, string message, MessageBoxCommands.MessageBoxIconType2 icon, Action onClose, MessageBoxCommands.MessageBoxCommandData[] commands) { }
-            public void ShowMessageBox(DialogOptions options) { }
-            public void ShowMessageBoxDeferred(string title, string message, MessageBoxCommands.MessageBoxIconType2 icon, Action onClose, MessageBoxCommands.MessageBoxCommandData[] commands) { }
-            public MessageBoxCommands.MessageBoxResult2? PromptChoice(string title, string message, string firstOption, string secondOption, string thirdOption) => null;
-            public IDocumentSession GetSetting(MessageCatalog.FormattedMessage message) => null;
-            public void SetSetting(MessageCatalog.FormattedMessage message) { }
-            public void SetBusyState(bool busy, bool blocking) { }
-            public void RefreshView() { }
-            public DialogChoice OpenWindow(string title, string message, MessageButtons buttons, MessageIcon icon) => DialogChoice.No;
-            public IRemoteConnection GetConnection() => connection;
-        }
-
         [Fact]
         public void Logout_DisconnectsTheSession()
         {
