@@ -29,9 +29,6 @@ internal sealed class Triangle : ElementBase
 		return ResourceStringLoader.LookupString(1372475801) + FirstPoint.X.ToString() + ResourceStringLoader.LookupString(1372535064) + FirstPoint.Y.ToString() + ResourceStringLoader.LookupString(1372535064) + SecondPoint.X.ToString() + ResourceStringLoader.LookupString(1372535064) + SecondPoint.Y.ToString() + ResourceStringLoader.LookupString(1372535064) + ThirdPoint.X.ToString() + ResourceStringLoader.LookupString(1372535064) + ThirdPoint.Y.ToString();
 	}
 
-	/// <summary>
-	/// Only the first corner moves, so an offset reshapes the triangle instead of translating it.
-	/// </summary>
 	public override void AddPoint(Vector2 offset)
 	{
 		FirstPoint += offset;
