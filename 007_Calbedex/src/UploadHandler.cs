@@ -251,8 +251,7 @@ internal abstract class UploadHandler<T> where T : UploadItem
         ExportFailure failure = repository.SaveItems(item.StartNumber, items);
         if (failure != null)
         {
-            // A non-empty summary alone counts as a failure, but the failed report is returned
-            // only if the issue list is non-empty.
+            // A non-empty summary alone counts as a failure, even with an empty issue list.
             bool hasFailure = !EnumHelpers.IsNullOrEmpty<char>(failure.GetName());
             // Falls back to a generic message when the failure carries no summary text.
             MessageFactory.IMessage summary = hasFailure ? (MessageFactory.FormattedMessage)failure.GetName() : MessageFactory.teu;
@@ -280,10 +279,10 @@ internal abstract class UploadHandler<T> where T : UploadItem
                         RaiseMessage(Binding.Create(new MessageFactory.FormattedMessage(warning, Array.Empty<object>()), fileName, ResourceStringLoader.LookupString(1372560956)));
                     }
                 }
-                if (hasFailure)
-                {
-                    return ExportReport.Build(ExportStatus.FAILED, summary, false, string.Empty);
-                }
+            }
+            if (hasFailure)
+            {
+                return ExportReport.Build(ExportStatus.FAILED, summary, false, string.Empty);
             }
         }
         EntityId? parentId = item.ParentId();
