@@ -287,7 +287,7 @@ if (BoundsOverlap(GetBounds(path), clipBounds))
 {
 PathSet target = new PathSet(path);
 PathSet clipSet = new PathSet(clip);
-PathSet clipped = clipSet.Intersect(target, 0, false, 8);
+PathSet clipped = clipSet.Subtract(target, 0, false, 8);
 for (int i = 0; i < clipped.RingCount(); i++)
 {
 result.Add(clipped.GetRing(i).GetVertices());
