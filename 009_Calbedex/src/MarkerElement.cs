@@ -87,8 +87,7 @@ internal sealed class MarkerElement : ShapeBase
 		end *= factor;
 		// Position is scaled at float precision, while start and end use double.
 		position *= (float)factor;
-		// Rotation is multiplied by the same factor as the lengths are.
-		rotation *= factor;
+		// Rotation is an angle, which uniform scaling keeps.
 	}
 
 	public override void RotateAround(double angle, Vector2 center)

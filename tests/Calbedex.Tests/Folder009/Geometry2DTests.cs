@@ -91,5 +91,15 @@ namespace Calbedex.Tests.Folder009
 
             Assert.Equal((-1d, 0d, 0d, 1d), (System.Math.Round(bounds.Min.X, 9), System.Math.Round(bounds.Min.Y, 9), System.Math.Round(bounds.Max.X, 9), System.Math.Round(bounds.Max.Y, 9)));
         }
+
+        [Fact]
+        public void ScalingAMarkerKeepsItsLabelAngle()
+        {
+            var marker = new MarkerElement("A", new Vector2(1, 1), 0.5, MarkerElement.Alignment.Left, new Vector32(0, 0, 0), new Vector32(1, 0, 0), 0);
+
+            marker.WriteNumber(2);
+
+            Assert.Equal(0.5, marker.rotation);
+        }
     }
 }
