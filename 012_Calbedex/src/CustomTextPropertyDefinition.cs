@@ -63,6 +63,7 @@ internal sealed class CustomTextPropertyDefinition : PluginPropertyBase
         {
             PropertyName = GetPropertyName(),
             PropertyDefinitionMasterID = GetDefinitionMasterId(),
+            PropertyType = GetPropertyType(),
             RequiredForAssetTypes = AssetTypeConverter.ToRpcAssetTypes(GetRequiredForAssetTypes())
         };
 
