@@ -84,6 +84,7 @@ internal sealed partial class TextPropertyPlugin : FileUploadHandler
         {
             PropertyName = PropertyName(),
             PropertyDefinitionMasterID = PropertyDefinition(),
+            PropertyType = PropertyType(),
             RequiredForAssetTypes = AssetTypeExtensions.ToAssetTypes(AllowedAssetTypes())
         };
         pluginWeb_Property.IsFontSubtle = true;
