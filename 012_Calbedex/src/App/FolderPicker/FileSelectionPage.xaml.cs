@@ -151,13 +151,15 @@ namespace App.FolderPicker
         }
 
         /// <summary>
-        /// A building change clears the building models and disables them. Next stays enabled only
-        /// while the export list still has entries.
+        /// A building change reloads the building models for the new building, so the open
+        /// document can be matched and queued. Next stays enabled only while the export list
+        /// still has entries.
         /// </summary>
         private void ComboBox_SelectionChanged_1(object sender, SelectionChangedEventArgs e)
         {
             GetViewModel().BuildingModels = new List<dynamic>();
             GetViewModel().BuildingModelsEnabled = false;
+            GetViewModel().LoadBuildingModels(null);
             GetViewModel().NextEnabled = GetViewModel().ExportList.Count>0;
             if(GetViewModel().BuildingModels.Count>0)
             {

@@ -94,6 +94,7 @@ namespace App.Assets.Columns
         {
             GetModel().BuildingModels = new List<object>();
             GetModel().BuildingModelsEnabled = false;
+            GetModel().RefreshBuildingModels(null);
             // Next depends only on files already queued, not on the newly chosen building.
             GetModel().NextEnabled = GetModel().ExportList.Count > 0;
             if (GetModel().BuildingModels.Count > 0)
