@@ -623,13 +623,11 @@ internal abstract class UploadProcessor<T> where T : UploadContext
                         ReportMessage(FileEntry.Create(new MessageCatalog.FormattedMessage(tag, Array.Empty<object>()), guid, StringTable.kjf(1874094124)));
                     }
                 }
+            }
 
-                if (failed)
-                {
-                    // A failing group name with no items does not stop the upload, because this
-                    // return is reached only when items exist.
-                    return ExportResult2.CreateWithFlag(ExportStatus.FAILED, status, false, string.Empty);
-                }
+            if (failed)
+            {
+                return ExportResult2.CreateWithFlag(ExportStatus.FAILED, status, false, string.Empty);
             }
         }
 

@@ -337,7 +337,8 @@ namespace Calbedex.Tests.Folder009
             public Identifier2 CreateIssue(Identifier2 id, string title) => id;
             public void DeleteIssue(Identifier2 id) { }
             public ItemCollectionHolder GetItemCollection(long projectId, List<ExportOptions2> options) => null;
-            public ItemGroup GetPriorities(long projectId, List<ExportRequest> requests) => null;
+            public ItemGroup Priorities;
+            public ItemGroup GetPriorities(long projectId, List<ExportRequest> requests) => Priorities;
             public void UpdateIssue(Identifier2 id, ViewFlags flags, List<TraceRecord> records, long projectId) { }
             public ReportOptions GetIssueHistory(Identifier2 id, List<ExportOptions> options) => null;
             public ExportResultCode GetRelatedIssues(Identifier2 id, List<long> ids) => ExportResultCode.Unknown;

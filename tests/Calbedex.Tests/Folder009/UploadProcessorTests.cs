@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using Calbedex.Plugins.Core.Upload.RPC.Models;
 using Xunit;
@@ -6,6 +7,7 @@ using Xunit;
 namespace Calbedex.Tests.Folder009
 {
     /// <summary>The upload processor's entry (what the upload presenter runs for a context).</summary>
+    [Collection("StoreProvider")]
     public class UploadProcessorTests
     {
         static UploadProcessorTests()
@@ -56,6 +58,28 @@ namespace Calbedex.Tests.Folder009
             Assert.Empty(processor.Steps);
             // The batch was reset: listeners got the empty progress that clears the display.
             Assert.Null(Assert.Single(statuses).Options.Index);
+        }
+
+        [Fact]
+        public void AServerRejectionWithoutFileItemsStopsTheUpload()
+        {
+            var fixture = new UploadWindowFixture();
+            var rejection = new ItemGroup();
+            rejection.SetName("Building base is locked");
+            rejection.SetItems(new List<ViewFilterSettings>());
+            fixture.Store.Toolbar.Data.Priorities = rejection;
+            ModelFilter context = new ModelFilter { Result = new ItemList2 { Items = new List<PluginWebFileModel>() }, Grouping = new DrawingGrouping() };
+            context.SetFirstValue(new Identifier2(5));
+            try
+            {
+                var result = (ExportResult2)typeof(UploadProcessor<ModelFilter>).GetMethod("CheckServerRules", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(new RecordingProcessor(), new object[] { context });
+                Assert.Equal(ExportStatus.FAILED, result?.Status);
+            }
+            finally
+            {
+                StoreProvider.SetStoreFactory(null);
+            }
         }
     }
 }
