@@ -32,8 +32,7 @@ internal sealed class ProcessExporter : ProcessRunner
     }
 
     /// <summary>
-    /// The path is wrapped again here, so callers that have already wrapped it pass it through
-    /// WrapValue twice.
+    /// The path is wrapped here, so callers pass it unwrapped.
     /// </summary>
     public static byte[] RunExportForBytes(string filePath, bool rebuildAudit, int writerSpeed, double branchTimeoutMs)
     {
