@@ -56,14 +56,16 @@ public abstract class RemoteCallClient
                 IsAsync = false
             });
 
-            // Takes the next reply on the shared queue; calls on the same queue run one at a time,
-            // so a reply for another call only arrives late and ends in the guid mismatch error below.
-            if (!_inboundMessages.TryTake(out responseMessage, _timeout))
-                throw new TimeoutException(string.Format("The method call '{0}()' timed out after {1} seconds.", method.Name, _timeout.TotalSeconds));
+            // Takes the next reply on the shared queue; a reply that arrived late for an earlier
+            // call is discarded, and the wait goes on for this call's guid.
+            do
+            {
+                if (!_inboundMessages.TryTake(out responseMessage, _timeout))
+                    throw new TimeoutException(string.Format("The method call '{0}()' timed out after {1} seconds.", method.Name, _timeout.TotalSeconds));
+            }
+            while (sequenceGuid != responseMessage.SequenceGuid);
         }
 
-        // The reply JSON is parsed before the id is checked, so malformed JSON throws a parse
-        // error even for a mismatched reply.
         JObject returnData = JObject.Parse(responseMessage.Json);
 
         if (sequenceGuid != responseMessage.SequenceGuid)

@@ -62,14 +62,17 @@ public abstract class ServiceClientBase
                 Handled = false
             });
 
-            // Wait for the next response
-            received = _serviceResponseBlockingCollection.TryTake(out resp, _requestTimeoutDuration);
+            // Wait for this request's response; a reply that arrived late for an earlier request
+            // is discarded.
+            do
+            {
+                received = _serviceResponseBlockingCollection.TryTake(out resp, _requestTimeoutDuration);
+            }
+            while (received && reqId != resp.Value);
         }
 
         if (received)
         {
-            // TryTake takes whatever reply is next on the shared queue; requests on it run one at
-            // a time, so the id check below rejects only a reply that arrived late.
             var respObj = Newtonsoft.Json.Linq.JObject.Parse(resp.Unit);
 
             if (reqId != resp.Value)

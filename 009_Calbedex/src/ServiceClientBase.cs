@@ -60,17 +60,19 @@ public abstract class ServiceClientBase
                 IsAsync = false
             });
 
-            // TryTake takes whatever response is next; calls on the same queue run one at a time,
-            // so an answer for another call only arrives late and fails the id check below.
-            if (!_pluginResponse.TryTake(out response, _timeout))
+            // TryTake takes whatever response is next; an answer that arrives late for an earlier
+            // call is discarded, and the wait goes on for this call's id.
+            do
             {
-                throw new TimeoutException(
-                    $"CourierTimeoutException: {requestMethod.Name} call timed out in {_timeout.TotalSeconds} seconds.");
+                if (!_pluginResponse.TryTake(out response, _timeout))
+                {
+                    throw new TimeoutException(
+                        $"CourierTimeoutException: {requestMethod.Name} call timed out in {_timeout.TotalSeconds} seconds.");
+                }
             }
+            while (response.UserName != id);
         }
 
-        // The payload is parsed before the id is compared, so malformed JSON throws before a
-        // mismatch can be reported.
         var document = JObject.Parse(response.Password);
         if (id != response.UserName) throw new Exception("CoutierIdMissmatchException: Wrong response id");
 
