@@ -42,6 +42,8 @@ public abstract partial class XmlApiClientBase
                 using (System.IO.Stream stream = Request.EndGetRequestStream(result))
                 {
                     Owner.WriteBody(stream, Body);
+                    // The body must be closed before OnSuccess starts the response read.
+                    stream.Close();
                     if (OnSuccess != null)
                     {
                         OnSuccess(Request);
@@ -191,6 +193,8 @@ public abstract partial class XmlApiClientBase
                 using (System.IO.Stream stream = Request.EndGetRequestStream(result))
                 {
                     Owner.WriteBody(stream, Body, Attachments, Boundary);
+                    // The body must be closed before OnSuccess starts the response read.
+                    stream.Close();
                     if (OnSuccess != null)
                     {
                         OnSuccess(Request);
