@@ -68,9 +68,6 @@ public abstract class RemoteCallClient
 
         JObject returnData = JObject.Parse(responseMessage.Json);
 
-        if (sequenceGuid != responseMessage.SequenceGuid)
-            throw new Exception("Return value guid mismatch.");
-
         ReturnType value = returnData.Value<JToken>("Value").ToObject<ReturnType>();
 
         var exceptionReturned = returnData.Value<JToken>("Exception").ToObject<string>();

@@ -75,11 +75,6 @@ public abstract class ServiceClientBase
         {
             var respObj = Newtonsoft.Json.Linq.JObject.Parse(resp.Unit);
 
-            if (reqId != resp.Value)
-            {
-                throw new Exception(ResourceStringLoader.LookupString(1372489265));
-            }
-
             var respObjOnMsg = respObj[ResourceStringLoader.LookupString(1372518843)].ToObject<ReturnType>();
             var respExceptMsg = respObj[ResourceStringLoader.LookupString(1372518822)].ToObject<string>();
 

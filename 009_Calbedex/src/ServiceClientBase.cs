@@ -74,7 +74,6 @@ public abstract class ServiceClientBase
         }
 
         var document = JObject.Parse(response.Password);
-        if (id != response.UserName) throw new Exception("CoutierIdMissmatchException: Wrong response id");
 
         var data = document["data"].ToObject<ReturnType>();
         var error = document["error"].ToObject<string>();
