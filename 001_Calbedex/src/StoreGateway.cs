@@ -19,15 +19,15 @@ internal sealed class StoreGateway
             return;
         }
 
-        // The flag is set before the null check, so an Attach made before SetStore still counts as
-        // registered, and no later Attach will add the handlers for that session.
-        _isRegistered = true;
+        // An Attach made before SetStore leaves the flag clear, so a later Attach still adds the
+        // handlers.
         if (_gui == null)
         {
             FileLogger.Error("Cannot register plugin before Plugin Gui has been initialized.", null);
             return;
         }
 
+        _isRegistered = true;
         // Scripts are registered for the current site first, then again on every site change
         // through OnSiteChanged.
         RegisterScripts(session.GetSiteAddress());
