@@ -9,7 +9,7 @@ internal interface IClashTestService
 {
     // clash
     List<ClashTests> GetClashTests();
-    void ClearClashTests();
+    void RefreshClashTests();
     ClashTestModel GetClashTest(string testGuid);
     /// <summary>
     /// Results are read in pages, where offset counts the items to skip and limit caps the page

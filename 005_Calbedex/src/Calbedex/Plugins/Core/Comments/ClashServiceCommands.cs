@@ -38,11 +38,11 @@ namespace Calbedex.Plugins.Core.Comments
         public override string CommandsNamespace => "clash";
 
         /// <summary>
-        /// The only effect is the service's ClearClashTests call. No test id is taken here.
+        /// The only effect is the service's RefreshClashTests call. No test id is taken here.
         /// </summary>
         public void SelectClashTest()
         {
-            _command.ClearClashTests();
+            _command.RefreshClashTests();
         }
 
         /// <summary>
