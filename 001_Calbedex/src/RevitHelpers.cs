@@ -22,9 +22,8 @@ internal sealed class RevitHelpers
 
     public static bool MirrorFamilyInstance(Document document, FamilyInstance elementInstance, Line symmetryLine)
     {
-        // Mirrors across the plane whose normal is the line's direction, through the line's
-        // origin.
-        ElementTransformUtils.MirrorElement(document, elementInstance.Id, Plane.CreateByNormalAndOrigin(symmetryLine.Direction, symmetryLine.Origin));
+        // Mirrors across the vertical plane that holds the line.
+        ElementTransformUtils.MirrorElement(document, elementInstance.Id, Plane.CreateByNormalAndOrigin(symmetryLine.Direction.CrossProduct(new XYZ(0, 0, 1)), symmetryLine.Origin));
         return true;
     }
 

@@ -43,14 +43,13 @@ internal sealed class RevitGraphicsHelper
     }
 
     /// <summary>
-    /// Mirrors the instance about the plane whose normal is the line direction and which passes
-    /// through the line origin, so the axis itself lies off the mirror plane. Always returns true;
+    /// Mirrors the instance about the vertical plane that holds the axis line. Always returns true;
     /// failures surface as exceptions from the API.
     /// </summary>
     public static bool MirrorFamilyInstance(Document doc, FamilyInstance familyInstance, Line mirOfAx)
     {
         ElementTransformUtils.MirrorElement(doc, familyInstance.Id,
-            Plane.CreateByNormalAndOrigin(mirOfAx.Direction, mirOfAx.Origin));
+            Plane.CreateByNormalAndOrigin(mirOfAx.Direction.CrossProduct(new XYZ(0, 0, 1)), mirOfAx.Origin));
         return true;
     }
 

@@ -19,7 +19,7 @@ internal sealed class GraphicsOverrideHelper
 
     public static bool MirrorFamilyInstance(Document document, FamilyInstance instance, Line axis)
     {
-        ElementTransformUtils.MirrorElement(document, instance.Id, Plane.CreateByNormalAndOrigin(axis.Direction, axis.Origin));
+        ElementTransformUtils.MirrorElement(document, instance.Id, Plane.CreateByNormalAndOrigin(axis.Direction.CrossProduct(new XYZ(0, 0, 1)), axis.Origin));
         return true;
     }
 
