@@ -15,7 +15,7 @@ using System.Globalization;
 public sealed partial class RevitElementHelpers
 {
     private static List<ViewType> supportedViewTypes;
-    private static char[] _numbers;
+    private static char[] _numbers = "0123456789-+.".ToCharArray();
     static MD5 md5;
 
     public static bool AnyViewTypeMatches(Document doc, bool isV2Export, bool useSupportedViewTypesOnly)
@@ -342,7 +342,7 @@ public sealed partial class RevitElementHelpers
                         // "12.50 m²", the scan stops at "m" and the result is "12.50".
                         var i = strVal.IndexOfAny(_numbers);
                         var j = i;
-                        for (; j < strVal.Length; ++j)
+                        for (; j >= 0 && j < strVal.Length; ++j)
                         {
                             var c = strVal[j];
                             if (((c < '0' || c > '9') && c != '.' && c != ',' && c != '"' && c != '/' && c != ' ' && c != '-' && c != '\'' && c != '+') && c != ':')

@@ -30,7 +30,7 @@ public static partial class RevitHelpers
 
 	private static readonly Units defaultUnits;
 
-	private static char[] numberStartChars;
+	private static char[] numberStartChars = "0123456789-+.".ToCharArray();
 
 	private static MD5 hasher;
 
@@ -169,7 +169,7 @@ public static partial class RevitHelpers
 					// holding digits and separators, e.g. "12' 6\" mm" gives "12' 6\"".
 					int start = text.IndexOfAny(numberStartChars);
 					int end;
-					for (end = start; end < text.Length; end++)
+					for (end = start; end >= 0 && end < text.Length; end++)
 					{
 						char ch = text[end];
 						if ((ch < '0' || ch > '9') && ch != '.' && ch != ',' && ch != '"' && ch != '/' && ch != ' ' && ch != '-' && ch != '\'' && ch != '+' && ch != ':')

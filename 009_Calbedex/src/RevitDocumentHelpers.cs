@@ -13,7 +13,7 @@ public static class RevitDocumentHelpers
 	private static List<ViewType> _allowed3dTypes;
 	private static Units _projectUnit;
 	private static readonly Units MetricUnit = new Units(Autodesk.Revit.DB.UnitSystem.Metric);
-	private static char[] valueStartChars;
+	private static char[] valueStartChars = "0123456789-+.".ToCharArray();
 	/// <summary>
 	/// This single MD5 instance is shared by every call to ComputeSaltedHash.
 	/// </summary>
@@ -167,7 +167,7 @@ public static class RevitDocumentHelpers
 						int startsHere = retval.IndexOfAny(valueStartChars);
 						int stopsHere = startsHere;
 
-						for (; stopsHere < retval.Length; stopsHere++)
+						for (; stopsHere >= 0 && stopsHere < retval.Length; stopsHere++)
 						{
 							char c = retval[stopsHere];
 

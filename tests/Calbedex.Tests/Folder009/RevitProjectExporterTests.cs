@@ -156,6 +156,15 @@ namespace Calbedex.Tests.Folder009
         }
 
         [Fact]
+        public void ParameterValue_OfALengthInFeetIsItsNumber()
+        {
+            var length = new Parameter(new InternalDefinition("Length", new ForgeTypeId(), BuiltInParameter.INVALID), StorageType.Double, new ForgeTypeId("autodesk.unit.unit:feet-1.0.1"));
+            length.Set(12);
+
+            Assert.Equal("12", RevitDocumentHelpers.GetParameterDisplayValue(length, null));
+        }
+
+        [Fact]
         public void ViewImage_IsReadFromTheFileRevitExportsForTheViewAndNullForAnUnknownView()
         {
             Document doc = Model();
