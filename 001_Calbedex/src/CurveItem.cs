@@ -67,11 +67,12 @@ internal class CurveItem : LayoutElement
 	}
 
 	/// <summary>
-	/// Only the start point's XY is moved; the end point and position stay where they are.
+	/// Both points' XY move; the position stays where it is.
 	/// </summary>
 	public override void AddItem(Point2D offset)
 	{
 		StartPoint.XY += offset;
+		EndPoint.XY += offset;
 	}
 
 	/// <summary>

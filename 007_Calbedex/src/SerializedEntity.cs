@@ -53,7 +53,11 @@ internal class SerializedEntity : ElementBase
 		/// Shifts this element, at relative to 2d plane.
 		/// </summary>
 		/// <param name="valueToAdd"></param>
-		public override void AddPoint(Vector2 valueToAdd) => Origin.uro += valueToAdd;
+		public override void AddPoint(Vector2 valueToAdd)
+		{
+			Origin.uro += valueToAdd;
+			Destination.uro += valueToAdd;
+		}
 
 		/// <summary>
 		/// Scales this element, at relative to 2d plane.
