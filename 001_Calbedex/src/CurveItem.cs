@@ -76,12 +76,12 @@ internal class CurveItem : LayoutElement
 	}
 
 	/// <summary>
-	/// Scaling about zero changes the start point, including Z, and the position, but not the end
-	/// point.
+	/// Scaling about zero changes both points, including Z, and the position.
 	/// </summary>
 	public override void SetScale(double factor)
 	{
 		StartPoint *= factor;
+		EndPoint *= factor;
 		Position *= factor;
 	}
 

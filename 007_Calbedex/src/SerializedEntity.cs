@@ -65,8 +65,8 @@ internal class SerializedEntity : ElementBase
 		/// <param name="elementScale"></param>
 		public override void SetScale(double elementScale)
 		{
-			// Scales Origin and Location but leaves Destination unscaled.
 			Origin *= elementScale;
+			Destination *= elementScale;
 			Location *= elementScale;
 		}
 
