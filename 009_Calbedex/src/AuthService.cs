@@ -17,7 +17,7 @@ internal sealed partial class AuthService
 	public static void RevokeSession(string login)
 	{
 		ServiceChannel svc = Defaults2.CreateDefault();
-		RemoteResponse oResponse = svc.RequestAuthenticationSalt(login);
+		RemoteResponse oResponse = svc.InvalidateSession(login);
 	}
 
 	public static void CallUserAction(string login, string description)
