@@ -188,6 +188,7 @@ namespace App.Assets.Columns
             // Clears pending sessions first so that a repeated commit does not accumulate
             // duplicates. The site and building values are then copied into the session's fields.
             GetOptions().pendingSessions.Clear();
+            GetOptions().revisionNumber = 0;
             GetOptions().uploadedCount = siteId;
             GetOptions().modelName = siteName;
             GetOptions().totalCount = projectId;
@@ -196,8 +197,8 @@ namespace App.Assets.Columns
 
             foreach (var file in GetModel().ExportList)
             {
-                // revisionNumber is not reset here. It is incremented once per queued file and
-                // serves as the "anything selected" test below.
+                // revisionNumber is incremented once per queued file and serves as the
+                // "anything selected" test below.
                 GetOptions().revisionNumber++;
                 GetOptions().pendingSessions.Add(new UploadSession
                 {
