@@ -117,10 +117,9 @@ internal sealed class BoxFileListBuilder
             if (node.GetMasterIds() != null)
             {
                 EntityId? masterId;
-                // A Guid missing from the map leaves masterId null, so the search then matches a
-                // box file whose MasterID is null, if any.
+                // A Guid missing from the map leaves masterId null, and then no box file matches.
                 node.GetMasterIds().TryGetValue(cadFile.Guid, out masterId);
-                CAD_BoxFile matchedBoxFile = boxFiles.Find(x => (long?)x.MasterID == (long?)masterId);
+                CAD_BoxFile matchedBoxFile = boxFiles.Find(x => masterId != null && (long?)x.MasterID == (long?)masterId);
                 if (matchedBoxFile != null)
                 {
                     boxFileMapper.SetBoxFile(webFile, matchedBoxFile);
@@ -138,7 +137,7 @@ internal sealed class BoxFileListBuilder
                     webFileMapper.SetFile(webFile, uploadModel);
                     EntityId? resolvedMasterId = null;
                     node.GetMasterIds()?.TryGetValue(cadFile.Guid, out resolvedMasterId);
-                    CAD_BoxFile resolvedBoxFile = boxFiles.Find(x => (long?)x.MasterID == (long?)resolvedMasterId);
+                    CAD_BoxFile resolvedBoxFile = boxFiles.Find(x => resolvedMasterId != null && (long?)x.MasterID == (long?)resolvedMasterId);
                     if (resolvedBoxFile != null)
                     {
                         webFileMapper.SetBoxFile(webFile, resolvedBoxFile);

@@ -112,14 +112,13 @@ internal sealed class PluginFileBuilder
             if (foundElement != null)
                 conversionHelper.WriteFile(pluginRevitFile, foundElement);
 
-            // Without a view id map no box file is linked. When the map has no entry for the guid,
-            // viewNativeId keeps its default and is still compared against MasterID.
+            // Without a view id map no box file is linked, nor when the map has no entry for the guid.
             CAD_BoxFile foundNet = null;
             if (model.GetViewNativeIds() != null)
             {
                 model.GetViewNativeIds().TryGetValue(revitItem.Guid, out var viewNativeId);
 
-                foundNet = cad_ModelFiles.Find(nativeItem_0 => (long?)nativeItem_0.MasterID == (long?)viewNativeId);
+                foundNet = cad_ModelFiles.Find(nativeItem_0 => viewNativeId != null && (long?)nativeItem_0.MasterID == (long?)viewNativeId);
                 if (foundNet != null)
                     conversionHelper.ConvertFile(pluginRevitFile, foundNet);
             }
