@@ -133,14 +133,13 @@ internal sealed class BoxFileListBuilder
                 PluginWeb_File ifcFile = webFileMapper.GetFile(cadFile);
                 if (uploadModel != null)
                 {
-                    // These calls write to webFile, the native entry, not ifcFile.
-                    webFileMapper.SetFile(webFile, uploadModel);
+                    webFileMapper.SetFile(ifcFile, uploadModel);
                     EntityId? resolvedMasterId = null;
                     node.GetMasterIds()?.TryGetValue(cadFile.Guid, out resolvedMasterId);
                     CAD_BoxFile resolvedBoxFile = boxFiles.Find(x => resolvedMasterId != null && (long?)x.MasterID == (long?)resolvedMasterId);
                     if (resolvedBoxFile != null)
                     {
-                        webFileMapper.SetBoxFile(webFile, resolvedBoxFile);
+                        webFileMapper.SetBoxFile(ifcFile, resolvedBoxFile);
                     }
                 }
                 webFileMapper.MapIfcConfiguration(ifcFile, _manifest);
