@@ -530,8 +530,6 @@ public class DrawingLoader
                     // records.
                     if (markEndpoints)
                     {
-                        // Endpoints of the last sheet are added only when a break record follows
-                        // it.
                         foreach (KeyValuePair<Point2D, int> endpoint in endpoints)
                         {
                             sheet.Entities.Add(new PointItem(endpoint.Key));
@@ -551,6 +549,14 @@ public class DrawingLoader
             }
         }
         reader.Close();
+        // The last sheet's endpoint markers are added here, as no break record need follow it.
+        if (markEndpoints)
+        {
+            foreach (KeyValuePair<Point2D, int> endpoint in endpoints)
+            {
+                sheet.Entities.Add(new PointItem(endpoint.Key));
+            }
+        }
         // A scale of zero falls back to the units value, and to 0.001 when units is also zero.
         // This stops every entity from being scaled to nothing.
         if (scale == 0.0)

@@ -454,6 +454,14 @@ public class DrawingLoader
             }
         }
         reader.Close();
+        // The last sheet's endpoint markers are added here, as no break record need follow it.
+        if (markEndpoints)
+        {
+            foreach (KeyValuePair<Point2D2, int> endpoint in endpoints)
+            {
+                drawing.Entities.Add(new VectorElement(endpoint.Key));
+            }
+        }
 
         // A zero drawing scale falls back to the unit scale, or to 0.001 if that is zero too.
         if (drawingScale == 0d)

@@ -447,6 +447,14 @@ public class DrawingConverter
         }
 
         streamReader.Close();
+        // The last page's endpoint markers are added here, as no PAGE record need follow it.
+        if (markEndpoints)
+        {
+            foreach (KeyValuePair<Vector2, int> endpoint in endpoints)
+            {
+                page.Entities.Add(new PointShape(endpoint.Key));
+            }
+        }
         if (plotHeight == 0.0)
         {
             plotHeight = plotWidth == 0.0 ? 0.001 : plotWidth;

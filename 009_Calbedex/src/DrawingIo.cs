@@ -490,6 +490,14 @@ public class DrawingIo
             }
         }
         reader.Close();
+        // The last sheet's endpoint markers are added here, as no break record need follow it.
+        if (collectEndpoints)
+        {
+            foreach (KeyValuePair<Vector2, int> endpoint in endpoints)
+            {
+                sheet.Entities.Add(new CoordinateValue(endpoint.Key));
+            }
+        }
         if (drawingScale == 0.0)
         {
             // A zero drawing scale falls back to the unit scale, and to 0.001 when that is also
