@@ -1317,7 +1317,7 @@ public class DrawingLoader
         writer.WriteAttributeString("min", size.Min.X.ToString(Culture.InvariantCulture2) + "," + size.Min.Y.ToString(Culture.InvariantCulture2));
         writer.WriteAttributeString("max", size.Max.X.ToString(Culture.InvariantCulture2) + "," + size.Max.Y.ToString(Culture.InvariantCulture2));
         writer.WriteAttributeString("type", type.ToString());
-        foreach (LayerInfo layer in layers)
+        foreach (LayerInfo layer in layers ?? new List<LayerInfo>())
         {
             (layer ?? new LayerInfo { LayerName = string.Empty, IsOff = true }).ToXml().WriteTo(writer);
         }

@@ -1264,7 +1264,7 @@ public class DrawingLoader
         writer.WriteAttributeString(StringResolver.ResolveString(-1736909233), box.dxv.X.ToString(NumberFormat.qfs) + StringResolver.ResolveString(-1736853839) + box.dxv.Y.ToString(NumberFormat.qfs));
         writer.WriteAttributeString(StringResolver.ResolveString(-1736909220), box.dxw.X.ToString(NumberFormat.qfs) + StringResolver.ResolveString(-1736853839) + box.dxw.Y.ToString(NumberFormat.qfs));
         writer.WriteAttributeString(StringResolver.ResolveString(-1736906194), type.ToString());
-        foreach (var layer in layers)
+        foreach (var layer in layers ?? new List<LayerInfo>())
         {
             (layer ?? new LayerInfo { Name = string.Empty, IsHidden = true }).ToXml().WriteTo(writer);
         }

@@ -1330,7 +1330,7 @@ public class DrawingConverter
         writer.WriteAttributeString("ll", bounds.Min.X.ToString(Cultures.Numbers) + "," + bounds.Min.Y.ToString(Cultures.Numbers));
         writer.WriteAttributeString("ur", bounds.Max.X.ToString(Cultures.Numbers) + "," + bounds.Max.Y.ToString(Cultures.Numbers));
         writer.WriteAttributeString("filetype", fileType.ToString());
-        foreach (PageMarker marker in markers)
+        foreach (PageMarker marker in markers ?? new List<PageMarker>())
         {
             (marker ?? new PageMarker { Name = string.Empty, IsHidden = true }).ToXElement().WriteTo(writer);
         }

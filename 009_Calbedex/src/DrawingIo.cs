@@ -1286,7 +1286,7 @@ public class DrawingIo
         writer.WriteAttributeString(StringTable.Get(1874175468), bounds.Min.X.ToString(Cultures.Invariant) + StringTable.Get(1874120500) + bounds.Min.Y.ToString(Cultures.Invariant));
         writer.WriteAttributeString(StringTable.Get(1874175391), bounds.Max.X.ToString(Cultures.Invariant) + StringTable.Get(1874120500) + bounds.Max.Y.ToString(Cultures.Invariant));
         writer.WriteAttributeString(StringTable.Get(1874170488), format.ToString());
-        foreach (BlockRecord record in records)
+        foreach (BlockRecord record in records ?? new List<BlockRecord>())
         {
             (record ?? new BlockRecord { Content = string.Empty, IsHidden = true }).ToXElement().WriteTo(writer);
         }
