@@ -115,13 +115,18 @@ internal sealed class FileListParser
 			var stringBuilder = new StringBuilder();
 			int num2;
 			// Each pass copies through 5 characters past a double quote, then removes "https" and
-			// encoded CR/LF up to the next "://". A quote with no later "://" makes IndexOf return
-			// -1, and Substring then throws.
+			// encoded CR/LF up to the next "://". From a quote with no later "://" on, the rest is
+			// copied unchanged.
 			while ((num2 = text.IndexOf("\"", num, StringComparison.Ordinal)) != -1)
 			{
 				var num3 = num2 + 5;
 				stringBuilder.Append(text, num, num3 - num);
 				var num4 = text.IndexOf("://", num3, StringComparison.Ordinal);
+				if (num4 == -1)
+				{
+					num = num3;
+					break;
+				}
 				var text2 = text.Substring(num3, num4 - num3).Replace("https", string.Empty);
 				text2 = text2.Replace("&#xD;", string.Empty);
 				text2 = text2.Replace("&#xA;", string.Empty);

@@ -130,13 +130,19 @@ internal sealed class XmlConfigReader
             int anchorIndex = text.IndexOf(ResourceStringLoader.LookupString(1372481411), start, StringComparison.Ordinal);
 
             // For each anchored span, text up to the anchor is copied verbatim and only the span
-            // body is cleaned. The end marker must follow each anchor, or Substring throws.
+            // body is cleaned. From an anchor with no end marker after it on, the rest is copied
+            // verbatim.
             while (anchorIndex != -1)
             {
                 int commentStart = anchorIndex + ResourceStringLoader.LookupString(1372481411).Length;
                 sb.Append(text, start, commentStart - start);
 
                 int commentEnd = text.IndexOf(ResourceStringLoader.LookupString(1372481423), commentStart, StringComparison.Ordinal);
+                if (commentEnd == -1)
+                {
+                    start = commentStart;
+                    break;
+                }
                 string clean = text.Substring(commentStart, commentEnd - commentStart).Replace(ResourceStringLoader.LookupString(1372481396), string.Empty);
                 clean = clean.Replace(ResourceStringLoader.LookupString(1372578600), string.Empty);
                 clean = clean.Replace(ResourceStringLoader.LookupString(1372481404), string.Empty);

@@ -110,13 +110,18 @@ internal sealed class PathXmlLoader
             int position = 0;
             int start = text.IndexOf(StringTable.kjf(1874170328), position, StringComparison.Ordinal);
             // Each marked span has certain substrings removed and the text outside the spans is
-            // copied unchanged. A start marker without an end marker makes the index -1, and
-            // Substring then throws.
+            // copied unchanged. From a start marker without an end marker on, the rest is copied
+            // unchanged.
             while (start != -1)
             {
                 int contentStart = start + StringTable.kjf(1874170328).Length;
                 builder.Append(text, position, contentStart - position);
                 int contentEnd = text.IndexOf(StringTable.kjf(1874170316), contentStart, StringComparison.Ordinal);
+                if (contentEnd == -1)
+                {
+                    position = contentStart;
+                    break;
+                }
                 string content = text.Substring(contentStart, contentEnd - contentStart).Replace(StringTable.kjf(1874170305), string.Empty);
                 content = content.Replace(StringTable.kjf(1874072881), string.Empty);
                 content = content.Replace(StringTable.kjf(1874170361), string.Empty);
