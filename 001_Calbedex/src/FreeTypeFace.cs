@@ -167,6 +167,14 @@ internal sealed class FreeTypeFace : IGeometryReader
     }
 
     /// <summary>
+    /// Gets the index of the selected character map, or -1 when none is selected.
+    /// </summary>
+    public int GetCharmapIndex()
+    {
+        return _freeTypeFace.CharMap?.GetCharmapIndex() ?? -1;
+    }
+
+    /// <summary>
     /// Gets a value indicating whether this font is a symbol font, i.e. has a Microsoft symbol character map and its first character lies in the symbol range.
     /// </summary>
     /// <returns>

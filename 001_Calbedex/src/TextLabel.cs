@@ -678,10 +678,11 @@ public sealed partial class TextLabel : LayoutElement
             return index;
         }
         // Charmaps are searched only when the lookup missed and Enabled is still false. Selection
-        // failures are ignored. If no charmap finds the glyph, Enabled is set, so later misses
-        // skip the search.
+        // failures are ignored. If no charmap finds the glyph, the charmap selected before is
+        // selected again and Enabled is set, so later misses skip the search.
         if (index == 0u && !font.Enabled)
         {
+            int selected = font.GetCharmapIndex();
             for (int i = 0; i < font.GetCharmapCount(); i++)
             {
                 try
@@ -699,6 +700,10 @@ public sealed partial class TextLabel : LayoutElement
             }
             if (index == 0u)
             {
+                if (selected >= 0)
+                {
+                    font.SelectCharmap(selected);
+                }
                 font.Enabled = true;
             }
         }

@@ -86,6 +86,11 @@ internal sealed class FontFace : IFontMetrics
         return _face.CharmapsCount;
     }
 
+    public int GetCharmapIndex()
+    {
+        return _face.CharMap?.GetCharmapIndex() ?? -1;
+    }
+
     /// <summary>
     /// True only when the face has a Microsoft Symbol charmap and its first mapped code has a bit
     /// set in 0xF000, the range symbol fonts map into.

@@ -720,6 +720,7 @@ public sealed partial class PathLabel : ElementBase
 
         if (glyph == 0u && !face.IsFallback)
         {
+            int selected = face.GetCharmapIndex();
             // Tries every charmap until one maps the character. A charmap that fails to select is
             // skipped.
             for (int i = 0; i < face.GetCharmapCount(); i++)
@@ -739,9 +740,14 @@ public sealed partial class PathLabel : ElementBase
                 }
             }
 
-            // Marks the face once no charmap maps the character, so later lookups skip the search.
+            // Once no charmap maps the character, the charmap selected before is selected again and
+            // the face is marked, so later lookups skip the search.
             if (glyph == 0u)
             {
+                if (selected >= 0)
+                {
+                    face.SelectCharmap(selected);
+                }
                 face.IsFallback = true;
             }
         }

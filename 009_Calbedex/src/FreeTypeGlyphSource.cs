@@ -61,6 +61,8 @@ internal sealed class FreeTypeGlyphSource : IStreamReader
 
   public int GetCharmapCount() => this._face.CharmapsCount;
 
+  public int GetCharmapIndex() => this._face.CharMap?.GetCharmapIndex() ?? -1;
+
   public bool HasUnicodeCharmap()
   {
     uint code;

@@ -659,8 +659,8 @@ public sealed class Glyph : ShapeBase
 
     /// <summary>
     /// When fallback is enabled and the current charmap lacks the character, every charmap is
-    /// tried. The last one selected stays active on the face. If none matches, AllowFallback is set
-    /// so later lookups skip the scan.
+    /// tried. The one that matches stays active on the face. If none matches, the charmap active
+    /// before is selected again and AllowFallback is set so later lookups skip the scan.
     /// </summary>
     private uint GetGlyphIndex(FreeTypeGlyphSource _font, char _char, bool _fallback)
     {
@@ -671,6 +671,7 @@ public sealed class Glyph : ShapeBase
 
         if (_index == 0u && !_font.AllowFallback)
         {
+            int _selected = _font.GetCharmapIndex();
             for (int i = 0; i < _font.GetCharmapCount(); i++)
             {
                 try
@@ -690,7 +691,11 @@ public sealed class Glyph : ShapeBase
             }
 
             if (_index == 0u)
+            {
+                if (_selected >= 0)
+                    _font.SelectCharmap(_selected);
                 _font.AllowFallback = true;
+            }
         }
 
         return _index;

@@ -19,5 +19,7 @@ namespace SharpFont
         public PlatformId PlatformId => (PlatformId)Rec.platform_id;
 
         public Encoding Encoding => (Encoding)Rec.encoding;
+
+        public int GetCharmapIndex() => FT.FT_Get_Charmap_Index(Reference);
     }
 }

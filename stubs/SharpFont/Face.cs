@@ -69,6 +69,9 @@ namespace SharpFont
             }
         }
 
+        // The selected charmap, or null when none is.
+        public CharMap CharMap => Rec.charmap == IntPtr.Zero ? null : new CharMap(Rec.charmap);
+
         public FTSize Size => new FTSize(Rec.size);
 
         public GlyphSlot Glyph => new GlyphSlot(Rec.glyph);

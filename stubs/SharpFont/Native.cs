@@ -22,6 +22,7 @@ namespace SharpFont
         [DllImport(Lib)] internal static extern int FT_Get_Advance(IntPtr face, uint glyphIndex, int loadFlags, out IntPtr advance);
         [DllImport(Lib)] internal static extern int FT_Get_Kerning(IntPtr face, uint leftGlyph, uint rightGlyph, uint kernMode, out VectorRec kerning);
         [DllImport(Lib)] internal static extern int FT_Set_Charmap(IntPtr face, IntPtr charmap);
+        [DllImport(Lib)] internal static extern int FT_Get_Charmap_Index(IntPtr charmap);
         [DllImport(Lib)] internal static extern int FT_Get_CID_From_Glyph_Index(IntPtr face, uint glyphIndex, out uint cid);
         [DllImport(Lib)] internal static extern int FT_Get_Glyph_Name(IntPtr face, uint glyphIndex, byte[] buffer, uint bufferMax);
 
