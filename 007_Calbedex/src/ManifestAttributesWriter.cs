@@ -24,7 +24,7 @@ internal sealed class ManifestAttributesWriter : ManifestEntry
         _innerXml = innerXml;
     }
 
-    public override string Xmlns => ResourceStringLoader.LookupString(1372562136);
+    public override string ReferenceElementName() => ResourceStringLoader.LookupString(1372562136);
 
     public override string ElementName() => ResourceStringLoader.LookupString(1372562122);
 
