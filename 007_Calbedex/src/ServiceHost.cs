@@ -70,7 +70,7 @@ public sealed class ServiceHost : IClientSessionManager, IDisposable
         string xid = xpluginState.GetSessionId();
 
         // Tries to drop a stale session with the same id first, but a session whose window may not
-        // close, or that was never attached, stays in the dictionary.
+        // close stays in the dictionary.
         RemoveSession(xid);
 
         ConnectionOptions xpluginEnvironment = new ConnectionOptions
@@ -252,11 +252,10 @@ public sealed class ServiceHost : IClientSessionManager, IDisposable
         // A window that refuses to close keeps its session registered and attached.
         if (xview != null && xview.IsCloseAllowed() is false) { return; }
 
-        // A session that was never attached is not disposed or removed from the dictionary.
+        // A session that was never attached is only logged, then disposed and removed as well.
         if (!m_activePluginState.Remove(xvalue))
         {
             Logger.LogDebug(ResourceStringLoader.LookupString(1372565877), null);
-            return;
         }
 
         xvalue.Dispose();
