@@ -9,9 +9,9 @@ using Microsoft.Web.WebView2.Core;
 public static partial class RegistryChecker
 {
     private static string VCR2017ResourcePath = 
-        @"SYSTEM\CurrentControlSet\Control\Session Manager\Environment";
+        @"SOFTWARE\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}";
     private static string VCR2020ResourcePath = 
-        @"SOFTWARE\Microsoft\WindowsRuntime\ActivatableClassId\Windows.PerceptionSimulation.PerceptionSimulationManager";
+        @"Software\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}";
     public static bool IsWebView2Installed()
     {
         RegistryKey machineKey = null;
@@ -23,7 +23,7 @@ public static partial class RegistryChecker
             machineKey = baseKey.OpenSubKey(VCR2017ResourcePath);
             try
             {
-                vcToolExists = ((machineKey != null) && (machineKey.GetValue("VCToolsInstallDir") != null) && (machineKey.GetValue("VCToolsInstallDir").ToString() != string.Empty));
+                vcToolExists = ((machineKey != null) && (machineKey.GetValue("pv") != null) && (machineKey.GetValue("pv").ToString() != string.Empty));
             }
             finally { if (machineKey != null) machineKey.Dispose(); }
         }
@@ -34,7 +34,7 @@ public static partial class RegistryChecker
                 RegistryView.Registry64))
             using (RegistryKey machineKey2 = baseKey.OpenSubKey(VCR2020ResourcePath))
             {
-                vcToolExists = ((machineKey2 != null) && (machineKey2.GetValue("VCToolsInstallDir") != null) && (machineKey2.GetValue("VCToolsInstallDir").ToString() != string.Empty));
+                vcToolExists = ((machineKey2 != null) && (machineKey2.GetValue("pv") != null) && (machineKey2.GetValue("pv").ToString() != string.Empty));
             }
         }
         if(!vcToolExists)
