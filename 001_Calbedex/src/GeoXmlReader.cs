@@ -293,10 +293,15 @@ internal sealed class GeoXmlReader
             {
                 return null;
             }
-            // The fallback requires a candidate whose first attribute matches, and a descendant
-            // under it. Otherwise First throws. A missing view name is replaced by a default text.
-            source = candidates
-                .First(x => x.FirstAttribute.Value == StringResolver.Resolve(539556034))
+            // The fallback needs a candidate whose first attribute matches; without one there is
+            // no source. A descendant under it is required, otherwise First throws. A missing view
+            // name is replaced by a default text.
+            XElement candidate = candidates.FirstOrDefault(x => x.FirstAttribute?.Value == StringResolver.Resolve(539556034));
+            if (candidate == null)
+            {
+                return null;
+            }
+            source = candidate
                 .Descendants(namespaceDesc + StringResolver.Resolve(539557447))
                 .First()
                 .FirstAttribute.Value + StringResolver.Resolve(539557309) + (viewName ?? StringResolver.Resolve(539547330));

@@ -345,10 +345,14 @@ internal sealed class FeedReader
             {
                 return null;
             }
-            // This uses the first element whose first attribute matches. First throws when none
-            // match, even if the list is not empty.
-            text = list.First(element => element.FirstAttribute.Value == StringTable.qlt(-1170408321))
-                .Descendants(innerNamespace + StringTable.qlt(-1170407724)).First<XElement>().FirstAttribute.Value
+            // This uses the first element whose first attribute matches. When none matches, there
+            // is no link and null is returned, as for an empty list.
+            XElement match = list.FirstOrDefault(element => element.FirstAttribute?.Value == StringTable.qlt(-1170408321));
+            if (match == null)
+            {
+                return null;
+            }
+            text = match.Descendants(innerNamespace + StringTable.qlt(-1170407724)).First<XElement>().FirstAttribute.Value
                 + StringTable.qlt(-1170411222) + (label ?? StringTable.qlt(-1170417832));
         }
         XElement replacement = item.Element(CurrentNamespace + StringTable.qlt(-1170411204));

@@ -418,9 +418,13 @@ internal sealed class CapabilitiesParser
             if (!wws.Any())
                 return null;
 
-            // First throws if no element matches the named-layer test or it has no resource child.
-            y = wws.First(DelegateCache.FirstLayerPredicate ?? (DelegateCache.FirstLayerPredicate = new Func<XElement, bool>(DelegateCache.Shared.IsNamedLayer)))
-                    .Descendants(x + ResourceStringLoader.LookupString(1372471710)).First().FirstAttribute.Value + (ResourceStringLoader.LookupString(1372471684)) + (@as ?? ResourceStringLoader.LookupString(1372481299));
+            // With no element matching the named-layer test there is no link. First throws if the
+            // matching element has no resource child.
+            XElement layer = wws.FirstOrDefault(DelegateCache.FirstLayerPredicate ?? (DelegateCache.FirstLayerPredicate = new Func<XElement, bool>(DelegateCache.Shared.IsNamedLayer)));
+            if (layer is null)
+                return null;
+
+            y = layer.Descendants(x + ResourceStringLoader.LookupString(1372471710)).First().FirstAttribute.Value + (ResourceStringLoader.LookupString(1372471684)) + (@as ?? ResourceStringLoader.LookupString(1372481299));
         }
 
         //Replace ownKeyName with ownKeyValue
@@ -865,8 +869,8 @@ internal sealed class CapabilitiesParser
 
         internal bool IsNamedLayer(XElement e)
         {
-            // Compares the first attribute. An element without attributes throws.
-            return e.FirstAttribute.Value == ResourceStringLoader.LookupString(1372474417);
+            // Compares the first attribute. An element without attributes does not match.
+            return e.FirstAttribute?.Value == ResourceStringLoader.LookupString(1372474417);
         }
 
         internal bool HasPrefixValue(XElement e)

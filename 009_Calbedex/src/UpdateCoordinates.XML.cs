@@ -335,9 +335,12 @@ internal sealed class CatalogXmlReader
             if (!docFiles.Any())
                 return null;
 
-            // First throws when no document-file entry has the expected first attribute, and also
-            // when an entry has no attributes at all. Only an empty list returns null.
-            XElement docFile = docFiles.First(element => element.FirstAttribute.Value == StringTable.Get(1874180751));
+            // With no document-file entry whose first attribute has the expected value, there is no
+            // link and null is returned, as for an empty list.
+            XElement docFile = docFiles.FirstOrDefault(element => element.FirstAttribute?.Value == StringTable.Get(1874180751));
+            if (docFile == null)
+                return null;
+
             path = docFile.Descendants(ns2 + StringTable.Get(1874180132)).First().FirstAttribute.Value
                    + StringTable.Get(1874180058) + (urlName ?? StringTable.Get(1874170280));
         }
