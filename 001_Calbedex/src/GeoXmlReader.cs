@@ -521,7 +521,7 @@ internal sealed class GeoXmlReader
         }
 
         // A missing elevation leaves OffsetZ at 0.
-        double.TryParse(element.Element(DefaultNamespace + StringResolver.Resolve(539556894))?.Value, out double elevation);
+        double.TryParse(element.Element(DefaultNamespace + StringResolver.Resolve(539556894))?.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double elevation);
         SheetBounds sheet = new SheetBounds
         {
             SheetName = sheetName,

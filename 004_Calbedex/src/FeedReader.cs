@@ -561,7 +561,7 @@ internal sealed class FeedReader
         }
         double elevation;
         // A missing or invalid elevation becomes 0.
-        double.TryParse(element.Element(CurrentNamespace + StringTable.qlt(-1170411381))?.Value, out elevation);
+        double.TryParse(element.Element(CurrentNamespace + StringTable.qlt(-1170411381))?.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out elevation);
         BoundingBoxInfo info = new BoundingBoxInfo
         {
             Code = vendor,

@@ -675,7 +675,7 @@ internal sealed class CapabilitiesParser
             return null;
 
         // A missing or invalid offset becomes 0.
-        double.TryParse(e.Element(ServiceNamespace + ResourceStringLoader.LookupString(1372472293))?.Value, out double p);
+        double.TryParse(e.Element(ServiceNamespace + ResourceStringLoader.LookupString(1372472293))?.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double p);
 
         SpatialBounds location = new SpatialBounds
         {

@@ -541,9 +541,9 @@ internal sealed class CatalogXmlReader
         if (extent == null)
             return null;
 
-        // A missing or invalid value leaves MaxZ at 0. This parse uses the current culture, unlike
-        // the attribute parses around it.
-        double.TryParse(element.Element(DefaultNamespace + StringTable.Get(1874179707))?.Value, out double maxZ);
+        // A missing or invalid value leaves MaxZ at 0. Like the attribute parses around it, this
+        // parse uses the invariant culture.
+        double.TryParse(element.Element(DefaultNamespace + StringTable.Get(1874179707))?.Value, NumberStyles.Float | NumberStyles.AllowThousands, Cultures.Default, out double maxZ);
         CameraSettings camera = new CameraSettings()
         {
             Name = category,
