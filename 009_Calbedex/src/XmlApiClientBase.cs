@@ -751,7 +751,7 @@ public abstract partial class XmlApiClientBase
         return result;
     }
 
-    protected async void ProcessAsync(XmlApiClientBase.RequestBuilder request)
+    protected async System.Threading.Tasks.Task ProcessAsync(XmlApiClientBase.RequestBuilder request)
     {
         await ExecuteAsync(request);
     }
