@@ -39,7 +39,7 @@ internal sealed class LayoutBuilder
         new DefaultLayoutContributor().Contribute(_state, context, properties);
         foreach (IMappingHandler contributor in _contributors)
         {
-            contributor.Contribute(_state, context, properties);
+            contributor.HandleMapping(_state, context, properties);
         }
 
         // The sort runs after every contributor has added its items, so the order of contributions
