@@ -7,12 +7,12 @@ namespace Calbedex.Plugins.Core.RPC
     public class KeyValueRPC_IDString
     {
         /// <summary>
-        /// Key and value are typed apart: Key is bln and Value is text.
+        /// Key and value are typed apart: Key is an EntityId and Value is text.
         /// </summary>
-        private bln key;
+        private EntityId key;
         private string value;
 
-        public bln Key
+        public EntityId Key
         {
             get
             {
