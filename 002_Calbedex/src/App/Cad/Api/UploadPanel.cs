@@ -1124,7 +1124,7 @@ namespace App.Cad.Api {
             
             /// <summary>
             /// Models without a source file get a placeholder name, and the first of them becomes
-            /// the default selection. A new-model entry is added only when no model's file name
+            /// the default selection. A new-model entry is added only when no model's source file name
             /// equals the project path.
             /// </summary>
             internal void LoadBuildingModels(object state) {
@@ -1222,7 +1222,7 @@ namespace App.Cad.Api {
             }
             
             private bool MatchesProjectPath(ModelItem item) {
-                return (item.FileName == this.ProjectPath);
+                return ((item.model != null) && (item.model.GetSource() != null) && (item.model.GetSource().FileName == this.ProjectPath));
             }
             
             internal sealed class ExportChecker {
