@@ -186,14 +186,14 @@ namespace Calbedex.Plugins.Core.RPC
     }
 
     /// <summary>
-    /// Keyed by an EntityId, unlike the string-keyed pair types below.
+    /// Keyed by RPC_ID, unlike the string-keyed pair types below.
     /// </summary>
     public class KeyValueRPC_IDString
     {
-        EntityId key;
+        RPC_ID key;
         string value;
 
-        public EntityId Key { get => key; set => key = value; }
+        public RPC_ID Key { get => key; set => key = value; }
         public string Value { get => value; set => this.value = value; }
     }
 

@@ -170,10 +170,10 @@ namespace Calbedex.Plugins.Core.RPC
 
     public class KeyValueRPC_IDString
     {
-        private EntityId key;
+        private Jotun2 key;
         private string value;
 
-        public EntityId Key { get => key; set => key = value; }
+        public Jotun2 Key { get => key; set => key = value; }
         /// <summary>
         /// this.value is needed because the setter parameter hides the field of the same name.
         /// </summary>
